@@ -1,0 +1,11 @@
+namespace OBDAVIO.Functions
+{
+    public enum DropAction
+    {
+        None = 0,
+        OpenScan,
+        CompareScan
+    }
+
+
+}

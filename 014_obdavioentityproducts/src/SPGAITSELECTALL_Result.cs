@@ -1,0 +1,14 @@
+using System;
+using System.Data.Entity.Core.Objects.DataClasses;
+
+namespace obdavio.entity.products
+{
+    /// <summary>
+    /// Gait lookup row: display value with a nullable identifier.
+    /// </summary>
+    public class SPGAITSELECTALL_Result
+    {
+        public string VALUE { get; set; }
+        public Nullable<int> ID { get; set; }
+    }
+}

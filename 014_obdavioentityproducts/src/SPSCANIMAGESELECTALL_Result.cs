@@ -1,0 +1,37 @@
+namespace obdavio.entity.products
+{
+    using System;
+    
+    public partial class SPSCANIMAGESELECTALL_Result
+    {
+        /// <summary>
+        /// All stored images of one scan, in left/right pairs, returned by the all-images
+        /// procedure. Each array is null wherever that image column is NULL.
+        /// </summary>
+        public string SCANID { get; set; }
+        public byte[] LEFTACTUALIMAGE { get; set; }
+        public byte[] RIGHTACTUALIMAGE { get; set; }
+        public byte[] LEFTIMAGE { get; set; }
+        public byte[] RIGHTIMAGE { get; set; }
+        public byte[] LEFTIMAGEWGL { get; set; }
+        public byte[] RIGHTIMAGEWGL { get; set; }
+        public byte[] LEFTIMAGEWPC { get; set; }
+        public byte[] RIGHTIMAGEWPC { get; set; }
+        public byte[] LEFTACTUALIMAGEWPC { get; set; }
+        public byte[] RIGHTACTUALIMAGEWPC { get; set; }
+        public byte[] LEFTZONEIMAGE { get; set; }
+        public byte[] RIGHTZONEIMAGE { get; set; }
+        public byte[] LEFTCHARTIMAGE { get; set; }
+        public byte[] RIGHTCHARTIMAGE { get; set; }
+        public byte[] LEFTIMAGEWGA { get; set; }
+        public byte[] RIGHTIMAGEWGA { get; set; }
+        public byte[] LEFTIMAGEALL { get; set; }
+        public byte[] RIGHTIMAGEALL { get; set; }
+        public byte[] STATICIMAGE { get; set; }
+        /// <summary>
+        /// TDATE is the only non-binary column besides SCANID. Every image property is a byte
+        /// array.
+        /// </summary>
+        public Nullable<System.DateTime> TDATE { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+namespace obdavio.entity.products
+{
+    using System;
+    
+    public partial class SPSETTINGSSELECTONE_Result
+    {
+        /// <summary>
+        /// Same columns as the all-settings row. A column added to one settings procedure must be
+        /// added to its class separately.
+        /// </summary>
+        public Nullable<int> ID { get; set; }
+        public string DOCTORID { get; set; }
+        public Nullable<short> LENGTHUNIT { get; set; }
+        public Nullable<short> WEIGHTUNIT { get; set; }
+        public Nullable<short> SHOESIZEUNIT { get; set; }
+        public Nullable<short> HASVOICE { get; set; }
+        public Nullable<short> SCANAUTOSAVE { get; set; }
+        public Nullable<short> DOSTATIC { get; set; }
+        public Nullable<short> DOPOSTURAL { get; set; }
+        public Nullable<short> RTSPEED { get; set; }
+        public Nullable<short> PATIENTSORTMODE { get; set; }
+        public Nullable<short> PATIENTINFOOPTION { get; set; }
+        public Nullable<short> ARCHITECHDEFAULTVIEW { get; set; }
+        public Nullable<short> SHOWNAVIGATIONPANE { get; set; }
+        public Nullable<short> HASGAITSCAN { get; set; }
+        public Nullable<short> HASARCHITECH { get; set; }
+        /// <summary>
+        /// Text setting, unlike the short codes around it.
+        /// </summary>
+        public string RESOURCEDISPLAYORDER { get; set; }
+        public Nullable<short> ISSHOWADDMODSINONEVIEW { get; set; }
+        public Nullable<System.DateTime> CREATEDDATE { get; set; }
+        public Nullable<short> DELETIONCODE { get; set; }
+        public Nullable<short> PROMPTONEXIT { get; set; }
+    }
+}

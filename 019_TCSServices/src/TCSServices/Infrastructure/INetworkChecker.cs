@@ -1,0 +1,7 @@
+namespace TCSServices.Infrastructure
+{
+    public interface INetworkChecker
+    {
+        bool IsOnline { get; }
+    }
+}

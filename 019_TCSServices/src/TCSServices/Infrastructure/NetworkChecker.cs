@@ -1,0 +1,10 @@
+namespace TCSServices.Infrastructure
+{
+    public class NetworkChecker : INetworkChecker
+    {
+        public bool IsOnline
+        {
+            get { return NetworkingHelper.IsInternetConnected; }
+        }
+    }
+}

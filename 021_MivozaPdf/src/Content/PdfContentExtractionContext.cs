@@ -1,0 +1,55 @@
+using Mivoza.Pdf.Pcl;
+namespace Mivoza.Pdf.Content
+{
+    /// <summary>
+    /// Each instance owns its own text and search contexts, created once in the constructor and
+    /// never replaced.
+    /// </summary>
+    public class PdfContentExtractionContext
+    {
+        private ToolbarToken textContext;
+        private GroupLoader searchContext;
+
+        //
+        // Summary:
+        //     Creates a new instance of PdfContentExtractionContext.
+        public PdfContentExtractionContext()
+        {
+            textContext = new ToolbarToken(null);
+            searchContext = new GroupLoader(null);
+        }
+
+        internal ToolbarToken SelectResource
+        {
+            get
+            {
+                return textContext;
+            }
+        }
+
+        //
+        // Summary:
+        //     Gets/sets the text extraction options.
+        public PdfTextExtractionOptions TextExtractionOptions
+        {
+            // The options live in the text context, so reading and writing here changes that
+            // context directly.
+            get
+            {
+                return textContext.RebuildToolbox;
+            }
+            set
+            {
+                textContext.RebuildToolbox = value;
+            }
+        }
+
+        internal GroupLoader SearchContext
+        {
+            get
+            {
+                return searchContext;
+            }
+        }
+    }
+}

@@ -1,0 +1,202 @@
+using System.ComponentModel;
+using System.Collections.Generic;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Core.Cos
+{
+    /// <summary>
+    /// Stream object: a dictionary followed by raw data, written with a /Length computed at save
+    /// time.
+    /// </summary>
+    public class PdfCosStream : PdfCosDictionaryContainer
+    {
+        private bool generatorList;
+        private bool namesEnabled;
+        private long cancelHeader;
+        private PdfStream currentMessage;
+
+        #region Public constructors
+        public PdfCosStream()
+        {
+        }
+
+        internal PdfCosStream(Dictionary<PdfCosName, PdfCosObject> rootCaption)
+            : base(rootCaption)
+        {
+        }
+
+        #endregion Constructors
+        internal bool ClonePath
+        {
+            get { return generatorList; }
+            set { generatorList = value; }
+        }
+
+        internal bool ReplaceDisk
+        {
+            get { return namesEnabled; }
+            set { namesEnabled = value; }
+        }
+
+        internal long ViewWindow
+        {
+            get { return cancelHeader; }
+            set { cancelHeader = value; }
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public PdfStream InternalStream
+        {
+            get { return currentMessage; }
+            set { currentMessage = value; }
+        }
+
+        /// <summary>
+        /// Get stream that is automatically decoded using known filters.
+        /// </summary>
+        public PdfStream DecodedStream
+        {
+            get
+            {
+                // The clone is read while the original position is saved and restored only when
+                // ReplaceDisk is set; otherwise reading starts at 0.
+                PdfStream resultStream = this.currentMessage.Clone();
+                if (!namesEnabled)
+                {
+                    resultStream.Position = 0;
+                }
+                // /Filter and /DecodeParms may each be one item or an array, so both are
+                // normalized to arrays.
+                PdfCosArray filters = this[PdfNames.Filter] as PdfCosArray;
+
+                PdfCosName tmpName;
+                if (filters == null)
+                {
+                    filters = new PdfCosArray();
+                    tmpName = this[PdfNames.Filter] as PdfCosName;
+                    if (tmpName != null)
+                    {
+                        filters.Add(tmpName);
+                    }
+                }
+                PdfCosArray parms = this[PdfNames.DecodeParms] as PdfCosArray;
+                PdfCosDictionary tmpDict;
+                if (parms == null)
+                {
+                    tmpDict = this[PdfNames.DecodeParms] as PdfCosDictionary;
+                    if (tmpDict != null)
+                    {
+                        parms = new PdfCosArray();
+                        parms.Add(tmpDict);
+                    }
+                }
+
+                if (parms == null)
+                {
+                    parms = new PdfCosArray();
+                }
+
+                int i;
+                // Padding with nulls, one per filter, gives every filter an entry even when
+                // parameters are missing.
+                for (i = 0; i < filters.Length; i++)
+                {
+                    parms.Add(PdfCosNull.ExtractActivator);
+                }
+
+                string filterName;
+                for (i = 0; i < filters.Length; i++)
+                {
+                    filterName = (filters[i] as PdfCosName).Value;
+                    if (filterName == "/DCTDecode")
+                    {
+                        // DCTDecode is passed the stream itself instead of a parameter dictionary.
+                        parms[i] = this;
+                    }
+                }
+                if (namesEnabled)
+                {
+                    resultStream.Position = currentMessage.Position;
+                }
+                var tmpResult = AssistantDesigner.DeployBookmark(resultStream, filters as PdfCosArray, parms as PdfCosArray, namesEnabled);
+                if (namesEnabled)
+                {
+                    currentMessage.Position = resultStream.Position;
+                }
+                return tmpResult;
+            }
+        }
+
+        /// <summary>
+        /// Get or set raw stream data.
+        /// </summary>
+        public byte[] Stream
+        {
+            get
+            {
+                if (currentMessage == null)
+                {
+                    return null;
+                }
+                // Throws a cast error when the stream is not a PdfBlockStream.
+                return (currentMessage as PdfBlockStream).DeploySymbol();
+            }
+            set
+            {
+                if (value != null)
+                {
+                    currentMessage = new PdfBlockStream();
+                    currentMessage.Write(value, 0, value.Length);
+                }
+                else
+                {
+                    currentMessage = null;
+                }
+            }
+        }
+
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                                        "{0} {1} obj\r\n{2}\r\nstream\r\n...\r\nendstream\r\nendobj",
+                                        NavigatePane,
+                                        ListStub,
+                                        base.ToString());
+        }
+            
+        internal override void SearchServer(Mivoza.Pdf.Pcl.SelectionTable rootCaption, long generatorHeader)
+        {
+            if (BuildGroup || !rootCaption.BuildEditor)
+            {
+                if (rootCaption.SearchPath != saveContextID)
+                {
+                    saveContextID = rootCaption.SearchPath;
+                    PdfStream tmpStream = currentMessage;
+                    if (tmpStream != null)
+                    {
+                        // The data is rewound and passed through ShowRegistry with this object's
+                        // number. /Length is set before the dictionary is written so that it
+                        // records the length of the transformed data.
+                        tmpStream.Position = 0;
+                        tmpStream = rootCaption.ProcessProject.ShowRegistry(tmpStream, (int)this.NavigatePane, 0) as PdfStream;
+                        this["/Length"] = new PdfCosNumber(tmpStream.Length);
+                    }
+                    rootCaption.CloneReference[this.NavigatePane] = rootCaption.ListDeployment.Position;
+                    BuilderProvider.ListDeployment(rootCaption.ListDeployment, new long[] { this.NavigatePane });
+                    BuilderProvider.SearchContext(rootCaption.ListDeployment, "0 obj\n");
+                    this.UpdateAssembly(rootCaption, this.NavigatePane);
+
+                    if (tmpStream != null)
+                    {
+                        BuilderProvider.SearchContext(rootCaption.ListDeployment, "\nstream\n");
+                        tmpStream.WriteTo(rootCaption.ListDeployment);
+                        BuilderProvider.SearchContext(rootCaption.ListDeployment, "\nendstream");
+                    }
+                    BuilderProvider.SearchContext(rootCaption.ListDeployment, "\nendobj\n");
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System.IO;
+using Mivoza.Pdf.Core.Cos;
+
+
+namespace Mivoza.Pdf.Core.Security
+{
+    /// <summary>
+    /// Provides basic security functionality for documents.
+    /// </summary>
+    public abstract class PdfSecurityHandler
+    {
+        public PdfSecurityHandler()
+        {
+
+        }
+
+        /// <summary>
+        /// Every member defaults to a no-op or null. Derived handlers supply the actual protection.
+        /// </summary>
+        internal virtual void RemovePciture() { }
+
+        internal virtual byte[] ShowRegistry(byte[] input, int inOff, int len)
+        {
+            return null;
+        }
+
+        internal virtual byte[] CheckPage(byte[] input, int inOff, int len)
+        {
+            return null;
+        }
+
+        internal virtual void SearchServer(int value, int objectNumber)
+        {
+
+        }
+
+        internal virtual void JoinQueue(byte[] string1, int offset, int length, Stream outStream)
+        {
+            // By default the bytes are written unchanged. Handlers that encrypt override this to
+            // transform them first.
+            outStream.Write(string1, offset, length);
+        }
+
+        internal virtual void ConnectFunction(Stream document)
+        {
+            
+        }
+
+        internal virtual Stream ShowRegistry(Stream inputStream, int len, int objectNumber)
+        {
+            return null;
+        }
+
+        internal virtual Stream CheckPage(Stream inputStream, int len, int objectNumber)
+        {
+            return null;
+        }
+
+        internal virtual PdfCosDictionaryContainer DisableComponent()
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,412 @@
+using System;
+using Mivoza.Pdf.Graphics;
+
+namespace Mivoza.Pdf.FlowDocument
+{
+    /// <summary>
+    /// Represents form XObject content.
+    /// </summary>
+    public class PdfFlowFormXObjectContent : PdfFlowContent
+    {
+        /// <summary>
+        /// Never null after construction; the constructor rejects a null form.
+        /// </summary>
+        PdfFormXObject m_formXObject;
+        double m_width = 0d;
+        double m_height = 0;
+        bool m_sizeIsRelativeToAvailableSpace;
+        PdfGraphicAlign m_horizontalAlign;
+        PdfGraphicAlign m_verticalAlign;
+
+        /// <summary>
+        /// Counts measuring passes since the last reset. Only the first pass can report that the
+        /// content does not fit, so a caller that skips AddServer gets a fit on every later pass.
+        /// </summary>
+        int m_drawCounter;
+
+        /// <summary>
+        /// 1 when the content fits the offered rectangle, -1 when it does not; holds the outcome of
+        /// the most recent PublishAssistant call.
+        /// </summary>
+        int m_drawResult;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Mivoza.Pdf.FlowDocument.PdfFlowFormXObjectContent"/> class.
+        /// </summary>
+        /// <param name="formXObject">The form XObject.</param>
+        /// <exception cref="System.ArgumentNullException">image</exception> 
+        public PdfFlowFormXObjectContent(PdfFormXObject formXObject)
+            : this(formXObject, 0, 0)
+        {
+
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Mivoza.Pdf.FlowDocument.PdfFlowFormXObjectContent"/> class.
+        /// </summary>
+        /// <param name="formXObject">The form XObject.</param>
+        /// <param name="width">The width</param>
+        /// <param name="height">The height.</param>
+        public PdfFlowFormXObjectContent(PdfFormXObject formXObject, double width, double height)
+        {
+            if (formXObject == null)
+            {
+                throw new ArgumentNullException("image");
+            }
+
+            m_formXObject = formXObject;
+            m_width = width;
+            m_height = height;
+
+            m_drawCounter = 0;
+
+            m_sizeIsRelativeToAvailableSpace = false;
+            m_horizontalAlign = PdfGraphicAlign.Near;
+            m_verticalAlign = PdfGraphicAlign.Near;
+        }
+
+        /// <summary>
+        /// Size is relative to avaliable space.
+        /// </summary>
+        public bool SizeIsRelativeToAvailableSpace
+        {
+            get
+            {
+                return m_sizeIsRelativeToAvailableSpace;
+            }
+
+            set
+            {
+                m_sizeIsRelativeToAvailableSpace = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the width.
+        /// </summary>
+        /// <exception cref="System.ArgumentException">Width</exception> 
+        public double FormXObjectWidth
+        {
+            get
+            {
+                return m_width;
+            }
+
+            set
+            {
+                if (value < 0)
+                {
+                    throw new ArgumentOutOfRangeException("FormXObjectWidth");
+                }
+
+                m_width = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the height.
+        /// </summary>
+        /// <exception cref="System.ArgumentException">Height</exception> 
+        public double FormXObjectHeight
+        {
+            get
+            {
+                return m_height;
+            }
+
+            set
+            {
+                if (value < 0)
+                {
+                    throw new ArgumentOutOfRangeException("FormXObjectHeight");
+                }
+
+                m_height = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the horizontal align.
+        /// </summary>
+        public PdfGraphicAlign HorizontalAlign
+        {
+            get
+            {
+                return m_horizontalAlign;
+            }
+
+            set
+            {
+                m_horizontalAlign = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the vertical align.
+        /// </summary>
+        public PdfGraphicAlign VerticalAlign
+        {
+            get
+            {
+                return m_verticalAlign;
+            }
+
+            set
+            {
+                m_verticalAlign = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets the height of the content.
+        /// </summary>
+        /// <param name="width">The width.</param>
+        /// <returns></returns>
+        public override double GetContentHeight(double width)
+        {
+            // The height is cached per width, so a second call with the same width does no layout.
+            // Later changes to size, margins or alignment are not seen until a different width is
+            // passed.
+            if (widthForContentHeight != width)
+            {
+                widthForContentHeight = width;
+
+                double outputHeight = 0;
+                // Slot 0 holds the form itself, slot 1 adds the inner margins, slot 2 adds the
+                // outer margins as well.
+                PdfVisualRectangle[] bounds = { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
+                AddServer();
+                // The huge height stands in for unlimited vertical space, so the height test
+                // cannot fail. The reported height is taken from the outer bounds, not from the
+                // ref output.
+                PublishAssistant(0, 0, width, 999999999d, bounds, ref outputHeight);
+                // Resets the counter so the next real layout pass counts as a first pass again.
+                m_drawCounter = 0;
+                contentHeight = bounds[2].Height;
+            }
+
+            return contentHeight;
+        }
+
+        /// <summary>
+        /// Checks whether the content fits in the given area.
+        /// </summary>
+        /// <param name="drawWidth">Width of the draw.</param>
+        /// <param name="drawHeight">Height of the draw.</param>
+        /// <returns>The content in the first slot if it fits, otherwise in the second slot.</returns>
+        internal override PdfFlowContent[] CloneFile(double drawWidth, double drawHeight)
+        {
+            PdfFlowContent[] result = new PdfFlowContent[2];
+
+            double outputHeight = 0;
+            PdfVisualRectangle[] bounds = { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
+
+            AddServer();
+
+            // Measures at the origin; only the fit result is used and the bounds are thrown away.
+            int fitResult = PublishAssistant(0, 0, drawWidth, drawHeight, bounds, ref outputHeight);
+
+            m_drawCounter = 0;
+
+            // The content is never split. It is placed whole in the fitting slot or pushed whole
+            // to the remainder slot.
+            if (fitResult == 1)
+            {
+                result[0] = this;
+                result[1] = null;
+            }
+            else
+            {
+                result[0] = null;
+                result[1] = this;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Resets the draw counter.
+        /// </summary>
+        internal override void AddServer()
+        {
+            m_drawCounter = 0;
+        }
+
+        /// <summary>
+        /// Gets the size.
+        /// </summary>
+        /// <param name="drawWidth">Width of the draw.</param>
+        /// <param name="drawHeight">Height of the draw.</param>
+        /// <param name="maxRectangleWidth">Width of the max rectangle.</param>
+        /// <param name="maxRectangleHeight">Height of the max rectangle.</param>
+        /// <param name="bounds">The bounds.</param>
+        /// <param name="contentHeight">Height of the content.</param>
+        /// <returns></returns>
+        internal override int PublishAssistant(double drawWidth, double drawHeight, double maxRectangleWidth, double maxRectangleHeight, PdfVisualRectangle[] bounds, ref double contentHeight)
+        {
+            PdfPoint location = new PdfPoint();
+            PdfSize size = new PdfSize();
+
+            PdfPoint innerLocation = new PdfPoint();
+            PdfSize innerSize = new PdfSize();
+
+            contentHeight = 0;
+            m_drawCounter++;
+
+            // Aspect ratio of the form. A zero form height gives an infinite or NaN ratio and a
+            // distorted derived size.
+            double ratio = m_formXObject.Width / m_formXObject.Height;
+
+            // Zero for both means natural size. When relative sizing is on, the values are
+            // percentages of the offered rectangle: 25 for height on a 800-high area gives 200.
+            if (m_width == 0 && m_height == 0)
+            {
+                size.Width = m_formXObject.Width;
+                size.Height = m_formXObject.Height;
+            }
+            else
+            {
+                if (m_sizeIsRelativeToAvailableSpace)
+                {
+                    size.Width = maxRectangleWidth * m_width / 100d;
+                    size.Height = maxRectangleHeight * m_height / 100d;
+                }
+                else
+                {
+                    size.Width = m_width;
+                    size.Height = m_height;
+                }
+
+                // A missing dimension keeps the aspect ratio: height 150 with ratio 2 gives width
+                // 300.
+                if (m_height == 0)
+                {
+                    size.Height = size.Width / ratio;
+                }
+                else if (m_width == 0)
+                {
+                    size.Width = size.Height * ratio;
+                }
+            }
+
+            m_drawResult = 1;
+
+            // Width must fit with all four horizontal margins. Height only counts the top margins,
+            // so bottom margins may run past the area.
+            if (size.Width + InnerMargins.Left + InnerMargins.Right + OuterMargins.Left + OuterMargins.Right > maxRectangleWidth)
+            {
+                if (m_drawCounter == 1)
+                {
+                    m_drawResult = -1;
+                }
+            }
+            else if (size.Height + InnerMargins.Top + OuterMargins.Top > maxRectangleHeight && m_drawCounter == 1)
+            {
+                m_drawResult = -1;
+            }
+
+            // When the content does not fit, the locations and inner size stay zero, and the
+            // bounds below describe an empty rectangle at the draw origin.
+            if (m_drawResult == 1)
+            {
+                innerSize.Width = size.Width + InnerMargins.Left + InnerMargins.Right;
+                innerSize.Height = size.Height + InnerMargins.Top + InnerMargins.Bottom;
+
+                switch (m_horizontalAlign)
+                {
+                    case PdfGraphicAlign.Near:
+                        location.X = OuterMargins.Left + InnerMargins.Left;
+
+                        break;
+                    case PdfGraphicAlign.Center:
+                        // Centres on the whole width without margins. It is pulled back to the
+                        // left margins when the content is wider than the space between them.
+                        location.X = (maxRectangleWidth - size.Width) / 2;
+
+                        if (location.X < InnerMargins.Left + OuterMargins.Left)
+                        {
+                            location.X = InnerMargins.Left + OuterMargins.Left;
+                        }
+
+                        break;
+                    case PdfGraphicAlign.Far:
+                        location.X = maxRectangleWidth - size.Width - InnerMargins.Right - OuterMargins.Right;
+
+                        break;
+                }
+
+                switch (m_verticalAlign)
+                {
+                    case PdfGraphicAlign.Near:
+                        {
+                            location.Y = OuterMargins.Top + InnerMargins.Top;
+                            contentHeight = size.Height + InnerMargins.Top + InnerMargins.Bottom + OuterMargins.Top + OuterMargins.Bottom;
+                        }
+
+                        break;
+                    case PdfGraphicAlign.Center:
+                        {
+                            location.Y = (maxRectangleHeight - size.Height) / 2;
+                            if (location.Y < InnerMargins.Top + OuterMargins.Top)
+                            {
+                                location.Y = InnerMargins.Top + OuterMargins.Top;
+                            }
+                            contentHeight = maxRectangleHeight;
+                        }
+
+                        break;
+                    case PdfGraphicAlign.Far:
+                        location.Y = maxRectangleHeight - size.Height - InnerMargins.Bottom - OuterMargins.Bottom;
+                        contentHeight = maxRectangleHeight;
+
+                        break;
+                }
+
+                innerLocation.X = location.X - InnerMargins.Left;
+                innerLocation.Y = location.Y - InnerMargins.Top;
+            }
+
+            // drawWidth and drawHeight act as the X and Y offset of the area, not as sizes.
+            bounds[0].Left = drawWidth + location.X;
+            bounds[0].Top = drawHeight + location.Y;
+            bounds[0].Width = size.Width;
+            bounds[0].Height = size.Height;
+
+            bounds[1].Left = drawWidth + innerLocation.X;
+            bounds[1].Top = drawHeight + innerLocation.Y;
+            bounds[1].Width = innerSize.Width;
+            bounds[1].Height = innerSize.Height;
+
+            bounds[2].Left = drawWidth + innerLocation.X - OuterMargins.Left;
+            bounds[2].Top = drawHeight + innerLocation.Y - OuterMargins.Top;
+            bounds[2].Width = innerSize.Width + OuterMargins.Left + OuterMargins.Right;
+            bounds[2].Height = innerSize.Height + OuterMargins.Top + OuterMargins.Bottom;
+
+            return m_drawResult;
+        }
+
+        /// <summary>
+        /// Draws the content.
+        /// </summary>
+        /// <param name="graphics">The graphics.</param>
+        /// <param name="drawX">The draw X.</param>
+        /// <param name="drawY">The draw Y.</param>
+        /// <param name="drawWidth">Width of the draw.</param>
+        /// <param name="drawHeight">Height of the draw.</param>
+        /// <param name="bounds">The bounds.</param>
+        internal override void CleanTemplate(PdfGraphics graphics, double drawX, double drawY, double drawWidth,
+            double drawHeight, PdfVisualRectangle[] bounds)
+        {
+            // The background fills the inner bounds, which include the inner margins but not the
+            // outer ones, and is drawn first so the form lies on top.
+            if (Background != null)
+            {
+                graphics.DrawRectangle(Background, bounds[1].Left, bounds[1].Top, bounds[1].Width, bounds[1].Height);
+            }
+
+            // The form is stretched to the computed size, so a size that ignores the ratio
+            // distorts it.
+            graphics.DrawFormXObject(m_formXObject, bounds[0].Left, bounds[0].Top, bounds[0].Width, bounds[0].Height);
+        }
+    }
+}

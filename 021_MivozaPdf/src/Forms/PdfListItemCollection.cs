@@ -1,0 +1,118 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using System.Collections.ObjectModel;
+
+namespace Mivoza.Pdf.Forms
+{
+    /// <summary>
+    /// Keeps the field's Opt array in step with the collection; each entry is written as a [value,
+    /// name] pair at the same index.
+    /// </summary>
+    public class PdfListItemCollection : Collection<PdfListItem>
+    {
+        private PdfListField field;
+        private bool readOnly;
+
+        #region internal PdfListItemCollection (PdfListField field)
+
+        internal PdfListItemCollection (PdfListField field)
+        {
+            this.field = field;
+        }
+
+        #endregion internal PdfListItemCollection (PdfListField field)
+
+        #region internal bool SelectResource
+
+        /// <summary>
+        /// When set, edits change only the in-memory list and leave Opt untouched, so items can be
+        /// loaded from an existing Opt without duplicating it.
+        /// </summary>
+        internal bool SelectResource
+        {
+            get
+            {
+                return readOnly;
+            }
+
+            set
+            {
+                readOnly = value;
+            }
+        }
+
+        #endregion internal bool SelectResource
+
+        #region protected override void InsertItem (int index, PdfListItem newItem)
+
+        protected override void InsertItem (int index, PdfListItem newItem)
+        {
+            if (!readOnly)
+            {
+                // Assumes the field dictionary already holds an Opt array; without one this
+                // throws.
+                var opt = field.DeploySymbol[PdfNames.Opt] as PdfCosArray;
+                var writeDevice = new PdfCosArray ();
+
+                writeDevice.Add (new PdfCosString (newItem.Value));
+                writeDevice.Add (new PdfCosString (newItem.Name));
+
+                // Opt is changed before the base list so both hold the entry at the same index.
+                opt.Insert (index, writeDevice);
+            }
+
+            base.InsertItem (index, newItem);
+        }
+
+        #endregion protected override void InsertItem (int index, PdfListItem newItem)
+
+        #region protected override void SetItem (int index, PdfListItem newItem)
+
+        protected override void SetItem (int index, PdfListItem newItem)
+        {
+            if (!readOnly)
+            {
+                var opt = field.DeploySymbol[PdfNames.Opt] as PdfCosArray;
+                var writeDevice = new PdfCosArray ();
+
+                writeDevice.Add (new PdfCosString (newItem.Value));
+                writeDevice.Add (new PdfCosString (newItem.Name));
+
+                opt [index] = writeDevice;
+            }
+
+            base.SetItem (index, newItem);
+        }
+
+        #endregion protected override void SetItem (int index, PdfListItem newItem)
+
+        #region protected override void RemoveItem (int index)
+
+        protected override void RemoveItem (int index)
+        {
+            if (!readOnly)
+            {
+                var opt = field.DeploySymbol[PdfNames.Opt] as PdfCosArray;
+                opt.RemoveAt (index);
+            }
+
+            base.RemoveItem (index);
+        }
+
+        #endregion protected override void RemoveItem (int index)
+
+        #region protected override void ClearItems ()
+
+        /// <summary>
+        /// Clears Opt even when the read-only flag is set, unlike insert, set and remove.
+        /// </summary>
+        protected override void ClearItems ()
+        {
+            var opt = field.DeploySymbol[PdfNames.Opt] as PdfCosArray;
+            opt.Clear ();
+            base.ClearItems ();
+        }
+
+        #endregion protected override void ClearItems ()
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+    /// <summary>
+    /// Opens a marked-content sequence that carries both a tag and a property list.
+    /// </summary>
+    public class PdfBeginMarkedContentPropertyListOperator : PdfContentStreamOperator
+    {
+        public PdfBeginMarkedContentPropertyListOperator()
+            : base(PdfContentStreamOperatorType.BeginMarkedContentPropertyList)
+        {
+        }
+
+        public PdfBeginMarkedContentPropertyListOperator(PdfCosName tag, PdfCosObject properties):
+            base(PdfContentStreamOperatorType.BeginMarkedContentPropertyList)
+        {
+            m_tag = tag;
+            m_properties = properties;
+        }
+
+        public PdfCosName Tag
+        {
+            get { return m_tag; }
+
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("Tag");
+                }
+
+                m_tag = value;
+            }
+        }
+
+        public PdfCosObject Properties
+        {
+            get { return m_properties; }
+
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("Properties");
+                }
+
+                // A property list is either a name for a resource entry or an inline dictionary;
+                // other COS types are rejected.
+                if (value.Type != PdfCosObjectType.Name && value.Type != PdfCosObjectType.Dictionary)
+                {
+                    throw new ArgumentOutOfRangeException("Properties", "Properties must be either a COS name or a COS dictionary.");
+                }
+
+                m_properties = value;
+            }
+        }
+
+        internal override void UncheckAssembly(Stream stream)
+        {
+            // Operands are written in the order tag, then properties, each followed by a space,
+            // ahead of the keyword.
+            if (m_tag != null)
+            {
+                BuilderProvider.SearchContext(stream, m_tag.Value);
+                stream.WriteByte(PdfSpecialChars.Space);
+            }
+
+            if (m_properties != null)
+            {
+                // The properties object is serialised through a fresh COS writer on the same
+                // stream.
+                var cosWriter = new SelectionTable(0, stream, new DeploymentOptions(), false);
+
+                m_properties.SearchServer(cosWriter, 0);
+
+                stream.WriteByte(PdfSpecialChars.Space);
+            }
+
+            base.UncheckAssembly(stream);
+        }
+
+        PdfCosName m_tag;
+
+        PdfCosObject m_properties;
+    }
+}

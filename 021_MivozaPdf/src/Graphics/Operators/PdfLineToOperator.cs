@@ -1,0 +1,44 @@
+using System.IO;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+    /// <summary>
+    /// Appends a straight segment from the current point to (X, Y).
+    /// </summary>
+    public class PdfLineToOperator : PdfContentStreamOperator
+    {
+        public PdfLineToOperator() : base(PdfContentStreamOperatorType.LineTo)
+        {
+        }
+
+        public PdfLineToOperator(double x, double y) : base(PdfContentStreamOperatorType.LineTo)
+        {
+            m_x = x;
+            m_y = y;
+        }
+
+        public double X
+        {
+            get { return m_x; }
+            set { m_x = value; }
+        }
+
+        public double Y
+        {
+            get { return m_y; }
+            set { m_y = value; }
+        }
+
+        internal override void UncheckAssembly(Stream stream)
+        {
+            BuilderProvider.SearchPath(stream, m_x, m_y);
+
+            base.UncheckAssembly(stream);
+        }
+
+        double m_x;
+
+        double m_y;
+    }
+}

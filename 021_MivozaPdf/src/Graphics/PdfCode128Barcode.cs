@@ -1,0 +1,450 @@
+using System;
+using System.Linq;
+using System.Text;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+	/// <summary>
+	/// Represents the PDF Code128 mixed barcode.
+	/// </summary>
+	public class PdfCode128Barcode:
+		Pdf1DBarcode
+	{
+
+		/// <summary>
+		/// Indicate whether barcode is mixed or single chars pairs
+		/// </summary>
+		protected bool isMixedBarcode;
+		/// <summary>
+		/// offset between the check sum key and the check sum value
+		/// </summary>
+		int checkSumKeyOffset;
+
+		/// <summary>
+		/// Initialize a new instance of the PdfCode128Barcode class.
+		/// </summary>
+		public PdfCode128Barcode() {
+			QuietZones.Left = QuietZones.Right = 10d;
+			isMixedBarcode = true;
+		}
+
+		/// <summary>
+		/// Initialize a new instance of the PdfCode128Barcode class.
+		/// </summary>
+		/// <param name="data">The data to encode.</param>
+		public PdfCode128Barcode(string data) {
+			this.Data = data;
+		}
+
+		/// <summary>
+		/// initializes default values
+		/// </summary>
+		protected override void Initialize() {
+			// Subset A's Initialize sets its own start symbol after calling this one, so this stop
+			// key is shared and kept by the A variant.
+			stopSymbol = (char)255;
+			allowedSymbols = "\0\x0001\x0002\x0003\x0004\x0005\x0006\x0007\b\t\n\v\f\r\x000e\x000f\x0010\x0011\x0012\x0013\x0014\x0015\x0016\x0017\x0018\x0019\x001a\x001b\x001c\x001d\x001e\x001f !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~\x007Fðñòóô";
+			intercharacterGapSize = 0d;
+
+			// The check symbol is computed but not printed by default, so the readable text under
+			// the bars matches the input.
+			enableCheckSum = true;
+			showCheckSum = false;
+		}
+
+		/// <summary>
+		/// Gets the check sum symbol
+		/// </summary>
+		/// <returns></returns>
+		protected internal override char[] GetCheckSumSymbols() {
+			// Returning null, not an empty array, is how a disabled check sum is signalled to the
+			// caller.
+			if(enableCheckSum) {
+				// Rebuilding the encoded data also clears and refills parentOutput and resets
+				// checkSumKeyOffset, so the lookups below see this call's table.
+				var encodedData = this.GetDataToEncode(this.data);
+				//making check sum
+				var queue = parentOutput[startSymbol];
+				var checkSum = queue.UncheckNode;
+
+				for(var i = 0; i < encodedData.Length; i++) {
+					queue = parentOutput[encodedData[i]];
+
+					if(queue != null) {
+						// Weights run from 1 for the first encoded symbol, with the start symbol
+						// unweighted. Example: start value 104, then values 33 and 34 give 104 +
+						// 33 + 68 = 205, and 205 % 103 = 102.
+						checkSum += queue.UncheckNode * (i + 1);
+					}
+				}
+
+				checkSum %= 103;
+
+				char symbol = default(char);
+				if(isMixedBarcode) {
+					// In the mixed variant the check symbol sits under a key moved by multiples of
+					// 256, so the same offset recorded during encoding is added back here.
+					symbol = (char)(checkSum + checkSumKeyOffset);
+				} else {
+					symbol = this.GetSymbolByValue(checkSum);
+				}
+
+				return new char[] { symbol };
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Generates data to encode
+		/// </summary>
+		/// <param name="originalData"></param>
+		/// <returns></returns>
+		protected override string GetDataToEncode(string originalData) {
+			// The running sum here mirrors GetCheckSumSymbols, so both must use the same start
+			// value and weights.
+			var checkSum = 0;
+			Pdf.Pcl.BitmapQueue queue = null;
+
+			// Each call rebuilds the key-to-pattern table from scratch; keys from an earlier
+			// string must not leak into this one.
+			parentOutput.Clear();
+
+			var wrapperA = new PdfCode128ABarcode();
+			var wrapperB = new PdfCode128BBarcode();
+			var wrapperC = new PdfCode128CBarcode();
+
+			// Empty input still yields a start, check and stop symbol, all taken from subset A,
+			// with nothing between them.
+			if(string.IsNullOrEmpty(originalData)) {
+				startSymbol = wrapperA.wrapperCount;
+				parentOutput[wrapperA.wrapperCount] = wrapperA.ReplaceQueue[wrapperA.wrapperCount];
+				stopSymbol = wrapperA.generatorList;
+				parentOutput[wrapperA.generatorList] = wrapperA.ReplaceQueue[wrapperA.generatorList];
+				parentOutput[(char)0] = wrapperA.ReplaceQueue[(char)0];
+
+				return "";
+			}
+			// A single character gets subset A if A holds it, otherwise subset B. It is returned
+			// unchanged, since one character never needs a key moved aside.
+			if(originalData.Length == 1) {
+				if(wrapperA.OrderWindow.IndexOf(originalData[0]) != -1) {
+					checkSum = 103;
+					startSymbol = wrapperA.wrapperCount;
+					parentOutput[wrapperA.wrapperCount] = wrapperA.ReplaceQueue[wrapperA.wrapperCount];
+					stopSymbol = wrapperA.generatorList;
+					parentOutput[wrapperA.generatorList] = wrapperA.ReplaceQueue[wrapperA.generatorList];
+					parentOutput[originalData[0]] = wrapperA.ReplaceQueue[originalData[0]];
+					queue = wrapperA.ReplaceQueue[originalData[0]];
+					// Start value plus the one character at weight 1, reduced modulo 103.
+					checkSum = (checkSum + queue.UncheckNode) % 103;
+					var symbol = wrapperA.GetSymbolByValue(checkSum);
+					parentOutput[symbol] = wrapperA.ReplaceQueue[symbol];
+
+					return originalData;
+				} else {
+					checkSum = 104;
+					startSymbol = wrapperB.wrapperCount;
+					parentOutput[wrapperB.wrapperCount] = wrapperB.ReplaceQueue[wrapperB.wrapperCount];
+					stopSymbol = wrapperB.generatorList;
+					parentOutput[wrapperB.generatorList] = wrapperB.ReplaceQueue[wrapperB.generatorList];
+					parentOutput[originalData[0]] = wrapperB.ReplaceQueue[originalData[0]];
+					queue = wrapperB.ReplaceQueue[originalData[0]];
+					checkSum = (checkSum + queue.UncheckNode) % 103;
+					var symbol = wrapperB.GetSymbolByValue(checkSum);
+					parentOutput[symbol] = wrapperB.ReplaceQueue[symbol];
+
+					return originalData;
+				}
+			}
+
+
+			var currentWrapper = "";
+			var start = 0;
+			System.Text.StringBuilder ret = new System.Text.StringBuilder();
+
+			var coef = 1;
+			// Two leading digits start in subset C, which packs each pair of digits into one
+			// symbol.
+			if(char.IsDigit(originalData[0]) && char.IsDigit(originalData[1])) {
+				currentWrapper = "C";
+				checkSum = 105;
+				startSymbol = wrapperC.wrapperCount;
+				parentOutput[wrapperC.wrapperCount] = wrapperC.ReplaceQueue[wrapperC.wrapperCount];
+
+				// Two digits become one value from 0 to 99. Example: "42" gives 4 * 10 + 2 = 42.
+				var c3 = (char)(((originalData[0] - '0') * 10) + (originalData[1] - '0'));
+				// Keys in the table are chars, but the same char can mean different patterns in
+				// different subsets. GetFreeKey moves a repeat up by 256 until the slot is free,
+				// so each position keeps its own pattern.
+				var c2 = GetFreeKey(c3);
+				parentOutput[c2] = wrapperC.ReplaceQueue[c3];
+				ret.Append(c2);
+
+				start += 2;
+				queue = wrapperC.ReplaceQueue[c3];
+				checkSum += queue.UncheckNode * coef;
+				coef++;
+			} else if(wrapperB.OrderWindow.IndexOf(originalData[0]) != -1 && wrapperB.OrderWindow.IndexOf(originalData[1]) != -1) {
+				currentWrapper = "B";
+				checkSum = 104;
+				startSymbol = wrapperB.wrapperCount;
+				parentOutput[wrapperB.wrapperCount] = wrapperB.ReplaceQueue[wrapperB.wrapperCount];
+
+				var c2 = GetFreeKey(originalData[0]);
+				parentOutput[c2] = wrapperB.ReplaceQueue[originalData[0]];
+				ret.Append(c2);
+
+				c2 = GetFreeKey(originalData[1]);
+				parentOutput[c2] = wrapperB.ReplaceQueue[originalData[1]];
+				ret.Append(c2);
+
+				start += 2;
+				queue = wrapperB.ReplaceQueue[originalData[0]];
+				checkSum += queue.UncheckNode * coef;
+				coef++;
+				queue = wrapperB.ReplaceQueue[originalData[1]];
+				checkSum += queue.UncheckNode * coef;
+				coef++;
+			} else if(wrapperA.OrderWindow.IndexOf(originalData[0]) != -1 && wrapperA.OrderWindow.IndexOf(originalData[1]) != -1) {
+				currentWrapper = "A";
+				checkSum = 103;
+				startSymbol = wrapperA.wrapperCount;
+				parentOutput[wrapperA.wrapperCount] = wrapperA.ReplaceQueue[wrapperA.wrapperCount];
+
+				var c1 = GetFreeKey(originalData[0]);
+				parentOutput[c1] = wrapperA.ReplaceQueue[originalData[0]];
+				ret.Append(c1);
+
+				c1 = GetFreeKey(originalData[1]);
+				parentOutput[c1] = wrapperA.ReplaceQueue[originalData[1]];
+				ret.Append(c1);
+				start += 2;
+				queue = wrapperA.ReplaceQueue[originalData[0]];
+				checkSum += queue.UncheckNode * coef;
+				coef++;
+				queue = wrapperA.ReplaceQueue[originalData[1]];
+				checkSum += queue.UncheckNode * coef;
+				coef++;
+			} else if(wrapperB.OrderWindow.IndexOf(originalData[0]) != -1) {
+				currentWrapper = "B";
+				checkSum = 104;
+				startSymbol = wrapperB.wrapperCount;
+				parentOutput[wrapperB.wrapperCount] = wrapperB.ReplaceQueue[wrapperB.wrapperCount];
+				var c = GetFreeKey(originalData[0]);
+				parentOutput[c] = wrapperB.ReplaceQueue[originalData[0]];
+				ret.Append(c);
+				start++;
+				queue = wrapperB.ReplaceQueue[originalData[0]];
+				checkSum += queue.UncheckNode * coef;
+				coef++;
+			} else {
+				currentWrapper = "A";
+				checkSum = 103;
+				startSymbol = wrapperA.wrapperCount;
+				parentOutput[wrapperA.wrapperCount] = wrapperA.ReplaceQueue[wrapperA.wrapperCount];
+				var c = GetFreeKey(originalData[0]);
+				parentOutput[c] = wrapperA.ReplaceQueue[originalData[0]];
+				ret.Append(c);
+				start++;
+				queue = wrapperA.ReplaceQueue[originalData[0]];
+				checkSum += queue.UncheckNode * coef;
+				coef++;
+			}
+
+			// Each pass emits at most one data or switch symbol. After a switch, the next block
+			// for the new subset runs in the same pass or the next one.
+			while(start < originalData.Length) {
+				if(currentWrapper == "A") {
+					var dozens = 0;
+
+					while(start + dozens < originalData.Length) {
+						if(!char.IsDigit(originalData[start + dozens])) {
+							break;
+						}
+						dozens++;
+					}
+
+					// Four or more digits in a row are worth a switch to C. Fewer cost more
+					// symbols than they save.
+					if(dozens >= 4) {
+						currentWrapper = "C";
+						ret.Append((char)0xFC);
+						parentOutput[(char)0xFC] = wrapperA.ReplaceQueue[(char)0xFC];
+						queue = wrapperA.ReplaceQueue[(char)0xFC];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+						continue;
+					}
+
+					if(wrapperA.OrderWindow.IndexOf(originalData[start]) != -1) {
+						var c = GetFreeKey(originalData[start]);
+						ret.Append(c);
+						parentOutput[c] = wrapperA.ReplaceQueue[originalData[start]];
+						queue = wrapperA.ReplaceQueue[originalData[start]];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+						start++;
+					} else if(wrapperB.OrderWindow.IndexOf(originalData[start]) != -1) {
+						// When the next character also needs B, a full switch is used. A lone B
+						// character gets a one-symbol shift instead, and the subset stays A.
+						if(start + 1 < originalData.Length && wrapperB.OrderWindow.IndexOf(originalData[start + 1]) != -1) {
+							currentWrapper = "B";
+							ret.Append((char)0xFB);
+							parentOutput[(char)0xFB] = wrapperA.ReplaceQueue[(char)0xFB];
+							queue = wrapperA.ReplaceQueue[(char)0xFB];
+							checkSum += queue.UncheckNode * coef;
+							coef++;
+							continue;
+						}
+
+						// Shift and the shifted character both carry a weight, so coef advances
+						// twice.
+						ret.Append((char)0xF4);
+						parentOutput[(char)0xF4] = wrapperA.ReplaceQueue[(char)0xF4];
+						var c = GetFreeKey(originalData[start]);
+						ret.Append(c);
+						parentOutput[c] = wrapperB.ReplaceQueue[originalData[start]];
+						queue = wrapperA.ReplaceQueue[(char)0xF4];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+
+						queue = wrapperB.ReplaceQueue[originalData[start]];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+
+						start++;
+					}
+				}
+
+				if(currentWrapper == "B") {
+					var dozens = 0;
+
+					while(start + dozens < originalData.Length) {
+						if(!char.IsDigit(originalData[start + dozens])) {
+							break;
+						}
+						dozens++;
+					}
+
+					if(dozens >= 4) {
+						currentWrapper = "C";
+						ret.Append((char)0xFC);
+						parentOutput[(char)0xFC] = wrapperB.ReplaceQueue[(char)0xFC];
+						queue = wrapperB.ReplaceQueue[(char)0xFC];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+						continue;
+					}
+
+					if(wrapperB.OrderWindow.IndexOf(originalData[start]) != -1) {
+						var c = GetFreeKey(originalData[start]);
+						ret.Append(c);
+						parentOutput[c] = wrapperB.ReplaceQueue[originalData[start]];
+
+						queue = wrapperB.ReplaceQueue[originalData[start]];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+						start++;
+					} else if(wrapperA.OrderWindow.IndexOf(originalData[start]) != -1) {
+						if(start + 1 < originalData.Length && wrapperA.OrderWindow.IndexOf(originalData[start + 1]) != -1) {
+							currentWrapper = "A";
+							ret.Append((char)0xFA);
+							parentOutput[(char)0xFA] = wrapperB.ReplaceQueue[(char)0xFA];
+							queue = wrapperB.ReplaceQueue[(char)0xFA];
+							checkSum += queue.UncheckNode * coef;
+							coef++;
+							continue;
+						}
+
+						ret.Append((char)0xF4);
+						parentOutput[(char)0xF4] = wrapperB.ReplaceQueue[(char)0xF4];
+						var c = GetFreeKey(originalData[start]);
+						ret.Append(c);
+						parentOutput[c] = wrapperA.ReplaceQueue[originalData[start]];
+						queue = wrapperB.ReplaceQueue[(char)0xF4];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+
+						queue = wrapperA.ReplaceQueue[originalData[start]];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+
+						start++;
+					}
+				}
+
+				if(currentWrapper == "C") {
+					// C consumes digits only in pairs. An odd trailing digit drops through to a
+					// switch out of C.
+					if(start + 1 < originalData.Length && (char.IsDigit(originalData[start]) && char.IsDigit(originalData[start + 1]))) {
+						var c2 = (char)(((originalData[start] - '0') * 10) + (originalData[start + 1] - '0'));
+						var c1 = GetFreeKey(c2);
+						parentOutput[c1] = wrapperC.ReplaceQueue[c2];
+						ret.Append(c1);
+						start += 2;
+						queue = wrapperC.ReplaceQueue[c2];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+					} else if(start + 1 < originalData.Length && wrapperB.OrderWindow.IndexOf(originalData[start]) != -1 && wrapperB.OrderWindow.IndexOf(originalData[start + 1]) != -1) {
+						currentWrapper = "B";
+						ret.Append((char)0xFB);
+						parentOutput[(char)0xFB] = wrapperC.ReplaceQueue[(char)0xFB];
+						queue = wrapperC.ReplaceQueue[(char)0xFB];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+
+					} else if(start + 1 < originalData.Length && wrapperA.OrderWindow.IndexOf(originalData[start]) != -1 && wrapperA.OrderWindow.IndexOf(originalData[start]) != -1) {
+						currentWrapper = "A";
+						ret.Append((char)0xFA);
+						parentOutput[(char)0xFA] = wrapperC.ReplaceQueue[(char)0xFA];
+						queue = wrapperC.ReplaceQueue[(char)0xFA];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+					} else if(wrapperB.OrderWindow.IndexOf(originalData[start]) != -1) {
+						currentWrapper = "B";
+						ret.Append((char)0xFB);
+						parentOutput[(char)0xFB] = wrapperC.ReplaceQueue[(char)0xFB];
+						queue = wrapperC.ReplaceQueue[(char)0xFB];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+					} else {
+						currentWrapper = "A";
+						ret.Append((char)0xFA);
+						parentOutput[(char)0xFA] = wrapperC.ReplaceQueue[(char)0xFA];
+						queue = wrapperC.ReplaceQueue[(char)0xFA];
+						checkSum += queue.UncheckNode * coef;
+						coef++;
+					}
+				}
+
+			}
+
+			// The final modulo gives a value from 0 to 102, which serves both as the check value
+			// and as the base key for the check symbol.
+			checkSum %= 103;
+			var checkSymbol = wrapperA.GetSymbolByValue(checkSum);
+			// The check symbol may clash with a data key, so it is stored under a free key. The
+			// distance from the plain value is kept for GetCheckSumSymbols.
+			var toggledSymbol = GetFreeKey((char)checkSum);
+			checkSumKeyOffset = toggledSymbol - checkSum;
+			parentOutput[toggledSymbol] = wrapperA.ReplaceQueue[checkSymbol];
+
+			stopSymbol = wrapperA.generatorList;
+			parentOutput[wrapperA.generatorList] = wrapperA.ReplaceQueue[wrapperA.generatorList];
+			return ret.ToString();
+		}
+
+		/// <summary>
+		/// Loops until an empty slot turns up. Each step adds 256 and wraps when it passes the top
+		/// of the char range.
+		/// </summary>
+		private char GetFreeKey(char symbol) {
+			while(parentOutput[symbol] != null) {
+				symbol = (char)(symbol + 256);
+			}
+
+			return symbol;
+		}
+	}
+}

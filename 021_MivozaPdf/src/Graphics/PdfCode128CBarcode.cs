@@ -1,0 +1,238 @@
+using System.Text;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+	/// <summary>
+	/// Numeric-pair variant of the parent code: input digits are packed two per symbol, so every
+	/// symbol in the table is addressed by a char whose code equals its pair value 0..99.
+	/// </summary>
+	public class PdfCode128CBarcode : PdfCode128Barcode
+	{
+		/// <summary>
+		/// Switch symbols keyed by chars outside the 0..99 range so they cannot collide with a
+		/// digit-pair key.
+		/// </summary>
+		internal const char CodeASymbol = 'ú';
+		internal const char CodeBSymbol = 'û';
+
+		public PdfCode128CBarcode()
+		{
+		}
+
+		public PdfCode128CBarcode(string data)
+			:base(data)
+		{
+		}
+
+		/// <summary>
+		/// Replaces the parent table entries after base.Initialize has run; calling base last would
+		/// overwrite these patterns.
+		/// </summary>
+		protected override void Initialize()
+		{
+			base.Initialize();
+
+			startSymbol = 'þ';
+			// Only digits and 'ð' may appear in the raw input; the check runs on text before it is
+			// packed into pairs.
+			allowedSymbols = "0123456789ð";
+			// Each entry holds the symbol's value used by the checksum and six alternating
+			// bar/space widths; keys '\0'..'c' are the chars with codes 0..99, so (char)pairValue
+			// finds the right pattern.
+			parentOutput['\0'] = new BitmapQueue('\0', 0,   new byte[] { 2, 1, 2, 2, 2, 2 });
+			parentOutput['\u0001'] = new BitmapQueue('\u0001', 1,   new byte[] { 2, 2, 2, 1, 2, 2 });
+			parentOutput['\u0002'] = new BitmapQueue('\u0002', 2,   new byte[] { 2, 2, 2, 2, 2, 1 });
+			parentOutput['\u0003'] = new BitmapQueue('\u0003', 3,   new byte[] { 1, 2, 1, 2, 2, 3 });
+			parentOutput['\u0004'] = new BitmapQueue('\u0004', 4,   new byte[] { 1, 2, 1, 3, 2, 2 });
+			parentOutput['\u0005'] = new BitmapQueue('\u0005', 5,   new byte[] { 1, 3, 1, 2, 2, 2 });
+			parentOutput['\u0006'] = new BitmapQueue('\u0006', 6,   new byte[] { 1, 2, 2, 2, 1, 3 });
+			parentOutput['\u0007'] = new BitmapQueue('\u0007', 7,   new byte[] { 1, 2, 2, 3, 1, 2 });
+			parentOutput['\u0008'] = new BitmapQueue('\u0008', 8,   new byte[] { 1, 3, 2, 2, 1, 2 });
+			parentOutput['\t'] = new BitmapQueue('\t', 9,   new byte[] { 2, 2, 1, 2, 1, 3 });
+			parentOutput['\n'] = new BitmapQueue('\n', 10,   new byte[] { 2, 2, 1, 3, 1, 2 });
+			parentOutput['\u000B'] = new BitmapQueue('\u000B', 11,   new byte[] { 2, 3, 1, 2, 1, 2 });
+			parentOutput['\u000C'] = new BitmapQueue('\u000C', 12,   new byte[] { 1, 1, 2, 2, 3, 2 });
+			parentOutput['\r'] = new BitmapQueue('\r', 13,   new byte[] { 1, 2, 2, 1, 3, 2 });
+			parentOutput['\u000E'] = new BitmapQueue('\u000E', 14,   new byte[] { 1, 2, 2, 2, 3, 1 });
+			parentOutput['\u000F'] = new BitmapQueue('\u000F', 15,   new byte[] { 1, 1, 3, 2, 2, 2 });
+			parentOutput['\u0010'] = new BitmapQueue('\u0010', 16,   new byte[] { 1, 2, 3, 1, 2, 2 });
+			parentOutput['\u0011'] = new BitmapQueue('\u0011', 17,   new byte[] { 1, 2, 3, 2, 2, 1 });
+			parentOutput['\u0012'] = new BitmapQueue('\u0012', 18,   new byte[] { 2, 2, 3, 2, 1, 1 });
+			parentOutput['\u0013'] = new BitmapQueue('\u0013', 19,   new byte[] { 2, 2, 1, 1, 3, 2 });
+			parentOutput['\u0014'] = new BitmapQueue('\u0014', 20,   new byte[] { 2, 2, 1, 2, 3, 1 });
+			parentOutput['\u0015'] = new BitmapQueue('\u0015', 21,   new byte[] { 2, 1, 3, 2, 1, 2 });
+			parentOutput['\u0016'] = new BitmapQueue('\u0016', 22,   new byte[] { 2, 2, 3, 1, 1, 2 });
+			parentOutput['\u0017'] = new BitmapQueue('\u0017', 23,   new byte[] { 3, 1, 2, 1, 3, 1 });
+			parentOutput['\u0018'] = new BitmapQueue('\u0018', 24,   new byte[] { 3, 1, 1, 2, 2, 2 });
+			parentOutput['\u0019'] = new BitmapQueue('\u0019', 25,   new byte[] { 3, 2, 1, 1, 2, 2 });
+			parentOutput['\u001A'] = new BitmapQueue('\u001A', 26,   new byte[] { 3, 2, 1, 2, 2, 1 });
+			parentOutput['\u001B'] = new BitmapQueue('\u001B', 27,   new byte[] { 3, 1, 2, 2, 1, 2 });
+			parentOutput['\u001C'] = new BitmapQueue('\u001C', 28,   new byte[] { 3, 2, 2, 1, 1, 2 });
+			parentOutput['\u001D'] = new BitmapQueue('\u001D', 29,   new byte[] { 3, 2, 2, 2, 1, 1 });
+			parentOutput['\u001E'] = new BitmapQueue('\u001E', 30,   new byte[] { 2, 1, 2, 1, 2, 3 });
+			parentOutput['\u001F'] = new BitmapQueue('\u001F', 31,   new byte[] { 2, 1, 2, 3, 2, 1 });
+			parentOutput[' '] = new BitmapQueue(' ', 32,   new byte[] { 2, 3, 2, 1, 2, 1 });
+			parentOutput['!'] = new BitmapQueue('!', 33,   new byte[] { 1, 1, 1, 3, 2, 3 });
+			parentOutput['"'] = new BitmapQueue('"', 34,   new byte[] { 1, 3, 1, 1, 2, 3 });
+			parentOutput['#'] = new BitmapQueue('#', 35,   new byte[] { 1, 3, 1, 3, 2, 1 });
+			parentOutput['$'] = new BitmapQueue('$', 36,   new byte[] { 1, 1, 2, 3, 1, 3 });
+			parentOutput['%'] = new BitmapQueue('%', 37,   new byte[] { 1, 3, 2, 1, 1, 3 });
+			parentOutput['&'] = new BitmapQueue('&', 38,   new byte[] { 1, 3, 2, 3, 1, 1 });
+			parentOutput['\''] = new BitmapQueue('\'', 39,   new byte[] { 2, 1, 1, 3, 1, 3 });
+			parentOutput['('] = new BitmapQueue('(', 40,   new byte[] { 2, 3, 1, 1, 1, 3 });
+			parentOutput[')'] = new BitmapQueue(')', 41,   new byte[] { 2, 3, 1, 3, 1, 1 });
+			parentOutput['*'] = new BitmapQueue('*', 42,   new byte[] { 1, 1, 2, 1, 3, 3 });
+			parentOutput['+'] = new BitmapQueue('+', 43,   new byte[] { 1, 1, 2, 3, 3, 1 });
+			parentOutput[','] = new BitmapQueue(',', 44,   new byte[] { 1, 3, 2, 1, 3, 1 });
+			parentOutput['-'] = new BitmapQueue('-', 45,   new byte[] { 1, 1, 3, 1, 2, 3 });
+			parentOutput['.'] = new BitmapQueue('.', 46,   new byte[] { 1, 1, 3, 3, 2, 1 });
+			parentOutput['/'] = new BitmapQueue('/', 47,   new byte[] { 1, 3, 3, 1, 2, 1 });
+			parentOutput['0'] = new BitmapQueue('0', 48,   new byte[] { 3, 1, 3, 1, 2, 1 });
+			parentOutput['1'] = new BitmapQueue('1', 49,   new byte[] { 2, 1, 1, 3, 3, 1 });
+			parentOutput['2'] = new BitmapQueue('2', 50,   new byte[] { 2, 3, 1, 1, 3, 1 });
+			parentOutput['3'] = new BitmapQueue('3', 51,   new byte[] { 2, 1, 3, 1, 1, 3 });
+			parentOutput['4'] = new BitmapQueue('4', 52,   new byte[] { 2, 1, 3, 3, 1, 1 });
+			parentOutput['5'] = new BitmapQueue('5', 53,   new byte[] { 2, 1, 3, 1, 3, 1 });
+			parentOutput['6'] = new BitmapQueue('6', 54,   new byte[] { 3, 1, 1, 1, 2, 3 });
+			parentOutput['7'] = new BitmapQueue('7', 55,   new byte[] { 3, 1, 1, 3, 2, 1 });
+			parentOutput['8'] = new BitmapQueue('8', 56,   new byte[] { 3, 3, 1, 1, 2, 1 });
+			parentOutput['9'] = new BitmapQueue('9', 57,   new byte[] { 3, 1, 2, 1, 1, 3 });
+			parentOutput[':'] = new BitmapQueue(':', 58,   new byte[] { 3, 1, 2, 3, 1, 1 });
+			parentOutput[';'] = new BitmapQueue(';', 59,   new byte[] { 3, 3, 2, 1, 1, 1 });
+			parentOutput['<'] = new BitmapQueue('<', 60,   new byte[] { 3, 1, 4, 1, 1, 1 });
+			parentOutput['='] = new BitmapQueue('=', 61,   new byte[] { 2, 2, 1, 4, 1, 1 });
+			parentOutput['>'] = new BitmapQueue('>', 62,   new byte[] { 4, 3, 1, 1, 1, 1 });
+			parentOutput['?'] = new BitmapQueue('?', 63,   new byte[] { 1, 1, 1, 2, 2, 4 });
+			parentOutput['@'] = new BitmapQueue('@', 64,   new byte[] { 1, 1, 1, 4, 2, 2 });
+			parentOutput['A'] = new BitmapQueue('A', 65,   new byte[] { 1, 2, 1, 1, 2, 4 });
+			parentOutput['B'] = new BitmapQueue('B', 66,   new byte[] { 1, 2, 1, 4, 2, 1 });
+			parentOutput['C'] = new BitmapQueue('C', 67,   new byte[] { 1, 4, 1, 1, 2, 2 });
+			parentOutput['D'] = new BitmapQueue('D', 68,   new byte[] { 1, 4, 1, 2, 2, 1 });
+			parentOutput['E'] = new BitmapQueue('E', 69,   new byte[] { 1, 1, 2, 2, 1, 4 });
+			parentOutput['F'] = new BitmapQueue('F', 70,   new byte[] { 1, 1, 2, 4, 1, 2 });
+			parentOutput['G'] = new BitmapQueue('G', 71,   new byte[] { 1, 2, 2, 1, 1, 4 });
+			parentOutput['H'] = new BitmapQueue('H', 72,   new byte[] { 1, 2, 2, 4, 1, 1 });
+			parentOutput['I'] = new BitmapQueue('I', 73,   new byte[] { 1, 4, 2, 1, 1, 2 });
+			parentOutput['J'] = new BitmapQueue('J', 74,   new byte[] { 1, 4, 2, 2, 1, 1 });
+			parentOutput['K'] = new BitmapQueue('K', 75,   new byte[] { 2, 4, 1, 2, 1, 1 });
+			parentOutput['L'] = new BitmapQueue('L', 76,   new byte[] { 2, 2, 1, 1, 1, 4 });
+			parentOutput['M'] = new BitmapQueue('M', 77,   new byte[] { 4, 1, 3, 1, 1, 1 });
+			parentOutput['N'] = new BitmapQueue('N', 78,   new byte[] { 2, 4, 1, 1, 1, 2 });
+			parentOutput['O'] = new BitmapQueue('O', 79,   new byte[] { 1, 3, 4, 1, 1, 1 });
+			parentOutput['P'] = new BitmapQueue('P', 80,   new byte[] { 1, 1, 1, 2, 4, 2 });
+			parentOutput['Q'] = new BitmapQueue('Q', 81,   new byte[] { 1, 2, 1, 1, 4, 2 });
+			parentOutput['R'] = new BitmapQueue('R', 82,   new byte[] { 1, 2, 1, 2, 4, 1 });
+			parentOutput['S'] = new BitmapQueue('S', 83,   new byte[] { 1, 1, 4, 2, 1, 2 });
+			parentOutput['T'] = new BitmapQueue('T', 84,   new byte[] { 1, 2, 4, 1, 1, 2 });
+			parentOutput['U'] = new BitmapQueue('U', 85,   new byte[] { 1, 2, 4, 2, 1, 1 });
+			parentOutput['V'] = new BitmapQueue('V', 86,   new byte[] { 4, 1, 1, 2, 1, 2 });
+			parentOutput['W'] = new BitmapQueue('W', 87,   new byte[] { 4, 2, 1, 1, 1, 2 });
+			parentOutput['X'] = new BitmapQueue('X', 88,   new byte[] { 4, 2, 1, 2, 1, 1 });
+			parentOutput['Y'] = new BitmapQueue('Y', 89,   new byte[] { 2, 1, 2, 1, 4, 1 });
+			parentOutput['Z'] = new BitmapQueue('Z', 90,   new byte[] { 2, 1, 4, 1, 2, 1 });
+			parentOutput['['] = new BitmapQueue('[', 91,   new byte[] { 4, 1, 2, 1, 2, 1 });
+			parentOutput['\\'] = new BitmapQueue('\\', 92,   new byte[] { 1, 1, 1, 1, 4, 3 });
+			parentOutput[']'] = new BitmapQueue(']', 93,   new byte[] { 1, 1, 1, 3, 4, 1 });
+			parentOutput['^'] = new BitmapQueue('^', 94,   new byte[] { 1, 3, 1, 1, 4, 1 });
+			parentOutput['_'] = new BitmapQueue('_', 95,   new byte[] { 1, 1, 4, 1, 1, 3 });
+			parentOutput['`'] = new BitmapQueue('`', 96,   new byte[] { 1, 1, 4, 3, 1, 1 });
+			parentOutput['a'] = new BitmapQueue('a', 97,   new byte[] { 4, 1, 1, 1, 1, 3 });
+			parentOutput['b'] = new BitmapQueue('b', 98,   new byte[] { 4, 1, 1, 3, 1, 1 });
+			parentOutput['c'] = new BitmapQueue('c', 99,   new byte[] { 1, 1, 3, 1, 4, 1 });
+			parentOutput['û'] = new BitmapQueue('û', 100,  new byte[] { 1, 1, 4, 1, 3, 1 });
+			parentOutput['ú'] = new BitmapQueue('ú', 101,  new byte[] { 3, 1, 1, 1, 4, 1 });
+			parentOutput['ð'] = new BitmapQueue('ð', 102,  new byte[] { 4, 1, 1, 1, 3, 1 });
+			// The start symbol carries value 105, which seeds the checksum sum.
+			parentOutput['þ'] = new BitmapQueue('þ', 105,  new byte[] { 2, 1, 1, 2, 3, 2 });
+			// The stop pattern has seven widths and value -1; it is never weighted into the
+			// checksum.
+			parentOutput['ÿ'] = new BitmapQueue('ÿ', -1,   new byte[] { 2, 3, 3, 1, 1, 1, 2 });
+		}
+
+		/// <summary>
+		/// Returns one check symbol when enabled, otherwise null. The sum starts at the start
+		/// symbol's value and adds each pair's value times its 1-based position, modulo 103.
+		/// Example for "1234": 105 + 12*1 + 34*2 = 185, 185 % 103 = 82.
+		/// </summary>
+		protected internal override char[] GetCheckSumSymbols()
+		{
+			if (enableCheckSum == true)
+			{
+				char[] controlSymbols = new char[1];
+				BitmapQueue symbol = parentOutput[startSymbol];
+				int sum = symbol.UncheckNode;
+
+				string dataForChecksum = GetDataForChecksum();
+
+				// Padding with a leading zero must match GetDataToEncode, or the weights would
+				// pair different digits than the bars show; "123" is summed as 01, 23.
+				if (dataForChecksum.Length % 2 == 1)
+				{
+					dataForChecksum = '0' + dataForChecksum;
+				}
+
+				for (int i = 0; i < dataForChecksum.Length; i += 2)
+				{
+					string sequence = dataForChecksum.Substring(i, 2);
+					// Assumes two decimal digits here; any other char in the pair makes int.Parse
+					// throw.
+					int symbolValue = int.Parse(sequence);
+					symbol = parentOutput[(char)symbolValue];
+					// A missing table entry is skipped, so it adds nothing to the sum and its
+					// position weight is lost.
+					if (symbol != null)
+					{
+						sum += symbol.UncheckNode * (i/2 + 1);
+					}
+				}
+
+				sum = sum % 103;
+				// The result 0..102 is mapped back to the char whose symbol has that value.
+				char symbolSum = GetSymbolByValue(sum);
+
+				controlSymbols[0] = symbolSum;
+
+				return controlSymbols;
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// Hook for subclasses that checksum text different from the stored data; by default it is
+		/// the raw digit string before packing.
+		/// </summary>
+		protected internal virtual string GetDataForChecksum()
+		{
+			return this.data;
+		}
+
+		/// <summary>
+		/// Packs decimal digits into one char per pair, value 0..99, so the table lookup finds that
+		/// pair's pattern. Example: "12345" becomes "012345", which yields chars 1, 23, 45.
+		/// </summary>
+		protected override string GetDataToEncode(string originalData)
+		{
+			StringBuilder sb = new StringBuilder();
+
+			string editedData = originalData;
+
+			if (originalData.Length % 2 == 1)
+			{
+				editedData = '0' + editedData;
+			}
+
+			for (int i = 0; i < editedData.Length; i += 2)
+			{
+				string sequence = editedData.Substring(i, 2);
+				int symbolValue = int.Parse(sequence);
+
+				char symbol = (char)symbolValue;
+				sb.Append(symbol);
+			}
+
+			return sb.ToString();
+		}
+	}
+}

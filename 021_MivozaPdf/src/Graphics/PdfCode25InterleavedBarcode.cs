@@ -1,0 +1,231 @@
+using System.Linq;
+using System.Text;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents the barcode built according to USS Code 2 of 5 
+    /// interleaved specification.
+    /// </summary>
+    public class PdfCode25InterleavedBarcode : PdfCode25Barcode
+    {
+        /// <summary>
+        /// Initializes new instance of PdfCode25InterleavedBarcode class.
+        /// </summary>
+        public PdfCode25InterleavedBarcode()
+        {
+        }
+
+        /// <summary>
+        /// Initializes new instance of PdfCode25InterleavedBarcode class.
+        /// </summary>
+        public PdfCode25InterleavedBarcode(string data) : base(data)
+        {
+        }
+
+        #region Overrides
+
+        /// <summary>
+        /// Sets up the symbol set and the bar table for this symbology. Keys 0 through 99 are digit
+        /// pairs, as produced by GetDataToEncode, and 0xfe and 0xff are the start and stop markers,
+        /// chosen outside that range so they cannot clash with a pair.
+        /// </summary>
+        protected override void Initialize()
+        {
+            // Both marker values lie above 99, the highest pair key, so the table can hold them
+            // next to the pair entries.
+            startSymbol = (char)0xfe;
+            stopSymbol = (char)0xff;
+            // Only decimal digits are accepted, since every symbol is later read as part of a
+            // two-digit number.
+            allowedSymbols = "0123456789";
+            // Interleaved symbols follow each other with no gap, so the patterns of neighbouring
+            // pairs join directly.
+            intercharacterGapSize = 0;
+            // A width value of 2 in the patterns below is drawn this many times as wide as a value
+            // of 1.
+            wideToNarrowRatio = 3;
+            // Each pair pattern has ten widths, five for each digit of the pair; alternate entries
+            // hold the first digit's bars and the second digit's spaces, and each digit has
+            // exactly two wide elements.
+            parentOutput[(char)0] = new BitmapQueue((char)0, 0, new byte[] { 1, 1, 1, 1, 2, 2, 2, 2, 1, 1 });
+            parentOutput[(char)1] = new BitmapQueue((char)1, 1, new byte[] { 1, 2, 1, 1, 2, 1, 2, 1, 1, 2 });
+            parentOutput[(char)2] = new BitmapQueue((char)2, 2, new byte[] { 1, 1, 1, 2, 2, 1, 2, 1, 1, 2 });
+            parentOutput[(char)3] = new BitmapQueue((char)3, 3, new byte[] { 1, 2, 1, 2, 2, 1, 2, 1, 1, 1 });
+            parentOutput[(char)4] = new BitmapQueue((char)4, 4, new byte[] { 1, 1, 1, 1, 2, 2, 2, 1, 1, 2 });
+            parentOutput[(char)5] = new BitmapQueue((char)5, 5, new byte[] { 1, 2, 1, 1, 2, 2, 2, 1, 1, 1 });
+            parentOutput[(char)6] = new BitmapQueue((char)6, 6, new byte[] { 1, 1, 1, 2, 2, 2, 2, 1, 1, 1 });
+            parentOutput[(char)7] = new BitmapQueue((char)7, 7, new byte[] { 1, 1, 1, 1, 2, 1, 2, 2, 1, 2 });
+            parentOutput[(char)8] = new BitmapQueue((char)8, 8, new byte[] { 1, 2, 1, 1, 2, 1, 2, 2, 1, 1 });
+            parentOutput[(char)9] = new BitmapQueue((char)9, 9, new byte[] { 1, 1, 1, 2, 2, 1, 2, 2, 1, 1 });
+            parentOutput[(char)10] = new BitmapQueue((char)10, 10, new byte[] { 2, 1, 1, 1, 1, 2, 1, 2, 2, 1 });
+            parentOutput[(char)11] = new BitmapQueue((char)11, 11, new byte[] { 2, 2, 1, 1, 1, 1, 1, 1, 2, 2 });
+            parentOutput[(char)12] = new BitmapQueue((char)12, 12, new byte[] { 2, 1, 1, 2, 1, 1, 1, 1, 2, 2 });
+            parentOutput[(char)13] = new BitmapQueue((char)13, 13, new byte[] { 2, 2, 1, 2, 1, 1, 1, 1, 2, 1 });
+            parentOutput[(char)14] = new BitmapQueue((char)14, 14, new byte[] { 2, 1, 1, 1, 1, 2, 1, 1, 2, 2 });
+            parentOutput[(char)15] = new BitmapQueue((char)15, 15, new byte[] { 2, 2, 1, 1, 1, 2, 1, 1, 2, 1 });
+            parentOutput[(char)16] = new BitmapQueue((char)16, 16, new byte[] { 2, 1, 1, 2, 1, 2, 1, 1, 2, 1 });
+            parentOutput[(char)17] = new BitmapQueue((char)17, 17, new byte[] { 2, 1, 1, 1, 1, 1, 1, 2, 2, 2 });
+            parentOutput[(char)18] = new BitmapQueue((char)18, 18, new byte[] { 2, 2, 1, 1, 1, 1, 1, 2, 2, 1 });
+            parentOutput[(char)19] = new BitmapQueue((char)19, 19, new byte[] { 2, 1, 1, 2, 1, 1, 1, 2, 2, 1 });
+            parentOutput[(char)20] = new BitmapQueue((char)20, 20, new byte[] { 1, 1, 2, 1, 1, 2, 1, 2, 2, 1 });
+            parentOutput[(char)21] = new BitmapQueue((char)21, 21, new byte[] { 1, 2, 2, 1, 1, 1, 1, 1, 2, 2 });
+            parentOutput[(char)22] = new BitmapQueue((char)22, 22, new byte[] { 1, 1, 2, 2, 1, 1, 1, 1, 2, 2 });
+            parentOutput[(char)23] = new BitmapQueue((char)23, 23, new byte[] { 1, 2, 2, 2, 1, 1, 1, 1, 2, 1 });
+            parentOutput[(char)24] = new BitmapQueue((char)24, 24, new byte[] { 1, 1, 2, 1, 1, 2, 1, 1, 2, 2 });
+            parentOutput[(char)25] = new BitmapQueue((char)25, 25, new byte[] { 1, 2, 2, 1, 1, 2, 1, 1, 2, 1 });
+            parentOutput[(char)26] = new BitmapQueue((char)26, 26, new byte[] { 1, 1, 2, 2, 1, 2, 1, 1, 2, 1 });
+            parentOutput[(char)27] = new BitmapQueue((char)27, 27, new byte[] { 1, 1, 2, 1, 1, 1, 1, 2, 2, 2 });
+            parentOutput[(char)28] = new BitmapQueue((char)28, 28, new byte[] { 1, 2, 2, 1, 1, 1, 1, 2, 2, 1 });
+            parentOutput[(char)29] = new BitmapQueue((char)29, 29, new byte[] { 1, 1, 2, 2, 1, 1, 1, 2, 2, 1 });
+            parentOutput[(char)30] = new BitmapQueue((char)30, 30, new byte[] { 2, 1, 2, 1, 1, 2, 1, 2, 1, 1 });
+            parentOutput[(char)31] = new BitmapQueue((char)31, 31, new byte[] { 2, 2, 2, 1, 1, 1, 1, 1, 1, 2 });
+            parentOutput[(char)32] = new BitmapQueue((char)32, 32, new byte[] { 2, 1, 2, 2, 1, 1, 1, 1, 1, 2 });
+            parentOutput[(char)33] = new BitmapQueue((char)33, 33, new byte[] { 2, 2, 2, 2, 1, 1, 1, 1, 1, 1 });
+            parentOutput[(char)34] = new BitmapQueue((char)34, 34, new byte[] { 2, 1, 2, 1, 1, 2, 1, 1, 1, 2 });
+            parentOutput[(char)35] = new BitmapQueue((char)35, 35, new byte[] { 2, 2, 2, 1, 1, 2, 1, 1, 1, 1 });
+            parentOutput[(char)36] = new BitmapQueue((char)36, 36, new byte[] { 2, 1, 2, 2, 1, 2, 1, 1, 1, 1 });
+            parentOutput[(char)37] = new BitmapQueue((char)37, 37, new byte[] { 2, 1, 2, 1, 1, 1, 1, 2, 1, 2 });
+            parentOutput[(char)38] = new BitmapQueue((char)38, 38, new byte[] { 2, 2, 2, 1, 1, 1, 1, 2, 1, 1 });
+            parentOutput[(char)39] = new BitmapQueue((char)39, 39, new byte[] { 2, 1, 2, 2, 1, 1, 1, 2, 1, 1 });
+            parentOutput[(char)40] = new BitmapQueue((char)40, 40, new byte[] { 1, 1, 1, 1, 2, 2, 1, 2, 2, 1 });
+            parentOutput[(char)41] = new BitmapQueue((char)41, 41, new byte[] { 1, 2, 1, 1, 2, 1, 1, 1, 2, 2 });
+            parentOutput[(char)42] = new BitmapQueue((char)42, 42, new byte[] { 1, 1, 1, 2, 2, 1, 1, 1, 2, 2 });
+            parentOutput[(char)43] = new BitmapQueue((char)43, 43, new byte[] { 1, 2, 1, 2, 2, 1, 1, 1, 2, 1 });
+            parentOutput[(char)44] = new BitmapQueue((char)44, 44, new byte[] { 1, 1, 1, 1, 2, 2, 1, 1, 2, 2 });
+            parentOutput[(char)45] = new BitmapQueue((char)45, 45, new byte[] { 1, 2, 1, 1, 2, 2, 1, 1, 2, 1 });
+            parentOutput[(char)46] = new BitmapQueue((char)46, 46, new byte[] { 1, 1, 1, 2, 2, 2, 1, 1, 2, 1 });
+            parentOutput[(char)47] = new BitmapQueue((char)47, 47, new byte[] { 1, 1, 1, 1, 2, 1, 1, 2, 2, 2 });
+            parentOutput[(char)48] = new BitmapQueue((char)48, 48, new byte[] { 1, 2, 1, 1, 2, 1, 1, 2, 2, 1 });
+            parentOutput[(char)49] = new BitmapQueue((char)49, 49, new byte[] { 1, 1, 1, 2, 2, 1, 1, 2, 2, 1 });
+            parentOutput[(char)50] = new BitmapQueue((char)50, 50, new byte[] { 2, 1, 1, 1, 2, 2, 1, 2, 1, 1 });
+            parentOutput[(char)51] = new BitmapQueue((char)51, 51, new byte[] { 2, 2, 1, 1, 2, 1, 1, 1, 1, 2 });
+            parentOutput[(char)52] = new BitmapQueue((char)52, 52, new byte[] { 2, 1, 1, 2, 2, 1, 1, 1, 1, 2 });
+            parentOutput[(char)53] = new BitmapQueue((char)53, 53, new byte[] { 2, 2, 1, 2, 2, 1, 1, 1, 1, 1 });
+            parentOutput[(char)54] = new BitmapQueue((char)54, 54, new byte[] { 2, 1, 1, 1, 2, 2, 1, 1, 1, 2 });
+            parentOutput[(char)55] = new BitmapQueue((char)55, 55, new byte[] { 2, 2, 1, 1, 2, 2, 1, 1, 1, 1 });
+            parentOutput[(char)56] = new BitmapQueue((char)56, 56, new byte[] { 2, 1, 1, 2, 2, 2, 1, 1, 1, 1 });
+            parentOutput[(char)57] = new BitmapQueue((char)57, 57, new byte[] { 2, 1, 1, 1, 2, 1, 1, 2, 1, 2 });
+            parentOutput[(char)58] = new BitmapQueue((char)58, 58, new byte[] { 2, 2, 1, 1, 2, 1, 1, 2, 1, 1 });
+            parentOutput[(char)59] = new BitmapQueue((char)59, 59, new byte[] { 2, 1, 1, 2, 2, 1, 1, 2, 1, 1 });
+            parentOutput[(char)60] = new BitmapQueue((char)60, 60, new byte[] { 1, 1, 2, 1, 2, 2, 1, 2, 1, 1 });
+            parentOutput[(char)61] = new BitmapQueue((char)61, 61, new byte[] { 1, 2, 2, 1, 2, 1, 1, 1, 1, 2 });
+            parentOutput[(char)62] = new BitmapQueue((char)62, 62, new byte[] { 1, 1, 2, 2, 2, 1, 1, 1, 1, 2 });
+            parentOutput[(char)63] = new BitmapQueue((char)63, 63, new byte[] { 1, 2, 2, 2, 2, 1, 1, 1, 1, 1 });
+            parentOutput[(char)64] = new BitmapQueue((char)64, 64, new byte[] { 1, 1, 2, 1, 2, 2, 1, 1, 1, 2 });
+            parentOutput[(char)65] = new BitmapQueue((char)65, 65, new byte[] { 1, 2, 2, 1, 2, 2, 1, 1, 1, 1 });
+            parentOutput[(char)66] = new BitmapQueue((char)66, 66, new byte[] { 1, 1, 2, 2, 2, 2, 1, 1, 1, 1 });
+            parentOutput[(char)67] = new BitmapQueue((char)67, 67, new byte[] { 1, 1, 2, 1, 2, 1, 1, 2, 1, 2 });
+            parentOutput[(char)68] = new BitmapQueue((char)68, 68, new byte[] { 1, 2, 2, 1, 2, 1, 1, 2, 1, 1 });
+            parentOutput[(char)69] = new BitmapQueue((char)69, 69, new byte[] { 1, 1, 2, 2, 2, 1, 1, 2, 1, 1 });
+            parentOutput[(char)70] = new BitmapQueue((char)70, 70, new byte[] { 1, 1, 1, 1, 1, 2, 2, 2, 2, 1 });
+            parentOutput[(char)71] = new BitmapQueue((char)71, 71, new byte[] { 1, 2, 1, 1, 1, 1, 2, 1, 2, 2 });
+            parentOutput[(char)72] = new BitmapQueue((char)72, 72, new byte[] { 1, 1, 1, 2, 1, 1, 2, 1, 2, 2 });
+            parentOutput[(char)73] = new BitmapQueue((char)73, 73, new byte[] { 1, 2, 1, 2, 1, 1, 2, 1, 2, 1 });
+            parentOutput[(char)74] = new BitmapQueue((char)74, 74, new byte[] { 1, 1, 1, 1, 1, 2, 2, 1, 2, 2 });
+            parentOutput[(char)75] = new BitmapQueue((char)75, 75, new byte[] { 1, 2, 1, 1, 1, 2, 2, 1, 2, 1 });
+            parentOutput[(char)76] = new BitmapQueue((char)76, 76, new byte[] { 1, 1, 1, 2, 1, 2, 2, 1, 2, 1 });
+            parentOutput[(char)77] = new BitmapQueue((char)77, 77, new byte[] { 1, 1, 1, 1, 1, 1, 2, 2, 2, 2 });
+            parentOutput[(char)78] = new BitmapQueue((char)78, 78, new byte[] { 1, 2, 1, 1, 1, 1, 2, 2, 2, 1 });
+            parentOutput[(char)79] = new BitmapQueue((char)79, 79, new byte[] { 1, 1, 1, 2, 1, 1, 2, 2, 2, 1 });
+            parentOutput[(char)80] = new BitmapQueue((char)80, 80, new byte[] { 2, 1, 1, 1, 1, 2, 2, 2, 1, 1 });
+            parentOutput[(char)81] = new BitmapQueue((char)81, 81, new byte[] { 2, 2, 1, 1, 1, 1, 2, 1, 1, 2 });
+            parentOutput[(char)82] = new BitmapQueue((char)82, 82, new byte[] { 2, 1, 1, 2, 1, 1, 2, 1, 1, 2 });
+            parentOutput[(char)83] = new BitmapQueue((char)83, 83, new byte[] { 2, 2, 1, 2, 1, 1, 2, 1, 1, 1 });
+            parentOutput[(char)84] = new BitmapQueue((char)84, 84, new byte[] { 2, 1, 1, 1, 1, 2, 2, 1, 1, 2 });
+            parentOutput[(char)85] = new BitmapQueue((char)85, 85, new byte[] { 2, 2, 1, 1, 1, 2, 2, 1, 1, 1 });
+            parentOutput[(char)86] = new BitmapQueue((char)86, 86, new byte[] { 2, 1, 1, 2, 1, 2, 2, 1, 1, 1 });
+            parentOutput[(char)87] = new BitmapQueue((char)87, 87, new byte[] { 2, 1, 1, 1, 1, 1, 2, 2, 1, 2 });
+            parentOutput[(char)88] = new BitmapQueue((char)88, 88, new byte[] { 2, 2, 1, 1, 1, 1, 2, 2, 1, 1 });
+            parentOutput[(char)89] = new BitmapQueue((char)89, 89, new byte[] { 2, 1, 1, 2, 1, 1, 2, 2, 1, 1 });
+            parentOutput[(char)90] = new BitmapQueue((char)90, 90, new byte[] { 1, 1, 2, 1, 1, 2, 2, 2, 1, 1 });
+            parentOutput[(char)91] = new BitmapQueue((char)91, 91, new byte[] { 1, 2, 2, 1, 1, 1, 2, 1, 1, 2 });
+            parentOutput[(char)92] = new BitmapQueue((char)92, 92, new byte[] { 1, 1, 2, 2, 1, 1, 2, 1, 1, 2 });
+            parentOutput[(char)93] = new BitmapQueue((char)93, 93, new byte[] { 1, 2, 2, 2, 1, 1, 2, 1, 1, 1 });
+            parentOutput[(char)94] = new BitmapQueue((char)94, 94, new byte[] { 1, 1, 2, 1, 1, 2, 2, 1, 1, 2 });
+            parentOutput[(char)95] = new BitmapQueue((char)95, 95, new byte[] { 1, 2, 2, 1, 1, 2, 2, 1, 1, 1 });
+            parentOutput[(char)96] = new BitmapQueue((char)96, 96, new byte[] { 1, 1, 2, 2, 1, 2, 2, 1, 1, 1 });
+            parentOutput[(char)97] = new BitmapQueue((char)97, 97, new byte[] { 1, 1, 2, 1, 1, 1, 2, 2, 1, 2 });
+            parentOutput[(char)98] = new BitmapQueue((char)98, 98, new byte[] { 1, 2, 2, 1, 1, 1, 2, 2, 1, 1 });
+            parentOutput[(char)99] = new BitmapQueue((char)99, 99, new byte[] { 1, 1, 2, 2, 1, 1, 2, 2, 1, 1 });
+            // The start marker is four narrow elements.
+            parentOutput[(char)0xfe] = new BitmapQueue((char)0xfe, 0, new byte[] { 1, 1, 1, 1 });
+            // The stop marker is one wide element followed by two narrow ones; its second
+            // constructor argument is 0, like the start marker's, so it adds nothing to any value
+            // that argument feeds.
+            parentOutput[(char)0xff] = new BitmapQueue((char)0xff, 0, new byte[] { 2, 1, 1 });
+        }
+
+        /// <summary>
+        /// Assembles the symbol string in the order start marker, paired data with check digits,
+        /// stop marker; the check digits must be joined to the data before pairing because they
+        /// share pairs with it.
+        /// </summary>
+        protected override string GetBarcodeSymbols()
+        {
+            // A zero start symbol or a cleared showStartStopCharacters flag leaves the marker out
+            // entirely rather than emitting an empty pattern.
+            string startChar = (startSymbol == 0 || !showStartStopCharacters) ? "" : (new string(startSymbol, 1));
+
+            // The same rule as the start marker applies here: no stop symbol, or markers hidden,
+            // gives an empty string.
+            string stopChar = (stopSymbol == 0 || !showStartStopCharacters) ? "" : (new string(stopSymbol, 1));
+
+            char[] checkSumSymbols = null;
+            string checkSumChars = "";
+
+            // A null result means there are no check digits, and the loop below is skipped.
+            checkSumSymbols = GetCheckSumSymbols();
+
+            if (checkSumSymbols != null)
+            {
+                for (int i = 0; i < checkSumSymbols.Length; i++)
+                {
+                    checkSumChars = checkSumChars + checkSumSymbols[i];
+                }
+            }
+
+            // Pairing runs on the data and check digits together, so the leading zero for an odd
+            // total is added to the whole string, and it is placed before the data, never after
+            // the check digits.
+            string output = startChar + GetDataToEncode(data + checkSumChars) + stopChar;
+
+            return output;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Turns a string of decimal digits into one char per digit pair, so "12345" becomes
+        /// "012345" and then the chars 1, 23 and 45, each of which is a key into the pattern table
+        /// built in Initialize.
+        /// </summary>
+        protected override string GetDataToEncode(string originalData)
+        {
+            // One output char is produced for every two input digits.
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+
+            string originalDataEncoder = originalData;
+
+            // An odd count gets a leading zero so every pair is complete; without it the last
+            // Substring(i, 2) would run past the end and throw.
+            if (originalDataEncoder.Length % 2 == 1)
+                originalDataEncoder = "0" + originalDataEncoder;
+
+
+            for (int i = 0; i < originalDataEncoder.Length; i += 2)
+            {
+                string nextPair = originalDataEncoder.Substring(i, 2);
+                // The pair is parsed as a two-digit number, so each char falls in 0 through 99 and
+                // matches one of the table entries; a non-digit pair makes int.Parse throw.
+                char nextChar = (char)int.Parse(nextPair);
+
+                sb.Append(nextChar);
+            }
+
+
+            return sb.ToString();
+        }
+    }
+}

@@ -1,0 +1,162 @@
+using System;
+using System.Text;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents Code 32 barcode.
+    /// </summary>
+    public class PdfCode32Barcode : PdfCode39Barcode
+    {
+        private string categoryInstance = "0123456789BCDFGHJKLMNPQRSTUVWXYZ";
+
+        /// <summary>
+        /// Initializes the new instance of the PdfCode32Barcode class.
+        /// </summary>
+        public PdfCode32Barcode()
+        {
+        }
+
+        /// <summary>
+        /// Initializes the new instance of the PdfCode32Barcode class.
+        /// </summary>
+        public PdfCode32Barcode(string data)
+        {
+            Data = data;
+        }
+
+        /// <summary>
+        /// Performs initialization.
+        /// </summary>
+        protected override void Initialize()
+        {
+            startSymbol = '*';
+            stopSymbol = '*';
+            wideToNarrowRatio = 3d;
+            // Input is limited to exactly eight decimal digits. The letters in the table only
+            // appear after the base-32 conversion.
+            allowedSymbols = "0123456789";
+            requiredLength = new int[] { 8 };
+            showCheckSum = true;
+
+            // Each entry holds the nine element widths of one symbol in narrow units (1 is narrow,
+            // 3 is wide), and its value matches the symbol's index in categoryInstance.
+            parentOutput['0'] = new BitmapQueue('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
+            parentOutput['1'] = new BitmapQueue('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
+            parentOutput['2'] = new BitmapQueue('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
+            parentOutput['3'] = new BitmapQueue('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
+            parentOutput['4'] = new BitmapQueue('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
+            parentOutput['5'] = new BitmapQueue('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
+            parentOutput['6'] = new BitmapQueue('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
+            parentOutput['7'] = new BitmapQueue('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
+            parentOutput['8'] = new BitmapQueue('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
+            parentOutput['9'] = new BitmapQueue('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
+            parentOutput['B'] = new BitmapQueue('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
+            parentOutput['C'] = new BitmapQueue('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
+            parentOutput['D'] = new BitmapQueue('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
+            parentOutput['F'] = new BitmapQueue('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
+            parentOutput['G'] = new BitmapQueue('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
+            parentOutput['H'] = new BitmapQueue('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
+            parentOutput['J'] = new BitmapQueue('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
+            parentOutput['K'] = new BitmapQueue('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
+            parentOutput['L'] = new BitmapQueue('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
+            parentOutput['M'] = new BitmapQueue('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
+            parentOutput['N'] = new BitmapQueue('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
+            parentOutput['P'] = new BitmapQueue('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
+            parentOutput['Q'] = new BitmapQueue('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
+            parentOutput['R'] = new BitmapQueue('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
+            parentOutput['S'] = new BitmapQueue('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
+            parentOutput['T'] = new BitmapQueue('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
+            parentOutput['U'] = new BitmapQueue('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
+            parentOutput['V'] = new BitmapQueue('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
+            parentOutput['W'] = new BitmapQueue('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
+            parentOutput['X'] = new BitmapQueue('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
+            parentOutput['Y'] = new BitmapQueue('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
+            parentOutput['Z'] = new BitmapQueue('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
+
+            parentOutput['*'] = new BitmapQueue('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
+        }
+
+        /// <summary>
+        /// Gets checksum.
+        /// </summary>
+        protected internal override char[] GetCheckSumSymbols()
+        {
+            // The check digit assumes at least eight ASCII digits, which requiredLength enforces.
+            // Digits at even positions count once, and digits at odd positions are doubled. For
+            // "12345678", the odd part is 1+3+5+7 = 16, the doubled digits 4, 8, 12, 16 add up to
+            // 4+8+3+7 = 22, and (16+22) % 10 gives a check digit of 8.
+            var _Odd1 = data[0] - 48;
+            var _Even1 = 2 * (data[1] - 48);
+            var _Odd2 = data[2] - 48;
+            var _Even2 = 2 * (data[3] - 48);
+            var _Odd3 = data[4] - 48;
+            var _Even3 = 2 * (data[5] - 48);
+            var _Odd4 = data[6] - 48;
+            var _Even4 = 2 * (data[7] - 48);
+
+            // Each doubled digit contributes the sum of its own digits, so 16 counts as 1 + 6 = 7.
+            var _SumEven = (_Even1 / 10) + (_Even2 / 10) + (_Even3 / 10) + (_Even4 / 10) + (_Even1 % 10) + (_Even2 % 10) + (_Even3 % 10) + (_Even4 % 10);
+            var _SumOdd = _Odd1 + _Odd2 + _Odd3 + _Odd4;
+
+            int _CheckSum = (_SumOdd + _SumEven) % 10;
+
+            return new char[] { (char)(_CheckSum + 48) };
+        }
+
+        protected override string GetBarcodeSymbols()
+        {
+            // The start and stop symbols are left out when they are unset or when
+            // showStartStopCharacters is false.
+            var StartChar = this.startSymbol == (char)0 || !this.showStartStopCharacters ? "" : new string(this.startSymbol, 1);
+            var StopChar = this.stopSymbol == (char)0 || !this.showStartStopCharacters ? "" : new string(this.stopSymbol, 1);
+
+            char[] Check = null;
+            string CheckSymbol = "";
+
+            Check = this.GetCheckSumSymbols();
+            if (Check != null)
+            {
+                for (int i = 0; i < Check.Length; i++)
+                    CheckSymbol += Check[i];
+            }
+
+            // The check digit is appended before the conversion, so the bars encode all nine
+            // digits as one number.
+            string CheckData = this.GetDataToEncode(this.data + CheckSymbol);
+
+            string code128Output = StartChar + CheckData + StopChar;
+
+            return code128Output;
+        }
+
+        protected override string GetDataToEncode(string originalData)
+        {
+            var modulo32 = new StringBuilder();
+            // The eight data digits plus the check digit give at most 999999999, which fits in an
+            // Int32; Int32.Parse throws if the text is not a number.
+            int numberToModulo = Int32.Parse(originalData);
+            // Repeated division builds the base-32 form, most significant symbol first. For
+            // example, 100 gives remainder 4 and then 3, so the result is "34". Zero produces no
+            // symbols.
+            while (numberToModulo != 0)
+            {
+                int index = numberToModulo % 32;
+                numberToModulo = numberToModulo / 32;
+
+                modulo32.Insert(0, categoryInstance[index]);
+            }
+
+            // A "0" is always prefixed, so 100 encodes as "034" and zero encodes as just "0".
+            return "0" + modulo32;
+        }
+
+        protected override string GetBarcodeText()
+        {
+            // The human-readable text gets a leading "A", while the bars themselves do not include
+            // it.
+            return "A" + base.GetBarcodeText();
+        }
+    }
+}

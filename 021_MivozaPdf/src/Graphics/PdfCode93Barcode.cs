@@ -1,0 +1,199 @@
+using System;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents the PDF file one dimentional barcode that encodes values using Code 93 barcode type.
+    /// </summary>
+    public class PdfCode93Barcode : Pdf1DBarcode
+    {
+
+        #region Constructors
+
+        /// <summary>
+        /// Creates a new instance of the PdfCode93Barcode class.
+        /// </summary>
+        public PdfCode93Barcode()
+        {
+
+        }
+
+        /// <summary>
+        /// Creates a new instance of the PdfCode93Barcode class.
+        /// </summary>
+        /// <param name="data">Data to be encoded in barcode.</param>
+        public PdfCode93Barcode(string data) : this()
+        {
+            this.Data = data;
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Initilaizes barcode encoding values.
+        /// </summary>
+        protected override void Initialize()
+        {
+            this.startSymbol = '*';
+            this.stopSymbol = 'ÿ';
+            this.allowedSymbols = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
+            this.enableCheckSum = true;
+            // Gap size is zero because each symbol's widths already end in a space.
+            this.intercharacterGapSize = 0;
+
+
+            // Each entry holds a character, its check-sum value, and six alternating bar and space
+            // widths in modules. Values 0 to 46 must stay unique, because GetSymbolByValue maps a
+            // computed check value back to one symbol.
+            parentOutput['0'] = new BitmapQueue('0', 0, new byte[] { 1, 3, 1, 1, 1, 2 });
+            parentOutput['1'] = new BitmapQueue('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
+            parentOutput['2'] = new BitmapQueue('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
+            parentOutput['3'] = new BitmapQueue('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
+            parentOutput['4'] = new BitmapQueue('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+            parentOutput['5'] = new BitmapQueue('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
+            parentOutput['6'] = new BitmapQueue('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
+            parentOutput['7'] = new BitmapQueue('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
+            parentOutput['8'] = new BitmapQueue('8', 8, new byte[] { 1, 3, 1, 2, 1, 1 });
+            parentOutput['9'] = new BitmapQueue('9', 9, new byte[] { 1, 4, 1, 1, 1, 1 });
+            parentOutput['A'] = new BitmapQueue('A', 10, new byte[] { 2, 1, 1, 1, 1, 3 });
+            parentOutput['B'] = new BitmapQueue('B', 11, new byte[] { 2, 1, 1, 2, 1, 2 });
+            parentOutput['C'] = new BitmapQueue('C', 12, new byte[] { 2, 1, 1, 3, 1, 1 });
+            parentOutput['D'] = new BitmapQueue('D', 13, new byte[] { 2, 2, 1, 1, 1, 2 });
+            parentOutput['E'] = new BitmapQueue('E', 14, new byte[] { 2, 2, 1, 2, 1, 1 });
+            parentOutput['F'] = new BitmapQueue('F', 15, new byte[] { 2, 3, 1, 1, 1, 1 });
+            parentOutput['G'] = new BitmapQueue('G', 16, new byte[] { 1, 1, 2, 1, 1, 3 });
+            parentOutput['H'] = new BitmapQueue('H', 17, new byte[] { 1, 1, 2, 2, 1, 2 });
+            parentOutput['I'] = new BitmapQueue('I', 18, new byte[] { 1, 1, 2, 3, 1, 1 });
+            parentOutput['J'] = new BitmapQueue('J', 19, new byte[] { 1, 2, 2, 1, 1, 2 });
+            parentOutput['K'] = new BitmapQueue('K', 20, new byte[] { 1, 3, 2, 1, 1, 1 });
+            parentOutput['L'] = new BitmapQueue('L', 21, new byte[] { 1, 1, 1, 1, 2, 3 });
+            parentOutput['M'] = new BitmapQueue('M', 22, new byte[] { 1, 1, 1, 2, 2, 2 });
+            parentOutput['N'] = new BitmapQueue('N', 23, new byte[] { 1, 1, 1, 3, 2, 1 });
+            parentOutput['O'] = new BitmapQueue('O', 24, new byte[] { 1, 2, 1, 1, 2, 2 });
+            parentOutput['P'] = new BitmapQueue('P', 25, new byte[] { 1, 3, 1, 1, 2, 1 });
+            parentOutput['Q'] = new BitmapQueue('Q', 26, new byte[] { 2, 1, 2, 1, 1, 2 });
+            parentOutput['R'] = new BitmapQueue('R', 27, new byte[] { 2, 1, 2, 2, 1, 1 });
+            parentOutput['S'] = new BitmapQueue('S', 28, new byte[] { 2, 1, 1, 1, 2, 2 });
+            parentOutput['T'] = new BitmapQueue('T', 29, new byte[] { 2, 1, 1, 2, 2, 1 });
+            parentOutput['U'] = new BitmapQueue('U', 30, new byte[] { 2, 2, 1, 1, 2, 1 });
+            parentOutput['V'] = new BitmapQueue('V', 31, new byte[] { 2, 2, 2, 1, 1, 1 });
+            parentOutput['W'] = new BitmapQueue('W', 32, new byte[] { 1, 1, 2, 1, 2, 2 });
+            parentOutput['X'] = new BitmapQueue('X', 33, new byte[] { 1, 1, 2, 2, 2, 1 });
+            parentOutput['Y'] = new BitmapQueue('Y', 34, new byte[] { 1, 2, 2, 1, 2, 1 });
+            parentOutput['Z'] = new BitmapQueue('Z', 35, new byte[] { 1, 2, 3, 1, 1, 1 });
+            parentOutput['-'] = new BitmapQueue('-', 36, new byte[] { 1, 2, 1, 1, 3, 1 });
+            parentOutput['.'] = new BitmapQueue('.', 37, new byte[] { 3, 1, 1, 1, 1, 2 });
+            parentOutput[' '] = new BitmapQueue(' ', 38, new byte[] { 3, 1, 1, 2, 1, 1 });
+            parentOutput['$'] = new BitmapQueue('$', 39, new byte[] { 3, 2, 1, 1, 1, 1 });
+            parentOutput['/'] = new BitmapQueue('/', 40, new byte[] { 1, 1, 2, 1, 3, 1 });
+            parentOutput['+'] = new BitmapQueue('+', 41, new byte[] { 1, 1, 3, 1, 2, 1 });
+            parentOutput['%'] = new BitmapQueue('%', 42, new byte[] { 2, 1, 1, 1, 3, 1 });
+            // The start symbol has value 0, so it never changes a weighted sum even if it appears
+            // in the encoded data.
+            parentOutput['*'] = new BitmapQueue('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
+            // The stop entry carries a seventh width, a final bar after the start pattern, and
+            // also has value 0.
+            parentOutput['ÿ'] = new BitmapQueue('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
+            // These four symbols fill values 43 to 46. They are not in allowedSymbols, so only the
+            // check-sum step can produce them.
+            parentOutput['û'] = new BitmapQueue('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
+            parentOutput['ü'] = new BitmapQueue('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
+            parentOutput['ý'] = new BitmapQueue('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
+            parentOutput['þ'] = new BitmapQueue('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
+
+
+        }
+
+        /// <summary>
+        /// Gets check sum symblos.
+        /// </summary>
+        internal protected override Char[] GetCheckSumSymbols()
+        {
+            if (this.enableCheckSum == true)
+            {
+                char[] result = new char[2];
+                int num = 0;
+                string data = GetDataToEncode(this.data);
+                int length = data.Length;
+
+                for (int i = 0; i < length; i++)
+                {
+                    int weight = (length - i) % 20;
+
+                    if (weight == 0)
+                    {
+                        weight = 20;
+                    }
+                    BitmapQueue node = parentOutput[data[i]];
+                    // Characters with no table entry add nothing to either sum instead of failing.
+                    if (node != null)
+                    {
+                        num += (node.UncheckNode * weight);
+                    }
+
+
+                }
+
+                // First check character: each character's value times a weight that counts 1, 2,
+                // ... 20 from the right end and then repeats, reduced modulo 47. For "AB" the sum
+                // is 10*2 + 11*1 = 31, so the check value is 31.
+                num %= 47;
+
+                char val = GetSymbolByValue(num);
+
+                // If no symbol matches the value, the slot is left as '\0' and the method still
+                // returns a two-element array.
+                if (val != '\0')
+                {
+                    result[0] = val;
+                    // Appending here is what makes the second check depend on the first; without
+                    // it the second sum covers only the data.
+                    data += val;
+                }
+
+                num = 0;
+                length = data.Length;
+
+                for (int i = 0; i < length; i++)
+                {
+                    // The second check runs over the data plus the first check character, so it
+                    // must be computed after that character is appended, with weights cycling 1 to
+                    // 15 from the right. For "AB" followed by value 31 the sum is 10*3 + 11*2 +
+                    // 31*1 = 83, and 83 % 47 = 36.
+                    int weight = (length - i) % 15;
+
+                    if (weight == 0)
+                    {
+                        weight = 15;
+                    }
+                    BitmapQueue node = parentOutput[data[i]];
+                    if (node != null)
+                    {
+                        num += (node.UncheckNode * weight);
+                    }
+
+
+                }
+
+                num %= 47;
+
+                val = GetSymbolByValue(num);
+
+                if (val != '\0')
+                {
+                    result[1] = val;
+                }
+
+                return result;
+            }
+
+            // With check sums disabled the result is null, not an empty array.
+            return null;
+        }
+
+        #endregion
+    }
+}

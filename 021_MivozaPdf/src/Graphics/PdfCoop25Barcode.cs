@@ -1,0 +1,61 @@
+using Mivoza.Pdf.Pcl;
+
+
+namespace Mivoza.Pdf.Graphics
+{
+  /// <summary>
+  /// Represent a class that encapsulates PCL 5 COOP 25 barcode data.
+  /// </summary>
+  public class PdfCoop25Barcode : PdfCode25Barcode
+  {
+    public PdfCoop25Barcode()
+    {
+    }
+
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="Mivoza.Pdf.Graphics.PdfCoop25Barcode"/> class.
+    /// </summary>
+    /// <param name="data">Data.</param>
+    public PdfCoop25Barcode(string data)
+      : base(data)
+    {
+    }
+
+
+    /// <summary>
+    /// Initialize encoding settings and output queues for numbers and startSymbol and stopSymbol.
+    /// </summary>
+    protected override void Initialize()
+    {
+      // 'þ' and 'ÿ' are chosen to stay outside allowedSymbols, so the start and stop keys in
+      // parentOutput cannot collide with a digit.
+      startSymbol = 'þ';
+      stopSymbol = 'ÿ';
+      allowedSymbols = "0123456789";
+
+      // A width of 2 in the patterns below means a wide element twice as wide as a narrow one.
+      wideToNarrowRatio = 2;
+
+      // data
+      parentOutput['0'] = new BitmapQueue('0', 0, new byte[] { 2, 2, 1, 1, 1 });
+      // Each digit has five elements, and exactly two of them are wide. For example, '1' is
+      // narrow, narrow, narrow, wide, wide.
+      parentOutput['1'] = new BitmapQueue('1', 1, new byte[] { 1, 1, 1, 2, 2 });
+      parentOutput['2'] = new BitmapQueue('2', 2, new byte[] { 1, 1, 2, 1, 2 });
+      parentOutput['3'] = new BitmapQueue('3', 3, new byte[] { 1, 1, 2, 2, 1 });
+      parentOutput['4'] = new BitmapQueue('4', 4, new byte[] { 1, 2, 1, 1, 2 });
+      parentOutput['5'] = new BitmapQueue('5', 5, new byte[] { 1, 2, 1, 2, 1 });
+      parentOutput['6'] = new BitmapQueue('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+      parentOutput['7'] = new BitmapQueue('7', 7, new byte[] { 2, 1, 1, 1, 2 });
+      parentOutput['8'] = new BitmapQueue('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+      parentOutput['9'] = new BitmapQueue('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+
+      // start and end
+      parentOutput[startSymbol] = new BitmapQueue(startSymbol, 0, new byte[] { 2, 1, 2 });
+      // The start and stop patterns have three elements each. The start pattern and the stop
+      // pattern are mirror images of each other.
+      parentOutput[stopSymbol] = new BitmapQueue(stopSymbol, 0, new byte[] { 1, 2, 2 });
+    }
+  }
+}

@@ -1,0 +1,231 @@
+namespace Mivoza.Pdf.Graphics
+{
+	/// <summary>
+	/// Represents EAN128 barcode type.
+	/// </summary>
+	public class PdfEan128Barcode : PdfCode128Barcode
+	{
+		#region Member variables
+		private string applicationIdentifier;
+		#endregion
+
+		#region Constructors
+		/// <summary>
+		/// Initializes a new instance of the PdfEan128Barcode class.
+		/// </summary>
+		public PdfEan128Barcode()
+		{
+			// Both constructors clear isMixedBarcode, so this type always encodes through its own
+			// table rather than mixed-mode handling.
+			isMixedBarcode = false;
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the PdfEan128Barcode class with specified data.
+		/// </summary>
+		/// <param name="data">Barcode data.</param>
+		public PdfEan128Barcode(string data)
+		: base(data)
+		{
+			// Same setting as the parameterless constructor, applied after the base constructor
+			// has stored the data.
+			isMixedBarcode = false;
+		}
+		#endregion
+
+		#region Public properties
+		/// <summary>
+		/// Gets or sets the application identifier.
+		/// </summary>
+		public string ApplicationIdentifier
+		{
+			get
+			{
+				return applicationIdentifier;
+			}
+			set
+			{
+				applicationIdentifier = value;
+			}
+		}
+		#endregion
+
+		#region Protected methods
+		protected override void Initialize()
+		{
+			base.Initialize();
+
+			// base.Initialize() runs first so the assignments below replace the base class's start
+			// symbol, allowed set and table entries rather than being overwritten by them.
+			startSymbol = 'ý';
+			// Every character that GetDataToEncode can emit, including the 'ð' prefix, must appear
+			// in this set and have an entry in parentOutput.
+			allowedSymbols = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~\u007Fðñòóô";
+			parentOutput[' '] = new Pcl.BitmapQueue(' ', 0, new byte[] { 2, 1, 2, 2, 2, 2 });
+			parentOutput['!'] = new Pcl.BitmapQueue('!', 1, new byte[] { 2, 2, 2, 1, 2, 2 });
+			parentOutput['"'] = new Pcl.BitmapQueue('"', 2, new byte[] { 2, 2, 2, 2, 2, 1 });
+			parentOutput['#'] = new Pcl.BitmapQueue('#', 3, new byte[] { 1, 2, 1, 2, 2, 3 });
+			parentOutput['$'] = new Pcl.BitmapQueue('$', 4, new byte[] { 1, 2, 1, 3, 2, 2 });
+			parentOutput['%'] = new Pcl.BitmapQueue('%', 5, new byte[] { 1, 3, 1, 2, 2, 2 });
+			parentOutput['&'] = new Pcl.BitmapQueue('&', 6, new byte[] { 1, 2, 2, 2, 1, 3 });
+			parentOutput['\''] = new Pcl.BitmapQueue('\'', 7, new byte[] { 1, 2, 2, 3, 1, 2 });
+			parentOutput['('] = new Pcl.BitmapQueue('(', 8, new byte[] { 1, 3, 2, 2, 1, 2 });
+			parentOutput[')'] = new Pcl.BitmapQueue(')', 9, new byte[] { 2, 2, 1, 2, 1, 3 });
+			parentOutput['*'] = new Pcl.BitmapQueue('*', 10, new byte[] { 2, 2, 1, 3, 1, 2 });
+			parentOutput['+'] = new Pcl.BitmapQueue('+', 11, new byte[] { 2, 3, 1, 2, 1, 2 });
+			parentOutput[','] = new Pcl.BitmapQueue(',', 12, new byte[] { 1, 1, 2, 2, 3, 2 });
+			parentOutput['-'] = new Pcl.BitmapQueue('-', 13, new byte[] { 1, 2, 2, 1, 3, 2 });
+			parentOutput['.'] = new Pcl.BitmapQueue('.', 14, new byte[] { 1, 2, 2, 2, 3, 1 });
+			parentOutput['/'] = new Pcl.BitmapQueue('/', 15, new byte[] { 1, 1, 3, 2, 2, 2 });
+			parentOutput['0'] = new Pcl.BitmapQueue('0', 16, new byte[] { 1, 2, 3, 1, 2, 2 });
+			parentOutput['1'] = new Pcl.BitmapQueue('1', 17, new byte[] { 1, 2, 3, 2, 2, 1 });
+			parentOutput['2'] = new Pcl.BitmapQueue('2', 18, new byte[] { 2, 2, 3, 2, 1, 1 });
+			parentOutput['3'] = new Pcl.BitmapQueue('3', 19, new byte[] { 2, 2, 1, 1, 3, 2 });
+			parentOutput['4'] = new Pcl.BitmapQueue('4', 20, new byte[] { 2, 2, 1, 2, 3, 1 });
+			parentOutput['5'] = new Pcl.BitmapQueue('5', 21, new byte[] { 2, 1, 3, 2, 1, 2 });
+			parentOutput['6'] = new Pcl.BitmapQueue('6', 22, new byte[] { 2, 2, 3, 1, 1, 2 });
+			parentOutput['7'] = new Pcl.BitmapQueue('7', 23, new byte[] { 3, 1, 2, 1, 3, 1 });
+			parentOutput['8'] = new Pcl.BitmapQueue('8', 24, new byte[] { 3, 1, 1, 2, 2, 2 });
+			parentOutput['9'] = new Pcl.BitmapQueue('9', 25, new byte[] { 3, 2, 1, 1, 2, 2 });
+			parentOutput[':'] = new Pcl.BitmapQueue(':', 26, new byte[] { 3, 2, 1, 2, 2, 1 });
+			parentOutput[';'] = new Pcl.BitmapQueue(';', 27, new byte[] { 3, 1, 2, 2, 1, 2 });
+			parentOutput['<'] = new Pcl.BitmapQueue('<', 28, new byte[] { 3, 2, 2, 1, 1, 2 });
+			parentOutput['='] = new Pcl.BitmapQueue('=', 29, new byte[] { 3, 2, 2, 2, 1, 1 });
+			parentOutput['>'] = new Pcl.BitmapQueue('>', 30, new byte[] { 2, 1, 2, 1, 2, 3 });
+			parentOutput['?'] = new Pcl.BitmapQueue('?', 31, new byte[] { 2, 1, 2, 3, 2, 1 });
+			parentOutput['@'] = new Pcl.BitmapQueue('@', 32, new byte[] { 2, 3, 2, 1, 2, 1 });
+			parentOutput['A'] = new Pcl.BitmapQueue('A', 33, new byte[] { 1, 1, 1, 3, 2, 3 });
+			parentOutput['B'] = new Pcl.BitmapQueue('B', 34, new byte[] { 1, 3, 1, 1, 2, 3 });
+			parentOutput['C'] = new Pcl.BitmapQueue('C', 35, new byte[] { 1, 3, 1, 3, 2, 1 });
+			parentOutput['D'] = new Pcl.BitmapQueue('D', 36, new byte[] { 1, 1, 2, 3, 1, 3 });
+			parentOutput['E'] = new Pcl.BitmapQueue('E', 37, new byte[] { 1, 3, 2, 1, 1, 3 });
+			parentOutput['F'] = new Pcl.BitmapQueue('F', 38, new byte[] { 1, 3, 2, 3, 1, 1 });
+			parentOutput['G'] = new Pcl.BitmapQueue('G', 39, new byte[] { 2, 1, 1, 3, 1, 3 });
+			parentOutput['H'] = new Pcl.BitmapQueue('H', 40, new byte[] { 2, 3, 1, 1, 1, 3 });
+			parentOutput['I'] = new Pcl.BitmapQueue('I', 41, new byte[] { 2, 3, 1, 3, 1, 1 });
+			parentOutput['J'] = new Pcl.BitmapQueue('J', 42, new byte[] { 1, 1, 2, 1, 3, 3 });
+			parentOutput['K'] = new Pcl.BitmapQueue('K', 43, new byte[] { 1, 1, 2, 3, 3, 1 });
+			parentOutput['L'] = new Pcl.BitmapQueue('L', 44, new byte[] { 1, 3, 2, 1, 3, 1 });
+			parentOutput['M'] = new Pcl.BitmapQueue('M', 45, new byte[] { 1, 1, 3, 1, 2, 3 });
+			parentOutput['N'] = new Pcl.BitmapQueue('N', 46, new byte[] { 1, 1, 3, 3, 2, 1 });
+			parentOutput['O'] = new Pcl.BitmapQueue('O', 47, new byte[] { 1, 3, 3, 1, 2, 1 });
+			parentOutput['P'] = new Pcl.BitmapQueue('P', 48, new byte[] { 3, 1, 3, 1, 2, 1 });
+			parentOutput['Q'] = new Pcl.BitmapQueue('Q', 49, new byte[] { 2, 1, 1, 3, 3, 1 });
+			parentOutput['R'] = new Pcl.BitmapQueue('R', 50, new byte[] { 2, 3, 1, 1, 3, 1 });
+			parentOutput['S'] = new Pcl.BitmapQueue('S', 51, new byte[] { 2, 1, 3, 1, 1, 3 });
+			parentOutput['T'] = new Pcl.BitmapQueue('T', 52, new byte[] { 2, 1, 3, 3, 1, 1 });
+			parentOutput['U'] = new Pcl.BitmapQueue('U', 53, new byte[] { 2, 1, 3, 1, 3, 1 });
+			parentOutput['V'] = new Pcl.BitmapQueue('V', 54, new byte[] { 3, 1, 1, 1, 2, 3 });
+			parentOutput['W'] = new Pcl.BitmapQueue('W', 55, new byte[] { 3, 1, 1, 3, 2, 1 });
+			parentOutput['X'] = new Pcl.BitmapQueue('X', 56, new byte[] { 3, 3, 1, 1, 2, 1 });
+			parentOutput['Y'] = new Pcl.BitmapQueue('Y', 57, new byte[] { 3, 1, 2, 1, 1, 3 });
+			parentOutput['Z'] = new Pcl.BitmapQueue('Z', 58, new byte[] { 3, 1, 2, 3, 1, 1 });
+			parentOutput['['] = new Pcl.BitmapQueue('[', 59, new byte[] { 3, 3, 2, 1, 1, 1 });
+			parentOutput['\\'] = new Pcl.BitmapQueue('\\', 60, new byte[] { 3, 1, 4, 1, 1, 1 });
+			parentOutput[']'] = new Pcl.BitmapQueue(']', 61, new byte[] { 2, 2, 1, 4, 1, 1 });
+			parentOutput['^'] = new Pcl.BitmapQueue('^', 62, new byte[] { 4, 3, 1, 1, 1, 1 });
+			parentOutput['_'] = new Pcl.BitmapQueue('_', 63, new byte[] { 1, 1, 1, 2, 2, 4 });
+			parentOutput['`'] = new Pcl.BitmapQueue('`', 64, new byte[] { 1, 1, 1, 4, 2, 2 });
+			parentOutput['a'] = new Pcl.BitmapQueue('a', 65, new byte[] { 1, 2, 1, 1, 2, 4 });
+			parentOutput['b'] = new Pcl.BitmapQueue('b', 66, new byte[] { 1, 2, 1, 4, 2, 1 });
+			parentOutput['c'] = new Pcl.BitmapQueue('c', 67, new byte[] { 1, 4, 1, 1, 2, 2 });
+			parentOutput['d'] = new Pcl.BitmapQueue('d', 68, new byte[] { 1, 4, 1, 2, 2, 1 });
+			parentOutput['e'] = new Pcl.BitmapQueue('e', 69, new byte[] { 1, 1, 2, 2, 1, 4 });
+			parentOutput['f'] = new Pcl.BitmapQueue('f', 70, new byte[] { 1, 1, 2, 4, 1, 2 });
+			parentOutput['g'] = new Pcl.BitmapQueue('g', 71, new byte[] { 1, 2, 2, 1, 1, 4 });
+			parentOutput['h'] = new Pcl.BitmapQueue('h', 72, new byte[] { 1, 2, 2, 4, 1, 1 });
+			parentOutput['i'] = new Pcl.BitmapQueue('i', 73, new byte[] { 1, 4, 2, 1, 1, 2 });
+			parentOutput['j'] = new Pcl.BitmapQueue('j', 74, new byte[] { 1, 4, 2, 2, 1, 1 });
+			parentOutput['k'] = new Pcl.BitmapQueue('k', 75, new byte[] { 2, 4, 1, 2, 1, 1 });
+			parentOutput['l'] = new Pcl.BitmapQueue('l', 76, new byte[] { 2, 2, 1, 1, 1, 4 });
+			parentOutput['m'] = new Pcl.BitmapQueue('m', 77, new byte[] { 4, 1, 3, 1, 1, 1 });
+			parentOutput['n'] = new Pcl.BitmapQueue('n', 78, new byte[] { 2, 4, 1, 1, 1, 2 });
+			parentOutput['o'] = new Pcl.BitmapQueue('o', 79, new byte[] { 1, 3, 4, 1, 1, 1 });
+			parentOutput['p'] = new Pcl.BitmapQueue('p', 80, new byte[] { 1, 1, 1, 2, 4, 2 });
+			parentOutput['q'] = new Pcl.BitmapQueue('q', 81, new byte[] { 1, 2, 1, 1, 4, 2 });
+			parentOutput['r'] = new Pcl.BitmapQueue('r', 82, new byte[] { 1, 2, 1, 2, 4, 1 });
+			parentOutput['s'] = new Pcl.BitmapQueue('s', 83, new byte[] { 1, 1, 4, 2, 1, 2 });
+			parentOutput['t'] = new Pcl.BitmapQueue('t', 84, new byte[] { 1, 2, 4, 1, 1, 2 });
+			parentOutput['u'] = new Pcl.BitmapQueue('u', 85, new byte[] { 1, 2, 4, 2, 1, 1 });
+			parentOutput['v'] = new Pcl.BitmapQueue('v', 86, new byte[] { 4, 1, 1, 2, 1, 2 });
+			parentOutput['w'] = new Pcl.BitmapQueue('w', 87, new byte[] { 4, 2, 1, 1, 1, 2 });
+			parentOutput['x'] = new Pcl.BitmapQueue('x', 88, new byte[] { 4, 2, 1, 2, 1, 1 });
+			parentOutput['y'] = new Pcl.BitmapQueue('y', 89, new byte[] { 2, 1, 2, 1, 4, 1 });
+			parentOutput['z'] = new Pcl.BitmapQueue('z', 90, new byte[] { 2, 1, 4, 1, 2, 1 });
+			parentOutput['{'] = new Pcl.BitmapQueue('{', 91, new byte[] { 4, 1, 2, 1, 2, 1 });
+			parentOutput['|'] = new Pcl.BitmapQueue('|', 92, new byte[] { 1, 1, 1, 1, 4, 3 });
+			parentOutput['}'] = new Pcl.BitmapQueue('}', 93, new byte[] { 1, 1, 1, 3, 4, 1 });
+			parentOutput['~'] = new Pcl.BitmapQueue('~', 94, new byte[] { 1, 3, 1, 1, 4, 1 });
+			parentOutput['\u007F'] = new Pcl.BitmapQueue('\u007F', 95, new byte[] { 1, 1, 4, 1, 1, 3 });
+			// The values for the characters from 'ð' onward do not follow table order: 'ð' is 102,
+			// 'ñ' is 97, 'ò' is 96 and so on. Each character is tied to its value explicitly, so
+			// reordering these lines is harmless, but swapping values between entries is not.
+			parentOutput['ð'] = new Pcl.BitmapQueue('ð', 102, new byte[] { 4, 1, 1, 1, 3, 1 });
+			parentOutput['ñ'] = new Pcl.BitmapQueue('ñ', 97, new byte[] { 4, 1, 1, 1, 1, 3 });
+			parentOutput['ò'] = new Pcl.BitmapQueue('ò', 96, new byte[] { 1, 1, 4, 3, 1, 1 });
+			parentOutput['ó'] = new Pcl.BitmapQueue('ó', 100, new byte[] { 1, 1, 4, 1, 3, 1 });
+			parentOutput['ô'] = new Pcl.BitmapQueue('ô', 98, new byte[] { 4, 1, 1, 3, 1, 1 });
+			parentOutput['õ'] = new Pcl.BitmapQueue('õ', 99, new byte[] { 1, 1, 3, 1, 4, 1 });
+			parentOutput['ö'] = new Pcl.BitmapQueue('ö', 101, new byte[] { 3, 1, 1, 1, 4, 1 });
+			// The start symbol's entry must exist, because startSymbol is set to 'ý' above.
+			parentOutput['ý'] = new Pcl.BitmapQueue('ý', 104, new byte[] { 2, 1, 1, 2, 1, 4 });
+			// This entry alone has the value -1 and a seven-element pattern. Every other entry has
+			// six elements.
+			parentOutput['ÿ'] = new Pcl.BitmapQueue('ÿ', -1, new byte[] { 2, 3, 3, 1, 1, 1, 2 });
+		}
+
+		/// <summary>
+		/// The 'ð' prefix must stay the first character after the start symbol. It is in
+		/// allowedSymbols and maps to value 102 in the table above, so any change to that entry
+		/// changes what this prefix encodes. A null applicationIdentifier concatenates as an empty
+		/// string.
+		/// </summary>
+		protected override string GetDataToEncode(string originalData)
+		{
+			return "ð" + applicationIdentifier + originalData;
+		}
+
+		/// <summary>
+		/// This is the human-readable line. The identifier is shown in parentheses ahead of the
+		/// data, and the 'ð' prefix is never shown. For example, identifier "01" and data "123"
+		/// give "(01)123", plus the check sum character only when showCheckSum is set.
+		/// </summary>
+		protected override string GetBarcodeText()
+		{
+			var checkSum = "";
+			if (showCheckSum)
+			{
+				char[] checkSumSymbols = GetCheckSumSymbols();
+
+				// When no check sum symbols are returned, the text is shown without a check sum
+				// rather than failing.
+				if (checkSumSymbols != null)
+					checkSum = new string(checkSumSymbols[0], 1);
+			}
+
+			return "(" + applicationIdentifier + ")" + data + checkSum;
+		}
+
+		protected override string GetBarcodeSymbols()
+		{
+			// The start and stop symbols are added only when showStartStopCharacters is set and
+			// the symbol is not '\0'. They wrap the whole encoded string, outside the prefix and
+			// the check sum.
+			string start = startSymbol != '\0' && showStartStopCharacters ? new string(startSymbol, 1) : "";
+			string stop = stopSymbol != '\0' && showStartStopCharacters ? new string(stopSymbol, 1) : "";
+
+			char[] checkSumSymbols = GetCheckSumSymbols();
+
+			// Only the first check sum symbol is used, matching GetBarcodeText.
+			string checkSum = new string(checkSumSymbols[0], 1);
+
+			// The check sum is appended to the data before GetDataToEncode runs, so the order is
+			// start, 'ð', identifier, data, check sum, stop. For example, identifier "01", data
+			// "123", check sum 'X' and start 'ý' give "ýð01123X" followed by the stop symbol.
+			string dataToEncode = start + GetDataToEncode(data + checkSum) + stop;
+
+			return dataToEncode;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,54 @@
+using System;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Supports Matrix 2 of 5 barcode type.
+    /// </summary>
+    public class PdfMatrix25Barcode : PdfCode25Barcode
+	{
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Mivoza.Pdf.Graphics.PdfMatrix25Barcode" /> class.
+        /// </summary>
+        public PdfMatrix25Barcode()
+            : base()
+		{
+		}
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Mivoza.Pdf.Graphics.PdfMatrix25Barcode" /> class.
+        /// </summary>
+        /// <param name="data">The data.</param>
+        public PdfMatrix25Barcode(String data)
+            : base(data)
+		{
+		}
+        #region [ PdfCode39Barcode : Methods ]
+
+        /// <summary>
+        /// Initializes fields of this instance.
+        /// </summary>
+        protected override void Initialize()
+        {
+            // A single character serves as both start and stop, so one pattern entry covers both
+            // ends.
+            startSymbol = stopSymbol = (char)255;
+            allowedSymbols = "0123456789";
+            wideToNarrowRatio = 2;
+            // Each five-element pattern has exactly two wide elements.
+            parentOutput['0'] = (BitmapQueue)new BitmapQueue('0', 0, new byte[] { 1, 1, 2, 2, 1 });
+            parentOutput['1'] = (BitmapQueue)new BitmapQueue('1', 1, new byte[] { 2, 1, 1, 1, 2 });
+            parentOutput['2'] = (BitmapQueue)new BitmapQueue('2', 2, new byte[] { 1, 2, 1, 1, 2 });
+            parentOutput['3'] = (BitmapQueue)new BitmapQueue('3', 3, new byte[] { 2, 2, 1, 1, 1 });
+            parentOutput['4'] = (BitmapQueue)new BitmapQueue('4', 4, new byte[] { 1, 1, 2, 1, 2 });
+            parentOutput['5'] = (BitmapQueue)new BitmapQueue('5', 5, new byte[] { 2, 1, 2, 1, 1 });
+            parentOutput['6'] = (BitmapQueue)new BitmapQueue('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+            parentOutput['7'] = (BitmapQueue)new BitmapQueue('7', 7, new byte[] { 1, 1, 1, 2, 2 });
+            parentOutput['8'] = (BitmapQueue)new BitmapQueue('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+            parentOutput['9'] = (BitmapQueue)new BitmapQueue('9', 9, new byte[] { 1, 2, 1, 2, 1 });
+            parentOutput['ÿ'] = (BitmapQueue)new BitmapQueue('ÿ', 0, new byte[] { 2, 1, 1, 1, 1 });
+        }
+    }
+    #endregion
+}

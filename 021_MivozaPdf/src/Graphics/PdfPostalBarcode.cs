@@ -1,0 +1,124 @@
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Height-modulated bars of one module width, separated by one module of space. Each pattern
+    /// value selects the bar's vertical extent.
+    /// </summary>
+    public abstract class PdfPostalBarcode : Pdf1DBarcode
+    {
+        public PdfPostalBarcode()
+        {
+        }
+
+        public PdfPostalBarcode(string data)
+            : base(data)
+        {
+        }
+
+        protected override void Initialize()
+        {
+            this.enableCheckSum = true;
+        }
+
+        protected internal override void Render()
+        {
+            string barcodeSymbols = this.GetBarcodeSymbols();
+            double barcodeWidth = this.GetBarcodeWidth();
+            if (barcodeWidth == 0)
+            {
+                return;
+            }
+
+            double textWidth = 0;
+            double textHeight = 0;
+            double topMargin = this.Height;
+
+            double barHeight = topMargin - (quietZoneBottom + quietZoneTop) * xDimension;
+            double totalWidth = this.Width;
+            double barTop = this.textAreaHeight + quietZoneTop * xDimension;
+            string barcodeText = this.GetBarcodeText();
+            if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
+            {
+                textWidth = this.font.AllocateDomain(barcodeText);
+                textHeight = this.font.Size;
+                // One extra unit of spacing separates the bars from the text.
+                barHeight = barHeight - textHeight - 1;
+
+                if (this.barcodeTextPosition == PdfBarcodeTextPosition.Top || this.barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
+                {
+                    barTop = this.textAreaHeight + textHeight + 1;
+                }
+            }
+
+            if (this.backgroundColor != null)
+            {
+                this.drawingContext.DrawRectangle(this.left, this.textAreaHeight, totalWidth, topMargin, this.backgroundColor);
+            }
+
+            double x = quietZoneLeft * xDimension;
+            for (int i = 0; i < barcodeSymbols.Length; i++)
+            {
+                double barWidth = this.RenderBarSymbols(barcodeSymbols[i], x, barTop, barHeight, xDimension);
+                x += barWidth + intercharacterGapSize * xDimension;
+            }
+
+            if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
+            {
+                var textAlign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
+				this.drawingContext.DrawString(barcodeText, this.font, this.left, this.textAreaHeight + quietZoneTop * xDimension, this.Width, topMargin - (quietZoneBottom + quietZoneTop) * xDimension, textWidth, textAlign, this.textColor, this.backgroundColor);
+            }
+        }
+
+        internal override double RenderBarSymbols(char currentSymbol, double left, double top, double height, double xDimension)
+        {
+            var builder = (TextFileManager)mapping[currentSymbol];
+            double dest = left;
+            left = this.left + left;
+            if (builder != null)
+            {
+                for (int i = 0; i < builder.SearchPath.Length; i++)
+                {
+                    // Value 1 is the lower half, 2 is full height, and 3 is the top five eighths.
+                    // Value 0 is the middle quarter and 6 is the lower five eighths. Other values
+                    // leave a gap.
+                    if (builder.SearchPath[i] == 1)
+                    {
+                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top + height / 2, xDimension - barWidthReduction, height / 2, this.barColor);
+                    }
+
+                    if (builder.SearchPath[i] == 2)
+                    {
+                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top, xDimension - barWidthReduction, height, this.barColor);
+                    }
+
+                    if (builder.SearchPath[i] == 3)
+                    {
+                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
+                    }
+
+                    if (builder.SearchPath[i] == 0)
+                    {
+                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, height / 4, this.barColor);
+                    }
+
+                    if (builder.SearchPath[i] == 6)
+                    {
+                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
+                    }
+
+                    left += xDimension;
+                    // The spacing module is skipped after the last bar, so the character gap comes
+                    // only from intercharacterGapSize.
+                    if (i != builder.SearchPath.Length - 1)
+                    {
+                        left += xDimension;
+                    }
+                }
+            }
+
+            return (left - this.left) - dest;
+        }
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Supports Royal Mail 4-State Customer Code.
+    /// </summary>
+    public class PdfRm4sccBarcode : PdfPostalBarcode
+	{
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Mivoza.Pdf.Graphics.PdfRm4sccBarcode" /> class.
+        /// </summary>
+        public PdfRm4sccBarcode()
+            : base()
+		{
+		}
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Mivoza.Pdf.Graphics.PdfRm4sccBarcode" /> class.
+        /// </summary>
+        /// <param name="data">The data.</param>
+        public PdfRm4sccBarcode(String data)
+            : base(data)
+		{
+		}
+        #region [ PdfBaseBarcode : Fields ]
+        /// <summary>
+        /// Six-by-six lookup indexed by [row sum % 6][column sum % 6] to pick the check character.
+        /// </summary>
+        private char[][] activeMessage;
+        #endregion
+
+        #region [ PdfBaseBarcode : Methods ]
+
+        /// <summary>
+        /// Initializes fields of this instance.
+        /// </summary>
+        protected override void Initialize()
+        {
+            base.Initialize();
+
+            // Start and stop brackets are drawn from their own one-bar patterns below and are not
+            // part of the allowed data.
+            startSymbol = '(';
+            stopSymbol = ')';
+            enableCheckSum = true;
+            allowedSymbols = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+            // Row and column order must match the high and low bytes of the values below: the
+            // character at [r][c] is the one whose value has high byte r and low byte c modulo 6.
+            // Example: 'B' has value 512, row 2, column 0, and sits at activeMessage[2][0].
+            activeMessage = new char[][] { 
+                new char[] { 'Z', 'U', 'V', 'W', 'X', 'Y' }, 
+                new char[] { '5', '0', '1', '2', '3', '4' }, 
+                new char[] { 'B', '6', '7', '8', '9', 'A' }, 
+                new char[] { 'H', 'C', 'D', 'E', 'F', 'G' }, 
+                new char[] { 'N', 'I', 'J', 'K', 'L', 'M' },
+                new char[] { 'T', 'O', 'P', 'Q', 'R', 'S' } 
+            };
+
+            // The value packs row into the high byte and column into the low byte (row * 256 +
+            // column). Each column value 1..5 and then 0 cycles within a row, which is why the
+            // last letter of each row carries column 0. Each symbol has four bars.
+            parentOutput['0'] = (BitmapQueue)new TextFileManager('0', 257, new byte[] { 0, 0, 2, 2 });
+            parentOutput['1'] = (BitmapQueue)new TextFileManager('1', 258, new byte[] { 0, 6, 3, 2 });
+            parentOutput['2'] = (BitmapQueue)new TextFileManager('2', 259, new byte[] { 0, 6, 2, 3 });
+            parentOutput['3'] = (BitmapQueue)new TextFileManager('3', 260, new byte[] { 6, 0, 3, 2 });
+            parentOutput['4'] = (BitmapQueue)new TextFileManager('4', 261, new byte[] { 6, 0, 2, 3 });
+            parentOutput['5'] = (BitmapQueue)new TextFileManager('5', 256, new byte[] { 6, 6, 3, 3 });
+            parentOutput['6'] = (BitmapQueue)new TextFileManager('6', 513, new byte[] { 0, 3, 6, 2 });
+            parentOutput['7'] = (BitmapQueue)new TextFileManager('7', 514, new byte[] { 0, 2, 0, 2 });
+            parentOutput['8'] = (BitmapQueue)new TextFileManager('8', 515, new byte[] { 0, 2, 6, 3 });
+            parentOutput['9'] = (BitmapQueue)new TextFileManager('9', 516, new byte[] { 6, 3, 0, 2 });
+            parentOutput['A'] = (BitmapQueue)new TextFileManager('A', 517, new byte[] { 6, 3, 6, 3 });
+            parentOutput['B'] = (BitmapQueue)new TextFileManager('B', 512, new byte[] { 6, 2, 0, 3 });
+            parentOutput['C'] = (BitmapQueue)new TextFileManager('C', 769, new byte[] { 0, 3, 2, 6 });
+            parentOutput['D'] = (BitmapQueue)new TextFileManager('D', 770, new byte[] { 0, 2, 3, 6 });
+            parentOutput['E'] = (BitmapQueue)new TextFileManager('E', 771, new byte[] { 0, 2, 2, 0 });
+            parentOutput['F'] = (BitmapQueue)new TextFileManager('F', 772, new byte[] { 6, 3, 3, 6 });
+            parentOutput['G'] = (BitmapQueue)new TextFileManager('G', 773, new byte[] { 6, 3, 2, 0 });
+            parentOutput['H'] = (BitmapQueue)new TextFileManager('H', 768, new byte[] { 6, 2, 3, 0 });
+            parentOutput['I'] = (BitmapQueue)new TextFileManager('I', 1025, new byte[] { 3, 0, 6, 2 });
+            parentOutput['J'] = (BitmapQueue)new TextFileManager('J', 1026, new byte[] { 3, 6, 0, 2 });
+            parentOutput['K'] = (BitmapQueue)new TextFileManager('K', 1027, new byte[] { 3, 6, 6, 3 });
+            parentOutput['L'] = (BitmapQueue)new TextFileManager('L', 1028, new byte[] { 2, 0, 0, 2 });
+            parentOutput['M'] = (BitmapQueue)new TextFileManager('M', 1029, new byte[] { 2, 0, 6, 3 });
+            parentOutput['N'] = (BitmapQueue)new TextFileManager('N', 1024, new byte[] { 2, 6, 0, 3 });
+            parentOutput['O'] = (BitmapQueue)new TextFileManager('O', 1281, new byte[] { 3, 0, 2, 6 });
+            parentOutput['P'] = (BitmapQueue)new TextFileManager('P', 1282, new byte[] { 3, 6, 3, 6 });
+            parentOutput['Q'] = (BitmapQueue)new TextFileManager('Q', 1283, new byte[] { 3, 6, 2, 0 });
+            parentOutput['R'] = (BitmapQueue)new TextFileManager('R', 1284, new byte[] { 2, 0, 3, 6 });
+            parentOutput['S'] = (BitmapQueue)new TextFileManager('S', 1285, new byte[] { 2, 0, 2, 0 });
+            parentOutput['T'] = (BitmapQueue)new TextFileManager('T', 1280, new byte[] { 2, 6, 3, 0 });
+            parentOutput['U'] = (BitmapQueue)new TextFileManager('U', 1, new byte[] { 3, 3, 6, 6 });
+            parentOutput['V'] = (BitmapQueue)new TextFileManager('V', 2, new byte[] { 3, 2, 0, 6 });
+            parentOutput['W'] = (BitmapQueue)new TextFileManager('W', 3, new byte[] { 3, 2, 6, 0 });
+            parentOutput['X'] = (BitmapQueue)new TextFileManager('X', 4, new byte[] { 2, 3, 0, 6 });
+            parentOutput['Y'] = (BitmapQueue)new TextFileManager('Y', 5, new byte[] { 2, 3, 6, 0 });
+            parentOutput['Z'] = (BitmapQueue)new TextFileManager('Z', 0, new byte[] { 2, 2, 0, 0 });
+            // Start and stop are a single bar each.
+            parentOutput['('] = (BitmapQueue)new TextFileManager('(', 0, new byte[] { 3 });
+            parentOutput[')'] = (BitmapQueue)new TextFileManager(')', 0, new byte[] { 2 });
+        }
+
+        /// <summary>
+        /// Method will try to calculate Code Symbol for this barcode. If barcode does not support Code Symbol, then null will be returned.
+        /// </summary>
+        /// <returns>Array that should consist of Code Symbol.</returns>
+        protected internal override char[] GetCheckSumSymbols()
+        {
+            // Only characters present in parentOutput can be summed; data is expected to have been
+            // validated against allowedSymbols before this runs.
+            if (enableCheckSum)
+            {
+                char[] parentInput = new char[1];
+                Int32 metaAscender = 0;
+                Int32 ratioPool = 0;
+
+                for (int i = 0; i < data.Length; i++)
+                {
+                    TextFileManager symbol = (TextFileManager)parentOutput[data[i]];
+                    // Upper byte is the row, lower byte is the column. Example: 'A' = 517
+                    // contributes row 2 and column 5.
+                    metaAscender += symbol.UncheckNode >> 8;
+                    ratioPool += symbol.UncheckNode & 0x00FF;
+                }
+
+                // Reducing both sums modulo 6 keeps the indexes inside the 6x6 table for any data
+                // length.
+                metaAscender = metaAscender % 6;
+                ratioPool = ratioPool % 6;
+
+                // Example: "1A" gives rows 1 + 2 = 3 and columns 2 + 5 = 7, so 7 % 6 = 1, and
+                // activeMessage[3][1] is 'C'.
+                parentInput[0] = activeMessage[metaAscender][ratioPool];
+
+                return parentInput;
+            }
+            return null;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.Operators;
+using Mivoza.Pdf.Imaging;
+using Mivoza.Pdf.Transforms;
+
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Collects the content stream operators of a page.
+	/// </summary>
+	internal class CommandFactory : PdfPageTransform
+	{
+		/// <summary>
+		/// Receives every operator on the page, in parse order.
+		/// </summary>
+		private PdfContentStreamOperatorCollection activeOutput;
+
+		internal CommandFactory()
+		{
+			activeOutput = new PdfContentStreamOperatorCollection();
+		}
+
+		internal PdfContentStreamOperatorCollection AllocateDeployment
+		{
+			get
+			{
+				return activeOutput;
+			}
+		}
+
+		/// <summary>
+		/// Replaces the base pass. Each Contents stream is parsed in order by one parser, and the
+		/// end of parsing is signalled once, after the last stream. Contents is read only when it
+		/// is an array, and non-stream entries are skipped.
+		/// </summary>
+		internal override void ListDeployment()
+		{
+			transformedStreams.Push(new PdfBlockStream());
+			outputOperators = new List<PdfContentStreamOperator>();
+
+			Setup();
+
+			PdfCosArray contents = context.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+			if (contents != null)
+			{
+				ServerManager contentParser = new ServerManager(this);
+				contentParser.Context = this.context;
+
+				for (int i = 0; i < contents.Length; i++)
+				{
+					PdfCosStream content = contents[i] as PdfCosStream;
+					if (content != null)
+					{
+						contentParser.ParseContent(content.DecodedStream, false, false);
+					}
+				}
+
+				contentParser.HandleEndParsing();
+			}
+
+			CleanUp();
+		}
+
+		protected override void TransformOperator(PdfContentStreamOperator input, List<PdfContentStreamOperator> output)
+		{
+			//all operators are redirected to operator list.
+			activeOutput.Add(input);
+			// Form XObject display operators are also passed to output, so the base transform
+			// still sees them.
+			PdfDisplayFormXObjectOperator displayOperator = input as PdfDisplayFormXObjectOperator;
+			if (displayOperator != null)
+			{
+				output.Add(displayOperator);
+			}
+		}
+	}
+}

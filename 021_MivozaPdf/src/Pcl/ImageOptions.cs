@@ -1,0 +1,13 @@
+namespace Mivoza.Pdf.Pcl
+{
+	/// <summary>
+	/// Members take the implicit values 0 to 3.
+	/// </summary>
+	internal enum ImageOptions
+	{
+		rootCaption, 
+		generatorHeader, 
+		keywordsMap,
+		filterToken
+	}
+}

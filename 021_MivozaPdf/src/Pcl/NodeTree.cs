@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using Mivoza.Pdf.Graphics.FormattedContent;
+
+namespace Mivoza.Pdf.Pcl
+{
+	internal class NodeTree : PdfFormattedBlock
+	{
+		List<PdfFormattedTextBlock> m_blocks;
+
+		internal NodeTree()
+		{
+			m_blocks = new List<PdfFormattedTextBlock>();
+		}
+
+		internal List<PdfFormattedTextBlock> RemovePciture
+		{
+			get { return m_blocks; }
+		}
+
+		internal string ShowRegistry
+		{
+			get
+			{
+				string text = "";
+
+				// With a single block its text is returned directly. With several blocks the texts
+				// are joined in order, and with none the result is an empty string.
+				if (m_blocks.Count == 1)
+				{
+					text = m_blocks[0].Text;
+				}
+				else
+				{
+					for (int i = 0; i < m_blocks.Count; i++)
+					{
+						text += m_blocks[i].Text;
+					}
+				}
+
+				return text;
+			}
+		}
+
+		internal override double RebuildToolbox
+		{
+			get
+			{
+				double width = 0;
+
+				// The total is the sum over all held text blocks, and it is zero when the node is
+				// empty.
+				for (int i = 0; i < m_blocks.Count; i++)
+				{
+					width += m_blocks[i].RebuildToolbox;
+				}
+
+				return width;
+			}
+		}
+
+		public virtual string TestActivity()
+		{
+			return ShowRegistry;
+		}
+	}
+}

@@ -1,0 +1,62 @@
+namespace Mivoza.Pdf;
+
+public class PdfDocumentFeatures
+{
+    /// <summary>
+    /// Only pages are read by default; the other public flags keep the bool default of false.
+    /// </summary>
+    public PdfDocumentFeatures()
+    {
+        EnableXmlFile = false;
+        BuildEditor = false;
+        EnablePages = true;
+    }
+
+    /// <summary>
+    /// Sets every flag, public and internal, to the same value in one step, so the result is either
+    /// everything read or nothing read.
+    /// </summary>
+    internal PdfDocumentFeatures(bool enable)
+    {
+        EnableDocumentFormFields = enable;
+        EnableDocumentJavaScriptFragments = enable;
+        EnableDocumentFileAttachments = enable;
+        EnableDocumentOutline = enable;
+        EnableDocumentNamedDestinations = enable;
+        EnableXmlFile = enable;
+        BuildEditor = enable;
+        EnablePages = enable;
+        EnablePageGraphics = enable;
+        EnablePageAnnotations = enable;
+    }
+
+
+    public bool EnablePages { get; set; }
+
+
+    public bool EnablePageGraphics { get; set; }
+
+
+    public bool EnablePageAnnotations { get; set; }
+
+
+    public bool EnableDocumentOutline { get; set; }
+
+
+    public bool EnableDocumentFormFields { get; set; }
+
+
+    public bool EnableDocumentJavaScriptFragments { get; set; }
+
+
+    public bool EnableDocumentFileAttachments { get; set; }
+
+
+    public bool EnableDocumentNamedDestinations { get; set; }
+
+
+    internal bool EnableXmlFile { get; set; }
+
+
+    internal bool BuildEditor { get; set; }
+}

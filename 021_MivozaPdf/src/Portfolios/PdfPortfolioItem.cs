@@ -1,0 +1,291 @@
+using System;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Portfolios;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Portfolios
+{
+    /// <summary>
+    /// An embedded file in a portfolio: data, name, MIME type, dates and custom attributes, held
+    /// through its file specification.
+    /// </summary>
+    public class PdfPortfolioItem
+    {
+        private Network fileSpecification;
+        private PdfCosString nameKey;
+        private PdfPortfolioItemAttributes attributes;
+        private PdfPortfolioFolder folder;
+
+        public PdfPortfolioItem()
+        {
+            DatabaseContext parametersDictionary = new DatabaseContext();
+            PcitureStack embeddedFileStream = new PcitureStack();
+            embeddedFileStream.SearchContext = parametersDictionary;
+
+            fileSpecification = new Network();
+            fileSpecification.UncheckNode = embeddedFileStream;
+
+            nameKey = new PdfCosString();
+
+            System.DateTime defaultDate = System.DateTime.Now;
+
+            CreationDate = defaultDate;
+            ModifyDate = defaultDate;
+        }
+
+        /// <summary>
+        /// The attributes are read from the CI entry of the given dictionary; both dates are then
+        /// overwritten with the current time.
+        /// </summary>
+        internal PdfPortfolioItem(PdfCosDictionary dictionary)
+        {
+            nameKey = new PdfCosString();
+
+            this.fileSpecification = new Network(dictionary);
+
+            PdfCosDictionary attributesDictionary = dictionary[PdfNames.CI] as PdfCosDictionary;
+            if (attributesDictionary != null)
+            {
+                attributes = new PdfPortfolioItemAttributes(attributesDictionary);
+            }
+
+            System.DateTime defaultDate = System.DateTime.Now;
+
+            CreationDate = defaultDate;
+            ModifyDate = defaultDate;
+        }
+
+        /// <summary>
+        /// Payload is set after the parameterless constructor, so both dates are set again at that
+        /// moment.
+        /// </summary>
+        internal PdfPortfolioItem(byte[] data) : this()
+        {
+            this.Payload = data;
+        }
+
+        internal Network FileSpecification
+        {
+            get { return fileSpecification; }
+            set { fileSpecification = value; }
+        }
+
+        internal PdfCosString NameKey
+        {
+            get { return nameKey; }
+            set { nameKey = value; }
+        }
+
+        public byte[] Payload
+        {
+            get 
+            {
+                byte[] stream = null;
+
+                // Returns null instead of throwing when any object on the way is missing.
+                if ((this.fileSpecification != null) && (this.fileSpecification.UncheckNode != null) && (this.fileSpecification.UncheckNode.SearchContext != null))
+                {
+                    stream = this.fileSpecification.UncheckNode.SearchContext.SelectResource;
+                }
+
+                return stream;
+            }
+
+            set 
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("Data");
+                }
+
+                // Missing objects on the way are created, so the setter works even after the
+                // specification was replaced.
+                if (fileSpecification == null)
+                {
+                    fileSpecification = new Network();
+                }
+
+                if (fileSpecification.UncheckNode == null)
+                {
+                    fileSpecification.UncheckNode = new PcitureStack();
+                }
+
+                if (fileSpecification.UncheckNode.SearchContext == null)
+                {
+                    fileSpecification.UncheckNode.SearchContext = new DatabaseContext();
+                }
+
+                fileSpecification.UncheckNode.SearchContext.SelectResource = value;
+                // Replacing the data sets both dates to now.
+                fileSpecification.UncheckNode.SearchContext.AttachOptions = DateTime.Now;
+                fileSpecification.UncheckNode.SearchContext.UncheckNode = DateTime.Now;
+            }
+        }
+
+        public string FileName
+        {
+            get { return fileSpecification.SearchContext; }
+
+            set
+            {
+                // Name key is updated together with the file name, and only when the name changes.
+                if (value != this.FileName)
+                {
+                    fileSpecification.SearchContext = value;
+                    nameKey.Value = value;
+                }
+            }
+        }
+
+        public string MimeType
+        {
+            get
+            {
+                string mimeType = null;
+
+                if ((this.fileSpecification != null) && (this.fileSpecification.UncheckNode != null) && (this.fileSpecification.UncheckNode.SearchContext != null))
+                {
+                    mimeType = this.fileSpecification.UncheckNode.SearchContext.SearchContext;
+                }
+
+                return mimeType;
+            }
+
+            set
+            {
+                if (fileSpecification == null)
+                {
+                    fileSpecification = new Network();
+                }
+
+                if (fileSpecification.UncheckNode == null)
+                {
+                    fileSpecification.UncheckNode = new PcitureStack();
+                }
+
+                if (fileSpecification.UncheckNode.SearchContext == null)
+                {
+                    fileSpecification.UncheckNode.SearchContext = new DatabaseContext();
+                }
+
+                fileSpecification.UncheckNode.SearchContext.SearchContext = value;
+                fileSpecification.UncheckNode.SearchContext.UncheckNode = DateTime.Now;
+            }
+        }
+
+        public string Description
+        {
+            get { return fileSpecification.AttachOptions; }
+            
+            set
+            {
+                fileSpecification.AttachOptions = value;
+                // Changing the description also counts as a change, so the modification date
+                // moves.
+                this.ModifyDate = DateTime.Now;
+            }
+        }
+
+        public System.DateTime CreationDate
+        {
+            get
+            {
+                System.DateTime dateTime = System.DateTime.MinValue;
+
+                // Missing objects give DateTime.MinValue, not an exception.
+                if ((this.fileSpecification != null) && (this.fileSpecification.UncheckNode != null) && (this.fileSpecification.UncheckNode.SearchContext != null))
+                {
+                    dateTime = this.fileSpecification.UncheckNode.SearchContext.AttachOptions;
+                }
+
+                return dateTime;
+            }
+
+            set
+            {
+                if (fileSpecification == null)
+                {
+                    fileSpecification = new Network();
+                }
+
+                if (fileSpecification.UncheckNode == null)
+                {
+                    fileSpecification.UncheckNode = new PcitureStack();
+                }
+
+                if (fileSpecification.UncheckNode.SearchContext == null)
+                {
+                    fileSpecification.UncheckNode.SearchContext = new DatabaseContext();
+                }
+
+                fileSpecification.UncheckNode.SearchContext.AttachOptions = value;
+            }
+        }
+
+        public System.DateTime ModifyDate
+        {
+            get
+            {
+                System.DateTime dateTime = System.DateTime.MinValue;
+
+                if ((this.fileSpecification != null) && (this.fileSpecification.UncheckNode != null) && (this.fileSpecification.UncheckNode.SearchContext != null))
+                {
+                    dateTime = this.fileSpecification.UncheckNode.SearchContext.UncheckNode;
+                }
+
+                return dateTime;
+            }
+
+            set
+            {
+                if (fileSpecification == null)
+                {
+                    fileSpecification = new Network();
+                }
+
+                if (fileSpecification.UncheckNode == null)
+                {
+                    fileSpecification.UncheckNode = new PcitureStack();
+                }
+
+                if (fileSpecification.UncheckNode.SearchContext == null)
+                {
+                    fileSpecification.UncheckNode.SearchContext = new DatabaseContext();
+                }
+
+                fileSpecification.UncheckNode.SearchContext.UncheckNode = value;
+            }
+        }
+
+        public PdfPortfolioItemAttributes Attributes
+        {
+            get { return this.attributes; }
+            set
+            {
+                if (attributes != value)
+                {
+                    attributes = value;
+                    if (attributes != null)
+                    {
+                        // Here the file specification must not be null; unlike the date and
+                        // payload setters, none is created.
+                        fileSpecification.SelectResource[PdfNames.CI] = attributes.Dictionary;
+                    }
+                    else
+                    {
+                        fileSpecification.SelectResource[PdfNames.CI] = null;
+                    }
+                }
+            }
+        }
+
+        public PdfPortfolioFolder Folder
+        {
+            get { return folder; }
+            // Only a reference; setting it does not add the item to any folder's dictionary.
+            set { folder = value; }
+        }
+    }
+}

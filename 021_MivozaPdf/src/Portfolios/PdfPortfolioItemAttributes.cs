@@ -1,0 +1,94 @@
+using System;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Portfolios
+{
+    /// <summary>
+    /// Custom attributes of a portfolio item, kept as a COS dictionary of type CollectionItem.
+    /// </summary>
+    public class PdfPortfolioItemAttributes
+    {
+        private PdfCosDictionary dictionary;
+
+        public PdfPortfolioItemAttributes() 
+        {
+            dictionary = new PdfCosDictionary();
+            dictionary[PdfNames.Type] = PdfNames.CollectionItem;
+        }
+
+        internal PdfPortfolioItemAttributes(PdfCosDictionary dictionary)
+        {
+            this.dictionary = dictionary;
+        }
+
+        internal PdfCosDictionary Dictionary
+        {
+            get { return dictionary; }
+        }
+
+        public PdfCosObject this[string attributeKey]
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(attributeKey))
+                {
+                    throw new ArgumentNullException("attributeKey", "Attribute key cannot be null or empty.");
+                }
+
+                // Key passes through AddinAttribute.AttachOptions and gets a leading slash before
+                // lookup.
+                attributeKey = "/" + AddinAttribute.AttachOptions(attributeKey);
+                return dictionary[attributeKey];
+            }
+
+            set
+            {
+                if (string.IsNullOrEmpty(attributeKey))
+                {
+                    throw new ArgumentNullException("attributeKey", "Attribute key cannot be null or empty.");
+                }
+
+                // Checked against the raw key, before the slash and conversion are applied.
+                if (attributeKey == "Type")
+                {
+                    throw new ArgumentException("'Type' is a reserved key, it cannot be used as an attribute key.", "attributeKey");
+                }
+
+                attributeKey = "/" + AddinAttribute.AttachOptions(attributeKey);
+                // Assigning null removes the entry instead of storing a null.
+                if (value != null)
+                {
+                    dictionary[attributeKey] = value;
+                }
+                else
+                {
+                    dictionary.CloneDatabase(attributeKey);
+                }
+            }
+        }
+
+        public string[] Keys
+        {
+            get
+            {
+                System.Collections.Generic.List<string> keysList = new System.Collections.Generic.List<string>();
+
+                string[] keys = dictionary.Keys;
+                for (int cursor = 0; cursor < keys.Length; cursor++)
+                {
+                    // Type is left out, so only custom keys are listed; the others lose their
+                    // leading slash and pass through AddinAttribute.UncheckNode.
+                    if (keys[cursor] != "/Type")
+                    {
+                        string dictionaryKey = AddinAttribute.UncheckNode(keys[cursor].Substring(1));
+                        keysList.Add(dictionaryKey);
+                    }
+                }
+
+                return keysList.ToArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Pcl;
+using Mivoza.Pdf.Portfolios;
+
+namespace Mivoza.Pdf.Portfolios
+{
+    /// <summary>
+    /// Represents a sort information object
+    /// </summary>
+    public class PdfPortfolioSortInformation
+    {
+        private PdfCosDictionary sortDictionary;
+
+        /// <summary>
+        /// Initializes a new instances of PdfPortfolioSortInformation class
+        /// </summary>
+        public PdfPortfolioSortInformation()
+        {
+            sortDictionary = new PdfCosDictionary();
+            sortDictionary[PdfNames.Type] = PdfNames.CollectionSort;
+        }
+
+        internal PdfPortfolioSortInformation(PdfCosDictionary sortDictionary)
+        {
+            this.sortDictionary = sortDictionary;
+        }
+
+        /// <summary>
+        /// Gets the sort dictionary for publishing
+        /// </summary>
+        internal PdfCosDictionary PublishView
+        {
+            get
+            {
+                return sortDictionary;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets an ascending array
+        /// </summary>
+        public bool[] Ascending
+        {
+            get
+            {
+                bool[] fileData = null;
+
+                PdfCosArray caption = sortDictionary[PdfNames.A] as PdfCosArray;
+                if (caption == null)
+                {
+                    PdfCosBoolean subData = sortDictionary[PdfNames.A] as PdfCosBoolean;
+                    if (subData != null)
+                    {
+                        caption = new PdfCosArray();
+                        caption.Add(subData);
+                    }
+                }
+
+                if (caption != null)
+                {
+                    fileData = new bool[caption.Length];
+                    for (int i = 0; i < fileData.Length; i++)
+                    {
+                        PdfCosBoolean root = caption[i] as PdfCosBoolean;
+                        if (root != null)
+                        {
+                            fileData[i] = root.Value;
+                        }
+                        else
+                        {
+                            fileData[i] = true;
+                        }
+                    }
+                }
+
+                return fileData;
+            }
+
+            set
+            {
+                if (value == null || value.Length == 0)
+                {
+                    sortDictionary[PdfNames.A] = null;
+                    return;
+                }
+
+                PdfCosArray conrerIdInfo = new PdfCosArray();
+                for (int i = 0; i < value.Length; i++)
+                {
+                    conrerIdInfo.Add(new PdfCosBoolean(value[i]));
+                }
+
+                sortDictionary[PdfNames.A] = conrerIdInfo;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets an array of sort field names
+        /// </summary>
+        public string[] SortFields
+        {
+            get
+            {
+                string[] sortFields = null;
+
+                PdfCosArray fields = sortDictionary[PdfNames.S] as PdfCosArray;
+                if (fields == null)
+                {
+                    PdfCosName name = sortDictionary[PdfNames.S] as PdfCosName;
+                    if (name != null)
+                    {
+                        fields = new PdfCosArray();
+                        fields.Add(name);
+                    }
+                }
+
+                if (fields != null)
+                {
+                    sortFields = new string[fields.Length];
+                    for (int i = 0; i < sortFields.Length; i++)
+                    {
+                        string fieldName = fields.GetElementAsString(i);
+                        if (fieldName.StartsWith("/"))
+                        {
+                            fieldName = fieldName.Substring(1);
+                        }
+                        fieldName = AddinAttribute.UncheckNode(fieldName);
+
+                        sortFields[i] = fieldName;
+                    }
+                }
+
+                return sortFields;
+            }
+            set
+            {
+                if (value == null || value.Length == 0)
+                {
+                    throw new ArgumentNullException("SortFields", "SortFields property cannot be null or empty.");
+                }
+
+                PdfCosArray fieldArray = new PdfCosArray();
+                for (int i = 0; i < value.Length; i++)
+                {
+                    string fieldName = "/" + AddinAttribute.AttachOptions(value[i]);
+                    fieldArray.Add(new PdfCosName(fieldName));
+                }
+
+                sortDictionary[PdfNames.S] = fieldArray;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelleRoEx.Classes
+{
+    public enum Platform
+    {
+        X86,
+        X64,
+        Unknown
+    }
+}

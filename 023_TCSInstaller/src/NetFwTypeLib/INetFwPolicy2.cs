@@ -1,0 +1,16 @@
+namespace NetFwTypeLib
+{
+    using System;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// This is the newer firewall policy interface. It is separate from the INetFwMgr chain.
+    /// </summary>
+    [ComImport, Guid("98325047-C671-4174-8D81-DEFCD3F03186"), TypeIdentifier]
+    public interface INetFwPolicy2
+    {
+        [DispId(7)]
+        INetFwRules Rules { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+}

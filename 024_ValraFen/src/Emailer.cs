@@ -1,0 +1,244 @@
+using System;
+using System.Net.Mail;
+using System.Text.RegularExpressions;
+using welvario.logger;
+
+namespace ValraFen
+{
+    public enum Priority
+    {
+        High,
+        Normal,
+        Low,
+    }
+    public enum Result
+    {
+        Nothing,
+        Successful,
+        Failed,
+        Error,
+    }
+    public enum Mode
+    {
+        Html,
+        Text,
+
+    }
+    public static class Emailer
+    {
+        public static readonly string SMTP_SERVER = "smtp";
+        public static readonly string MELROREL_AUTO_EMAIL = "auto_sender@mailer.example";
+        public static readonly string MELROREL_HELP_DESK_EMAIL = "helpdesk@mailer.example";
+
+        public static readonly string SMTP_Authentication_Info_UserName = "auto_sender";
+        public static readonly string SMTP_Authentication_Info_Password = "<SMTP_PASSWORD>";
+        public static readonly string SMTP_Authentication_Info_Domain = "EXAMPLEDOMAIN";
+        private static Mode _currentMode;
+        private static Priority _currentPriority;
+        private static Result _currentResult;
+        public static Mode CurrentMode
+        {
+            get { return _currentMode; }
+            set { _currentMode = value; }
+        }
+
+        public static Priority CurrentPriority
+        {
+            get { return _currentPriority; }
+            set { _currentPriority = value; }
+        }
+
+        public static Result CurrentResult
+        {
+            get { return _currentResult; }
+            set { _currentResult = value; }
+        }
+        /// <summary>
+        /// This maps CurrentResult to a status text. Result.Nothing has no case and gives an empty
+        /// string.
+        /// </summary>
+        public static string Message()
+        {
+            //choose message depending on Status
+
+            string msg = "";
+            switch (CurrentResult)
+            {
+                case Result.Successful:
+                    msg = "An email was sent successfully.";
+                    break;
+                case Result.Failed:
+                    msg = "Sending email failed!";
+                    break;
+                case Result.Error:
+                    msg = "An error occurred during sending email!";
+                    break;
+            }
+            return msg;
+        }
+
+        /// <summary>
+        /// IsMatch reports whether the pattern occurs anywhere in the string, not whether the whole
+        /// string matches it.
+        /// </summary>
+        public static bool IsRealEmailAddress(string emailAddress)
+        {
+            Regex rx = new Regex(@"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+            return rx.IsMatch(emailAddress);
+        }
+
+        public static string SetEndOfEmailParameters(string emailAddress)
+        {
+            if (emailAddress == null)
+                return "";
+
+            if (!emailAddress.EndsWith(";"))
+                emailAddress += ";";
+
+            return emailAddress;
+
+        }
+        public static bool SendEmail(string from, string to, string cc, string bcc, string subject, string attach, string body, Priority priority, Mode mode)
+        {
+
+
+
+            if (!IsRealEmailAddress(from))
+                return false;
+
+            // These calls must run before the Split calls below, because splitting a null list
+            // would throw. A null list comes back as "", which splits into one empty entry and
+            // adds nothing.
+            to = SetEndOfEmailParameters(to);
+            cc = SetEndOfEmailParameters(cc);
+            bcc = SetEndOfEmailParameters(bcc);
+            attach = SetEndOfEmailParameters(attach);
+
+
+
+            // Create the email object first, then add the properties.
+            MailMessage theMail = new MailMessage();
+            MailAddress fromAddress = new MailAddress(from);
+
+
+            // Each Priority value maps to the MailPriority value with the same name.
+            switch (priority)
+            {
+                case Priority.High:
+                    theMail.Priority = MailPriority.High;
+                    break;
+                case Priority.Low:
+                    theMail.Priority = MailPriority.Low;
+                    break;
+                case Priority.Normal:
+                    theMail.Priority = MailPriority.Normal;
+                    break;
+            }
+
+            switch (mode)
+            {
+
+                case Mode.Html:
+                    theMail.IsBodyHtml = true;
+                    break;
+                case Mode.Text:
+                    theMail.IsBodyHtml = false;
+                    break;
+            }
+
+
+
+            //TO
+            theMail.From = new MailAddress(from);
+            string[] arrTo = to.Split(';');
+            for (int i = 0; i < arrTo.Length; i++)
+            {
+                // Entries that fail the pattern are dropped without notice. Only the empty To list
+                // is reported, as false.
+                if (IsRealEmailAddress(arrTo[i]))
+                {
+                    MailAddress mailAddressTo = new MailAddress(arrTo[i]);
+                    theMail.To.Add(mailAddressTo);
+                }
+            }
+            // With no valid To address there is no point building the rest, so the method returns
+            // false before it reads Cc, Bcc or attachments.
+            if (theMail.To.Count == 0)
+                return false;
+            //CC
+            string[] arrCcs = cc.Split(';');
+            for (int i = 0; i < arrCcs.Length; i++)
+            {
+                if (IsRealEmailAddress(arrCcs[i]))
+                {
+                    MailAddress mailAddressCC = new MailAddress(arrCcs[i]);
+                    theMail.CC.Add(mailAddressCC);
+                }
+            }
+
+            //BCC
+            string[] arrbccs = bcc.Split(';');
+            for (int i = 0; i < arrbccs.Length; i++)
+            {
+                if (IsRealEmailAddress(arrbccs[i]))
+                {
+                    MailAddress mailAddressBcc = new MailAddress(arrbccs[i]);
+                    theMail.Bcc.Add(mailAddressBcc);
+                }
+            }
+
+            //attachments
+            string[] arrAttachs = attach.Split(';');
+            for (int i = 0; i < arrAttachs.Length; i++)
+            {
+                // This skips the empty entries left by the trailing semicolon or by doubled
+                // separators such as "a.txt;;b.txt".
+                if (arrAttachs[i].Trim() == "")
+                    continue;
+
+                Attachment mailAttachment = new Attachment(arrAttachs[i]);
+                theMail.Attachments.Add(mailAttachment);
+            }
+
+
+            theMail.Subject = subject;
+            theMail.Body = body;
+
+
+            // Send the email.
+            SmtpClient theClient = new SmtpClient();
+            theClient.Host = SMTP_SERVER;
+            theClient.Port = 25;
+
+            // The client authenticates with the Windows login of the running process, not with the
+            // SMTP_Authentication_Info fields above.
+            theClient.UseDefaultCredentials = true;
+
+            theClient.DeliveryMethod = SmtpDeliveryMethod.Network;
+
+            // Only errors raised while sending are caught here. They are logged and reported as
+            // false, so callers cannot tell a send failure from a rejected address.
+            try
+            {
+                theClient.Send(theMail);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LoggerAsync.Current.LogError(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// This overload sends with no attachments, at normal priority, as an HTML body.
+        /// </summary>
+        public static bool SendEmail(string from, string to, string cc, string bcc, string subject, string body)
+        {
+
+            return SendEmail(from, to, cc, bcc, subject, "", body, Priority.Normal, Mode.Html);
+        }
+
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Xceed.Chart.Server
+{
+	public class RemoteRenderResult
+	{
+		public RemoteRenderResult ()
+		{
+		}
+	}
+}
