@@ -4,6 +4,8 @@
 set -uo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
+# ValraFen mails to the host named "smtp": on this machine that name is the test's own listener.
+grep -qw smtp /etc/hosts || echo "127.0.0.1 smtp" >> /etc/hosts
 dotnet build Enterprise.sln -nologo -v q -clp:ErrorsOnly || exit 1
 dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -name xunit.console.exe -path '*net472*' | head -1)

@@ -212,7 +212,7 @@ namespace ValraFen
 
             // The client authenticates with the Windows login of the running process, not with the
             // SMTP_Authentication_Info fields above.
-            theClient.UseDefaultCredentials = true;
+            theClient.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
 
             theClient.DeliveryMethod = SmtpDeliveryMethod.Network;
 

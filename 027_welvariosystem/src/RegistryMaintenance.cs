@@ -78,7 +78,7 @@ namespace welvario.system
                 RegistryKey oKey = Registry.CurrentUser.CreateSubKey(path);
 
                 if (oKey != null)
-                    oKey.DeleteValue(KeyName);
+                    oKey.DeleteValue(KeyName.ToUpper());
 
                 // A missing value makes DeleteValue throw, so a missing value returns false.
                 return true;
@@ -167,7 +167,7 @@ namespace welvario.system
                 RegistryKey oKey = Registry.LocalMachine.CreateSubKey(path);
 
                 if (oKey != null)
-                    oKey.DeleteValue(KeyName);
+                    oKey.DeleteValue(KeyName.ToUpper());
 
                 return true;
             }
