@@ -13,7 +13,7 @@ namespace TeltaTec.Extensions
     [MarkupExtensionReturnType(typeof(byte[]))]
     public static class LocByteArrayExtension
     {
-        public static byte[] GetLocalizedValue(string key)
+        public static byte[] GetLocalizedValue(this string key)
         {
             // The resource must be a Bitmap; a missing value gives null, which the converter turns
             // into null or an error rather than bytes.

@@ -808,6 +808,12 @@ namespace TeltaTec.Resources {
             }
         }
         
+        public static string OBDAVIO_DynamicDrawing_Normal {
+            get {
+                return ResourceManager.GetString("OBDAVIO_DynamicDrawing_Normal", resourceCulture);
+            }
+        }
+        
         public static string OBDAVIO_DynamicDrawing_PeakTimeRatio {
             get {
                 return ResourceManager.GetString("OBDAVIO_DynamicDrawing_PeakTimeRatio", resourceCulture);
