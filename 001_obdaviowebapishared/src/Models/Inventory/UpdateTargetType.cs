@@ -36,6 +36,20 @@ namespace obdavio.webapi.shared.Models.Inventory
         TorsaliaProductLanguages,
         TorsaliaProductImages,
 
-        OrthoticProducts20
+        OrthoticProducts20,
+
+        /// <summary>
+        /// Product lines that 008 names in its delete-confirmation and delay branches; no
+        /// UpdateDirector list builds them.
+        /// </summary>
+        Orthotic,
+        Teclasions,
+        BestNonStock,
+        Cossie,
+        Cresco,
+        PPEWorkspace,
+        TobiiDynavox,
+        TecnosoftProduct,
+        TecnosoftPrices
     }
 }

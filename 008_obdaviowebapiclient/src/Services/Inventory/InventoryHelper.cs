@@ -52,7 +52,7 @@ namespace obdavio.webapi.client.Services.Inventory
         {
             // The list is materialised so the same target objects that get hashed are the ones
             // returned.
-            var updateTargets = UpdateDirector.GenerateGuidBasedUpdateScenario(_connectionString, AppMode.DesktopAppMode, _language).ToList();
+            var updateTargets = UpdateDirector.GenerateGuidBasedUpdateScenario(_connectionString, AppMode.Client, _language).ToList();
             Parallel.ForEach(
                 updateTargets,
                 (updateTarget, state) =>
@@ -70,7 +70,7 @@ namespace obdavio.webapi.client.Services.Inventory
 
         private static IEnumerable<UpdateTarget<string>> SetupStringBasedUpdateTargets()
         {
-            var updateTargets = UpdateDirector.GenerateStringBasedUpdateScenario(_connectionString, AppMode.DesktopAppMode, _language).ToList();
+            var updateTargets = UpdateDirector.GenerateStringBasedUpdateScenario(_connectionString, AppMode.Client, _language).ToList();
             Parallel.ForEach(
                 updateTargets,
                 (updateTarget, state) =>
@@ -109,7 +109,7 @@ namespace obdavio.webapi.client.Services.Inventory
                 IUpdatePerformer performer = null;
                 foreach (UpdateTarget<Guid> target in updateTargets)
                 {
-                    if (target.TargetType == UpdateTargetType.AddModTargetType)
+                    if (target.TargetType == UpdateTargetType.AddMods)
                     {
                         performer = new UpdatePerformer<ADDMOD, Guid>(target, ApplyAddModUpdate);
                         if ((OnQueryInternetConnection != null) && (!OnQueryInternetConnection()))
@@ -139,52 +139,52 @@ namespace obdavio.webapi.client.Services.Inventory
                             IUpdatePerformer performer = null;
                             switch (updateTarget.TargetType)
                             {
-                                case UpdateTargetType.AddModTargetType:
+                                case UpdateTargetType.AddMods:
                                     performer = new UpdatePerformer<ADDMOD, Guid>(updateTarget, ApplyAddModUpdate);
                                     break;
-                                case UpdateTargetType.AddModLanguageTargetType:
+                                case UpdateTargetType.AddModLanguages:
                                     performer = new UpdatePerformer<ADDMODLANGUAGE, Guid>(updateTarget, ApplyAddModLanguageUpdate);
                                     break;
-                                case UpdateTargetType.AddModCombinationTargetType:
+                                case UpdateTargetType.AddModCombinations:
                                     performer = new UpdatePerformer<ADDMODCOMBINATION, Guid>(updateTarget, ApplyAddModCombinationsUpdate);
                                     break;
-                                case UpdateTargetType.FootwearProductTargetType:
+                                case UpdateTargetType.FootwearProducts:
                                     performer = new UpdatePerformer<FOOTWEARPRODUCT, Guid>(updateTarget, ApplyFootwareProductUpdate);
                                     break;
-                                case UpdateTargetType.FootwearProductLanguageTargetType:
+                                case UpdateTargetType.FootwearProductLanguages:
                                     performer = new UpdatePerformer<FOOTWEARPRODUCTLANGUAGE, Guid>(updateTarget, ApplyFootwareProductLanguageUpdate);
                                     break;
-                                case UpdateTargetType.FootwearProductImageTargetType:
+                                case UpdateTargetType.FootwearProductImages:
                                     performer = new UpdatePerformer<FOOTWEARPRODUCTIMAGE, Guid>(updateTarget, ApplyFootwareProductImageUpdate);
                                     break;
-                                case UpdateTargetType.FootwearBrandLogoImageTargetType:
+                                case UpdateTargetType.FootwearBrandLogoImages:
                                     performer = new UpdatePerformer<FOOTWEARBRANDLOGOIMAGE, Guid>(updateTarget, ApplyFootwearBrandLogoImageUpdate);
                                     break;
-                                case UpdateTargetType.OrthoticProductImageTargetType:
+                                case UpdateTargetType.OrthoticProductImages:
                                     performer = new UpdatePerformer<ORTHOTICPRODUCTIMAGE, Guid>(updateTarget, ApplyOrthoticProductImagesUpdate);
                                     break;
-                                case UpdateTargetType.OrthoticTopCoverTargetType:
+                                case UpdateTargetType.OrthoticTopCovers:
                                     performer = new UpdatePerformer<ORTHOTICTOPCOVER, Guid>(updateTarget, ApplyOrthoticTopCoversUpdate);
                                     break;
-                                case UpdateTargetType.OrthoticTopCoverLanguageTargetType:
+                                case UpdateTargetType.OrthoticTopCoverLanguages:
                                     performer = new UpdatePerformer<ORTHOTICTOPCOVERLANGUAGE, Guid>(updateTarget, ApplyOrthoticTopCoverLanguagesUpdate);
                                     break;
-                                case UpdateTargetType.OrthoticTopCoverLengthImageTargetType:
+                                case UpdateTargetType.OrthoticTopcoverLengthImages:
                                     performer = new UpdatePerformer<ORTHOTICTOPCOVERLENGTHIMAGE, Guid>(updateTarget, ApplyOrthoticTopcoverLengthImageUpdate);
                                     break;
-                                case UpdateTargetType.OtherProductTargetType:
+                                case UpdateTargetType.OtherProducts:
                                     performer = new UpdatePerformer<OTHERPRODUCT, Guid>(updateTarget, ApplyOtherProductsUpdate);
                                     break;
-                                case UpdateTargetType.OtherProductLanguageTargetType:
+                                case UpdateTargetType.OtherProductLanguages:
                                     performer = new UpdatePerformer<OTHERPRODUCTLANGUAGE, Guid>(updateTarget, ApplyOtherProductLanguagesUpdate);
                                     break;
-                                case UpdateTargetType.TorsaliaProductImageTargetType:
+                                case UpdateTargetType.TorsaliaProductImages:
                                     performer = new UpdatePerformer<TORSALIAPRODUCTIMAGE, Guid>(updateTarget, ApplyTorsaliaProductImageUpdate);
                                     break;
-                                case UpdateTargetType.TorsaliaProductTargetType:
+                                case UpdateTargetType.TorsaliaProducts:
                                     performer = new UpdatePerformer<TORSALIAPRODUCT, Guid>(updateTarget, ApplyTorsaliaProductUpdate);
                                     break;
-                                case UpdateTargetType.TorsaliaProductLanguageTargetType:
+                                case UpdateTargetType.TorsaliaProductLanguages:
                                     performer = new UpdatePerformer<TORSALIAPRODUCTLANGUAGE, Guid>(updateTarget, ApplyTorsaliaProductLanguageUpdate);
                                     break;
                             }
@@ -241,19 +241,19 @@ namespace obdavio.webapi.client.Services.Inventory
                         IUpdatePerformer performer = null;
                         switch (updateTarget.TargetType)
                         {
-                            case UpdateTargetType.OrthoticProductTargetType:
+                            case UpdateTargetType.OrthoticProducts:
                                 performer = new UpdatePerformer<ORTHOTICPRODUCT, String>(updateTarget, ApplyOrthoticProductUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticProductLanguageTargetType:
+                            case UpdateTargetType.OrthoticProductLanguages:
                                 performer = new UpdatePerformer<ORTHOTICPRODUCTLANGUAGE, String>(updateTarget, ApplyOrthoticProductLanguageUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticAddModTargetType:
+                            case UpdateTargetType.OrthoticAddMods:
                                 performer = new UpdatePerformer<ORTHOTICADDMOD, String>(updateTarget, ApplyOrthoticAddModUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticAddModLanguageTargetType:
+                            case UpdateTargetType.OrthoticAddModLanguages:
                                 performer = new UpdatePerformer<ORTHOTICADDMODLANGUAGE, String>(updateTarget, ApplyOrthoticAddModLanguageUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticControlOptionImageTargetType:
+                            case UpdateTargetType.OrthoticControlOptionImages:
                                 performer = new UpdatePerformer<ORTHOTICCONTROLOPTIONIMAGE, String>(updateTarget, ApplyOrthoticControlOptionImagesUpdate);
                                 break;
                         }
@@ -292,25 +292,25 @@ namespace obdavio.webapi.client.Services.Inventory
                         IUpdatePerformer performer = null;
                         switch (updateTarget.TargetType)
                         {
-                            // In the 2.0 run, the Stg20 target type feeds ORTHOTICPRODUCT. The
-                            // plain OrthoticProductTargetType case below deliberately builds no
+                            // In the 2.0 run, the OrthoticProducts20 target type feeds ORTHOTICPRODUCT. The
+                            // plain OrthoticProducts case below deliberately builds no
                             // performer, so that target is skipped.
-                            case UpdateTargetType.OrthoticProductStg20TargetType:
+                            case UpdateTargetType.OrthoticProducts20:
                                 performer = new UpdatePerformer<ORTHOTICPRODUCT, String>(updateTarget, ApplyOrthoticProductUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticProductLanguageTargetType:
+                            case UpdateTargetType.OrthoticProductLanguages:
                                 performer = new UpdatePerformer<ORTHOTICPRODUCTLANGUAGE, String>(updateTarget, ApplyOrthoticProductLanguageUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticAddModTargetType:
+                            case UpdateTargetType.OrthoticAddMods:
                                 performer = new UpdatePerformer<ORTHOTICADDMOD, String>(updateTarget, ApplyOrthoticAddModUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticAddModLanguageTargetType:
+                            case UpdateTargetType.OrthoticAddModLanguages:
                                 performer = new UpdatePerformer<ORTHOTICADDMODLANGUAGE, String>(updateTarget, ApplyOrthoticAddModLanguageUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticControlOptionImageTargetType:
+                            case UpdateTargetType.OrthoticControlOptionImages:
                                 performer = new UpdatePerformer<ORTHOTICCONTROLOPTIONIMAGE, String>(updateTarget, ApplyOrthoticControlOptionImagesUpdate);
                                 break;
-                            case UpdateTargetType.OrthoticProductTargetType:
+                            case UpdateTargetType.OrthoticProducts:
                                 break;
                         }
 
