@@ -1,5 +1,5 @@
 using System;
-using OBDAVIOAppBase;
+using TCSAppBase;
 
 namespace SelreRen
 {

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using welvario.logger;
-using OBDAVIOAppBase;
+using TCSAppBase;
 
 namespace SelreRen
 {

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using welvario.logger;
-using OBDAVIOAppBase;
+using TCSAppBase;
 
 namespace SelreRen
 {
@@ -114,9 +114,8 @@ namespace SelreRen
 
                 // Uses 12-hour "hh", so stamps taken in the morning and the evening can collide.
                 string _tempDBBackup = String.Format("OBDAVIO_{0}.FDB", DateTime.Now.ToString("yyyyMMddhhmmss"));
-                // The live file is moved aside before the copy; Replace only matches when the path
-                // contains exactly "OBDAVIO.FDB".
-                File.Move(AppBaseSettings.DatabaseName, AppBaseSettings.DatabaseName.Replace("OBDAVIO.FDB", _tempDBBackup));
+                // The live file is moved aside before the copy.
+                File.Move(AppBaseSettings.DatabaseName, AppBaseSettings.DatabaseName.Replace("TCS.FDB", _tempDBBackup));
                 File.Copy(backupFilePath, AppBaseSettings.DatabaseName, true);
 
                 mainwin.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
