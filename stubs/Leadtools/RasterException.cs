@@ -1,0 +1,10 @@
+// Stand-in for LEADTOOLS (assembly Leadtools): the imaging error type that 009 Scanner.cs catches.
+using System;
+
+namespace Leadtools
+{
+    public class RasterException : Exception
+    {
+        public RasterException(string message) : base(message) { }
+    }
+}
