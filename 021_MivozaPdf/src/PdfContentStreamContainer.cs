@@ -3,7 +3,6 @@ using System.ComponentModel;
 
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Resources;
 using Mivoza.Pdf.Graphics;
 
 namespace Mivoza.Pdf
@@ -265,7 +264,7 @@ namespace Mivoza.Pdf
             string name = "";
             foreach (var pEntry in patterns.OpenDomain)
             {
-                if (pEntry.Value == pattern.SelectResource)
+                if (pEntry.Value == pattern.CosResource)
                 {
                     name = pEntry.Key.Value;
                     break;
@@ -282,7 +281,7 @@ namespace Mivoza.Pdf
                     name = string.Format("/PAT{0}", index);
                 }
 
-                patterns[name] = pattern.SelectResource;
+                patterns[name] = pattern.CosResource;
             }
 
             return name;

@@ -58,7 +58,7 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
             var fileSpecification = data[i + 1] as PdfCosDictionary;
 
             var attachment = new PdfDocumentFileAttachment(fileSpecification);
-            attachment.SearchContext = data[i] as PdfCosString;
+            attachment.EmbeddedFileName = data[i] as PdfCosString;
 
             // Calls the base insert so the pairs already in data are not inserted a second time.
             base.InsertItem(i / 2, attachment);
@@ -157,23 +157,23 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
 
             // An unnamed item gets a name built from the current ticks plus the new count, for
             // example "638000000000000000" followed by "3".
-            if (string.IsNullOrEmpty(newItem.SearchContext.Value))
+            if (string.IsNullOrEmpty(newItem.EmbeddedFileName.Value))
             {
-                newItem.SearchContext.Value = DateTime.Now.Ticks.ToString() + Count;
+                newItem.EmbeddedFileName.Value = DateTime.Now.Ticks.ToString() + Count;
             }
 
             // Name first, then file spec, to keep the even/odd pairing; both inserts use index*2
             // after base insertion, which matches the item order.
-            data.Insert(index * 2, newItem.SearchContext);
-            data.Insert(index * 2 + 1, newItem.SelectResource.SelectResource);
+            data.Insert(index * 2, newItem.EmbeddedFileName);
+            data.Insert(index * 2 + 1, newItem.Specification.SelectResource);
 
             if (associatedFiles != null)
             {
                 // /AF only receives specs it doesn't already hold, so the same spec is never
                 // listed twice.
-                if (associatedFiles.IndexOf(newItem.SelectResource.SelectResource) == -1)
+                if (associatedFiles.IndexOf(newItem.Specification.SelectResource) == -1)
                 {
-                    associatedFiles.Add(newItem.SelectResource.SelectResource);
+                    associatedFiles.Add(newItem.Specification.SelectResource);
                 }
             }
         }
@@ -191,14 +191,14 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
         base.SetItem(index, newItem);
 
         // Overwrites the pair in place; the replaced spec is left in /AF.
-        data[index * 2] = newItem.SearchContext;
-        data[index * 2 + 1] = newItem.SelectResource.SelectResource;
+        data[index * 2] = newItem.EmbeddedFileName;
+        data[index * 2 + 1] = newItem.Specification.SelectResource;
 
         if (associatedFiles != null)
         {
-            if (associatedFiles.IndexOf(newItem.SelectResource.SelectResource) == -1)
+            if (associatedFiles.IndexOf(newItem.Specification.SelectResource) == -1)
             {
-                associatedFiles.Add(newItem.SelectResource.SelectResource);
+                associatedFiles.Add(newItem.Specification.SelectResource);
             }
         }
     }
@@ -222,9 +222,9 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
 
         if (associatedFiles != null)
         {
-            if (associatedFiles.IndexOf(removeItem.SelectResource.SelectResource) != -1)
+            if (associatedFiles.IndexOf(removeItem.Specification.SelectResource) != -1)
             {
-                associatedFiles.Remove(removeItem.SelectResource.SelectResource);
+                associatedFiles.Remove(removeItem.Specification.SelectResource);
             }
         }
     }
@@ -257,7 +257,7 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
 
         for (var i = 0; i < Count; i++)
         {
-            this[i].SearchContext.Value = system.CloneReference(system.ProcessProject(this[i].SearchContext.Value));
+            this[i].EmbeddedFileName.Value = system.CloneReference(system.ProcessProject(this[i].EmbeddedFileName.Value));
         }
 
         // Bubble sort swapping through the indexer, so every swap goes through SetItem and keeps
@@ -269,7 +269,7 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
             for (int i = 0; i < Count - 1; i++)
             {
                 // Ordinal, culture-independent comparison; equal names keep their relative order.
-                if (string.CompareOrdinal(this[i].SearchContext.Value, this[i + 1].SearchContext.Value) > 0)
+                if (string.CompareOrdinal(this[i].EmbeddedFileName.Value, this[i + 1].EmbeddedFileName.Value) > 0)
                 {
                     var temp = this[i];
                     this[i] = this[i + 1];
@@ -297,7 +297,7 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
             {
                 // The comparison is exact and case-sensitive; a null name matches only an item
                 // whose name value is null.
-                if (this[i].SearchContext.Value == name)
+                if (this[i].EmbeddedFileName.Value == name)
                 {
                     attachment = this[i];
                     break;

@@ -73,7 +73,7 @@ namespace Mivoza.Pdf
                     if (str != null)
                     {
                         destination = new PdfNamedDestination();
-                        (destination as PdfNamedDestination).ListDeployment = str;
+                        (destination as PdfNamedDestination).NameObj = str;
                     }
                     else
                     {
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf
                         if (name != null)
                         {
                             destination = new PdfNamedDestination();
-                            (destination as PdfNamedDestination).ListDeployment = new PdfCosString(name.Value);
+                            (destination as PdfNamedDestination).NameObj = new PdfCosString(name.Value);
                         }
                     }
                 }
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf
                         {
                             // A named destination is written as its string; other kinds are
                             // written as their own COS node.
-                            dictionary[PdfNames.Dest] = namedDestination.ListDeployment;
+                            dictionary[PdfNames.Dest] = namedDestination.NameObj;
                         }
                         else
                         {

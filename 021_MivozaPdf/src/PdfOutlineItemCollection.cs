@@ -71,7 +71,7 @@ namespace Mivoza.Pdf
             // item.
             if (this.parent == null)
             {
-                PdfCosDictionary outlines = this.layouter.CleanBitmap.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                PdfCosDictionary outlines = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
                 if (outlines != null)
                 {
                     newItem.UncheckNode[PdfNames.Parent] = outlines;
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                dictionary = this.layouter.CleanBitmap.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // The parent's /Count magnitude grows by one while its sign is kept, so the open or
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                dictionary = this.layouter.CleanBitmap.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // Removing the head moves /First to the new head, or clears it when the list is now
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                dictionary = this.layouter.CleanBitmap.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // Resets the parent's links and count before the items are dropped.
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf
 					}
 					else
 					{
-						outlines = this.layouter.CleanBitmap.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+						outlines = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
 					}
 
 					outlines[PdfNames.First] = newItem.UncheckNode;
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf
 					}
 					else
 					{
-						outlines = this.layouter.CleanBitmap.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+						outlines = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
 					}
 
 					outlines[PdfNames.Last] = newItem.UncheckNode;

@@ -208,7 +208,7 @@ namespace Mivoza.Pdf
                 {
                     // The dictionary stores element 1 of the colour space array, which is the
                     // profile stream after the /ICCBased name.
-                    dictionary[PdfNames.DestOutputProfile] = colorSpace.BuildPage[PdfConstants.IntegerOne];
+                    dictionary[PdfNames.DestOutputProfile] = colorSpace.CosArray[PdfConstants.IntegerOne];
                 }
             }
         }

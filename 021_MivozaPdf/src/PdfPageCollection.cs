@@ -25,7 +25,7 @@ namespace Mivoza.Pdf
 		internal PdfPageCollection(PdfFixedDocument document, bool firstOption, bool secondOption, bool thirdOption)
 		{
 			_document = document;
-			_kidsCont = document.CleanBitmap.BuildEditor[PdfNames.Pages] as PdfCosDictionaryContainer;
+			_kidsCont = document.File.BuildEditor[PdfNames.Pages] as PdfCosDictionaryContainer;
 			int pageCount = _kidsCont.PublishAssistant("/Count", 0);
 			PdfCosArray kids = _kidsCont[PdfNames.Kids] as PdfCosArray;
 			// A root without /Kids gets an empty array and /Count 0 so the later inserts always
@@ -36,13 +36,13 @@ namespace Mivoza.Pdf
 				_kidsCont[PdfNames.Kids] = kids;
 				_kidsCont[PdfNames.Count] = new PdfCosNumber(0);
 			}
-			if (document.CleanBitmap.ShowFile != null)
+			if (document.File.ShowFile != null)
 			{
-				pageCount = document.CleanBitmap.ShowFile.CloneFile.Count;
+				pageCount = document.File.ShowFile.CloneFile.Count;
 			}
 			for (int i = 0; i < pageCount; i++)
 			{
-				PdfPage page = new PdfPage(document.CleanBitmap.ShowFile.CloneFile[i] as PdfCosDictionaryContainer, firstOption, secondOption, thirdOption);
+				PdfPage page = new PdfPage(document.File.ShowFile.CloneFile[i] as PdfCosDictionaryContainer, firstOption, secondOption, thirdOption);
 				page.Document = document;
                 page.ContentStreamContainer.BuildGroup = false;
 				// base.InsertItem is called directly so that loaded pages are not inserted into
@@ -100,10 +100,10 @@ namespace Mivoza.Pdf
 					// are reused, so that the document keeps one group per object.
 					for (int i = 0; i < newItem.OptionalContentGroups.Count; i++)
 					{
-						PdfOptionalContentGroup group = _document.OptionalContentProperties.ListDeployment.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].AttachOptions);
+						PdfOptionalContentGroup group = _document.OptionalContentProperties.CosOCGs.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].AttachOptions);
 						if (group == null)
 						{
-							_document.OptionalContentProperties.ListDeployment.Add(newItem.OptionalContentGroups[i]);
+							_document.OptionalContentProperties.CosOCGs.Add(newItem.OptionalContentGroups[i]);
 						}
 						else
 						{

@@ -191,7 +191,7 @@ namespace PririNex
                     if(_tcsSettings == null)
                     {
                         var tcsSettingResult = _tcsSQLHelper.GetTCSSettings(sqlConnection);
-                        if(tcsSettingResult.ResultCode==TCSSQLHelperResult.ResultCodeEnum.Success)
+                        if(tcsSettingResult.ResultCode==TCSSQLHelperResultCode.Succeeded)
                         {
                             if(tcsSettingResult.Rows.Count() > 0)
                             {
@@ -214,11 +214,11 @@ namespace PririNex
                     var flatbedSummariesResult = _tcsSQLHelper.GetFlatbedSummaries(sqlConnection);
                     // Accounts, users and patients must all load. One of the two scan sources is
                     // enough, and each source is then added only if it loaded.
-                    if (accountsResult.ResultCode == TCSSQLHelperResult.ResultCodeEnum.Success
-                        && usersResult.ResultCode == TCSSQLHelperResult.ResultCodeEnum.Success
-                        && patientsResult.ResultCode == TCSSQLHelperResult.ResultCodeEnum.Success
-                        && (scanSummariesResult.ResultCode == TCSSQLHelperResult.ResultCodeEnum.Success
-                            || flatbedSummariesResult.ResultCode == TCSSQLHelperResult.ResultCodeEnum.Success))
+                    if (accountsResult.ResultCode == TCSSQLHelperResultCode.Succeeded
+                        && usersResult.ResultCode == TCSSQLHelperResultCode.Succeeded
+                        && patientsResult.ResultCode == TCSSQLHelperResultCode.Succeeded
+                        && (scanSummariesResult.ResultCode == TCSSQLHelperResultCode.Succeeded
+                            || flatbedSummariesResult.ResultCode == TCSSQLHelperResultCode.Succeeded))
                     {
                         
                         foreach (var account in accountsResult.Rows)
@@ -244,7 +244,7 @@ namespace PririNex
                                     var patientId = userPatient.Field<Guid>("PatientId");
                                     var sPatientName = $"{userPatient.Field<string>("FirstName")} {userPatient.Field<string>("LastName")}";
                                     sPatientName = RemoveSpecialChars(sPatientName);
-                                    if (scanSummariesResult.ResultCode == TCSSQLHelperResult.ResultCodeEnum.Success)
+                                    if (scanSummariesResult.ResultCode == TCSSQLHelperResultCode.Succeeded)
                                     {
                                         foreach (var scan in scanSummariesResult.Rows.Where(s => s.Field<Guid>("PatientId") == patientId))
                                         {
@@ -274,7 +274,7 @@ namespace PririNex
                                         }
                                     }
 
-                                    if (flatbedSummariesResult.ResultCode == TCSSQLHelperResult.ResultCodeEnum.Success)
+                                    if (flatbedSummariesResult.ResultCode == TCSSQLHelperResultCode.Succeeded)
                                     {
                                         foreach (var scan in flatbedSummariesResult.Rows.Where(s => s.Field<Guid>("PatientId") == patientId))
                                         {

@@ -68,7 +68,7 @@ namespace Microsoft.Reporting.WinForms
 
     public delegate void RenderingCompleteEventHandler(object sender, RenderingCompleteEventArgs e);
 
-    public class LocalReport
+    public class LocalReport : IDisposable
     {
         private readonly Dictionary<string, ReportParameter> _parameters = new Dictionary<string, ReportParameter>();
 
@@ -87,6 +87,13 @@ namespace Microsoft.Reporting.WinForms
         {
             foreach (var p in parameters)
                 _parameters[p.Name] = p;
+        }
+
+        /// <summary>Lets go of the data sources and parameters handed to the report.</summary>
+        public void Dispose()
+        {
+            DataSources.Clear();
+            _parameters.Clear();
         }
 
         /// <summary>Takes in the current data sources and parameters again.</summary>

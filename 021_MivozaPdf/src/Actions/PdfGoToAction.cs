@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Actions
                 if (namedDest != null)
                 {
                     this.d = new PdfNamedDestination();
-                    (this.d as PdfNamedDestination).ListDeployment = namedDest;
+                    (this.d as PdfNamedDestination).NameObj = namedDest;
                 }
             }
         }
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Actions
                     }
                     else if (d is PdfNamedDestination)
                     {
-                        this.CosAction[PdfNames.D] = (d as PdfNamedDestination).ListDeployment;
+                        this.CosAction[PdfNames.D] = (d as PdfNamedDestination).NameObj;
                     }
                     else
                     {

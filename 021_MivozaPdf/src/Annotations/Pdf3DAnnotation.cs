@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The field and /3DA are kept in step, and assigning null removes the
                     // activation from the dictionary.
-                    this.UpdateTreeNode[PdfNames._3DA] = this.activation.PublishView;
+                    this.UpdateTreeNode[PdfNames._3DA] = this.activation.Root;
                 }
                 else
                 {

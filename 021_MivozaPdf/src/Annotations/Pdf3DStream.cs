@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				animation = value;
 				if (animation != null)
-					cosDictionary[PdfNames.AN] = (animation.PublishView);
+					cosDictionary[PdfNames.AN] = (animation.Root);
 				else
 					cosDictionary[PdfNames.AN] = null;
 			}

@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Annotations
                         // Attaching to a page turns the stored visual rectangle into page
                         // coordinates and writes them to /Rect, so a rectangle set before the page
                         // existed is not lost.
-                        this.BatchBuildToolbar = SymbolContext.SearchContext(this.visualRectangle, this.page);
+                        this.BatchBuildToolbar = PdfPageTransformTools.VisualToStandardRectangle(this.visualRectangle, this.page);
                     }
                     //set page rotation if not set       
                     if (this.Rotation == 0 && this.page.Rotation != 0 &&  this.annotationDictionary["/P"] == null)
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         // The appearance is kept in step with the dictionary so that both carry
                         // the same rotation.
-                        this.appearance.CloseDatabase = value;
+                        this.appearance.CurrentRotation = value;
                     }
                 }
                 else
@@ -640,7 +640,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     return this.visualRectangle;
                 }
-                return SymbolContext.SelectResource(BatchBuildToolbar, Page);
+                return PdfPageTransformTools.StandardToVisualRectangle(BatchBuildToolbar, Page);
             }
             set 
             {
@@ -650,7 +650,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (this.page != null)
                 {
-                    this.BatchBuildToolbar = SymbolContext.SearchContext(value, page);
+                    this.BatchBuildToolbar = PdfPageTransformTools.VisualToStandardRectangle(value, page);
                 }
             }
         }
@@ -1132,7 +1132,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary resources = tempPane[PdfNames.Resources] as PdfCosDictionary;
                 if (resources != null)
                 {
-                    SymbolContext.AttachOptions(resources);
+                    PdfPageTransformTools.EmbedFontSubsets(resources);
                 }
             }
             else
@@ -1148,7 +1148,7 @@ namespace Mivoza.Pdf.Annotations
                         PdfCosDictionary resources = apTempAppearance[PdfNames.Resources] as PdfCosDictionary;
                         if (resources != null)
                         {
-                            SymbolContext.AttachOptions(resources);
+                            PdfPageTransformTools.EmbedFontSubsets(resources);
                         }
                     }
                 }

@@ -570,7 +570,7 @@ namespace Mivoza.Pdf.Annotations
 			// baseline is 40 - 2 - 14.4 = 23.6.
 			double factor = 1.2f;
 
-			lines = PartitionScope.AttachOptions(contentText, fCopy, options);
+			lines = PdfStringTools.SplitText(contentText, fCopy, options);
 			y = height - 2 - (fCopy.Size * factor);
 
 			// If the box is too short for one line, the first baseline falls back to 1 so the text

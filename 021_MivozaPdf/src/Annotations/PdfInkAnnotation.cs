@@ -2,7 +2,6 @@ using System;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
-using Mivoza.Pdf.IO;
 using Mivoza.Pdf.Pcl;
 
 namespace Mivoza.Pdf.Annotations
@@ -76,7 +75,7 @@ namespace Mivoza.Pdf.Annotations
 
                                 if (Page != null)
                                 {
-                                    pts[i][j] = SymbolContext.DeployBookmark(new PdfPoint(x, y), Page);
+                                    pts[i][j] = PdfPageTransformTools.StandardToVisual(new PdfPoint(x, y), Page);
                                 }
                                 else
                                 {
@@ -129,7 +128,7 @@ namespace Mivoza.Pdf.Annotations
                                 // Points are converted into page coordinates before storing. The
                                 // getter converts them back through the page, so Points
                                 // round-trips in the caller's coordinate system.
-                                PdfPoint pnt = SymbolContext.PublishView(value[i][j], Page);
+                                PdfPoint pnt = PdfPageTransformTools.VisualToStandard(value[i][j], Page);
 
                                 points.Add(new PdfCosNumber(pnt.X));
                                 points.Add(new PdfCosNumber(pnt.Y));

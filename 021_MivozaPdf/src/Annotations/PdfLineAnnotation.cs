@@ -6,11 +6,9 @@ using System.IO;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Core.Geometry;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.Text;
 using Mivoza.Pdf.Actions;
-using Mivoza.Pdf.IO;
 using Mivoza.Pdf.Pcl;
 
 namespace Mivoza.Pdf.Annotations
@@ -367,7 +365,7 @@ namespace Mivoza.Pdf.Annotations
           // Without a page, the raw /L values are returned without conversion.
           if (Page != null)
           {
-            result = SymbolContext.DeployBookmark(result, Page);
+            result = PdfPageTransformTools.StandardToVisual(result, Page);
           }
         }
 
@@ -404,7 +402,7 @@ namespace Mivoza.Pdf.Annotations
         // The incoming point is converted with respect to the page before it is stored. The getter
         // runs the reverse conversion through DeployBookmark, so a value read back matches the one
         // that was set.
-        value = SymbolContext.PublishView(value, Page);
+        value = PdfPageTransformTools.VisualToStandard(value, Page);
         cosLineArray[0] = new PdfCosNumber(value.X);
         cosLineArray[1] = new PdfCosNumber(value.Y);
 
@@ -439,7 +437,7 @@ namespace Mivoza.Pdf.Annotations
 
           if (Page != null)
           {
-            result = SymbolContext.DeployBookmark(result, Page);
+            result = PdfPageTransformTools.StandardToVisual(result, Page);
           }
         }
 
@@ -472,7 +470,7 @@ namespace Mivoza.Pdf.Annotations
 
         // This uses the same page conversion as StartPoint, and the Rect below uses the same
         // padding.
-        value = SymbolContext.PublishView(value, Page);
+        value = PdfPageTransformTools.VisualToStandard(value, Page);
         cosLineArray[2] = new PdfCosNumber(value.X);
         cosLineArray[3] = new PdfCosNumber(value.Y);
 

@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Annotations
 				if (dString != null)
 				{
 					this.destination = new PdfNamedDestination();
-					(this.destination as PdfNamedDestination).ListDeployment = dString;
+					(this.destination as PdfNamedDestination).NameObj = dString;
 				}
 				else
 				{
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
 					if (dName != null)
 					{
 						this.destination = new PdfNamedDestination();
-						(this.destination as PdfNamedDestination).ListDeployment = dName;
+						(this.destination as PdfNamedDestination).NameObj = dName;
 					}
 				}
 			}

@@ -63,7 +63,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                            double y = pointsArray.GetElementAsNumber(2 * i + 1);
                            if (Page != null)
                            {
-                               points[i] = SymbolContext.DeployBookmark(new PdfPoint(x, y), Page);
+                               points[i] = PdfPageTransformTools.StandardToVisual(new PdfPoint(x, y), Page);
                            }
                            else   // unbound (not added to the page). 
                            {
@@ -108,7 +108,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                {
                    if (value[i] != null)
                    {
-                       PdfPoint point = SymbolContext.PublishView(value[i], Page);
+                       PdfPoint point = PdfPageTransformTools.VisualToStandard(value[i], Page);
                        pointsArray.Add(new PdfCosNumber(point.X));
                        pointsArray.Add(new PdfCosNumber(point.Y));
                        // set bounding rectangle coordinates.

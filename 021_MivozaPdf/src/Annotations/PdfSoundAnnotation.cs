@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Annotations
 
 							if (this.page != null)
 							{
-								PdfStandardRectangle rect = Mivoza.Pdf.Pcl.SymbolContext.SearchContext(visualRect, this.page);
+								PdfStandardRectangle rect = Mivoza.Pdf.Pcl.PdfPageTransformTools.VisualToStandardRectangle(visualRect, this.page);
 								this.UpdateTreeNode[PdfNames.Rect] = rect.PublishView;
 							}
 						}

@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.Annotations
 							// its old value; SymbolContext needs the page to convert it.
 							if(page!=null)
 							{
-								var standardRect = SymbolContext.SearchContext(rect, page);
+								var standardRect = PdfPageTransformTools.VisualToStandardRectangle(rect, page);
                             	root[PdfNames.Rect] = standardRect.PublishView;
 							}
                         }

@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Content
     /// </summary>
     public class PdfContentExtractionContext
     {
-        private ToolbarToken textContext;
+        private TextParserContext textContext;
         private GroupLoader searchContext;
 
         //
@@ -15,11 +15,11 @@ namespace Mivoza.Pdf.Content
         //     Creates a new instance of PdfContentExtractionContext.
         public PdfContentExtractionContext()
         {
-            textContext = new ToolbarToken(null);
+            textContext = new TextParserContext(null);
             searchContext = new GroupLoader(null);
         }
 
-        internal ToolbarToken SelectResource
+        internal TextParserContext SelectResource
         {
             get
             {
@@ -36,11 +36,11 @@ namespace Mivoza.Pdf.Content
             // context directly.
             get
             {
-                return textContext.RebuildToolbox;
+                return textContext.ExtractionOptions;
             }
             set
             {
-                textContext.RebuildToolbox = value;
+                textContext.ExtractionOptions = value;
             }
         }
 

@@ -99,8 +99,8 @@ namespace Mivoza.Pdf.Content
             {
                 LineHelper graphicsHelper = new LineHelper();
 
-                context.SearchContext.ProcessProject = _page.ContentStreamContainer;
-                context.SearchContext.BuildEditor = _pageEncodings;
+                context.SearchContext.Resources = _page.ContentStreamContainer;
+                context.SearchContext.Encodings = _pageEncodings;
                 context.SearchContext.GeneratePartition = includeImageData;
                 context.SearchContext.ShowFile = keepGraphicContainers;
 
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Content
 
                     for (int j = 0; j < imageVisualObject.Image.ImageCorners.Length; j++)
                     {
-                        imageVisualObject.Image.ImageCorners[j] = SymbolContext.DeployBookmark(imageVisualObject.Image.ImageCorners[j], _page);
+                        imageVisualObject.Image.ImageCorners[j] = PdfPageTransformTools.StandardToVisual(imageVisualObject.Image.ImageCorners[j], _page);
                     }
                 }
                 else if (dataSource[i].Type == PdfVisualObjectType.FormXObject)
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Content
 
                     for (int j = 0; j < formXObjectVisualObject.FormXObjectCorners.Length; j++)
                     {
-                        formXObjectVisualObject.FormXObjectCorners[j] = SymbolContext.DeployBookmark(formXObjectVisualObject.FormXObjectCorners[j], _page);
+                        formXObjectVisualObject.FormXObjectCorners[j] = PdfPageTransformTools.StandardToVisual(formXObjectVisualObject.FormXObjectCorners[j], _page);
                     }
 
                     UncheckNode(formXObjectVisualObject.VisualObjects);
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Content
 
                         for (int k = 0; k < textGlyph.GlyphCorners.Length; k++)
                         {
-                            textGlyph.GlyphCorners[k] = SymbolContext.DeployBookmark(textGlyph.GlyphCorners[k], _page);
+                            textGlyph.GlyphCorners[k] = PdfPageTransformTools.StandardToVisual(textGlyph.GlyphCorners[k], _page);
                         }
                     }
 
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Content
                         {
                             for (int k = 0; k < pathVisualObject.PathItems[j].Points.Length; k++)
                             {
-                                pathVisualObject.PathItems[j].Points[k] = SymbolContext.DeployBookmark(pathVisualObject.PathItems[j].Points[k], _page);
+                                pathVisualObject.PathItems[j].Points[k] = PdfPageTransformTools.StandardToVisual(pathVisualObject.PathItems[j].Points[k], _page);
                             }
                         }
 
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Content
                 {
                     for (int j = 0; j < graphicsHelper.QuoteMethod[i].ImageCorners.Length; j++)
                     {
-                        graphicsHelper.QuoteMethod[i].ImageCorners[j] = SymbolContext.DeployBookmark(graphicsHelper.QuoteMethod[i].ImageCorners[j], _page);
+                        graphicsHelper.QuoteMethod[i].ImageCorners[j] = PdfPageTransformTools.StandardToVisual(graphicsHelper.QuoteMethod[i].ImageCorners[j], _page);
                     }
                 }
 
@@ -357,10 +357,10 @@ namespace Mivoza.Pdf.Content
                 throw new ArgumentNullException("context");
             }
 
-            return SearchPath<QueueSet>(context);
+            return SearchPath<StyledTextFragmentParser>(context);
         }
 
-        private PdfTextFragmentCollection SearchPath<T>(PdfContentExtractionContext context) where T : EmulatorResolver, new()
+        private PdfTextFragmentCollection SearchPath<T>(PdfContentExtractionContext context) where T : TextFragmentParser, new()
         {
             PdfTextFragmentCollection textFragments = new PdfTextFragmentCollection(new List<PdfTextFragment>());
 
@@ -370,15 +370,15 @@ namespace Mivoza.Pdf.Content
             {
                 // Extraction bounds are converted into the content coordinates the parser works in
                 // before parsing starts.
-                if (context.SelectResource.RebuildToolbox != null && context.SelectResource.RebuildToolbox.VisualExtractionBounds != null)
+                if (context.SelectResource.ExtractionOptions != null && context.SelectResource.ExtractionOptions.VisualExtractionBounds != null)
                 {
-                    context.SelectResource.RebuildToolbox.SearchContext = SymbolContext.SearchContext(context.SelectResource.RebuildToolbox.VisualExtractionBounds, _page);
+                    context.SelectResource.ExtractionOptions.SearchContext = PdfPageTransformTools.VisualToStandardRectangle(context.SelectResource.ExtractionOptions.VisualExtractionBounds, _page);
                 }
 
                 T graphicsHelper = new T();
 
-                context.SelectResource.ProcessProject = _page.ContentStreamContainer;
-                context.SelectResource.BuildEditor = _pageEncodings;
+                context.SelectResource.Resources = _page.ContentStreamContainer;
+                context.SelectResource.Encodings = _pageEncodings;
 
                 graphicsHelper.Context = context.SelectResource;
 
@@ -402,20 +402,20 @@ namespace Mivoza.Pdf.Content
 
                 graphicsHelper.ParseContent(buffer, true, true);
 
-                if (context.SelectResource.RebuildToolbox != null && context.SelectResource.RebuildToolbox.VisualExtractionBounds != null)
+                if (context.SelectResource.ExtractionOptions != null && context.SelectResource.ExtractionOptions.VisualExtractionBounds != null)
                 {
                     // With bounds set, fragments that have no glyphs left inside the bounds are
                     // dropped. The loop runs backwards because items are removed.
-                    for (int i = graphicsHelper.ConnectMenuItem.Count - 1; i >= 0; i--)
+                    for (int i = graphicsHelper.Fragments.Count - 1; i >= 0; i--)
                     {
-                        if (graphicsHelper.ConnectMenuItem[i].Glyphs.Count == 0)
+                        if (graphicsHelper.Fragments[i].Glyphs.Count == 0)
                         {
-                            graphicsHelper.ConnectMenuItem.RemoveAt(i);
+                            graphicsHelper.Fragments.RemoveAt(i);
                         }
                     }
                 }
 
-                textFragments = new PdfTextFragmentCollection(graphicsHelper.ConnectMenuItem);
+                textFragments = new PdfTextFragmentCollection(graphicsHelper.Fragments);
 
                 PdfStandardRectangle cropBox = _page.CropBox;
 
@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.Content
 
                         for (int k = 0; k < textGlyph.GlyphCorners.Length; k++)
                         {
-                            SymbolContext.DeployBookmark(textGlyph.GlyphCorners[k], llx, lly, urx, ury, rotation);
+                            PdfPageTransformTools.StandardToVisual(textGlyph.GlyphCorners[k], llx, lly, urx, ury, rotation);
                         }
                     }
 
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Content
 
             StringBuilder text = new StringBuilder();
 
-            PdfTextFragmentCollection textFragments = SearchPath<EmulatorResolver>(context);
+            PdfTextFragmentCollection textFragments = SearchPath<TextFragmentParser>(context);
 
             for (int i = 0; i < textFragments.Count; i++)
             {

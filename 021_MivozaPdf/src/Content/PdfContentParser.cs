@@ -542,14 +542,14 @@ namespace Mivoza.Pdf.Content
 
                 if (gs.StrokeColorSpace != null)
                 {
-                    gs.StrokeColorSpace.RebuildToolbox = colorSpaceID.Value;
+                    gs.StrokeColorSpace.ResourceName = colorSpaceID.Value;
                 }
             }
             else if (colorSpaceID.Value == "/Pattern")
             {
                 gs.StrokePatternColorID = "/Pattern";
                 gs.StrokeColorSpace = new PdfPatternColorSpace(null);
-                gs.StrokeColorSpace.RebuildToolbox = colorSpaceID.Value;
+                gs.StrokeColorSpace.ResourceName = colorSpaceID.Value;
             }
         }
 
@@ -565,14 +565,14 @@ namespace Mivoza.Pdf.Content
 
                 if (gs.FillColorSpace != null)
                 {
-                    gs.FillColorSpace.RebuildToolbox = colorSpaceID.Value;
+                    gs.FillColorSpace.ResourceName = colorSpaceID.Value;
                 }
             }
             else if (colorSpaceID.Value == "/Pattern")
             {
                 gs.FillPatternColorID = "/Pattern";
                 gs.FillColorSpace = new PdfPatternColorSpace(null);
-                gs.FillColorSpace.RebuildToolbox = colorSpaceID.Value;
+                gs.FillColorSpace.ResourceName = colorSpaceID.Value;
             }
         }
 

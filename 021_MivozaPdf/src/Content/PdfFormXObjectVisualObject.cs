@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Content
 	{
 		internal PdfFormXObjectVisualObject()
 		{
-			m_type = PdfVisualObjectType.FormXObject;
+			type = PdfVisualObjectType.FormXObject;
 		} 
 
 		#region Public Properties

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Content
 		internal PdfImageVisualObject(PdfVisualImage image)
 		{
 			m_visualImage = image;
-			m_type = PdfVisualObjectType.Image;
+			type = PdfVisualObjectType.Image;
 		} 
 
 		#region Public Properties

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Content
 	{
 		internal PdfShadingVisualObject()
 		{
-			m_type = PdfVisualObjectType.Shading;
+			type = PdfVisualObjectType.Shading;
 		} 
 
 		#region Public Properties

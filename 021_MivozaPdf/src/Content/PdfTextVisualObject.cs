@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Content
 		internal PdfTextVisualObject(PdfTextFragment text)
 		{
 			m_text = text;
-			m_type = PdfVisualObjectType.Text;
+			type = PdfVisualObjectType.Text;
 		}
 
 		#region Public Properties

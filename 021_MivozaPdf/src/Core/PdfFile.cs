@@ -435,12 +435,12 @@ namespace Mivoza.Pdf.Core
             PdfCosDictionary pageDictionary = m_loader.CloseDatabase(pageNumber, true, addRef);
             PdfPage page = new PdfPage(pageDictionary as PdfCosDictionaryContainer, true, true, true);
 
-            page.DeployReference();
+            page.ConvertAnnotationToField();
 
             CloneReference(page);
 
-            page.BuildStream();
-            page.ShowTreeNode(this.m_loader.AddServer);
+            page.ConvertAnnotationToStream();
+            page.ReadGuides(this.m_loader.AddServer);
 
             return page;
         }
@@ -900,7 +900,7 @@ namespace Mivoza.Pdf.Core
         {
             // The catalog stores the version as a name such as "/1.4"; the leading slash is
             // dropped before the header is written.
-            string ver = m_catalog.CleanTemplate<string>("/Version", "/1.4");
+            string ver = m_catalog.CleanTemplate("/Version", "/1.4");
             ver = ver.Substring(1);
             Pcl.BuilderProvider.DeployBookmark(stream, ver);
         }

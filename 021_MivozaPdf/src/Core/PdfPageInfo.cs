@@ -20,32 +20,32 @@ namespace Mivoza.Pdf.Core
 
         internal PdfPageInfo(PdfCosDictionary page)
         {
-            PdfCosArray mediaBox = SymbolContext.SearchPath(page, PdfNames.MediaBox) as PdfCosArray;
+            PdfCosArray mediaBox = PdfPageTransformTools.GetInheritedEntry(page, PdfNames.MediaBox) as PdfCosArray;
             if (mediaBox != null)
             {
                 this.mediaBox = new PdfStandardRectangle(mediaBox);
             }
-            PdfCosArray cropBox = SymbolContext.SearchPath(page, PdfNames.CropBox) as PdfCosArray;
+            PdfCosArray cropBox = PdfPageTransformTools.GetInheritedEntry(page, PdfNames.CropBox) as PdfCosArray;
             if (cropBox != null)
             {
                 this.cropBox = new PdfStandardRectangle(cropBox);
             }
-            PdfCosArray artBox = SymbolContext.SearchPath(page, PdfNames.ArtBox) as PdfCosArray;
+            PdfCosArray artBox = PdfPageTransformTools.GetInheritedEntry(page, PdfNames.ArtBox) as PdfCosArray;
             if (artBox != null)
             {
                 this.artBox = new PdfStandardRectangle(artBox);
             }
-            PdfCosArray trimBox = SymbolContext.SearchPath(page, PdfNames.TrimBox) as PdfCosArray;
+            PdfCosArray trimBox = PdfPageTransformTools.GetInheritedEntry(page, PdfNames.TrimBox) as PdfCosArray;
             if (trimBox != null)
             {
                 this.trimBox = new PdfStandardRectangle(trimBox);
             }
-            PdfCosArray bleedBox = SymbolContext.SearchPath(page, PdfNames.BleedBox) as PdfCosArray;
+            PdfCosArray bleedBox = PdfPageTransformTools.GetInheritedEntry(page, PdfNames.BleedBox) as PdfCosArray;
             if (bleedBox != null)
             {
                 this.bleedBox = new PdfStandardRectangle(bleedBox);
             }
-            PdfCosNumber rotate = SymbolContext.SearchPath(page, PdfNames.Rotate) as PdfCosNumber;
+            PdfCosNumber rotate = PdfPageTransformTools.GetInheritedEntry(page, PdfNames.Rotate) as PdfCosNumber;
             if (rotate != null)
             {
                 // The constructor stores the number as given, so a value like -90 or 450 is kept

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Destinations
 			this.cosArray.Add(new PdfCosNumber(1.0));
 		}
 
-		internal PdfCosArray CosArray
+		internal PdfCosArray UncheckNode
 		{
 			get
 			{

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Destinations
 
 		public PdfNamedDestination()
 		{
-			base.CosArray = null;
+			base.UncheckNode = null;
 			// The default name is the current tick count written in decimal.
 			this.name = new PdfCosString(DateTime.Now.Ticks.ToString());
 			this.dic = new PdfCosDictionaryContainer();
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Destinations
 			{
 				throw new ArgumentNullException("name");
 			}
-			base.CosArray = null;
+			base.UncheckNode = null;
 			this.name = new PdfCosString(name);
 			this.dic = new PdfCosDictionaryContainer();
 			this.type = PdfDestinationType.NamedDestination;
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Destinations
 		/// </summary>
 		internal PdfNamedDestination(PdfCosDictionary dic)
 		{
-			base.CosArray = null;
+			base.UncheckNode = null;
 			this.dic = dic;
 			PdfCosArray pdfCosArray = dic[PdfNames.D] as PdfCosArray;
 			if (pdfCosArray != null)
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Destinations
 				}
 				this.destination = value;
 				// Keeps /D in dic in step with the new destination.
-				this.dic[PdfNames.D] = this.destination.CosArray;
+				this.dic[PdfNames.D] = this.destination.UncheckNode;
 			}
 		}
 	}

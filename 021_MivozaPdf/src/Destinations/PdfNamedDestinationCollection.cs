@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Destinations
                 {
                     var nd = new PdfNamedDestination(obj);
 
-                    nd.ListDeployment = namesArray[i] as PdfCosString;
+                    nd.NameObj = namesArray[i] as PdfCosString;
                     // Calls base.InsertItem on purpose: the override would insert the pair into
                     // namesArray again.
                     base.InsertItem(itemsAdded, nd);
@@ -204,11 +204,11 @@ namespace Mivoza.Pdf.Destinations
                 }
                 else
                 {
-                    namesArray.Insert(index * 2, newItem.ListDeployment);
+                    namesArray.Insert(index * 2, newItem.NameObj);
                 }
 
                 // The value goes right after its key, which keeps the entry at 2*index+1.
-                namesArray.Insert(index * 2 + 1, newItem.SearchPath);
+                namesArray.Insert(index * 2 + 1, newItem.Dic);
             }
         }
 
@@ -216,8 +216,8 @@ namespace Mivoza.Pdf.Destinations
         {
             base.SetItem(index, newItem);
 
-            namesArray[index * 2] = newItem.ListDeployment;
-            namesArray[index * 2 + 1] = newItem.SearchPath;
+            namesArray[index * 2] = newItem.NameObj;
+            namesArray[index * 2 + 1] = newItem.Dic;
         }
 
         protected override void RemoveItem(int index)

@@ -89,6 +89,10 @@ namespace Mivoza.Pdf.FlowDocument
             return 1;
         }
 
+        public abstract double GetContentHeight(double width);
+
+        internal abstract PdfFlowContent[] CloneFile(double width, double height);
+
         internal virtual void CleanTemplate(PdfGraphics graphics, double width, double height, double currentPageWidth, double currentPageHeight, PdfVisualRectangle[] visualRectangles)
         {
         }

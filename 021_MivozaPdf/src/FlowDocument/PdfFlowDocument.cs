@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                 PageCompleted(this, eventArgs);
             }
-            _currentPage.Graphics.Compress();
+            _currentPage.Graphics.CompressAndClose();
         }
 
         /// <summary>
@@ -361,9 +361,9 @@ namespace Mivoza.Pdf.FlowDocument
                             pageIndex = tocSettings.ContentsPageNumbers[_headings[i].UpdateAssembly];
                         }
 
-                        PackageCollection tocContentsPageNumber = new PackageCollection(pageIndex, tocSettings.ContentsTextFont);
+                        DelimitedTextBlock tocContentsPageNumber = new DelimitedTextBlock(pageIndex, tocSettings.ContentsTextFont);
                         tocContentsPageNumber.TextColor = tocSettings.ContentsTextColor;
-                        tocContentsPageNumber.AllocateDomain = tocSettings.ContentsEntryFiller;
+                        tocContentsPageNumber.WordsDelimeter = tocSettings.ContentsEntryFiller;
 
                         PdfFormattedParagraph tocEntryParagraph = new PdfFormattedParagraph();
 
@@ -445,9 +445,9 @@ namespace Mivoza.Pdf.FlowDocument
                             pageIndex = tocSettings.ContentsPageNumbers[_headings[i].UpdateAssembly];
                         }
 
-                        PackageCollection tocContentsPageNumber = new PackageCollection(pageIndex, tocSettings.ContentsTextFont);
+                        DelimitedTextBlock tocContentsPageNumber = new DelimitedTextBlock(pageIndex, tocSettings.ContentsTextFont);
                         tocContentsPageNumber.TextColor = tocSettings.ContentsTextColor;
-                        tocContentsPageNumber.AllocateDomain = tocSettings.ContentsEntryFiller;
+                        tocContentsPageNumber.WordsDelimeter = tocSettings.ContentsEntryFiller;
                         tocContentsPageNumber.Action = headingLinkAction;
 
                         PdfFormattedParagraph tocEntryParagraph = new PdfFormattedParagraph();

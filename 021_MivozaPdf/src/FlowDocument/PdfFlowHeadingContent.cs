@@ -1,5 +1,5 @@
 using System;
-using Mivoza.Pdf.Exceptions;
+using Mivoza.Pdf.Core.Exceptions;
 using Mivoza.Pdf.Graphics.FormattedContent;
 
 namespace Mivoza.Pdf.FlowDocument

@@ -1,6 +1,6 @@
 using System;
 using Mivoza.Pdf.Graphics;
-using Mivoza.Pdf.Exceptions;
+using Mivoza.Pdf.Core.Exceptions;
 
 namespace Mivoza.Pdf.FlowDocument
 {
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.FlowDocument
             return this.step;
         }
 
-        internal override void CleanTemplate(PdfGraphics graphics, double pageCropLeft, double pageCropTop, double pageWidth, double pageHeight, double scale, PdfVisualRectangle[] partLocation)
+        internal override void CleanTemplate(PdfGraphics graphics, double pageCropLeft, double pageCropTop, double pageWidth, double pageHeight, PdfVisualRectangle[] partLocation)
         {
             if (this.Background != null)
             {

@@ -1,7 +1,7 @@
 using System;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.FlowDocument;
-using Mivoza.Pdf.Exceptions;
+using Mivoza.Pdf.Core.Exceptions;
 
 namespace Mivoza.Pdf.FlowDocument
 {

@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 native = borders.Top;
             }
-            else if (borders == null && !bordersIsSet || borders != null && borders.Top == null && !borders.ProcessProject)
+            else if (borders == null && !bordersIsSet || borders != null && borders.Top == null && !borders.IsTopDirty)
             {
                 if (parent != null && parent.Table != null)
                 {
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 native = borders.Right;
             }
-            else if (borders == null && !bordersIsSet || borders != null && borders.Right == null && !borders.CloneReference)
+            else if (borders == null && !bordersIsSet || borders != null && borders.Right == null && !borders.IsRightDirty)
             {
                 if (parent != null && parent.Table != null)
                 {
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 native = borders.Bottom;
             }
-            else if (borders == null && !bordersIsSet || borders != null && borders.Bottom == null && !borders.EnableXmlFile)
+            else if (borders == null && !bordersIsSet || borders != null && borders.Bottom == null && !borders.IsBottomDirty)
             {
                 if (parent != null && parent.Table != null)
                 {
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 native = borders.Left;
             }
-            else if (borders == null && !bordersIsSet || borders != null && borders.Left == null && !borders.BuildEditor)
+            else if (borders == null && !bordersIsSet || borders != null && borders.Left == null && !borders.IsLeftDirty)
             {
                 if (parent != null && parent.Table != null)
                 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Mivoza.Pdf.Core.Exceptions;
 using Mivoza.Pdf.Graphics;
-using Mivoza.Pdf.Primitives;
 
 namespace Mivoza.Pdf.FlowDocument
 {
@@ -282,13 +281,13 @@ namespace Mivoza.Pdf.FlowDocument
 			{
 				newCell.Borders = new PdfFlowContentBorders();
 				newCell.Borders.Top = _defaultCell.Borders.Top;
-				newCell.Borders.ProcessProject = _defaultCell.Borders.ProcessProject;
+				newCell.Borders.IsTopDirty = _defaultCell.Borders.IsTopDirty;
 				newCell.Borders.Bottom = _defaultCell.Borders.Bottom;
-				newCell.Borders.EnableXmlFile = _defaultCell.Borders.EnableXmlFile;
+				newCell.Borders.IsBottomDirty = _defaultCell.Borders.IsBottomDirty;
 				newCell.Borders.Left = _defaultCell.Borders.Left;
-				newCell.Borders.BuildEditor = _defaultCell.Borders.BuildEditor;
+				newCell.Borders.IsLeftDirty = _defaultCell.Borders.IsLeftDirty;
 				newCell.Borders.Right = _defaultCell.Borders.Right;
-				newCell.Borders.CloneReference = _defaultCell.Borders.CloneReference;
+				newCell.Borders.IsRightDirty = _defaultCell.Borders.IsRightDirty;
 			}
 
 			return newCell;
@@ -1110,12 +1109,12 @@ namespace Mivoza.Pdf.FlowDocument
 					if (splitCells[0] != null && splitCells[0].Borders != null && splitCells[0].Borders.Bottom != null)
 					{
 						splitCells[0].Borders.Bottom = null;
-						splitCells[0].Borders.EnableXmlFile = false;
+						splitCells[0].Borders.IsBottomDirty = false;
 					}
 					if (splitCells[1] != null && splitCells[1].Borders != null && splitCells[1].Borders.Top != null)
 					{
 						splitCells[1].Borders.Top = null;
-						splitCells[1].Borders.ProcessProject = false;
+						splitCells[1].Borders.IsTopDirty = false;
 					}
 					if (splitCells[0] != null)
 					{

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.FlowDocument
 		private double cachedSizeCellWidth;
 
 		public PdfFlowTableFormXObjectCell() :
-			this(null)
+			this((PdfFormXObject)null)
 		{
 		}
 

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.FlowDocument
 		private double cachedSizeCellWidth;
 
 		public PdfFlowTableImageCell() :
-			this(null)
+			this((PdfImage)null)
 		{
 		}
 

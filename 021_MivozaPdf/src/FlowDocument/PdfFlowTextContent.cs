@@ -1,5 +1,5 @@
 using System;
-using Mivoza.Pdf.Exceptions;
+using Mivoza.Pdf.Core.Exceptions;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.FormattedContent;
 
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.FlowDocument
 
             this.formattedContent = formattedContent;
             // The word-wrap state is kept when SearchPath is set and cleared otherwise.
-            if (!formattedContent.SearchPath)
+            if (!formattedContent.IsSplit)
             { 
                 formattedContent.ClearWordWrapState();
             }
@@ -105,9 +105,9 @@ namespace Mivoza.Pdf.FlowDocument
                 {
                     // Spacing after the last line of the first part is removed when the split
                     // falls there, so no gap is left at the bottom of the page.
-                    if (partContent.AttachOptions[partContent.AttachOptions.Count - 1].GeneratePartition)
+                    if (partContent.WrappedLines[partContent.WrappedLines.Count - 1].IsLastInParagraph)
                     {
-                        partContent.AttachOptions[partContent.AttachOptions.Count - 1].ShowFile.SpacingAfter = 0;
+                        partContent.WrappedLines[partContent.WrappedLines.Count - 1].Format.SpacingAfter = 0;
                     }
 
                     result[0] = new PdfFlowTextContent(partContent);
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.FlowDocument
             else
             {
                 double actualHeight = 0;
-                int applyResult = this.formattedContent.EnableXmlFile(remainingCalcHeight, out actualHeight);
+                int applyResult = this.formattedContent.GetBoxSplitIndex(remainingCalcHeight, out actualHeight);
                 if (applyResult > 0)
                 {
                     partLocation[0].Height = actualHeight;
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.FlowDocument
             return this.step;
         }
 
-        internal override void CleanTemplate(PdfGraphics graphics, double pageCropLeft, double pageCropTop, double pageWidth, double pageHeight, double scale, PdfVisualRectangle[] partLocation)
+        internal override void CleanTemplate(PdfGraphics graphics, double pageCropLeft, double pageCropTop, double pageWidth, double pageHeight, PdfVisualRectangle[] partLocation)
         {
             PdfFormattedContent content = null;
             if (this.step == 1)

@@ -217,13 +217,13 @@ namespace Mivoza.Pdf.Forms
                     if (Form.Fields[value] != null)
                     {
                         Form.Fields.SearchPath(this);
-                        for (int i = 0; i < Form.CloneReference.Pages.Count; i++)
+                        for (int i = 0; i < Form.Document.Pages.Count; i++)
                         {
-                            Form.CloneReference.Pages[i].Fields.SearchPath(this);
+                            Form.Document.Pages[i].Fields.SearchPath(this);
                         }
                     }
 
-                    Form.BuildEditor(this);
+                    Form.RemoveField(this);
                 }
 
                 // The field's /T is updated before the form is told about the new name, and the
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Forms
 
                 if (Form != null)
                 {
-                    Form.EnableXmlFile(this, value);
+                    Form.RebootFeeds(this, value);
                 }
 
                 this.name = value;

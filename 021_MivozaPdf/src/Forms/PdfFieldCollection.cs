@@ -22,12 +22,12 @@ namespace Mivoza.Pdf.Forms
 
             if (form != null)
             {
-                var fieldsArray = form.ProcessProject[PdfNames.Fields] as PdfCosArray;
+                var fieldsArray = form.AssignItems[PdfNames.Fields] as PdfCosArray;
 
                 if (fieldsArray == null)
                 {
                     fieldsArray = new PdfCosArray();
-                    form.ProcessProject[PdfNames.Fields] = fieldsArray;
+                    form.AssignItems[PdfNames.Fields] = fieldsArray;
                 }
             }
         }
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             value.Form = form;
-            form.EnableXmlFile(value, value.Name);
+            form.RebootFeeds(value, value.Name);
             if (this[value.Name] == null)
             {
                 base.InsertItem(Count, value);
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Forms
                     field.Widgets[f].Page.Annotations.Remove(field.Widgets[f]);
                 }
 
-                form.BuildEditor(field);
+                form.RemoveField(field);
             }
 
             base.RemoveItem(index);
@@ -187,11 +187,11 @@ namespace Mivoza.Pdf.Forms
             {
                 // Clearing the document collection clears every page collection, which also
                 // removes the fields from the form.
-                for (var i = 0; i < form.CloneReference.Pages.Count; i++)
+                for (var i = 0; i < form.Document.Pages.Count; i++)
                 {
-                    if (form.CloneReference.Pages[i].Fields != null)
+                    if (form.Document.Pages[i].Fields != null)
                     {
-                        form.CloneReference.Pages[i].Fields.Clear();
+                        form.Document.Pages[i].Fields.Clear();
                     }
                 }
             }

@@ -22,29 +22,29 @@ namespace Mivoza.Pdf.Forms
             // Builds a merged field and widget dictionary: a choice field (/FT /Ch) that is also a
             // widget annotation. It starts with a 1x1 rect, flag 4, an empty option list and a
             // 1-point border.
-            FeedLevel(name);
+            QuoteFile(name);
 
             Type = PdfFieldType.ListBox;
 
-            CosField[PdfNames.FT] = PdfNames.Ch;
+            DeploySymbol[PdfNames.FT] = PdfNames.Ch;
 
-            CosField[PdfNames.Type] = PdfNames.Annot;
-            CosField[PdfNames.Subtype] = PdfNames.Widget;
-            CosField[PdfNames.Rect] = new PdfCosArray(new double[] {0, 0, 1, 1 });
-            CosField[PdfNames.F] = new PdfCosNumber(4);
-            CosField[PdfNames.T] = new PdfCosString(name);
-            CosField[PdfNames.Opt] = new PdfCosArray();
+            DeploySymbol[PdfNames.Type] = PdfNames.Annot;
+            DeploySymbol[PdfNames.Subtype] = PdfNames.Widget;
+            DeploySymbol[PdfNames.Rect] = new PdfCosArray(new double[] {0, 0, 1, 1 });
+            DeploySymbol[PdfNames.F] = new PdfCosNumber(4);
+            DeploySymbol[PdfNames.T] = new PdfCosString(name);
+            DeploySymbol[PdfNames.Opt] = new PdfCosArray();
 
             PdfCosDictionary borderStyleDictionary = new PdfCosDictionary();
             borderStyleDictionary[PdfNames.S] = PdfNames.S;
             borderStyleDictionary[PdfNames.W] = new PdfCosNumber(1);
 
-            CosField[PdfNames.BS] = borderStyleDictionary;
+            DeploySymbol[PdfNames.BS] = borderStyleDictionary;
 
             // The flag is computed once the dictionary is fully populated.
-            IsCreating = QueueAttribute.QueryResult(CosField);
+            NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
 
-            BuildBookmark();
+            ResolveSolution();
 
             // The default appearance is 10-point black Helvetica.
             Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
@@ -64,16 +64,16 @@ namespace Mivoza.Pdf.Forms
                 cosField[PdfNames.Opt] = optionsArray;
             }
 
-            CosField = cosField;
+            DeploySymbol = cosField;
 
 
             if (created)
             {
                 this.name = name;
-                IsCreating = QueueAttribute.QueryResult(CosField);
+                NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
             }
 
-            BuildBookmark();
+            ResolveSolution();
 
             PopulateField();
         }
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Forms
 		#endregion Constructors 
 		#region Methods (1) 
 
-        internal override void SetFdfField(FdfField node)
+        internal override void RebuildToolbox(FileToken node)
         {
             // ReadOnly is turned off while CheckPage is set and then restored, so the import works
             // on read-only fields.
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Forms
             CheckPage = node.EnableXmlFile;
             ReadOnly = ro;
 
-            base.SetFdfField(node);
+            base.RebuildToolbox(node);
 
             // Bit 0x80000 maps to Sort and bit 0x4000000 to CommitOnSelectionChange. Each is set
             // from the matching bit in BuildEditor.

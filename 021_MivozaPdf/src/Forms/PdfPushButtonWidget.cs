@@ -399,8 +399,8 @@ namespace Mivoza.Pdf.Forms
 
 			// The rectangle passed here is the box left after the insets; for example, 100x20 with
 			// insets of 1 on every side gives (1, 1, 98, 18).
-			rootCaption.Graphics.SearchPath.InternalStream.ReduceBookmark(binding[0], binding[1], width - binding[0] - binding[2], height - binding[1] - binding[3], 0);
-			rootCaption.Graphics.SearchPath.InternalStream.BuildPage();
+			SelectionQueue.ReduceBookmark(rootCaption.Graphics.SearchPath.InternalStream, binding[0], binding[1], width - binding[0] - binding[2], height - binding[1] - binding[3], 0);
+			SelectionQueue.BuildPage(rootCaption.Graphics.SearchPath.InternalStream);
 
 			string text = Caption;
 
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Forms
 
 			resourceDictionary[PdfNames.ProcSet] = procSetArray;
 
-			rootCaption.Graphics.SearchPath.InternalStream.SearchContext("BT\n");
+			BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, "BT\n");
 			string fontOperator = DisconnectBuilder(font, TextColor);
 
 			// A font size of 0 is replaced by 10 and the operator is rebuilt; this changes the
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Forms
 				fontOperator = DisconnectBuilder(font, TextColor);
 			}
 			
-			rootCaption.Graphics.SearchPath.InternalStream.SearchContext(fontOperator + "\n");
+			BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, fontOperator + "\n");
 
 			double textLocationY = ((height - Font.ConnectVector) / 2);
 
@@ -559,7 +559,7 @@ namespace Mivoza.Pdf.Forms
 			if (IconLayout != PdfPushButtonIconLayout.IconOnly)
 			{
 				BuilderProvider.SearchPath(rootCaption.Graphics.SearchPath.InternalStream, new double[] { textLocationX, textLocationY });
-                rootCaption.Graphics.SearchPath.InternalStream.SearchContext("Td\n");
+                BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, "Td\n");
 
 				// The caption is written as the encoded bytes from the font, not as the raw
 				// string.
@@ -567,8 +567,8 @@ namespace Mivoza.Pdf.Forms
 
 				rootCaption.Graphics.SearchPath.InternalStream.Write(buffer, 0, buffer.Length);
 
-                rootCaption.Graphics.SearchPath.InternalStream.SearchContext(" Tj\n");
-                rootCaption.Graphics.SearchPath.InternalStream.SearchContext("ET\n");
+                BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, " Tj\n");
+                BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, "ET\n");
 			}
 
 			rootCaption.Graphics.CompressAndClose();

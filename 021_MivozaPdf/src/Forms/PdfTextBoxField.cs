@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				int flags = TestActivity;
-				return (flags & (int)(PdfFieldFlags.Multiline)) == (int)PdfFieldFlags.Multiline;
+				return (flags & (int)(MenuItemTree.addressCollection)) == (int)MenuItemTree.addressCollection;
 			}
 
 			set
@@ -104,11 +104,11 @@ namespace Mivoza.Pdf.Forms
 
 				if(value)
 				{
-					flags |= (int)(PdfFieldFlags.Multiline);
+					flags |= (int)(MenuItemTree.addressCollection);
 				}
 				else
 				{
-					flags &= ~(int)(PdfFieldFlags.Multiline);
+					flags &= ~(int)(MenuItemTree.addressCollection);
 				}
 
 				TestActivity = flags;
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				int flags = TestActivity;
-				return !((flags & (int)(PdfFieldFlags.DoNotScroll)) == (int)PdfFieldFlags.DoNotScroll);
+				return !((flags & (int)(MenuItemTree.cancelHeader)) == (int)MenuItemTree.cancelHeader);
 			}
 
 			set
@@ -141,11 +141,11 @@ namespace Mivoza.Pdf.Forms
 
 				if(value)
 				{
-					flags &= ~(int)(PdfFieldFlags.DoNotScroll);
+					flags &= ~(int)(MenuItemTree.cancelHeader);
 				}
 				else
 				{
-					flags |= (int)(PdfFieldFlags.DoNotScroll);
+					flags |= (int)(MenuItemTree.cancelHeader);
 				}
 
 				TestActivity = flags;
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				int flags = TestActivity;
-				return !((flags & (int)(PdfFieldFlags.DoNotSpellCheck)) == (int)PdfFieldFlags.DoNotSpellCheck);
+				return !((flags & (int)(MenuItemTree.namesEnabled)) == (int)MenuItemTree.namesEnabled);
 			}
 
 			set
@@ -170,11 +170,11 @@ namespace Mivoza.Pdf.Forms
 
 				if(value)
 				{
-					flags &= ~(int)(PdfFieldFlags.DoNotSpellCheck);
+					flags &= ~(int)(MenuItemTree.namesEnabled);
 				}
 				else
 				{
-					flags |= (int)(PdfFieldFlags.DoNotSpellCheck);
+					flags |= (int)(MenuItemTree.namesEnabled);
 				}
 
 				TestActivity = flags;
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				int flags = TestActivity;
-				return (flags & (int)(PdfFieldFlags.Password)) == (int)PdfFieldFlags.Password;
+				return (flags & (int)(MenuItemTree.wrapperCount)) == (int)MenuItemTree.wrapperCount;
 			}
 
 			set
@@ -199,11 +199,11 @@ namespace Mivoza.Pdf.Forms
 
 				if(value)
 				{
-					flags |= (int)(PdfFieldFlags.Password);
+					flags |= (int)(MenuItemTree.wrapperCount);
 				}
 				else
 				{
-					flags &= ~(int)(PdfFieldFlags.Password);
+					flags &= ~(int)(MenuItemTree.wrapperCount);
 				}
 
 				TestActivity = flags;
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				int flags = TestActivity;
-				return (flags & (int)(PdfFieldFlags.Comb)) == (int)PdfFieldFlags.Comb;
+				return (flags & (int)(MenuItemTree.currentMessage)) == (int)MenuItemTree.currentMessage;
 			}
 
 			set
@@ -234,11 +234,11 @@ namespace Mivoza.Pdf.Forms
 
 				if(value)
 				{
-					flags |= (int)(PdfFieldFlags.Comb);
+					flags |= (int)(MenuItemTree.currentMessage);
 				}
 				else
 				{
-					flags &= ~(int)(PdfFieldFlags.Comb);
+					flags &= ~(int)(MenuItemTree.currentMessage);
 				}
 
 				TestActivity = flags;
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				int flags = TestActivity;
-				return (flags & (int)(PdfFieldFlags.FileSelect)) == (int)PdfFieldFlags.FileSelect;
+				return (flags & (int)(MenuItemTree.generatorList)) == (int)MenuItemTree.generatorList;
 			}
 
 			set
@@ -271,11 +271,11 @@ namespace Mivoza.Pdf.Forms
 
 				if(value)
 				{
-					flags |= (int)(PdfFieldFlags.FileSelect);
+					flags |= (int)(MenuItemTree.generatorList);
 				}
 				else
 				{
-					flags &= ~(int)(PdfFieldFlags.FileSelect);
+					flags &= ~(int)(MenuItemTree.generatorList);
 				}
 
 				TestActivity = flags;
@@ -405,30 +405,30 @@ namespace Mivoza.Pdf.Forms
 			// all five text options and wins.
 			if(fieldToken.BuildEditor != long.MaxValue)
 			{
-				this.Multiline = (fieldToken.BuildEditor & (long)PdfFieldFlags.Multiline) == (long)PdfFieldFlags.Multiline;
-				this.Password = (fieldToken.BuildEditor & (long)PdfFieldFlags.Password) == (long)PdfFieldFlags.Password;
-				this.SpellCheck = !((fieldToken.BuildEditor & (long)PdfFieldFlags.DoNotSpellCheck) == (long)PdfFieldFlags.DoNotSpellCheck);
-				this.Scroll = !((fieldToken.BuildEditor & (long)PdfFieldFlags.DoNotScroll) == (long)PdfFieldFlags.DoNotScroll);
-				this.Comb = (fieldToken.BuildEditor & (long)PdfFieldFlags.Comb) == (long)PdfFieldFlags.Comb;
+				this.Multiline = (fieldToken.BuildEditor & (long)MenuItemTree.addressCollection) == (long)MenuItemTree.addressCollection;
+				this.Password = (fieldToken.BuildEditor & (long)MenuItemTree.wrapperCount) == (long)MenuItemTree.wrapperCount;
+				this.SpellCheck = !((fieldToken.BuildEditor & (long)MenuItemTree.namesEnabled) == (long)MenuItemTree.namesEnabled);
+				this.Scroll = !((fieldToken.BuildEditor & (long)MenuItemTree.cancelHeader) == (long)MenuItemTree.cancelHeader);
+				this.Comb = (fieldToken.BuildEditor & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage;
 				return;
 			}
 			else if(fieldToken.RebuildToolbox != long.MaxValue)
 			{
-				this.Multiline = (fieldToken.RebuildToolbox & (long)PdfFieldFlags.Multiline) == (long)PdfFieldFlags.Multiline;
-				this.Password = (fieldToken.RebuildToolbox & (long)PdfFieldFlags.Password) == (long)PdfFieldFlags.Password;
-				this.SpellCheck = !((fieldToken.RebuildToolbox & (long)PdfFieldFlags.DoNotSpellCheck) == (long)PdfFieldFlags.DoNotSpellCheck);
-				this.Scroll = !((fieldToken.RebuildToolbox & (long)PdfFieldFlags.DoNotScroll) == (long)PdfFieldFlags.DoNotScroll);
-				this.Comb = (fieldToken.RebuildToolbox & (long)PdfFieldFlags.Comb) == (long)PdfFieldFlags.Comb;
+				this.Multiline = (fieldToken.RebuildToolbox & (long)MenuItemTree.addressCollection) == (long)MenuItemTree.addressCollection;
+				this.Password = (fieldToken.RebuildToolbox & (long)MenuItemTree.wrapperCount) == (long)MenuItemTree.wrapperCount;
+				this.SpellCheck = !((fieldToken.RebuildToolbox & (long)MenuItemTree.namesEnabled) == (long)MenuItemTree.namesEnabled);
+				this.Scroll = !((fieldToken.RebuildToolbox & (long)MenuItemTree.cancelHeader) == (long)MenuItemTree.cancelHeader);
+				this.Comb = (fieldToken.RebuildToolbox & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage;
 			}
 
 			// This branch reads BuildEditor and applies the inverse of each flag.
 			if(fieldToken.GeneratePartition != long.MaxValue)
 			{
-				this.Multiline = !((fieldToken.BuildEditor & (long)PdfFieldFlags.Multiline) == (long)PdfFieldFlags.Multiline);
-				this.Password = !((fieldToken.BuildEditor & (long)PdfFieldFlags.Password) == (long)PdfFieldFlags.Password);
-				this.SpellCheck = (fieldToken.BuildEditor & (long)PdfFieldFlags.DoNotSpellCheck) == (long)PdfFieldFlags.DoNotSpellCheck;
-				this.Scroll = (fieldToken.BuildEditor & (long)PdfFieldFlags.DoNotScroll) == (long)PdfFieldFlags.DoNotScroll;
-				this.Comb = !((fieldToken.BuildEditor & (long)PdfFieldFlags.Comb) == (long)PdfFieldFlags.Comb);
+				this.Multiline = !((fieldToken.BuildEditor & (long)MenuItemTree.addressCollection) == (long)MenuItemTree.addressCollection);
+				this.Password = !((fieldToken.BuildEditor & (long)MenuItemTree.wrapperCount) == (long)MenuItemTree.wrapperCount);
+				this.SpellCheck = (fieldToken.BuildEditor & (long)MenuItemTree.namesEnabled) == (long)MenuItemTree.namesEnabled;
+				this.Scroll = (fieldToken.BuildEditor & (long)MenuItemTree.cancelHeader) == (long)MenuItemTree.cancelHeader;
+				this.Comb = !((fieldToken.BuildEditor & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage);
 			}
 		}
 

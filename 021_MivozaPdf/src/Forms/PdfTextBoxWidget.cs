@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Forms
 
 			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, textAppearance);
 			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "\n");
-			bool hasXfa = this.Field.Form != null ? this.Field.Form.ProcessProject[PdfNames.XFA] != null : false;
+			bool hasXfa = this.Field.Form != null ? this.Field.Form.AssignItems[PdfNames.XFA] != null : false;
 			List<string> lines = null;
 			double startY = 0.0;
 			// Line advance is 1.2 times the font size.
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Forms
 				PdfStringLayoutOptions layoutOptions = new PdfStringLayoutOptions();
 				layoutOptions.Width = width - 4;
 				layoutOptions.CloneReference = true;
-				lines = PartitionScope.AttachOptions(_text, font, layoutOptions);
+				lines = PdfStringTools.SplitText(_text, font, layoutOptions);
 
 				if (!hasXfa)
 				{

@@ -34,17 +34,17 @@ namespace Mivoza.Pdf.Graphics
 			requiredLength = new int[] { 5, 9, 11 };
 			// Each digit maps to five bar heights, and every digit uses exactly two 2s and three
 			// 1s.
-			this.parentOutput['0'] = new Pdf.Pcl.TextFileManager('0', 0, new byte[] { 2, 2, 1, 1, 1 });
-			this.parentOutput['1'] = new Pdf.Pcl.TextFileManager('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-			this.parentOutput['2'] = new Pdf.Pcl.TextFileManager('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-			this.parentOutput['3'] = new Pdf.Pcl.TextFileManager('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-			this.parentOutput['4'] = new Pdf.Pcl.TextFileManager('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-			this.parentOutput['5'] = new Pdf.Pcl.TextFileManager('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-			this.parentOutput['6'] = new Pdf.Pcl.TextFileManager('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-			this.parentOutput['7'] = new Pdf.Pcl.TextFileManager('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-			this.parentOutput['8'] = new Pdf.Pcl.TextFileManager('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-			this.parentOutput['9'] = new Pdf.Pcl.TextFileManager('9', 9, new byte[] { 2, 1, 2, 1, 1 });
-			this.parentOutput[(char)42] = new Pdf.Pcl.TextFileManager((char)42, 0, new byte[] { 2 });
+			this.parentOutput['0'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('0', 0, new byte[] { 2, 2, 1, 1, 1 });
+			this.parentOutput['1'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 2 });
+			this.parentOutput['2'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 2 });
+			this.parentOutput['3'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('3', 3, new byte[] { 1, 1, 2, 2, 1 });
+			this.parentOutput['4'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 2 });
+			this.parentOutput['5'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1 });
+			this.parentOutput['6'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+			this.parentOutput['7'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('7', 7, new byte[] { 2, 1, 1, 1, 2 });
+			this.parentOutput['8'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+			this.parentOutput['9'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+			this.parentOutput[(char)42] = new Pdf.Pcl.SingleWidthBarcodeSymbolData((char)42, 0, new byte[] { 2 });
 		}
 
 		protected internal override char[] GetCheckSumSymbols()
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Graphics
 
 			for (int index = 0; index < convertedData.Length; index++)
 			{
-				Pdf.Pcl.BitmapQueue symbol = parentOutput[convertedData[index]];
+				Pdf.Pcl.BarcodeSymbolData symbol = parentOutput[convertedData[index]];
 
 				multiplyValue = multiplyValue + (symbol.UncheckNode * weightValue);
 
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Graphics
 			parityPatterns[18] = new byte[] { 0, 16, 0, 16, 16, 0 };
 			parityPatterns[19] = new byte[] { 0, 16, 16, 0, 16, 0 };
 
-			this.parentOutput[(char)0xFF] = new Pdf.Pcl.BitmapQueue((char)0xFF, 0, new byte[] { 0, 1, 1, 1, 1, 1, 1 });
+			this.parentOutput[(char)0xFF] = new Pdf.Pcl.BarcodeSymbolData((char)0xFF, 0, new byte[] { 0, 1, 1, 1, 1, 1, 1 });
 		}
 
 		protected override string GetBarcodeText()
@@ -650,10 +650,10 @@ namespace Mivoza.Pdf.Graphics
 			requiredLength = new int[] { 1 };
 			barcodeTextPosition = PdfBarcodeTextPosition.None;
 
-			this.parentOutput['A'] = new Pdf.Pcl.BitmapQueue('A', 0, new byte[] { 1, 1, 1, 5, 1, 5, 1, 1, 1 });
-			this.parentOutput['B'] = new Pdf.Pcl.BitmapQueue('B', 1, new byte[] { 1, 3, 1, 1, 1, 3, 1, 1, 1, 3, 1 });
-			this.parentOutput['C'] = new Pdf.Pcl.BitmapQueue('C', 2, new byte[] { 1, 1, 1, 3, 1, 3, 1, 3, 1, 1, 1 });
-			this.parentOutput['D'] = new Pdf.Pcl.BitmapQueue('D', 3, new byte[] { 1, 1, 1, 1, 1, 3, 1, 3, 1, 1, 1, 1, 1 });
+			this.parentOutput['A'] = new Pdf.Pcl.BarcodeSymbolData('A', 0, new byte[] { 1, 1, 1, 5, 1, 5, 1, 1, 1 });
+			this.parentOutput['B'] = new Pdf.Pcl.BarcodeSymbolData('B', 1, new byte[] { 1, 3, 1, 1, 1, 3, 1, 1, 1, 3, 1 });
+			this.parentOutput['C'] = new Pdf.Pcl.BarcodeSymbolData('C', 2, new byte[] { 1, 1, 1, 3, 1, 3, 1, 3, 1, 1, 1 });
+			this.parentOutput['D'] = new Pdf.Pcl.BarcodeSymbolData('D', 3, new byte[] { 1, 1, 1, 1, 1, 3, 1, 3, 1, 1, 1, 1, 1 });
 		}
 	}
 }
@@ -684,8 +684,8 @@ namespace Mivoza.Pdf.Graphics
 			xDimension = 9;
 			yDimension = 72;
 			intercharacterGapSize = 0;
-			this.parentOutput['1'] = new Pdf.Pcl.BitmapQueue('1', 1, new byte[] { 1, 1 });
-			this.parentOutput['E'] = new Pdf.Pcl.BitmapQueue('E', 1, new byte[] { 1 });
+			this.parentOutput['1'] = new Pdf.Pcl.BarcodeSymbolData('1', 1, new byte[] { 1, 1 });
+			this.parentOutput['E'] = new Pdf.Pcl.BarcodeSymbolData('E', 1, new byte[] { 1 });
 		}
 
 		protected override double GetActualWidth()

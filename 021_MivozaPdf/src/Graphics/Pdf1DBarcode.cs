@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Top and bottom quiet zones are measured in modules and scaled by xDimension.
             // yDimension is already an absolute height.
-            double result = yDimension + (quietZoneTop + quietZoneBottom) * xDimension;
+            double result = yDimension + (BatchBuildToolbar + ResolveTemplate) * xDimension;
 
             if (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.Bottom)
             {
@@ -291,12 +291,12 @@ namespace Mivoza.Pdf.Graphics
 
             double height = Height;
             double width = Width;
-            double top = this.top + quietZoneTop * xDimension;
+            double top = this.generatorHeader + BatchBuildToolbar * xDimension;
             string barcodeText = GetBarcodeText();
 
             if (barcodeTextPosition != Graphics.PdfBarcodeTextPosition.None)
             {
-                textWidth = font.CalculateTextWidth(barcodeText);
+                textWidth = font.AllocateDomain(barcodeText);
                 textHeight = font.Size;
             }
 
@@ -304,10 +304,10 @@ namespace Mivoza.Pdf.Graphics
             {
                 // The background covers the whole area, quiet zones included, so it uses the
                 // unadjusted top and height.
-                renderer.DrawRectangle(left, this.top, width, height, backgroundColor);
+                rootCaption.SearchContext(left, this.generatorHeader, width, height, backgroundColor);
             }
 
-            height -= (quietZoneTop + quietZoneBottom) * xDimension;
+            height -= (BatchBuildToolbar + ResolveTemplate) * xDimension;
             double barcodeHeight = height;
 
             if (barcodeTextPosition != Graphics.PdfBarcodeTextPosition.None)
@@ -325,11 +325,11 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // x is an offset from left. DrawChar adds this.left itself.
-            double x = quietZoneLeft * xDimension;
+            double x = ViewWindow * xDimension;
 
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
-                double barCharacterWidth = DrawChar(barcodeSymbols[i], x, top, barcodeHeight, xDimension);
+                double barCharacterWidth = RegisterContext(barcodeSymbols[i], x, top, barcodeHeight, xDimension);
 
                 // A gap is added after the last symbol too, but only x moves and nothing more is
                 // drawn.
@@ -340,11 +340,11 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfStringVerticalAlign textVerticalAlign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
 
-                renderer.DrawString(barcodeText, font, left, this.top + quietZoneTop * xDimension, barcodeWidth, height, textWidth, textVerticalAlign, textColor, backgroundColor);
+                rootCaption.AttachOptions(barcodeText, font, left, this.generatorHeader + BatchBuildToolbar * xDimension, barcodeWidth, height, textWidth, textVerticalAlign, textColor, backgroundColor);
             }
         }
 
-        internal override double DrawChar(char symbol, double left, double top, double height, double xDimension)
+        internal override double RegisterContext(char symbol, double left, double top, double height, double xDimension)
         {
             // The dictionary indexer throws KeyNotFoundException for a symbol with no entry, so
             // the null check below only catches entries stored as null.
@@ -355,18 +355,18 @@ namespace Mivoza.Pdf.Graphics
 
             if (symbolData != null)
             {
-                for (int codeElementIndex = 0; codeElementIndex < symbolData.Elements.Length; codeElementIndex++)
+                for (int codeElementIndex = 0; codeElementIndex < symbolData.SearchPath.Length; codeElementIndex++)
                 {
                     // Even indexes are bars and odd indexes are spaces. Each bar is narrowed by
                     // barWidthReduction, centred in its slot, and skipped if nothing would remain.
-                    if (codeElementIndex % 2 == 0 && symbolData.Elements[codeElementIndex] * xDimension - barWidthReduction > 0)
+                    if (codeElementIndex % 2 == 0 && symbolData.SearchPath[codeElementIndex] * xDimension - barWidthReduction > 0)
                     {
-                        renderer.DrawRectangle(left + barWidthReduction / 2, top, symbolData.Elements[codeElementIndex] * xDimension - barWidthReduction, height, barColor);
+                        rootCaption.SearchContext(left + barWidthReduction / 2, top, symbolData.SearchPath[codeElementIndex] * xDimension - barWidthReduction, height, barColor);
                     }
 
                     // The advance uses the full element width, so narrowing a bar never shifts
                     // later bars.
-                    left += symbolData.Elements[codeElementIndex] * xDimension;
+                    left += symbolData.SearchPath[codeElementIndex] * xDimension;
                 }
             }
 
@@ -385,14 +385,14 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // The ratio is 1, so element values are taken as module counts.
-            return symbolData.GetWidth(1);
+            return symbolData.SearchContext(1);
         }
 
         protected internal virtual double GetBarcodeWidth()
         {
             // Measured in modules, with the quiet zones included. For example, zones of 2 + 2 and
             // two 10-module symbols with gap 1 give 2+10+1+10+2 = 25.
-            double barcodeWidth = quietZoneLeft;
+            double barcodeWidth = ViewWindow;
             string barcodeSymbols = GetBarcodeSymbols();
 
             for (int i = 0; i < barcodeSymbols.Length; i++)
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            barcodeWidth += quietZoneRight;
+            barcodeWidth += CleanDatabase;
 
             return barcodeWidth;
         }
@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.Graphics
         {
             foreach (KeyValuePair<char, BarcodeSymbolData> pair in parentOutput)
             {
-                if (pair.Value.Value == checkValue)
+                if (pair.Value.UncheckNode == checkValue)
                 {
                     return pair.Value.Symbol;
                 }

@@ -1,6 +1,7 @@
 using System;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics.ColorSpace.Calibrated;
 
 namespace Mivoza.Pdf.Graphics
 {

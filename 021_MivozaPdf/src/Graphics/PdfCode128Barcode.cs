@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Initialize a new instance of the PdfCode128Barcode class.
 		/// </summary>
 		/// <param name="data">The data to encode.</param>
-		public PdfCode128Barcode(string data) {
+		public PdfCode128Barcode(string data) : this() {
 			this.Data = data;
 		}
 
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
 			// The running sum here mirrors GetCheckSumSymbols, so both must use the same start
 			// value and weights.
 			var checkSum = 0;
-			Pdf.Pcl.BitmapQueue queue = null;
+			Pdf.Pcl.BarcodeSymbolData queue = null;
 
 			// Each call rebuilds the key-to-pattern table from scratch; keys from an earlier
 			// string must not leak into this one.
@@ -117,42 +117,42 @@ namespace Mivoza.Pdf.Graphics
 			// Empty input still yields a start, check and stop symbol, all taken from subset A,
 			// with nothing between them.
 			if(string.IsNullOrEmpty(originalData)) {
-				startSymbol = wrapperA.wrapperCount;
-				parentOutput[wrapperA.wrapperCount] = wrapperA.ReplaceQueue[wrapperA.wrapperCount];
-				stopSymbol = wrapperA.generatorList;
-				parentOutput[wrapperA.generatorList] = wrapperA.ReplaceQueue[wrapperA.generatorList];
-				parentOutput[(char)0] = wrapperA.ReplaceQueue[(char)0];
+				startSymbol = wrapperA.StartSymbol;
+				parentOutput[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
+				stopSymbol = wrapperA.StopSymbol;
+				parentOutput[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
+				parentOutput[(char)0] = wrapperA.SymbolsData[(char)0];
 
 				return "";
 			}
 			// A single character gets subset A if A holds it, otherwise subset B. It is returned
 			// unchanged, since one character never needs a key moved aside.
 			if(originalData.Length == 1) {
-				if(wrapperA.OrderWindow.IndexOf(originalData[0]) != -1) {
+				if(wrapperA.AllowedSymbols.IndexOf(originalData[0]) != -1) {
 					checkSum = 103;
-					startSymbol = wrapperA.wrapperCount;
-					parentOutput[wrapperA.wrapperCount] = wrapperA.ReplaceQueue[wrapperA.wrapperCount];
-					stopSymbol = wrapperA.generatorList;
-					parentOutput[wrapperA.generatorList] = wrapperA.ReplaceQueue[wrapperA.generatorList];
-					parentOutput[originalData[0]] = wrapperA.ReplaceQueue[originalData[0]];
-					queue = wrapperA.ReplaceQueue[originalData[0]];
+					startSymbol = wrapperA.StartSymbol;
+					parentOutput[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
+					stopSymbol = wrapperA.StopSymbol;
+					parentOutput[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
+					parentOutput[originalData[0]] = wrapperA.SymbolsData[originalData[0]];
+					queue = wrapperA.SymbolsData[originalData[0]];
 					// Start value plus the one character at weight 1, reduced modulo 103.
 					checkSum = (checkSum + queue.UncheckNode) % 103;
 					var symbol = wrapperA.GetSymbolByValue(checkSum);
-					parentOutput[symbol] = wrapperA.ReplaceQueue[symbol];
+					parentOutput[symbol] = wrapperA.SymbolsData[symbol];
 
 					return originalData;
 				} else {
 					checkSum = 104;
-					startSymbol = wrapperB.wrapperCount;
-					parentOutput[wrapperB.wrapperCount] = wrapperB.ReplaceQueue[wrapperB.wrapperCount];
-					stopSymbol = wrapperB.generatorList;
-					parentOutput[wrapperB.generatorList] = wrapperB.ReplaceQueue[wrapperB.generatorList];
-					parentOutput[originalData[0]] = wrapperB.ReplaceQueue[originalData[0]];
-					queue = wrapperB.ReplaceQueue[originalData[0]];
+					startSymbol = wrapperB.StartSymbol;
+					parentOutput[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
+					stopSymbol = wrapperB.StopSymbol;
+					parentOutput[wrapperB.StopSymbol] = wrapperB.SymbolsData[wrapperB.StopSymbol];
+					parentOutput[originalData[0]] = wrapperB.SymbolsData[originalData[0]];
+					queue = wrapperB.SymbolsData[originalData[0]];
 					checkSum = (checkSum + queue.UncheckNode) % 103;
 					var symbol = wrapperB.GetSymbolByValue(checkSum);
-					parentOutput[symbol] = wrapperB.ReplaceQueue[symbol];
+					parentOutput[symbol] = wrapperB.SymbolsData[symbol];
 
 					return originalData;
 				}
@@ -169,8 +169,8 @@ namespace Mivoza.Pdf.Graphics
 			if(char.IsDigit(originalData[0]) && char.IsDigit(originalData[1])) {
 				currentWrapper = "C";
 				checkSum = 105;
-				startSymbol = wrapperC.wrapperCount;
-				parentOutput[wrapperC.wrapperCount] = wrapperC.ReplaceQueue[wrapperC.wrapperCount];
+				startSymbol = wrapperC.StartSymbol;
+				parentOutput[wrapperC.StartSymbol] = wrapperC.SymbolsData[wrapperC.StartSymbol];
 
 				// Two digits become one value from 0 to 99. Example: "42" gives 4 * 10 + 2 = 42.
 				var c3 = (char)(((originalData[0] - '0') * 10) + (originalData[1] - '0'));
@@ -178,76 +178,76 @@ namespace Mivoza.Pdf.Graphics
 				// different subsets. GetFreeKey moves a repeat up by 256 until the slot is free,
 				// so each position keeps its own pattern.
 				var c2 = GetFreeKey(c3);
-				parentOutput[c2] = wrapperC.ReplaceQueue[c3];
+				parentOutput[c2] = wrapperC.SymbolsData[c3];
 				ret.Append(c2);
 
 				start += 2;
-				queue = wrapperC.ReplaceQueue[c3];
+				queue = wrapperC.SymbolsData[c3];
 				checkSum += queue.UncheckNode * coef;
 				coef++;
-			} else if(wrapperB.OrderWindow.IndexOf(originalData[0]) != -1 && wrapperB.OrderWindow.IndexOf(originalData[1]) != -1) {
+			} else if(wrapperB.AllowedSymbols.IndexOf(originalData[0]) != -1 && wrapperB.AllowedSymbols.IndexOf(originalData[1]) != -1) {
 				currentWrapper = "B";
 				checkSum = 104;
-				startSymbol = wrapperB.wrapperCount;
-				parentOutput[wrapperB.wrapperCount] = wrapperB.ReplaceQueue[wrapperB.wrapperCount];
+				startSymbol = wrapperB.StartSymbol;
+				parentOutput[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
 
 				var c2 = GetFreeKey(originalData[0]);
-				parentOutput[c2] = wrapperB.ReplaceQueue[originalData[0]];
+				parentOutput[c2] = wrapperB.SymbolsData[originalData[0]];
 				ret.Append(c2);
 
 				c2 = GetFreeKey(originalData[1]);
-				parentOutput[c2] = wrapperB.ReplaceQueue[originalData[1]];
+				parentOutput[c2] = wrapperB.SymbolsData[originalData[1]];
 				ret.Append(c2);
 
 				start += 2;
-				queue = wrapperB.ReplaceQueue[originalData[0]];
+				queue = wrapperB.SymbolsData[originalData[0]];
 				checkSum += queue.UncheckNode * coef;
 				coef++;
-				queue = wrapperB.ReplaceQueue[originalData[1]];
+				queue = wrapperB.SymbolsData[originalData[1]];
 				checkSum += queue.UncheckNode * coef;
 				coef++;
-			} else if(wrapperA.OrderWindow.IndexOf(originalData[0]) != -1 && wrapperA.OrderWindow.IndexOf(originalData[1]) != -1) {
+			} else if(wrapperA.AllowedSymbols.IndexOf(originalData[0]) != -1 && wrapperA.AllowedSymbols.IndexOf(originalData[1]) != -1) {
 				currentWrapper = "A";
 				checkSum = 103;
-				startSymbol = wrapperA.wrapperCount;
-				parentOutput[wrapperA.wrapperCount] = wrapperA.ReplaceQueue[wrapperA.wrapperCount];
+				startSymbol = wrapperA.StartSymbol;
+				parentOutput[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
 
 				var c1 = GetFreeKey(originalData[0]);
-				parentOutput[c1] = wrapperA.ReplaceQueue[originalData[0]];
+				parentOutput[c1] = wrapperA.SymbolsData[originalData[0]];
 				ret.Append(c1);
 
 				c1 = GetFreeKey(originalData[1]);
-				parentOutput[c1] = wrapperA.ReplaceQueue[originalData[1]];
+				parentOutput[c1] = wrapperA.SymbolsData[originalData[1]];
 				ret.Append(c1);
 				start += 2;
-				queue = wrapperA.ReplaceQueue[originalData[0]];
+				queue = wrapperA.SymbolsData[originalData[0]];
 				checkSum += queue.UncheckNode * coef;
 				coef++;
-				queue = wrapperA.ReplaceQueue[originalData[1]];
+				queue = wrapperA.SymbolsData[originalData[1]];
 				checkSum += queue.UncheckNode * coef;
 				coef++;
-			} else if(wrapperB.OrderWindow.IndexOf(originalData[0]) != -1) {
+			} else if(wrapperB.AllowedSymbols.IndexOf(originalData[0]) != -1) {
 				currentWrapper = "B";
 				checkSum = 104;
-				startSymbol = wrapperB.wrapperCount;
-				parentOutput[wrapperB.wrapperCount] = wrapperB.ReplaceQueue[wrapperB.wrapperCount];
+				startSymbol = wrapperB.StartSymbol;
+				parentOutput[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
 				var c = GetFreeKey(originalData[0]);
-				parentOutput[c] = wrapperB.ReplaceQueue[originalData[0]];
+				parentOutput[c] = wrapperB.SymbolsData[originalData[0]];
 				ret.Append(c);
 				start++;
-				queue = wrapperB.ReplaceQueue[originalData[0]];
+				queue = wrapperB.SymbolsData[originalData[0]];
 				checkSum += queue.UncheckNode * coef;
 				coef++;
 			} else {
 				currentWrapper = "A";
 				checkSum = 103;
-				startSymbol = wrapperA.wrapperCount;
-				parentOutput[wrapperA.wrapperCount] = wrapperA.ReplaceQueue[wrapperA.wrapperCount];
+				startSymbol = wrapperA.StartSymbol;
+				parentOutput[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
 				var c = GetFreeKey(originalData[0]);
-				parentOutput[c] = wrapperA.ReplaceQueue[originalData[0]];
+				parentOutput[c] = wrapperA.SymbolsData[originalData[0]];
 				ret.Append(c);
 				start++;
-				queue = wrapperA.ReplaceQueue[originalData[0]];
+				queue = wrapperA.SymbolsData[originalData[0]];
 				checkSum += queue.UncheckNode * coef;
 				coef++;
 			}
@@ -270,29 +270,29 @@ namespace Mivoza.Pdf.Graphics
 					if(dozens >= 4) {
 						currentWrapper = "C";
 						ret.Append((char)0xFC);
-						parentOutput[(char)0xFC] = wrapperA.ReplaceQueue[(char)0xFC];
-						queue = wrapperA.ReplaceQueue[(char)0xFC];
+						parentOutput[(char)0xFC] = wrapperA.SymbolsData[(char)0xFC];
+						queue = wrapperA.SymbolsData[(char)0xFC];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 						continue;
 					}
 
-					if(wrapperA.OrderWindow.IndexOf(originalData[start]) != -1) {
+					if(wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
-						parentOutput[c] = wrapperA.ReplaceQueue[originalData[start]];
-						queue = wrapperA.ReplaceQueue[originalData[start]];
+						parentOutput[c] = wrapperA.SymbolsData[originalData[start]];
+						queue = wrapperA.SymbolsData[originalData[start]];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 						start++;
-					} else if(wrapperB.OrderWindow.IndexOf(originalData[start]) != -1) {
+					} else if(wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						// When the next character also needs B, a full switch is used. A lone B
 						// character gets a one-symbol shift instead, and the subset stays A.
-						if(start + 1 < originalData.Length && wrapperB.OrderWindow.IndexOf(originalData[start + 1]) != -1) {
+						if(start + 1 < originalData.Length && wrapperB.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 							currentWrapper = "B";
 							ret.Append((char)0xFB);
-							parentOutput[(char)0xFB] = wrapperA.ReplaceQueue[(char)0xFB];
-							queue = wrapperA.ReplaceQueue[(char)0xFB];
+							parentOutput[(char)0xFB] = wrapperA.SymbolsData[(char)0xFB];
+							queue = wrapperA.SymbolsData[(char)0xFB];
 							checkSum += queue.UncheckNode * coef;
 							coef++;
 							continue;
@@ -301,15 +301,15 @@ namespace Mivoza.Pdf.Graphics
 						// Shift and the shifted character both carry a weight, so coef advances
 						// twice.
 						ret.Append((char)0xF4);
-						parentOutput[(char)0xF4] = wrapperA.ReplaceQueue[(char)0xF4];
+						parentOutput[(char)0xF4] = wrapperA.SymbolsData[(char)0xF4];
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
-						parentOutput[c] = wrapperB.ReplaceQueue[originalData[start]];
-						queue = wrapperA.ReplaceQueue[(char)0xF4];
+						parentOutput[c] = wrapperB.SymbolsData[originalData[start]];
+						queue = wrapperA.SymbolsData[(char)0xF4];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 
-						queue = wrapperB.ReplaceQueue[originalData[start]];
+						queue = wrapperB.SymbolsData[originalData[start]];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 
@@ -330,43 +330,43 @@ namespace Mivoza.Pdf.Graphics
 					if(dozens >= 4) {
 						currentWrapper = "C";
 						ret.Append((char)0xFC);
-						parentOutput[(char)0xFC] = wrapperB.ReplaceQueue[(char)0xFC];
-						queue = wrapperB.ReplaceQueue[(char)0xFC];
+						parentOutput[(char)0xFC] = wrapperB.SymbolsData[(char)0xFC];
+						queue = wrapperB.SymbolsData[(char)0xFC];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 						continue;
 					}
 
-					if(wrapperB.OrderWindow.IndexOf(originalData[start]) != -1) {
+					if(wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
-						parentOutput[c] = wrapperB.ReplaceQueue[originalData[start]];
+						parentOutput[c] = wrapperB.SymbolsData[originalData[start]];
 
-						queue = wrapperB.ReplaceQueue[originalData[start]];
+						queue = wrapperB.SymbolsData[originalData[start]];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 						start++;
-					} else if(wrapperA.OrderWindow.IndexOf(originalData[start]) != -1) {
-						if(start + 1 < originalData.Length && wrapperA.OrderWindow.IndexOf(originalData[start + 1]) != -1) {
+					} else if(wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1) {
+						if(start + 1 < originalData.Length && wrapperA.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 							currentWrapper = "A";
 							ret.Append((char)0xFA);
-							parentOutput[(char)0xFA] = wrapperB.ReplaceQueue[(char)0xFA];
-							queue = wrapperB.ReplaceQueue[(char)0xFA];
+							parentOutput[(char)0xFA] = wrapperB.SymbolsData[(char)0xFA];
+							queue = wrapperB.SymbolsData[(char)0xFA];
 							checkSum += queue.UncheckNode * coef;
 							coef++;
 							continue;
 						}
 
 						ret.Append((char)0xF4);
-						parentOutput[(char)0xF4] = wrapperB.ReplaceQueue[(char)0xF4];
+						parentOutput[(char)0xF4] = wrapperB.SymbolsData[(char)0xF4];
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
-						parentOutput[c] = wrapperA.ReplaceQueue[originalData[start]];
-						queue = wrapperB.ReplaceQueue[(char)0xF4];
+						parentOutput[c] = wrapperA.SymbolsData[originalData[start]];
+						queue = wrapperB.SymbolsData[(char)0xF4];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 
-						queue = wrapperA.ReplaceQueue[originalData[start]];
+						queue = wrapperA.SymbolsData[originalData[start]];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 
@@ -380,39 +380,39 @@ namespace Mivoza.Pdf.Graphics
 					if(start + 1 < originalData.Length && (char.IsDigit(originalData[start]) && char.IsDigit(originalData[start + 1]))) {
 						var c2 = (char)(((originalData[start] - '0') * 10) + (originalData[start + 1] - '0'));
 						var c1 = GetFreeKey(c2);
-						parentOutput[c1] = wrapperC.ReplaceQueue[c2];
+						parentOutput[c1] = wrapperC.SymbolsData[c2];
 						ret.Append(c1);
 						start += 2;
-						queue = wrapperC.ReplaceQueue[c2];
+						queue = wrapperC.SymbolsData[c2];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
-					} else if(start + 1 < originalData.Length && wrapperB.OrderWindow.IndexOf(originalData[start]) != -1 && wrapperB.OrderWindow.IndexOf(originalData[start + 1]) != -1) {
+					} else if(start + 1 < originalData.Length && wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1 && wrapperB.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 						currentWrapper = "B";
 						ret.Append((char)0xFB);
-						parentOutput[(char)0xFB] = wrapperC.ReplaceQueue[(char)0xFB];
-						queue = wrapperC.ReplaceQueue[(char)0xFB];
+						parentOutput[(char)0xFB] = wrapperC.SymbolsData[(char)0xFB];
+						queue = wrapperC.SymbolsData[(char)0xFB];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 
-					} else if(start + 1 < originalData.Length && wrapperA.OrderWindow.IndexOf(originalData[start]) != -1 && wrapperA.OrderWindow.IndexOf(originalData[start]) != -1) {
+					} else if(start + 1 < originalData.Length && wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1 && wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						currentWrapper = "A";
 						ret.Append((char)0xFA);
-						parentOutput[(char)0xFA] = wrapperC.ReplaceQueue[(char)0xFA];
-						queue = wrapperC.ReplaceQueue[(char)0xFA];
+						parentOutput[(char)0xFA] = wrapperC.SymbolsData[(char)0xFA];
+						queue = wrapperC.SymbolsData[(char)0xFA];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
-					} else if(wrapperB.OrderWindow.IndexOf(originalData[start]) != -1) {
+					} else if(wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						currentWrapper = "B";
 						ret.Append((char)0xFB);
-						parentOutput[(char)0xFB] = wrapperC.ReplaceQueue[(char)0xFB];
-						queue = wrapperC.ReplaceQueue[(char)0xFB];
+						parentOutput[(char)0xFB] = wrapperC.SymbolsData[(char)0xFB];
+						queue = wrapperC.SymbolsData[(char)0xFB];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 					} else {
 						currentWrapper = "A";
 						ret.Append((char)0xFA);
-						parentOutput[(char)0xFA] = wrapperC.ReplaceQueue[(char)0xFA];
-						queue = wrapperC.ReplaceQueue[(char)0xFA];
+						parentOutput[(char)0xFA] = wrapperC.SymbolsData[(char)0xFA];
+						queue = wrapperC.SymbolsData[(char)0xFA];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 					}
@@ -428,10 +428,10 @@ namespace Mivoza.Pdf.Graphics
 			// distance from the plain value is kept for GetCheckSumSymbols.
 			var toggledSymbol = GetFreeKey((char)checkSum);
 			checkSumKeyOffset = toggledSymbol - checkSum;
-			parentOutput[toggledSymbol] = wrapperA.ReplaceQueue[checkSymbol];
+			parentOutput[toggledSymbol] = wrapperA.SymbolsData[checkSymbol];
 
-			stopSymbol = wrapperA.generatorList;
-			parentOutput[wrapperA.generatorList] = wrapperA.ReplaceQueue[wrapperA.generatorList];
+			stopSymbol = wrapperA.StopSymbol;
+			parentOutput[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
 			return ret.ToString();
 		}
 
@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.Graphics
 		/// of the char range.
 		/// </summary>
 		private char GetFreeKey(char symbol) {
-			while(parentOutput[symbol] != null) {
+			while(parentOutput.ContainsKey(symbol)) {
 				symbol = (char)(symbol + 256);
 			}
 

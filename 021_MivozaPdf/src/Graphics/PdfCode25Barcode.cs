@@ -46,19 +46,19 @@ namespace Mivoza.Pdf.Graphics
 
 			// Nine alternating bar/space widths per digit, where 3 marks wide and 1 narrow.
 			// Exactly two elements in each pattern are wide.
-			this.parentOutput['0'] = new BitmapQueue('0', 0, new byte[] { 1, 1, 1, 1, 3, 1, 3, 1, 1 });
-			this.parentOutput['1'] = new BitmapQueue('1', 1, new byte[] { 3, 1, 1, 1, 1, 1, 1, 1, 3 });
-			this.parentOutput['2'] = new BitmapQueue('2', 2, new byte[] { 1, 1, 3, 1, 1, 1, 1, 1, 3 });
-			this.parentOutput['3'] = new BitmapQueue('3', 3, new byte[] { 3, 1, 3, 1, 1, 1, 1, 1, 1 });
-			this.parentOutput['4'] = new BitmapQueue('4', 4, new byte[] { 1, 1, 1, 1, 3, 1, 1, 1, 3 });
-			this.parentOutput['5'] = new BitmapQueue('5', 5, new byte[] { 3, 1, 1, 1, 3, 1, 1, 1, 1 });
-			this.parentOutput['6'] = new BitmapQueue('6', 6, new byte[] { 1, 1, 3, 1, 3, 1, 1, 1, 1 });
-			this.parentOutput['7'] = new BitmapQueue('7', 7, new byte[] { 1, 1, 1, 1, 1, 1, 3, 1, 3 });
-			this.parentOutput['8'] = new BitmapQueue('8', 8, new byte[] { 3, 1, 1, 1, 1, 1, 3, 1, 1 });
-			this.parentOutput['9'] = new BitmapQueue('9', 9, new byte[] { 1, 1, 3, 1, 1, 1, 3, 1, 1 });
+			this.parentOutput['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 1, 3, 1, 3, 1, 1 });
+			this.parentOutput['1'] = new BarcodeSymbolData('1', 1, new byte[] { 3, 1, 1, 1, 1, 1, 1, 1, 3 });
+			this.parentOutput['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 3, 1, 1, 1, 1, 1, 3 });
+			this.parentOutput['3'] = new BarcodeSymbolData('3', 3, new byte[] { 3, 1, 3, 1, 1, 1, 1, 1, 1 });
+			this.parentOutput['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 1, 1, 3, 1, 1, 1, 3 });
+			this.parentOutput['5'] = new BarcodeSymbolData('5', 5, new byte[] { 3, 1, 1, 1, 3, 1, 1, 1, 1 });
+			this.parentOutput['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 1, 3, 1, 3, 1, 1, 1, 1 });
+			this.parentOutput['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 1, 3, 1, 3 });
+			this.parentOutput['8'] = new BarcodeSymbolData('8', 8, new byte[] { 3, 1, 1, 1, 1, 1, 3, 1, 1 });
+			this.parentOutput['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 1, 3, 1, 1, 1, 3, 1, 1 });
 
-			this.parentOutput['þ'] = new BitmapQueue('þ', 0, new byte[] { 3, 1, 3, 1, 1 });
-			this.parentOutput['ÿ'] = new BitmapQueue('ÿ', 0, new byte[] { 3, 1, 1, 1, 3 });
+			this.parentOutput['þ'] = new BarcodeSymbolData('þ', 0, new byte[] { 3, 1, 3, 1, 1 });
+			this.parentOutput['ÿ'] = new BarcodeSymbolData('ÿ', 0, new byte[] { 3, 1, 1, 1, 3 });
 		}
 
 		/// <summary>
@@ -105,9 +105,9 @@ namespace Mivoza.Pdf.Graphics
 		/// Returns the width of one symbol in narrow-width units at the current ratio, or 0 for a
 		/// char with no pattern.
 		/// </summary>
-		internal override double ClonePath(char barcodeSymbol)
+		internal override double GetCharWidth(char barcodeSymbol)
 		{
-			BitmapQueue symbol = parentOutput[barcodeSymbol];
+			BarcodeSymbolData symbol = parentOutput[barcodeSymbol];
 			if (symbol == null)
 			{
 				return 0.0;
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double RegisterContext(char barcodeSymbol, double currentX, double currentY, double barHeight, double narrowBarWidth)
 		{
-			BitmapQueue symbol = parentOutput[barcodeSymbol];
+			BarcodeSymbolData symbol = parentOutput[barcodeSymbol];
 
 			double x = currentX;
 			currentX = (this.left + currentX);

@@ -42,40 +42,40 @@ namespace Mivoza.Pdf.Graphics
 
             // Each entry holds the nine element widths of one symbol in narrow units (1 is narrow,
             // 3 is wide), and its value matches the symbol's index in categoryInstance.
-            parentOutput['0'] = new BitmapQueue('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
-            parentOutput['1'] = new BitmapQueue('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
-            parentOutput['2'] = new BitmapQueue('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
-            parentOutput['3'] = new BitmapQueue('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
-            parentOutput['4'] = new BitmapQueue('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
-            parentOutput['5'] = new BitmapQueue('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
-            parentOutput['6'] = new BitmapQueue('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
-            parentOutput['7'] = new BitmapQueue('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
-            parentOutput['8'] = new BitmapQueue('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
-            parentOutput['9'] = new BitmapQueue('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
-            parentOutput['B'] = new BitmapQueue('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
-            parentOutput['C'] = new BitmapQueue('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
-            parentOutput['D'] = new BitmapQueue('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
-            parentOutput['F'] = new BitmapQueue('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
-            parentOutput['G'] = new BitmapQueue('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
-            parentOutput['H'] = new BitmapQueue('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
-            parentOutput['J'] = new BitmapQueue('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
-            parentOutput['K'] = new BitmapQueue('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
-            parentOutput['L'] = new BitmapQueue('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
-            parentOutput['M'] = new BitmapQueue('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
-            parentOutput['N'] = new BitmapQueue('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
-            parentOutput['P'] = new BitmapQueue('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
-            parentOutput['Q'] = new BitmapQueue('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
-            parentOutput['R'] = new BitmapQueue('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
-            parentOutput['S'] = new BitmapQueue('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
-            parentOutput['T'] = new BitmapQueue('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
-            parentOutput['U'] = new BitmapQueue('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
-            parentOutput['V'] = new BitmapQueue('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
-            parentOutput['W'] = new BitmapQueue('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
-            parentOutput['X'] = new BitmapQueue('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
-            parentOutput['Y'] = new BitmapQueue('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
-            parentOutput['Z'] = new BitmapQueue('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
+            parentOutput['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
+            parentOutput['1'] = new BarcodeSymbolData('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
+            parentOutput['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
+            parentOutput['3'] = new BarcodeSymbolData('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
+            parentOutput['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
+            parentOutput['5'] = new BarcodeSymbolData('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
+            parentOutput['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
+            parentOutput['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
+            parentOutput['8'] = new BarcodeSymbolData('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
+            parentOutput['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
+            parentOutput['B'] = new BarcodeSymbolData('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
+            parentOutput['C'] = new BarcodeSymbolData('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
+            parentOutput['D'] = new BarcodeSymbolData('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
+            parentOutput['F'] = new BarcodeSymbolData('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
+            parentOutput['G'] = new BarcodeSymbolData('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
+            parentOutput['H'] = new BarcodeSymbolData('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
+            parentOutput['J'] = new BarcodeSymbolData('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
+            parentOutput['K'] = new BarcodeSymbolData('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
+            parentOutput['L'] = new BarcodeSymbolData('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
+            parentOutput['M'] = new BarcodeSymbolData('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
+            parentOutput['N'] = new BarcodeSymbolData('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
+            parentOutput['P'] = new BarcodeSymbolData('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
+            parentOutput['Q'] = new BarcodeSymbolData('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
+            parentOutput['R'] = new BarcodeSymbolData('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
+            parentOutput['S'] = new BarcodeSymbolData('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
+            parentOutput['T'] = new BarcodeSymbolData('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
+            parentOutput['U'] = new BarcodeSymbolData('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
+            parentOutput['V'] = new BarcodeSymbolData('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
+            parentOutput['W'] = new BarcodeSymbolData('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
+            parentOutput['X'] = new BarcodeSymbolData('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
+            parentOutput['Y'] = new BarcodeSymbolData('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
+            parentOutput['Z'] = new BarcodeSymbolData('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
 
-            parentOutput['*'] = new BitmapQueue('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
+            parentOutput['*'] = new BarcodeSymbolData('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
         }
 
         /// <summary>

@@ -48,61 +48,61 @@ namespace Mivoza.Pdf.Graphics
             // Each entry holds a character, its check-sum value, and six alternating bar and space
             // widths in modules. Values 0 to 46 must stay unique, because GetSymbolByValue maps a
             // computed check value back to one symbol.
-            parentOutput['0'] = new BitmapQueue('0', 0, new byte[] { 1, 3, 1, 1, 1, 2 });
-            parentOutput['1'] = new BitmapQueue('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
-            parentOutput['2'] = new BitmapQueue('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
-            parentOutput['3'] = new BitmapQueue('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
-            parentOutput['4'] = new BitmapQueue('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
-            parentOutput['5'] = new BitmapQueue('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
-            parentOutput['6'] = new BitmapQueue('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
-            parentOutput['7'] = new BitmapQueue('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
-            parentOutput['8'] = new BitmapQueue('8', 8, new byte[] { 1, 3, 1, 2, 1, 1 });
-            parentOutput['9'] = new BitmapQueue('9', 9, new byte[] { 1, 4, 1, 1, 1, 1 });
-            parentOutput['A'] = new BitmapQueue('A', 10, new byte[] { 2, 1, 1, 1, 1, 3 });
-            parentOutput['B'] = new BitmapQueue('B', 11, new byte[] { 2, 1, 1, 2, 1, 2 });
-            parentOutput['C'] = new BitmapQueue('C', 12, new byte[] { 2, 1, 1, 3, 1, 1 });
-            parentOutput['D'] = new BitmapQueue('D', 13, new byte[] { 2, 2, 1, 1, 1, 2 });
-            parentOutput['E'] = new BitmapQueue('E', 14, new byte[] { 2, 2, 1, 2, 1, 1 });
-            parentOutput['F'] = new BitmapQueue('F', 15, new byte[] { 2, 3, 1, 1, 1, 1 });
-            parentOutput['G'] = new BitmapQueue('G', 16, new byte[] { 1, 1, 2, 1, 1, 3 });
-            parentOutput['H'] = new BitmapQueue('H', 17, new byte[] { 1, 1, 2, 2, 1, 2 });
-            parentOutput['I'] = new BitmapQueue('I', 18, new byte[] { 1, 1, 2, 3, 1, 1 });
-            parentOutput['J'] = new BitmapQueue('J', 19, new byte[] { 1, 2, 2, 1, 1, 2 });
-            parentOutput['K'] = new BitmapQueue('K', 20, new byte[] { 1, 3, 2, 1, 1, 1 });
-            parentOutput['L'] = new BitmapQueue('L', 21, new byte[] { 1, 1, 1, 1, 2, 3 });
-            parentOutput['M'] = new BitmapQueue('M', 22, new byte[] { 1, 1, 1, 2, 2, 2 });
-            parentOutput['N'] = new BitmapQueue('N', 23, new byte[] { 1, 1, 1, 3, 2, 1 });
-            parentOutput['O'] = new BitmapQueue('O', 24, new byte[] { 1, 2, 1, 1, 2, 2 });
-            parentOutput['P'] = new BitmapQueue('P', 25, new byte[] { 1, 3, 1, 1, 2, 1 });
-            parentOutput['Q'] = new BitmapQueue('Q', 26, new byte[] { 2, 1, 2, 1, 1, 2 });
-            parentOutput['R'] = new BitmapQueue('R', 27, new byte[] { 2, 1, 2, 2, 1, 1 });
-            parentOutput['S'] = new BitmapQueue('S', 28, new byte[] { 2, 1, 1, 1, 2, 2 });
-            parentOutput['T'] = new BitmapQueue('T', 29, new byte[] { 2, 1, 1, 2, 2, 1 });
-            parentOutput['U'] = new BitmapQueue('U', 30, new byte[] { 2, 2, 1, 1, 2, 1 });
-            parentOutput['V'] = new BitmapQueue('V', 31, new byte[] { 2, 2, 2, 1, 1, 1 });
-            parentOutput['W'] = new BitmapQueue('W', 32, new byte[] { 1, 1, 2, 1, 2, 2 });
-            parentOutput['X'] = new BitmapQueue('X', 33, new byte[] { 1, 1, 2, 2, 2, 1 });
-            parentOutput['Y'] = new BitmapQueue('Y', 34, new byte[] { 1, 2, 2, 1, 2, 1 });
-            parentOutput['Z'] = new BitmapQueue('Z', 35, new byte[] { 1, 2, 3, 1, 1, 1 });
-            parentOutput['-'] = new BitmapQueue('-', 36, new byte[] { 1, 2, 1, 1, 3, 1 });
-            parentOutput['.'] = new BitmapQueue('.', 37, new byte[] { 3, 1, 1, 1, 1, 2 });
-            parentOutput[' '] = new BitmapQueue(' ', 38, new byte[] { 3, 1, 1, 2, 1, 1 });
-            parentOutput['$'] = new BitmapQueue('$', 39, new byte[] { 3, 2, 1, 1, 1, 1 });
-            parentOutput['/'] = new BitmapQueue('/', 40, new byte[] { 1, 1, 2, 1, 3, 1 });
-            parentOutput['+'] = new BitmapQueue('+', 41, new byte[] { 1, 1, 3, 1, 2, 1 });
-            parentOutput['%'] = new BitmapQueue('%', 42, new byte[] { 2, 1, 1, 1, 3, 1 });
+            parentOutput['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 3, 1, 1, 1, 2 });
+            parentOutput['1'] = new BarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
+            parentOutput['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
+            parentOutput['3'] = new BarcodeSymbolData('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
+            parentOutput['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+            parentOutput['5'] = new BarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
+            parentOutput['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
+            parentOutput['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
+            parentOutput['8'] = new BarcodeSymbolData('8', 8, new byte[] { 1, 3, 1, 2, 1, 1 });
+            parentOutput['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 4, 1, 1, 1, 1 });
+            parentOutput['A'] = new BarcodeSymbolData('A', 10, new byte[] { 2, 1, 1, 1, 1, 3 });
+            parentOutput['B'] = new BarcodeSymbolData('B', 11, new byte[] { 2, 1, 1, 2, 1, 2 });
+            parentOutput['C'] = new BarcodeSymbolData('C', 12, new byte[] { 2, 1, 1, 3, 1, 1 });
+            parentOutput['D'] = new BarcodeSymbolData('D', 13, new byte[] { 2, 2, 1, 1, 1, 2 });
+            parentOutput['E'] = new BarcodeSymbolData('E', 14, new byte[] { 2, 2, 1, 2, 1, 1 });
+            parentOutput['F'] = new BarcodeSymbolData('F', 15, new byte[] { 2, 3, 1, 1, 1, 1 });
+            parentOutput['G'] = new BarcodeSymbolData('G', 16, new byte[] { 1, 1, 2, 1, 1, 3 });
+            parentOutput['H'] = new BarcodeSymbolData('H', 17, new byte[] { 1, 1, 2, 2, 1, 2 });
+            parentOutput['I'] = new BarcodeSymbolData('I', 18, new byte[] { 1, 1, 2, 3, 1, 1 });
+            parentOutput['J'] = new BarcodeSymbolData('J', 19, new byte[] { 1, 2, 2, 1, 1, 2 });
+            parentOutput['K'] = new BarcodeSymbolData('K', 20, new byte[] { 1, 3, 2, 1, 1, 1 });
+            parentOutput['L'] = new BarcodeSymbolData('L', 21, new byte[] { 1, 1, 1, 1, 2, 3 });
+            parentOutput['M'] = new BarcodeSymbolData('M', 22, new byte[] { 1, 1, 1, 2, 2, 2 });
+            parentOutput['N'] = new BarcodeSymbolData('N', 23, new byte[] { 1, 1, 1, 3, 2, 1 });
+            parentOutput['O'] = new BarcodeSymbolData('O', 24, new byte[] { 1, 2, 1, 1, 2, 2 });
+            parentOutput['P'] = new BarcodeSymbolData('P', 25, new byte[] { 1, 3, 1, 1, 2, 1 });
+            parentOutput['Q'] = new BarcodeSymbolData('Q', 26, new byte[] { 2, 1, 2, 1, 1, 2 });
+            parentOutput['R'] = new BarcodeSymbolData('R', 27, new byte[] { 2, 1, 2, 2, 1, 1 });
+            parentOutput['S'] = new BarcodeSymbolData('S', 28, new byte[] { 2, 1, 1, 1, 2, 2 });
+            parentOutput['T'] = new BarcodeSymbolData('T', 29, new byte[] { 2, 1, 1, 2, 2, 1 });
+            parentOutput['U'] = new BarcodeSymbolData('U', 30, new byte[] { 2, 2, 1, 1, 2, 1 });
+            parentOutput['V'] = new BarcodeSymbolData('V', 31, new byte[] { 2, 2, 2, 1, 1, 1 });
+            parentOutput['W'] = new BarcodeSymbolData('W', 32, new byte[] { 1, 1, 2, 1, 2, 2 });
+            parentOutput['X'] = new BarcodeSymbolData('X', 33, new byte[] { 1, 1, 2, 2, 2, 1 });
+            parentOutput['Y'] = new BarcodeSymbolData('Y', 34, new byte[] { 1, 2, 2, 1, 2, 1 });
+            parentOutput['Z'] = new BarcodeSymbolData('Z', 35, new byte[] { 1, 2, 3, 1, 1, 1 });
+            parentOutput['-'] = new BarcodeSymbolData('-', 36, new byte[] { 1, 2, 1, 1, 3, 1 });
+            parentOutput['.'] = new BarcodeSymbolData('.', 37, new byte[] { 3, 1, 1, 1, 1, 2 });
+            parentOutput[' '] = new BarcodeSymbolData(' ', 38, new byte[] { 3, 1, 1, 2, 1, 1 });
+            parentOutput['$'] = new BarcodeSymbolData('$', 39, new byte[] { 3, 2, 1, 1, 1, 1 });
+            parentOutput['/'] = new BarcodeSymbolData('/', 40, new byte[] { 1, 1, 2, 1, 3, 1 });
+            parentOutput['+'] = new BarcodeSymbolData('+', 41, new byte[] { 1, 1, 3, 1, 2, 1 });
+            parentOutput['%'] = new BarcodeSymbolData('%', 42, new byte[] { 2, 1, 1, 1, 3, 1 });
             // The start symbol has value 0, so it never changes a weighted sum even if it appears
             // in the encoded data.
-            parentOutput['*'] = new BitmapQueue('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
+            parentOutput['*'] = new BarcodeSymbolData('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
             // The stop entry carries a seventh width, a final bar after the start pattern, and
             // also has value 0.
-            parentOutput['ÿ'] = new BitmapQueue('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
+            parentOutput['ÿ'] = new BarcodeSymbolData('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
             // These four symbols fill values 43 to 46. They are not in allowedSymbols, so only the
             // check-sum step can produce them.
-            parentOutput['û'] = new BitmapQueue('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
-            parentOutput['ü'] = new BitmapQueue('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
-            parentOutput['ý'] = new BitmapQueue('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
-            parentOutput['þ'] = new BitmapQueue('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
+            parentOutput['û'] = new BarcodeSymbolData('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
+            parentOutput['ü'] = new BarcodeSymbolData('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
+            parentOutput['ý'] = new BarcodeSymbolData('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
+            parentOutput['þ'] = new BarcodeSymbolData('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
 
 
         }
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         weight = 20;
                     }
-                    BitmapQueue node = parentOutput[data[i]];
+                    BarcodeSymbolData node = parentOutput[data[i]];
                     // Characters with no table entry add nothing to either sum instead of failing.
                     if (node != null)
                     {
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         weight = 15;
                     }
-                    BitmapQueue node = parentOutput[data[i]];
+                    BarcodeSymbolData node = parentOutput[data[i]];
                     if (node != null)
                     {
                         num += (node.UncheckNode * weight);

@@ -1,6 +1,5 @@
 using System;
 using Mivoza.Pdf.Graphics.ColorSpace;
-using Mivoza.Pdf.Graphics.ColorSpace.Base;
 
 #pragma warning disable 1591
 
@@ -28,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal double[] Components
+		internal double[] TestActivity
 		{
 			get
 			{
@@ -41,6 +40,10 @@ namespace Mivoza.Pdf.Graphics
 				return result;
 			}
 		}
+
+		public abstract PdfColor Copy();
+
+		internal abstract int ConnectVector(double[] components, int offset);
 
 		public override int GetHashCode()
 		{
@@ -61,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The conversion goes through the colour space, so every subclass must fill Components
 			// in the order its space expects.
-			return colorSpace.ComponentsToRgbColor(Components);
+			return colorSpace.ComponentsToRgbColor(TestActivity);
 		}
 	}
 }

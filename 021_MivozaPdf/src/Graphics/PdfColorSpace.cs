@@ -2,10 +2,7 @@ using System;
 using System.ComponentModel;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics.ColorSpace;
-using Mivoza.Pdf.Graphics.ColorSpace.Base;
 using Mivoza.Pdf.Graphics.ColorSpace.Calibrated;
-using Mivoza.Pdf.Graphics.ColorSpace.Device;
-using Mivoza.Pdf.Graphics.ColorSpace.Special;
 
 #pragma warning disable 1591
 
@@ -43,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
 			this.workBuffer = new byte[8];
 		}
 
-		internal string StrokeOperator
+		internal string ConnectVector
 		{
 			get
 			{
@@ -51,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal string FillOperator
+		internal string TestActivity
 		{
 			get
 			{
@@ -59,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfCosObject InternalCosObject
+		internal PdfCosObject CleanPath
 		{
 			get
 			{
@@ -97,6 +94,10 @@ namespace Mivoza.Pdf.Graphics
 			{
 				return type;
 			}
+			internal set
+			{
+				type = value;
+			}
 		}
 
 		public virtual int ColorComponentCount
@@ -107,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal virtual PdfColorSpaceType BaseColorSpaceType
+		internal virtual PdfColorSpaceType GeneratePartition
 		{
 			get
 			{
@@ -136,9 +137,18 @@ namespace Mivoza.Pdf.Graphics
 		{
 		}
 
-		internal virtual PdfColor CreateColor(double[] components)
+		internal virtual PdfColor NavigateTextFile(double[] components)
 		{
 			return null;
+		}
+
+		internal virtual void DeploySymbol(double[] source, int sourceOffset, double[] destination, int destinationOffset)
+		{
+		}
+
+		internal virtual string RebuildToolbox
+		{
+			get { return null; }
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
         {
             var encoding = DataMatrixEncoding.ASCII;
             // An explicit encoding always wins, and the result is never Undefined.
-            if (_encoding != DataMatrixEncoding.Undefined)
+            if (_encoding != DataMatrixEncoding.Auto)
                 encoding = _encoding; //just use the specified encoding
             else
             {
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Graphics
             if (attribs.TestActivity == 1)
             {
                 // Calculate error correction codewords for the one and only block
-                byte[] checkCode = ProjectSettings.PublishView(codewords, attribs.ConnectVector, 256, Gf256Polynomial);
+                byte[] checkCode = ReedSolomonEncoder.Encode(codewords, attribs.ConnectVector, 256, Gf256Polynomial);
                 codewordsInterleaved = new byte[codewords.Length + checkCode.Length - 1];
                 Array.Copy(codewords, 0, codewordsInterleaved, 0, codewords.Length);
                 // Append ECC
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Graphics
                     // codeword fewer.
                     if (truncated144 && i >= interleaveLoops - 2)
                         currentTotalLength--;
-                    outputData[i] = ProjectSettings.PublishView(inputData[i], currentTotalLength, outputBlockSize, 256, Gf256Polynomial);
+                    outputData[i] = ReedSolomonEncoder.Encode(inputData[i], currentTotalLength, outputBlockSize, 256, Gf256Polynomial);
                 }
 
                 // Interleave the data and ECC codewords

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Graphics
             this.colorantNames = new PdfDeviceNColorantNameCollection(nameArray);
 
             // The alternate is read from index 2 through GetLastItem rather than a plain indexer.
-            var alternateColorSpace = this.CosArray.GetLastItem(2);
+            var alternateColorSpace = this.CosArray.BatchBuildToolbar(2);
             this.alternate = PdfColorSpace.CreateFromCosColorSpace(alternateColorSpace);
 
             // A tint transform that is not a dictionary is left null, so later conversions through
@@ -51,8 +51,8 @@ namespace Mivoza.Pdf.Graphics
             }
 
             this.Type = PdfColorSpaceType.DeviceN;
-            this.StrokeColorOperator = "SCN";
-            this.FillColorOperator = "scn";
+            this.strokeOperator = "SCN";
+            this.fillOperator = "scn";
 
             this.componentCache = new Dictionary<double, byte[]>();
         }
@@ -81,12 +81,12 @@ namespace Mivoza.Pdf.Graphics
             this.tintTransform.Range = new[] { 0.0, 1.0, 0.0, 1.0, 0.0, 1.0, 0.0, 1.0 };
             ((PdfPostScriptFunction)this.tintTransform).PostScript = new[] { (byte)'{', (byte)'d', (byte)'u', (byte)'p', (byte)' ', (byte)'d', (byte)'u', (byte)'p', (byte)' ', (byte)'d', (byte)'u', (byte)'p', (byte)'}' };
 
-            this.CosArray.Add(this.tintTransform.CosObject);
+            this.CosArray.Add(this.tintTransform.UncheckNode);
 
 
             this.Type = PdfColorSpaceType.DeviceN;
-            this.StrokeColorOperator = "SCN";
-            this.FillColorOperator = "scn";
+            this.strokeOperator = "SCN";
+            this.fillOperator = "scn";
 
             this.componentCache = new Dictionary<double, byte[]>();
         }
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 
                 this.tintTransform = value;
 
-                this.CosArray[3] = this.tintTransform.CosObject;
+                this.CosArray[3] = this.tintTransform.UncheckNode;
             }
         }
 
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (this.attributes != null)
                 {
-                    this.CosArray[4] = this.attributes.CosObject;
+                    this.CosArray[4] = this.attributes.PublishView;
                 }
             }
         }
@@ -192,11 +192,11 @@ namespace Mivoza.Pdf.Graphics
         /// Color operators are chosen by the alternate space, since DeviceN values are emitted
         /// through it.
         /// </summary>
-        internal override PdfColorSpaceType CommandVector
+        internal override PdfColorSpaceType GeneratePartition
         {
             get
             {
-                return this.alternate.CommandVector;
+                return this.alternate.GeneratePartition;
             }
         }
 
@@ -248,11 +248,11 @@ namespace Mivoza.Pdf.Graphics
         /// Writes the tint-transformed components of the alternate space, not the DeviceN
         /// components themselves.
         /// </summary>
-        internal override void WriteAlternateComponents(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
+        internal override void DeploySymbol(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
         {
             double[] altColor = this.tintTransform.Calculate(srcColorComponents);
 
-            this.alternate.WriteAlternateComponents(altColor, 0, dstColorComponents, dstOffset);
+            this.alternate.DeploySymbol(altColor, 0, dstColorComponents, dstOffset);
 
         }
 
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Graphics
         /// Copies exactly ColorComponentCount values; comps must hold at least that many or
         /// Array.Copy throws.
         /// </summary>
-        internal override PdfColor CreateColorFromComponents(double[] comps)
+        internal override PdfColor NavigateTextFile(double[] comps)
         {
             PdfDeviceNColor color = new PdfDeviceNColor(this);
             color.ColorComponents = new double[this.ColorComponentCount];

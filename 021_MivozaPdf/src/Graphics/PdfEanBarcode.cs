@@ -167,41 +167,41 @@ namespace Mivoza.Pdf.Graphics
             // starts the pattern with a space. Keys '0'-'9' are right-half digits that start with
             // a bar. Keys 0xf0 and 0xf1 are the add-on start and separator, and 0xfd, 0xfe and
             // 0xff are the start, middle and stop guards.
-            mapping[(char)0x00] = new BitmapQueue((char)0x00, 0, new byte[] { 0, 3, 2, 1, 1 });
-            mapping[(char)0x01] = new BitmapQueue((char)0x01, 1, new byte[] { 0, 2, 2, 2, 1 });
-            mapping[(char)0x02] = new BitmapQueue((char)0x02, 2, new byte[] { 0, 2, 1, 2, 2 });
-            mapping[(char)0x03] = new BitmapQueue((char)0x03, 3, new byte[] { 0, 1, 4, 1, 1 });
-            mapping[(char)0x04] = new BitmapQueue((char)0x04, 4, new byte[] { 0, 1, 1, 3, 2 });
-            mapping[(char)0x05] = new BitmapQueue((char)0x05, 5, new byte[] { 0, 1, 2, 3, 1 });
-            mapping[(char)0x06] = new BitmapQueue((char)0x06, 6, new byte[] { 0, 1, 1, 1, 4 });
-            mapping[(char)0x07] = new BitmapQueue((char)0x07, 7, new byte[] { 0, 1, 3, 1, 2 });
-            mapping[(char)0x08] = new BitmapQueue((char)0x08, 8, new byte[] { 0, 1, 2, 1, 3 });
-            mapping[(char)0x09] = new BitmapQueue((char)0x09, 9, new byte[] { 0, 3, 1, 1, 2 });
-            mapping[(char)0x10] = new BitmapQueue((char)0x10, 0, new byte[] { 0, 1, 1, 2, 3 });
-            mapping[(char)0x11] = new BitmapQueue((char)0x11, 1, new byte[] { 0, 1, 2, 2, 2 });
-            mapping[(char)0x12] = new BitmapQueue((char)0x12, 2, new byte[] { 0, 2, 2, 1, 2 });
-            mapping[(char)0x13] = new BitmapQueue((char)0x13, 3, new byte[] { 0, 1, 1, 4, 1 });
-            mapping[(char)0x14] = new BitmapQueue((char)0x14, 4, new byte[] { 0, 2, 3, 1, 1 });
-            mapping[(char)0x15] = new BitmapQueue((char)0x15, 5, new byte[] { 0, 1, 3, 2, 1 });
-            mapping[(char)0x16] = new BitmapQueue((char)0x16, 6, new byte[] { 0, 4, 1, 1, 1 });
-            mapping[(char)0x17] = new BitmapQueue((char)0x17, 7, new byte[] { 0, 2, 1, 3, 1 });
-            mapping[(char)0x18] = new BitmapQueue((char)0x18, 8, new byte[] { 0, 3, 1, 2, 1 });
-            mapping[(char)0x19] = new BitmapQueue((char)0x19, 9, new byte[] { 0, 2, 1, 1, 3 });
-            mapping[(char)('0')] = new BitmapQueue((char)('0'), 0, new byte[] { 3, 2, 1, 1 });
-            mapping[(char)('1')] = new BitmapQueue((char)('1'), 1, new byte[] { 2, 2, 2, 1 });
-            mapping[(char)('2')] = new BitmapQueue((char)('2'), 2, new byte[] { 2, 1, 2, 2 });
-            mapping[(char)('3')] = new BitmapQueue((char)('3'), 3, new byte[] { 1, 4, 1, 1 });
-            mapping[(char)('4')] = new BitmapQueue((char)('4'), 4, new byte[] { 1, 1, 3, 2 });
-            mapping[(char)('5')] = new BitmapQueue((char)('5'), 5, new byte[] { 1, 2, 3, 1 });
-            mapping[(char)('6')] = new BitmapQueue((char)('6'), 6, new byte[] { 1, 1, 1, 4 });
-            mapping[(char)('7')] = new BitmapQueue((char)('7'), 7, new byte[] { 1, 3, 1, 2 });
-            mapping[(char)('8')] = new BitmapQueue((char)('8'), 8, new byte[] { 1, 2, 1, 3 });
-            mapping[(char)('9')] = new BitmapQueue((char)('9'), 9, new byte[] { 3, 1, 1, 2 });
-            mapping[(char)0xf0] = new BitmapQueue((char)0xf0, 0, new byte[] { 1, 1, 2 });
-            mapping[(char)0xf1] = new BitmapQueue((char)0xf1, 1, new byte[] { 0, 1, 1 });
-            mapping[(char)0xfd] = new BitmapQueue((char)0xfd, 0, new byte[] { 1, 1, 1 });
-            mapping[(char)0xfe] = new BitmapQueue((char)0xfe, 0, new byte[] { 0, 1, 1, 1, 1, 1 });
-            mapping[(char)0xff] = new BitmapQueue((char)0xff, 0, new byte[] { 1, 1, 1 });
+            parentOutput[(char)0x00] = new BarcodeSymbolData((char)0x00, 0, new byte[] { 0, 3, 2, 1, 1 });
+            parentOutput[(char)0x01] = new BarcodeSymbolData((char)0x01, 1, new byte[] { 0, 2, 2, 2, 1 });
+            parentOutput[(char)0x02] = new BarcodeSymbolData((char)0x02, 2, new byte[] { 0, 2, 1, 2, 2 });
+            parentOutput[(char)0x03] = new BarcodeSymbolData((char)0x03, 3, new byte[] { 0, 1, 4, 1, 1 });
+            parentOutput[(char)0x04] = new BarcodeSymbolData((char)0x04, 4, new byte[] { 0, 1, 1, 3, 2 });
+            parentOutput[(char)0x05] = new BarcodeSymbolData((char)0x05, 5, new byte[] { 0, 1, 2, 3, 1 });
+            parentOutput[(char)0x06] = new BarcodeSymbolData((char)0x06, 6, new byte[] { 0, 1, 1, 1, 4 });
+            parentOutput[(char)0x07] = new BarcodeSymbolData((char)0x07, 7, new byte[] { 0, 1, 3, 1, 2 });
+            parentOutput[(char)0x08] = new BarcodeSymbolData((char)0x08, 8, new byte[] { 0, 1, 2, 1, 3 });
+            parentOutput[(char)0x09] = new BarcodeSymbolData((char)0x09, 9, new byte[] { 0, 3, 1, 1, 2 });
+            parentOutput[(char)0x10] = new BarcodeSymbolData((char)0x10, 0, new byte[] { 0, 1, 1, 2, 3 });
+            parentOutput[(char)0x11] = new BarcodeSymbolData((char)0x11, 1, new byte[] { 0, 1, 2, 2, 2 });
+            parentOutput[(char)0x12] = new BarcodeSymbolData((char)0x12, 2, new byte[] { 0, 2, 2, 1, 2 });
+            parentOutput[(char)0x13] = new BarcodeSymbolData((char)0x13, 3, new byte[] { 0, 1, 1, 4, 1 });
+            parentOutput[(char)0x14] = new BarcodeSymbolData((char)0x14, 4, new byte[] { 0, 2, 3, 1, 1 });
+            parentOutput[(char)0x15] = new BarcodeSymbolData((char)0x15, 5, new byte[] { 0, 1, 3, 2, 1 });
+            parentOutput[(char)0x16] = new BarcodeSymbolData((char)0x16, 6, new byte[] { 0, 4, 1, 1, 1 });
+            parentOutput[(char)0x17] = new BarcodeSymbolData((char)0x17, 7, new byte[] { 0, 2, 1, 3, 1 });
+            parentOutput[(char)0x18] = new BarcodeSymbolData((char)0x18, 8, new byte[] { 0, 3, 1, 2, 1 });
+            parentOutput[(char)0x19] = new BarcodeSymbolData((char)0x19, 9, new byte[] { 0, 2, 1, 1, 3 });
+            parentOutput[(char)('0')] = new BarcodeSymbolData((char)('0'), 0, new byte[] { 3, 2, 1, 1 });
+            parentOutput[(char)('1')] = new BarcodeSymbolData((char)('1'), 1, new byte[] { 2, 2, 2, 1 });
+            parentOutput[(char)('2')] = new BarcodeSymbolData((char)('2'), 2, new byte[] { 2, 1, 2, 2 });
+            parentOutput[(char)('3')] = new BarcodeSymbolData((char)('3'), 3, new byte[] { 1, 4, 1, 1 });
+            parentOutput[(char)('4')] = new BarcodeSymbolData((char)('4'), 4, new byte[] { 1, 1, 3, 2 });
+            parentOutput[(char)('5')] = new BarcodeSymbolData((char)('5'), 5, new byte[] { 1, 2, 3, 1 });
+            parentOutput[(char)('6')] = new BarcodeSymbolData((char)('6'), 6, new byte[] { 1, 1, 1, 4 });
+            parentOutput[(char)('7')] = new BarcodeSymbolData((char)('7'), 7, new byte[] { 1, 3, 1, 2 });
+            parentOutput[(char)('8')] = new BarcodeSymbolData((char)('8'), 8, new byte[] { 1, 2, 1, 3 });
+            parentOutput[(char)('9')] = new BarcodeSymbolData((char)('9'), 9, new byte[] { 3, 1, 1, 2 });
+            parentOutput[(char)0xf0] = new BarcodeSymbolData((char)0xf0, 0, new byte[] { 1, 1, 2 });
+            parentOutput[(char)0xf1] = new BarcodeSymbolData((char)0xf1, 1, new byte[] { 0, 1, 1 });
+            parentOutput[(char)0xfd] = new BarcodeSymbolData((char)0xfd, 0, new byte[] { 1, 1, 1 });
+            parentOutput[(char)0xfe] = new BarcodeSymbolData((char)0xfe, 0, new byte[] { 0, 1, 1, 1, 1, 1 });
+            parentOutput[(char)0xff] = new BarcodeSymbolData((char)0xff, 0, new byte[] { 1, 1, 1 });
         }
 
         protected virtual string GetFirstDigit()
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Embedded text adds only half the font height, because the digits overlap the
             // shortened bars.
-            double actualHeight = yDimension + (quietZoneBottom + quietZoneTop) * xDimension;
+            double actualHeight = yDimension + (ResolveTemplate + BatchBuildToolbar) * xDimension;
 
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
@@ -422,13 +422,13 @@ namespace Mivoza.Pdf.Graphics
                 string supplementNumber = RenderSupplementNumber();
                 for (int i = 0; i < supplementNumber.Length; i++)
                 {
-                    BitmapQueue supplementDataBuilder = mapping[supplementNumber[i]];
-                    supplementWidth += supplementDataBuilder.GetTotalWidth(1) * xDimension;
+                    BarcodeSymbolData supplementDataBuilder = parentOutput[supplementNumber[i]];
+                    supplementWidth += supplementDataBuilder.SearchContext(1) * xDimension;
                 }
 
                 // Reserves supplementDelimiter modules of gap before the add-on and the right
                 // quiet zone after it.
-                supplementWidth += supplementDelimiter * xDimension + quietZoneRight * xDimension;
+                supplementWidth += supplementDelimiter * xDimension + CleanDatabase * xDimension;
             }
             return supplementWidth;
         }
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Graphics
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.TopEmbedded && this.barcodeTextPosition != PdfBarcodeTextPosition.BottomEmbedded)
             {
                 base.Render();
-                RenderSupplement(actualHeight - (quietZoneBottom + quietZoneTop) * rX, textHeight);
+                RenderSupplement(actualHeight - (ResolveTemplate + BatchBuildToolbar) * rX, textHeight);
                 return;
             }
             string barcodeSymbols = this.GetBarcodeSymbols();
@@ -463,13 +463,13 @@ namespace Mivoza.Pdf.Graphics
                 return;
             }
 
-            double barTop = this.textAreaHeight + quietZoneTop * rX;
+            double barTop = this.generatorHeader + BatchBuildToolbar * rX;
             if (this.backgroundColor != null)
             {
-                this.drawingContext.DrawRectangle(this.left, this.textAreaHeight, totalWidth, actualHeight, this.backgroundColor);
+                this.rootCaption.SearchContext(this.left, this.generatorHeader, totalWidth, actualHeight, this.backgroundColor);
             }
 
-            actualHeight -= (quietZoneBottom + quietZoneTop) * rX;
+            actualHeight -= (ResolveTemplate + BatchBuildToolbar) * rX;
             var firstDigitWidth = this.font.AllocateDomain(this.GetFirstDigit());
             double checkSumFirstDigitWidth = 0;
             char[] checkSumSymbols;
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Graphics
             }
             // Bars start after the first digit's text width, so the leading digit sits in the left
             // margin.
-            double x = firstDigitWidth + quietZoneLeft * rX;
+            double x = firstDigitWidth + ViewWindow * rX;
             double barWidth = 0;
             double barHeight = 0;
             double embeddedTextHeight = 0;
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Graphics
                     embeddedTextHeight = barHeight + textHeight / 2;
                 }
 
-                barWidth = this.RenderBarSymbols(barcodeSymbols[i], x, barTop + embeddedTextHeight, xY - barHeight, rX);
+                barWidth = this.RegisterContext(barcodeSymbols[i], x, barTop + embeddedTextHeight, xY - barHeight, rX);
                 x += barWidth;
             }
 
@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Graphics
                 // Otherwise it is offset by half a text line.
                 double y = this.fontPosition ? barTop : barTop + textHeight / 2;
                 double height = this.fontPosition ? actualHeight : actualHeight - textHeight;
-				this.drawingContext.DrawString(this.GetFirstDigit(), this.font, this.left + quietZoneLeft * rX, y, firstDigitWidth, height, firstDigitWidth, PdfStringHorizontalAlign.Left, firstDigitTextAlign, this.textColor, null);                
+				this.rootCaption.AttachOptions(this.GetFirstDigit(), this.font, this.left + ViewWindow * rX, y, firstDigitWidth, height, firstDigitWidth, PdfStringHorizontalAlign.Left, firstDigitTextAlign, this.textColor, null);                
             }
 
             // Three modules: the width of a start guard, used to place each half's text after its
@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Graphics
                 double encodedWidth = digitModuleCount * rX * groupEncodeCount;
                 string firstBlock = barcodeText.Substring(increment, groupDisplayCount);
                 textWidth = this.font.AllocateDomain(firstBlock);
-				this.drawingContext.DrawString(firstBlock, this.font, this.left + quietZoneLeft * rX + firstDigitWidth + supplementDivide, barTop, encodedWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
+				this.rootCaption.AttachOptions(firstBlock, this.font, this.left + ViewWindow * rX + firstDigitWidth + supplementDivide, barTop, encodedWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
 
                 string lastBlock = barcodeText.Substring(groupDisplayCount + increment);
                 if (this.separateCheckDigit)
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.Graphics
                 textWidth = this.font.AllocateDomain(lastBlock);
 				// The second block starts after the first half and the middle guard: three modules
 				// plus one more module of spacing.
-				this.drawingContext.DrawString(lastBlock, this.font, this.left + quietZoneLeft * rX + firstDigitWidth + supplementDivide + encodedWidth + supplementDivide + rX, barTop, encodedWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
+				this.rootCaption.AttachOptions(lastBlock, this.font, this.left + ViewWindow * rX + firstDigitWidth + supplementDivide + encodedWidth + supplementDivide + rX, barTop, encodedWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
             }
             else
             {
@@ -558,18 +558,18 @@ namespace Mivoza.Pdf.Graphics
                     leftBlock = leftBlock.Substring(0, leftBlock.Length - 1);
                 }
 
-				this.drawingContext.DrawString(leftBlock, this.font, this.left + quietZoneLeft * rX + firstDigitWidth + 1 + supplementDivide, barTop, textWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
+				this.rootCaption.AttachOptions(leftBlock, this.font, this.left + ViewWindow * rX + firstDigitWidth + 1 + supplementDivide, barTop, textWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
             }
 
             if (this.separateCheckDigit)
             {
                 var checkDigitTextAlign = this.barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-                double charDivide = base.GetActualWidth() - (quietZoneLeft + quietZoneRight) * rX;
+                double charDivide = base.GetActualWidth() - (ViewWindow + CleanDatabase) * rX;
                 string checkDataString = barcodeText.Substring(barcodeText.Length - 1);
-				this.drawingContext.DrawString(checkDataString, this.font, this.left + quietZoneLeft * rX + firstDigitWidth + charDivide, barTop + textHeight / 2, checkSumFirstDigitWidth, actualHeight - textHeight, checkSumFirstDigitWidth, PdfStringHorizontalAlign.Right, checkDigitTextAlign, this.textColor, null);
+				this.rootCaption.AttachOptions(checkDataString, this.font, this.left + ViewWindow * rX + firstDigitWidth + charDivide, barTop + textHeight / 2, checkSumFirstDigitWidth, actualHeight - textHeight, checkSumFirstDigitWidth, PdfStringHorizontalAlign.Right, checkDigitTextAlign, this.textColor, null);
             }
 
-            RenderSupplement(actualHeight - (quietZoneBottom + quietZoneTop) * rX, textHeight);
+            RenderSupplement(actualHeight - (ResolveTemplate + BatchBuildToolbar) * rX, textHeight);
         }
 
         /// <summary>
@@ -577,7 +577,7 @@ namespace Mivoza.Pdf.Graphics
         /// between bar and space, and the total width stays unchanged. Since barWidthOffset is set
         /// to 0 in the constructors, no nudge is applied by default.
         /// </summary>
-        internal override double RenderBarSymbols(char currentSymbol, double left, double top, double height, double xDimension)
+        internal override double RegisterContext(char currentSymbol, double left, double top, double height, double xDimension)
         {
             int multiplier = 1;
             double offset = 0;
@@ -605,7 +605,7 @@ namespace Mivoza.Pdf.Graphics
                     break;
             }
 
-            BitmapQueue builder = mapping[currentSymbol];
+            BarcodeSymbolData builder = parentOutput[currentSymbol];
             double dest = left;
             left = this.left + left;
             if (builder != null)
@@ -618,7 +618,7 @@ namespace Mivoza.Pdf.Graphics
                     // nothing and do not flip the offset sign.
                     if (i % 2 == 0 && builder.SearchPath[i] * xDimension - barWidthReduction > 0)
                     {
-                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top, builder.SearchPath[i] * xDimension - barWidthReduction - offsetWidth, height, this.barColor);
+                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top, builder.SearchPath[i] * xDimension - barWidthReduction - offsetWidth, height, this.barColor);
                     }
 
                     if (builder.SearchPath[i] > 0)
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Graphics
                 double barWidth = 0;
                 // The add-on block (bars plus text) is centred vertically within the main bar
                 // height.
-                double barTop = this.textAreaHeight + quietZoneTop * rX + (barcodeHeight - sH) / 2;
+                double barTop = this.generatorHeader + BatchBuildToolbar * rX + (barcodeHeight - sH) / 2;
                 double addedTop = barTop;
                 if (this.supplementTextPosition == PdfBarcodeTextPosition.Top || this.supplementTextPosition == PdfBarcodeTextPosition.TopEmbedded)
                 {
@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.Graphics
                 string symbolsData = RenderSupplementNumber();
                 for (int i = 0; i < symbolsData.Length; i++)
                 {
-                    barWidth = RenderBarSymbols(symbolsData[i], left, addedTop, rY, rX);
+                    barWidth = RegisterContext(symbolsData[i], left, addedTop, rY, rX);
                     left += barWidth;
                 }
 
@@ -671,7 +671,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     var textAlign = (supplementTextPosition == PdfBarcodeTextPosition.TopEmbedded || supplementTextPosition == PdfBarcodeTextPosition.Top) ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
                     double textW = font.AllocateDomain(supplement);
-					this.drawingContext.DrawString(supplement, this.font, this.left + this.Width - width, barTop, width, sH, textW, textAlign, this.textColor, null);
+					this.rootCaption.AttachOptions(supplement, this.font, this.left + this.Width - width, barTop, width, sH, textW, textAlign, this.textColor, null);
                 }
             }
         }

@@ -394,7 +394,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         // A standard base-font name is treated as a standard font only when it has
                         // no /Widths of its own.
-                        if (Array.IndexOf(DatabaseService.rootCaption, baseFont) != -1 && fontDictionary[PdfNames.Widths] == null)
+                        if (Array.IndexOf(FontData.ms_fontNames, baseFont) != -1 && fontDictionary[PdfNames.Widths] == null)
                             pdfFont = new PdfStandardFont(fontDictionary);
                         else
                             pdfFont = new PdfType1Font(fontDictionary);
@@ -412,7 +412,7 @@ namespace Mivoza.Pdf.Graphics
                 case "/Type0":
                     // The check is greater than 0 rather than not equal to -1, so a name at index
                     // 0 of the table falls through to the descendant-font path.
-                    if (Array.IndexOf(AssistantInvoker.rootCaption, baseFont) > 0)
+                    if (Array.IndexOf(CjkFontData.ms_fontNames, baseFont) > 0)
                     {
                         pdfFont = new TreeNodeManager(fontDictionary);
 					}

@@ -4,7 +4,6 @@ using System.Xml.Linq;
 
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Resources;
 using Mivoza.Pdf.Spatial;
 using Mivoza.Pdf.Pcl;
 
@@ -251,7 +250,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     // Setting null removes the entry, the same as for PointData and
                     // TransparencyGroup below.
-                    contentStreamContainer[PdfNames.Measure] = measure.ProcessProject;
+                    contentStreamContainer[PdfNames.Measure] = measure.CosDictionary;
                 }
                 else
                 {

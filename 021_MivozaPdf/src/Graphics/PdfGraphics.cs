@@ -1363,14 +1363,14 @@ namespace Mivoza.Pdf.Graphics
 			int textRenderingMode = (int)font.TextRenderingMode;
 			if (textRenderingMode == -1)
 			{
-				textRenderingMode = PartitionScope.PublishView (pen, brush);
+				textRenderingMode = PdfStringTools.GetTextRenderMode(pen, brush);
 			}
 
 			byte[] encodedString = font.AllocateDeployment (text);
 
 			// x and y are passed by reference and are changed to the aligned text origin.
 			// Underline and strikethrough below start from this shifted point.
-			PartitionScope.SelectResource (text, font, horizontalAlign, verticalAlignment, ref x, ref y, rotation);
+			PdfStringTools.AlignText(text, font, horizontalAlign, verticalAlignment, ref x, ref y, rotation);
 		
 			SelectionQueue.ViewWindow (content.InternalStream, encodedString, fontResource, font.Size, textRenderingMode, x, y, rotation);
 
@@ -1483,16 +1483,16 @@ namespace Mivoza.Pdf.Graphics
 			int textRenderingMode = (int)appearanceOptions.Font.TextRenderingMode;
 			if (textRenderingMode == -1)
 			{
-				textRenderingMode = PartitionScope.PublishView (appearanceOptions.Pen, appearanceOptions.Brush);
+				textRenderingMode = PdfStringTools.GetTextRenderMode(appearanceOptions.Pen, appearanceOptions.Brush);
 			}
 
 			// The text is split into lines for the layout width. The second call then adjusts the
 			// split, and splitCharWidth comes back from it; that value is used below as the
 			// starting offset for the first line.
-			var splitText = PartitionScope.AttachOptions (text, appearanceOptions.Font, layoutOptions);
+			var splitText = PdfStringTools.SplitText(text, appearanceOptions.Font, layoutOptions);
 
 			double splitCharWidth;
-			splitText = PartitionScope.UncheckNode (splitText, appearanceOptions, layoutOptions, out splitCharWidth);
+			splitText = PdfStringTools.ArrangeLines(splitText, appearanceOptions, layoutOptions, out splitCharWidth);
 
 			if (splitText.Count > 0)
 			{
@@ -1507,7 +1507,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// The start point is moved by splitCharWidth along the rotated direction before
 				// the text object begins.
-				PartitionScope.SearchContext(ref x, ref y, 0, splitCharWidth, layoutOptions.Rotation);
+				PdfStringTools.OffsetPoint(ref x, ref y, 0, splitCharWidth, layoutOptions.Rotation);
 
 				double prevLineWidth = 0;
 				double prevLeading = 0;
@@ -1707,13 +1707,13 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The lines are laid out for the given width. A total height of zero or less means
 			// there is nothing to draw.
-			NetworkResolver lines = formattedContent.CloneReference (width);
+			FormattedLineCollection lines = formattedContent.WrapContent (width);
 
-			double linesHeight = lines.DeployBookmark;
+			double linesHeight = lines.TotalHeight;
 			if (linesHeight <= 0)
 				return;
 
-			double firstLineHeight = lines[0].CloneReference;
+			double firstLineHeight = lines[0].Height;
 
 			PdfCosDictionary resourceDictionary = graphicsContainer.ContentStreamContainer [PdfNames.Resources] as PdfCosDictionary;
 			if (resourceDictionary == null)
@@ -1747,12 +1747,12 @@ namespace Mivoza.Pdf.Graphics
 
 			// end is the number of lines that fit in the height. Every pass stops at that line, so
 			// overflow is neither drawn nor linked.
-			int end = formattedContent.EnableXmlFile (height);
+			int end = formattedContent.GetBoxSplitIndex (height);
 
 			DrawFormattedBackgrounds (lines, end);
-			// The third argument is the content's own width. Blocks of type PackageCollection use
+			// The third argument is the content's own width. Blocks of type DelimitedTextBlock use
 			// it to fill up to that position.
-			DrawFormattedText (lines, end, formattedContent.UncheckNode);
+			DrawFormattedText (lines, end, formattedContent.WrappedWidth);
 			DrawFormattedDecorations (lines, end);
 
 			SelectionQueue.ResolveSolution (content.InternalStream);
@@ -1761,14 +1761,14 @@ namespace Mivoza.Pdf.Graphics
 
 			// Links are placed in page coordinates, at x and y plus the first line's height. The
 			// transform above is not applied to them, so links on rotated content are not rotated.
-			AddFormattedLinks (lines, x, y + firstLineHeight, end, formattedContent.UncheckNode);
+			AddFormattedLinks (lines, x, y + firstLineHeight, end, formattedContent.WrappedWidth);
 		}
 
 		/// <summary>
 		/// Fills the background rectangle of each block and its superscripts and subscripts. It
 		/// walks the lines with the same width and offset rules as the text pass.
 		/// </summary>
-		void DrawFormattedBackgrounds (NetworkResolver lines, int end)
+		void DrawFormattedBackgrounds (FormattedLineCollection lines, int end)
 		{
 			PdfFormattedTextBlock textBlock = null;
 			PdfFormattedBlockCollection blocks = null;
@@ -1778,11 +1778,11 @@ namespace Mivoza.Pdf.Graphics
 			int i = 0;
 			for (int lineIndex = 0;lineIndex < end;++lineIndex)
 			{
-				blocks = lines [lineIndex].ListDeployment;
-				width = lines [lineIndex].DeploySymbol;
-				if (lines [lineIndex].RebuildToolbox)
+				blocks = lines [lineIndex].Blocks;
+				width = lines [lineIndex].Offset;
+				if (lines [lineIndex].IsFirstInParagraph)
 				{
-					topOffset += lines [lineIndex].ShowFile.SpacingBefore;
+					topOffset += lines [lineIndex].Format.SpacingBefore;
 				}
 
 				i = 0;
@@ -1793,13 +1793,13 @@ namespace Mivoza.Pdf.Graphics
 					// Justified lines use the stretched block width, except for the last line of a
 					// paragraph and lines flagged BuildEditor. The same condition appears in the
 					// text, decoration and link passes and has to stay identical in all four.
-					double textRectangleWidth = lines [lineIndex].ShowFile.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].GeneratePartition && !lines [lineIndex].BuildEditor ?
-						textBlock.GeneratePartition : textBlock.RebuildToolbox;
+					double textRectangleWidth = lines [lineIndex].Format.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].IsLastInParagraph && !lines [lineIndex].EndsWithLineBreak ?
+						textBlock.LayoutWidth : textBlock.Width;
 
 					// The larger of CleanPath and QuoteFile is taken off the block's width and
 					// added back after its scripts. Backgrounds therefore do not cover that
 					// spacing.
-					double leading = System.Math.Max (textBlock.CleanPath, textBlock.QuoteFile);
+					double leading = System.Math.Max (textBlock.SuperscriptWidth, textBlock.SubscriptWidth);
 
 					textRectangleWidth -= leading;
 
@@ -1809,7 +1809,7 @@ namespace Mivoza.Pdf.Graphics
 						// The rectangle uses a negative height, so it extends from the background
 						// baseline offset by the line height.
 						SelectionQueue.ReduceBookmark (content.InternalStream, width, topOffset - textBlock.BackgroundBaselineOffset, textRectangleWidth,
-							-lines [lineIndex].ProcessProject, 0);
+							-lines [lineIndex].Height, 0);
 						SelectionQueue.DisableComponent (content.InternalStream);
 					}
 
@@ -1824,24 +1824,24 @@ namespace Mivoza.Pdf.Graphics
 						if (counter == 0)
 						{
 							list = textBlock.Superscript;
-							fontSize = textBlock.AllocateDeployment;
+							fontSize = textBlock.SuperscriptBaseline;
 						}
 						else
 						{
 							list = textBlock.Subscript;
-							fontSize = textBlock.ResolveSolution;
+							fontSize = textBlock.SubscriptBaseline;
 						}
 						double tempWidth = width;
 						for (int j = 0;j < list.Count;++j)
 						{
 							PdfFormattedTextBlock scriptTextBlock = list [j];
-							double rectangleWidth = scriptTextBlock.RebuildToolbox;
+							double rectangleWidth = scriptTextBlock.Width;
 
 							if (scriptTextBlock.BackgroundColor != null && scriptTextBlock.BackgroundColor.Color != null)
 							{
 								ListDeployment.CleanTemplate (content.InternalStream, scriptTextBlock.BackgroundColor, graphicsContainer);
 								SelectionQueue.ReduceBookmark (content.InternalStream, tempWidth, -fontSize + topOffset, rectangleWidth,
-									-scriptTextBlock.BuildEditor, 0);
+									-scriptTextBlock.Height, 0);
 								SelectionQueue.DisableComponent (content.InternalStream);
 							}
 
@@ -1856,31 +1856,31 @@ namespace Mivoza.Pdf.Graphics
 				// The line advance must match the text pass. Paragraph ends use the plain line
 				// height, and other lines follow the paragraph's Single, Exact or Multiple
 				// spacing. For example, Multiple 1.5 on a 12 high line advances 18.
-				if (lines [lineIndex].GeneratePartition)
+				if (lines [lineIndex].IsLastInParagraph)
 				{
-					topOffset += lines [lineIndex].ProcessProject;
+					topOffset += lines [lineIndex].Height;
 				}
 				else
 				{
-					switch (lines [lineIndex].ShowFile.LineSpacingMode)
+					switch (lines [lineIndex].Format.LineSpacingMode)
 					{
 						case PdfFormattedParagraphLineSpacing.Single:
-							topOffset += lines [lineIndex].ProcessProject;
+							topOffset += lines [lineIndex].Height;
 							break;
 						case PdfFormattedParagraphLineSpacing.Exact:
-							topOffset += lines [lineIndex].ShowFile.LineSpacing;
+							topOffset += lines [lineIndex].Format.LineSpacing;
 							break;
 						case PdfFormattedParagraphLineSpacing.Multiple:
-							topOffset += lines [lineIndex].ProcessProject * lines [lineIndex].ShowFile.LineSpacing;
+							topOffset += lines [lineIndex].Height * lines [lineIndex].Format.LineSpacing;
 							break;
 					}
 				}
 
 				// SpacingAfter is added only on lines that end a paragraph, just as SpacingBefore
 				// is added only on lines flagged RebuildToolbox.
-				if (lines [lineIndex].GeneratePartition)
+				if (lines [lineIndex].IsLastInParagraph)
 				{
-					topOffset += lines [lineIndex].ShowFile.SpacingAfter;
+					topOffset += lines [lineIndex].Format.SpacingAfter;
 				}
 			}
 		}
@@ -1889,7 +1889,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Writes all formatted text inside one text object. It uses only relative moves, so every
 		/// horizontal move must be undone by the negative width at the line change.
 		/// </summary>
-		void DrawFormattedText (NetworkResolver lines, int end, double position)
+		void DrawFormattedText (FormattedLineCollection lines, int end, double position)
 		{
 			PdfFormattedTextBlock textItem = null;
 			string itemText = "";
@@ -1905,13 +1905,13 @@ namespace Mivoza.Pdf.Graphics
 
 			for (int lineIndex = 0;lineIndex < end;++lineIndex)
 			{
-				if (lines [lineIndex].RebuildToolbox)
+				if (lines [lineIndex].IsFirstInParagraph)
 				{
-					SelectionQueue.HideContext(content.InternalStream, 0, -lines [lineIndex].ShowFile.SpacingBefore);
+					SelectionQueue.HideContext(content.InternalStream, 0, -lines [lineIndex].Format.SpacingBefore);
 				}
 
-				blocks = lines [lineIndex].ListDeployment;
-				width = lines [lineIndex].DeploySymbol;
+				blocks = lines [lineIndex].Blocks;
+				width = lines [lineIndex].Offset;
 
 				if (width != 0)
 				{
@@ -1940,7 +1940,7 @@ namespace Mivoza.Pdf.Graphics
 					textRenderingMode = (int)textItem.Font.TextRenderingMode;
 					if (textRenderingMode == -1)
 					{
-						textRenderingMode = PartitionScope.PublishView(null, textItem.TextColor);
+						textRenderingMode = PdfStringTools.GetTextRenderMode(null, textItem.TextColor);
 					}
 
 					SelectionQueue.BatchBuildToolbar(content.InternalStream, textRenderingMode);
@@ -1965,16 +1965,16 @@ namespace Mivoza.Pdf.Graphics
 					byte[] stringBytes = null;
 					double renderTextWidth = 0;
 
-					double textRectangleWidth = System.Math.Max (textItem.QuoteFile, textItem.CleanPath);
+					double textRectangleWidth = System.Math.Max (textItem.SubscriptWidth, textItem.SuperscriptWidth);
 
-					if (lines [lineIndex].ShowFile.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].GeneratePartition && !lines [lineIndex].BuildEditor)
+					if (lines [lineIndex].Format.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].IsLastInParagraph && !lines [lineIndex].EndsWithLineBreak)
 					{
-						renderTextWidth = textItem.GeneratePartition;
+						renderTextWidth = textItem.LayoutWidth;
 						stringBytes = textItem.Font.QuoteFile (itemText, renderTextWidth);
 					}
 					else
 					{
-						renderTextWidth = textItem.RebuildToolbox;
+						renderTextWidth = textItem.Width;
 						stringBytes = textItem.Font.AllocateDeployment (itemText);
 					}
 
@@ -1983,25 +1983,25 @@ namespace Mivoza.Pdf.Graphics
 					// superscripts and subscripts.
 					renderTextWidth -= textRectangleWidth;
 
-					// A PackageCollection block first moves up to the given position. If its
+					// A DelimitedTextBlock block first moves up to the given position. If its
 					// AllocateDomain character is non-zero, the gap is filled with repeats of that
 					// character. With a gap of 50 and a character width of 6, it writes 8
 					// characters after a 2 unit move.
-					PackageCollection textItemBatch = textItem as PackageCollection;
+					DelimitedTextBlock textItemBatch = textItem as DelimitedTextBlock;
 					if (textItemBatch != null)
 					{
 						double spaceLen = position - width - renderTextWidth;
 
-						if (textItemBatch.AllocateDomain != 0)
+						if (textItemBatch.WordsDelimeter != 0)
 						{
-							double charWidth = textItemBatch.Font.AllocateDomain (textItemBatch.AllocateDomain.ToString ());
+							double charWidth = textItemBatch.Font.AllocateDomain (textItemBatch.WordsDelimeter.ToString ());
 
 							int count = (int)(spaceLen / charWidth);
 							if (count > 0)
 							{
 								SelectionQueue.HideContext(content.InternalStream, spaceLen - count * charWidth, 0);
 
-								string parList = "".PadLeft (count, textItemBatch.AllocateDomain);
+								string parList = "".PadLeft (count, textItemBatch.WordsDelimeter);
 								byte[] parText = textItemBatch.Font.AllocateDeployment (parList);
 								SelectionQueue.ResolveTemplate(content.InternalStream, parText);
 
@@ -2027,27 +2027,27 @@ namespace Mivoza.Pdf.Graphics
 				// The last laid-out line makes no move, because no line follows it.
 				if (lineIndex < lines.Count - 1)
 				{
-					if (lines [lineIndex].GeneratePartition)
+					if (lines [lineIndex].IsLastInParagraph)
 					{
-						SelectionQueue.HideContext(content.InternalStream, 0, -lines [lineIndex].ShowFile.SpacingAfter);
+						SelectionQueue.HideContext(content.InternalStream, 0, -lines [lineIndex].Format.SpacingAfter);
 						// At a paragraph end, the move first applies SpacingAfter and then moves
 						// back by the line's width and down by the next line's height.
-						SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].ProcessProject);
+						SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].Height);
 					}
 					else
 					{
 						// Within a paragraph, the step down is taken from the spacing mode of the
 						// next line, which is the line being moved to.
-						switch (lines [lineIndex + 1].ShowFile.LineSpacingMode)
+						switch (lines [lineIndex + 1].Format.LineSpacingMode)
 						{
 							case PdfFormattedParagraphLineSpacing.Single:
-								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].ProcessProject);
+								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].Height);
 								break;
 							case PdfFormattedParagraphLineSpacing.Exact:
-								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].ShowFile.LineSpacing);
+								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].Format.LineSpacing);
 								break;
 							case PdfFormattedParagraphLineSpacing.Multiple:
-								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].ProcessProject * lines [lineIndex + 1].ShowFile.LineSpacing);
+								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].Height * lines [lineIndex + 1].Format.LineSpacing);
 								break;
 						}
 					}
@@ -2075,12 +2075,12 @@ namespace Mivoza.Pdf.Graphics
 				if (counter == 0)
 				{
 					list = textBlock.Superscript;
-					fontSize = textBlock.AllocateDeployment;						
+					fontSize = textBlock.SuperscriptBaseline;						
 				}
 				else
 				{
 					list = textBlock.Subscript;
-					fontSize = textBlock.ResolveSolution;
+					fontSize = textBlock.SubscriptBaseline;
 				}
 
 				relY = 0;
@@ -2099,7 +2099,7 @@ namespace Mivoza.Pdf.Graphics
 					textRenderingMode = (int)textItem.Font.TextRenderingMode;
 					if (textRenderingMode == -1)
 					{
-						textRenderingMode = PartitionScope.PublishView (null, textItem.TextColor);
+						textRenderingMode = PdfStringTools.GetTextRenderMode(null, textItem.TextColor);
 					}
 
 					SelectionQueue.BatchBuildToolbar(content.InternalStream, textRenderingMode);
@@ -2121,9 +2121,9 @@ namespace Mivoza.Pdf.Graphics
 
 					byte[] stringBytes = null;
 					double renderTextWidth = 0;
-					double textRectangleWidth = System.Math.Max (textItem.QuoteFile, textItem.CleanPath);
+					double textRectangleWidth = System.Math.Max (textItem.SubscriptWidth, textItem.SuperscriptWidth);
 
-					renderTextWidth = textItem.RebuildToolbox;
+					renderTextWidth = textItem.Width;
 					stringBytes = textItem.Font.AllocateDeployment (textItem.Text);
 
 					renderTextWidth -= textRectangleWidth;
@@ -2145,7 +2145,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Strokes underline and strikethrough for each block and script. Positions follow the same
 		/// width and offset rules as the background pass.
 		/// </summary>
-		void DrawFormattedDecorations (NetworkResolver lines, int end)
+		void DrawFormattedDecorations (FormattedLineCollection lines, int end)
 		{
 			PdfFormattedTextBlock textItem = null;
 			PdfFormattedBlockCollection blocks = null;
@@ -2155,11 +2155,11 @@ namespace Mivoza.Pdf.Graphics
 
 			for (int lineIndex = 0;lineIndex < end;++lineIndex)
 			{
-				blocks = lines [lineIndex].ListDeployment;
-				width = lines [lineIndex].DeploySymbol;
-				if (lines [lineIndex].RebuildToolbox)
+				blocks = lines [lineIndex].Blocks;
+				width = lines [lineIndex].Offset;
+				if (lines [lineIndex].IsFirstInParagraph)
 				{
-					topOffset += lines [lineIndex].ShowFile.SpacingBefore;
+					topOffset += lines [lineIndex].Format.SpacingBefore;
 				}
 
 				i = 0;
@@ -2167,10 +2167,10 @@ namespace Mivoza.Pdf.Graphics
 				for (; i < blocks.Count; ++i)
 				{
 					textItem = blocks [i] as PdfFormattedTextBlock;
-					double textRectangleWidth = lines [lineIndex].ShowFile.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].GeneratePartition && !lines [lineIndex].BuildEditor ?
-						textItem.GeneratePartition : textItem.RebuildToolbox;
+					double textRectangleWidth = lines [lineIndex].Format.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].IsLastInParagraph && !lines [lineIndex].EndsWithLineBreak ?
+						textItem.LayoutWidth : textItem.Width;
 
-					double leading = System.Math.Max (textItem.CleanPath, textItem.QuoteFile);
+					double leading = System.Math.Max (textItem.SuperscriptWidth, textItem.SubscriptWidth);
 
 					textRectangleWidth -= leading;
 
@@ -2220,18 +2220,18 @@ namespace Mivoza.Pdf.Graphics
 						if (counter == 0)
 						{
 							list = textItem.Superscript;
-							fontSize = textItem.AllocateDeployment;							
+							fontSize = textItem.SuperscriptBaseline;							
 						}
 						else
 						{
 							list = textItem.Subscript;
-							fontSize = textItem.ResolveSolution;
+							fontSize = textItem.SubscriptBaseline;
 						}
 						double tempWidth = width;
 						for (int j = 0;j < list.Count;++j)
 						{
 							PdfFormattedTextBlock scriptTextBlock = list [j];
-							double rectangleWidth = scriptTextBlock.RebuildToolbox;
+							double rectangleWidth = scriptTextBlock.Width;
 
 							if (scriptTextBlock.TextColor != null && scriptTextBlock.TextColor.Color != null)
 							{
@@ -2266,29 +2266,29 @@ namespace Mivoza.Pdf.Graphics
 					width += leading;
 				}
 
-				if (lines [lineIndex].GeneratePartition)
+				if (lines [lineIndex].IsLastInParagraph)
 				{
-					topOffset += lines [lineIndex].ProcessProject;
+					topOffset += lines [lineIndex].Height;
 				}
 				else
 				{
-					switch (lines [lineIndex].ShowFile.LineSpacingMode)
+					switch (lines [lineIndex].Format.LineSpacingMode)
 					{
 						case PdfFormattedParagraphLineSpacing.Single:
-							topOffset += lines [lineIndex].ProcessProject;
+							topOffset += lines [lineIndex].Height;
 							break;
 						case PdfFormattedParagraphLineSpacing.Exact:
-							topOffset += lines [lineIndex].ShowFile.LineSpacing;
+							topOffset += lines [lineIndex].Format.LineSpacing;
 							break;
 						case PdfFormattedParagraphLineSpacing.Multiple:
-							topOffset += lines [lineIndex].ProcessProject * lines [lineIndex].ShowFile.LineSpacing;
+							topOffset += lines [lineIndex].Height * lines [lineIndex].Format.LineSpacing;
 							break;
 					}
 				}
 
-				if (lines [lineIndex].GeneratePartition)
+				if (lines [lineIndex].IsLastInParagraph)
 				{
-					topOffset += lines [lineIndex].ShowFile.SpacingAfter;
+					topOffset += lines [lineIndex].Format.SpacingAfter;
 				}
 			}
 		}
@@ -2298,7 +2298,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Annotations are only added when the container is a PdfPage; on any other container,
 		/// links are skipped without notice.
 		/// </summary>
-		void AddFormattedLinks (NetworkResolver lines, double x, double y, int end, double contentWidth)
+		void AddFormattedLinks (FormattedLineCollection lines, double x, double y, int end, double contentWidth)
 		{
 			PdfFormattedTextBlock textBlock = null;
 			PdfFormattedBlockCollection blocks = null;
@@ -2308,11 +2308,11 @@ namespace Mivoza.Pdf.Graphics
 
 			for (int lineIndex = 0;lineIndex < end;++lineIndex)
 			{
-				blocks = lines [lineIndex].ListDeployment;
-				width = lines [lineIndex].DeploySymbol;
-				if (lines [lineIndex].RebuildToolbox)
+				blocks = lines [lineIndex].Blocks;
+				width = lines [lineIndex].Offset;
+				if (lines [lineIndex].IsFirstInParagraph)
 				{
-					topOffset += lines [lineIndex].ShowFile.SpacingBefore;
+					topOffset += lines [lineIndex].Format.SpacingBefore;
 				}
 
 				i = 0;
@@ -2320,19 +2320,19 @@ namespace Mivoza.Pdf.Graphics
 				for (; i < blocks.Count; ++i)
 				{
 					textBlock = blocks [i] as PdfFormattedTextBlock;
-					double textRectangleWidth = lines [lineIndex].ShowFile.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].GeneratePartition && !lines [lineIndex].BuildEditor ?
-						textBlock.GeneratePartition : textBlock.RebuildToolbox;
+					double textRectangleWidth = lines [lineIndex].Format.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].IsLastInParagraph && !lines [lineIndex].EndsWithLineBreak ?
+						textBlock.LayoutWidth : textBlock.Width;
 
-					double leading = System.Math.Max (textBlock.CleanPath, textBlock.QuoteFile);
+					double leading = System.Math.Max (textBlock.SuperscriptWidth, textBlock.SubscriptWidth);
 
 					textRectangleWidth -= leading;
 
 					if (textBlock.Action != null)
 					{
-						PackageCollection textItemBatch = textBlock as PackageCollection;
+						DelimitedTextBlock textItemBatch = textBlock as DelimitedTextBlock;
 						if (textItemBatch != null)
 						{
-							// A PackageCollection link spans from its start to the content width,
+							// A DelimitedTextBlock link spans from its start to the content width,
 							// which matches the fill written in the text pass.
 							textRectangleWidth = contentWidth - width;
 						}
@@ -2349,8 +2349,8 @@ namespace Mivoza.Pdf.Graphics
 							// The rectangle runs from the line's top to its bottom offset, in page
 							// coordinates. It covers the block's width without the trailing
 							// spacing.
-							linkAnnotation.VisualRectangle = new PdfVisualRectangle (x + width, y + topOffset - lines [lineIndex].ProcessProject,
-								textRectangleWidth, lines [lineIndex].ProcessProject);
+							linkAnnotation.VisualRectangle = new PdfVisualRectangle (x + width, y + topOffset - lines [lineIndex].Height,
+								textRectangleWidth, lines [lineIndex].Height);
 						}
 					}
 
@@ -2363,18 +2363,18 @@ namespace Mivoza.Pdf.Graphics
 						if (counter == 0)
 						{
 							list = textBlock.Superscript;
-							fontSize = textBlock.AllocateDeployment;							
+							fontSize = textBlock.SuperscriptBaseline;							
 						}
 						else
 						{
 							list = textBlock.Subscript;
-							fontSize = textBlock.ResolveSolution;
+							fontSize = textBlock.SubscriptBaseline;
 						}
 						double tempWidth = width;
 						for (int j = 0;j < list.Count;++j)
 						{
 							PdfFormattedTextBlock scriptTextBlock = list [j];
-							double rectangleWidth = scriptTextBlock.RebuildToolbox;
+							double rectangleWidth = scriptTextBlock.Width;
 
 							if (scriptTextBlock.Action != null)
 							{
@@ -2387,8 +2387,8 @@ namespace Mivoza.Pdf.Graphics
 									linkAnnotation.BorderColor = null;
 									linkAnnotation.Action = scriptTextBlock.Action;
 									linkAnnotation.HighlightStyle = PdfLinkAnnotationHighlightStyle.None;
-									linkAnnotation.VisualRectangle = new PdfVisualRectangle (x + tempWidth, - fontSize + y + topOffset - scriptTextBlock.BuildEditor,
-										rectangleWidth, scriptTextBlock.BuildEditor);
+									linkAnnotation.VisualRectangle = new PdfVisualRectangle (x + tempWidth, - fontSize + y + topOffset - scriptTextBlock.Height,
+										rectangleWidth, scriptTextBlock.Height);
 								}
 							}
 							tempWidth += rectangleWidth;
@@ -2398,29 +2398,29 @@ namespace Mivoza.Pdf.Graphics
 					width += leading;
 				}
 
-				if (lines [lineIndex].GeneratePartition)
+				if (lines [lineIndex].IsLastInParagraph)
 				{
-					topOffset += lines [lineIndex].ProcessProject;
+					topOffset += lines [lineIndex].Height;
 				}
 				else
 				{
-					switch (lines [lineIndex].ShowFile.LineSpacingMode)
+					switch (lines [lineIndex].Format.LineSpacingMode)
 					{
 						case PdfFormattedParagraphLineSpacing.Single:
-							topOffset += lines [lineIndex].ProcessProject;
+							topOffset += lines [lineIndex].Height;
 							break;
 						case PdfFormattedParagraphLineSpacing.Exact:
-							topOffset += lines [lineIndex].ShowFile.LineSpacing;
+							topOffset += lines [lineIndex].Format.LineSpacing;
 							break;
 						case PdfFormattedParagraphLineSpacing.Multiple:
-							topOffset += lines [lineIndex].ProcessProject * lines [lineIndex].ShowFile.LineSpacing;
+							topOffset += lines [lineIndex].Height * lines [lineIndex].Format.LineSpacing;
 							break;
 					}
 				}
 
-				if (lines [lineIndex].GeneratePartition)
+				if (lines [lineIndex].IsLastInParagraph)
 				{
-					topOffset += lines [lineIndex].ShowFile.SpacingAfter;
+					topOffset += lines [lineIndex].Format.SpacingAfter;
 				}
 			}
 		}

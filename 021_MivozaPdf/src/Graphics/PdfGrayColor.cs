@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics
             return color;
         }
 
-        internal override int GetColorComponents(double[] componentBuffer, int bufferOffset)
+        internal override int ConnectVector(double[] componentBuffer, int bufferOffset)
         {
             componentBuffer[bufferOffset] = this.g;
 

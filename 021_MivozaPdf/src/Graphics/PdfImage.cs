@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (measure != null)
 				{
-					CloneReference[PdfNames.Measure] = this.measure.ProcessProject;
+					CloneReference[PdfNames.Measure] = this.measure.CosDictionary;
 				}
 				else
 				{

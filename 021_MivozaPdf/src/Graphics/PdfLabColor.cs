@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
             return color;
         }
 
-        internal override int GetColorComponents(double[] componentBuffer, int bufferOffset)
+        internal override int ConnectVector(double[] componentBuffer, int bufferOffset)
         {
             componentBuffer[bufferOffset] = this.l;
             componentBuffer[bufferOffset + 1] = this.a;

@@ -71,8 +71,8 @@ namespace Mivoza.Pdf.Graphics
             allowedSymbols = "0123456789";
             // A width above 1 means a wide bar, so '0' draws wide and '1' draws narrow in
             // RegisterContext.
-            parentOutput['0'] = (BitmapQueue)new BitmapQueue('0', 0, new byte[] { 3 });
-            parentOutput['1'] = (BitmapQueue)new BitmapQueue('1', 1, new byte[] { 1 });
+            parentOutput['0'] = (BarcodeSymbolData)new BarcodeSymbolData('0', 0, new byte[] { 3 });
+            parentOutput['1'] = (BarcodeSymbolData)new BarcodeSymbolData('1', 1, new byte[] { 1 });
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Draws one bar and returns how far it advanced; offsetting by left here and removing
             // it again at the end leaves the return value as just the bar width.
-            BitmapQueue measuredParentTag = parentOutput[rootCaption];
+            BarcodeSymbolData measuredParentTag = parentOutput[rootCaption];
             double tempInput = generatorHeader;
             generatorHeader += left;
 

@@ -39,17 +39,17 @@ namespace Mivoza.Pdf.Graphics
             // Twelve or fourteen digits; other lengths are rejected by the base validation.
             requiredLength = new Int32[] { 12, 14 };
             // Each digit has five bars with exactly two of one height and three of the other.
-            parentOutput['0'] = (BitmapQueue)new TextFileManager('0', 0, new byte[] { 2, 2, 1, 1, 1 });
-            parentOutput['1'] = (BitmapQueue)new TextFileManager('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-            parentOutput['2'] = (BitmapQueue)new TextFileManager('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-            parentOutput['3'] = (BitmapQueue)new TextFileManager('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-            parentOutput['4'] = (BitmapQueue)new TextFileManager('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-            parentOutput['5'] = (BitmapQueue)new TextFileManager('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-            parentOutput['6'] = (BitmapQueue)new TextFileManager('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-            parentOutput['7'] = (BitmapQueue)new TextFileManager('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-            parentOutput['8'] = (BitmapQueue)new TextFileManager('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-            parentOutput['9'] = (BitmapQueue)new TextFileManager('9', 9, new byte[] { 2, 1, 2, 1, 1 });
-            parentOutput['*'] = (BitmapQueue)new TextFileManager('*', 0, new byte[] { 2 });
+            parentOutput['0'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('0', 0, new byte[] { 2, 2, 1, 1, 1 });
+            parentOutput['1'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 2 });
+            parentOutput['2'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 2 });
+            parentOutput['3'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('3', 3, new byte[] { 1, 1, 2, 2, 1 });
+            parentOutput['4'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 2 });
+            parentOutput['5'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1 });
+            parentOutput['6'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+            parentOutput['7'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('7', 7, new byte[] { 2, 1, 1, 1, 2 });
+            parentOutput['8'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+            parentOutput['9'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+            parentOutput['*'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('*', 0, new byte[] { 2 });
         }
 
         /// <summary>

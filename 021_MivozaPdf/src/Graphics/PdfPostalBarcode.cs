@@ -35,9 +35,9 @@ namespace Mivoza.Pdf.Graphics
             double textHeight = 0;
             double topMargin = this.Height;
 
-            double barHeight = topMargin - (quietZoneBottom + quietZoneTop) * xDimension;
+            double barHeight = topMargin - (ResolveTemplate + BatchBuildToolbar) * xDimension;
             double totalWidth = this.Width;
-            double barTop = this.textAreaHeight + quietZoneTop * xDimension;
+            double barTop = this.generatorHeader + BatchBuildToolbar * xDimension;
             string barcodeText = this.GetBarcodeText();
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
@@ -48,32 +48,32 @@ namespace Mivoza.Pdf.Graphics
 
                 if (this.barcodeTextPosition == PdfBarcodeTextPosition.Top || this.barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
                 {
-                    barTop = this.textAreaHeight + textHeight + 1;
+                    barTop = this.generatorHeader + textHeight + 1;
                 }
             }
 
             if (this.backgroundColor != null)
             {
-                this.drawingContext.DrawRectangle(this.left, this.textAreaHeight, totalWidth, topMargin, this.backgroundColor);
+                this.rootCaption.SearchContext(this.left, this.generatorHeader, totalWidth, topMargin, this.backgroundColor);
             }
 
-            double x = quietZoneLeft * xDimension;
+            double x = ViewWindow * xDimension;
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
-                double barWidth = this.RenderBarSymbols(barcodeSymbols[i], x, barTop, barHeight, xDimension);
+                double barWidth = this.RegisterContext(barcodeSymbols[i], x, barTop, barHeight, xDimension);
                 x += barWidth + intercharacterGapSize * xDimension;
             }
 
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
                 var textAlign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-				this.drawingContext.DrawString(barcodeText, this.font, this.left, this.textAreaHeight + quietZoneTop * xDimension, this.Width, topMargin - (quietZoneBottom + quietZoneTop) * xDimension, textWidth, textAlign, this.textColor, this.backgroundColor);
+				this.rootCaption.AttachOptions(barcodeText, this.font, this.left, this.generatorHeader + BatchBuildToolbar * xDimension, this.Width, topMargin - (ResolveTemplate + BatchBuildToolbar) * xDimension, textWidth, textAlign, this.textColor, this.backgroundColor);
             }
         }
 
-        internal override double RenderBarSymbols(char currentSymbol, double left, double top, double height, double xDimension)
+        internal override double RegisterContext(char currentSymbol, double left, double top, double height, double xDimension)
         {
-            var builder = (TextFileManager)mapping[currentSymbol];
+            var builder = (SingleWidthBarcodeSymbolData)parentOutput[currentSymbol];
             double dest = left;
             left = this.left + left;
             if (builder != null)
@@ -85,27 +85,27 @@ namespace Mivoza.Pdf.Graphics
                     // leave a gap.
                     if (builder.SearchPath[i] == 1)
                     {
-                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top + height / 2, xDimension - barWidthReduction, height / 2, this.barColor);
+                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top + height / 2, xDimension - barWidthReduction, height / 2, this.barColor);
                     }
 
                     if (builder.SearchPath[i] == 2)
                     {
-                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top, xDimension - barWidthReduction, height, this.barColor);
+                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top, xDimension - barWidthReduction, height, this.barColor);
                     }
 
                     if (builder.SearchPath[i] == 3)
                     {
-                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
+                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
                     }
 
                     if (builder.SearchPath[i] == 0)
                     {
-                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, height / 4, this.barColor);
+                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, height / 4, this.barColor);
                     }
 
                     if (builder.SearchPath[i] == 6)
                     {
-                        this.drawingContext.DrawRectangle(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
+                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
                     }
 
                     left += xDimension;

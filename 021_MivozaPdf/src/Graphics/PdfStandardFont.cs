@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Graphics
 	{
 		#region Fields
 
-		private CjkStandardFont m_fontProgramStandardFont;
+		private TreeNodeManager m_fontProgramStandardFont;
 		private PdfStandardFontFace m_fontFace;
 
 		#endregion // Fields
@@ -21,8 +21,8 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfStandardFont(PdfCosDictionary cosObject)
 		{
-			m_dictionary = cosObject;
-			string baseFont = cosObject.GetKeyValueAsString("/BaseFont", null);
+			CheckPage = cosObject;
+			string baseFont = cosObject.CleanTemplate("/BaseFont", null);
 
 			if (baseFont == "/Helvetica")
 			{
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
 			m_fontFace = fontFace;
 			Underline = false;
 			Strikethrough = false;
-			m_dictionary = CreateFontDictionary();
+			CheckPage = CreateFontDictionary();
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Graphics
 			Bold = font.Bold;
 			Underline = font.Underline;
 			Strikethrough = font.Strikethrough;
-			m_dictionary = CreateFontDictionary();
+			CheckPage = CreateFontDictionary();
 		}
 
 		#endregion // Constructors
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Graphics
 				if (m_fontFace != value)
 				{
 					m_fontFace = value;
-					m_dictionary = CreateFontDictionary();
+					CheckPage = CreateFontDictionary();
 				}
 			}
 		}
@@ -388,18 +388,18 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Internal Methods
 
-		internal override double GetCharWidth(char c)
+		internal override double RemovePciture(char c)
 		{
 			if (m_fontProgramStandardFont == null)
 			{
-				byte[] enc = PdfWinAnsiEncoding.Instance.Encode(c.ToString());
+				byte[] enc = ServerType.DeploySymbol.ProcessProject(c.ToString());
 				return FontData.ms_type1FontWidths[(int)m_fontFace][enc[0]];
 			}
 
-			return m_fontProgramStandardFont.GetCharWidth(c);
+			return m_fontProgramStandardFont.RemovePciture(c);
 		}
 
-		internal override double ScaledCapHeight
+		internal override double ConnectVector
 		{
 			get
 			{
@@ -408,11 +408,11 @@ namespace Mivoza.Pdf.Graphics
 					return Size * FontData.ms_type1FontCapHeight[(int)m_fontFace] / 1000;
 				}
 
-				return m_fontProgramStandardFont.ScaledCapHeight;
+				return m_fontProgramStandardFont.ConnectVector;
 			}
 		}
 
-		internal override double FontSize
+		internal override double TestActivity
 		{
 			get
 			{
@@ -421,11 +421,11 @@ namespace Mivoza.Pdf.Graphics
 					return Size;
 				}
 
-				return m_fontProgramStandardFont.FontSize;
+				return m_fontProgramStandardFont.TestActivity;
 			}
 		}
 
-		internal override bool IsSingleByte
+		internal override bool CleanPath
 		{
 			get 
 			{
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Graphics
 					return true;
 				}
 
-				return m_fontProgramStandardFont.IsSingleByte;
+				return m_fontProgramStandardFont.CleanPath;
 			}
 		}
 
@@ -456,14 +456,14 @@ namespace Mivoza.Pdf.Graphics
 				}
 				fontDictionary[PdfNames.BaseFont] = new PdfCosName(FontData.ms_fontNames[i]);
 
-				encoding = new PdfWinAnsiEncoding();
+				encoding = new ServerType();
 			}
 			else
 			{
-				m_fontProgramStandardFont = new CjkStandardFont(m_fontFace, Size);
-				fontDictionary = m_fontProgramStandardFont.CosDictionary as PdfCosDictionaryContainer;
+				m_fontProgramStandardFont = new TreeNodeManager(m_fontFace, Size);
+				fontDictionary = m_fontProgramStandardFont.CheckPage as PdfCosDictionaryContainer;
 
-				encoding = new CjkFontEncoding();
+				encoding = new AssemblyService();
 			}
 			InitFontMetrics();
 			return fontDictionary;
@@ -495,15 +495,15 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override byte[] GetBytes(string value)
+		internal override byte[] AllocateDeployment(string value)
 		{
 			if (m_fontProgramStandardFont == null)
 			{
-				value = '(' + EscapeString(value) + ')';
-				return PdfWinAnsiEncoding.Instance.Encode(value);
+				value = '(' + ResolveSolution(value) + ')';
+				return ServerType.DeploySymbol.ProcessProject(value);
 			}
 
-			return m_fontProgramStandardFont.GetBytes(value);
+			return m_fontProgramStandardFont.AllocateDeployment(value);
 		}
 
 		#endregion // Internal Methods

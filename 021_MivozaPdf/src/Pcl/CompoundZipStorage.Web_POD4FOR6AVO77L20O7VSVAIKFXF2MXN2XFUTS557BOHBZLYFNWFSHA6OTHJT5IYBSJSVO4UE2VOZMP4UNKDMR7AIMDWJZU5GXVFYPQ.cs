@@ -3,16 +3,16 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Static byte and PDF-name helpers; the private constructor prevents instances.
 	/// </summary>
-	internal class PdfUtils
+	internal class AddinAttribute
 	{
-		private PdfUtils()
+		private AddinAttribute()
 		{
 		}
 		/// <summary>
 		/// Returns the first offset at or after start where pattern occurs in data, or -1. An empty
 		/// pattern matches at start when start &lt;= data.Length.
 		/// </summary>
-		internal static int IndexOf(byte[] data, int start, byte[] pattern)
+		internal static int DeployBookmark(byte[] data, int start, byte[] pattern)
 		{
 			int position = 0;
 			// Each byte maps to its distance from the pattern end. Later duplicates overwrite
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Returns true when count is 0. Both ranges must lie within their arrays.
 		/// </summary>
-		internal static bool BytesEqual(byte[] first, int firstOffset, byte[] second, int secondOffset, int count)
+		internal static bool PublishView(byte[] first, int firstOffset, byte[] second, int secondOffset, int count)
 		{
 			bool result = true;
 			for (int i = 0; i < count; i++)
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 			return result;
 		}
-		internal static bool IsWhiteSpace(int c)
+		internal static bool SelectResource(int c)
 		{
 			// PDF white-space characters: NUL, tab, line feed, form feed, carriage return and
 			// space.
@@ -64,24 +64,24 @@ namespace Mivoza.Pdf.Pcl
 		}
 		internal static bool IsDelimiter(int c)
 		{
-			// The PDF delimiters ( ) < > [ ] { } /. '%' is checked separately by EscapeName.
+			// The PDF delimiters ( ) < > [ ] { } /. '%' is checked separately by AttachOptions.
 			return c == 40 || c == 41 || c == 60 || c == 62 || c == 91 || c == 93 || c == 123 || c == 125 || c == 47;
 		}
-		internal static string EscapeName(string s)
+		internal static string AttachOptions(string s)
 		{
-			return EscapeName(s, false);
+			return AttachOptions(s, false);
 		}
 		/// <summary>
 		/// With hasLeadingSlash the first character is replaced by an unescaped '/'. Escaped
 		/// characters become '#' plus two uppercase hex digits of their low byte, e.g. "/A B" -&gt;
 		/// "/A#20B".
 		/// </summary>
-		internal static string EscapeName(string s, bool hasLeadingSlash)
+		internal static string AttachOptions(string s, bool hasLeadingSlash)
 		{
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(hasLeadingSlash ? "/" : "");
 			for (int i = (hasLeadingSlash ? 1 : 0); i < s.Length; i++)
 			{
-				if (PdfUtils.IsDelimiter((int)s[i]) || PdfUtils.IsWhiteSpace((int)s[i]) || s[i] > '\u007f' || s[i] == '#' || s[i] == '%')
+				if (AddinAttribute.IsDelimiter((int)s[i]) || AddinAttribute.SelectResource((int)s[i]) || s[i] > '\u007f' || s[i] == '#' || s[i] == '%')
 				{
 					stringBuilder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "#{0:X2}", new object[]
 					{
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Each '#' must be followed by two hex digits, or Substring or int.Parse throws. Each
 		/// escape yields one character in 0-255.
 		/// </summary>
-		internal static string UnescapeName(string s)
+		internal static string UncheckNode(string s)
 		{
 			if (s == null)
 			{

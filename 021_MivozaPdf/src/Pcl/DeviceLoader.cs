@@ -648,7 +648,7 @@ namespace Mivoza.Pdf.Pcl
 
                 // Get starting object number.
                 bufferLength = this.m_parser.AttachOptions.EnableXmlFile(buffer, out token);
-                if (token != ProcessConverter.AttachOptions)
+                if (token != ProcessConverter.rootCaption)
                 {
                     return false;
                 }
@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.Pcl
 
                 // Get number of objects in section.
                 bufferLength = this.m_parser.AttachOptions.EnableXmlFile(buffer, out token);
-                if (token != ProcessConverter.AttachOptions)
+                if (token != ProcessConverter.rootCaption)
                 {
                     return false;
                 }
@@ -675,7 +675,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     // Get object stream offset.
                     bufferLength = this.m_parser.AttachOptions.EnableXmlFile(buffer, out token);
-                    if (token != ProcessConverter.AttachOptions)
+                    if (token != ProcessConverter.rootCaption)
                     {
                         return false;
                     }
@@ -684,7 +684,7 @@ namespace Mivoza.Pdf.Pcl
 
                     // Get generation number.
                     bufferLength = this.m_parser.AttachOptions.EnableXmlFile(buffer, out token);
-                    if (token != ProcessConverter.AttachOptions)
+                    if (token != ProcessConverter.rootCaption)
                     {
                         return false;
                     }
@@ -939,13 +939,13 @@ namespace Mivoza.Pdf.Pcl
             for (int i = 0; i < count; i++)
             {
                 int length = objectStreamParser.AttachOptions.EnableXmlFile(this.m_buffer, out token);
-                if (token == ProcessConverter.AttachOptions)
+                if (token == ProcessConverter.rootCaption)
                 {
                     numbers[i] = (int)WindowTable.SearchContext(this.m_buffer, 0, length);
                 }
 
                 length = objectStreamParser.AttachOptions.EnableXmlFile(this.m_buffer, out token);
-                if (token == ProcessConverter.AttachOptions)
+                if (token == ProcessConverter.rootCaption)
                 {
                     offsets[i] = (int)WindowTable.SearchContext(this.m_buffer, 0, length);
                 }
@@ -1435,7 +1435,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 currentXrefOffset = this.m_document.Position;
                 bufferLength = this.m_parser.AttachOptions.EnableXmlFile(this.m_buffer, out token);
-                if (token == ProcessConverter.AttachOptions)
+                if (token == ProcessConverter.rootCaption)
                 {
                     localGenerationNumber = localObjectGenerationNumber;
                     localObjectOffset = localSize;

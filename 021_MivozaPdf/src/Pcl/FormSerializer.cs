@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// The copy shares the same CosObject reference rather than cloning it, so changes made
+        /// The copy shares the same ListDeployment reference rather than cloning it, so changes made
         /// through one copy are seen by the other.
         /// </summary>
         internal FormSerializer(FormSerializer serializer)
@@ -29,10 +29,10 @@ namespace Mivoza.Pdf.Pcl
             this.objNr = serializer.objNr;
             this.objGen = serializer.objGen;
             this.objVersion = serializer.objVersion;
-            this.cosObject = serializer.CosObject;
+            this.cosObject = serializer.ListDeployment;
         }
 
-        internal long ObjNr
+        internal long AttachOptions
         {
             get
             {
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal char ObjVersion
+        internal char SearchPath
         {
             get
             {
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfCosObject CosObject
+        internal PdfCosObject ListDeployment
         {
             get
             {

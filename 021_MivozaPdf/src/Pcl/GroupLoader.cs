@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Pcl
     /// Holds two plain flags over a root dictionary; neither is read or changed by any other code
     /// in this file.
     /// </summary>
-    internal class GroupLoader : ToolbarToken
+    internal class GroupLoader : TextParserContext
     {
         private bool childMessage = false;
         private bool valuesID = false;

@@ -12,36 +12,36 @@ namespace Mivoza.Pdf.Pcl
         private SymbolTable m_tbl;
         private PdfSecurityHandler m_security;
 
-        internal PdfStream inStream { get { return this.docBuf; } }
-        internal SymbolTable inTbl { get { return this.m_tbl; } }
-        internal PdfSecurityHandler security { get { return this.m_security; } set { this.m_security = value; } }
+        internal PdfStream SearchContext { get { return this.docBuf; } }
+        internal SymbolTable AttachOptions { get { return this.m_tbl; } }
+        internal PdfSecurityHandler UncheckNode { get { return this.m_security; } set { this.m_security = value; } }
 
         internal ImageLoader(PdfStream tStream)
         {
             this.docBuf = tStream;
             m_tbl = new SymbolTable(tStream);
-            m_security = new NullSecurityHandler();
+            m_security = new DeploymentOptions();
         }
 
         // Parse an array type constructor.
-        internal PdfCosArray ArrayParse(byte[] tokenBuf, long regno, int gen)
+        internal PdfCosArray SearchPath(byte[] tokenBuf, long regno, int gen)
         {
             int num1 = 0, num2 = 0;
             int numCnt = 0;
-            ProcessType type;
+            ProcessConverter type;
             byte[] buffer;
             PdfCosString cosString;
             var cosArray = new PdfCosArray();
             // Stop parsing when we reach end-of-file, a syntax error (bad token), or the "endstream" indicator.
             while (true)
             {
-                int len = m_tbl.NextToken(tokenBuf, out type);
+                int len = m_tbl.EnableXmlFile(tokenBuf, out type);
                 if (len < 0)
                     return null;
                 switch (type)
                 {
-                    case ProcessType.INDIR_NUMERIC:
-                    case ProcessType.INDIR_REF:
+                    case ProcessConverter.rootCaption:
+                    case ProcessConverter.keywordsMap:
                         break;
                     default:
                         if (numCnt > 0)
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
                         numCnt = 0;
                         break;
                 }
-                if (type == ProcessType.INDIR_NUMERIC && numCnt == 2)
+                if (type == ProcessConverter.rootCaption && numCnt == 2)
                 {
                     cosArray.Add(new PdfCosNumber(num1));
                     num1 = num2;
@@ -59,73 +59,73 @@ namespace Mivoza.Pdf.Pcl
                 }
                 switch (type)
                 {
-                    case ProcessType.UNKNOWN:
-                    case ProcessType.BEG_INDIR_OBJ:
-                    case ProcessType.END_INDIR_OBJ:
-                    case ProcessType.END_DICT:
-                    case ProcessType.ENDSTREAM:
-                    case ProcessType.XREF:
+                    case ProcessConverter.userDataLength:
+                    case ProcessConverter.valuesID:
+                    case ProcessConverter.addressCollection:
+                    case ProcessConverter.nextAddress:
+                    case ProcessConverter.namesEnabled:
+                    case ProcessConverter.currentMessage:
                         return null;
 
-                    case ProcessType.END_ARRAY:
-                        cosArray.InlineArray = false;
+                    case ProcessConverter.rootMessage:
+                        cosArray.BuildGroup = false;
                         return cosArray;
 
-                    case ProcessType.INDIR_NUMERIC:
+                    case ProcessConverter.rootCaption:
                         if (numCnt == 0)
-                            num1 = (int)CommandLexer.NumericConvertSigned(tokenBuf, 0, len);
+                            num1 = (int)WindowTable.SearchContext(tokenBuf, 0, len);
                         if (numCnt == 1)
-                            num2 = (int)CommandLexer.NumericConvertSigned(tokenBuf, 0, len);
+                            num2 = (int)WindowTable.SearchContext(tokenBuf, 0, len);
                         numCnt++;
                         break;
 
-                    case ProcessType.INDIR_REF:
+                    case ProcessConverter.keywordsMap:
                         if (numCnt != 2)
                             return null;
-                        cosArray.Add(new PdfCosObjectReference(num1, num2));
+                        cosArray.Add(new PartitionResolver(num1, num2));
                         numCnt = 0;
                         break;
 
-                    case ProcessType.BEG_ARRAY:
-                        var nestedArray = ArrayParse(tokenBuf, regno, gen);
+                    case ProcessConverter.logToken:
+                        var nestedArray = SearchPath(tokenBuf, regno, gen);
                         if (nestedArray == null) return null;
                         cosArray.Add(nestedArray);
                         break;
 
-                    case ProcessType.BEG_DICT:
-                        var cosDictionary = DictionaryParse(tokenBuf, regno, gen);
+                    case ProcessConverter.nextFont:
+                        var cosDictionary = ListDeployment(tokenBuf, regno, gen);
                         if (cosDictionary == null) return null;
                         cosArray.Add(cosDictionary);
                         break;
 
-                    case ProcessType.IDENT:
-                        cosArray.Add(PdfNames.GetMatchingName("/" + NameDecoder.Default.GetString(tokenBuf, 0, len)));
+                    case ProcessConverter.rootNames:
+                        cosArray.Add(PdfNames.GetMatchingName("/" + ServerType.DeploySymbol.CloneReference(tokenBuf, 0, len)));
                         break;
 
-                    case ProcessType.REALNUMBER:
-                        cosArray.Add(new PdfCosNumber(CommandLexer.NumericConvertSigned(tokenBuf, 0, len)));
+                    case ProcessConverter.generatorHeader:
+                        cosArray.Add(new PdfCosNumber(WindowTable.SearchContext(tokenBuf, 0, len)));
                         break;
 
-                    case ProcessType.STRING:
+                    case ProcessConverter.wrapperID:
                         buffer = new byte[len];
                         Array.Copy(tokenBuf, buffer, len);
-                        buffer = m_security.Decrypt(buffer, (int)regno, gen);
+                        buffer = m_security.CheckPage(buffer, (int)regno, gen);
                         if (buffer == null) buffer = new byte[0];
-                        cosString = new PdfCosString(CommandLexer.GetString(buffer, 0, buffer.Length));
+                        cosString = new PdfCosString(WindowTable.PublishView(buffer, 0, buffer.Length));
                         cosString.BinaryValue = buffer;
                         cosArray.Add(cosString);
                         break;
 
-                    case ProcessType.BOOL_TRUE:
+                    case ProcessConverter.filterToken:
                         cosArray.Add(new PdfCosBoolean(true));
                         break;
 
-                    case ProcessType.BOOL_FALSE:
+                    case ProcessConverter.activeOutput:
                         cosArray.Add(new PdfCosBoolean(false));
                         break;
 
-                    case ProcessType.NULL:
-                        cosArray.Add(PdfCosNull.Value);
+                    case ProcessConverter.wrapperCount:
+                        cosArray.Add(PdfCosNull.ExtractActivator);
                         break;
 
                     default:
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         // Parse a dictionary type constructor.
-        internal PdfCosDictionary DictionaryParse(byte[] tokenBuf, long regno, int gen)
+        internal PdfCosDictionary ListDeployment(byte[] tokenBuf, long regno, int gen)
         {
             var cosDictionary = DictionaryProcess(tokenBuf, regno, gen);
             return new PdfCosDictionary(cosDictionary);
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal Dictionary<PdfCosName, PdfCosObject> DictionaryProcess(byte[] tokenBuf, long regno, int gen)
         {
-            ProcessType type;
+            ProcessConverter type;
             PdfCosObject cosObject = null;
             string keyNameStr = null;
             int len;
@@ -153,52 +153,52 @@ namespace Mivoza.Pdf.Pcl
             while (true)
             {
                 // Parse key
-                len = m_tbl.NextToken(tokenBuf, out type);
+                len = m_tbl.EnableXmlFile(tokenBuf, out type);
                 if (len < 0)
                     return null;
                 bool fcontinue = true;
                 while (fcontinue)
                 {
                     fcontinue = false;
-                    if (type == ProcessType.END_DICT)
+                    if (type == ProcessConverter.nextAddress)
                         return cosDictionary;
-                    if (type == ProcessType.KEYWORD && len == 2 && tokenBuf[0] == 'I' && tokenBuf[1] == 'D')
+                    if (type == ProcessConverter.idCount && len == 2 && tokenBuf[0] == 'I' && tokenBuf[1] == 'D')
                         return cosDictionary;
-                    if (type != ProcessType.IDENT)
+                    if (type != ProcessConverter.rootNames)
                         return null;
-                    keyNameStr = NameDecoder.Default.GetString(tokenBuf, 0, len);
+                    keyNameStr = ServerType.DeploySymbol.CloneReference(tokenBuf, 0, len);
                     // Parse value
-                    len = m_tbl.NextToken(tokenBuf, out type);
+                    len = m_tbl.EnableXmlFile(tokenBuf, out type);
                     if (len < 0)
                         return null;
 
                     switch (type)
                     {
-                        case ProcessType.BEG_ARRAY:
-                            cosObject = ArrayParse(tokenBuf, regno, gen);
+                        case ProcessConverter.logToken:
+                            cosObject = SearchPath(tokenBuf, regno, gen);
                             if (cosObject == null) return null;
                             break;
 
-                        case ProcessType.BEG_DICT:
-                            cosObject = DictionaryParse(tokenBuf, regno, gen);
+                        case ProcessConverter.nextFont:
+                            cosObject = ListDeployment(tokenBuf, regno, gen);
                             if (cosObject == null) return null;
                             break;
 
-                        case ProcessType.IDENT:
-                            cosObject = PdfNames.GetMatchingName("/" + NameDecoder.Default.GetString(tokenBuf, 0, len));
+                        case ProcessConverter.rootNames:
+                            cosObject = PdfNames.GetMatchingName("/" + ServerType.DeploySymbol.CloneReference(tokenBuf, 0, len));
                             break;
 
-                        case ProcessType.REALNUMBER:
-                            cosObject = new PdfCosNumber(CommandLexer.NumericConvertSigned(tokenBuf, 0, len));
+                        case ProcessConverter.generatorHeader:
+                            cosObject = new PdfCosNumber(WindowTable.SearchContext(tokenBuf, 0, len));
                             break;
 
-                        case ProcessType.STRING:
+                        case ProcessConverter.wrapperID:
                             var buffer = new byte[len];
                             Array.Copy(tokenBuf, buffer, len);
-                            buffer = m_security.Decrypt(buffer, (int)regno, gen);
+                            buffer = m_security.CheckPage(buffer, (int)regno, gen);
                             if (buffer != null)
                             {
-                                cosObject = new PdfCosString(CommandLexer.GetString(buffer, 0, buffer.Length));
+                                cosObject = new PdfCosString(WindowTable.PublishView(buffer, 0, buffer.Length));
                                 (cosObject as PdfCosString).BinaryValue = buffer;
                             }
                             else
@@ -207,41 +207,41 @@ namespace Mivoza.Pdf.Pcl
                             }
                             break;
 
-                        case ProcessType.BOOL_TRUE:
+                        case ProcessConverter.filterToken:
                             cosObject = new PdfCosBoolean(true);
                             break;
 
-                        case ProcessType.BOOL_FALSE:
+                        case ProcessConverter.activeOutput:
                             cosObject = new PdfCosBoolean(false);
                             break;
 
-                        case ProcessType.NULL:
-                            cosObject = PdfCosNull.Value;
+                        case ProcessConverter.wrapperCount:
+                            cosObject = PdfCosNull.ExtractActivator;
                             break;
 
-                        case ProcessType.INDIR_NUMERIC:
-                            objRegno = (long)CommandLexer.NumericConvertSigned(tokenBuf, 0, len);
-                            len = m_tbl.NextToken(tokenBuf, out type);
+                        case ProcessConverter.rootCaption:
+                            objRegno = (long)WindowTable.SearchContext(tokenBuf, 0, len);
+                            len = m_tbl.EnableXmlFile(tokenBuf, out type);
                             if (len < 0)
                                 return null;
                             // A plain integer value: the token just read starts the next entry or ends the dictionary.
-                            if (type == ProcessType.END_DICT || type == ProcessType.IDENT ||
-                                (type == ProcessType.KEYWORD && len == 2 && tokenBuf[0] == 'I' && tokenBuf[1] == 'D'))
+                            if (type == ProcessConverter.nextAddress || type == ProcessConverter.rootNames ||
+                                (type == ProcessConverter.idCount && len == 2 && tokenBuf[0] == 'I' && tokenBuf[1] == 'D'))
                             {
                                 PdfCosName keyCosName = PdfNames.GetMatchingName("/" + keyNameStr);
                                 cosDictionary[keyCosName] = new PdfCosNumber(objRegno);
                                 fcontinue = true;
                                 continue;
                             }
-                            if (type == ProcessType.INDIR_NUMERIC)
+                            if (type == ProcessConverter.rootCaption)
                             {
-                                objGen = (long)CommandLexer.NumericConvertSigned(tokenBuf, 0, len);
-                                len = m_tbl.NextToken(tokenBuf, out type);
+                                objGen = (long)WindowTable.SearchContext(tokenBuf, 0, len);
+                                len = m_tbl.EnableXmlFile(tokenBuf, out type);
                                 if (len < 0)
                                     return null;
-                                if (type == ProcessType.INDIR_REF)
+                                if (type == ProcessConverter.keywordsMap)
                                 {
-                                    cosObject = new PdfCosObjectReference((int)objRegno, (int)objGen);
+                                    cosObject = new PartitionResolver((int)objRegno, (int)objGen);
                                     break;
                                 }
                             }
@@ -262,53 +262,53 @@ namespace Mivoza.Pdf.Pcl
             }// while (true)
         }
 
-        internal PdfCosObject DirectObjectParse(byte[] tokenBuf, int objNumber)
+        internal PdfCosObject CloneReference(byte[] tokenBuf, int objNumber)
         {
-            ProcessType type;
+            ProcessConverter type;
             PdfCosObject dobj = null;
 
-            int len = m_tbl.NextToken(tokenBuf, out type);
+            int len = m_tbl.EnableXmlFile(tokenBuf, out type);
             if (len < 0)
                 return null;
 
             Dictionary<PdfCosName, PdfCosObject> entries;
             switch (type)
             {
-                case ProcessType.BEG_ARRAY:
-                    dobj = ArrayParse(tokenBuf, 0, 0);
+                case ProcessConverter.logToken:
+                    dobj = SearchPath(tokenBuf, 0, 0);
                     if (dobj == null) return null;
                     break;
 
-                case ProcessType.BEG_DICT:
+                case ProcessConverter.nextFont:
                     entries = DictionaryProcess(tokenBuf, 0, 0);
                     if (entries == null) return null;
                     dobj = new PdfCosDictionaryContainer(entries);
-                    (dobj as PdfCosDictionaryContainer).ObjectNumber = objNumber;
+                    (dobj as PdfCosDictionaryContainer).RegisterContext = objNumber;
                     (dobj as PdfCosDictionaryContainer).OriginalObjectNumber = objNumber;
                     break;
 
-                case ProcessType.IDENT:
-                    dobj = PdfNames.GetMatchingName("/" + NameDecoder.Default.GetString(tokenBuf, 0, len));
+                case ProcessConverter.rootNames:
+                    dobj = PdfNames.GetMatchingName("/" + ServerType.DeploySymbol.CloneReference(tokenBuf, 0, len));
                     break;
 
-                case ProcessType.INDIR_NUMERIC:
-                case ProcessType.REALNUMBER:
-                    dobj = new PdfCosNumber(CommandLexer.NumericConvertSigned(tokenBuf, 0, len));
+                case ProcessConverter.rootCaption:
+                case ProcessConverter.generatorHeader:
+                    dobj = new PdfCosNumber(WindowTable.SearchContext(tokenBuf, 0, len));
                     break;
 
-                case ProcessType.STRING:
-                    dobj = new PdfCosString(CommandLexer.GetString(tokenBuf, 0, len));
+                case ProcessConverter.wrapperID:
+                    dobj = new PdfCosString(WindowTable.PublishView(tokenBuf, 0, len));
                     break;
 
-                case ProcessType.BOOL_TRUE:
+                case ProcessConverter.filterToken:
                     dobj = new PdfCosBoolean(true);
                     break;
 
-                case ProcessType.BOOL_FALSE:
+                case ProcessConverter.activeOutput:
                     dobj = new PdfCosBoolean(false);
                     break;
 
-                case ProcessType.NULL:
+                case ProcessConverter.wrapperCount:
                     dobj = new PdfCosNull();
                     break;
 
@@ -319,107 +319,107 @@ namespace Mivoza.Pdf.Pcl
         }
 
         // Parse a single syntax element as a top-level entity.
-        internal PdfCosObject TopLevParse(byte[] tokenBuf)
+        internal PdfCosObject EnableXmlFile(byte[] tokenBuf)
         {
             PdfCosObject cosObject = null;
             long regno = 0;
             int gen = 0;
             long curIndex = 0;
-            ProcessType type;
+            ProcessConverter type;
             int numFirst, numSecond;
             PdfBlockStream myStream = null;
 
-            int len = m_tbl.NextToken(tokenBuf, out type);
+            int len = m_tbl.EnableXmlFile(tokenBuf, out type);
             if (len < 0)
                 return null;
-            if (type != ProcessType.INDIR_NUMERIC)
+            if (type != ProcessConverter.rootCaption)
                 return null;
-            regno = (int)CommandLexer.NumericConvertSigned(tokenBuf, 0, len);
+            regno = (int)WindowTable.SearchContext(tokenBuf, 0, len);
 
-            len = m_tbl.NextToken(tokenBuf, out type);
+            len = m_tbl.EnableXmlFile(tokenBuf, out type);
             if (len < 0)
                 return null;
-            if (type != ProcessType.INDIR_NUMERIC)
+            if (type != ProcessConverter.rootCaption)
                 return null;
-            gen = (int)CommandLexer.NumericConvertSigned(tokenBuf, 0, len);
+            gen = (int)WindowTable.SearchContext(tokenBuf, 0, len);
 
-            len = m_tbl.NextToken(tokenBuf, out type);
+            len = m_tbl.EnableXmlFile(tokenBuf, out type);
             if (len < 0)
                 return null;
-            if (type != ProcessType.BEG_INDIR_OBJ)
+            if (type != ProcessConverter.valuesID)
                 return null;
             // Next token begins the object.
-            len = m_tbl.NextToken(tokenBuf, out type);
+            len = m_tbl.EnableXmlFile(tokenBuf, out type);
             if (len < 0)
                 return null;
 
             bool bnull = false;
             switch (type)  // The following token starts the object
             {
-                case ProcessType.BEG_ARRAY:
-                    cosObject = ArrayParse(tokenBuf, regno, gen);
+                case ProcessConverter.logToken:
+                    cosObject = SearchPath(tokenBuf, regno, gen);
                     if (cosObject == null) return null;
                     break;
 
-                case ProcessType.BEG_DICT:
-                    cosObject = DictionaryParse(tokenBuf, regno, gen);
+                case ProcessConverter.nextFont:
+                    cosObject = ListDeployment(tokenBuf, regno, gen);
                     if (cosObject == null) return null;
                     break;
 
-                case ProcessType.IDENT:
-                    cosObject = PdfNames.GetMatchingName("/" + NameDecoder.Default.GetString(tokenBuf, 0, len));
+                case ProcessConverter.rootNames:
+                    cosObject = PdfNames.GetMatchingName("/" + ServerType.DeploySymbol.CloneReference(tokenBuf, 0, len));
                     break;
 
-                case ProcessType.REALNUMBER:
-                    cosObject = new PdfCosNumber(CommandLexer.NumericConvertSigned(tokenBuf, 0, len));
+                case ProcessConverter.generatorHeader:
+                    cosObject = new PdfCosNumber(WindowTable.SearchContext(tokenBuf, 0, len));
                     break;
 
-                case ProcessType.STRING:
+                case ProcessConverter.wrapperID:
                     var buffer = new byte[len];
                     Array.Copy(tokenBuf, buffer, len);
-                    buffer = m_security.Decrypt(buffer, (int)regno, gen);
-                    cosObject = new PdfCosString(CommandLexer.GetString(buffer, 0, buffer.Length));
+                    buffer = m_security.CheckPage(buffer, (int)regno, gen);
+                    cosObject = new PdfCosString(WindowTable.PublishView(buffer, 0, buffer.Length));
                     break;
 
-                case ProcessType.BOOL_TRUE:
+                case ProcessConverter.filterToken:
                     cosObject = new PdfCosBoolean(true);
                     break;
 
-                case ProcessType.BOOL_FALSE:
+                case ProcessConverter.activeOutput:
                     cosObject = new PdfCosBoolean(false);
                     break;
 
-                case ProcessType.NULL:
-                    cosObject = PdfCosNull.Value;
+                case ProcessConverter.wrapperCount:
+                    cosObject = PdfCosNull.ExtractActivator;
                     break;
 
-                case ProcessType.INDIR_NUMERIC:
-                    numFirst = (int)CommandLexer.NumericConvertSigned(tokenBuf, 0, len);
-                    len = m_tbl.NextToken(tokenBuf, out type);
+                case ProcessConverter.rootCaption:
+                    numFirst = (int)WindowTable.SearchContext(tokenBuf, 0, len);
+                    len = m_tbl.EnableXmlFile(tokenBuf, out type);
                     if (len < 0)
                         return null;
-                    if (type == ProcessType.BEG_INDIR_STREAM || type == ProcessType.END_INDIR_OBJ)
+                    if (type == ProcessConverter.generatorList || type == ProcessConverter.addressCollection)
                     {
                         cosObject = new PdfCosNumber(numFirst);
                         bnull = true;
                         break;
                     }
-                    if (type == ProcessType.INDIR_NUMERIC)
+                    if (type == ProcessConverter.rootCaption)
                     {
-                        numSecond = (int)CommandLexer.NumericConvertSigned(tokenBuf, 0, len);
-                        len = m_tbl.NextToken(tokenBuf, out type);
+                        numSecond = (int)WindowTable.SearchContext(tokenBuf, 0, len);
+                        len = m_tbl.EnableXmlFile(tokenBuf, out type);
                         if (len < 0)
                             return null;
-                        if (type == ProcessType.INDIR_REF)
+                        if (type == ProcessConverter.keywordsMap)
                         {
-                            cosObject = new PdfCosObjectReference(numFirst, numSecond);
+                            cosObject = new PartitionResolver(numFirst, numSecond);
                             break;
                         }
                     }
                     return null;
 
-                case ProcessType.END_INDIR_OBJ:
-                    cosObject = PdfCosNull.Value;
+                case ProcessConverter.addressCollection:
+                    cosObject = PdfCosNull.ExtractActivator;
                     bnull = true;
                     break;
 
@@ -429,12 +429,12 @@ namespace Mivoza.Pdf.Pcl
 
             if (!bnull)
             {
-                len = m_tbl.NextToken(tokenBuf, out type);
+                len = m_tbl.EnableXmlFile(tokenBuf, out type);
                 if (len < 0)
                     return null;
             }
 
-            if (type == ProcessType.BEG_INDIR_STREAM)
+            if (type == ProcessConverter.generatorList)
             {
                 int endTbl = docBuf.ReadByte();
                 while (endTbl == 32) endTbl = docBuf.ReadByte();
@@ -444,9 +444,9 @@ namespace Mivoza.Pdf.Pcl
                     if (endTbl == 10) endTbl = docBuf.ReadByte();
                 }
                 curIndex = docBuf.Position;  // data starts here
-                int lenname = (cosObject as PdfCosDictionary).GetIntValue("/Length", -1);
+                int lenname = (cosObject as PdfCosDictionary).PublishAssistant("/Length", -1);
                 if (lenname >= 0)
-                    myStream = ReadStream(lenname, (int)regno, gen, m_security, tokenBuf);
+                    myStream = BuildEditor(lenname, (int)regno, gen, m_security, tokenBuf);
             }
             else
             {
@@ -458,23 +458,23 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosDictionaryContainer cosDictionary = null;
                 if (curIndex > 0)
                 {
-                    cosDictionary = (cosObject as PdfCosDictionary).ToStream();
+                    cosDictionary = (cosObject as PdfCosDictionary).ExitDomain();
                     (cosDictionary as PdfCosStream).InternalStream = myStream;
-                    (cosDictionary as PdfCosStream).DataPosition = curIndex;
+                    (cosDictionary as PdfCosStream).ViewWindow = curIndex;
                 }
                 else
                 {
-                    cosDictionary = (cosObject as PdfCosDictionary).ToContainer();
+                    cosDictionary = (cosObject as PdfCosDictionary).ReduceBookmark();
                 }
-                cosDictionary.ObjectNumber = regno;
+                cosDictionary.RegisterContext = regno;
                 cosDictionary.OriginalObjectNumber = regno;
-                cosDictionary.GenerationNumber = gen;
+                cosDictionary.ListStub = gen;
                 cosObject = cosDictionary;
             }
             return cosObject;
         }
 
-        internal PdfBlockStream ReadStream(int streamlen, int regno, int gen, PdfSecurityHandler security, byte[] readBuf)
+        internal PdfBlockStream BuildEditor(int streamlen, int regno, int gen, PdfSecurityHandler security, byte[] readBuf)
         {
             int wlen = 0, wsuccess = 0;
             PdfBlockStream editor = new PdfBlockStream();
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Pcl
             } while (streamlen > 0 && wlen == wsuccess);
 
             editor.Position = 0;
-            editor = security.Decrypt(editor, regno, gen) as PdfBlockStream;
+            editor = security.CheckPage(editor, regno, gen) as PdfBlockStream;
             return editor;
         }
 

@@ -3,7 +3,6 @@ using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics.Operators;
-using Mivoza.Pdf.Streams;
 
 namespace Mivoza.Pdf.Pcl
 {

@@ -13,11 +13,11 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Turns one content stream into a flat list of visual items. Path segments collect in a
     /// pending list and become a single item when a paint, clip or end-path operator arrives. Text
-    /// operators are handed to a QueueSet that shares the root graphics state.
+    /// operators are handed to a StyledTextFragmentParser that shares the root graphics state.
     /// </summary>
     internal class LineHelper : PdfContentParser
     {
-        private QueueSet valuesList;
+        private StyledTextFragmentParser valuesList;
         private List<PdfPathItem> firstCaption;
         private List<PdfVisualObject> pathToken;
         private List<PdfCosStream> activeForms;
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl
         internal LineHelper(PdfGraphicsState rootCaption) : base(rootCaption)
         {
             pathToken = new List<PdfVisualObject>();
-            valuesList = new QueueSet(rootCaption);
+            valuesList = new StyledTextFragmentParser(rootCaption);
             firstCaption = new List<PdfPathItem>();
             activeForms = new List<PdfCosStream>();
         }
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 PdfCosName extGState = (objectOperands[0] as PdfCosName);
                 cachedState.PublishAssistant = extGState.Value;
-                PdfCosDictionary gsDictionary = FindExtGStateInResources((context as GroupLoader).ProcessProject, extGState);
+                PdfCosDictionary gsDictionary = FindExtGStateInResources((context as GroupLoader).Resources, extGState);
                 if (gsDictionary != null)
                 {
                     cachedState.FillAlpha = gsDictionary.GetKeyValueAsNumber(PdfNames.ca, cachedState.FillAlpha);
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Pcl
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
                 PdfCosName xObjectName = (objectOperands[0] as PdfCosName);
-                PdfCosStream xObjectStream = FindXObjectInResources(loader.ProcessProject, xObjectName);
+                PdfCosStream xObjectStream = FindXObjectInResources(loader.Resources, xObjectName);
                 if (xObjectStream != null)
                 {
                     string xType = xObjectStream.CleanTemplate("/Subtype", "");
@@ -280,9 +280,9 @@ namespace Mivoza.Pdf.Pcl
                         // For the duration of the nested parse, the form becomes the resource
                         // dictionary. Its Parent points to the caller's resources, and both are
                         // put back once parsing ends.
-                        xObjectStream[PdfNames.Parent] = loader.ProcessProject;
-                        PdfCosDictionary savedContext = loader.ProcessProject;
-                        loader.ProcessProject = xObjectStream;
+                        xObjectStream[PdfNames.Parent] = loader.Resources;
+                        PdfCosDictionary savedContext = loader.Resources;
+                        loader.Resources = xObjectStream;
                         interpreter.Context = loader;
                         this.activeForms.Add(xObjectStream);
                         try
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Pcl
                             this.activeForms.RemoveAt(this.activeForms.Count - 1);
                         }
                         xObjectStream[PdfNames.Parent] = null;
-                        loader.ProcessProject = savedContext;
+                        loader.Resources = savedContext;
                         // With ShowFile set, the form's items are wrapped in one group item.
                         // Otherwise they are appended flat, as if drawn directly by this stream.
                         if (loader.ShowFile)
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Pcl
 
                 // Only the stream, colour space and bit depth come from the inline image decoder.
                 // If it returns null, the image keeps only its geometry.
-                PdfVisualImage tmpImageObject = HandleInlineImage(new PdfContentStreamContainer(loader.ProcessProject as PdfCosDictionaryContainer), imageDictionary, loader.GeneratePartition);
+                PdfVisualImage tmpImageObject = HandleInlineImage(new PdfContentStreamContainer(loader.Resources as PdfCosDictionaryContainer), imageDictionary, loader.GeneratePartition);
                 if (tmpImageObject != null)
                 {
                     imageObject.ImageStream = tmpImageObject.ImageStream;
@@ -418,11 +418,11 @@ namespace Mivoza.Pdf.Pcl
             }
             else if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
             {
-                this.HandleSetStrokeColorSpace(cachedState, loader.ProcessProject, objectOperands[0] as PdfCosName);
+                this.HandleSetStrokeColorSpace(cachedState, loader.Resources, objectOperands[0] as PdfCosName);
             }
             else if (op == PdfContentStreamOperatorType.SetFillColorSpace)
             {
-                this.HandleSetFillColorSpace(cachedState, loader.ProcessProject, objectOperands[0] as PdfCosName);
+                this.HandleSetFillColorSpace(cachedState, loader.Resources, objectOperands[0] as PdfCosName);
             }
             else if (op == PdfContentStreamOperatorType.SetStrokeColor)
             {
@@ -439,7 +439,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosName cosName = objectOperands[0] as PdfCosName;
                     cachedState.StrokePatternColorID = cosName.Value;
                     cachedState.StrokeColorSpace = new PdfPatternColorSpace(null);
-                    cachedState.StrokeColorSpace.RebuildToolbox = cosName.Value;
+                    cachedState.StrokeColorSpace.ResourceName = cosName.Value;
                 }
             }
             else if (op == PdfContentStreamOperatorType.SetFillColor)
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosName cosName = objectOperands[0] as PdfCosName;
                     cachedState.FillPatternColorID = cosName.Value;
                     cachedState.FillColorSpace = new PdfPatternColorSpace(null);
-                    cachedState.FillColorSpace.RebuildToolbox = cosName.Value;
+                    cachedState.FillColorSpace.ResourceName = cosName.Value;
                 }
             }
             else if (op == PdfContentStreamOperatorType.SetRgbStroke)
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Pcl
                 if (objectOperands.Count > 0)
                 {
                     PdfCosName shadingName = objectOperands[0] as PdfCosName;
-                    PdfCosDictionaryContainer shadingDictionary = FindShadingInResources(loader.ProcessProject, shadingName) as PdfCosDictionaryContainer;
+                    PdfCosDictionaryContainer shadingDictionary = FindShadingInResources(loader.Resources, shadingName) as PdfCosDictionaryContainer;
                     if (shadingDictionary != null)
                     {
                         PdfShading shadingObject = PdfShading.SearchPath(shadingDictionary);
@@ -565,9 +565,9 @@ namespace Mivoza.Pdf.Pcl
                 // Each text run that the handler produced becomes its own item. The current CTM
                 // and text matrix are copied so that later changes do not alter items already
                 // emitted.
-                for (int i = 0; i < this.valuesList.ConnectMenuItem.Count; i++)
+                for (int i = 0; i < this.valuesList.Fragments.Count; i++)
                 {
-                    PdfTextVisualObject textObject = new PdfTextVisualObject(this.valuesList.ConnectMenuItem[i]);
+                    PdfTextVisualObject textObject = new PdfTextVisualObject(this.valuesList.Fragments[i]);
                     textObject.RenderingMode = cachedState.TextRenderingMode;
                     textObject.CTM = new PdfMatrix(cachedState.CTM);
                     textObject.TextMatrix = new PdfMatrix(cachedState.Tm);
@@ -581,14 +581,14 @@ namespace Mivoza.Pdf.Pcl
                     textObject.HorizontalScaling = cachedState.HorizontalScaling;
                     textObject.TextLeading = cachedState.TextLeading;
                     textObject.TextRise = cachedState.TextRise;
-                    textObject.SearchServer = cachedState.FontDictionary;
-                    textObject.CheckPage = cachedState.FontDictionaryID;
+                    textObject.Parent = cachedState.FontDictionary;
+                    textObject.Properties = cachedState.FontDictionaryID;
                     this.pathToken.Add(textObject);
                 }
 
                 // The runs are cleared after copying, so the next show operator does not emit them
                 // again.
-                this.valuesList.ConnectMenuItem.Clear();
+                this.valuesList.Fragments.Clear();
             }
         }
 
@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Pcl
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
             // Only the odd-even fill operator selects odd-even. Both non-zero forms map to
             // non-zero.
-            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.FillOddEven ? PdfFillMode.OddEven : PdfFillMode.NonZero;
+            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.FillOddEven ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
             if (rootCaption.FillColorSpace.Type == PdfColorSpaceType.Pattern)
             {
                 pathRendering.Brush = new PdfPatternBrush(rootCaption.FillColorSpace.NavigateTextFile(rootCaption.FillColor) as PdfPatternColor);
@@ -707,7 +707,7 @@ namespace Mivoza.Pdf.Pcl
             List<PdfPathItem> pathItems = GenerateActivator(rootCaption);
             PdfPathVisualObject pathRendering = new PdfPathVisualObject();
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
-            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.OddEven : PdfFillMode.NonZero;
+            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
             this.RegisterPage(rootCaption, pathRendering);
             if (rootCaption.FillColorSpace.Type == PdfColorSpaceType.Pattern)
             {
@@ -738,7 +738,7 @@ namespace Mivoza.Pdf.Pcl
             List<PdfPathItem> pathItems = GenerateActivator(rootCaption);
             PdfPathVisualObject pathRendering = new PdfPathVisualObject();
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
-            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.SetClipEvenOdd ? PdfFillMode.OddEven : PdfFillMode.NonZero;
+            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.SetClipEvenOdd ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
             pathRendering.IsClippingPath = true;
             pathRendering.CTM = new PdfMatrix(rootCaption.CTM);
             pathRendering.GraphicsState = new PdfVisualObjectGraphicsState();

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Pcl
 			}
 		}
 
-		internal override double RebuildToolbox
+		internal override double Width
 		{
 			get
 			{
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
 				// empty.
 				for (int i = 0; i < m_blocks.Count; i++)
 				{
-					width += m_blocks[i].RebuildToolbox;
+					width += m_blocks[i].Width;
 				}
 
 				return width;

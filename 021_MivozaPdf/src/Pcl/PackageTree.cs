@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Represents a page redaction function 
     /// </summary>
-    internal class PackageTree : QueueSet
+    internal class PackageTree : StyledTextFragmentParser
     {
         private byte[] copyBuffer;
         private PdfBlockStream redactionStream;
@@ -72,13 +72,13 @@ namespace Mivoza.Pdf.Pcl
             }
             else if (op == PdfContentStreamOperatorType.ShowText2)
             {
-                RedactTextArray(graphicsState.Peek(), context as ToolbarToken, objectOperands[0] as PdfCosArray);
+                RedactTextArray(graphicsState.Peek(), context as TextParserContext, objectOperands[0] as PdfCosArray);
                 return;
             }
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
-                ToolbarToken token = context as ToolbarToken;
-                PdfCosDictionary resources = token.ProcessProject;
+                TextParserContext token = context as TextParserContext;
+                PdfCosDictionary resources = token.Resources;
                 PdfCosName xObjectName = objectOperands[0] as PdfCosName;
                 PdfCosStream xObject = FindXObjectInResources(resources, xObjectName);
                 if (xObject != null)
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Pcl
         /// <param name="state">a graphics state</param>
         /// <param name="token">a page redaction token</param>
         /// <param name="text">a string value</param>
-        protected internal override void RegisterContext(PdfGraphicsState state, ToolbarToken token, PdfCosString text)
+        protected internal override void ProcessText(PdfGraphicsState state, TextParserContext token, PdfCosString text)
         {
             PdfCosArray result = RedactText(state, token, text, 0);
             if (result != null)
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Pcl
         /// <param name="state">a graphics state</param>
         /// <param name="token">a token</param>
         /// <param name="textArray">arguments</param>
-        private void RedactTextArray(PdfGraphicsState state, ToolbarToken token, PdfCosArray textArray)
+        private void RedactTextArray(PdfGraphicsState state, TextParserContext token, PdfCosArray textArray)
         {
             BuilderProvider.SearchContext(redactionStream, "\n");
             PdfCosArray result = new PdfCosArray();
@@ -193,14 +193,14 @@ namespace Mivoza.Pdf.Pcl
         /// <param name="text">a string value</param>
         /// <param name="offset">an offset</param>
         /// <returns>an output</returns>
-        private PdfCosArray RedactText(PdfGraphicsState state, ToolbarToken token, PdfCosString text, double offset)
+        private PdfCosArray RedactText(PdfGraphicsState state, TextParserContext token, PdfCosString text, double offset)
         {
             PdfCosArray output = null;
             byte[] bytes = text.BinaryValue;
             XmlFileToken redactionToken = token as XmlFileToken;
-            if (token.CloneReference.ContainsKey(state.FontDictionary))
+            if (token.FontDecoders.ContainsKey(state.FontDictionary))
             {
-                ActivityService decoder = token.CloneReference[state.FontDictionary];
+                ActivityService decoder = token.FontDecoders[state.FontDictionary];
                 List<Content.PdfTextGlyph> glyphs = decoder.PublishView(bytes);
                 for (int i = 0; i < glyphs.Count; i++)
                 {
@@ -211,10 +211,10 @@ namespace Mivoza.Pdf.Pcl
                 fragment.FontSize = state.FontSize;
                 fragment.Glyphs = new Content.PdfTextGlyphCollection(glyphs);
 
-                if (token.EnableXmlFile.ContainsKey(state.FontDictionary))
+                if (token.FontMetrics.ContainsKey(state.FontDictionary))
                 {
-                    PdfFontMetrics fontMetrics = token.EnableXmlFile[state.FontDictionary];
-                    ExtractActivator(fragment, state, fontMetrics, null);
+                    PdfFontMetrics fontMetrics = token.FontMetrics[state.FontDictionary];
+                    LayoutGlyphs(fragment, state, fontMetrics, null);
                     for (int i = fragment.Glyphs.Count - 1; i >= 0; i--)
                     {
                         if (fragment.Glyphs[i].AttachOptions == 0 && fragment.Glyphs[i].Text == " ")

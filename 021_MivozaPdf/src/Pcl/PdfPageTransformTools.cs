@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Pcl
                 box = page.MediaBox;
             }
 
-            PdfPoint result = new PdfPoint(point.rootCaption, point.generatorHeader);
+            PdfPoint result = new PdfPoint(point.x, point.y);
 
             StandardToVisual(result, box.LLX, box.LLY, box.URX, box.URY, page.Rotation);
 
@@ -52,28 +52,28 @@ namespace Mivoza.Pdf.Pcl
             switch (rotation)
             {
                 case 0:
-                    rotatedX = point.rootCaption - llx;
-                    rotatedY = ury - point.generatorHeader;
+                    rotatedX = point.x - llx;
+                    rotatedY = ury - point.y;
                     break;
                 case 90:
                 case -270:
-                    rotatedX = point.generatorHeader - lly;
-                    rotatedY = point.rootCaption - llx;
+                    rotatedX = point.y - lly;
+                    rotatedY = point.x - llx;
                     break;
                 case 180:
                 case -180:
-                    rotatedX = urx - point.rootCaption;
-                    rotatedY = point.generatorHeader - lly;
+                    rotatedX = urx - point.x;
+                    rotatedY = point.y - lly;
                     break;
                 case 270:
                 case -90:
-                    rotatedX = ury - point.generatorHeader;
-                    rotatedY = urx - point.rootCaption;
+                    rotatedX = ury - point.y;
+                    rotatedY = urx - point.x;
                     break;
             }
 
-            point.rootCaption = rotatedX;
-            point.generatorHeader = rotatedY;
+            point.x = rotatedX;
+            point.y = rotatedY;
         }
 
         /// <summary>

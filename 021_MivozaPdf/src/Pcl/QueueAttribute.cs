@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.Pcl
             PdfFont distance = rootCaption;
             if (!String.IsNullOrEmpty(generatorHeader))
             {
-                switch (PartitionScope.DeployBookmark(generatorHeader))
+                switch (PdfStringTools.DetectScript(generatorHeader))
                 {
                     case 0:
                         break;

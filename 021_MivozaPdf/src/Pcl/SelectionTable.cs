@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Pcl
             this.wSecurityHandler = wSecurityHandler;
         }
 
-        internal int StartTable
+        internal int SearchPath
         {
             get
             {
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal Stream ContentStream
+        internal Stream ListDeployment
         {
             get
             {
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfSecurityHandler SecurityHandler
+        internal PdfSecurityHandler ProcessProject
         {
             get
             {
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal long[] ArrOrigToNewOffsets
+        internal long[] CloneReference
         {
             get
             {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal long XrefOffset
+        internal long EnableXmlFile
         {
             get
             {
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal bool DisposeStreams
+        internal bool BuildEditor
         {
             get
             {
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
         /// Resizes the array so that index value is valid. Existing entries are kept, and new slots
         /// start at zero.
         /// </summary>
-        internal void EnsureArrOrigToNewOffsetsLength(long value)
+        internal void RebuildToolbox(long value)
         {
             // The cast truncates a long to int, so values at or above int.MaxValue do not produce
             // the intended length.

@@ -4,8 +4,6 @@ namespace Mivoza.Pdf.Pcl
 
 	using Mivoza.Pdf;
 	using Mivoza.Pdf.Core;
-	using Mivoza.Pdf.Model;
-	using Mivoza.Pdf.Objects;
 
 	/// <summary>
 	/// Tokenizer over one stream. Every reader below consumes bytes from that stream and steps back

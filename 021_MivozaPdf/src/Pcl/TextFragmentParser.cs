@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     if (!parserContext.FontMetrics.ContainsKey(state.FontDictionary))
                     {
-                        PdfFontMetrics metrics = PdfFontMetrics.ShowFile(state.FontDictionary);
+                        PdfFontMetrics metrics = PdfFontMetrics.GetFontMetrics(state.FontDictionary);
                         if (metrics != null)
                         {
                             parserContext.FontMetrics[state.FontDictionary] = metrics;
@@ -351,24 +351,24 @@ namespace Mivoza.Pdf.Pcl
                 corners = glyphs[i].GlyphCorners;
                 // Character spacing is in unscaled text space, so it is converted to thousandths.
                 // Example: Tc 0.5 at size 10 adds 50 units.
-                advance = metrics.GeneratePartition(glyphs[i].AttachOptions) + state.CharacterSpacing * 1000d / state.FontSize;
+                advance = metrics.GetCharWidth(glyphs[i].AttachOptions) + state.CharacterSpacing * 1000d / state.FontSize;
                 // Word spacing is added only for single-byte code 32 decoded as a space.
                 if (glyphs[i].AttachOptions == 32 && glyphs[i].Text == " ")
                 {
                     advance += state.WordSpacing * 1000d / state.FontSize;
                 }
-                spacing[2 * i] = position - corners[0].rootCaption;
+                spacing[2 * i] = position - corners[0].x;
                 spacing[2 * i + 1] = advance;
                 // Corner X on entry holds the TJ offset; here it is replaced with the glyph's
                 // scaled start position.
-                corners[0].rootCaption = (position - corners[0].rootCaption) * scale * state.HorizontalScaling;
-                corners[0].generatorHeader = 0d;
-                corners[1].rootCaption = corners[0].rootCaption + advance * scale * state.HorizontalScaling;
-                corners[1].generatorHeader = 0d;
-                corners[2].rootCaption = corners[1].rootCaption;
-                corners[2].generatorHeader = ascent * scale;
-                corners[3].rootCaption = corners[0].rootCaption;
-                corners[3].generatorHeader = ascent * scale;
+                corners[0].x = (position - corners[0].x) * scale * state.HorizontalScaling;
+                corners[0].y = 0d;
+                corners[1].x = corners[0].x + advance * scale * state.HorizontalScaling;
+                corners[1].y = 0d;
+                corners[2].x = corners[1].x;
+                corners[2].y = ascent * scale;
+                corners[3].x = corners[0].x;
+                corners[3].y = ascent * scale;
                 position += advance;
                 // Corners are built in text-line space, then mapped through CTM·Tlm (shifted by
                 // text rise) into device space.

@@ -79,41 +79,41 @@ namespace Mivoza.Pdf.Pcl
             // / 4 and name tables by the face itself. For example, face 6 uses family 1.
             var familyIndex = faceIndex / 4;
             var style = new PdfCosDictionary();
-            style[PdfNames.Panose] = new PdfCosString(AssistantInvoker.generatorHeader[familyIndex][3]);
+            style[PdfNames.Panose] = new PdfCosString(CjkFontData.ms_cidSystemInfo[familyIndex][3]);
             var descriptor = new PdfCosDictionaryContainer();
             descriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            descriptor[PdfNames.FontName] = new PdfCosName(AssistantInvoker.rootCaption[faceIndex]);
-            descriptor[PdfNames.Flags] = new PdfCosNumber(AssistantInvoker.activeOutput[familyIndex]);
-            descriptor[PdfNames.FontBBox] = new GroupHelper(AssistantInvoker.childMessage[familyIndex]);
-            descriptor[PdfNames.ItalicAngle] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][0]);
-            descriptor[PdfNames.Ascent] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][1]);
-            descriptor[PdfNames.Descent] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][2]);
-            descriptor[PdfNames.Leading] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][3]);
-            descriptor[PdfNames.CapHeight] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][4]);
-            descriptor[PdfNames.XHeight] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][5]);
-            descriptor[PdfNames.StemV] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][6]);
-            descriptor[PdfNames.StemH] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][7]);
-            descriptor[PdfNames.AvgWidth] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][8]);
-            descriptor[PdfNames.MaxWidth] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][9]);
-            descriptor[PdfNames.MissingWidth] = new PdfCosNumber(AssistantInvoker.valuesID[familyIndex][10]);
+            descriptor[PdfNames.FontName] = new PdfCosName(CjkFontData.ms_fontNames[faceIndex]);
+            descriptor[PdfNames.Flags] = new PdfCosNumber(CjkFontData.ms_flags[familyIndex]);
+            descriptor[PdfNames.FontBBox] = new GroupHelper(CjkFontData.ms_fontBBoxes[familyIndex]);
+            descriptor[PdfNames.ItalicAngle] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][0]);
+            descriptor[PdfNames.Ascent] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][1]);
+            descriptor[PdfNames.Descent] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][2]);
+            descriptor[PdfNames.Leading] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][3]);
+            descriptor[PdfNames.CapHeight] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][4]);
+            descriptor[PdfNames.XHeight] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][5]);
+            descriptor[PdfNames.StemV] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][6]);
+            descriptor[PdfNames.StemH] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][7]);
+            descriptor[PdfNames.AvgWidth] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][8]);
+            descriptor[PdfNames.MaxWidth] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][9]);
+            descriptor[PdfNames.MissingWidth] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][10]);
             descriptor[PdfNames.Style] = style;
             var systemInfo = new PdfCosDictionary();
-            systemInfo[PdfNames.Registry] = new PdfCosString(AssistantInvoker.generatorHeader[familyIndex][0]);
-            systemInfo[PdfNames.Ordering] = new PdfCosString(AssistantInvoker.generatorHeader[familyIndex][1]);
-            systemInfo[PdfNames.Supplement] = new GroupHelper(AssistantInvoker.generatorHeader[familyIndex][2]);
+            systemInfo[PdfNames.Registry] = new PdfCosString(CjkFontData.ms_cidSystemInfo[familyIndex][0]);
+            systemInfo[PdfNames.Ordering] = new PdfCosString(CjkFontData.ms_cidSystemInfo[familyIndex][1]);
+            systemInfo[PdfNames.Supplement] = new GroupHelper(CjkFontData.ms_cidSystemInfo[familyIndex][2]);
             var cidFont = new PdfCosDictionaryContainer();
             cidFont[PdfNames.Type] = PdfNames.Font;
             cidFont[PdfNames.Subtype] = PdfNames.CIDFontType2;
-            cidFont[PdfNames.BaseFont] = new PdfCosName(AssistantInvoker.rootCaption[faceIndex]);
+            cidFont[PdfNames.BaseFont] = new PdfCosName(CjkFontData.ms_fontNames[faceIndex]);
             cidFont[PdfNames.CIDSystemInfo] = systemInfo;
             cidFont[PdfNames.FontDescriptor] = descriptor;
-            cidFont[PdfNames.W] = new GroupHelper(AssistantInvoker.filterToken[familyIndex]);
+            cidFont[PdfNames.W] = new GroupHelper(CjkFontData.ms_widths[familyIndex]);
             cidFont[PdfNames.DW] = new PdfCosNumber(1000.0);
             var type0Font = new PdfCosDictionaryContainer();
             type0Font[PdfNames.Type] = PdfNames.Font;
             type0Font[PdfNames.Subtype] = PdfNames.Type0;
-            type0Font[PdfNames.Encoding] = new PdfCosName(AssistantInvoker.keywordsMap[familyIndex]);
-            type0Font[PdfNames.BaseFont] = new PdfCosName(AssistantInvoker.rootCaption[faceIndex]);
+            type0Font[PdfNames.Encoding] = new PdfCosName(CjkFontData.ms_encodings[familyIndex]);
+            type0Font[PdfNames.BaseFont] = new PdfCosName(CjkFontData.ms_fontNames[faceIndex]);
             var descendantFonts = new PdfCosArray();
             descendantFonts.Add(cidFont);
             type0Font[PdfNames.DescendantFonts] = descendantFonts;
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 var familyIndex = (int)fontFace / 4;
                 // Uses family table entry 4, the same value written as /CapHeight, scaled by Size.
-                return Size * AssistantInvoker.valuesID[familyIndex][4] / 1000.0;
+                return Size * CjkFontData.ms_fontDescriptorValues[familyIndex][4] / 1000.0;
             }
         }
 

@@ -17,27 +17,27 @@ namespace Mivoza.Pdf.Pcl
 
 		internal override short SearchContext()
 		{
-			rootCaption.Read(_arrBytes, 0, 2);
+			stream.Read(_arrBytes, 0, 2);
 			// Low byte first: bytes 0x34 0x12 give 0x1234.
 			return (short)(_arrBytes[0] + _arrBytes[1] * 256);
 		}
 
 		internal override ushort AttachOptions()
 		{
-			rootCaption.Read(_arrBytes, 0, 2);
+			stream.Read(_arrBytes, 0, 2);
 			return (ushort)(_arrBytes[0] + _arrBytes[1] * 256);
 		}
 
 		internal override int UncheckNode()
 		{
-			rootCaption.Read(_arrBytes, 0, 4);
+			stream.Read(_arrBytes, 0, 4);
 			// Bytes from 0x80 up in the last position wrap to a negative int.
 			return _arrBytes[0] + _arrBytes[1] * 256 + _arrBytes[2] * 256 * 256 + _arrBytes[3] * 256 * 256 * 256;
 		}
 
 		internal override uint SearchPath()
 		{
-			rootCaption.Read(_arrBytes, 0, 4);
+			stream.Read(_arrBytes, 0, 4);
 			return _arrBytes[0] + _arrBytes[1] * 256U + _arrBytes[2] * 256U * 256U + _arrBytes[3] * 256U * 256U * 256U;
 		}
 	}

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
 
             // Normalisation runs only after removal and mapping; doing it first would check a
             // different set of characters.
-            builder = new StringBuilder(SelectionStream.CloneReference(builder.ToString()));
+            builder = new StringBuilder(builder.ToString().Normalize(NormalizationForm.FormC));
 
             // The prohibited-character checks run on the normalised text, because normalisation
             // can produce characters the input did not contain.

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Represents a page redaction token
     /// </summary>
-    internal class XmlFileToken : ToolbarToken
+    internal class XmlFileToken : TextParserContext
     {
         private List<PdfStandardRectangle> redactionZones;
 
@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
         {
             redactionZones = new List<PdfStandardRectangle>();
 
-            BuildEditor = new PdfEncodingCollection();
+            Encodings = new PdfEncodingCollection();
         }
 
         /// <summary>

@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.PdfFunctions
 			{
 				double value = input[i];
 				value = ((value > domain[2 * i + 1]) ? domain[2 * i + 1] : ((value < domain[2 * i]) ? domain[2 * i] : value));
-				value = ReferenceType.PublishView(value, domain[2 * i], domain[2 * i + 1], encode[2 * i], encode[2 * i + 1]);
+				value = PdfMathTools.Interpolate(value, domain[2 * i], domain[2 * i + 1], encode[2 * i], encode[2 * i + 1]);
 				// Clamp to the grid so that the floor and ceiling indices stay inside the sample
 				// array.
 				value = ((value > (double)(size[i] - 1)) ? ((double)(size[i] - 1)) : ((value < 0.0) ? 0.0 : value));
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.PdfFunctions
 					double lowValue = this.sampleValues[lowIndices[0] * outputCount + i];
 					double highValue = this.sampleValues[highIndices[0] * outputCount + i];
 					double interpolated = lowValue + (highValue - lowValue) * fractions[0];
-					output[i] = ReferenceType.PublishView(interpolated, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
+					output[i] = PdfMathTools.Interpolate(interpolated, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
 					output[i] = ((output[i] > range[2 * i + 1]) ? range[2 * i + 1] : ((output[i] < range[2 * i]) ? range[2 * i] : output[i]));
 				}
 				else if (inputCount == 2)
@@ -225,13 +225,13 @@ namespace Mivoza.Pdf.PdfFunctions
 					double lowRow = value00 + (value10 - value00) * fractions[0];
 					double highRow = value01 + (value11 - value01) * fractions[0];
 					double interpolated = lowRow + (highRow - lowRow) * fractions[1];
-					output[i] = ReferenceType.PublishView(interpolated, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
+					output[i] = PdfMathTools.Interpolate(interpolated, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
 					output[i] = ((output[i] > range[2 * i + 1]) ? range[2 * i + 1] : ((output[i] < range[2 * i]) ? range[2 * i] : output[i]));
 				}
 				else
 				{
 					double interpolated = this.Interpolate(this.sampleValues, strides, lowIndices, highIndices, fractions, inputCount - 1, i);
-					output[i] = ReferenceType.PublishView(interpolated, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
+					output[i] = PdfMathTools.Interpolate(interpolated, 0.0, 1.0, decode[2 * i], decode[2 * i + 1]);
 					output[i] = ((output[i] > range[2 * i + 1]) ? range[2 * i + 1] : ((output[i] < range[2 * i]) ? range[2 * i] : output[i]));
 				}
 			}

@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				lower = bounds[i - 1];
 				upper = bounds[i];
 			}
-			input[0] = ReferenceType.PublishView(input[0], lower, upper, encode[2 * i], encode[2 * i + 1]);
+			input[0] = PdfMathTools.Interpolate(input[0], lower, upper, encode[2 * i], encode[2 * i + 1]);
 			return this.functions[i].Calculate(input);
 		}
 	}

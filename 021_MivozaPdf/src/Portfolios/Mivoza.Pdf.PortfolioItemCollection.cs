@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Portfolios
             {
                 PdfCosDictionary fileSpec = this.embeddedFiles[i + 1] as PdfCosDictionary;
                 PdfPortfolioItem item = new PdfPortfolioItem(fileSpec);
-                item.UncheckNode = this.embeddedFiles[i] as PdfCosString;
+                item.NameKey = this.embeddedFiles[i] as PdfCosString;
                 base.InsertItem(i / 2, item);
             }
         }
@@ -112,13 +112,13 @@ namespace Mivoza.Pdf.Portfolios
             {
                 base.InsertItem(index, newItem);
 
-                if (string.IsNullOrEmpty(newItem.UncheckNode.Value))
+                if (string.IsNullOrEmpty(newItem.NameKey.Value))
                 {
-                    newItem.UncheckNode.Value = DateTime.Now.Ticks.ToString() + base.Count.ToString();
+                    newItem.NameKey.Value = DateTime.Now.Ticks.ToString() + base.Count.ToString();
                 }
 
-                embeddedFiles.Insert(index * 2, newItem.UncheckNode);
-                embeddedFiles.Insert(index * 2 + 1, newItem.AttachOptions.SelectResource);
+                embeddedFiles.Insert(index * 2, newItem.NameKey);
+                embeddedFiles.Insert(index * 2 + 1, newItem.FileSpecification.SelectResource);
             }
         }
 
@@ -131,8 +131,8 @@ namespace Mivoza.Pdf.Portfolios
         {
             base.SetItem(index, newItem);
 
-            embeddedFiles[index * 2] = newItem.UncheckNode;
-            embeddedFiles[index * 2 + 1] = newItem.AttachOptions.SelectResource;
+            embeddedFiles[index * 2] = newItem.NameKey;
+            embeddedFiles[index * 2 + 1] = newItem.FileSpecification.SelectResource;
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Portfolios
             int i; ;
             for (i = 0; i < base.Count; i++)
             {
-                base[i].UncheckNode.Value = converter.CloneReference(converter.ProcessProject(base[i].UncheckNode.Value));
+                base[i].NameKey.Value = converter.CloneReference(converter.ProcessProject(base[i].NameKey.Value));
             }
 
             bool sorted = false;
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Portfolios
                 sorted = true;
                 for (int j = 0; j < base.Count - 1; j++)
                 {
-                    if (string.CompareOrdinal(base[j].UncheckNode.Value, base[j + 1].UncheckNode.Value) > 0)
+                    if (string.CompareOrdinal(base[j].NameKey.Value, base[j + 1].NameKey.Value) > 0)
                     {
                         PdfPortfolioItem temp = base[j];
                         base[j] = base[j + 1];
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Portfolios
                 PdfPortfolioItem result = null;
                 for (int i = 0; i < base.Count; i++)
                 {
-                    if (base[i].UncheckNode.Value == name)
+                    if (base[i].NameKey.Value == name)
                     {
                         result = base[i];
                         break;

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Portfolios
 		/// Holds the /Collection dictionary. It is set by LoadCollection, which InitDocument runs,
 		/// so the members below rely on it not being null.
 		/// </summary>
-		private BitmapAttribute _view;
+		private PdfCollection _view;
 		private PdfVersionExtension _extension;
 		private PdfPortfolioItemCollection _items;
 
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Portfolios
 				PdfVersion version = PdfVersion.Unknown;
 				// Version names are compared with their leading slash. Any missing or unlisted
 				// value gives PdfVersion.Unknown.
-				string name = CleanBitmap.BuildEditor.CleanTemplate("/Version", "");
+				string name = pdfFile.BuildEditor.CleanTemplate("/Version", "");
 				switch (name)
 				{
 					case "/1.0":
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Portfolios
 						name = "/1.7";
 						break;
 				}
-				CleanBitmap.BuildEditor[PdfNames.Version] = new PdfCosName(name);
+				pdfFile.BuildEditor[PdfNames.Version] = new PdfCosName(name);
 			}
 		}
 
@@ -144,11 +144,11 @@ namespace Mivoza.Pdf.Portfolios
 					_extension = value;
 					if (_extension != null)
 					{
-						PdfCosDictionary extensionsDict = CleanBitmap.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
+						PdfCosDictionary extensionsDict = pdfFile.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
 						if (extensionsDict == null)
 						{
 							extensionsDict = new PdfCosDictionary();
-							CleanBitmap.BuildEditor[PdfNames.Extensions] = extensionsDict;
+							pdfFile.BuildEditor[PdfNames.Extensions] = extensionsDict;
 						}
 						PdfCosDictionary adbeDict = extensionsDict[PdfNames.ADBE] as PdfCosDictionary;
 						if (adbeDict == null)
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Portfolios
 					}
 					else
 					{
-						PdfCosDictionary extensionsDict = CleanBitmap.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
+						PdfCosDictionary extensionsDict = pdfFile.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
 						if (extensionsDict != null)
 						{
 							PdfCosDictionary adbeDict = extensionsDict[PdfNames.ADBE] as PdfCosDictionary;
@@ -198,12 +198,12 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return _view.SearchPath;
+				return _view.DisplayMode;
 			}
 
 			set
 			{
-				_view.SearchPath = value;
+				_view.DisplayMode = value;
 			}
 		}
 
@@ -214,12 +214,12 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return _view.ListDeployment;
+				return _view.InitialItem;
 			}
 
 			set
 			{
-				_view.ListDeployment = value;
+				_view.InitialItem = value;
 			}
 		}
 
@@ -230,11 +230,11 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return _view.ProcessProject;
+				return _view.SortInformation;
 			}
 			set
 			{
-				_view.ProcessProject = value;
+				_view.SortInformation = value;
 			}
 		}
 
@@ -245,11 +245,11 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return _view.CloneReference;
+				return _view.AttributeDefinitions;
 			}
 			set
 			{
-				_view.CloneReference = value;
+				_view.AttributeDefinitions = value;
 			}
 		}
 
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return _view.EnableXmlFile.Folders;
+				return _view.RootFolder.Folders;
 			}
 		}
 
@@ -273,18 +273,18 @@ namespace Mivoza.Pdf.Portfolios
 		/// </summary>
 		protected override void UpdateFileAttachments()
 		{
-			if (_view.EnableXmlFile != null)
+			if (_view.RootFolder != null)
 			{
 				int last = 0;
-				_view.EnableXmlFile.ProcessProject(ref last);
+				_view.RootFolder.AssignIds(ref last);
 			}
 			if (_items != null && _items.Count > 0)
 			{
-				PdfCosDictionary nameTree = CleanBitmap.BuildEditor[PdfNames.Names] as PdfCosDictionary;
+				PdfCosDictionary nameTree = pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
 				if (nameTree == null)
 				{
 					nameTree = new PdfCosDictionary();
-					CleanBitmap.BuildEditor[PdfNames.Names] = nameTree;
+					pdfFile.BuildEditor[PdfNames.Names] = nameTree;
 				}
 				PdfCosDictionary embeddedFilesTree = nameTree[PdfNames.EmbeddedFiles] as PdfCosDictionary;
 				if (embeddedFilesTree == null)
@@ -298,14 +298,14 @@ namespace Mivoza.Pdf.Portfolios
 					string folderPrefix = "";
 					if (_items[i / 2].Folder != null)
 					{
-						folderPrefix = "<" + _items[i / 2].Folder.SearchPath + ">";
+						folderPrefix = "<" + _items[i / 2].Folder.Id + ">";
 					}
 					PdfCosString cosString = new PdfCosString(folderPrefix + _items[i / 2].FileName);
-					_items[i / 2].UncheckNode = cosString;
+					_items[i / 2].NameKey = cosString;
 					_items.PublishView[i] = cosString;
-					if (_view != null && _view.ListDeployment != null && _items.PublishView[i + 1] == _view.ListDeployment.AttachOptions.SelectResource)
+					if (_view != null && _view.InitialItem != null && _items.PublishView[i + 1] == _view.InitialItem.FileSpecification.SelectResource)
 					{
-						_view.UncheckNode[PdfNames.D] = cosString;
+						_view.Dictionary[PdfNames.D] = cosString;
 					}
 				}
 				_items.AttachOptions();
@@ -384,10 +384,10 @@ namespace Mivoza.Pdf.Portfolios
 			PdfCosDictionary collectionDict = pdfFile.BuildEditor[PdfNames.Collection] as PdfCosDictionary;
 			if (collectionDict != null)
 			{
-				_view = new BitmapAttribute(collectionDict);
+				_view = new PdfCollection(collectionDict);
 				// /D holds the name-tree key of the startup document, and the last matching key
 				// wins.
-				string documentId = _view.UncheckNode.CleanTemplate("/D", "");
+				string documentId = _view.Dictionary.CleanTemplate("/D", "");
 				if (documentId != "")
 				{
 					for (int i = 0; i < _items.PublishView.Length; i += 2)
@@ -395,11 +395,11 @@ namespace Mivoza.Pdf.Portfolios
 						PdfCosString fileSpecCosId = _items.PublishView[i] as PdfCosString;
 						if (fileSpecCosId != null && fileSpecCosId.Value == documentId)
 						{
-							_view.ListDeployment = _items[i / 2];
+							_view.InitialItem = _items[i / 2];
 						}
 					}
 				}
-				if (_view.EnableXmlFile != null)
+				if (_view.RootFolder != null)
 				{
 					for (int i = 0; i < _items.PublishView.Length; i += 2)
 					{
@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.Portfolios
 								int tInt = -1;
                                 if (int.TryParse(folderId, NumberStyles.Integer, CultureInfo.InvariantCulture, out tInt))
                                 {
-                                    _items[i / 2].Folder = _view.EnableXmlFile.CloneReference(tInt);
+                                    _items[i / 2].Folder = _view.RootFolder.FindFolder(tInt);
                                 }
 							}
 						}
@@ -428,9 +428,9 @@ namespace Mivoza.Pdf.Portfolios
 			{
 				// A file without /Collection gets a new one shown in Details mode and stored in
 				// the catalog.
-				_view = new BitmapAttribute();
-				_view.SearchPath = PdfPortfolioDisplayMode.Details;
-				pdfFile.BuildEditor[PdfNames.Collection] = _view.UncheckNode;
+				_view = new PdfCollection();
+				_view.DisplayMode = PdfPortfolioDisplayMode.Details;
+				pdfFile.BuildEditor[PdfNames.Collection] = _view.Dictionary;
 			}
 		}
 	}

@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Redaction
 
             // Converts the visual rectangle into page space for this page; the same index in both
             // lists pairs each area with its colour.
-            PdfStandardRectangle standardRect = SymbolContext.SearchContext(redactionArea, _currentPage);
+            PdfStandardRectangle standardRect = PdfPageTransformTools.VisualToStandardRectangle(redactionArea, _currentPage);
             _redactInfos.Add(standardRect);
             // A null colour is kept so indexes stay aligned; it means the area is cleared but no
             // fill is drawn.
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Redaction
             {
                 if (colors[i] != null)
                 {
-                    PdfVisualRectangle rect = SymbolContext.SelectResource(redactInfos[i], _currentPage);
+                    PdfVisualRectangle rect = PdfPageTransformTools.StandardToVisualRectangle(redactInfos[i], _currentPage);
                     brush.Color = colors[i];
                     _currentPage.Graphics.DrawRectangle(brush, rect.Left, rect.Top, rect.Width, rect.Height);
                 }

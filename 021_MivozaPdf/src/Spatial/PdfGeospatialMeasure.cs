@@ -39,14 +39,14 @@ namespace Mivoza.Pdf.Spatial
 
             if (dictionary != null)
             {
-                coordinateSystem = PdfCoordinateSystem.PublishView(dictionary);
+                coordinateSystem = PdfCoordinateSystem.FromCosDictionary(dictionary);
             }
 
             dictionary = measureDictionary[PdfNames.DCS] as PdfCosDictionary;
 
             if (dictionary != null)
             {
-                displayCoordinateSystem = PdfCoordinateSystem.PublishView(dictionary);
+                displayCoordinateSystem = PdfCoordinateSystem.FromCosDictionary(dictionary);
             }
         }
         
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Spatial
                 coordinateSystem = value;
                 // The field and the GCS entry are updated together so the getter and the saved
                 // dictionary agree.
-                cosMeasure[PdfNames.GCS] = coordinateSystem.DeployBookmark;
+                cosMeasure[PdfNames.GCS] = coordinateSystem.CosDictionary;
             }
         }
         
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Spatial
 
                 if (displayCoordinateSystem != null)
                 {
-                    cosMeasure[PdfNames.DCS] = displayCoordinateSystem.DeployBookmark;
+                    cosMeasure[PdfNames.DCS] = displayCoordinateSystem.CosDictionary;
                 }
                 else
                 {

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Spatial
             {
                 // The measure object is created from the dictionary by the factory, so its
                 // concrete type follows the dictionary's contents.
-                this.measure = PdfMeasure.CloneReference(measure);
+                this.measure = PdfMeasure.FromCosDictionary(measure);
             }
 
             PdfCosDictionary pointDataDictionary = viewportDictionary[PdfNames.PtData] as PdfCosDictionary;
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Spatial
                 this.measure = value;
                 if (this.measure != null)
                 {
-                    this.viewportDictionary[PdfNames.Measure] = this.measure.ProcessProject;
+                    this.viewportDictionary[PdfNames.Measure] = this.measure.CosDictionary;
                 }
                 else
                 {

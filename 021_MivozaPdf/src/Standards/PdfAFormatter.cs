@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Standards
 
 			// This runs before the checks, so the checks see the catalog as it stands after the
 			// call.
-			document.AddPackage();
+			document.UpdatePages();
 
 			formatter.CheckDocument( document.CosDictionary, format, exFormatText );
 
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Standards
 
 			if ( !validSubtypeValue )
 			{
-				_exceptions.Add( new PdfAException( PdfAError.AnnotationSubtypeIsNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Annotation type \"" + subtype + "\" is not allowed in a " + formatText + " document." ) );
+				_exceptions.Add( new PdfAException( PdfAError.AnnotationTypeIsNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Annotation type \"" + subtype + "\" is not allowed in a " + formatText + " document." ) );
 			}
 
 			var dictAa = rootDict[PdfNames.AA] as PdfCosDictionary;
@@ -450,7 +450,7 @@ namespace Mivoza.Pdf.Standards
 
 			if ( flagF == null )
 			{
-				_exceptions.Add( new PdfAException( PdfAError.AnnotationFlagFIsMissing, "Page " + countPages + " Annotation " + countAnnots + ": Annotation F (Flags) key is mandatory in a " + formatText + " document." ) );
+				_exceptions.Add( new PdfAException( PdfAError.AnnotationFKeyIsMissing, "Page " + countPages + " Annotation " + countAnnots + ": Annotation F (Flags) key is mandatory in a " + formatText + " document." ) );
 			}
 			else
 			{
@@ -461,29 +461,29 @@ namespace Mivoza.Pdf.Standards
 				// needs at least 4 | 8 | 16 = 28, and F = 6 fails because of Hidden.
 				if ( ( flagFValues & 0x0001 ) == 0x0001 )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.AnnotationFlagFInvisibleIsNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Invisible annotation is not allowed in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.AnnotationIsNotVisible, "Page " + countPages + " Annotation " + countAnnots + ": Invisible annotation is not allowed in a " + formatText + " document." ) );
 				}
 
 				if ( ( flagFValues & 0x0002 ) == 0x0002 )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.AnnotationFlagFHiddenIsNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Annotation cannot be hidden in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.AnnotationIsHidden, "Page " + countPages + " Annotation " + countAnnots + ": Annotation cannot be hidden in a " + formatText + " document." ) );
 				}
 
 				if ( ( flagFValues & 0x0004 ) == 0 )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.AnnotationFlagFPrintIsNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Unprintable annotation is not allowed in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.AnnotationIsNotPrintable, "Page " + countPages + " Annotation " + countAnnots + ": Unprintable annotation is not allowed in a " + formatText + " document." ) );
 				}
 
 				if ( subtype == "/Text" )
 				{
 					if ( ( flagFValues & 0x0008 ) == 0 )
 					{
-						_exceptions.Add( new PdfAException( PdfAError.AnnotationFlagFNoZoomIsNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Text annotation with NoZoom flag set to false is not allowed in a " + formatText + " document." ) );
+						_exceptions.Add( new PdfAException( PdfAError.TextAnnotationCanBeZoomed, "Page " + countPages + " Annotation " + countAnnots + ": Text annotation with NoZoom flag set to false is not allowed in a " + formatText + " document." ) );
 					}
 
 					if ( ( flagFValues & 0x0010 ) == 0 )
 					{
-						_exceptions.Add( new PdfAException( PdfAError.AnnotationFlagFNoRotateIsNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Text annotation with NoRotate flag set to false is not allowed in a " + formatText + " document." ) );
+						_exceptions.Add( new PdfAException( PdfAError.TextAnnotationCanBeRotated, "Page " + countPages + " Annotation " + countAnnots + ": Text annotation with NoRotate flag set to false is not allowed in a " + formatText + " document." ) );
 					}
 				}
 			}
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Standards
 
 				if ( !isValid )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.AnnotationColorSpaceOrDocumentOutputProfileIsInvalid, "Page " + countPages + " Annotation " + countAnnots + ": Annotation color must be RGB and document Output Profile must be RGB in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.AnnotationColorIsNotRgb, "Page " + countPages + " Annotation " + countAnnots + ": Annotation color must be RGB and document Output Profile must be RGB in a " + formatText + " document." ) );
 				}
 			}
 
@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Standards
 
 				if ( !isValid )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.AnnotationInteriorColorSpaceOrDocumentOutputProfileIsInvalid, "Page " + countPages + " Annotation " + countAnnots + ": Annotation interior color must be RGB and document Output Profile must be RGB in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.AnnotationInteriorColorIsNotRgb, "Page " + countPages + " Annotation " + countAnnots + ": Annotation interior color must be RGB and document Output Profile must be RGB in a " + formatText + " document." ) );
 				}
 			}
 
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Standards
 
 				if ( appNStream == null )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.AnnotationNAppearanceIsMissing, "Page " + countPages + " Annotation " + countAnnots + ": Annotation normal appearance is mandatory in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.AnnotationNormalAppearanceIsMissing, "Page " + countPages + " Annotation " + countAnnots + ": Annotation normal appearance is mandatory in a " + formatText + " document." ) );
 					// A missing normal appearance ends the annotation check, so its appearance
 					// resources are not walked.
 					return;
@@ -552,14 +552,14 @@ namespace Mivoza.Pdf.Standards
 				// another extra key sits next to it.
 				if ( dictAppearanceStream.Count != 1 )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.AnnotationRDAppearanceIsNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Annotation down and rollover appearances are not allowed in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.AnnotationAppearancesAreNotAllowed, "Page " + countPages + " Annotation " + countAnnots + ": Annotation down and rollover appearances are not allowed in a " + formatText + " document." ) );
 				}
 
 				var appearanceStateNormal = appNStream as PdfCosDictionary;
 
 				if ( appearanceStateNormal == null )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.AnnotationNAppearanceIsMissing, "Page " + countPages + " Annotation " + countAnnots + ": Annotation normal appearance is mandatory in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.AnnotationNormalAppearanceIsMissing, "Page " + countPages + " Annotation " + countAnnots + ": Annotation normal appearance is mandatory in a " + formatText + " document." ) );
 					// /N that is a stream and not a dictionary fails the cast above, so it is
 					// reported as missing and the checks end here.
 					return;
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Standards
 
 						if ( appearanceStream == null )
 						{
-							_exceptions.Add( new PdfAException( PdfAError.AnnotationNAppearanceFormXObjectMustBeValid, "Page " + countPages + " Annotation " + countAnnots + ": Annotation normal appearance must be a form XObject in a " + formatText + " document." ) );
+							_exceptions.Add( new PdfAException( PdfAError.AnnotationAppearanceIsInvalid, "Page " + countPages + " Annotation " + countAnnots + ": Annotation normal appearance must be a form XObject in a " + formatText + " document." ) );
 						}
 						else
 						{
@@ -603,7 +603,7 @@ namespace Mivoza.Pdf.Standards
 
 			if ( dictAction != null )
 			{
-				_exceptions.Add( new PdfAException( PdfAError.WidgetAnnotationActionIsNotAllowed, "Page " + countPages + " Widget annotation " + countWidgetAnnots + ": Widget action is not allowed in a " + formatText + " document." ) );
+				_exceptions.Add( new PdfAException( PdfAError.FieldWidgetActionIsNotAllowed, "Page " + countPages + " Widget annotation " + countWidgetAnnots + ": Widget action is not allowed in a " + formatText + " document." ) );
 			}
 
 			var dictAppearanceStream = rootDict[PdfNames.AP] as PdfCosDictionary;
@@ -611,7 +611,7 @@ namespace Mivoza.Pdf.Standards
 			// An /AP dictionary with no entries counts the same as a missing /AP.
 			if ( dictAppearanceStream == null || dictAppearanceStream.Count == 0 )
 			{
-				_exceptions.Add( new PdfAException( PdfAError.WidgetAnnotationNAppearanceIsMissing, "Page " + countPages + " Widget annotation " + countWidgetAnnots + ": Widget normal appearance is mandatory in a " + formatText + " document." ) );
+				_exceptions.Add( new PdfAException( PdfAError.FieldWidgetAppearanceIsMissing, "Page " + countPages + " Widget annotation " + countWidgetAnnots + ": Widget normal appearance is mandatory in a " + formatText + " document." ) );
 			}
 
 			var nextParent = rootDict[PdfNames.Parent] as PdfCosDictionary;
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.Standards
 
 				if ( dictAa != null )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.WidgetAnnotationAAIsNotAllowed, "Page " + countPages + " Widget annotation " + countWidgetAnnots + ": Widget additional actions are not allowed in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.FieldWidgetAdditionalActionsAreNotAllowed, "Page " + countPages + " Widget annotation " + countWidgetAnnots + ": Widget additional actions are not allowed in a " + formatText + " document." ) );
 				}
 
 				nextParent = nextParent[PdfNames.Parent] as PdfCosDictionary;
@@ -723,7 +723,7 @@ namespace Mivoza.Pdf.Standards
 				// A /PS subtype is reported for every format.
 				if ( subtype == "/PS" )
 				{
-					_exceptions.Add( new PdfAException( PdfAError.XObjectPSSubtypeValueIsNotAllowed, scope + " " + key + " XObject resource: PostScript form XObject is not allowed in a " + formatText + " document." ) );
+					_exceptions.Add( new PdfAException( PdfAError.PostScriptFormXObjectIsNotAllowed, scope + " " + key + " XObject resource: PostScript form XObject is not allowed in a " + formatText + " document." ) );
 				}
 
 				var innerResources = stream[PdfNames.Resources] as PdfCosDictionary;
@@ -928,7 +928,7 @@ namespace Mivoza.Pdf.Standards
 				 intent != "/Perceptual" &&
 				 intent != "/Saturation" )
 			{
-				_exceptions.Add( new PdfAException( PdfAError.ExtendedGraphicStateREIKeyIsNotAllowed, scope + " Extended Graphic State Resource: Rendering intent \"" + intent + "\" is not allowed in an extended graphic state in a " + formatText + " document." ) );
+				_exceptions.Add( new PdfAException( PdfAError.ExtendedGraphicStateRenderingIntentIsNotAllowed, scope + " Extended Graphic State Resource: Rendering intent \"" + intent + "\" is not allowed in an extended graphic state in a " + formatText + " document." ) );
 			}
 
 			// Soft mask, blend mode and alpha limits on graphics states apply only to PDF/A-1b.

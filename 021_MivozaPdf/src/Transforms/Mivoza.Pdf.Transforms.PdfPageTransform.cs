@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Transforms
 
                 context.ContentStreamContainer[PdfNames.Contents] = transformedContent;
 
-                (context as PdfPage).Disable();
+                (context as PdfPage).DisableGraphics();
             }
             else
             {
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Transforms
                 {
                     pattern = context.GetPatternResource(setStrokeColorNOperator.PatternID);
 
-                    tilingPattern = PdfPattern.SearchContext(pattern) as PdfTilingPattern;
+                    tilingPattern = PdfPattern.Parse(pattern) as PdfTilingPattern;
 
                     if (tilingPattern != null && !IsBeingTransformed(tilingPattern.PatternContainer))
                     {
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Transforms
                 {
                     PdfCosDictionary pattern2 = context.GetPatternResource(setFillColorNOperator.PatternID);
 
-                    PdfTilingPattern tilingPattern2 = PdfPattern.SearchContext(pattern2) as PdfTilingPattern;
+                    PdfTilingPattern tilingPattern2 = PdfPattern.Parse(pattern2) as PdfTilingPattern;
 
                     if (tilingPattern2 != null && !IsBeingTransformed(tilingPattern2.PatternContainer))
                     {

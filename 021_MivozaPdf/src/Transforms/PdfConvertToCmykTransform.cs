@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Transforms
                 {
                     indexedColorSpace.Init();
 
-                    double[] palette = indexedColorSpace.RemovePciture;
+                    double[] palette = indexedColorSpace.ComponentColorTable;
 
                     // The palette is read as three values per entry, so a palette of 12 values
                     // gives 4 entries and a 16-byte four-ink table.

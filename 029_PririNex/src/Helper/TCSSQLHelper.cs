@@ -168,7 +168,7 @@ namespace PririNex.Helper
 
             // Any failure in the shared fetch is renamed to a side-specific code, so callers can
             // tell which section failed.
-            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetRightGaitReport;
+            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetGaitScanRightGaitReport;
             return getDataTableResult;
         }
 
@@ -205,7 +205,7 @@ namespace PririNex.Helper
                 }
             }
 
-            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetLeftGaitReport;
+            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetGaitScanLeftGaitReport;
             return getDataTableResult;
         }
 
@@ -282,7 +282,7 @@ namespace PririNex.Helper
                 }
             }
 
-            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetRightExplanation;
+            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetGaitScanRightExplanation;
             return getDataTableResult;
         }
 
@@ -316,7 +316,7 @@ namespace PririNex.Helper
                 }
             }
 
-            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetLeftExplanation;
+            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetGaitScanLeftExplanation;
             return getDataTableResult;
         }
 
@@ -365,7 +365,7 @@ namespace PririNex.Helper
             }
 
             TCSSQLHelperResult getDataTableResult = GetDataTableFromSP(conTCS, "spGaitReportAnalysisSelectAll", sqlParams);
-            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetReportAnalysis;
+            getDataTableResult.ResultCode = getDataTableResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetGaitScanReportAnalysis;
             return getDataTableResult;
         }
 
@@ -385,7 +385,7 @@ namespace PririNex.Helper
             sqlParams[0] = new SqlParameter("@ScanId", SqlDbType.NVarChar, 50) { Value = scanId };
 
             TCSSQLHelperResult getRecordsResult = GetDataTableFromSP(conTCS, "spScanImageSelectOne", sqlParams);
-            getRecordsResult.ResultCode = getRecordsResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetMinMaxPressureImages;
+            getRecordsResult.ResultCode = getRecordsResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetScanImages;
             return getRecordsResult;
         }
 
@@ -542,7 +542,7 @@ namespace PririNex.Helper
                                       ,[PromptOnExit]
                                   FROM [TCS].[dbo].[Settings]";
             var getRecordsResult = GetRecords(conTCS, commandText);
-            getRecordsResult.ResultCode = getRecordsResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetTCSSettings;
+            getRecordsResult.ResultCode = getRecordsResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetOBDAVIOSettings;
             return getRecordsResult;
         }
 
@@ -556,7 +556,7 @@ namespace PririNex.Helper
                           FROM [TCS].[dbo].[Version]
                           where [type] = 'Database'";
             TCSSQLHelperResult getVersionRecordsResult = GetRecords(conTCS, commandText);
-            getVersionRecordsResult.ResultCode = getVersionRecordsResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetStoreVersion;
+            getVersionRecordsResult.ResultCode = getVersionRecordsResult.ResultCode == TCSSQLHelperResultCode.Succeeded ? TCSSQLHelperResultCode.Succeeded : TCSSQLHelperResultCode.FailedToGetDBVersion;
             return getVersionRecordsResult;
         }
 

@@ -58,7 +58,7 @@ namespace PririNex.Workers
             FailedReason = string.Empty;
             // The connection is created here but never opened explicitly. It is disposed when the
             // chosen report method returns.
-            using (var conOBDAVIO = new System.Data.SqlClient.SqlConnection(_obdavioSqlHelper.OBDAVIOConnectionString))
+            using (var conOBDAVIO = new System.Data.SqlClient.SqlConnection(_obdavioSqlHelper.TCSConnectionString))
             {
                 if (_obdavioVersion == TCSDBVersionEnum.V20)
                 {
@@ -372,6 +372,8 @@ namespace PririNex.Workers
             // file.
             securityHandler.KeySize = 256;
             securityHandler.UseEnhancedPasswordValidation = true;
+            // The encrypted copy replaces the plain bytes read back above instead of following them.
+            fileStream.SetLength(0);
             pdfDocument.Save(fileStream, securityHandler);
 
             // The success flag is set only after the encrypted save has returned, so callers can

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		/// <param name="items">The items.</param>
 		/// <exception cref="T:System.ArgumentNullException">items cannot be null.</exception>
-		internal PdfCosArray(double[] items) : this()
+		internal PdfCosArray(params double[] items) : this()
 		{
 			if (items == null)
 			{
@@ -894,7 +894,7 @@ namespace Mivoza.Pdf.Pcl
 			var contentsCos = dictionary[PdfNames.Contents] as PdfCosString;
 			if (contentsCos != null)
 			{
-				string contents = contentsCos.BinaryValue;
+				byte[] contents = contentsCos.BinaryValue;
 				// Contents is replaced by raw text that is written verbatim, so its exact length
 				// in the output is fixed and known once written; DisconnectBuilder and
 				// CopyCondition then bound it in the stream.
@@ -1046,8 +1046,13 @@ namespace Mivoza.Pdf.Pcl
 		/// </returns>
 		internal Dictionary<CommandLoader, bool> UpdateTreeNode()
 		{
+			return UpdateTreeNode(this);
+		}
+
+		internal static Dictionary<CommandLoader, bool> UpdateTreeNode(PdfCosObject root)
+		{
 			Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
-			stack.Push(this);
+			stack.Push(root);
 
 			var result = new Dictionary<CommandLoader, bool>();
 			while (stack.Count > 0)

@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Core.Security
 				return;
 			}
 
-			cancelHeader = new MenuItemInfo();
+			security = new MenuItemInfo();
 
 			// generate encryption key
 			Random rnd = new Random((int)DateTime.Now.Ticks);
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Core.Security
 		{
 			byte[] permissionsBlock = new byte[16];
 
-			long _permissions = EditAspect;
+			long _permissions = DocumentPermissionFlags;
 
 			for (int i = 0; i < 8; i++)
 			{
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Core.Security
 			ivBuffer[13] = (byte)((long)(millis >> (1 * 2)) & 0xFF);
 			ivBuffer[14] = (byte)((long)(millis >> (1 * 1)) & 0xFF);
 			ivBuffer[15] = (byte)((long)(millis & 0xFF));
-			ivBuffer = cancelHeader.CloneDatabase(ivBuffer);
+			ivBuffer = security.CloneDatabase(ivBuffer);
 
 			byte[] key = KeySize == 128 ? GetObjectEncryptionKey(objNumber, objGeneration, m_SALT) : m_EncryptionKey;
 			NodeType encryptor = new NodeType(true, key, ivBuffer);
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Core.Security
 			ivBuffer[13] = (byte)((long)(millis >> (1 * 2)) & 0xFF);
 			ivBuffer[14] = (byte)((long)(millis >> (1 * 1)) & 0xFF);
 			ivBuffer[15] = (byte)((long)(millis & 0xFF));
-			ivBuffer = cancelHeader.CloneDatabase(ivBuffer);
+			ivBuffer = security.CloneDatabase(ivBuffer);
 
 			byte[] key = KeySize == 128 ? GetObjectEncryptionKey(objNumber, objGeneration, m_SALT) : m_EncryptionKey;
 			m_Encryptor2 = new NodeType(true, key, ivBuffer);
@@ -349,7 +349,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="outputStream">Output stream.</param>
 		internal override void JoinQueue(byte[] buffer, int bufferOffset, int count, Stream outputStream)
 		{
-			byte[] encryptedData = m_Encryptor2.PublishView(buffer, bufferOffset, count);
+			byte[] encryptedData = m_Encryptor2.AttachOptions(buffer, bufferOffset, count);
 			if (encryptedData != null)
 				outputStream.Write(encryptedData, 0, encryptedData.Length);
 		}
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Core.Security
 			ivBuffer[13] = (byte)((long)(millis >> (1 * 2)) & 0xFF);
 			ivBuffer[14] = (byte)((long)(millis >> (1 * 1)) & 0xFF);
 			ivBuffer[15] = (byte)((long)(millis & 0xFF));
-			ivBuffer = cancelHeader.CloneDatabase(ivBuffer);
+			ivBuffer = security.CloneDatabase(ivBuffer);
 
 			byte[] key = KeySize == 128 ? GetObjectEncryptionKey(objNumber, objGeneration, m_SALT) : m_EncryptionKey;
 			NodeType encryptor = new NodeType(true, key, ivBuffer);
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Core.Security
 				streamlength = inputStream.Read(sBuffer, 0, sBuffer.Length);
 				if (streamlength > 0)
 				{
-					byte[] encryptedData = encryptor.PublishView(sBuffer, 0, streamlength);
+					byte[] encryptedData = encryptor.AttachOptions(sBuffer, 0, streamlength);
 					if (encryptedData != null)
 						outputStream.Write(encryptedData, 0, encryptedData.Length);
 				}
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf.Core.Security
 					streamlength = buffer.Read(sBuffer, 0, sBuffer.Length);
 					if (streamlength > 0)
 					{
-						byte[] plainText_data = decrypt.PublishView(sBuffer, 0, streamlength);
+						byte[] plainText_data = decrypt.AttachOptions(sBuffer, 0, streamlength);
 						if (plainText_data != null)
 							result.Write(plainText_data, 0, plainText_data.Length);
 					}
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.Core.Security
 			ActivityProvider ActivityProvider = new ActivityProvider();
 
 			byte[] file_key = ActivityProvider.ResolveSolution(pwdBuffer2);
-			if (NavigatePane == 6)
+			if (Revision == 6)
 			{
 				if (isUserKey)
 					file_key = ComputeStrongHash(pwdBuff1, file_key, null);

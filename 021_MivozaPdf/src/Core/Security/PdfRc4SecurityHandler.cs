@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Core.Security
 
 			encryptionDictionary["/O"] = new PdfCosString(ownerKey);
 			encryptionDictionary["/U"] = new PdfCosString(userKey);
-			encryptionDictionary["/P"] = new PdfCosNumber((int)(EditAspect));
+			encryptionDictionary["/P"] = new PdfCosNumber((int)(DocumentPermissionFlags));
 			encryptionDictionary["/V"] = new PdfCosNumber(v);
 			encryptionDictionary["/R"] = new PdfCosNumber(r);
 

@@ -46,6 +46,10 @@ namespace Mivoza.Pdf.Core.Security
             
         }
 
+        internal virtual void CloseDatabase(Stream inputStream, Stream outputStream, int objNumber, int objGeneration)
+        {
+        }
+
         internal virtual Stream ShowRegistry(Stream inputStream, int len, int objectNumber)
         {
             return null;

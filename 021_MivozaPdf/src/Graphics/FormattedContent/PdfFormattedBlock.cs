@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
         #region Properties
 
-        internal virtual double EnableXmlFile
+        internal virtual double Length
         {
             get
             {
@@ -26,15 +26,15 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             }
         }
 
-        internal virtual double BuildEditor
+        internal virtual double Height
         {
             get
             {
-                return EnableXmlFile;
+                return Length;
             }
         }
 
-        internal virtual double RebuildToolbox
+        internal virtual double Width
         {
             get
             {
@@ -42,18 +42,18 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             }
         }
 
-        internal virtual double GeneratePartition
+        internal virtual double LayoutWidth
         {
             get
             {
-                return RebuildToolbox;
+                return Width;
             }
             set
             {
             }
         }
 
-        internal virtual bool ShowFile
+        internal virtual bool HasWordsDelimeter
         {
             get
             {
@@ -63,12 +63,12 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
         #endregion
 
-        internal virtual bool DeploySymbol(PdfFormattedBlock block)
+        internal virtual bool IsSameFormat(PdfFormattedBlock block)
         {
             return false;
         }
 
-        internal virtual void NavigateTextFile(PdfFormattedBlock block)
+        internal virtual void Combine(PdfFormattedBlock block)
         {
         }
     }

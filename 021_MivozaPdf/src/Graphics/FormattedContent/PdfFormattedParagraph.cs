@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						// Every block is cast to PdfFormattedTextBlock, and a block of any other
 						// type gives null here.
 						block = m_blocks[i] as PdfFormattedTextBlock;
-						List<PdfFormattedTextBlock> blocks = block.BuildPage();
+						List<PdfFormattedTextBlock> blocks = block.SplitIntoWords();
 						if (blocks.Count > 0)
 						{
 							int index = 0;

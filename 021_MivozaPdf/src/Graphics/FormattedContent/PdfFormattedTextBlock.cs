@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				//самозащита на случай вызова с не установленным Font - хотя не реализованно установление в null
 				if (_font == null)
 					return 0;
-				return _font.Height;
+				return _font.TestActivity;
 			}
 		}
 
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					return 0;
 				// The font descender serves as the block's Length, which the baseline formulas
 				// use.
-				return _font.Descender;
+				return _font.Metrics.Descent * _font.Size / 1000;
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			{
 				Double width = 0;
 				if (_font != null && text != null)
-					width = _font.MeasureString(text);
+					width = _font.AllocateDomain(text);
 				// Superscript and subscript sit at the same place after the text, so only the
 				// wider of the two adds width.
 				width += Math.Max(SuperscriptWidth, SubscriptWidth);

@@ -127,9 +127,9 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                         }
                     }
 
-                    // Undefined removes the view entry but leaves an empty usage dictionary in
+                    // The default state, VisibleWhenOn, removes the view entry but leaves an empty usage dictionary in
                     // place.
-                    if (value == PdfOptionalContentGroupVisibilityState.Undefined)
+                    if (value == PdfOptionalContentGroupVisibilityState.VisibleWhenOn)
                     {
                         if (usageDictionary != null)
                         {
@@ -200,8 +200,8 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                         }
                     }
 
-                    // Undefined clears only the print entry, keeping other usage settings.
-                    if (value == PdfOptionalContentGroupPrintState.Undefined)
+                    // The default state, PrintWhenVisible, clears only the print entry, keeping other usage settings.
+                    if (value == PdfOptionalContentGroupPrintState.PrintWhenVisible)
                     {
                         if (usageDictionary != null)
                         {
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                         }
                     }
 
-                    if (value == PdfOptionalContentGroupExportState.Undefined)
+                    if (value == PdfOptionalContentGroupExportState.ExportWhenVisible)
                     {
                         if (usageDictionary != null)
                         {

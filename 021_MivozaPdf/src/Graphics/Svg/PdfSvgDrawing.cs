@@ -1332,7 +1332,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 clipRule = ImageSite.DeploySymbol(node, xmlNames.GetName("clip-rule"));
             }
 
-            graphics.SetClip(path, clipRule == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.Winding);
+            graphics.SetClip(path, clipRule == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding);
         }
     }
 }

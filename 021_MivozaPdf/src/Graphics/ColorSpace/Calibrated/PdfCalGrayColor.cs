@@ -1,5 +1,4 @@
 using System;
-using Mivoza.Pdf.Graphics.ColorSpace.Base;
 
 #pragma warning disable 1591
 

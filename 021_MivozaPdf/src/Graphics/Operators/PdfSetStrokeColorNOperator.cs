@@ -1,0 +1,61 @@
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+    /// <summary>
+    /// Sets the stroke colour for colour spaces that may use a pattern; the components come first and
+    /// the pattern name last.
+    /// </summary>
+    public class PdfSetStrokeColorNOperator : PdfContentStreamOperator
+    {
+        public PdfSetStrokeColorNOperator() : base(PdfContentStreamOperatorType.SetStrokeColorN)
+        {
+        }
+
+        public PdfSetStrokeColorNOperator(double[] colorComponents, PdfCosName patternID)
+            : base(PdfContentStreamOperatorType.SetStrokeColorN)
+        {
+            m_colorComponents = colorComponents;
+            m_patternID = patternID;
+        }
+
+        public double[] ColorComponents
+        {
+            get { return m_colorComponents; }
+
+            set { m_colorComponents = value; }
+        }
+
+        public PdfCosName PatternID
+        {
+            get { return m_patternID; }
+
+            set { m_patternID = value; }
+        }
+
+        internal override void UncheckAssembly(Stream stream)
+        {
+            // Each operand may be left out separately; when both are null, only the keyword is
+            // written.
+            if (m_colorComponents != null)
+            {
+                BuilderProvider.SearchPath(stream, m_colorComponents);
+            }
+
+            if (m_patternID != null)
+            {
+                BuilderProvider.SearchContext(stream, m_patternID.Value);
+                stream.WriteByte(PdfSpecialChars.Space);
+            }
+
+            base.UncheckAssembly(stream);
+        }
+
+        double[] m_colorComponents;
+
+        PdfCosName m_patternID;
+    }
+}

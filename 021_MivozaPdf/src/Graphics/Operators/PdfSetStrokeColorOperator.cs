@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Pcl;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+    /// <summary>
+    /// Sets the stroke colour in the current colour space, one component per channel.
+    /// </summary>
+    public class PdfSetStrokeColorOperator : PdfContentStreamOperator
+    {
+        public PdfSetStrokeColorOperator() : base(PdfContentStreamOperatorType.SetStrokeColor)
+        {
+        }
+
+        public PdfSetStrokeColorOperator(double[] colorComponents)
+            : base(PdfContentStreamOperatorType.SetStrokeColor)
+        {
+            m_colorComponents = colorComponents;
+        }
+
+        public double[] ColorComponents
+        {
+            get { return m_colorComponents; }
+
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("ColorComponents");
+                }
+
+                m_colorComponents = value;
+            }
+        }
+
+        internal override void UncheckAssembly(Stream stream)
+        {
+            // The constructor does not check for null, so components must be set before writing.
+            BuilderProvider.SearchPath(stream, m_colorComponents);
+
+            base.UncheckAssembly(stream);
+        }
+
+        double[] m_colorComponents;
+    }
+}

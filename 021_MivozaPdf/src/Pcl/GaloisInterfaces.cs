@@ -1,0 +1,14 @@
+namespace Mivoza.Pdf.Pcl
+{
+	internal interface DatabaseConverter
+	{
+	}
+
+	internal interface RegistryOptions
+	{
+	}
+
+	internal interface DockingPaneManager
+	{
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using BitMiracle.LibTiff.Classic;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class FaxDecodeTests
+    {
+        // A 100 x 20 1-bit pattern (1 = black) is fax-coded by LibTiff, then decoded through a
+        // CCITTFaxDecode stream: the T.4 code tables must give the same pixels back.
+        [Theory]
+        [InlineData(-1)]
+        [InlineData(0)]
+        public void CcittDataDecodesToTheSamePixels(int k)
+        {
+            int width = 100, height = 20, rowBytes = (width + 7) / 8;
+            byte[] pixels = new byte[rowBytes * height];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                    if ((x / 7 + y / 3) % 2 == 0 || (x * y) % 11 == 0)
+                        pixels[y * rowBytes + x / 8] |= (byte)(0x80 >> (x % 8));
+
+            MemoryStream tiffData = new MemoryStream();
+            using (Tiff tiff = Tiff.ClientOpen("fax", "w", tiffData, new TiffStream()))
+            {
+                tiff.SetField(TiffTag.IMAGEWIDTH, width);
+                tiff.SetField(TiffTag.IMAGELENGTH, height);
+                tiff.SetField(TiffTag.BITSPERSAMPLE, 1);
+                tiff.SetField(TiffTag.ROWSPERSTRIP, height);
+                tiff.SetField(TiffTag.COMPRESSION, k < 0 ? Compression.CCITTFAX4 : Compression.CCITTFAX3);
+                tiff.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISWHITE);
+                byte[] row = new byte[rowBytes];
+                for (int y = 0; y < height; y++)
+                {
+                    Array.Copy(pixels, y * rowBytes, row, 0, rowBytes);
+                    tiff.WriteScanline(row, y);
+                }
+            }
+            byte[] coded;
+            using (Tiff tiff = Tiff.ClientOpen("fax", "r", new MemoryStream(tiffData.ToArray()), new TiffStream()))
+            {
+                coded = new byte[tiff.RawStripSize(0)];
+                tiff.ReadRawStrip(0, coded, 0, coded.Length);
+            }
+
+            PdfCosStream stream = new PdfCosStream();
+            stream.InternalStream = new PdfBlockStream();
+            stream.InternalStream.Write(coded, 0, coded.Length);
+            stream["/Filter"] = new PdfCosName("/CCITTFaxDecode");
+            PdfCosDictionary parms = new PdfCosDictionary();
+            parms["/K"] = new PdfCosNumber(k);
+            parms["/Columns"] = new PdfCosNumber(width);
+            parms["/Rows"] = new PdfCosNumber(height);
+            parms["/BlackIs1"] = new PdfCosBoolean(true);
+            stream["/DecodeParms"] = parms;
+            PdfStream decoded = stream.DecodedStream;
+            byte[] result = new byte[decoded.Length];
+            decoded.Position = 0;
+            decoded.Read(result, 0, result.Length);
+
+            Assert.Equal(pixels, result);
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using System.IO;
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Exceptions;
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class PdfDocumentTests
+    {
+        // A page with text, a line and a Code 39 barcode, saved to bytes.
+        private static byte[] MakeDocument(bool compress)
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            page.Graphics.DrawString("Gait report", new PdfStandardFont(PdfStandardFontFace.Helvetica, 20), new PdfBrush(new PdfRgbColor(0, 0, 0)), 50, 50);
+            page.Graphics.DrawLine(new PdfPen(new PdfRgbColor(255, 0, 0), 2), 50, 100, 300, 100);
+            page.Graphics.DrawBarcode(new PdfCode39Barcode("ABC123"), 50, 150);
+            page.Graphics.DrawBarcode(new PdfCode128Barcode("Code128"), 50, 250);
+            if (compress)
+            {
+                page.Graphics.CompressAndClose();
+            }
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+            return output.ToArray();
+        }
+
+        private static string Text(PdfFixedDocument document)
+        {
+            return new PdfContentExtractor(document.Pages[0]).ExtractText();
+        }
+
+        [Fact]
+        public void SavedDocumentLoadsWithItsPagesAndText()
+        {
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(MakeDocument(false)));
+
+            Assert.Equal(1, loaded.Pages.Count);
+            Assert.Contains("Gait report", Text(loaded));
+        }
+
+        [Fact]
+        public void FlateCompressedContentDecompressesBack()
+        {
+            byte[] pdf = MakeDocument(true);
+            string raw = Encoding.GetEncoding(28591).GetString(pdf);
+
+            Assert.Contains("/FlateDecode", raw);
+            Assert.DoesNotContain("(Gait report)", raw);
+            Assert.Contains("Gait report", Text(new PdfFixedDocument(new MemoryStream(pdf))));
+        }
+
+        [Fact]
+        public void BarcodeIsDrawnAsBarsWithItsText()
+        {
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(MakeDocument(false)));
+            StringBuilder content = new StringBuilder();
+            PdfCosArray contents = (PdfCosArray)loaded.Pages[0].ContentStreamContainer[PdfNames.Contents];
+            for (int i = 0; i < contents.Length; i++)
+            {
+                PdfStream data = ((PdfCosStream)contents[i]).DecodedStream;
+                byte[] bytes = new byte[data.Length];
+                data.Read(bytes, 0, bytes.Length);
+                content.Append(Encoding.ASCII.GetString(bytes));
+            }
+
+            // "*ABC123*" is 8 symbols of 5 bars each and the Code 128 one 10 symbols of 3 bars,
+            // every bar a filled path.
+            Assert.True(content.ToString().Split(new[] { "h\nf\n" }, System.StringSplitOptions.None).Length - 1 >= 70);
+            Assert.Contains("ABC123", Text(loaded));
+            Assert.Contains("Code128", Text(loaded));
+        }
+
+        [Fact]
+        public void Aes256AsTheReportWorkerUsesItNeedsThePassword()
+        {
+            // The report worker's steps: the plain PDF is written to the file, read back from the
+            // same stream and saved again with AES-256, every permission off.
+            string file = Path.Combine(Path.GetTempPath(), "mivoza-report-" + Path.GetRandomFileName() + ".pdf");
+            using (FileStream stream = new FileStream(file, FileMode.Create, FileAccess.ReadWrite))
+            {
+                byte[] plain = MakeDocument(false);
+                stream.Write(plain, 0, plain.Length);
+                PdfFixedDocument document = new PdfFixedDocument(stream);
+                PdfAesSecurityHandler security = new PdfAesSecurityHandler();
+                security.EnablePrint = false;
+                security.EnableContentExtraction = false;
+                security.EncryptMetadata = true;
+                security.UserPassword = "s3cret";
+                security.OwnerPassword = "s3cret";
+                security.KeySize = 256;
+                security.UseEnhancedPasswordValidation = true;
+                document.Save(stream, security);
+            }
+            byte[] encrypted = File.ReadAllBytes(file);
+            File.Delete(file);
+
+            // The encrypted copy follows the plain one in the file; readers take the last one.
+            string text = Encoding.GetEncoding(28591).GetString(encrypted);
+            Assert.DoesNotContain("(Gait report)", text.Substring(text.LastIndexOf("%PDF-")));
+            Assert.Contains("Gait report", Text(new PdfFixedDocument(new MemoryStream(encrypted), "s3cret")));
+            Assert.Throws<PdfInvalidPasswordException>(() => new PdfFixedDocument(new MemoryStream(encrypted)));
+            Assert.Throws<PdfInvalidPasswordException>(() => new PdfFixedDocument(new MemoryStream(encrypted), "wrong"));
+        }
+
+        [Fact]
+        public void FileWithoutRootIsRefused()
+        {
+            byte[] broken = Encoding.ASCII.GetBytes("%PDF-1.4\n1 0 obj\n<< /Type /Catalog >>\nendobj\ntrailer\n<< /Size 2 >>\nstartxref\n0\n%%EOF\n");
+
+            PdfInvalidDataException error = Assert.Throws<PdfInvalidDataException>(() => new PdfFixedDocument(new MemoryStream(broken)));
+            Assert.Equal("Root entry is missing in file trailer.", error.Message);
+        }
+    }
+}
