@@ -29,11 +29,17 @@ namespace BelleRo
         private static FbDataReader fbDataReader;
 
         /// <summary>
-        /// ServerType=1 selects the embedded Firebird engine loaded from fbclient.dll, so no server
-        /// process or port is contacted despite DataSource and Port; pooling is off so each Close
-        /// releases the file.
+        /// Connection settings from app.config (BelleRoDatabase) that override the ones below, e.g.
+        /// a Firebird server in place of the embedded engine.
         /// </summary>
-        private static string FBConnectionString => "User=SYSDBA;Password=masterkey;Database=" + firebirdDBPath + ";DataSource=localhost;Port = 3050; Dialect = 3; Charset = NONE;ServerType=1;client library=fbclient.dll;Pooling=false;";
+        private static string databaseSetting = System.Configuration.ConfigurationManager.AppSettings["BelleRoDatabase"];
+
+        /// <summary>
+        /// ServerType=1 selects the embedded Firebird engine loaded from fbclient.dll, so no server
+        /// process or port is contacted despite DataSource and Port, unless the setting above says
+        /// otherwise; pooling is off so each Close releases the file.
+        /// </summary>
+        private static string FBConnectionString => "User=SYSDBA;Password=masterkey;Database=" + firebirdDBPath + ";DataSource=localhost;Port = 3050; Dialect = 3; Charset = NONE;ServerType=1;client library=fbclient.dll;Pooling=false;" + databaseSetting;
 
         public static void FBDisconnect()
         {

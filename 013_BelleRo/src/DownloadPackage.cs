@@ -14,7 +14,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
-using OBDAVIOAppBase;
+using TCSAppBase;
 
 namespace BelleRo
 {
@@ -354,7 +354,7 @@ namespace BelleRo
         private static void GetSubcribtionName()
         {
             Logger.Applog.Write("Get Subscriber..");
-            PackageDetails.SubcriberName = AppBaseSettings.ReadObdavioSubscriberName();
+            PackageDetails.SubcriberName = AppBaseSettings.ReadTcsSubscriberName();
 
             if (string.IsNullOrEmpty(PackageDetails.SubcriberName))
             {
@@ -365,7 +365,7 @@ namespace BelleRo
                     namespaceManager.CreateSubscription(topicName, _subcribeId.ToString());
                     Logger.Applog.Write("subscriber created successfully...");
                     PackageDetails.SubcriberName = _subcribeId.ToString().ToString();
-                    AppBaseSettings.WriteObdavioSubscriberName(_subcribeId.ToString() ?? "");
+                    AppBaseSettings.WriteTcsSubscriberName(_subcribeId.ToString() ?? "");
                 }
             }
             else
