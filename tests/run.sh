@@ -6,6 +6,25 @@ cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 # ValraFen mails to the host named "smtp": on this machine that name is the test's own listener.
 grep -qw smtp /etc/hosts || echo "127.0.0.1 smtp" >> /etc/hosts
+# Firebird 3 server (Debian's firebird3.0-server) on 127.0.0.1 with the database made from db/TCS.sql.
+# The program's connection (017 AppBaseSettings) is embedded-style: it ignores its data source and opens
+# %PUBLIC%\Documents\TCS\TCS.FDB, so the PUBLIC folder setting carries the host ("127.0.0.1:/dir").
+# SYSDBA gets the placeholder password that connection string holds: a test value, not a secret.
+fbpw=YOUR_DB_PASSWORD
+export public="127.0.0.1:/tmp/tcs-firebird"
+fbdb="${public}/Documents/TCS\\TCS.FDB"
+if ! pgrep -x firebird >/dev/null; then
+  mkdir -p /run/firebird3.0 && chown firebird:firebird /run/firebird3.0
+  start-stop-daemon --start --quiet --chuid firebird:firebird --exec /usr/sbin/fbguard -- -daemon -forever -pidfile /run/firebird3.0/firebird.pid
+fi
+for i in $(seq 50); do (echo >/dev/tcp/127.0.0.1/3050) 2>/dev/null && break; sleep 0.2; done
+rm -rf /tmp/tcs-firebird && mkdir -p /tmp/tcs-firebird/Documents && chown -R firebird:firebird /tmp/tcs-firebird
+if ! echo "create database '$fbdb' user 'SYSDBA' password '$fbpw' default character set UTF8;" | isql-fb -q 2>/dev/null; then
+  . /etc/firebird/3.0/SYSDBA.password  # the password Debian's install gave SYSDBA
+  echo "create database '$fbdb' user 'SYSDBA' password '$ISC_PASSWORD' default character set UTF8;
+alter user SYSDBA password '$fbpw'; commit;" | isql-fb -q || exit 1
+fi
+isql-fb -q -b -user SYSDBA -password "$fbpw" -i db/TCS.sql "$fbdb" || exit 1
 dotnet build Enterprise.sln -nologo -v q -clp:ErrorsOnly || exit 1
 dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -name xunit.console.exe -path '*net472*' | head -1)

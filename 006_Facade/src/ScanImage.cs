@@ -1,7 +1,6 @@
 using DataAccess;
 using Model;
 using System.Data;
-using MELROREL.Logger;
 
 namespace Facade
 {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using OBDAVIOAppBase;
+using TCSAppBase;
 using DataAccess;
 using FirebirdSql.Data.FirebirdClient;
 using FirebirdSql.Data.Isql;

@@ -9,6 +9,8 @@ namespace Data
         USB20Converted,
         USB11Converted,
         USB20NotConverted,        
-        USB11NotConverted
+        USB11NotConverted,
+        // Members 009 (TCS) uses.
+        SixtyFour,
     }
 }

@@ -1,6 +1,6 @@
 using System.Data;
 using Facade;
-using Facade.ObdavioLocalizeLookup;
+using Facade.TcsLocalizeLookup;
 using Model;
 
 namespace Data

@@ -212,7 +212,7 @@ namespace Data
 			}
 		}
 
-		public static BitmapSource GetFrame(float[] buffer,  float divider, BitmapPalette palette, float threshold = 0f)
+		public static BitmapSource GetFrame(this float[] buffer,  float divider, BitmapPalette palette, float threshold = 0f)
 		{
 			try
 			{
@@ -231,7 +231,7 @@ namespace Data
 			}
 		}
 
-		public static BitmapSource GetFrame(float[] buffer, ScanTypeId scanTypeId,  float divider, float threshold = 0f)
+		public static BitmapSource GetFrame(this float[] buffer, ScanTypeId scanTypeId,  float divider, float threshold = 0f)
 		{
 			// Null or empty input returns null here before GetPixelData is reached.
 			if (buffer == null || buffer.Length == 0) { return null; }
@@ -440,7 +440,7 @@ namespace Data
 		/// Three quarter turns clockwise give one quarter turn counter-clockwise; the buffer must
 		/// be exactly 194 * 194.
 		/// </summary>
-		public static float[] Rotate90CCW(float[] buffer)
+		public static float[] Rotate90CCW(this float[] buffer)
 		{
 			if (buffer != null)
 			{
@@ -475,7 +475,7 @@ namespace Data
 		/// Two quarter turns with a new temp array each pass, so no pass reads and writes the same
 		/// array.
 		/// </summary>
-		public static float[] Rotate180(float[] buffer)
+		public static float[] Rotate180(this float[] buffer)
 		{
 			if (buffer != null)
 			{
@@ -500,7 +500,7 @@ namespace Data
 			return buffer;
 		}
 
-		public static bool IsStarted(IEnumerable<float> buffer)
+		public static bool IsStarted(this IEnumerable<float> buffer)
 		{
 			return buffer.Any(t => t != 0);
 		}
@@ -550,7 +550,7 @@ namespace Data
 			return returnBuffer;
 		}
 
-		public static BitmapSource CropBitmap(BitmapSource bitmap, Int32Rect rect)
+		public static BitmapSource CropBitmap(this BitmapSource bitmap, Int32Rect rect)
 		{
 			try
 			{
@@ -687,7 +687,7 @@ namespace Data
 			}
 		}
 
-		public static Geometry GetCOPLine(List<Point> cop, Point startP, Size ratio, Point offset, Size szRect)
+		public static Geometry GetCOPLine(this List<Point> cop, Point startP, Size ratio, Point offset, Size szRect)
 		{
 			if (cop == null)
 			{
@@ -1026,7 +1026,7 @@ namespace Data
 		/// x1 is total pressure; the result is the pressure-weighted mean row as X and mean column
 		/// as Y. An all-zero buffer gives 0 / 0, so NaN.
 		/// </summary>
-		public static Point CalcStaticCop(float[] buffer)
+		public static Point CalcStaticCop(this float[] buffer)
 		{
 			double x1 = 0;
 			double x2 = 0;
@@ -1104,7 +1104,7 @@ namespace Data
 			return averagePressure;
 		}
 
-		public static List<float> CalcQuadrantsLoadDistribution(float[] buffer, Point cop)
+		public static List<float> CalcQuadrantsLoadDistribution(this float[] buffer, Point cop)
 		{
 			var lstQuadrant = new List<float>();
 			var quadrant = new float[4];
@@ -1150,7 +1150,7 @@ namespace Data
 			return lstQuadrant;
 		}
 
-		public static List<float> CalcQuadrantsLoadDistributionEx(float[] buffer, Point cop)
+		public static List<float> CalcQuadrantsLoadDistributionEx(this float[] buffer, Point cop)
 		{
 			var lstQuadrant = new List<float>();
 			var quadrant = new float[4];

@@ -621,7 +621,7 @@ namespace Data
 		}
 
 		/// <summary>
-		/// Front mode keeps edge cells open to the left and to a vertical side, otherwise open to
+		/// Left mode keeps edge cells open to the left and to a vertical side, otherwise open to
 		/// the right. Points are shifted by startP, scaled by ratio and then moved by offset. On an
 		/// exception the points found so far are still returned.
 		/// </summary>
@@ -646,7 +646,7 @@ namespace Data
 						int index = (37636 - j - temp - 1);
 						if ((int)tempZoneBuffer[index] == zoneIndex)
 						{
-							if (mode == DirectionMode.Front)
+							if (mode == DirectionMode.Left)
 							{
 								if (tempZoneBuffer[index - 1] == 0 && (tempZoneBuffer[index - 194] == 0 || tempZoneBuffer[index + 194] == 0))
 								{

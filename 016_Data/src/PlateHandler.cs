@@ -90,7 +90,7 @@ namespace Data
         }
 
         /// <summary>
-        /// In agent mode the store id comes back through a ref local and is then written to
+        /// In agent mode the store id comes back through a local and is then written to
         /// StoreID, so StoreID must point to writable memory in both modes.
         /// </summary>
         public static unsafe int StartNewMeasurement(int Protocol, int* StoreID, int FootSize, int interp)
@@ -102,7 +102,7 @@ namespace Data
                 if (AppSettings.RunWithAgent)
                 {
                     int sId = 0;
-                    int result = RSAPlateHandler.StartNewMeasurement(Protocol, ref sId, FootSize, interp, 1);
+                    int result = RSAPlateHandler.StartNewMeasurement(Protocol, out sId, FootSize, interp, 1);
                     *StoreID = sId;
                     return result;
                 }
@@ -126,7 +126,7 @@ namespace Data
                     int frameCount = 0;
                     int contactCount = 0;
 
-                    int result = RSAPlateHandler.StatusMeasurementInStore(StoreID, ref mStatus, ref frameCount, ref contactCount);
+                    int result = RSAPlateHandler.StatusMeasurementInStore(StoreID, out mStatus, out frameCount, out contactCount);
 
                     *MeasurementStatus = mStatus;
                     *FrameCounter = frameCount;
@@ -146,7 +146,7 @@ namespace Data
                 if (AppSettings.RunWithAgent)
                 {
                     Single stat = 0;
-                    int result = RSAPlateHandler.GetCalculationsStatus(StoreID, ref stat);
+                    int result = RSAPlateHandler.GetCalculationsStatus(StoreID, out stat);
                     *pStatus = stat;
                     return result;
                 }
@@ -170,7 +170,7 @@ namespace Data
                 {
                     double ts = 0;
                     Single[] buf = new Single[bufferSize];
-                    result = RSAPlateHandler.GetFrameMeasurementStore(frame, StoreID, buf, interp, ref ts);
+                    result = RSAPlateHandler.GetFrameMeasurementStore(frame, StoreID, buf, interp, out ts);
                     for (int i = 0; i < buf.Length; i++)
                     {
                         pBuffer[i] = buf[i];
@@ -196,7 +196,7 @@ namespace Data
                 if (AppSettings.RunWithAgent)
                 {
                     int bufferSize = 0;
-                    int result = RSAPlateHandler.GetCalculationsSize(StoreID, CalculationID, ref bufferSize);
+                    int result = RSAPlateHandler.GetCalculationsSize(StoreID, CalculationID, out bufferSize);
                     *pBufferSize = bufferSize;
                     return result;
                 }
@@ -278,7 +278,7 @@ namespace Data
                 if (AppSettings.RunWithAgent)
                 {
                     int devs = 0;
-                    int result = RSAPlateHandler.Enumerate(ref devs);
+                    int result = RSAPlateHandler.Enumerate(out devs);
                     *devices = devs;
                     return result;
                 }
@@ -296,7 +296,7 @@ namespace Data
                 {
                     uint t = 0;
                     uint sn = 0;
-                    int result = RSAPlateHandler.DeviceInfo(index, ref t, ref sn, name);
+                    int result = RSAPlateHandler.DeviceInfo(index, out t, out sn, name);
                     *type = t;
                     *serial_number = sn;
 
@@ -388,7 +388,7 @@ namespace Data
                 {
                     Single[] buf = new Single[0];
                     double ts = 0;
-                    int result = RSAPlateHandler.GetFrame(frame, buf, interpolate, ref ts);
+                    int result = RSAPlateHandler.GetFrame(frame, buf, interpolate, out ts);
                     for (int i = 0; i < buf.Length; i++)
                     {
                         pBuffer[i] = buf[i];
@@ -409,7 +409,7 @@ namespace Data
                 if (AppSettings.RunWithAgent)
                 {
                     int ss = 0;
-                    int result = RSAPlateHandler.StoreSize(ref ss);
+                    int result = RSAPlateHandler.StoreSize(out ss);
                     *storeSize = ss;
                     return result;
                 }
@@ -435,7 +435,7 @@ namespace Data
                         buf[i] = pBuffer[i];
                     }
                     int store = 0;
-                    int result = RSAPlateHandler.LoadIntoMeasurementStore(buf, ref store, Protocol, FootSize, interp);
+                    int result = RSAPlateHandler.LoadIntoMeasurementStore(buf, out store, Protocol, FootSize, interp);
                     *StoreID = store;
 
                     return result;
@@ -481,7 +481,7 @@ namespace Data
                 if (AppSettings.RunWithAgent)
                 {
                     int ss = 0;
-                    int result = RSAPlateHandler.LatestStoreID(ref ss);
+                    int result = RSAPlateHandler.LatestStoreID(out ss);
                     *StoreID = ss;
                     return result;
                 }
@@ -524,7 +524,7 @@ namespace Data
                 {
                     byte[] encryptedData = new byte[lengthDataIn];
                     byte[] pwd = new byte[lengthPassword];
-                    return RSAPlateHandler.Decrypt(encryptedData, lengthDataIn, ref pwd, lengthPassword, dataOut);
+                    return RSAPlateHandler.Decrypt(encryptedData, lengthDataIn, out pwd, lengthPassword, dataOut);
                 }
                 return PlateHandlerInterop.Decrypt(dataIn, lengthDataIn, password, lengthPassword, dataOut);
             }
@@ -729,7 +729,7 @@ namespace Data
 
                 PlateHandler.SetBufferData(scanData);
 
-                List<float> pressureframes = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.TotalFlatFrame);
+                List<float> pressureframes = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.FrameRate);
                 // If the flat-frame calculation returns nothing, the method returns early.
                 // MaximumPressure and COPPoints are then left unchanged.
                 if (pressureframes.Count < 1)
@@ -737,7 +737,7 @@ namespace Data
                     return;
                 }
 
-                // The first value of the TotalFlatFrame result is taken as the plate frequency. It
+                // The first value of the FrameRate result is taken as the plate frequency. It
                 // overrides the serial-number guess made in Connect.
                 AppSettings.PlateFrequency = (int)pressureframes[0];
 
@@ -779,7 +779,7 @@ namespace Data
                     }
                 }
 
-                scanData.FootLocation = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.FootBoundary);
+                scanData.FootLocation = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.FootLocation);
                 pressureframes = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.MaxOfMax);
 
                 // The foot boundary values are passed in the order 1, 0, 2, 3. This ordering is
@@ -791,7 +791,7 @@ namespace Data
                 scanData.MinThreshold = DataHandler.FindMinimum(scanData.MaxBuffer);
                 scanData.MaxThreshold = DataHandler.FindMaximum(scanData.MaxBuffer);
 
-                pressureframes = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.SummarizedZone);
+                pressureframes = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.InterpolatedZone);
                 List<float> midResult = DataHandler.MapWithInterpolation(DynamicCaculationType.InterpolatedZone, scanData.currentAcquisitionType, pressureframes,
                    (int)scanData.FootLocation[1], (int)scanData.FootLocation[0], (int)scanData.FootLocation[2], (int)scanData.FootLocation[3]);
 
@@ -802,7 +802,7 @@ namespace Data
                     scanData.ZoneBuffer.Add(midResult[i]);
                 }
 
-                List<float> tempCOPBuffer = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.COPPoint);
+                List<float> tempCOPBuffer = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.CoP);
 
                 // The COP points are cut to the frame window found in SetBufferData. That is why
                 // SetBufferData must run before this line.
@@ -810,10 +810,10 @@ namespace Data
 
                 //Recover parameters
                 pressureframes = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.LeftOrRight);
-                // A value of 1 means right foot. Any other value is taken as left.
-                scanData.currentLeftOrRight = ((int)pressureframes[0] == 1) ? LeftOrRight.Right : LeftOrRight.Left;
+                // A value of 1 means left foot. Any other value is taken as right.
+                scanData.currentLeftOrRight = ((int)pressureframes[0] == 1) ? LeftOrRight.Left : LeftOrRight.Right;
 
-                scanData.PressureBuffer = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.LocalPressure);
+                scanData.PressureBuffer = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.LocalPressureData);
                 // Acquisition time is the sample count divided by 3000. For example, 6000 samples
                 // give 2.0.
                 scanData.AcquisitionTime = scanData.PressureBuffer.Count / 3000.0f;
@@ -821,12 +821,12 @@ namespace Data
                 // the MELROREL pressure two lines below.
                 scanData.LocalPressure = DataHandler.GetLocalPressure(scanData.PressureBuffer, scanData.StartIndex, scanData.EndIndex);
 
-                scanData.TimingVars = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.TimingBoundary);
+                scanData.TimingVars = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.TimingVariables);
                 scanData.RelativeImpulse = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.RelativeImpulse);
-                scanData.PressureBuffer = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.MELRORELPressure);
+                scanData.PressureBuffer = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.OldStyleLocalPressureData);
                 scanData.MELRORELPressure = DataHandler.GetLocalPressure(scanData.PressureBuffer, scanData.StartIndex, scanData.EndIndex);
 
-                scanData.RelativeMELRORELImpulse = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.DynRelativeMELRORELImpulse);
+                scanData.RelativeMELRORELImpulse = PlateHandler.GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.OldStyleRelativeImpulse);
 
                 //Recover serial number of plate
                 List<float> tempSeiralNumber = GetDynamicCalculations(scanData.StoreId, (int)DynamicCaculationType.PlateSerialNumber);
@@ -896,9 +896,9 @@ namespace Data
             //Generate numerical data (parameters, pressure)
             if (PlateHandler.GetCalculationsStatus(objScanData))
             {
-                objScanData.MaxBuffer = PlateHandler.GetStaticCalculations(objScanData.StoreId, (int)StaticCaculationType.MaxFrame);
-                objScanData.QuadrantsLoadDistribution = PlateHandler.GetStaticCalculations(objScanData.StoreId, (int)StaticCaculationType.LoadDistribution);
-                objScanData.COPBuffer = PlateHandler.GetStaticCalculations(objScanData.StoreId, (int)StaticCaculationType.COPPoints);
+                objScanData.MaxBuffer = PlateHandler.GetStaticCalculations(objScanData.StoreId, (int)StaticCaculationType.MeanPressure);
+                objScanData.QuadrantsLoadDistribution = PlateHandler.GetStaticCalculations(objScanData.StoreId, (int)StaticCaculationType.QuadrantsLoad);
+                objScanData.COPBuffer = PlateHandler.GetStaticCalculations(objScanData.StoreId, (int)StaticCaculationType.CoPPath);
             }
 
             objScanData.MaximumPressure = DataHandler.FindMaximum(objScanData.MaxBuffer);

@@ -8,6 +8,8 @@ namespace Data
         Dynamic,
         Static,
         Postural,
-        Architech
+        Architech,
+        // Members 009 (TCS) uses.
+        Gauge,
     }
 }

@@ -9,7 +9,7 @@ namespace Model
     public enum WeightUnit { Kg, Lbs }
     public enum ShoeSizeUnit { Aus, Euro, UK, US }
     public enum LengthUnit { Cm, Inch }
-    public enum ActiveScanType { GaitScan, Flatbed, Laser3D, Connect, Medico, Chad }
+    public enum ActiveScanType { GaitScan, Flatbed, Laser3D, Connect, Medico, Chad, NONE }
     /// <summary>
     /// Only 0 and 2 are defined; the value 1 is left out on purpose, so code casting an int must
     /// not assume the members are consecutive.
@@ -26,7 +26,7 @@ namespace Model
     /// <summary>
     /// States are ordered by numeric value; code comparing them by number depends on this order.
     /// </summary>
-    public enum ScannerState { Disconnected, Connecting, Initializing, Scanning, Ready, PingRequired, JustPinged }
+    public enum ScannerState { Disconnected, Connecting, Initializing, Scanning, Ready, PingRequired, JustPinged, Unknown }
 
     /// <summary>
     /// Serializable so the patient record can be copied or stored as a whole.

@@ -177,7 +177,7 @@ namespace Model
             set { _Scanner = value; }
         }
 
-        public bool OBDAVIOVisible
+        public bool TCSVisible
         {
             get { return _OBDAVIOVisible; }
             set { _OBDAVIOVisible = value; }

@@ -10,7 +10,7 @@ using System.Windows.Media.Imaging;
 using System.Data.OleDb;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
-using WPFVisifire.Charts;
+using Visifire.Charts;
 using System.Windows.Markup;
 using tcs.enums;
 using System.Windows.Threading;

@@ -10,7 +10,7 @@ using WPFLocalizeExtension.Engine;
 using WPFLocalizeExtension.Extensions;
 using Xunit;
 
-namespace Enterprise.Tests.TeltaTec
+namespace Enterprise.Tests.Localization
 {
     // TcsResxLocalizationProvider.GetLocalizedObject needs PresentationFramework (not in Mono), so look-ups
     // here go through the stock provider that TcsResxLocalizationProvider.Reset hands back, with full keys.

@@ -14,13 +14,13 @@ namespace Facade.TcsLocalizeLookup
             return BuildValue(filterOptions, lookupValue, formater);
         }
 
-        public static string ToLocalizeValue(this object obj, LocalizeOptionIntId filterOptions, ILocalizeFormater formater)
+        public static string ToLocalizeValue(this object obj, LocalizeOptionIntId filterOptions, ILocalizeFormater formater = null)
         {
             var lookupValue = LookupLangContainer.Instance.ToLocalizeValue(filterOptions);
             return BuildValue(filterOptions, lookupValue, formater);
         }
 
-        public static string ToLocalizeValue(this object obj, LocalizeOptionStringId filterOptions, ILocalizeFormater formater)
+        public static string ToLocalizeValue(this object obj, LocalizeOptionStringId filterOptions, ILocalizeFormater formater = null)
         {
             var lookupValue = LookupLangContainer.Instance.ToLocalizeValue(filterOptions);
             return BuildValue(filterOptions, lookupValue, formater);

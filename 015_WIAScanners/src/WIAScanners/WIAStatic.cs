@@ -24,6 +24,14 @@ namespace WIAScanners
         private static readonly WIA.DeviceManager DeviceManagerClass = new WIA.DeviceManager();
         public static readonly List<KnownDevice> KnownScanners = new List<KnownDevice>();
 
+        static WIAStatic()
+        {
+            LoadKnownScanners();
+            DeviceManagerClass.RegisterEvent(EVENT_ID_CONNECTED);
+            DeviceManagerClass.RegisterEvent(EVENT_ID_DISCONNECTED);
+            DeviceManagerClass.OnEvent += OnDeviceManagerEvent;
+        }
+
         /// <summary>
         /// Selects and saves the device with this ID when its WIA Name contains a known model name.
         /// Errors are logged, and the method then returns false.
@@ -117,7 +125,7 @@ namespace WIAScanners
 
         private static void LoadKnownScanners()
         {
-            List<Model.SupportedScannerInfo> list = new SupportedScanners().LoadSupportedScanners();
+            List<Model.SupportedScannerInfo> list = _supportedDevices = new SupportedScanners().LoadSupportedScanners();
             foreach (Model.SupportedScannerInfo info in list)
             {
                 // The record's numeric fields are cast straight to the enums, so the stored values

@@ -7,6 +7,7 @@ namespace Data.Enum
     {
         Undefined = 0,
         Enabled = 1,
-        Disabled = 2
+        Disabled = 2,
+        InactiveWithLock = 3
     }
 }

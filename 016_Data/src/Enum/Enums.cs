@@ -28,7 +28,24 @@ namespace Data.Enum
         Zone1_3 = 17,
 
         RealSize = 18,
-        Overlay = 19
+        Overlay = 19,
+        // Members 009 (TCS) uses.
+        AreaCalculate,
+        CALCULATE_CPEI,
+        HeatMapOverlay,
+        HeatMapS1,
+        HeatMapS2,
+        Left,
+        Preview,
+        SHOW_CPEI,
+        ShowCPEI,
+        ShowFrame,
+        ShowMaxFrame,
+        ShowOverlayBitmaps,
+        ShowZones1,
+        ShowZones2,
+        StaticAreaThreshold,
+        StayMaximized,
     }
 
     public enum ChartMode
@@ -36,20 +53,33 @@ namespace Data.Enum
         MeshSurface = 0,
         PlaybackMeshSurface = 1,
         MaxPressuresTime = 2,
-        MELRORELPressuresTime = 3
+        MELRORELPressuresTime = 3,
+        // Members 009 (TCS) uses.
+        LocalPressurePerTime,
+        Pressure,
+        RTTable,
+        LineGraph,
+        Impulse,
     }
 
     public enum CompareMode
     {
         Undefined = 0,
         Compare = 1,
+        // Members 009 (TCS) uses.
+        OneScan,
+        TwoScans,
+        AllScans,
     }
 
     public enum DirectionMode
     {
         Left = 0,
         Right = 1,
-        Static = 2
+        Static = 2,
+        // Members 009 (TCS) uses.
+        Y_UP,
+        Y_DOWN,
     }
 
     /// <summary>
@@ -84,7 +114,14 @@ namespace Data.Enum
         ZoneStyle1,
         ZoneStyle2,
         Overlay,
-        Compare
+        Compare,
+        // Members 009 (TCS) uses.
+        Frame,
+        HeatMapS1,
+        HeatMapS2,
+        NoName,
+        StyleBalance1,
+        StyleBalance2,
     }
 
     /// <summary>

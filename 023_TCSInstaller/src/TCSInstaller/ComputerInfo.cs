@@ -324,11 +324,4 @@ namespace TCSInstaller
 
         #endregion Workstation
     }
-
-    public enum Platform
-    {
-        X86,
-        X64,
-        Unknown
-    }
 }

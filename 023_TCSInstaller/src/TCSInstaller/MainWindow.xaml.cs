@@ -840,7 +840,7 @@ namespace TCSInstaller
                 log.Info("Update downloaded package detail in FDB..");
                 string assemblyVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 var version = new System.Version(assemblyVersion);
-                BelleRoDBAccess.UpdateDownloadDetail(assemblyVersion, (version.Major + "." + version.Minor), rootPath, true);
+                BelleRoDBAccess.UpdateDownloadDetail(assemblyVersion, (version.Major + "." + version.Minor), rootPath, true, false);
                 // now install the service
                 if (File.Exists(Path.Combine(destinationPath, "UpdaterService.exe")))
                 {

@@ -10,6 +10,7 @@ using GaitPlate.DataAccess;
 using GaitPlate.Model;
 using GSImportController.DataAccess;
 using GSImportController.Model;
+using Model;
 namespace GSImportController
 {
     /// <summary>
@@ -34,7 +35,7 @@ namespace GSImportController
         private readonly string _ownerUserId;
         private readonly Action<string> _onStatusUpdate;
         private readonly Action<string> _onEventUpdate;
-        private readonly TcsDbService _tcsDbService;
+        private readonly ObdavioDbService _tcsDbService;
         private readonly Dictionary<int, ImportedPatient> _importedPatientCache;
         #endregion
 
@@ -223,7 +224,7 @@ namespace GSImportController
         public ImportController(Action<string> onStatusUpdate)
         {
             _onStatusUpdate = onStatusUpdate;
-            _tcsDbService = new TcsDbService();
+            _tcsDbService = new ObdavioDbService();
         }
 
         /// <summary>
@@ -239,8 +240,8 @@ namespace GSImportController
             _ownerUserId = ownerUserId;
             _importedPatientCache = new Dictionary<int, ImportedPatient>();
             _analyzer = new GaitAnalyzer(new GaitDataAccess(HelperDAC.GetConnectionString(), false), OnLog,
-                                         GaitAnalyzerModeEnum.SelfInclusive, true);
-            _tcsDbService = new TcsDbService();
+                                         GaitAnalyzerModeEnum.ImportOldGs, true);
+            _tcsDbService = new ObdavioDbService();
             Data.PlateHandler.Authenticate(
                 "YOUR_PLATE_HANDLER_AUTH_KEY");
         }
@@ -732,7 +733,7 @@ namespace GSImportController
             {
                 OnStatusUpdate(string.Format("{0} scan report generation failed", numOfScanReportFail));
             }
-            OnStatusUpdate(string.Format("{0} examination finding(s) imported successfully", numOfExamFinding));
+            OnStatusUpdate(string.Format("{0} examination finding(s) imported successfully", countExamFinding));
             if (countFailExamFinding > 0)
             {
                 OnStatusUpdate(string.Format("{0} examination finding(s) failed", countFailExamFinding));
@@ -750,7 +751,7 @@ namespace GSImportController
                                         ScanId = gaitScan.ScanId,
                                         LeftProtocolId = gaitScan.LeftProtocolId,
                                         LeftScannedData = gaitScan.LeftScannedData,
-                                        LeftCallus = gaitScan.RightCallus,
+                                        LeftCallus = gaitScan.LeftCallus,
                                         LeftPain = gaitScan.LeftPain,
                                         RightProtocolId = gaitScan.RightProtocolId,
                                         RightScannedData = gaitScan.RightScannedData,

@@ -30,7 +30,7 @@ namespace TCSInstaller.Classes
         private static FbConnection fbConnection;
         private static FbCommand fbCommand;
 
-        static log4net.ILog log = log4net.LogManager.GetLogger(typeof(MainWindow));
+        static log4net.ILog log = log4net.LogManager.GetLogger(typeof(BelleRoDBAccess));
 
 
         #region UpdateDownloadDetail
