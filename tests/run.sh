@@ -19,12 +19,14 @@ if ! pgrep -x firebird >/dev/null; then
 fi
 for i in $(seq 50); do (echo >/dev/tcp/127.0.0.1/3050) 2>/dev/null && break; sleep 0.2; done
 rm -rf /tmp/tcs-firebird && mkdir -p /tmp/tcs-firebird/Documents && chown -R firebird:firebird /tmp/tcs-firebird
-if ! echo "create database '$fbdb' user 'SYSDBA' password '$fbpw' default character set UTF8;" | isql-fb -q 2>/dev/null; then
+if ! echo "create database '$fbdb' user 'SYSDBA' password '$fbpw' default character set UTF8;" | timeout 120 isql-fb -q 2>/dev/null; then
   . /etc/firebird/3.0/SYSDBA.password  # the password Debian's install gave SYSDBA
   echo "create database '$fbdb' user 'SYSDBA' password '$ISC_PASSWORD' default character set UTF8;
-alter user SYSDBA password '$fbpw'; commit;" | isql-fb -q || exit 1
+alter user SYSDBA password '$fbpw'; commit;" | timeout 120 isql-fb -q || exit 1
 fi
-isql-fb -q -b -user SYSDBA -password "$fbpw" -i db/TCS.sql "$fbdb" || exit 1
+timeout 300 isql-fb -q -b -user SYSDBA -password "$fbpw" -i db/TCS.sql "$fbdb" || exit 1
+# A Firebird engine that a test loads in-process (a local database path) keeps its own lock folder, so it can't block the server.
+export FIREBIRD_LOCK=/tmp/firebird-tests
 dotnet build Enterprise.sln -nologo -v q -clp:ErrorsOnly || exit 1
 dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -name xunit.console.exe -path '*net472*' | head -1)

@@ -290,7 +290,7 @@ namespace DataAccess
             try
             {
                 sqlcmd.Connection.Open();
-                dreader = sqlcmd.ExecuteReader();
+                sqlcmd.ExecuteNonQuery();
                 this.Password = pword.Value.ToString();
                 this.EmailAddress1 = emailId.Value.ToString();
                 this.FullName = name.Value.ToString();
@@ -338,7 +338,7 @@ namespace DataAccess
             try
             {
                 sqlcmd.Connection.Open();
-                dreader = sqlcmd.ExecuteReader();
+                sqlcmd.ExecuteNonQuery();
                 this.UserName = pword.Value.ToString();
                 this.FullName = name.Value.ToString();
                 if (this.UserName.Trim() != "")
