@@ -15,7 +15,8 @@ export public="127.0.0.1:/tmp/tcs-firebird"
 fbdb="${public}/Documents/TCS\\TCS.FDB"
 if ! pgrep -x firebird >/dev/null; then
   mkdir -p /run/firebird3.0 && chown firebird:firebird /run/firebird3.0
-  start-stop-daemon --start --quiet --chuid firebird:firebird --exec /usr/sbin/fbguard -- -daemon -forever -pidfile /run/firebird3.0/firebird.pid
+  mkdir -p /tmp/firebird-server && chown firebird:firebird /tmp/firebird-server
+  FIREBIRD_LOCK=/tmp/firebird-server start-stop-daemon --start --quiet --chuid firebird:firebird --exec /usr/sbin/fbguard -- -daemon -forever -pidfile /run/firebird3.0/firebird.pid
 fi
 for i in $(seq 50); do (echo >/dev/tcp/127.0.0.1/3050) 2>/dev/null && break; sleep 0.2; done
 rm -rf /tmp/tcs-firebird && mkdir -p /tmp/tcs-firebird/Documents && chown -R firebird:firebird /tmp/tcs-firebird

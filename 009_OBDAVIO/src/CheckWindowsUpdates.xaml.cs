@@ -32,7 +32,7 @@ namespace OBDAVIO
             Top = (dpi.Height / m.M22 - 321) / 2;
             Left = (dpi.Width / m.M11 - 603) / 2;
 
-            var image = Helper.CreateImage("pack://application:,,," + Strings.TCS_AboutDialog_StartUpScreen);
+            var image = Facade.Helper.CreateImage("pack://application:,,," + Strings.OBDAVIO_AboutDialog_StartUpScreen);
             System.Windows.Media.ImageBrush ib = new System.Windows.Media.ImageBrush(image);
             myGrid.Background = ib;
             this.Width = image.Width;

@@ -7,8 +7,7 @@ using System.Windows.Threading;
 using System.Drawing.Imaging;
 using System.Windows.Forms.Integration;
 using System.Windows.Media.Animation;
-using OBDAVIOAppBase.Interface;
-using OBDAVIOAppBase.Factory;
+using TCSAppBase;
 
 namespace OBDAVIO
 {

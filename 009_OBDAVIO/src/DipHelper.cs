@@ -41,16 +41,16 @@ namespace OBDAVIO
          * DIP to other measures (and pt to DIP)
          * 
         */
-        public static double DipToInch(double dip)
+        public static double DipToInch(this double dip)
         {
             return dip / DpiBase;
         }
-        public static double PtToDip(double pt)
+        public static double PtToDip(this double pt)
         {
             // A point is 1/72 inch, so 12 pt gives 16 DIP.
             return pt * DpiBase / 72;
         }
-        public static double DipToCm(double dip)
+        public static double DipToCm(this double dip)
         {
             return dip * 2.54 / DpiBase;
         }

@@ -134,7 +134,7 @@ namespace OBDAVIO
 				objDrawingFootBitmap.CalculateRects();
 
 				hruler.StartPoint = new System.Windows.Point(objDrawingFootBitmap.DrawingRectangle.X + 5, 0);
-				if (hruler.Unit == LengthUnit.mm)
+				if (hruler.Unit == LengthUnit.Cm)
 				{
 					hruler.Length = DipHelper.DipToCm(objDrawingFootBitmap.DrawingRectangle.Width);
 					// Scale is screen length over physical scan size. Example: a drawing 20 cm
@@ -148,7 +148,7 @@ namespace OBDAVIO
 				}
 
 				vruler.StartPoint = new System.Windows.Point(objDrawingFootBitmap.DrawingRectangle.Y + 5, 0);
-				if (vruler.Unit == LengthUnit.mm)
+				if (vruler.Unit == LengthUnit.Cm)
 				{
 					vruler.Length = DipHelper.DipToCm(objDrawingFootBitmap.DrawingRectangle.Height);
 					vruler.Scale = (vruler.Length * objDrawingFootBitmap.objBitmapSource.DpiY) / (objDrawingFootBitmap.objBitmapSource.PixelHeight * 2.54f);
@@ -211,7 +211,7 @@ namespace OBDAVIO
 					}
 				}
 
-				if (AppSettings.CurrentLengthUnitMode == LengthUnit.In)
+				if (AppSettings.CurrentLengthUnitMode == LengthUnit.Inch)
 				{
 					// Inches are shown with two decimals; otherwise the inch values are converted
 					// to centimetres with one decimal.

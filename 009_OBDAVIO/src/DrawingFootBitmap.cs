@@ -277,7 +277,7 @@ namespace OBDAVIO
                         return bitmap;
                     }
                     //No foot was scanned.
-                    MessageBox.Show(Strings.TCS_DrawingFootBitmap_MessageBox_NoFootScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(Strings.OBDAVIO_DrawingFootBitmap_MessageBox_NoFootScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
                     return null;
                 }
             }          
@@ -666,16 +666,16 @@ namespace OBDAVIO
             {
                 measurement = Data.ScanData.Current.LeftFlatbedData.FootWidth * measurement;
             }
-            if (Model.AppSettings.CurrentLengthUnitMode == Model.LengthUnit.English)
+            if (Model.AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Inch)
             {
-                MessageBox.Show(string.Format("{0:0.00}", measurement) + " " + Strings.TCS_DrawingFootBitmap_MessageBox_Inch, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                MessageBox.Show(string.Format("{0:0.00}", measurement) + " " + Strings.OBDAVIO_DrawingFootBitmap_MessageBox_Inch, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Information);
             }
             else
             {
                 // FootWidth is shown unchanged in English mode. Here it is multiplied by 2.54 cm
                 // per inch, so the 2 above shows as 5.08.
                 measurement *= 2.54;
-                MessageBox.Show(string.Format("{0:0.00}", measurement) + " " + Strings.TCS_DrawingFootBitmap_MessageBox_Centimeter, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Information);
+                MessageBox.Show(string.Format("{0:0.00}", measurement) + " " + Strings.OBDAVIO_DrawingFootBitmap_MessageBox_Centimeter, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Information);
             }
         }
         #endregion        

@@ -70,7 +70,7 @@ namespace OBDAVIO
             if (this.knownGrid.Visibility == Visibility.Visible && this.unknownBorder.Visibility == Visibility.Collapsed)
             {
                 // A direction other than LEFT or RIGHT puts the capture view nowhere.
-                if (Direction == Data.LeftOrRight.LEFT)
+                if (Direction == Data.LeftOrRight.Left)
                 {
                     this.dockPanelLeft.Children.Add(DynamicAcquisition);
                     try
@@ -84,7 +84,7 @@ namespace OBDAVIO
                         welvario.logger.LoggerAsync.Current.LogError(ex);
                     }
                 }
-                else if (Direction == Data.LeftOrRight.RIGHT)
+                else if (Direction == Data.LeftOrRight.Right)
                 {
                     this.dockPanelRight.Children.Add(DynamicAcquisition);
                     try

@@ -141,7 +141,7 @@ namespace OBDAVIO
             MenuItem jMenuItemRemove = new MenuItem();
             jMenuItemRemove.Header = Strings.OBDAVIO_DynamicDisplay_Remove;
             Image iRemove = new System.Windows.Controls.Image();
-            iRemove.Source = Helper.CreateImage("pack://application:,,,/OBDAVIO;component/Images/delete16.png");
+            iRemove.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/delete16.png");
             jMenuItemRemove.Icon = iRemove;
             jMenuItemRemove.Click += miDelete_Click;
             ctxMenu.Items.Add(jMenuItemRemove);
@@ -149,7 +149,7 @@ namespace OBDAVIO
             MenuItem jMenuItemMove = new MenuItem();
             jMenuItemMove.Header = Strings.OBDAVIO_DynamicDisplay_Move;
             Image iMove = new System.Windows.Controls.Image();
-            iMove.Source = Helper.CreateImage("pack://application:,,,/OBDAVIO;component/Images/move.jpg");
+            iMove.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/move.jpg");
             jMenuItemMove.Icon = iMove;
             jMenuItemMove.Click += miMove_Click;
             ctxMenu.Items.Add(jMenuItemMove);

@@ -2,7 +2,7 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows;
-using TCS.Data;
+using Data;
 
 namespace OBDAVIO
 {

@@ -736,11 +736,11 @@ namespace OBDAVIO
                 // The peak-time ratio is shown with two decimals, so 0.3 over 0.2 appears as 1.50.
                 double ratio = GaitScanData.TimingVars[7] / GaitScanData.TimingVars[15];
                 System.Windows.Media.Visual visual;
-                visual = DataHandler.DrawText(DynamicDrawing.BrushFactory.Blue, zonetext, new Size(_parent.ActualWidth, _parent.ActualHeight), TeltaTec.Resources.Strings.TCS_DynamicDrawing_PeakTimeRatio + " = " + string.Format("{0:0.00}", ratio), "Verdana", new Point(25 , actualHeight));
+                visual = DataHandler.DrawText(DynamicDrawing.BrushFactory.Blue, zonetext, new Size(_parent.ActualWidth, _parent.ActualHeight), TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_PeakTimeRatio + " = " + string.Format("{0:0.00}", ratio), "Verdana", new Point(25 , actualHeight));
                 visuals.Add(visual);
               
                 ratio = GaitScanData.TimingVars[6] / GaitScanData.TimingVars[14];
-                visual = DataHandler.DrawText(DynamicDrawing.BrushFactory.Purple, zonetext, new Size(_parent.ActualWidth, _parent.ActualHeight), TeltaTec.Resources.Strings.TCS_DynamicDrawing_DurationTimeRatio + " = " + string.Format("{0:0.00}", ratio), "Verdana", new Point(25, actualHeight + 30 ));
+                visual = DataHandler.DrawText(DynamicDrawing.BrushFactory.Purple, zonetext, new Size(_parent.ActualWidth, _parent.ActualHeight), TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_DurationTimeRatio + " = " + string.Format("{0:0.00}", ratio), "Verdana", new Point(25, actualHeight + 30 ));
                 visuals.Add(visual);
               
 
@@ -768,7 +768,7 @@ namespace OBDAVIO
 
                 // This line sits 30 units above the peak-time line. The duration line sits 30
                 // units below it.
-                visual = DataHandler.DrawText(DynamicDrawing.BrushFactory.Black, zonetext, new Size(_parent.ActualWidth, _parent.ActualHeight), TeltaTec.Resources.Strings.TCS_DynamicDrawing_T1M1Ratio + " = " + string.Format("{0:0.00}", ratioT1M1), "Verdana", new Point(25 , actualHeight - 30));
+                visual = DataHandler.DrawText(DynamicDrawing.BrushFactory.Black, zonetext, new Size(_parent.ActualWidth, _parent.ActualHeight), TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_T1M1Ratio + " = " + string.Format("{0:0.00}", ratioT1M1), "Verdana", new Point(25 , actualHeight - 30));
                 visuals.Add(visual);
 
                 // The zone 1 and zone 3 labels show the percentages in place of the zone names.
@@ -778,7 +778,7 @@ namespace OBDAVIO
             else
             {
                 System.Windows.Media.Visual visual;
-                visual = DataHandler.DrawText(DynamicDrawing.BrushFactory.Black, zonetext, new Size(_parent.ActualWidth, _parent.ActualHeight), TeltaTec.Resources.Strings.TCS_DynamicDrawing_NoZoneDetected, "Verdana", new Point(25, actualHeight));
+                visual = DataHandler.DrawText(DynamicDrawing.BrushFactory.Black, zonetext, new Size(_parent.ActualWidth, _parent.ActualHeight), TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_NoZoneDetected, "Verdana", new Point(25, actualHeight));
                 visuals.Add(visual);                
             }
         }

@@ -54,7 +54,7 @@ namespace OBDAVIO
             Point TspP1 = new Point();
             Point TspP2 = new Point();
 
-            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
             {
                 ExtremePointLeftTop = Helper.FindExtremePoint(z9Points, Data.Enum.DirectionMode.Y_UP);
                 ExtremePointLeftBottom = Helper.FindExtremePoint(z10Points, Data.Enum.DirectionMode.Y_DOWN);
@@ -117,7 +117,7 @@ namespace OBDAVIO
                         // side of that x replaces the extreme, and the outer side flips between
                         // left and right feet.
                         Xi = (Pointss[j].Y - ExtremePointLeftBottom.Y) / SlopeB + ExtremePointLeftBottom.X;
-                        if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+                        if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
                         {
                             if (Pointss[j].X < Xi)
                             {
@@ -154,7 +154,7 @@ namespace OBDAVIO
                     for (int j = 0; j < Pointss.Count; j++)
                     {
                         Xi = (Pointss[j].Y - ExtremePointRightBottom.Y) / SlopeB + ExtremePointRightBottom.X;
-                        if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+                        if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
                         {
                             if (Pointss[j].X < Xi)
                             {
@@ -189,7 +189,7 @@ namespace OBDAVIO
                     for (int j = 0; j < Pointss.Count; j++)
                     {
                         Xi = (Pointss[j].Y - ExtremePointLeftTop.Y) / SlopeT + ExtremePointLeftTop.X;
-                        if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+                        if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
                         {
                             if (Pointss[j].X > Xi)
                             {
@@ -224,7 +224,7 @@ namespace OBDAVIO
                     for (int j = 0; j < Pointss.Count; j++)
                     {
                         Xi = (Pointss[j].Y - ExtremePointRightTop.Y) / SlopeT + ExtremePointRightTop.X;
-                        if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+                        if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
                         {
                             if (Pointss[j].X > Xi)
                             {
@@ -354,7 +354,7 @@ namespace OBDAVIO
             // These are fallback ends for the perpendicular, found by walking x from a screen edge
             // until the line's y is no longer above the top of the screen. Which edge gives the
             // start and which the end depends on the foot side.
-            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
             {
                 Xi = 0;
                 while (true)
@@ -385,7 +385,7 @@ namespace OBDAVIO
                 endTL = new Point(Xi, Yi);
             }
 
-            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
             {
                 Xi = _parent.ActualWidth;
                 while (true)
@@ -481,7 +481,7 @@ namespace OBDAVIO
             Point startBL = new Point();
             Point endBL = new Point();
 
-            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
             {
                 Xi = 0;
                 while (true)
@@ -513,7 +513,7 @@ namespace OBDAVIO
             }
 
 
-            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
             {
                 Xi = _parent.ActualWidth;
                 while (true)
@@ -623,7 +623,7 @@ namespace OBDAVIO
             // (100,200), D = (200,260) and factor 0.4 give M = (140,224) for a right foot.
             // Math.Abs makes both offsets positive, so M follows AD only when AD's x and y both
             // grow in the measured direction.
-            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
             {
                 Xi = C1Right.X + Math.Abs(C1Left.X - C1Right.X) * (1 - middleDivisionFactor);
                 Yi = C1Right.Y + Math.Abs(C1Left.Y - C1Right.Y) * (1 - middleDivisionFactor);
@@ -738,7 +738,7 @@ namespace OBDAVIO
             else
             {
                 Visual y11Visual = Data.DataHandler.DrawText(Brushes.Black, FontTextSize, new Size(_parent.ActualWidth, _parent.ActualHeight),
-                    TeltaTec.Resources.Strings.TCS_DynamicDrawing_CPEINotAvailable, "Verdana", new Point(5, _parent.ActualHeight / 2 - 10));
+                    TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_CPEINotAvailable, "Verdana", new Point(5, _parent.ActualHeight / 2 - 10));
                 if (bShowCPEI)
                     visuals.Add(y11Visual);
             }
@@ -772,7 +772,7 @@ namespace OBDAVIO
 
             ExtremeSignPen = new Pen(BrushFactory.ExtremeSign, 1);
 
-            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+            if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
             {
                 // Zone 9 and zone 10 take opposite directions, as do zones 3 and 7 and zones 1 and
                 // 2. This pairs the top and bottom extremes used for the two lines.
@@ -899,7 +899,7 @@ namespace OBDAVIO
 
                 // The width extreme taken for each marker is reversed between feet, so each marker
                 // stays on the same anatomical side.
-                if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.LEFT)
+                if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
                 {
                     H4 = Helper.FindMinimumWidth(MaximumHeights);
                     M2 = Helper.FindMaximumWidth(MinimumHeights);

@@ -200,7 +200,7 @@ namespace OBDAVIO
 			this.Angle = string.Format("{0:0.00}", angle) + "˚";
 			// The foot is marked toe-out when the second axis point lies to the right of the
 			// first, and toe-in otherwise, including when both have the same X.
-			this.ToeInfo = ((footAxisPoint[1].X > footAxisPoint[0].X) ? TeltaTec.Resources.Strings.TCS_DynamicDrawing_ToeOut : TeltaTec.Resources.Strings.TCS_DynamicDrawing_ToeIn);
+			this.ToeInfo = ((footAxisPoint[1].X > footAxisPoint[0].X) ? TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_ToeOut : TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_ToeIn);
 			context1.Close();
 		}
 
@@ -496,7 +496,7 @@ namespace OBDAVIO
 				// The pain image name is built from the pain value with the invariant culture, so
 				// the resource name does not depend on the user's locale.
 				var painPath = "pack://application:,,,/TCS;component/Images/painb32_" + PainValues[i].ToString(CultureInfo.InvariantCulture) + ".png";
-				var image = Helper.CreateImage(painPath);
+				var image = Facade.Helper.CreateImage(painPath);
 				drawingContext.DrawImage(image, new Rect(x, y, 10 * realSize.Height, 10 * realSize.Height));
 			}
 
@@ -506,7 +506,7 @@ namespace OBDAVIO
 
 		public void AddCallus()
 		{
-			var image = Helper.CreateImage("pack://application:,,,/TCS;component/Images/calluiseb32.png");
+			var image = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/calluiseb32.png");
 			Size realSize = default(Size);
 			// Unlike AddPain, the scale here comes from DrawingRectangle rather than RelativeSize.
 			realSize.Height = (double)((float)DrawingRectangle.Height / (float)CroppingRectangle.Height);
@@ -552,7 +552,7 @@ namespace OBDAVIO
 				this.MidstanceIndex = (int)(rightMidstance * this.GaitScanData.NumberOfFrames / 100f);
 				this.PropulsionIndex = (int)(rightPropulsion * this.GaitScanData.NumberOfFrames / 100f);
 
-				this.PropulsionInfo = TeltaTec.Resources.Strings.TCS_DynamicDrawing_Normal;
+				this.PropulsionInfo = TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_Normal;
 				
 				this.PropulsionBrush = Brushes.DarkGray;
 				if (this.PropulsionIndex < propulsionHigh)
@@ -566,7 +566,7 @@ namespace OBDAVIO
 
 
 
-				this.MidstanceInfo = TeltaTec.Resources.Strings.TCS_DynamicDrawing_Normal;
+				this.MidstanceInfo = TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_Normal;
 				this.MidstanceBrush = Brushes.DarkGray;
 				if (this.MidstanceIndex < midstanceHigh)
 				{

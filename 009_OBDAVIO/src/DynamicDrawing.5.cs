@@ -3,9 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using TCS.Data;
-using TCS.Data.Chart;
-using TCS.Helpers;
+using Data;
 using welvario.logger;
 
 namespace OBDAVIO
@@ -270,27 +268,27 @@ namespace OBDAVIO
                     // their guide line.
                     v = Data.DataHandler.DrawText(MidstanceBrush, emSize,
                         new Size(_parent.ActualWidth, _parent.ActualHeight),
-                        TeltaTec.Resources.Strings.TCS_DynamicDrawing_Midstance, "Verdana",
+                        TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_Midstance, "Verdana",
                         new Point(DrawingRectangle.Width + Offset.X + 5,
                             ((GaitScanData.COPPoints[MidstanceIndex].Y - CroppingRectangle.Y)*s.Height) +
                             Offset.Y - 2*emSize/3));
                     visuals.Add(v);
                     v = Data.DataHandler.DrawText(PropulsionBrush, emSize,
                         new Size(_parent.ActualWidth, _parent.ActualHeight),
-                        TeltaTec.Resources.Strings.TCS_DynamicDrawing_Propulsion, "Verdana",
+                        TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_Propulsion, "Verdana",
                         new Point(DrawingRectangle.Width + Offset.X + 5,
                             ((GaitScanData.COPPoints[PropulsionIndex].Y - CroppingRectangle.Y)*s.Height) +
                             Offset.Y - 2*emSize/3));
                     visuals.Add(v);
                     v = Data.DataHandler.DrawText(Brushes.DarkGray, emSize,
                         new Size(_parent.ActualWidth, _parent.ActualHeight),
-                        TeltaTec.Resources.Strings.TCS_DynamicDrawing_Heelstrike, "Verdana",
+                        TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_Heelstrike, "Verdana",
                         new Point(DrawingRectangle.Width + Offset.X + 5,
                             pointy + Offset.Y - 2*emSize/3 - point3y));
                     visuals.Add(v);
                     v = Data.DataHandler.DrawText(Brushes.DarkGray, emSize,
                         new Size(_parent.ActualWidth, _parent.ActualHeight),
-                        TeltaTec.Resources.Strings.TCS_DynamicDrawing_ToeOff, "Verdana",
+                        TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_ToeOff, "Verdana",
                         new Point(DrawingRectangle.Width + Offset.X + 5,
                             pointy2 + Offset.Y - 2*emSize/3 - button12Height));
                     visuals.Add(v);
@@ -318,27 +316,27 @@ namespace OBDAVIO
                     // estimate of label width, since the text is not measured.
                     v = Data.DataHandler.DrawText(MidstanceBrush, emSize,
                         new Size(_parent.ActualWidth, _parent.ActualHeight),
-                        TeltaTec.Resources.Strings.TCS_DynamicDrawing_Midstance, "Verdana",
+                        TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_Midstance, "Verdana",
                         new Point(Offset.X - 5.5*emSize,
                             ((GaitScanData.COPPoints[MidstanceIndex].Y - CroppingRectangle.Y)*s.Height) +
                             Offset.Y - 2*emSize/3));
                     visuals.Add(v);
                     v = Data.DataHandler.DrawText(PropulsionBrush, emSize,
                         new Size(_parent.ActualWidth, _parent.ActualHeight),
-                        TeltaTec.Resources.Strings.TCS_DynamicDrawing_Propulsion, "Verdana",
+                        TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_Propulsion, "Verdana",
                         new Point(Offset.X - 5.5*emSize,
                             ((GaitScanData.COPPoints[PropulsionIndex].Y - CroppingRectangle.Y)*s.Height) +
                             Offset.Y - 2*emSize/3));
                     visuals.Add(v);
                     v = Data.DataHandler.DrawText(Brushes.DarkGray, emSize,
                         new Size(_parent.ActualWidth, _parent.ActualHeight),
-                        TeltaTec.Resources.Strings.TCS_DynamicDrawing_Heelstrike, "Verdana",
+                        TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_Heelstrike, "Verdana",
                         new Point(Offset.X - 5.5*emSize,
                             pointy + Offset.Y - 2*emSize/3 - point3y));
                     visuals.Add(v);
                     v = Data.DataHandler.DrawText(Brushes.DarkGray, emSize,
                         new Size(_parent.ActualWidth, _parent.ActualHeight),
-                        TeltaTec.Resources.Strings.TCS_DynamicDrawing_ToeOff, "Verdana",
+                        TeltaTec.Resources.Strings.OBDAVIO_DynamicDrawing_ToeOff, "Verdana",
                         new Point(Offset.X - 5.5*emSize,
                             pointy2 + Offset.Y - 2*emSize/3 - button12Height));
                     visuals.Add(v);

@@ -13,7 +13,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using OBDAVIO.Functions;
-using static Data.Enum;
+using Data.Enum;
 using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace OBDAVIO
@@ -96,7 +96,7 @@ namespace OBDAVIO
         protected DynamicDrawing()
         {
             GaitScanData = new Data.GaitScanData();
-            GaitScanData.ScanTypeId = ScanTypeId.DynamicId;
+            GaitScanData.ScanTypeId = ScanTypeId.NewGaitScan;
             GaitScanData.PaletteMode = Data.Globals.ConnectedPlatePaletteMode;
             currentActionMode = ActionMode.Default;
             this.visuals = new VisualCollection(this);
@@ -451,7 +451,7 @@ namespace OBDAVIO
                 // The vertical ruler takes the rectangle's Y as its start X, since it is laid out
                 // along its own axis.
                 vruler.StartPoint = new Point(DrawingRectangle.Y, 0);
-                if (hruler.Unit == LengthUnit.CM)
+                if (hruler.Unit == LengthUnit.Cm)
                 {
                     hruler.Length = DipHelper.DipToCm(DrawingRectangle.Width);
                     // Scale turns the ruler length into the plate's real size. Length is the drawn
@@ -468,7 +468,7 @@ namespace OBDAVIO
                     hruler.Scale = hruler.Length / (rs.Width / 96) * m.M11;
                 }
 
-                if (vruler.Unit == LengthUnit.CM)
+                if (vruler.Unit == LengthUnit.Cm)
                 {
                     vruler.Length = DipHelper.DipToCm(DrawingRectangle.Height);
                     vruler.Scale = vruler.Length * 96 / (rs.Height * 2.54f) * m.M22;
@@ -515,7 +515,7 @@ namespace OBDAVIO
         #region Protected Methods
 
         #region Annotation
-        public void DrawBuffer(bool bDraw, double opacity)
+        public void DrawBuffer(bool bDraw, double opacity = 1)
         {
             // The rectangles are recalculated on every call, even when nothing is drawn.
             CalculateRects();
@@ -659,9 +659,35 @@ namespace OBDAVIO
         #endregion
 
         /// <summary>
+        /// Max-of-max view: the highest pressure each cell reached over the scan (MaxBuffer),
+        /// with the COP line and gait analysis when they are switched on.
+        /// </summary>
+        public void ShowMaxFrame(double opacity = 1)
+        {
+            try
+            {
+                currentActionMode = ActionMode.ShowMaxFrame;
+                Data.Globals.CurrentDynamicDisplayMode = Data.Enum.DynamicDisplayMode.MaxOfMax;
+                DataHandler.FlushScanData(GaitScanData.MaxBuffer, 0, GaitScanData.currentLeftOrRight);
+                OriginalBitmapSource = DataHandler.GetFrame(GaitScanData.MaxBuffer.ToArray(), GaitScanData.ScanTypeId, GaitScanData.Divider, 0);
+
+                DrawBuffer(true, opacity);
+
+                if (AppSettings.ShowCOPLine)
+                    DrawCOPLine();
+                if (AppSettings.ShowGaitAnalysis)
+                    DrawGaitAnalysis();
+            }
+            catch (Exception Ex)
+            {
+                LoggerAsync.Current.LogError(Ex);
+            }
+        }
+
+        /// <summary>
         /// Show Frame by given buffer
         /// </summary>
-        public void ShowFrame(double opacity)
+        public void ShowFrame(double opacity = 1)
         {
             try
             {

@@ -356,11 +356,11 @@ namespace OBDAVIO
 			// Each display is taken out of its dock, reset to no action mode, parented and drawn
 			// at its largest frame. Only then are both displays added back.
 			dpLeft.Children.Clear();
-			dynamicDisplayLeft.currentActionMode = ActionMode.None;     //设置左边的动作模式为None
+			dynamicDisplayLeft.currentActionMode = ActionMode.Default;     //设置左边的动作模式为None
 			dynamicDisplayLeft.SetParent(dpLeft);
 			dynamicDisplayLeft.ShowMaxFrame(1);
 			dpRight.Children.Clear();
-			dynamicDisplayRight.currentActionMode = ActionMode.None;    //设置右边的动作模式为None
+			dynamicDisplayRight.currentActionMode = ActionMode.Default;    //设置右边的动作模式为None
 			dynamicDisplayRight.SetParent(dpRight);
 			dynamicDisplayRight.ShowMaxFrame(1);
 			dpLeft.Children.Add(dynamicDisplayLeft);

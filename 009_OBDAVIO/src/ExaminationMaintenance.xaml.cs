@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows.Controls;
 using DA = DataAccess;
-using DR = DataAccess.Utility.DataReaderHelper;
 using System.Windows;
 using System.Windows.Input;
 using System.ComponentModel;

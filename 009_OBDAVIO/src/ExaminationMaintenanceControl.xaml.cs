@@ -202,7 +202,7 @@ namespace OBDAVIO
         public Boolean Delete()
         {
             //this displays the message box if needed
-            MessageBoxResult sure = System.Windows.MessageBox.Show(TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_MessageBox_DeleteExam, TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+            MessageBoxResult sure = System.Windows.MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_DeleteExam, TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
             if (sure == MessageBoxResult.Cancel)
             {
                 // don't delete...they clicked cancel
@@ -252,7 +252,7 @@ namespace OBDAVIO
             }
             else if (this.cbChiefComplaint.SelectedIndex == 1 && this.tbNote.Text.Trim() == "")
             {
-                System.Windows.MessageBox.Show(TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_MessageBox_NoExamNotes, TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                System.Windows.MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_NoExamNotes, TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
             #endregion
@@ -647,7 +647,7 @@ namespace OBDAVIO
         public List<String> SetList(DataTable dt)
         {
             List<string> compound = new List<string>();
-            compound.Add(TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_cbChiefComplaint_SelectOne);
+            compound.Add(TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_cbChiefComplaint_SelectOne);
             if (dt != null)
             {
                 foreach (DataRow dr in dt.Rows)

@@ -347,7 +347,7 @@ namespace OBDAVIO
         public bool Delete()
         {
             // ask for confirmation before deleting the examination
-            var result = MessageBox.Show(Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_DeleteExam, Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+            var result = MessageBox.Show(Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_DeleteExam, Strings.TCS_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
             if (result == MessageBoxResult.Cancel)
                 return false;
             Facade.ExaminationEx ExamEx = new Facade.ExaminationEx();
@@ -365,14 +365,14 @@ namespace OBDAVIO
             if (rbLeftBigToeDorsiflexionRigid.IsChecked == false && rbLeftBigToeDorsiflexionLimited.IsChecked == false && rbLeftBigToeDorsiflexionNormal.IsChecked == false
                 && rbRightBigToeDorsiflexionRigid.IsChecked == false && rbRightBigToeDorsiflexionLimited.IsChecked == false && rbRightBigToeDorsiflexionNormal.IsChecked == false)
             {
-                MessageBox.Show("Please select at least one option of 1st MTP Joint Dorsiflexion.", Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show("Please select at least one option of 1st MTP Joint Dorsiflexion.", Strings.TCS_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
                 return false;
             }
             // At least one shoe type must be ticked on either foot.
             if (rbLeftTypeofshoewornTrainerRunning.IsChecked == false && rbLeftTypeofshoewornWalkingBoot.IsChecked == false && rbLeftTypeofshoewornDressCasual.IsChecked == false
                 && rbRightTypeofshoewornTrainerRunning.IsChecked == false && rbRightTypeofshoewornWalkingBoot.IsChecked == false && rbRightTypeofshoewornDressCasual.IsChecked == false)
             {
-                MessageBox.Show("Please select at least one option of Type of shoe worn.", Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show("Please select at least one option of Type of shoe worn.", Strings.TCS_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
                 return false;
             }
 
@@ -402,7 +402,7 @@ namespace OBDAVIO
             // before saving.
             if (cbChiefComplaint.SelectedIndex == 1 && tbNote.Text.Trim() == "")
             {
-                MessageBox.Show(Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_NoExamNotes, Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(Strings.OBDAVIO_ExaminationMaintenanceControl_MessageBox_NoExamNotes, Strings.TCS_ExaminationMaintenanceControl_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
                 return false;
             }
 

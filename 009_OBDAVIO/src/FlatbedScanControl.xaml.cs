@@ -94,11 +94,11 @@ namespace OBDAVIO
 
             if (currentLeftOrRight == Data.LeftOrRight.Right)
             {
-                lblRight.Text = TeltaTec.Resources.Strings.OBDAVIO_FlatbedScanControl_lblRight_Text;
+                lblRight.Text = TeltaTec.Resources.Strings.TCS_FlatbedScanControl_lblRight_Text;
             }
             else
             {
-                lblRight.Text = TeltaTec.Resources.Strings.OBDAVIO_FlatbedScanControl_lblLeft_Text;
+                lblRight.Text = TeltaTec.Resources.Strings.TCS_FlatbedScanControl_lblLeft_Text;
             }
         }
 
@@ -241,7 +241,7 @@ namespace OBDAVIO
             string errorMSG = "";
             if (!CreateModel(out errorMSG, current3DDisplayOption))
             {
-                MessageBox.Show(errorMSG, TeltaTec.Resources.Strings.OBDAVIO_FlatbedScanControl_MessageBox_Error, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(errorMSG, TeltaTec.Resources.Strings.TCS_FlatbedScanControl_MessageBox_Error, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         #region Private

@@ -14,7 +14,6 @@ namespace OBDAVIO
     using System.Windows.Media.Imaging;
     using Data.Enum;
     using Dialogs;
-    using Dialogs.Maintenance;
     using Fluent;
     using Functions;
     using Microsoft.Win32;
@@ -76,9 +75,9 @@ namespace OBDAVIO
    
             // The production update messages are moved to the UI thread with BeginInvoke, because
             // both handlers change ribbon controls and the status bar.
-            Facade.MessengerWrapper.Register(MessengerMessageType.RefreshStockUpdateDate, RefreshStockUpdateDate);
-            Facade.MessengerWrapper.Register(MessengerMessageType.ProductionUpdateStarted, () => Dispatcher.BeginInvoke(new System.Action(this.ProductUpdateStarted)));
-            Facade.MessengerWrapper.Register(MessengerMessageType.ProductionUpdateFinished, () => Dispatcher.BeginInvoke(new System.Action(this.ProductUpdateFinished)));
+            Facade.MessengerWrapper.Register(Facade.MessageTokens.MSG_STOCK_STATUS_UPDATED, RefreshStockUpdateDate);
+            Facade.MessengerWrapper.Register(Facade.MessageTokens.MSG_PRODUCT_STATUS_UPDATE_STARTED, () => Dispatcher.BeginInvoke(new System.Action(this.ProductUpdateStarted)));
+            Facade.MessengerWrapper.Register(Facade.MessageTokens.MSG_PRODUCT_STATUS_UPDATE_FINISHED, () => Dispatcher.BeginInvoke(new System.Action(this.ProductUpdateFinished)));
         }
         #endregion
 
@@ -226,11 +225,11 @@ namespace OBDAVIO
                             // the mode matches none of the three, the tab is shown without loading
                             // a report.
                             case "tabReport":
-                                if (Data.Globals.CurrentReportMode == Data.Enum.ReportMode.ShoeSize)
+                                if (Data.Globals.CurrentReportMode == Data.Enum.ReportMode.ShoeSizeConversion)
                                     LoadShoeSizeReport();
-                                else if (Data.Globals.CurrentReportMode == Data.Enum.ReportMode.GaitScan)
+                                else if (Data.Globals.CurrentReportMode == Data.Enum.ReportMode.GaitScanDetails)
                                     LoadGaitScanReport();
-                                else if (Data.Globals.CurrentReportMode == Data.Enum.ReportMode.Flatbed)
+                                else if (Data.Globals.CurrentReportMode == Data.Enum.ReportMode.FlatbedDetails)
                                     LoadFlatbedReport();
                                 break;
 
@@ -510,7 +509,7 @@ namespace OBDAVIO
             // Restore scanTypeId and paletteMode back.
             Data.Globals.ScanTypeId = this.PreviousScanTypeId;
             Data.Globals.CurrentPaletteMode = this.PreviousPaletteMode;
-            Data.Globals.CurrentCompareMode = Data.Enum.CompareMode.None;
+            Data.Globals.CurrentCompareMode = Data.Enum.CompareMode.Undefined;
             this.btnCompareOptimalGaitScan.IsEnabled = true;
 
             // clear compared panel
@@ -983,7 +982,7 @@ namespace OBDAVIO
 
         private void btnReportFB_Click(object sender, RoutedEventArgs e)
         {
-            Data.Globals.CurrentReportMode = Data.Enum.ReportMode.Flatbed;
+            Data.Globals.CurrentReportMode = Data.Enum.ReportMode.FlatbedDetails;
             this.tabReport.IsSelected = true;
         }
 
@@ -1431,7 +1430,7 @@ namespace OBDAVIO
         {
             // One Play button serves two displays. Gait scans play the real-time pressure view;
             // postural scans play back recorded postural data.
-            if (Data.Globals.CurrentScanDisplayOpen == Data.ScanDisplayType.GaitScan)
+            if (Data.Globals.CurrentScanDisplayOpen == Data.ScanDisplayType.Dynamic)
             {
                 this.rgbGaitScan_ChartOptions.IsEnabled = false;
 
@@ -1445,10 +1444,10 @@ namespace OBDAVIO
 
                 // Postural playback runs in the normal orientation. A rotated static view is
                 // turned back first, and the setting is recorded as Normal.
-                if (Model.AppSettings.CurrentStaticRotation == Model.StaticRotation.Rotate)
+                if (Model.AppSettings.CurrentStaticRotation == Model.StaticRotation.Rotate180)
                 {
                     OBDAVIO.Functions.GaitScanFunctions.Rotate180();
-                    Model.AppSettings.CurrentStaticRotation = Model.StaticRotation.Normal;
+                    Model.AppSettings.CurrentStaticRotation = Model.StaticRotation.Rotate0;
                 }
 
                 Data.ScanData.Current.PosturalGaitScanData.IsPlayBackMode = true;
@@ -1462,7 +1461,7 @@ namespace OBDAVIO
 
         private void btnRealTime_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (Data.Globals.CurrentScanDisplayOpen == Data.ScanDisplayType.GaitScan)
+            if (Data.Globals.CurrentScanDisplayOpen == Data.ScanDisplayType.Dynamic)
             {
                 OBDAVIO.Functions.GaitScanFunctions.StopRealTime(OBDAVIO.Functions.DockPanelMode.DP2);
             }
@@ -1498,7 +1497,7 @@ namespace OBDAVIO
 
         private void btnRealTimeGraph_Checked(object sender, RoutedEventArgs e)
         {
-            if (Data.Globals.CurrentScanDisplayOpen == Data.ScanDisplayType.GaitScan)
+            if (Data.Globals.CurrentScanDisplayOpen == Data.ScanDisplayType.Dynamic)
             {
                 this.rgbGaitScan_ChartOptions.IsEnabled = false;
                 this.sliderFrameGraph.IsEnabled = this.progressbarFrame.IsEnabled = true;
@@ -1516,7 +1515,7 @@ namespace OBDAVIO
 
         private void btnRealTimeGraph_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (Data.Globals.CurrentScanDisplayOpen == Data.ScanDisplayType.GaitScan)
+            if (Data.Globals.CurrentScanDisplayOpen == Data.ScanDisplayType.Dynamic)
             {
                 this.btnRealTimeGraph.Header = TeltaTec.Resources.Strings.TCS_FluentRibbonControl_btnRealTimeGraphHeaderPlay;
                 this.btnRealTimeGraph.LargeIcon = "/TCS;component/Images/scan32.png";
@@ -1560,7 +1559,7 @@ namespace OBDAVIO
 
         private void btnReportGS_Click(object sender, RoutedEventArgs e)
         {
-            Data.Globals.CurrentReportMode = Data.Enum.ReportMode.GaitScan;
+            Data.Globals.CurrentReportMode = Data.Enum.ReportMode.GaitScanDetails;
             this.tabReport.IsSelected = true;
         }
 

@@ -60,7 +60,7 @@ namespace OBDAVIO
             chart = chartControl.Charts[0];
             if (scaleMode == Data.Enum.ScaleMode.Linear)
                 chart.Height = 25;
-            else if (scaleMode == Data.Enum.ScaleMode.Log10)
+            else if (scaleMode == Data.Enum.ScaleMode.Logarithm)
                 chart.Height = 10;
             else
                 chart.Height = 10;
@@ -145,7 +145,7 @@ namespace OBDAVIO
             // branch uses log10(1 + v) so a zero reading maps to 0.
             if (scaleMode == Data.Enum.ScaleMode.Linear)
                 Maximum = DataHandler.FindMaximum(buffer);
-            if (scaleMode == Data.Enum.ScaleMode.Log10)
+            if (scaleMode == Data.Enum.ScaleMode.Logarithm)
                 Maximum = (float)Math.Log10(1 + Data.DataHandler.FindMaximum(buffer));
             // An all-zero buffer would give Maximum 0 and divide by zero in CreateMeshSurface, so
             // 1 is used instead.
@@ -224,7 +224,7 @@ namespace OBDAVIO
                             case Data.Enum.ScaleMode.Linear:
                                 value = buffer[position] / Maximum * 100.0f;
                                 break;
-                            case Data.Enum.ScaleMode.Log10:
+                            case Data.Enum.ScaleMode.Logarithm:
                                 value = Math.Log10(1 + buffer[position]) / Maximum * 100.0f;
                                 break;
                         }

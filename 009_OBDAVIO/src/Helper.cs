@@ -21,7 +21,6 @@ using OBDAVIO.Classes.Common;
 using Visifire.Charts;
 
 using System.Xml.Serialization;
-using welvaRio.LICENSE;
 using System.Security.Principal;
 using System.DirectoryServices;
 using System.Security.Cryptography;
@@ -46,7 +45,7 @@ namespace OBDAVIO
         /// <summary>
         /// Restarts the application.
         /// </summary>
-        public static void RestartApplication(Window sender)
+        public static void RestartApplication(Window sender = null)
         {
             try
             {
@@ -959,6 +958,17 @@ namespace OBDAVIO
         }
 
         private static PleaseWaitWithInfo _pleaseWaitWindow = null;
+
+        /// <summary>
+        /// The [Description] text of an enum value (localized through LocalizableDescription), or
+        /// its name when it has none.
+        /// </summary>
+        public static string GetDescription<T>(T value)
+        {
+            var field = typeof(T).GetField(value.ToString());
+            var attribute = field == null ? null : (System.ComponentModel.DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
+            return attribute == null ? value.ToString() : attribute.Description;
+        }
 
         /// <summary>
         /// Get Color of TCS

@@ -10,7 +10,7 @@ using Data;
 using System.Windows;
 using Leadtools;
 using welvario.logger;
-using OBDAVIOServices;
+using TCSServices;
 
 namespace OBDAVIO
 {

@@ -318,11 +318,11 @@ namespace OBDAVIO
                 {
                     // Table 0 holds patients. The filter keeps only the selected practitioner's
                     // patients, ordered by LastName.
-                    dtPatients = Helper.FilteredParentTable(dsGSData.Tables[0], "PractitionerID = " + PractitionerID, "LastName");
-                    dtMeasurements = Helper.JoinTables(dsGSData.Tables[0], dsGSData.Tables[1], dsGSData.Relations["PatientMeasurements"]);
+                    dtPatients = Facade.Helper.FilteredParentTable(dsGSData.Tables[0], "PractitionerID = " + PractitionerID, "LastName");
+                    dtMeasurements = Facade.Helper.JoinTables(dsGSData.Tables[0], dsGSData.Tables[1], dsGSData.Relations["PatientMeasurements"]);
                     // Appended as table 5: patients joined with their measurements.
                     dsGSData.Tables.Add(dtMeasurements);
-                    DataTable dtMeasurementsScans = Helper.JoinTables(dsGSData.Tables[1], dsGSData.Tables[2], dsGSData.Relations["MeasurementScans"]);
+                    DataTable dtMeasurementsScans = Facade.Helper.JoinTables(dsGSData.Tables[1], dsGSData.Tables[2], dsGSData.Relations["MeasurementScans"]);
                     // Appended as table 6: measurements joined with their gait scans. Tables 5 and
                     // 6 are then related on PatientDetailID.
                     dsGSData.Tables.Add(dtMeasurementsScans);
@@ -330,20 +330,20 @@ namespace OBDAVIO
                     DataColumn col2 = dsGSData.Tables[6].Columns["PatientDetailID"];
                     DataRelation relPatientScans = new DataRelation("PatientScans", col1, col2);
                     dsGSData.Relations.Add(relPatientScans);
-                    DataTable dtPatientScans = Helper.JoinTables(dsGSData.Tables[5], dsGSData.Tables[6], dsGSData.Relations["PatientScans"]);
+                    DataTable dtPatientScans = Facade.Helper.JoinTables(dsGSData.Tables[5], dsGSData.Tables[6], dsGSData.Relations["PatientScans"]);
                     // Gait scan rows are limited to the practitioner and ordered by
                     // PatientDetailID. ImportScans relies on this table carrying FirstName,
                     // LastName, Dateofbirth, Date, SideID and Data.
-                    dtGaitScans = Helper.FilteredParentTable(dtPatientScans, "PractitionerID = " + PractitionerID, "PatientDetailID");
-                    DataTable dtMeasurementsOrders = Helper.JoinTables(dsGSData.Tables[1], dsGSData.Tables[3], dsGSData.Relations["MeasurementOrders"]);
+                    dtGaitScans = Facade.Helper.FilteredParentTable(dtPatientScans, "PractitionerID = " + PractitionerID, "PatientDetailID");
+                    DataTable dtMeasurementsOrders = Facade.Helper.JoinTables(dsGSData.Tables[1], dsGSData.Tables[3], dsGSData.Relations["MeasurementOrders"]);
                     // Appended as table 7: measurements joined with orders. col1 still points at
                     // table 5's PatientDetailID.
                     dsGSData.Tables.Add(dtMeasurementsOrders);
                     col2 = dsGSData.Tables[7].Columns["PatientDetailID"];
                     relPatientScans = new DataRelation("PatientOrders", col1, col2);
                     dsGSData.Relations.Add(relPatientScans);
-                    DataTable dtPatientOrders = Helper.JoinTables(dsGSData.Tables[5], dsGSData.Tables[7], dsGSData.Relations["PatientOrders"]);
-                    dtOrders = Helper.FilteredParentTable(dtPatientOrders, "PractitionerID = " + PractitionerID, "PatientID");
+                    DataTable dtPatientOrders = Facade.Helper.JoinTables(dsGSData.Tables[5], dsGSData.Tables[7], dsGSData.Relations["PatientOrders"]);
+                    dtOrders = Facade.Helper.FilteredParentTable(dtPatientOrders, "PractitionerID = " + PractitionerID, "PatientID");
                 }
                 objLogControl.tbLogInfo.Text += "Log in successful.\r\n";
                 objLogControl.tbLogInfo.Text += dtPatients.Rows.Count.ToString(System.Globalization.CultureInfo.InvariantCulture) + " patient(s) found.\r\n";
@@ -433,7 +433,7 @@ namespace OBDAVIO
 
         public static DataTable GetStateCountryDT()
         {
-            return Helper.GetTable("spStateCountrySelectAll");
+            return Facade.Helper.GetTable("spStateCountrySelectAll");
         }
 
         #endregion
@@ -569,7 +569,7 @@ namespace OBDAVIO
                     }
                     // The newest scan gives LastScannedDate. The table is sorted by Date DESC, so
                     // row 0 is the latest.
-                    dt = Helper.FilteredParentTable(dtGaitScans, "PatientDetailId = " + dataRow["PatientId"], "Date DESC");
+                    dt = Facade.Helper.FilteredParentTable(dtGaitScans, "PatientDetailId = " + dataRow["PatientId"], "Date DESC");
                     if (dt.Rows.Count > 0)
                     {
                         DataRow row = dt.Rows[0];
@@ -587,13 +587,13 @@ namespace OBDAVIO
                     // Shoe size maps in two steps: the old value goes to a US size and gender via
                     // the conversion table, then to the current ShoeSizeId. A blank Shoesize
                     // leaves "Value =" without a right side, and the filter throws.
-                    dt = Helper.FilteredParentTable(dtShoeSizeConversion, "Value =" + dataRow["Shoesize"].ToString().Trim(), "");
+                    dt = Facade.Helper.FilteredParentTable(dtShoeSizeConversion, "Value =" + dataRow["Shoesize"].ToString().Trim(), "");
                     if (dt.Rows.Count > 0)
                     {
                         DataRow row = dt.Rows[0];
                         if (row["Size"] != DBNull.Value)
                         {
-                            dt = Helper.FilteredParentTable(DataCache.ShoeSizeTable, "USSizes = " + row["Size"].ToString().Trim() + " AND Gender = '" + row["Gender"].ToString().Trim() + "'", "");
+                            dt = Facade.Helper.FilteredParentTable(DataCache.ShoeSizeTable, "USSizes = " + row["Size"].ToString().Trim() + " AND Gender = '" + row["Gender"].ToString().Trim() + "'", "");
                             if (dt.Rows.Count > 0)
                             {
                                 row = dt.Rows[0];
@@ -727,7 +727,7 @@ namespace OBDAVIO
                         gaitScan.PatientId = stringPatientId;
                         // Sorting by SideID processes left, right and static in that order for one
                         // detail.
-                        DataTable dt = Helper.FilteredParentTable(dtGaitScans, "PatientDetailID = " + PatientDetailID, "SideID");
+                        DataTable dt = Facade.Helper.FilteredParentTable(dtGaitScans, "PatientDetailID = " + PatientDetailID, "SideID");
                         ls.Add(PatientDetailID);
                         //loop start:Gait Left, Gait Right, Static
                         foreach (DataRow row in dt.Rows)
@@ -881,15 +881,15 @@ namespace OBDAVIO
                             }
                             if (gaitScanData[0] != null)
                             {
-                                gaitScanData[0].ScanTypeId = ScanTypeId.Evaluation;
+                                gaitScanData[0].ScanTypeId = ScanTypeId.OldGaitScan;
                             }
                             if (gaitScanData[1] != null)
                             {
-                                gaitScanData[1].ScanTypeId = ScanTypeId.Evaluation;
+                                gaitScanData[1].ScanTypeId = ScanTypeId.OldGaitScan;
                             }
                             if (gaitScanData[2] != null)
                             {
-                                gaitScanData[2].ScanTypeId = ScanTypeId.Evaluation;
+                                gaitScanData[2].ScanTypeId = ScanTypeId.OldGaitScan;
                             }
 
                             // Images are saved before the scan data is disposed, since disposal
@@ -1330,7 +1330,7 @@ namespace OBDAVIO
             PatientId = DoctorId = "";
             // Names are matched with LIKE '%name%', so "Ann" also matches "Joanne". Quotes are
             // doubled to keep the filter parseable.
-            DataTable dt = Helper.FilteredParentTable(DataCache.PatientTable, "FirstName Like '%" + FirstName.Replace("'", "''") + "%' AND LastName Like '%" + LastName.Replace("'", "''") + "%'", "LastName");
+            DataTable dt = Facade.Helper.FilteredParentTable(DataCache.PatientTable, "FirstName Like '%" + FirstName.Replace("'", "''") + "%' AND LastName Like '%" + LastName.Replace("'", "''") + "%'", "LastName");
             foreach (DataRow dataRow in dt.Rows)
             {
                 // Only the date parts are compared, so birth dates that differ only in time of day
@@ -1506,7 +1506,7 @@ namespace OBDAVIO
                 }
                 // The shoe size conversion table is loaded once per load and used for every
                 // patient imported.
-                dtShoeSizeConversion = Helper.GetTable("spShoeSizeConversionSelectAll");
+                dtShoeSizeConversion = Facade.Helper.GetTable("spShoeSizeConversionSelectAll");
 
             }
         }

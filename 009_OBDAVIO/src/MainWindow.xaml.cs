@@ -41,8 +41,8 @@ namespace OBDAVIO
 
             LvResource = new ObservableCollectionEx<ListViewResourceData>();
             Wpf32Wnd = new WPF32Window(this);
-            Facade.MessengerWrapper.Register<Model.ScannerState>(MessageNames.ScannerState, OnScannerStateChangedMessageReceived);
-            Facade.MessengerWrapper.Register(MessageNames.ProductUpdatdeFinised, OnProductUpdateFinished);
+            Facade.MessengerWrapper.Register<Model.ScannerState>(Facade.MessageTokens.MSG_SCANNER_STATUS_CHANGED, OnScannerStateChangedMessageReceived);
+            Facade.MessengerWrapper.Register(Facade.MessageTokens.MSG_PRODUCT_STATUS_UPDATE_FINISHED, OnProductUpdateFinished);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -73,8 +73,8 @@ namespace OBDAVIO
             // Startup work runs in a background task, so the window is shown before the cached
             // tables exist; the ribbon and tree views are filled in
             // RunWorkerCompleted_AllPreActions.
-            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.AllPreActions, DoWork_AllPreActions, RunWorkerCompleted_AllPreActions);
-            Facade.AppContext.TaskPerfomer.RunTask(Facade.BackgroundTaskType.AllPreActions);
+            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.TCSMainWindowInit, DoWork_AllPreActions, RunWorkerCompleted_AllPreActions);
+            Facade.AppContext.TaskPerfomer.RunTask(Facade.BackgroundTaskType.TCSMainWindowInit);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace OBDAVIO
         /// </summary>
         private void RunWorkerCompleted_AllPreActions(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            Facade.AppContext.TaskPerfomer.RemoveTask(Facade.BackgroundTaskType.AllPreActions);
+            Facade.AppContext.TaskPerfomer.RemoveTask(Facade.BackgroundTaskType.TCSMainWindowInit);
             if (!string.IsNullOrEmpty(e?.Result?.ToString()))
             {
                 System.Windows.MessageBox.Show(e.Result.ToString(), TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
@@ -134,8 +134,8 @@ namespace OBDAVIO
                 MyApp.LoginDialog.Close();
             }
 
-            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.AfterLoad, OnAfterLoad, OnAfterLoadCompleted);
-            Facade.AppContext.TaskPerfomer.RunTask(Facade.BackgroundTaskType.AfterLoad);
+            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.TCSMainWindowAfterLoad, OnAfterLoad, OnAfterLoadCompleted);
+            Facade.AppContext.TaskPerfomer.RunTask(Facade.BackgroundTaskType.TCSMainWindowAfterLoad);
         }
 
         /// <summary>
@@ -149,12 +149,14 @@ namespace OBDAVIO
             GaitScanChecker.Instance.CheckScannerStatus();
             TCS30APIServices.UpdateProducts();
 
-            Facade.MessengerWrapper.NotifyColleagues(MessageNames.ProductUpdatdeFinised);
+            Facade.MessengerWrapper.NotifyColleagues(Facade.MessageTokens.MSG_PRODUCT_STATUS_UPDATE_FINISHED);
         }
 
         private void OnAfterLoadCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            Facade.AppContext.TaskPerfomer.RemoveTask(Facade.BackgroundTaskType.AfterLoad);
+            Facade.AppContext.TaskPerfomer.RemoveTask(Facade.BackgroundTaskType.TCSMainWindowAfterLoad);
+            // Software, database and resource updates; the products were synchronised in OnAfterLoad.
+            CheckUpdates(false);
         }
 
         /// <summary>
@@ -219,7 +221,7 @@ namespace OBDAVIO
             var client = OBDAVIO.Classes.Common.ServiceFactory.GetLicenseManager(Data.Globals.User.AccountNumber);
             client.StartOrderStatusCheck();
 
-            Facade.MessengerWrapper.NotifyColleagues(MessageNames.OrderSysytemLoaded);
+            Facade.MessengerWrapper.NotifyColleagues(Facade.MessageTokens.MSG_ORDERING_SYSTEM_READY);
         }
 
         /// <summary>
@@ -314,7 +316,7 @@ namespace OBDAVIO
 
         private void OnScannerStateChangedMessageReceived(Model.ScannerState scannerState)
         {
-            if (scannerState != Model.ScannerState.Idle)
+            if (scannerState != Model.ScannerState.Ready)
             {
                 System.Threading.Thread.Sleep(10);
 

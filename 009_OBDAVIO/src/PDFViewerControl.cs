@@ -53,7 +53,7 @@ namespace OBDAVIO
             if (!viewer.LoadFile(fileName))
             {
                 this.Controls.Clear();
-                MessageBox.Show(Strings.TCS_PDFViewerControl_MessageBox_InstallPDFReader, Strings.TCS_MessageBox_Title, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(Strings.OBDAVIO_PDFViewerControl_MessageBox_InstallPDFReader, Strings.TCS_MessageBox_Title, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 WebBrowser objWeb = new WebBrowser();
                 objWeb.Dock = DockStyle.Fill;
                 objWeb.Navigate(new Uri("http://get.adobe.com/reader/"));

@@ -1,5 +1,4 @@
-using Microsoft.Windows.Controls;
-using Microsoft.Windows.Controls.Primitives;
+using System.Windows.Controls.Primitives;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -98,13 +97,13 @@ namespace OBDAVIO
                 case Model.ShoeSizeUnit.US:
                     ShoeSize = row["USSizes"].ToString().Trim();
                     break;
-                case Model.ShoeSizeUnit.EUR:
+                case Model.ShoeSizeUnit.Euro:
                     ShoeSize = row["EURSizes"].ToString().Trim();
                     break;
                 case Model.ShoeSizeUnit.UK:
                     ShoeSize = row["UKSizes"].ToString().Trim();
                     break;
-                case Model.ShoeSizeUnit.AUS:
+                case Model.ShoeSizeUnit.Aus:
                     ShoeSize = row["AUSSizes"].ToString().Trim();
                     break;
                 default:
@@ -209,7 +208,7 @@ namespace OBDAVIO
                     this.dpDOB.CalendarOpened += new RoutedEventHandler(dpDOB_CalendarOpened);
                 }
 
-                if (Model.AppSettings.CurrentWeightUnitMode == Model.WeightUnit.LBS)
+                if (Model.AppSettings.CurrentWeightUnitMode == Model.WeightUnit.Lbs)
                 {
                     lblWeightUnit.Content = "Lbs";
                 }
@@ -255,11 +254,11 @@ namespace OBDAVIO
         private void dpDOB_CalendarOpened(object sender, RoutedEventArgs e)
         {
             System.Windows.Controls.Primitives.Popup popup = (System.Windows.Controls.Primitives.Popup)dpDOB.Template.FindName("PART_Popup", dpDOB);
-            Microsoft.Windows.Controls.Calendar cal = (Microsoft.Windows.Controls.Calendar)popup.Child;
+            System.Windows.Controls.Calendar cal = (System.Windows.Controls.Calendar)popup.Child;
             // The calendar opens in decade view around 1973, so a birth year is reached with fewer
             // clicks than from today's month.
             cal.DisplayDate = new DateTime(1973, 1, 1);
-            cal.DisplayMode = Microsoft.Windows.Controls.CalendarMode.Decade;
+            cal.DisplayMode = System.Windows.Controls.CalendarMode.Decade;
         }
 
         private void SetData()
@@ -297,7 +296,7 @@ namespace OBDAVIO
                 dpDOB.SelectedDate = objPatient.DOB;
                 tbInsurance.Text = objPatient.Insurance;                
 
-                if (Model.AppSettings.CurrentWeightUnitMode == Model.WeightUnit.LBS)
+                if (Model.AppSettings.CurrentWeightUnitMode == Model.WeightUnit.Lbs)
                 {
                     // In pound mode the stored value is shown as is, rounded to one decimal:
                     // 154.32 shows as "154.3".
@@ -412,7 +411,7 @@ namespace OBDAVIO
                             break;
                         }
                     }
-                    else if (Model.AppSettings.CurrentShoeSizeUnitMode == Model.ShoeSizeUnit.EUR)
+                    else if (Model.AppSettings.CurrentShoeSizeUnitMode == Model.ShoeSizeUnit.Euro)
                     {
                         if (cbShoeSize.Items.GetItemAt(i).ToString().Contains(tmpGenderStr + " - " + objPatient.EURSizes.Trim()))
                         {
@@ -428,7 +427,7 @@ namespace OBDAVIO
                             break;
                         }
                     }
-                    else if (Model.AppSettings.CurrentShoeSizeUnitMode == Model.ShoeSizeUnit.AUS)
+                    else if (Model.AppSettings.CurrentShoeSizeUnitMode == Model.ShoeSizeUnit.Aus)
                     {
                         if (cbShoeSize.Items.GetItemAt(i).ToString().Contains(tmpGenderStr + " - " + objPatient.AUSSizes.Trim()))
                         {
@@ -889,7 +888,7 @@ namespace OBDAVIO
             objPatient.Note = tbNote.Text.Trim();
 
             //KG
-            if (Model.AppSettings.CurrentWeightUnitMode == Model.WeightUnit.LBS)
+            if (Model.AppSettings.CurrentWeightUnitMode == Model.WeightUnit.Lbs)
             {
                 objPatient.Weight = (float)Convert.ToDouble(tbWeight.Text);
             }
@@ -966,7 +965,7 @@ namespace OBDAVIO
                     // against the size column. Example: "Gender = 'M' AND USSizes = 9.5".
                     filter += "USSizes = " + sz.ShoeSize;
                 }
-                else if (Model.AppSettings.CurrentShoeSizeUnitMode == Model.ShoeSizeUnit.EUR)
+                else if (Model.AppSettings.CurrentShoeSizeUnitMode == Model.ShoeSizeUnit.Euro)
                 {
                     filter += "EURSizes = " + sz.ShoeSize;
                 }
@@ -974,7 +973,7 @@ namespace OBDAVIO
                 {
                     filter += "UKSizes = " + sz.ShoeSize;
                 }
-                else if (Model.AppSettings.CurrentShoeSizeUnitMode == Model.ShoeSizeUnit.AUS)
+                else if (Model.AppSettings.CurrentShoeSizeUnitMode == Model.ShoeSizeUnit.Aus)
                 {
                     filter += "AUSSizes = " + sz.ShoeSize;
                 }
@@ -1364,7 +1363,7 @@ namespace OBDAVIO
         {
             if (tbPhone.Text.Length > 0)
             {
-                if (!Helper.PhoneIsValid(tbPhone.Text))
+                if (!Facade.Helper.PhoneIsValid(tbPhone.Text))
                 {
                     imgPhone.Visibility = Visibility.Visible;
                 }

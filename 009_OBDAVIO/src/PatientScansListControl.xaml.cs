@@ -66,7 +66,7 @@ namespace OBDAVIO
                 tvScanData.Add(new ListViewScanData(dr["PatientId"].ToString().Trim(), dr["ScanId"].ToString().Trim(), date.ToString("MM/dd/yy hh:mm tt").Trim()));
                 // Single quotes are doubled so a ScanId containing a quote stays inside the filter
                 // string literal; orders come newest first.
-                DataTable dt_o = Helper.FilteredParentTable(DataCache.OrderTable, "ScanId = '" + tvScanData[row_num].ScanId.Replace("'", "''") + "'", "OrderDate DESC");
+                DataTable dt_o = Facade.Helper.FilteredParentTable(DataCache.OrderTable, "ScanId = '" + tvScanData[row_num].ScanId.Replace("'", "''") + "'", "OrderDate DESC");
                 foreach (System.Data.DataRow dr_o in dt_o.Rows)
                 {
                     date = new DateTime();
@@ -106,7 +106,7 @@ namespace OBDAVIO
                         if (MyApp.AppMainWindow.ribbon.tabOrder.IsSelected)
                         {
                             miOpenScan.Header = "New Order";
-                            imgOpenScan.Source = Helper.CreateImage("pack://application:,,,/TCS;component/Images/new_order16.png");
+                            imgOpenScan.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/new_order16.png");
                         }
                     }
                 }
@@ -296,7 +296,7 @@ namespace OBDAVIO
             }
             else if (!MyApp.AppMainWindow.myPatientsScanListExpanderControl.CanDeleteScan(scan.PatientId, scan.ScanId))
             {
-                MessageBox.Show(TeltaTec.Resources.Strings.TCS_PatientsScanListControl_MessageBox_CanNotDeleteScan, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_PatientsScanListControl_MessageBox_CanNotDeleteScan, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             else
             {

@@ -79,15 +79,15 @@ namespace OBDAVIO
             // tvPatient for the shared list.
             myPatientTreeView.ItemsSource = tvPatient;
 
-            if (AppSettings.CurrentPatientSortMode == PatientSortMode.LastScannedDate)
+            if (AppSettings.CurrentPatientSortMode == PatientSortMode.CreatedDate)
             {
                 SetBorder(btnSortRS);
             }
-            else if (AppSettings.CurrentPatientSortMode == PatientSortMode.LastNameFirstName)
+            else if (AppSettings.CurrentPatientSortMode == PatientSortMode.LastName)
             {
                 SetBorder(btnSortLN);
             }
-            else if (AppSettings.CurrentPatientSortMode == PatientSortMode.FirstNameLastName)
+            else if (AppSettings.CurrentPatientSortMode == PatientSortMode.FirstName)
             {
                 SetBorder(btnSortFN);
             }
@@ -230,7 +230,7 @@ namespace OBDAVIO
         {
             if (myPatientTreeView.SelectedItem == null)
             {
-                MessageBox.Show(Strings.TCS_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(Strings.OBDAVIO_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             else
                 OrderFunctions.Open();
@@ -241,7 +241,7 @@ namespace OBDAVIO
         {
             if (myPatientTreeView.SelectedItem == null)
             {
-                MessageBox.Show(Strings.TCS_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(Strings.OBDAVIO_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             else
             OrderFunctions.New(2);
@@ -313,19 +313,19 @@ namespace OBDAVIO
 
         private void btnSortFN_Click(object sender, RoutedEventArgs e)
         {
-            AppSettings.CurrentPatientSortMode = PatientSortMode.FirstNameLastName;
+            AppSettings.CurrentPatientSortMode = PatientSortMode.FirstName;
             SetSortOption();
         }
 
         private void btnSortLN_Click(object sender, RoutedEventArgs e)
         {
-            AppSettings.CurrentPatientSortMode = PatientSortMode.LastNameFirstName;
+            AppSettings.CurrentPatientSortMode = PatientSortMode.LastName;
             SetSortOption();
         }
 
         private void btnSortRS_Click(object sender, RoutedEventArgs e)
         {
-            AppSettings.CurrentPatientSortMode = PatientSortMode.LastScannedDate;
+            AppSettings.CurrentPatientSortMode = PatientSortMode.CreatedDate;
             SetSortOption();
         }
 
@@ -650,7 +650,7 @@ namespace OBDAVIO
                 DataCache.RefreshScanTable();
                 DataCache.RefreshOrderTable();
 
-                if (AppSettings.CurrentPatientSortMode == PatientSortMode.LastScannedDate)
+                if (AppSettings.CurrentPatientSortMode == PatientSortMode.CreatedDate)
                 {
                     SetBorder(btnSortRS);
                     if (tvPatient != null)
@@ -659,7 +659,7 @@ namespace OBDAVIO
                         tvPatient.SortDescending(TreeViewPatientData => TreeViewPatientData.LastScannedDate);
                     }
                 }
-                else if (AppSettings.CurrentPatientSortMode == PatientSortMode.LastNameFirstName)
+                else if (AppSettings.CurrentPatientSortMode == PatientSortMode.LastName)
                 {
                     SetBorder(btnSortLN);
                     if (tvPatient != null)
@@ -667,7 +667,7 @@ namespace OBDAVIO
                         tvPatient.Sort(TreeViewPatientData => TreeViewPatientData.LastNameFistName);
                     }
                 }
-                else if (AppSettings.CurrentPatientSortMode == PatientSortMode.FirstNameLastName)
+                else if (AppSettings.CurrentPatientSortMode == PatientSortMode.FirstName)
                 {
                     SetBorder(btnSortFN);
                     if (tvPatient != null)
@@ -1003,7 +1003,7 @@ namespace OBDAVIO
         {
             if (myPatientTreeView.SelectedItem == null)
             {
-                MessageBox.Show(Strings.TCS_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(Strings.OBDAVIO_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             else
             {

@@ -95,7 +95,7 @@ namespace OBDAVIO
         /// </summary>
         protected PosturalDrawing()
         {
-            ObjGaitScanData = new GaitScanPosturalData() { PaletteMode = Data.Globals.ConnectedPlatePaletteMode, ScanTypeId = ScanTypeId.Modern };
+            ObjGaitScanData = new GaitScanPosturalData() { PaletteMode = Data.Globals.ConnectedPlatePaletteMode, ScanTypeId = ScanTypeId.NewGaitScan };
 
             Init();
         }
@@ -334,12 +334,12 @@ namespace OBDAVIO
         internal void ShowMaxFrame()
         {
             Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-            var rPal = ObjGaitScanData.ScanTypeId == ScanTypeId.Old ? PaletteFactory.OldReversedTransparentPalette : PaletteFactory.ModernReversedTransparentPalette;
+            var rPal = ObjGaitScanData.ScanTypeId == ScanTypeId.OldGaitScan ? PaletteFactory.OldReversedTransparentPalette : PaletteFactory.ModernReversedTransparentPalette;
             // A stored MaxFrame takes priority. Without one, MaxBuffer is rotated 90 degrees
             // counter-clockwise so it has the same orientation as the live preview.
             float[] MaxData = ObjGaitScanData.MaxFrame?.Frame.ToArray() ?? ObjGaitScanData.MaxBuffer.ToArray().Rotate90CCW();
             MaxData = ReduesBuffer(MaxData);
-            Data.DataHandler.FlushScanData(MaxData.ToList(), 0, Data.LeftOrRight.No4L);
+            Data.DataHandler.FlushScanData(MaxData.ToList(), 0, Data.LeftOrRight.Both);
             _source = MaxData.GetFrame(ObjGaitScanData.Divider, rPal,0);
             CalculateDrawingAreaEx();
             DrawImage( _source, _rectangle );
@@ -361,7 +361,7 @@ namespace OBDAVIO
         private double CalculateHeightRatio( double height )
         {
             double ret = 0;
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
                 double cmHeight = DrawingRectangle.Height.DipToCm();
                 ret = cmHeight / (double)(TcsConstants.RealPlateSize.Width * 2.54f);
@@ -383,7 +383,7 @@ namespace OBDAVIO
         {
             double ret = 0;
             double pixesRatio = 0;
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
                 pixesRatio = (double)(TcsConstants.RealPlateSize.Width * 2.54f) / DrawingRectangle.Height.DipToCm();
                 ret = height / 2.54 / 12.8 * OriginalRectangle.Height;
@@ -403,7 +403,7 @@ namespace OBDAVIO
         private double CalculateWidthRatio( double width )
         {
             double ret = 0;
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
                 double cmWidth = DrawingRectangle.Width.DipToCm();
                 ret = cmWidth / (double)(TcsConstants.RealPlateSize.Height * 2.54f);
@@ -423,7 +423,7 @@ namespace OBDAVIO
         {
             double ret = 0;
             double pixesRatio = 0;
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
                 pixesRatio = (double)(TcsConstants.RealPlateSize.Height * 2.54f) / DrawingRectangle.Width.DipToCm();
                 ret = width / 2.54 / 19.2 * OriginalRectangle.Width;
@@ -451,7 +451,7 @@ namespace OBDAVIO
             y = y / 798 * 12.8;
 
             var ret = Math.Sqrt( Math.Pow( x, 2 ) + Math.Pow( y, 2 ) );
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
                 ret = ret * 2.54d;
             }
@@ -606,10 +606,10 @@ namespace OBDAVIO
             scaleRatio.Width = OriginalRectangle.Width / (float)DrawingRectangle.Width;
 
 
-            formattedTextCol5 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_StartPoint, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+            formattedTextCol5 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_StartPoint, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
 
-            formattedTextCol6 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_EndPoint, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
-            formattedTextCol7 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_MaxPoint, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+            formattedTextCol6 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_EndPoint, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+            formattedTextCol7 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_MaxPoint, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
 
 
             columnLocation.X = 15;
@@ -650,13 +650,13 @@ namespace OBDAVIO
             columnLocation.X = row.X + row.Width + 5;
             columnLocation.Y = row.Y;
             drawingContext.DrawRectangle( blackBrush, pen, row );
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_700CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_700CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             else
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_275inch, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_275inch, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             drawingContext.DrawText( formattedTextCol1, columnLocation );
             
@@ -675,13 +675,13 @@ namespace OBDAVIO
             columnLocation.X = row.X + row.Width + 5;
             columnLocation.Y = row.Y;
             drawingContext.DrawRectangle( blackBrush, pen, row );
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_560CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_560CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             else
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_220inch, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_220inch, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             drawingContext.DrawText( formattedTextCol1, columnLocation );
 
@@ -707,13 +707,13 @@ namespace OBDAVIO
             columnLocation.X = row.X + row.Width + 5;
             columnLocation.Y = row.Y;
             drawingContext.DrawRectangle( blackBrush, pen, row );
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_440CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_440CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             else
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_173inch, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_173inch, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             drawingContext.DrawText( formattedTextCol1, columnLocation );
 
@@ -746,15 +746,15 @@ namespace OBDAVIO
             columnLocation.X = row.X + row.Width + 5;
             columnLocation.Y = row.Y;
             drawingContext.DrawRectangle( blackBrush, pen, row );
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
                 // These two labels use InstalledUICulture, unlike the en-us culture used for the
                 // other legend labels.
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_320CM, System.Globalization.CultureInfo.InstalledUICulture, FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_320CM, System.Globalization.CultureInfo.InstalledUICulture, FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             else
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_126inch, System.Globalization.CultureInfo.InstalledUICulture, FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_126inch, System.Globalization.CultureInfo.InstalledUICulture, FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             drawingContext.DrawText( formattedTextCol1, columnLocation );
 
@@ -794,13 +794,13 @@ namespace OBDAVIO
             columnLocation.X = row.X + row.Width + 5;
             columnLocation.Y = row.Y;
             drawingContext.DrawRectangle( blackBrush, pen, row );
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_200CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_200CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             else
             {
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_078inch, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_078inch, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             drawingContext.DrawText( formattedTextCol1, columnLocation );
 
@@ -815,19 +815,19 @@ namespace OBDAVIO
             // Example: 45 cm of path gives 1.50 cm/s.
             var velocity = totalLength / 30;
             drawingContext.DrawRectangle( blackBrush, pen, row );
-            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Metric)
+            if (AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Cm)
             {
-                formattedTextCol2 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_Velocity + velocity.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.TCS_PosturalDrawing_Velocity_UOM_CMPerS, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
-                formattedTextCol3 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_AreaWidth + areaWidth.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.TCS_PosturalDrawing_AreaWidth_UOM_CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
-                formattedTextCol4 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_AreaHeight + areaHeight.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.TCS_PosturalDrawing_AreaHeight_UOM_CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_TotalLength + totalLength.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.TCS_PosturalDrawing_TotalLength_UOM_CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol2 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_Velocity + velocity.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_Velocity_UOM_CMPerS, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol3 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_AreaWidth + areaWidth.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_AreaWidth_UOM_CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol4 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_AreaHeight + areaHeight.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_AreaHeight_UOM_CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_TotalLength + totalLength.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_TotalLength_UOM_CM, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             else
             {
-                formattedTextCol2 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_Velocity + velocity.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.TCS_PosturalDrawing_Velocity_UOM_InchPerS, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
-                formattedTextCol3 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_AreaWidth + areaWidth.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.TCS_PosturalDrawing_AreaWidth_UOM_INCH, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
-                formattedTextCol4 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_AreaHeight + areaHeight.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.TCS_PosturalDrawing_AreaHeight_UOM_INCH, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
-                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.TCS_PosturalDrawing_TotalLength + totalLength.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.TCS_PosturalDrawing_TotalLength_UOM_INCH, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol2 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_Velocity + velocity.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_Velocity_UOM_InchPerS, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol3 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_AreaWidth + areaWidth.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_AreaWidth_UOM_INCH, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol4 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_AreaHeight + areaHeight.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_AreaHeight_UOM_INCH, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
+                formattedTextCol1 = new FormattedText( TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_TotalLength + totalLength.ToString( "0.00" ) + " " + TeltaTec.Resources.Strings.OBDAVIO_PosturalDrawing_TotalLength_UOM_INCH, new CultureInfo( "en-us" ), FlowDirection.LeftToRight, new Typeface( "Verdana" ), fixedRatio, btxt, VisualTreeHelper.GetDpi( drawingVisual ).PixelsPerDip );
             }
             columnLocation.X = 5;
             columnLocation.Y = _relativeSize.Height - 160 - offsetTop;
@@ -1371,7 +1371,7 @@ namespace OBDAVIO
         public int Start()
         {
             int errorResult;
-            ObjGaitScanData.StoreId = PlateHandler.StartNewMeasurement( addRestartFrames: 0, percentage: 24, statusError: out errorResult );
+            ObjGaitScanData.StoreId = PlateHandler.StartNewMeasurement(0, 24, out errorResult);
             if (errorResult == 0)
             {
                 IsStarted = true;

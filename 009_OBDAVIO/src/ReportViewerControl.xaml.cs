@@ -84,14 +84,14 @@ namespace OBDAVIO
             // The layout must change before any report definition is loaded below.
             CommonScanFunctions.ChangeReportLayout();
 
-            if (Data.Globals.CurrentReportMode == ReportMode.GaitScan)
+            if (Data.Globals.CurrentReportMode == ReportMode.GaitScanDetails)
             {
                 // Local Gait Scan 
                 if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.US)
                 {
                     ShoeSize = Data.Globals.GaitScan.USSizes;
                 }
-                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.EU)
+                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Euro)
                 {
                     ShoeSize = Data.Globals.GaitScan.EURSizes;
                 }
@@ -99,21 +99,21 @@ namespace OBDAVIO
                 {
                     ShoeSize = Data.Globals.GaitScan.UKSizes;
                 }
-                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.AUS)
+                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Aus)
                 {
                     ShoeSize = Data.Globals.GaitScan.AUSSizes;
                 }
 
                 GaitScanDetailsReport();
             }
-            else if (Data.Globals.CurrentReportMode == ReportMode.Flatbed)
+            else if (Data.Globals.CurrentReportMode == ReportMode.FlatbedDetails)
             {
                 // Local Flatbed
                 if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.US)
                 {
                     ShoeSize = Data.Globals.Flatbed.USSizes;
                 }
-                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.EU)
+                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Euro)
                 {
                     ShoeSize = Data.Globals.Flatbed.EURSizes;
                 }
@@ -121,14 +121,14 @@ namespace OBDAVIO
                 {
                     ShoeSize = Data.Globals.Flatbed.UKSizes;
                 }
-                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.AUS)
+                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Aus)
                 {
                     ShoeSize = Data.Globals.Flatbed.AUSSizes;
                 }
 
                 FlatbedDetailsReport();
             }
-            else if (Data.Globals.CurrentReportMode == ReportMode.ShoeSize)
+            else if (Data.Globals.CurrentReportMode == ReportMode.ShoeSizeConversion)
             {
                 ShoeSizeConversionReport();
             }
@@ -290,11 +290,11 @@ namespace OBDAVIO
                                                             new ReportParameter("ScanId", Data.Globals.GaitScan.ScanId),
                                                             new ReportParameter("TotalCount", dtExaminationNote.Rows.Count.ToString(CultureInfo.InvariantCulture)),
                                                             new ReportParameter("ShoeSizeMetricSystem", ShoeSizeMetricSystem.ToString(CultureInfo.InvariantCulture)),
-                                                            new ReportParameter("PatientWeight", AppSettings.CurrentWeightUnitMode == WeightUnit.US 
-                                                                                                    ? string.Format("{0:0} {1}", patientWeight, Strings.TCS_ReportViewerControl_lbs) 
-                                                                                                    : string.Format("{0:0} {1}", MetricConverter.FormPoundToKg(patientWeight), Strings.TCS_ReportViewerControl_kg)), //kg
+                                                            new ReportParameter("PatientWeight", AppSettings.CurrentWeightUnitMode == WeightUnit.Lbs 
+                                                                                                    ? string.Format("{0:0} {1}", patientWeight, Strings.OBDAVIO_ReportViewerControl_lbs) 
+                                                                                                    : string.Format("{0:0} {1}", MetricConverter.FormPoundToKg(patientWeight), Strings.OBDAVIO_ReportViewerControl_kg)), //kg
                                                             new ReportParameter("ActiveLanguage",  AppSettings.ActiveLanguage),
-                                                            new ReportParameter("ActiveTCSFont", Strings.TCS_ReportViewerControl_FontOnReportGeneral)
+                                                            new ReportParameter("ActiveTCSFont", Strings.OBDAVIO_ReportViewerControl_FontOnReportGeneral)
                                                             });
             }
         }
@@ -304,8 +304,8 @@ namespace OBDAVIO
             gaitReport.ScanId = Data.Globals.GaitScan.ScanId;
             // Both sides are filtered from separate loads of the same gait report, split by
             // Direction and keyed on ZoneId.
-            dtLeftGaitReport = Helper.FilteredParentTable(gaitReport.Load().Tables[0], "Direction = 'L'", "ZoneId");
-            dtRightGaitReport = Helper.FilteredParentTable(gaitReport.Load().Tables[0], "Direction = 'R'", "ZoneId");
+            dtLeftGaitReport = Facade.Helper.FilteredParentTable(gaitReport.Load().Tables[0], "Direction = 'L'", "ZoneId");
+            dtRightGaitReport = Facade.Helper.FilteredParentTable(gaitReport.Load().Tables[0], "Direction = 'R'", "ZoneId");
 
             Examination examination = new Examination();
             examination.ScanId = Data.Globals.GaitScan.ScanId;
@@ -378,7 +378,7 @@ namespace OBDAVIO
                                                             new ReportParameter("TotalCount", dtExaminationNote.Rows.Count.ToString(CultureInfo.InvariantCulture)),
                                                             new ReportParameter("ShoeSizeMetricSystem", ShoeSizeMetricSystem.ToString(CultureInfo.InvariantCulture)),
                                                             new ReportParameter("ActiveLanguage",  AppSettings.ActiveLanguage),
-                                                            new ReportParameter("ActiveTCSFont",  Strings.TCS_ReportViewerControl_FontOnReportGeneral)
+                                                            new ReportParameter("ActiveTCSFont",  Strings.OBDAVIO_ReportViewerControl_FontOnReportGeneral)
                                                             });
             }
         }
@@ -393,7 +393,7 @@ namespace OBDAVIO
         public void ShoeSizeConversionReport()
         {
             // An empty conversion table leaves the viewer with no report definition loaded.
-            DataTable dtShoeSizes = Helper.GetTable("spShoeSizeConversion");
+            DataTable dtShoeSizes = Facade.Helper.GetTable("spShoeSizeConversion");
             if (dtShoeSizes.Rows.Count > 0)
             {
                 objReportViewer.Reset();
@@ -418,7 +418,7 @@ namespace OBDAVIO
                 objReportViewer.LocalReport.DataSources.Add(rds_stringsOnReport);
 
                 objReportViewer.LocalReport.SetParameters(new[] {
- new ReportParameter("ActiveTCSFont",  Strings.TCS_ReportViewerControl_FontOnReportGeneral)});
+ new ReportParameter("ActiveTCSFont",  Strings.OBDAVIO_ReportViewerControl_FontOnReportGeneral)});
             }
         }
 
@@ -428,8 +428,8 @@ namespace OBDAVIO
             // The default file name is built from the scan's full name and creation date, with
             // "/", "\\" and "-" removed from the date. For example, "03/14/2021" becomes
             // "03142021". Other characters that are invalid in file names are not removed.
-            if (Data.Globals.CurrentReportMode == ReportMode.ShoeSize) strFileName = "Report_ShoeSizeConversionChart";
-            else if (Data.Globals.CurrentReportMode == ReportMode.Flatbed)
+            if (Data.Globals.CurrentReportMode == ReportMode.ShoeSizeConversion) strFileName = "Report_ShoeSizeConversionChart";
+            else if (Data.Globals.CurrentReportMode == ReportMode.FlatbedDetails)
             {
                 Facade.Flatbed flatbed = new Facade.Flatbed { ScanId = ScanId };
                 flatbed.Load();
@@ -437,7 +437,7 @@ namespace OBDAVIO
                 // caller must set ScanId before exporting.
                 strFileName = "Report_" + flatbed.FullName + "_" + flatbed.CreatedDate.ToShortDateString().Replace("/", "").Replace("\\", "").Replace("-", "");
             }
-            else if (Data.Globals.CurrentReportMode == ReportMode.GaitScan)
+            else if (Data.Globals.CurrentReportMode == ReportMode.GaitScanDetails)
             {
                 GaitScan gaitScan = new GaitScan { ScanId = ScanId };
                 gaitScan.Load();
@@ -514,7 +514,7 @@ namespace OBDAVIO
                                                             new ReportParameter("ShoeSizeMetricSystem", ShoeSizeMetricSystem.ToString(CultureInfo.InvariantCulture)),
                                                             new ReportParameter("PatientWeight", "N/A"),
                                                             new ReportParameter("ActiveLanguage",  AppSettings.ActiveLanguage),
-                                                            new ReportParameter("ActiveTCSFont", Strings.TCS_ReportViewerControl_FontOnReportGeneral)
+                                                            new ReportParameter("ActiveTCSFont", Strings.OBDAVIO_ReportViewerControl_FontOnReportGeneral)
                                                             });
             // The refresh makes the local report pick up the swapped data source and new
             // parameters before Render runs.
@@ -526,11 +526,11 @@ namespace OBDAVIO
             string filepathPDF = "";
             string strFileName = "";
 
-            if (Data.Globals.CurrentReportMode == ReportMode.ShoeSize)
+            if (Data.Globals.CurrentReportMode == ReportMode.ShoeSizeConversion)
             {
                 strFileName = "Report_ShoeSizeConversionChart";
             }
-            else if (Data.Globals.CurrentReportMode == ReportMode.Flatbed)
+            else if (Data.Globals.CurrentReportMode == ReportMode.FlatbedDetails)
             {
                 Facade.Flatbed flatbed = new Facade.Flatbed { ScanId = ScanId };
                 flatbed.Load();
@@ -538,7 +538,7 @@ namespace OBDAVIO
                 doctorId = flatbed.DoctorId;
                 strFileName = "Report_" + flatbed.FullName + "_" + flatbed.CreatedDate.ToShortDateString().Replace("/", "").Replace("\\", "").Replace("-", "");
             }
-            else if (Data.Globals.CurrentReportMode == ReportMode.GaitScan)
+            else if (Data.Globals.CurrentReportMode == ReportMode.GaitScanDetails)
             {
                 GaitScan gaitScan = new GaitScan { ScanId = ScanId };
                 gaitScan.Load();
@@ -611,11 +611,11 @@ namespace OBDAVIO
                                                             new ReportParameter("ScanId", Data.Globals.GaitScan.ScanId),
                                                             new ReportParameter("TotalCount", dtExaminationNote.Rows.Count.ToString(CultureInfo.InvariantCulture)),
                                                             new ReportParameter("ShoeSizeMetricSystem", ShoeSizeMetricSystem.ToString(CultureInfo.InvariantCulture)),
-                                                            new ReportParameter("PatientWeight", AppSettings.CurrentWeightUnitMode == WeightUnit.US 
-                                                                                                    ? string.Format("{0:0} {1}", patientWeight, Strings.TCS_ReportViewerControl_lbs) 
-                                                                                                    : string.Format("{0:0} {1}", MetricConverter.FormPoundToKg(patientWeight), Strings.TCS_ReportViewerControl_kg)), //kg
+                                                            new ReportParameter("PatientWeight", AppSettings.CurrentWeightUnitMode == WeightUnit.Lbs 
+                                                                                                    ? string.Format("{0:0} {1}", patientWeight, Strings.OBDAVIO_ReportViewerControl_lbs) 
+                                                                                                    : string.Format("{0:0} {1}", MetricConverter.FormPoundToKg(patientWeight), Strings.OBDAVIO_ReportViewerControl_kg)), //kg
                                                             new ReportParameter("ActiveLanguage",  AppSettings.ActiveLanguage),
-                                                            new ReportParameter("ActiveTCSFont",  Strings.TCS_ReportViewerControl_FontOnReportGeneral)
+                                                            new ReportParameter("ActiveTCSFont",  Strings.OBDAVIO_ReportViewerControl_FontOnReportGeneral)
                                                             });
 
             // The second refresh puts the on-screen viewer back to the full report after the

@@ -26,8 +26,8 @@ namespace OBDAVIO
         public string ScanTypeId;
         public bool GotoReview;
         public bool IsLoad; // LOAD FORM DATA 
-        string msg = TeltaTec.Resources.Strings.TCS_ScanReviewDialog_msg;
-        string eMessageBoxText = TeltaTec.Resources.Strings.TCS_ScanReviewDialog_eMessageBoxText;     
+        string msg = TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_msg;
+        string eMessageBoxText = TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_eMessageBoxText;     
         #endregion
 
         #region Constructure
@@ -142,7 +142,7 @@ namespace OBDAVIO
             {
                 // The message template is formatted in place, so this must run only once per
                 // dialog; a second format would find no placeholder left.
-                eMessageBoxText = string.Format(eMessageBoxText, TeltaTec.Resources.Strings.TCS_ScanReviewDialog_Flatbad);
+                eMessageBoxText = string.Format(eMessageBoxText, TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_Flatbad);
                 if (Globals.Flatbed.LeftImage == null || Globals.Flatbed.RightImage == null)
                 {
                     LoadImageFromDB();
@@ -157,7 +157,7 @@ namespace OBDAVIO
             }
             else if (Globals.GaitScan != null)
             {
-                eMessageBoxText = string.Format(eMessageBoxText, TeltaTec.Resources.Strings.TCS_ScanReviewDialog_GaitScan);
+                eMessageBoxText = string.Format(eMessageBoxText, TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_GaitScan);
                 LoadImageFromDB();
             }
             else
@@ -226,7 +226,7 @@ namespace OBDAVIO
                 DateTime scanTime = DateTime.MinValue;
                 // The scan date is shown only when it parses; an unparsable date adds nothing to
                 // the label.
-                lblComments.Content += DateTime.TryParse(scandate, out scanTime) ? " " + TeltaTec.Resources.Strings.TCS_ScanReviewDialog_Scanned + " " + scanTime.ToString("MM/dd/yy hh:mmtt") : string.Empty;
+                lblComments.Content += DateTime.TryParse(scandate, out scanTime) ? " " + TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_Scanned + " " + scanTime.ToString("MM/dd/yy hh:mmtt") : string.Empty;
             }
         }
         /// <summary>
@@ -247,7 +247,7 @@ namespace OBDAVIO
                 if (btnElectronicMessaging.IsChecked == true)
                 {
                     CM.CustomMessageBox msgBox = new CM.CustomMessageBox();
-                    msgBox.SetMessageboxContentAndButtons(TeltaTec.Resources.Strings.TCS_MessageBox_Title, TeltaTec.Resources.Strings.TCS_ScanReviewDialog_txtIncludeExamination_Text, TeltaTec.Resources.Strings.TCS_ScanReviewDialog_CustomMessageBox_btnButton1_Content, TeltaTec.Resources.Strings.TCS_ScanReviewDialog_CustomMessageBox_btnButton2_Content);
+                    msgBox.SetMessageboxContentAndButtons(TeltaTec.Resources.Strings.TCS_MessageBox_Title, TeltaTec.Resources.Strings.TCS_ScanReviewDialog_txtIncludeExamination_Text, TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_CustomMessageBox_btnButton1_Content, TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_CustomMessageBox_btnButton2_Content);
 
                     msgBox.Owner = this;
                     msgBox.ShowDialog();
@@ -277,9 +277,9 @@ namespace OBDAVIO
             if (reviewComments.ToLower() == msg.ToLower())
             {
                 if (btnCallBack.IsChecked == true)
-                    reviewComments = TeltaTec.Resources.Strings.TCS_ScanReviewDialog_comments;
+                    reviewComments = TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_comments;
                 else if (btnElectronicMessaging.IsChecked == true)
-                    reviewComments = TeltaTec.Resources.Strings.TCS_ScanReviewDialog_btnElectronicMessaging_Header;
+                    reviewComments = TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_btnElectronicMessaging_Header;
             }
             MyApp.AppMainWindow.SetProgressBarValue(15);
             DataAccess.ScanDAC sd = new DataAccess.ScanDAC();
@@ -309,7 +309,7 @@ namespace OBDAVIO
             // dialog still closes.
             if (!issuccess)
             {
-                MessageBox.Show(TeltaTec.Resources.Strings.TCS_ScanReviewDialog_MessageBox_AddReviewFailed, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_ScanReviewDialog_MessageBox_AddReviewFailed, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             try
             {
@@ -473,7 +473,7 @@ namespace OBDAVIO
             {
                 examinationMaintenance.tbInfo.Text = GaitScanFunctions.SetTopBarHeader(Globals.GaitScan);
             }
-            else if (AppSettings.CurrentActiveScanType == ActiveScanType.FlatbedScan)
+            else if (AppSettings.CurrentActiveScanType == ActiveScanType.Flatbed)
             {
                 examinationMaintenance.tbInfo.Text = FlatbedFunctions.SetTopBarHeader(Globals.Flatbed);
             }

@@ -167,6 +167,16 @@ namespace OBDAVIO
                 && bmp.Height == _objScannerSetting.DPI * _objScannerSetting.SCAN_HEIGTH);
         }
 
+        /// <summary>
+        /// Sets one WIA property of the item (by property id) to the value as an int.
+        /// </summary>
+        private static void SetProperty(WIA.Item item, object propertyId, object value)
+        {
+            WIA.Property property = item.Properties.get_Item(ref propertyId);
+            object intValue = Convert.ToInt32(value);
+            property.set_Value(ref intValue);
+        }
+
         //function for setting property of scanner
         private void SetProperties(WIA.Item item)
         {
@@ -273,7 +283,7 @@ namespace OBDAVIO
                         {
                             if (DateTime.Now.Subtract(dt).TotalSeconds > 70)
                             {
-                                MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerDeviceConflict, TeltaTec.Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+                                MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerDeviceConflict, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                                 bCanExit = true;
                                 isScanSuccessfull = false;
                             }
@@ -383,14 +393,14 @@ namespace OBDAVIO
                 //Could not select device.
                 if (exception.Message.ToLower().Trim() == @"the wia device is busy.")
                 {
-                    MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerBusy, TeltaTec.Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerBusy, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                     // On a busy device this calls HookUpScanner, which can come back here through
                     // Scan; the status is then still set to NotAvailable and false is returned.
                     HookUpScanner();
                 }
 
                 //Set Status property to ShowError scanner selection and quit
-                MyApp.AppMainWindow.statusbar.ScannerStatus = Model.ScannerState.NotAvailable;
+                MyApp.AppMainWindow.statusbar.ScannerStatus = Model.ScannerState.Disconnected;
                 return false;
             }
             rootItem = WiaSession.GetRootItem(null);
@@ -574,7 +584,7 @@ namespace OBDAVIO
             if (e.Error <= 0)
             {
                 System.Windows.Forms.MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ErrorProperty + e.PropertyId.ToString(),
-                                                     TeltaTec.Resources.Strings.OBDAVIO_MessageBox_Title + " - " + TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerError,
+                                                     TeltaTec.Resources.Strings.TCS_MessageBox_Title + " - " + TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerError,
                                                      System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
@@ -620,7 +630,7 @@ namespace OBDAVIO
             {
                 if (!WIAScanners.WIAStatic.SelectScanner())
                 {
-                    return Model.ScannerState.NotAvailable;
+                    return Model.ScannerState.Disconnected;
                 }
             }
             WIAScanners.WIAStatic.SelectedDeviceName = Model.AppSettings.Scanner;
@@ -633,7 +643,7 @@ namespace OBDAVIO
             {
                 if (!WIAScanners.WIAStatic.SelectScanner())
                 {
-                    return Model.ScannerState.NotAvailable;
+                    return Model.ScannerState.Disconnected;
                 }
             }
             try
@@ -641,19 +651,19 @@ namespace OBDAVIO
                 ConfigureKeepAlive();
                 // The status is set to Busy before the attempt; only the return value reports the
                 // outcome, and the status bar is not reset here.
-                MyApp.AppMainWindow.statusbar.ScannerStatus = Model.ScannerState.Busy;
+                MyApp.AppMainWindow.statusbar.ScannerStatus = Model.ScannerState.Scanning;
                 InitializeScanner();
                 if (Scan(ref WIAScanners.WIAStatic.SelectedDeviceName, true))
                 {
-                    return Model.ScannerState.Connected;
+                    return Model.ScannerState.Ready;
                 }
 
-                return Model.ScannerState.NotAvailable;
+                return Model.ScannerState.Disconnected;
             }
             catch (Exception error)
             {
                 LoggerAsync.Current.LogError(error);
-                return Model.ScannerState.NotAvailable;
+                return Model.ScannerState.Disconnected;
             }
         }
 
@@ -742,7 +752,7 @@ namespace OBDAVIO
                         {
                             if (DateTime.Now.Subtract(dt).TotalSeconds > 70)
                             {
-                                MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerError, TeltaTec.Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+                                MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerError, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                                 bCanExit = true;
                                 rez = false;
                             }
@@ -772,7 +782,7 @@ namespace OBDAVIO
                     {
                         throw new Exception("unspecified wia error");
                     }
-                    MyApp.AppMainWindow.statusbar.ScannerStatus = Model.ScannerState.NotAvailable;
+                    MyApp.AppMainWindow.statusbar.ScannerStatus = Model.ScannerState.Disconnected;
                     throw new Exception("unspecified wia error");
                 }
                 catch (RasterException exception)
@@ -805,7 +815,7 @@ namespace OBDAVIO
                 var errMessage = exception.ToString();
                 if (errMessage.IndexOf(@"The WIA device is not online", StringComparison.OrdinalIgnoreCase) > -1)
                 {
-                    MyApp.AppMainWindow.statusbar.ScannerStatus = Model.ScannerState.NotAvailable;
+                    MyApp.AppMainWindow.statusbar.ScannerStatus = Model.ScannerState.Disconnected;
                     _deviceSelected = false;
                     return false;
                 }

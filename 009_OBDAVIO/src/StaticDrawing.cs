@@ -56,7 +56,7 @@ namespace OBDAVIO
         /// </summary>
         protected StaticDrawing()
         {
-            ObjGaitScanData = new GaitScanData { PaletteMode = Globals.ConnectedPlatePaletteMode, ScanTypeId = ScanTypeId.Scan194 };
+            ObjGaitScanData = new GaitScanData { PaletteMode = Globals.ConnectedPlatePaletteMode, ScanTypeId = ScanTypeId.NewGaitScan };
             Init();
         }
 
@@ -192,7 +192,7 @@ namespace OBDAVIO
             // extra half turn, replacing the bitmap from the first rendering.
             if (AppSettings.RunWithAgent)
             {
-                if (AppSettings.CurrentStaticRotation == StaticRotation.Rot180)
+                if (AppSettings.CurrentStaticRotation == StaticRotation.Rotate180)
                 {
                     bitmapSource = ObjGaitScanData.MainBuffer.Rotate90CCW()
                         .Rotate180()
@@ -225,7 +225,7 @@ namespace OBDAVIO
         internal void ShowMaxFrame()
         {
             BitmapPalette palette =
-                ObjGaitScanData.ScanTypeId == ScanTypeId.Scan208 ? PaletteFactory.OldReversedTransparentPalette : PaletteFactory.ModernReversedTransparentPalette;
+                ObjGaitScanData.ScanTypeId == ScanTypeId.OldGaitScan ? PaletteFactory.OldReversedTransparentPalette : PaletteFactory.ModernReversedTransparentPalette;
             float[] buf = ObjGaitScanData.MaxBuffer.ToArray().Rotate90CCW();
             DataHandler.FlushScanData(buf.ToList(), 0, LeftOrRight.Both);
             BitmapSource bitmapSource = buf.GetFrame(ObjGaitScanData.Divider, palette);

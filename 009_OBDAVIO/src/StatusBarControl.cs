@@ -33,12 +33,12 @@ namespace OBDAVIO
             }
 
             // Registry for update Architech Status function
-            MessengerWrapper.Register<welvario.network.NetworkStateEnum>(MessengerTokens.NetworkStateChanged, OnNetworkStateChanged);
-            MessengerWrapper.Register<ScannerState>(MessengerTokens.DeviceStateChanged, OnScannerStatusChecked);
+            MessengerWrapper.Register<welvario.network.NetworkStateEnum>(MessageTokens.MSG_NETWORK_STATUS_CHANGED, OnNetworkStateChanged);
+            MessengerWrapper.Register<ScannerState>(MessageTokens.MSG_SCANNER_STATUS_CHECKED, OnScannerStatusChecked);
 
             // The task is registered for every user but is run here only with scanner access;
             // later it runs again from StartCheckArchitect or the refresh button.
-            Facade.AppContext.TaskPerfomer.AddTask(BackgroundTaskType.CheckArchitectStatus, (_, __) => CheckArchitech(), null);
+            Facade.AppContext.TaskPerfomer.AddTask(BackgroundTaskType.CheckArchitect, (_, __) => CheckArchitech(), null);
 
             if (AppSettings.UserHasArchitectAccess)
             {
@@ -48,7 +48,7 @@ namespace OBDAVIO
                 WIAScanners.WIAStatic.DeviceConnected += WIAStatic_DeviceConnected;
                 WIAScanners.WIAStatic.DeviceDisconnected += WIAStatic_DeviceDisconnected;
 
-                Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.CheckArchitectStatus);
+                Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.CheckArchitect);
             }
         }
 
@@ -126,7 +126,7 @@ namespace OBDAVIO
 
                     switch (ScannerStatus)
                     {
-                        case ScannerState.Success:
+                        case ScannerState.Ready:
                             AppSettings.IsArchitechAvailable = true;
 
                             btnRefreshArchitech.IsEnabled = false;
@@ -236,16 +236,16 @@ namespace OBDAVIO
             AppSettings.ScannerAquireLeadOnAppStart = true;
             lblArchitechInfo.Content = TeltaTec.Resources.Strings.TCS_StatusBarControl_lblArchitechInfo_Content_Connecting;
             // A connect event is taken as success without running the hook-up check again.
-            ScannerStatus = ScannerState.Success;
+            ScannerStatus = ScannerState.Ready;
             UpdateArchitectStatusDisplay();
             // Unknown is sent only as a trigger; the receiver ignores the value and redraws both
             // the scanner and gait displays.
-            MessengerWrapper.NotifyColleagues(MessengerTokens.DeviceStateChanged, ScannerState.Unknown);
+            MessengerWrapper.NotifyColleagues(MessageTokens.MSG_SCANNER_STATUS_CHECKED, ScannerState.Unknown);
         }
 
         public void StartCheckArchitect()
         {
-            Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.CheckArchitectStatus);
+            Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.CheckArchitect);
         }
 
         /// <summary>
@@ -258,7 +258,7 @@ namespace OBDAVIO
             Scanner.WiaSession = null;
             ScannerStatus = ScannerState.Disconnected;
             UpdateArchitectStatusDisplay();
-            MessengerWrapper.NotifyColleagues(MessengerTokens.DeviceStateChanged, ScannerState.Unknown);
+            MessengerWrapper.NotifyColleagues(MessageTokens.MSG_SCANNER_STATUS_CHECKED, ScannerState.Unknown);
         }
 
         private void imgArchitech_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -280,7 +280,7 @@ namespace OBDAVIO
             // Disabled at once so repeated clicks cannot queue more checks; a Disconnected result
             // turns it back on.
             btnRefreshArchitech.IsEnabled = false;
-            Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.CheckArchitectStatus);
+            Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.CheckArchitect);
         }
 
         private void UpdateGaitDisplay()
@@ -331,15 +331,15 @@ namespace OBDAVIO
 
         public GaitScanChecker()
         {
-            MessengerWrapper.Register<ScannerState>(MessengerTokens.ScannerStatusChanged, OnScannerStatusChanged);
-            MessengerWrapper.Register(MessengerTokens.CheckScannerStatus, CheckScannerStatus);
+            MessengerWrapper.Register<ScannerState>(MessageTokens.MSG_SCANNER_STATUS_CHANGED, OnScannerStatusChanged);
+            MessengerWrapper.Register(MessageTokens.MSG_USB_DEVICE_DEVNODES_CHANGED, CheckScannerStatus);
         }
 
         private void OnScannerStatusChanged(ScannerState status)
         {
             switch (status)
             {
-                case ScannerState.Acquired:
+                case ScannerState.Ready:
                     CheckScannerStatus();
                     break;
             }
@@ -356,7 +356,7 @@ namespace OBDAVIO
             {
                 CheckGait();
                 // Asks the status bar to redraw after availability has been updated.
-                MessengerWrapper.NotifyColleagues(MessengerTokens.DeviceStateChanged, ScannerState.Unknown);
+                MessengerWrapper.NotifyColleagues(MessageTokens.MSG_SCANNER_STATUS_CHECKED, ScannerState.Unknown);
             }
             finally
             {

@@ -2,7 +2,6 @@ using welvario.logger;
 using DataAccess;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using OBDAVIO.Classes.Logger.Entities;
 using TeltaTec.Resources;
 
 namespace OBDAVIO {

@@ -89,9 +89,9 @@ namespace OBDAVIO
         {
             string computerName = "";
             string versionText = TCSAppBase.AppBaseSettings.GetCurrentExecutableVersion().ToString();
-            string executingComputer = ComputerInfo.GetComputerName(ref computerName);
+            string executingComputer = ComputerInfo.GetComputerName(out computerName);
             Facade.Version checkVersion = new Facade.Version();
-            DataTable dtVersion = Helper.FilteredParentTable(checkVersion.LoadAll().Tables[0], string.Format("(Type = 'Software') and (ComputerName = '{0}')", executingComputer), "");
+            DataTable dtVersion = Facade.Helper.FilteredParentTable(checkVersion.LoadAll().Tables[0], string.Format("(Type = 'Software') and (ComputerName = '{0}')", executingComputer), "");
 
             if (dtVersion.Rows.Count > 0)
             {
@@ -197,7 +197,7 @@ namespace OBDAVIO
 
                 if (founded > 0)
                 {
-                    decryptedData = Helper.Substring(decryptedData, founded + 10);
+                    decryptedData = decryptedData.Substring(founded + 10);
                 }
 
                 int count = LineCount(decryptedData);
@@ -215,8 +215,8 @@ namespace OBDAVIO
                             strResource = decryptedData.Substring(founded + 10);
                         }
 
-                        strResource = Helper.Replace(strResource, "<TCS:ResourceXml>", "");
-                        strResource = Helper.Replace(strResource, "</TCS:ResourceXml>", "");
+                        strResource = strResource.Replace("<TCS:ResourceXml>", "");
+                        strResource = strResource.Replace("</TCS:ResourceXml>", "");
 
                         if (strResource.Trim().Length > 0)
                         {

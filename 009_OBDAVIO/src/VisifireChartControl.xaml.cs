@@ -99,13 +99,13 @@ namespace OBDAVIO
             {
                 // The left foot goes in the top row and the right foot in the bottom row of the
                 // layout grid.
-                leftChart = CreateLocalPressureChart(Data.Enum.ChartMode.LocalPressurePerTime, ScanData.Current.LeftGaitScanData, Strings.OBDAVIO_VisifireChartControl_Title_Text_Left);
-                rightChart = CreateLocalPressureChart(Data.Enum.ChartMode.LocalPressurePerTime, ScanData.Current.RightGaitScanData, Strings.OBDAVIO_VisifireChartControl_Title_Text_Right);
+                leftChart = CreateLocalPressureChart(Data.Enum.ChartMode.LocalPressurePerTime, ScanData.Current.LeftGaitScanData, Strings.TCS_VisifireChartControl_Title_Text_Left);
+                rightChart = CreateLocalPressureChart(Data.Enum.ChartMode.LocalPressurePerTime, ScanData.Current.RightGaitScanData, Strings.TCS_VisifireChartControl_Title_Text_Right);
             }
-            else if (currentChartMode == Data.Enum.ChartMode.MELRORELPressurePerTime)
+            else if (currentChartMode == Data.Enum.ChartMode.MELRORELPressuresTime)
             {
-                leftChart = CreateLocalPressureChart(Data.Enum.ChartMode.MELRORELPressurePerTime, ScanData.Current.LeftGaitScanData, Strings.OBDAVIO_VisifireChartControl_Title_Text_Left);
-                rightChart = CreateLocalPressureChart(Data.Enum.ChartMode.MELRORELPressurePerTime, ScanData.Current.RightGaitScanData, Strings.OBDAVIO_VisifireChartControl_Title_Text_Right);
+                leftChart = CreateLocalPressureChart(Data.Enum.ChartMode.MELRORELPressuresTime, ScanData.Current.LeftGaitScanData, Strings.TCS_VisifireChartControl_Title_Text_Left);
+                rightChart = CreateLocalPressureChart(Data.Enum.ChartMode.MELRORELPressuresTime, ScanData.Current.RightGaitScanData, Strings.TCS_VisifireChartControl_Title_Text_Right);
             }
 
             topPanel.Children.Add(leftChart);
@@ -155,7 +155,7 @@ namespace OBDAVIO
             // Both axes are fixed at 0 to 100 with a line every 10; values outside that range fall
             // off the plot.
             yAxis.AxisMaximum = 100;
-            yAxis.Title = Strings.OBDAVIO_VisifireChartControl_yAxis_Title;
+            yAxis.Title = Strings.TCS_VisifireChartControl_yAxis_Title;
             yAxis.TitleFontSize = YaxisFsz;
             #endregion
 
@@ -169,7 +169,7 @@ namespace OBDAVIO
             xAxis.AxisLabels.Angle = 0;
             xAxis.AxisMinimum = 0;
             xAxis.AxisMaximum = 100;
-            xAxis.Title = Strings.OBDAVIO_VisifireChartControl_xAxis_Title;
+            xAxis.Title = Strings.TCS_VisifireChartControl_xAxis_Title;
             xAxis.TitleFontSize = XaxisFsz;
             #endregion
 
@@ -177,13 +177,13 @@ namespace OBDAVIO
             Title chartTitle = new Title();
 
             // Any mode other than MELROREL pressure gets the maximum pressure title.
-            if (mode == ChartMode.MELRORELPressurePerTime)
+            if (mode == ChartMode.MELRORELPressuresTime)
             {
-                chartTitle.Text = Strings.OBDAVIO_VisifireChartControl_Title_Text_MELRORELPressureTime + " - " + text + " " + Strings.OBDAVIO_VisifireChartControl_Title_Text_Foot;
+                chartTitle.Text = Strings.TCS_VisifireChartControl_Title_Text_MELRORELPressureTime + " - " + text + " " + Strings.TCS_VisifireChartControl_Title_Text_Foot;
             }
             else
             {
-                chartTitle.Text = Strings.OBDAVIO_VisifireChartControl_Title_Text_MaxPressureTime + " - " + text + " " + Strings.OBDAVIO_VisifireChartControl_Title_Text_Foot;
+                chartTitle.Text = Strings.TCS_VisifireChartControl_Title_Text_MaxPressureTime + " - " + text + " " + Strings.TCS_VisifireChartControl_Title_Text_Foot;
             }
 
             chartTitle.FontSize = TitleFsz;
@@ -300,7 +300,7 @@ namespace OBDAVIO
             yAxis.AxisLabels = yAxisLables;
             yAxis.AxisMinimum = 0;
             yAxis.AxisMaximum = 100;
-            yAxis.Title = Strings.OBDAVIO_VisifireChartControl_yAxis_Title;
+            yAxis.Title = Strings.TCS_VisifireChartControl_yAxis_Title;
             yAxis.TitleFontSize = YaxisFsz;
             #endregion
 
@@ -314,20 +314,20 @@ namespace OBDAVIO
             xAxis.AxisLabels.Angle = 0;
             xAxis.AxisMinimum = 0;
             xAxis.AxisMaximum = 100;
-            xAxis.Title = Strings.OBDAVIO_VisifireChartControl_xAxis_Title;
+            xAxis.Title = Strings.TCS_VisifireChartControl_xAxis_Title;
             xAxis.TitleFontSize = XaxisFsz;
             #endregion
 
             #region ChartHeading
             Title chartTitle = new Title();
 
-            if (mode == ChartMode.MELRORELPressurePerTime)
+            if (mode == ChartMode.MELRORELPressuresTime)
             {
-                chartTitle.Text = Strings.OBDAVIO_VisifireChartControl_Title_Text_MELRORELPressureTime + " - " + text + " " + Strings.OBDAVIO_VisifireChartControl_Title_Text_Foot;
+                chartTitle.Text = Strings.TCS_VisifireChartControl_Title_Text_MELRORELPressureTime + " - " + text + " " + Strings.TCS_VisifireChartControl_Title_Text_Foot;
             }
             else
             {
-                chartTitle.Text = Strings.OBDAVIO_VisifireChartControl_Title_Text_MaxPressureTime + " - " + text + " " + Strings.OBDAVIO_VisifireChartControl_Title_Text_Foot;
+                chartTitle.Text = Strings.TCS_VisifireChartControl_Title_Text_MaxPressureTime + " - " + text + " " + Strings.TCS_VisifireChartControl_Title_Text_Foot;
             }
 
             chartTitle.FontSize = TitleFsz;

@@ -2,6 +2,7 @@ using Data;
 using Data.Enum;
 
 using Facade;
+using Model;
 
 using System;
 using System.Collections.Generic;
@@ -172,7 +173,7 @@ namespace OBDAVIO
 
             // Footprint scans use the Old palette. All other scans use Modern for both feet,
             // whatever the acquisition type.
-            if (Globals.ScanTypeId == ScanTypeId.FootPrint)
+            if (Globals.ScanTypeId == ScanTypeId.Architech)
             {
                 _leftGraphHandler.currentChartPalette = ChartPalette.Old;
                 _rightGraphHandler.currentChartPalette = ChartPalette.Old;
@@ -234,7 +235,7 @@ namespace OBDAVIO
             graphHandler.buffer = new List<float>(buffer);
             graphHandler.chartControl = chart;
             graphHandler.portion = portion;
-            graphHandler.scaleMode = ScaleMode.Raw;
+            graphHandler.scaleMode = ScaleMode.Linear;
             graphHandler.left = rect.X;
             graphHandler.top = rect.Y;
             graphHandler.right = rect.X + rect.Width;
@@ -255,9 +256,9 @@ namespace OBDAVIO
             Initialize();
             // The first mesh is built by the background task, and the task removes itself when it
             // completes.
-            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.XceedDraw, worker_DoWork, worker_RunWorkerCompleted,
+            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.DrawXceedChart, worker_DoWork, worker_RunWorkerCompleted,
                 worker_ProgressChanged);
-            Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.XceedDraw);
+            Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.DrawXceedChart);
 
             // resize layouttransform of chart control so that it fits in the window
             var chartHeight = dpLeft.ActualHeight;
@@ -277,7 +278,7 @@ namespace OBDAVIO
         }
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Facade.AppContext.TaskPerfomer.RemoveTask(BackgroundTaskType.XceedDraw);
+            Facade.AppContext.TaskPerfomer.RemoveTask(BackgroundTaskType.DrawXceedChart);
         }
         void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {

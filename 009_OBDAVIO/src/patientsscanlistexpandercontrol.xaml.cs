@@ -108,9 +108,9 @@ namespace OBDAVIO
             myInfo.Visibility = Visibility.Collapsed;
             myFirstRow.Height = new GridLength(0);
 
-            if (AppSettings.CurrentPatientSortMode == PatientSortMode.ResentScannedDate) SetBorder(this.btnSortRS);
-            else if (AppSettings.CurrentPatientSortMode == PatientSortMode.LastNameFirstName) SetBorder(this.btnSortLN);
-            else if (AppSettings.CurrentPatientSortMode == PatientSortMode.FirstNameLastName) SetBorder(this.btnSortFN);
+            if (AppSettings.CurrentPatientSortMode == PatientSortMode.CreatedDate) SetBorder(this.btnSortRS);
+            else if (AppSettings.CurrentPatientSortMode == PatientSortMode.LastName) SetBorder(this.btnSortLN);
+            else if (AppSettings.CurrentPatientSortMode == PatientSortMode.FirstName) SetBorder(this.btnSortFN);
             if (null != this.btnSortFN)
                 this.btnSortFN.IsEnabled = true;
             if (null != this.btnSortLN)
@@ -151,13 +151,13 @@ namespace OBDAVIO
             IEnumerable<DataRow> dataRows = dt.Rows.Cast<DataRow>().Where(dr => dr["LastName"] != null && dr["FirstName"] != null && dr["LastName"] != DBNull.Value && dr["FirstName"] != DBNull.Value && dr["LastName"].ToString().Trim() != "" && dr["FirstName"].ToString().Trim() != "").ToArray();
             switch (AppSettings.CurrentPatientSortMode)
             {
-                case Model.PatientSortMode.ResentScannedDate:
+                case Model.PatientSortMode.CreatedDate:
                     dataRows = dataRows.OrderByDescending(item => item.Field<DateTime?>("LastScannedDate")).ToArray();
                     break;
-                case Model.PatientSortMode.FirstNameLastName:
+                case Model.PatientSortMode.FirstName:
                     dataRows = dataRows.OrderBy(item => item.Field<string>("FirstName")).ThenBy(item => item.Field<string>("LastName")).ToArray();
                     break;
-                case Model.PatientSortMode.LastNameFirstName:
+                case Model.PatientSortMode.LastName:
                     dataRows = dataRows.OrderBy(item => item.Field<string>("LastName")).ThenBy(item => item.Field<string>("FirstName")).ToArray();
                     break;
             }
@@ -222,7 +222,7 @@ namespace OBDAVIO
                                 imageIcons.Add(new DisplayScanImageIcon("/TCS;component/Images/oldgs.png", "Old Gait Scan"));
                                 imagePath = "/TCS;component/Images/oldgs.png";
                                 break;
-                            case ScanTypeId.Dynamic:
+                            case ScanTypeId.NewGaitScan:
                                 if (Convert.ToBoolean(scanDataRow["HasDynamic"]))
                                     imageIcons.Add(new DisplayScanImageIcon("/TCS;component/Images/newgs.png", "Dynamic Scan"));
                                 if (Convert.ToBoolean(scanDataRow["HasStatic"]))
@@ -274,7 +274,7 @@ namespace OBDAVIO
             {
                 if (myPatientTreeView.SelectedItem == null)
                 {
-                    MessageBox.Show(TeltaTec.Resources.Strings.TCS_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
                 if (myPatientTreeView.SelectedItem.GetType() != typeof(TreeViewScanData))
@@ -292,7 +292,7 @@ namespace OBDAVIO
                 {
                     Functions.GaitScanFunctions.Delete(scanID);
                 }
-                else if (scan.TypeId == (int)ScanTypeId.Dynamic)
+                else if (scan.TypeId == (int)ScanTypeId.NewGaitScan)
                 {
                     Functions.GaitScanFunctions.Delete(scanID);
                 }
@@ -319,7 +319,7 @@ namespace OBDAVIO
 
                 if (myPatientTreeView.SelectedItem == null)
                 {
-                    MessageBox.Show(TeltaTec.Resources.Strings.TCS_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
                 if (myPatientTreeView.SelectedItem.GetType() != typeof(TreeViewScanData))
@@ -350,7 +350,7 @@ namespace OBDAVIO
                         Functions.GaitScanFunctions.Open(scanID);
                     }
                 }
-                else if (scan.TypeId == (int)ScanTypeId.Dynamic)
+                else if (scan.TypeId == (int)ScanTypeId.NewGaitScan)
                 {
                     Functions.GaitScanFunctions.Open(scanID);
                 }
@@ -377,7 +377,7 @@ namespace OBDAVIO
             try {
                 if (myPatientTreeView.SelectedItem == null)
                 {
-                    MessageBox.Show(TeltaTec.Resources.Strings.TCS_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
                 if (myPatientTreeView.SelectedItem.GetType() != typeof(TreeViewScanData))
@@ -397,7 +397,7 @@ namespace OBDAVIO
                 {
                     Functions.GaitScanFunctions.Open(MyApp.AppMainWindow.dp3, scanID);
                 }
-                else if (scan.TypeId == (int)ScanTypeId.Dynamic)
+                else if (scan.TypeId == (int)ScanTypeId.NewGaitScan)
                 {
                     Functions.GaitScanFunctions.Open(MyApp.AppMainWindow.dp3, scanID);
                 }
@@ -450,19 +450,19 @@ namespace OBDAVIO
 
         private void btnSortFN_Click(object sender, RoutedEventArgs e)
         {
-            AppSettings.CurrentPatientSortMode = Model.PatientSortMode.FirstNameLastName;
+            AppSettings.CurrentPatientSortMode = Model.PatientSortMode.FirstName;
             SetSortOption();
         }
 
         private void btnSortLN_Click(object sender, RoutedEventArgs e)
         {
-            AppSettings.CurrentPatientSortMode = Model.PatientSortMode.LastNameFirstName;
+            AppSettings.CurrentPatientSortMode = Model.PatientSortMode.LastName;
             SetSortOption();
         }
 
         private void btnSortRS_Click(object sender, RoutedEventArgs e)
         {
-            AppSettings.CurrentPatientSortMode = Model.PatientSortMode.ResentScannedDate;
+            AppSettings.CurrentPatientSortMode = Model.PatientSortMode.CreatedDate;
             SetSortOption();
         }
 
@@ -753,19 +753,19 @@ namespace OBDAVIO
                 MyApp.AppMainWindow.myPatientSearchControl.UpdateCounter(DataCache.PatientTable.Rows.Count);
                 DataCache.RefreshScanTable();
                 DataCache.RefreshOrderTable();
-                if (AppSettings.CurrentPatientSortMode == Model.PatientSortMode.ResentScannedDate)
+                if (AppSettings.CurrentPatientSortMode == Model.PatientSortMode.CreatedDate)
                 {
                     SetBorder(btnSortRS);
                     // Recent-scan order is descending, so the newest scan date comes first; the
                     // two name orders are ascending.
                     if (null != tvPatient) tvPatient.SortDescending(TreeViewPatientData => TreeViewPatientData.LastScannedDate);
                 }
-                else if (AppSettings.CurrentPatientSortMode == Model.PatientSortMode.LastNameFirstName)
+                else if (AppSettings.CurrentPatientSortMode == Model.PatientSortMode.LastName)
                 {
                     SetBorder(btnSortLN);
                     if (null != tvPatient) tvPatient.Sort(TreeViewPatientData => TreeViewPatientData.LastNameFistName);
                 }
-                else if (AppSettings.CurrentPatientSortMode == Model.PatientSortMode.FirstNameLastName)
+                else if (AppSettings.CurrentPatientSortMode == Model.PatientSortMode.FirstName)
                 {
                     SetBorder(btnSortFN);
                     if (null != tvPatient) tvPatient.Sort(TreeViewPatientData => TreeViewPatientData.FirstNameLastName);
@@ -936,7 +936,7 @@ namespace OBDAVIO
                     imageIcons.Add(new DisplayScanImageIcon("/TCS;component/Images/oldgs.png", "Old Gait Scan"));
                     imagePath = "/TCS;component/Images/oldgs.png";
                 }
-                else if (objScan.TypeId == (int)ScanTypeId.Dynamic)
+                else if (objScan.TypeId == (int)ScanTypeId.NewGaitScan)
                 {
                     if (objScan.HasDynamic)
                         imageIcons.Add(new DisplayScanImageIcon("/TCS;component/Images/newgs.png", "Dynamic Scan"));

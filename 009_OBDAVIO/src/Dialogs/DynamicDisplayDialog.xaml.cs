@@ -9,7 +9,6 @@ using Data.Enum;
 using Facade;
 using OBDAVIO.Functions;
 using Model;
-using MyApp = TCS.App;
 using Strings = TeltaTec.Resources.Strings;
 
 namespace OBDAVIO.Dialogs
@@ -325,16 +324,16 @@ namespace OBDAVIO.Dialogs
 
             // The play or pause state is read from the button caption. Any code that changes the
             // caption also changes what the next click does.
-            if (tbRealTime.Text == Strings.TCS_DynamicDisplayDialog_tbRealTime_Play_Text)
+            if (tbRealTime.Text == Strings.OBDAVIO_DynamicDisplayDialog_tbRealTime_Play_Text)
             {
-                tbRealTime.Text = Strings.TCS_DynamicDisplayDialog_tbRealTime_Pause_Text;
+                tbRealTime.Text = Strings.OBDAVIO_DynamicDisplayDialog_tbRealTime_Pause_Text;
                 imRealTime.Source = Facade.Helper.CreateImage("/TCS;component/Images/pause32.png");
                 dynamicDisplayLeft.timer1.Start();
                 dynamicDisplayRight.timer1.Start();
             }
             else
             {
-                tbRealTime.Text = Strings.TCS_DynamicDisplayDialog_tbRealTime_Play_Text;
+                tbRealTime.Text = Strings.OBDAVIO_DynamicDisplayDialog_tbRealTime_Play_Text;
                 imRealTime.Source = Facade.Helper.CreateImage("/TCS;component/Images/scan32.png");
                 dynamicDisplayLeft.timer1.Stop();
                 dynamicDisplayRight.timer1.Stop();
@@ -411,7 +410,7 @@ namespace OBDAVIO.Dialogs
         /// </summary>
         protected void SetActionMode()
         {
-            tbRealTime.Text = Strings.TCS_DynamicDisplayDialog_tbRealTime_Play_Text;
+            tbRealTime.Text = Strings.OBDAVIO_DynamicDisplayDialog_tbRealTime_Play_Text;
             imRealTime.Source = Facade.Helper.CreateImage("/TCS;component/Images/scan32.png");
 
             dynamicDisplayLeft.timer1.Stop();

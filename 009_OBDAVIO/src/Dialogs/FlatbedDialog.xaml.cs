@@ -5,10 +5,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using Enums;
+using Data.Enum;
 using OBDAVIO.Functions;
 using TeltaTec.Resources;
-using OBDAVIO.Script;
 
 namespace OBDAVIO.Dialogs
 {
@@ -24,7 +23,7 @@ namespace OBDAVIO.Dialogs
         #region Events
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            dpLeft.Background = new SolidColorBrush(Helper.GetOBDAVIOStandardBackgroundColor());
+            dpLeft.Background = new SolidColorBrush(Helper.GetTCSStandardBackgroundColor());
             dpRight.Background = dpLeft.Background;
             tbInfo.Text = FlatbedFunctions.SetTopBarHeader(Data.Globals.Flatbed);
 
@@ -279,16 +278,16 @@ namespace OBDAVIO.Dialogs
             //Compare statistic
             double lengthLonger = Math.Abs(rightFootBmpControl.FootLength - leftFootBmpControl.FootLength);
 
-            if (Model.AppSettings.CurrentLengthUnitMode == Model.LengthUnit.INCH)
+            if (Model.AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Inch)
             {
                 if (rightFootBmpControl.FootLength > leftFootBmpControl.FootLength)
                 {
-                    rightFootBmpControl.labelLengthLonger.Text = String.Format("{0:0.00}", lengthLonger) + "\" " + Strings.OBDAVIO_FlatbedDialog_labelLengthLonger_Text;
+                    rightFootBmpControl.labelLengthLonger.Text = String.Format("{0:0.00}", lengthLonger) + "\" " + Strings.TCS_FlatbedDialog_labelLengthLonger_Text;
                     leftFootBmpControl.labelLengthLonger.Visibility = Visibility.Collapsed;
                 }
                 else
                 {
-                    leftFootBmpControl.labelLengthLonger.Text = String.Format("{0:0.00}", lengthLonger) + "\" " + Strings.OBDAVIO_FlatbedDialog_labelLengthLonger_Text;
+                    leftFootBmpControl.labelLengthLonger.Text = String.Format("{0:0.00}", lengthLonger) + "\" " + Strings.TCS_FlatbedDialog_labelLengthLonger_Text;
                     rightFootBmpControl.labelLengthLonger.Visibility = Visibility.Collapsed;
                 }
             }
@@ -299,12 +298,12 @@ namespace OBDAVIO.Dialogs
                 lengthLonger *= 2.54;
                 if (rightFootBmpControl.FootLength > leftFootBmpControl.FootLength)
                 {
-                    rightFootBmpControl.labelLengthLonger.Text = String.Format("{0:0.0}", lengthLonger) + " cm " + Strings.OBDAVIO_FlatbedDialog_labelLengthLonger_Text;
+                    rightFootBmpControl.labelLengthLonger.Text = String.Format("{0:0.0}", lengthLonger) + " cm " + Strings.TCS_FlatbedDialog_labelLengthLonger_Text;
                     leftFootBmpControl.labelLengthLonger.Visibility = Visibility.Collapsed;
                 }
                 else
                 {
-                    leftFootBmpControl.labelLengthLonger.Text = String.Format("{0:0.0}", lengthLonger) + " cm " + Strings.OBDAVIO_FlatbedDialog_labelLengthLonger_Text;
+                    leftFootBmpControl.labelLengthLonger.Text = String.Format("{0:0.0}", lengthLonger) + " cm " + Strings.TCS_FlatbedDialog_labelLengthLonger_Text;
                     rightFootBmpControl.labelLengthLonger.Visibility = Visibility.Collapsed;
                 }
             }
@@ -313,16 +312,16 @@ namespace OBDAVIO.Dialogs
             // labelled, and a tie goes to the left foot.
             double widthWider = Math.Abs(rightFootBmpControl.FootWidth - leftFootBmpControl.FootWidth);
 
-            if (Model.AppSettings.CurrentLengthUnitMode == Model.LengthUnit.INCH)
+            if (Model.AppSettings.CurrentLengthUnitMode == Model.LengthUnit.Inch)
             {
                 if (rightFootBmpControl.FootWidth > leftFootBmpControl.FootWidth)
                 {
-                    rightFootBmpControl.labelWidthWider.Text = String.Format("{0:0.00}", widthWider) + "\" " + Strings.OBDAVIO_FlatbedDialog_labelWidthWider_Text;
+                    rightFootBmpControl.labelWidthWider.Text = String.Format("{0:0.00}", widthWider) + "\" " + Strings.TCS_FlatbedDialog_labelWidthWider_Text;
                     leftFootBmpControl.labelWidthWider.Visibility = Visibility.Collapsed;
                 }
                 else
                 {
-                    leftFootBmpControl.labelWidthWider.Text = String.Format("{0:0.00}", widthWider) + "\" " + Strings.OBDAVIO_FlatbedDialog_labelWidthWider_Text;
+                    leftFootBmpControl.labelWidthWider.Text = String.Format("{0:0.00}", widthWider) + "\" " + Strings.TCS_FlatbedDialog_labelWidthWider_Text;
                     rightFootBmpControl.labelWidthWider.Visibility = Visibility.Collapsed;
                 }
             }
@@ -332,12 +331,12 @@ namespace OBDAVIO.Dialogs
                 widthWider *= 2.54;
                 if (rightFootBmpControl.FootWidth > leftFootBmpControl.FootWidth)
                 {
-                    rightFootBmpControl.labelWidthWider.Text = String.Format("{0:0.0}", widthWider) + " cm " + Strings.OBDAVIO_FlatbedDialog_labelWidthWider_Text;
+                    rightFootBmpControl.labelWidthWider.Text = String.Format("{0:0.0}", widthWider) + " cm " + Strings.TCS_FlatbedDialog_labelWidthWider_Text;
                     leftFootBmpControl.labelWidthWider.Visibility = Visibility.Collapsed;
                 }
                 else
                 {
-                    leftFootBmpControl.labelWidthWider.Text = String.Format("{0:0.0}", widthWider) + " cm " + Strings.OBDAVIO_FlatbedDialog_labelWidthWider_Text;
+                    leftFootBmpControl.labelWidthWider.Text = String.Format("{0:0.0}", widthWider) + " cm " + Strings.TCS_FlatbedDialog_labelWidthWider_Text;
                     rightFootBmpControl.labelWidthWider.Visibility = Visibility.Collapsed;
                 }
             }

@@ -16,7 +16,6 @@ using System.IO.Compression;
 using System.Media;
 using welvario.logger;
 using Data.Enum;
-using Data.Managers;
 using DataAccess;
 using OBDAVIO.Functions;
 using TCSAppBase;
@@ -25,7 +24,6 @@ using TeltaTec;
 using Application = System.Windows.Application;
 using SaveFileDialog = Microsoft.Win32.SaveFileDialog;
 using MessageBox = System.Windows.MessageBox;
-using EXIFData = Data.EXIFData;
 
 namespace OBDAVIO.Dialogs
 {
@@ -1524,14 +1522,14 @@ namespace OBDAVIO.Dialogs
 
         private void btnRotate_Click(object sender, RoutedEventArgs e)
         {
-            if (Model.AppSettings.CurrentStaticRotation == StaticRotation.Rotated)
+            if (Model.AppSettings.CurrentStaticRotation == Model.StaticRotation.Rotate180)
             {
-                Model.AppSettings.CurrentStaticRotation = StaticRotation.Forward;
+                Model.AppSettings.CurrentStaticRotation = Model.StaticRotation.Rotate0;
             }
 
             else
             {
-                Model.AppSettings.CurrentStaticRotation = StaticRotation.Rotated;
+                Model.AppSettings.CurrentStaticRotation = Model.StaticRotation.Rotate180;
             }
         }
 

@@ -27,14 +27,14 @@ namespace OBDAVIO.Dialogs
             dockPanel.Background = new SolidColorBrush(Helper.GetTCSStandardBackgroundColor());
 
             dockPanel.Children.Clear();
-            posturalDisplay.ObjGaitScanData = OBDAVIO.Data.ScanData.Current.PosturalGaitScanData;
+            posturalDisplay.ObjGaitScanData = Data.ScanData.Current.PosturalGaitScanData;
             // The shared postural data is put into live mode rather than playback each time this
             // dialog opens.
             posturalDisplay.ObjGaitScanData.IsPlayBackMode = false;
             dockPanel.Children.Add(posturalDisplay);
             posturalDisplay.SetParent(dockPanel);
 
-            tbInfo.Text = GaitScanFunctions.SetTopBarHeader(OBDAVIO.Data.Globals.GaitScan);
+            tbInfo.Text = GaitScanFunctions.SetTopBarHeader(Data.Globals.GaitScan);
         }
 
         /// <summary>

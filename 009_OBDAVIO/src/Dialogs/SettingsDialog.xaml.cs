@@ -45,11 +45,11 @@ namespace OBDAVIO.Dialogs
         {
             // The background enumeration is registered on load and removed again in Dispose when
             // the window closes, so the task is only registered while this dialog is open.
-            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.LoadTcsDatabases, worker_DoWork, worker_RunWorkerCompleted);
+            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.EnumerateSQLServers, worker_DoWork, worker_RunWorkerCompleted);
 
             try
             {
-                if (AppSettings.CurrentLengthUnitMode == LengthUnit.SI)
+                if (AppSettings.CurrentLengthUnitMode == LengthUnit.Cm)
                 {
                     rbUintCM.IsChecked = true;
                 }
@@ -58,7 +58,7 @@ namespace OBDAVIO.Dialogs
                     rbUintInch.IsChecked = true;
                 }
 
-                if (AppSettings.CurrentWeightUnitMode == WeightUnit.SI)
+                if (AppSettings.CurrentWeightUnitMode == WeightUnit.Kg)
                 {
                     rbUintKg.IsChecked = true;
                 }
@@ -74,7 +74,7 @@ namespace OBDAVIO.Dialogs
                 cbShowNavigationPane.IsChecked = AppSettings.ShowNavigationPane;
                 cbPromptOnExit.IsChecked = AppSettings.PromptOnExit;
 
-                if (AppSettings.CurrentPatientSortMode == PatientSortMode.Date)
+                if (AppSettings.CurrentPatientSortMode == PatientSortMode.CreatedDate)
                 {
                     rbSortDate.IsChecked = true;
                 }
@@ -87,7 +87,7 @@ namespace OBDAVIO.Dialogs
                     rbSortFN.IsChecked = true;
                 }
 
-                if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.USCAN)
+                if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.US)
                 {
                     rbUSCAN.IsChecked = true;
                 }
@@ -95,11 +95,11 @@ namespace OBDAVIO.Dialogs
                 {
                     rbUK.IsChecked = true;
                 }
-                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.EUR)
+                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Euro)
                 {
                     rbEUR.IsChecked = true;
                 }
-                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.AUS)
+                else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Aus)
                 {
                     rbAUS.IsChecked = true;
                 }
@@ -108,11 +108,11 @@ namespace OBDAVIO.Dialogs
                 {
                     rbFirstNameLastName.IsChecked = true;
                 }
-                else if (AppSettings.CurrentPatientInfoOption == PatientInfoOption.LastNameDots)
+                else if (AppSettings.CurrentPatientInfoOption == PatientInfoOption.LastNameDot)
                 {
                     rbLastNameDots.IsChecked = true;
                 }
-                else if (AppSettings.CurrentPatientInfoOption == PatientInfoOption.LastNameFirstName)
+                else if (AppSettings.CurrentPatientInfoOption == PatientInfoOption.LastNameFistName)
                 {
                     rbLastNameFirstName.IsChecked = true;
                 }
@@ -125,11 +125,11 @@ namespace OBDAVIO.Dialogs
                 {
                     rbActual.IsChecked = true;
                 }
-                else if (AppSettings.CurrentArchitechDefaultView == ArchitechDefaultView.TwoDimensionalMap)
+                else if (AppSettings.CurrentArchitechDefaultView == ArchitechDefaultView._2DTopgraphical)
                 {
                     rb2DTopographical.IsChecked = true;
                 }
-                else if (AppSettings.CurrentArchitechDefaultView == ArchitechDefaultView.ThreeDimensionalMap)
+                else if (AppSettings.CurrentArchitechDefaultView == ArchitechDefaultView._3DTopgraphical)
                 {
                     rb3DTopographical.IsChecked = true;
                 }
@@ -195,7 +195,7 @@ namespace OBDAVIO.Dialogs
 
         public void Dispose()
         {
-            Facade.AppContext.TaskPerfomer.RemoveTask(Facade.BackgroundTaskType.LoadTcsDatabases);
+            Facade.AppContext.TaskPerfomer.RemoveTask(Facade.BackgroundTaskType.EnumerateSQLServers);
         }
 
 
@@ -311,21 +311,21 @@ namespace OBDAVIO.Dialogs
 
             if (((bool) rbUintCM.IsChecked))
             {
-                AppSettings.CurrentLengthUnitMode = LengthUnit.SI;
+                AppSettings.CurrentLengthUnitMode = LengthUnit.Cm;
 
             }
             else
             {
-                AppSettings.CurrentLengthUnitMode = LengthUnit.Imperial;
+                AppSettings.CurrentLengthUnitMode = LengthUnit.Inch;
             }
 
             if (((bool) rbUintKg.IsChecked))
             {
-                AppSettings.CurrentWeightUnitMode = WeightUnit.SI;
+                AppSettings.CurrentWeightUnitMode = WeightUnit.Kg;
             }
             else
             {
-                AppSettings.CurrentWeightUnitMode = WeightUnit.Imperial;
+                AppSettings.CurrentWeightUnitMode = WeightUnit.Lbs;
             }
 
             RegistryMaintenance.WriteRegistryKey(@"SOFTWARE\TCS\Preferences", "Usb1Divider", AppSettings.Usb1Divider);
@@ -358,7 +358,7 @@ namespace OBDAVIO.Dialogs
 
         private void rbSortDate_Checked(object sender, RoutedEventArgs e)
         {
-            _currentPatientSortMode = PatientSortMode.Date;
+            _currentPatientSortMode = PatientSortMode.CreatedDate;
         }
 
         private void rbSortFN_Checked(object sender, RoutedEventArgs e)
@@ -382,12 +382,12 @@ namespace OBDAVIO.Dialogs
 
         private void rbLastNameFirstName_Checked(object sender, RoutedEventArgs e)
         {
-            _currentPatientInfoOption = PatientInfoOption.LastNameFirstName;
+            _currentPatientInfoOption = PatientInfoOption.LastNameFistName;
         }
 
         private void rbLastNameDots_Checked(object sender, RoutedEventArgs e)
         {
-            _currentPatientInfoOption = PatientInfoOption.LastNameDots;
+            _currentPatientInfoOption = PatientInfoOption.LastNameDot;
         }
 
         private void rbFirstNameLastName_Checked(object sender, RoutedEventArgs e)
@@ -422,7 +422,7 @@ namespace OBDAVIO.Dialogs
                 if (MyApp.AppMainWindow.ribbon != null)
                 {
                     FlatbedFunctions.SetDisplayGroup(MyApp.AppMainWindow.ribbon.btn2DMapColor);
-                    _currentArchitechDefaultView = ArchitechDefaultView.TwoDimensionalMap;
+                    _currentArchitechDefaultView = ArchitechDefaultView._2DTopgraphical;
                 }
         }
 
@@ -432,7 +432,7 @@ namespace OBDAVIO.Dialogs
                 if (MyApp.AppMainWindow.ribbon != null)
                 {
                     FlatbedFunctions.SetDisplayGroup(MyApp.AppMainWindow.ribbon.btn3DMapColor);
-                    _currentArchitechDefaultView = ArchitechDefaultView.ThreeDimensionalMap;
+                    _currentArchitechDefaultView = ArchitechDefaultView._3DTopgraphical;
                 }
         }
 
@@ -442,12 +442,12 @@ namespace OBDAVIO.Dialogs
 
         private void rbAUS_Checked(object sender, RoutedEventArgs e)
         {
-            _currentShoeSizeUnit = ShoeSizeUnit.AUS;
+            _currentShoeSizeUnit = ShoeSizeUnit.Aus;
         }
 
         private void rbEUR_Checked(object sender, RoutedEventArgs e)
         {
-            _currentShoeSizeUnit = ShoeSizeUnit.EUR;
+            _currentShoeSizeUnit = ShoeSizeUnit.Euro;
         }
 
         private void rbUK_Checked(object sender, RoutedEventArgs e)
@@ -457,7 +457,7 @@ namespace OBDAVIO.Dialogs
 
         private void rbUSCAN_Checked(object sender, RoutedEventArgs e)
         {
-            _currentShoeSizeUnit = ShoeSizeUnit.USCAN;
+            _currentShoeSizeUnit = ShoeSizeUnit.US;
         }
 
         private void btnShoeSizeConversion_Click(object sender, RoutedEventArgs e)
@@ -466,7 +466,7 @@ namespace OBDAVIO.Dialogs
             // settings are saved on this path.
             Close();
             MyApp.AppMainWindow.myTopbarInfoControl1.Visibility = Visibility.Collapsed;
-            CurrentReportMode = Data.Enum.ReportMode.Shoe;
+            CurrentReportMode = Data.Enum.ReportMode.ShoeSizeConversion;
             MyApp.AppMainWindow.ribbon.tabReport.IsSelected = true;
             MyApp.AppMainWindow.dp3.Visibility = Visibility.Collapsed;
             MyApp.AppMainWindow.SetGridSizes(1.5, 8.5, 0);
@@ -556,6 +556,20 @@ namespace OBDAVIO.Dialogs
 
         private bool _enumeratingSQLServers = false;
 
+        /// <summary>
+        /// Shows the database file's size against the space still available for it.
+        /// </summary>
+        private void LoadDatabaseSize()
+        {
+            var file = new System.IO.FileInfo(AppBaseSettings.DatabaseName);
+            long usedMB = file.Exists ? file.Length / 1024 / 1024 : 0;
+            mcChart.DataContext = new List<KeyValuePair<string, long>>
+            {
+                new KeyValuePair<string, long>("Used (MB)", usedMB),
+                new KeyValuePair<string, long>("Available (MB)", AppBaseSettings.CurrentDatabaseAvailableSizeMB)
+            };
+        }
+
         private void StartEnumerateSQLServers()
         {
             // This guard keeps a second enumeration from starting while one is still running; the
@@ -570,7 +584,7 @@ namespace OBDAVIO.Dialogs
             bnCheckDbAvailable.IsEnabled = false;
             _enumeratingSQLServers = true;
 
-            Facade.AppContext.TaskPerfomer.RunTask(Facade.BackgroundTaskType.LoadTcsDatabases);
+            Facade.AppContext.TaskPerfomer.RunTask(Facade.BackgroundTaskType.EnumerateSQLServers);
         }
 
         void worker_DoWork(object sender, DoWorkEventArgs e)

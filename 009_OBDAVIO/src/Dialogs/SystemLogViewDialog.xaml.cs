@@ -73,14 +73,14 @@ namespace OBDAVIO.Dialogs
                             }
                         }
 
-                        MessageBox.Show(Resources.Strings.OBDAVIO_SystemLogViewDialog_MessageBox_FileSavedSuccess, Resources.Strings.OBDAVIO_SystemLogViewDialog_MessageBox_FileSaved, MessageBoxButton.OK, MessageBoxImage.Information);
+                        MessageBox.Show(TeltaTec.Resources.Strings.TCS_SystemLogViewDialog_MessageBox_FileSavedSuccess, TeltaTec.Resources.Strings.TCS_SystemLogViewDialog_MessageBox_FileSaved, MessageBoxButton.OK, MessageBoxImage.Information);
                     }), DispatcherPriority.ContextIdle);
                 }
             }
             catch(Exception ex)
             {
                 LoggerAsync.Current.LogError(ex);
-                MessageBox.Show(Resources.Strings.OBDAVIO_SystemLogViewDialog_MessageBox_UnableSaveLogs, Resources.Strings.OBDAVIO_SystemLogViewDialog_MessageBox_SaveError, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(TeltaTec.Resources.Strings.TCS_SystemLogViewDialog_MessageBox_UnableSaveLogs, TeltaTec.Resources.Strings.TCS_SystemLogViewDialog_MessageBox_SaveError, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -124,7 +124,7 @@ namespace OBDAVIO.Dialogs
             catch(Exception e)
             {
                 LoggerAsync.Current.LogError(e);
-                MessageBox.Show(Resources.Strings.OBDAVIO_SystemLogViewDialog_MessageBox_UnableLoadLogs + e.Message + (e.StackTrace ?? string.Empty), Resources.Strings.OBDAVIO_SystemLogViewDialog_MessageBox_LogsError, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(TeltaTec.Resources.Strings.TCS_SystemLogViewDialog_MessageBox_UnableLoadLogs + e.Message + (e.StackTrace ?? string.Empty), TeltaTec.Resources.Strings.TCS_SystemLogViewDialog_MessageBox_LogsError, MessageBoxButton.OK, MessageBoxImage.Error);
                 return new List<Model.SystemLogInfo>();
             }
         }

@@ -7,11 +7,9 @@ using System.Data.SqlClient;
 using System.Drawing;
 using Microsoft.Reporting.WinForms;
 
-using MyLib;
 using Model;
 using Facade;
 using DataAccess;
-using Services;
 
 using OBDAVIO;
 using System.Windows.Forms.Integration;
@@ -21,7 +19,6 @@ using System.Globalization;
 using System.ComponentModel.Design.Serialization;
 using System.Drawing.Imaging;
 using Leadtools;
-using DataAccess.Repository;
 using System.Windows.Interop;
 using OBDAVIO.Dialogs;
 
@@ -335,7 +332,7 @@ namespace OBDAVIO.Functions
             {
                 shoesizes = objPatient.USSizes;
             }
-            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.EUR)
+            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Euro)
             {
                 shoesizes = objPatient.EURSizes;
             }
@@ -343,7 +340,7 @@ namespace OBDAVIO.Functions
             {
                 shoesizes = objPatient.UKSizes;
             }
-            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.AUS)
+            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Aus)
             {
                 shoesizes = objPatient.AUSSizes;
             }

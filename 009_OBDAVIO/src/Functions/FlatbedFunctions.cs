@@ -11,16 +11,15 @@ using System.Windows.Media.Imaging;
 using Data;
 using welvario.logger;
 using System.Data;
-using Model.ShoeSize;
 using System.Windows.Media.Media3D;
 using System.IO;
 using System.Text.RegularExpressions;
 using TCSAppBase;
-using Data.AppResource;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Data.Enum;
 using TeltaTec;
+using Resources = TeltaTec.Resources;
 
 namespace OBDAVIO.Functions
 {
@@ -51,7 +50,7 @@ namespace OBDAVIO.Functions
             {
                 shoeSize = flatbed.USSizes;
             }
-            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.EURO)
+            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Euro)
             {
                 shoeSize = flatbed.EURSizes;
             }
@@ -60,7 +59,7 @@ namespace OBDAVIO.Functions
 
                 shoeSize = flatbed.UKSizes;
             }
-            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.AUS)
+            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Aus)
             {
                 shoeSize = flatbed.AUSSizes;
             }
@@ -152,7 +151,7 @@ namespace OBDAVIO.Functions
                 tbDetectedShoeSize.Text = Resources.Strings.TCS_FlatbedFunctions_DetectedShoeSize + ": " + objFlatbed.DetectedUSSize + " - " + objFlatbed.DetectedFootWidthType;
                 detectedShoeSize = rgx.Replace(objFlatbed.DetectedUSSize, replacementString);
             }
-            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.EURO)
+            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Euro)
             {
                 tbDetectedShoeSize.Text = Resources.Strings.TCS_FlatbedFunctions_DetectedShoeSize + ": " + objFlatbed.DetectedEuroSize + " - " + objFlatbed.DetectedFootWidthType;
                 detectedShoeSize = rgx.Replace(objFlatbed.DetectedEuroSize, replacementString);
@@ -162,7 +161,7 @@ namespace OBDAVIO.Functions
                 tbDetectedShoeSize.Text = Resources.Strings.TCS_FlatbedFunctions_DetectedShoeSize + ": " + objFlatbed.DetectedUKSize + " - " + objFlatbed.DetectedFootWidthType;
                 detectedShoeSize = rgx.Replace(objFlatbed.DetectedUKSize, replacementString);
             }
-            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.AUS)
+            else if (AppSettings.CurrentShoeSizeUnitMode == ShoeSizeUnit.Aus)
             {
                 tbDetectedShoeSize.Text = Resources.Strings.TCS_FlatbedFunctions_DetectedShoeSize + ": " + objFlatbed.DetectedAusSize + " - " + objFlatbed.DetectedFootWidthType;
                 detectedShoeSize = rgx.Replace(objFlatbed.DetectedAusSize, replacementString);
@@ -867,7 +866,7 @@ namespace OBDAVIO.Functions
                 MyApp.AppMainWindow.myPatientsScanListExpanderControl.IsEnabled = true;
                 MyApp.AppMainWindow.myPatientsOrderListExpanderControl.IsEnabled = true;
 
-                Globals.CurrentScanDisplayOpen = ScanDisplayType.Flatbed;
+                Globals.CurrentScanDisplayOpen = ScanDisplayType.Architech;
 
             }
             catch (Exception err)
@@ -948,7 +947,7 @@ namespace OBDAVIO.Functions
 
                 CreateModels();
 
-                Globals.CurrentScanDisplayOpen = ScanDisplayType.Flatbed;
+                Globals.CurrentScanDisplayOpen = ScanDisplayType.Architech;
             }
             catch (Exception err)
             {
@@ -1118,16 +1117,16 @@ namespace OBDAVIO.Functions
                     SetDisplayGroup(MyApp.AppMainWindow.ribbon.btnActualScan);
                     _2DModel(_2DDisplayOption._2DActual, dockPanel, CommonScanFunctions.currentDropAction); 
                 }
-                else if (AppSettings.CurrentArchitechDefaultView == ArchitechDefaultView.Map2D)
+                else if (AppSettings.CurrentArchitechDefaultView == ArchitechDefaultView._2DTopgraphical)
                 {
-                    AppSettings.CurrentArchitechView = ArchitechDefaultView.Map2D;
+                    AppSettings.CurrentArchitechView = ArchitechDefaultView._2DTopgraphical;
 
                     SetDisplayGroup(MyApp.AppMainWindow.ribbon.btn2DMapColor);
                     _2DModel(_2DDisplayOption._2DColoredMap, dockPanel, CommonScanFunctions.currentDropAction);
                 }
-                else if (AppSettings.CurrentArchitechDefaultView == ArchitechDefaultView.Map3D)
+                else if (AppSettings.CurrentArchitechDefaultView == ArchitechDefaultView._3DTopgraphical)
                 {
-                    AppSettings.CurrentArchitechView = ArchitechDefaultView.Map3D;
+                    AppSettings.CurrentArchitechView = ArchitechDefaultView._3DTopgraphical;
 
                     SetDisplayGroup(MyApp.AppMainWindow.ribbon.btn3DMapColor);
 
@@ -1143,7 +1142,7 @@ namespace OBDAVIO.Functions
                     SetDisplayGroup(MyApp.AppMainWindow.ribbon.btnActualScan);
                     _2DModel(_2DDisplayOption._2DActual, dockPanel, CommonScanFunctions.currentDropAction);
                 }
-                else if (AppSettings.CurrentArchitechView == ArchitechDefaultView.Map2D)
+                else if (AppSettings.CurrentArchitechView == ArchitechDefaultView._2DTopgraphical)
                 {
 
                     SetDisplayGroup(MyApp.AppMainWindow.ribbon.btn2DMapColor);
@@ -1580,7 +1579,7 @@ namespace OBDAVIO.Functions
             if (option == _2DDisplayOption._2DColoredMap)
             {
                 displayFootBitmap_Right.objDrawingFootBitmap.objBitmapSource = fd_right.ColoredBitmapSource;
-                AppSettings.CurrentArchitechView = ArchitechDefaultView.Map2D;
+                AppSettings.CurrentArchitechView = ArchitechDefaultView._2DTopgraphical;
                 if (dropAction == DropAction.OpenScan)
                 {
                 }
@@ -1889,7 +1888,7 @@ namespace OBDAVIO.Functions
 
             MyApp.AppMainWindow.statusbar.mainProressBar.Visibility = Visibility.Hidden;
 
-            AppSettings.CurrentArchitechView = ArchitechDefaultView.Map3D;
+            AppSettings.CurrentArchitechView = ArchitechDefaultView._3DTopgraphical;
 
         }
 
@@ -2271,7 +2270,7 @@ namespace OBDAVIO.Functions
         /// </summary>
         static public void Report()
         {
-            Globals.CurrentReportMode = ReportMode.Flatbed;
+            Globals.CurrentReportMode = ReportMode.FlatbedDetails;
 
             ScanImageFunctions.SaveFlatbedScanImages();
 

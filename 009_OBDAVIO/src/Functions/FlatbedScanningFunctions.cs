@@ -22,7 +22,7 @@ namespace OBDAVIO.Functions
             {
                 // A new display control is made for each scan. The Contains check below only
                 // compares against this fresh instance.
-                var objDisplayFootBitmapControl = new Controls.DisplayFootBitmapControl();
+                var objDisplayFootBitmapControl = new DisplayFootBitmapControl();
 
                 flatbedScanningDialog.lblProgress.Content = TeltaTec.Resources.Strings.TCS_FlatbedScanningFunctions_lblProgress_PleaseWaitScanning;
 

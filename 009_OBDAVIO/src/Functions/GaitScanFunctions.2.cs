@@ -6,6 +6,7 @@ using Data;
 using TCSAppBase; 
 using Facade; 
 using TeltaTec; 
+using Resources = TeltaTec.Resources;
 using welvario.logger; 
 using System.Windows; 
 using System.Windows.Controls;
@@ -34,12 +35,12 @@ namespace OBDAVIO.Functions
             // callers never see a failure.
             try
             {
-                Globals.ScanTypeId = ScanTypeId.DynamicScan; 
-                Globals.CurrentPaletteMode = AppSettings.PlateFrequency == 300 ? Data.Enum.PaletteMode.Normal : Data.Enum.PaletteMode.Fast;
+                Globals.ScanTypeId = ScanTypeId.NewGaitScan; 
+                Globals.CurrentPaletteMode = AppSettings.PlateFrequency == 300 ? Data.Enum.PaletteMode.Modern : Data.Enum.PaletteMode.Old;
                 DisableShowGaitAnalysis();
 
                 AppSettings.CurrentActiveScanType = ActiveScanType.NONE;
-                AppSettings.CurrentStaticRotation = StaticRotation.ROT_0;
+                AppSettings.CurrentStaticRotation = StaticRotation.Rotate0;
                 StopTimers();
                 PlateHandler.AbortMeasurement();
                 // Polls every 50 ms until the plate reports that its memory is cleared after the
@@ -210,7 +211,7 @@ namespace OBDAVIO.Functions
                 // stays off.
                 if (AppSettings.OnlyStatic)
                 {
-                    AppSettings.CurrentStaticRotation = StaticRotation.ROT_0;
+                    AppSettings.CurrentStaticRotation = StaticRotation.Rotate0;
                     DisplayStaticScan();
                     MyApp.AppMainWindow.ribbon.btnDynamic.IsEnabled = false;
                     MyApp.AppMainWindow.ribbon.btnPostural.IsEnabled = false;
@@ -218,7 +219,7 @@ namespace OBDAVIO.Functions
                 }
                 else if (AppSettings.OnlyPostural)
                 {
-                    AppSettings.CurrentStaticRotation = StaticRotation.ROT_0;
+                    AppSettings.CurrentStaticRotation = StaticRotation.Rotate0;
                     DisplayPosturalScan();
                     MyApp.AppMainWindow.ribbon.btnDynamic.IsEnabled = false;
                     MyApp.AppMainWindow.ribbon.btnStatic.IsEnabled = false;
@@ -247,7 +248,7 @@ namespace OBDAVIO.Functions
             // Moves the recorded measurement into the store given by StoreId before its size can
             // be read. Any error code other than ERR_OK returns null.
             int err = PlateHandler.StoreFromMeasurements(GaitScanData.StoreId);
-            if (err != (int)ErrorCode.ERR_OK)
+            if (err != (int)InteropReturnCode.SUCCESS)
             {
                 return null;
             }
@@ -261,15 +262,15 @@ namespace OBDAVIO.Functions
 
                 // Starts as ERR_MEMORY so that a call which never sets retval is treated as a
                 // failure.
-                int retval = (int)ErrorCode.ERR_MEMORY; 
+                int retval = (int)InteropReturnCode.FAIL; 
                 byte[] retrievingData = new byte[storageSizes];
-                PlateHandler.RetrieveStoringData((int)storageSizes, out retval, ref retrievingData);
+                PlateHandler.RetrieveStoringData((int)storageSizes, out retval, out retrievingData);
 
                 // Returns the bytes only when the buffer exists and the retrieve reported ERR_OK.
                 // Every failure returns null.
                 if (retrievingData != null)
                 {
-                    if (retval == (int)ErrorCode.ERR_OK)
+                    if (retval == (int)InteropReturnCode.SUCCESS)
                     {
                         return retrievingData;
                     }
@@ -363,7 +364,7 @@ namespace OBDAVIO.Functions
             objScan.ScanId = Globals.GaitScan.ScanId;
             objScan.DoctorId = Globals.GaitScan.DoctorId;
             objScan.PatientId = Globals.GaitScan.PatientId;
-            objScan.TypeId = (int)ScanTypeId.DynamicScan;
+            objScan.TypeId = (int)ScanTypeId.NewGaitScan;
             objScan.CreatedOn = DateTime.Now;
 
             string result = objScan.Add();
@@ -472,7 +473,7 @@ namespace OBDAVIO.Functions
                 DisableShowGaitAnalysis();
                 StopTimers();
                 AppSettings.CurrentActiveScanType = ActiveScanType.NONE;
-                AppSettings.CurrentStaticRotation = StaticRotation.ROT_0;
+                AppSettings.CurrentStaticRotation = StaticRotation.Rotate0;
                 MyApp.AppMainWindow.SetProgressBarValue(0);
                 MyApp.AppMainWindow.statusbar.mainProressBar.Visibility = Visibility.Visible;
                 MyApp.AppMainWindow.SetGridSizes(1.5, 8.5, 0);

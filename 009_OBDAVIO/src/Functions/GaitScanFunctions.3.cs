@@ -7,14 +7,12 @@ using System.Windows.Controls.Primitives;
 using MessageBox = System.Windows.MessageBox;
 
 using OBDAVIO;
-using TCS.Data;
-using TCS.Facade;
-using TCS.Enums;
-using TCS.ScanMode;
+using Data;
+using Facade;
+using Data.Enum;
 
 using System.Windows.Media.Imaging;   //for the XXXProperty
 
-using Rating = TeltaTec.Resources.Rating;
 
 namespace OBDAVIO.Functions
 {
@@ -137,7 +135,7 @@ namespace OBDAVIO.Functions
                 return null;
             }
 
-            PlateHandler.StatusMeasurementInStore(GaitScanData.StoreId, out start, out nbitem, out last);
+            unsafe { PlateHandler.StatusMeasurementInStore(GaitScanData.StoreId, &start, &nbitem, &last); }
             GaitScanData.NumberOfFrames = last;
 
             // Protocol 0 marks a static recording and reads static parameters; every other
@@ -151,6 +149,32 @@ namespace OBDAVIO.Functions
                 PlateHandler.RetrieveDynamicParameters(GaitScanData);
             }
             return GaitScanData;
+        }
+
+        /// <summary>
+        /// Loads the stored gait scan scanId into gaitScan and returns its recordings in the order
+        /// left, right, static, postural; a part the scan lacks stays null. Null when no such scan.
+        /// </summary>
+        public static GaitScanData[] RetrieveGaitScanData(string scanId, out GaitScan gaitScan)
+        {
+            gaitScan = new GaitScan { ScanId = scanId };
+            if (!gaitScan.Load())
+                return null;
+
+            var array = new GaitScanData[4];
+            if (gaitScan.LeftScannedData != null)
+                array[0] = CreateGaitScanData(gaitScan, LeftOrRight.Left);
+            if (gaitScan.RightScannedData != null)
+                array[1] = CreateGaitScanData(gaitScan, LeftOrRight.Right);
+            if (gaitScan.StaticScannedData != null)
+                array[2] = RetrieveGaitScanData(gaitScan.StaticScannedData, 0);
+            if (gaitScan.PosturalScannedData != null)
+            {
+                var postural = new GaitScanPosturalData { ScannedData = gaitScan.PosturalScannedData };
+                LoadPosturalDetails(postural, gaitScan.PosturalCops ?? string.Empty);
+                array[3] = postural;
+            }
+            return array;
         }
 
         /// <summary>
@@ -172,7 +196,7 @@ namespace OBDAVIO.Functions
             int status, start, nbitem;
             // The out order differs from RetrieveGaitScanData: here the third value is kept as
             // NumberOfFrames, and it is read before StoreId is checked for -1.
-            PlateHandler.StatusMeasurementInStore(GaitScanData.StoreId, out status, out start, out nbitem);
+            unsafe { PlateHandler.StatusMeasurementInStore(GaitScanData.StoreId, &status, &start, &nbitem); }
             GaitScanData.NumberOfFrames = nbitem;
 
             if (GaitScanData.StoreId != -1)

@@ -3,16 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using OBDAVIO.Functions;
-using OBDAVIO.Data;
-using OBDAVIO.Data.Enum;
-using OBDAVIO.Managers;
+using Data;
+using Data.Enum;
 using TeltaTec.Resources;
 using System.Windows.Controls;
 using OrderingSystem;
 using System.Windows.Shapes;
 using OBDAVIO;
 using System.Windows.Media;
-using OBDAVIO.Functions.Helpers;
 using System.Drawing.Imaging;
 using System.Windows.Media.Animation;
 using Model;
@@ -60,11 +58,11 @@ namespace OBDAVIO.Functions
                 // removed. The message tells the user at least one scan must remain.
                 if (!MyApp.AppMainWindow.myPatientsScanListExpanderControl.CanDeleteScan(objScan.PatientId, objScan.ScanId))
                 {
-                    MessageBox.Show(Strings.OBDAVIO_GaitScanFunctions_MessageBox_AtLeastOneScan, Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(Strings.TCS_GaitScanFunctions_MessageBox_AtLeastOneScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
                     return isCurrentPatientScanDeleted;
                 }
 
-                MessageBoxResult result = MessageBox.Show(Strings.OBDAVIO_GaitScanFunctions_MessageBox_DeleteScan + objScan.CreatedOn.ToString("MM/dd/yy hh:mm tt").Trim() + Strings.OBDAVIO_GaitScanFunctions_MessageBox_For + objScan.FullName + "?", Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+                MessageBoxResult result = MessageBox.Show(Strings.TCS_GaitScanFunctions_MessageBox_DeleteScan + objScan.CreatedOn.ToString("MM/dd/yy hh:mm tt").Trim() + Strings.TCS_GaitScanFunctions_MessageBox_For + objScan.FullName + "?", Strings.TCS_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
                 if (result == MessageBoxResult.OK)
                 {
                     // The scan open as the original gets the active-screen cleanup, which closes
@@ -92,11 +90,11 @@ namespace OBDAVIO.Functions
             {
                 if (!MyApp.AppMainWindow.myPatientsScanListExpanderControl.CanDeleteScan(objScan.PatientId, objScan.ScanId))
                 {
-                    MessageBox.Show(Strings.OBDAVIO_GaitScanFunctions_MessageBox_AtLeastOneScan, Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(Strings.TCS_GaitScanFunctions_MessageBox_AtLeastOneScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
 
-                MessageBoxResult result = MessageBox.Show(Strings.OBDAVIO_GaitScanFunctions_MessageBox_DeleteScan + objScan.CreatedOn.ToString("MM/dd/yy hh:mm tt").Trim() + Strings.OBDAVIO_GaitScanFunctions_MessageBox_For + objScan.FullName + "?", Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+                MessageBoxResult result = MessageBox.Show(Strings.TCS_GaitScanFunctions_MessageBox_DeleteScan + objScan.CreatedOn.ToString("MM/dd/yy hh:mm tt").Trim() + Strings.TCS_GaitScanFunctions_MessageBox_For + objScan.FullName + "?", Strings.TCS_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
                 if (result == MessageBoxResult.OK)
                 {
                     if (ScanId == Globals.OriginalScanId)
@@ -154,7 +152,7 @@ namespace OBDAVIO.Functions
             }
             else
             {
-                MessageBox.Show(Strings.OBDAVIO_GaitScanFunctions_MessageBox_DeleteFailed, Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(Strings.TCS_GaitScanFunctions_MessageBox_DeleteFailed, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -520,7 +518,7 @@ namespace OBDAVIO.Functions
             // then runs the compare branch of DoDrop.
             MyApp.AppMainWindow.SetGridSizes(1.5, 3.5, 3.5);
             MyApp.AppMainWindow.dp3.Children.Clear();
-            MyApp.AppMainWindow.dp3.Background = new SolidColorBrush(Helper.GetOBDAVIOStandardBackgroundColor());
+            MyApp.AppMainWindow.dp3.Background = new SolidColorBrush(Helper.GetTCSStandardBackgroundColor());
             MyApp.AppMainWindow.dp3.AllowDrop = true;
             MyApp.AppMainWindow.dp3.Visibility = Visibility.Visible;
             // Both displays start with no data, and the drag hint stays visible until a scan is
@@ -580,7 +578,7 @@ namespace OBDAVIO.Functions
 
         public static void ShowMaxPressuresTime()
         {           
-            ShowVisifireGraph(ChartMode.Max);
+            ShowVisifireGraph(ChartMode.MaxPressuresTime);
         }
 
         public static void ShowImpulseTime()
@@ -590,7 +588,7 @@ namespace OBDAVIO.Functions
 
         public static void ShowMeshSurface()
         {            
-            ShowXceedGraph(ChartMode.Mesh);
+            ShowXceedGraph(ChartMode.MeshSurface);
         }
 
         public static void ShowStyle(int style, double opacity, DockPanelMode mode)
@@ -817,7 +815,7 @@ namespace OBDAVIO.Functions
 
         public static void Report()
         {
-            Globals.CurrentReportMode = ReportMode.Regular;
+            Globals.CurrentReportMode = ReportMode.GaitScanDetails;
 
             // The dynamic scan reports are upgraded once per scan. The stored flag is then taken
             // from ReportUpgraded, which stops this from running again.
@@ -889,7 +887,7 @@ namespace OBDAVIO.Functions
             string scanId;
             switch (Globals.SelectedGaitScanCompareSource)
             {
-                case GaitScanCompareSource.NeutralCohort:
+                case GaitScanCompareSource.Optimal:
                     scanId = "36F60FFD-1E2F-420E-BEDE-0003CE172E6E";
                     break;
                 case GaitScanCompareSource.Pronator:

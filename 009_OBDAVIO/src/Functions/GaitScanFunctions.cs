@@ -14,8 +14,6 @@ using System.Drawing.Printing;
 using System.ComponentModel;
 using System.Windows.Media.Media3D;
 using Line = System.Windows.Shapes.Line;
-using TCS.UserControls;
-using TCS.UserControls.Chart_2D_4Zones;
 using System.Management;
 using Enum = Data.Enum;
 using TeltaTec.Resources;
@@ -41,9 +39,9 @@ namespace OBDAVIO.Functions
             switch (AppSettings.CurrentShoeSizeUnitMode)
             {
                 case ShoeSizeUnit.US: size = gaitScan.USSizes; break;
-                case ShoeSizeUnit.EUR: size = gaitScan.EURSizes; break;
+                case ShoeSizeUnit.Euro: size = gaitScan.EURSizes; break;
                 case ShoeSizeUnit.UK: size = gaitScan.UKSizes; break;
-                case ShoeSizeUnit.AUS: size = gaitScan.AUSSizes; break;
+                case ShoeSizeUnit.Aus: size = gaitScan.AUSSizes; break;
                 default: break;
             }
             // The gender code is trimmed and upper-cased, so " m" and "M" both match; any other
@@ -358,7 +356,7 @@ namespace OBDAVIO.Functions
                 if (AppSettings.CurrentStaticRotation == StaticRotation.Rotate180)
                 {
                     Rotate180();
-                    AppSettings.CurrentStaticRotation = StaticRotation.NoRotation;
+                    AppSettings.CurrentStaticRotation = StaticRotation.Rotate0;
                 }
                 ShowStatic(MyApp.AppMainWindow.dp2);
             }
@@ -368,7 +366,7 @@ namespace OBDAVIO.Functions
                 if (AppSettings.CurrentStaticRotation == StaticRotation.Rotate180)
                 {
                     Rotate180();
-                    AppSettings.CurrentStaticRotation = StaticRotation.NoRotation;
+                    AppSettings.CurrentStaticRotation = StaticRotation.Rotate0;
                 }
                 ShowPostural(MyApp.AppMainWindow.dp2);
             }
@@ -385,7 +383,7 @@ namespace OBDAVIO.Functions
             MyApp.AppMainWindow.ribbon.sliderFrameGraph.Value = 0;
             MyApp.AppMainWindow.ribbon.rgbGaitScan_ChartOptions.IsEnabled = true;
             StopRealTimeGraphs();
-            StopRealTime(OBDAVIO.DockPanelMode.DP2);
+            StopRealTime(OBDAVIO.Functions.DockPanelMode.DP2);
         }
 
         public static void SetCheckDynamic(System.Windows.Controls.Primitives.ToggleButton btn)
@@ -455,21 +453,21 @@ namespace OBDAVIO.Functions
                     // Set display mode stylebalance for both frames.
                     if (Globals.CurrentDynamicDisplayMode == Enum.DynamicDisplayMode.StyleBalance1)
                     {
-                        ShowStyle(1, 1, OBDAVIO.DockPanelMode.DP2);
+                        ShowStyle(1, 1, OBDAVIO.Functions.DockPanelMode.DP2);
                     }
                     else if (Globals.CurrentDynamicDisplayMode == Enum.DynamicDisplayMode.StyleBalance2)
                     {
-                        ShowStyle(2, 1, OBDAVIO.DockPanelMode.DP2);
+                        ShowStyle(2, 1, OBDAVIO.Functions.DockPanelMode.DP2);
                     }
                     else if (Globals.CurrentDynamicDisplayMode == Enum.DynamicDisplayMode.Overlay)
                     {
-                        ShowOverlay(OBDAVIO.DockPanelMode.DP2);
+                        ShowOverlay(OBDAVIO.Functions.DockPanelMode.DP2);
                     }
                     else
                     {
                         // Any mode other than the two balance styles and overlay falls back to max
                         // of max.
-                        ShowMaxOfMax(1, OBDAVIO.DockPanelMode.DP2);
+                        ShowMaxOfMax(1, OBDAVIO.Functions.DockPanelMode.DP2);
                     }
                 }
             }
@@ -480,7 +478,7 @@ namespace OBDAVIO.Functions
             DynamicScanControl objDynamicScanControl = null;
             // FindDynamics returns null when the ribbon is null, and indexing the result then
             // throws; this call expects the ribbon to exist.
-            DynamicDisplay[] objDynamics = FindDynamics(OBDAVIO.DockPanelMode.DP2, out objDynamicScanControl);
+            DynamicDisplay[] objDynamics = FindDynamics(OBDAVIO.Functions.DockPanelMode.DP2, out objDynamicScanControl);
             objDynamics[0].CalculateGaitAnalysis();
             objDynamics[1].CalculateGaitAnalysis();
         }
@@ -562,7 +560,7 @@ namespace OBDAVIO.Functions
             var licenseManager = Classes.Common.ServiceFactory.GetLicenseManager(Globals.User.AccountNumber);
             // gaitscanId is filled by the device check and then used to check the license for that
             // plate.
-            bool isGaitscanLicensed = licenseManager.CheckDeviceXml(userId, ref gaitscanId);
+            bool isGaitscanLicensed = licenseManager.CheckDeviceXml(userId, out gaitscanId);
             DateTime? expDate = null;
 
             if (!isGaitscanLicensed)
@@ -571,7 +569,7 @@ namespace OBDAVIO.Functions
             }
             else if (gaitscanId != null)
             {
-                isGaitscanLicensed = licenseManager.VerifyGaitscanLicense(userId, gaitscanId, ref expDate);
+                isGaitscanLicensed = licenseManager.VerifyGaitscanLicense(userId, gaitscanId, out expDate);
 
                 if (!isGaitscanLicensed)
                 {

@@ -1,9 +1,7 @@
 using System.Drawing.Imaging;
 using System.Windows;
 using OBDAVIO.Properties;
-using TCS.ViewModel;
 using OBDAVIO.WinForms;
-using TCSPresentation.Properties;
 
 namespace OBDAVIO.Functions
 {

@@ -5,19 +5,14 @@ using System.Windows;
 using System.ComponentModel;
 using Data;
 using Facade;
-using Facade.Utilities.ImagingDevice;
 using System.Data;
-using LicenseManager.Classes;
-using LicensingProxy.Classes;
-using TCS.App.Shell;
+using LicenseManager.Interfaces;
 using OBDAVIO.Classes.Common;
 using OBDAVIO.Dialogs.Common;
 using OBDAVIO.Dialogs.Other.Login;
-using OBDAVIO.Dialogs.OrderModule;
 using OrderingSystem.Services.Helpers;
 using OrderingSystem.Views;
 using OrderingSystem.ViewModels;
-using OBDAVIO.Dialogs.Exam;
 using System.Windows.Controls;
 using welvario.logger;
 using System.Data.SqlTypes;
@@ -78,7 +73,7 @@ namespace OBDAVIO.Functions
             if (e != null && e is GerericArgs)
             {
                 GerericArgs arg = e as GerericArgs;
-                if (arg.Flag)
+                if ((bool)arg.Flag)
                 {
                     MyApp.AppMainWindow.SetProgressBarValue(0);
                     MyApp.AppMainWindow.statusbar.mainProressBar.Visibility = Visibility.Visible;
@@ -93,7 +88,7 @@ namespace OBDAVIO.Functions
         public static TCSServices.DataContracts.SvcExecutionErrorType UpdateStatus()
         {
             // Update status in license maintenance
-            LicenseManager.Classes.LicenseManager manager = ServiceFactory.GetLicenseManager(Data.Globals.User.AccountNumber);
+            LicenseManager.Interfaces.ILicenseManager manager = ServiceFactory.GetLicenseManager(Data.Globals.User.AccountNumber);
             manager.UpdateServerData();
             return TCSServices.DataContracts.SvcExecutionErrorType.Success;
         }
@@ -344,7 +339,7 @@ namespace OBDAVIO.Functions
                 MyApp.AppMainWindow.dp2.Children.Add(view);
                 // Keeps the same grid sizing as the Open(string) overload, so both entry points
                 // lay out the editor the same way.
-                MyApp.AppMainWindow.SetGridSizes(B: 8.50);
+                MyApp.AppMainWindow.SetGridSizes(1.5, 8.50, 0);
             }
         }
 
@@ -361,7 +356,7 @@ namespace OBDAVIO.Functions
 
             MyApp.AppMainWindow.dp2.Children.Clear();
             MyApp.AppMainWindow.dp2.Children.Add(view);
-            MyApp.AppMainWindow.SetGridSizes(B: 8.50);
+            MyApp.AppMainWindow.SetGridSizes(1.5, 8.50, 0);
         }
 
         /// <summary>
@@ -394,9 +389,9 @@ namespace OBDAVIO.Functions
         public static void New(int status = 0)
         {
             Guid scanId = Guid.Empty;
-            if (status == (int)OrderStatus.Queued)
+            if (status == (int)OrderStatuss.Queued)
             {
-                MyApp.AppMainWindow.ClickButton(OBDAVIO.App.Shell.MyApp.AppMainWindow.btnOrder);
+                MyApp.AppMainWindow.ClickButton(MyApp.AppMainWindow.btnOrder, 1, true, true);
                 CheckOrderListButtonState();
                 // For Queued, the scan is read from the scan list tree. For Suspended, it is read
                 // from the order list tree.
@@ -413,7 +408,7 @@ namespace OBDAVIO.Functions
                 }
                 TreeViewHelper.SelectItem(MyApp.AppMainWindow.myPatientsOrderListExpanderControl.myPatientTreeView, selectedScan);
             }
-            else if (status == (int)OrderStatus.Suspended)
+            else if (status == (int)OrderStatuss.Pending)
             {
                 var selectedScan = MyApp.AppMainWindow.myPatientsOrderListExpanderControl.myPatientTreeView.SelectedItem as TreeViewScanData;
                 if (selectedScan != null)
@@ -755,7 +750,7 @@ namespace OBDAVIO.Functions
         /// </summary>
         public static void ShowOnProcessOrders()
         {
-            OBDAVIO.App.Shell.MyApp.AppMainWindow.myMainGridThirdColumn.Width = new GridLength(0, GridUnitType.Pixel);
+            MyApp.AppMainWindow.myMainGridThirdColumn.Width = new GridLength(0, GridUnitType.Pixel);
 
             OrderingSystemViewModel<OrderListViewModel> viewModel = new OrderingSystemViewModel<OrderListViewModel>(Data.Globals.User.UserId);
 
@@ -771,7 +766,7 @@ namespace OBDAVIO.Functions
             MyApp.AppMainWindow.dp2.Children.Clear();
             // Dp2Children is set before the view is added, keeping the shell's reference to the
             // current view in step with dp2.
-            OBDAVIO.App.Shell.MyApp.AppMainWindow.Dp2Children = view;
+            MyApp.AppMainWindow.Dp2Children = view;
             MyApp.AppMainWindow.dp2.Children.Add(view);
         }
 
@@ -789,7 +784,7 @@ namespace OBDAVIO.Functions
                 scantoSelect = (selectedItem as TreeViewReviewCommentData).ScanId;
             }
 
-            OBDAVIO.App.Shell.MyApp.AppMainWindow.myMainGridThirdColumn.Width = new GridLength(0, GridUnitType.Pixel);
+            MyApp.AppMainWindow.myMainGridThirdColumn.Width = new GridLength(0, GridUnitType.Pixel);
 
             OrderingSystemViewModel<ClinicConsoleViewModel> viewModel = new OrderingSystemViewModel<ClinicConsoleViewModel>(Data.Globals.User.UserId);
 
@@ -802,10 +797,10 @@ namespace OBDAVIO.Functions
 
             // A new console starts with no selection, so the delete button and the stored scan id
             // are reset together.
-            OBDAVIO.App.Shell.MyApp.AppMainWindow.ribbon.btnDeleteReviewedScan.IsEnabled = false;
+            MyApp.AppMainWindow.ribbon.btnDeleteReviewedScan.IsEnabled = false;
             _selectedReviewedScanId = null;
             MyApp.AppMainWindow.dp2.Children.Clear();
-            OBDAVIO.App.Shell.MyApp.AppMainWindow.Dp2Children = view;
+            MyApp.AppMainWindow.Dp2Children = view;
             MyApp.AppMainWindow.dp2.Children.Add(view);
 
             double widthScale = 1;
@@ -836,7 +831,7 @@ namespace OBDAVIO.Functions
         /// </summary>
         public static void OrderFunctions_OnScanReviewSelected(object sender, EventArgs e)
         {
-            OBDAVIO.App.Shell.MyApp.AppMainWindow.ribbon.btnDeleteReviewedScan.IsEnabled = (sender != null);
+            MyApp.AppMainWindow.ribbon.btnDeleteReviewedScan.IsEnabled = (sender != null);
 
             _selectedReviewedScanId = sender;
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -855,7 +850,7 @@ namespace OBDAVIO.Functions
         /// </summary>
         public static void OrderFunctions_OnScanSelected(object sender, EventArgs e)
         {
-            OBDAVIO.App.Shell.MyApp.AppMainWindow.ribbon.btnDeleteReviewedScan.IsEnabled = (sender != null);
+            MyApp.AppMainWindow.ribbon.btnDeleteReviewedScan.IsEnabled = (sender != null);
 
             _selectedReviewedScanId = sender;
         }
@@ -901,12 +896,12 @@ namespace OBDAVIO.Functions
         {
             if (OrderingSystemHelper.GetOrderCount(Data.Globals.User.UserId) > 0)
             {
-                OBDAVIO.App.Shell.MyApp.AppMainWindow.ribbon.btnOrderList.IsEnabled = true;
+                MyApp.AppMainWindow.ribbon.btnOrderList.IsEnabled = true;
                 return true;
             }
             else
             {
-                OBDAVIO.App.Shell.MyApp.AppMainWindow.ribbon.btnOrderList.IsEnabled = false;
+                MyApp.AppMainWindow.ribbon.btnOrderList.IsEnabled = false;
                 return false;
             }
         }

@@ -55,11 +55,11 @@ namespace OBDAVIO.Functions
                 if (!expiry.HasValue)
                 {
                     // The OK/Cancel result is not read, so both buttons just dismiss the message.
-                    MessageBoxResult r = MessageBox.Show(Resources.Strings.OBDAVIO_PatientFunctions_MessageBox_NotRegistered, Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Error);
+                    MessageBoxResult r = MessageBox.Show(Resources.Strings.TCS_PatientFunctions_MessageBox_NotRegistered, Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Error);
                 }
                 else
                 {
-                    MessageBoxResult r = MessageBox.Show(Resources.Strings.OBDAVIO_PatientFunctions_MessageBox_LicenseExpired, Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Error);
+                    MessageBoxResult r = MessageBox.Show(Resources.Strings.TCS_PatientFunctions_MessageBox_LicenseExpired, Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Error);
                 }
             }
         }
@@ -162,7 +162,7 @@ namespace OBDAVIO.Functions
 
             if (p.myPatientTreeView.SelectedItem == null)
             {
-                MessageBox.Show(Resources.Strings.OBDAVIO_PatientFunctions_MessageBox_SelectAPatient, Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBox.Show(Resources.Strings.TCS_PatientFunctions_MessageBox_SelectAPatient, Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
             else
             {
@@ -188,11 +188,11 @@ namespace OBDAVIO.Functions
 
             if (!canDelete)
             {
-                MessageBox.Show(Resources.Strings.OBDAVIO_PatientFunctions_MessageBox_AtLeastOnePatient, Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show(Resources.Strings.TCS_PatientFunctions_MessageBox_AtLeastOnePatient, Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
                 return false;
             }
 
-            MessageBoxResult result = MessageBox.Show(Resources.Strings.OBDAVIO_PatientFunctions_MessageBox_AreYouDelete + objPatient.FullName + Resources.Strings.OBDAVIO_PatientFunctions_MessageBox_AssociatedScans, Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+            MessageBoxResult result = MessageBox.Show(Resources.Strings.TCS_PatientFunctions_MessageBox_AreYouDelete + objPatient.FullName + Resources.Strings.TCS_PatientFunctions_MessageBox_AssociatedScans, Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
 
             if (result == MessageBoxResult.Cancel)
             {

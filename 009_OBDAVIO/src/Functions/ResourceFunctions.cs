@@ -37,14 +37,14 @@ namespace OBDAVIO.Functions
 
 
             // Removes earlier temp copies of these extensions before a new one is written.
-            Helper.DeleteFiles(TCSAppBase.AppBaseSettings.AppLocalTempPath, true,
+            Facade.Helper.DeleteFiles(TCSAppBase.AppBaseSettings.AppLocalTempPath, true,
                 "*.pdf|*.wmv|*.avi|*.mpg|*.mpeg|*.png|*.jpg|*.bmp|*.jpeg|*.tif|*.mp3|*.mp4|*.mkv|*.dat|*.doc|*.wma"); // delete the temp files
 
             System.IO.FileStream fs = null;
             var uniqueid = Guid.NewGuid();
             // The GUID keeps each temp file name unique. The extension is taken from the original
             // file name so viewers can recognise the type.
-            var fileExtension = $"~temp{uniqueid}{Helper.GetFileExtension(obj.FileName)}";
+            var fileExtension = $"~temp{uniqueid}{System.IO.Path.GetExtension(obj.FileName)}";
             var filename = System.IO.Path.Combine(TCSAppBase.AppBaseSettings.AppLocalTempPath, fileExtension);
             // If the temp file cannot be opened, the error is logged and nothing is shown. The
             // panel has already been cleared by then.
@@ -68,20 +68,20 @@ namespace OBDAVIO.Functions
             // contains .pdf, and "I" opens as an image. Any other type shows nothing.
             if (obj.ResourceType == "A" || obj.ResourceType == "V")
             {
-                var objMediaPlayerControl = new Controls.MediaPlayerControl { URL = filename, ResourceName = obj.ResourceName };
+                var objMediaPlayerControl = new MediaPlayerControl { URL = filename, ResourceName = obj.ResourceName };
                 MyApp.AppMainWindow.Dp2Children = objMediaPlayerControl;
                 MyApp.AppMainWindow.dp2.Children.Add(objMediaPlayerControl);
             }
             else if (obj.ResourceType == "P" && obj.FileName.ToLower().Contains(".pdf"))
             {
-                var pdfViewer = new Controls.PDFViewerControl(filename);
+                var pdfViewer = new PDFViewerControl(filename);
                 var host = new WindowsFormsHost { Child = pdfViewer };
                 MyApp.AppMainWindow.Dp2Children = host;
                 MyApp.AppMainWindow.dp2.Children.Add(host);
             }
             else if (obj.ResourceType == "I")
             {
-                var objImageControl = new Controls.ImageViewerControl();
+                var objImageControl = new ImageViewerControl();
                 objImageControl.PreviewImage(filename);
                 MyApp.AppMainWindow.Dp2Children = objImageControl;
                 MyApp.AppMainWindow.dp2.Children.Add(objImageControl);
@@ -98,45 +98,45 @@ namespace OBDAVIO.Functions
             {
                 if (MyApp.AppMainWindow.dp2.Children.Count > 0)
                 {
-                    if (MyApp.AppMainWindow.dp2.Children[0].GetType() == typeof(Controls.MediaPlayerControl))
+                    if (MyApp.AppMainWindow.dp2.Children[0].GetType() == typeof(MediaPlayerControl))
                     {
-                        var objMedia = (Controls.MediaPlayerControl)MyApp.AppMainWindow.dp2.Children[0];
+                        var objMedia = (MediaPlayerControl)MyApp.AppMainWindow.dp2.Children[0];
                         objMedia.Dispose();
                     }
                     else if (MyApp.AppMainWindow.dp2.Children[0].GetType() == typeof(WindowsFormsHost))
                     {
                         var objHost = (WindowsFormsHost)MyApp.AppMainWindow.dp2.Children[0];
                         // The PDF viewer is released before its WindowsFormsHost.
-                        if (objHost.Child.GetType() == typeof(Controls.PDFViewerControl))
+                        if (objHost.Child.GetType() == typeof(PDFViewerControl))
                         {
-                            var objPdf = (Controls.PDFViewerControl)objHost.Child;
+                            var objPdf = (PDFViewerControl)objHost.Child;
                             objPdf.DisposeIt();
                             objHost.Dispose();
                             objHost = null;
                         }
                     }
-                    else if (MyApp.AppMainWindow.dp2.Children[0].GetType() == typeof(Controls.ImageViewerControl))
+                    else if (MyApp.AppMainWindow.dp2.Children[0].GetType() == typeof(ImageViewerControl))
                     {
-                        var objImage = (Controls.ImageViewerControl)MyApp.AppMainWindow.dp2.Children[0];
+                        var objImage = (ImageViewerControl)MyApp.AppMainWindow.dp2.Children[0];
                         objImage.Dispose();
                     }
                 }
             }
         }
 
-        public static Controls.MediaPlayerControl GetMediaPlayerControl()
+        public static MediaPlayerControl GetMediaPlayerControl()
         {
             if (MyApp.AppMainWindow.dp2.Children.Count > 0)
             {
-                if (MyApp.AppMainWindow.dp2.Children[0].GetType() == typeof(Controls.MediaPlayerControl))
+                if (MyApp.AppMainWindow.dp2.Children[0].GetType() == typeof(MediaPlayerControl))
                 {
-                    return (Controls.MediaPlayerControl)MyApp.AppMainWindow.dp2.Children[0];
+                    return (MediaPlayerControl)MyApp.AppMainWindow.dp2.Children[0];
                 }
             }
             return null;
         }
 
-        public static Controls.ThumbnailViewerControl GetThumbnailViewerControl()
+        public static ThumbnailViewerControl GetThumbnailViewerControl()
         {
             if (MyApp.AppMainWindow != null)
             {
@@ -148,7 +148,7 @@ namespace OBDAVIO.Functions
         /// <summary>
         /// Looks up the PDF viewer through Dp2Children rather than the panel children.
         /// </summary>
-        public static Controls.PDFViewerControl GetPDFViewerControl()
+        public static PDFViewerControl GetPDFViewerControl()
         {
             if (MyApp.AppMainWindow != null)
             {
@@ -156,9 +156,9 @@ namespace OBDAVIO.Functions
                 if (host.GetType() == typeof(WindowsFormsHost))
                 {
                     WindowsFormsHost winformhost = (WindowsFormsHost)host;
-                    if (winformhost.Child.GetType() == typeof(Controls.PDFViewerControl))
+                    if (winformhost.Child.GetType() == typeof(PDFViewerControl))
                     {
-                        return (Controls.PDFViewerControl)winformhost.Child;
+                        return (PDFViewerControl)winformhost.Child;
                     }
                 }
             }

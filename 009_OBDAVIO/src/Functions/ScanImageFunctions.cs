@@ -680,7 +680,7 @@ namespace OBDAVIO.Functions
 
             try
             {
-                images = ScanImageFunctions.GetChartImages(leftGaitScanData, Strings.TCS_ScanImageFunctions_Left_Text, 800, 400);
+                images = ScanImageFunctions.GetChartImages(leftGaitScanData, Strings.OBDAVIO_ScanImageFunctions_Left_Text, 800, 400);
                 objFile.LeftChartImage = images;
 
             }
@@ -691,7 +691,7 @@ namespace OBDAVIO.Functions
 
             try
             {
-                images = ScanImageFunctions.GetChartImages(rightGaitScanData, Strings.TCS_ScanImageFunctions_Right_Text, 800, 400);
+                images = ScanImageFunctions.GetChartImages(rightGaitScanData, Strings.OBDAVIO_ScanImageFunctions_Right_Text, 800, 400);
                 objFile.RightChartImage = images;
             }
             catch (Exception ex)

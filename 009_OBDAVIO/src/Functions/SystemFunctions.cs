@@ -74,7 +74,7 @@ namespace OBDAVIO.Functions
 
             // The title is rebuilt afterwards because the dialog may have changed the current
             // user's clinic or name.
-            MyApp.AppMainWindow.Title = Data.Globals.User.Clinic + " - " + Resources.Strings.OBDAVIO_SystemFunctions_Hello + " " + Data.Globals.User.UserName;
+            MyApp.AppMainWindow.Title = Data.Globals.User.Clinic + " - " + Resources.Strings.TCS_SystemFunctions_Hello + " " + Data.Globals.User.UserName;
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace OBDAVIO.Functions
         {
             if (MyApp.AppMainWindow.myUsersListExpanderControl.myPractitionerTreeView.SelectedItem == null)
             {
-                MessageBox.Show(Resources.Strings.OBDAVIO_SystemFunctions_selectPractitionerMsg, Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBox.Show(Resources.Strings.TCS_SystemFunctions_selectPractitionerMsg, Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 return false;
             }
 
@@ -98,7 +98,7 @@ namespace OBDAVIO.Functions
                 return false;
             }
 
-            MessageBoxResult result = MessageBox.Show(Resources.Strings.OBDAVIO_SystemFunctions_deleteConfirmationMsg + objUser.FullName + "?", Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+            MessageBoxResult result = MessageBox.Show(Resources.Strings.TCS_SystemFunctions_deleteConfirmationMsg + objUser.FullName + "?", Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Question);
 
             if (result == MessageBoxResult.Cancel)
             {
@@ -110,7 +110,7 @@ namespace OBDAVIO.Functions
                 // confirmation prompt.
                 if (objUser.AccessType.ToUpper().Trim() == "A")
                 {
-                    MessageBox.Show(Resources.Strings.OBDAVIO_SystemFunctions_notAllowDeleteAdminMsg, Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    MessageBox.Show(Resources.Strings.TCS_SystemFunctions_notAllowDeleteAdminMsg, Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 }
                 else
                 {
@@ -188,8 +188,8 @@ namespace OBDAVIO.Functions
 
         public static void RestoreDatabase()
         {
-            MessageBoxResult result = MessageBox.Show($"{Resources.Strings.OBDAVIO_SystemFunctions_closeSoftwareMsg1}{Environment.NewLine}{Resources.Strings.OBDAVIO_SystemFunctions_closeSoftwareMsg2}",
-                Resources.Strings.OBDAVIO_MessageBox_Title, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            MessageBoxResult result = MessageBox.Show($"{Resources.Strings.TCS_SystemFunctions_closeSoftwareMsg1}{Environment.NewLine}{Resources.Strings.TCS_SystemFunctions_closeSoftwareMsg2}",
+                Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.YesNo, MessageBoxImage.Question);
 
             if (result == MessageBoxResult.No)
             {
@@ -221,10 +221,10 @@ namespace OBDAVIO.Functions
             bool boolResult;
             // boolResult comes back false when no update is found, which is the only case reported
             // here.
-            BelleRo.CheckForUpdate(Resources.Strings.OBDAVIO_SystemFunctions_UpdatePackage, out boolResult);
+            BelleRo.CheckForUpdate(Resources.Strings.TCS_SystemFunctions_UpdatePackage, out boolResult);
             if (boolResult == false)
             {
-                MessageBox.Show(Resources.Strings.OBDAVIO_SystemFunctions_noUpdateMsg, "Example Client", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBox.Show(Resources.Strings.TCS_SystemFunctions_noUpdateMsg, "Example Client", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
         }
 
@@ -238,21 +238,21 @@ namespace OBDAVIO.Functions
             {
                 if (MyApp.AppMainWindow.myPatientsScanListExpanderControl != null)
                 {
-                    if (patientInfoOption == Model.PatientInfoOption.FirstName)
+                    if (patientInfoOption == Model.PatientInfoOption.FirstNameLastName)
                     {
-                        AppSettings.CurrentPatientInfoOption = Model.PatientInfoOption.FirstName;
+                        AppSettings.CurrentPatientInfoOption = Model.PatientInfoOption.FirstNameLastName;
                     }
-                    else if (patientInfoOption == Model.PatientInfoOption.Default)
+                    else if (patientInfoOption == Model.PatientInfoOption.LastNameInitials)
                     {
-                        AppSettings.CurrentPatientInfoOption = Model.PatientInfoOption.Default;
+                        AppSettings.CurrentPatientInfoOption = Model.PatientInfoOption.LastNameInitials;
                     }
-                    else if (patientInfoOption == Model.PatientInfoOption.FirstNameReverse)
+                    else if (patientInfoOption == Model.PatientInfoOption.LastNameFistName)
                     {
-                        AppSettings.CurrentPatientInfoOption = Model.PatientInfoOption.FirstNameReverse;
+                        AppSettings.CurrentPatientInfoOption = Model.PatientInfoOption.LastNameFistName;
                     }
-                    else if (patientInfoOption == Model.PatientInfoOption.Anonymouse)
+                    else if (patientInfoOption == Model.PatientInfoOption.LastNameDot)
                     {
-                        AppSettings.CurrentPatientInfoOption = Model.PatientInfoOption.Anonymouse;
+                        AppSettings.CurrentPatientInfoOption = Model.PatientInfoOption.LastNameDot;
                     }
                 }
             }
@@ -267,13 +267,13 @@ namespace OBDAVIO.Functions
             {
                 if (MyApp.AppMainWindow.myPatientsScanListExpanderControl != null)
                 {
-                    if (shoeSizeUnit == ShoeSizeUnit.EUR)
+                    if (shoeSizeUnit == ShoeSizeUnit.Euro)
                     {
-                        AppSettings.CurrentShoeSizeUnitMode = ShoeSizeUnit.EUR;
+                        AppSettings.CurrentShoeSizeUnitMode = ShoeSizeUnit.Euro;
                     }
-                    else if (shoeSizeUnit == ShoeSizeUnit.AU)
+                    else if (shoeSizeUnit == ShoeSizeUnit.Aus)
                     {
-                        AppSettings.CurrentShoeSizeUnitMode = ShoeSizeUnit.AU;
+                        AppSettings.CurrentShoeSizeUnitMode = ShoeSizeUnit.Aus;
                     }
                     else if (shoeSizeUnit == ShoeSizeUnit.UK)
                     {
@@ -295,6 +295,57 @@ namespace OBDAVIO.Functions
             dlg.ChangeWindowSize();
             // Shown modelessly, so this method returns while the import dialog stays open.
             dlg.Show();
+        }
+
+        /// <summary>
+        /// Loads the signed-in user's saved settings (as SystemFunctions.SaveSettings stores them)
+        /// into Model.AppSettings. Without a saved row the current values stay.
+        /// </summary>
+        public static void LoadSettings(User user)
+        {
+            AppSettings.IsAdmin = string.Equals(user.AccessType, "A", StringComparison.OrdinalIgnoreCase);
+            if (!string.IsNullOrEmpty(user.ActiveLanguage))
+                AppSettings.ActiveLanguage = user.ActiveLanguage;
+
+            var settings = new Settings { DoctorId = user.UserId };
+            if (!settings.Load())
+                return;
+
+            AppSettings.UserHasGaitScanAccess = settings.HasGaitScan;
+            AppSettings.UserHasArchitectAccess = settings.HasArchitech;
+            AppSettings.HasVoice = settings.HasVoice;
+            AppSettings.DoStatic = settings.DoStatic;
+            AppSettings.DoPostural = settings.DoPostural;
+            AppSettings.ShowNavigationPane = settings.ShowNavigationPane;
+            AppSettings.ScanAutoSave = settings.ScanAutoSave;
+            AppSettings.CurrentArchitechDefaultView = (ArchitechDefaultView)settings.ArchitechDefaultView;
+            AppSettings.CurrentPatientInfoOption = (PatientInfoOption)settings.PatientInfoOption;
+            AppSettings.CurrentPatientSortMode = (PatientSortMode)settings.PatientSortMode;
+            AppSettings.RTSpeed = settings.RTSpeed;
+            AppSettings.CurrentShoeSizeUnitMode = (ShoeSizeUnit)settings.ShoeSizeUnit;
+            AppSettings.CurrentWeightUnitMode = (WeightUnit)settings.WeightUnit;
+            AppSettings.CurrentLengthUnitMode = (LengthUnit)settings.LengthUnit;
+            if (!string.IsNullOrEmpty(settings.ResourceDisplayOrder))
+                AppSettings.ResourceDisplayOrders = settings.ResourceDisplayOrder.Split(';');
+            AppSettings.IsShowAddModsInOneView = settings.IsShowAddModsInOneView;
+            AppSettings.PromptOnExit = settings.PromptOnExit;
+        }
+
+        /// <summary>
+        /// Changes user's password: the old one must match, the new one must be typed twice alike
+        /// and differ from the old. Returns null when changed, else the message that says why not.
+        /// </summary>
+        public static string ChangePassword(User user, string oldPassword, string newPassword, string retypedPassword)
+        {
+            if (user.Password != oldPassword)
+                return Resources.Strings.TCS_PasswordMaintenanceControl_MessageBox_OldPasswordInCorrect;
+            if (string.IsNullOrEmpty(newPassword) || newPassword != retypedPassword || newPassword == oldPassword)
+                return Resources.Strings.TCS_PasswordMaintenanceControl_MessageBox_PasswordCannotChanged;
+
+            if (!new User(user.UserName, newPassword).ModifyPassword())
+                return Resources.Strings.TCS_PasswordMaintenanceControl_MessageBox_PasswordChangeFailed;
+            user.Password = newPassword;
+            return null;
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;
 using OBDAVIO.Classes;
-using TCS.GaitScanCheckerDelegates;
 
 using Application = System.Windows.Forms.Application;
 

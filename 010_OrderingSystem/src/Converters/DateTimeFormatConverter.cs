@@ -20,7 +20,7 @@ namespace OrderingSystem.Converters
         {
 
             // The registry is read on every conversion.
-            var language = RegistryMaintenance.ReadRegistryKey("SOFTWARE\\OBDAVIO\\Preferences", "UserLanguage");
+            var language = RegistryMaintenance.ReadRegistryKey("SOFTWARE\\TCS\\Preferences", "UserLanguage");
             // When nothing is stored, the current thread culture is used and written back. Later
             // calls keep that first culture even if the thread culture changes.
             if (string.IsNullOrEmpty(language))
@@ -30,7 +30,7 @@ namespace OrderingSystem.Converters
                 else
                     language = Thread.CurrentThread.CurrentCulture.Name;
 
-                RegistryMaintenance.WriteRegistryKey("SOFTWARE\\OBDAVIO\\Preferences", "UserLanguage", language);
+                RegistryMaintenance.WriteRegistryKey("SOFTWARE\\TCS\\Preferences", "UserLanguage", language);
             }
             return language;
         }

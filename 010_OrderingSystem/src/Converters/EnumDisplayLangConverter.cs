@@ -33,8 +33,8 @@ namespace OrderingSystem.Converters
                 {
                     // Enum.Parse accepts a member name or a numeric string. A number with no
                     // defined member still parses to that value.
-                    case "OrderStatus": converted = Helper.GetDescription<OrderStatuss>((OrderStatuss)Enum.Parse(typeof(OrderStatuss), value.ToString())); break;
-                    case "ProductCategorys": converted = Helper.GetDescription<ProductCategorys>((ProductCategorys)Enum.Parse(typeof(ProductCategorys), value.ToString())); break;
+                    case "OrderStatus": converted = GetDescription<OrderStatuss>((OrderStatuss)Enum.Parse(typeof(OrderStatuss), value.ToString())); break;
+                    case "ProductCategorys": converted = GetDescription<ProductCategorys>((ProductCategorys)Enum.Parse(typeof(ProductCategorys), value.ToString())); break;
                 }
             }
 

@@ -13,7 +13,7 @@ namespace OrderingSystem.Globals
         /// <param name="descName">The description name.</param>
         /// <param name="desc">The description.</param>
         /// <param name="desc1">The description1.</param>
-        public OrderSummaryDesc(string descName, string desc, string desc1)
+        public OrderSummaryDesc(string descName, string desc, string desc1 = "")
         {
             // Values are stored as given, with no check, so null or empty strings reach consumers
             // unchanged.

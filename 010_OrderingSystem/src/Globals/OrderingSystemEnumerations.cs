@@ -20,7 +20,11 @@ namespace OrderingSystem.Globals
         /// <summary>
         /// Otthotic add/mod interface; All bilateral; Left right addmods selector disabled; no options
         /// </summary>
-        BilateralWithoutOptions = 4
+        BilateralWithoutOptions = 4,
+        // Names the order wizard uses for these values.
+        East_West_Edge = BilateralLeftRightWithoutOptions,
+        Subtraction = LeftRightIndependentWithOptions,
+        Modification = BilateralWithoutOptions
     }
 
     /// <summary>
@@ -45,19 +49,19 @@ namespace OrderingSystem.Globals
     public enum OrderInfos
     {
         /// <summary>
-        /// OBDAVIO_Globals_Rush
+        /// TCS_Globals_Rush
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Globals_Rush")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Globals_Rush")]
         Rush = 1,
         /// <summary>
-        /// OBDAVIO_Globals_FoamPlaster
+        /// TCS_Globals_FoamPlaster
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Globals_FoamPlaster")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Globals_FoamPlaster")]
         FoamBox = 2,
         /// <summary>
-        /// OBDAVIO_Globals_Shoes
+        /// TCS_Globals_Shoes
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Globals_Shoes")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Globals_Shoes")]
         Shoes = 4
     }
 
@@ -68,19 +72,19 @@ namespace OrderingSystem.Globals
     public enum OrderInfoDescriptions
     {
         /// <summary>
-        /// OBDAVIO_Globals_RushDesc
+        /// TCS_Globals_RushDesc
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Globals_RushDesc")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Globals_RushDesc")]
         Rush = 1,
         /// <summary>
-        /// OBDAVIO_Globals_FoamPlasterDesc
+        /// TCS_Globals_FoamPlasterDesc
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Globals_FoamPlasterDesc")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Globals_FoamPlasterDesc")]
         FoamBox = 2,
         /// <summary>
-        /// OBDAVIO_Globals_ShoesDesc
+        /// TCS_Globals_ShoesDesc
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Globals_ShoesDesc")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Globals_ShoesDesc")]
         Shoes = 4
     }
 
@@ -116,7 +120,13 @@ namespace OrderingSystem.Globals
         Orthotic = 1,
         Footwear = 2,
         Torsalia = 3,
-        Other = 99
+        Other = 99,
+        // Names the order services use.
+        FootwearProduct = Footwear,
+        TorsaliaProduct = Torsalia,
+        Supply = 4,
+        LabInstruction = Other,
+        NewPatient = Other
     }
 
     /// <summary>
@@ -142,7 +152,10 @@ namespace OrderingSystem.Globals
         OptionAvailable = 2,
         AlwaysOn = 3,
         OptionWithWarning = 4,
-        AlwaysOnWithWarning = 5
+        AlwaysOnWithWarning = 5,
+        // The default-on types under the names the add-on step uses.
+        MiddleCut = AlwaysOn,
+        Bilateral = AlwaysOnWithWarning
     }
 
     /// <summary>
@@ -151,25 +164,28 @@ namespace OrderingSystem.Globals
     public enum ProductCategorys
     {
         /// <summary>
-        /// OBDAVIO_Order_Partial_Orthotic
+        /// TCS_Order_Partial_Orthotic
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Order_Partial_Orthotic")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Order_Partial_Orthotic")]
         Orthotic = 1,
         /// <summary>
-        /// OBDAVIO_Order_Partial_Footwear
+        /// TCS_Order_Partial_Footwear
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Order_Partial_Footwear")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Order_Partial_Footwear")]
         Footwear = 2,
         /// <summary>
-        /// OBDAVIO_Order_Partial_Torsalia
+        /// TCS_Order_Partial_Torsalia
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Order_Partial_Torsalia")]
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Order_Partial_Torsalia")]
         Torsalia = 3,
         /// <summary>
-        /// OBDAVIO_Order_Partial_Supply
+        /// TCS_Order_Partial_Supply
         /// </summary>
-        [TeltaTec.Attributes.LocalizableDescription("OBDAVIO_Order_Partial_Supply")]
-        Supply = 4
+        [TeltaTec.Attributes.LocalizableDescription("TCS_Order_Partial_Supply")]
+        Supply = 4,
+        // The ids CommonServices.GetSpecialWizardId maps to the add-on and instruction steps.
+        FrameRequest = 1,
+        GlassRequest = 2
     }
 
     /// <summary>

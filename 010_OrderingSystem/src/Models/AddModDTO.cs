@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Linq;
 using TeltaTec.Resources;
-using OBDAVIOAppBase;
+using TCSAppBase;
 
 namespace OrderingSystem.Models
 {

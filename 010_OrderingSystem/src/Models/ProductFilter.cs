@@ -38,7 +38,7 @@ namespace OrderingSystem.Models
         /// Properties are assigned through their setters, so each one raises change events during
         /// construction.
         /// </summary>
-        public ProductFilter(int productKind, string id, string name, Type fieldType, string fieldName, ProductFilter parent, object value)
+        public ProductFilter(int productKind, string id, string name, Type fieldType = null, string fieldName = null, ProductFilter parent = null, object value = null)
         {
             Id = id;
             Name = name; 

@@ -81,3 +81,11 @@ namespace OrderingSystemProxy
         bool VerifyOrderInfo(System.Guid orderId);
     }
 }
+
+namespace OrderingSystemProxy
+{
+    /// <summary>The upload contract together with the client channel (Close, Abort, State).</summary>
+    public interface IUploadServiceChannel : IUploadService, System.ServiceModel.IClientChannel
+    {
+    }
+}

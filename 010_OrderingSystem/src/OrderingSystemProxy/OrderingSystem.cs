@@ -364,8 +364,8 @@ namespace OrderingSystemProxy {
             return base.Channel.GetStockStatus(out xmlTorsalia);
         }
         
-        public VerifyOBDAVIOOrderInServerDatabaseResponse VerifyOBDAVIOOrderInServerDatabase(VerifyOBDAVIOOrderInServerDatabaseRequest request) {
-            return base.Channel.VerifyOBDAVIOOrderInServerDatabase(request);
+        public VerifyTCSOrderInServerDatabaseResponse VerifyTCSOrderInServerDatabase(VerifyTCSOrderInServerDatabaseRequest request) {
+            return base.Channel.VerifyTCSOrderInServerDatabase(request);
         }
         
         public bool VerifyUserInfo(System.Guid userId) {

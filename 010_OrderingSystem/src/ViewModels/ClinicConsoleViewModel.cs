@@ -293,7 +293,7 @@ namespace OrderingSystem.ViewModels {
         // change is raised. Turning it off needs no confirmation.
         if(value)
         {
-          if(MessageBox.Show(Strings.TCS_ClinicConsoleViewModel_suggestion, Strings.TCS_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
+          if(MessageBox.Show(Strings.OBDAVIO_ClinicConsoleViewModel_suggestion, Strings.TCS_MessageBox_Title, MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
           {
             _IsElectronicMessaging = value;
             OnPropertyChanged("SendCommentCommand");
@@ -341,7 +341,7 @@ namespace OrderingSystem.ViewModels {
       //将_reviewScans 按照不同的条件分成4个ListCollectionView，存放到category中
       int i = 1;
       foreach (var category in _Filters) {
-        category.FilteredEntities = GetFilteredScans(i++);
+        category.FilteredEntities = GetFilteredScans(category.Id);
       }
       // Hooks the groups' property changes so that expanding or selecting a group reaches
       // OnControlPropertyChanged.

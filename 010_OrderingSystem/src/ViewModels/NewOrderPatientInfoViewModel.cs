@@ -7,12 +7,11 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using OrderingSystem.Commands;
-using OrderingSystem.Data.Enum;
+using Data.Enum;
 using OrderingSystem.Globals;
 using OrderingSystem.Models;
 using OrderingSystem.Services.Interfaces;
 using OrderingSystem.Views.Dialogs;
-using Data = OrderingSystem.ModelData;
 
 namespace OrderingSystem.ViewModels
 {
@@ -117,7 +116,7 @@ namespace OrderingSystem.ViewModels
         {
             // No order can start while a product update is running. The scan is reset to the
             // placeholder and the call returns false.
-            if (Data.Globals.ProductUpdateState == ProductUpdateState.InProgress)
+            if (Data.Globals.ProductUpdateState == ProductUpdateState.Running)
             {
                 this.Clear();
 

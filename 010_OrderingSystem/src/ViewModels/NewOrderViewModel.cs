@@ -409,7 +409,7 @@ namespace OrderingSystem.ViewModels
                 }
             }
             else if (e.PropertyName == "SelectedProduct") {
-                ProductDetail detail = (sender as ProductListViewModel).SelectedProduct;
+                Product detail = (sender as ProductListViewModel).SelectedProduct;
                 MoveToNextPage();
             }
         }
@@ -470,7 +470,7 @@ namespace OrderingSystem.ViewModels
                     string norderno = insViewMode.OrderAdditionalNoteItems[2].OrderNoteRefNo;
                     if(!string.IsNullOrEmpty(norderno) && norderno.Substring(norderno.Length - 1, 1) == "-")
                     {
-                        MessageBox.Show(Strings.OBDAVIO_NewOrderViewModel_OrderRefNo_Message,Strings.OBDAVIO_MessageBox_Title);
+                        MessageBox.Show(Strings.TCS_NewOrderViewModel_OrderRefNo_Message,Strings.TCS_MessageBox_Title);
                         isok = false;
                     }
                 }
@@ -560,7 +560,7 @@ namespace OrderingSystem.ViewModels
             // once.
             if (!IsReadOnlyOrder && !IsEditingOrder)
             {
-                if (MessageBoxResult.Yes == MessageBox.Show(Strings.OBDAVIO_NewOrderView_cancelConfirmMsg, Strings.OBDAVIO_NewOrderView_cancelConfirmTitle, MessageBoxButton.YesNo, MessageBoxImage.Question))
+                if (MessageBoxResult.Yes == MessageBox.Show(Strings.TCS_NewOrderView_cancelConfirmMsg, Strings.TCS_NewOrderView_cancelConfirmTitle, MessageBoxButton.YesNo, MessageBoxImage.Question))
                     if (OnCancelOrder != null)
                         OnCancelOrder(this, null);
             }

@@ -9,12 +9,9 @@ using Expression = System.Linq.Expressions.Expression;
 using System.Windows.Input;
 using OrderingSystem.Commands;
 using OrderingSystem.Compares;
-using OrderingSystem.DataAccess;
 using OrderingSystem.Globals;
 using OrderingSystem.Models;
 using OrderingSystem.Services.Classes;
-using OrderingSystem.Services.Controllers;
-using OrderingSystem.Services.DataContracts;
 using OrderingSystem.Services.Helpers;
 using OrderingSystem.Services.Interfaces;
 using OrderingSystem.Views.Dialogs;
@@ -1050,12 +1047,12 @@ namespace OrderingSystem.ViewModels
                 
                     if(filter.SelectedOrder.ORDERTYPE == (int) OrderTypes.NewPatient)
                     {
-                        _orderSummaryViewModel.IsShowQuantity = Visibility.Hidden;
+                        _orderSummaryViewModel.IsShowQuantity = (int)Visibility.Hidden;
                         OrderSummaryTitle = Strings.TCS_OrderListViewModel_titleOrderSummary;
                     }
                     else
                     {
-                        _orderSummaryViewModel.IsShowQuantity = Visibility.Visible;
+                        _orderSummaryViewModel.IsShowQuantity = (int)Visibility.Visible;
                         OrderSummaryTitle = GetOrderSummaryTitle(filter.SelectedOrder.PatientFullName);
                     }
 

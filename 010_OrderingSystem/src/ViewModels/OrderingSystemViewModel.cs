@@ -44,7 +44,7 @@ namespace OrderingSystem.ViewModels
             // resolve them.
             ServiceLocator.RegisterService<IOrderDataService>(new OrderDataService());
             ServiceLocator.RegisterService<IProductDataService>(new ProductDataService());
-            ServiceLocator.RegisterService<ITCSUploadService>(new OBDAVIOUploadServiceController());
+            ServiceLocator.RegisterService<ITCSUploadService>(new TCSUploadServiceController());
             _currentViewModel = new T();
 
             _currentViewModel.OnViewChange += CurrentView_OnViewChange;

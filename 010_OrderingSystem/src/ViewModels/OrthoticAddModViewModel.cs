@@ -5,7 +5,6 @@ using OrderingSystem.Models;
 using OrderingSystem.Globals;
 using System.Collections.ObjectModel;
 using OrderingSystem.Services;
-using OrderingSystem.Utils;
 using System.Windows;
 using OrderingSystem.Properties;
 using OrderingSystem.Services.Interfaces;
@@ -145,7 +144,7 @@ namespace OrderingSystem.ViewModels
                     }
                 }
                 //addmod default
-                if (addmod.AddMod.DefaultType == (int)AddsModsDefaultType.MiddleCut || addmod.AddMod.DefaultType == (int)AddsModsDefaultType.Bilateral)
+                if (addmod.AddMod.DefaultType == (int)OrthoticAddModDefaultTypes.MiddleCut || addmod.AddMod.DefaultType == (int)OrthoticAddModDefaultTypes.Bilateral)
                 {
                     if (!addmod.IsChecked)
                     {
@@ -226,7 +225,7 @@ namespace OrderingSystem.ViewModels
                         var sumAddMod = summary.OrderObject as AddModDTO;
                         // Modification entries are restored by ticking the add-on only, not its
                         // details.
-                        if (sumAddMod.AddMod.ADDSMODSSTATUS == (int)AddModStatus.Modification)
+                        if (sumAddMod.AddMod.ADDSMODSSTATUS == (int)AddModStatuss.Modification)
                         {
                             ////select 
                             foreach (AddModDTO am in AddMods)
@@ -693,7 +692,7 @@ namespace OrderingSystem.ViewModels
             string rightValue = string.Empty;
 
             //treeview   Negative Cast
-            if (CurrentAddMod.AddMod.ADDSMODSSTATUS == (int)AddModStatus.Subtraction)
+            if (CurrentAddMod.AddMod.ADDSMODSSTATUS == (int)AddModStatuss.Subtraction)
             {
                 foreach (var addmodDetail in CurrentAddMod.Details)
                 {

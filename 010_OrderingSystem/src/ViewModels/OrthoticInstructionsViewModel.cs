@@ -305,8 +305,8 @@ namespace OrderingSystem.ViewModels
                 }
 
                 CreateSummaryDetail(SummaryIndex.OrthoticInstructions,
-                                    new OrderSummaryDesc(additionalInfoSummaryText, "", ""), insertOrderId: false,
-                                    isEditable: true, orderObject: summaryObj);
+                                    new OrderSummaryDesc(additionalInfoSummaryText, "", ""),
+                                    orderobject: summaryObj);
             }
             else
                 RemoveSummaryDetail(SummaryIndex.OrthoticInstructions);
@@ -345,8 +345,8 @@ namespace OrderingSystem.ViewModels
             summaryObj.ADDITIONALORDERINFO = nextValue;
 
             CreateSummaryDetail(SummaryIndex.OrderAdditionalInfo,
-                                new OrderSummaryDesc("Information", orderInfoSummaryText, ""), insertOrderId: false,
-                                isEditable: true, orderObject: summaryObj);
+                                new OrderSummaryDesc("Information", orderInfoSummaryText, ""),
+                                orderobject: summaryObj);
         }
 
         /// <summary>
@@ -360,7 +360,7 @@ namespace OrderingSystem.ViewModels
 
             foreach (OrderInfos orderInfo in orderInfos)
             {
-                var item = new OrderAddtionalInfo(Helper.GetDescription<OrderInfos>(orderInfo), (int)orderInfo, Helper.GetDescription<OrderInfoDescriptions>((OrderInfoDescriptions)orderInfo), IsEditing);
+                var item = new OrderAddtionalInfo(Converters.EnumDisplayLangConverter.GetDescription<OrderInfos>(orderInfo), (int)orderInfo, Converters.EnumDisplayLangConverter.GetDescription<OrderInfoDescriptions>((OrderInfoDescriptions)orderInfo), IsEditing);
                 item.PropertyChanged += info_PropertyChanged;
 
                 if (additionalOrderInfo != null && item.Value > 1)
@@ -404,7 +404,7 @@ namespace OrderingSystem.ViewModels
                                 // Selecting either of the first two notes clears the other and
                                 // also clears FoamBox. Find throws if no item matches.
                                 OrderAdditionalNoteItems.Find(i => i.Name == strOrderNotesOptional2).IsChecked = false;
-                                OrderAdditionalInfos.Find(i => i.Name == Helper.GetDescription<OrderInfos>(OrderInfos.FoamBox)).IsChecked = false;
+                                OrderAdditionalInfos.Find(i => i.Name == Converters.EnumDisplayLangConverter.GetDescription<OrderInfos>(OrderInfos.FoamBox)).IsChecked = false;
 
                                 OnPropertyChanged("OrderAdditionalNoteItems");
                             }
@@ -412,7 +412,7 @@ namespace OrderingSystem.ViewModels
                             if (info.Name == strOrderNotesOptional2)
                             {
                                 OrderAdditionalNoteItems.Find(i => i.Name == strOrderNotesOptional1).IsChecked = false;
-                                OrderAdditionalInfos.Find(i => i.Name == Helper.GetDescription<OrderInfos>(OrderInfos.FoamBox)).IsChecked = false;
+                                OrderAdditionalInfos.Find(i => i.Name == Converters.EnumDisplayLangConverter.GetDescription<OrderInfos>(OrderInfos.FoamBox)).IsChecked = false;
 
                                 OnPropertyChanged("OrderAdditionalNoteItems");
                             }
@@ -428,7 +428,7 @@ namespace OrderingSystem.ViewModels
                     }
                     else //only Order Infomation - FoamBox effects Notes Items so that need to be re-calculated
                     {
-                        if (info.Name == Helper.GetDescription<OrderInfos>(OrderInfos.FoamBox))
+                        if (info.Name == Converters.EnumDisplayLangConverter.GetDescription<OrderInfos>(OrderInfos.FoamBox))
                             if (info.IsChecked)  //if set foamBox, then order notes item should be all false
                             {
                                 OrderAdditionalNoteItems.Find(i => i.Name == strOrderNotesOptional1).IsChecked = false;

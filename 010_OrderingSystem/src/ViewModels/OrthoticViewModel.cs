@@ -2,12 +2,9 @@ using Facade;
 using OrderingSystem.Commands;
 using OrderingSystem.Globals;
 using OrderingSystem.Models;
-using OrderingSystem.Services.Core;
 using OrderingSystem.Services.Interfaces;
-using OrderingSystem.Services.Mock;
 using OrderingSystem.Views;
 using OrderingSystem.Views.Dialogs;
-using Services;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -40,7 +37,7 @@ namespace OrderingSystem.ViewModels
 
         public override int	ProductKind => 1;
 
-        public override string DisplayName => TeltaTec.Resources.Strings.OBDAVIOOrthoticViewModel_titleOrthotic;
+        public override string DisplayName => TeltaTec.Resources.Strings.TCSOrthoticViewModel_titleOrthotic;
 
         public ObservableCollection<OrthoticTopCoverLength> TopCoverLengths
         {
@@ -402,9 +399,9 @@ namespace OrderingSystem.ViewModels
         {
             _options = new OrthoticOption[]
                 {
-                    new OrthoticOption {Id = 0, Name = TeltaTec.Resources.Strings.OBDAVIOOrthoticViewModel_titleNoAdditional},
-                    new OrthoticOption {Id = 1, Name = TeltaTec.Resources.Strings.OBDAVIOOrthoticViewModel_titleLabDiscretion},
-                    new OrthoticOption {Id = 2, Name = TeltaTec.Resources.Strings.OBDAVIOOrthoticViewModel_titleSelectYourOwn},
+                    new OrthoticOption {Id = 0, Name = TeltaTec.Resources.Strings.TCSOrthoticViewModel_titleNoAdditional},
+                    new OrthoticOption {Id = 1, Name = TeltaTec.Resources.Strings.TCSOrthoticViewModel_titleLabDiscretion},
+                    new OrthoticOption {Id = 2, Name = TeltaTec.Resources.Strings.TCSOrthoticViewModel_titleSelectYourOwn},
                 };
 
             foreach (var option in _options)

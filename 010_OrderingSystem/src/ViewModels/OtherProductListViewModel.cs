@@ -4,7 +4,6 @@ using System.Windows.Input;
 using OrderingSystem.Models;
 using OrderingSystem.Services.Interfaces;
 using OrderingSystem.Commands;
-using OrderingSystem.Settings;
 using OrderingSystem.Globals;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -162,15 +162,15 @@ namespace OrderingSystem.ViewModels
             {
                 if (ProductKind == 2)
                 {
-                    return new BitmapImage(new Uri(Resources.Strings.OBDAVIO_NewOrderView_pleaseSelectShoe, UriKind.RelativeOrAbsolute));
+                    return new BitmapImage(new Uri(Resources.Strings.TCS_NewOrderView_pleaseSelectShoe, UriKind.RelativeOrAbsolute));
                 }
                 else if (ProductKind == 1)
                 {
-                    return new BitmapImage(new Uri(Resources.Strings.OBDAVIO_NewOrderView_pleaseSelectOrthotic, UriKind.RelativeOrAbsolute));
+                    return new BitmapImage(new Uri(Resources.Strings.TCS_NewOrderView_pleaseSelectOrthotic, UriKind.RelativeOrAbsolute));
                 }
                 else if (ProductKind == 3)
                 {
-                    return new BitmapImage(new Uri(Resources.Strings.OBDAVIO_NewOrderView_pleaseSelectHosiery, UriKind.RelativeOrAbsolute));
+                    return new BitmapImage(new Uri(Resources.Strings.TCS_NewOrderView_pleaseSelectHosiery, UriKind.RelativeOrAbsolute));
                 }
                 else
                 {

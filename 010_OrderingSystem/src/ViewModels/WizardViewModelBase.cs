@@ -359,7 +359,7 @@ namespace OrderingSystem.ViewModels
     /// <summary>
     /// No child ids, so this keeps one line per index.
     /// </summary>
-    protected void CreateSummaryDetail(SummaryIndex index, OrderSummaryDesc desc, object leftImage, object rightImage, object orderobject, bool isShowDefaultMark, bool isUIVisible = true)
+    protected void CreateSummaryDetail(SummaryIndex index, OrderSummaryDesc desc, object leftImage = null, object rightImage = null, object orderobject = null, bool isShowDefaultMark = false, bool isUIVisible = true)
     {
       CreateSummaryDetail(index, null, null, desc, leftImage, rightImage, orderobject, null, isShowDefaultMark, isUIVisible);
     }

@@ -1,4 +1,3 @@
-using OrderingSystem.Logger;
 using OrderingSystem.Models;
 using OrderingSystem.ViewModels;
 using System.Windows;

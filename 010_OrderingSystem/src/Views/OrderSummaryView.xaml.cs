@@ -5,7 +5,6 @@ using OrderingSystem.Services;
 using System.Windows;
 using System.Linq.Expressions;
 using System.Runtime.Remoting.Contexts;
-using OrderingSystem.Logger;
 
 namespace OrderingSystem.Views
 {

@@ -16,7 +16,7 @@ using BelleRoEx.Classes;
 using BelleRoEx.Controllers;
 using ElveVan;
 using welvario.logger;
-using TCSServices.Controllers;
+using TransferServiceController = TCSServices.Controllers.TransferServiceController;
 
 namespace BelleRoEx
 {
@@ -349,9 +349,16 @@ namespace BelleRoEx
 
             string userAccount = Environment.UserDomainName + "\\" + Environment.UserName;
             DirectoryInfo dirInfo = new DirectoryInfo(_tcsPath);
-            var dirSecurity = dirInfo.GetAccessControl();
-            dirSecurity.AddAccessRule(new FileSystemAccessRule(userAccount, FileSystemRights.FullControl, AccessControlType.Allow));
-            dirInfo.SetAccessControl(dirSecurity);
+            try
+            {
+                var dirSecurity = dirInfo.GetAccessControl();
+                dirSecurity.AddAccessRule(new FileSystemAccessRule(userAccount, FileSystemRights.FullControl, AccessControlType.Allow));
+                dirInfo.SetAccessControl(dirSecurity);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Folder ACLs exist only on Windows.
+            }
 
 
             int filesUpdt = 0;

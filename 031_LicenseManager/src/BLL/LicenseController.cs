@@ -20,6 +20,7 @@ using Data.Enum;
 using TCSServices.Controllers;
 using TCSServices.DataContracts;
 using ElveVan;
+using obdavio.entity.products;
 
 namespace LicenseManager.BLL
 {
@@ -36,7 +37,7 @@ namespace LicenseManager.BLL
         {
             _networkChecker = networkChecker;
             _accountNumber = accountNumber;
-            MessengerWrapper.Register<NetworkStateEnum>(MessageType.NetworkStateChanged, UpdateOrderStatusCheckState);
+            MessengerWrapper.Register<NetworkStateEnum>(MessageTokens.MSG_NETWORK_STATUS_CHANGED, UpdateOrderStatusCheckState);
 
         }
 
@@ -53,12 +54,12 @@ namespace LicenseManager.BLL
         public bool UpdateLicense(string userId, out SvcExecutionErrorType connectionResult)
         {
             bool isSucceed = true;
-            DAL.ACCOUNT account = _dataaccess.GetUserAccount(userId);
+            ACCOUNT account = _dataaccess.GetUserAccount(userId);
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
             CustomerAccountInfo serverAccountInfo = registerService.GetAccountInfo(account.ACCOUNTNO, account.SERVICEPASSWORD, out connectionResult);
 
             //update license table
-            if (serverAccountInfo == null || connectionResult != SvcExecutionErrorType.Success)
+            if (serverAccountInfo == null || connectionResult != SvcExecutionErrorType.Succeeded)
                 isSucceed = false;
             if (isSucceed)
                 isSucceed = _dataaccess.DeleteAllDevices(serverAccountInfo.AccountNumber);
@@ -78,34 +79,34 @@ namespace LicenseManager.BLL
         public Guid RegisterAccount(AccountDTO accountInfo, string activeLanguage, out SvcExecutionErrorType connectionResult)
         {
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
             return registerService.RegisterAccount(accountInfo, activeLanguage, out connectionResult);
         }
         public UserDTO UpdateRegistrationInfo(string accountNumber, string adminUserName, string adminUserPassword, string activeLanguage, out SvcExecutionErrorType connectionResult)
         {
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
             return registerService.UpdateRegistrationInfo(accountNumber, adminUserName, adminUserPassword, activeLanguage, out connectionResult);
         }
         public bool ChangeUserName(string userId, string newUserName, out SvcExecutionErrorType executionError)
         {
-            DAL.ACCOUNT account = _dataaccess.GetUserAccount(userId);
-            DAL.USER user = _dataaccess.GetUser(userId);
+            ACCOUNT account = _dataaccess.GetUserAccount(userId);
+            USER user = _dataaccess.GetUser(userId);
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
             return registerService.ChangeUserNamePassword(account.ACCOUNTNO, newUserName, user.PASSWORD, user.USERNAME, user.PASSWORD, account.SERVICEPASSWORD, out executionError);
         }
 
         public bool ChangePassword(string userId, string newPassword, out SvcExecutionErrorType executionError)
         {
-            DAL.ACCOUNT account = _dataaccess.GetUserAccount(userId);
-            DAL.USER user = _dataaccess.GetUser(userId);
+            ACCOUNT account = _dataaccess.GetUserAccount(userId);
+            USER user = _dataaccess.GetUser(userId);
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
             return registerService.ChangeUserNamePassword(account.ACCOUNTNO, user.USERNAME, newPassword, user.USERNAME, user.PASSWORD, account.SERVICEPASSWORD, out executionError);
         }
         public bool ChangeUserEmail(string userId, string newPassword, out SvcExecutionErrorType executionError)
         {
-            DAL.ACCOUNT account = _dataaccess.GetUserAccount(userId);
-            DAL.USER user = _dataaccess.GetUser(userId);
+            ACCOUNT account = _dataaccess.GetUserAccount(userId);
+            USER user = _dataaccess.GetUser(userId);
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
             return registerService.ChangeUserNamePassword(account.ACCOUNTNO, user.USERNAME, newPassword, user.USERNAME, user.PASSWORD, account.SERVICEPASSWORD, out executionError);
         }
@@ -116,19 +117,19 @@ namespace LicenseManager.BLL
         }
         public bool ChangeUserCredential(string accountNumber, string userName, string password, string emailAddress, out SvcExecutionErrorType executionError)
         {
-            DAL.ACCOUNT account = _dataaccess.GetAccount(accountNumber);
+            ACCOUNT account = _dataaccess.GetAccount(accountNumber);
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
             return registerService.ChangeUserCredential(account.ACCOUNTNO, account.SERVICEPASSWORD, userName, password, emailAddress, out executionError);
         }
         public bool SubmitPasswordForgotEmailRequest(string verbstring, bool isEmail, int reasonId, out string message, out string userName, out SvcExecutionErrorType errorType)
         {
             userName = null;
-            errorType = SvcExecutionErrorType.Success;
-            DAL.USER user = _dataaccess.GetUserByUserNameOrEmailAddress(verbstring, isEmail);
+            errorType = SvcExecutionErrorType.Succeeded;
+            USER user = _dataaccess.GetUserByUserNameOrEmailAddress(verbstring, isEmail);
             if (user != null)
             {
                 userName = user.USERNAME;
-                DAL.ACCOUNT account = _dataaccess.GetAccount(user.ACCOUNTNUMBER);
+                ACCOUNT account = _dataaccess.GetAccount(user.ACCOUNTNUMBER);
                 EmailRequestInfo emailRequestInfo = new EmailRequestInfo();
                 emailRequestInfo.AccountNumber = user.ACCOUNTNUMBER;
                 emailRequestInfo.EmailAddress = user.EMAILADDRESS1;
@@ -244,7 +245,7 @@ namespace LicenseManager.BLL
         private void UpdateAccountInfoAndOrderStatus(object data)
         {
 
-            var account = data as DAL.ACCOUNT;
+            var account = data as ACCOUNT;
             if (account == null || !IsOnline)
             {
                 StopOrderStatusCheckTimer();
@@ -254,7 +255,7 @@ namespace LicenseManager.BLL
             }
 
             var serviceExecution = CommonServiceController.CheckServiceAvailable();
-            if (serviceExecution != SvcExecutionErrorType.Success)
+            if (serviceExecution != SvcExecutionErrorType.Succeeded)
             {
                 return;
             }
@@ -264,25 +265,25 @@ namespace LicenseManager.BLL
             UpdateScanReviewData(account);
         }
 
-        private void UpdateAccountInfo(DAL.ACCOUNT account)
+        private void UpdateAccountInfo(ACCOUNT account)
         {
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
             SvcExecutionErrorType errorType;
             var serverAccountInfo = registerService.GetAccountInfo(account.ACCOUNTNO, account.SERVICEPASSWORD, out errorType);
-            if (errorType == SvcExecutionErrorType.Success)
+            if (errorType == SvcExecutionErrorType.Succeeded)
             {
                 if (serverAccountInfo != null && _dataaccess.UpdateAccountStatus(serverAccountInfo))
                 {
                     if (serverAccountInfo.StatusCode == 0)
                     {
-                        MessengerWrapper.NotifyColleagues(MessageType.InactiveAccountByServer, AccountStatus.InactiveWithLock);
+                        MessengerWrapper.NotifyColleagues(MessageTokens.MSG_ACCOUNT_STATUS_CHANGED, AccountStatus.InactiveWithLock);
                     }
 
                 }
             }
         }
 
-        private void UpdateOrders(DAL.ACCOUNT account)
+        private void UpdateOrders(ACCOUNT account)
         {
             var unShippedOrders = _dataaccess.GetUnShippedOrders();
             if (!unShippedOrders.Any())
@@ -299,7 +300,7 @@ namespace LicenseManager.BLL
             var registerService = new TCSRegistrationServiceController();
             SvcExecutionErrorType errorType;
             OrderInfo[] updatedOrders = registerService.GetUpdatedOrders(account.ACCOUNTNO, account.SERVICEPASSWORD, orderInfoArray, out errorType);
-            if (errorType == SvcExecutionErrorType.Success && updatedOrders != null)
+            if (errorType == SvcExecutionErrorType.Succeeded && updatedOrders != null)
             {
                 foreach (var updatedOrder in updatedOrders)
                 {
@@ -323,9 +324,9 @@ namespace LicenseManager.BLL
             {
                 return -1;
             }
-            DAL.ACCOUNT account = _dataaccess.GetAccount(_accountNumber);
+            ACCOUNT account = _dataaccess.GetAccount(_accountNumber);
             var serviceExecution = CommonServiceController.CheckServiceAvailable();
-            if (serviceExecution != SvcExecutionErrorType.Success)
+            if (serviceExecution != SvcExecutionErrorType.Succeeded)
             {
                 return -100;
             }
@@ -346,13 +347,13 @@ namespace LicenseManager.BLL
             return 0;
         }
 
-        private int UpdateStatusChangedOrders(DAL.ACCOUNT account)
+        private int UpdateStatusChangedOrders(ACCOUNT account)
         {
             if (!IsOnline)
             {
                 return -1;
             }
-            SvcExecutionErrorType executeError = SvcExecutionErrorType.InvalidInput;
+            SvcExecutionErrorType executeError = SvcExecutionErrorType.InputParamsInvalid;
             var unShippedOrders = _dataaccess.GetUnShippedOrders();
             if (!unShippedOrders.Any())
                 return 0;
@@ -363,7 +364,7 @@ namespace LicenseManager.BLL
             }).ToArray();
             var registerService = new TCSRegistrationServiceController();
             OrderInfo[] updatedOrders = registerService.GetUpdatedOrders(account.ACCOUNTNO, account.SERVICEPASSWORD, orderInfoArray, out executeError);
-            if (executeError == SvcExecutionErrorType.Success && updatedOrders != null)
+            if (executeError == SvcExecutionErrorType.Succeeded && updatedOrders != null)
             {
                 foreach (var updatedOrder in updatedOrders)
                 {
@@ -386,7 +387,7 @@ namespace LicenseManager.BLL
             return updatedOrders.Count();
         }
 
-        private bool UpdateScanReviewData(DAL.ACCOUNT account)
+        private bool UpdateScanReviewData(ACCOUNT account)
         {
             if (!IsOnline)
             {
@@ -396,7 +397,7 @@ namespace LicenseManager.BLL
             var registerService = new TCSRegistrationServiceController();
             SvcExecutionErrorType executeError;
             ScanReviewCommentInfo[] updatedComments = registerService.GetScanReviewComments(account.ACCOUNTNO, account.SERVICEPASSWORD, lastCommentDate, out executeError);
-            return executeError == SvcExecutionErrorType.Success && _dataaccess.UpdateScanReviewComments(updatedComments);
+            return executeError == SvcExecutionErrorType.Succeeded && _dataaccess.UpdateScanReviewComments(updatedComments);
         }
         #endregion
 
@@ -408,9 +409,9 @@ namespace LicenseManager.BLL
         /// </summary>
         public bool VerifyLicense(string userId, out DateTime? EXPIREDATE)
         {
-            List<DAL.DEVICE> devices = _dataaccess.GetDevices(userId, 0);
+            List<DEVICE> devices = _dataaccess.GetDevices(userId, 0);
             EXPIREDATE = null;
-            foreach (DAL.DEVICE device in devices)
+            foreach (DEVICE device in devices)
             {
                 if (string.IsNullOrEmpty(device.LICENSE))
                     continue;
@@ -445,7 +446,7 @@ namespace LicenseManager.BLL
 
         public bool VerifyGaitscanLicense(string userId, string SERIALNUMBER, out DateTime? EXPIREDATE)
         {
-            DAL.DEVICE device = _dataaccess.GetDevice(SERIALNUMBER, userId);
+            DEVICE device = _dataaccess.GetDevice(SERIALNUMBER, userId);
             EXPIREDATE = null;
             if (device != null)
             {
@@ -475,9 +476,9 @@ namespace LicenseManager.BLL
         /// </summary>
         public bool VerifyFlatbedLicense(string userId, out DateTime? EXPIREDATE)
         {
-            List<DAL.DEVICE> devices = _dataaccess.GetDevices(userId, 1);
+            List<DEVICE> devices = _dataaccess.GetDevices(userId, 1);
             EXPIREDATE = null;
-            foreach (DAL.DEVICE device in devices)
+            foreach (DEVICE device in devices)
             {
                 if (string.IsNullOrEmpty(device.LICENSE))
                     continue;
@@ -664,22 +665,22 @@ namespace LicenseManager.BLL
         /// <returns></returns>
         public bool CheckAccountAvailable(string userId)
         {
-            DAL.ACCOUNT account = _dataaccess.GetUserAccount(userId);
+            ACCOUNT account = _dataaccess.GetUserAccount(userId);
             if (account != null)
             {
-                if (account.STATUSCODE == (int)AccountStatus.Inactive && NetworkingHelper.IsInternetConnected)
+                if (account.STATUSCODE == (int)AccountStatus.Disabled && NetworkingHelper.IsInternetConnected)
                 {
                     TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
                     SvcExecutionErrorType connectionResult;
                     var result = registerService.GetAccountInfo(account.ACCOUNTNO, account.SERVICEPASSWORD, out connectionResult);
-                    if (connectionResult == SvcExecutionErrorType.Success && result != null)
+                    if (connectionResult == SvcExecutionErrorType.Succeeded && result != null)
                     {
                         if (_dataaccess.UpdateAccountStatus(result))
                             account.STATUSCODE = result.StatusCode;
                     }
                 }
                 //check account again.
-                return account.STATUSCODE == (int)AccountStatus.Active;
+                return account.STATUSCODE == (int)AccountStatus.Enabled;
             }
 
             return false;
@@ -687,7 +688,7 @@ namespace LicenseManager.BLL
 
         public bool CheckAccountExist(string accountNumber)
         {
-            DAL.ACCOUNT account = _dataaccess.GetAccount(accountNumber);            
+            ACCOUNT account = _dataaccess.GetAccount(accountNumber);            
             return account != null;
         }
 
@@ -719,7 +720,7 @@ namespace LicenseManager.BLL
 
         public void GetAdminUserNamePassword(string accountNumber, out string userName, out string password)
         {
-            DAL.USER adminUser = _dataaccess.GetAdminUser(accountNumber);
+            USER adminUser = _dataaccess.GetAdminUser(accountNumber);
             userName = null;
             password = null;
             if (adminUser != null)

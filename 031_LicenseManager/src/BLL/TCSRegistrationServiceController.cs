@@ -20,7 +20,7 @@ namespace LicenseManager.BLL
     /// </summary>
     public class TCSRegistrationServiceController : TCSServiceSecureController<IRegistrationService>
     {
-        private readonly LicenseController _dataaccess;
+        private readonly DAL.LicenseController _dataaccess = new DAL.LicenseController();
         /// <summary>
         /// The base controller gets the current user's account number, or an empty string when no
         /// user is logged in yet, as on a first registration.
@@ -78,7 +78,7 @@ namespace LicenseManager.BLL
             customerAccountInfo.AdminUser.UserName = accountInfo.AdminUser.UserName;
 
             IRegistrationService registrationService = null;
-            errorType = SvcExecutionErrorType.Success;
+            errorType = SvcExecutionErrorType.Succeeded;
             bool addSuccess = true;
 
             // Connects with the account number and service password taken from the DTO, not with
@@ -173,7 +173,7 @@ namespace LicenseManager.BLL
             customerAccountInfo.AdminUserPassword = adminUserPassword;
 
             IRegistrationService registrationService = null;
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
             bool addSuccess = true;
 
             // The account number and admin user name are joined with a newline into a single login
@@ -264,12 +264,12 @@ namespace LicenseManager.BLL
         public CustomerAccountInfo GetAccountInfo(String accountNumber, String password, out SvcExecutionErrorType connectionResult)
         {
             IRegistrationService registrationService = null;
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
 
             registrationService = GetTCSRegistrationService(accountNumber, password, out connectionResult);
             // This method and those after it test connectionResult instead of checking the channel
             // for null. They rely on a non-Success result whenever no channel was created.
-            if (connectionResult != SvcExecutionErrorType.Success)
+            if (connectionResult != SvcExecutionErrorType.Succeeded)
             {
                 return null;
             }
@@ -310,10 +310,10 @@ namespace LicenseManager.BLL
         public bool ChangeUserNamePassword(String accountNumber, String adminUserName, String adminUserPassword, String oldUserName, String oldPassword, String servicePassword, out SvcExecutionErrorType connectionResult)
         {
             IRegistrationService registrationService = null;
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
 
             registrationService = GetTCSRegistrationService(accountNumber, servicePassword, out connectionResult);
-            if (connectionResult != SvcExecutionErrorType.Success)
+            if (connectionResult != SvcExecutionErrorType.Succeeded)
             {
                 return false;
             }
@@ -353,7 +353,7 @@ namespace LicenseManager.BLL
             IRegistrationService registrationService = null;
 
             registrationService = GetTCSRegistrationService(accountNumber, servicePassword, out connectionResult);
-            if (connectionResult != SvcExecutionErrorType.Success)
+            if (connectionResult != SvcExecutionErrorType.Succeeded)
             {
                 return false;
             }
@@ -391,11 +391,11 @@ namespace LicenseManager.BLL
         {
             // updatedOrders is set first so it is null on every early return or exception.
             IRegistrationService registrationService = null;
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
             updatedOrders = null;
 
             registrationService = GetTCSRegistrationService(accountNumber, password, out connectionResult);
-            if (connectionResult != SvcExecutionErrorType.Success)
+            if (connectionResult != SvcExecutionErrorType.Succeeded)
             {
                 return null;
             }
@@ -438,9 +438,9 @@ namespace LicenseManager.BLL
         {
             // Returns null on a connection failure or an exception. An empty array therefore comes
             // only from the server itself.
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
             IRegistrationService registrationService = GetTCSRegistrationService(accountNumber, servicePassword, out connectionResult);
-            if (connectionResult != SvcExecutionErrorType.Success)
+            if (connectionResult != SvcExecutionErrorType.Succeeded)
             {
                 return null;
             }
@@ -476,9 +476,9 @@ namespace LicenseManager.BLL
         /// </summary>
         public ScanReviewCommentInfo[] GetScanReviewComments(string accountNumber, string servicePassword, DateTime? theLastDate, out SvcExecutionErrorType connectionResult)
         {
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
             IRegistrationService registrationService = GetTCSRegistrationService(accountNumber, servicePassword, out connectionResult);
-            if (connectionResult != SvcExecutionErrorType.Success)
+            if (connectionResult != SvcExecutionErrorType.Succeeded)
             {
                 return null;
             }
@@ -520,10 +520,10 @@ namespace LicenseManager.BLL
         public bool SubmitEmailRequest(string accountNumber, string password, EmailRequestInfo emailRequestInfo, out SvcExecutionErrorType connectionResult)
         {
             IRegistrationService registrationService = null;
-            connectionResult = SvcExecutionErrorType.Success;
+            connectionResult = SvcExecutionErrorType.Succeeded;
 
             registrationService = GetTCSRegistrationService(accountNumber, password, out connectionResult);
-            if (connectionResult != SvcExecutionErrorType.Success)
+            if (connectionResult != SvcExecutionErrorType.Succeeded)
             {
                 return false;
             }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using LicenseManager.DAL;
 using System.Data.Entity;
+using obdavio.entity.products;
 
 namespace LicenseManager.DAL
 {

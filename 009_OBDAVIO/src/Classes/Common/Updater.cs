@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using Facade;
-using Facade.Legacy.TCS.Functions;
 using Model;
 using OBDAVIO.Dialogs.Common;
 using OBDAVIO.Properties;
@@ -22,7 +21,7 @@ using MessageBox = System.Windows.MessageBox;
 using VersionInfo = ElveVan.VersionInfo;
 using welvario.logger;
 using welvario.system;
-using TCS.ElveVan.Transfer;
+using TCSServices.Contracts;
 using obdavio.webapi.client;
 using obdavio.webapi.client.Services.Inventory;
 
@@ -136,7 +135,7 @@ namespace OBDAVIO.Classes.Common
 
                 Data.Globals.ProductUpdateState = Data.Enum.ProductUpdateState.Running;
 
-                Bootstrapper.Init(Settings.Default.WebApiHost);
+                Bootstrapper.Init(Properties.Settings.Default.WebApiHost);
                 InventoryHelper.Init(AppSettings.GetEFConnectionString(), NetworkingHelper.GetIsInternetConnected, AppSettings.ActiveLanguage);
                 InventoryHelper.RunUpate20();
 
@@ -152,7 +151,7 @@ namespace OBDAVIO.Classes.Common
 
         private void UpdateProductsComplete(object sender, CompleteEventArg e)
         {
-            Data.Globals.ProductUpdateState = Data.Enum.ProductUpdateState.NotRunning;
+            Data.Globals.ProductUpdateState = Data.Enum.ProductUpdateState.Completed;
             _onUpdateFinish?.Invoke(UpdateTarget.Product);
             _currentUpdateTarget = UpdateTarget.NoTarget;
             MessengerWrapper.NotifyColleagues(6);
@@ -164,7 +163,7 @@ namespace OBDAVIO.Classes.Common
             {
                 Data.Globals.ProductUpdateState = Data.Enum.ProductUpdateState.Running;
 
-                Bootstrapper.Init(Settings.Default.WebApiHost);
+                Bootstrapper.Init(Properties.Settings.Default.WebApiHost);
                 InventoryHelper.Init(AppSettings.GetEFConnectionString(), NetworkingHelper.GetIsInternetConnected, AppSettings.ActiveLanguage);
                 InventoryHelper.RunUpate20();
             }
@@ -177,7 +176,7 @@ namespace OBDAVIO.Classes.Common
         private void RunWorkerCompleted_UpdateProducts(object sender,
             System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            Data.Globals.ProductUpdateState = Data.Enum.ProductUpdateState.NotRunning;
+            Data.Globals.ProductUpdateState = Data.Enum.ProductUpdateState.Completed;
             _onUpdateFinish?.Invoke(UpdateTarget.Product);
             _currentUpdateTarget = UpdateTarget.NoTarget;
         }
@@ -188,7 +187,7 @@ namespace OBDAVIO.Classes.Common
 
             AppSettings.SoftwareUpdateHasHighSeverity = false;
             var checkingMessage = "";
-            var computerName = ComputerInfo.GetComputerName(ref checkingMessage);
+            var computerName = ComputerInfo.GetComputerName(out checkingMessage);
             checkingMessage = $"{Strings.TCS_Updater_MessageBox_SoftwareUpdate}\r\n\r\n";
             var currentVersion = "2.0.0.0";
             var versionSentMessage = "2.0.0.0";
@@ -238,7 +237,7 @@ namespace OBDAVIO.Classes.Common
                 _currentUpdateTarget = UpdateTarget.Software;
 
                 Process.Start(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SOFTWARE_UPDATER_FILE_NAME),
-                    $"{((UserInfo)Data.Globals.User).AccountNumber} {PcIdFetcher.GetPcIdentifier()}");
+                    $"{((Model.UserInfo)Data.Globals.User).AccountNumber} {PcIdFetcher.GetPcIdentifier()}");
 
                 AppSettings.PromptOnExit = false;
 
@@ -295,9 +294,9 @@ namespace OBDAVIO.Classes.Common
             {
                 _currentUpdateTarget = UpdateTarget.Database;
                 _onUpdateStart?.Invoke(UpdateTarget.Database);
-                Facade.AppContext.TaskPerfomer.AddTask(BackgroundTaskType.DatabaseUpdater, DoWork_UpdateDatabase,
+                Facade.AppContext.TaskPerfomer.AddTask(BackgroundTaskType.UpdateDatabase, DoWork_UpdateDatabase,
                     RunWorkerCompleted_UpdateDatabase);
-                Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.DatabaseUpdater);
+                Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.UpdateDatabase);
 
                 return true;
             }
@@ -307,7 +306,7 @@ namespace OBDAVIO.Classes.Common
 
         private void DoWork_UpdateDatabase(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            var transferSvc = new TransferServiceClient();
+            var transferSvc = new TransferServiceClient(TCSServices.Controllers.WellKnownEndpointNames.TRANSFER_SERVICE_ENDPOINT);
             _dbUpdateErrorsList.Clear();
             foreach (string version in _databaseVersionMelrorel)
             {
@@ -318,7 +317,8 @@ namespace OBDAVIO.Classes.Common
                     string path = ver.FileName;
                     System.IO.Stream retVal = null;
                     long length;
-                    transferSvc.DownloadFile(ref path, out length, out retVal);
+                    var file = transferSvc.DownloadFile(new ElveVan.DownloadRequestInfo { FileName = path });
+                    length = file.Length; retVal = file.FileByteStream;
 
                     long size = length > 1024 * 1024 ? length / 1024 / 1024 : length / 1024;
                     string text = length > 1024 * 1024 ? "Mb" : "Kb";
@@ -406,16 +406,16 @@ namespace OBDAVIO.Classes.Common
                 {
                     _onUpdateStart?.Invoke(UpdateTarget.Resource);
                     _currentUpdateTarget = UpdateTarget.Resource;
-                    Facade.AppContext.TaskPerfomer.AddTask(BackgroundTaskType.ResourcesUpdater, DoWork_UpdateResources,
+                    Facade.AppContext.TaskPerfomer.AddTask(BackgroundTaskType.UpdateResources, DoWork_UpdateResources,
                         RunWorkerCompleted_UpdateResources);
-                    Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.ResourcesUpdater);
+                    Facade.AppContext.TaskPerfomer.RunTask(BackgroundTaskType.UpdateResources);
                 }
             }
         }
 
         private void DoWork_UpdateResources(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            var transferSvc = new TransferServiceClient();
+            var transferSvc = new TransferServiceClient(TCSServices.Controllers.WellKnownEndpointNames.TRANSFER_SERVICE_ENDPOINT);
             System.IO.Stream retVal = null;
             // Download resource.
             foreach (string version in _resourcesVersionMelrorel)
@@ -431,7 +431,8 @@ namespace OBDAVIO.Classes.Common
                         string fileName = ver.FileName + $"_{i:000}.tcs";
                         path = fileName;
 
-                        transferSvc.DownloadFile(ref path, out length, out retVal);
+                        var file = transferSvc.DownloadFile(new ElveVan.DownloadRequestInfo { FileName = path });
+                        length = file.Length; retVal = file.FileByteStream;
 
                         SetProgressBarValue(50);
                         SetLabelValue(string.Format("Updating Resources ({0:0.0} Mb)...", length / 1024 / 1024));
@@ -476,7 +477,7 @@ namespace OBDAVIO.Classes.Common
             VersionTraecker.AddVersionTrackerRecord(new VersionTrackerRecord()
             {
                 UpdateType = target.ToString(),
-                AccountNumber = ((UserInfo)Data.Globals.User).AccountNumber,
+                AccountNumber = ((Model.UserInfo)Data.Globals.User).AccountNumber,
                 SystemId = PcIdFetcher.GetPcIdentifier(),
                 UpdateDate = DateTime.Now,
                 VersionString = versionString

@@ -219,14 +219,14 @@ namespace OBDAVIO.Classes.GaitScan
             double length = Math.Sqrt(x * x + y * y);
             if (AppSettings.CurrentLengthUnitMode == LengthUnit.Inch)
             {
-                MessageBox.Show(string.Format("{0:0.00}", length) + " " + Strings.TCS_DrawingFootBitmap_MessageBox_Inch,
+                MessageBox.Show(string.Format("{0:0.00}", length) + " " + Strings.OBDAVIO_DrawingFootBitmap_MessageBox_Inch,
                     Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
             else
             {
                 // Inches to centimetres, exactly 2.54 per inch.
                 length = length * 2.54;
-                MessageBox.Show(string.Format("{0:0.00}", length) + " " + Strings.TCS_DrawingFootBitmap_MessageBox_Centimeter,
+                MessageBox.Show(string.Format("{0:0.00}", length) + " " + Strings.OBDAVIO_DrawingFootBitmap_MessageBox_Centimeter,
                     Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
         }
@@ -306,7 +306,7 @@ namespace OBDAVIO.Classes.GaitScan
                     // The drawing rectangle has to be recalculated before the rulers read it.
                     _posturalDrawing.CalculateDrawingAreaEx();
                     _hRuler.StartPoint = new Point(_posturalDrawing.DrawingRectangle.X, 0);
-                    if (_hRuler.Unit == LengthUnit.Centimeter)
+                    if (_hRuler.Unit == LengthUnit.Cm)
                     {
                         _hRuler.Length = _posturalDrawing.DrawingRectangle.Width.DipToCm();
                         // The width of the drawing is matched against the plate's Height, because
@@ -320,7 +320,7 @@ namespace OBDAVIO.Classes.GaitScan
                         _hRuler.Scale = _hRuler.Length / RealPlateSize.Height;
                     }
                     _vRuler.StartPoint = new Point(_posturalDrawing.DrawingRectangle.Y, 0);
-                    if (_vRuler.Unit == LengthUnit.Centimeter)
+                    if (_vRuler.Unit == LengthUnit.Cm)
                     {
                         _vRuler.Length = _posturalDrawing.DrawingRectangle.Height.DipToCm();
                         _vRuler.Scale = _vRuler.Length / (RealPlateSize.Width * 2.54f);

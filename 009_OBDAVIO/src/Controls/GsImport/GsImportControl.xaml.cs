@@ -257,7 +257,7 @@ namespace OBDAVIO.Controls.GsImport
 
 		private void LoginTcs()
 		{
-			var checkUsernameAndPassword = new GSImportController.DataAccess.TcsDbService();
+			var checkUsernameAndPassword = new GSImportController.DataAccess.ObdavioDbService();
 			var tcsUser = checkUsernameAndPassword.Login(txtTcsUserName.Text.Trim(), txtTcsPassword.Password);
 			if (tcsUser == null)
 			{

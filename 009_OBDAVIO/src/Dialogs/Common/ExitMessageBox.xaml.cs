@@ -18,7 +18,7 @@ namespace OBDAVIO.Dialogs.Common
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            this.Title = TeltaTec.Resources.Strings.OBDAVIO_MessageBox_Title;
+            this.Title = TeltaTec.Resources.Strings.TCS_MessageBox_Title;
             // The Windows question icon is converted from its handle into a WPF BitmapSource.
             img.Source = Imaging.CreateBitmapSourceFromHIcon(SystemIcons.Question.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
         }

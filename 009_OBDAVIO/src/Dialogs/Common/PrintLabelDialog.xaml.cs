@@ -53,7 +53,7 @@ namespace OBDAVIO.Dialogs.Common
              //Clear previously assigned report sources
              _ReportViewer.LocalReport.DataSources.Clear();
              //Assign report path & and embedded resource
-             _ReportViewer.LocalReport.ReportEmbeddedResource = "OBDAVIO.RDLCs.Common.MailingLabels.rdlc";
+             _ReportViewer.LocalReport.ReportEmbeddedResource = "TCS.RDLCs.Common.MailingLabels.rdlc";
              //Enable External Images
              _ReportViewer.LocalReport.EnableExternalImages = true;
              

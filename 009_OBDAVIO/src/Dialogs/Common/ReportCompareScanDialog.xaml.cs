@@ -83,7 +83,7 @@ namespace OBDAVIO.Dialogs.Common
             //Clear previously assigned report sources
             objReportViewer.LocalReport.DataSources.Clear();
             //Assign report path & and embedded resource
-            objReportViewer.LocalReport.ReportEmbeddedResource = "OBDAVIO.RDLCs.GaitScan.Dynamic.dynamic scan compare report.rdlc";
+            objReportViewer.LocalReport.ReportEmbeddedResource = "TCS.RDLCs.GaitScan.Dynamic.dynamic scan compare report.rdlc";
 
             //Enable External Images
             objReportViewer.LocalReport.EnableExternalImages = true; 
@@ -181,7 +181,7 @@ namespace OBDAVIO.Dialogs.Common
             rptParams[2] = new ReportParameter("ShoeSizeMetricSystem", ShoeSizeMetricSystem.ToString(CultureInfo.InvariantCulture));
             // Weight is stored in pounds and is converted to kg only for metric display. "{0:0}"
             // rounds to a whole number, so 154.6 shows as "155 lbs".
-            rptParams[3] = new ReportParameter("PatientWeight", AppSettings.CurrentWeightUnitMode == WeightUnit.English
+            rptParams[3] = new ReportParameter("PatientWeight", AppSettings.CurrentWeightUnitMode == WeightUnit.Lbs
                   ? String.Format("{0:0} {1}", patientWeight, TeltaTec.Resources.Strings.OBDAVIO_ReportViewerControl_lbs)
                   : String.Format("{0:0} {1}", OBDAVIO.Classes.Converter.MetricConverter.FormPoundToKg(patientWeight), TeltaTec.Resources.Strings.OBDAVIO_ReportViewerControl_kg));
             rptParams[4] = new ReportParameter("ActiveLanguage", Model.AppSettings.ActiveLanguage);
@@ -191,7 +191,7 @@ namespace OBDAVIO.Dialogs.Common
             // comparescanfilepath must be set before the window loads. With external images
             // enabled, the report loads the saved scan images through this file path.
             rptParams[6] = new ReportParameter("ImagePath", @"file:\" + comparescanfilepath);            
-            rptParams[7] = new ReportParameter("ReportTitle", TeltaTec.Resources.Strings.OBDAVIO_OBDAVIO_ReportViewerControl_GaitScanComparisonReport);
+            rptParams[7] = new ReportParameter("ReportTitle", TeltaTec.Resources.Strings.TCS_TCS_ReportViewerControl_GaitScanComparisonReport);
 
             objReportViewer.LocalReport.SetParameters(rptParams);
 

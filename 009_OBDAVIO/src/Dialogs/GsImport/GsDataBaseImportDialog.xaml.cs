@@ -91,8 +91,8 @@ namespace OBDAVIO.Dialogs.GsImport
                     return;
 
                 default:
-                    if (MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_GsDataBaseImportDialog_CancelImportMsg,
-                        TeltaTec.Resources.Strings.OBDAVIO_GsDataBaseImportDialog_MessageTitle, MessageBoxButton.YesNo,
+                    if (MessageBox.Show(TeltaTec.Resources.Strings.TCS_GsDataBaseImportDialog_CancelImportMsg,
+                        TeltaTec.Resources.Strings.TCS_GsDataBaseImportDialog_MessageTitle, MessageBoxButton.YesNo,
                         MessageBoxImage.Question) == MessageBoxResult.Yes)
                     {
                         // The flag is set before Close so it is already true while the window

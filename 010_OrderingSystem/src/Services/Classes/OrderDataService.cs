@@ -12,13 +12,14 @@ using System.Transactions;
 using System.Windows.Media.Imaging;
 using TCSAppBase;
 using TeltaTec;
+using Resources = TeltaTec.Resources;
 using welvario.logger;
 using OrderingSystem.Globals;
 using FirebirdSql.Data.FirebirdClient;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class OrderDataService:IOrderDataService
+    public partial class OrderDataService:IOrderDataService
     {
         #region Data Member
         /// <summary>
@@ -142,7 +143,7 @@ namespace OrderingSystem.Services.Classes
             // oldest first.
             return new ObservableCollection<ORDER>(EntityContext.OrderingSystem.ORDERs
                         .Where(o => o.ACCOUNTNO == accountNumber &&
-                                    (o.ORDERSTATUS == (int)OrderStatus.Pending || o.ORDERSTATUS == (int)OrderStatus.Queued) && 
+                                    (o.ORDERSTATUS == (int)OrderStatuss.Pending || o.ORDERSTATUS == (int)OrderStatuss.Queued) && 
                                     (o.DELETIONCODE == null || o.DELETIONCODE != (int)DeletionCode.Deleted))
                         .OrderBy(o=>o.ORDERTYPE).ThenBy(o=>o.ORDERDATE));
         }
@@ -201,7 +202,7 @@ namespace OrderingSystem.Services.Classes
             ORDER orderVM = o;
             // Lab-instruction orders have no patient, so the fixed label "Supply" is shown in
             // place of a name.
-            if (o.ORDERTYPE == (int)OrderType.LabInstruction)
+            if (o.ORDERTYPE == (int)OrderTypes.LabInstruction)
             {
                 orderVM.PatientFirstName = "Supply";
                 orderVM.PatientLastName = "";
@@ -214,7 +215,7 @@ namespace OrderingSystem.Services.Classes
             var baseStatus = GetStatus(s.STATUSID, s.STATUS);
             // Queued orders always show the waiting-for-connection text, whatever the stored or
             // translated status says.
-            if(s.STATUSID == (int)OrderStatus.Queued)
+            if(s.STATUSID == (int)OrderStatuss.Queued)
             {
                 orderVM.OrderDisplayStatus = Resources.Strings.TCS_OrderDataService_WaitingConnection;
             }
@@ -279,7 +280,7 @@ namespace OrderingSystem.Services.Classes
         {
             // All pending orders of this user are soft-deleted. The query is enumerated while
             // being modified, and the changes are saved once after the loop.
-            foreach (var reviewScan in EntityContext.OrderingSystem.ORDERs.Where(o => o.USERID == userId && o.ORDERSTATUS == (int)OrderStatus.Pending))
+            foreach (var reviewScan in EntityContext.OrderingSystem.ORDERs.Where(o => o.USERID == userId && o.ORDERSTATUS == (int)OrderStatuss.Pending))
             {
                 reviewScan.DELETIONCODE = (short)DeletionCode.Deleted ;
             }
@@ -333,7 +334,7 @@ namespace OrderingSystem.Services.Classes
             var newOrder = new ORDER();
             newOrder.ORDERID = Guid.NewGuid().ToString();
             newOrder.ORDERDATE = DateTime.Now;
-            newOrder.ORDERSTATUS = (int)OrderStatus.Pending;
+            newOrder.ORDERSTATUS = (int)OrderStatuss.Pending;
             newOrder.ORDERTYPE = oldOrder.ORDERTYPE;
             newOrder.PatientFirstName = oldOrder.PatientFirstName;
             newOrder.PatientLastName = oldOrder.PatientLastName;
@@ -408,7 +409,7 @@ namespace OrderingSystem.Services.Classes
 
                 // sets the default values
                 retVal.USERID = userId;
-                retVal.ORDERSTATUS = (int)OrderStatus.Pending;			
+                retVal.ORDERSTATUS = (int)OrderStatuss.Pending;			
                 retVal.ACCOUNTNO = account.ACCOUNTNUMBER;
                 retVal.DELETIONCODE = (short)DeletionCode.NotDeleted;
                 retVal.ORDERDATE = DateTime.Now;
@@ -452,30 +453,30 @@ namespace OrderingSystem.Services.Classes
                                 // there is no scan, makes a lab-instruction order. A later item
                                 // can only change the type from Supply, or upgrade Orthotic to
                                 // FootwearProduct.
-                                if (retVal.ORDERTYPE == null || retVal.ORDERTYPE == (int)OrderType.Supply)
+                                if (retVal.ORDERTYPE == null || retVal.ORDERTYPE == (int)OrderTypes.Supply)
                                 {
                                     if (currentOrderItem.PRODUCTKIND == (int) ProductType.OrthoticProduct && scanId != null)
                                     {
-                                        retVal.ORDERTYPE = (int)OrderType.Orthotic;
+                                        retVal.ORDERTYPE = (int)OrderTypes.Orthotic;
                                     }
                                     else if (currentOrderItem.PRODUCTKIND == (int)ProductType.Footwear && scanId != null)
                                     {
-                                        retVal.ORDERTYPE = (int)OrderType.FootwearProduct;
+                                        retVal.ORDERTYPE = (int)OrderTypes.FootwearProduct;
                                     }
                                     else if (currentOrderItem.PRODUCTKIND == (int)ProductType.Torsalia && scanId != null)
                                     {
-                                        retVal.ORDERTYPE = (int)OrderType.TorsaliaProduct;
+                                        retVal.ORDERTYPE = (int)OrderTypes.TorsaliaProduct;
                                     }
                                     else
                                     {
-                                        retVal.ORDERTYPE = (int)OrderType.LabInstruction;
+                                        retVal.ORDERTYPE = (int)OrderTypes.LabInstruction;
                                     }
                                 }
                                 else
                                 {
-                                    if (retVal.ORDERTYPE == (int)OrderType.Orthotic && currentOrderItem.PRODUCTKIND == (int)ProductType.Footwear && scanId != null)
+                                    if (retVal.ORDERTYPE == (int)OrderTypes.Orthotic && currentOrderItem.PRODUCTKIND == (int)ProductType.Footwear && scanId != null)
                                     {
-                                        retVal.ORDERTYPE = (int)OrderType.FootwearProduct;
+                                        retVal.ORDERTYPE = (int)OrderTypes.FootwearProduct;
                                     }
                                 }
 
@@ -503,7 +504,7 @@ namespace OrderingSystem.Services.Classes
                             // East-west-edge add-mods are stored as one row with no detail id and
                             // a side value of -1. Every other add-mod gets one row per selected
                             // detail, carrying that detail's side flags.
-                            if (currentAddMod.AddMod.ADDSMODSSTATUS == (short)AddModsStatus.East_West_Edge)
+                            if (currentAddMod.AddMod.ADDSMODSSTATUS == (short)AddModStatuss.East_West_Edge)
                             {
                                 var currentOrderItemAddMod = new ORDERDETAILADDMOD();
                                 currentOrderItemAddMod.ADDMODID = currentAddMod.AddMod.ADDMODID;
@@ -803,12 +804,12 @@ namespace OrderingSystem.Services.Classes
             info.Weight = patientInfo.WEIGHT??0;
             switch (AppSettings.CurrentWeightUnitMode)
             {
-                case WeightUnit.KG:
-                    info.WeightDesc = Resources.Strings.TCS_ReportViewerControl_kg;
+                case WeightUnit.Kg:
+                    info.WeightDesc = Resources.Strings.OBDAVIO_ReportViewerControl_kg;
                     info.Weight = (patientInfo.WEIGHT ?? 0) / (double)2.204622507095337;
                     break;
-                case WeightUnit.LBS:
-                    info.WeightDesc = Resources.Strings.TCS_ReportViewerControl_lbs;
+                case WeightUnit.Lbs:
+                    info.WeightDesc = Resources.Strings.OBDAVIO_ReportViewerControl_lbs;
                     info.Weight = patientInfo.WEIGHT??0;
                     break;
             }
@@ -829,10 +830,10 @@ namespace OrderingSystem.Services.Classes
                     case ShoeSizeUnit.US:
                         info.ShoeSize = shoesize.USSIZES;
                         break;
-                    case ShoeSizeUnit.EUR:
+                    case ShoeSizeUnit.Euro:
                         info.ShoeSize = shoesize.EURSIZES;
                         break;
-                    case ShoeSizeUnit.AUS:
+                    case ShoeSizeUnit.Aus:
                         info.ShoeSize = shoesize.AUSSIZES;
                         break;
                     case ShoeSizeUnit.UK:
@@ -905,21 +906,6 @@ namespace OrderingSystem.Services.Classes
             }
 
             return info;
-        }
-
-        /// <summary>
-        /// JPEG encoding loses detail, so a round trip does not give back the exact pixels.
-        /// </summary>
-        public static byte[] ConvertImageToByte(BitmapSource source)
-        {
-            var encoder = new JpegBitmapEncoder();
-            encoder.Frames.Add(BitmapFrame.Create(source));
-
-            using (var memoryStream = new MemoryStream())
-            {
-                encoder.Save(memoryStream);
-                return memoryStream.GetBuffer();
-            }
         }
 
         private BitmapSource GetThumbnail(byte[] image)
@@ -1030,7 +1016,7 @@ namespace OrderingSystem.Services.Classes
 
                     // An orthotic in a non-orthotic order, such as footwear, is listed under the
                     // footwear-orthotic index.
-                    if (order.ORDERTYPE == (int)OrderType.Orthotic)
+                    if (order.ORDERTYPE == (int)OrderTypes.Orthotic)
                     {
                         tempSummaryItem.Index = SummaryIndex.Product;                        
                     }
@@ -1350,7 +1336,7 @@ namespace OrderingSystem.Services.Classes
                         {
                             result = result + "\n";
                         }
-                        result = result + Facade.Helper.GetDescription<OrderInfos>(info);
+                        result = result + Converters.EnumDisplayLangConverter.GetDescription<OrderInfos>(info);
                     }
                 }
 

@@ -8,7 +8,7 @@ using OrderingSystem.Services.Interfaces;
 using Model;
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         public ObservableCollection<AddModDTO> GetOrthoticAddMods(string productId, out SortedDictionary<int, string> footAreas)
         {

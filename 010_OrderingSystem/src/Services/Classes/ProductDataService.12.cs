@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         /// <summary>
         /// Returns list of AddModDTO.

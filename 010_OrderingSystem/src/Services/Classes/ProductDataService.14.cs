@@ -6,7 +6,7 @@ using OrderingSystem.Services.Interfaces;
 
 
 namespace OrderingSystem.Services.Classes {
-    public class ProductDataService : IProductDataService {
+    public partial class ProductDataService : IProductDataService {
         /// <summary>
         /// Returns the add-ons linked to the given top cover length, in the active language where a
         /// translation exists, without duplicates, ordered by IMPORTANCELEVEL and then ADDMODNAME.

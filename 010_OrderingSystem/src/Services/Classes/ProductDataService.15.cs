@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         #region Additional Modification Data Service Methods
 

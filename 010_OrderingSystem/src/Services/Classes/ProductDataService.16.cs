@@ -21,7 +21,6 @@ namespace OrderingSystem.Services.Classes
         /// Filled on first use and kept for the life of this instance, so a later change of
         /// AppSettings.ActiveLanguage or of the tables is not seen until a new service is created.
         /// </summary>
-        private IEnumerable<ORTHOTICADDMOD> orthoticaddModList = null;
 
         /// <summary>
         /// Retrieves the details of an add/mod item based on its unique identifier.

@@ -7,7 +7,7 @@ using System.Linq.Expressions;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         /// <summary>
         /// Returns the first matching product in the active language, with all its colours and

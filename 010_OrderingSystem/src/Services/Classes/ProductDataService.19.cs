@@ -5,7 +5,7 @@ using OrderingSystem.Services.Interfaces;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         public ObservableCollection<Footwear> GetRelatedFootwears(Footwear footwear, int numbers)
         {

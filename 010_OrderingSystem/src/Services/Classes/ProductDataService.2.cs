@@ -14,7 +14,7 @@ using TeltaTec.Resources;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         /// <summary>
         /// Builds the product list and three filter trees for the four product families. Each
@@ -93,10 +93,10 @@ namespace OrderingSystem.Services.Classes
                 var productGroups = ProductList.ToList();
                 if (productGroups.Count() > 0)
                 {
-                    var rootFilter = new ProductFilter(ProductTypeFunction.Orthotic, "1", TeltaTec.Resources.Strings.TCS_ProductDataService_Orthotic);
+                    var rootFilter = new ProductFilter(ProductTypeFunction.Orthotic, "1", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Orthotic);
                     filters.Add(rootFilter);
 
-                    var filter = new ProductFilter(ProductTypeFunction.Orthotic, "10", TeltaTec.Resources.Strings.TCS_ProductDataService_Filter, parent: rootFilter);
+                    var filter = new ProductFilter(ProductTypeFunction.Orthotic, "10", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Filter, parent: rootFilter);
                     rootFilter.Children = new ObservableCollection<ProductFilter>();
                     rootFilter.Children.Add(filter);
                     filter.Children = new ObservableCollection<ProductFilter>();
@@ -123,7 +123,7 @@ namespace OrderingSystem.Services.Classes
                         // Type filters are matched by description text. Two type ids that share a
                         // description therefore land in one filter, and that filter keeps the id
                         // of whichever row came first.
-                        var typeFilter = filter.Children.FirstOrDefault(f => f.Title == p.ORTHOTICTYPEDESC);
+                        var typeFilter = filter.Children.FirstOrDefault(f => f.Name == p.ORTHOTICTYPEDESC);
 
                         if (typeFilter is null)
                         {
@@ -231,10 +231,10 @@ namespace OrderingSystem.Services.Classes
                 var productGroups = ProductList.ToList();
                 if (productGroups.Count() > 0)
                 {
-                    var rootFilter = new ProductFilter(ProductTypeFunction.Footwear, "2", TeltaTec.Resources.Strings.TCS_ProductDataService_Footwear);
+                    var rootFilter = new ProductFilter(ProductTypeFunction.Footwear, "2", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Footwear);
                     // This second root has the same id "2" but heads a separate tree,
                     // narrowFilters, which holds the gender, type, width, size and colour facets.
-                    var rootFilter2 = new ProductFilter(ProductTypeFunction.Footwear, "2", TeltaTec.Resources.Strings.TCS_ProductDataService_Footwear);
+                    var rootFilter2 = new ProductFilter(ProductTypeFunction.Footwear, "2", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Footwear);
                     filters.Add(rootFilter);
 
                     rootFilter.Children = new ObservableCollection<ProductFilter>();
@@ -243,29 +243,29 @@ namespace OrderingSystem.Services.Classes
                     rootFilter2.Children = new ObservableCollection<ProductFilter>();
 
 
-                    var filter = new ProductFilter(ProductTypeFunction.Footwear, "20", TeltaTec.Resources.Strings.TCS_ProductDataService_Filter, parent: rootFilter);
+                    var filter = new ProductFilter(ProductTypeFunction.Footwear, "20", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Filter, parent: rootFilter);
                     rootFilter.Children.Add(filter);
                     filter.Children = new ObservableCollection<ProductFilter>();
 
-                    var facetGender = new ProductFilter(ProductTypeFunction.Footwear, "21", TeltaTec.Resources.Strings.TCS_ProductDataService_Genders, parent: rootFilter2);
+                    var facetGender = new ProductFilter(ProductTypeFunction.Footwear, "21", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Genders, parent: rootFilter2);
                     rootFilter2.Children.Add(facetGender);
                     facetGender.Children = new ObservableCollection<ProductFilter>();
 
                     // The variable is reused for each facet node. The loop finds these nodes again
                     // by their ids, "21" to "25", so those ids must stay unique under rootFilter2.
-                    facetGender = new ProductFilter(ProductTypeFunction.Footwear, "22", TeltaTec.Resources.Strings.TCS_ProductDataService_Types, parent: rootFilter2);
+                    facetGender = new ProductFilter(ProductTypeFunction.Footwear, "22", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Types, parent: rootFilter2);
                     rootFilter2.Children.Add(facetGender);
                     facetGender.Children = new ObservableCollection<ProductFilter>();
 
-                    facetGender = new ProductFilter(ProductTypeFunction.Footwear, "23", TeltaTec.Resources.Strings.TCS_ProductDataService_Widths, parent: rootFilter2);
+                    facetGender = new ProductFilter(ProductTypeFunction.Footwear, "23", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Widths, parent: rootFilter2);
                     rootFilter2.Children.Add(facetGender);
                     facetGender.Children = new ObservableCollection<ProductFilter>();
 
-                    facetGender = new ProductFilter(ProductTypeFunction.Footwear, "24", TeltaTec.Resources.Strings.TCS_ProductDataService_SizesUsEuro, parent: rootFilter2);
+                    facetGender = new ProductFilter(ProductTypeFunction.Footwear, "24", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_SizesUsEuro, parent: rootFilter2);
                     rootFilter2.Children.Add(facetGender);
                     facetGender.Children = new ObservableCollection<ProductFilter>();
 
-                    facetGender = new ProductFilter(ProductTypeFunction.Footwear, "25", TeltaTec.Resources.Strings.TCS_ProductDataService_Colors, parent: rootFilter2);
+                    facetGender = new ProductFilter(ProductTypeFunction.Footwear, "25", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Colors, parent: rootFilter2);
                     rootFilter2.Children.Add(facetGender);
                     facetGender.Children = new ObservableCollection<ProductFilter>();
 
@@ -312,10 +312,10 @@ namespace OrderingSystem.Services.Classes
                         {
                             // Brand filters are matched by translated brand name, so two brand ids
                             // with the same name share one filter.
-                            ProductFilter myfilter = rootFilter.Children.First(f => f.Id == "20").Children.FirstOrDefault(f => f.Title == product.BrandName);
+                            ProductFilter myfilter = rootFilter.Children.First(f => f.Id == "20").Children.FirstOrDefault(f => f.Name == product.BrandName);
                             if (myfilter is null)
                             {
-                                var newFilter = new ProductFilter(type: ProductTypeFunction.Footwear, id: $"{filter.Id}_{product.BrandId}", title: p.WEBPRODUCTBRANDIDNAME, productFilterType: p.WEBPRODUCTBRANDID.GetType(), productFilterField: "WebProductBrandId", parent: filter, filterValue: p.WEBPRODUCTBRANDID);
+                                var newFilter = new ProductFilter(productKind: ProductTypeFunction.Footwear, id: $"{filter.Id}_{product.BrandId}", name: p.WEBPRODUCTBRANDIDNAME, fieldType: p.WEBPRODUCTBRANDID.GetType(), fieldName: "WebProductBrandId", parent: filter, value: p.WEBPRODUCTBRANDID);
                                 filter.Children.Add(newFilter);
                                 // WebProductIds is indexed by the parsed Guid, so marking the same
                                 // product twice leaves one entry. Guid.Parse throws a
@@ -331,7 +331,7 @@ namespace OrderingSystem.Services.Classes
                             //Facet Gender
 
                             ProductFilter facetFilter = rootFilter2.Children.First(f => f.Id == "21");
-                            myfilter = facetFilter.Children.FirstOrDefault(f => f.Title == p.PRODUCTGENDERDESC);
+                            myfilter = facetFilter.Children.FirstOrDefault(f => f.Name == p.PRODUCTGENDERDESC);
                             if (myfilter is null)
                             {
                                 // The id combines the facet id, a letter tag and the raw value.
@@ -349,7 +349,7 @@ namespace OrderingSystem.Services.Classes
                             //Facet Type
 
                             facetFilter = rootFilter2.Children.First(f => f.Id == "22");
-                            myfilter = facetFilter.Children.FirstOrDefault(f => f.Title == p.FOOTWEARCATEGORYDESC);
+                            myfilter = facetFilter.Children.FirstOrDefault(f => f.Name == p.FOOTWEARCATEGORYDESC);
                             if (myfilter is null)
                             {
                                 var newFilter = new ProductFilter(2, $"{facetFilter.Id}_F{p.FOOTWEARCATEGORY}", p.FOOTWEARCATEGORYDESC, p.FOOTWEARCATEGORY.GetType(), "FootwearCategory", facetFilter, p.FOOTWEARCATEGORY);
@@ -369,7 +369,7 @@ namespace OrderingSystem.Services.Classes
                         //Facet Width
 
                         ProductFilter facetFilter1 = rootFilter2.Children.First(f => f.Id == "23");
-                        ProductFilter myfilter1 = facetFilter1.Children.FirstOrDefault(f => f.Title == p.WIDTHNAMEDESC);
+                        ProductFilter myfilter1 = facetFilter1.Children.FirstOrDefault(f => f.Name == p.WIDTHNAMEDESC);
                         if (myfilter1 is null)
                         {
                             ProductFilter newFilter1 = new ProductFilter(2, $"{facetFilter1.Id}_W{p.WIDTHNAME}", p.WIDTHNAMEDESC, p.WIDTHNAME.GetType(), "WidthName", facetFilter1, p.WIDTHNAME);
@@ -387,7 +387,7 @@ namespace OrderingSystem.Services.Classes
                         // The lookup uses SIZEDESC, but a new filter's title is "US/EUR", for
                         // example "9/42". Sizes with different SIZEDESC values but the same US/EUR
                         // pair therefore become separate filters with the same title.
-                        myfilter1 = facetFilter1.Children.FirstOrDefault(f => f.Title == p.SIZEDESC);
+                        myfilter1 = facetFilter1.Children.FirstOrDefault(f => f.Name == p.SIZEDESC);
                         if (myfilter1 is null)
                         {
                             ProductFilter newFilter1 = new ProductFilter(2, $"{facetFilter1.Id}_S{p.SHOESIZEID}", $"{p.USSIZE}/{p.EURSIZE}", p.SHOESIZEID.GetType(), "ShoeSizeId", facetFilter1, p.SHOESIZEID);
@@ -402,7 +402,7 @@ namespace OrderingSystem.Services.Classes
                         //Facet Color
 
                         facetFilter1 = rootFilter2.Children.First(f => f.Id == "25");
-                        myfilter1 = facetFilter1.Children.FirstOrDefault(f => f.Title == p.COLORNAMEDESC);
+                        myfilter1 = facetFilter1.Children.FirstOrDefault(f => f.Name == p.COLORNAMEDESC);
                         if (myfilter1 is null)
                         {
                             ProductFilter newFilter1 = new ProductFilter(2, $"{facetFilter1.Id}_C{p.COLORNAME}", p.COLORNAMEDESC, p.COLORNAME.GetType(), "ColorName", facetFilter1, p.COLORNAME);
@@ -496,10 +496,10 @@ namespace OrderingSystem.Services.Classes
                 var productGroups = ProductList.ToList();
                 if (productGroups != null && productGroups.Count() > 0)
                 {
-                    ProductFilter rootFilter = new ProductFilter(ProductTypeFunction.Torsalia, "3", TeltaTec.Resources.Strings.TCS_ProductDataService_Hosiery);
+                    ProductFilter rootFilter = new ProductFilter(ProductTypeFunction.Torsalia, "3", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Hosiery);
                     filters.Add(rootFilter);
 
-                    ProductFilter filter = new ProductFilter(ProductTypeFunction.Torsalia, "30", TeltaTec.Resources.Strings.TCS_ProductDataService_Filter, parent: rootFilter);
+                    ProductFilter filter = new ProductFilter(ProductTypeFunction.Torsalia, "30", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Filter, parent: rootFilter);
                     rootFilter.Children = new ObservableCollection<ProductFilter>();
                     rootFilter.Children.Add(filter);
 
@@ -543,7 +543,7 @@ namespace OrderingSystem.Services.Classes
                         // ProductQuantity counts products, not colours.
                         if (lastTorsalia is null || lastTorsalia.WebProductId != product.WebProductId)
                         {
-                            var typeFilter = filter.Children.FirstOrDefault(f => f.Title == product.Gender);
+                            var typeFilter = filter.Children.FirstOrDefault(f => f.Name == product.Gender);
 
                             if (typeFilter is null)
                             {
@@ -622,10 +622,10 @@ namespace OrderingSystem.Services.Classes
                     return new ObservableCollection<Product>(products);
                 }
 
-                ProductFilter rootFilter = new ProductFilter(ProductTypeFunction.Other, "4", TeltaTec.Resources.Strings.TCS_ProductDataService_OtherProduct);
+                ProductFilter rootFilter = new ProductFilter(ProductTypeFunction.Other, "4", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_OtherProduct);
                 filters.Add(rootFilter);
 
-                ProductFilter filter = new ProductFilter(ProductTypeFunction.Other, "40", TeltaTec.Resources.Strings.TCS_ProductDataService_Filter, parent: rootFilter);
+                ProductFilter filter = new ProductFilter(ProductTypeFunction.Other, "40", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Filter, parent: rootFilter);
                 rootFilter.Children = new ObservableCollection<ProductFilter>();
                 rootFilter.Children.Add(filter);
                 filter.Children = new ObservableCollection<ProductFilter>();
@@ -662,7 +662,7 @@ namespace OrderingSystem.Services.Classes
 
                     // Categories are matched by description text; the first row of a category
                     // fixes its filter id, for example category 7 gives "40_7".
-                    var typeFilter = filter.Children.FirstOrDefault(f => f.Title == product.Category);
+                    var typeFilter = filter.Children.FirstOrDefault(f => f.Name == product.Category);
 
                     if (typeFilter is null)
                     {

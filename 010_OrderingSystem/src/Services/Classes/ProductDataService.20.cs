@@ -1,12 +1,10 @@
 using System.Linq;
-using OrderingSystem.Data;
 using OrderingSystem.Models;
 using OrderingSystem.Services.Interfaces;
 using System;
 using Model;
 using Facade;
 using System.Data.Entity;
-using OrderingSystem.Services.Helper;
 using Data;
 using System.Data;
 

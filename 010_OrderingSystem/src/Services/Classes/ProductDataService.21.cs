@@ -9,7 +9,7 @@ using OrderingSystem.Services.Interfaces;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         public Torsalia GetTorsalia(string webProductId,
             out ObservableCollection<TORSALIAPRODUCT> torsaliaProductsWithAll,

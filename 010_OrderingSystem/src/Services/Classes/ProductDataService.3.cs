@@ -10,7 +10,7 @@ using Model;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         public IEnumerable<FOOTWEARPRODUCT> GetFootwearFilters(
             System.Linq.Expressions.Expression<Func<FOOTWEARPRODUCT, bool>> predicate,
@@ -131,13 +131,13 @@ namespace OrderingSystem.Services.Classes
                 Footwear previousFootwear = null;
                 bool writedDefault = false;
 
-                ProductFilter retailFootwearFilter = new ProductFilter(2, "2", Strings.TCS_ProductDataService_Footwear);
+                ProductFilter retailFootwearFilter = new ProductFilter(2, "2", Strings.OBDAVIO_ProductDataService_Footwear);
                 filters.Add(retailFootwearFilter);
                 retailFootwearFilter.Children = new ObservableCollection<ProductFilter>();
 
 
                 var brandsFilter =
-                    new ProductFilter(2, "20", Strings.TCS_ProductDataService_Brands, parent: retailFootwearFilter);
+                    new ProductFilter(2, "20", Strings.OBDAVIO_ProductDataService_Brands, parent: retailFootwearFilter);
                 retailFootwearFilter.Children.Add(brandsFilter);
                 brandsFilter.Children = new ObservableCollection<ProductFilter>();
 

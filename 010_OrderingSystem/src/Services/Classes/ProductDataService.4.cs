@@ -17,7 +17,7 @@ using System.Windows;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         /// <summary>
         /// Turns visible footwear rows into one Product per model, shown in its default colour. It
@@ -68,29 +68,29 @@ namespace OrderingSystem.Services.Classes
             var queryResult = query.Where(p => p.TCSVISIBLE != "No").ToList();
             if (queryResult.Count > 0)
             {
-                ProductFilter rootFilter = new(2, "2", TeltaTec.Resources.Strings.TCS_ProductDataService_Footwear);
-                ProductFilter narrowRootFilter = new(2, "2", TeltaTec.Resources.Strings.TCS_ProductDataService_Footwear);
+                ProductFilter rootFilter = new(2, "2", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Footwear);
+                ProductFilter narrowRootFilter = new(2, "2", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Footwear);
                 filters.Add(rootFilter);
                 rootFilter.Children = [];
                 narrowFilters.Add(narrowRootFilter);
                 narrowRootFilter.Children = [];
 
-                ProductFilter lvl1filter = new(2, "20", TeltaTec.Resources.Strings.TCS_ProductDataService_Brands, null, null, rootFilter);
+                ProductFilter lvl1filter = new(2, "20", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Brands, null, null, rootFilter);
                 rootFilter.Children.Add(lvl1filter);
                 lvl1filter.Children = [];
-                lvl1filter = new ProductFilter(2, "21", TeltaTec.Resources.Strings.TCS_ProductDataService_Genders, null, null, narrowRootFilter);
+                lvl1filter = new ProductFilter(2, "21", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Genders, null, null, narrowRootFilter);
                 narrowRootFilter.Children.Add(lvl1filter);
                 lvl1filter.Children = [];
-                lvl1filter = new ProductFilter(2, "22", TeltaTec.Resources.Strings.TCS_ProductDataService_Types, null, null, narrowRootFilter);
+                lvl1filter = new ProductFilter(2, "22", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Types, null, null, narrowRootFilter);
                 narrowRootFilter.Children.Add(lvl1filter);
                 lvl1filter.Children = [];
-                lvl1filter = new ProductFilter(2, "23", TeltaTec.Resources.Strings.TCS_ProductDataService_Widths, null, null, narrowRootFilter);
+                lvl1filter = new ProductFilter(2, "23", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Widths, null, null, narrowRootFilter);
                 narrowRootFilter.Children.Add(lvl1filter);
                 lvl1filter.Children = [];
-                lvl1filter = new ProductFilter(2, "24", TeltaTec.Resources.Strings.TCS_ProductDataService_Sizes, null, null, narrowRootFilter);
+                lvl1filter = new ProductFilter(2, "24", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Sizes, null, null, narrowRootFilter);
                 narrowRootFilter.Children.Add(lvl1filter);
                 lvl1filter.Children = [];
-                lvl1filter = new ProductFilter(2, "25", TeltaTec.Resources.Strings.TCS_ProductDataService_Colors, null, null, narrowRootFilter);
+                lvl1filter = new ProductFilter(2, "25", TeltaTec.Resources.Strings.OBDAVIO_ProductDataService_Colors, null, null, narrowRootFilter);
                 narrowRootFilter.Children.Add(lvl1filter);
                 lvl1filter.Children = [];
 
@@ -193,7 +193,7 @@ namespace OrderingSystem.Services.Classes
                         }
                     }
                     // Width, Size and Color
-                    ProductFilter lvl5widthname = lvl1Widthfilter.Children.FirstOrDefault(f => f.Name == p.WIDTHNAME);
+                    ProductFilter lvl5widthname = lvl1Widthfilter.Children.FirstOrDefault(f => f.Name == p.WIDTHNAMEDESC);
                     if (lvl5widthname == null)
                     {
                         ProductFilter filterItem = new(2, lvl1Widthfilter.Id + "_W" + p.WIDTHNAME, p.WIDTHNAMEDESC, p.WIDTHNAME.GetType(), "WidthName", lvl1Widthfilter, p.WIDTHNAME);
@@ -220,7 +220,7 @@ namespace OrderingSystem.Services.Classes
                     {
                         lvl6sizename.WebProductIds[Guid.Parse(p.WEBPRODUCTID)] = true;
                     }
-                    ProductFilter lvl7colorname = lvl1Colorfilter.Children.FirstOrDefault(f => f.Name == p.COLORNAME);
+                    ProductFilter lvl7colorname = lvl1Colorfilter.Children.FirstOrDefault(f => f.Name == p.COLORNAMEDESC);
                     if (lvl7colorname == null)
                     {
                         ProductFilter filterItem = new(2, lvl1Colorfilter.Id + "_C" + p.COLORNAME, p.COLORNAMEDESC, p.COLORNAME.GetType(), "ColorName", lvl1Colorfilter, p.COLORNAME);

@@ -6,7 +6,7 @@ using OrderingSystem.Services.Interfaces;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         /// <summary>
         /// Returns an empty OrthoticItem and empty collections when no row matches webProductId.

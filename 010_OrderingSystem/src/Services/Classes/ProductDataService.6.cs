@@ -7,7 +7,7 @@ using OrderingSystem.Services.Interfaces;
 
 namespace OrderingSystem.Services.Classes
 {
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         public OrthoticItem GetOrthoticDescription(string webProductID, out string thicknesses, out string lengths)
         {

@@ -10,7 +10,7 @@ namespace OrderingSystem.Services.Classes
     /// Reads products with the names and descriptions in AppSettings.ActiveLanguage, falling back
     /// to the default text.
     /// </summary>
-    public class ProductDataService : IProductDataService
+    public partial class ProductDataService : IProductDataService
     {
         public OrthoticItem GetOrthotic(string webProductID)
         {

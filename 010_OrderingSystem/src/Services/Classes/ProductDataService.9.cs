@@ -1,15 +1,10 @@
 #region Using...
 using System;
 using System.Linq;
-using OrderingSystem.Enums;
 using System.Data;
 using System.Transactions;
-using OrderingSystem.Helpers;
 using OrderingSystem.Models;
 using System.Data.Entity;
-using Model.Extensions;
-using DataAccess.Contexts;
-using OrderingSystem.Models.ViewModel;
 using OrderingSystem.Services.Interfaces;
 #endregion
 

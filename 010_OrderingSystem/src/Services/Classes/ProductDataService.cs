@@ -1,7 +1,4 @@
 using FirebirdSql.Data.FirebirdClient;
-using Model.API.Classes;
-using OrderingSystem.API;
-using OrderingSystem.Facades;
 using OrderingSystem.Models;
 using OrderingSystem.Services.Interfaces;
 using System.Collections.Generic;

@@ -15,14 +15,14 @@ using welvario.logger;
 
 namespace OrderingSystem.Services.Classes
 {
-    public partial class TCSUploadServiceController : TCSServiceSecureController<OrderingSystemProxy.IUploadService>, OrderingSystem.Services.Interfaces.ITCSUploadService
+    public partial class TCSUploadServiceController : TCSServiceSecureController<OrderingSystemProxy.IUploadServiceChannel>, OrderingSystem.Services.Interfaces.ITCSUploadService
     {
         /// <summary>
         /// One proxy per controller instance. Each public operation assigns it, then closes or
         /// aborts it when done. Calls on the same instance must not overlap, or one call would
         /// close the other's proxy.
         /// </summary>
-        private OrderingSystemProxy.IUploadService _service = null;
+        private OrderingSystemProxy.IUploadServiceChannel _service = null;
 
         /// <summary>
         /// This method is used to create an instance of TCSUploadServiceController 
@@ -44,11 +44,11 @@ namespace OrderingSystem.Services.Classes
         /// <param name="userName">Username</param>
         /// <param name="password">Password</param>
         /// </summary>
-        private OrderingSystemProxy.IUploadService GetTCSUploadService(string userName, string password)
+        private OrderingSystemProxy.IUploadServiceChannel GetTCSUploadService(string userName, string password)
         {
             TCSServices.DataContracts.SvcExecutionErrorType errType;
 
-            OrderingSystemProxy.IUploadService svrService = base.GetService(userName, password, out errType);
+            OrderingSystemProxy.IUploadServiceChannel svrService = base.GetService(userName, password, out errType);
 
             // Any error type other than None yields null. The first call made on _service after
             // that throws NullReferenceException, which the callers' catch blocks log.

@@ -8,16 +8,17 @@ using OrderingSystem.Globals;
 using OrderingSystem.Services.Classes;
 using OrderingSystem.Services.Interfaces;
 using TeltaTec;
+using Resources = TeltaTec.Resources;
 using Facade;
 using Model;
 using OrderingSystem.Models;
-using OBDAVIOServices.DataContracts;
+using TCSServices.DataContracts;
 using welvario.logger;
 using System.Transactions;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
 using welvario.system;
-using OBDAVIOServices.Controllers;
+using TCSServices.Controllers;
 
 
 namespace OrderingSystem.Services.Helpers
@@ -30,18 +31,18 @@ namespace OrderingSystem.Services.Helpers
     public static class OrderingSystemHelper
     {
         #region property
-        public static IObdavioHooks ObdavioHooks;
+        public static ITcsHooks TcsHooks;
         #endregion property
 
         #region Methods
         /// <summary>
         /// Must run before the other helpers, since they read EntityContext.OrderingSystem and some
-        /// read ObdavioHooks.
+        /// read TcsHooks.
         /// </summary>
-        public static void SystemInitialize(IObdavioHooks hooks)
+        public static void SystemInitialize(ITcsHooks hooks)
         {
             OrderingSystem.Models.EntityContext.OrderingSystem = OrderingSystem.Models.EntityContext.CreateOrderingHelpSystemContext();
-            ObdavioHooks = hooks;
+            TcsHooks = hooks;
         }
 
         public static int GetOrderCount(string userid)
@@ -97,7 +98,7 @@ namespace OrderingSystem.Services.Helpers
                  // Status 1 is the same value GetQueuedOrderCount queries, so these orders move
                  // from pending into the queued count.
                  aOrder.ORDERSTATUS = 1;
-                 aOrder.OrderDisplayStatus = Resources.Strings.OBDAVIO_OrderingSystemHelper_WaitingConnection;
+                 aOrder.OrderDisplayStatus = Resources.Strings.TCS_OrderingSystemHelper_WaitingConnection;
             }
             try
             {
@@ -145,7 +146,7 @@ namespace OrderingSystem.Services.Helpers
                 return status; 
             }
 
-            OBDAVIOUploadServiceController ctrl = new OBDAVIOUploadServiceController();
+            TCSUploadServiceController ctrl = new TCSUploadServiceController();
             return ctrl.UploadScanReviewComments();            
         }
 
@@ -173,7 +174,7 @@ namespace OrderingSystem.Services.Helpers
         }
         public static SvcExecutionErrorType UpdateStockStatus( string userId )
         {
-            OBDAVIOUploadServiceController ctrl = new OBDAVIOUploadServiceController();
+            TCSUploadServiceController ctrl = new TCSUploadServiceController();
             SvcExecutionErrorType status =  ctrl.UpdateStockStatus(userId);
             if (status == SvcExecutionErrorType.Success)
             {

@@ -6,8 +6,8 @@ using System.ComponentModel;
 using System.Threading;
 using OrderingSystem.Globals;
 using System.Windows;
-using OBDAVIOServices.Controllers;
-using OBDAVIOServices.DataContracts;
+using TCSServices.Controllers;
+using TCSServices.DataContracts;
 
 namespace OrderingSystem.Services.Helpers
 {
@@ -42,11 +42,11 @@ namespace OrderingSystem.Services.Helpers
         /// </summary>
         public ServiceBackgroundCheck()
         {
-            this._service = new OBDAVIOUploadServiceController();
+            this._service = new TCSUploadServiceController();
             this._service.ProgressChanged += new ProgressChangedEventHandler(_service_ProgressChanged);
 
             // Used for BackgroundTask.
-            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.OrderingSystemUploadOrders,
+            Facade.AppContext.TaskPerfomer.AddTask(Facade.BackgroundTaskType.UploadTCSData,
                 CallServiceUpload, Uploaded, bw_ProgressChanged);
         }
 
@@ -95,7 +95,7 @@ namespace OrderingSystem.Services.Helpers
                 try
                 {
                     this._isUploading = true;
-                    Facade.AppContext.TaskPerfomer.RunTask(Facade.BackgroundTaskType.OrderingSystemUploadOrders);                    
+                    Facade.AppContext.TaskPerfomer.RunTask(Facade.BackgroundTaskType.UploadTCSData);                    
                 }
                 finally
                 {
@@ -150,7 +150,7 @@ namespace OrderingSystem.Services.Helpers
         private void UploadOBDAVIOData()
         {
             GlobalViarable.IsSendingOrder = true;
-            this._service.UploadOBDAVIOData();
+            this._service.UploadTCSData();
             // If the upload throws, this line is never reached and IsSendingOrder stays true.
             GlobalViarable.IsSendingOrder = false;
         }
@@ -177,7 +177,7 @@ namespace OrderingSystem.Services.Helpers
 
             GlobalViarable.IsSendingOrder = true;
             worker.ReportProgress(10);
-            this._service.UploadOBDAVIOData();
+            this._service.UploadTCSData();
             GlobalViarable.IsSendingOrder = false;
             worker.ReportProgress(100);
         }

@@ -1,4 +1,3 @@
-using OrderingSystem.Windows.Controls.OrderingWorkFlow;
 using System;
 
 namespace OrderingSystem.Services.Interfaces

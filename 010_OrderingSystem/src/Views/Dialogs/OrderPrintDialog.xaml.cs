@@ -124,26 +124,26 @@ namespace OrderingSystem.Views.Dialogs
 
                     //Add different string in exam finding
                     string strExamFind = objrow["ExamFinding"].ToString();
-                    strExamFind = strExamFind.Replace("##Chief Complaint##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_LabelChiefComplaint);
-                    strExamFind = strExamFind.Replace("##Left Foot Chief Complaint##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_ChiefComplaint);
-                    strExamFind = strExamFind.Replace("##Left Foot Supination##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_Supination);
-                    strExamFind = strExamFind.Replace("##Left Foot Ankle##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_AnkleDorsiFlexion);
-                    strExamFind = strExamFind.Replace("##Left Foot Fore Foot Varus##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_ForefootVarus);
-                    strExamFind = strExamFind.Replace("##Left Foot Weight Bearing##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_WeightBearing);
-                    strExamFind = strExamFind.Replace("##Left Foot Pronation##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_Pronation);
-                    strExamFind = strExamFind.Replace("##Left Foot General Foot Motion##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_GeneralFootMotion);
-                    strExamFind = strExamFind.Replace("##Left Foot Fore Foot Valgus##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_ForefootValgus);
-                    strExamFind = strExamFind.Replace("##Left Foot Gait##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_Gait);
-                    strExamFind = strExamFind.Replace("##Right Foot Chief Complaint##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_ChiefComplaint);
+                    strExamFind = strExamFind.Replace("##Chief Complaint##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_LabelChiefComplaint);
+                    strExamFind = strExamFind.Replace("##Left Foot Chief Complaint##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_ChiefComplaint);
+                    strExamFind = strExamFind.Replace("##Left Foot Supination##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_Supination);
+                    strExamFind = strExamFind.Replace("##Left Foot Ankle##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_AnkleDorsiFlexion);
+                    strExamFind = strExamFind.Replace("##Left Foot Fore Foot Varus##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_ForefootVarus);
+                    strExamFind = strExamFind.Replace("##Left Foot Weight Bearing##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_WeightBearing);
+                    strExamFind = strExamFind.Replace("##Left Foot Pronation##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_Pronation);
+                    strExamFind = strExamFind.Replace("##Left Foot General Foot Motion##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_GeneralFootMotion);
+                    strExamFind = strExamFind.Replace("##Left Foot Fore Foot Valgus##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_ForefootValgus);
+                    strExamFind = strExamFind.Replace("##Left Foot Gait##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_L + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_Gait);
+                    strExamFind = strExamFind.Replace("##Right Foot Chief Complaint##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_ChiefComplaint);
                     strExamFind = strExamFind.Replace("##Right Foot Supination##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_Supination);
-                    strExamFind = strExamFind.Replace("##Right Foot Ankle##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_AnkleDorsiFlexion);
-                    strExamFind = strExamFind.Replace("##Right Foot Fore Foot Varus##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_ForefootVarus);
+                    strExamFind = strExamFind.Replace("##Right Foot Ankle##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_AnkleDorsiFlexion);
+                    strExamFind = strExamFind.Replace("##Right Foot Fore Foot Varus##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_ForefootVarus);
                     strExamFind = strExamFind.Replace("##Right Foot Weight Bearing##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_WeightBearing);
                     strExamFind = strExamFind.Replace("##Right Foot Pronation##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_Pronation);
-                    strExamFind = strExamFind.Replace("##Right Foot General Foot Motion##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_GeneralFootMotion);
-                    strExamFind = strExamFind.Replace("##Right Foot Fore Foot Valgus##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_ForefootValgus);
-                    strExamFind = strExamFind.Replace("##Right Foot Gait##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_Gait);
-                    strExamFind = strExamFind.Replace("##Examination Note##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_ExaminationNotes);
+                    strExamFind = strExamFind.Replace("##Right Foot General Foot Motion##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_GeneralFootMotion);
+                    strExamFind = strExamFind.Replace("##Right Foot Fore Foot Valgus##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_ForefootValgus);
+                    strExamFind = strExamFind.Replace("##Right Foot Gait##", TeltaTec.Resources.Strings.TCS_ExaminationMaintenanceControl_R + TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_Gait);
+                    strExamFind = strExamFind.Replace("##Examination Note##", TeltaTec.Resources.Strings.OBDAVIO_ExaminationMaintenanceControl_ExaminationNotes);
                     objrow["ExamFinding"] = strExamFind;
 
 
@@ -173,7 +173,7 @@ namespace OrderingSystem.Views.Dialogs
                 // Both branches merge rows the same way and differ only in the unit. PND weights
                 // are multiplied by the pounds-to-kilograms factor and shown in kg, e.g. 150
                 // becomes "68.0"; otherwise the number is shown as is in lbs.
-                if (AppSettings.CurrentWeightUnitMode == WeightUnit.PND)
+                if (AppSettings.CurrentWeightUnitMode == WeightUnit.Lbs)
                 {
                     strBartFootOptions = Dt.Rows[0]["OrderDetails"].ToString();
                     foreach (DataRow row in Dt.Rows)
@@ -181,7 +181,7 @@ namespace OrderingSystem.Views.Dialogs
                         row.AcceptChanges();
                         // Weight is replaced by display text here, so this column can't be read as
                         // a number again after this line.
-                        row["Weight"] = (Convert.ToDouble(row["Weight"])* 0.4535923898220062 ).ToString("0.0") + TeltaTec.Resources.Strings.TCS_ReportViewerControl_kg;
+                        row["Weight"] = (Convert.ToDouble(row["Weight"])* 0.4535923898220062 ).ToString("0.0") + TeltaTec.Resources.Strings.OBDAVIO_ReportViewerControl_kg;
 
                         // Details of the other rows are appended to row 0 only when row 0's text
                         // doesn't already hold them, so the report can print everything from the
@@ -214,7 +214,7 @@ namespace OrderingSystem.Views.Dialogs
                     foreach (DataRow row in Dt.Rows)
                     {
                         row.AcceptChanges();
-                        row["Weight"] = (Convert.ToDouble(row["Weight"])).ToString("0.0") + TeltaTec.Resources.Strings.TCS_ReportViewerControl_lbs;
+                        row["Weight"] = (Convert.ToDouble(row["Weight"])).ToString("0.0") + TeltaTec.Resources.Strings.OBDAVIO_ReportViewerControl_lbs;
                         if (row != Dt.Rows[0])
                         {
                             if (row["OrderDetails1"] != null)
@@ -255,7 +255,7 @@ namespace OrderingSystem.Views.Dialogs
                 // The report must declare both parameters, because SetParameters rejects names the
                 // report doesn't know.
                 ReportParameter[] reportParameters = new ReportParameter[2];
-                reportParameters[0] = new ReportParameter("ActiveTCSFont", TeltaTec.Resources.Strings.TCS_ReportViewerControl_FontOnReportGeneral);
+                reportParameters[0] = new ReportParameter("ActiveTCSFont", TeltaTec.Resources.Strings.OBDAVIO_ReportViewerControl_FontOnReportGeneral);
                 reportParameters[1] = new ReportParameter("OrderPrintDialogText", TeltaTec.Resources.Strings.TCS_OrderPrintDialog_OrderPrintDialogText);
                 objReportViewer.LocalReport.SetParameters(reportParameters);
 

@@ -15,6 +15,11 @@ namespace TCSServices.Contracts
 
     public class TransferServiceClient : ClientBase<ITransferService>, ITransferService
     {
+        public TransferServiceClient(string endpointConfigurationName)
+            : base(endpointConfigurationName)
+        {
+        }
+
         public TransferServiceClient(string endpointConfigurationName, string remoteAddress)
             : base(endpointConfigurationName, remoteAddress)
         {

@@ -17,6 +17,11 @@ namespace TCSServices.Contracts
 
     public class UpdateServiceClient : ClientBase<IUpdateService>, IUpdateService
     {
+        public UpdateServiceClient(string endpointConfigurationName)
+            : base(endpointConfigurationName)
+        {
+        }
+
         public UpdateServiceClient(string endpointConfigurationName, string address)
             : base(endpointConfigurationName, address)
         {

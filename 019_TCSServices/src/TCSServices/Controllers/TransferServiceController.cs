@@ -27,13 +27,26 @@ namespace TCSServices.Controllers
     {
         private const string ENDPOINT_NAME = WellKnownEndpointNames.TRANSFER_SERVICE_ENDPOINT;
 
+        private readonly bool _configEndpointOnly;
+
         public TransferServiceController(string accountNumber)
             : base("TransferService.svc", accountNumber)
         {
         }
 
+        /// <summary>
+        /// Uses the configured endpoint only (the updater has no account lookup).
+        /// </summary>
+        public TransferServiceController()
+            : base("TransferService.svc", null)
+        {
+            _configEndpointOnly = true;
+        }
+
         private TransferServiceClient GetClient()
         {
+            if (_configEndpointOnly)
+                return new TransferServiceClient(ENDPOINT_NAME);
             var uri = GetUri();
             return new TransferServiceClient(ENDPOINT_NAME, uri.AbsoluteUri);    
         }

@@ -63,7 +63,7 @@ namespace TCSServices.Infrastructure
 
         public static bool CheckGoogleConnection() //returns true if internet available, otherwise false otherwise
         {
-            var url = "http://www.google.com";
+            var url = GetSetting("GoogleURL") ?? "http://www.google.com";
             try
             {
                 using (var client = new ExtendedWebClient()) // WebClient with timeout implemented
@@ -78,7 +78,7 @@ namespace TCSServices.Infrastructure
 
         public static bool CheckMicrosoftConnection() //returns true if internet available, otherwise false otherwise
         {
-            var url = "http://www.microsoft.com";
+            var url = GetSetting("MicrosoftURL") ?? "http://www.microsoft.com";
             try
             {
                 using (var client = new ExtendedWebClient()) // WebClient with timeout implemented
@@ -91,21 +91,26 @@ namespace TCSServices.Infrastructure
             }
         }
 
-        public static bool CheckForInternetConnection()
+        // Reads an appSetting of TCS.exe.config (else TCSServices.dll.config).
+        private static string GetSetting(string key)
         {
             var path = Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
             path = path.Replace("TCSServices.dll", "TCS.exe");
-            string url = "";
             if(!File.Exists(path))
                 path = path.Replace("TCS.exe", "TCSServices.dll");
             if (File.Exists(path))
             {
                 var config = ConfigurationManager.OpenExeConfiguration(path);
-                var setting = config.AppSettings.Settings["WebServiceURL"];
+                var setting = config.AppSettings.Settings[key];
                 if (setting != null)
-                    url = setting.Value;
+                    return setting.Value;
             }
+            return null;
+        }
 
+        public static bool CheckForInternetConnection()
+        {
+            string url = GetSetting("WebServiceURL");
             if (string.IsNullOrEmpty(url))
                 url = "https://service.example/Services/RegistrationService.svc";
             try

@@ -8,7 +8,7 @@ namespace BelleRoEx.Classes
     public class CSEncryptDecrypt
     {
         public const string SECRET_KEY
-            = "CHANGEME";
+            = "KEY8CHRS";
 
         public static string DecryptData(Stream stream,string sKey, Action<long , long> onProgress)
         {

@@ -11,12 +11,18 @@ namespace BelleRoEx.Classes
     {
         public static string ServerName;
 
+        /// <summary>
+        /// Connection settings from BelleRoEx.exe.config (TCSDatabase) that override the ones below,
+        /// e.g. a Firebird server and its password.
+        /// </summary>
+        private static readonly string DatabaseSetting = System.Configuration.ConfigurationManager.AppSettings["TCSDatabase"];
+
         public static string SetConnectionString()
         {
             ServerName = Environment.MachineName;
             string tcsDatabase = Path.Combine(Path.Combine(Environment.GetEnvironmentVariable("public"), "Documents"), @"TCS\TCS.FDB");
             return "ServerType = 1; data source = " + ServerName + "; " + "initial catalog = " + tcsDatabase + "; " + "user id = sysdba; " +
-                    "password = masterkey;client library=fbclient.dll;Pooling=true;Charset=UTF8;";
+                    "password = masterkey;client library=fbclient.dll;Pooling=true;Charset=UTF8;" + DatabaseSetting;
 
 
         }
@@ -129,6 +135,8 @@ namespace BelleRoEx.Classes
         public static void CreateCommand(FbCommand com, string comText, FbParameter[] parms)
         {
             CreateCommand(com, comText);
+            // The procedures take the language first, as 011 binds it; the updater has none.
+            com.Parameters.AddWithValue("@lang", DBNull.Value);
             for (int i = 0; parms != null && i < parms.Length; i++)
                 if (IsNotAbsence(parms[i].Value))
                     com.Parameters.Add(parms[i]);

@@ -1,0 +1,44 @@
+using System.Data;
+using System.Linq;
+using System.Windows.Controls;
+
+namespace OBDAVIO
+{
+    /// <summary>
+    /// The practitioner list of the System view: the users the signed-in user may see
+    /// (Data.DataCache.PractitionerTable, all of the account for an admin).
+    /// </summary>
+    public partial class UsersListExpanderControl : UserControl
+    {
+        private readonly ObservableCollectionEx<TreeViewUserData> _users = new ObservableCollectionEx<TreeViewUserData>();
+
+        public UsersListExpanderControl()
+        {
+            InitializeComponent();
+            myPractitionerTreeView.ItemsSource = _users;
+        }
+
+        public void SetTreeView()
+        {
+            Data.DataCache.RefreshPractitionerTable(Data.Globals.User);
+            _users.Clear();
+            if (Data.DataCache.PractitionerTable == null)
+                return;
+            foreach (DataRow row in Data.DataCache.PractitionerTable.Rows)
+                _users.Add(new TreeViewUserData(row["UserId"].ToString().Trim(), (row["LastName"] + ", " + row["FirstName"]).Trim() + " (" + row["UserName"].ToString().Trim() + ")"));
+        }
+
+        public void RemoveUser(string userId)
+        {
+            var user = _users.FirstOrDefault(u => u.UserId == userId);
+            if (user != null)
+                _users.Remove(user);
+        }
+
+        public void Dispose()
+        {
+            _users.Clear();
+            myPractitionerTreeView.ItemsSource = null;
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using OrderingSystem.Models;
+using OrderingSystem.Services.Classes;
+using Xunit;
+
+namespace Enterprise.Tests.OrderingSystemTests
+{
+    /// <summary>Runs the upload controller in an AppDomain whose config names the (unreachable) services.</summary>
+    public class UploadClient : MarshalByRefObject
+    {
+        public string[] Upload()
+        {
+            global::welvario.logger.LoggerAsync.Init();
+            global::Data.Globals.User = new global::Facade.User { UserId = Guid.NewGuid().ToString(), AccountNumber = "A100" };
+            var controller = new TCSUploadServiceController();
+            return new[] { controller.UploadTCSData().ToString(), controller.SendTCSData(Guid.NewGuid()).ToString() };
+        }
+    }
+
+    public class OrderingTests
+    {
+        private static int ClosedPort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void UploadIsRefusedWhenTheServiceCannotBeReached()
+        {
+            var bin = Path.GetDirectoryName(typeof(UploadClient).Assembly.Location);
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "order-" + Guid.NewGuid().ToString("N"))).FullName;
+            foreach (var dll in Directory.GetFiles(bin, "*.dll"))
+                File.Copy(dll, Path.Combine(dir, Path.GetFileName(dll)));
+            var url = "http://127.0.0.1:" + ClosedPort() + "/";
+            var config = Path.Combine(dir, "TCSServices.dll.config");
+            File.WriteAllText(config, $@"<configuration><appSettings>
+  <add key=""WebServiceURL"" value=""{url}"" /><add key=""GoogleURL"" value=""{url}"" /><add key=""MicrosoftURL"" value=""{url}"" />
+  <add key=""IsNewExaminationMaintenance"" value=""yes"" />
+</appSettings><system.serviceModel><client>
+  <endpoint address=""{url}CommonService.svc"" binding=""basicHttpBinding"" contract=""TCSServices.Contracts.ICommonService"" name=""BasicHttpBinding_ICommonService"" />
+  <endpoint address=""{url.Replace("http:", "https:")}UploadService.svc"" binding=""wsHttpBinding"" contract=""OrderingSystemProxy.IUploadService"" name=""WSHttpBinding_IUploadService"" />
+</client></system.serviceModel></configuration>");
+            var domain = AppDomain.CreateDomain(dir, null, new AppDomainSetup { ApplicationBase = dir, ConfigurationFile = config });
+            try
+            {
+                var client = (UploadClient)domain.CreateInstanceAndUnwrap("Enterprise.Tests", typeof(UploadClient).FullName);
+                // Both the queued upload and the single-order send stop at the availability check.
+                Assert.Equal(new[] { "NoInternetConnection", "NoInternetConnection" }, client.Upload());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void CatalogueFilterTreeKeepsParentsInLineWithTheirChildren()
+        {
+            var root = new ProductFilter(2, "2", "Footwear") { Children = new ObservableCollection<ProductFilter>() };
+            var brands = new ProductFilter(2, "20", "Brands", parent: root) { Children = new ObservableCollection<ProductFilter>() };
+            root.Children.Add(brands);
+            var a = new ProductFilter(2, "20_a", "A", parent: brands);
+            var b = new ProductFilter(2, "20_b", "B", parent: brands);
+            brands.Children.Add(a);
+            brands.Children.Add(b);
+
+            a.IsChecked = true;
+            b.IsChecked = true;
+            Assert.True(brands.IsChecked && root.IsChecked);
+
+            // A parent stays ticked while a sibling is still ticked, and clears with the last one.
+            a.IsChecked = false;
+            Assert.True(brands.IsChecked && root.IsChecked);
+            b.IsChecked = false;
+            Assert.False(brands.IsChecked || root.IsChecked);
+
+            // Ticking the root ticks the whole subtree.
+            root.IsChecked = true;
+            Assert.True(brands.IsChecked && a.IsChecked && b.IsChecked);
+        }
+    }
+}
