@@ -32,7 +32,7 @@ dotnet build Enterprise.sln -nologo -v q -clp:ErrorsOnly || exit 1
 dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -name xunit.console.exe -path '*net472*' | head -1)
 log=$(mktemp)
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none "$@" 2>&1 | tee "$log"
+timeout 1800 xvfb-run -a mono "$runner" tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none "$@" 2>&1 | tee "$log"
 rc=${PIPESTATUS[0]}
 total=$(grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' "$log" | tail -1)
 read -r t e f s < <(echo "$total" | grep -oE '[0-9]+' | tr '\n' ' ')
