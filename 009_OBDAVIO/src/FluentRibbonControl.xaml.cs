@@ -1826,8 +1826,8 @@ namespace OBDAVIO
             {
                 switch (result)
                 {
-                    case TCSServices.DataContracts.SvcExecutionErrorType.TimeExceedsMaxAllowed: Helper.NotifyServerTimeDifference(); break;
-                    case TCSServices.DataContracts.SvcExecutionErrorType.ServiceConnectionFailed: Helper.NotifyServiceConnectionFailedError(); break;
+                    case TCSServices.DataContracts.SvcExecutionErrorType.TimeDiff: Helper.NotifyServerTimeDifference(); break;
+                    case TCSServices.DataContracts.SvcExecutionErrorType.NoServiceConnection: Helper.NotifyServiceConnectionFailedError(); break;
                     case TCSServices.DataContracts.SvcExecutionErrorType.ExceptionOccured: Helper.NotifyUpdateError(); break;
                     default: break;
                 }
@@ -1887,10 +1887,10 @@ namespace OBDAVIO
                 case TCSServices.DataContracts.SvcExecutionErrorType.Succeeded:
                     return;
 
-                case TCSServices.DataContracts.SvcExecutionErrorType.TimeExceedsMaxAllowed:
+                case TCSServices.DataContracts.SvcExecutionErrorType.TimeDiff:
                     Helper.NotifyServerTimeDifference();
                     break;
-                case TCSServices.DataContracts.SvcExecutionErrorType.ServiceConnectionFailed:
+                case TCSServices.DataContracts.SvcExecutionErrorType.NoServiceConnection:
                     Helper.NotifyServiceConnectionFailedError();
                     break;
                 case TCSServices.DataContracts.SvcExecutionErrorType.ExceptionOccured:
@@ -1912,10 +1912,10 @@ namespace OBDAVIO
                     System.Windows.MessageBox.Show(TeltaTec.Resources.Strings.TCS_FluentRibbonControl_SendReviewCommentsSucceededMsg, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Information);
                     break;
 
-                case TCSServices.DataContracts.SvcExecutionErrorType.TimeExceedsMaxAllowed:
+                case TCSServices.DataContracts.SvcExecutionErrorType.TimeDiff:
                     Helper.NotifyServerTimeDifference();
                     break;
-                case TCSServices.DataContracts.SvcExecutionErrorType.ServiceConnectionFailed:
+                case TCSServices.DataContracts.SvcExecutionErrorType.NoServiceConnection:
                     Helper.NotifyServiceConnectionFailedError();
                     break;
                 case TCSServices.DataContracts.SvcExecutionErrorType.ExceptionOccured:

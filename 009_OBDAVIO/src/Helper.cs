@@ -902,7 +902,7 @@ namespace OBDAVIO
         {
             // Error types without a case here show no message.
             switch (errorType) {
-                case SvcExecutionErrorType.TimeDifference: {
+                case SvcExecutionErrorType.TimeDiff: {
                         NotifyServerTimeDifference();
                         break;
                     }

@@ -317,20 +317,20 @@ namespace OBDAVIO
                 // returns is reported to the user, and any exception is logged and swallowed.
                 switch (OrderingSystemHelper.SendAllScanReviewComments())
                 {
-                    case SvcExecutionErrorType.TimeDifference:
+                    case SvcExecutionErrorType.TimeDiff:
                         Helper.NotifyServerTimeDifference();
                         break;
-                    case SvcExecutionErrorType.wcfconnection:
+                    case SvcExecutionErrorType.NoServiceConnection:
                         Helper.NotifyServiceConnectionFailedError();
                         break;
-                    case SvcExecutionErrorType.remotemethod:
+                    case SvcExecutionErrorType.MethodError:
                         Helper.NotifyServiceRemoteMethodError();
                         break;
                     case SvcExecutionErrorType.omsnotavailable:
                     case SvcExecutionErrorType.webapi:
                     case SvcExecutionErrorType.epractices:
                     case SvcExecutionErrorType.epop:
-                    case SvcExecutionErrorType.generic:
+                    case SvcExecutionErrorType.Other:
                         Helper.NotifyServiceConnectionFailedError();
                         break;
                 }

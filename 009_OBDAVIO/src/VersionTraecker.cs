@@ -333,7 +333,7 @@ namespace OBDAVIO
                 versionInfo.Add();
             }
 
-            if (TCSServices.Controllers.CommonServiceController.CheckServiceAvailable() != TCSServices.DataContracts.SvcExecutionErrorType.SvcNoError)
+            if (TCSServices.Controllers.CommonServiceController.CheckServiceAvailable() != TCSServices.DataContracts.SvcExecutionErrorType.Succeeded)
             {
                 return new RemoteMethodResult
                 {
@@ -372,7 +372,7 @@ namespace OBDAVIO
 
         public static RemoteMethodResult AddVersionTrackerRecord(VersionTrackerRecord record)
         {
-            if (TCSServices.Controllers.CommonServiceController.CheckServiceAvailable() == TCSServices.DataContracts.SvcExecutionErrorType.SvcNoError)
+            if (TCSServices.Controllers.CommonServiceController.CheckServiceAvailable() == TCSServices.DataContracts.SvcExecutionErrorType.Succeeded)
             {
                 var trackList = new List<VersionTrackerRecord>() { record };
                 var versionCtrl = new TCSServices.Controllers.UpdateServiceController("VersionService.svc", Data.Globals.User.AccountNumber);

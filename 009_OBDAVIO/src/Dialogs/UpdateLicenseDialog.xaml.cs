@@ -67,7 +67,7 @@ namespace OBDAVIO.Dialogs
             MyApp.AppMainWindow.SetProgressBarValue(0);
             MyApp.AppMainWindow.statusbar.mainProressBar.Visibility = Visibility.Visible;
 
-            var svcExecutionErrorType = SvcExecutionErrorType.Success;
+            var svcExecutionErrorType = SvcExecutionErrorType.Succeeded;
             var bRes = false;
 
             var b = false;
@@ -79,7 +79,7 @@ namespace OBDAVIO.Dialogs
             svcExecutionErrorType = CommonServiceController.CheckServiceAvailable();
             switch (svcExecutionErrorType)
             {
-                case SvcExecutionErrorType.Success:
+                case SvcExecutionErrorType.Succeeded:
                     {
                         MyApp.AppMainWindow.SetProgressBarValue(50);
                         // UpdateLicense reports its service error through the out parameter; bRes
@@ -88,7 +88,7 @@ namespace OBDAVIO.Dialogs
 
                         switch (svcExecutionErrorType)
                         {
-                            case SvcExecutionErrorType.Success:
+                            case SvcExecutionErrorType.Succeeded:
                                 {
                                     MyApp.AppMainWindow.SetProgressBarValue(80);
 
@@ -179,7 +179,7 @@ namespace OBDAVIO.Dialogs
                         }
                         break;
                     }
-                case SvcExecutionErrorType.ServerTimeError:
+                case SvcExecutionErrorType.TimeDiff:
                     {
                         Helper.NotifyServerTimeDifference();
                         break;

@@ -90,7 +90,7 @@ namespace OBDAVIO.Functions
             // Update status in license maintenance
             LicenseManager.Interfaces.ILicenseManager manager = ServiceFactory.GetLicenseManager(Data.Globals.User.AccountNumber);
             manager.UpdateServerData();
-            return TCSServices.DataContracts.SvcExecutionErrorType.Success;
+            return TCSServices.DataContracts.SvcExecutionErrorType.Succeeded;
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace OBDAVIO.Functions
 
             switch (resp)
             {
-                case TCSServices.DataContracts.SvcExecutionErrorType.Success:
+                case TCSServices.DataContracts.SvcExecutionErrorType.Succeeded:
                     // Any count of 1 or more triggers the upload prompt. A count of zero only
                     // reports the connection as OK.
                     int _orderCount = (OrderingSystemHelper.GetQueuedOrderCount());
@@ -131,7 +131,7 @@ namespace OBDAVIO.Functions
                 default:
                     Helper.NotifyServiceConnectionFailedError();
                     break;
-                case TCSServices.DataContracts.SvcExecutionErrorType.TimeMismatch:
+                case TCSServices.DataContracts.SvcExecutionErrorType.TimeDiff:
                     Helper.NotifyServerTimeDifference();
                     break;
 
@@ -146,7 +146,7 @@ namespace OBDAVIO.Functions
         /// </summary>
         public static TCSServices.DataContracts.SvcExecutionErrorType SendAllSuspendOrders()
         {
-            TCSServices.DataContracts.SvcExecutionErrorType respType = TCSServices.DataContracts.SvcExecutionErrorType.Success;
+            TCSServices.DataContracts.SvcExecutionErrorType respType = TCSServices.DataContracts.SvcExecutionErrorType.Succeeded;
 
             int orderQueued = OrderingSystemHelper.SendAllSuspendOrders(OrderFunctions.BackgroundServiceCheck, out respType);
 

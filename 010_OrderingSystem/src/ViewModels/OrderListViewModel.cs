@@ -694,7 +694,7 @@ namespace OrderingSystem.ViewModels
                     // The list is reloaded before the upload starts, so the handlers for upload
                     // progress find the order with its new status in _orders.
                     GetOrders();
-                    if (TCSServices.Controllers.CommonServiceController.CheckServiceAvailable() == TCSServices.DataContracts.SvcExecutionErrorType.ServiceAvailable)
+                    if (TCSServices.Controllers.CommonServiceController.CheckServiceAvailable() == TCSServices.DataContracts.SvcExecutionErrorType.Succeeded)
                     {
                         _backgroundServiceCheck.StartUpload();
                     }
@@ -872,7 +872,7 @@ namespace OrderingSystem.ViewModels
             TCSUploadServiceController tsUploadService = new TCSUploadServiceController();
             // The default stays ServiceNotFound until the service replies. Any exception,
             // including one from the reload, is reported as a failed resubmit.
-            var err = TCSServices.DataContracts.SvcExecutionErrorType.ServiceNotFound;
+            var err = TCSServices.DataContracts.SvcExecutionErrorType.EndPointNotFound;
 
             
             try
@@ -885,11 +885,11 @@ namespace OrderingSystem.ViewModels
             catch(Exception ex)
             {
                 string msg = ex.Message;
-                err = TCSServices.DataContracts.SvcExecutionErrorType.ExecutionError;
+                err = TCSServices.DataContracts.SvcExecutionErrorType.ExceptionOccured;
             }
 
             // Only ServiceAvailable counts as success. Every other result shows the retry message.
-            if (err == TCSServices.DataContracts.SvcExecutionErrorType.ServiceAvailable)
+            if (err == TCSServices.DataContracts.SvcExecutionErrorType.Succeeded)
             {
                 MessageBox.Show("The Sent status will be updated to Received, once an Order number is assigned!", Strings.TCS_MessageBox_Title_Info, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }

@@ -52,7 +52,7 @@ namespace OrderingSystem.Services.Classes
 
             // Any error type other than None yields null. The first call made on _service after
             // that throws NullReferenceException, which the callers' catch blocks log.
-            return errType != TCSServices.DataContracts.SvcExecutionErrorType.None ? null : svrService;
+            return errType != TCSServices.DataContracts.SvcExecutionErrorType.Succeeded ? null : svrService;
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace OrderingSystem.Services.Classes
             // Every entry point checks service availability before touching the database or the
             // network, and returns that error unchanged.
             SvcExecutionErrorType serviceAvail = CommonServiceController.CheckServiceAvailable();
-            if (serviceAvail != SvcExecutionErrorType.None)
+            if (serviceAvail != SvcExecutionErrorType.Succeeded)
                 return serviceAvail;
 
             if (Data.Globals.User.UserId == null)
@@ -179,7 +179,7 @@ namespace OrderingSystem.Services.Classes
 
             // A missing order, a failed part or a failed order upload all still return None. Only
             // an exception returns Other.
-            return SvcExecutionErrorType.None;
+            return SvcExecutionErrorType.Succeeded;
         }
 
         /// <inheritdoc/>
@@ -187,7 +187,7 @@ namespace OrderingSystem.Services.Classes
 
         {
             SvcExecutionErrorType serviceAvail = CommonServiceController.CheckServiceAvailable();
-            if (serviceAvail != SvcExecutionErrorType.None)
+            if (serviceAvail != SvcExecutionErrorType.Succeeded)
                 return serviceAvail;
 
             if (Data.Globals.User.UserId == null)
@@ -394,20 +394,20 @@ namespace OrderingSystem.Services.Classes
                     }
                 }
             }
-            return SvcExecutionErrorType.None;
+            return SvcExecutionErrorType.Succeeded;
         }
 
         /// <inheritdoc/>
         public SvcExecutionErrorType ResubmitTCSData(Guid orderId)
         {
             SvcExecutionErrorType serviceAvail = CommonServiceController.CheckServiceAvailable();
-            if (serviceAvail != SvcExecutionErrorType.None)
+            if (serviceAvail != SvcExecutionErrorType.Succeeded)
                 return serviceAvail;
 
             if (Data.Globals.User.UserId == null)
                 return SvcExecutionErrorType.InvalidToken;
 
-            SvcExecutionErrorType result = SvcExecutionErrorType.None;
+            SvcExecutionErrorType result = SvcExecutionErrorType.Succeeded;
 
             try
             {
@@ -599,7 +599,7 @@ namespace OrderingSystem.Services.Classes
                 {
                     // Status 2 marks a full resubmit and 4 marks one that is still incomplete.
                     // Every part must have succeeded to get 2.
-                    if (result == SvcExecutionErrorType.None)
+                    if (result == SvcExecutionErrorType.Succeeded)
                         resubmitFinishedOrder.ORDERSTATUS = 2;//Resubmit success, Change Order Status to Resubmitted
                     else
                         resubmitFinishedOrder.ORDERSTATUS = 4;
@@ -642,13 +642,13 @@ namespace OrderingSystem.Services.Classes
             strMsg = "";
             orderflag = false;
             SvcExecutionErrorType serviceAvail = CommonServiceController.CheckServiceAvailable();
-            if (serviceAvail != SvcExecutionErrorType.None)
+            if (serviceAvail != SvcExecutionErrorType.Succeeded)
                 return serviceAvail;
 
             if (Data.Globals.User.UserId == null)
                 return SvcExecutionErrorType.InvalidToken;
 
-            SvcExecutionErrorType result = SvcExecutionErrorType.None;
+            SvcExecutionErrorType result = SvcExecutionErrorType.Succeeded;
 
             try
             {
@@ -1116,7 +1116,7 @@ namespace OrderingSystem.Services.Classes
         public SvcExecutionErrorType UploadScanReviewComments()
         {
             SvcExecutionErrorType serviceAvail = CommonServiceController.CheckServiceAvailable();
-            if (serviceAvail != SvcExecutionErrorType.None)
+            if (serviceAvail != SvcExecutionErrorType.Succeeded)
                 return serviceAvail;
 
             if (Data.Globals.User.UserId == null)
@@ -2416,7 +2416,7 @@ namespace OrderingSystem.Services.Classes
         public SvcExecutionErrorType UpdateStockStatus(string userId)
         {
             SvcExecutionErrorType serviceAvail = CommonServiceController.CheckServiceAvailable();
-            if (serviceAvail != SvcExecutionErrorType.None)
+            if (serviceAvail != SvcExecutionErrorType.Succeeded)
                 return serviceAvail;
 
 

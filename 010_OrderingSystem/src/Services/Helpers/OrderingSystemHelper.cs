@@ -74,7 +74,7 @@ namespace OrderingSystem.Services.Helpers
         {
             // 1. First check the service is available.
             errorType = CommonServiceController.CheckServiceAvailable();
-            if (errorType != SvcExecutionErrorType.Success)
+            if (errorType != SvcExecutionErrorType.Succeeded)
             {
                 return -100; // service unvailable
             }
@@ -83,12 +83,12 @@ namespace OrderingSystem.Services.Helpers
             USER user = orderingService.GetUser( GlobalViarable.UserId );
             var orders = orderingService.GetPendingAndQueuedOrders(user.ACCOUNTNUMBER);
             // Reset here so the success path reports Success even if later steps change nothing.
-            errorType = SvcExecutionErrorType.Success;  
+            errorType = SvcExecutionErrorType.Succeeded;  
 
             // 2. Do we have suspend orders?
             if (orders.Count == 0) 
             { 
-                errorType = SvcExecutionErrorType.UploadEmptyOrders;
+                errorType = SvcExecutionErrorType.NoDataToSend;
                 return -2; // empty orders
             }
 
@@ -141,7 +141,7 @@ namespace OrderingSystem.Services.Helpers
         public static SvcExecutionErrorType SendAllScanReviewComments()
         {
             SvcExecutionErrorType status = CommonServiceController.CheckServiceAvailable();
-            if (status != SvcExecutionErrorType.Success)
+            if (status != SvcExecutionErrorType.Succeeded)
             {
                 return status; 
             }
@@ -176,7 +176,7 @@ namespace OrderingSystem.Services.Helpers
         {
             TCSUploadServiceController ctrl = new TCSUploadServiceController();
             SvcExecutionErrorType status =  ctrl.UpdateStockStatus(userId);
-            if (status == SvcExecutionErrorType.Success)
+            if (status == SvcExecutionErrorType.Succeeded)
             {
                 // The date is recorded only after a successful update, so a failed refresh leaves
                 // the previous date in place.

@@ -161,7 +161,7 @@ namespace OrderingSystem.Services.Helpers
         private void CallServiceUpload(object sender, DoWorkEventArgs e)
         {
             SvcExecutionErrorType errorType = CommonServiceController.CheckServiceAvailable();
-            if (errorType != SvcExecutionErrorType.Success)
+            if (errorType != SvcExecutionErrorType.Succeeded)
             {
                 // If the web service is not available. We simply returned, and rely on
                 // next trile.

@@ -25,23 +25,5 @@ namespace TCSServices.DataContracts
         webapi = 21,
         epractices = 22,
         epop = 23,
-
-        // Names the callers use for the members above.
-        Success = Succeeded,
-        SvcNoError = Succeeded,
-        None = Succeeded,
-        ServiceAvailable = Succeeded,
-        TimeDifference = TimeDiff,
-        TimeMismatch = TimeDiff,
-        ServerTimeError = TimeDiff,
-        TimeExceedsMaxAllowed = TimeDiff,
-        ServiceNotFound = EndPointNotFound,
-        InvalidInput = InputParamsInvalid,
-        UploadEmptyOrders = NoDataToSend,
-        ServiceConnectionFailed = NoServiceConnection,
-        wcfconnection = NoServiceConnection,
-        ExecutionError = ExceptionOccured,
-        remotemethod = MethodError,
-        generic = Other,
     }
 }

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using OBDAVIO;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class UpdateCheckTests
+    {
+        [Fact]
+        public void TheInstalledSoftwareVersionIsTheHighestOfThisComputerByNumberNotByText()
+        {
+            TcsDatabase.Use();
+            string computer = welvario.system.ComputerInfo.GetComputerName(out _);
+            foreach (var v in new[] { "2.0.9.0", "2.0.10.0", "2.0.2.0" })
+                Assert.True(new Facade.Version { Version = v, Type = "Software", ComputerName = computer, ComputerUser = "t", Severity = "L", FileName = "TCS.exe", ActivedOn = DateTime.Now }.Add());
+            new Facade.Version { Version = "9.0.0.0", Type = "Software", ComputerName = "another-pc", ComputerUser = "t", Severity = "L", FileName = "TCS.exe", ActivedOn = DateTime.Now }.Add();
+
+            Assert.Equal("2.0.10.0", VersionTraecker.GetLatestSoftwareVersion());
+        }
+
+        [Fact]
+        public void AResourceUpdatePackageIsDecryptedAndItsNewResourcesAdded()
+        {
+            TcsDatabase.Use();
+            const string key = "k3y-tcs!";
+            string id = Guid.NewGuid().ToString();
+            string line = string.Join(";", id, "Heel pain", "12", "0", "heel.pdf", "Brochures", "heel.png", "", "3",
+                Convert.ToBase64String(new byte[] { 1, 2, 3 }), "", "", "PDF", "", "true", "I");
+            byte[] plain = Encoding.UTF8.GetBytes("<Version>1.3.0.1</Version>\r\n<TCS:ResourceXml>" + line + "</TCS:ResourceXml>\r\n");
+            var des = new DESCryptoServiceProvider { Key = Encoding.ASCII.GetBytes(key), IV = Encoding.ASCII.GetBytes(key) };
+            var package = new MemoryStream(des.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));
+
+            Assert.True(VersionTraecker.DecryptResources(package, key, null));
+
+            var resource = new Facade.Resource { ResourceId = id };
+            Assert.True(resource.Load());
+            Assert.Equal("Heel pain", resource.ResourceName.Trim());
+            Assert.Equal("Brochures", resource.ResourceCategory.Trim());
+        }
+    }
+}
