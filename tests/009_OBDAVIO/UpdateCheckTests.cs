@@ -18,7 +18,9 @@ namespace Enterprise.Tests
                 Assert.True(new Facade.Version { Version = v, Type = "Software", ComputerName = computer, ComputerUser = "t", Severity = "L", FileName = "TCS.exe", ActivedOn = DateTime.Now }.Add());
             new Facade.Version { Version = "9.0.0.0", Type = "Software", ComputerName = "another-pc", ComputerUser = "t", Severity = "L", FileName = "TCS.exe", ActivedOn = DateTime.Now }.Add();
 
-            Assert.Equal("2.0.10.0", VersionTraecker.GetLatestSoftwareVersion());
+            // As Updater.CheckSoftwareUpdate takes this computer's installed version.
+            var rows = Facade.Helper.FilteredParentTable(new Facade.Version().LoadAll().Tables[0], $"(Type = 'Software') and (ComputerName = '{computer}')");
+            Assert.Equal("2.0.10.0", VersionTraecker.GetLatestVersions(rows, "Version"));
         }
 
         [Fact]
@@ -26,8 +28,8 @@ namespace Enterprise.Tests
         {
             TcsDatabase.Use();
             const string key = "k3y-tcs!";
-            string id = Guid.NewGuid().ToString();
-            string line = string.Join(";", id, "Heel pain", "12", "0", "heel.pdf", "Brochures", "heel.png", "", "3",
+            string name = "Heel " + Guid.NewGuid().ToString("N").Substring(0, 12);
+            string line = string.Join(";", Guid.NewGuid().ToString(), name, "12", "0", "heel.pdf", "Brochures", "heel.png", "", "3",
                 Convert.ToBase64String(new byte[] { 1, 2, 3 }), "", "", "PDF", "", "true", "I");
             byte[] plain = Encoding.UTF8.GetBytes("<Version>1.3.0.1</Version>\r\n<TCS:ResourceXml>" + line + "</TCS:ResourceXml>\r\n");
             var des = new DESCryptoServiceProvider { Key = Encoding.ASCII.GetBytes(key), IV = Encoding.ASCII.GetBytes(key) };
@@ -35,10 +37,9 @@ namespace Enterprise.Tests
 
             Assert.True(VersionTraecker.DecryptResources(package, key, null));
 
-            var resource = new Facade.Resource { ResourceId = id };
-            Assert.True(resource.Load());
-            Assert.Equal("Heel pain", resource.ResourceName.Trim());
-            Assert.Equal("Brochures", resource.ResourceCategory.Trim());
+            var added = new Facade.Resource().LoadAll().Tables[0].Select($"ResourceName = '{name}'");
+            Assert.Single(added);
+            Assert.Equal("Brochures", added[0]["ResourceCategory"].ToString().Trim());
         }
     }
 }
