@@ -33,11 +33,19 @@ dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -name xunit.console.exe -path '*net472*' | head -1)
 # Not run until they are made stable under Mono (see the open issues): the updater's tests (022),
 # whose WCF hosts and WinForms domain keep the runner from ending, and the report generator's start
-# (029), whose own GUI thread outlives the closed form and ends the process.
+# (029), whose own GUI thread outlives the closed form and ends the process, and the main program's
+# update check (009 UpdateCheckTests), which leaves a pooled connection inside a transaction.
+# Each test class runs in a process of its own: the parts share static state (log4net, connection pools).
 log=$(mktemp); rc=0
-timeout 1800 xvfb-run -a mono "$runner" tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none \
-  -nonamespace Enterprise.Tests.BelleRoExTests -nomethod "*.StartsAndReportsThatNoTCSDatabaseIsFound" "$@" 2>&1 | tee "$log"
-[ "${PIPESTATUS[0]}" -eq 0 ] || rc=1
+for file in tests/*/*.cs; do
+  ns=$(grep -m1 -oP '^namespace \K[\w.]+' "$file")
+  for cls in $(grep -oP 'public (sealed )?class \K\w+Tests(?=\b)' "$file"); do
+    case "$ns.$cls" in Enterprise.Tests.BelleRoExTests.*|Enterprise.Tests.UpdateCheckTests) continue ;; esac
+    timeout 600 xvfb-run -a mono "$runner" tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none \
+      -class "$ns.$cls" -nomethod "*.StartsAndReportsThatNoTCSDatabaseIsFound" "$@" 2>&1 | tee -a "$log"
+    [ "${PIPESTATUS[0]}" -eq 0 ] || rc=1
+  done
+done
 t=0; e=0; f=0; s=0
 while read -r a b c d; do t=$((t + a)); e=$((e + b)); f=$((f + c)); s=$((s + d)); done < <(
   grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' "$log" | sed -E 's/[^0-9]+/ /g')

@@ -41,6 +41,7 @@ namespace Enterprise.Tests
             Assert.Contains("ERROR scan failed System.InvalidOperationException: plate gone", text);
             var db = LogManager.GetRepository().GetAppenders().OfType<AdoNetAppender>().Single();
             Assert.Equal("Data Source=127.0.0.1", db.ConnectionString);
+            LogManager.ResetConfiguration();
         }
     }
 }
