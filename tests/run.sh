@@ -31,26 +31,34 @@ export FIREBIRD_LOCK=/tmp/firebird-tests
 dotnet build Enterprise.sln -nologo -v q -clp:ErrorsOnly || exit 1
 dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -name xunit.console.exe -path '*net472*' | head -1)
-# Not run until they are made stable under Mono (see the open issues): the updater's tests (022),
-# whose WCF hosts and WinForms domain keep the runner from ending, and the report generator's start
-# (029), whose own GUI thread outlives the closed form and ends the process, and the main program's
-# update check (009 UpdateCheckTests), which leaves a pooled connection inside a transaction.
-# Each test class runs in a process of its own: the parts share static state (log4net, connection pools).
-log=$(mktemp); rc=0
-for file in tests/*/*.cs; do
-  ns=$(grep -m1 -oP '^namespace \K[\w.]+' "$file")
-  for cls in $(grep -oP 'public (sealed )?class \K\w+Tests(?=\b)' "$file"); do
-    case "$ns.$cls" in Enterprise.Tests.BelleRoExTests.*|Enterprise.Tests.UpdateCheckTests) continue ;; esac
-    timeout 600 xvfb-run -a mono "$runner" tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none \
-      -class "$ns.$cls" -nomethod "*.StartsAndReportsThatNoTCSDatabaseIsFound" "$@" 2>&1 | tee -a "$log"
-    [ "${PIPESTATUS[0]}" -eq 0 ] || rc=1
+# One Xvfb for the run. The runner is watched: under Mono it can stall on its way out (the Firebird
+# client's clean-up when the test domain unloads) or, seldom, between tests; a stall after the last test
+# ends the runner and the per-test lines give the totals, a stall before it runs the tests once more.
+disp=$(for d in $(seq 90 199); do [ -e /tmp/.X$d-lock ] || { echo $d; break; }; done)
+Xvfb ":$disp" -nolisten tcp >/dev/null 2>&1 & xvfb=$!; disown
+export DISPLAY=":$disp"
+log=$(mktemp)
+for attempt in 1 2; do
+  mono "$runner" tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none -verbose "$@" >"$log" 2>&1 & pid=$!; disown
+  size=0; still=0
+  while kill -0 "$pid" 2>/dev/null && [ "$still" -lt 180 ]; do
+    grep -q 'Total: [0-9]' "$log" && break
+    grep -q '^  Finished:' "$log" && [ "$still" -ge 20 ] && break
+    sleep 1
+    now=$(stat -c %s "$log"); if [ "$now" = "$size" ]; then still=$((still + 1)); else size=$now; still=0; fi
   done
+  sleep 1; kill -9 "$pid" 2>/dev/null
+  grep -q '^  Finished:' "$log" && break
+  echo "The runner stalled after: $(grep -E '\[STARTING\]' "$log" | tail -1)"
 done
-t=0; e=0; f=0; s=0
-while read -r a b c d; do t=$((t + a)); e=$((e + b)); f=$((f + c)); s=$((s + d)); done < <(
-  grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' "$log" | sed -E 's/[^0-9]+/ /g')
-runs=$(grep -c 'Total: [0-9]' "$log")
+kill -9 "$xvfb" 2>/dev/null
+grep -vE '\[(STARTING|FINISHED)\]' "$log"
+sum=$(grep -oE 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+' "$log" | sed -E 's/[^0-9]+/ /g')
+if [ -z "$sum" ] && grep -q '^  Finished:' "$log"; then
+  sum="$(grep -c '\[FINISHED\]' "$log") 0 $(grep -c '\[FAIL\]' "$log") $(grep -c '\[SKIP\]' "$log")"
+fi
 rm -f "$log"
-if [ "$runs" -lt 1 ]; then echo "$((t - e - f - s)) passed, $((e + f + 1)) failed"; exit 1; fi
+if [ -z "$sum" ]; then echo "0 passed, 1 failed (the runner did not finish)"; exit 1; fi
+read -r t e f s <<<"$sum"
 echo "$((t - e - f - s)) passed, $((e + f)) failed, $s skipped"
-[ "$rc" -eq 0 ] && [ $((e + f)) -eq 0 ]
+[ $((e + f)) -eq 0 ]

@@ -58,7 +58,10 @@ namespace TCSServicesHost
         {
             var host = new ServiceHost(this, new Uri(BaseAddress, name));
             host.AddServiceEndpoint(contract, new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, "");
+            // Mono's ServiceHost.Open leaves an ambient transaction on the calling thread: put back the one there was.
+            var ambient = System.Transactions.Transaction.Current;
             host.Open();
+            System.Transactions.Transaction.Current = ambient;
             _hosts.Add(host);
         }
 

@@ -13,7 +13,8 @@ namespace Enterprise.Tests
         public void TheInstalledSoftwareVersionIsTheHighestOfThisComputerByNumberNotByText()
         {
             TcsDatabase.Use();
-            string computer = welvario.system.ComputerInfo.GetComputerName(out _);
+            // A computer of its own, so that versions which other tests record for this machine don't count.
+            string computer = "pc-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             foreach (var v in new[] { "2.0.9.0", "2.0.10.0", "2.0.2.0" })
                 Assert.True(new Facade.Version { Version = v, Type = "Software", ComputerName = computer, ComputerUser = "t", Severity = "L", FileName = "TCS.exe", ActivedOn = DateTime.Now }.Add());
             new Facade.Version { Version = "9.0.0.0", Type = "Software", ComputerName = "another-pc", ComputerUser = "t", Severity = "L", FileName = "TCS.exe", ActivedOn = DateTime.Now }.Add();

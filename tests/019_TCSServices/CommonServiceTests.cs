@@ -40,7 +40,7 @@ namespace Enterprise.Tests.TCSServicesTests
             }
             finally
             {
-                // Domains and hosts stay up: under Mono, unloading/closing them can stall later WCF hosts in this process.
+                AppDomain.Unload(domain);
                 Directory.Delete(dir, true);
             }
         }
@@ -69,6 +69,7 @@ namespace Enterprise.Tests.TCSServicesTests
             }
             finally
             {
+                host.Stop();
                 Directory.Delete(root, true);
             }
         }
@@ -96,6 +97,7 @@ namespace Enterprise.Tests.TCSServicesTests
             }
             finally
             {
+                host.Stop();
                 Directory.Delete(root, true);
             }
         }

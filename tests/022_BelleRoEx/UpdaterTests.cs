@@ -21,6 +21,8 @@ namespace Enterprise.Tests.BelleRoExTests
     {
         public override object InitializeLifetimeService() => null;
 
+        public UpdaterRun() => TestFramework.StopPoolCleanup();
+
         private Form Find(Func<Form, bool> match)
         {
             return Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(match);

@@ -30,10 +30,12 @@ namespace Enterprise.Tests.PririNexTests
             var ticks = 0;
             timer.Tick += (s, e) =>
             {
-                if (!label.Text.StartsWith("Didn't find") && ++ticks < 300) return;
-                timer.Stop();
-                summary = label.Text;
+                if (summary == null && !label.Text.StartsWith("Didn't find") && ++ticks < 300) return;
+                summary = summary ?? label.Text;
+                // As FrmMain_FormClosing does: stop, and close once the GUI thread has left its loop.
                 typeof(FrmMain).GetField("_isStopping", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
+                if ((bool)typeof(FrmMain).GetField("_isInvokeInProgress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)) return;
+                timer.Stop();
                 form.Close();
             };
             form.Shown += (s, e) => timer.Start();
