@@ -33,12 +33,12 @@ dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -name xunit.console.exe -path '*net472*' | head -1)
 # One Xvfb for the run. The runner is watched: under Mono it can stall on its way out (the Firebird
 # client's clean-up when the test domain unloads) or, seldom, between tests; a stall after the last test
-# ends the runner and the per-test lines give the totals, a stall before it runs the tests once more.
+# ends the runner and the per-test lines give the totals, a stall before it runs the tests again (three tries at most).
 disp=$(for d in $(seq 90 199); do [ -e /tmp/.X$d-lock ] || { echo $d; break; }; done)
 Xvfb ":$disp" -nolisten tcp >/dev/null 2>&1 & xvfb=$!; disown
 export DISPLAY=":$disp"
 log=$(mktemp)
-for attempt in 1 2; do
+for attempt in 1 2 3; do
   mono "$runner" tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none -verbose "$@" >"$log" 2>&1 & pid=$!; disown
   size=0; still=0
   while kill -0 "$pid" 2>/dev/null && [ "$still" -lt 180 ]; do
