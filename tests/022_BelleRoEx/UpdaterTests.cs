@@ -92,10 +92,6 @@ namespace Enterprise.Tests.BelleRoExTests
             TCSAppBase.AppBaseSettings.SaveAppSettings();
         }
 
-        public void ClearPools()
-        {
-            FirebirdSql.Data.FirebirdClient.FbConnection.ClearAllPools();
-        }
     }
 
     public sealed class UpdaterSandbox : IDisposable
@@ -158,8 +154,8 @@ namespace Enterprise.Tests.BelleRoExTests
 
         public void Dispose()
         {
-            Run.ClearPools();
-            AppDomain.Unload(domain);
+            // The updater's domain stays loaded: under Mono the Firebird client's clean-up when a domain
+            // unloads can wait for pool threads for good. It goes with the process.
             Host.Stop();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
             Directory.Delete(Root, true);
