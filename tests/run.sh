@@ -33,7 +33,8 @@ dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -name xunit.console.exe -path '*net472*' | head -1)
 # One Xvfb for the run. The runner is watched: under Mono it can stall on its way out (the Firebird
 # client's clean-up when the test domain unloads) or, seldom, between tests; a stall after the last test
-# ends the runner and the per-test lines give the totals, a stall before it runs the tests again (three tries at most).
+# ends the runner and the per-test lines give the totals; a stall or an end before the last test runs the
+# tests again (three tries at most).
 disp=$(for d in $(seq 90 199); do [ -e /tmp/.X$d-lock ] || { echo $d; break; }; done)
 Xvfb ":$disp" -nolisten tcp >/dev/null 2>&1 & xvfb=$!; disown
 export DISPLAY=":$disp"
@@ -49,7 +50,7 @@ for attempt in 1 2 3; do
   done
   sleep 1; kill -9 "$pid" 2>/dev/null
   grep -q '^  Finished:' "$log" && break
-  echo "The runner stalled after: $(grep -E '\[STARTING\]' "$log" | tail -1)"
+  echo "The runner stalled or ended before the last test, after: $(grep -E '\[STARTING\]' "$log" | tail -1)"
 done
 kill -9 "$xvfb" 2>/dev/null
 grep -vE '\[(STARTING|FINISHED)\]' "$log"

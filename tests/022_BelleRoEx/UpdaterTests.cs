@@ -91,7 +91,6 @@ namespace Enterprise.Tests.BelleRoExTests
             Directory.CreateDirectory(TCSAppBase.AppBaseSettings.AppLocalTempPath);
             TCSAppBase.AppBaseSettings.SaveAppSettings();
         }
-
     }
 
     public sealed class UpdaterSandbox : IDisposable
@@ -101,7 +100,6 @@ namespace Enterprise.Tests.BelleRoExTests
         public readonly string Packages;
         public readonly TCSServicesHost.ServicesHost Host;
         public readonly UpdaterRun Run;
-        private readonly AppDomain domain;
         private readonly string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
 
         public UpdaterSandbox()
@@ -129,7 +127,7 @@ namespace Enterprise.Tests.BelleRoExTests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "home"));
 
             // One domain for all runs: WinForms under Mono does not take to a second domain in one process.
-            domain = AppDomain.CreateDomain(Root, null, new AppDomainSetup { ApplicationBase = AppDir, ConfigurationFile = Path.Combine(AppDir, "BelleRoEx.exe.config") });
+            var domain = AppDomain.CreateDomain(Root, null, new AppDomainSetup { ApplicationBase = AppDir, ConfigurationFile = Path.Combine(AppDir, "BelleRoEx.exe.config") });
             Run = (UpdaterRun)domain.CreateInstanceAndUnwrap(typeof(UpdaterRun).Assembly.FullName, typeof(UpdaterRun).FullName);
             Run.SaveAppSettings();
             Run.AddLocalVersion("1.0.0");
