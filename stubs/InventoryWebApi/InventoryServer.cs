@@ -2,6 +2,8 @@
 // holds catalogue rows per target type and answers the hash-model, row and delete-confirmation routes
 // from them. A row's hash is Base64(SHA-1(UTF-16LE text of its values + leading 298 bytes of each binary
 // value)), the scheme of obdavio.webapi.shared CacheManager, taken over all columns of the row.
+// The same server's /TCS30 API (the main program's TCS30APIServices): a sign-in that issues a token to any user,
+// user registration (answered as sent), and each table's rows (held under its inventory target) by list or by key, for that token only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,6 +37,19 @@ namespace InventoryWebApi
             { "TorsaliaProducts", Key(0, "PRODUCTID") }, { "TorsaliaProductLanguages", Key(0, "PRODUCTID") },
             { "TorsaliaProductImages", Key(0, "TORSALIACOLORID") },
         };
+
+        private const string Tcs30Prefix = "/TCS30/";
+
+        // Key column of the rows of each /TCS30 controller; its rows are those of target <controller>s.
+        private static readonly Dictionary<string, string> Tcs30Keys = new Dictionary<string, string>
+        {
+            { "OrthoticProduct", "ID" }, { "OrthoticProductImage", "ORTHOTICIMAGEID" }, { "OrthoticTopCover", "ORTHOTICTOPCOVERID" },
+            { "OrthoticTopcoverLengthImage", "TOPCOVERLENGTHID" }, { "OrthoticAddMod", "ID" }, { "OrthoticControlOptionImage", "ID" },
+            { "AddMod", "ADDMODID" }, { "OrthoticAddModLanguage", "ORTHOTICADDMODLANGUAGEID" },
+            { "OrthoticProductLanguage", "ORTHOTICPRODUCTLANGUAGEID" }, { "OrthoticTopCoverLanguage", "ORTHOTICTOPCOVERLANGUAGEID" },
+        };
+
+        private readonly HashSet<string> _tokens = new HashSet<string>();
 
         private readonly Dictionary<string, List<JObject>> _rows = new Dictionary<string, List<JObject>>();
         private readonly HttpListener _listener = new HttpListener();
@@ -97,6 +112,11 @@ namespace InventoryWebApi
         private void Serve(HttpListenerContext context)
         {
             var request = context.Request;
+            if (request.Url.AbsolutePath.StartsWith(Tcs30Prefix))
+            {
+                ServeTcs30(context);
+                return;
+            }
             var route = request.Url.AbsolutePath.StartsWith(Prefix) ? request.Url.AbsolutePath.Substring(Prefix.Length) : "";
             var lang = request.QueryString["lang"];
             string answer = null;
@@ -126,6 +146,48 @@ namespace InventoryWebApi
                         : new JArray(rows.Where(r => keys.Contains(KeyOf(target, r)))).ToString(Formatting.None);
             }
             Answer(context.Response, answer == null ? 404 : 200, answer ?? "{\"Message\":\"No route or no data for " + route + "\"}");
+        }
+
+        private void ServeTcs30(HttpListenerContext context)
+        {
+            var request = context.Request;
+            var route = request.Url.AbsolutePath.Substring(Tcs30Prefix.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            string body, answer = null, key;
+            using (var reader = new StreamReader(request.InputStream))
+                body = reader.ReadToEnd();
+            if (route.Length == 0)
+            {
+                Answer(context.Response, 200, "{}");
+                return;
+            }
+            if (request.HttpMethod == "POST" && string.Join("/", route) == "Account/Login")
+            {
+                var token = Guid.NewGuid().ToString("N");
+                lock (_tokens)
+                    _tokens.Add(token);
+                Answer(context.Response, 200, new JObject(new JProperty("Token", token)).ToString(Formatting.None));
+                return;
+            }
+            var authorization = request.Headers["Authorization"] ?? "";
+            bool signedIn;
+            lock (_tokens)
+                signedIn = authorization.StartsWith("Bearer ") && _tokens.Contains(authorization.Substring("Bearer ".Length));
+            if (!signedIn)
+            {
+                Answer(context.Response, 401, "{\"Message\":\"Authorization has been denied for this request.\"}");
+                return;
+            }
+            if (request.HttpMethod == "POST" && string.Join("/", route) == "Account/RegisterUser")
+                answer = JObject.Parse(body).ToString(Formatting.None);
+            else if (request.HttpMethod == "GET" && route.Length >= 2 && Tcs30Keys.TryGetValue(route[0], out key))
+            {
+                var rows = Rows(route[0] + "s", null);
+                if (rows != null && route[1].StartsWith("GetAll"))
+                    answer = new JArray(rows).ToString(Formatting.None);
+                else if (rows != null && route.Length == 3)
+                    answer = rows.FirstOrDefault(r => r[key] != null && string.Equals(Text(r[key]), route[2], StringComparison.OrdinalIgnoreCase))?.ToString(Formatting.None);
+            }
+            Answer(context.Response, answer == null ? 404 : 200, answer ?? "{\"Message\":\"No route or no data for " + string.Join("/", route) + "\"}");
         }
 
         private static void Answer(HttpListenerResponse response, int status, string json)

@@ -1,4 +1,4 @@
-// Stand-in for the maker's inventory web API: starts InventoryServer on 127.0.0.1.
+// Stand-in for the maker's inventory web API and its /TCS30 API: starts InventoryServer on 127.0.0.1.
 // Usage: mono InventoryWebApi.exe <port> <folder of TargetType.json files>
 using System;
 
