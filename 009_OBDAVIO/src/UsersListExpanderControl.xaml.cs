@@ -28,6 +28,16 @@ namespace OBDAVIO
                 _users.Add(new TreeViewUserData(row["UserId"].ToString().Trim(), (row["LastName"] + ", " + row["FirstName"]).Trim() + " (" + row["UserName"].ToString().Trim() + ")"));
         }
 
+        /// <summary>
+        /// The System view turns the account buttons off (MainWindow.SystemClick); choosing a
+        /// practitioner turns them on again.
+        /// </summary>
+        private void myPractitionerTreeView_SelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
+        {
+            var ribbon = MyApp.AppMainWindow.ribbon;
+            ribbon.btnEditAccount.IsEnabled = ribbon.btnDeleteAccount.IsEnabled = ribbon.btnChangeUserName.IsEnabled = ribbon.btnChangePassword.IsEnabled = e.NewValue != null;
+        }
+
         public void RemoveUser(string userId)
         {
             var user = _users.FirstOrDefault(u => u.UserId == userId);

@@ -27,8 +27,8 @@ namespace DataAccess
             string resourceMappingId = Guid.NewGuid().ToString();
             FbParameter[] parameters = new FbParameter[19];
             parameters[0] = new FbParameter("@DOCTORID", FbDbType.VarChar, 50) { Value = DoctorId };
-            // Every insert gets a new GUID as the language mapping id; UpdateOne sends none, so
-            // the value set here stays for the row's life.
+            // Every call sends a new GUID as the language mapping id; the procedure inserts the
+            // user's row or, when the user has one, replaces it (UpdateOne sends no id).
             parameters[1] = new FbParameter("@LANGUAGEMAPPINGID", FbDbType.VarChar, 50) { Value = resourceMappingId };
             parameters[2] = new FbParameter("@LENGTHUNIT", FbDbType.SmallInt) { Value = LengthUnit };
             parameters[3] = new FbParameter("@WEIGHTUNIT", FbDbType.SmallInt) { Value = WeightUnit };

@@ -383,8 +383,9 @@ namespace OBDAVIO.Functions
         }
 
         /// <summary>
-        /// status chooses where the scan id comes from. With any value other than Queued or
-        /// Suspended, including the default 0, scanId stays Guid.Empty.
+        /// status chooses where the scan id comes from. With any value other than Queued (1) or
+        /// Suspended (2, the number of OrderStatuss.Sent), including the default 0, scanId stays
+        /// Guid.Empty.
         /// </summary>
         public static void New(int status = 0)
         {
@@ -408,7 +409,7 @@ namespace OBDAVIO.Functions
                 }
                 TreeViewHelper.SelectItem(MyApp.AppMainWindow.myPatientsOrderListExpanderControl.myPatientTreeView, selectedScan);
             }
-            else if (status == (int)OrderStatuss.Pending)
+            else if (status == (int)OrderStatuss.Sent)
             {
                 var selectedScan = MyApp.AppMainWindow.myPatientsOrderListExpanderControl.myPatientTreeView.SelectedItem as TreeViewScanData;
                 if (selectedScan != null)

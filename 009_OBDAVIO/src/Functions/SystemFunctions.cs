@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Input;
@@ -299,13 +300,15 @@ namespace OBDAVIO.Functions
 
         /// <summary>
         /// Loads the signed-in user's saved settings (as SystemFunctions.SaveSettings stores them)
-        /// into Model.AppSettings. Without a saved row the current values stay.
+        /// into Model.AppSettings. Without a saved row the current values stay; without a saved
+        /// resource order the categories' own display order is used.
         /// </summary>
         public static void LoadSettings(User user)
         {
             AppSettings.IsAdmin = string.Equals(user.AccessType, "A", StringComparison.OrdinalIgnoreCase);
             if (!string.IsNullOrEmpty(user.ActiveLanguage))
                 AppSettings.ActiveLanguage = user.ActiveLanguage;
+            AppSettings.ResourceDisplayOrders = new ResourceCagegory().LoadAll()?.Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => r["OriginalName"].ToString().Trim()).ToArray();
 
             var settings = new Settings { DoctorId = user.UserId };
             if (!settings.Load())
