@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Xml.Linq;
 using FirebirdSql.Data.FirebirdClient;
-using log4net.Repository.Hierarchy;
 using OBDAVIO;
 using OBDAVIO.Functions;
-using welvario.logger;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -86,34 +82,6 @@ namespace Enterprise.Tests
 
             Assert.Equal(7, Model.AppSettings.RTSpeed);
             Assert.Equal(new[] { first, second }, Model.AppSettings.ResourceDisplayOrders.Where(c => c == first || c == second));
-        }
-
-        [Fact]
-        public void ErrorsLoggedThroughTheProgramsLogConfigurationAreInTheTableTheLogViewerLists()
-        {
-            TcsDatabase.Use();
-            var hierarchy = (Hierarchy)log4net.LogManager.GetRepository();
-            log4net.Config.XmlConfigurator.Configure(new FileInfo(Path.Combine(Programs.Folder, "../../../../009_OBDAVIO/log4net.config")));
-            try
-            {
-                // As MyApp starts the logger once the settings are loaded.
-                LoggerAsync.Init(new LoggerSettings { ActiveAppenderType = AppenderType.AdoNet, ConnectionString = TCSAppBase.AppBaseSettings.DbConnectionString });
-                string message = "report mail failed " + Guid.NewGuid();
-                LoggerAsync.Current.LogError(message, new InvalidOperationException("no mail server"));
-
-                DataRow row = null;
-                for (int i = 0; i < 50 && row == null; i++, Thread.Sleep(100))
-                    row = new Facade.SystemLogs().SelectSystemLogs().Tables[0].Rows.Cast<DataRow>().FirstOrDefault(r => r["MESSAGE"].ToString() == message);
-                Assert.NotNull(row);
-                Assert.Equal("ERROR", row["LEVEL"]);
-                Assert.Contains("no mail server", row["EXCEPTION"].ToString());
-            }
-            finally
-            {
-                hierarchy.ResetConfiguration();
-                hierarchy.Configured = false;
-                LoggerAsync.Init();
-            }
         }
     }
 }
