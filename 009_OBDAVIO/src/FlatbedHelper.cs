@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -597,7 +598,7 @@ namespace OBDAVIO
         }
 
         /// <summary>
-        /// Stored format is "name,x,y;" for each entry, with numbers written in the current
+        /// Stored format is "name,x,y;" for each entry, with numbers written in the invariant
         /// culture. A name containing ',' or ';' will not read back. Keys and Values of an
         /// unchanged Dictionary enumerate in the same order, which keeps names paired with their
         /// points.
@@ -615,7 +616,7 @@ namespace OBDAVIO
                     Dictionary<string, Point>.KeyCollection keyColl = LandMarks.Keys;
                     keyColl.CopyTo(tempNames, 0);
                     for (int i = 0; i < LandMarks.Count; i++)
-                        LandMarksString += tempNames[i] + "," + tempMarks[i].X + "," + tempMarks[i].Y + ";";
+                        LandMarksString += tempNames[i] + "," + tempMarks[i].X.ToString(CultureInfo.InvariantCulture) + "," + tempMarks[i].Y.ToString(CultureInfo.InvariantCulture) + ";";
                 }
             return LandMarksString;
         }
@@ -637,15 +638,15 @@ namespace OBDAVIO
                     Dictionary<Point, int>.ValueCollection valueColl = pain.Values;
                     valueColl.CopyTo(tempValues, 0);
                     for (int i = 0; i < pain.Count; i++)
-                        painString += tempValues[i] + "," + tempKeys[i].X + "," + tempKeys[i].Y + ";";
+                        painString += tempValues[i] + "," + tempKeys[i].X.ToString(CultureInfo.InvariantCulture) + "," + tempKeys[i].Y.ToString(CultureInfo.InvariantCulture) + ";";
                 }
             return painString;
         }
 
         /// <summary>
         /// Reverses ConvertLandMarksToString. Empty segments, including the one after the trailing
-        /// ';', are skipped. Numbers are parsed in the current culture, so text must be read with
-        /// the culture it was written in. A repeated name throws from Dictionary.Add.
+        /// ';', are skipped. Numbers are parsed in the invariant culture, as they are written. A
+        /// repeated name throws from Dictionary.Add.
         /// </summary>
         public static Dictionary<string, Point> ConvertStringToLandMarks(string LandMarksString)
         {
@@ -658,7 +659,7 @@ namespace OBDAVIO
                         if (parts[i].Trim() != "")
                         {
                             string[] partsOfParts = parts[i].Split(',');
-                            Point point = new Point(Convert.ToDouble(partsOfParts[1]), Convert.ToDouble(partsOfParts[2]));
+                            Point point = new Point(Convert.ToDouble(partsOfParts[1], CultureInfo.InvariantCulture), Convert.ToDouble(partsOfParts[2], CultureInfo.InvariantCulture));
                             LandMarks.Add(partsOfParts[0], point);
                         }
                 }
@@ -680,7 +681,7 @@ namespace OBDAVIO
                         if (parts[i].Trim() != "")
                         {
                             string[] partsOfParts = parts[i].Split(',');
-                            Point point = new Point(Convert.ToDouble(partsOfParts[1]), Convert.ToDouble(partsOfParts[2]));
+                            Point point = new Point(Convert.ToDouble(partsOfParts[1], CultureInfo.InvariantCulture), Convert.ToDouble(partsOfParts[2], CultureInfo.InvariantCulture));
                             pain.Add(point, Convert.ToInt16(partsOfParts[0]));
                         }
                 }

@@ -283,7 +283,7 @@ namespace OBDAVIO
                         {
                             if (DateTime.Now.Subtract(dt).TotalSeconds > 70)
                             {
-                                MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerDeviceConflict, TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+                                System.Windows.Forms.MessageBox.Show(TeltaTec.Resources.Strings.OBDAVIO_Scanner_MessageBox_ScannerDeviceConflict, TeltaTec.Resources.Strings.TCS_MessageBox_Title, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                                 bCanExit = true;
                                 isScanSuccessfull = false;
                             }

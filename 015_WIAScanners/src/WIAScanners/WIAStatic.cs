@@ -61,7 +61,7 @@ namespace WIAScanners
                                         Model.AppSettings.Scanner = SelectedDeviceName;
                                         // Saves the choice to the user's preferences as well as to
                                         // AppSettings.
-                                        welvario.system.RegistryMaintenance.WriteRegistryKey(@"SOFTWARE\OBDAVIO\Preferences", "Scanner", Model.AppSettings.Scanner);
+                                        welvario.system.RegistryMaintenance.WriteRegistryKey(@"SOFTWARE\TCS\Preferences", "Scanner", Model.AppSettings.Scanner);
                                         break;
                                     }
                                 }
@@ -188,7 +188,7 @@ namespace WIAScanners
                             {
                                 Model.AppSettings.Scanner = scannerName;
                                 SelectedDeviceName = scannerName;
-                                welvario.system.RegistryMaintenance.WriteRegistryKey(@"SOFTWARE\OBDAVIO\Preferences", "Scanner", Model.AppSettings.Scanner);
+                                welvario.system.RegistryMaintenance.WriteRegistryKey(@"SOFTWARE\TCS\Preferences", "Scanner", Model.AppSettings.Scanner);
                                 DeviceId = device.DeviceID;
                                 DeviceSelected = true;
                                 return true;
