@@ -207,11 +207,11 @@ namespace OBDAVIO
             {
                 ShowMaxFrame(1);
             }
-            else if (currentActionMode == ActionMode.ShowZones1)
+            else if (currentActionMode == ActionMode.HeatMapS1)
             {
                 ShowZones1(1);
             }
-            else if (currentActionMode == ActionMode.ShowZones2)
+            else if (currentActionMode == ActionMode.HeatMapS2)
             {
                 ShowZones2();
             }
@@ -219,15 +219,15 @@ namespace OBDAVIO
             {
                 ShowFrame(1);
             }
-            else if (currentActionMode == ActionMode.ShowCPEI)
+            else if (currentActionMode == ActionMode.SHOW_CPEI)
             {
                 ShowCPEICalculation(getFontSize(), 3, 0.6, true);
             }
-            else if (currentActionMode == ActionMode.AreaCalculate)
+            else if (currentActionMode == ActionMode.Zone1_3)
             {
                 ShowZoneArea(getFontSize(), 1, 3);
             }
-            else if (currentActionMode == ActionMode.ShowOverlayBitmaps)
+            else if (currentActionMode == ActionMode.HeatMapOverlay)
             {
                 ShowOverlay();
             }

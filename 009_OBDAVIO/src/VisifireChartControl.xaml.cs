@@ -95,12 +95,12 @@ namespace OBDAVIO
             Chart leftChart = null;
             Chart rightChart = null;
             // Any other mode leaves both charts null and adds them to the panels as such.
-            if (currentChartMode == Data.Enum.ChartMode.LocalPressurePerTime)
+            if (currentChartMode == Data.Enum.ChartMode.MaxPressuresTime)
             {
                 // The left foot goes in the top row and the right foot in the bottom row of the
                 // layout grid.
-                leftChart = CreateLocalPressureChart(Data.Enum.ChartMode.LocalPressurePerTime, ScanData.Current.LeftGaitScanData, Strings.TCS_VisifireChartControl_Title_Text_Left);
-                rightChart = CreateLocalPressureChart(Data.Enum.ChartMode.LocalPressurePerTime, ScanData.Current.RightGaitScanData, Strings.TCS_VisifireChartControl_Title_Text_Right);
+                leftChart = CreateLocalPressureChart(Data.Enum.ChartMode.MaxPressuresTime, ScanData.Current.LeftGaitScanData, Strings.TCS_VisifireChartControl_Title_Text_Left);
+                rightChart = CreateLocalPressureChart(Data.Enum.ChartMode.MaxPressuresTime, ScanData.Current.RightGaitScanData, Strings.TCS_VisifireChartControl_Title_Text_Right);
             }
             else if (currentChartMode == Data.Enum.ChartMode.MELRORELPressuresTime)
             {
@@ -213,7 +213,7 @@ namespace OBDAVIO
                     double xVal = (double)(j * 100) / (double)(numberOfFrames - 1);
                     dp = new DataPoint();
                     dp.XValue = ((double)(j * 100) / (double)((numberOfFrames - 1)));
-                    if (mode == ChartMode.LocalPressurePerTime)
+                    if (mode == ChartMode.MaxPressuresTime)
                     {
                         dp.YValue = (double)objGaitScanData.LocalPressure[i][j];
                     }
@@ -354,7 +354,7 @@ namespace OBDAVIO
                     double xVal = (double)(j * 100) / (double)(numberOfFrames - 1);
                     dp = new DataPoint();
                     dp.XValue = ((double)(j * 100) / (double)((numberOfFrames - 1)));
-                    if (mode == ChartMode.LocalPressurePerTime)
+                    if (mode == ChartMode.MaxPressuresTime)
                     {
                         dp.YValue = (double)objGaitScanData.LocalPressure[i][j];
                     }

@@ -499,8 +499,7 @@ namespace OBDAVIO.Functions
                     return;
                 }
 
-                // This replaces all current scan data, including compare data. After this line,
-                // PosturalCompareGaitScanData is whatever the new instance holds.
+                // This replaces all current scan data, including compare data.
                 ScanData.CreateNewInstance();
 
 
@@ -522,9 +521,9 @@ namespace OBDAVIO.Functions
                 //in case of old versions, This file has scaling configured 324 by 324 
 
 
-                if (ScanData.Current != null && ScanData.Current.PosturalCompareGaitScanData != null)
+                if (ScanData.Current != null && ScanData.Current.PosturalGaitScanData != null)
                 {
-                    if (ScanData.Current.PosturalCompareGaitScanData.MainBuffer != null && ScanData.Current.PosturalCompareGaitScanData.COPPoints != null)
+                    if (ScanData.Current.PosturalGaitScanData.MainBuffer != null && ScanData.Current.PosturalGaitScanData.COPPoints != null)
                     {
                         // 104976 is 324 × 324. For a 324-wide buffer, COP points are rescaled to
                         // 194. For example, x = 162 becomes 162 × 194 / 324 = 97. Integer-typed

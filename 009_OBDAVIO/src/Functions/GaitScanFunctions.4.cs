@@ -583,7 +583,7 @@ namespace OBDAVIO.Functions
 
         public static void ShowImpulseTime()
         {            
-            ShowVisifireGraph(ChartMode.Impulse);
+            ShowVisifireGraph(ChartMode.MELRORELPressuresTime);
         }
 
         public static void ShowMeshSurface()

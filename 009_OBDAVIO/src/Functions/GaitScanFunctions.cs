@@ -451,11 +451,11 @@ namespace OBDAVIO.Functions
                 else
                 {
                     // Set display mode stylebalance for both frames.
-                    if (Globals.CurrentDynamicDisplayMode == Enum.DynamicDisplayMode.StyleBalance1)
+                    if (Globals.CurrentDynamicDisplayMode == Enum.DynamicDisplayMode.HeatMapS1)
                     {
                         ShowStyle(1, 1, OBDAVIO.Functions.DockPanelMode.DP2);
                     }
-                    else if (Globals.CurrentDynamicDisplayMode == Enum.DynamicDisplayMode.StyleBalance2)
+                    else if (Globals.CurrentDynamicDisplayMode == Enum.DynamicDisplayMode.HeatMapS2)
                     {
                         ShowStyle(2, 1, OBDAVIO.Functions.DockPanelMode.DP2);
                     }

@@ -30,7 +30,6 @@ namespace Data.Enum
         RealSize = 18,
         Overlay = 19,
         // Members 009 (TCS) uses.
-        AreaCalculate,
         CALCULATE_CPEI,
         HeatMapOverlay,
         HeatMapS1,
@@ -38,12 +37,8 @@ namespace Data.Enum
         Left,
         Preview,
         SHOW_CPEI,
-        ShowCPEI,
         ShowFrame,
         ShowMaxFrame,
-        ShowOverlayBitmaps,
-        ShowZones1,
-        ShowZones2,
         StaticAreaThreshold,
         StayMaximized,
     }
@@ -55,11 +50,9 @@ namespace Data.Enum
         MaxPressuresTime = 2,
         MELRORELPressuresTime = 3,
         // Members 009 (TCS) uses.
-        LocalPressurePerTime,
         Pressure,
         RTTable,
         LineGraph,
-        Impulse,
     }
 
     public enum CompareMode
@@ -120,8 +113,6 @@ namespace Data.Enum
         HeatMapS1,
         HeatMapS2,
         NoName,
-        StyleBalance1,
-        StyleBalance2,
     }
 
     /// <summary>

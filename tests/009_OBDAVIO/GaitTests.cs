@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Threading;
+using Data;
+using Model;
+using OBDAVIO.Functions;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// The gait-plate jobs of TCS below their WPF screens: a step captured from the plate agent
+    /// stand-in through Data.PlateHandler, as the dynamic acquisition drives it, and the gait report,
+    /// impulse and gait analysis that GaitReportFunctions computes from it.
+    /// </summary>
+    public class GaitTests
+    {
+        public GaitTests()
+        {
+            TcsDatabase.Use();
+            AppSettings.RunWithAgent = true;
+        }
+
+        /// <summary>The calls of DynamicAcquisition: Start (protocol 1, foot size 24), then a preview per tick until done.</summary>
+        private static GaitScanData CaptureStep()
+        {
+            using (new PlateAgent.PlateAgent())
+            {
+                PlateHandler.Authenticate("PLATE_HANDLER_AUTH_KEY");
+                Assert.True(PlateHandler.Connect() && PlateHandler.CleanMemory());
+                var scan = new GaitScanData { ProtocolId = 1 };
+                scan.StoreId = PlateHandler.StartNewMeasurement(1, 24, out int status);
+                Assert.Equal(0, status);
+                for (DateTime end = DateTime.Now.AddSeconds(20); !scan.IsMeasurementCompleted && DateTime.Now < end; Thread.Sleep(40))
+                    PlateHandler.PreviewDynamicDevice(scan);
+                Assert.True(scan.IsMeasurementCompleted);
+                return scan;
+            }
+        }
+
+        [Fact]
+        public void GaitReportOfACapturedStepIsSavedAsOneGradedRowPerZoneAndUpgradedInPlace()
+        {
+            GaitScanData step = CaptureStep();
+            string scanId = Guid.NewGuid().ToString();
+
+            GaitReportFunctions.SaveGaitReport(step, "L", scanId);
+            GaitReportFunctions.SaveGaitReport(step, "L", scanId, true);
+
+            DataRow[] rows = new Facade.GaitReport().LoadAll().Tables[0].Select("ScanId = '" + scanId + "'");
+            Assert.Equal(new[] { "1:1", "1:2", "2:3", "2:4", "2:5", "2:6", "2:7", "3:8", "3:9", "3:10", "3:11" },
+                rows.Select(r => r["CategoryId"] + ":" + r["ZoneId"]).OrderBy(k => k.Length).ThenBy(k => k));
+            GaitReportFunctions.CalculateTimes(step, out List<float> start, out List<float> end, out List<float> total, out List<float> peak);
+            GaitReportFunctions.CalculateMELRORELImpulse(step, out List<float> impulse);
+            DataRow m1 = rows.Single(r => Convert.ToInt32(r["ZoneId"]) == 3);
+            Assert.Equal(new[] { $"{start[2]:0.0}", $"{end[2]:0.0}", $"{peak[2]:0.0}", $"{impulse[2]:0.0}" },
+                new[] { m1["StartTime"], m1["EndTime"], m1["PeakTime"], m1["Impulse"] }.Select(v => v.ToString().Trim()));
+            Assert.Equal(100, impulse.Skip(2).Take(5).Sum(), 1);
+            Assert.All(rows, r => Assert.Contains(r["StartTimeColor"].ToString(), new[] { "B", "G", "R" }));
+        }
+
+        [Fact]
+        public void GaitAnalysisTakesMidstanceAndPropulsionFromTheZoneTimings()
+        {
+            // Zone i starts at frame 10 + i and ends at frame 60 + 2 i, of 200 frames; the heel zones 8 and 9 end at 76 and 78.
+            var scan = new GaitScanData { NumberOfFrames = 200, TimingVars = Enumerable.Range(0, 10).SelectMany(i => new float[] { 10 + i, 60 + 2 * i, 0, 30 }).ToList() };
+
+            List<float> analysis = GaitReportFunctions.GetGaitAnalysis(scan);
+
+            Assert.Equal(14, analysis.Count);
+            Assert.Equal(new[] { 0f, 6f, 8f, 38.5f }, analysis.Skip(10));
+        }
+
+        [Fact]
+        public void ZoneTimesAndImpulsesAreScaledToTheStanceAndGradedAgainstTheNormalRanges()
+        {
+            // Frames count from StartIndex 10 over 101 frames, so frame 10 + n is n %.
+            var times = new float[10][];
+            times[2] = new float[] { 23, 90, 0, 70 };   // start 13 %: the lower bound still counts as normal
+            times[3] = new float[] { 29.9f, 90, 0, 70 }; // start 19.9 %
+            times[4] = new float[] { 27, 95, 0, 70 };   // start 17 %: above 16 %
+            times[8] = new float[] { 35, 70, 0, 30 };
+            times[9] = new float[] { 30, 70, 0, 30 };   // the earlier of the heel zones starts at 0
+            var scan = new GaitScanData
+            {
+                StartIndex = 10, NumberOfFrames = 101,
+                TimingVars = Enumerable.Range(0, 10).SelectMany(i => times[i] ?? new float[] { 20, 90, 0, 70 }).ToList(),
+                RelativeImpulse = new List<float> { 7, 7, 30, 10, 10, 30, 20, 7, 30, 20 },
+            };
+
+            GaitReportFunctions.CalculateTimes(scan, out List<float> start, out List<float> end, out List<float> total, out List<float> peak);
+            GaitReportFunctions.CalculateImpulse(scan, out List<float> impulse);
+            GaitReportFunctions.CalculateColors(start, end, total, peak, impulse, out List<string> startColor, out _, out _, out List<string> peakColor, out List<string> impulseColor);
+
+            Assert.Equal(new[] { 13f, 19.9f, 17f, 10f, 10f }, start.Skip(2).Take(5), new FloatEqual());
+            Assert.Equal(new[] { 5f, 0f }, start.Skip(8).Take(2), new FloatEqual());
+            Assert.Equal(new[] { 0f, 10f, 19.9f, 60f }, start.Skip(10), new FloatEqual());
+            Assert.Equal(new[] { 10f, 50f, 40.1f, 40f }, total.Skip(10), new FloatEqual());
+            Assert.Equal(new[] { 7f, 7f, 30f, 10f, 10f, 30f, 20f, 7f, 60f, 40f, 0f, 0f, 0f, 0f }, impulse, new FloatEqual());
+            Assert.Equal("- - G G R G G - R G G G G G", string.Join(" ", startColor));
+            Assert.Equal(new[] { "-", "-" }, peakColor.Skip(12));
+            Assert.Equal("- - R B B R R - R B - - - -", string.Join(" ", impulseColor));
+        }
+
+        private sealed class FloatEqual : IEqualityComparer<float>
+        {
+            public bool Equals(float a, float b) => Math.Abs(a - b) < 0.001;
+            public int GetHashCode(float f) => 0;
+        }
+    }
+}
