@@ -11,6 +11,56 @@ using Xunit;
 
 namespace Enterprise.Tests
 {
+    /// <summary>
+    /// The program's side of the catalogue API, in a domain of its own that reads the tests' config afresh: EF's
+    /// configuration and the ADO.NET provider table are read once per domain, and in the shared test domain they were
+    /// at times read without the tests' entries.
+    /// </summary>
+    public class CatalogueProgram : MarshalByRefObject
+    {
+        public override object InitializeLifetimeService() => null;
+
+        public CatalogueProgram()
+        {
+            TestFramework.StopPoolCleanup();
+            LoggerAsync.Init();
+        }
+
+        private static ORTHOTICPRODUCT Product(int id, string name) => new ORTHOTICPRODUCT { ID = id, WEBPRODUCTNAME = name, PRODUCTID = "P" + id, THICKNESSTYPE = 1, TCSVISIBLE = "Yes" };
+
+        /// <summary>A cycle of UpdateProductsCheck up to the comparison of UpdateOrthoticProducts, with a local "Sport" and "Dress".</summary>
+        public string Cycle(string url)
+        {
+            TCS30APIServices.AlvatixWebApiServerURL = url;
+            bool reachable = TCS30APIServices.CheckWebService();
+            TCS30APIServices.TCSUserName = "clinic";
+            TCS30APIServices.TCSPassword = "secret";
+            TCS30APIServices.GetTCS30ServiceToken();
+            var service = TCS30APIServices.GetServiceOrthoticProducts();
+            var serviceHashes = TCS30APIServices.GetOrthoticProductsComputeHash(service);
+            var localHashes = TCS30APIServices.GetOrthoticProductsComputeHash(new List<ORTHOTICPRODUCT> { Product(1, "Sport"), Product(2, "Dress") });
+            return $"{reachable} {string.Join(",", service.Select(p => p.WEBPRODUCTNAME))} {serviceHashes.ContentEquals(localHashes)} "
+                + string.Join(",", serviceHashes.Keys.Where(id => localHashes[id] != serviceHashes[id]));
+        }
+
+        public string WithoutService(string url)
+        {
+            TCS30APIServices.AlvatixWebApiServerURL = url;
+            Data.Globals.User = new Facade.User("clinic", "secret");
+            return $"{TCS30APIServices.CheckWebService()} {TCS30APIServices.GetServiceOrthoticProducts().Count} {TCS30APIServices.RegisterTCS30ServiceUser(new Facade.User("new", "pw"))}";
+        }
+
+        public static CatalogueProgram Start()
+        {
+            // Left loaded when done: under Mono the Firebird client's clean-up when a domain unloads can stall.
+            var domain = AppDomain.CreateDomain("catalogue", null, new AppDomainSetup
+            {
+                ApplicationBase = Programs.Folder, ConfigurationFile = typeof(CatalogueProgram).Assembly.Location + ".config"
+            });
+            return (CatalogueProgram)domain.CreateInstanceAndUnwrap(typeof(CatalogueProgram).Assembly.FullName, typeof(CatalogueProgram).FullName);
+        }
+    }
+
     // The main program's product catalogue over the /TCS30 API of the web API stand-in. Writing the synced rows
     // into the local tables goes through EF6, which has no Firebird provider here: the sync is followed up to the
     // hash comparison that decides which rows UpdateOrthoticProducts rewrites.
@@ -18,12 +68,7 @@ namespace Enterprise.Tests
     {
         private readonly InventoryServer _server = new InventoryServer(FreePort());
 
-        public CatalogueServiceTests()
-        {
-            _server.Start();
-            LoggerAsync.Init();
-            TCS30APIServices.AlvatixWebApiServerURL = _server.BaseUrl;
-        }
+        public CatalogueServiceTests() => _server.Start();
 
         public void Dispose() => _server.Dispose();
 
@@ -36,36 +81,26 @@ namespace Enterprise.Tests
             return port;
         }
 
-        private static ORTHOTICPRODUCT Product(int id, string name) => new ORTHOTICPRODUCT { ID = id, WEBPRODUCTNAME = name, PRODUCTID = "P" + id, THICKNESSTYPE = 1, TCSVISIBLE = "Yes" };
-
         [Fact]
         public void TheProgramSignsInFetchesTheProductsAndSeesWhichOneChanged()
         {
-            _server.Put("OrthoticProducts", new[] { Product(1, "Sport"), Product(2, "Dress v2") });
-            var local = new List<ORTHOTICPRODUCT> { Product(1, "Sport"), Product(2, "Dress") };
+            _server.Put("OrthoticProducts", new[]
+            {
+                new ORTHOTICPRODUCT { ID = 1, WEBPRODUCTNAME = "Sport", PRODUCTID = "P1", THICKNESSTYPE = 1, TCSVISIBLE = "Yes" },
+                new ORTHOTICPRODUCT { ID = 2, WEBPRODUCTNAME = "Dress v2", PRODUCTID = "P2", THICKNESSTYPE = 1, TCSVISIBLE = "Yes" },
+            });
 
-            // As a cycle of UpdateProductsCheck and UpdateOrthoticProducts.
-            Assert.True(TCS30APIServices.CheckWebService());
-            TCS30APIServices.TCSUserName = "clinic";
-            TCS30APIServices.TCSPassword = "secret";
-            TCS30APIServices.GetTCS30ServiceToken();
-            var service = TCS30APIServices.GetServiceOrthoticProducts();
-            Assert.Equal(new[] { "Sport", "Dress v2" }, service.Select(p => p.WEBPRODUCTNAME));
-            var serviceHashes = TCS30APIServices.GetOrthoticProductsComputeHash(service);
-            var localHashes = TCS30APIServices.GetOrthoticProductsComputeHash(local);
-            Assert.False(serviceHashes.ContentEquals(localHashes));
-            Assert.Equal(new[] { 2 }, serviceHashes.Keys.Where(id => localHashes[id] != serviceHashes[id]));
+            // Reachable, both products fetched with the sign-in's token, the lists differ, and in product 2 only.
+            Assert.Equal("True Sport,Dress v2 False 2", CatalogueProgram.Start().Cycle(_server.BaseUrl));
         }
 
         [Fact]
         public void WithoutTheServiceNoCycleRunsNoProductsComeAndNoUserIsRegistered()
         {
+            string url = _server.BaseUrl;
             _server.Dispose();
-            Data.Globals.User = new Facade.User("clinic", "secret");
 
-            Assert.False(TCS30APIServices.CheckWebService());
-            Assert.Empty(TCS30APIServices.GetServiceOrthoticProducts());
-            Assert.False(TCS30APIServices.RegisterTCS30ServiceUser(new Facade.User("new", "pw")));
+            Assert.Equal("False 0 False", CatalogueProgram.Start().WithoutService(url));
         }
     }
 }
