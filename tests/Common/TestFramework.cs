@@ -18,6 +18,9 @@ namespace Enterprise.Tests
         public TestFramework(IMessageSink sink) : base(sink)
         {
             StopPoolCleanup();
+            // For the same slow thread injection: the service stand-ins that the tests host answer from pool
+            // threads, and a call must not wait a minute for one while other work holds the pool.
+            ThreadPool.SetMinThreads(64, 64);
         }
 
         /// <summary>Each domain has its own pools and timer: a domain that opens Firebird connections calls this too.</summary>
