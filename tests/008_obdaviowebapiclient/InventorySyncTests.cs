@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using InventoryWebApi;
 using Ninject;
 using obdavio.entity.products;
@@ -25,7 +23,7 @@ namespace Enterprise.Tests.InventorySync
 
         public InventorySyncTests()
         {
-            _server = new InventoryServer(FreePort());
+            _server = new InventoryServer(Programs.FreePort());
             _server.Start();
             LoggerAsync.Init();
             Bootstrapper.Init(_server.BaseUrl);
@@ -33,15 +31,6 @@ namespace Enterprise.Tests.InventorySync
         }
 
         public void Dispose() => _server.Dispose();
-
-        private static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
 
         private static ADDMOD AddMod(Guid id, string name) => new ADDMOD { ADDMODID = id.ToString().ToUpper(), ADDMODNAME = name, TCSVISIBLE = "Yes", ADDSMODSSTATUS = 1, THUMBNAILIMAGE = new byte[] { 1, 2, 3 } };
 
@@ -97,7 +86,7 @@ namespace Enterprise.Tests.InventorySync
             var errors = new List<string>();
             var performer = new UpdatePerformer<ADDMOD, Guid>(new UpdateTarget<Guid>(UpdateTargetType.AddMods, CacheManager.GetAddModsUpdateTarget), (ids, upd, ins, del) => called = true);
 
-            Bootstrapper.Init("http://127.0.0.1:" + FreePort());
+            Bootstrapper.Init("http://127.0.0.1:" + Programs.FreePort());
             performer.ApplyUpdate(null, (m, e) => errors.Add(m));
             Bootstrapper.Init(_server.BaseUrl);
             InventoryHelper.Init("", () => false, "en");

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using InventoryWebApi;
 using OBDAVIO.TCS30Services;
 using OrderingSystem.Models;
@@ -66,20 +64,11 @@ namespace Enterprise.Tests
     // hash comparison that decides which rows UpdateOrthoticProducts rewrites.
     public class CatalogueServiceTests : IDisposable
     {
-        private readonly InventoryServer _server = new InventoryServer(FreePort());
+        private readonly InventoryServer _server = new InventoryServer(Programs.FreePort());
 
         public CatalogueServiceTests() => _server.Start();
 
         public void Dispose() => _server.Dispose();
-
-        private static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
 
         [Fact]
         public void TheProgramSignsInFetchesTheProductsAndSeesWhichOneChanged()

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using OrderingSystem.Models;
 using OrderingSystem.Services.Classes;
 using Xunit;
@@ -23,15 +21,6 @@ namespace Enterprise.Tests.OrderingSystemTests
 
     public class OrderingTests
     {
-        private static int ClosedPort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         [Fact]
         public void UploadIsRefusedWhenTheServiceCannotBeReached()
         {
@@ -39,7 +28,7 @@ namespace Enterprise.Tests.OrderingSystemTests
             var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "order-" + Guid.NewGuid().ToString("N"))).FullName;
             foreach (var dll in Directory.GetFiles(bin, "*.dll"))
                 File.Copy(dll, Path.Combine(dir, Path.GetFileName(dll)));
-            var url = "http://127.0.0.1:" + ClosedPort() + "/";
+            var url = "http://127.0.0.1:" + Programs.FreePort() + "/";
             var config = Path.Combine(dir, "TCSServices.dll.config");
             File.WriteAllText(config, $@"<configuration><appSettings>
   <add key=""WebServiceURL"" value=""{url}"" /><add key=""GoogleURL"" value=""{url}"" /><add key=""MicrosoftURL"" value=""{url}"" />

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using BelleRo;
@@ -33,10 +32,7 @@ namespace Enterprise.Tests.BelleRoTests
             Run("chmod", "777 " + Root);
             File.WriteAllText(Path.Combine(Root, "setup", "Setup.exe"), "installer");
             Run("7z", "a -p" + Password + " " + Path.Combine(served, "TCS_2.0.0.0.7z") + " " + Path.Combine(Root, "setup", "Setup.exe"));
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Prefix = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-            listener.Stop();
+            Prefix = "http://127.0.0.1:" + Programs.FreePort() + "/";
             File.WriteAllText(Path.Combine(served, "builds.json"), new JArray(new JObject
             {
                 ["checksum"] = Sha256(Path.Combine(served, "TCS_2.0.0.0.7z")), ["build_version"] = "2.0.0.0",

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using TCSServices.Controllers;
 using TCSServices.DataContracts;
 using Xunit;
@@ -44,15 +42,6 @@ namespace Enterprise.Tests.TCSServicesTests
                 Directory.Delete(dir, true);
             }
         }
-
-        public static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
     }
 
     public class CommonServiceTests
@@ -61,7 +50,7 @@ namespace Enterprise.Tests.TCSServicesTests
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svc-root-" + Guid.NewGuid().ToString("N"))).FullName;
             var host = new TCSServicesHost.ServicesHost(root, TimeSpan.FromMinutes(minutes));
-            host.Start(ServicesClient.FreePort());
+            host.Start(Programs.FreePort());
             try
             {
                 var common = host.BaseAddress + "CommonService.svc";
@@ -84,10 +73,10 @@ namespace Enterprise.Tests.TCSServicesTests
         [Fact]
         public void UnreachableServiceIsToldFromMissingInternet()
         {
-            var down = "http://127.0.0.1:" + ServicesClient.FreePort() + "/CommonService.svc";
+            var down = "http://127.0.0.1:" + Programs.FreePort() + "/CommonService.svc";
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svc-root-" + Guid.NewGuid().ToString("N"))).FullName;
             var host = new TCSServicesHost.ServicesHost(root, TimeSpan.Zero);
-            host.Start(ServicesClient.FreePort());
+            host.Start(Programs.FreePort());
             try
             {
                 // The service does not answer but the outside probes do: a service problem.

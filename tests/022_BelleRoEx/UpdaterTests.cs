@@ -2,8 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -110,12 +108,8 @@ namespace Enterprise.Tests.BelleRoExTests
             foreach (var f in Directory.GetFiles(bin, "*.dll").Concat(Directory.GetFiles(bin, "*.exe")).Where(f => Path.GetFileName(f) != "TCS.exe"))
                 File.Copy(f, Path.Combine(AppDir, Path.GetFileName(f)));
 
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            var port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
             Host = new TCSServicesHost.ServicesHost(Packages, TimeSpan.Zero);
-            Host.Start(port);
+            Host.Start(Programs.FreePort());
 
             // The program's own settings: its endpoints, the database server (017's password) and the
             // user's local folder (TCS.Settings.ini) in the sandbox.

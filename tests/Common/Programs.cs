@@ -19,6 +19,16 @@ namespace Enterprise.Tests
             }
         }
 
+        /// <summary>A port on 127.0.0.1 that nothing listens on at the moment.</summary>
+        public static int FreePort()
+        {
+            var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
         public static string TempFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "enterprise-tests", Guid.NewGuid().ToString("N"));
