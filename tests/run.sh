@@ -11,7 +11,9 @@ grep -qw smtp /etc/hosts || echo "127.0.0.1 smtp" >> /etc/hosts
 # %PUBLIC%\Documents\TCS\TCS.FDB, so the PUBLIC folder setting carries the host ("127.0.0.1:/dir").
 # SYSDBA gets the placeholder password that connection string holds: a test value, not a secret.
 fbpw=YOUR_DB_PASSWORD
-export public="127.0.0.1:/tmp/tcs-firebird"
+# TCS_DB_DIR: another folder for the database, so that two checkouts can test side by side.
+fbdir="${TCS_DB_DIR:-/tmp/tcs-firebird}"
+export public="127.0.0.1:$fbdir"
 fbdb="${public}/Documents/TCS\\TCS.FDB"
 if ! pgrep -x firebird >/dev/null; then
   mkdir -p /run/firebird3.0 && chown firebird:firebird /run/firebird3.0
@@ -19,7 +21,7 @@ if ! pgrep -x firebird >/dev/null; then
   FIREBIRD_LOCK=/tmp/firebird-server start-stop-daemon --start --quiet --chuid firebird:firebird --exec /usr/sbin/fbguard -- -daemon -forever -pidfile /run/firebird3.0/firebird.pid
 fi
 for i in $(seq 50); do (echo >/dev/tcp/127.0.0.1/3050) 2>/dev/null && break; sleep 0.2; done
-rm -rf /tmp/tcs-firebird && mkdir -p /tmp/tcs-firebird/Documents && chown -R firebird:firebird /tmp/tcs-firebird
+rm -rf "$fbdir" && mkdir -p "$fbdir/Documents" && chown -R firebird:firebird "$fbdir"
 if ! echo "create database '$fbdb' user 'SYSDBA' password '$fbpw' default character set UTF8;" | timeout 120 isql-fb -q 2>/dev/null; then
   . /etc/firebird/3.0/SYSDBA.password  # the password Debian's install gave SYSDBA
   echo "create database '$fbdb' user 'SYSDBA' password '$ISC_PASSWORD' default character set UTF8;
