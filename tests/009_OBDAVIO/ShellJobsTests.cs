@@ -30,7 +30,7 @@ namespace Enterprise.Tests
         public void TheReportsAndTheReportMailFindTheirDefinitionsInTheProgram()
         {
             var program = typeof(SystemFunctions).Assembly;
-            // The names the viewers load and the parameters each sets (ReportViewer refuses a parameter the definition lacks).
+            // The names the viewers load (and their subreports) and the parameters each sets (ReportViewer refuses a parameter the definition lacks).
             var reports = new Dictionary<string, string[]>
             {
                 ["TCS.RDLCs.GaitScan.Dynamic.dynamic scan report.rdlc"] = new[] { "ScanId", "TotalCount", "ShoeSizeMetricSystem", "PatientWeight", "ActiveLanguage", "ActiveTCSFont" },
@@ -38,13 +38,32 @@ namespace Enterprise.Tests
                 ["TCS.RDLCs.Common.Shoe Size Conversion Report.rdlc"] = new[] { "ActiveTCSFont" },
                 ["TCS.RDLCs.GaitScan.Dynamic.dynamic scan compare report.rdlc"] = new[] { "ScanId", "TotalCount", "ShoeSizeMetricSystem", "PatientWeight", "ActiveLanguage", "ActiveOBDAVIOFont", "ImagePath", "ReportTitle" },
                 ["TCS.RDLCs.Common.MailingLabels.rdlc"] = new[] { "OrderID", "ActiveOBDAVIOFont" },
+                ["TCS.RDLCs.GaitScan.Dynamic.GaitScanDetails.rdlc"] = new string[0],
+                ["TCS.RDLCs.Architech.FlatbedDetails.rdlc"] = new string[0],
+            };
+            // The data sources each viewer adds, and those its SubreportProcessing handler adds to the subreport (ReportViewer wants one per data set).
+            string[] gait = { "GaitScanDetails", "ScanImages", "Examination_DS", "LeftExplanation_DS", "RightExplanation_DS", "Note_DataSet", "StringsOnReport" };
+            var dataSets = new Dictionary<string, string[]>
+            {
+                ["TCS.RDLCs.GaitScan.Dynamic.dynamic scan report.rdlc"] = gait,
+                ["TCS.RDLCs.Architech.Architech Report.rdlc"] = new[] { "Examination", "ScanImages", "StringsOnReport" },
+                ["TCS.RDLCs.Common.Shoe Size Conversion Report.rdlc"] = new[] { "ShoeSize_DataSet", "StringsOnReport" },
+                ["TCS.RDLCs.GaitScan.Dynamic.dynamic scan compare report.rdlc"] = gait,
+                ["TCS.RDLCs.Common.MailingLabels.rdlc"] = new[] { "DataSet_MailingLabels", "StringsOnReport" },
+                ["TCS.RDLCs.GaitScan.Dynamic.GaitScanDetails.rdlc"] = new[] { "ScanImages", "LeftGaitReport", "RightGaitReport", "ScanDetails", "LeftExplanation", "RightExplanation", "StringsOnReport" },
+                ["TCS.RDLCs.Architech.FlatbedDetails.rdlc"] = new[] { "ScanImages", "ScanDetails", "StringsOnReport" },
             };
             foreach (var report in reports)
                 using (var definition = program.GetManifestResourceStream(report.Key))
                 {
                     Assert.NotNull(definition);
-                    var declared = XDocument.Load(definition).Descendants().Where(e => e.Name.LocalName == "ReportParameter").Select(e => (string)e.Attribute("Name"));
+                    var document = XDocument.Load(definition);
+                    var declared = document.Descendants().Where(e => e.Name.LocalName == "ReportParameter").Select(e => (string)e.Attribute("Name"));
                     Assert.Equal(report.Value.OrderBy(n => n), declared.OrderBy(n => n));
+                    Assert.Equal(dataSets[report.Key].OrderBy(n => n), document.Descendants().Where(e => e.Name.LocalName == "DataSet").Select(e => (string)e.Attribute("Name")).OrderBy(n => n));
+                    // A subreport is looked up beside its report, under the name the report gives it.
+                    foreach (var subreport in document.Descendants().Where(e => e.Name.LocalName == "ReportName"))
+                        Assert.Contains(report.Key.Substring(0, report.Key.LastIndexOf('.', report.Key.Length - 6) + 1) + subreport.Value + ".rdlc", program.GetManifestResourceNames());
                 }
 
             using (var template = program.GetManifestResourceStream("TCS.EmailTemplates.default.html"))
