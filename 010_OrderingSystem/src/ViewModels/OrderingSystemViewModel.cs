@@ -133,7 +133,7 @@ namespace OrderingSystem.ViewModels
             
             // An edit view is never stored as the current view.
             if (!(_currentViewModel is EditOrderViewModel)) {
-                _currentView = _currentViewModel;
+                CurrentView = _currentViewModel;
             }
             return b;
         }
