@@ -239,6 +239,7 @@ namespace OBDAVIO.RSAClient
 
                 if (newMeasurementResult)
                 {
+                   Models.JalsaliaAppSettings.IsMeasurementStarted = true;
                    nRet = 0;
                 }
             }           

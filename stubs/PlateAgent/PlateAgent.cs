@@ -9,11 +9,13 @@
 //   api/v1/plates/0/start, api/v1/pressuremeasurements/{name} (POST, GET, DELETE, /stop, /feet,
 //   /frames as multipart "metadata" + "pressure") and the api/v1/melrorel/... calculations.
 // The plate has 64 x 64 sensors at 120 frames/s. A started measurement records frames in real time
-// from a simple moving load: dynamic = one left foot rolling from heel to toes during 40 of 60
-// frames; static = two feet standing with a slow sway for 30 frames. Every calculation is computed
-// from the recorded frames; AlignToNorth is not applied (the simulated feet point north). A start
-// is refused while the plate measures or while a recording is held under that name (it is deleted
-// first).
+// from a simple moving load: dynamic = one step, rolling from heel to toes during 40 of 60 frames
+// after a light touch-down frame and before a light lift-off frame, taken with the left and the
+// right foot in turn (the first with the left); static = two feet standing with a slow sway for 30
+// frames. Every calculation is computed from the recorded frames: a foot is found with the empty
+// frame before it lands and the one after it leaves, its side from its heavier (medial) half, and a
+// zone counts as loaded from 10 kPa on; AlignToNorth is not applied (the simulated feet point
+// north). A start is refused while the plate measures; it replaces a finished recording.
 // Start: mono PlateAgent.exe [apiPort [notificationsPort]]   (none or 0: free ports); Enter stops.
 using System;
 using System.Collections.Generic;
@@ -47,6 +49,7 @@ namespace PlateAgent
         private readonly object gate = new object();
         private volatile bool stopped;
         private string token;
+        private int steps;
 
         public int ApiPort { get; }
         public int NotificationsPort { get; }
@@ -285,14 +288,13 @@ namespace PlateAgent
                 {
                     string name = (string)input["pressuremeasurementserial"];
                     string kind = (string)input["kind"]?["pressuremeasurementserial"] ?? (string)input["kind"];
-                    measurements.TryGetValue(name, out Measurement held);
-                    if (measuring || (held != null && held.State == "finished"))
+                    if (measuring)
                     {
                         Notify("pressuremeasurementstarted", name, Busy);
                         Reply(response, 409, new JObject { ["error"] = Busy });
                         return;
                     }
-                    measurements[name] = Measurement.Start(kind == "dynamic");
+                    measurements[name] = Measurement.Start(kind == "dynamic", kind == "dynamic" && steps++ % 2 == 1);
                     Notify("pressuremeasurementstarted", name, null);
                     Reply(response, 200, new JObject { ["pressuremeasurementserial"] = name });
                 }
@@ -339,7 +341,7 @@ namespace PlateAgent
                 if (foot != null)
                     feet.Add(new JObject
                     {
-                        ["type"] = m.Dynamic ? "left" : "both", ["x"] = foot.X, ["y"] = foot.Y, ["width"] = foot.Width, ["height"] = foot.Height,
+                        ["type"] = !m.Dynamic ? "both" : foot.Right ? "right" : "left", ["x"] = foot.X, ["y"] = foot.Y, ["width"] = foot.Width, ["height"] = foot.Height,
                         ["firstFrame"] = foot.First, ["nbFrames"] = foot.Count, ["orientation"] = "north", ["index"] = 0
                     });
                 Reply(response, 200, new JObject { ["feet"] = feet });
@@ -531,9 +533,10 @@ namespace PlateAgent
             public int startFrame, stopFrame, nbFrames, peakFrame;
         }
 
+        /// <summary>The frames in which a zone's mean pressure reaches 10 kPa (1 N/cm²).</summary>
         private static ZoneTiming Timing(float[] series)
         {
-            int start = Array.FindIndex(series, p => p > 0), stop = Array.FindLastIndex(series, p => p > 0);
+            int start = Array.FindIndex(series, p => p >= 10), stop = Array.FindLastIndex(series, p => p >= 10);
             return start < 0 ? new ZoneTiming()
                 : new ZoneTiming { startFrame = start, stopFrame = stop, nbFrames = stop - start + 1, peakFrame = Array.IndexOf(series, series.Max()) };
         }
@@ -557,6 +560,7 @@ namespace PlateAgent
     internal sealed class Foot
     {
         public int X, Y, Width, Height, First, Count;
+        public bool Right;
 
         public float[] Crop(float[] frame)
         {
@@ -568,11 +572,14 @@ namespace PlateAgent
 
         /// <summary>
         /// Zone 0..9 (T1, T2-5, M1..M5, midfoot, medial heel, lateral heel) of a cell of the
-        /// rectangle, from its place along the foot (toes at the top) and across it (medial right).
+        /// rectangle, from its place along the foot (toes at the top) and across it (medial to the right
+        /// of a left foot, to the left of a right one).
         /// </summary>
         public byte Zone(int cell)
         {
             double u = (cell / Width + 0.5) / Height, v = (cell % Width + 0.5) / Width;
+            if (Right)
+                v = 1 - v;
             if (u < 0.25)
                 return (byte)(v >= 0.6 ? 0 : 1);
             if (u < 0.45)
@@ -591,9 +598,9 @@ namespace PlateAgent
         private float[][] frames = new float[0][];
         private int stopAt = int.MaxValue;
 
-        public static Measurement Start(bool dynamic)
+        public static Measurement Start(bool dynamic, bool right)
         {
-            return new Measurement { Dynamic = dynamic, Started = DateTime.UtcNow, frames = Record(dynamic) };
+            return new Measurement { Dynamic = dynamic, Started = DateTime.UtcNow, frames = Record(dynamic, right) };
         }
 
         public static Measurement Import(byte[] package, bool dynamic)
@@ -648,6 +655,7 @@ namespace PlateAgent
         {
             float[][] recorded = Recorded();
             int x0 = PlateAgent.W, y0 = PlateAgent.H, x1 = -1, y1 = -1, first = -1, last = -1;
+            double lateral = 0;
             for (int f = 0; f < recorded.Length; f++)
                 for (int i = 0; i < recorded[f].Length; i++)
                     if (recorded[f][i] > 0)
@@ -659,23 +667,30 @@ namespace PlateAgent
                         first = first < 0 ? f : first;
                         last = f;
                     }
-            return first < 0 ? null : new Foot { X = x0, Y = y0, Width = x1 - x0 + 1, Height = y1 - y0 + 1, First = first, Count = last - first + 1 };
+            for (int f = 0; f < recorded.Length && first >= 0; f++)
+                for (int i = 0; i < recorded[f].Length; i++)
+                    lateral += (i % PlateAgent.W) * 2 < x0 + x1 ? recorded[f][i] : (i % PlateAgent.W) * 2 > x0 + x1 ? -recorded[f][i] : 0;
+            if (first < 0)
+                return null;
+            first = Math.Max(0, first - 1);
+            last = Math.Min(recorded.Length - 1, last + 1);
+            return new Foot { X = x0, Y = y0, Width = x1 - x0 + 1, Height = y1 - y0 + 1, First = first, Count = last - first + 1, Right = lateral > 0 };
         }
 
-        private static float[][] Record(bool dynamic)
+        private static float[][] Record(bool dynamic, bool right)
         {
             int count = dynamic ? 60 : 30;
             var recorded = new float[count][];
             for (int f = 0; f < count; f++)
             {
                 recorded[f] = new float[PlateAgent.W * PlateAgent.H];
-                if (dynamic && f >= 10 && f < 50)
-                    Load(recorded[f], 22, 10, 18, 44, (f - 10) / 39.0, 1);
+                if (dynamic && f >= 9 && f <= 50)
+                    Load(recorded[f], right ? 26 : 22, 10, 18, 44, Math.Min(1, Math.Max(0, (f - 10) / 39.0)), f == 9 || f == 50 ? 0.05 : 1, right);
                 else if (!dynamic)
                 {
                     double sway = 0.15 * Math.Sin(2 * Math.PI * f / count);
-                    Load(recorded[f], 12, 12, 16, 40, -1, 1 + sway);
-                    Load(recorded[f], 36, 12, 16, 40, -1, 1 - sway);
+                    Load(recorded[f], 12, 12, 16, 40, -1, 1 + sway, false);
+                    Load(recorded[f], 36, 12, 16, 40, -1, 1 - sway, true);
                 }
             }
             return recorded;
@@ -684,9 +699,10 @@ namespace PlateAgent
         /// <summary>
         /// Pressure (kPa) of one foot in the rectangle x, y, w, h with the toes at row y. Walking
         /// (roll 0..1) a load peak moves from the heel to the toes while the load rises and falls;
-        /// standing (roll &lt; 0) the load rests on the heel and the forefoot.
+        /// standing (roll &lt; 0) the load rests on the heel and the forefoot. The medial half (the
+        /// right of a left foot) bears more.
         /// </summary>
-        private static void Load(float[] frame, int x, int y, int w, int h, double roll, double scale)
+        private static void Load(float[] frame, int x, int y, int w, int h, double roll, double scale, bool right)
         {
             for (int r = 0; r < h; r++)
                 for (int c = 0; c < w; c++)
@@ -697,7 +713,7 @@ namespace PlateAgent
                     double p = roll >= 0
                         ? 300 * Math.Exp(-Math.Pow((u - 0.9 + 0.8 * roll) / 0.25, 2)) * (0.5 + 0.5 * Math.Sin(Math.PI * roll))
                         : 60 + 80 * Math.Exp(-Math.Pow((u - 0.8) / 0.15, 2)) + 60 * Math.Exp(-Math.Pow((u - 0.3) / 0.15, 2));
-                    p *= scale;
+                    p *= scale * (0.8 + 0.4 * (right ? 1 - v : v));
                     frame[(y + r) * PlateAgent.W + x + c] = p < 5 ? 0 : (float)p;
                 }
         }

@@ -23,20 +23,97 @@ namespace Enterprise.Tests
             AppSettings.RunWithAgent = true;
         }
 
-        /// <summary>The calls of DynamicAcquisition: Start (protocol 1, foot size 24), then a preview per tick until done.</summary>
+        /// <summary>The scanning dialog's start: the status bar's sign-in and connect, then New's abort and clean-up.</summary>
+        private static void Connect()
+        {
+            PlateHandler.Authenticate("PLATE_HANDLER_AUTH_KEY");
+            Assert.True(PlateHandler.Connect());
+            PlateHandler.AbortMeasurement();
+            Assert.True(PlateHandler.CleanMemory());
+        }
+
+        /// <summary>
+        /// A step as DynamicAcquisition takes it: each 40 ms tick runs ShowPreviewRealTime (the dynamic
+        /// preview, then Start until it answers 0, a reconnect on -1) until the step is done; Stop aborts.
+        /// </summary>
+        private static GaitScanData CaptureStep(out bool previewed)
+        {
+            var scan = new GaitScanData { ProtocolId = 1 };
+            bool started = false;
+            previewed = false;
+            for (DateTime end = DateTime.Now.AddSeconds(20); !scan.IsMeasurementCompleted && DateTime.Now < end; Thread.Sleep(40))
+            {
+                PlateHandler.PreviewDynamicDevice(scan, null);
+                if (!started)
+                {
+                    scan.StoreId = PlateHandler.StartNewMeasurement(1, 24, out int status);
+                    if (status == -1)
+                        PlateHandler.Connect();
+                    started = status == 0;
+                }
+                else
+                    previewed |= scan.MainBuffer.IsStarted();
+            }
+            Assert.True(scan.IsMeasurementCompleted);
+            PlateHandler.AbortMeasurement();
+            return scan;
+        }
+
         private static GaitScanData CaptureStep()
         {
             using (new PlateAgent.PlateAgent())
             {
-                PlateHandler.Authenticate("PLATE_HANDLER_AUTH_KEY");
-                Assert.True(PlateHandler.Connect() && PlateHandler.CleanMemory());
-                var scan = new GaitScanData { ProtocolId = 1 };
-                scan.StoreId = PlateHandler.StartNewMeasurement(1, 24, out int status);
+                Connect();
+                return CaptureStep(out _);
+            }
+        }
+
+        [Fact]
+        public void LeftAndThenRightStepAreCapturedEachWithItsPreviewAndTimesWithinTheStance()
+        {
+            using (new PlateAgent.PlateAgent())
+            {
+                Connect();
+                foreach (LeftOrRight side in new[] { LeftOrRight.Left, LeftOrRight.Right })
+                {
+                    GaitScanData step = CaptureStep(out bool previewed);
+                    Assert.True(previewed);
+                    Assert.Equal(side, step.currentLeftOrRight);
+                    GaitReportFunctions.CalculateTimes(step, out List<float> start, out List<float> end, out _, out List<float> peak);
+                    Assert.All(start.Concat(end).Concat(peak), t => Assert.InRange(t, 0, 100));
+                }
+            }
+        }
+
+        [Fact]
+        public void StaticStandAndPosturalScanAfterAStepRecordTheirOwnFrames()
+        {
+            using (new PlateAgent.PlateAgent())
+            {
+                Connect();
+                CaptureStep(out _);
+
+                // StaticAcquisition: Start, a preview per tick until done, then Stop.
+                var stand = new GaitScanData { ProtocolId = 0 };
+                stand.StoreId = PlateHandler.StartNewMeasurement(0, 24, out int status);
                 Assert.Equal(0, status);
-                for (DateTime end = DateTime.Now.AddSeconds(20); !scan.IsMeasurementCompleted && DateTime.Now < end; Thread.Sleep(40))
-                    PlateHandler.PreviewDynamicDevice(scan);
-                Assert.True(scan.IsMeasurementCompleted);
-                return scan;
+                for (DateTime end = DateTime.Now.AddSeconds(20); !stand.IsMeasurementCompleted && DateTime.Now < end; Thread.Sleep(40))
+                    PlateHandler.PreviewStaticDevice(stand, 0);
+                Assert.True(stand.IsMeasurementCompleted);
+                PlateHandler.AbortMeasurement();
+                Assert.Equal(30, stand.COPPoints.Count); // the stand's 30 frames, not the step's 60
+
+                // PosturalAcquisition: Start, then each tick keeps the previewed frame while started, until CompleteScan.
+                var postural = new GaitScanPosturalData();
+                postural.StoreId = PlateHandler.StartNewMeasurement(0, 24, out status);
+                Assert.Equal(0, status);
+                for (DateTime end = DateTime.Now.AddSeconds(1); DateTime.Now < end; Thread.Sleep(40))
+                {
+                    PlateHandler.PreviewStaticDevice(postural, 0, null);
+                    postural.Frames.Add(new PosturalFrame { Frame = postural.MainBuffer.Rotate90CCW() });
+                }
+                PlateHandler.AbortMeasurement();
+                Assert.Equal(stand.MaxBuffer.ToArray().Rotate90CCW().Select(p => p > 0), postural.MaxFrame.Frame.Select(p => p > 0));
             }
         }
 

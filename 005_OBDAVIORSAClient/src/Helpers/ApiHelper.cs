@@ -109,7 +109,7 @@ namespace OBDAVIO.RSAClient.Helpers
             try
             {
                 // When no measurement was started the abort counts as done; on the started path
-                // bSuccess is never set, so that path always returns false.
+                // a running measurement is stopped first.
                 if (JalsaliaAppSettings.IsMeasurementStarted)
                 {
                     //Check the plate state
@@ -120,6 +120,7 @@ namespace OBDAVIO.RSAClient.Helpers
                     {
                         string result = Post("/api/v1/pressuremeasurements/" + JalsaliaAppSettings.MeasurementName + "/stop", "").Result;
                     }
+                    bSuccess = true;
                 }
                 else
                 {
