@@ -1,8 +1,12 @@
-// Stand-in for LEADTOOLS WIA (assembly Leadtools.Wia): the WIA session 009 Scanner.cs drives.
-// Windows Image Acquisition is a Windows service; where it is absent (as on Linux) IsAvailable
-// answers false for every version and a session cannot be started, so nothing is acquired.
+// Stand-in for LEADTOOLS WIA (assembly Leadtools.Wia): the WIA session 009 Scanner.cs drives. It
+// hands on to the devices of the Windows Image Acquisition stand-in (stubs/Interop.WIA): WIA is
+// available while a scanner is plugged in; a session enumerates and selects the plugged-in scanners,
+// reads and sets its flatbed item's resolution, position and extent, and acquires that item's page
+// into the file of AcquireOptions. The device chooser selects the first plugged-in scanner; the
+// simulated flatbed reports no capabilities, and no property fails to be set.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Leadtools.Wia
@@ -120,7 +124,9 @@ namespace Leadtools.Wia
 
     public class WiaSession
     {
+        private static readonly WIA.DeviceManager Devices = new WIA.DeviceManager();
         private bool _started;
+        private WIA.Device _selected;
 
         public event EventHandler<WiaAcquireEventArgs> AcquireEvent;
         public event EventHandler<WiaEnumDevicesEventArgs> EnumDevicesEvent;
@@ -130,10 +136,10 @@ namespace Leadtools.Wia
 
         public WiaAcquireOptions AcquireOptions { get; set; }
 
-        /// <summary>True where the Windows Image Acquisition service of that version is present.</summary>
+        /// <summary>True while a scanner is plugged in, for either version.</summary>
         public static bool IsAvailable(WiaVersion version)
         {
-            return false;
+            return Devices.DeviceInfos.Count > 0;
         }
 
         public void Startup(WiaVersion version)
@@ -146,24 +152,106 @@ namespace Leadtools.Wia
         public void Shutdown()
         {
             _started = false;
+            _selected = null;
         }
 
-        private void Started()
+        private IEnumerable<WIA.DeviceInfo> Plugged()
         {
             if (!_started) throw new WiaException("The WIA session has not been started.");
+            return Devices.DeviceInfos.Cast<WIA.DeviceInfo>();
         }
 
-        public void EnumDevices() { Started(); }
-        public DialogResult SelectDeviceDlg(IWin32Window owner, WiaDeviceType type, WiaSelectSourceFlags flags) { Started(); return DialogResult.Cancel; }
-        public void SelectDevice(string deviceId) { Started(); }
-        public string GetSelectedDevice() { Started(); return null; }
-        public object GetRootItem(object item) { Started(); return null; }
-        public string GetPropertyString(object item, string propertyName, WiaPropertyId id) { Started(); return null; }
-        public void EnumChildItems(object item) { Started(); }
-        public void EnumCapabilities(object item, WiaEnumCapabilitiesFlags flags) { Started(); }
+        private static string Name(WIA.Properties properties) => Convert.ToString(properties["Name"].Value);
+
+        public void EnumDevices()
+        {
+            List<WIA.DeviceInfo> devices = Plugged().ToList();
+            if (devices.Count == 0)
+                throw new WiaException("There are no WIA hardware devices attached.");
+            foreach (WIA.DeviceInfo info in devices)
+                EnumDevicesEvent?.Invoke(this, new WiaEnumDevicesEventArgs { DeviceName = Name(info.Properties), DeviceID = info.DeviceID });
+        }
+
+        public DialogResult SelectDeviceDlg(IWin32Window owner, WiaDeviceType type, WiaSelectSourceFlags flags)
+        {
+            _selected = Plugged().FirstOrDefault()?.Connect();
+            return _selected != null ? DialogResult.OK : DialogResult.Cancel;
+        }
+
+        public void SelectDevice(string deviceId)
+        {
+            _selected = Plugged().FirstOrDefault(d => d.DeviceID == deviceId)?.Connect()
+                ?? throw new WiaException("The WIA device is not online.");
+        }
+
+        public string GetSelectedDevice() => _selected == null ? null : Name(_selected.Properties);
+
+        public object GetRootItem(object item)
+        {
+            Plugged();
+            return _selected;
+        }
+
+        public string GetPropertyString(object item, string propertyName, WiaPropertyId id)
+        {
+            Plugged();
+            return id == WiaPropertyId.DeviceName && item is WIA.Device device ? Name(device.Properties) : null;
+        }
+
+        public void EnumChildItems(object item)
+        {
+            Plugged();
+            if (item is WIA.Device device)
+                foreach (WIA.Item child in device.Items)
+                    EnumItemsEvent?.Invoke(this, new WiaEnumItemsEventArgs { Item = child });
+        }
+
+        public void EnumCapabilities(object item, WiaEnumCapabilitiesFlags flags) { Plugged(); }
         public void FreeItem(object item) { }
-        public WiaProperties GetProperties(object item) { Started(); return new WiaProperties(); }
-        public void SetProperties(object item, WiaProperties properties) { Started(); }
-        public void AcquireToFile(IWin32Window owner, object source, WiaAcquireFlags flags) { Started(); }
+
+        /// <summary>The flatbed item's settings: resolution (WIA ids 6147, 6148), start (6149, 6150) and extent (6151, 6152).</summary>
+        public WiaProperties GetProperties(object item)
+        {
+            Plugged();
+            var properties = new WiaProperties();
+            if (item is WIA.Item flatbed)
+            {
+                Func<string, int> value = id => Convert.ToInt32(flatbed.Properties[id].Value);
+                WiaImageResolutionProperties r = properties.ImageResolution;
+                r.HorizontalResolution = value("6147");
+                r.VerticalResolution = value("6148");
+                r.XPos = value("6149");
+                r.YPos = value("6150");
+                r.Width = value("6151");
+                r.Height = value("6152");
+                r.BitsPerPixel = 24;
+            }
+            return properties;
+        }
+
+        public void SetProperties(object item, WiaProperties properties)
+        {
+            Plugged();
+            if (item is WIA.Item flatbed)
+            {
+                WiaImageResolutionProperties r = properties.ImageResolution;
+                flatbed.Properties["6147"].Value = r.HorizontalResolution;
+                flatbed.Properties["6148"].Value = r.VerticalResolution;
+                flatbed.Properties["6149"].Value = r.XPos;
+                flatbed.Properties["6150"].Value = r.YPos;
+                flatbed.Properties["6151"].Value = r.Width;
+                flatbed.Properties["6152"].Value = r.Height;
+            }
+        }
+
+        /// <summary>Scans the selected scanner's flatbed (or the given item) into AcquireOptions.FileName.</summary>
+        public void AcquireToFile(IWin32Window owner, object source, WiaAcquireFlags flags)
+        {
+            if (!Plugged().Any(d => d.DeviceID == _selected?.DeviceID))
+                throw new WiaException("The WIA device is not online.");
+            WIA.Item flatbed = source as WIA.Item ?? _selected.Items[1];
+            ((WIA.ImageFile)flatbed.Transfer()).SaveFile(AcquireOptions.FileName);
+            AcquireEvent?.Invoke(this, new WiaAcquireEventArgs());
+        }
     }
 }
