@@ -76,8 +76,25 @@ namespace Enterprise.Tests.Plate
         }
 
         [Fact]
+        public void AbortStopsTheRunningMeasurementSoThatTheNextStartsAtOnce()
+        {
+            using (new PlateAgent.PlateAgent())
+            {
+                Assert.Equal(0, PlateHandler.Authenticate("PLATE_HANDLER_AUTH_KEY"));
+                Assert.True(PlateHandler.Connect() && PlateHandler.CleanMemory());
+                PlateHandler.StartNewMeasurement(1, 24, out int status);
+                Assert.Equal(0, status);
+                Assert.Equal(0, PlateHandler.AbortMeasurement());
+                PlateHandler.StartNewMeasurement(1, 24, out status);
+                Assert.Equal(0, status);
+                PlateHandler.AbortMeasurement();
+            }
+        }
+
+        [Fact]
         public void StartWithoutAgentIsReportedAsFailure()
         {
+            PlateHandler.AbortMeasurement(); // as a new scan does first
             Assert.Equal(-1, PlateHandler.Authenticate("PLATE_HANDLER_AUTH_KEY"));
             PlateHandler.StartNewMeasurement(1, 24, out int status);
             Assert.Equal((int)InteropReturnCode.FAIL, status);
