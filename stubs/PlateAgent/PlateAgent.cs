@@ -556,7 +556,10 @@ namespace PlateAgent
         #endregion
     }
 
-    /// <summary>The loaded rectangle of a recording (sensors) and its first loaded frame and frame count.</summary>
+    /// <summary>
+    /// The loaded rectangle of a recording (sensors), its frames from the empty one before the load
+    /// to the empty one after it, and its side: a right foot bears more on its left (medial) half.
+    /// </summary>
     internal sealed class Foot
     {
         public int X, Y, Width, Height, First, Count;
@@ -669,7 +672,7 @@ namespace PlateAgent
                     }
             for (int f = 0; f < recorded.Length && first >= 0; f++)
                 for (int i = 0; i < recorded[f].Length; i++)
-                    lateral += (i % PlateAgent.W) * 2 < x0 + x1 ? recorded[f][i] : (i % PlateAgent.W) * 2 > x0 + x1 ? -recorded[f][i] : 0;
+                    lateral += Math.Sign(x0 + x1 - 2 * (i % PlateAgent.W)) * recorded[f][i];
             if (first < 0)
                 return null;
             first = Math.Max(0, first - 1);
