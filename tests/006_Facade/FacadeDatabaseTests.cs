@@ -40,5 +40,15 @@ namespace Enterprise.Tests
             Assert.Equal(left, (byte[])images["LeftImage"]);
             Assert.Equal(right, (byte[])images["RightImage"]);
         }
+
+        [Fact]
+        public void GaitScanDetailsOfTheReportCarryThePatientsNamesAndAgeOnTheScanDate()
+        {
+            string patient = new Patient { FirstName = "Ada", LastName = "Lind", DOB = new DateTime(1980, 9, 15), CreatedDate = DateTime.Today }.Add();
+            string scanId = new GaitScan { PatientId = patient, DoctorId = "dr-3", CreatedDate = new DateTime(2020, 9, 14) }.Add();
+
+            DataRow details = new GaitScan { ScanId = scanId }.LoadDS().Tables[0].Rows[0];
+            Assert.Equal(new object[] { "Ada", "Lind", 39, new DateTime(1980, 9, 15) }, new[] { details["FirstName"], details["LastName"], details["Age"], details["DOB"] });
+        }
     }
 }

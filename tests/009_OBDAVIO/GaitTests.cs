@@ -41,7 +41,7 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void GaitReportOfACapturedStepIsSavedAsOneGradedRowPerZoneAndUpgradedInPlace()
+        public void GaitReportOfACapturedStepIsSavedAsOneGradedRowPerZoneAndUpgradedInPlaceAndLoadsWithItsNames()
         {
             GaitScanData step = CaptureStep();
             string scanId = Guid.NewGuid().ToString();
@@ -49,12 +49,14 @@ namespace Enterprise.Tests
             GaitReportFunctions.SaveGaitReport(step, "L", scanId);
             GaitReportFunctions.SaveGaitReport(step, "L", scanId, true);
 
-            DataRow[] rows = new Facade.GaitReport().LoadAll().Tables[0].Select("ScanId = '" + scanId + "'");
+            Facade.TcsLocalizeLookup.LookupLangContainer.Init();
+            DataRow[] rows = new Facade.GaitReport { ScanId = scanId }.Load().Tables[0].Select();
             Assert.Equal(new[] { "1:1", "1:2", "2:3", "2:4", "2:5", "2:6", "2:7", "3:8", "3:9", "3:10", "3:11" },
                 rows.Select(r => r["CategoryId"] + ":" + r["ZoneId"]).OrderBy(k => k.Length).ThenBy(k => k));
             GaitReportFunctions.CalculateTimes(step, out List<float> start, out List<float> end, out List<float> total, out List<float> peak);
             GaitReportFunctions.CalculateMELRORELImpulse(step, out List<float> impulse);
             DataRow m1 = rows.Single(r => Convert.ToInt32(r["ZoneId"]) == 3);
+            Assert.Equal(new[] { "Body", "M1" }, new[] { m1["Category"], m1["Zone"] });
             Assert.Equal(new[] { $"{start[2]:0.0}", $"{end[2]:0.0}", $"{peak[2]:0.0}", $"{impulse[2]:0.0}" },
                 new[] { m1["StartTime"], m1["EndTime"], m1["PeakTime"], m1["Impulse"] }.Select(v => v.ToString().Trim()));
             Assert.Equal(100, impulse.Skip(2).Take(5).Sum(), 1);
