@@ -74,7 +74,7 @@ namespace Model
         /// </summary>
         public static string GetEFConnectionString()
         {
-            return "metadata=res://*/;provider=FirebirdSql.Data.FirebirdClient;provider connection string=\"" + DbConnectionString + "\"";
+            return "metadata=res://obdavio.entity.products/;provider=FirebirdSql.Data.FirebirdClient;provider connection string=\"" + DbConnectionString + "\"";
         }
     }
 }

@@ -20,6 +20,15 @@ namespace InventoryWebApi
     {
         private const string Prefix = "/api/Inventory/";
 
+        // CacheManager's fingerprint of a row where the stand-in has it: its text columns (the first, the id, trimmed and
+        // upper-cased), the first 298 bytes of each image, then the text of its last columns. Other targets hash every value.
+        private static readonly Dictionary<string, string[][]> HashColumns = new Dictionary<string, string[][]>
+        {
+            { "AddMods", new[] { new[] { "ADDMODID", "ADDMODNAME", "THUMBNAILIMAGEPATH", "SMALLTHUMBNAILIMAGEPATH", "DETAILIMAGEPATH", "LARGEIMAGEPATH", "DESCRIPTION",
+                "FORUSEDESC", "LABRECOMMENDATION", "CONTRAINDICATION", "ADDMODTYPE", "FOOTAREA", "FOOTAREADESC", "IMPORTANCELEVEL" },
+                new[] { "THUMBNAILIMAGE", "SMALLTHUMBNAILIMAGE", "DETAILIMAGE", "LARGEIMAGE" }, new[] { "ADDSMODSSTATUS", "BILATDEFAULTON" } } },
+        };
+
         // Key columns of each target and their case, as the keys are formed by CacheManager.
         private static readonly Dictionary<string, Tuple<string[], int>> KeyColumns = new Dictionary<string, Tuple<string[], int>>
         {
@@ -126,7 +135,7 @@ namespace InventoryWebApi
                 var rows = Rows(target, lang);
                 // A key held twice keeps its first row, as CacheManager keeps the first hash.
                 if (rows != null)
-                    answer = new JObject(rows.GroupBy(r => KeyOf(target, r)).Select(g => new JProperty(g.Key, Hash(g.First())))).ToString(Formatting.None);
+                    answer = new JObject(rows.GroupBy(r => KeyOf(target, r)).Select(g => new JProperty(g.Key, Hash(target, g.First())))).ToString(Formatting.None);
             }
             else if (request.HttpMethod == "POST" && (route.StartsWith("Get") || route.StartsWith("ConfirmToDelete")))
             {
@@ -224,8 +233,19 @@ namespace InventoryWebApi
             return value.Type == JTokenType.String ? (string)value : value.ToString(Formatting.None).Trim('"');
         }
 
-        private static string Hash(JObject row)
+        private static string Hash(string targetType, JObject row)
         {
+            string[][] spec;
+            if (HashColumns.TryGetValue(targetType, out spec))
+            {
+                Func<string, string> text = c => row[c] == null || row[c].Type == JTokenType.Null ? "" : Text(row[c]);
+                IEnumerable<byte> hashed = Encoding.Unicode.GetBytes(text(spec[0][0]).Trim().ToUpper() + string.Concat(spec[0].Skip(1).Select(text)));
+                foreach (var image in spec[1])
+                    hashed = hashed.Concat(row[image] != null && row[image].Type == JTokenType.Bytes ? ((byte[])row[image]).Take(298) : new byte[0]);
+                hashed = hashed.Concat(Encoding.Unicode.GetBytes(string.Concat(spec[2].Select(text))));
+                using (var sha1 = SHA1.Create())
+                    return Convert.ToBase64String(sha1.ComputeHash(hashed.ToArray()));
+            }
             var values = row.Properties().Select(p => p.Value).ToList();
             IEnumerable<byte> bytes = Encoding.Unicode.GetBytes(string.Concat(values.Where(v => v.Type != JTokenType.Bytes && v.Type != JTokenType.Null).Select(Text)));
             foreach (var binary in values.Where(v => v.Type == JTokenType.Bytes))

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using InventoryWebApi;
+using Model;
 using Ninject;
 using obdavio.entity.products;
 using obdavio.webapi.client;
@@ -14,8 +15,8 @@ using Xunit;
 
 namespace Enterprise.Tests.InventorySync
 {
-    // The catalogue sync of 008 against the inventory web API stand-in, on hashes the local side holds
-    // (filling them from the local database needs an EF6 Firebird provider, which is not served).
+    // The catalogue sync of 008 against the inventory web API stand-in: on hashes the local side holds, and over the
+    // local database through EF6 (the Firebird provider stand-in that tests/App.config registers).
     public class InventorySyncTests : IDisposable
     {
         private static readonly Guid A = Guid.NewGuid(), B = Guid.NewGuid(), C = Guid.NewGuid();
@@ -57,6 +58,38 @@ namespace Enterprise.Tests.InventorySync
             Assert.Empty(errors);
             Assert.Empty(updated);
             Assert.Empty(inserted);
+        }
+
+        [Fact]
+        public void SyncWritesNewAndChangedRowsIntoTheLocalTablesAndThenHasNothingToDo()
+        {
+            // The program's sync (Updater: InventoryHelper.Init and a run) over the local database through EF. A row that
+            // the server drops stays: add-mods confirm no deletions (UpdatePerformer asks only for the types it names).
+            Database.Use();
+            Guid kept = Guid.NewGuid(), changed = Guid.NewGuid(), added = Guid.NewGuid(), dropped = Guid.NewGuid();
+            InventoryHelper.Init(AppSettings.GetEFConnectionString(), () => true, "en");
+            _server.Put("AddMods", new[] { AddMod(kept, "Heel lift"), AddMod(changed, "Met pad"), AddMod(dropped, "Old wedge") });
+            InventoryHelper.RunUpdate();
+            _server.Put("AddMods", new[] { AddMod(kept, "Heel lift"), AddMod(changed, "Met pad v2"), AddMod(added, "Wedge") });
+            InventoryHelper.RunUpdate();
+
+            var ids = new[] { kept, changed, added, dropped }.Select(g => g.ToString().ToUpper()).ToList();
+            using (var local = new OBDAVIOServerDbContext(AppSettings.GetEFConnectionString()))
+            {
+                var rows = local.ADDMODs.Where(m => ids.Contains(m.ADDMODID)).OrderBy(m => m.ADDMODNAME).ToList();
+                Assert.Equal(new[] { "Heel lift Yes", "Met pad v2 Yes", "Old wedge Yes", "Wedge Yes" }, rows.Select(m => m.ADDMODNAME + " " + m.TCSVISIBLE));
+                Assert.Equal(new byte[] { 1, 2, 3 }, rows.Last().THUMBNAILIMAGE);
+            }
+            List<ADDMOD> updated = null, inserted = null;
+            List<Guid> removed = null;
+            var errors = new List<string>();
+            var target = new UpdateTarget<Guid>(UpdateTargetType.AddMods, CacheManager.GetAddModsUpdateTarget);
+            target.OnUpdateHash(target);
+            new UpdatePerformer<ADDMOD, Guid>(target, (i, upd, ins, del) => { updated = upd; inserted = ins; removed = del.ToList(); }).ApplyUpdate(null, (m, e) => errors.Add(m));
+            Assert.Empty(errors);
+            Assert.Empty(updated);
+            Assert.Empty(inserted);
+            Assert.Empty(removed);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text;
@@ -64,6 +65,32 @@ namespace Enterprise.Tests.LicenseManagerTests
             int pos = license.IndexOf("\r", StringComparison.OrdinalIgnoreCase);
             var verify = typeof(LicenseController).GetMethod("VerifySignature", BindingFlags.Instance | BindingFlags.NonPublic);
             Assert.False((bool)verify.Invoke(new LicenseController(null, "ACC-1"), new object[] { license.Substring(pos + 1), Convert.FromBase64String(license.Substring(0, pos)) }));
+        }
+
+        [Fact]
+        public void StoredDevicesAreListedAndALicenceWhoseSignatureDoesNotVerifyIsRefused()
+        {
+            // The admin user and the devices are stored as the registration sync stores them, then read back through EF.
+            Database.Use();
+            string account = "L" + DateTime.Now.Ticks % 100000000, userId = Guid.NewGuid().ToString();
+            var data = new LicenseManager.DAL.LicenseController();
+            Assert.True(data.UpdateAdminUser(new ElveVan.CustomerAccountInfo { AccountNumber = account, AdminUser = new ElveVan.UserInfo { UserId = Guid.Parse(userId), AccountNumber = account, AccessType = "A", UserName = "admin" } }, "en"));
+            string xml = $"<License><ExpireDate>2099-01-01</ExpireDate><AccountNumber>{account}</AccountNumber><SerialNumber>SN-1</SerialNumber></License>";
+            var forged = new byte[40];
+            new Random(2).NextBytes(forged);
+            string license = Convert.ToBase64String(forged) + "\r" + Convert.ToBase64String(Encoding.Unicode.GetBytes(xml));
+            Assert.True(data.AddDevices(new[]
+            {
+                new ElveVan.DeviceInfo { SerialNumber = "SN-2", AccountNo = account, DeviceType = 1, ExpireDate = new DateTime(2099, 6, 1) },
+                new ElveVan.DeviceInfo { SerialNumber = "SN-1", AccountNo = account, DeviceType = 2, ExpireDate = new DateTime(2099, 1, 1), License = license },
+                new ElveVan.DeviceInfo { SerialNumber = "SN-9", AccountNo = account + "X", DeviceType = 2, ExpireDate = new DateTime(2099, 1, 1), License = license },
+            }, account));
+            var manager = new LicenseController(null, account);
+
+            Assert.Equal(new[] { "SN-1 2", "SN-2 1" }, manager.GetDevices(userId).Select(d => d.SerialNumber + " " + d.DeviceTypeId));
+            DateTime? expiry;
+            Assert.False(manager.VerifyLicense(userId, out expiry));
+            Assert.Null(expiry);
         }
 
         [Fact]
