@@ -32,11 +32,11 @@ namespace OrderingSystem.Models
             return new OrderingSystemEntities(new EntityConnection(builder.ToString()));
         }
 
-        public static OrderingSystemEntities CreateOrderingHelpSystemContext() => CreateContext();
+        public static OrderingSystemEntities CreateOrderingHelpSystemContext() => OrderingSystem = CreateContext();
 
         public static OrderingSystemEntities CreateProductSystemContext() => CreateContext();
 
-        public static OrderingSystemEntities CreateScanReviewCommentSystemContext() => CreateContext();
+        public static OrderingSystemEntities CreateScanReviewCommentSystemContext() => OrderingSystem = CreateContext();
 
         public static OrderingSystemEntities CreateProductServiceSystemContext() => ProductServiceSystem = CreateContext();
 
