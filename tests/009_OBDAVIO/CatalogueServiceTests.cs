@@ -60,8 +60,8 @@ namespace Enterprise.Tests
     }
 
     // The main program's product catalogue over the /TCS30 API of the web API stand-in. Writing the synced rows
-    // into the local tables goes through EF6, which has no Firebird provider here: the sync is followed up to the
-    // hash comparison that decides which rows UpdateOrthoticProducts rewrites.
+    // into the local tables goes through EF6 on 010's entities, which EF can't load under Mono: the sync is followed
+    // up to the hash comparison that decides which rows UpdateOrthoticProducts rewrites.
     public class CatalogueServiceTests : IDisposable
     {
         private readonly InventoryServer _server = new InventoryServer(Programs.FreePort());
