@@ -319,6 +319,7 @@ namespace EntityFramework.Firebird
                 case "Contains": return "(POSITION(" + a[1] + " IN " + a[0] + ") > 0)";
                 case "StartsWith": return "(" + a[0] + " STARTING WITH " + a[1] + ")";
                 case "EndsWith": return "(RIGHT(" + a[0] + ", CHAR_LENGTH(" + a[1] + ")) = " + a[1] + ")";
+                case "IndexOf": return "POSITION(" + a[0] + " IN " + a[1] + ")";
                 case "Substring": return "SUBSTRING(" + a[0] + " FROM " + a[1] + " FOR " + a[2] + ")";
                 default: throw new NotSupportedException("Firebird stand-in provider: function " + f.Function.FullName);
             }
