@@ -309,7 +309,7 @@ namespace OBDAVIO.Controls.GsImport
 				PanelScanProgressbar.Visibility = Visibility.Visible;
 				PanelExamProgressbar.Visibility = Visibility.Visible;
 				Thread.Sleep(100); // to allow to show progress bar
-				_importController.ImportScans(OnUpdateScanProgress, OnUpdateExamFindingsProgress, ChbDoNotCreateReport.IsChecked.HasValue && ChbDoNotCreateReport.IsChecked.Value);
+				_importController.ImportScans(OnUpdateScanProgress, OnUpdateExamFindingsProgress, ChbDoNotCreateReport.IsChecked != true);
 			}
 			catch (Exception ex)
 			{
