@@ -73,6 +73,8 @@ namespace TCSAppBase
                 xml_user_creation += "<Path>" + AppDomain.CurrentDomain.BaseDirectory + "</Path>";
                 xml_user_creation += "</TCS>";
 
+                // On a fresh machine the folder is not there yet (a scan makes it too).
+                Directory.CreateDirectory(AppLocalTempPath);
                 string filePath = Path.Combine(AppLocalTempPath, TCS_APP_SETTING_INI);
                 Dencriptor.Init(string.Empty);
                 Dencriptor.EncryptFileData(filePath, xml_user_creation);

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using FirebirdSql.Data.FirebirdClient;
@@ -83,6 +85,16 @@ namespace Enterprise.Tests
 
             Assert.Equal(7, Model.AppSettings.RTSpeed);
             Assert.Equal(new[] { first, second }, Model.AppSettings.ResourceDisplayOrders.Where(c => c == first || c == second));
+        }
+
+        [Fact]
+        public void TheProgramAndItsInstallerCarryTheSuitesVersion()
+        {
+            // GetCurrentExecutableVersion (About box, update check) reads the running TCS.exe's file version; its
+            // Main needs WPF, which Mono lacks, so the built file is read the same way.
+            Assert.StartsWith("3.0.", FileVersionInfo.GetVersionInfo(Path.Combine(Programs.Folder, "TCS.exe")).FileVersion);
+            // Setup records its own assembly version as BelleRo's installed build, and its major.minor as the minimum.
+            Assert.Equal(new Version(3, 0, 0, 0), AssemblyName.GetAssemblyName(Path.Combine(Programs.Folder, "Setup.exe")).Version);
         }
     }
 }
