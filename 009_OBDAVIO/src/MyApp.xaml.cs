@@ -51,6 +51,8 @@ namespace OBDAVIO
             }
 
             TCSAppBase.AppBaseSettings.LoadAppSettings();
+            // From here on the log also goes to the database's LOG table, which the log viewer lists.
+            LoggerAsync.Init(new LoggerSettings { ActiveAppenderType = AppenderType.AdoNet, ConnectionString = TCSAppBase.AppBaseSettings.DbConnectionString });
             TCSServices.Infrastructure.NetworkingHelper.InitNetworkEventListener(
                 state => Facade.MessengerWrapper.NotifyColleagues(Facade.MessageTokens.MSG_NETWORK_STATUS_CHANGED, state));
             StartApp(false);

@@ -6,10 +6,13 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 using FirebirdSql.Data.FirebirdClient;
+using log4net.Repository.Hierarchy;
 using OBDAVIO;
 using OBDAVIO.Functions;
+using welvario.logger;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -95,6 +98,34 @@ namespace Enterprise.Tests
             Assert.StartsWith("3.0.", FileVersionInfo.GetVersionInfo(Path.Combine(Programs.Folder, "TCS.exe")).FileVersion);
             // Setup records its own assembly version as BelleRo's installed build, and its major.minor as the minimum.
             Assert.Equal(new Version(3, 0, 0, 0), AssemblyName.GetAssemblyName(Path.Combine(Programs.Folder, "Setup.exe")).Version);
+        }
+
+        [Fact]
+        public void ErrorsTheProgramLogsAreInTheTableTheLogViewerLists()
+        {
+            TcsDatabase.Use();
+            var hierarchy = (Hierarchy)log4net.LogManager.GetRepository();
+            try
+            {
+                // As MyApp starts the log: the program's log4net.config, then the database once the settings are loaded.
+                log4net.Config.XmlConfigurator.Configure(new FileInfo(Path.Combine(Programs.Folder, "../../../../009_OBDAVIO/log4net.config")));
+                LoggerAsync.Init(new LoggerSettings { ActiveAppenderType = AppenderType.AdoNet, ConnectionString = TCSAppBase.AppBaseSettings.DbConnectionString });
+                string message = "report mail failed " + Guid.NewGuid();
+                LoggerAsync.Current.LogError(message, new InvalidOperationException("no mail server"));
+
+                DataRow row = null;
+                for (int i = 0; i < 50 && row == null; i++, Thread.Sleep(100))
+                    row = new Facade.SystemLogs().SelectSystemLogs().Tables[0].Rows.Cast<DataRow>().FirstOrDefault(r => r["MESSAGE"].ToString() == message);
+                Assert.NotNull(row);
+                Assert.Equal("ERROR", row["LEVEL"]);
+                Assert.Contains("no mail server", row["EXCEPTION"].ToString());
+            }
+            finally
+            {
+                hierarchy.ResetConfiguration();
+                hierarchy.Configured = false;
+                LoggerAsync.Init();
+            }
         }
     }
 }

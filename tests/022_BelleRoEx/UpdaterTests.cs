@@ -36,8 +36,9 @@ namespace Enterprise.Tests.BelleRoExTests
         public string Run(string[] args)
         {
             var seen = "";
-            var main = new Thread(() => Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelleRoEx.exe"))
-                .EntryPoint.Invoke(null, new object[] { args }));
+            // Started as Mono starts the program, with BelleRoEx.exe as the entry assembly: invoked by reflection, Mono's
+            // configuration system lost the config's endpoints once the LOG appender of log4net.config held a connection.
+            var main = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelleRoEx.exe"), args));
             main.SetApartmentState(ApartmentState.STA);
             main.Start();
             var noUpdate = TeltaTec.Resources.Strings.BelleRoEx_UpdaterForm_UpdateLabel_NoUpdate;
