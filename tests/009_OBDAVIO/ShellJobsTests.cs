@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 using FirebirdSql.Data.FirebirdClient;
+using log4net.Repository.Hierarchy;
 using OBDAVIO;
 using OBDAVIO.Functions;
+using welvario.logger;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -102,6 +107,44 @@ namespace Enterprise.Tests
 
             Assert.Equal(7, Model.AppSettings.RTSpeed);
             Assert.Equal(new[] { first, second }, Model.AppSettings.ResourceDisplayOrders.Where(c => c == first || c == second));
+        }
+
+        [Fact]
+        public void TheProgramAndItsInstallerCarryTheSuitesVersion()
+        {
+            // GetCurrentExecutableVersion (About box, update check) reads the running TCS.exe's file version; its
+            // Main needs WPF, which Mono lacks, so the built file is read the same way.
+            Assert.StartsWith("3.0.", FileVersionInfo.GetVersionInfo(Path.Combine(Programs.Folder, "TCS.exe")).FileVersion);
+            // Setup records its own assembly version as BelleRo's installed build, and its major.minor as the minimum.
+            Assert.Equal(new Version(3, 0, 0, 0), AssemblyName.GetAssemblyName(Path.Combine(Programs.Folder, "Setup.exe")).Version);
+        }
+
+        [Fact]
+        public void ErrorsTheProgramLogsAreInTheTableTheLogViewerLists()
+        {
+            TcsDatabase.Use();
+            var hierarchy = (Hierarchy)log4net.LogManager.GetRepository();
+            try
+            {
+                // As MyApp starts the log: the program's log4net.config, then the database once the settings are loaded.
+                log4net.Config.XmlConfigurator.Configure(new FileInfo(Path.Combine(Programs.Folder, "../../../../009_OBDAVIO/log4net.config")));
+                LoggerAsync.Init(new LoggerSettings { ActiveAppenderType = AppenderType.AdoNet, ConnectionString = TCSAppBase.AppBaseSettings.DbConnectionString });
+                string message = "report mail failed " + Guid.NewGuid();
+                LoggerAsync.Current.LogError(message, new InvalidOperationException("no mail server"));
+
+                DataRow row = null;
+                for (int i = 0; i < 50 && row == null; i++, Thread.Sleep(100))
+                    row = new Facade.SystemLogs().SelectSystemLogs().Tables[0].Rows.Cast<DataRow>().FirstOrDefault(r => r["MESSAGE"].ToString() == message);
+                Assert.NotNull(row);
+                Assert.Equal("ERROR", row["LEVEL"]);
+                Assert.Contains("no mail server", row["EXCEPTION"].ToString());
+            }
+            finally
+            {
+                hierarchy.ResetConfiguration();
+                hierarchy.Configured = false;
+                LoggerAsync.Init();
+            }
         }
     }
 }
