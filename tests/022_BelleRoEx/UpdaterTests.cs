@@ -19,7 +19,11 @@ namespace Enterprise.Tests.BelleRoExTests
     {
         public override object InitializeLifetimeService() => null;
 
-        public UpdaterRun() => TestFramework.StopPoolCleanup();
+        public UpdaterRun()
+        {
+            TestFramework.KeepConfiguration();
+            TestFramework.StopPoolCleanup();
+        }
 
         private Form Find(Func<Form, bool> match)
         {
