@@ -40,8 +40,7 @@ namespace Enterprise.Tests.BelleRoExTests
         public string Run(string[] args)
         {
             var seen = "";
-            // Started as Mono starts the program, with BelleRoEx.exe as the entry assembly: invoked by reflection, Mono's
-            // configuration system lost the config's endpoints once the LOG appender of log4net.config held a connection.
+            // Started as Mono starts the program, with BelleRoEx.exe as the entry assembly.
             var main = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelleRoEx.exe"), args));
             main.SetApartmentState(ApartmentState.STA);
             main.Start();
