@@ -37,9 +37,12 @@ runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9
 # client's clean-up when the test domain unloads) or, seldom, between tests; a stall after the last test
 # ends the runner and the per-test lines give the totals; a stall or an end before the last test runs the
 # tests again (three tries at most).
-disp=$(for d in $(seq 90 199); do [ -e /tmp/.X$d-lock ] || { echo $d; break; }; done)
-Xvfb ":$disp" -nolisten tcp >/dev/null 2>&1 & xvfb=$!; disown
-export DISPLAY=":$disp"
+# Xvfb picks a free display itself (-displayfd): two runs that picked the same one shared one Xvfb, and the
+# first to end took the other's display away.
+disp=$(mktemp)
+Xvfb -displayfd 3 -nolisten tcp 3>"$disp" >/dev/null 2>&1 & xvfb=$!; disown
+for i in $(seq 100); do [ -s "$disp" ] && break; sleep 0.1; done
+export DISPLAY=":$(cat "$disp")"; rm -f "$disp"
 log=$(mktemp)
 for attempt in 1 2 3; do
   mono "$runner" tests/bin/Debug/net48/Enterprise.Tests.dll -noshadow -parallel none -verbose "$@" >"$log" 2>&1 & pid=$!; disown
