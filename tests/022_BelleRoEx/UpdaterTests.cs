@@ -23,6 +23,9 @@ namespace Enterprise.Tests.BelleRoExTests
         {
             TestFramework.KeepConfiguration();
             TestFramework.StopPoolCleanup();
+            // A connection that the runs keep alive to Mono's HttpListener at times takes the next call and never
+            // answers it (the call waits out its minute): each call of the updater gets a connection of its own.
+            System.Net.ServicePointManager.MaxServicePointIdleTime = 1;
         }
 
         private Form Find(Func<Form, bool> match)
