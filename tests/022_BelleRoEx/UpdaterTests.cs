@@ -19,7 +19,14 @@ namespace Enterprise.Tests.BelleRoExTests
     {
         public override object InitializeLifetimeService() => null;
 
-        public UpdaterRun() => TestFramework.StopPoolCleanup();
+        public UpdaterRun()
+        {
+            TestFramework.KeepConfiguration();
+            TestFramework.StopPoolCleanup();
+            // A connection that the runs keep alive to Mono's HttpListener at times takes the next call and never
+            // answers it (the call waits out its minute): each call of the updater gets a connection of its own.
+            System.Net.ServicePointManager.MaxServicePointIdleTime = 1;
+        }
 
         private Form Find(Func<Form, bool> match)
         {
@@ -36,8 +43,7 @@ namespace Enterprise.Tests.BelleRoExTests
         public string Run(string[] args)
         {
             var seen = "";
-            // Started as Mono starts the program, with BelleRoEx.exe as the entry assembly: invoked by reflection, Mono's
-            // configuration system lost the config's endpoints once the LOG appender of log4net.config held a connection.
+            // Started as Mono starts the program, with BelleRoEx.exe as the entry assembly.
             var main = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BelleRoEx.exe"), args));
             main.SetApartmentState(ApartmentState.STA);
             main.Start();
