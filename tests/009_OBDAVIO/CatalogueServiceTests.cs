@@ -9,20 +9,10 @@ using Xunit;
 
 namespace Enterprise.Tests
 {
-    /// <summary>
-    /// The program's side of the catalogue API, in a domain of its own that reads the tests' config afresh: EF's
-    /// configuration and the ADO.NET provider table are read once per domain, and in the shared test domain they were
-    /// at times read without the tests' entries.
-    /// </summary>
-    public class CatalogueProgram : MarshalByRefObject
+    /// <summary>The program's side of the catalogue API.</summary>
+    public class CatalogueProgram
     {
-        public override object InitializeLifetimeService() => null;
-
-        public CatalogueProgram()
-        {
-            TestFramework.StopPoolCleanup();
-            LoggerAsync.Init();
-        }
+        public CatalogueProgram() => LoggerAsync.Init();
 
         private static ORTHOTICPRODUCT Product(int id, string name) => new ORTHOTICPRODUCT { ID = id, WEBPRODUCTNAME = name, PRODUCTID = "P" + id, THICKNESSTYPE = 1, TCSVISIBLE = "Yes" };
 
@@ -48,15 +38,7 @@ namespace Enterprise.Tests
             return $"{TCS30APIServices.CheckWebService()} {TCS30APIServices.GetServiceOrthoticProducts().Count} {TCS30APIServices.RegisterTCS30ServiceUser(new Facade.User("new", "pw"))}";
         }
 
-        public static CatalogueProgram Start()
-        {
-            // Left loaded when done: under Mono the Firebird client's clean-up when a domain unloads can stall.
-            var domain = AppDomain.CreateDomain("catalogue", null, new AppDomainSetup
-            {
-                ApplicationBase = Programs.Folder, ConfigurationFile = typeof(CatalogueProgram).Assembly.Location + ".config"
-            });
-            return (CatalogueProgram)domain.CreateInstanceAndUnwrap(typeof(CatalogueProgram).Assembly.FullName, typeof(CatalogueProgram).FullName);
-        }
+        public static CatalogueProgram Start() => new CatalogueProgram();
     }
 
     // The main program's product catalogue over the /TCS30 API of the web API stand-in. Writing the synced rows
