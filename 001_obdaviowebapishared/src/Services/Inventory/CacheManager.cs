@@ -231,7 +231,7 @@ namespace obdavio.webapi.shared.Services.Inventory
                 var hashPairs = new List<ObdavioHashPair<string>>();
                 orthotics.ForEach(o => hashPairs.Add(new ObdavioHashPair<string>
                 {
-                    Key1 = o.PRODUCTID.Trim() + o.THICKNESSTYPE,
+                    Key1 = (o.PRODUCTID == null ? "" : o.PRODUCTID.Trim()) + o.THICKNESSTYPE,
 
                     Value = HashBytes(
                         (string.IsNullOrEmpty(o.WEBPRODUCTID) ? "" : o.WEBPRODUCTID.Trim().ToUpper()) +
