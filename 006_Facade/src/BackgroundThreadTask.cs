@@ -63,11 +63,11 @@ namespace Facade
                                             Priority = _priority
                                         };
 
-            // Start may return before IsAlive is true; the loop that follows spins until it is, so
-            // Run returns only once the thread is running.
+            // Start may return before the thread leaves the unstarted state; the loop that follows
+            // spins until it has, so Run returns only once the thread has started.
             _thread.Start();
             
-            while (!_thread.IsAlive);//wait to make sure the thread has stared
+            while ((_thread.ThreadState & ThreadState.Unstarted) != 0);//wait to make sure the thread has stared
         }
     }
 }
