@@ -143,12 +143,12 @@ namespace Facade
                     ((DataRow)row)["RightFoot"] = ((DataRow)row)["RightFoot"].ToLocalizeValue(localizeOptionFeet);
                     ((DataRow)row)["RightFoot"] = replaceValues(((DataRow)row)["RightFoot"].ToString());
                 }
-                // Runs after Category is localized, so the comparison sees the localized text.
+                // Runs after Category is localized, so the comparison uses the original text kept in the option.
                 if (((DataRow)row)["Category"]!=DBNull.Value)
                 {
                     // Both foot values are joined into SubCategory and the foot columns emptied,
                     // e.g. "A" and "B" give "AB".
-                    if (((DataRow)row)["Category"].ToString() == "Primary Shoe worn")
+                    if ("Primary Shoe worn".Equals(localizeOptionCategory.OriginalValue))
                     {
                         ((DataRow)row)["SubCategory"] = ((DataRow)row)["LeftFoot"].ToString() + ((DataRow)row)["RightFoot"].ToString();
                         ((DataRow)row)["LeftFoot"] = ((DataRow)row)["RightFoot"] = "";
