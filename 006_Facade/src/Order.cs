@@ -84,7 +84,7 @@ namespace Facade
         public bool AddDetailAddMod()
         {
             OrderDAC orderinfo = new OrderDAC(this);
-            int value = orderinfo.DetailUpdateOne();
+            int value = orderinfo.DetailAddModInsertOne();
             if (value > 0)
             { return true; }
             else
@@ -94,7 +94,7 @@ namespace Facade
         public bool ModifyDetailAddMod()
         {
             OrderDAC orderinfo = new OrderDAC(this);
-            int value = orderinfo.UpdateOne();
+            int value = orderinfo.DetailAddModUpdateOne();
             if (value > 0)
             { return true; }
             else
