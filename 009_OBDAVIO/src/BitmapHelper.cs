@@ -1022,6 +1022,7 @@ namespace OBDAVIO
             // sample in a band sets both. Bands that stay empty keep 255/0.
             for (int i = 0; i <= ColorRange; i++)
             {
+                stat[i] = 0;
                 statValue[i, 0] = 255;
                 statValue[i, 1] = 0;
             }
@@ -1036,8 +1037,8 @@ namespace OBDAVIO
                         // range is 99.6, and value 255 gives floor((25500 + 99.5) / 99.6) = 256.
                         // Index 256 is why stat holds 257 entries.
                         rangeNumber = (int)Math.Floor(((value - min) * 100 + range - 0.1) / range);
-                        // stat is static and never cleared here. Counts add up across repeated
-                        // calls.
+                        // stat is static and is cleared above, so counts cover only this
+                        // call.
                         stat[rangeNumber]++;
                         if (statValue[rangeNumber, 0] > value)
                             statValue[rangeNumber, 0] = value;
@@ -1264,10 +1265,10 @@ namespace OBDAVIO
             {
                 for (int i = 0; i < width; i++)
                 {
-                    // Band numbers are at most 256 here, so the byte cast keeps them. Band 0 marks
-                    // empty pixels.
+                    // Band numbers reach 256 here, so they are capped at 255 for the byte data.
+                    // Band 0 marks empty pixels.
                     rangeMatrix[i, j] = GetNoLostRelativeRangeNumber(luminanceMatrix[i, j], min, max, threshold);
-                    pixeData[i + j * width] = (byte)rangeMatrix[i, j];
+                    pixeData[i + j * width] = (byte)Math.Min(rangeMatrix[i, j], 255);
                     WpfColor c = GetRangeColor(rangeMatrix[i, j]);
                     SetColor(i, j, c, wBmp);
                 }
