@@ -50,7 +50,7 @@ namespace OBDAVIO.Classes.Common
                         {
                             FileName = Path.Combine(belleRoFolder, "BelleRo.exe"),
                             Arguments = "INSTALLTCS",
-                            UseShellExecute = false,
+                            UseShellExecute = true,
                             Verb = "runas",
                             CreateNoWindow = true
                         });
