@@ -417,6 +417,7 @@ namespace OBDAVIO.Classes.Common
         {
             var transferSvc = new TransferServiceClient(TCSServices.Controllers.WellKnownEndpointNames.TRANSFER_SERVICE_ENDPOINT);
             System.IO.Stream retVal = null;
+            bool resourceUpdateFailed = false;
             // Download resource.
             foreach (string version in _resourcesVersionMelrorel)
             {
@@ -442,6 +443,7 @@ namespace OBDAVIO.Classes.Common
                     catch (Exception ex)
                     {
                         LoggerAsync.Current.LogError(ex);
+                        resourceUpdateFailed = true;
                     }
                     finally
                     {
@@ -453,7 +455,7 @@ namespace OBDAVIO.Classes.Common
                     }
                 }
 
-                if (ver.Add())
+                if (!resourceUpdateFailed && ver.Add())
                 {
                     AddUpdateTrack(UpdateTarget.Resource, ver.Version);
                 }
