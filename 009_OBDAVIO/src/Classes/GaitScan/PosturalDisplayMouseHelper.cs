@@ -258,12 +258,14 @@ namespace OBDAVIO.Classes.GaitScan
 
         private void OnMouseUp(object sender, MouseEventArgs e)
         {
+            EventSource.ReleaseMouseCapture();
             if (AppSettings.CanMeasure)
             {
-                // ShowMeasurement is never cleared, so after the first drag every release, even a
-                // right-click, shows a length.
+                // ShowMeasurement is cleared once the length is shown, so only the release that
+                // follows a left press shows a length.
                 if (ShowMeasurement)
                 {
+                    ShowMeasurement = false;
                     CalculateMeasurement();
                 }
                 _posturalDrawing.ReDrawVisuals();
