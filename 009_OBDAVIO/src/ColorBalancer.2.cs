@@ -67,7 +67,10 @@ namespace OBDAVIO
             float greenBalance = greenLevel;
             float redBalance = redLevel;
 
-            for (int k = 0; k + 3 < pixelBuffer.Length; k += 3)
+            int bytesPerPixel = Image.GetPixelFormatSize(pixelFormat) / 8;
+
+            for (int y = 0; y < sourceData.Height; y++)
+            for (int x = 0, k = y * sourceData.Stride; x < sourceData.Width; x++, k += bytesPerPixel)
             {
                 blue = (255 / blueBalance) * pixelBuffer[k];
                 green = (255 / greenBalance) * pixelBuffer[k + 1];
