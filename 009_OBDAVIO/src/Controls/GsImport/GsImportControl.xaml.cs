@@ -185,6 +185,10 @@ namespace OBDAVIO.Controls.GsImport
 
 		public void Next()
 		{
+			if (_pageIndex == 2 && myListView.SelectedIndex < 0)
+			{
+				return;
+			}
 			// Pages after 2 are left only through the sign-in handlers, so Next is hidden from
 			// page 3 on. Page 3 is reached from the list by Next or a double-click, and page 4 by
 			// Login.
@@ -195,7 +199,7 @@ namespace OBDAVIO.Controls.GsImport
 			}
 
 			ViewPage(_pageIndex);
-			_mainWindow.btnBack.IsEnabled = true;
+			_mainWindow.btnBack.IsEnabled = _pageIndex > 1;
 		}
 
 		public void Back()
