@@ -19,6 +19,7 @@ namespace OBDAVIO.Dialogs
         private DynamicDisplay dynamicDisplayRight;
         private float leftThreshold;
         private float rightThreshold;
+        private bool isClosing;
 
         public DynamicDisplayDialog()
         {
@@ -116,15 +117,15 @@ namespace OBDAVIO.Dialogs
             // with that restore.
             if (dynamicDisplayLeft != null)
             {
-                SetSlider(leftSlider, dynamicDisplayLeft.GaitScanData.MinThreshold, dynamicDisplayLeft.GaitScanData.MaxThreshold);
                 leftThreshold = dynamicDisplayLeft.GaitScanData.Threshold;
+                SetSlider(leftSlider, dynamicDisplayLeft.GaitScanData.MinThreshold, dynamicDisplayLeft.GaitScanData.MaxThreshold);
                 dynamicDisplayLeft.GaitScanData.Threshold = 0;
             }
 
             if (dynamicDisplayRight != null)
             {
-                SetSlider(rightSlider, dynamicDisplayRight.GaitScanData.MinThreshold, dynamicDisplayRight.GaitScanData.MaxThreshold);
                 rightThreshold = dynamicDisplayRight.GaitScanData.Threshold;
+                SetSlider(rightSlider, dynamicDisplayRight.GaitScanData.MinThreshold, dynamicDisplayRight.GaitScanData.MaxThreshold);
                 dynamicDisplayRight.GaitScanData.Threshold = 0;
             }
 
@@ -257,6 +258,10 @@ namespace OBDAVIO.Dialogs
 
         private void CloseWindow()
         {
+            if (isClosing)
+                return;
+            isClosing = true;
+
             Storyboard storyboardIn = new Storyboard();
             TimeSpan duration = new TimeSpan(0, 0, 1);
 
@@ -467,6 +472,10 @@ namespace OBDAVIO.Dialogs
 
         private void root_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (dynamicDisplayLeft != null)
+                dynamicDisplayLeft.GaitScanData.Threshold = leftThreshold;
+            if (dynamicDisplayRight != null)
+                dynamicDisplayRight.GaitScanData.Threshold = rightThreshold;
             Dispose();
         }
 
