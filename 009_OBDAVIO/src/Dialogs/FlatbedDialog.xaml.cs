@@ -16,6 +16,8 @@ namespace OBDAVIO.Dialogs
     /// </summary>
     public partial class FlatbedDialog : Window
     {
+        private bool isClosing;
+
         public FlatbedDialog()
         {
             this.InitializeComponent();
@@ -53,6 +55,9 @@ namespace OBDAVIO.Dialogs
         /// </summary>
         private void CloseWindow()
         {
+            if (isClosing)
+                return;
+            isClosing = true;
             //Fade out animation.
             Storyboard storyboardIn = new Storyboard();
             TimeSpan duration = new TimeSpan(0, 0, 1);
