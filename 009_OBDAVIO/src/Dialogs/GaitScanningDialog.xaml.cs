@@ -976,6 +976,9 @@ namespace OBDAVIO.Dialogs
 
                 btnRotate.IsEnabled = true;
 
+                _timerPostural?.Stop();
+                _tickCount = 0;
+
                 PreparePostural();
             }
         }
@@ -1022,6 +1025,13 @@ namespace OBDAVIO.Dialogs
             {
                 _staticAcquisitionControl.Dispose();
                 _staticAcquisitionControl = null;
+            }
+
+            if (_posturalAcquisitionControl != null)
+            {
+                _posturalAcquisitionControl.PosturalAcquisition?.Stop();
+                _posturalAcquisitionControl.Dispose();
+                _posturalAcquisitionControl = null;
             }
 
             if (_timerAutoSave != null)
@@ -1138,6 +1148,17 @@ namespace OBDAVIO.Dialogs
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                LoggerAsync.Current.LogError(e.Error);
+                progressBar.IsIndeterminate = false;
+                progressBar.Value = progressBar.Minimum;
+                lblProgress.Content = TeltaTec.Resources.Strings.TCS_GaitScanningDialog_lblProgress_UnableToSave;
+                tbDialogMessage.Text = TeltaTec.Resources.Strings.TCS_GaitScanningDialog_tbDialogMessage_Text_FailedToSave;
+                _result = "Not Saved";
+                return;
+            }
+
             lblProgress.Content = TeltaTec.Resources.Strings.TCS_GaitScanningDialog_lblProgress_SavingAdditionalInfo;
 
                 ScanImageFunctions.SaveGaitScanImages(ScanData.Current.LeftGaitScanData,
@@ -1463,6 +1484,12 @@ namespace OBDAVIO.Dialogs
         {
             MyApp.AppMainWindow.dp2.Children.Clear();
 
+            if (_staticAcquisitionControl != null)
+            {
+                _staticAcquisitionControl.StaticAcquisition?.Stop();
+                _staticAcquisitionControl.Dispose();
+            }
+
             _staticAcquisitionControl = new StaticAcquisitionControl();
             _staticAcquisitionControl.StaticAcquisition.OnAcquisitionCompleted = OnStaticAcquisitionCompleted;
             DialogText = TeltaTec.Resources.Strings.TCS_GaitScanningDialog_DialogText_Static;
@@ -1498,6 +1525,12 @@ namespace OBDAVIO.Dialogs
             progressBar.IsIndeterminate = false;
             progressBar.Value = 0;
             MyApp.AppMainWindow.dp2.Children.Clear();
+
+            if (_posturalAcquisitionControl != null)
+            {
+                _posturalAcquisitionControl.PosturalAcquisition?.Stop();
+                _posturalAcquisitionControl.Dispose();
+            }
 
             _posturalAcquisitionControl = new PosturalAcquisitionControl();
             _posturalAcquisitionControl.PosturalAcquisition.OnAcquisitionCompleted = OnPosturalAcquisitionCompleted;
