@@ -58,15 +58,18 @@ namespace OBDAVIO
 
 		private void myDisplayFootBitmapControl_Loaded(object sender, RoutedEventArgs e)
 		{
-			// Dispose on unload sets the drawing to null, so a control loaded again after
-			// unloading shows no scan.
+			// Dispose sets the drawing to null, so a control loaded again after being
+			// disposed shows no scan.
 			if (objDrawingFootBitmap != null)
 			{
 				dpMain.Children.Clear();
 				dpMain.Children.Add(objDrawingFootBitmap);
 
-				objFootBitmapMouseHelper = new FootBitmapMouseHelper(this, objDrawingFootBitmap.currentLeftOrRight);
-				objFootBitmapMouseHelper.EventSource = objDrawingFootBitmap;
+				if (objFootBitmapMouseHelper == null)
+				{
+					objFootBitmapMouseHelper = new FootBitmapMouseHelper(this, objDrawingFootBitmap.currentLeftOrRight);
+					objFootBitmapMouseHelper.EventSource = objDrawingFootBitmap;
+				}
 
 				// Snapshot of the landmark values in dictionary enumeration order; indexes
 				// returned later refer to this order.
@@ -459,7 +462,7 @@ namespace OBDAVIO
 
 		private void myDisplayFootBitmapControl_Unloaded(object sender, RoutedEventArgs e)
 		{
-			Dispose();
+			// The drawing is kept so the control can be loaded again; it is released in Dispose.
 		}
 	}
 }
