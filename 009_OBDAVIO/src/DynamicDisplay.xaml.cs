@@ -53,6 +53,10 @@ namespace OBDAVIO
         {            
             // A 1 ms interval makes ticks come as fast as the dispatcher allows. The real pace
             // comes from the sleep and the frame step in timer1_Tick.
+            if (timer1 == null)
+            {
+                timer1 = new System.Windows.Threading.DispatcherTimer();
+            }
             timer1.Interval = TimeSpan.FromMilliseconds(1);
             timer1.Tick += timer1_Tick;
             ShowInfo(); 
