@@ -228,25 +228,25 @@ namespace OBDAVIO
                         // horizontally and vertically. The four tests that follow add inner
                         // corners, where only a diagonal neighbour is empty. One cell can pass
                         // several tests and be added more than once.
-                        if (((allZonePoints[foundindex - 1] == 0) || (allZonePoints[foundindex + 1] == 0)) && ((allZonePoints[foundindex - 194] == 0) || (allZonePoints[foundindex + 194] == 0)))
+                        if (((MaskAt(allZonePoints, foundindex - 1) == 0) || (MaskAt(allZonePoints, foundindex + 1) == 0)) && ((MaskAt(allZonePoints, foundindex - 194) == 0) || (MaskAt(allZonePoints, foundindex + 194) == 0)))
                         {   
                             // The screen x is 194 - j, which undoes the mirroring. It is then
                             // shifted by the crop origin, scaled to screen units and offset.
                             endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }
-                        if (((allZonePoints[foundindex - 194 - 1] == 0) && (allZonePoints[foundindex - 194] != 0) && !(allZonePoints[foundindex - 1] == 0)))
+                        if (((MaskAt(allZonePoints, foundindex - 194 - 1) == 0) && (MaskAt(allZonePoints, foundindex - 194) != 0) && !(MaskAt(allZonePoints, foundindex - 1) == 0)))
                         {
                             endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }
-                        if (((allZonePoints[foundindex - 194 + 1] == 0) && (allZonePoints[foundindex - 194] != 0) && !(allZonePoints[foundindex + 1] == 0)))
+                        if (((MaskAt(allZonePoints, foundindex - 194 + 1) == 0) && (MaskAt(allZonePoints, foundindex - 194) != 0) && !(MaskAt(allZonePoints, foundindex + 1) == 0)))
                         {
                             endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }
-                        if (((allZonePoints[foundindex + 194 + 1] == 0) && (allZonePoints[foundindex + 194] != 0) && !(allZonePoints[foundindex + 1] == 0)))
+                        if (((MaskAt(allZonePoints, foundindex + 194 + 1) == 0) && (MaskAt(allZonePoints, foundindex + 194) != 0) && !(MaskAt(allZonePoints, foundindex + 1) == 0)))
                         {
                             endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }
-                        if (((allZonePoints[foundindex + 194 - 1] == 0) && (allZonePoints[foundindex + 194] != 0) && !(allZonePoints[foundindex - 1] == 0)))
+                        if (((MaskAt(allZonePoints, foundindex + 194 - 1) == 0) && (MaskAt(allZonePoints, foundindex + 194) != 0) && !(MaskAt(allZonePoints, foundindex - 1) == 0)))
                         {
                             endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }                      
@@ -258,6 +258,12 @@ namespace OBDAVIO
             allZonePoints = null;
 
             return endPointCollection;
+        }
+
+        // Cells outside the mask count as empty.
+        private static float MaskAt(List<float> mask, int index)
+        {
+            return (index >= 0 && index < mask.Count) ? mask[index] : 0;
         }
 
         /* This method orders the extreme points so that each point is connected to the next one.
