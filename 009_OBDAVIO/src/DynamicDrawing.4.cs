@@ -32,10 +32,14 @@ namespace OBDAVIO
 
 				double X, Y;
 
-				// The axis runs through M2Point and H4Point. If both share an X value the slope is
-				// infinite or NaN, no points pass the range check, and indexing axisPoints below
-				// throws into the catch, so no axis is drawn.
+				// The axis runs through M2Point and H4Point. If both share an X value the axis is
+				// vertical and spans the full drawing height at that X.
 				double slope = (GaitScanData.H4Point.Y - GaitScanData.M2Point.Y) / (GaitScanData.H4Point.X - GaitScanData.M2Point.X);
+				bool verticalAxis = GaitScanData.H4Point.X == GaitScanData.M2Point.X;
+				if (verticalAxis)
+				{
+					slope = double.PositiveInfinity;
+				}
 
 				List<Point> axisPoints = new List<Point>();
 
@@ -52,6 +56,11 @@ namespace OBDAVIO
 						axisPoints.Add(new Point(X, Y));
 					}
 
+				}
+				if (verticalAxis)
+				{
+					axisPoints.Add(new Point(GaitScanData.M2Point.X, Offset.Y));
+					axisPoints.Add(new Point(GaitScanData.M2Point.X, Offset.Y + RelativeSize.Height));
 				}
 				// footAxisPoint[0] and [1] are ordered by side and by the sign of the slope.
 				// ShowAngle uses this order to choose the vertex of the angle and to decide toe-in
