@@ -44,6 +44,10 @@ namespace OBDAVIO
 		{
 			//设置该控件支持接受 拖入事件
 			this.AllowDrop = true;
+			if(dynamicDisplayLeft == null)
+				dynamicDisplayLeft = new DynamicDisplay();
+			if(dynamicDisplayRight == null)
+				dynamicDisplayRight = new DynamicDisplay();
 			if(dynamicDisplayLeft != null)
 			{
 				dpLeft.Children.Clear();
@@ -284,10 +288,10 @@ namespace OBDAVIO
 				for(int i = 0;i < dynamicDisplay.PainPositions.Count;i++)
 				{
 					// This maps a stored marker back to display pixels. The +24 is added in data
-					// units before the division, and the distance test uses display pixels.
-					double realX = dynamicDisplay.Offset.X + (dynamicDisplay.PainPositions[i].X + 24) / realSize.Width;
+					// units before the scaling, and the distance test uses display pixels.
+					double realX = dynamicDisplay.Offset.X + (dynamicDisplay.PainPositions[i].X + 24) * realSize.Width;
 
-					double realY = dynamicDisplay.Offset.Y + (dynamicDisplay.PainPositions[i].Y + 24) / realSize.Height;
+					double realY = dynamicDisplay.Offset.Y + (dynamicDisplay.PainPositions[i].Y + 24) * realSize.Height;
 					Point originPoint = new Point(realX,realY);
 					double distance = (originPoint.Y - point.Y) * (originPoint.Y - point.Y) + (originPoint.X - point.X) * (originPoint.X - point.X);
 
@@ -317,8 +321,8 @@ namespace OBDAVIO
 			{
 				for(int i = 0;i < dynamicDisplay.CallusPositions.Count;i++)
 				{
-					double realX = dynamicDisplay.Offset.X + (dynamicDisplay.CallusPositions[i].X + 24) / realSize.Width;
-					double realY = dynamicDisplay.Offset.Y + (dynamicDisplay.CallusPositions[i].Y + 24) / realSize.Height;
+					double realX = dynamicDisplay.Offset.X + (dynamicDisplay.CallusPositions[i].X + 24) * realSize.Width;
+					double realY = dynamicDisplay.Offset.Y + (dynamicDisplay.CallusPositions[i].Y + 24) * realSize.Height;
 					Point originPoint = new Point(realX,realY);
 					double distance = (originPoint.Y - point.Y) * (originPoint.Y - point.Y) + (originPoint.X - point.X) * (originPoint.X - point.X);
 
