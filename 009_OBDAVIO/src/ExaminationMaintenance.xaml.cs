@@ -112,9 +112,8 @@ namespace OBDAVIO
             {
                 myExaminationMaintenanceControl.LayoutTransform = new ScaleTransform(scaleRatio, scaleRatio, 0, 0);
             }
-            // The root grid is scaled as well as its children, so the children are effectively
-            // scaled twice, e.g. 0.8 × 0.8 = 0.64.
-            LayoutRoot.LayoutTransform = new ScaleTransform(scaleRatio, scaleRatio, 0, 0);
+            // The root grid is left unscaled so its children are scaled only once, e.g. 0.8.
+            LayoutRoot.LayoutTransform = Transform.Identity;
             // Resizing the window from the default size keeps the window in proportion to the
             // scaled content, e.g. 735 × 0.8 = 588.
             this.Width = Window__DefaultWidth * scaleRatio;
