@@ -220,7 +220,7 @@ namespace OBDAVIO
         }
 
         /// <summary>
-        /// Returns false in three cases: an empty form, a missing note, or a rejected final write.
+        /// Returns false in three cases: an empty form, a missing note, or a rejected write.
         /// Only the missing-note case shows a message. On success the form is cleared, so callers
         /// should not read the controls afterwards.
         /// </summary>
@@ -389,6 +389,7 @@ namespace OBDAVIO
             if (this.IsUpdating) { scan.Id = this.LeftId;
                 if (!scan.ModifyDetail())
                 {
+                    return false;
                 }
             }
             else LeftId = scan.AddDetail();
@@ -515,6 +516,7 @@ namespace OBDAVIO
             if (this.IsUpdating) { scan.Id = this.RightId;
                 if (!scan.ModifyDetail())
                 {
+                    return false;
                 }
             }
             else RightId = scan.AddDetail();
