@@ -496,6 +496,7 @@ namespace OBDAVIO
                 ExamEx.Id = LeftId;
                 if (!ExamEx.ModifyDetail())
                 {
+                    return false;
                 }
             }
             else
@@ -584,6 +585,7 @@ namespace OBDAVIO
                 ExamEx.Id = RightId;
                 if (!ExamEx.ModifyDetail())
                 {
+                    return false;
                 }
             }
             else
@@ -621,7 +623,7 @@ namespace OBDAVIO
                 }
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
