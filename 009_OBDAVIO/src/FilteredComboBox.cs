@@ -135,6 +135,7 @@ namespace OBDAVIO
                 ClearFilter();
                 SelectedIndex = -1;
                 Text = string.Empty;
+                RefreshFilter();
             }
             Foreground = Brushes.Black;
             base.OnPreviewGotKeyboardFocus(e);
@@ -147,8 +148,8 @@ namespace OBDAVIO
                 currentFilter =
                     Text = SelectedItem.ToString();
                 Foreground = Brushes.Black;
-                base.OnSelectionChanged(e);
             }
+            base.OnSelectionChanged(e);
         }
 
         private void RefreshFilter()
