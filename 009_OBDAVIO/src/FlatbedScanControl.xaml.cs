@@ -232,7 +232,10 @@ namespace OBDAVIO
 
         public void ShowModel()
         {
-            // Each call adds the models to main3DModel again without removing the earlier ones.
+            // Earlier models are taken out of main3DModel before the current ones are added.
+            if (modelSolidSurface != null) main3DModel.Children.Remove(modelSolidSurface);
+            if (modelBackgroundTexture != null) main3DModel.Children.Remove(modelBackgroundTexture);
+            if (modelPointCloud != null) main3DModel.Children.Remove(modelPointCloud);
             CreateModel();
         }
 
@@ -300,14 +303,14 @@ namespace OBDAVIO
                     //loop all Y values
                     for (int j = 0; j < yPointsNumber - factor; j += factor)
                     {
-                        // Only the corner [i, j] is tested here, so quads can include unmeasured
-                        // neighbours that have X <= 0.
+                        // The dot needs only the corner [i, j]; a quad needs all four corners measured.
                         if (PointClouds[i, j].X > 0)
                         {
                             // The 0.4 X offset sets each dot apart from the textured surface drawn
                             // at the same positions.
                             Helper.CreatePointCloudModel(meshModelPointCloud, new Point3D(PointClouds[i, j].X + 0.4, PointClouds[i, j].Y, PointClouds[i, j].Z), 0.07);
 
+                            if (PointClouds[i, j + factor].X > 0 && PointClouds[i + factor, j + factor].X > 0 && PointClouds[i + factor, j].X > 0)
                             Helper.CreateRectangleModel(meshBackgroundTexture,
                                                 PointClouds[i, j],
                                                 PointClouds[i, j + factor],
