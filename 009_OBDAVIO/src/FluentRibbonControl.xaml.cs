@@ -2082,10 +2082,10 @@ namespace OBDAVIO
         {
             try
             {
-                // All PNG files in the user's temp folder are deleted here, not only the ones this
-                // control wrote. Files that are locked or protected are skipped one by one, so a
-                // single failure does not stop the compare print.
-                DirectoryInfo di = new DirectoryInfo(System.IO.Path.GetTempPath());
+                // PNG files left in this control's own temp subfolder are deleted here. Files that
+                // are locked or protected are skipped one by one, so a single failure does not
+                // stop the compare print.
+                DirectoryInfo di = Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CompareScan"));
                 FileInfo[] tempFilesPng = di.GetFiles("*.png");
 
                 foreach (var item in tempFilesPng)
@@ -2104,9 +2104,9 @@ namespace OBDAVIO
                 dialog.Owner = MyApp.AppMainWindow;
 
                 // GetTempFileName creates an empty ".tmp" file and returns its path. The ".png"
-                // name built from it is a different path, so the composite image is written to a
-                // new file and the ".tmp" file stays behind.
-                string sfile = System.IO.Path.GetTempFileName().Replace(".tmp", ".png");
+                // name built from its file name is placed in the subfolder above, so the composite
+                // image is written to a new file and the ".tmp" file stays behind.
+                string sfile = System.IO.Path.Combine(di.FullName, System.IO.Path.GetFileName(System.IO.Path.GetTempFileName()).Replace(".tmp", ".png"));
                 dialog.comparescanfilepath = sfile;
                 
 
@@ -2248,7 +2248,7 @@ namespace OBDAVIO
             }
             else
             {
-                SendCustomEmailOut(toemail, subject, s, attachfilename);
+                bool sent = SendCustomEmailOut(toemail, subject, s, attachfilename);
 
                 // The MailMessage and its Attachment are not disposed, so the PDF may still be
                 // held open. Forcing a collection and waiting for finalizers gives the file handle
@@ -2267,9 +2267,12 @@ namespace OBDAVIO
                     catch { }
                 }
 
-                // SendCustomEmailOut returns false on any failure, but that result is not checked
-                // here, so this message shows whether or not the send succeeded.
-                System.Windows.MessageBox.Show("The report sent to this patient!", TeltaTec.Resources.Strings.TCS_MessageBox_Title);
+                // SendCustomEmailOut returns false on any failure, and the message below reports
+                // whether or not the send succeeded.
+                if (sent)
+                    System.Windows.MessageBox.Show("The report sent to this patient!", TeltaTec.Resources.Strings.TCS_MessageBox_Title);
+                else
+                    System.Windows.MessageBox.Show("The report could not be sent to this patient!", TeltaTec.Resources.Strings.TCS_MessageBox_Title);
             }
 
         }
