@@ -89,7 +89,7 @@ namespace OBDAVIO.Functions
             }
             else
             {
-                return Resources.Strings.TCS_FlatbedFunctions_OptimalScan + " | " + flatbed.CreatedDate.ToString("MM/dd/yy hh:mm tt").Trim() + " | " + GetShoeSize(flatbed);
+                return flatbed.FullName + " | " + flatbed.CreatedDate.ToString("MM/dd/yy hh:mm tt").Trim() + " | " + GetShoeSize(flatbed);
             }
 
         }
@@ -308,11 +308,11 @@ namespace OBDAVIO.Functions
                             if (tempDp2.Children.Count < 1)
                                 flatbedScanControls[1] = null;
 
-                            if (tempDp1.Children[0].GetType() == typeof(FlatbedScanControl))
+                            if (tempDp1.Children.Count > 0 && tempDp1.Children[0].GetType() == typeof(FlatbedScanControl))
                             {
                                 flatbedScanControls[0] = (FlatbedScanControl)tempDp1.Children[0];
                             }
-                            if (tempDp2.Children[0].GetType() == typeof(FlatbedScanControl))
+                            if (tempDp2.Children.Count > 0 && tempDp2.Children[0].GetType() == typeof(FlatbedScanControl))
                             {
                                 flatbedScanControls[1] = (FlatbedScanControl)tempDp2.Children[0];
                             }
@@ -874,6 +874,8 @@ namespace OBDAVIO.Functions
                 LoggerAsync.Current.LogError(err);
             }
             MyApp.AppMainWindow.ribbon.IsEnabled = true;
+            MyApp.AppMainWindow.myPatientsScanListExpanderControl.IsEnabled = true;
+            MyApp.AppMainWindow.myPatientsOrderListExpanderControl.IsEnabled = true;
 
         }
 
