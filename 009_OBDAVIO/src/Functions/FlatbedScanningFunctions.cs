@@ -122,6 +122,25 @@ namespace OBDAVIO.Functions
                                 System.Windows.MessageBoxImage.Hand);
 
 
+                            // The foot whose image was cleared for this scan no longer counts as
+                            // scanned.
+                            if (leftOrRight == Data.LeftOrRight.Right)
+                            {
+                                flatbedScanningDialog.RightIsScanned = false;
+                                if (Data.ScanData.Current.LeftFlatbedData != null)
+                                {
+                                    Data.ScanData.Current.LeftFlatbedData.IsScanned = false;
+                                }
+                            }
+                            else
+                            {
+                                flatbedScanningDialog.LeftIsScanned = false;
+                                if (Data.ScanData.Current.RightFlatbedData != null)
+                                {
+                                    Data.ScanData.Current.RightFlatbedData.IsScanned = false;
+                                }
+                            }
+
                             // If neither foot is done, only the right-foot scan is offered.
                             if (!flatbedScanningDialog.RightIsScanned)
                             {
