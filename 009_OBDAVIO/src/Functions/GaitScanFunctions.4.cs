@@ -572,7 +572,7 @@ namespace OBDAVIO.Functions
 
             // In real-time table mode the chart timer is started on whichever chart ended up in
             // use.
-            if (mode == ChartMode.RTTable)
+            if (mode == ChartMode.RTTable && xceedChartControl != null)
                 xceedChartControl.StartTimer();
         }
 
