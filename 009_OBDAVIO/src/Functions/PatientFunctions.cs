@@ -166,8 +166,13 @@ namespace OBDAVIO.Functions
             }
             else
             {
-                // The cast throws if the selected node is a scan or comment rather than a patient.
-                TreeViewPatientData selectedPatient = (TreeViewPatientData)p.myPatientTreeView.SelectedItem;
+                // A scan or comment node is not a patient, so the user is asked to select one.
+                TreeViewPatientData selectedPatient = p.myPatientTreeView.SelectedItem as TreeViewPatientData;
+                if (selectedPatient == null)
+                {
+                    MessageBox.Show(Resources.Strings.TCS_PatientFunctions_MessageBox_SelectAPatient, Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    return;
+                }
                 Delete(selectedPatient.PatientId);
             }
         }
