@@ -157,7 +157,7 @@ namespace OBDAVIO.Functions
                             else
                             {
                                 size.Height = height;
-                                size.Width = size.Height / plateRatio;
+                                size.Width = size.Height * plateRatio;
                             }
 
                             // Clamps guard against the fitted size going past the requested box.
