@@ -121,7 +121,7 @@ namespace OBDAVIO
             // The buffer is read as rows of 194 values, so dividing an index by 194 gives its row;
             // the 2-row margin pads the surface above and below the contact area.
             top = Data.DataHandler.GetMinimumRow(maxbuffer.ToArray()) / 194 - 2;
-            bottom = Data.DataHandler.GetMaximumRow(maxbuffer.ToArray()) / 194 - 2;
+            bottom = Data.DataHandler.GetMaximumRow(maxbuffer.ToArray()) / 194 + 2;
             // right and portion are both ints, so right / portion is already truncated before
             // Math.Ceiling sees it; e.g. right 97, portion 4 gives 24, then 26 with the margin.
             nCountX = (int)(Math.Ceiling((double)(right / portion)) + 2);
