@@ -1282,12 +1282,12 @@ namespace OBDAVIO
            double radius1, double radius2, int numTheta)
         {
             // vector1 is the cylinder axis from the first center to the second. vector2 starts as
-            // the X axis and is swapped for the Z axis when it is within 0.1 degree of the axis,
-            // because the cross product of two almost parallel vectors is near zero and cannot be
-            // normalized reliably.
+            // the X axis and is swapped for the Z axis when it is within 0.1 degree of the axis or
+            // of its opposite, because the cross product of two almost parallel vectors is near
+            // zero and cannot be normalized reliably.
             var vector1 = new Media3D.Vector3D(cx2 - cx1, cy2 - cy1, cz2 - cz1);
             var vector2 = new Media3D.Vector3D(1, 0, 0);
-            if (Media3D.Vector3D.AngleBetween(vector1, vector2) < 0.1) {
+            if (Media3D.Vector3D.AngleBetween(vector1, vector2) < 0.1 || Media3D.Vector3D.AngleBetween(vector1, vector2) > 179.9) {
                 vector2 = new Media3D.Vector3D(0, 0, 1);
             }
 
@@ -1337,14 +1337,16 @@ namespace OBDAVIO
                 }
             }
             BitmapImage bSource = originalImg.Source as BitmapImage;
-            // The stride and the buffer use the target width and height, not the source size. The
-            // computed resizedWidth and resizedHeight are not used after this point.
-            int stride = width * ((bSource.Format.BitsPerPixel + 7) / 8);
+            // The stride and the buffer use the source size, and the copied pixels are scaled to
+            // the target width and height. The computed resizedWidth and resizedHeight are not
+            // used after this point.
+            int stride = bSource.PixelWidth * ((bSource.Format.BitsPerPixel + 7) / 8);
 
-            byte[] bits = new byte[height * stride];
+            byte[] bits = new byte[bSource.PixelHeight * stride];
             bSource.CopyPixels(bits, stride, 0);
 
-            return CreateImage(bits, width, height);
+            BitmapSource copied = BitmapSource.Create(bSource.PixelWidth, bSource.PixelHeight, bSource.DpiX, bSource.DpiY, bSource.Format, bSource.Palette, bits, stride);
+            return new TransformedBitmap(copied, new ScaleTransform(width / (double)bSource.PixelWidth, height / (double)bSource.PixelHeight));
         }
 
         /// <summary>
