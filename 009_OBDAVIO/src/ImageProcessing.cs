@@ -78,19 +78,21 @@ namespace OBDAVIO
         {
             int width = bitmapSource.PixelWidth;
             int height = bitmapSource.PixelHeight;
-            // Bits are rounded up to whole bytes per pixel, with no row padding. For example, 101
-            // px at 24 bpp gives 303 bytes.
-            int stride = width * ((bitmapSource.Format.BitsPerPixel + 7) / 8);
+            // Each row is padded to a multiple of four bytes. For example, 101 px at 24 bpp gives
+            // 304 bytes.
+            int stride = ((width * bitmapSource.Format.BitsPerPixel + 31) / 32) * 4;
 
             byte[] bits = new byte[height * stride];
             bitmapSource.CopyPixels(bits, stride, 0);
-            fixed (byte* pBits = bits)
+            Bitmap result = new Bitmap(width, height, format);
+            var data = result.LockBits(new Rectangle(0, 0, width, height), System.Drawing.Imaging.ImageLockMode.WriteOnly, format);
+            for (int y = 0; y < height; y++)
             {
-                IntPtr ptr = new IntPtr(pBits);
-                Bitmap result = new Bitmap(width, height, stride, format, ptr);
-
-                return result;
+                Marshal.Copy(bits, y * stride, data.Scan0 + y * data.Stride, Math.Min(stride, data.Stride));
             }
+            result.UnlockBits(data);
+
+            return result;
         }
 
         /// <summary>
@@ -140,9 +142,16 @@ namespace OBDAVIO
                 }
             }
             // Keeps columns button - 2 through right + 1. For example, button 10 and right 90 give
-            // x = 8 and width 84. Content must start at column 2 or later and end by Width - 2, or
-            // Clone is outside the image.
-            System.Drawing.Rectangle cloneRect = new System.Drawing.Rectangle(button - 2, 0, right - button + 4, original.Height);
+            // x = 8 and width 84. The range is clipped to the image, and with no content columns
+            // the full width is kept.
+            int cropLeft = Math.Max(button - 2, 0);
+            int cropRight = Math.Min(right + 2, original.Width);
+            if (right < button)
+            {
+                cropLeft = 0;
+                cropRight = original.Width;
+            }
+            System.Drawing.Rectangle cloneRect = new System.Drawing.Rectangle(cropLeft, 0, cropRight - cropLeft, original.Height);
 
             Bitmap cloneBitmap = original.Clone(cloneRect, original.PixelFormat);
             return cloneBitmap;
