@@ -114,7 +114,7 @@ namespace OBDAVIO
                 System.Windows.MessageBox.Show(e.Result.ToString(), TeltaTec.Resources.Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
-            // The thumbnail viewer is created only here, so EducateClick adds a null control when
+            // The thumbnail viewer is created only here, so EducateClick shows no viewer when
             // the patient table failed to load.
             if (Data.DataCache.PatientTable != null)
             {
@@ -537,6 +537,7 @@ namespace OBDAVIO
             if (webBrowser != null)
             {
                 webBrowser.Dispose();
+                webBrowser = null;
             }
 
             dp2.Children.Clear();
@@ -589,7 +590,10 @@ namespace OBDAVIO
             dp2.Children.Clear();
 
             Dp2Children = ObjThumbnailViewerControl;
-            dp2.Children.Add(ObjThumbnailViewerControl);
+            if (ObjThumbnailViewerControl != null)
+            {
+                dp2.Children.Add(ObjThumbnailViewerControl);
+            }
 
             if ((myResourceCategoriesControl.availableResources.ItemsSource == null) || myResourceCategoriesControl.availableResources.Items.Count == 0)
             {
