@@ -27,7 +27,7 @@ namespace OBDAVIO
         {
             if (activeXMediaPlayer != null)
             {
-                // The player is closed and set to null, so a second Unload does nothing.
+                // The player is closed and set to null, so a second Dispose does nothing.
                 activeXMediaPlayer.close();
                 activeXMediaPlayer = null;
             }
@@ -62,7 +62,10 @@ namespace OBDAVIO
 
         private void myMediaPlayerControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            Dispose();
+            if (activeXMediaPlayer != null)
+            {
+                activeXMediaPlayer.close();
+            }
         }
     }
 }
