@@ -74,7 +74,7 @@ namespace OBDAVIO
                 // right-hand strip.
                 viewer.SendToBack();
                 this.objPanel = objPanel;
-                this.Controls.Add(this.objPanel);
+                this.objPanel.BringToFront();
             }
         }
 
