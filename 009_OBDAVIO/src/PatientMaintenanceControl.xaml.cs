@@ -665,7 +665,7 @@ namespace OBDAVIO
 
             //originally should be DateTime dt, but since dt has used, here use a different data type.
             float tempF;
-            if (!float.TryParse(tbWeight.Text, out tempF))
+            if (!float.TryParse(tbWeight.Text, out tempF) || tempF == 0)
             {
                 imgWeight.Visibility = Visibility.Visible;
                 msg += Strings.TCS_PatientMaintenanceControl_MessageBox_Weight;
@@ -826,6 +826,7 @@ namespace OBDAVIO
             {
                 HideImages();
                 Save(out PatientId);
+                success = PatientId != "";
             }
 
             if (!success)  //bug #3174 
@@ -999,9 +1000,9 @@ namespace OBDAVIO
 
                 if (IsUpdating)
                 {
-                    PatientId = objPatient.PatientId;
                     if (objPatient.Modify())
                     {
+                        PatientId = objPatient.PatientId;
                         //set current patient to global patient...
                         Globals.Patient = objPatient;
 
@@ -1193,9 +1194,9 @@ namespace OBDAVIO
 
             DatePickerTextBox textBox = (DatePickerTextBox)dpDOB.Template.FindName("PART_TextBox", dpDOB);
 
-            if (textBox != null)
+            if (textBox != null && textBox.Text.Replace(_currentDateFormat, "").Trim() == "")
             {
-                // The date box shows the culture's date pattern (e.g. "M/D/YYYY") in light gray as
+                // An empty date box shows the culture's date pattern (e.g. "M/D/YYYY") in light gray as
                 // a placeholder. Every handler below removes this exact text with Replace before
                 // reading the box, so a box that holds only the pattern counts as empty.
                 textBox.Text = _currentDateFormat;
