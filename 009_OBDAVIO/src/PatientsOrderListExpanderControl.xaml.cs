@@ -1007,10 +1007,12 @@ namespace OBDAVIO
             }
             else
             {
-                // A direct cast, so a selected patient or scan node throws InvalidCastException
-                // instead of showing the message.
-                TreeViewOrderData tvsOrderData = (TreeViewOrderData)TreeViewHelper.GetSelectedItem(myPatientTreeView);
-                OrderFunctions.Delete(tvsOrderData.OrderId);
+                // A selected patient or scan node shows the message instead of deleting.
+                TreeViewOrderData tvsOrderData = TreeViewHelper.GetSelectedItem(myPatientTreeView) as TreeViewOrderData;
+                if (tvsOrderData == null)
+                    MessageBox.Show(Strings.OBDAVIO_PatientsOrderListExpanderControl_Message_PleaseSelectAScan, Strings.TCS_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Hand);
+                else
+                    OrderFunctions.Delete(tvsOrderData.OrderId);
             }
         }
 
