@@ -32,15 +32,20 @@ namespace OBDAVIO
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // The acquisition joins the visual tree only here, so a control that is never loaded
-            // never shows it; SetParent follows the Add.
+            // never shows it; SetParent follows the Add. A disposed control shows nothing; the
+            // scanning dialog prepares a new one when it finds the acquisition null.
+            if (this.PosturalAcquisition == null)
+                return;
             dockPanel.Children.Add(this.PosturalAcquisition);
             this.PosturalAcquisition.SetParent(dockPanel);
         }
 
         private void root_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Unloaded disposes the acquisition and clears it; a later Loaded on the same instance
-            // would pass null to Add.
+            // Unloaded removes, disposes and clears the acquisition; a later Loaded on the same
+            // instance adds nothing.
+            if (this.PosturalAcquisition != null)
+                dockPanel.Children.Remove(this.PosturalAcquisition);
             Dispose();
         }
     }
