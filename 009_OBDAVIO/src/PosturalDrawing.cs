@@ -975,6 +975,7 @@ namespace OBDAVIO
                 // The progress maximum is half the point count, while _start is advanced by 6 each
                 // tick. The bar reaches its maximum before the path ends.
                 MyApp.AppMainWindow.ribbon.progressbarFrame.Maximum = ObjGaitScanData.COPPoints.Count / 2;
+                _start = 0;
                 SetupTimer();
 
                 StartTimer();
@@ -993,12 +994,13 @@ namespace OBDAVIO
 
 
         /// <summary>
-        /// Interval is RTSpeed * 50 ms. Each call adds one more Tick handler, so calling it again
-        /// makes each tick run the handler more than once.
+        /// Interval is RTSpeed * 50 ms. Any earlier Tick handler is removed before it is added
+        /// again, so each tick runs the handler once.
         /// </summary>
         private void SetupTimer()
         {
             _playBackTimer.Interval = TimeSpan.FromMilliseconds( AppSettings.RTSpeed * 50 );
+            _playBackTimer.Tick -= playBackTimer_Tick;
             _playBackTimer.Tick += playBackTimer_Tick;
         }
 
@@ -1016,9 +1018,9 @@ namespace OBDAVIO
             Geometry lineGeometry = copDrawlist.GetCOPLine( new Point( _rect.X, _rect.Y ), _ratio, _point, tmpSize );
 
             _dc.DrawGeometry( null, _pen, lineGeometry );
-            // Playback ends when the last drawn point equals the last COP point. Last() throws if
-            // the batch is empty.
-            if (copDrawlist.Last().Equals( ObjGaitScanData.COPPoints.Last() ))
+            // Playback ends when the batch is empty or the last drawn point equals the last COP
+            // point.
+            if (copDrawlist.Count == 0 || copDrawlist.Last().Equals( ObjGaitScanData.COPPoints.Last() ))
             {
                 StopTimer();
                 ObjGaitScanData.IsPlayBackMode = false;
@@ -1030,8 +1032,7 @@ namespace OBDAVIO
             if (copDrawlist.Count > 0)
                 DrawCopSign( ObjGaitScanData.COPPoints.FindIndex( f => f.Equals( copDrawlist.Last() ) ) );
 
-            // _start is never reset in the code shown, so a second playback continues from where
-            // the last one stopped.
+            // _start is reset to 0 when playback is started from DrawCopLine.
             _start += 6;
             MyApp.AppMainWindow.ribbon.progressbarFrame.Value = _start;
         }
