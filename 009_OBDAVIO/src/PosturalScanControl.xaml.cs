@@ -93,6 +93,10 @@ namespace OBDAVIO
         /// </summary>
         private void myChartControl_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (_objPosturalDisplay != null)
+            {
+                dpPostural.Children.Remove(_objPosturalDisplay);
+            }
             Dispose();
         }
     }
