@@ -182,9 +182,9 @@ namespace OBDAVIO
 
             GaitScan gaitScan = new GaitScan { ScanId = Data.Globals.GaitScan.ScanId };
             dtScanDetails = gaitScan.LoadDS().Tables[0];
-            // Row 0 is read before the Rows.Count check further down. An empty scan-details table
-            // throws here rather than skipping the report.
-            float patientWeight = (float)Convert.ToDecimal(dtScanDetails.Rows[0]["Weight"]);
+            // Row 0 is read only when the scan-details table has rows. An empty table skips the
+            // report at the Rows.Count check further down.
+            float patientWeight = dtScanDetails.Rows.Count > 0 ? (float)Convert.ToDecimal(dtScanDetails.Rows[0]["Weight"]) : 0f;
             MyApp.AppMainWindow.SetProgressBarValue(75);
             ScanImage scanImage = new ScanImage { ScanId = Data.Globals.GaitScan.ScanId };
             dtScanImages = scanImage.Load().Tables[0];
@@ -479,7 +479,9 @@ namespace OBDAVIO
             // Index 0 holds the "GaitScanDetails" source only when the gait report built this
             // viewer, because GaitScanDetailsReport adds it first. For a flatbed report, index 0
             // is "Examination". For a shoe-size report, index 0 is "ShoeSize_DataSet". In those
-            // modes this swap replaces the wrong source.
+            // modes the swap is skipped.
+            if (Data.Globals.CurrentReportMode == ReportMode.GaitScanDetails)
+            {
             objReportViewer.LocalReport.DataSources.RemoveAt(0);
             ReportDataSource rds_gaitscanReportData = new ReportDataSource();
             // The identity columns are blanked in the shared dtScanDetails table itself, not in a
@@ -519,6 +521,7 @@ namespace OBDAVIO
             // The refresh makes the local report pick up the swapped data source and new
             // parameters before Render runs.
             objReportViewer.LocalReport.Refresh();
+            }
             strPatientEmail = "";
             strDoctorName = "";
             string patientId = "";
@@ -586,17 +589,19 @@ namespace OBDAVIO
             // This restores the identified data after the PDF is written. The same index-0
             // assumption applies: the full scan row is reloaded from the database and bound again
             // under "GaitScanDetails".
+            if (Data.Globals.CurrentReportMode == ReportMode.GaitScanDetails)
+            {
             objReportViewer.LocalReport.DataSources.RemoveAt(0);
-            rds_gaitscanReportData = new ReportDataSource();
+            ReportDataSource rds_gaitscanReportData = new ReportDataSource();
             var gaitScanData = new GaitScan { ScanId = Data.Globals.GaitScan.ScanId };
             dtScanDetails = gaitScanData.LoadDS().Tables[0];
             rds_gaitscanReportData.Name = "GaitScanDetails";
             rds_gaitscanReportData.Value = dtScanDetails;
             objReportViewer.LocalReport.DataSources.Insert(0, rds_gaitscanReportData);
 
-            examinationEx = new ExaminationEx { ScanId = Data.Globals.GaitScan.ScanId };
-            examination = new Examination { ScanId = Data.Globals.GaitScan.ScanId };
-            dtExaminationNote = examination.LoadDS().Tables[0];
+            var examinationEx = new ExaminationEx { ScanId = Data.Globals.GaitScan.ScanId };
+            Examination examination = new Examination { ScanId = Data.Globals.GaitScan.ScanId };
+            DataTable dtExaminationNote = examination.LoadDS().Tables[0];
             if (Data.Globals.IsNewExaminationMaintenance)
             {
                 dtExaminationNote = examinationEx.LoadDS().Tables[0];
@@ -621,6 +626,7 @@ namespace OBDAVIO
             // The second refresh puts the on-screen viewer back to the full report after the
             // anonymised PDF has been rendered.
             objReportViewer.LocalReport.Refresh();
+            }
 
             return filepathPDF;
         }
