@@ -131,6 +131,7 @@ namespace OBDAVIO
             var cb = (CheckBox)sender;
             // A box that starts checked raises Checked during binding, which fills filters; a
             // duplicate key is harmless because Union removes the repeated items.
+            if (filters == null) filters = new List<string>();
             filters.Add(cb.Tag.ToString());
             List<ListViewResourceData> lv = new List<ListViewResourceData>();
             var thumbnailViewerControl = ResourceFunctions.GetThumbnailViewerControl();
@@ -152,7 +153,7 @@ namespace OBDAVIO
         private void cbResources_Unchecked(object sender, RoutedEventArgs e)
         {
             var cb = (CheckBox)sender;
-            filters.Remove(cb.Tag.ToString());
+            filters.RemoveAll(f => f == cb.Tag.ToString());
             List<ListViewResourceData> lv = new List<ListViewResourceData>();
             var thumbnailViewerControl = ResourceFunctions.GetThumbnailViewerControl();
             if (thumbnailViewerControl != null)
