@@ -205,9 +205,8 @@ namespace OBDAVIO
                     StaticGrid.Visibility = Visibility.Visible;
                     StaticImage.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/Maskfeet.jpg");
                 }
-                // images can be null here when the loader returns null, since the null check above
-                // only chooses the branch.
-                images.Clear();
+                // images can be null here when the loader returns null, so Clear is guarded.
+                if (images != null) images.Clear();
             }
             _image = null;
         }
