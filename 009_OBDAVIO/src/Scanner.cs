@@ -270,9 +270,15 @@ namespace OBDAVIO
                         var dt = DateTime.Now;
                         worker.DoWork += (s, args) =>
                         {
-                            image = (ImageFile) (item).Transfer("{B96B3CAB-0728-11D3-9D7B-0000F81EF32E}");
-                            isScanSuccessfull = true;
-                            bCanExit = true;
+                            try
+                            {
+                                image = (ImageFile) (item).Transfer("{B96B3CAB-0728-11D3-9D7B-0000F81EF32E}");
+                                isScanSuccessfull = true;
+                            }
+                            finally
+                            {
+                                bCanExit = true;
+                            }
                         };
                         worker.RunWorkerCompleted += (s, args) => { };
                         worker.RunWorkerAsync();
@@ -312,6 +318,7 @@ namespace OBDAVIO
                     {
                         return bmp;
                     }
+                    bmp.Dispose();
                 }
                 catch (Exception exception)
                 {
