@@ -28,10 +28,13 @@ namespace OBDAVIO
         }
         /// <summary>
         /// Loaded can fire again after Unloaded, and Unloaded disposes and nulls StaticAcquisition,
-        /// so a reload would use a null reference.
+        /// so a reload adds nothing; the scanning dialog prepares a new control when it finds
+        /// StaticAcquisition null.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            if (StaticAcquisition == null)
+                return;
             dockPanel.Children.Add(StaticAcquisition);
             StaticAcquisition.SetParent(dockPanel);
         }
@@ -41,6 +44,10 @@ namespace OBDAVIO
         /// </summary>
         private void root_Unloaded(object sender, RoutedEventArgs e)
         {
+            if (StaticAcquisition != null)
+            {
+                dockPanel.Children.Remove(StaticAcquisition);
+            }
             Dispose();
         }
     }
