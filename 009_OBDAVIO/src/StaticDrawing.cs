@@ -293,9 +293,9 @@ namespace OBDAVIO
         private void CalculateDrawingAreaEx()
         {
             Rectangle workingArea = Screen.PrimaryScreen.WorkingArea;
-            // Both operands are int, so this is integer division: 1920 / 1080 gives 1, not 1.78.
-            // That makes the 1.3 test below always pick workingRatio.
-            float workingRatio = workingArea.Width / workingArea.Height;
+            // Width is cast to float so the division keeps the fraction: 1920 / 1080 gives 1.78.
+            // Ratios of 1.3 or more make the test below use 1 instead of workingRatio.
+            float workingRatio = (float)workingArea.Width / workingArea.Height;
 
             double x = _parent.ActualWidth * _parent.ActualHeight * workingRatio;
             double newHeight = x / (TcsConstants.RealPlateSize.Height * 60.0);
