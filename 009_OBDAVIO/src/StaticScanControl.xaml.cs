@@ -52,6 +52,7 @@ namespace OBDAVIO
         {
             if (_objStaticDisplay != null)
             {
+                dpStatic.Children.Remove(_objStaticDisplay);
                 _objStaticDisplay.Dispose();
                 _objStaticDisplay = null;
             }
