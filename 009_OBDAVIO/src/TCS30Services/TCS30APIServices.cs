@@ -162,7 +162,7 @@ namespace OBDAVIO.TCS30Services
                     httpClient.Timeout = TimeSpan.FromMinutes(TimeoutMins);
                     var url = AlvatixWebApiServerURL + AccountLoginURL;
                     var request = new HttpRequestMessage(new HttpMethod("POST"), url);
-                    request.Content = new StringContent("{\"username\":\"" + TCSUserName + "\",\"password\":\"" + TCSPassword + "\"}", Encoding.UTF8, "application/json");
+                    request.Content = new StringContent(JsonConvert.SerializeObject(new { username = JsonText(TCSUserName), password = JsonText(TCSPassword) }), Encoding.UTF8, "application/json");
                     var result = httpClient.SendAsync(request).Result;
                     // The body is read before the status check, so an error response is still
                     // read, but it is only deserialised on success.
@@ -193,7 +193,7 @@ namespace OBDAVIO.TCS30Services
                     httpClient.Timeout = TimeSpan.FromMinutes(TimeoutMins);
                     var url = AlvatixWebApiServerURL + AccountLoginURL;
                     var request = new HttpRequestMessage(new HttpMethod("POST"), url);
-                    request.Content = new StringContent("{\"username\":\"" + TCSUserName + "\",\"password\":\"" + TCSPassword + "\"}", Encoding.UTF8, "application/json");
+                    request.Content = new StringContent(JsonConvert.SerializeObject(new { username = JsonText(TCSUserName), password = JsonText(TCSPassword) }), Encoding.UTF8, "application/json");
                     var result = httpClient.SendAsync(request).Result;
                     var json = result.Content.ReadAsStringAsync().Result;
                     if (result != null && result.IsSuccessStatusCode && result.Content != null)
@@ -233,34 +233,35 @@ namespace OBDAVIO.TCS30Services
                         httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", RegisterToken);
                         var url = AlvatixWebApiServerURL + AccountRegisterUserURL;
                         var request = new HttpRequestMessage(new HttpMethod("POST"), url);
-                        // The body is built by string concatenation, so the field names here must
-                        // match what the service expects. Values are inserted exactly as they are
-                        // stored on the user.
-                        string sUserInfo = "{\"userId\": \"" + user.UserId + "\"," +
-                          "\"userName\": \"" + user.UserName + "\"," +
-                          "\"password\": \"" + user.Password + "\"," +
-                          "\"salutation\": \"" + user.Salutation + "\"," +
-                          "\"firstName\": \"" + user.FirstName + "\"," +
-                          "\"lastName\": \"" + user.LastName + "\"," +
-                          "\"gender\": \"" + user.Gender + "\"," +
-                          "\"profession\": \"" + user.Profession + "\"," +
-                          "\"line1\": \"" + user.Line1 + "\"," +
-                          "\"line2\": \"" + user.Line2 + "\"," +
-                          "\"line3\": \"" + user.Line3 + "\"," +
-                          "\"country\": \"" + user.Country + "\"," +
-                          "\"stateOrProvince\": \"" + user.StateOrProvince + "\"," +
-                          "\"city\": \"" + user.City + "\"," +
-                          "\"postalCode\": \"" + user.PostalCode + "\"," +
-                          "\"phone1\": \"" + user.Phone1 + "\"," +
-                          "\"phone2\": \"" + user.Phone2 + "\"," +
-                          "\"cell\": \"" + user.Cell + "\"," +
-                          "\"fax\": \"" + user.Fax + "\"," +
-                          "\"emailAddress1\": \"" + user.EmailAddress1 + "\"," +
-                          "\"emailAddress2\": \"" + user.EmailAddress2 + "\"," +
-                          "\"accountNumber\": \"" + user.AccountNumber + "\"," +
-                          "\"accessType\": \"" + user.AccessType + "\"," +
-                          "\"clinic\": \"" + user.Clinic + "\"," +
-                          "\"activeLanguage\": \"" + user.ActiveLanguage + "\"}";
+                        // The body is serialised from these property names, so they must match
+                        // what the service expects. Values are sent as the text stored on the
+                        // user.
+                        string sUserInfo = JsonConvert.SerializeObject(new {
+                          userId = JsonText(user.UserId),
+                          userName = JsonText(user.UserName),
+                          password = JsonText(user.Password),
+                          salutation = JsonText(user.Salutation),
+                          firstName = JsonText(user.FirstName),
+                          lastName = JsonText(user.LastName),
+                          gender = JsonText(user.Gender),
+                          profession = JsonText(user.Profession),
+                          line1 = JsonText(user.Line1),
+                          line2 = JsonText(user.Line2),
+                          line3 = JsonText(user.Line3),
+                          country = JsonText(user.Country),
+                          stateOrProvince = JsonText(user.StateOrProvince),
+                          city = JsonText(user.City),
+                          postalCode = JsonText(user.PostalCode),
+                          phone1 = JsonText(user.Phone1),
+                          phone2 = JsonText(user.Phone2),
+                          cell = JsonText(user.Cell),
+                          fax = JsonText(user.Fax),
+                          emailAddress1 = JsonText(user.EmailAddress1),
+                          emailAddress2 = JsonText(user.EmailAddress2),
+                          accountNumber = JsonText(user.AccountNumber),
+                          accessType = JsonText(user.AccessType),
+                          clinic = JsonText(user.Clinic),
+                          activeLanguage = JsonText(user.ActiveLanguage) });
                         request.Content = new StringContent(sUserInfo, Encoding.UTF8, "application/json");
                         var result = httpClient.SendAsync(request).Result;
                         var json = result.Content.ReadAsStringAsync().Result;
@@ -1127,15 +1128,15 @@ namespace OBDAVIO.TCS30Services
             try
             {
                 #region Update Local Tables
-                // An empty result here, including a failed fetch, makes every local row look
-                // removed, so the delete pass below would clear the table.
+                // An empty result here, including a failed fetch, skips the sync so that the
+                // local table is kept.
                 var getServiceList = GetServiceOrthoticProducts();
                 var getServiceEntries = GetOrthoticProductsComputeHash(getServiceList);
                 var getLocalList = ctx.ORTHOTICPRODUCTs.ToList();
                 var getLocalEntries = GetOrthoticProductsComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var id in getServiceEntries.Keys)
                     {
@@ -1146,14 +1147,15 @@ namespace OBDAVIO.TCS30Services
                             var localItem = ctx.ORTHOTICPRODUCTs.Where(c => c.ID == id).FirstOrDefault();
                             var serviceItem = getServiceList.Where(c => c.ID == id).FirstOrDefault();
 
-                            // Only the columns listed are copied. Columns that are hashed but not
-                            // copied, such as SHOESELECTION, THICKNESSTYPE and THICKNESSTYPEDESC,
-                            // keep their old local values, so their hashes can keep differing on
-                            // every cycle.
+                            // Every hashed column is copied, so the hashes agree after the
+                            // update.
                             localItem.WEBPRODUCTID = serviceItem.WEBPRODUCTID;
                             localItem.WEBPRODUCTNAME = serviceItem.WEBPRODUCTNAME;
                             localItem.ORTHOTICTYPE = serviceItem.ORTHOTICTYPE;
                             localItem.ORTHOTICTYPEDESC = serviceItem.ORTHOTICTYPEDESC;
+                            localItem.SHOESELECTION = serviceItem.SHOESELECTION;
+                            localItem.SPECIALFEATURES = serviceItem.SPECIALFEATURES;
+                            localItem.PATIENTSELECTION = serviceItem.PATIENTSELECTION;
                             localItem.PRODUCTTOPCOVERID = serviceItem.PRODUCTTOPCOVERID;
                             localItem.TOPCOVERNAME = serviceItem.TOPCOVERNAME;
                             localItem.TOPCOVERDESCRIPTION = serviceItem.TOPCOVERDESCRIPTION;
@@ -1161,6 +1163,8 @@ namespace OBDAVIO.TCS30Services
                             localItem.TOPCOVERLENGTHNAME = serviceItem.TOPCOVERLENGTHNAME;
                             localItem.TOPCOVERLENGTHNAMEDESC = serviceItem.TOPCOVERLENGTHNAMEDESC;
                             localItem.THICKNESSNAME = serviceItem.THICKNESSNAME;
+                            localItem.THICKNESSTYPE = serviceItem.THICKNESSTYPE;
+                            localItem.THICKNESSTYPEDESC = serviceItem.THICKNESSTYPEDESC;
                             localItem.TOPCOVERCOMBNAME = serviceItem.TOPCOVERCOMBNAME;
                             localItem.PRODUCTID = serviceItem.PRODUCTID;
                             localItem.PRODUCTNUMBER = serviceItem.PRODUCTNUMBER;
@@ -1219,7 +1223,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalList = ctx.ORTHOTICPRODUCTIMAGEs.ToList();
                 var getLocalEntries = GetOrthoticProductImagesComputeHash(getLocalList);
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var imageguid in getServiceEntries.Keys)
                     {
@@ -1285,7 +1289,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalEntries = GetOrthoticTopCoversComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var imageguid in getServiceEntries.Keys)
                     {
@@ -1350,7 +1354,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalEntries = GetOrthoticTopCoverLengthImagesComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var imageguid in getServiceEntries.Keys)
                     {
@@ -1425,7 +1429,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalEntries = GetAddModsComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var imageguid in getServiceEntries.Keys)
                     {
@@ -1499,7 +1503,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalEntries = GetOrthoticAddModsComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var id in getServiceEntries.Keys)
                     {
@@ -1569,7 +1573,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalEntries = GetOrthoticControlOptionImagesComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var id in getServiceEntries.Keys)
                     {
@@ -1628,7 +1632,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalEntries = GetOrthoticAddModLanguagesComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var langguid in getServiceEntries.Keys)
                     {
@@ -1694,7 +1698,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalEntries = GetOrthoticProductLanguagesComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var langguid in getServiceEntries.Keys)
                     {
@@ -1766,7 +1770,7 @@ namespace OBDAVIO.TCS30Services
                 var getLocalEntries = GetOrthoticTopCoverLanguagesComputeHash(getLocalList);
 
                 //Check if previous data match
-                if (!getServiceEntries.ContentEquals(getLocalEntries))
+                if (getServiceList.Count > 0 && !getServiceEntries.ContentEquals(getLocalEntries))
                 {
                     foreach (var langguid in getServiceEntries.Keys)
                     {
@@ -1816,8 +1820,7 @@ namespace OBDAVIO.TCS30Services
 
         #region Orthotic Top Covers
         /// <summary>
-        /// Returns an empty list on failure, and that makes every local top cover look removed to
-        /// the caller.
+        /// Returns an empty list on failure, and the caller then skips the sync of top covers.
         /// </summary>
         public static List<ORTHOTICTOPCOVER> GetServiceOrthoticTopCovers()
         {
@@ -1881,8 +1884,7 @@ namespace OBDAVIO.TCS30Services
 
         #region Orthotic Top Cover Length Images
         /// <summary>
-        /// Returns an empty list on failure, and that makes every local length image look removed
-        /// to the caller.
+        /// Returns an empty list on failure, and the caller then skips the sync of length images.
         /// </summary>
         public static List<ORTHOTICTOPCOVERLENGTHIMAGE> GetServiceOrthoticTopCoverLengthImages()
         {
@@ -1972,6 +1974,11 @@ namespace OBDAVIO.TCS30Services
                         break;
                 }
             }
+        }
+
+        private static string JsonText(object value)
+        {
+            return value == null ? string.Empty : value.ToString();
         }
         #endregion
         #endregion
