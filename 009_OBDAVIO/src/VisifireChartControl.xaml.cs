@@ -34,8 +34,10 @@ namespace OBDAVIO
         /// <param name="e"></param>
         void myVisifireChartControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // Charts are built on every Loaded, so loading the control again adds more charts to
-            // the panels.
+            // Charts are built on every Loaded, so the panels are emptied first to keep one chart
+            // in each.
+            topPanel.Children.Clear();
+            bottomPanel.Children.Clear();
             DrawChart();
         }
 
