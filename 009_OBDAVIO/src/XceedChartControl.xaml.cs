@@ -221,9 +221,13 @@ namespace OBDAVIO
             rightHost.Child = rightChart;
             dpRight.Children.Add(rightHost);
 
+            if (timer1 == null)
+            {
+                timer1 = new DispatcherTimer();
+            }
             timer1.Interval = TimeSpan.FromMilliseconds(50); // 50 ms
             // Tick is added on every Initialize. A second Loaded on the same instance would add
-            // the handler twice, and after Dispose timer1 is null.
+            // the handler twice, and a timer cleared by Dispose is created again above.
             timer1.Tick += new EventHandler(timer1_Tick);
         }
 
@@ -285,12 +289,12 @@ namespace OBDAVIO
         }
         public void StartTimer()
         {
-            timer1.Start();
+            timer1?.Start();
         }
 
         public void StopTimer()
         {
-            timer1.Stop();
+            timer1?.Stop();
         }
 
         void timer1_Tick(object sender, EventArgs e)
