@@ -352,12 +352,12 @@ namespace OrderingSystem.Models
                 }
                 else if (this.IsChecked)
                 {
-                    // This add-on is unchecked only when no detail is left-checked. Right checks
-                    // are not counted in this branch.
+                    // This add-on is unchecked only when no detail is left-checked or
+                    // right-checked.
                     bool anyChecked = false;
                     foreach (ADDMODDETAIL combo in this.Details)
                     {
-                        if (combo.IsChecked)
+                        if (combo.IsChecked || combo.IsRightChecked)
                             anyChecked = true;
                     }
                     if (!anyChecked)
@@ -381,12 +381,12 @@ namespace OrderingSystem.Models
                 }
                 else if (this.IsChecked)
                 {
-                    // Only right checks are counted here, so an add-on with left checks only is
-                    // unchecked when its last right check is cleared.
+                    // Left and right checks are both counted here, so an add-on stays checked
+                    // while any detail remains checked on either side.
                     bool anyChecked = false;
                     foreach (ADDMODDETAIL combo in this.Details)
                     {
-                        if (combo.IsRightChecked)
+                        if (combo.IsRightChecked || combo.IsChecked)
                             anyChecked = true;
                     }
                     if (!anyChecked)
