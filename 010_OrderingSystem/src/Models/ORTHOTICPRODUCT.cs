@@ -632,6 +632,7 @@ namespace OrderingSystem.Models{
 		/// <summary>
 		/// INotifyPropertyChanging lets listeners read the old value just before it is replaced.
 		/// </summary>
+		[field: NonSerialized]
 		public event PropertyChangingEventHandler PropertyChanging;
 
 		/// <summary>
