@@ -191,6 +191,7 @@ namespace OrderingSystem.Models{
 
 		#region INotifyPropertyChanging Members
 
+		[field: NonSerialized]
 		public event PropertyChangingEventHandler PropertyChanging;
 
 		/// <summary>
