@@ -440,6 +440,7 @@ namespace OrderingSystem.Models
         /// <summary>
         /// Called before a property value changes.
         /// </summary>
+        [field: global::System.NonSerialized]
         public event global::System.ComponentModel.PropertyChangingEventHandler PropertyChanging;
 
         /// <summary>
@@ -460,8 +461,8 @@ namespace OrderingSystem.Models
         /// <param name="propertyName">Name of the property.</param>
         public virtual void OnPropertyChanging(string propertyName)
         {
-            // The PropertyChanging event is not marked NonSerialized like PropertyChanged, so
-            // serializing a record with subscribers also tries to serialize them.
+            // Like PropertyChanged, the PropertyChanging event field is excluded from
+            // serialization, so subscribers are not serialized with the record.
             if (PropertyChanging != null)
                 PropertyChanging(this, new global::System.ComponentModel.PropertyChangingEventArgs(propertyName));
         }
