@@ -5,9 +5,8 @@ namespace OrderingSystem.Models
 {
     /// <summary>
     /// Marked Serializable so the whole image set can be serialized. The NonSerialized field
-    /// attribute on PropertyChanged keeps subscribed handlers out of the serialized data;
-    /// PropertyChanging has no such attribute, so its subscribers are serialized with the object
-    /// and must themselves be serializable.
+    /// attribute on PropertyChanged and PropertyChanging keeps subscribed handlers out of the
+    /// serialized data.
     /// </summary>
     [global::System.Serializable]
     public class ORTHOTICTOPCOVERLENGTHIMAGE : INotifyPropertyChanged, INotifyPropertyChanging
@@ -344,6 +343,7 @@ namespace OrderingSystem.Models
         /// <summary>
         /// Event raised before a property value is changed
         /// </summary>
+        [field: NonSerializedAttribute()]
         public event global::System.ComponentModel.PropertyChangingEventHandler PropertyChanging;
     
         /// <summary>
