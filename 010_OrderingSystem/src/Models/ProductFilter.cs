@@ -255,6 +255,7 @@ namespace OrderingSystem.Models
             {
                 // A root change leaves processing and flags the collection as changed so the
                 // filter results can be recomputed.
+                IsOnProcessing = true;
                 IsOnProcessing = false;                
                 IsFilterCollectionChanged = true;
             }
