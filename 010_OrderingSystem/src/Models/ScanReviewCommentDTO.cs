@@ -188,9 +188,9 @@ namespace OrderingSystem.Models
                 _TDate = value;
                 OnPropertyChanged("TDate");
                 ReportPropertyChanged("TDate");
-                // IsSent is derived from TDate, so a TDate change is also reported for IsSent.
-                // Bindings get OnPropertyChanged only for TDate here.
-                ReportPropertyChanged("IsSent");
+                // IsSent is derived from TDate, so a TDate change is also announced for IsSent.
+                // Bindings get OnPropertyChanged for both TDate and IsSent here.
+                OnPropertyChanged("IsSent");
             }
         }
 
