@@ -8,8 +8,8 @@ namespace OrderingSystem.Models
     public partial class TORSALIAPRODUCTLANGUAGE : global::System.ComponentModel.INotifyPropertyChanged, global::System.ComponentModel.INotifyPropertyChanging
     {
         /// <summary>
-        /// Backing field for the row key. Its property has no DataMember attribute, so the key is
-        /// not written when this object goes through the data contract serializer.
+        /// Backing field for the row key. Its property has a DataMember attribute, so the key is
+        /// written when this object goes through the data contract serializer.
         /// </summary>
         private string _TORSALIAPRODUCTLANGUAGEID;
 
@@ -17,6 +17,7 @@ namespace OrderingSystem.Models
         /// Setting a value equal to the current one returns early, so no hooks or events fire. The
         /// comparison is ordinal, so "en" and "EN" count as different values and do raise events.
         /// </summary>
+        [DataMember()]
         public string TORSALIAPRODUCTLANGUAGEID
         {
             get
@@ -342,6 +343,7 @@ namespace OrderingSystem.Models
     	/// Same lock-free add/remove scheme as PropertyChanged, for the notification raised before
     	/// the field is assigned.
     	/// </summary>
+    	[NonSerialized]
     	private global::System.ComponentModel.PropertyChangingEventHandler PropertyChangingEventHandler;
     	public event global::System.ComponentModel.PropertyChangingEventHandler PropertyChanging
     	{
