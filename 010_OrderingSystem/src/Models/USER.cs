@@ -8,8 +8,8 @@ namespace OrderingSystem.Models
     public partial class USER : global::System.ComponentModel.INotifyPropertyChanged, global::System.ComponentModel.INotifyPropertyChanging
     {
         /// <summary>
-        /// The key property has no DataMember attribute, so it is left out when this object goes
-        /// through the data contract serializer. All other columns are included.
+        /// The key property has a DataMember attribute, so it is included when this object goes
+        /// through the data contract serializer, as are all other columns.
         /// </summary>
         private string _USERID;
 
@@ -17,6 +17,7 @@ namespace OrderingSystem.Models
         /// Setters return early on an ordinal-equal value, so assigning the same string raises no
         /// PropertyChanging or PropertyChanged. Case differences do count as changes.
         /// </summary>
+        [DataMember()]
         public string USERID
         {
             get
@@ -731,6 +732,7 @@ namespace OrderingSystem.Models
     	#endregion
 
     	#region INotifyPropertyChanging Members
+    	[NonSerialized]
     	private global::System.ComponentModel.PropertyChangingEventHandler PropertyChangingEventHandler;
     	/// <summary>
     	/// Same compare-and-swap add/remove loop as PropertyChanged.
