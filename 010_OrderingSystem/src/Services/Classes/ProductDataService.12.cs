@@ -141,8 +141,8 @@ namespace OrderingSystem.Services.Classes
                     addMod.AddMod.Comment = item.p.COMMENT;
 
                     addModDetailList = new List<ADDMODDETAIL>();
-                   // Add-ons with status 4 get no detail rows, and numValues is reset to 0 so
-                   // their display type comes from earlier state only.
+                   // Add-ons with status 4 get no detail rows, and numValues and the value type
+                   // are reset to 0 so no earlier add-on's state carries over.
                    if (addMod.AddModStatus != 4
                         && item.p.ADDMODDETAILID != null)
                     {
@@ -178,6 +178,7 @@ namespace OrderingSystem.Services.Classes
                     else
                     {
                         numValues = 0;
+                        addModValueType = 0;
                     }
                 }
                 else
