@@ -41,7 +41,7 @@ namespace OrderingSystem.Services.Classes
 
             // Only the first row becomes the result, and because rows are ordered by COLORNAME
             // descending, that is the highest colour number. With no rows for the id, footwear is
-            // null and the logo lookup below throws.
+            // null and the logo lookup below is skipped.
             Footwear footwear = l2.Select(p => new Footwear()
             {
                 WebProductId = p.WEBPRODUCTID,
@@ -66,7 +66,8 @@ namespace OrderingSystem.Services.Classes
             }).FirstOrDefault();
 
             // Gets just the colour logo of the brand; it is null when the brand has no logo row.
-            footwear.LogoColorImage = EntityContext.ProductServiceSystem.FOOTWEARBRANDLOGOIMAGEs.AsNoTracking().Where(logo => logo.FOOTWEARBRANDID == footwear.BrandId).Select(l => l.BRANDLOGOCOLORIMAGE).FirstOrDefault();
+            if (footwear != null)
+                footwear.LogoColorImage = EntityContext.ProductServiceSystem.FOOTWEARBRANDLOGOIMAGEs.AsNoTracking().Where(logo => logo.FOOTWEARBRANDID == footwear.BrandId).Select(l => l.BRANDLOGOCOLORIMAGE).FirstOrDefault();
             colors = string.Empty;
             widths = string.Empty;
             // Ordering happens before Distinct, so each colour description appears once in
