@@ -65,7 +65,7 @@ namespace OrderingSystem.Services.Classes
                                 WebProductId = h.p.WEBPRODUCTID,
                                 WebProductName = h.p.WEBPRODUCTNAME,
                                 DefaultColorNo = (int)h.p.DEFAULTCOLOR,
-                                ThumbnailImage = j.THUMBNAILIMAGE1
+                                ThumbnailImage = j == null ? null : j.THUMBNAILIMAGE1
                             });
 
             var footwearsList = new ObservableCollection<Footwear>();
