@@ -14,8 +14,8 @@ namespace OrderingSystem.Services.Classes
     {
         /// <summary>
         /// Returns the matched entity with its description fields overwritten by the
-        /// active-language text, and fills footwear with display values; product2 is null when no
-        /// product has productId, and the member reads after the lookup then throw.
+        /// active-language text, and fills footwear with display values; returns null, with footwear
+        /// null, when no product has productId.
         /// </summary>
         public FOOTWEARPRODUCT GetFootwearProduct(string productId, out Footwear footwear)
         {
@@ -50,6 +50,12 @@ namespace OrderingSystem.Services.Classes
                 fp.FootwearProd.FEATURES = !String.IsNullOrEmpty(fp.fpLang?.FEATURES) ? fp.fpLang.FEATURES : fp.FootwearProd.FEATURES;
                 return fp.FootwearProd;
             }).FirstOrDefault(f => f.PRODUCTID == productId);
+
+            if (product2 == null)
+            {
+                footwear = null;
+                return null;
+            }
 
             footwear = new Footwear();
             footwear.WebProductId = product2.WEBPRODUCTID;
