@@ -68,7 +68,7 @@ namespace OrderingSystem.Services.Classes
 
                 // A gender of 0 shows as "Female" and any other number as "Male".
                 if (!lstReturned.ReturnValue[2].FilterValue.Any(
-                    o => o.Value.ToString().Equals(row.PRODUCTGENDER.ToString())))
+                    o => o.Value.ToString().Equals(row.PRODUCTGENDER == 0 ? "Female" : "Male")))
                     lstReturned.ReturnValue[2].FilterValue.Add(new ProductFilter
                     {
                         Id = 2,
@@ -230,7 +230,7 @@ namespace OrderingSystem.Services.Classes
                     Parent = "",
                     IsCategoryHeader = false
                 });
-                // Only the first row's group is placed under the brand node.
+                // The first row's group is placed under the brand node here; later groups are added in the loop.
                 var a = new ProductCategory
                 {
                     CategoryTitle = data.ReturnValue[0].WEBPRODUCTSGROUP,
@@ -268,14 +268,23 @@ namespace OrderingSystem.Services.Classes
             {
                 if (!lstReturned.ReturnValue[0].Categories[0].Categories[cnt0].CategoryValue
                     .Equals(row.WEBPRODUCTSGROUP))
+                {
                     cnt0 += 1;
+                    lstReturned.ReturnValue[0].Categories[0].Categories.Add(new ProductCategory
+                    {
+                        CategoryTitle = row.WEBPRODUCTSGROUP,
+                        CategoryValue = row.WEBPRODUCTSGROUP,
+                        Parent = "",
+                        IsCategoryHeader = false
+                    });
+                }
 
                 #region Gender Category
 
                 // Gender entries are matched on CategoryValue, while category entries are matched
                 // on CategoryTitle. In both, title and value hold the same text.
                 if (!lstReturned.ReturnValue[1].Categories.Any(
-                    o => o.CategoryValue.Equals(row.PRODUCTGENDER.ToString())))
+                    o => o.CategoryValue.Equals(row.PRODUCTGENDER == 0 ? "Female" : "Male")))
                     lstReturned.ReturnValue[1].Categories.Add(new ProductCategory
                     {
                         CategoryTitle = row.PRODUCTGENDER == 0 ? "Female" : "Male",
