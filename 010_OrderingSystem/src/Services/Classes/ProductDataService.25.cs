@@ -151,13 +151,13 @@ namespace OrderingSystem.Services.Classes
                     orthoticTopCovers = c.ORTHOTICTOPCOVER;
                 }
 
-                // The where clause reads asCountry.COUNTRYID even on the branch where asCountry is
-                // null, so an unknown country does not fall through to the unfiltered sets set up
-                // below.
+                // The where clause filters by COUNTRYID only when asCountry was found, so an unknown
+                // country falls through to the unfiltered sets set up above.
+                var countryId = asCountry?.COUNTRYID;
                 var op = from oc in orthoticTopCovers
                          join wop in c.ORTHOTICPRODUCT on oc.WEBPRODUCTID equals wop.WEBPRODUCTID into opJoin
                          from wop in opJoin.DefaultIfEmpty()
-                         where oc.COUNTRYID == asCountry.COUNTRYID && oc.TOPCOVERNAME != null && oc.TOPCOVERNAME != string.Empty && oc.TOPCOVERDESCRIPTION.ToLower() != AppConstants.TOPCOVERSETTING.ToLower()
+                         where (countryId == null || oc.COUNTRYID == countryId) && oc.TOPCOVERNAME != null && oc.TOPCOVERNAME != string.Empty && oc.TOPCOVERDESCRIPTION.ToLower() != AppConstants.TOPCOVERSETTING.ToLower()
                          join t in orthoticTopCoverImages on oc.TOPCOVERID equals t.TOPCOVERID into j1
                          from t in j1.DefaultIfEmpty()
                          join tl in orthoticTopCoverLanguages on oc.TOPCOVERID equals tl.TOPCOVERID into j2
@@ -178,7 +178,7 @@ namespace OrderingSystem.Services.Classes
                 // that is not a Guid, or a TOPCOVERNAME that is not numeric, throws here. dimgs
                 // comes from a left join, so a top cover with no image row throws when its image
                 // fields are read.
-                var alltc = op.Select(p => new OrthoticTopCover
+                var alltc = op.ToList().Select(p => new OrthoticTopCover
                 {
                     Id = Guid.Parse(p.OrthoticTopCoverProd.TOPCOVERID),
                     Name = p.OrthoticTopCoverProd.TOPCOVERNAME,
@@ -297,9 +297,9 @@ namespace OrderingSystem.Services.Classes
                 }
 
                 // Reached with at least one row, since the empty case returned earlier.
-                // alltc[0].TopCoverMaterials is still unset unless the expansion above ran, so
-                // Split would throw on null in that case.
-                if (alltc.Count <= 0) return alltc;
+                // alltc[0].TopCoverMaterials may still be unset, so the list is returned as it is
+                // in that case.
+                if (alltc.Count <= 0 || alltc[0].TopCoverMaterials == null) return alltc;
                 var color = alltc[0].TopCoverMaterials.Split(',');
                 // The rewrite only happens when exactly one entry contains "colorless". With two
                 // or more, the list is left as it is.
@@ -526,8 +526,7 @@ namespace OrderingSystem.Services.Classes
                     break;
             }
 
-            var orthoticproduct = from op in c.ORTHOTICPRODUCT
-                                  where op.PRODUCTNUMBER == productNumber || op.WEBPRODUCTID == webProductId
+            var orthoticproduct = from op in c.ORTHOTICPRODUCT.Where(o => o.PRODUCTNUMBER == productNumber || o.WEBPRODUCTID == webProductId).ToList()
                                   select new ORTHOTICPRODUCT
                                   {
                                       // If language files are missing rows, get the values from the default resource file DataResources.resx
