@@ -61,15 +61,18 @@ namespace OrderingSystem.Services.Classes
                 orthotic.PatientSelection = product.PATIENTSELECTION;
                 // The product image is matched on ORTHOTICIMAGEID equal to the product's
                 // WEBPRODUCTID.
-                orthotic.ThumbnailImage = orthoticImage.THUMBNAILIMAGE;
+                orthotic.ThumbnailImage = orthoticImage?.THUMBNAILIMAGE;
 
                 var topCoverLenghtImage = EntityContext.ProductServiceSystem.ORTHOTICTOPCOVERLENGTHIMAGEs.AsNoTracking()
                                           .FirstOrDefault(t => t.TOPCOVERLENGTHID == product.TOPCOVERLENGTHID);
 
                 // Guid.Parse throws a FormatException if the stored TOPCOVERLENGTHID is not a
                 // valid GUID string.
-                topCoverLength.TopCoverLengthId = System.Guid.Parse(topCoverLenghtImage.TOPCOVERLENGTHID);
-                topCoverLength.ThumbnailImage = topCoverLenghtImage.THUMBNAILIMAGE;
+                if (topCoverLenghtImage != null)
+                {
+                    topCoverLength.TopCoverLengthId = System.Guid.Parse(topCoverLenghtImage.TOPCOVERLENGTHID);
+                    topCoverLength.ThumbnailImage = topCoverLenghtImage.THUMBNAILIMAGE;
+                }
                 topCoverLength.Name = product.TOPCOVERLENGTHNAMEDESC;
             }
 
