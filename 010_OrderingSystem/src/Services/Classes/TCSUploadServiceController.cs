@@ -102,10 +102,10 @@ namespace OrderingSystem.Services.Classes
 
                     // An order with no scan goes straight to the order upload. User, patient, scan
                     // and examination uploads apply only when a scan is attached.
+                    _service = GetTCSUploadService(account.ACCOUNTNO, account.SERVICEPASSWORD);
+
                     if (order.SCANID != null)
                     {
-                        _service = GetTCSUploadService(account.ACCOUNTNO, account.SERVICEPASSWORD);
-
                         if (!UploadUserData(Guid.Parse(order.USERID), context))
                             result = false;
 
@@ -147,6 +147,9 @@ namespace OrderingSystem.Services.Classes
                         result = UploadOrderData(order, context);
                     }
 
+                    if (!result)
+                        return SvcExecutionErrorType.UploadServiceException;
+
 
                     #endregion
                 }
@@ -177,8 +180,8 @@ namespace OrderingSystem.Services.Classes
                 }
             }
 
-            // A missing order, a failed part or a failed order upload all still return None. Only
-            // an exception returns Other.
+            // A missing order still returns Succeeded. A failed part or a failed order upload
+            // returns UploadServiceException. Only an exception returns Other.
             return SvcExecutionErrorType.Succeeded;
         }
 
@@ -1135,10 +1138,9 @@ namespace OrderingSystem.Services.Classes
                            select a).FirstOrDefault();
 
                 SCANREVIEWCOMMENT[] comments = EntityContext.OrderingSystem.SCANREVIEWCOMMENTs.Where(s => s.TDATE == null).ToArray();
-                // The proxy is only created when _service is null. account is not null-checked, so
+                // A new proxy is created for each call. account is not null-checked, so
                 // a user with no account throws, which is caught as Other.
-                if (_service == null)
-                    _service = GetTCSUploadService(account.ACCOUNTNO, account.SERVICEPASSWORD);
+                _service = GetTCSUploadService(account.ACCOUNTNO, account.SERVICEPASSWORD);
 
                 foreach (SCANREVIEWCOMMENT comment in comments)
                 {
@@ -2420,6 +2422,8 @@ namespace OrderingSystem.Services.Classes
                 return serviceAvail;
 
 
+            OrderingSystemProxy.IUploadServiceChannel stockService = null;
+
             try
             {
                 var context = EntityContext.CreateStockStatusServiceSystemContext();
@@ -2436,7 +2440,8 @@ namespace OrderingSystem.Services.Classes
                 XmlElement listTFwProductsElement;
                 // The call fills two product lists: the return value holds the footwear list and
                 // the out element holds the TF list.
-                XmlElement listFwProductsElement = GetTCSUploadService(account.ACCOUNTNO, account.SERVICEPASSWORD).GetStockStatus(out listTFwProductsElement);
+                stockService = GetTCSUploadService(account.ACCOUNTNO, account.SERVICEPASSWORD);
+                XmlElement listFwProductsElement = stockService.GetStockStatus(out listTFwProductsElement);
 
                 // Namespaces are removed first so Descendants("Product") matches by local name. A
                 // Product without ProductId, QtyStatus or CRSColorDesc throws a
@@ -2501,6 +2506,23 @@ namespace OrderingSystem.Services.Classes
                 serviceAvail = SvcExecutionErrorType.Other;
                 LoggerAsync.Current.LogError(ex);
 
+            }
+            finally
+            {
+                if (stockService != null)
+                {
+                    try
+                    {
+                        stockService.Close();
+                    }
+                    catch
+                    {
+                        if (stockService.State != System.ServiceModel.CommunicationState.Faulted)
+                        {
+                            stockService.Abort();
+                        }
+                    }
+                }
             }
 
             return serviceAvail;
