@@ -95,7 +95,7 @@ namespace OrderingSystem.Services.Utilities
         private static void ColumnHeader_Click(object sender, RoutedEventArgs e)
         {
             GridViewColumnHeader headerClicked = e.OriginalSource as GridViewColumnHeader;
-            if (headerClicked != null)
+            if (headerClicked != null && headerClicked.Column != null)
             {
                 string propertyName = GetPropertyName(headerClicked.Column);
                 // A column without a PropertyName is not sortable, and clicks on it are ignored.
