@@ -46,7 +46,7 @@ namespace OrderingSystem.ViewModels {
     /// findings form is requested and nothing is saved.
     /// </summary>
     private void OnSendComment(SCANREVIEWCOMMENT comment) {
-      if (CurrentScan != null && !string.IsNullOrEmpty(comment.COMMENTS.Trim())) {//评论内容不能为空
+      if (CurrentScan != null && !string.IsNullOrEmpty((comment.COMMENTS ?? string.Empty).Trim())) {//评论内容不能为空
         // Flag values: 0 plain comment, 1 call back requested, 2 electronic consultation.
         // Electronic is checked second, so it wins if both are set.
         int flag = 0;//普通评论
