@@ -512,6 +512,7 @@ namespace OrderingSystem.ViewModels
                 {
                     // Shell only drops the insole line and the add-on, control-option and
                     // top-cover lines from the summary.
+                    _currentOrthoticItem = null;
                     this.RemoveSummaryDetail(SummaryIndex.FootwearOrthotic);
                     this.RemoveSummaryDetail(SummaryIndex.AddMods);
 
