@@ -488,11 +488,11 @@ namespace OrderingSystem.ViewModels
                 body = Expression.Convert(body, typeof(DateTime));
                 Expression comparison = Expression.GreaterThanOrEqual(body, Expression.Constant(startDay));
                 filter.Expression = Expression.Lambda<Func<ORDER,bool>>(comparison, parameter);
-                // The lambda captures the variable startDay, not its current value. Later lines
-                // reassign startDay and endDay, so when this delegate runs it reads the final
-                // values set for the Older group. The Expression trees built here use
-                // Expression.Constant, so they keep the values as they were at this point.
-                filter.LamdaQuery = (o) => o.ORDERDATE >= startDay;
+                // The lambda captures a copy of startDay, because later lines reassign startDay
+                // and endDay. The Expression trees built here use Expression.Constant, so they
+                // also keep the values as they were at this point.
+                var thisWeekStart = startDay;
+                filter.LamdaQuery = (o) => o.ORDERDATE >= thisWeekStart;
                 filter = new OrderFilter();
                 filters.Add(filter);
                 filter.Id = 2;
@@ -506,9 +506,10 @@ namespace OrderingSystem.ViewModels
                 var comparison2 = Expression.LessThan(body, Expression.Constant(endDay));
                 comparison = Expression.AndAlso(comparison, comparison2);
                 filter.Expression = Expression.Lambda<Func<ORDER,bool>>(comparison, parameter);
-                // This captures the same reassigned startDay and endDay variables as the lambda
-                // above, so it shares the same late-binding behaviour.
-                filter.LamdaQuery = (o) => o.ORDERDATE >= startDay && o.ORDERDATE < endDay;
+                // This captures copies of startDay and endDay, as the lambda above does.
+                var lastWeekStart = startDay;
+                var lastWeekEnd = endDay;
+                filter.LamdaQuery = (o) => o.ORDERDATE >= lastWeekStart && o.ORDERDATE < lastWeekEnd;
                 filter = new OrderFilter();
                 filters.Add(filter);
                 filter.Id = 3;
@@ -521,7 +522,9 @@ namespace OrderingSystem.ViewModels
                 comparison2 = Expression.LessThan(body, Expression.Constant(endDay));
                 comparison = Expression.AndAlso(comparison, comparison2);
                 filter.Expression = Expression.Lambda<Func<ORDER,bool>>(comparison, parameter);
-                filter.LamdaQuery = (o) => o.ORDERDATE >= startDay && o.ORDERDATE < endDay;
+                var twoWeeksStart = startDay;
+                var twoWeeksEnd = endDay;
+                filter.LamdaQuery = (o) => o.ORDERDATE >= twoWeeksStart && o.ORDERDATE < twoWeeksEnd;
                 filter = new OrderFilter();
                 filters.Add(filter);
                 // Id 99 keeps Older apart from the week ids 1 to 3. Grouping matches on these ids,
