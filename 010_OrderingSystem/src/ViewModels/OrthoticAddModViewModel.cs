@@ -65,10 +65,14 @@ namespace OrderingSystem.ViewModels
             {
                 var addmodDTO = (AddModDTO)arg.SummaryDetail.OrderObject;
 
+                if (!AddMods.Any(a => a.AddMod.ADDMODID == addmodDTO.AddMod.ADDMODID))
+                {
+                    return;
+                }
+
                 CurrentAddMod = AddMods.FirstOrDefault(a => a.AddMod.ADDMODID == addmodDTO.AddMod.ADDMODID);
 
-                // CurrentAddMod is null when the highlighted add-on is no longer in the loaded
-                // list, and this lambda would then throw.
+                // The highlighted add-on is in the loaded list here, so CurrentAddMod is not null.
                 AddModDisplayObject currem = _addModObjectList.FirstOrDefault(o => o.FootAreaId == CurrentAddMod.AddMod.FOOTAREA);
 
                 if (currem != null)
