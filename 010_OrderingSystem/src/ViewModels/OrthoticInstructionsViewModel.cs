@@ -287,7 +287,7 @@ namespace OrderingSystem.ViewModels
             // Checked notes with no free text still need the instructions entry, so a newline is
             // set to make the next check pass. That setter raises ManufacturingInstructions, which
             // runs CreateSummary again.
-            if (!string.IsNullOrEmpty(summaryObj.ORDERNOTES) && ManufacturingInstructions == null)
+            if (!string.IsNullOrEmpty(summaryObj.ORDERNOTES) && string.IsNullOrEmpty(ManufacturingInstructions))
                 ManufacturingInstructions = "\n";   //ManufacturingInstructions has to be initialized
 
             //check other info boxes
