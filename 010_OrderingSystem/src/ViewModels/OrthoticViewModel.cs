@@ -746,7 +746,7 @@ namespace OrderingSystem.ViewModels
 
             if (CurrentThickness != null && CurrentTopCoverLength != null && CurrentTopCover != null && CurrentOption != null && CurrentOption.Id != 2)
             {
-                CanbeOrdered = false;
+                CanbeOrdered = true;
             }
             else
             {
