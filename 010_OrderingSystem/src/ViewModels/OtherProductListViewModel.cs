@@ -60,16 +60,15 @@ namespace OrderingSystem.ViewModels
 
         private void OnProductFilterSelected(ProductFilter productFilter)
         {
-            // Clicking toggles the selection, but only a newly selected filter is added and
-            // triggers a reload; deselecting leaves SelectedFilters and the product list
-            // unchanged.
+            // Clicking toggles the selection, adds or removes the filter in SelectedFilters
+            // and reloads the product list.
             productFilter.IsSelected = !productFilter.IsSelected;
             if (productFilter.IsSelected)
-            {
                 _selectedFilters.Add(productFilter);
-                GetProducts(true);
-                OnPropertyChanged("SelectedFilters");
-            }
+            else
+                _selectedFilters.Remove(productFilter);
+            GetProducts(true);
+            OnPropertyChanged("SelectedFilters");
         }
 
         public override string DisplayName
