@@ -204,9 +204,8 @@ namespace OrderingSystem.Views.Dialogs
                     }
 
                     Dt.Rows[0]["OrderDetails"] = strBartFootOptions;
-                    // Row 0 keeps its own add/mods value and then gets the distinct values
-                    // appended, which include its own again.
-                    Dt.Rows[0]["AddModsOptions"] = Dt.Rows[0]["AddModsOptions"] + strAddMods;
+                    // Row 0 gets the distinct add/mods values, which already include its own.
+                    Dt.Rows[0]["AddModsOptions"] = strAddMods;
                 }
                 else
                 {
@@ -233,7 +232,7 @@ namespace OrderingSystem.Views.Dialogs
                     }
 
                     Dt.Rows[0]["OrderDetails"] = strBartFootOptions;
-                    Dt.Rows[0]["AddModsOptions"] = Dt.Rows[0]["AddModsOptions"] + strAddMods;
+                    Dt.Rows[0]["AddModsOptions"] = strAddMods;
                 }
 
             
