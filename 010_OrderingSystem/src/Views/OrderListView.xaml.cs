@@ -29,7 +29,11 @@ namespace OrderingSystem.Views
                     order.IsSelected = false;
                 }
                 // ContainerFromItem returns null when the item has no generated container.
-                Selector.SetIsSelected(listBox.ItemContainerGenerator.ContainerFromItem(listBox.SelectedItem) as ListBoxItem, false);
+                ListBoxItem container = listBox.ItemContainerGenerator.ContainerFromItem(listBox.SelectedItem) as ListBoxItem;
+                if (container != null)
+                {
+                    Selector.SetIsSelected(container, false);
+                }
                 listBox.SelectedItem = null;
             }
         }
