@@ -213,7 +213,7 @@ namespace DataAccess
 
                         LeftId = dreader["LEFTID"].ToString();
                         LeftAnkle = dreader["LEFTANKLE"].ToString();
-                        LeftArchHeightNWB = dreader["LEFTARCHHEIGHTNWB"].ToString();
+                        LeftArchHeightWB = dreader["LEFTARCHHEIGHTWB"].ToString();
                         LeftSupination = dreader["LEFTSUPINATION"].ToString();
                         LeftArchHeightNWB = dreader["LEFTARCHHEIGHTNWB"].ToString();
                         LeftPronation = dreader["LEFTPRONATION"].ToString();
@@ -224,7 +224,7 @@ namespace DataAccess
 
                         RightId = dreader["RIGHTID"].ToString();
                         RightAnkle = dreader["RIGHTANKLE"].ToString();
-                        RightArchHeightNWB = dreader["RIGHTARCHHEIGHTNWB"].ToString();
+                        RightArchHeightWB = dreader["RIGHTARCHHEIGHTWB"].ToString();
                         RightSupination = dreader["RIGHTSUPINATION"].ToString();
                         RightArchHeightNWB = dreader["RIGHTARCHHEIGHTNWB"].ToString();
                         RightPronation = dreader["RIGHTPRONATION"].ToString();
