@@ -61,10 +61,17 @@ namespace DataAccess
                     cmd.Parameters.AddWithValue("@SCANNEDDATA", buffer);
                     cmd.Parameters.AddWithValue("@PROTOCOLID", this.ProtocolId);
                     cmd.Parameters.AddWithValue("@POSTURALCOPS", posturalBuffer);
-                    // The command is disposed by the using block, but its connection is never
-                    // closed here.
-                    cmd.Connection.Open();
-                    cmd.ExecuteNonQuery();
+                    // The command is disposed by the using block, and its connection is closed
+                    // in the finally block below.
+                    try
+                    {
+                        cmd.Connection.Open();
+                        cmd.ExecuteNonQuery();
+                    }
+                    finally
+                    {
+                        cmd.Connection.Close();
+                    }
 
                     buffer = null;
                     posturalBuffer = null;
