@@ -424,7 +424,8 @@ namespace DataAccess
         {
             try
             {
-                FbConnection connection = SetServerConnection(databaseName);
+                using (FbConnection connection = SetServerConnection(databaseName))
+                {
                 // A new connection is always closed, so this check always opens it.
                 if (connection.State == ConnectionState.Closed)
                     connection.Open();
@@ -444,6 +445,7 @@ namespace DataAccess
                     batch.CommandExecuting += (sender, args) => { args.SqlCommand.Transaction = transaction; };
                     // The argument is the library's autoCommit flag.
                     batch.Execute(true);
+                }
                 }
 
                 message = "";
