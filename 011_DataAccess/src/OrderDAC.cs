@@ -407,12 +407,12 @@ namespace DataAccess
                     catch { Freight = 0; }
                     try { ShipVia = Convert.ToInt32(dreader["ShipVia"]); }
                     catch { ShipVia = 0; }
-                    // The dates are not guarded like the numbers above. A NULL date throws, and
-                    // the error is logged and rethrown by the outer catch.
+                    // The order and required dates are not guarded like the numbers above. A NULL
+                    // there throws, and the error is logged and rethrown by the outer catch.
                     OrderDate = Convert.ToDateTime(dreader["OrderDate"]);
                     RequiredDate = Convert.ToDateTime(dreader["RequiredDate"]);
-                    ShippedDate = Convert.ToDateTime(dreader["ShippedDate"]);
-                    SentDate = Convert.ToDateTime(dreader["SentDate"]);
+                    ShippedDate = dreader["ShippedDate"] is DBNull ? DateTime.MinValue : Convert.ToDateTime(dreader["ShippedDate"]);
+                    SentDate = dreader["SentDate"] is DBNull ? DateTime.MinValue : Convert.ToDateTime(dreader["SentDate"]);
                     return true;
                 }
                 return false;
