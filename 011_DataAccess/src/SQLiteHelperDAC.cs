@@ -169,11 +169,11 @@ namespace DataAccess
          SQLiteParameter[] parms, string file)
         {
             CreateCommand(com, comText, file);
-            // Parameters whose value counts as absent are skipped entirely, so the statement then
+            // Parameters whose value is null are skipped entirely, so the statement then
             // sees no value for that name.
             for (int i = 0; parms != null && i < parms.Length; i++)
             {
-                if ((IsNotAbsence(parms[i].Value)))
+                if (parms[i].Value != null)
                 {
                     com.Parameters.Add(parms[i]);
                 }
