@@ -198,6 +198,9 @@ namespace Xceed.Chart.Core
 		{
 			System.Data.IDbDataAdapter dataAdapter = m_DataSource as System.Data.IDbDataAdapter;
 
+			if ( dataAdapter.SelectCommand == null || dataAdapter.SelectCommand.Connection == null )
+				return;
+
 			try
 			{
 				// Opens the connection only when it is not already open. The finally block closes
@@ -225,7 +228,14 @@ namespace Xceed.Chart.Core
 					object colValue;
 					foreach ( string colName in m_ColumnCollection.m_Names )
 					{
-						nColumnIndex = dReader.GetOrdinal( colName );
+						nColumnIndex = -1;
+						try
+						{
+							nColumnIndex = dReader.GetOrdinal( colName );
+						}
+						catch( IndexOutOfRangeException )
+						{
+						}
 						if ( nColumnIndex != -1 )
 						{
 							colValue = dReader.GetValue( nColumnIndex );
