@@ -383,7 +383,7 @@ namespace Xceed.Chart.Core
 
 			Axis axis = m_Chart.Axis( StandardAxis.Depth );
 
-			scene.PolygonOffsetNF( 0.5f, 1 );
+			scene.PolygonOffsetNF( fStripesPOFactor1, fStripesPOUnits1 );
 			
 			StripeBar stripebar = new StripeBar();
 			stripebar.Dimensions.x = m_Chart.m_fWidth;
