@@ -82,7 +82,8 @@ namespace Xceed.Chart.Core
 			// The replica is rebound to this wall's own parent, so the copy points at the same
 			// chart and wall collection as the original until it is rebound elsewhere.
 			ChartWall wall = (ChartWall)rep.Replicate(this);
-			wall.UpdateBackpointers(m_Parent);
+			if ( m_Parent != null )
+				wall.UpdateBackpointers(m_Parent);
 			return wall;
 		}
 
