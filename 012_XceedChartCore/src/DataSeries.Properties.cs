@@ -1336,7 +1336,7 @@ namespace Xceed.Chart.Core
 								{
 									if ( IsIntegerType( objIn.GetType() ))
 									{
-										returnObj = new FillEffect(Color.FromArgb( (int)objIn ));
+										returnObj = new FillEffect(Color.FromArgb( unchecked( (int)Convert.ToInt64( objIn ) ) ));
 									}
 								}
 							}
@@ -1387,7 +1387,7 @@ namespace Xceed.Chart.Core
 								{
 									if ( IsIntegerType( objIn.GetType() ) )
 									{
-										returnObj = new LineProperties(1, Color.FromArgb( (int)objIn ) );
+										returnObj = new LineProperties(1, Color.FromArgb( unchecked( (int)Convert.ToInt64( objIn ) ) ) );
 									}
 								}
 							}
