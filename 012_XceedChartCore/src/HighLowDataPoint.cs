@@ -42,6 +42,7 @@ namespace Xceed.Chart.Core
 			DetermineVertOrientation();
 			CalculateXDimCoordinates();
 			CalculateYDimCoordinates();
+			CalculateZDimCoordinates();
 		}
 
 		public override void CalculateYDimCoordinates()
