@@ -61,13 +61,16 @@ namespace BelleRo
             }
             catch (Exception e)
             {
-                Console.WriteLine($"{JsonConvert.DeserializeObject(e.Message)}");
+                Console.WriteLine(e.Message);
             }
             finally
             {
                 Logger.Applog.Write("Listening for update..");
                 Console.ReadKey();
-                await subscriptionClient.CloseAsync();
+                if (subscriptionClient != null)
+                {
+                    await subscriptionClient.CloseAsync();
+                }
             }
         }
 
@@ -153,6 +156,10 @@ namespace BelleRo
                                 info.WindowStyle = ProcessWindowStyle.Hidden;
                                 var extractProcess = Process.Start(info);
                                 extractProcess.WaitForExit();
+                                if (extractProcess.ExitCode != 0)
+                                {
+                                    throw new Exception("Zip file extraction failed with exit code " + extractProcess.ExitCode);
+                                }
                                 Logger.Applog.Write("Zip File Extraction Completed");
 
                                 //complete the message. messages is deleted from the subscription. 
@@ -236,6 +243,12 @@ namespace BelleRo
                             Directory.CreateDirectory(zipDownloadPath);
                         }
                         client.DownloadFile(PackageDetails.DownloadUrl, PackageDetails.PackagePath);
+                        if (string.IsNullOrEmpty(PackageDetails.Checksum) || !CompareFiles(PackageDetails.PackagePath, PackageDetails.Checksum))
+                        {
+                            DeleteFile(PackageDetails.PackagePath);
+                            Logger.Applog.Write("Hash validation failed");
+                            throw new InvalidOperationException("Hash validation failed");
+                        }
                         try
                         {
                             Directory.CreateDirectory(PackageDetails.ExtractPath);
