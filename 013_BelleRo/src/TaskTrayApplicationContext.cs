@@ -50,10 +50,12 @@ namespace BelleRo
 
         /// <summary>
         /// async void returns to the caller immediately; the update check runs in the background
-        /// and any exception it throws is not observed here.
+        /// and any exception it throws is only logged.
         /// </summary>
         private async void CheckUpdates(bool isInstallFromTCS, bool isFromTCSClientWithoutUpdate)
         {
+            try
+            {
             await System.Threading.Tasks.Task.Run(() =>
             {
                 TCSClient.IsFromTCSClientWithoutUpdate = isFromTCSClientWithoutUpdate;
@@ -68,6 +70,12 @@ namespace BelleRo
                     TCSClient.IsInstallFromTCSClient = isInstallFromTCS;
                 }
             });
+            }
+            catch (Exception ex)
+            {
+                Logger.Applog.Write("Exception: " + ex.Message);
+                Logger.Applog.Write("InnerException: " + ex.InnerException?.Message);
+            }
         }
 
         private async void StarReceiver()
@@ -197,7 +205,7 @@ namespace BelleRo
                 // Assign current localserver version
                 var buildVersion = AboutBox.AssemblyVersion;
                 // Throws when AssemblyVersion is not a parseable version string; the caller runs
-                // on a pool thread so the exception is not observed.
+                // on a pool thread and only logs the exception.
                 Version currentServerVersion = new Version(buildVersion);
                 // Check for new Update
                 var response = DownloadPackage.GetResponse(currentServerVersion.Major + "." + currentServerVersion.Minor, buildVersion);
