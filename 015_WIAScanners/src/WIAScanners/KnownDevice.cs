@@ -127,9 +127,8 @@ namespace WIAScanners
             // An edge counts when all three channel averages are below this value: 240 at the top,
             // 100 at the left.
             int threshold = 240;
-            // If no row qualifies, scanY runs past the image and GetPixel throws; the loop has no
-            // other exit.
-            while (!found)
+            // If no row qualifies, the loop stops after the last row and top stays 0 (left likewise).
+            while (!found && (scanY < img.Height))
             {
                 sample1 = ((Bitmap) img).GetPixel(scanX - 50, scanY);
                 sample2 = ((Bitmap) img).GetPixel(scanX - 0x19, scanY);
@@ -157,7 +156,7 @@ namespace WIAScanners
             // A lower threshold on the left side needs a much darker column before it counts as
             // the edge.
             threshold = 100;
-            while (!found)
+            while (!found && (scanX < img.Width))
             {
                 sample1 = ((Bitmap) img).GetPixel(scanX, scanY - 50);
                 sample2 = ((Bitmap) img).GetPixel(scanX, scanY - 0x19);
