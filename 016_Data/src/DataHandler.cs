@@ -538,11 +538,10 @@ namespace Data
 					returnBuffer[index + col] = buffer[offset];
 					offset++;
 
-					// This break only ends the current row; later rows start again and read
-					// buffer[offset] past the end.
+					// Once the input runs out, the remaining cells stay zero.
 					if (offset >= buffer.Count)
 					{
-						break;
+						return returnBuffer;
 					}
 				}
 			}
