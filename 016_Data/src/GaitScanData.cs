@@ -81,6 +81,8 @@ namespace Data
 		{
 			foreach (var property in GetType().GetProperties())
 			{
+				if (!property.CanWrite)
+					continue;
 				property.SetValue(this, property.GetValue(info, null), null);
 			}
 		}
@@ -537,18 +539,18 @@ namespace Data
 				int temp = i * 194;
 				for (int j = 0; j < 194; j++)
 				{
-					// Walks the grid from the last cell backwards. At the first and last cells the
-					// neighbour index goes outside the buffer and throws.
+					// Walks the grid from the last cell backwards. Neighbours outside the buffer
+					// count as empty.
 					int index = (37636 - j - temp - 1);
 					if ((int)tempZoneBuffer[index] == zoneIndex)
 					{
-						if (tempZoneBuffer[index - 1] == 0 || tempZoneBuffer[index + 1] == 0)
+						if (ZoneValueAt(tempZoneBuffer, index - 1) == 0 || ZoneValueAt(tempZoneBuffer, index + 1) == 0)
 						{
 							// Cells already relabelled count as non-zero, so an outline cell does
 							// not make its neighbour an outline cell.
 							tempZoneBuffer[index] = 11 - zoneIndex;
 						}
-						else if (tempZoneBuffer[index - 194] == 0 || tempZoneBuffer[index + 194] == 0)
+						else if (ZoneValueAt(tempZoneBuffer, index - 194) == 0 || ZoneValueAt(tempZoneBuffer, index + 194) == 0)
 						{
 							tempZoneBuffer[index] = 11 - zoneIndex;
 						}
@@ -557,6 +559,11 @@ namespace Data
 			}
    
 			return tempZoneBuffer;
+		}
+
+		private static float ZoneValueAt(List<float> buffer, int index)
+		{
+			return index >= 0 && index < buffer.Count ? buffer[index] : 0;
 		}
 
 		/// <summary>
