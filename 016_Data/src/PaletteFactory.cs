@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
@@ -53,7 +54,7 @@ namespace Data {
 			}
 
 			for (int n = 0; n < 52; n++) {
-				colors.Add(Color.FromRgb(0, 255, (byte)(6 * n + 9)));
+				colors.Add(Color.FromRgb(0, 255, (byte)Math.Min(255, 6 * n + 9)));
 			}
 
 			for (int n = 0; n < 32; n++) {
@@ -112,7 +113,7 @@ namespace Data {
 			}
 
 			for (int n = 0; n < 52; n++) {
-				colors.Add(Color.FromRgb(0, 255, (byte)(6 * n + 9)));
+				colors.Add(Color.FromRgb(0, 255, (byte)Math.Min(255, 6 * n + 9)));
 			}
 
 			for (int n = 0; n < 32; n++) {
