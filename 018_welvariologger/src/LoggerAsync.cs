@@ -51,6 +51,16 @@ namespace welvario.logger
         {
             _logger.WorkerSupportsCancellation = false;
             _logger.DoWork += new DoWorkEventHandler(_Logger_DoWork);
+            _logger.RunWorkerCompleted += new RunWorkerCompletedEventHandler(_Logger_RunWorkerCompleted);
+        }
+
+        private void _Logger_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            lock (LogEntryQueueLock)
+            {
+                if (_logEntryQueue.Count > 0 && !_logger.IsBusy)
+                    _logger.RunWorkerAsync();
+            }
         }
 
         public void LogInfo(string message)
@@ -174,8 +184,9 @@ namespace welvario.logger
                 bool enqueued = false;
                 lock (LogEntryQueueLock)
                 {
-                    // The empty check and the exit happen under the lock that Enqueue uses, so an
-                    // entry can't slip in after this check while IsBusy still reads true.
+                    // The empty check and the exit happen under the lock that Enqueue uses; an
+                    // entry added after this check while IsBusy still reads true is picked up by
+                    // the completion handler.
                     if (_logEntryQueue.Count <= 0)
                         break;
                     if (_logEntryQueue.Count > 1) enqueued = true;
