@@ -81,6 +81,7 @@ namespace TCSServices.Controllers
                     }
                 }
 
+            memoryStream.Position = 0;
             fileByteStream = memoryStream;
             return true;
         }
