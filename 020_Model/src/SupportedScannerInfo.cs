@@ -66,6 +66,7 @@ namespace Model
 		}
 
 
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
