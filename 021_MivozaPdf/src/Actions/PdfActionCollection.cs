@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Actions
                     PdfAction action = PdfAction.CreateAction(dict);
                     // Calls the base InsertItem directly so that loading does not try to insert
                     // the same dictionaries into cosArray a second time.
-                    base.InsertItem(e, action);
+                    base.InsertItem(Count, action);
                 }
             }
         }
@@ -64,12 +64,18 @@ namespace Mivoza.Pdf.Actions
         }
 
         /// <summary>
-        /// Only the list changes here. The array keeps its old dictionary at this index, so
-        /// replacing an item by index does not reach the document.
+        /// The replaced action's dictionary is swapped in cosArray at its own position, because
+        /// list and array positions may differ.
         /// </summary>
         protected override void SetItem(int index, PdfAction action)
         {
+            PdfAction oldAction = base[index];
             base.SetItem(index, action);
+            int cosIndex = cosArray.IndexOf(oldAction.CosAction);
+            if (cosIndex != -1)
+            {
+                cosArray[cosIndex] = action.CosAction;
+            }
         }
 
         protected override void RemoveItem(int index)
