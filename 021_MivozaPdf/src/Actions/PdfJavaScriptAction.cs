@@ -92,8 +92,9 @@ namespace Mivoza.Pdf.Actions
                 }
                 else
                 {
-                    // The short path does not remove /Filter. A stream that was compressed earlier
-                    // keeps /FlateDecode over bytes that are now raw.
+                    // The short path writes raw bytes, so a /Filter set on an earlier compressed
+                    // stream is removed.
+                    stream[PdfNames.Filter] = null;
                     stream.InternalStream = new PdfBlockStream();
                     stream.InternalStream.Write(streambytes, 0, streambytes.Length);
                 }
