@@ -178,8 +178,13 @@ namespace Mivoza.Pdf.Actions
                 }
                 fields = value;
                 // An existing /Fields array is rebuilt from the new list. When no array exists,
-                // the list is only cached and no array is created.
+                // a new array is created and filled from the list.
                 PdfCosArray SubmitFormFields = CosAction[PdfNames.Fields] as PdfCosArray;
+                if (SubmitFormFields == null)
+                {
+                    SubmitFormFields = new PdfCosArray();
+                    CosAction[PdfNames.Fields] = SubmitFormFields;
+                }
                 if (SubmitFormFields != null)
                 {
                     SubmitFormFields.Clear();
