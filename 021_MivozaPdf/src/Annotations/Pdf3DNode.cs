@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Annotations
                     if (nodeDictionary != null)
                     {
                         Pdf3DNode node = new Pdf3DNode(nodeDictionary);
-                        base.Add(node);
+                        base.Items.Add(node);
                     }
                 }
             }
