@@ -9,8 +9,8 @@ namespace Mivoza.Pdf.Annotations
 	public class Pdf3DViewCollection : Collection<Pdf3DView>
 	{
 		/// <summary>
-		/// Keeps the list and the view array in the same order, so list indexes can be used as
-		/// array indexes.
+		/// Keeps the list and the view array in the same order; list indexes are mapped to
+		/// array indexes through the view dictionaries.
 		/// </summary>
 		private PdfCosArray cosArray;
 
@@ -36,17 +36,19 @@ namespace Mivoza.Pdf.Annotations
 			// view cannot be added twice.
 			if (cosArray.IndexOf(newItem.ListDeployment) == -1)
 			{
+				int arrayIndex = index < Count ? cosArray.IndexOf(base[index].ListDeployment) : cosArray.Length;
 				base.InsertItem(index, newItem);
-				cosArray.Insert(index, newItem.ListDeployment);
+				cosArray.Insert(arrayIndex, newItem.ListDeployment);
 			}
 		}
 
 		protected override void SetItem(int index, Pdf3DView newItem)
 		{
+			int arrayIndex = cosArray.IndexOf(base[index].ListDeployment);
 			base.SetItem(index, newItem);
 			// Unlike InsertItem, this does not check for duplicates, so one dictionary can end up
 			// in the array twice.
-			cosArray[index] = newItem.ListDeployment;
+			cosArray[arrayIndex] = newItem.ListDeployment;
 		}
 
 		protected override void RemoveItem(int index)
