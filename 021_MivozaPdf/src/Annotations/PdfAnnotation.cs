@@ -699,6 +699,16 @@ namespace Mivoza.Pdf.Annotations
             bool isNew = true;
             //search annotation layer
             PdfCosArray contentStreams = this.Page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+            if (contentStreams == null)
+            {
+                PdfCosStream singleStream = this.Page.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
+                contentStreams = new PdfCosArray();
+                if (singleStream != null)
+                {
+                    contentStreams.Add(singleStream);
+                }
+                this.Page.ContentStreamContainer[PdfNames.Contents] = contentStreams;
+            }
             // If several content streams carry the layer marker, the last one found is used.
             for (int i = 0; i < contentStreams.Length; i++)
             {
@@ -1022,8 +1032,8 @@ namespace Mivoza.Pdf.Annotations
             double yScale = (tArray[3] - tArray[1]) != 0 ? height / (tArray[3] - tArray[1]) : 0d;
 
             //move to target rectangle
-            double xTranslate = x - tArray[0];
-            double yTranslate = y - tArray[1];
+            double xTranslate = x - xScale * tArray[0];
+            double yTranslate = y - yScale * tArray[1];
 
             //Save the graphics state
             BuilderProvider.SearchContext(outStream, " q\n");
