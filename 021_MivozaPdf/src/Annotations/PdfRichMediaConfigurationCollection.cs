@@ -59,8 +59,8 @@ namespace Mivoza.Pdf.Annotations
 		/// <param name="newItem"></param>
 		protected override void InsertItem(int index, PdfRichMediaConfiguration newItem)
 		{
-			// A configuration already in the list is silently ignored. Note that the PDF array
-			// always has the item appended at its end, whatever index it takes in the list.
+			// A configuration already in the list is silently ignored. The item is placed in the
+			// PDF array at the same index it takes in the list.
 			if (this.IndexOf(newItem) == -1)
 			{
 				PdfCosArray instances = this.content.SearchContext[PdfNames.Configurations] as PdfCosArray;
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
 					this.content.SearchContext[PdfNames.Configurations] = instances;
 				}
 				base.InsertItem(index, newItem);
-				instances.Add(newItem.SelectResource);
+				instances.Insert(index, newItem.SelectResource);
 			}
 		}
 
