@@ -63,8 +63,8 @@ namespace Mivoza.Pdf.Annotations
 		/// <param name="newItem"></param>
 		protected override void InsertItem(int index, PdfRichMediaInstance newItem)
 		{
-			// An instance already in the list is silently ignored. The PDF array always has the
-			// item appended at its end, whatever index it takes in the list.
+			// An instance already in the list is silently ignored. The PDF array gets the item
+			// at the same index it takes in the list.
 			if (this.IndexOf(newItem) == -1)
 			{
 				PdfCosArray instances = this.configuration.SelectResource[PdfNames.Instances] as PdfCosArray;
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Annotations
 					this.configuration.SelectResource[PdfNames.Instances] = instances;
 				}
 				base.InsertItem(index, newItem);
-				instances.Add(newItem.SearchContext);
+				instances.Insert(index, newItem.SearchContext);
 			}
 		}
 
