@@ -182,8 +182,8 @@ namespace Mivoza.Pdf.Content
                         }
                         else
                         {
-                            // The merged run is only rewritten when a ClonePath stream follows it;
-                            // a run at the end of the array is left as it is.
+                            // The merged run is rewritten when a ClonePath stream follows it;
+                            // a run at the end of the array is rewritten after the loop.
                             if (sb.Position > 0)
                             {
                                 sb.Position = 0;
@@ -195,8 +195,8 @@ namespace Mivoza.Pdf.Content
                                 ls[PdfNames.Filter] = PdfNames.FlateDecode;
                                 ls.InternalStream = AssistantDesigner.ListDeployment(args.CleanDatabase);
 
-                                // After removing the run, the array shrinks by the run length, but
-                                // i is not adjusted by the code.
+                                // After removing the run, the array shrinks by the run length, so
+                                // i is moved back and the ClonePath stream is processed next.
                                 while (tokenPlan > 0)
                                 {
                                     vs.RemoveAt(signalHandlingPosition);
@@ -204,6 +204,7 @@ namespace Mivoza.Pdf.Content
                                 }
 
                                 vs.Insert(signalHandlingPosition, ls);
+                                i = signalHandlingPosition;
                                 signalHandlingPosition = -1;
                                 sb.SetLength(0);
                             }
@@ -230,6 +231,26 @@ namespace Mivoza.Pdf.Content
                     i++;
                 }
                 while (i < vs.Length);
+
+                if (sb.Position > 0)
+                {
+                    sb.Position = 0;
+                    args.CleanDatabase = new PdfBlockStream();
+                    args.ParseContent(sb, true, true);
+                    args.CleanDatabase.Position = 0;
+
+                    PdfCosStream ms = new PdfCosStream();
+                    ms[PdfNames.Filter] = PdfNames.FlateDecode;
+                    ms.InternalStream = AssistantDesigner.ListDeployment(args.CleanDatabase);
+
+                    while (tokenPlan > 0)
+                    {
+                        vs.RemoveAt(signalHandlingPosition);
+                        tokenPlan--;
+                    }
+
+                    vs.Insert(signalHandlingPosition, ms);
+                }
             }
         }
 
