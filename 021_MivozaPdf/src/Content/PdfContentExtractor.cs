@@ -775,7 +775,7 @@ namespace Mivoza.Pdf.Content
                     pattern = pattern.ToLower();
                 }
 
-                int position = source.IndexOf(pattern);
+                int position = pattern == string.Empty ? -1 : source.IndexOf(pattern);
 
                 bool wholeWord = true;
 
@@ -798,8 +798,8 @@ namespace Mivoza.Pdf.Content
                     }
 
                     // The next search starts after the current hit, so overlapping occurrences are
-                    // not reported. An empty pattern would make IndexOf return the same position
-                    // each time and never advance.
+                    // not reported. An empty pattern is not searched, as IndexOf would return the
+                    // same position each time and never advance.
                     position = source.IndexOf(pattern, position + pattern.Length);
                 }
             }
