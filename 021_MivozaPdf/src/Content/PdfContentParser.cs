@@ -87,6 +87,7 @@ namespace Mivoza.Pdf.Content
             ProcessConverter upcaseToken;
             int algoColumn = 0;
             bool duplicateInt = false;
+            generatorHeader = false;
 			// Both indexes restart at zero for every stream, so the first operator's range starts
 			// at the beginning of this stream.
 			operatorEndIndex = 0;
@@ -773,7 +774,7 @@ namespace Mivoza.Pdf.Content
             {
                 rootCaption.SearchContext.ReadByte();
 
-                if (rootCaption.SearchContext.Peek() == 0x0A)
+                if (ch == 0x0D && rootCaption.SearchContext.Peek() == 0x0A)
                 {
                     ch = rootCaption.SearchContext.ReadByte();
                 }
