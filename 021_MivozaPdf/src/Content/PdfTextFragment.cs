@@ -335,6 +335,7 @@ namespace Mivoza.Pdf.Content
 			subset.FontSize = this.fontSize;
 			subset.Pen = this.pen;
 			subset.Brush = this.brush;
+			subset.CloneReference = this.fontDictionary;
 
 			List<PdfTextGlyph> subsetGlyphs = new List<PdfTextGlyph>();
 			for (int i = offset; i < offset + length; i++)
