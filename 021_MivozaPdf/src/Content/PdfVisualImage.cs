@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Content
                             break;
                     case PdfColorSpaceType.Gray:
                     case PdfColorSpaceType.CalGray:
-                        encoder.PhotometricInterpretation = 0;
+                        encoder.PhotometricInterpretation = 1;
                             break;
                     case PdfColorSpaceType.Indexed: 
                             encoder.PhotometricInterpretation = 3;
@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.Content
             }
             // Only 1, 8, 24 and 32 bits per pixel are supported, and rows are assumed to be packed
             // with no padding except byte alignment for 1-bit data.
-            int pixelSizeBits = this.bitsPerComponent * this.colorSpace.ColorComponentCount;
+            int pixelSizeBits = this.bitsPerComponent * (this.colorSpace != null ? this.colorSpace.ColorComponentCount : 1);
 
             switch (pixelSizeBits)
             {
@@ -591,7 +591,7 @@ namespace Mivoza.Pdf.Content
             // Bits run from the most significant bit down. Example: startX 3 and length 2 give
             // mask 0b00011000, inverted to clear only bits 3 and 4 of the byte.
             int bitMask = 255 >> bitIndex; //bit masked used to clear the start of the byte
-            bitMask <<= 8 - (bitIndex + bitsInByte);	//clear the end of the byte
+            bitMask &= 255 << 8 - (bitIndex + bitsInByte);	//clear the end of the byte
             bitMask = ~bitMask; //invert
             ms.Buffer[dataIndex] = (byte)(mask & bitMask);
             dataIndex++;
