@@ -240,6 +240,7 @@ namespace Mivoza.Pdf.Core.Cos
 		public void Clear()
 		{
 			elements.Clear();
+			this.modified = true;
 		}
 
 		/// <summary>
