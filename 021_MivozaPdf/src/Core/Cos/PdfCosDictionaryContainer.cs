@@ -367,8 +367,8 @@ namespace Mivoza.Pdf.Core.Cos
         }
 
         /// <summary>
-        /// Sets or clears the dirty flag on this dictionary and every nested dictionary and array,
-        /// recursively.
+        /// Sets or clears the dirty flag on this dictionary and every nested direct dictionary and
+        /// array, recursively; indirect objects keep their own flag.
         /// </summary>
         internal void ExtractServer(bool rootCaption)
         {
@@ -381,7 +381,10 @@ namespace Mivoza.Pdf.Core.Cos
 
                 if (tmpDict != null)
                 {
-                    tmpDict.ExtractServer(rootCaption);
+                    if (tmpDict.Type == PdfCosObjectType.Dictionary)
+                    {
+                        tmpDict.ExtractServer(rootCaption);
+                    }
                 }
                 else
                 {
