@@ -81,7 +81,17 @@ namespace Mivoza.Pdf.Core.Cos
                         filters.Add(tmpName);
                     }
                 }
-                PdfCosArray parms = this[PdfNames.DecodeParms] as PdfCosArray;
+                // The stored array is copied so that padding and DCTDecode entries stay local.
+                PdfCosArray storedParms = this[PdfNames.DecodeParms] as PdfCosArray;
+                PdfCosArray parms = null;
+                if (storedParms != null)
+                {
+                    parms = new PdfCosArray();
+                    for (int j = 0; j < storedParms.Length; j++)
+                    {
+                        parms.Add(storedParms[j]);
+                    }
+                }
                 PdfCosDictionary tmpDict;
                 if (parms == null)
                 {
