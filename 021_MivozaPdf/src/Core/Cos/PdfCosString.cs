@@ -136,14 +136,20 @@ namespace Mivoza.Pdf.Core.Cos
 			if (item == null)
 				return false;
 
-			// Only text is compared, so two binary-only strings with null text count as a match.
-			return item.Value == Value;
+			// Text and binary content are both compared.
+			if (item.Value != Value)
+				return false;
+
+			if (binaryValue == null || item.binaryValue == null)
+				return binaryValue == item.binaryValue;
+
+			return System.Linq.Enumerable.SequenceEqual(binaryValue, item.binaryValue);
 		}
 
 		internal override PdfCosObject ConnectFunction()
 		{
-			// The copy carries only the text; any binary content is not copied.
-			return new PdfCosString(textValue);
+			// The copy carries the text and any binary content.
+			return new PdfCosString(textValue) { BinaryValue = binaryValue == null ? null : (Byte[])binaryValue.Clone() };
 		}
 	}
 }
