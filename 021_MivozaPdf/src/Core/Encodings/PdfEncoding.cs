@@ -141,6 +141,7 @@ namespace Mivoza.Pdf.Core.Encodings
                 PdfCosDictionary dict = encodingObject as PdfCosDictionary;
                 if (dict != null)
                 {
+                    encoding = new ServerType();
                     name = dict[PdfNames.BaseEncoding] as PdfCosName;
                     if (name != null)
                     {
@@ -171,6 +172,8 @@ namespace Mivoza.Pdf.Core.Encodings
                                 char gc = (char)glyph;
                                 encoding.UncheckNode(ch, gc.ToString());
                             }
+                            if (name != null)
+                                ch++;
                         }
                     }
                 }
