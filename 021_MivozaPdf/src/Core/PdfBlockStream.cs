@@ -247,9 +247,9 @@ namespace Mivoza.Pdf.Core
 					_position += offset;
 					break;
 				case SeekOrigin.End:
-					// End offsets count backward from the end, so a positive offset moves before
+					// End offsets are relative to the end, so a negative offset moves before
 					// the end.
-					_position = _length - offset;
+					_position = _length + offset;
 					break;
 			}
 
