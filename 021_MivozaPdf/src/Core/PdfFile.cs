@@ -928,6 +928,8 @@ namespace Mivoza.Pdf.Core
                 m_encrypt = security.DisableComponent();
                 objNum = m_encrypt.CloseDatabase(tbl, objNum);
             }
+            else
+                m_encrypt = null;
 
             Dictionary<CommandLoader, bool> commands = m_catalog.UpdateTreeNode();
 
@@ -1029,6 +1031,8 @@ namespace Mivoza.Pdf.Core
                 PdfCosStream stream = JoinQueue(gen);
                 stream[PdfNames.Root] = m_catalog;
                 stream[PdfNames.Size] = new PdfCosNumber(gen.CloneReference.Length);
+                if (m_encrypt != null)
+                    stream[PdfNames.Encrypt] = m_encrypt;
                 if (prev != 0)
                     stream[PdfNames.Prev] = new PdfCosNumber(Math.Abs(prev));
                 stream[PdfNames.ID] = arr;
