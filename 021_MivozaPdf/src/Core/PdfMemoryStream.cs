@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Core
 					_position += offset;
 					break;
 				case SeekOrigin.End:
-					_position = _buffer.Length - offset;
+					_position = _buffer.Length + offset;
 					break;
 			}
 
