@@ -1141,7 +1141,7 @@ namespace Mivoza.Pdf.Core
             PdfNames.rootCaption.Add("/ICCBased", PdfNames.ICCBased);
             PdfNames.rootCaption.Add("/ID", PdfNames.ID);
             PdfNames.rootCaption.Add("/Identity", PdfNames.Identity);
-            PdfNames.rootCaption.Add("/IdentityH", PdfNames.IdentityH);
+            PdfNames.rootCaption.Add("/Identity-H", PdfNames.IdentityH);
             PdfNames.rootCaption.Add("/IdentityV", PdfNames.IdentityV);
             PdfNames.rootCaption.Add("/IF", PdfNames.IF);
             PdfNames.rootCaption.Add("/Image", PdfNames.Image);
