@@ -48,9 +48,9 @@ namespace Mivoza.Pdf.Core
             PdfCosNumber rotate = PdfPageTransformTools.GetInheritedEntry(page, PdfNames.Rotate) as PdfCosNumber;
             if (rotate != null)
             {
-                // The constructor stores the number as given, so a value like -90 or 450 is kept
-                // raw and skips the normalisation done by the Rotation setter.
-                rotation = (int)rotate.Value;
+                // The constructor passes the number through the Rotation setter, so a value like
+                // -90 or 450 is normalised.
+                Rotation = (int)rotate.Value;
             }
         }
 
@@ -98,8 +98,8 @@ namespace Mivoza.Pdf.Core
         {
             get
             {
-                // Abs makes -90 and -270 count as quarter turns. Any value other than 0 or 180,
-                // including 360 or 45, falls to the default branch and swaps the sides.
+                // Any value other than 0 or 180, such as 45, falls to the default branch and swaps
+                // the sides.
                 int rotation = System.Math.Abs(Rotation);
                 PdfStandardRectangle box = CropBox;
                 // With no CropBox the MediaBox is used. If both are absent, box is null and
