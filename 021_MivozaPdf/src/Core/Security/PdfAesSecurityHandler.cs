@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security.Cryptography;
 using System.Text;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Pcl;
@@ -84,11 +85,9 @@ namespace Mivoza.Pdf.Core.Security
 			security = new MenuItemInfo();
 
 			// generate encryption key
-			Random rnd = new Random((int)DateTime.Now.Ticks);
-
 			m_EncryptionKey = new byte[32];
-			for (int i = 0; i < m_EncryptionKey.Length; i++)
-				m_EncryptionKey[i] = (byte)rnd.Next(256);
+			using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+				rng.GetBytes(m_EncryptionKey);
 
 			GenerateUserKey(m_EncryptionKey);
 
