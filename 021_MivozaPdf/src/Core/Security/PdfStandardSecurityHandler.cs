@@ -985,6 +985,10 @@ namespace Mivoza.Pdf.Core.Security
                     }
                 }
                 // ssh stays null when /CF or the named filter is missing.
+                if (ssh == null)
+                {
+                    throw new PdfEncryptionException("Crypt filter is missing.");
+                }
                 ssh.EncryptMetadata = encryptionDictionary.CloneFile("/EncryptMetadata", true);
             }
             else
