@@ -45,7 +45,8 @@ namespace Mivoza.Pdf.Core.Xml
 			global::Mivoza.Pdf.Pcl.BuilderProvider.SearchContext(stream, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n");
 			System.Xml.XmlWriterSettings settings = new System.Xml.XmlWriterSettings
 			{
-				Encoding = System.Text.Encoding.UTF8
+				Encoding = System.Text.Encoding.UTF8,
+				OmitXmlDeclaration = true
 			};
 			System.Xml.XmlWriter xmlWriter = System.Xml.XmlWriter.Create(stream, settings);
 			this.root.Save(xmlWriter);
@@ -74,7 +75,7 @@ namespace Mivoza.Pdf.Core.Xml
 				{
 					global::Mivoza.Pdf.Core.Xml.XmlName name = this.nameCache.GetName(xmlReader.Name);
 					// A non-empty style element gets no node and is never pushed; it only turns on
-					// CSS parsing for its CDATA. An empty <style/> is kept as a normal node.
+					// CSS parsing for its CDATA or text. An empty <style/> is kept as a normal node.
 					if (name.Value == "style" && !xmlReader.IsEmptyElement)
 					{
 						this.inStyle = true;
@@ -99,7 +100,7 @@ namespace Mivoza.Pdf.Core.Xml
 						}
 					}
 				}
-				else if (xmlReader.NodeType == global::System.Xml.XmlNodeType.Text)
+				else if (xmlReader.NodeType == global::System.Xml.XmlNodeType.Text && !this.inStyle)
 				{
 					global::Mivoza.Pdf.Core.Xml.XmlNode textNode = new global::Mivoza.Pdf.Core.Xml.XmlNode(this.nameCache.GetName("text"));
 					textNode.Type = global::Mivoza.Pdf.Core.Xml.XmlNodeType.Text;
@@ -129,7 +130,7 @@ namespace Mivoza.Pdf.Core.Xml
 						}
 						break;
 					}
-					else if (xmlReader.NodeType == System.Xml.XmlNodeType.CDATA && this.inStyle)
+					else if ((xmlReader.NodeType == System.Xml.XmlNodeType.CDATA || xmlReader.NodeType == System.Xml.XmlNodeType.Text) && this.inStyle)
 					{
 						if (this.css == null)
 						{
