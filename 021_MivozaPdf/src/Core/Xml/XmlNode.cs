@@ -325,7 +325,12 @@ namespace Mivoza.Pdf.Core.Xml
 				}
 				else
 				{
-					xtw.WriteStartElement(this.name.Value);
+					string defaultNamespace = null;
+					if (this.attributes != null)
+					{
+						this.attributes.TryGetValue(new global::Mivoza.Pdf.Core.Xml.XmlName("xmlns"), out defaultNamespace);
+					}
+					xtw.WriteStartElement(this.name.Value, defaultNamespace);
 				}
 				if (this.attributes != null)
 				{
