@@ -34,8 +34,11 @@ namespace Mivoza.Pdf.Destinations
                 // flat key/value layout.
                 foreach (KeyValuePair<PdfCosName, PdfCosObject> kv in dests.OpenDomain)
                 {
-                    namesArray.Add(new PdfCosString(kv.Key.Value));
-                    namesArray.Add(kv.Value);
+                    if (kv.Value is PdfCosDictionary || kv.Value is PdfCosArray)
+                    {
+                        namesArray.Add(new PdfCosString(kv.Key.Value));
+                        namesArray.Add(kv.Value);
+                    }
                 }
             }
             else
@@ -81,8 +84,8 @@ namespace Mivoza.Pdf.Destinations
                     }
                 }
 
-                // Values that are neither dictionary nor array are dropped, so Count can be
-                // smaller than half of namesArray.Length.
+                // Both sources keep only dictionary and array values, so every pair gives an
+                // item and item i stays at entries 2*i and 2*i+1.
                 if (obj != null) 
                 {
                     var nd = new PdfNamedDestination(obj);
@@ -138,7 +141,7 @@ namespace Mivoza.Pdf.Destinations
         private void CollectNameTreeEntries(PdfCosArray entries, PdfCosDictionary node, HashSet<PdfCosDictionary> visited)
         {
             // Each node of the tree is read only once.
-            if (node != null && !visited.Add(node))
+            if (node == null || !visited.Add(node))
             {
                 return;
             }
@@ -275,7 +278,7 @@ namespace Mivoza.Pdf.Destinations
                 {
                     // Only names present in the index are found. Items added after construction
                     // are not indexed and return null here.
-                    if (searchIndex.ContainsKey(name))
+                    if (searchIndex.ContainsKey(name) && Contains(searchIndex[name]))
                     {
                         namedDestination = searchIndex[name];
                     }
