@@ -88,10 +88,23 @@ namespace Mivoza.Pdf.Destinations
                 double result = base.Top;
 
                 // Converts the stored bottom-based y to a top-based distance. For example, height
-                // 792 and stored 692 give 100. Rotation is not considered here.
+                // 792 and stored 692 give 100. Rotation is handled as in the setter.
                 if (Page != null)
                 {   
-                    result = Page.Height - result;
+                    switch (Page.Rotation)
+                    {
+                        case 90:
+                            result = this.Left;
+                            break;
+                        case 180:
+                            break;
+                        case 270:
+                            result = Page.Height - this.Left;
+                            break;
+                        default:
+                            result = Page.Height - result;
+                            break;
+                    }
                 }
 
                 return result;
