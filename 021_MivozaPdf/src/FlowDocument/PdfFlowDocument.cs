@@ -501,6 +501,9 @@ namespace Mivoza.Pdf.FlowDocument
 
             _headings = new List<PdfFlowHeadingContent>();
 
+            // No page is open yet, so there is none to close.
+            _pageClosed = true;
+
             _headersFooters = new PdfFlowDocumentHeadersFooters();
         }
 
