@@ -573,8 +573,8 @@ namespace Mivoza.Pdf.FlowDocument
             if (source.Borders != null)
             {
                 this.Borders = new PdfFlowContentBorders(source.Borders);
-                NavigatePane = source.NavigatePane;
             }
+            NavigatePane = source.NavigatePane;
             this.HorizontalAlign = source.HorizontalAlign;
             // Assigning the alignments through their setters marks them as set, so the flags are
             // cleared again. A copy therefore keeps resolving its alignment from the column, as
@@ -770,12 +770,12 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 case PdfGraphicAlign.Center:
                     // Centre and far alignment position the block by the cached total height from
-                    // JoinQueue, which already includes margins and borders. The top margin is
-                    // therefore not added again.
-                    contentY = y + (height - JoinQueue(width)) / 2.0;
+                    // JoinQueue, which already includes margins and borders. The top margin and
+                    // top border are then added to reach the start of the content.
+                    contentY = y + (height - JoinQueue(width)) / 2.0 + this.InnerMargins.Top + borderTopHalfLineWidth;
                     break;
                 case PdfGraphicAlign.Far:
-                    contentY = y + height - JoinQueue(width);
+                    contentY = y + height - JoinQueue(width) + this.InnerMargins.Top + borderTopHalfLineWidth;
                     break;
                 default:
                     break;
