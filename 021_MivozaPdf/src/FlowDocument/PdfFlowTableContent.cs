@@ -351,6 +351,13 @@ namespace Mivoza.Pdf.FlowDocument
 				tableTwo.DefaultCell = _defaultCell;
 				tableTwo.Background = this.Background;
 				tableTwo.Border = _borderPen;
+				if (_headerRowsTable != null)
+				{
+					for (int i = 0; i < _headerRowsTable.Rows.Count; i++)
+					{
+						tableTwo.HeaderRows.Add(_headerRowsTable.Rows[i].UncheckNode());
+					}
+				}
 				for (int i = _lastRowIndex + 1; i < _layoutRows.Count; i++)
 				{
 					tableTwo.Rows.Add(_layoutRows[i].UncheckNode());
@@ -908,6 +915,28 @@ namespace Mivoza.Pdf.FlowDocument
 			// order of the span starts in the next row.
 			splitTokens.Sort(new CellSpanColumnComparer());
 			int k;
+			// Unless the row was split, the rows at the break are still the user's rows. The cut
+			// spans then go into copies that hold the same cells, and each cell keeps its Row.
+			if (!splitLayout && splitTokens.Count > 0)
+			{
+				for (k = row; k <= row + 1; k++)
+				{
+					PdfFlowTableRow layoutRow = new PdfFlowTableRow();
+					layoutRow.Background = _layoutRows[k].Background;
+					layoutRow.MinHeight = _layoutRows[k].MinHeight;
+					layoutRow.EnableRowSplit = _layoutRows[k].EnableRowSplit;
+					foreach (PdfFlowTableCell cell in _layoutRows[k].Cells)
+					{
+						PdfFlowTableRow cellRow = cell != null ? cell.Row : null;
+						layoutRow.Cells.Add(cell);
+						if (cell != null)
+						{
+							cell.Row = cellRow;
+						}
+					}
+					_layoutRows[k] = layoutRow;
+				}
+			}
 			for (int i = 0; i < splitTokens.Count; i++)
 			{
 				tok = splitTokens[i];
