@@ -227,9 +227,8 @@ namespace Mivoza.Pdf.Forms
 
 			set
 			{
-				// This checks the current value, not the incoming one, so a null or empty value
-				// can still be assigned once.
-				if (this.exportValue == null || this.exportValue.Length == 0)
+				// This checks the incoming value, so a null or empty value is never assigned.
+				if (value == null || value.Length == 0)
 					throw new ArgumentException("ExportValue cannot be null or an empty string for a check widget.");
 
                 // Without an /Opt index, the normal appearance stream is moved from the old state
