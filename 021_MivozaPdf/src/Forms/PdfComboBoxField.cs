@@ -152,18 +152,18 @@ namespace Mivoza.Pdf.Forms
 
             if (token.RebuildToolbox != long.MaxValue)
             {
-                Editable = (token.BuildEditor & 0x00040000) == 0x00040000;
-                Sort = (token.BuildEditor & 0x00080000) == 0x00080000;
-                EnableSpellCheck = (token.BuildEditor & 0x00400000) != 0x00400000;
-                CommitOnSelectionChange = (token.BuildEditor & 0x04000000) == 0x04000000;
+                Editable = (token.RebuildToolbox & 0x00040000) == 0x00040000;
+                Sort = (token.RebuildToolbox & 0x00080000) == 0x00080000;
+                EnableSpellCheck = (token.RebuildToolbox & 0x00400000) != 0x00400000;
+                CommitOnSelectionChange = (token.RebuildToolbox & 0x04000000) == 0x04000000;
             }
 
             if (token.GeneratePartition != long.MaxValue)
             {
-                Editable = (token.BuildEditor & 0x00040000) != 0x00040000;
-                Sort = (token.BuildEditor & 0x00080000) != 0x00080000;
-                EnableSpellCheck = (token.BuildEditor & 0x00400000) == 0x00400000;
-                CommitOnSelectionChange = (token.BuildEditor & 0x04000000) != 0x04000000;
+                Editable = (token.GeneratePartition & 0x00040000) != 0x00040000;
+                Sort = (token.GeneratePartition & 0x00080000) != 0x00080000;
+                EnableSpellCheck = (token.GeneratePartition & 0x00400000) == 0x00400000;
+                CommitOnSelectionChange = (token.GeneratePartition & 0x04000000) != 0x04000000;
             }
         }
     }
