@@ -677,9 +677,9 @@ namespace Mivoza.Pdf.Forms
             {
                 this.ReadOnly = (token.BuildEditor & 1) == 1;
                 this.Required = (token.BuildEditor & 2) == 2;
-                // A set bit 4 in the imported value means Export is true here, which clears the
+                // A set bit 4 in the imported value means Export is false here, which sets the
                 // stored no-export bit.
-                this.Export = (token.BuildEditor & 4) == 4;
+                this.Export = !((token.BuildEditor & 4) == 4);
             }
             else
             {
