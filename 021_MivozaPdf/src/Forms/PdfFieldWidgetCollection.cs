@@ -106,9 +106,13 @@ namespace Mivoza.Pdf.Forms
         protected override void SetItem(int index, PdfFieldWidget newItem)
         {
             var oldItem = Items[index];
-            oldItem.Field = null;
-            base.SetItem(index, newItem);
-            newItem.Field = field;
+            if (oldItem == newItem)
+            {
+                return;
+            }
+
+            InsertItem(index, newItem);
+            RemoveItem(index + 1);
         }
 
         protected override void RemoveItem(int index)
@@ -132,6 +136,11 @@ namespace Mivoza.Pdf.Forms
 
         protected override void ClearItems()
         {
+            while (Count > 0)
+            {
+                RemoveItem(Count - 1);
+            }
+
             base.ClearItems();
         }
     }
