@@ -635,7 +635,7 @@ namespace Mivoza.Pdf.Forms
 
             xmlWriter.WriteStartDocument();
 
-            xmlWriter.WriteStartElement("xfdf");
+            xmlWriter.WriteStartElement("xfdf", "http://ns.adobe.com/xfdf/");
             xmlWriter.WriteAttributeString("xmlns", "http://ns.adobe.com/xfdf/");
             xmlWriter.WriteStartElement("f");
             xmlWriter.WriteAttributeString("href", pdfFileName);
@@ -747,10 +747,10 @@ namespace Mivoza.Pdf.Forms
             PdfCosArray cosKids = cosDictionary[PdfNames.Kids] as PdfCosArray;
             if (fieldName != "")
             {
-                if (char.IsDigit(fieldName[0]))
+                if (char.IsDigit(fieldName[0]) || XmlConvert.EncodeLocalName(fieldName) != fieldName)
                 {
                     xfdfWriter.WriteStartElement("field");
-                    xfdfWriter.WriteAttributeString("xfdf:original", fieldName);
+                    xfdfWriter.WriteAttributeString("xfdf", "original", "http://ns.adobe.com/xfdf/", fieldName);
                 }
                 else 
                 { 
