@@ -103,16 +103,16 @@ namespace Mivoza.Pdf.Forms
             {
                 if (node.RebuildToolbox != long.MaxValue)
                 {
-                    Sort = (node.BuildEditor & 0x80000) == 0x80000;
-                    CommitOnSelectionChange = (node.BuildEditor & 0x4000000) == 0x4000000;
+                    Sort = (node.RebuildToolbox & 0x80000) == 0x80000;
+                    CommitOnSelectionChange = (node.RebuildToolbox & 0x4000000) == 0x4000000;
                 }
 
                 // When GeneratePartition is present, both properties are set to the inverse of
-                // their bits in BuildEditor.
+                // their bits in GeneratePartition.
                 if (node.GeneratePartition != long.MaxValue)
                 {
-                    Sort = !((node.BuildEditor & 0x80000) == 0x80000);
-                    CommitOnSelectionChange = !((node.BuildEditor & 0x4000000) == 0x4000000);
+                    Sort = !((node.GeneratePartition & 0x80000) == 0x80000);
+                    CommitOnSelectionChange = !((node.GeneratePartition & 0x4000000) == 0x4000000);
                 }
             }
         }
