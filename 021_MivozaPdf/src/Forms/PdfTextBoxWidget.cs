@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Forms
 			
 			double cellWidth = 0.0;
 
-			if (this.AttachXmlFile.Comb)
+			if (this.AttachXmlFile.Comb && this.AttachXmlFile.MaxLength > 0)
 			{
 				// Each comb cell gets an equal share of the width; a width of 100 with MaxLength 5
 				// gives cells of 20.
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Forms
 			double x = borders[0] * 2;
 			double previousX = 0;
 
-			if (!this.AttachXmlFile.Comb)
+			if (!this.AttachXmlFile.Comb || this.AttachXmlFile.MaxLength <= 0)
 			{
 				for (int i = 0; i < lines.Count; i++)
 				{
