@@ -131,7 +131,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					throw new InvalidOperationException("The ParagraphHeights property can be read after the Wrap method has been called with a specific width.");
 				// There is one slot per paragraph. Line 0 always opens slot 0, so content that
 				// starts partway through a paragraph still counts into the first slot.
-				var heights = new Double[_paragraphs.Count];
+				Int32 paragraphCount = 0;
+				for (Int32 i = 0; i < _blocksForLayout.Count; i++)
+					if (_blocksForLayout[i].IsFirstInParagraph || i == 0)
+						paragraphCount++;
+				var heights = new Double[Math.Max(_paragraphs.Count, paragraphCount)];
 				Int32 currentParagraph = -1;
 				for (Int32 i = 0; i < _blocksForLayout.Count; i++)
 				{
