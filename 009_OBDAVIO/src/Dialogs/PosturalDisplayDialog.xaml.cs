@@ -17,6 +17,8 @@ namespace OBDAVIO.Dialogs
         /// Owned by this dialog and disposed once the fade-out finishes; null afterwards.
         /// </summary>
         PosturalDisplay posturalDisplay;
+        private bool isClosing;
+
         public PosturalDisplayDialog()
         {
             InitializeComponent();
@@ -53,11 +55,13 @@ namespace OBDAVIO.Dialogs
         #region FN
         /// <summary>
         /// Fades the window from opacity 1 to 0 over one second and closes it only when the
-        /// storyboard completes. A second call before then starts another storyboard, and both
-        /// completions will run the close handler.
+        /// storyboard completes. A second call before then does nothing.
         /// </summary>
         private void CloseWindow()
         {
+            if (isClosing)
+                return;
+            isClosing = true;
             Storyboard sb = new Storyboard();
             var ts1 = new TimeSpan(0, 0, 1);
 
