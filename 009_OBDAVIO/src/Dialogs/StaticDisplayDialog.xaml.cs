@@ -17,6 +17,7 @@ namespace OBDAVIO.Dialogs
         /// Owned by this dialog and disposed after the fade-out completes; null afterwards.
         /// </summary>
         StaticDisplay staticDisplay;
+        private bool isClosing;
 
         public StaticDisplayDialog()
         {
@@ -48,10 +49,13 @@ namespace OBDAVIO.Dialogs
         #region FN
         /// <summary>
         /// One-second opacity fade from 1 to 0, after which the window closes. A repeated Escape or
-        /// button press adds another storyboard, so the close handler can run more than once.
+        /// button press does nothing once the fade has started.
         /// </summary>
         private void CloseWindow()
         {
+            if (isClosing)
+                return;
+            isClosing = true;
             Storyboard sb = new Storyboard();
             var ts1 = new TimeSpan(0, 0, 1);            
             
