@@ -956,6 +956,8 @@ namespace OBDAVIO.Functions
                 LoggerAsync.Current.LogError(err);
                 MyApp.AppMainWindow.statusbar.mainProressBar.Visibility = Visibility.Collapsed;
             }
+            MyApp.AppMainWindow.myPatientsScanListExpanderControl.IsEnabled = true;
+            MyApp.AppMainWindow.myPatientsOrderListExpanderControl.IsEnabled = true;
 
         }
 
