@@ -447,8 +447,8 @@ namespace OBDAVIO.Functions
         public static void Open(string ScanId)
         {
             // Opens a stored scan into the main panel. The ribbon and the patient lists are
-            // disabled while loading and enabled again only on the success path. An early return
-            // or an exception can leave the ribbon disabled.
+            // disabled while loading; the lists are enabled again when loading fails, the ribbon
+            // only on the success path. An early return or an exception can leave the ribbon disabled.
             if(CommonScanFunctions.currentDropAction == DropAction.None)
             {
                 return;
@@ -596,6 +596,7 @@ namespace OBDAVIO.Functions
             catch (Exception excp)
             {
                 LoggerAsync.Current.LogError(excp);
+                EnablePatientLists(true);
             }
         }
        
@@ -768,6 +769,7 @@ namespace OBDAVIO.Functions
             catch (Exception excp)
             {
                 LoggerAsync.Current.LogError(excp);
+                EnablePatientLists(true);
             }
         }
         #endregion
