@@ -26,5 +26,18 @@ namespace Enterprise.Tests
                     Assert.Equal(System.Drawing.Color.FromArgb(127, 120, 127).ToArgb(), balanced.GetPixel(1, 1).ToArgb());
             }
         }
+
+        [Fact]
+        public void ColourBalanceKeepsTheChannelsOfRowsWithPaddingAndOfFourBytePixels()
+        {
+            // A 24-bit row of 5 pixels takes 15 bytes and is padded to 16; a 32-bit pixel takes 4 bytes.
+            foreach (var pf in new[] { System.Drawing.Imaging.PixelFormat.Format24bppRgb, System.Drawing.Imaging.PixelFormat.Format32bppArgb })
+                using (var scan = new System.Drawing.Bitmap(5, 3, pf))
+                {
+                    scan.SetPixel(2, 2, System.Drawing.Color.FromArgb(60, 120, 100));
+                    using (System.Drawing.Bitmap balanced = scan.ColorBalance(200, 255, 120, pf))
+                        Assert.Equal(System.Drawing.Color.FromArgb(127, 120, 127).ToArgb(), balanced.GetPixel(2, 2).ToArgb());
+                }
+        }
     }
 }
