@@ -65,6 +65,8 @@ namespace OBDAVIO
         /// <param name="e"></param>
         void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            if (DynamicAcquisition == null)
+                return;
             // The split grid is used only when it is shown and the single panel is collapsed; any
             // other state falls back to the whole-area panel.
             if (this.knownGrid.Visibility == Visibility.Visible && this.unknownBorder.Visibility == Visibility.Collapsed)
@@ -118,7 +120,7 @@ namespace OBDAVIO
         private void root_Unloaded(object sender, RoutedEventArgs e)
         {
             // Unloaded also fires when the control is only taken out of the tree, so it cannot be
-            // shown again after that: its members are null.
+            // shown again after that: its members are null, and a later Loaded adds nothing.
             this.Dispose();
         }
         #endregion
