@@ -215,10 +215,14 @@ namespace OBDAVIO
             xSliderRight.Value = rightChart.Charts[0].View.Rotation = -30;
             ySliderRight.Value = rightChart.Charts[0].View.Elevation = 45;
 
+            // The panels are emptied first, so hosts disposed by an earlier Unloaded do not stay
+            // beside the new ones.
             leftHost.Child = leftChart;
+            dpLeft.Children.Clear();
             dpLeft.Children.Add(leftHost);
 
             rightHost.Child = rightChart;
+            dpRight.Children.Clear();
             dpRight.Children.Add(rightHost);
 
             if (timer1 == null)
