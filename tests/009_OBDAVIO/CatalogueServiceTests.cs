@@ -38,6 +38,13 @@ namespace Enterprise.Tests
             return $"{TCS30APIServices.CheckWebService()} {TCS30APIServices.GetServiceOrthoticProducts().Count} {TCS30APIServices.RegisterTCS30ServiceUser(new Facade.User("new", "pw"))}";
         }
 
+        public bool Register(string url, string password)
+        {
+            TCS30APIServices.AlvatixWebApiServerURL = url;
+            Data.Globals.User = new Facade.User("clinic", "secret");
+            return TCS30APIServices.RegisterTCS30ServiceUser(new Facade.User("new", password));
+        }
+
         public static CatalogueProgram Start() => new CatalogueProgram();
     }
 
@@ -63,6 +70,13 @@ namespace Enterprise.Tests
 
             // Reachable, both products fetched with the sign-in's token, the lists differ, and in product 2 only.
             Assert.Equal("True Sport,Dress v2 False 2", CatalogueProgram.Start().Cycle(_server.BaseUrl));
+        }
+
+        [Fact]
+        public void AUserWhosePasswordHoldsABackslashIsRegistered()
+        {
+            // The registration body is JSON: the backslash must reach the service escaped.
+            Assert.True(CatalogueProgram.Start().Register(_server.BaseUrl, @"C:\clinic"));
         }
 
         [Fact]
