@@ -271,9 +271,10 @@ namespace OrderingSystem.Models
         }
 
         /// <summary>
-        /// Unlike the PropertyChanged field, this field lacks NonSerialized, so binary
-        /// serialization also tries to serialize its subscribers.
+        /// Like the PropertyChanged field, this field is NonSerialized, so binary serialization
+        /// leaves its subscribers out.
         /// </summary>
+        [NonSerialized]
         private PropertyChangingEventHandler _propertyChanging;
         public event PropertyChangingEventHandler PropertyChanging
         {
