@@ -76,5 +76,20 @@ namespace Enterprise.Tests.OrderingSystemTests
             root.IsChecked = true;
             Assert.True(brands.IsChecked && a.IsChecked && b.IsChecked);
         }
+
+        [Fact]
+        public void CatalogueFilterChildrenStillPropagateAfterTheRootIsTicked()
+        {
+            var root = new ProductFilter(2, "2", "Footwear") { Children = new ObservableCollection<ProductFilter>() };
+            var brands = new ProductFilter(2, "20", "Brands", parent: root) { Children = new ObservableCollection<ProductFilter>() };
+            root.Children.Add(brands);
+            var a = new ProductFilter(2, "20_a", "A", parent: brands);
+            brands.Children.Add(a);
+
+            root.IsChecked = true;
+            // Unticking the only child after a root tick clears its parents again.
+            a.IsChecked = false;
+            Assert.False(brands.IsChecked || root.IsChecked);
+        }
     }
 }
