@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
 				if (cosDictionaryView != null)
 				{
 					Pdf3DView pdf3DView = new Pdf3DView(cosDictionaryView);
-					base.Add(pdf3DView);
+					base.Items.Add(pdf3DView);
 				}
 			}
 		}
