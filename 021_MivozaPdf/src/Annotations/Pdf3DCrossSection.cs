@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Annotations
                     if (crossSectionDictionary != null)
                     {
                         Pdf3DCrossSection crossSection = new Pdf3DCrossSection(crossSectionDictionary);
-                        base.Add(crossSection);
+                        base.Items.Add(crossSection);
                     }
                 }
             }
