@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.PdfFunctions
 					PdfFunction func = PdfFunction.CreateFromCosFunction(cosFunc);
 					// base.InsertItem is called directly here, which fills the list without
 					// inserting the dictionaries back into the array they came from.
-					base.InsertItem(i, func);
+					base.InsertItem(Count, func);
 				}
 			}
 		}
