@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Spatial
                     PdfViewport viewport = new PdfViewport(item);
                     // This calls the base insert directly, so the array, which already holds these
                     // entries, is not written to again.
-                    base.InsertItem(i, viewport);
+                    base.InsertItem(Count, viewport);
                 }
             }
         }
