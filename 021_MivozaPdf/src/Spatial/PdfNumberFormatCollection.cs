@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Spatial
                     PdfNumberFormat numberFormat = new PdfNumberFormat(dictionary);
                     // The base insert is called so the dictionary, already in the array, is not
                     // added again.
-                    base.InsertItem(i, numberFormat);
+                    base.InsertItem(Count, numberFormat);
                 }
             }
         }
