@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Pcl
 					Position = Position + offset;
 					break;
 				case SeekOrigin.End:
-					Position = _length - offset;
+					Position = _length + offset;
 					break;
 			}
 
