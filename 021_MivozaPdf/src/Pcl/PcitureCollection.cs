@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Pcl
 					Position = Position + offset;
 					break;
 				case SeekOrigin.End:
-					Position = _controlPanel.Length - offset;
+					Position = _controlPanel.Length + offset;
 					break;
 			}
 
