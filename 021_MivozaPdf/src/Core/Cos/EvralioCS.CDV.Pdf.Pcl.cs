@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Core.Cos
 
 		/// <summary>
 		/// Sets the modified flag on this array and 
-		/// recursively on any object or array within.
+		/// recursively on any direct dictionary or array within.
 		/// </summary>
 		/// <param name="modified">The modified.</param>
 		internal void ExtractServer(bool modified)
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Core.Cos
 			for (int i = 0; i < elements.Count; i++)
 			{
 				PdfCosDictionary dictionary = elements[i] as PdfCosDictionary;
-				if (dictionary != null)
+				if (dictionary != null && dictionary.Type == PdfCosObjectType.Dictionary)
 				{
 					dictionary.ExtractServer(modified);
 				}
