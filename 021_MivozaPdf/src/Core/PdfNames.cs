@@ -1115,7 +1115,7 @@ namespace Mivoza.Pdf.Core
             PdfNames.rootCaption.Add("/Group", PdfNames.Group);
             PdfNames.rootCaption.Add("/GTS_PDFA1", PdfNames.GTS_PDFA1);
             PdfNames.rootCaption.Add("/GTS_PDFX", PdfNames.GTS_PDFX);
-            PdfNames.rootCaption.Add("/GTS_PdfXVersion", PdfNames.GTS_PDFXVersion);
+            PdfNames.rootCaption.Add("/GTS_PDFXVersion", PdfNames.GTS_PDFXVersion);
             PdfNames.rootCaption.Add("/H", PdfNames.H);
             PdfNames.rootCaption.Add("/H2", PdfNames.H2);
             PdfNames.rootCaption.Add("/H3", PdfNames.H3);
@@ -1142,7 +1142,7 @@ namespace Mivoza.Pdf.Core
             PdfNames.rootCaption.Add("/ID", PdfNames.ID);
             PdfNames.rootCaption.Add("/Identity", PdfNames.Identity);
             PdfNames.rootCaption.Add("/Identity-H", PdfNames.IdentityH);
-            PdfNames.rootCaption.Add("/IdentityV", PdfNames.IdentityV);
+            PdfNames.rootCaption.Add("/Identity-V", PdfNames.IdentityV);
             PdfNames.rootCaption.Add("/IF", PdfNames.IF);
             PdfNames.rootCaption.Add("/Image", PdfNames.Image);
             PdfNames.rootCaption.Add("/ImageB", PdfNames.ImageB);
@@ -1300,7 +1300,7 @@ namespace Mivoza.Pdf.Core
             PdfNames.rootCaption.Add("/PatternType", PdfNames.PatternType);
             PdfNames.rootCaption.Add("/PC", PdfNames.PC);
             PdfNames.rootCaption.Add("/PDF", PdfNames.PDF);
-            PdfNames.rootCaption.Add("/PdfDocEncoding", PdfNames.PdfDocEncoding);
+            PdfNames.rootCaption.Add("/PDFDocEncoding", PdfNames.PdfDocEncoding);
             PdfNames.rootCaption.Add("/Perceptual", PdfNames.Perceptual);
             PdfNames.rootCaption.Add("/Perms", PdfNames.Perms);
             PdfNames.rootCaption.Add("/Pg", PdfNames.Pg);
