@@ -1063,6 +1063,8 @@ namespace Mivoza.Pdf.Core
             {
                 m_encrypt = security.DisableComponent();
             }
+            else
+                m_encrypt = null;
 
             Random rnd = new Random();
             PdfSecurityHandler secCtx = security ?? new DeploymentOptions();
