@@ -57,8 +57,8 @@ namespace Mivoza.Pdf.FlowDocument
 			if(source.Borders != null)
 			{
 				Borders = new PdfFlowContentBorders(source.Borders);
-				NavigatePane = source.NavigatePane;
 			}
+			NavigatePane = source.NavigatePane;
 			HorizontalAlign = source.HorizontalAlign;
 			DisableComponent = false;
 			VerticalAlign = source.VerticalAlign;
