@@ -47,9 +47,8 @@ namespace Mivoza.Pdf.FlowDocument
 			if (source.Borders != null)
 			{
 				Borders = new PdfFlowContentBorders(source.Borders);
-				// NavigatePane is copied only when the source has borders.
-				NavigatePane = source.NavigatePane;
 			}
+			NavigatePane = source.NavigatePane;
 
 			HorizontalAlign = source.HorizontalAlign;
 			DisableComponent = false;
