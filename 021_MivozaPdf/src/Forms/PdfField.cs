@@ -687,14 +687,14 @@ namespace Mivoza.Pdf.Forms
                 {
                     this.ReadOnly = (token.RebuildToolbox & 1) == 1;
                     this.Required = (token.RebuildToolbox & 2) == 2;
-                    this.Export = (token.RebuildToolbox & 4) == 4;
+                    this.Export = !((token.RebuildToolbox & 4) == 4);
                 }
 
                 if (token.GeneratePartition != long.MaxValue)
                 {
                     this.ReadOnly = !((token.GeneratePartition & 1) == 1);
                     this.Required = !((token.GeneratePartition & 2) == 2);
-                    this.Export = !((token.GeneratePartition & 4) == 4);
+                    this.Export = (token.GeneratePartition & 4) == 4;
                 }
             }
         }
