@@ -421,14 +421,14 @@ namespace Mivoza.Pdf.Forms
 				this.Comb = (fieldToken.RebuildToolbox & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage;
 			}
 
-			// This branch reads BuildEditor and applies the inverse of each flag.
+			// This branch reads GeneratePartition and applies the inverse of each flag.
 			if(fieldToken.GeneratePartition != long.MaxValue)
 			{
-				this.Multiline = !((fieldToken.BuildEditor & (long)MenuItemTree.addressCollection) == (long)MenuItemTree.addressCollection);
-				this.Password = !((fieldToken.BuildEditor & (long)MenuItemTree.wrapperCount) == (long)MenuItemTree.wrapperCount);
-				this.SpellCheck = (fieldToken.BuildEditor & (long)MenuItemTree.namesEnabled) == (long)MenuItemTree.namesEnabled;
-				this.Scroll = (fieldToken.BuildEditor & (long)MenuItemTree.cancelHeader) == (long)MenuItemTree.cancelHeader;
-				this.Comb = !((fieldToken.BuildEditor & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage);
+				this.Multiline = !((fieldToken.GeneratePartition & (long)MenuItemTree.addressCollection) == (long)MenuItemTree.addressCollection);
+				this.Password = !((fieldToken.GeneratePartition & (long)MenuItemTree.wrapperCount) == (long)MenuItemTree.wrapperCount);
+				this.SpellCheck = (fieldToken.GeneratePartition & (long)MenuItemTree.namesEnabled) == (long)MenuItemTree.namesEnabled;
+				this.Scroll = (fieldToken.GeneratePartition & (long)MenuItemTree.cancelHeader) == (long)MenuItemTree.cancelHeader;
+				this.Comb = !((fieldToken.GeneratePartition & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage);
 			}
 		}
 
