@@ -338,6 +338,13 @@ namespace Mivoza.Pdf.FlowDocument
 				tableOne.DefaultCell = _defaultCell;
 				tableOne.Background = this.Background;
 				tableOne.Border = _borderPen;
+				if (_headerRowsTable != null)
+				{
+					for (int i = 0; i < _headerRowsTable.Rows.Count; i++)
+					{
+						tableOne.HeaderRows.Add(_headerRowsTable.Rows[i].UncheckNode());
+					}
+				}
 
 				// Row 0 through _lastRowIndex are what fit. The split rows live in _layoutRows,
 				// not in _rows, which is why they are copied from there.
