@@ -1,0 +1,66 @@
+using System.IO;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.FlowDocument;
+using Mivoza.Pdf.Forms;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class PdfFlowAndFormTests
+    {
+        [Fact]
+        public void FlowDocumentStartsAPageBeforeAnyContent()
+        {
+            PdfFlowDocument document = new PdfFlowDocument();
+            document.StartNewPage();
+            PdfFlowTableContent table = new PdfFlowTableContent(1);
+            table.Rows.Add(new PdfFlowTableRow("Gait report"));
+            document.AddContent(table);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(output.ToArray()));
+            Assert.Equal(1, loaded.Pages.Count);
+            Assert.Contains("Gait report", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
+        }
+
+        private static PdfFixedDocument MakeForm(string fieldName, string text, out PdfTextBoxField field)
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            field = new PdfTextBoxField(fieldName);
+            document.Pages.Add().Fields.Add(field);
+            field.Text = text;
+            return document;
+        }
+
+        [Fact]
+        public void FormDataExportedAsXfdfImportsBack()
+        {
+            PdfTextBoxField field;
+            PdfFixedDocument document = MakeForm("patient", "Anna", out field);
+            MemoryStream xfdf = new MemoryStream();
+            document.Form.ExportData(xfdf, PdfFormDataFormat.XFDF, "report.pdf");
+
+            field.Text = "";
+            document.Form.ImportData(new MemoryStream(xfdf.ToArray()), PdfFormDataFormat.XFDF);
+            Assert.Equal("Anna", field.Text);
+        }
+
+        [Fact]
+        public void FormDataExportedAsXmlKeepsANameThatIsNoElementName()
+        {
+            PdfTextBoxField field;
+            PdfFixedDocument document = MakeForm("1st visit", "Anna", out field);
+            MemoryStream xml = new MemoryStream();
+            document.Form.ExportData(xml, PdfFormDataFormat.XML, null);
+
+            System.Xml.XmlDocument written = new System.Xml.XmlDocument();
+            written.Load(new MemoryStream(xml.ToArray()));
+            System.Xml.XmlElement element = (System.Xml.XmlElement)written.DocumentElement.FirstChild;
+            Assert.Equal("field", element.LocalName);
+            Assert.Equal("1st visit", element.GetAttribute("original", "http://ns.adobe.com/xfdf/"));
+            Assert.Equal("Anna", element.InnerText);
+        }
+    }
+}
