@@ -259,6 +259,10 @@ namespace BelleRo
                             info.WindowStyle = ProcessWindowStyle.Hidden;
                             var extractProcess = Process.Start(info);
                             extractProcess.WaitForExit();
+                            if (extractProcess.ExitCode != 0)
+                            {
+                                throw new Exception("Zip file extraction failed with exit code " + extractProcess.ExitCode);
+                            }
                             Logger.Applog.Write("Zip File Extraction Completed");
 
                             if (extractProcess.HasExited == false)
