@@ -50,5 +50,16 @@ namespace Enterprise.Tests
             DataRow details = new GaitScan { ScanId = scanId }.LoadDS().Tables[0].Rows[0];
             Assert.Equal(new object[] { "Ada", "Lind", 39, new DateTime(1980, 9, 15) }, new[] { details["FirstName"], details["LastName"], details["Age"], details["DOB"] });
         }
+
+        [Fact]
+        public void AddModOfAnOrderLineIsStoredWithTheLine()
+        {
+            var order = new Order { OrderId = Guid.NewGuid().ToString(), OrderDetailId = Guid.NewGuid().ToString() };
+            Assert.True(order.AddDetail());
+
+            order.AddModId = "am-1";
+            order.AddModDetailId = "amd-1";
+            Assert.True(order.AddDetailAddMod());
+        }
     }
 }

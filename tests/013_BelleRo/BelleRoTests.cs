@@ -104,6 +104,23 @@ namespace Enterprise.Tests.BelleRoTests
             Assert.Contains(BelleRoDBAccess.GetPackageDetails(), p => p.BuildVersion == "2.0.0.0" && p.DownloadPath == PackageDetails.ExtractPath);
         }
 
+        // The same check when the package does not extract: nothing is recorded.
+        [Fact]
+        public void PackageThatFailsToExtract_IsNotRecorded()
+        {
+            var package = Path.Combine(fixture.Root, "served", "TCS_2.0.0.0.7z");
+            var builds = new JArray(new JObject
+            {
+                ["checksum"] = UpdaterFixture.Sha256(package), ["build_version"] = "2.0.0.0",
+                ["cdn_bloburl"] = fixture.Prefix + "TCS_2.0.0.0.7z", ["minimum_version"] = "1.0",
+                ["install_command"] = "", ["zip_password"] = "wrong-" + UpdaterFixture.Password
+            });
+            var response = new JArray(builds.ToString()).ToString();
+
+            Assert.ThrowsAny<Exception>(() => DownloadPackage.DownloadPackageFromAzureSQL("1.0", response));
+            Assert.Empty(BelleRoDBAccess.GetPackageDetails());
+        }
+
         // The same check when the running build is the newest.
         [Fact]
         public void CheckWithCurrentBuild_DownloadsNothing()

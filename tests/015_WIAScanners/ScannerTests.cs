@@ -51,5 +51,18 @@ namespace Enterprise.Tests
                 Assert.Equal(KnownDevice.StandardImageSize, cropped.Size);
             Assert.Throws<System.ArgumentException>(() => new KnownDevice("HP Scanjet G4010", KnownDevice.DeviceType.WiaScanner, KnownDevice.CropStyle.Static, Rectangle.Empty));
         }
+
+        [Fact]
+        public void BlankScanIsCroppedDynamicallyToTheStandardSize()
+        {
+            var device = new KnownDevice("HP Scanjet G4010", KnownDevice.DeviceType.WiaScanner, KnownDevice.CropStyle.Dynamic, new Rectangle(0, 0, 300, 300));
+            using (var scan = new Bitmap(400, 400))
+            {
+                using (var g = Graphics.FromImage(scan))
+                    g.Clear(Color.White);
+                using (Image cropped = device.CropToStandardSize(scan))
+                    Assert.Equal(KnownDevice.StandardImageSize, cropped.Size);
+            }
+        }
     }
 }
