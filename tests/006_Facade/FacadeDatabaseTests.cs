@@ -52,6 +52,20 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ExaminationLoadsTheWeightBearingArchHeightOfEachFoot()
+        {
+            string left = new Examination { ArchHeightWBId = 1, ArchHeightNWBId = 3 }.AddDetail();
+            string right = new Examination { ArchHeightWBId = 2, ArchHeightNWBId = 3 }.AddDetail();
+            string scanId = Guid.NewGuid().ToString();
+            Assert.True(new Examination { ScanId = scanId, LeftId = left, RightId = right }.Add());
+
+            var loaded = new Examination { ScanId = scanId };
+            Assert.True(loaded.Load());
+            Assert.Equal(new[] { "High Arch", "Low Arch", "Medium Arch", "Low Arch" },
+                new[] { loaded.LeftArchHeightWB, loaded.LeftArchHeightNWB, loaded.RightArchHeightWB, loaded.RightArchHeightNWB });
+        }
+
+        [Fact]
         public void AddModOfAnOrderLineIsStoredWithTheLine()
         {
             var order = new Order { OrderId = Guid.NewGuid().ToString(), OrderDetailId = Guid.NewGuid().ToString() };
