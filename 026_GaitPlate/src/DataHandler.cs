@@ -544,9 +544,9 @@ namespace GaitPlate
                 {
                     temp[col + j] = buffer[count];
                     count++;
-                    // Stops filling the current row once the source runs out.
+                    // Stops filling once the source runs out; the remaining cells stay zero.
                     if (count >= buffer.Count)
-                        break;
+                        return temp;
 
                 }
 
