@@ -25,6 +25,35 @@ namespace Enterprise.Tests
             Assert.Contains("Gait report", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
         }
 
+        [Fact]
+        public void TableSplitAtSpannedCellsLeavesTheRowsAsGiven()
+        {
+            // Each row takes 400 of the page's 720, so the table breaks after row 0 and again
+            // after row 1: first inside the two spans of row 0, then inside the span of row 1.
+            PdfFlowTableContent table = new PdfFlowTableContent(3);
+            PdfFlowTableRow first = table.Rows.AddRowWithCells("Heel", "Arch", "Toe");
+            first.Cells[0].RowSpan = 2;
+            first.Cells[1].RowSpan = 2;
+            PdfFlowTableRow second = table.Rows.AddRowWithCells("Left");
+            second.Cells[0].RowSpan = 2;
+            PdfFlowTableRow third = table.Rows.AddRowWithCells("Right", "Both");
+            foreach (PdfFlowTableRow row in table.Rows)
+            {
+                row.MinHeight = 400;
+            }
+            PdfFlowTableCell heel = first.Cells[0];
+
+            PdfFlowDocument document = new PdfFlowDocument();
+            document.AddContent(table);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            Assert.Equal(3, new PdfFixedDocument(new MemoryStream(output.ToArray())).Pages.Count);
+            Assert.Equal(new[] { 3, 1, 2 }, new[] { first.Cells.Count, second.Cells.Count, third.Cells.Count });
+            Assert.Same(heel, first.Cells[0]);
+            Assert.Same(second, second.Cells[0].Row);
+        }
+
         private static PdfFixedDocument MakeForm(string fieldName, string text, out PdfTextBoxField field)
         {
             PdfFixedDocument document = new PdfFixedDocument();
