@@ -215,15 +215,23 @@ namespace OBDAVIO
             xSliderRight.Value = rightChart.Charts[0].View.Rotation = -30;
             ySliderRight.Value = rightChart.Charts[0].View.Elevation = 45;
 
+            // The panels are emptied first, so hosts disposed by an earlier Unloaded do not stay
+            // beside the new ones.
             leftHost.Child = leftChart;
+            dpLeft.Children.Clear();
             dpLeft.Children.Add(leftHost);
 
             rightHost.Child = rightChart;
+            dpRight.Children.Clear();
             dpRight.Children.Add(rightHost);
 
+            if (timer1 == null)
+            {
+                timer1 = new DispatcherTimer();
+            }
             timer1.Interval = TimeSpan.FromMilliseconds(50); // 50 ms
             // Tick is added on every Initialize. A second Loaded on the same instance would add
-            // the handler twice, and after Dispose timer1 is null.
+            // the handler twice, and a timer cleared by Dispose is created again above.
             timer1.Tick += new EventHandler(timer1_Tick);
         }
 
@@ -285,12 +293,12 @@ namespace OBDAVIO
         }
         public void StartTimer()
         {
-            timer1.Start();
+            timer1?.Start();
         }
 
         public void StopTimer()
         {
-            timer1.Stop();
+            timer1?.Stop();
         }
 
         void timer1_Tick(object sender, EventArgs e)

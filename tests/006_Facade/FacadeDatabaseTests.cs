@@ -50,5 +50,30 @@ namespace Enterprise.Tests
             DataRow details = new GaitScan { ScanId = scanId }.LoadDS().Tables[0].Rows[0];
             Assert.Equal(new object[] { "Ada", "Lind", 39, new DateTime(1980, 9, 15) }, new[] { details["FirstName"], details["LastName"], details["Age"], details["DOB"] });
         }
+
+        [Fact]
+        public void ExaminationLoadsTheWeightBearingArchHeightOfEachFoot()
+        {
+            string left = new Examination { ArchHeightWBId = 1, ArchHeightNWBId = 3 }.AddDetail();
+            string right = new Examination { ArchHeightWBId = 2, ArchHeightNWBId = 3 }.AddDetail();
+            string scanId = Guid.NewGuid().ToString();
+            Assert.True(new Examination { ScanId = scanId, LeftId = left, RightId = right }.Add());
+
+            var loaded = new Examination { ScanId = scanId };
+            Assert.True(loaded.Load());
+            Assert.Equal(new[] { "High Arch", "Low Arch", "Medium Arch", "Low Arch" },
+                new[] { loaded.LeftArchHeightWB, loaded.LeftArchHeightNWB, loaded.RightArchHeightWB, loaded.RightArchHeightNWB });
+        }
+
+        [Fact]
+        public void AddModOfAnOrderLineIsStoredWithTheLine()
+        {
+            var order = new Order { OrderId = Guid.NewGuid().ToString(), OrderDetailId = Guid.NewGuid().ToString() };
+            Assert.True(order.AddDetail());
+
+            order.AddModId = "am-1";
+            order.AddModDetailId = "amd-1";
+            Assert.True(order.AddDetailAddMod());
+        }
     }
 }
