@@ -31,7 +31,7 @@ namespace Enterprise.Tests
             return output.ToArray();
         }
 
-        private static string Text(PdfFixedDocument document)
+        internal static string Text(PdfFixedDocument document)
         {
             return new PdfContentExtractor(document.Pages[0]).ExtractText();
         }

@@ -20,11 +20,6 @@ namespace Enterprise.Tests
             return document;
         }
 
-        private static string Text(PdfFixedDocument document)
-        {
-            return new PdfContentExtractor(document.Pages[0]).ExtractText();
-        }
-
         [Fact]
         public void PlainCopySavedAfterAnEncryptedOneOpensWithoutPassword()
         {
@@ -38,7 +33,7 @@ namespace Enterprise.Tests
             document.Save(plain);
 
             Assert.DoesNotContain("/Encrypt", Encoding.GetEncoding(28591).GetString(plain.ToArray()));
-            Assert.Contains("Gait report", Text(new PdfFixedDocument(new MemoryStream(plain.ToArray()))));
+            Assert.Contains("Gait report", PdfDocumentTests.Text(new PdfFixedDocument(new MemoryStream(plain.ToArray()))));
         }
 
         [Fact]
