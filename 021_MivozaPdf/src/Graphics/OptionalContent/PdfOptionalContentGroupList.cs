@@ -80,8 +80,12 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
         protected override void RemoveItem(int index)
         {
+            int arrayIndex = this.cosOCGArray.IndexOf(base[index].AttachOptions);
             base.RemoveItem(index);
-            this.cosOCGArray.RemoveAt(index);
+            if (arrayIndex != -1)
+            {
+                this.cosOCGArray.RemoveAt(arrayIndex);
+            }
         }
 
         protected override void ClearItems()
@@ -93,12 +97,19 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         internal PdfOptionalContentGroup GetOptionalContentGroupForCosObject(PdfCosObject cosOCG)
         {
             PdfOptionalContentGroup group = null;
-            // Lookup goes by position in the array, so it assumes both stay aligned; an unknown
+            // Lookup matches the array entry against each group's dictionary; an unknown
             // object returns null.
             int ocgIndex = this.cosOCGArray.IndexOf(cosOCG);
             if (ocgIndex != -1)
             {
-                group = base[ocgIndex];
+                foreach (PdfOptionalContentGroup item in this)
+                {
+                    if (object.ReferenceEquals(item.AttachOptions, this.cosOCGArray[ocgIndex]))
+                    {
+                        group = item;
+                        break;
+                    }
+                }
             }
 
             return group;
