@@ -816,10 +816,10 @@ namespace Mivoza.Pdf.Graphics
 		{
 			string dataWithChecksum = GetDataForChecksum();
 
-			if (dataWithChecksum.StartsWith("91") == true)
+			if (dataWithChecksum.StartsWith("91") == true || dataWithChecksum.Length < 29)
 			{
-				// Data starting with "91" is grouped in fours. This needs at least 21 characters
-				// including the check digit.
+				// Data starting with "91", or too short for the long form, is grouped in fours.
+				// This needs at least 21 characters including the check digit.
 				return dataWithChecksum.Substring(0, 4) + " " + dataWithChecksum.Substring(4, 4) + " " + dataWithChecksum.Substring(8, 4) + " " + dataWithChecksum.Substring(12, 4) + " " + dataWithChecksum.Substring(16, 4) + " " + dataWithChecksum.Substring(20);
 			}
 
