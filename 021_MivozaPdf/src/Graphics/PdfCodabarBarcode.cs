@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
             SymbolsData['.'] = new BarcodeSymbolData('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });
             SymbolsData['+'] = new BarcodeSymbolData('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });
             SymbolsData['A'] = new BarcodeSymbolData('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });
-            SymbolsData['B'] = new BarcodeSymbolData('B', 0, new byte[] { 1, 1, 1, 2, 1, 2, 2 });
+            SymbolsData['B'] = new BarcodeSymbolData('B', 0, new byte[] { 1, 2, 1, 2, 1, 1, 2 });
         }
     }
 }
