@@ -167,13 +167,21 @@ namespace Mivoza.Pdf.Graphics
 
 				// Padding with a leading zero must match GetDataToEncode, or the weights would
 				// pair different digits than the bars show; "123" is summed as 01, 23.
-				if (dataForChecksum.Length % 2 == 1)
+				if (dataForChecksum.Replace("ð", "").Length % 2 == 1)
 				{
-					dataForChecksum = '0' + dataForChecksum;
+					dataForChecksum = dataForChecksum.Insert(dataForChecksum.Length - dataForChecksum.TrimStart('ð').Length, "0");
 				}
 
+				int position = 0;
 				for (int i = 0; i < dataForChecksum.Length; i += 2)
 				{
+					position++;
+					if (dataForChecksum[i] == 'ð')
+					{
+						sum += parentOutput['ð'].UncheckNode * position;
+						i--;
+						continue;
+					}
 					string sequence = dataForChecksum.Substring(i, 2);
 					// Assumes two decimal digits here; any other char in the pair makes int.Parse
 					// throw.
@@ -183,7 +191,7 @@ namespace Mivoza.Pdf.Graphics
 					// position weight is lost.
 					if (symbol != null)
 					{
-						sum += symbol.UncheckNode * (i/2 + 1);
+						sum += symbol.UncheckNode * position;
 					}
 				}
 
@@ -218,13 +226,19 @@ namespace Mivoza.Pdf.Graphics
 
 			string editedData = originalData;
 
-			if (originalData.Length % 2 == 1)
+			if (originalData.Replace("ð", "").Length % 2 == 1)
 			{
-				editedData = '0' + editedData;
+				editedData = editedData.Insert(editedData.Length - editedData.TrimStart('ð').Length, "0");
 			}
 
 			for (int i = 0; i < editedData.Length; i += 2)
 			{
+				if (editedData[i] == 'ð')
+				{
+					sb.Append('ð');
+					i--;
+					continue;
+				}
 				string sequence = editedData.Substring(i, 2);
 				int symbolValue = int.Parse(sequence);
 
