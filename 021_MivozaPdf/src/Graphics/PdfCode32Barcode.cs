@@ -137,10 +137,10 @@ namespace Mivoza.Pdf.Graphics
             // The eight data digits plus the check digit give at most 999999999, which fits in an
             // Int32; Int32.Parse throws if the text is not a number.
             int numberToModulo = Int32.Parse(originalData);
-            // Repeated division builds the base-32 form, most significant symbol first. For
-            // example, 100 gives remainder 4 and then 3, so the result is "34". Zero produces no
-            // symbols.
-            while (numberToModulo != 0)
+            // Repeated division builds the base-32 form, most significant symbol first, always
+            // producing six symbols. For example, 100 gives remainder 4 and then 3, so the result
+            // is "000034".
+            for (int i = 0; i < 6; i++)
             {
                 int index = numberToModulo % 32;
                 numberToModulo = numberToModulo / 32;
@@ -148,8 +148,8 @@ namespace Mivoza.Pdf.Graphics
                 modulo32.Insert(0, categoryInstance[index]);
             }
 
-            // A "0" is always prefixed, so 100 encodes as "034" and zero encodes as just "0".
-            return "0" + modulo32;
+            // The result is always six symbols, so zero encodes as "000000".
+            return modulo32.ToString();
         }
 
         protected override string GetBarcodeText()
