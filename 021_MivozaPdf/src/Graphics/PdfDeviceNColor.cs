@@ -20,9 +20,8 @@ namespace Mivoza.Pdf.Graphics
 		{
             if(colorSpace == null)
                 throw new ArgumentNullException("colorSpace", "colorSpace cannot be null");
-            // Starts with one component no matter how many colorants the space has; assign
-            // ColorComponents to match the colorant count.
-            colorComponents = new double[1];
+            // Starts with one zero component for each colorant the space has.
+            colorComponents = new double[colorSpace.ColorantNames.Count];
 		}
 
 		/// <summary>
