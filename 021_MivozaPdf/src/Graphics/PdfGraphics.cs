@@ -1384,10 +1384,9 @@ namespace Mivoza.Pdf.Graphics
 				double mWidth = font.AllocateDomain ("m");
 				double lineWidth = interWidth == mWidth ? interWidth / 10 : interWidth / 3;
 
-				// The pen uses the brush colour, so underline and strikethrough need a brush even
-				// when the text is drawn with a pen only. The stroke width is 75 percent of the
-				// computed thickness.
-				PdfPen linePen = new PdfPen (brush.Color, lineWidth * 0.75);
+				// The pen uses the brush colour, or the pen colour when the text is drawn with a
+				// pen only. The stroke width is 75 percent of the computed thickness.
+				PdfPen linePen = new PdfPen (brush != null ? brush.Color : pen.Color, lineWidth * 0.75);
 
 				if (font.Underline)
 				{
@@ -1588,7 +1587,7 @@ namespace Mivoza.Pdf.Graphics
 
 					// The wrapped decorations use the computed thickness directly as the pen
 					// width, while the single-line path multiplies it by 0.75.
-					PdfPen linePen = new PdfPen (appearanceOptions.Brush.Color, lineWidth);
+					PdfPen linePen = new PdfPen (appearanceOptions.Brush != null ? appearanceOptions.Brush.Color : appearanceOptions.Pen.Color, lineWidth);
 
 					for (int i = 0; i < wordCoords.Count; i += 3)
 					{
