@@ -27,11 +27,11 @@ namespace Mivoza.Pdf.Graphics
             }
             set
             {
-                // The check reads the stored index rather than the incoming value, so it does not
-                // limit what gets assigned.
+                // The check reads the incoming value, so only indices within the color table
+                // get assigned.
                 PdfIndexedColorSpace colorSpace = (PdfIndexedColorSpace)this.ColorSpace;
 
-                if (this.colorIndex < 0 || this.colorIndex >= colorSpace.ColorCount)
+                if (value < 0 || value >= colorSpace.ColorCount)
                 {
                     throw new ArgumentOutOfRangeException(nameof(ColorIndex), "ColorIndex cannot be less than 0 or greater than number of colors defined in the colorspace.");
                 }
