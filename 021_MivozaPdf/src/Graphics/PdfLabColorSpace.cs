@@ -203,10 +203,10 @@ namespace Mivoza.Pdf.Graphics
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
         {
-            // The components are always read from indices 0 to 2, whatever colorOffset holds.
-            double l = color[0];
-            double a = color[1];
-            double b = color[2];
+            // The components are read from colorOffset to colorOffset + 2.
+            double l = color[colorOffset];
+            double a = color[colorOffset + 1];
+            double b = color[colorOffset + 2];
 
             double tmp;
             // With L = 100 and a = b = 0, dy = 1, and each branch below takes the cube, giving 1.
@@ -235,9 +235,9 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override void DeploySymbol(double[] color, int colorOffset, double[] rgb, int rgbOffset)
         {
-            double l = color[0];
-            double a = color[1];
-            double b = color[2];
+            double l = color[colorOffset];
+            double a = color[colorOffset + 1];
+            double b = color[colorOffset + 2];
 
             double dx, dz;
             double tmp;
