@@ -81,10 +81,12 @@ namespace Mivoza.Pdf.Graphics
                         weight = 2;
                 }
 
-                // With this modulo-11 scheme a remainder of 1 gives 11 - 1 = 10, and '0' + 10 is
-                // ':', not a digit. Example: sum 30 has remainder 8, giving check '3'.
+                // With this modulo-11 scheme a remainder of 1 gives 11 - 1 = 10, which is written
+                // as the two digits "10". Example: sum 30 has remainder 8, giving check '3'.
                 if (sum % 11 == 0)
                     check[0] = (char)'0';
+                else if (sum % 11 == 1)
+                    check = new char[] { '1', '0' };
                 else
                     check[0] = (char)('0' + (11 - (sum % 11)));
 
