@@ -58,9 +58,9 @@ namespace Mivoza.Pdf.Graphics
             formStream[PdfNames.Subtype] = PdfNames.Form;
             formStream[PdfNames.BBox] = cropBox;
 
-            // Several content streams are decoded and joined into one new stream. A single stream
-            // is passed on as it is.
-            if (contents.Length > 1)
+            // Several content streams, or none, are decoded and joined into one new stream. A
+            // single stream is passed on as it is.
+            if (contents.Length != 1)
             {
                 formStream.InternalStream = new PdfBlockStream();
                 for (int i = 0; i < contents.Length; i++)
