@@ -161,8 +161,9 @@ namespace Mivoza.Pdf.Graphics
             {
                 throw new ArgumentNullException("points", "points cannot be null or empty.");
             }
-            // The first point only starts the subpath and is not added to the bounds.
+            // The first point starts the subpath.
             SelectionQueue.DeleteToolbox(PathData, points[0].X, points[0].Y);
+            UpdateBounds(points[0].X, points[0].Y);
             for (int i = 1; i < points.Length; i++)
             {
                 SelectionQueue.AddServer(PathData, points[i].X, points[i].Y);
