@@ -196,9 +196,9 @@ namespace Mivoza.Pdf.Graphics
             byte[] cache;
             // The cache key is the tint value alone, so each distinct tint runs the tint function
             // and the alternate conversion only once per instance.
-            if (lookup.ContainsKey(color[0]))
+            if (lookup.ContainsKey(color[colorOffset]))
             {
-                cache = lookup[color[0]];
+                cache = lookup[color[colorOffset]];
                 rgb[rgbOffset] = cache[0];
                 rgb[rgbOffset + 1] = cache[1];
                 rgb[rgbOffset + 2] = cache[2];
@@ -206,16 +206,15 @@ namespace Mivoza.Pdf.Graphics
             else
             {
                 cache = new byte[3];
-                // The whole color array is passed to the function, not a slice starting at
-                // colorOffset.
-                double[] rgbOut = tintTransform.Calculate(color);
+                // Only the tint at colorOffset is passed to the function.
+                double[] rgbOut = tintTransform.Calculate(new double[] { color[colorOffset] });
                 alternateColorSpace.ConvertToRgb(rgbOut, 0, rgb, rgbOffset);
                 cache[0] = rgb[rgbOffset];
                 cache[1] = rgb[rgbOffset + 1];
                 cache[2] = rgb[rgbOffset + 2];
                 // Stores a separate copy of the three bytes, so later writes to rgb do not change
                 // the cached entry.
-                lookup[color[0]] = cache;
+                lookup[color[colorOffset]] = cache;
             }
         }
 
@@ -223,7 +222,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The tint is first mapped into the alternate space, whose own routine then writes its
             // components at destinationOffset.
-            double[] alternateColor = tintTransform.Calculate(source);
+            double[] alternateColor = tintTransform.Calculate(new double[] { source[sourceOffset] });
             alternateColorSpace.DeploySymbol(alternateColor, 0, destination, destinationOffset);
         }
 
