@@ -615,6 +615,16 @@ namespace Mivoza.Pdf.Graphics
 						builder.Append(adjust);
 					}
 
+					if (_fontFile == null)
+					{
+						byte[] charBytes = encoding.ProcessProject(text[i].ToString());
+						for (int j = 0; j < charBytes.Length; j++)
+						{
+							builder.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}", charBytes[j]);
+						}
+						continue;
+					}
+
 					int glyph = _fontFile.CleanDatabase(text[i]);
 
 					if (glyph == -1)
