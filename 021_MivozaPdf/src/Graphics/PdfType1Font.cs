@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal override double RemovePciture(char ch)
         {
-            byte[] bytes = ServerType.DeploySymbol.ProcessProject(ch.ToString());
+            byte[] bytes = encoding.ProcessProject(ch.ToString());
             double width = 0;
             if (widths != null && bytes[0] < widths.Length)
                 width = widths[bytes[0]];
