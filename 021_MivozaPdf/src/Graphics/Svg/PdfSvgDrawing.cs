@@ -38,6 +38,7 @@ namespace Mivoza.Pdf.Graphics.Svg
         XmlDocument xmlDocument;
         XmlNameCache xmlNames;
         Dictionary<XmlNode, bool> animationGroupList;
+        HashSet<XmlNode> activeNodes = new HashSet<XmlNode>();
 
         #endregion
 
@@ -143,8 +144,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                 string[] box = viewBox.Split(new char[] { ' ', ',' });
                 x = ParseBoxValue(box, 0);
                 y = ParseBoxValue(box, 1);
-                right = ParseBoxValue(box, 2);
-                bottom = ParseBoxValue(box, 3);
+                right = x + ParseBoxValue(box, 2);
+                bottom = y + ParseBoxValue(box, 3);
             }
 
             // A missing or non-positive width falls back to the view-box width; for viewBox "0 0
@@ -188,6 +189,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     PdfFormXObject form = new PdfFormXObject(right - x, bottom - y);
                     Graphics.DrawFormXObject(form, 0, 0, form.Width, form.Height);
                     graphics = form.Graphics;
+                    graphics.TranslateTransform(-x, -y);
                 }
 
                 // Children draw into the inner form when one was created, otherwise directly into
@@ -216,10 +218,15 @@ namespace Mivoza.Pdf.Graphics.Svg
                 // A use element is replaced by the node it references; when the reference cannot
                 // be resolved the node becomes null and is skipped.
                 node = ImageSite.DeployBookmark(node, xmlNames.GetName("xlink:href"));
+                if (node != null && activeNodes.Contains(node))
+                {
+                    node = null;
+                }
             }
 
             if (node != null)
             {
+                activeNodes.Add(node);
                 // Three passes per element: open state (save, transform, clip), draw, then recurse
                 // into children and restore; the save and restore must pair up for nested groups.
                 switch (node.Name.LocalName)
@@ -309,6 +316,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                         PopShapeState(graphics, node);
                         break;
                 }
+
+                activeNodes.Remove(node);
             }
         }
 
@@ -369,10 +378,10 @@ namespace Mivoza.Pdf.Graphics.Svg
                 y = ParseBoxValue(box, 1);
 
                 double right = 0;
-                right = ParseBoxValue(box, 2);
+                right = x + ParseBoxValue(box, 2);
 
                 double bottom = 0;
-                bottom = ParseBoxValue(box, 3);
+                bottom = y + ParseBoxValue(box, 3);
 
                 if (right - x > 0 && bottom - y > 0)
                 {
@@ -537,6 +546,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         graphics.ScaleTransform(width / (right - x), height / (bottom - y));
                     }
+
+                    graphics.TranslateTransform(-x, -y);
                 }
             }
         }
@@ -680,15 +691,14 @@ namespace Mivoza.Pdf.Graphics.Svg
                 points = node.Attributes[xmlNames.GetName("points")];
             }
 
-            // Points are split on whitespace and each token on commas, so "10,20 30,40" parses but
-            // "10 20" gives two points each with y 0.
-            string[] pointsList = points.Split(new char[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            // Points are split on whitespace and commas and read in pairs, so "10,20 30,40" and
+            // "10 20 30 40" give the same points.
+            string[] pointsList = points.Split(new char[] { ' ', ',', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             bool moveTo = true;
-            for (int c = 0; c < pointsList.Length; c++)
+            for (int c = 0; c < pointsList.Length - 1; c += 2)
             {
-                string point = pointsList[c];
-                string[] pointCoordinate = point.Split(new char[] { ',' });
+                string[] pointCoordinate = new string[] { pointsList[c], pointsList[c + 1] };
                 double x = 0.0;
                 double.TryParse(pointCoordinate[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
                 double y = 0.0;
@@ -863,10 +873,21 @@ namespace Mivoza.Pdf.Graphics.Svg
                     minus = -1;
                 }
 
-                // A dot only starts counting decimals; a second dot in the same number ("1.2.3")
-                // is not treated as a new number and gives 1.23.
+                // A dot starts counting decimals; a second dot in the same number ("1.2.3")
+                // ends it and starts a new number, giving 1.2 and 0.3.
                 if (d[c] == '.')
                 {
+                    if (meetDot == true && meetNumber == true)
+                    {
+                        commandpath = EnsureCapacity(commandpath, commandindex);
+                        commandpath[commandindex] = minus * currentNumber / digitDevided;
+                        ++commandindex;
+                        currentNumber = 0;
+                        minus = 1;
+                        digitDevided = 1;
+                        meetDot = false;
+                        meetNumber = false;
+                    }
                     meetDot = true;
                 }
             }
@@ -923,13 +944,27 @@ namespace Mivoza.Pdf.Graphics.Svg
                     // the loop stops at commandindex - 1.
                     for (c = 0; c < commandindex - 1; c += 2)
                     {
-                        path.StartSubpath(commandpath[c], commandpath[c + 1]);
+                        if (c == 0)
+                        {
+                            path.StartSubpath(commandpath[c], commandpath[c + 1]);
+                        }
+                        else
+                        {
+                            path.AddLineTo(commandpath[c], commandpath[c + 1]);
+                        }
                     }
                     break;
                 case 'm':// relative move
                     for (c = 0; c < commandindex - 1; c += 2)
                     {
-                        path.BuildEditor(commandpath[c], commandpath[c + 1]);
+                        if (c == 0)
+                        {
+                            path.BuildEditor(commandpath[c], commandpath[c + 1]);
+                        }
+                        else
+                        {
+                            path.RebuildToolbox(commandpath[c], commandpath[c + 1]);
+                        }
                     }
                     break;
                 case 'L'://Absolute LineTo
@@ -1101,8 +1136,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                 size = DrawTspan(graphics, node.ChildNodes[c], x, y);
 
                 // Each tspan continues where the previous one ended unless it has its own x or y.
-                x += size.Width;
-                y += size.Height;
+                x = ImageSite.EnableXmlFile(node.ChildNodes[c], xmlNames.GetName("x"), x) + size.Width;
+                y = ImageSite.EnableXmlFile(node.ChildNodes[c], xmlNames.GetName("y"), y) + size.Height;
             }
         }
 
@@ -1111,8 +1146,8 @@ namespace Mivoza.Pdf.Graphics.Svg
             PdfMatrix transform = ImageSite.ShowFile(node, xmlNames.GetName("transform"));
             if (transform != null)
             {
-                // The state is saved only when a transform parses, but restored whenever the
-                // attribute is present; these must agree or the state stack goes out of balance.
+                // The state is saved only when a transform parses, and restored under the same
+                // test, so the state stack stays in balance.
                 graphics.SaveGraphicsState();
                 graphics.MultiplyTransform(transform.M11, transform.M12, transform.M21, transform.M22, transform.TX, transform.TY);
             }
@@ -1220,7 +1255,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 font.Strikethrough = false;
             }
 
-            if (node.Attributes.ContainsKey(xmlNames.GetName("transform")))
+            if (transform != null)
             {
                 graphics.RestoreGraphicsState();
             }
