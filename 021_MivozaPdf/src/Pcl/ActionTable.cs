@@ -257,16 +257,23 @@ namespace Mivoza.Pdf.Pcl
 
                             // generate alpha channel using trns data 
                             var trns = transparency.DeploySymbol();
-                            for (var y = 0; y < width * height; y++)
+                            var rowBytes = (width * bitDepth + 7) / 8;
+                            var row = new byte[rowBytes];
+                            for (var y = 0; y < height; y++)
                             {
-                                var index = imageData.ReadByte();
-                                if (index >= 0 && index < trns.Length)
+                                var rowReaded = imageData.Read(row, 0, rowBytes);
+                                for (var x = 0; x < width; x++)
                                 {
-                                    alpha.WriteByte(trns[index]);
-                                }
-                                else
-                                {
-                                    alpha.WriteByte(255);
+                                    var pos = x * bitDepth / 8;
+                                    var index = pos < rowReaded ? (row[pos] >> (8 - bitDepth - x * bitDepth % 8)) & ((1 << bitDepth) - 1) : -1;
+                                    if (index >= 0 && index < trns.Length)
+                                    {
+                                        alpha.WriteByte(trns[index]);
+                                    }
+                                    else
+                                    {
+                                        alpha.WriteByte(255);
+                                    }
                                 }
                             }
 
@@ -334,7 +341,6 @@ namespace Mivoza.Pdf.Pcl
             var cBuffer = new byte[colorComponents];
 
             byte alphaCov;
-            byte alphaCov1;
             byte alphaValue = 255;
 
             while (input.Read(aBuffer, 0, aBuffer.Length) > 0)
@@ -355,8 +361,7 @@ namespace Mivoza.Pdf.Pcl
                         if (bitDepth == 16)
                         {
                             alphaCov = aBuffer[x * (colorComps + 1) * 16 / 8 + colorComps * 16 / 8];
-                            alphaCov1 = aBuffer[x * (colorComps + 1) * 16 / 8 + colorComps * 16 / 8 + 1];
-                            alphaValue = (byte)((alphaCov + alphaCov1) / 2);
+                            alphaValue = alphaCov;
                         }
                         alpha.WriteByte(alphaValue);
 
