@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -56,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
                             continue;
 
                         case "FontBBox":
-                            metrics.JoinQueue = new double[] { double.Parse(tokens[1]), double.Parse(tokens[2]), double.Parse(tokens[3]), double.Parse(tokens[4]) };
+                            metrics.JoinQueue = new double[] { double.Parse(tokens[1], CultureInfo.InvariantCulture), double.Parse(tokens[2], CultureInfo.InvariantCulture), double.Parse(tokens[3], CultureInfo.InvariantCulture), double.Parse(tokens[4], CultureInfo.InvariantCulture) };
                             continue;
 
                         case "EncodingScheme":
@@ -70,47 +71,47 @@ namespace Mivoza.Pdf.Pcl
                             continue;
 
                         case "CapHeight":
-                            metrics.EnableAddin = double.Parse(tokens[1]);
+                            metrics.EnableAddin = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
                         case "XHeight":
-                            metrics.NavigatePane = double.Parse(tokens[1]);
+                            metrics.NavigatePane = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
                         case "Ascender":
-                            metrics.ListStub = double.Parse(tokens[1]);
+                            metrics.ListStub = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
                         case "Descender":
-                            metrics.EditAspect = double.Parse(tokens[1]);
+                            metrics.EditAspect = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
                         case "StdHW":
-                            metrics.CleanBitmap = double.Parse(tokens[1]);
+                            metrics.CleanBitmap = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
                         case "StdVW":
-                            metrics.AllocateSolution = double.Parse(tokens[1]);
+                            metrics.AllocateSolution = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
                         case "UnderlinePosition":
-                            metrics.ConnectFunction = double.Parse(tokens[1]);
+                            metrics.ConnectFunction = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
                         case "UnderlineThickness":
-                            metrics.CloseDatabase = double.Parse(tokens[1]);
+                            metrics.CloseDatabase = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
                         case "ItalicAngle":
-                            metrics.ShowRegistry = double.Parse(tokens[1]);
+                            metrics.ShowRegistry = double.Parse(tokens[1], CultureInfo.InvariantCulture);
 
                             continue;
 
@@ -157,7 +158,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
 
                         case "WX":
-                            metrics.DeleteToolbox[code] = double.Parse(parts[index + 1]);
+                            metrics.DeleteToolbox[code] = double.Parse(parts[index + 1], CultureInfo.InvariantCulture);
                             hasWidth = true;
                             break;
                     }
