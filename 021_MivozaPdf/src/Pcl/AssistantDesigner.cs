@@ -555,7 +555,9 @@ namespace Mivoza.Pdf.Pcl {
             break;
         }
 
-        outputStream.Write(newRow, 0, bytesPerRow);
+        if (isLastIteration) {
+          outputStream.Write(newRow, 0, bytesPerRow);
+        }
 
         if (bytesRead < bytesPerRow) {
           isLastIteration = false;
