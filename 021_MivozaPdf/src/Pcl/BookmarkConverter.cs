@@ -111,7 +111,8 @@ internal class BookmarkConverter
 		}
 
 		// Retrieves file specification of fdf file (internal location).
-		fileSpecification = fdfRoot.CleanTemplate("/F", "");
+		if (fdfRoot != null)
+			fileSpecification = fdfRoot.CleanTemplate("/F", "");
 
 		// The stream is disposed only when a non-empty encoding name was given. Otherwise the
 		// caller still owns it.
