@@ -36,8 +36,8 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Replaces the base pass. Each Contents stream is parsed in order by one parser, and the
-		/// end of parsing is signalled once, after the last stream. Contents is read only when it
-		/// is an array, and non-stream entries are skipped.
+		/// end of parsing is signalled once, after the last stream. Contents is read when it is a
+		/// single stream or an array, and non-stream entries are skipped.
 		/// </summary>
 		internal override void ListDeployment()
 		{
@@ -46,13 +46,20 @@ namespace Mivoza.Pdf.Pcl
 
 			Setup();
 
-			PdfCosArray contents = context.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
-			if (contents != null)
+			object contentsEntry = context.ContentStreamContainer[PdfNames.Contents];
+			PdfCosArray contents = contentsEntry as PdfCosArray;
+			PdfCosStream singleContent = contentsEntry as PdfCosStream;
+			if (contents != null || singleContent != null)
 			{
 				ServerManager contentParser = new ServerManager(this);
 				contentParser.Context = this.context;
 
-				for (int i = 0; i < contents.Length; i++)
+				if (singleContent != null)
+				{
+					contentParser.ParseContent(singleContent.DecodedStream, false, false);
+				}
+
+				for (int i = 0; contents != null && i < contents.Length; i++)
 				{
 					PdfCosStream content = contents[i] as PdfCosStream;
 					if (content != null)
