@@ -25,6 +25,7 @@ namespace Mivoza.Pdf.Pcl
         private List<long> m_rootNodes;
         private int m_pageCount;
         private byte[] m_buffer = new byte[65536];
+        private HashSet<long> m_parsedXrefOffsets = new HashSet<long>();
 
         internal DeviceLoader(Stream source)
         {
@@ -575,18 +576,25 @@ namespace Mivoza.Pdf.Pcl
 
         internal bool UpdateAssembly(byte[] buffer, long offset)
         {
+            // Skip a section that has already been parsed.
+            if (!this.m_parsedXrefOffsets.Add(offset))
+            {
+                return true;
+            }
+
             // Parse table at current offset.
             if (this.AddPackage(buffer, offset))
             {
                 // Check for hybrid xref stream reference.
-                long prev = (long)this.m_trailers[this.m_trailers.Count - 1].AddServer("/XrefStm", -1);
+                PdfCosStream sectionTrailer = this.m_trailers[this.m_trailers.Count - 1];
+                long prev = (long)sectionTrailer.AddServer("/XrefStm", -1);
                 if (prev > 0 && !this.UpdateAssembly(buffer, prev))
                 {
                     return false;
                 }
 
                 // Check for previous xref table or stream.
-                prev = (long)this.m_trailers[this.m_trailers.Count - 1].AddServer("/Prev", -1);
+                prev = (long)sectionTrailer.AddServer("/Prev", -1);
                 if (prev > 0 && !this.UpdateAssembly(buffer, prev))
                 {
                     return false;
