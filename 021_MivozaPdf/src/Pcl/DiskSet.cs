@@ -77,7 +77,11 @@ namespace Mivoza.Pdf.Pcl
         internal PdfBlockStream CopyCondition
         {
             get { return nextFont; }
-            set { nextFont = value; }
+            set
+            {
+                nextFont = value;
+                userDataLength = new SelectionTable(0, nextFont, new DeploymentOptions(), false);
+            }
         }
 
 
@@ -137,9 +141,9 @@ namespace Mivoza.Pdf.Pcl
             else if (op == PdfContentStreamOperatorType.BeginText)
             {
                 sessionToken = true;
-                // BT resets the text matrix to the current transformation, so the state replayed
+                // BT resets the text matrix to the identity, so the state replayed
                 // at the layer's start carries the right text position.
-                graphicsState.Tm = new PdfMatrix(graphicsState.CTM);
+                HandleBeginText(graphicsState);
             }
             else if (op == PdfContentStreamOperatorType.EndText)
             {
