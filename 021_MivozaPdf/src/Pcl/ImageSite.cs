@@ -339,10 +339,11 @@ namespace Mivoza.Pdf.Pcl
 
 			if (gradientUnits == "objectBoundingBox")
 			{
-				left = generatorHeader.Left + generatorHeader.Left * left;
-				top = generatorHeader.Top + generatorHeader.Top * top;
-				width = generatorHeader.Left + generatorHeader.Width * width;
-				height = generatorHeader.Top + generatorHeader.Height * height;
+				left = generatorHeader.Left + generatorHeader.Width * left;
+				top = generatorHeader.Top + generatorHeader.Height * top;
+				width = generatorHeader.Width * width;
+				height = generatorHeader.Left + generatorHeader.Width * height;
+				widthLine = generatorHeader.Top + generatorHeader.Height * widthLine;
 			}
 
 			PdfFunction function = ListDeployment(rootCaption);
@@ -461,6 +462,7 @@ namespace Mivoza.Pdf.Pcl
 			// colour, and "none" gives null.
 			if (strokeStyle.StartsWith("url"))
 			{
+				rootCaption.Attributes[generatorHeader] = strokeStyle;
 				strokeColor = AttachOptions(rootCaption, generatorHeader, filterToken, null);
 			}
 			else
@@ -482,6 +484,7 @@ namespace Mivoza.Pdf.Pcl
 			string fillStyle = DeploySymbol(rootCaption, keywordsMap);
 			if (fillStyle.StartsWith("url"))
 			{
+				rootCaption.Attributes[keywordsMap] = fillStyle;
 				fillColor = AttachOptions(rootCaption, keywordsMap, filterToken, null);
 			}
 			else
