@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Pcl
                 // Only whole 64-byte blocks are processed here; the tail goes to the buffer.
                 for (i = partLen; i + 63 < inLen; i += 64)
                 {
-                    DisableComponent(input, i);
+                    DisableComponent(input, inOff + i);
                 }
 
                 index = 0;
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             // buffer remaining input
-            Get(buffer, index, input, i, inLen - i);
+            Get(buffer, index, input, inOff + i, inLen - i);
         }
 
         /// <summary>
@@ -421,7 +421,7 @@ namespace Mivoza.Pdf.Pcl
         {
             // The reset is required because the previous finalisation left the state zeroed.
             ConnectFunction();
-            CloseDatabase(input, inOff, inLen);
+            CloseDatabase(input, inOff, inOff + inLen);
             // The same array is kept for DeleteToolbox and returned, so changes by the caller show
             // through that property.
             outBuf = DisableComponent();
