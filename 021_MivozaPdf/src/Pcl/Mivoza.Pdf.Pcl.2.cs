@@ -202,7 +202,8 @@ namespace Mivoza.Pdf.Pcl {
         }
 
         /// <summary>
-        /// Each value is written as the single character found by adding it to '0', then a space.
+        /// Each value is written as the single character found by adding its magnitude to '0',
+        /// after a minus sign if it is negative, then a space.
         /// </summary>
         internal static void UncheckNode(System.IO.Stream rootCaption, params sbyte[] generatorHeader)
         {
@@ -213,7 +214,7 @@ namespace Mivoza.Pdf.Pcl {
                     rootCaption.WriteByte((byte)'-');
                 }
 
-                rootCaption.WriteByte((byte)('0' + generatorHeader[i]));
+                rootCaption.WriteByte((byte)('0' + (generatorHeader[i] < 0 ? -generatorHeader[i] : generatorHeader[i])));
                 rootCaption.WriteByte((byte)' ');
             }
         }
@@ -346,7 +347,7 @@ namespace Mivoza.Pdf.Pcl {
 
                     while (num != 0)
                     {
-                        byte b = (byte)(num % 10);
+                        byte b = (byte)System.Math.Abs(num % 10);
                         num = num / 10;
                         fieldDetails--;
                         minClusterLocation[fieldDetails] = (byte)(b + '0');
