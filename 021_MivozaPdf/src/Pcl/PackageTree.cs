@@ -20,6 +20,8 @@ namespace Mivoza.Pdf.Pcl
         private byte[] copyBuffer;
         private PdfBlockStream redactionStream;
         private List<PdfCosStream> activeForms = new List<PdfCosStream>();
+        private PdfContentStreamOperatorType currentTextOperator;
+        private double[] currentTextOperands;
 
         /// <summary>
         /// Initializes a new instance of PageRedactionFunction class
@@ -67,6 +69,8 @@ namespace Mivoza.Pdf.Pcl
             long opLength = operatorEndIndex - operatorStartIndex;
             if (op == PdfContentStreamOperatorType.ShowText || op == PdfContentStreamOperatorType.ShowText3 || op == PdfContentStreamOperatorType.ShowText4)
             {
+                currentTextOperator = op;
+                currentTextOperands = doubleOperands;
                 base.HandleOperator(op, doubleOperands, objectOperands);
                 return;
             }
@@ -123,6 +127,18 @@ namespace Mivoza.Pdf.Pcl
             PdfCosArray result = RedactText(state, token, text, 0);
             if (result != null)
             {
+                if (currentTextOperator == PdfContentStreamOperatorType.ShowText3)
+                {
+                    BuilderProvider.SearchContext(redactionStream, "\nT*\n");
+                }
+                else if (currentTextOperator == PdfContentStreamOperatorType.ShowText4)
+                {
+                    BuilderProvider.SearchContext(redactionStream, "\n");
+                    BuilderProvider.SearchPath(redactionStream, currentTextOperands[1]);
+                    BuilderProvider.SearchContext(redactionStream, "Tw ");
+                    BuilderProvider.SearchPath(redactionStream, currentTextOperands[2]);
+                    BuilderProvider.SearchContext(redactionStream, "Tc T*\n");
+                }
                 SelectionTable writer = new SelectionTable(0, redactionStream, new DeploymentOptions(), false);
                 result.SearchServer(writer, 0);
                 BuilderProvider.SearchContext(redactionStream, "TJ\n");
