@@ -73,6 +73,10 @@ namespace Mivoza.Pdf.Pcl
                     {
                         data.WriteByte(color);
                     }
+                    else
+                    {
+                        data.WriteByte(0);
+                    }
                 }
 
                 // Re-encodes the changed data and refreshes Length to match.
