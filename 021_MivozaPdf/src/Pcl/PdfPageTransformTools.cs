@@ -212,19 +212,19 @@ namespace Mivoza.Pdf.Pcl
                             PdfCosDictionary d = font[PdfNames.FontDescriptor] as PdfCosDictionary;
 
                             // Composite fonts keep their descriptor on the first descendant font,
-                            // so the lookup continues there. From this point, font refers to that
-                            // descendant.
+                            // so the lookup continues there. The top font stays the one that is
+                            // cleared below.
                             if (d == null)
                             {
                                 PdfCosArray descendantFonts = font[PdfNames.DescendantFonts] as PdfCosArray;
 
                                 if (descendantFonts != null)
                                 {
-                                    font = descendantFonts[0] as PdfCosDictionary;
+                                    PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
 
-                                    if (font != null)
+                                    if (descendantFont != null)
                                     {
-                                        d = font[PdfNames.FontDescriptor] as PdfCosDictionary;
+                                        d = descendantFont[PdfNames.FontDescriptor] as PdfCosDictionary;
                                     }
                                 }
                             }
