@@ -409,14 +409,15 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Creates the typed field object that matches /FT and /Ff. Only the field's own keys are
-        /// read, so inherited /FT or /Ff must already be merged in, as AttachOptions does. An
-        /// unrecognised type yields a plain PdfField carrying only the name.
+        /// Creates the typed field object that matches /FT and /Ff, inherited ones included, as
+        /// AttachOptions merges them. An unrecognised type yields a plain PdfField carrying only
+        /// the name.
         /// </summary>
         internal static PdfField ListDeployment(PdfCosDictionary rootCaption, bool generatorHeader)
         {
-            string messagesProcessor = rootCaption.CleanTemplate("/FT", "");
-            int templateProcessor = rootCaption.PublishAssistant("/Ff", 0);
+            PdfCosDictionary inherited = AttachOptions(rootCaption) ?? rootCaption;
+            string messagesProcessor = inherited.CleanTemplate("/FT", "");
+            int templateProcessor = inherited.PublishAssistant("/Ff", 0);
             PdfFieldType permissionMap = ProcessProject(messagesProcessor, templateProcessor);
             string eventOptimizer = rootCaption.CleanTemplate("/T", "");
             PdfField permissionOptimizer = null;
