@@ -100,7 +100,10 @@ namespace Mivoza.Pdf.Pcl
         {
             // The cast truncates a long to int, so values at or above int.MaxValue do not produce
             // the intended length.
-            Array.Resize(ref this.arrOrigToNewOffsets, ((int)(value + 1)));
+            if (this.arrOrigToNewOffsets == null || this.arrOrigToNewOffsets.Length <= value)
+            {
+                Array.Resize(ref this.arrOrigToNewOffsets, ((int)(value + 1)));
+            }
         }
     }
 }
