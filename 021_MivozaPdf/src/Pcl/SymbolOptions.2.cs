@@ -967,7 +967,7 @@ namespace Mivoza.Pdf.Pcl
             AssistantType code;
             bool invalid = false;
 
-            while (pathToken < sessionToken)
+            while (pathToken < sessionToken && !invalid)
             {
                 if (!this.ExtractActivator(out code, 7))
                 {
@@ -1050,6 +1050,11 @@ namespace Mivoza.Pdf.Pcl
 
                     case 5:
                         this.CleanDatabase(ref referencePosition);
+                        if (referencePosition < pathToken + code.runLength)
+                        {
+                            invalid = true;
+                            break;
+                        }
                         this.DetachDirectory(referencePosition - pathToken - code.runLength);
                         // When the change lies to the left, stepping back one run puts the
                         // reference on the change of the opposite colour.
