@@ -517,12 +517,13 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Decodes a literal string whose opening '(' the caller has already consumed. That is why
 		/// the depth starts at 1, and balanced inner parentheses are kept as data. Returns the
-		/// decoded length, which is set when the closing ')' or EOF is reached.
+		/// decoded length, which is set when the closing ')' or EOF is reached, and is the buffer
+		/// length when the buffer fills first.
 		/// </summary>
 		internal int ProcessProject(byte[] rootCaption)
 		{
 			int sessionCount = 0;
-			int newHeader = 0;
+			int newHeader = rootCaption.Length;
 			int rootCounter = 1;
 
 			int dataWrapper = 0;
