@@ -220,8 +220,8 @@ namespace Mivoza.Pdf.Pcl
                 {
                     // Double-quote form: word and character spacing are set first and stay in the
                     // state for later operators.
-                    state.WordSpacing = doubleOperands[0];
-                    state.CharacterSpacing = doubleOperands[1];
+                    state.WordSpacing = doubleOperands[1];
+                    state.CharacterSpacing = doubleOperands[2];
                     base.HandleMoveStartNextTextLine(state);
                     PdfCosString text = objectOperands[0] as PdfCosString;
                     ProcessText(state, this.context as TextParserContext, text);
@@ -285,6 +285,8 @@ namespace Mivoza.Pdf.Pcl
                         {
                             PdfFontMetrics fontMetrics = parserContext.FontMetrics[state.FontDictionary];
                             LayoutGlyphs(fragment, state, fontMetrics, parserContext.ExtractionOptions);
+                            // The TJ numbers move the text line matrix too, a trailing one included.
+                            state.Tlm.Translate(-offset * state.FontSize / 1000d * state.HorizontalScaling, 0d);
                         }
                     }
                 }
@@ -376,7 +378,7 @@ namespace Mivoza.Pdf.Pcl
             }
             // The advance covers every glyph, including ones the area filter removes next, so
             // following text still starts in the right place.
-            state.Tlm.Translate(position * scale, 0d);
+            state.Tlm.Translate(position * scale * state.HorizontalScaling, 0d);
             if (options != null && options.SearchContext != null)
             {
                 spacing = FilterGlyphs(glyphs, options.SearchContext, options.IncludePartialMatches, spacing);
