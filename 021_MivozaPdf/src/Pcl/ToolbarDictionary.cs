@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Pcl
             if (childMessage.ContainsKey(OutlineSite.managerCount) && childMessage.ContainsKey(OutlineSite.parentCancel))
             {                
                 //read strip offset tags                
-                PaneHelper stripOffsetTag = childMessage[OutlineSite.userDataLength];
+                PaneHelper stripOffsetTag = childMessage[OutlineSite.managerCount];
                 if (stripOffsetTag.ListDeployment != 1 && !IsWithinStream(stripOffsetTag.SearchPath, (long)stripOffsetTag.ListDeployment * 2))
                 {
                     System.Diagnostics.Debug.WriteLine("Strip offsets exceed the file length.");
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Pcl
                 }
 
                 //read strip bytes count tags                
-                PaneHelper stripByteCountTag = childMessage[OutlineSite.rootMessage];
+                PaneHelper stripByteCountTag = childMessage[OutlineSite.parentCancel];
                 if (stripByteCountTag.ListDeployment != 1 && !IsWithinStream(stripByteCountTag.SearchPath, (long)stripByteCountTag.ListDeployment * 2))
                 {
                     System.Diagnostics.Debug.WriteLine("Strip byte counts exceed the file length.");
@@ -506,6 +506,7 @@ namespace Mivoza.Pdf.Pcl
         private uint[] currentMessage;
         private List<byte[]> wrapperCount;
         private List<byte[]> generatorList;
+        private bool maskNonOpaque;
 
         private PdfCosStream CloseDatabase(StubCollection imageOrganization, int filterMethod, ContextType imageType, bool filterToken)
         {            
@@ -553,6 +554,7 @@ namespace Mivoza.Pdf.Pcl
             if (this.currentMessage != null)
             {
                 currentMask = new PdfBlockStream();
+                this.maskNonOpaque = false;
             }
 
             switch (imageOrganization)
@@ -719,6 +721,11 @@ namespace Mivoza.Pdf.Pcl
                     break;
             }
 
+            if (currentMask != null && !this.maskNonOpaque)
+            {
+                currentMask.SetLength(0);
+            }
+
             if ((currentMask != null && currentMask.Length > 0) || (this.rootCaption && this.currentMessage != null))
             {
                 PdfCosStream maskDictionary = null;
@@ -761,11 +768,9 @@ namespace Mivoza.Pdf.Pcl
             int columnCount = CleanPath;
             bool nonOpaqueFound = false;
             
-            if (metadata == ContextType.keywordsMap)
-            {
-                copyStep = cancelHeader.Length * columnCount;
-                splitStep = 3 * columnCount;
-            }
+            int colorCount = metadata == ContextType.keywordsMap ? 3 : (metadata == ContextType.childMessage ? 4 : 1);
+            copyStep = cancelHeader.Length * columnCount;
+            splitStep = colorCount * columnCount;
 
             byte[] inBuf = new byte[copyStep];
             byte[] outBuf = new byte[splitStep];
@@ -774,15 +779,15 @@ namespace Mivoza.Pdf.Pcl
             {
                 for (int i = 0; i < columnCount; i++)
                 {
-                    Array.Copy(inBuf, i * cancelHeader.Length, outBuf, 3 * i, 3);
+                    Array.Copy(inBuf, i * cancelHeader.Length, outBuf, colorCount * i, colorCount);
                 }
 
                 if (outputMask != null)
                 {
                     for (int i = 0; i < columnCount; i++)
                     {
-                        outputMask.WriteByte(inBuf[(4 * i) + 3]);
-                        if (inBuf[(4 * i) + 3] != 0xFF)
+                        outputMask.WriteByte(inBuf[(cancelHeader.Length * i) + colorCount]);
+                        if (inBuf[(cancelHeader.Length * i) + colorCount] != 0xFF)
                         {
                             nonOpaqueFound = true;
                         }
@@ -792,9 +797,9 @@ namespace Mivoza.Pdf.Pcl
                 tmpBlockStream.Write(outBuf, 0, outBuf.Length);
             }
 
-            if (!nonOpaqueFound)
+            if (nonOpaqueFound)
             {
-                outputMask.SetLength(0);
+                this.maskNonOpaque = true;
             }
 
             return tmpBlockStream;
@@ -894,6 +899,13 @@ namespace Mivoza.Pdf.Pcl
                                     int pixelIndex = 0;
                                     for (int n = 0; n < outCount; n += 4)
                                     {
+                                        if (pixelIndex + 3 > pixelBuf.Length)
+                                        {
+                                            ms.Position = 0;
+                                            pixelReader.RebuildToolbox(pixelBuf, 0, pixelIndex);
+                                            fencoder.ProcessProject.JoinQueue(mbuf, 0, (int)ms.Position, fencoder.ListDeployment);
+                                            pixelIndex = 0;
+                                        }
                                         //copy RGB groups
                                         pixelBuf[pixelIndex++] = outBuf[n + 0];
                                         if (n + 1 < outCount)
@@ -981,7 +993,7 @@ namespace Mivoza.Pdf.Pcl
                         int[] fpPredictors = new int[4];//fp prediction value for color channel
                         int inBytes = 0;
                         int fpChannelIndex = 0;
-                        //default 0 for all inputs
+                        //set per colorspace below
                         int fpStride = 0;
 
                             //special handle to stride size
@@ -992,6 +1004,9 @@ namespace Mivoza.Pdf.Pcl
                                 break;
                             case ContextType.childMessage:
                                 fpStride = 4;
+                                break;
+                            default:
+                                fpStride = 1;
                                 break;
                         }
 
@@ -1182,6 +1197,13 @@ namespace Mivoza.Pdf.Pcl
                                 pixels = 0;
                                 for (int n = 0; n < outCount; n += 4)
                                 {
+                                    if (pixels == pixelBuf.Length)
+                                    {
+                                        ms.Position = 0;
+                                        pixelReader.RebuildToolbox(pixelBuf, 0, pixels);
+                                        fencoder.ProcessProject.JoinQueue(mbuf, 0, (int)ms.Position, fencoder.ListDeployment);
+                                        pixels = 0;
+                                    }
                                     if (n + 3 < outCount)
                                     {
                                         //read alpha components only
