@@ -221,9 +221,11 @@ namespace Mivoza.Pdf.Pcl
 			};
             while (index < length)
             {
-                lastIndex = index;
                 if (text[index] == ' ')
+                {
                     lastSpace = index;
+                    lastIndex = index;
+                }
                 if (text[index] == '\r' || text[index] == '\n')
                 {
                     lineBreak = index;
@@ -239,7 +241,7 @@ namespace Mivoza.Pdf.Pcl
             // itself. Because lineBreak starts at -1, it cannot match otherwise.
             if (lineBreak == index)
                 fittedLength = lineBreak + 1;
-            else if (lastIndex == index || index == length)
+            else if ((index > 0 && (lastIndex == index || lastSpace == 0)) || index == length)
                 fittedLength = index;
             else if (lastIndex == 0)
             {
