@@ -43,14 +43,17 @@ namespace Mivoza.Pdf
         internal PdfDocumentFileAttachment(PdfCosDictionary file)
         {
             name = new PdfCosString();
-            // When loading from an existing dictionary, the stored dates are overwritten with the
-            // current time.
+            // When loading from an existing dictionary, the current time is used only when there
+            // is no embedded entry to read the dates from.
             specification = new Network(file);
 
             DateTime time = DateTime.Now;
 
-            CreationDate = time;
-            ModifyDate = time;
+            if (CreationDate == DateTime.MinValue && ModifyDate == DateTime.MinValue)
+            {
+                CreationDate = time;
+                ModifyDate = time;
+            }
         }
 
         /// <summary>
