@@ -1754,7 +1754,7 @@ namespace Mivoza.Pdf
             {
                 this._optionalContentProperties = new PdfOptionalContentProperties(optcProperties);
 
-                for (int i = 0; i < this._pages.Count; i++)
+                for (int i = 0; this._pages != null && i < this._pages.Count; i++)
                 {
                     PdfCosDictionary pageResources = this._pages[i].CosDictionary[PdfNames.Resources] as PdfCosDictionary;
                     if (pageResources != null)
