@@ -73,6 +73,8 @@ namespace Mivoza.Pdf.PdfFunctions
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public override double[] Calculate(double[] input)
 		{
+			ListDeployment();
+
 			OperandStack stack = new OperandStack();
 
 			double value;
