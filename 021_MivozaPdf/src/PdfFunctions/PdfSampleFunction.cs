@@ -194,12 +194,12 @@ namespace Mivoza.Pdf.PdfFunctions
 				fractions[i] = value - (double)lowIndices[i];
 			}
 			// Samples are stored with the outputs interleaved and the first input varying fastest.
-			// Stride 0 is outputCount, and each later stride multiplies by the size of that
-			// dimension.
+			// Stride 0 is outputCount, and each later stride multiplies by the size of the
+			// previous dimension.
 			strides[0] = outputCount;
 			for (i = 1; i < inputCount; i++)
 			{
-				strides[i] = strides[i - 1] * size[i];
+				strides[i] = strides[i - 1] * size[i - 1];
 			}
 			for (i = 0; i < outputCount; i++)
 			{
