@@ -150,8 +150,14 @@ public class PdfJavaScriptBlock
             if (source.Length > 32)
             {
                 source = AssistantDesigner.ListDeployment(source);
-                // A short script does not clear a /Filter left from an earlier longer one.
+                // A short script later gets a fresh stream, so this /Filter does not linger.
                 script[PdfNames.Filter] = PdfNames.FlateDecode;
+            }
+
+            else
+            {
+                script = new PdfCosStream();
+                actionDictionary[PdfNames.JS] = script;
             }
 
             script.InternalStream = source;
