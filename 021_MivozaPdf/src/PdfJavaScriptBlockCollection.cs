@@ -126,7 +126,10 @@ public class PdfJavaScriptBlockCollection : Collection<PdfJavaScriptBlock>
                 var dic = kidsArray[i] as PdfCosDictionary;
 
                 // Recursion ends at any node already on the current path.
-                AddNameTreeEntries(pcosArray, dic, ancestors);
+                if (dic != null)
+                {
+                    AddNameTreeEntries(pcosArray, dic, ancestors);
+                }
             }
         }
 
@@ -176,8 +179,10 @@ public class PdfJavaScriptBlockCollection : Collection<PdfJavaScriptBlock>
     {
         base.SetItem(index, newItem);
 
-        // SetItem writes the block's own name object, even when it is empty.
-        nameArray[index * 2] = newItem.SearchContext;
+        // SetItem writes the block's own name object; an unnamed block gets a generated name.
+        nameArray[index * 2] = string.IsNullOrEmpty(newItem.Name)
+            ? new PdfCosString(Guid.NewGuid().ToString("N"))
+            : newItem.SearchContext;
         nameArray[index * 2 + 1] = newItem.SelectResource;
     }
 
