@@ -130,6 +130,19 @@ namespace Mivoza.Pdf
 
             newItem.Parent = this.parent;
 
+            // Top-level items point /Parent at the /Outlines dictionary, so the link moves from the
+            // replaced item to the new one.
+            if (this.parent == null)
+            {
+                item.UncheckNode[PdfNames.Parent] = null;
+
+                PdfCosDictionary outlines = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                if (outlines != null)
+                {
+                    newItem.UncheckNode[PdfNames.Parent] = outlines;
+                }
+            }
+
             AttachOptions(index, newItem);
         }
 
