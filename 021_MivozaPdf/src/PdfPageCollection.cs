@@ -120,11 +120,24 @@ namespace Mivoza.Pdf
 
 		protected override void SetItem(int index, PdfPage newItem)
 		{
+			PdfPage oldPage = this[index];
 			base.SetItem(index, newItem);
+			PdfCosDictionary parentCont = oldPage.ContentStreamContainer[PdfNames.Parent] as PdfCosDictionary;
 			PdfCosArray kids = _kidsCont[PdfNames.Kids] as PdfCosArray;
-			kids[index] = newItem.ContentStreamContainer;
-			newItem.ContentStreamContainer[PdfNames.Parent] = _kidsCont;
-			_kidsCont[PdfNames.Count] = new PdfCosNumber(kids.Length);
+			if (parentCont != null)
+			{
+				kids = parentCont[PdfNames.Kids] as PdfCosArray;
+			}
+			int itemPos = kids.IndexOf(oldPage.ContentStreamContainer);
+			kids[itemPos] = newItem.ContentStreamContainer;
+			if (parentCont != null)
+			{
+				newItem.ContentStreamContainer[PdfNames.Parent] = parentCont;
+			}
+			else
+			{
+				newItem.ContentStreamContainer[PdfNames.Parent] = _kidsCont;
+			}
 			newItem.Document = _document;
 		}
 
