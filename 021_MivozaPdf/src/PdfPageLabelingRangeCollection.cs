@@ -99,6 +99,31 @@ namespace Mivoza.Pdf
             return resource;
         }
 
+        /// <summary>
+        /// When PageLabels is a tree with Kids, replaces it with a single root Nums array built
+        /// from the current items, and returns true; otherwise leaves it and returns false.
+        /// </summary>
+        private bool FlattenPageLabelTree()
+        {
+            PdfCosDictionary pageLabels = this.dictionary[PdfNames.PageLabels] as PdfCosDictionary;
+            if (pageLabels == null || !(pageLabels[PdfNames.Kids] is PdfCosArray))
+            {
+                return false;
+            }
+
+            PdfCosArray nums = new PdfCosArray();
+            foreach (PdfPageLabelingRange item in Items)
+            {
+                nums.Insert(nums.Length, new PdfCosNumber(item.DocumentPageNumber));
+                nums.Insert(nums.Length, item.SelectResource);
+            }
+
+            PdfCosDictionary flat = new PdfCosDictionaryContainer();
+            flat[PdfNames.Nums] = nums;
+            this.dictionary[PdfNames.PageLabels] = flat;
+            return true;
+        }
+
         protected override void InsertItem(int index, PdfPageLabelingRange newItem)
         {
             if (newItem == null)
@@ -109,6 +134,10 @@ namespace Mivoza.Pdf
             // The base insert runs first so an invalid index throws before the Nums array is
             // created or changed.
             base.InsertItem(index, newItem);
+            if (FlattenPageLabelTree())
+            {
+                return;
+            }
             PdfCosArray createResource = GetNumsArray(true);
             // Item index maps to pair position 2 * index; inserting index 1 puts the page number
             // at 2 and the range dictionary at 3.
@@ -124,6 +153,10 @@ namespace Mivoza.Pdf
             }
 
             base.SetItem(index, newItem);
+            if (FlattenPageLabelTree())
+            {
+                return;
+            }
 
             PdfCosArray createResource = GetNumsArray(true);
             createResource[2 * index] = new PdfCosNumber(newItem.DocumentPageNumber);
@@ -132,10 +165,15 @@ namespace Mivoza.Pdf
 
         protected override void RemoveItem(int index)
         {
-            // After the base removal succeeds, both pair slots are removed at 2 * index; the
+            // After the base removal succeeds, a tree is rebuilt as a flat Nums array; otherwise
+            // both pair slots are removed at 2 * index; the
             // second RemoveAt uses the same position because the first shifts the value down into
             // it.
             base.RemoveItem(index);
+            if (FlattenPageLabelTree())
+            {
+                return;
+            }
 
             PdfCosArray createResource = GetNumsArray(false);
 
@@ -149,6 +187,10 @@ namespace Mivoza.Pdf
         protected override void ClearItems()
         {
             base.ClearItems();
+            if (FlattenPageLabelTree())
+            {
+                return;
+            }
             PdfCosArray createResource = GetNumsArray(false);
             if (createResource != null)
                 createResource.Clear();
