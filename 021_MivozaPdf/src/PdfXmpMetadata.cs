@@ -239,6 +239,7 @@ namespace Mivoza.Pdf
                 }
                 // Truncate first; the packet is rewritten from scratch and a shorter result must
                 // not leave old bytes at the end.
+                this.metadataStream[PdfNames.Filter] = null;
                 this.metadataStream.InternalStream.SetLength(0L);
                 // The xpacket header must come first in the stream, which is why the XML
                 // declaration is omitted below.
