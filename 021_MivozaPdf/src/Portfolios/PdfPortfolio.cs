@@ -278,9 +278,9 @@ namespace Mivoza.Pdf.Portfolios
 				int last = 0;
 				_view.RootFolder.AssignIds(ref last);
 			}
-			if (_items != null && _items.Count > 0)
+			PdfCosDictionary nameTree = pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
+			if (_items != null && (_items.Count > 0 || (nameTree != null && nameTree[PdfNames.EmbeddedFiles] != null)))
 			{
-				PdfCosDictionary nameTree = pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
 				if (nameTree == null)
 				{
 					nameTree = new PdfCosDictionary();
@@ -309,6 +309,7 @@ namespace Mivoza.Pdf.Portfolios
 					}
 				}
 				_items.AttachOptions();
+				embeddedFilesTree[PdfNames.Kids] = null;
 				embeddedFilesTree[PdfNames.Names] = _items.PublishView;
 			}
 		}
