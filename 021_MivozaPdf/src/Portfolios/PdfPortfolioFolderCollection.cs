@@ -182,6 +182,10 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     folder.Dictionary[PdfNames.Next] = this.Items[1].Dictionary;
                 }
+                else
+                {
+                    folder.Dictionary[PdfNames.Next] = null;
+                }
                 this.parent.Dictionary[PdfNames.Child] = folder.Dictionary;
             }
             else if (index == this.Count - 1)
