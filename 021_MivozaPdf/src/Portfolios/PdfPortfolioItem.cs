@@ -36,8 +36,8 @@ namespace Mivoza.Pdf.Portfolios
         }
 
         /// <summary>
-        /// The attributes are read from the CI entry of the given dictionary; both dates are then
-        /// overwritten with the current time.
+        /// The attributes are read from the CI entry of the given dictionary; a date that is missing
+        /// is then set to the current time.
         /// </summary>
         internal PdfPortfolioItem(PdfCosDictionary dictionary)
         {
@@ -53,8 +53,10 @@ namespace Mivoza.Pdf.Portfolios
 
             System.DateTime defaultDate = System.DateTime.Now;
 
-            CreationDate = defaultDate;
-            ModifyDate = defaultDate;
+            if (CreationDate == System.DateTime.MinValue)
+                CreationDate = defaultDate;
+            if (ModifyDate == System.DateTime.MinValue)
+                ModifyDate = defaultDate;
         }
 
         /// <summary>
