@@ -165,9 +165,28 @@ namespace Mivoza.Pdf.Redaction
 
         private void AttachOptions(List<PdfStandardRectangle> redactInfos, List<PdfColor> colors)
         {
-            // Only a Contents array is rewritten; a single content stream or a missing entry is
+            // A Contents array or a single content stream is rewritten; a missing entry is
             // skipped, and only the colour fills below are drawn.
             PdfCosArray contents = _currentPage.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+            PdfCosStream singleContent = _currentPage.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
+            if (singleContent != null)
+            {
+                PackageTree singleLayout = new PackageTree();
+                XmlFileToken singleToken = new XmlFileToken(_currentPage.ContentStreamContainer);
+                singleToken.DeploySymbol.AddRange(redactInfos);
+                singleLayout.Context = singleToken;
+                singleLayout.SplitFunction = new PdfBlockStream();
+                singleLayout.ParseContent(singleContent.DecodedStream, true, true);
+                singleLayout.SplitFunction.Position = 0;
+                if (singleContent[PdfNames.Filter] != null)
+                {
+                    singleContent.InternalStream = AssistantDesigner.ListDeployment(singleLayout.SplitFunction);
+                }
+                else
+                {
+                    singleContent.InternalStream = singleLayout.SplitFunction;
+                }
+            }
             if (contents != null)
             {
                 PackageTree deploymentLayout = new PackageTree();
@@ -223,9 +242,10 @@ namespace Mivoza.Pdf.Redaction
                             }
 
                             // After the removal and insert the array is shorter by the run length
-                            // minus one, but i is not moved back. The next index may therefore
-                            // point past the ClonePath stream.
+                            // minus one, so i is moved back to the inserted stream and the next
+                            // index is the ClonePath stream.
                             contents.Insert(startIndex, stream);
+                            i = startIndex;
                             startIndex = -1;
                             rootStream.SetLength(0);
                         }
@@ -251,6 +271,27 @@ namespace Mivoza.Pdf.Redaction
                     i++;
                 }
                 while (i < contents.Length);
+
+                if (rootStream.Position > 0)
+                {
+                    rootStream.Position = 0;
+                    deploymentLayout.SplitFunction = new PdfBlockStream();
+                    deploymentLayout.ParseContent(rootStream, true, true);
+                    deploymentLayout.SplitFunction.Position = 0;
+
+                    PdfCosStream runStream = new PdfCosStream();
+                    runStream[PdfNames.Filter] = PdfNames.FlateDecode;
+                    runStream.InternalStream = AssistantDesigner.ListDeployment(deploymentLayout.SplitFunction);
+
+                    while (startIndexOffset > 0)
+                    {
+                        contents.RemoveAt(startIndex);
+                        startIndexOffset--;
+                    }
+
+                    contents.Insert(startIndex, runStream);
+                    rootStream.SetLength(0);
+                }
             }
 
             // One brush is reused; only its colour changes per area. Fills go on after the content
