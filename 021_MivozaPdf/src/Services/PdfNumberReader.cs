@@ -88,9 +88,9 @@ namespace Mivoza.Pdf.Services
         /// <returns>System.Double.</returns>
         public static double ReadFixed(Stream stream, byte[] buffer)
         {
-            // 16.16 fixed point read as unsigned, so 0x00018000 gives 1.5. Negative fixed values
-            // come out as large positive numbers.
-            return (float)ReadUInt(stream, buffer) / 65536.0f;
+            // 16.16 fixed point read as signed, so 0x00018000 gives 1.5. Negative fixed values
+            // keep their sign.
+            return (float)ReadInt(stream, buffer) / 65536.0f;
         }
 
         /// <summary>
