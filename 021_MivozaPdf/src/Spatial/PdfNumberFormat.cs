@@ -241,9 +241,9 @@ namespace Mivoza.Pdf.Spatial
         /// </summary>
         public bool DisplayMeasureUnitAsPrefix
         {
-            // The setter writes the names P or S, but the getter reads O as a boolean, so what it
-            // returns after a write depends on how CloneFile treats a name value.
-            get { return dictionary.CloneFile("/O", false); }
+            // The setter writes the names P or S, and the getter reads O as a name; a missing O
+            // reads as "/S".
+            get { return dictionary.CleanTemplate("/O", "/S") == "/P"; }
             set { dictionary[PdfNames.O] = value ? PdfNames.P : PdfNames.S; }
         }
 	}
