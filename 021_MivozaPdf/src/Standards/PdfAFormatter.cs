@@ -1116,9 +1116,9 @@ namespace Mivoza.Pdf.Standards
 		{
 			var colorSpace = rootDict.CleanTemplate( "/ColorSpace", "" );
 
-			// /DeviceGray falls under both rules below. It is reported once for each of the RGB
-			// and CMYK profiles that is absent, so it passes only when both profile flags are set.
-			if ( colorSpace == "/DeviceGray" || colorSpace == "/DeviceRGB" )
+			// /DeviceGray passes when either profile flag is set. When neither is set it is
+			// reported once under each of the rules below.
+			if ( colorSpace == "/DeviceRGB" || ( colorSpace == "/DeviceGray" && !_documentOutputProfileCMYK ) )
 			{
 				if ( !_documentOutputProfileRGB )
 				{
@@ -1126,7 +1126,7 @@ namespace Mivoza.Pdf.Standards
 				}
 			}
 
-			if ( colorSpace == "/DeviceGray" || colorSpace == "/DeviceCMYK" )
+			if ( colorSpace == "/DeviceCMYK" || ( colorSpace == "/DeviceGray" && !_documentOutputProfileRGB ) )
 			{
 				if ( !_documentOutputProfileCMYK )
 				{
