@@ -73,7 +73,16 @@ namespace Mivoza.Pdf.Transforms
             {
                 contentArray = new PdfCosArray();
 
-                contentArray.Add(Context.ContentStreamContainer);
+                PdfCosStream singleContent = context.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
+
+                if (singleContent != null)
+                {
+                    contentArray.Add(singleContent);
+                }
+                else
+                {
+                    contentArray.Add(Context.ContentStreamContainer);
+                }
             }
 
             ServerManager contentParser;
