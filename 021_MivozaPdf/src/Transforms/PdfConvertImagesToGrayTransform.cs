@@ -94,6 +94,42 @@ namespace Mivoza.Pdf.Transforms
         {
             PdfBlockStream workstream = new PdfBlockStream();
 
+            if (rootCaption.BitsPerComponent != 8 && rootCaption.BitsPerComponent != 4)
+            {
+                // Other depths (1, 2, 16) are unpacked bit by bit and scaled to 0..255; each row
+                // starts on a byte boundary.
+                int bpc = rootCaption.BitsPerComponent;
+                double maxval = (1 << bpc) - 1;
+                double[] comps = new double[3];
+                for (int x = 0; x < rootCaption.Height; x++)
+                {
+                    int bitbuf = 0;
+                    int bitcnt = 0;
+                    for (int y = 0; y < rootCaption.Width; y++)
+                    {
+                        for (int c = 0; c < 3; c++)
+                        {
+                            int sample = 0;
+                            int need = bpc;
+                            while (need > 0)
+                            {
+                                if (bitcnt == 0)
+                                {
+                                    bitbuf = rootCaption.ImageStream.ReadByte() & 0xFF;
+                                    bitcnt = 8;
+                                }
+                                int take = Math.Min(need, bitcnt);
+                                sample = (sample << take) | ((bitbuf >> (bitcnt - take)) & ((1 << take) - 1));
+                                bitcnt -= take;
+                                need -= take;
+                            }
+                            comps[c] = sample * 255.0 / maxval;
+                        }
+                        byte bwval = (byte)(0.2100000 * comps[0] + 0.7200000 * comps[1] + 0.0700000 * comps[2] + 0.50);
+                        workstream.WriteByte(bwval);
+                    }
+                }
+            }
             if (rootCaption.BitsPerComponent == 8)
             {
                 byte[] rgbvals = new byte[3];
