@@ -71,9 +71,15 @@ namespace Mivoza.Pdf.Transforms
             else if (input.Type == PdfContentStreamOperatorType.RestoreGraphicsState)
             {
                 // A restore pops one entry from each stack; an unbalanced restore on the base
-                // entry empties the list and the next color operator then indexes past its end.
-                strokeColorSpaces.RemoveAt(strokeColorSpaces.Count - 1);
-                fillColorSpaces.RemoveAt(fillColorSpaces.Count - 1);
+                // entry leaves the base entry in place.
+                if (strokeColorSpaces.Count > 1)
+                {
+                    strokeColorSpaces.RemoveAt(strokeColorSpaces.Count - 1);
+                }
+                if (fillColorSpaces.Count > 1)
+                {
+                    fillColorSpaces.RemoveAt(fillColorSpaces.Count - 1);
+                }
             }
             else if (input.Type == PdfContentStreamOperatorType.SetStrokeColorSpace ||
                      input.Type == PdfContentStreamOperatorType.SetFillColorSpace)
@@ -409,6 +415,12 @@ namespace Mivoza.Pdf.Transforms
             {
                 PdfVisualImage image = PdfImageDecoder.DeployBookmark(imageStream, true);
 
+                // Only 8-bit samples can be converted; other depths keep the original image.
+                if (image.BitsPerComponent != 8)
+                {
+                    return imageStream;
+                }
+
                 imageStream = ConvertVisualImageToCmyk(image);
 
                 // The saved soft mask is attached to the new stream so transparency survives the
@@ -442,8 +454,7 @@ namespace Mivoza.Pdf.Transforms
 
             int coms = image.ColorSpace.ColorComponentCount;
 
-            // Only 8-bit samples are converted; for other depths no samples are written, yet the
-            // stream still declares 8 bits per component.
+            // Only 8-bit samples are converted; the caller keeps images of other depths.
             if (image.BitsPerComponent == 8)
             {
                 double[] vals = new double[coms];
