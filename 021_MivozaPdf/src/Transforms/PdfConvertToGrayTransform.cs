@@ -105,6 +105,10 @@ namespace Mivoza.Pdf.Transforms
 				{
 					colorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceID);
 				}
+				else if (colorSpaceID.Value == "/Pattern")
+				{
+					colorSpace = new PdfPatternColorSpace(null);
+				}
 				else
 				{
 					// Other names are resolved through this container's /ColorSpace resources. If
