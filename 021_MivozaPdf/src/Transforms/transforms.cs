@@ -158,11 +158,13 @@ namespace Mivoza.Pdf.Transforms
 					// A gray level maps to equal RGB components. For example, 0.5 becomes 0.5,
 					// 0.5, 0.5.
 					input = new PdfSetRgbStrokeOperator(grayStroke.G, grayStroke.G, grayStroke.G);
+					strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfGrayColorSpace();
 					break;
 
 				case PdfContentStreamOperatorType.SetGrayFill:
 					PdfSetGrayFillOperator grayFill = input as PdfSetGrayFillOperator;
 					input = new PdfSetRgbFillOperator(grayFill.G, grayFill.G, grayFill.G);
+					fillColorSpaces[fillColorSpaces.Count - 1] = new PdfGrayColorSpace();
 					break;
 
 				case PdfContentStreamOperatorType.SetCmykStroke:
@@ -170,6 +172,7 @@ namespace Mivoza.Pdf.Transforms
 					double[] strokeRgb = ConvertComponentsToRgb(new PdfCmykColorSpace(),
 						new double[] { cmykStroke.C, cmykStroke.M, cmykStroke.Y, cmykStroke.K });
 					input = new PdfSetRgbStrokeOperator(strokeRgb[0], strokeRgb[1], strokeRgb[2]);
+					strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfCmykColorSpace();
 					break;
 
 				case PdfContentStreamOperatorType.SetCmykFill:
@@ -177,6 +180,15 @@ namespace Mivoza.Pdf.Transforms
 					double[] fillRgb = ConvertComponentsToRgb(new PdfCmykColorSpace(),
 						new double[] { cmykFill.C, cmykFill.M, cmykFill.Y, cmykFill.K });
 					input = new PdfSetRgbFillOperator(fillRgb[0], fillRgb[1], fillRgb[2]);
+					fillColorSpaces[fillColorSpaces.Count - 1] = new PdfCmykColorSpace();
+					break;
+
+				case PdfContentStreamOperatorType.SetRgbStroke:
+					strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfRgbColorSpace();
+					break;
+
+				case PdfContentStreamOperatorType.SetRgbFill:
+					fillColorSpaces[fillColorSpaces.Count - 1] = new PdfRgbColorSpace();
 					break;
 
 				case PdfContentStreamOperatorType.DisplayXObject:
@@ -225,6 +237,10 @@ namespace Mivoza.Pdf.Transforms
 			else if ((colorSpaceID.Value == "/DeviceRGB") || (colorSpaceID.Value == "/DeviceCMYK") || (colorSpaceID.Value == "/DeviceGray"))
 			{
 				colorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceID);
+			}
+			else if (colorSpaceID.Value == "/Pattern")
+			{
+				colorSpace = new PdfPatternColorSpace(null);
 			}
 			else
 			{
@@ -383,6 +399,34 @@ namespace Mivoza.Pdf.Transforms
 					rgbData.Write(workBuffer, 0, 3);
 				}
 			}
+			else
+			{
+				int bitsPerComponent = (int)image.BitsPerComponent;
+				int width = (int)image.Width;
+				int height = (int)image.Height;
+				double maxValue = (1 << bitsPerComponent) - 1;
+				int rowLength = (width * componentCount * bitsPerComponent + 7) / 8;
+				byte[] row = new byte[rowLength];
+				double[] components = new double[componentCount];
+				for (int y = 0; y < height; y++)
+				{
+					if (image.ImageStream.Read(row, 0, rowLength) != rowLength)
+					{
+						break;
+					}
+					int bitOffset = 0;
+					for (int x = 0; x < width; x++)
+					{
+						for (int i = 0; i < componentCount; i++)
+						{
+							components[i] = ReadSample(row, bitOffset, bitsPerComponent) / maxValue;
+							bitOffset += bitsPerComponent;
+						}
+						image.ColorSpace.ConvertToRgb(components, 0, workBuffer, 0);
+						rgbData.Write(workBuffer, 0, 3);
+					}
+				}
+			}
 			// The stream is rewound so that it is read from the start below.
 			rgbData.Position = 0;
 
@@ -398,6 +442,17 @@ namespace Mivoza.Pdf.Transforms
 			rgbImage.InternalStream = AssistantDesigner.ListDeployment(rgbData);
 
 			return rgbImage;
+		}
+
+		private static int ReadSample(byte[] row, int bitOffset, int bitsPerComponent)
+		{
+			int value = 0;
+			for (int b = 0; b < bitsPerComponent; b++)
+			{
+				int bit = bitOffset + b;
+				value = (value << 1) | ((row[bit >> 3] >> (7 - (bit & 7))) & 1);
+			}
+			return value;
 		}
 	}
 
