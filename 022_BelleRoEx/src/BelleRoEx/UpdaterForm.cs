@@ -141,7 +141,7 @@ namespace BelleRoEx
                 }
                 else
                 {
-                    Application.Exit();
+                    Environment.Exit(0);
                 }
             }
         }
@@ -200,7 +200,7 @@ namespace BelleRoEx
             var localVersions = _versionController.FromDataTable(_versionController.LoadAll().Tables[0]);
 
             if (!localVersions.Any())
-                return false;
+                return true;
             
             var localFiles = localVersions.Where(v => v.Type.Equals("Software") && v.ComputerName.Equals(_thisComputerName)).ToList();
 
@@ -326,6 +326,8 @@ namespace BelleRoEx
                     catch (Exception xmlExcept)
                     {
                         LoggerAsync.Current.LogError(xmlExcept);
+                        errorResult.Add(xmlExcept.Message);
+                        return errorResult;
                     }
 
                     XmlNodeList returnNodes = xmldoc.SelectNodes("/SoftwareXml");
