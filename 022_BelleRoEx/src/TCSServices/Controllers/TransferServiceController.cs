@@ -49,6 +49,7 @@ namespace TCSServices.Controllers
                 }
             }
 
+            mem.Position = 0;
             fileByteStream = mem;
 
             return true;
