@@ -50,18 +50,15 @@ namespace TCSInstaller
         }
 
         /// <summary>
-        /// Same filtering as the SqlCommand overload: zero, empty and null values are dropped, so a
-        /// Firebird statement that names such a parameter will fail with a missing parameter.
+        /// Unlike the SqlCommand overload, every parameter is added, zero and empty values included,
+        /// because a Firebird text statement has no default for a parameter it names.
         /// </summary>
         public static void CreateTextCommand(FbCommand com, string comText, FbParameter[] parms, string conn)
         {
             CreateTextCommand(com, comText, conn);
             for (var i = 0; ((parms != null) && (i < parms.Length)); i++)
             {
-                if (IsNotAbsence(parms[i].Value))
-                {
-                    com.Parameters.Add(parms[i]);
-                }
+                com.Parameters.Add(parms[i]);
             }
         }
 
@@ -371,12 +368,13 @@ namespace TCSInstaller
                 // Open and the delete are outside the try, so their errors throw instead of
                 // returning false.
                 destinationConnection.Open();
+                SqlTransaction transaction = destinationConnection.BeginTransaction();
                 if (!isAppend)
                 {
-                    // Without isAppend, every existing row is deleted first and that is not rolled
-                    // back if the copy then fails. The table name is joined into the SQL text as
-                    // given.
-                    SqlCommand dcmd = new SqlCommand("Delete " + destinationTableName, destinationConnection);
+                    // Without isAppend, every existing row is deleted first, in the same transaction
+                    // as the copy, so it is rolled back if the copy then fails. The table name is
+                    // joined into the SQL text as given.
+                    SqlCommand dcmd = new SqlCommand("Delete " + destinationTableName, destinationConnection, transaction);
                     dcmd.ExecuteNonQuery();
                 }
 
@@ -384,7 +382,7 @@ namespace TCSInstaller
                 // Note that the column positions in the source DataTable 
                 // match the column positions in the destination table so 
                 // there is no need to map columns. 
-                using (SqlBulkCopy bulkCopy = new SqlBulkCopy(destinationConnection))
+                using (SqlBulkCopy bulkCopy = new SqlBulkCopy(destinationConnection, SqlBulkCopyOptions.Default, transaction))
                 {
                     // 0 removes the bulk-copy timeout, so large tables are not cut off.
                     bulkCopy.BulkCopyTimeout = 0;
@@ -394,6 +392,7 @@ namespace TCSInstaller
                     {
                         // Write from the source to the destination.
                         bulkCopy.WriteToServer(source);
+                        transaction.Commit();
                     }
                     catch (SqlException se)
                     {
@@ -495,17 +494,16 @@ namespace TCSInstaller
                     string[] allLines = File.ReadAllLines(pathToScriptFile);
                     for (int i = 0; i < allLines.Length; i++)
                     {
-                        // Only one placeholder kind is replaced per line, so a line with both
-                        // NEWID() and GetDate() keeps GetDate(). Each line gets its own new GUID.
+                        // Both placeholder kinds are replaced on each line. Each line gets its own
+                        // new GUID.
                         if (allLines[i].Contains("NEWID()"))
                         {
                             allLines[i] = allLines[i].Replace("NEWID()", string.Format("'{0}'", System.Guid.NewGuid()));
                         }
-                        else if (allLines[i].Contains("GetDate()"))
+                        if (allLines[i].Contains("GetDate()"))
                         {
-                            // Uses "hh", a 12-hour clock with no AM/PM marker, so 14:05 is written
-                            // as 02:05.
-                            allLines[i] = allLines[i].Replace("GetDate()", "'"+DateTime.Now.ToString("dd'.'MM'.'yyyy,hh':'mm':'ss")+"'");
+                            // Uses "HH", a 24-hour clock, so 14:05 is written as 14:05.
+                            allLines[i] = allLines[i].Replace("GetDate()", "'"+DateTime.Now.ToString("dd'.'MM'.'yyyy,HH':'mm':'ss")+"'");
                         }
                     }
 
@@ -531,8 +529,9 @@ namespace TCSInstaller
                 }
                 catch (FbException e)
                 {
-                    // Firebird errors are only logged and the caller sees a normal return.
+                    // Firebird errors are logged and then passed on to the caller.
                     log.Error(e);
+                    throw;
                 }
 
                 finally
