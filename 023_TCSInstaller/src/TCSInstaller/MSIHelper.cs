@@ -73,11 +73,11 @@ namespace TCSInstaller
 	    UsersLanguage			= 0x00100000,   /* user's language only for combobox/listbox/pathedit*/
 
 	    /* Specific to edit control */
-	    MultiLine				= 0x00001000,
+	    MultiLine				= 0x00010000,
 	    PasswordInput			= 0x00200000,
 
 	    /* Specific to progress control */
-	    Progress95				= 0x00001000,	// use the PROGRESS95 class explicitly to get progress bar v3.0 look
+	    Progress95				= 0x00010000,	// use the PROGRESS95 class explicitly to get progress bar v3.0 look
 
 	    /* Specific to volume-cost control */
 	    RemovableVolume			= 0x00010000,
