@@ -399,7 +399,8 @@ namespace TCSInstaller
         {
             string strResult = "";
             appPath = Path.Combine(rootPath, "PririNexSetup");
-            if (!InstallerHelper.ReportGeneratorInstall(appPath, "Msiexec", "PririNexInstaller3.0.0.0.msi", out strResult))
+            if (!InstallerHelper.ReportGeneratorInstall(appPath, "Msiexec", "PririNexInstaller3.0.0.0.msi", out strResult) &&
+                !(App.App_Args.Length > 2 && App.App_Args[0].ToLower() == "/q"))
             {
                 MessageBox.Show("Report Generator Setup: " + strResult, TeltaTec.Resources.Strings.TCSInstaller_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
             }
@@ -410,7 +411,8 @@ namespace TCSInstaller
             KillJalsaLiaAgent();
             string strResult = "";
             appPath = Path.Combine(rootPath, "JalsaLiaSetup");
-            if (!InstallerHelper.JalsaliaInstall(appPath, "Setup-MELROREL3.0.9", out strResult))
+            if (!InstallerHelper.JalsaliaInstall(appPath, "Setup-MELROREL3.0.9", out strResult) &&
+                !(App.App_Args.Length > 2 && App.App_Args[0].ToLower() == "/q"))
             {
                 MessageBox.Show("Jalsalia Setup: " + strResult, TeltaTec.Resources.Strings.TCSInstaller_MessageBox_Title, MessageBoxButton.OK, MessageBoxImage.Error);
             }
