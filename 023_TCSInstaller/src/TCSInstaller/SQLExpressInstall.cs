@@ -106,6 +106,7 @@ namespace TCSInstaller
                 using (process = Diagnostics.Process.Start(processInfo)) // start the process
                 {
                     process.PriorityClass = Diagnostics.ProcessPriorityClass.High;
+                    process.BeginOutputReadLine();
                     while (!process.HasExited)
                     {
                         Helper.SetProgressBarValue(wnd, _delegate, progressBar.IsIndeterminate);
@@ -181,6 +182,7 @@ namespace TCSInstaller
                 using (process = Diagnostics.Process.Start(processInfo)) // start the process
                 {
                     process.PriorityClass = Diagnostics.ProcessPriorityClass.High;
+                    process.BeginOutputReadLine();
                     while (!process.HasExited)
                     {
                         Helper.SetProgressBarValue(wnd, _delegate, progressBar.IsIndeterminate);
