@@ -288,8 +288,9 @@ namespace TCSInstaller
             {
                 command.Connection.Open();
                 reader = command.ExecuteReader();
-                // The output value is read before the reader is closed, so it may still be DBNull
-                // here, and the method then returns 0.
+                reader.Close();
+                // The output value is read after the reader is closed; it may be DBNull here, and
+                // the method then returns 0.
                 if (par.Value != DBNull.Value)
                     newDBName = par.Value.ToString();
             }
@@ -361,6 +362,7 @@ namespace TCSInstaller
             {
                 command.Connection.Open();
                 reader = command.ExecuteReader();
+                reader.Close();
                 if (par.Value != DBNull.Value)
                     newDBName = par.Value.ToString();
             }
