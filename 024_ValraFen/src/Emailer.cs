@@ -153,12 +153,18 @@ namespace ValraFen
             string[] arrTo = to.Split(';');
             for (int i = 0; i < arrTo.Length; i++)
             {
-                // Entries that fail the pattern are dropped without notice. Only the empty To list
-                // is reported, as false.
+                // Entries that fail the pattern, or that MailAddress rejects, are dropped without
+                // notice. Only the empty To list is reported, as false.
                 if (IsRealEmailAddress(arrTo[i]))
                 {
-                    MailAddress mailAddressTo = new MailAddress(arrTo[i]);
-                    theMail.To.Add(mailAddressTo);
+                    try
+                    {
+                        MailAddress mailAddressTo = new MailAddress(arrTo[i]);
+                        theMail.To.Add(mailAddressTo);
+                    }
+                    catch (FormatException)
+                    {
+                    }
                 }
             }
             // With no valid To address there is no point building the rest, so the method returns
@@ -171,8 +177,14 @@ namespace ValraFen
             {
                 if (IsRealEmailAddress(arrCcs[i]))
                 {
-                    MailAddress mailAddressCC = new MailAddress(arrCcs[i]);
-                    theMail.CC.Add(mailAddressCC);
+                    try
+                    {
+                        MailAddress mailAddressCC = new MailAddress(arrCcs[i]);
+                        theMail.CC.Add(mailAddressCC);
+                    }
+                    catch (FormatException)
+                    {
+                    }
                 }
             }
 
@@ -182,8 +194,14 @@ namespace ValraFen
             {
                 if (IsRealEmailAddress(arrbccs[i]))
                 {
-                    MailAddress mailAddressBcc = new MailAddress(arrbccs[i]);
-                    theMail.Bcc.Add(mailAddressBcc);
+                    try
+                    {
+                        MailAddress mailAddressBcc = new MailAddress(arrbccs[i]);
+                        theMail.Bcc.Add(mailAddressBcc);
+                    }
+                    catch (FormatException)
+                    {
+                    }
                 }
             }
 
