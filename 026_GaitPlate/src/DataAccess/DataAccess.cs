@@ -218,7 +218,7 @@ namespace GaitPlate.DataAccess
 
         /// <summary>
         /// Runs a stored procedure and returns its affected row count. Any exception while
-        /// executing is swallowed and returns 0, so 0 means either no rows or a failure. Errors
+        /// executing is passed on to the caller after the connection is closed. Errors
         /// from opening the connection are not caught.
         /// </summary>
         protected int ExecSPNonQueryWithParameters(string comText, SqlParameter[] parameters)
@@ -233,7 +233,7 @@ namespace GaitPlate.DataAccess
             }
             catch (Exception )
             {
-                return 0;
+                throw;
             }
             finally
             {

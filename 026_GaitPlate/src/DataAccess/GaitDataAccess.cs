@@ -101,8 +101,8 @@ namespace GaitPlate.DataAccess
         }
 
         /// <summary>
-        /// Sends a parameter only if its id is not blank. Failures are swallowed by
-        /// ExecSPNonQueryWithParameters, so this method never reports them.
+        /// Sends a parameter only if its id is not blank. Failures in
+        /// ExecSPNonQueryWithParameters are passed on to the caller.
         /// </summary>
         public void UpdateProcessedScans(GaitScanEntity scan)
         {
@@ -165,7 +165,7 @@ namespace GaitPlate.DataAccess
         }
 
         /// <summary>
-        /// Returns the procedure's row count, or 0 on failure. A null image is a reference type and
+        /// Returns the procedure's row count; a failure is thrown. A null image is a reference type and
         /// is still added, with a null value. The procedure's handling of that is not shown here.
         /// </summary>
         public int SaveScanImages(GaitScanImageSet images)
@@ -197,7 +197,7 @@ namespace GaitPlate.DataAccess
         }
 
         /// <summary>
-        /// Same as SaveScanImages but without the chart and actual images. It returns 0 on failure.
+        /// Same as SaveScanImages but without the chart and actual images.
         /// </summary>
         public int SaveGaitScanImages(GaitScanImageSet images)
         {
@@ -232,8 +232,8 @@ namespace GaitPlate.DataAccess
         }
 
         /// <summary>
-        /// Inserts one row at a time with no transaction. A failing row is swallowed and the loop
-        /// continues, which can leave a partial report. Zero CategoryId or ZoneId values and blank
+        /// Inserts one row at a time with no transaction. A failing row throws and ends the loop,
+        /// which can leave a partial report. Zero CategoryId or ZoneId values and blank
         /// strings are not sent.
         /// </summary>
         public void SaveGaitReport(IEnumerable<GaitReport> reportData)
