@@ -670,6 +670,9 @@ namespace GaitPlate
                         context.BeginFigure(
                             new Point(offset.X, (cop[midstanceIndex].Y - startP.Y) * ratio.Height + offset.Y), true,
                             false);
+                        context.LineTo(new Point((cop[midstanceIndex].X - startP.X) * ratio.Width + offset.X,
+                                                 (cop[midstanceIndex].Y - startP.Y) * ratio.Height + offset.Y), true,
+                                       true);
 
                         context.BeginFigure(
                             new Point(offset.X, (cop[propulsionIndex].Y - startP.Y) * ratio.Height + offset.Y), true,
