@@ -518,7 +518,7 @@ namespace GaitPlate
         /// <summary>
         /// Keeps only the cells of one zone and marks its edge cells with 11 - zoneIndex so the
         /// outline can be drawn. A zone cell on row 0 or row 323, or in the first or last cell,
-        /// reads outside the list and throws.
+        /// counts as an edge cell.
         /// </summary>
         public List<float> ZoneRegionBuffer(int zoneIndex)
         {
@@ -537,9 +537,11 @@ namespace GaitPlate
                     var index = 324 * 324 - k - s - 1;
                     if ((int)zoneRegionbuffer[index] == zoneIndex)
                     {
-                        if (zoneRegionbuffer[index - 1] == 0 || zoneRegionbuffer[index + 1] == 0)
+                        if (index == 0 || index == zoneRegionbuffer.Count - 1 ||
+                            zoneRegionbuffer[index - 1] == 0 || zoneRegionbuffer[index + 1] == 0)
                             zoneRegionbuffer[index] =  11-zoneIndex;
-                        if (zoneRegionbuffer[index - 324] == 0 || zoneRegionbuffer[index + 324] == 0)
+                        if (index < 324 || index >= zoneRegionbuffer.Count - 324 ||
+                            zoneRegionbuffer[index - 324] == 0 || zoneRegionbuffer[index + 324] == 0)
                             zoneRegionbuffer[index] = 11 - zoneIndex;
                     }
                 }
