@@ -81,8 +81,7 @@ namespace GaitPlate
             }
             for (int i = 0; i < 52; i++)//52
             {
-                 // Byte casts are unchecked, so any value above 255 wraps rather than throwing.
-                 colorpallete.Add(System.Windows.Media.Color.FromRgb((byte)(0), (byte)(255), (byte)(6 * i + 9))); 
+                 colorpallete.Add(System.Windows.Media.Color.FromRgb((byte)(0), (byte)(255), (byte)Math.Min(6 * i + 9, 255))); 
             }
             for (int i = 0; i < 32; i++)//32
             {
@@ -152,7 +151,7 @@ namespace GaitPlate
             }
             for (int i = 0; i < 52; i++)//52
             {
-                oldClut.Add(System.Windows.Media.Color.FromRgb((byte)(0), (byte)(255), (byte)(6 * i + 9)));
+                oldClut.Add(System.Windows.Media.Color.FromRgb((byte)(0), (byte)(255), (byte)Math.Min(6 * i + 9, 255)));
             }
             for (int i = 0; i < 32; i++)//32
             {
