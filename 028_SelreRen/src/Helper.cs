@@ -183,10 +183,11 @@ namespace SelreRen
             try
             {
                 //And this process generate an extra file for the rest of bytes that are not inside the 10MB complete files.
+                if (_rest > 0)
                 using (MemoryMappedFile mmap = MemoryMappedFile.CreateFromFile(file, FileMode.Open, null, _fileLength))
                 {
-                    // When the length is an exact multiple of 10MB, _rest is 0 and a zero-length
-                    // chunk is still read and written.
+                    // When the length is an exact multiple of 10MB, _rest is 0 and no extra
+                    // chunk is read or written.
                     using (MemoryMappedViewStream mmap1 = mmap.CreateViewStream(_offset, _rest, MemoryMappedFileAccess.Read))
                     {
                         _backup = new byte[_rest];
