@@ -164,6 +164,8 @@ namespace SelreRen
                             try
                             {
                                 btnClose.IsEnabled = true;
+                                if (ea.Error != null)
+                                    errorMsg = ea.Error.Message;
                                 if (string.IsNullOrEmpty(errorMsg.Trim()))
                                 {
                                     lblProgress.Text = TeltaTec.Resources.Strings.SelreRen_MainWindow_backingUpCompletedMsg;
@@ -272,6 +274,8 @@ namespace SelreRen
 
                 oWorker.RunWorkerCompleted += (s, args) =>
                 {
+                    if (args.Error != null)
+                        errorMsg = args.Error.Message;
                     btnClose.IsEnabled = true;
                     progressBar.IsIndeterminate = false;
                     this.Cursor = Cursors.Arrow;
