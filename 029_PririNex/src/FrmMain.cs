@@ -43,6 +43,7 @@ namespace PririNex
         private bool everConfirmedToGenerateReport = false;
         bool _isStopping = false;
         private bool _isInvokeInProgress = false;
+        private volatile bool _canGenerate = false;
         public FrmMain()
         {
             InitializeComponent();
@@ -336,6 +337,7 @@ namespace PririNex
                     {
                         // PopulateScans may run on the background thread, so control updates are
                         // marshalled with Invoke.
+                        _canGenerate = false;
                         lblProcessed.Invoke((MethodInvoker)delegate 
                         {
                             lblProcessed.Text = "No scan found";
@@ -607,6 +609,7 @@ namespace PririNex
 
                         // Scans are not listed when space is short, so _totalScans stays -1 until
                         // a later path change and Generate.
+                        _canGenerate = true;
                         return;
                     }
                     else if (_spaceAvailable - _spaceRequired <= _spaceLeft)
@@ -617,7 +620,7 @@ namespace PririNex
                         });
                         btnGenerateReports.Invoke((MethodInvoker)delegate
                         {
-                            btnGenerateReports.Enabled = true;
+                            btnGenerateReports.Enabled = _canGenerate;
                         });
 
                         txtExportPath.Invoke((MethodInvoker)delegate
@@ -632,6 +635,11 @@ namespace PririNex
                             lblSummary.ForeColor = System.Drawing.Color.Red;
                         });
                         PopulateScans();
+                        _canGenerate = _totalScans > 0;
+                        if (_canGenerate)
+                        {
+                            btnGenerateReports.Invoke((MethodInvoker)DisplayAvailableSpace);
+                        }
                         _generateStartTime = DateTime.Now;
                         return;
                     }
@@ -642,7 +650,7 @@ namespace PririNex
                     });
                     btnGenerateReports.Invoke((MethodInvoker)delegate
                     {
-                        btnGenerateReports.Enabled = true;
+                        btnGenerateReports.Enabled = _canGenerate;
                     });
                     txtExportPath.Invoke((MethodInvoker)delegate
                     {
@@ -654,6 +662,11 @@ namespace PririNex
                         lblSummary.ForeColor = System.Drawing.Color.Black;
                     });
                     PopulateScans();
+                    _canGenerate = _totalScans > 0;
+                    if (_canGenerate)
+                    {
+                        btnGenerateReports.Invoke((MethodInvoker)DisplayAvailableSpace);
+                    }
                     _generateStartTime = DateTime.Now;
                     return;
                 }
@@ -733,6 +746,10 @@ namespace PririNex
                     // than 1,048,576. Example: 5,000,000,000 bytes shows as 5000 MB.
                     _spaceAvailable = (int)(driveInfo.AvailableFreeSpace / 1000000);
                     lblSpaceAvailable.Text = _spaceAvailable.ToString() + " MB";
+                    if (!_canGenerate)
+                    {
+                        return;
+                    }
                     // This runs on the UI thread every time the path text changes. It uses the
                     // same thresholds as Run, so the enabled state of Generate follows the chosen
                     // drive.
