@@ -20,24 +20,30 @@ namespace UpdateCleaner
             {
                 return;
             }
-            // Any exception ends the loop silently; files already moved stay replaced and the rest
-            // keep their .new names.
-            try
+            // A file that cannot be replaced is reported and keeps its .new name; the old version
+            // stays in place and the remaining files are still processed.
+            foreach (FileInfo file in files)
             {
-                foreach (FileInfo file in files)
+                string name = Path.Combine(location, file.Name.Replace(".new", ""));
+                try
                 {
-                    string name = Path.Combine(location, file.Name.Replace(".new", ""));
                     if (File.Exists(name))
                     {
                         // FileInfo.MoveTo on .NET Framework throws if the target exists, so the
-                        // old version is deleted first.
-                        File.Delete(name);
+                        // new version is copied over the old one and then removed.
+                        File.Copy(file.FullName, name, true);
+                        file.Delete();
                     }
-                    file.MoveTo(name);
+                    else
+                    {
+                        file.MoveTo(name);
+                    }
                 }
-            }
-            catch
-            {
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Could not replace " + name + ": " + ex.Message);
+                    Environment.ExitCode = 1;
+                }
             }
         }
     }
