@@ -103,12 +103,12 @@ namespace LicenseManager.BLL
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
             return registerService.ChangeUserNamePassword(account.ACCOUNTNO, user.USERNAME, newPassword, user.USERNAME, user.PASSWORD, account.SERVICEPASSWORD, out executionError);
         }
-        public bool ChangeUserEmail(string userId, string newPassword, out SvcExecutionErrorType executionError)
+        public bool ChangeUserEmail(string userId, string newEmail, out SvcExecutionErrorType executionError)
         {
             ACCOUNT account = _dataaccess.GetUserAccount(userId);
             USER user = _dataaccess.GetUser(userId);
             TCSRegistrationServiceController registerService = new TCSRegistrationServiceController();
-            return registerService.ChangeUserNamePassword(account.ACCOUNTNO, user.USERNAME, newPassword, user.USERNAME, user.PASSWORD, account.SERVICEPASSWORD, out executionError);
+            return registerService.ChangeUserCredential(account.ACCOUNTNO, account.SERVICEPASSWORD, user.USERNAME, user.PASSWORD, newEmail, out executionError);
         }
         private bool ChangeUserNamePassword(string accountNumber, string adminUserName, string adminUserPassword, string oldUserName, string oldPassword, string servicePassword, out SvcExecutionErrorType executionError)
         {
