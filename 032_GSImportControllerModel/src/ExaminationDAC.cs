@@ -57,6 +57,7 @@ namespace GSImportController.Model
                 comm.Connection.Open();
 
                 dreader = comm.ExecuteReader();
+                dreader.Close();
                 id = p.Value.ToString();
 
                 return id;
