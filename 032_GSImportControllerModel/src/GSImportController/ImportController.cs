@@ -342,7 +342,7 @@ namespace GSImportController
                 .Select(ShoeSize.FromDbRow)
                 .ToList();
 
-            var patient = new Patient { DoctorId = _ownerUserId };
+            Patient patient;
 
             _importedPatientCache.Clear();
             OnStatusUpdate("*** Import Patients Start. ***");
@@ -357,6 +357,7 @@ namespace GSImportController
                     }
 
                     i++;
+                    patient = new Patient { DoctorId = _ownerUserId };
                     patient.FirstName = dr["FirstName"].ToString().Trim();
                     patient.LastName = dr["LastName"].ToString().Trim();
 
@@ -384,7 +385,7 @@ namespace GSImportController
                         continue;
                     }
 
-                    if (dr["Title"] != null)
+                    if (dr["Title"] != null && dr["Title"] != DBNull.Value)
                     {
                         switch (Convert.ToInt16(dr["Title"]))
                         {
@@ -406,7 +407,7 @@ namespace GSImportController
                         }
                     }
 
-                    if (dr["Sex"] != null)
+                    if (dr["Sex"] != null && dr["Sex"] != DBNull.Value)
                     {
                         switch (Convert.ToInt16(dr["Sex"]))
                         {
@@ -418,7 +419,7 @@ namespace GSImportController
                                 break;
                         }
                     }
-                    if (dr["Weight"] != null)
+                    if (dr["Weight"] != null && dr["Weight"] != DBNull.Value)
                         patient.Weight = Convert.ToSingle(dr["Weight"]);
 
                     if (dr["Dateentered"] != null)
@@ -438,7 +439,7 @@ namespace GSImportController
                     patient.Occupation = "";
                     patient.Note = "";
 
-                    if (dr["ProvinceID"] != null)
+                    if (dr["ProvinceID"] != null && dr["ProvinceID"] != DBNull.Value)
                     {
                         var provinceId = Convert.ToInt16(dr["ProvinceID"]);
                         DataRow stateCountryRow =
