@@ -50,9 +50,10 @@ namespace GSImportController.Model
 			{
 				sqlCommand.Connection.Open();
 				// ExecuteReader is used, but output parameter values are set in full only once the
-				// reader is closed. The read of sqlParameter.Value happens before the finally
-				// block closes the reader.
+				// reader is closed. The reader is therefore closed before sqlParameter.Value is
+				// read.
 				sqlDataReader = sqlCommand.ExecuteReader();
+				sqlDataReader.Close();
 				result = sqlParameter.Value.ToString();
 				return result;
 			}
@@ -129,6 +130,7 @@ namespace GSImportController.Model
 			{
 				sqlCommand.Connection.Open();
 				sqlDataReader = sqlCommand.ExecuteReader();
+				sqlDataReader.Close();
 				result = sqlParameter.Value.ToString();
 				return result;
 			}
@@ -172,6 +174,7 @@ namespace GSImportController.Model
 			{
 				sqlCommand.Connection.Open();
 				sqlDataReader = sqlCommand.ExecuteReader();
+				sqlDataReader.Close();
 				result = sqlParameter.Value.ToString();
 				return result;
 			}
