@@ -77,9 +77,10 @@ namespace GSImportController.Model
             {
                 comm.Connection.Open();
                 // ExecuteReader is used instead of ExecuteNonQuery. Output parameter values are
-                // only guaranteed once the reader is closed, so a procedure that also returns rows
-                // may leave pid empty at this point.
+                // only guaranteed once the reader is closed, so the reader is closed before pid
+                // is read.
                 dreader = comm.ExecuteReader();
+                dreader.Close();
                 patientId = pid.Value.ToString();
 
                 return patientId;
