@@ -1425,17 +1425,9 @@ namespace Xceed.Chart.Server
 					string evName;
 					evName = ev.Name;
 				
-					BindingFlags invokeAttr = BindingFlags.Instance| BindingFlags.Public |
-						BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.InvokeMethod | BindingFlags.GetField;																
-				
-					// InvokeMember with GetField reads the delegate through ChartEventBinder. A
-					// non-null result means at least one handler is attached.
-					object val = GetType().InvokeMember(
-						evName,
-						invokeAttr,
-						new ChartEventBinder() ,
-						this, 
-						null );
+					// The backing delegate field of the event is read. A non-null result means at
+					// least one handler is attached.
+					object val = GetEventHandlerField(evName);
 
 					if(val != null)
 					{
@@ -1464,6 +1456,28 @@ namespace Xceed.Chart.Server
 			}
 			
 			return (Xceed.Chart.GraphicsCore.ChartElement)iSubscribedEvents;
+		}
+
+		/// <summary>
+		/// Returns the backing delegate of the named public event, or null if the name is not one of
+		/// the chart events.
+		/// </summary>
+		private EventHandler GetEventHandlerField(string evName)
+		{
+			switch(evName)
+			{
+				case "LegendDataItem": return m_evLegendDataItem;
+				case "Legend": return m_evLegend;
+				case "Label": return m_evLabel;
+				case "Watermark": return m_evWatermark;
+				case "AxisStripe": return m_evAxisStripe;
+				case "Axis": return m_ev3DAxis;
+				case "Wall": return m_evWall;
+				case "ControlBackground": return m_evControlBackground;
+				case "DataPoint": return m_evChartDataPoint;
+				case "SurfaceDataPoint": return m_evChartSurfaceDataPoint;
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -1563,6 +1577,10 @@ namespace Xceed.Chart.Server
 					new ChartEventBinder() ,
 					this, 
 					targs);			
+			}
+			catch (TargetInvocationException)
+			{
+				throw;
 			}
 			catch (Exception e)
 			{
