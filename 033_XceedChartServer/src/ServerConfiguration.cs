@@ -144,7 +144,7 @@ namespace Xceed.Chart.Server
 			// look for existing config section
 			foreach(System.Xml.XmlNode section in configSections)
 			{
-				if(section.Attributes.GetNamedItem("name") != null)
+				if(section.Attributes != null && section.Attributes.GetNamedItem("name") != null)
 				{
 					if(section.Attributes["name"].Value.ToString() == ServerConfiguration.c_sNServerConfiguration)
 					{
