@@ -10,7 +10,7 @@ namespace Xceed.Chart.Server.Service
 			m_bValid = bValid;
 			m_sConnectionURL = sConnectionURL;
 
-			m_sError = null;
+			m_sError = sError;
 		}
 
 		public bool Valid
