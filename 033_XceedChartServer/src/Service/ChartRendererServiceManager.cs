@@ -197,6 +197,7 @@ namespace Xceed.Chart.Server.Service
 					//Remove the process
 					if(bShouldRemove)
 					{
+						m_arrKilledRenderers.Add(process);
 						process.Kill(m_nKillTimeout);
 						m_arrChartRenderers.RemoveAt(i);				
 						i--;
@@ -228,6 +229,7 @@ namespace Xceed.Chart.Server.Service
 					if(process.ID == nID)
 					{
 						//Terminate and remove the process
+						m_arrKilledRenderers.Add(process);
 						process.Kill(m_nKillTimeout);						
 						m_arrChartRenderers.RemoveAt(i);
 
@@ -459,6 +461,9 @@ namespace Xceed.Chart.Server.Service
 		}
 		protected int GetFreeID()
 		{
+			for(int j = m_arrKilledRenderers.Count - 1; j >= 0; j --)
+				if(!((ChartRendererProcess)m_arrKilledRenderers[j]).IsAlive())
+					m_arrKilledRenderers.RemoveAt(j);
 			bool bRecherche = true;
 			int nRendererStartPort = m_nRendererStartPort;
 			while(bRecherche)
@@ -475,6 +480,14 @@ namespace Xceed.Chart.Server.Service
 						break;
 					}					
 				}
+				for(int i = 0; i < m_arrKilledRenderers.Count && !bRecherche; i ++)
+				{
+					if(((ChartRendererProcess)m_arrKilledRenderers[i]).ID == nRendererStartPort)
+					{
+						bRecherche = true;
+						nRendererStartPort ++;
+					}
+				}
 			}
 			return nRendererStartPort;
 		}
@@ -486,6 +499,7 @@ namespace Xceed.Chart.Server.Service
 		}
 
 		protected ArrayList m_arrChartRenderers;
+		protected ArrayList m_arrKilledRenderers = new ArrayList();
 		protected string m_sPathToRenderer;
 		protected bool m_bServiceRunning;
 		
