@@ -97,7 +97,7 @@ namespace Xceed.Chart.Server.Service
       lock (this)
       {
         m_HttpChannel = new HttpChannel();
-        ChannelServices.RegisterChannel(m_HttpChannel, true);
+        ChannelServices.RegisterChannel(m_HttpChannel, false);
         m_ServiceManager = (ChartRendererServiceManagerRC)Activator.GetObject(
           typeof(ChartRendererServiceManagerRC), m_sServiceManagerURL);	  
         ChannelServices.UnregisterChannel(m_HttpChannel);
