@@ -205,7 +205,7 @@ public class ChartServerDesigner : ControlDesigner, IDisposable
     //Check the member attribute
     foreach (PropertyInfo cPropInfo in Properties)
     {
-      if (cPropInfo.Name == ce.Member.Name)
+      if (ce.Member != null && cPropInfo.Name == ce.Member.Name)
       {
         object[] Attributes = cPropInfo.GetCustomAttributes(typeof(BinarySerializationPropertyAttribute), false);
         if (Attributes.Length > 0) 
@@ -290,7 +290,7 @@ public class ChartEventBinder : Binder
 
     for (int i = 0; i < match.Length; i++)
     {
-      if (ChangeType(value, match[i].FieldType, culture) != null)
+      if (CanChangeType(value, match[i].FieldType, culture))
         return match[i];
     }
 
@@ -333,7 +333,7 @@ public class ChartEventBinder : Binder
             }
           }
         
-          if (ChangeType(args[j], ParamInfo[j].ParameterType, culture) == null)
+          if (!CanChangeType(args[j], ParamInfo[j].ParameterType, culture))
              break;
 
            Match++;
@@ -350,6 +350,26 @@ public class ChartEventBinder : Binder
   public override Object ChangeType(Object value, Type myChangeType, CultureInfo culture)
   {
     return Convert.ChangeType(value, myChangeType);
+  }
+
+  private bool CanChangeType(object value, Type type, CultureInfo culture)
+  {
+    try
+    {
+      return ChangeType(value, type, culture) != null;
+    }
+    catch (InvalidCastException)
+    {
+      return false;
+    }
+    catch (FormatException)
+    {
+      return false;
+    }
+    catch (OverflowException)
+    {
+      return false;
+    }
   }
 
   public override void ReorderArgumentArray(ref object[] args, object state)
@@ -404,7 +424,7 @@ public class ChartEventBinder : Binder
           Match++;
         }
         // Got through all params of this signature?
-        if ((Match == indexes.Length) && CanConvertFrom(returnType, match[i].GetType()))
+        if ((Match == indexes.Length) && (returnType == null || CanConvertFrom(returnType, match[i].PropertyType)))
             return match[i];            
       }
     }
@@ -414,6 +434,9 @@ public class ChartEventBinder : Binder
 
   private bool CanConvertFrom(Type type1, Type type2)
   {
+    if (type2.IsAssignableFrom(type1))
+      return true;
+
     if( type1.IsPrimitive && type2.IsPrimitive )
     {
       TypeCode parm_tc = Type.GetTypeCode(type1);
