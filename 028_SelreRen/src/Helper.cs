@@ -346,6 +346,7 @@ namespace SelreRen
                 }));
             }
 
+            if (_rest > 0)
             using (MemoryMappedFile mmap = MemoryMappedFile.CreateFromFile(file, FileMode.Open, null, _fileLength))
             {
                 using (MemoryMappedViewStream mmap1 = mmap.CreateViewStream(_offset, _rest, MemoryMappedFileAccess.Read))
