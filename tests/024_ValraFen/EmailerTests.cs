@@ -25,5 +25,11 @@ namespace Enterprise.Tests
             Assert.False(Emailer.SendEmail("no sender", "doctor@mailer.example", "", "", "s", "b"));
             Assert.False(Emailer.SendEmail("clinic@mailer.example", "nobody;", "", "", "s", "b"));
         }
+
+        [Fact]
+        public void RecipientWithTextAfterTheAddressIsDroppedNotThrown()
+        {
+            Assert.False(Emailer.SendEmail("clinic@mailer.example", "doctor@mailer.example Dr", "", "", "s", "b"));
+        }
     }
 }
