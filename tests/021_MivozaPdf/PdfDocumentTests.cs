@@ -78,6 +78,48 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void UspsAndFunctionCharBarcodesAreDrawnWithTheirText()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            // 21 digits that do not start with "91", and Code 128C data led by the function char.
+            page.Graphics.DrawBarcode(new PdfUspsPicBarcode("920551234567890123456"), 50, 50);
+            page.Graphics.DrawBarcode(new PdfCode128CBarcode("\u00f0123"), 50, 200);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            Assert.Contains("9205 5123 4567 8901 2345", Text(new PdfFixedDocument(new MemoryStream(output.ToArray()))));
+        }
+
+        [Fact]
+        public void PenOnlyUnderlinedTextIsDrawn()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            PdfStandardFont font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 20);
+            font.Underline = true;
+            PdfStringAppearanceOptions appearance = new PdfStringAppearanceOptions(font, new PdfPen(new PdfRgbColor(0, 0, 255), 1), null);
+            page.Graphics.DrawString("Left foot", appearance, new PdfStringLayoutOptions { X = 50, Y = 50 });
+            page.Graphics.DrawString("Right foot", appearance, new PdfStringLayoutOptions { X = 50, Y = 100, Width = 300 });
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            string text = Text(new PdfFixedDocument(new MemoryStream(output.ToArray())));
+            Assert.Contains("Left foot", text);
+            Assert.Contains("Right foot", text);
+        }
+
+        [Fact]
+        public void DeviceNColorCopiesAllItsComponents()
+        {
+            PdfDeviceNColorSpace space = new PdfDeviceNColorSpace();
+            space.ColorantNames.Add("Cyan");
+            space.ColorantNames.Add("Magenta");
+
+            Assert.Equal(2, ((PdfDeviceNColor)new PdfDeviceNColor(space).Copy()).ColorComponents.Length);
+        }
+
+        [Fact]
         public void Aes256AsTheReportWorkerUsesItNeedsThePassword()
         {
             // The report worker's steps: the plain PDF is written to the file, read back from the
