@@ -72,5 +72,71 @@ namespace Enterprise.Tests
 
             Assert.Equal(1, parms.Length);
         }
+
+        [Fact]
+        public void PngPredictedStreamDecodesToItsRowsOnly()
+        {
+            // Two rows of three bytes, "none" then "up"; zlib-wrapped as FlateDecode wants it.
+            byte[] rows = { 0, 1, 2, 3, 2, 1, 1, 1 };
+            MemoryStream zlib = new MemoryStream();
+            zlib.WriteByte(0x78);
+            zlib.WriteByte(0x9C);
+            using (System.IO.Compression.DeflateStream deflate = new System.IO.Compression.DeflateStream(zlib, System.IO.Compression.CompressionMode.Compress, true))
+            {
+                deflate.Write(rows, 0, rows.Length);
+            }
+            uint a = 1, b = 0;
+            foreach (byte x in rows)
+            {
+                a = (a + x) % 65521;
+                b = (b + a) % 65521;
+            }
+            zlib.Write(new[] { (byte)(b >> 8), (byte)b, (byte)(a >> 8), (byte)a }, 0, 4);
+
+            PdfCosStream stream = new PdfCosStream();
+            PdfCosDictionary parms = new PdfCosDictionary();
+            parms["/Predictor"] = new PdfCosNumber(12);
+            parms["/Columns"] = new PdfCosNumber(3);
+            stream["/Filter"] = new PdfCosName("/FlateDecode");
+            stream["/DecodeParms"] = parms;
+            stream.Stream = zlib.ToArray();
+
+            PdfStream decoded = stream.DecodedStream;
+            byte[] bytes = new byte[decoded.Length];
+            decoded.Read(bytes, 0, bytes.Length);
+            Assert.Equal(new byte[] { 1, 2, 3, 2, 3, 4 }, bytes);
+        }
+
+        [Fact]
+        public void HybridFileKeepsTheObjectsOfItsPreviousTable()
+        {
+            // The update's table names an xref stream (XrefStm) and the first table (Prev); the
+            // stream has no Prev of its own.
+            StringBuilder pdf = new StringBuilder("%PDF-1.5\n");
+            long[] at = new long[5];
+            string[] objects = { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>", "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>" };
+            for (int i = 0; i < 3; i++)
+            {
+                at[i + 1] = pdf.Length;
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            long table = pdf.Length;
+            pdf.Append("xref\n0 4\n0000000000 65535 f \n");
+            for (int i = 1; i < 4; i++)
+            {
+                pdf.Append(at[i].ToString("0000000000")).Append(" 00000 n \n");
+            }
+            pdf.Append("trailer\n<< /Size 4 /Root 1 0 R >>\nstartxref\n").Append(table).Append("\n%%EOF\n");
+            at[4] = pdf.Length;
+            pdf.Append("4 0 obj\n<< /Type /XRef /Size 5 /W [1 2 1] /Index [4 1] /Length 4 >>\nstream\n");
+            pdf.Append((char)1).Append((char)(at[4] >> 8)).Append((char)(at[4] & 0xFF)).Append((char)0).Append("\nendstream\nendobj\n");
+            long update = pdf.Length;
+            pdf.Append("xref\n0 1\n0000000000 65535 f \ntrailer\n<< /Size 5 /Root 1 0 R /Prev ").Append(table);
+            pdf.Append(" /XrefStm ").Append(at[4]).Append(" >>\nstartxref\n").Append(update).Append("\n%%EOF\n");
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding(28591).GetBytes(pdf.ToString())));
+
+            Assert.Equal(1, loaded.Pages.Count);
+        }
     }
 }
