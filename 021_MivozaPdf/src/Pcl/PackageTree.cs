@@ -196,6 +196,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                 }
             }
+            state.Tlm.Translate(-adjustment * state.FontSize / 1000d * state.HorizontalScaling, 0d);
             SelectionTable writer = new SelectionTable(0, redactionStream, new DeploymentOptions(), false);
             result.SearchServer(writer, 0);
             BuilderProvider.SearchContext(redactionStream, "TJ\n");
