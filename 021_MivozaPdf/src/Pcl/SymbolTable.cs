@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.Pcl
 		internal int CloneReference(byte[] rootCaption)
 		{
 			int sessionCount = 0;
-			int newHeader = 0;
+			int newHeader = rootCaption.Length;
 
 			bool maximumData = false;
 			int valuesID = 0;
