@@ -1072,6 +1072,13 @@ namespace Mivoza.Pdf.Pcl
                                     int pixelIndex = 0;
                                     for (int n = 0; n < outCount; n += 4)
                                     {
+                                        if (pixelIndex + 3 > pixelBuf.Length)
+                                        {
+                                            ms.Position = 0;
+                                            pixelReader.RebuildToolbox(pixelBuf, 0, pixelIndex);
+                                            fencoder.ProcessProject.JoinQueue(mbuf, 0, (int)ms.Position, fencoder.ListDeployment);
+                                            pixelIndex = 0;
+                                        }
                                             //copy RGB groups
                                         pixelBuf[pixelIndex++] = outBuf[n + 0];
                                         if (n + 1 < outCount)
@@ -1323,6 +1330,13 @@ namespace Mivoza.Pdf.Pcl
                                 pixels = 0;
                                 for (int n = 0; n < outCount; n += 4)
                                 {
+                                    if (pixels == pixelBuf.Length)
+                                    {
+                                        ms.Position = 0;
+                                        pixelReader.RebuildToolbox(pixelBuf, 0, pixels);
+                                        fencoder.ProcessProject.JoinQueue(mbuf, 0, (int)ms.Position, fencoder.ListDeployment);
+                                        pixels = 0;
+                                    }
                                     if (n + 3 < outCount)
                                     {
                                         //read alpha components only
