@@ -63,5 +63,46 @@ namespace Enterprise.Tests
 
             Assert.Equal(pixels, result);
         }
+
+        // A 4 x 2 grayscale TIFF with an alpha sample: the image keeps its gray bytes and the
+        // alpha goes to the soft mask.
+        [Fact]
+        public void GrayImageWithAlphaKeepsItsPixels()
+        {
+            byte[] samples = { 10, 255, 20, 128, 30, 255, 40, 0, 50, 255, 60, 255, 70, 255, 80, 255 };
+            MemoryStream tiffData = new MemoryStream();
+            using (Tiff tiff = Tiff.ClientOpen("gray", "w", tiffData, new TiffStream()))
+            {
+                tiff.SetField(TiffTag.IMAGEWIDTH, 4);
+                tiff.SetField(TiffTag.IMAGELENGTH, 2);
+                tiff.SetField(TiffTag.BITSPERSAMPLE, 8);
+                tiff.SetField(TiffTag.SAMPLESPERPIXEL, 2);
+                tiff.SetField(TiffTag.EXTRASAMPLES, 1, new short[] { (short)ExtraSample.UNASSALPHA });
+                tiff.SetField(TiffTag.ROWSPERSTRIP, 2);
+                tiff.SetField(TiffTag.COMPRESSION, Compression.NONE);
+                tiff.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISBLACK);
+                tiff.SetField(TiffTag.PLANARCONFIG, PlanarConfig.CONTIG);
+                tiff.WriteEncodedStrip(0, samples, samples.Length);
+            }
+
+            Mivoza.Pdf.PdfFixedDocument document = new Mivoza.Pdf.PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawImage(new Mivoza.Pdf.Graphics.PdfTiffImage(new MemoryStream(tiffData.ToArray())), 0, 0, 40, 20);
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+            PdfCosDictionary resources = (PdfCosDictionary)new Mivoza.Pdf.PdfFixedDocument(new MemoryStream(saved.ToArray())).Pages[0].ContentStreamContainer[PdfNames.Resources];
+            PdfCosDictionary xObjects = (PdfCosDictionary)resources[PdfNames.XObject];
+            PdfCosStream image = (PdfCosStream)xObjects[PdfNames.GetMatchingName(xObjects.Keys[0])];
+
+            Assert.Equal(new byte[] { 10, 20, 30, 40, 50, 60, 70, 80 }, Bytes(image.DecodedStream));
+            Assert.Equal(new byte[] { 255, 128, 255, 0, 255, 255, 255, 255 }, Bytes(((PdfCosStream)image[PdfNames.SMask]).DecodedStream));
+        }
+
+        private static byte[] Bytes(PdfStream data)
+        {
+            byte[] bytes = new byte[data.Length];
+            data.Position = 0;
+            data.Read(bytes, 0, bytes.Length);
+            return bytes;
+        }
     }
 }
