@@ -203,6 +203,14 @@ namespace Mivoza.Pdf.Graphics
 		[System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
         public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
         {
+            if (colorOffset != 0)
+            {
+                // A color inside a larger buffer is read from colorOffset on.
+                double[] components = new double[this.ColorComponentCount];
+                Array.Copy(color, colorOffset, components, 0, components.Length);
+                color = components;
+            }
+
             // With more than one component the value is not cached, because the cache key is only
             // the first component.
             if (color.Length > 1)
@@ -250,6 +258,13 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override void DeploySymbol(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
         {
+            if (srcOffset != 0)
+            {
+                double[] components = new double[this.ColorComponentCount];
+                Array.Copy(srcColorComponents, srcOffset, components, 0, components.Length);
+                srcColorComponents = components;
+            }
+
             double[] altColor = this.tintTransform.Calculate(srcColorComponents);
 
             this.alternate.DeploySymbol(altColor, 0, dstColorComponents, dstOffset);
