@@ -51,6 +51,24 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PageWithoutContentsIsTakenAsAnEmptyForm()
+        {
+            PdfFixedDocument blank = new PdfFixedDocument();
+            blank.Pages.Add();
+            MemoryStream saved = new MemoryStream();
+            blank.Save(saved);
+            // The Contents entry is blanked out in place, so the offsets stay right.
+            string raw = Encoding.GetEncoding(28591).GetString(saved.ToArray());
+            int start = raw.IndexOf("/Contents");
+            raw = raw.Substring(0, start) + new string(' ', raw.IndexOf(']', start) + 1 - start) + raw.Substring(raw.IndexOf(']', start) + 1);
+
+            PdfPageContent content = new PdfFile(new MemoryStream(Encoding.GetEncoding(28591).GetBytes(raw))).ExtractPageContent(0);
+
+            Assert.Equal(612, content.Width);
+            Assert.Equal(0, ((PdfCosStream)content.ContentStreamContainer).DecodedStream.Length);
+        }
+
+        [Fact]
         public void ReadingAStreamLeavesItsDecodeParmsArrayAsItWas()
         {
             PdfCosStream stream = new PdfCosStream();
