@@ -7,6 +7,7 @@ using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Exceptions;
 using Mivoza.Pdf.Core.Security;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.Svg;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -117,6 +118,38 @@ namespace Enterprise.Tests
             space.ColorantNames.Add("Magenta");
 
             Assert.Equal(2, ((PdfDeviceNColor)new PdfDeviceNColor(space).Copy()).ColorComponents.Length);
+        }
+
+        [Fact]
+        public void MsiPlesseyCheckOfTenIsDrawnAsTwoDigits()
+        {
+            // "6" weighs 6 * 2 = 12, remainder 1 modulo 11, so the check is 11 - 1 = 10.
+            PdfMsiPlesseyBarcode barcode = new PdfMsiPlesseyBarcode("6");
+            barcode.ShowCheckSum = true;
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawBarcode(barcode, 50, 50);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            Assert.Contains("610", Text(new PdfFixedDocument(new MemoryStream(output.ToArray()))));
+        }
+
+        [Fact]
+        public void SvgViewBoxOriginAndPairsAfterAMoveAreKept()
+        {
+            // The view box starts at 10,10 and the pairs after the move are lines.
+            string svg = "<svg xmlns='http://www.w3.org/2000/svg' viewBox='10 10 100 100'><path d='M10 10 20 20 30 10' stroke='black' fill='none'/></svg>";
+            PdfSvgDrawing drawing = new PdfSvgDrawing(new MemoryStream(Encoding.UTF8.GetBytes(svg)));
+            drawing.RenderSvgDrawing();
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormXObject(drawing, 0, 0, 100, 100);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            string raw = Encoding.ASCII.GetString(output.ToArray());
+            Assert.Contains("/BBox [0  0  100  100  ]", raw);
+            Assert.Contains("1 0 0 1 -10 -10 cm", raw);
+            Assert.Contains("10 10 m\n20 20 l\n30 10 l\nS", raw);
         }
 
         [Fact]
