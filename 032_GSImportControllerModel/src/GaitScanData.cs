@@ -331,8 +331,8 @@ namespace GSImportController.Model
 
                     // Cells are visited from the last index backwards, so i counts rows from the
                     // end of the 324 x 324 grid. Example: i = 0, j = 0 gives 104975, the last
-                    // cell. Outline tests read Msb ± 1 and Msb ± 324, so a zone cell on the first
-                    // or last row or column would index outside the list.
+                    // cell. Outline tests read Msb ± 1 and Msb ± 324; a zone cell on the first or
+                    // last row, or in the first or last cell, counts as an edge cell.
                     int Msb = 104976 - j - Index - 1;
 
                     if ((int)myDuplicateZone[Msb] == zoneIndex)
@@ -341,8 +341,8 @@ namespace GSImportController.Model
                         // can be told apart from the zone's inner cells. A cell already recoloured
                         // no longer equals zoneIndex and never counts as 0 unless zoneIndex is 11,
                         // so later cells still see it as part of the zone.
-                        if (myDuplicateZone[Msb - 1] == 0 || myDuplicateZone[Msb + 1] == 0) myDuplicateZone[Msb] = 11 - zoneIndex;
-                        if (myDuplicateZone[Msb - 324] == 0 || myDuplicateZone[Msb + 324] == 0) myDuplicateZone[Msb] = 11 - zoneIndex;
+                        if (Msb == 0 || Msb == myDuplicateZone.Count - 1 || myDuplicateZone[Msb - 1] == 0 || myDuplicateZone[Msb + 1] == 0) myDuplicateZone[Msb] = 11 - zoneIndex;
+                        if (Msb < 324 || Msb >= myDuplicateZone.Count - 324 || myDuplicateZone[Msb - 324] == 0 || myDuplicateZone[Msb + 324] == 0) myDuplicateZone[Msb] = 11 - zoneIndex;
                     }
                 }
             }
