@@ -668,9 +668,8 @@ namespace Data
 					}
 					else
 					{
-						// On this side the midstance figure is begun without a LineTo, so no
-						// midstance line is drawn.
 						ctx.BeginFigure(new Point(offset.X, (cop[midstanceIndex].Y - startP.Y) * ratio.Height + offset.Y), true, false);
+						ctx.LineTo(new Point((cop[midstanceIndex].X - startP.X) * ratio.Width + offset.X, (cop[midstanceIndex].Y - startP.Y) * ratio.Height + offset.Y), true, true);
 
 						ctx.BeginFigure(new Point(offset.X, (cop[propulsionIndex].Y - startP.Y) * ratio.Height + offset.Y), true, false);
 						ctx.LineTo(new Point((cop[propulsionIndex].X - startP.X) * ratio.Width + offset.X, (cop[propulsionIndex].Y - startP.Y) * ratio.Height + offset.Y), true, true);
