@@ -1098,7 +1098,7 @@ namespace Xceed.Chart.Server
 			HttpChannel HttpChan = new HttpChannel();			
 			try
 			{				
-				ChannelServices.RegisterChannel( HttpChan, true );
+				ChannelServices.RegisterChannel( HttpChan, false );
 				iface = Activator.GetObject( objType, sConnectionURL );
 			}
 			finally
