@@ -319,6 +319,7 @@ namespace Mivoza.Pdf.Transforms
 				// The emitted G/g operator also makes DeviceGray the current stroke or fill space
 				// in the output stream.
 				input = new PdfSetGrayStrokeOperator(grayValue);
+				m_strokeColorSpaceStack[m_strokeColorSpaceStack.Count - 1] = new PdfCmykColorSpace();
 			}
 			else if (input.Type == PdfContentStreamOperatorType.SetCmykFill)
 			{
@@ -335,6 +336,7 @@ namespace Mivoza.Pdf.Transforms
 				double grayValue = 0.21 * r + 0.72 * g + 0.07 * b;
 
 				input = new PdfSetGrayFillOperator(grayValue);
+				m_fillColorSpaceStack[m_fillColorSpaceStack.Count - 1] = new PdfCmykColorSpace();
 			}
 			else if (input.Type == PdfContentStreamOperatorType.SetRgbStroke)
 			{
@@ -345,6 +347,7 @@ namespace Mivoza.Pdf.Transforms
 				double grayValue = (0.21 * rgbStroke.R + 0.72 * rgbStroke.G + 0.07 * rgbStroke.B);
 
 				input = new PdfSetGrayStrokeOperator(grayValue);
+				m_strokeColorSpaceStack[m_strokeColorSpaceStack.Count - 1] = new PdfRgbColorSpace();
 			}
 			else if (input.Type == PdfContentStreamOperatorType.SetRgbFill)
 			{
@@ -353,6 +356,15 @@ namespace Mivoza.Pdf.Transforms
 				double grayValue = (0.21 * rgbFill.R + 0.72 * rgbFill.G + 0.07 * rgbFill.B);
 
 				input = new PdfSetGrayFillOperator(grayValue);
+				m_fillColorSpaceStack[m_fillColorSpaceStack.Count - 1] = new PdfRgbColorSpace();
+			}
+			else if (input.Type == PdfContentStreamOperatorType.SetGrayStroke)
+			{
+				m_strokeColorSpaceStack[m_strokeColorSpaceStack.Count - 1] = new PdfGrayColorSpace();
+			}
+			else if (input.Type == PdfContentStreamOperatorType.SetGrayFill)
+			{
+				m_fillColorSpaceStack[m_fillColorSpaceStack.Count - 1] = new PdfGrayColorSpace();
 			}
 			else if (input.Type == PdfContentStreamOperatorType.DisplayXObject)
 			{
