@@ -118,6 +118,10 @@ namespace Mivoza.Pdf.Transforms
                 {
                     colorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceName);
                 }
+                else if (colorSpaceName.Value == "/Pattern")
+                {
+                    colorSpace = new PdfPatternColorSpace(null);
+                }
                 else
                 {
                     PdfCosDictionary resources = Context.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -291,11 +295,13 @@ namespace Mivoza.Pdf.Transforms
                 // Gray level g becomes black ink 1 - g: white (1) becomes no ink, black (0)
                 // becomes full black.
                 input = new PdfSetCmykStrokeOperator(0, 0, 0, 1 - op.G);
+                strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfGrayColorSpace();
             }
             else if (input.Type == PdfContentStreamOperatorType.SetGrayFill)
             {
                 PdfSetGrayFillOperator op = input as PdfSetGrayFillOperator;
                 input = new PdfSetCmykFillOperator(0, 0, 0, 1 - op.G);
+                fillColorSpaces[fillColorSpaces.Count - 1] = new PdfGrayColorSpace();
             }
             else if (input.Type == PdfContentStreamOperatorType.SetRgbStroke)
             {
@@ -307,6 +313,7 @@ namespace Mivoza.Pdf.Transforms
                 double[] cmyk = new double[4];
                 PdfColorUtility.DeployBookmark(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 input = new PdfSetCmykStrokeOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
+                strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfRgbColorSpace();
             }
             else if (input.Type == PdfContentStreamOperatorType.SetRgbFill)
             {
@@ -318,6 +325,15 @@ namespace Mivoza.Pdf.Transforms
                 double[] cmyk = new double[4];
                 PdfColorUtility.DeployBookmark(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 input = new PdfSetCmykFillOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
+                fillColorSpaces[fillColorSpaces.Count - 1] = new PdfRgbColorSpace();
+            }
+            else if (input.Type == PdfContentStreamOperatorType.SetCmykStroke)
+            {
+                strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfCmykColorSpace();
+            }
+            else if (input.Type == PdfContentStreamOperatorType.SetCmykFill)
+            {
+                fillColorSpaces[fillColorSpaces.Count - 1] = new PdfCmykColorSpace();
             }
             else if (input.Type == PdfContentStreamOperatorType.DisplayXObject)
             {
