@@ -1033,9 +1033,9 @@ namespace Mivoza.Pdf
 
         protected override void UpdateFileAttachments()
         {
-            if (this._fileAttachments != null && this._fileAttachments.Count > 0)
+            PdfCosDictionary names = this.pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
+            if (this._fileAttachments != null && (this._fileAttachments.Count > 0 || (names != null && names[PdfNames.EmbeddedFiles] != null)))
             {
-                PdfCosDictionary names = this.pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
                 if (names == null)
                 {
                     names = new PdfCosDictionary();
@@ -1050,6 +1050,7 @@ namespace Mivoza.Pdf
                 }
 
                 this._fileAttachments.UncheckNode();
+                embeddedFiles[PdfNames.Kids] = null;
                 embeddedFiles[PdfNames.Names] = this._fileAttachments.SelectResource;
             }
         }
