@@ -132,7 +132,10 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
             {
                 var dic = kidsArray[i] as PdfCosDictionary;
 
-                AddNameTreeEntries(pcosArray, dic, ancestors);
+                if (dic != null)
+                {
+                    AddNameTreeEntries(pcosArray, dic, ancestors);
+                }
             }
         }
 
