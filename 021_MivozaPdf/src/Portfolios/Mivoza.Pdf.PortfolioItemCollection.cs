@@ -96,7 +96,10 @@ namespace Mivoza.Pdf.Portfolios
                 for (int i = 0; i < children.Length; i++)
                 {
                     PdfCosDictionary kid = children[i] as PdfCosDictionary;
-                    CollectNames(names, kid);
+                    if (kid != null)
+                    {
+                        CollectNames(names, kid);
+                    }
                 }
             }
         }
