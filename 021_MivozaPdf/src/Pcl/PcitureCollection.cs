@@ -207,8 +207,11 @@ namespace Mivoza.Pdf.Pcl
 					if (bbyte == 10)
 					{
 						bbyte = ReadByte();
-						bytes[index] = (byte)bbyte;
-						index++;
+						if (index < bytes.Length)
+						{
+							bytes[index] = (byte)bbyte;
+							index++;
+						}
 					}
 					else
 					{
