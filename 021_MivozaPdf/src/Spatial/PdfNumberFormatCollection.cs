@@ -75,9 +75,13 @@ namespace Mivoza.Pdf.Spatial
         /// <param name="viewport">The PdfNumberFormat object.</param>
         protected override void SetItem(int index, PdfNumberFormat viewport)
         {
-            // Replacing an item updates only the list; the COS array still holds the old
-            // dictionary.
+            // The old dictionary is replaced by the new one in the COS array as well.
+            int arrayIndex = array.IndexOf(this[index].PublishView);
             base.SetItem(index, viewport);
+            if (arrayIndex != -1)
+            {
+                array[arrayIndex] = viewport.PublishView;
+            }
         }
 
         /// <summary>
