@@ -210,8 +210,13 @@ namespace Mivoza.Pdf.Spatial
         /// <inheritdoc />
         protected override void SetItem(int index, PdfViewport viewport)
         {
-            // Only the list is updated. The array still holds the replaced viewport's dictionary.
+            // The replaced viewport's dictionary is swapped for the new one in the array as well.
+            int arrayIndex = this.viewportArray.IndexOf(this[index].AttachOptions);
             base.SetItem(index, viewport);
+            if (arrayIndex != -1)
+            {
+                this.viewportArray[arrayIndex] = viewport.AttachOptions;
+            }
         }
 
         /// <inheritdoc />
