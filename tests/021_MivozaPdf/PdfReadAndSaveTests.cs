@@ -69,6 +69,24 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void LoadedAttachmentKeepsItsDates()
+        {
+            PdfFixedDocument document = NewDocument();
+            PdfDocumentFileAttachment attachment = new PdfDocumentFileAttachment(new byte[] { 1, 2, 3 });
+            System.DateTime created = new System.DateTime(2020, 1, 2, 3, 4, 5);
+            attachment.CreationDate = created;
+            attachment.ModifyDate = created;
+            document.FileAttachments.Add(attachment);
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(saved.ToArray()));
+
+            Assert.Equal(created, loaded.FileAttachments[0].CreationDate);
+            Assert.Equal(created, loaded.FileAttachments[0].ModifyDate);
+        }
+
+        [Fact]
         public void ReadingAStreamLeavesItsDecodeParmsArrayAsItWas()
         {
             PdfCosStream stream = new PdfCosStream();
