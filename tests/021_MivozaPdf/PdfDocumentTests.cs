@@ -7,6 +7,7 @@ using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Exceptions;
 using Mivoza.Pdf.Core.Security;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.Svg;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -75,6 +76,80 @@ namespace Enterprise.Tests
             Assert.True(content.ToString().Split(new[] { "h\nf\n" }, System.StringSplitOptions.None).Length - 1 >= 70);
             Assert.Contains("ABC123", Text(loaded));
             Assert.Contains("Code128", Text(loaded));
+        }
+
+        [Fact]
+        public void UspsAndFunctionCharBarcodesAreDrawnWithTheirText()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            // 21 digits that do not start with "91", and Code 128C data led by the function char.
+            page.Graphics.DrawBarcode(new PdfUspsPicBarcode("920551234567890123456"), 50, 50);
+            page.Graphics.DrawBarcode(new PdfCode128CBarcode("\u00f0123"), 50, 200);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            Assert.Contains("9205 5123 4567 8901 2345", Text(new PdfFixedDocument(new MemoryStream(output.ToArray()))));
+        }
+
+        [Fact]
+        public void PenOnlyUnderlinedTextIsDrawn()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            PdfStandardFont font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 20);
+            font.Underline = true;
+            PdfStringAppearanceOptions appearance = new PdfStringAppearanceOptions(font, new PdfPen(new PdfRgbColor(0, 0, 255), 1), null);
+            page.Graphics.DrawString("Left foot", appearance, new PdfStringLayoutOptions { X = 50, Y = 50 });
+            page.Graphics.DrawString("Right foot", appearance, new PdfStringLayoutOptions { X = 50, Y = 100, Width = 300 });
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            string text = Text(new PdfFixedDocument(new MemoryStream(output.ToArray())));
+            Assert.Contains("Left foot", text);
+            Assert.Contains("Right foot", text);
+        }
+
+        [Fact]
+        public void DeviceNColorCopiesAllItsComponents()
+        {
+            PdfDeviceNColorSpace space = new PdfDeviceNColorSpace();
+            space.ColorantNames.Add("Cyan");
+            space.ColorantNames.Add("Magenta");
+
+            Assert.Equal(2, ((PdfDeviceNColor)new PdfDeviceNColor(space).Copy()).ColorComponents.Length);
+        }
+
+        [Fact]
+        public void MsiPlesseyCheckOfTenIsDrawnAsTwoDigits()
+        {
+            // "6" weighs 6 * 2 = 12, remainder 1 modulo 11, so the check is 11 - 1 = 10.
+            PdfMsiPlesseyBarcode barcode = new PdfMsiPlesseyBarcode("6");
+            barcode.ShowCheckSum = true;
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawBarcode(barcode, 50, 50);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            Assert.Contains("610", Text(new PdfFixedDocument(new MemoryStream(output.ToArray()))));
+        }
+
+        [Fact]
+        public void SvgViewBoxOriginAndPairsAfterAMoveAreKept()
+        {
+            // The view box starts at 10,10 and the pairs after the move are lines.
+            string svg = "<svg xmlns='http://www.w3.org/2000/svg' viewBox='10 10 100 100'><path d='M10 10 20 20 30 10' stroke='black' fill='none'/></svg>";
+            PdfSvgDrawing drawing = new PdfSvgDrawing(new MemoryStream(Encoding.UTF8.GetBytes(svg)));
+            drawing.RenderSvgDrawing();
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormXObject(drawing, 0, 0, 100, 100);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            string raw = Encoding.ASCII.GetString(output.ToArray());
+            Assert.Contains("/BBox [0  0  100  100  ]", raw);
+            Assert.Contains("1 0 0 1 -10 -10 cm", raw);
+            Assert.Contains("10 10 m\n20 20 l\n30 10 l\nS", raw);
         }
 
         [Fact]

@@ -71,9 +71,15 @@ namespace Mivoza.Pdf.Transforms
             else if (input.Type == PdfContentStreamOperatorType.RestoreGraphicsState)
             {
                 // A restore pops one entry from each stack; an unbalanced restore on the base
-                // entry empties the list and the next color operator then indexes past its end.
-                strokeColorSpaces.RemoveAt(strokeColorSpaces.Count - 1);
-                fillColorSpaces.RemoveAt(fillColorSpaces.Count - 1);
+                // entry leaves the base entry in place.
+                if (strokeColorSpaces.Count > 1)
+                {
+                    strokeColorSpaces.RemoveAt(strokeColorSpaces.Count - 1);
+                }
+                if (fillColorSpaces.Count > 1)
+                {
+                    fillColorSpaces.RemoveAt(fillColorSpaces.Count - 1);
+                }
             }
             else if (input.Type == PdfContentStreamOperatorType.SetStrokeColorSpace ||
                      input.Type == PdfContentStreamOperatorType.SetFillColorSpace)
@@ -111,6 +117,10 @@ namespace Mivoza.Pdf.Transforms
                          colorSpaceName.Value == "/DeviceGray")
                 {
                     colorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceName);
+                }
+                else if (colorSpaceName.Value == "/Pattern")
+                {
+                    colorSpace = new PdfPatternColorSpace(null);
                 }
                 else
                 {
@@ -285,11 +295,13 @@ namespace Mivoza.Pdf.Transforms
                 // Gray level g becomes black ink 1 - g: white (1) becomes no ink, black (0)
                 // becomes full black.
                 input = new PdfSetCmykStrokeOperator(0, 0, 0, 1 - op.G);
+                strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfGrayColorSpace();
             }
             else if (input.Type == PdfContentStreamOperatorType.SetGrayFill)
             {
                 PdfSetGrayFillOperator op = input as PdfSetGrayFillOperator;
                 input = new PdfSetCmykFillOperator(0, 0, 0, 1 - op.G);
+                fillColorSpaces[fillColorSpaces.Count - 1] = new PdfGrayColorSpace();
             }
             else if (input.Type == PdfContentStreamOperatorType.SetRgbStroke)
             {
@@ -301,6 +313,7 @@ namespace Mivoza.Pdf.Transforms
                 double[] cmyk = new double[4];
                 PdfColorUtility.DeployBookmark(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 input = new PdfSetCmykStrokeOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
+                strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfRgbColorSpace();
             }
             else if (input.Type == PdfContentStreamOperatorType.SetRgbFill)
             {
@@ -312,6 +325,15 @@ namespace Mivoza.Pdf.Transforms
                 double[] cmyk = new double[4];
                 PdfColorUtility.DeployBookmark(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 input = new PdfSetCmykFillOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
+                fillColorSpaces[fillColorSpaces.Count - 1] = new PdfRgbColorSpace();
+            }
+            else if (input.Type == PdfContentStreamOperatorType.SetCmykStroke)
+            {
+                strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfCmykColorSpace();
+            }
+            else if (input.Type == PdfContentStreamOperatorType.SetCmykFill)
+            {
+                fillColorSpaces[fillColorSpaces.Count - 1] = new PdfCmykColorSpace();
             }
             else if (input.Type == PdfContentStreamOperatorType.DisplayXObject)
             {
@@ -409,6 +431,12 @@ namespace Mivoza.Pdf.Transforms
             {
                 PdfVisualImage image = PdfImageDecoder.DeployBookmark(imageStream, true);
 
+                // Only 8-bit samples can be converted; other depths keep the original image.
+                if (image.BitsPerComponent != 8)
+                {
+                    return imageStream;
+                }
+
                 imageStream = ConvertVisualImageToCmyk(image);
 
                 // The saved soft mask is attached to the new stream so transparency survives the
@@ -442,8 +470,7 @@ namespace Mivoza.Pdf.Transforms
 
             int coms = image.ColorSpace.ColorComponentCount;
 
-            // Only 8-bit samples are converted; for other depths no samples are written, yet the
-            // stream still declares 8 bits per component.
+            // Only 8-bit samples are converted; the caller keeps images of other depths.
             if (image.BitsPerComponent == 8)
             {
                 double[] vals = new double[coms];
