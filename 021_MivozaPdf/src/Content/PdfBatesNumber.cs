@@ -186,27 +186,13 @@ namespace Mivoza.Pdf.Content
                             // a run at the end of the array is rewritten after the loop.
                             if (sb.Position > 0)
                             {
-                                sb.Position = 0;
-                                args.CleanDatabase = new PdfBlockStream();
-                                args.ParseContent(sb, true, true);
-                                args.CleanDatabase.Position = 0;
-
-                                ls = new PdfCosStream();
-                                ls[PdfNames.Filter] = PdfNames.FlateDecode;
-                                ls.InternalStream = AssistantDesigner.ListDeployment(args.CleanDatabase);
+                                ReplaceRun(args, sb, vs, signalHandlingPosition, tokenPlan);
 
                                 // After removing the run, the array shrinks by the run length, so
                                 // i is moved back and the ClonePath stream is processed next.
-                                while (tokenPlan > 0)
-                                {
-                                    vs.RemoveAt(signalHandlingPosition);
-                                    tokenPlan--;
-                                }
-
-                                vs.Insert(signalHandlingPosition, ls);
                                 i = signalHandlingPosition;
                                 signalHandlingPosition = -1;
-                                sb.SetLength(0);
+                                tokenPlan = 0;
                             }
                             else
                             {
@@ -234,24 +220,34 @@ namespace Mivoza.Pdf.Content
 
                 if (sb.Position > 0)
                 {
-                    sb.Position = 0;
-                    args.CleanDatabase = new PdfBlockStream();
-                    args.ParseContent(sb, true, true);
-                    args.CleanDatabase.Position = 0;
-
-                    PdfCosStream ms = new PdfCosStream();
-                    ms[PdfNames.Filter] = PdfNames.FlateDecode;
-                    ms.InternalStream = AssistantDesigner.ListDeployment(args.CleanDatabase);
-
-                    while (tokenPlan > 0)
-                    {
-                        vs.RemoveAt(signalHandlingPosition);
-                        tokenPlan--;
-                    }
-
-                    vs.Insert(signalHandlingPosition, ms);
+                    ReplaceRun(args, sb, vs, signalHandlingPosition, tokenPlan);
                 }
             }
+        }
+
+        /// <summary>
+        /// Parses a merged run without its Bates number and replaces the run's streams, from
+        /// signalHandlingPosition on, with one Flate stream holding the result.
+        /// </summary>
+        private static void ReplaceRun(PartitionEventArgs args, PdfBlockStream sb, PdfCosArray vs, int signalHandlingPosition, int tokenPlan)
+        {
+            sb.Position = 0;
+            args.CleanDatabase = new PdfBlockStream();
+            args.ParseContent(sb, true, true);
+            args.CleanDatabase.Position = 0;
+
+            PdfCosStream ls = new PdfCosStream();
+            ls[PdfNames.Filter] = PdfNames.FlateDecode;
+            ls.InternalStream = AssistantDesigner.ListDeployment(args.CleanDatabase);
+
+            while (tokenPlan > 0)
+            {
+                vs.RemoveAt(signalHandlingPosition);
+                tokenPlan--;
+            }
+
+            vs.Insert(signalHandlingPosition, ls);
+            sb.SetLength(0);
         }
 
         /// <summary>

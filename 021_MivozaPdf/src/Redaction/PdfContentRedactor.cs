@@ -163,37 +163,70 @@ namespace Mivoza.Pdf.Redaction
             _currentPage.Graphics.DrawFormXObject(formXObject, rect.Left, rect.Top, rect.Width, rect.Height);
         }
 
+        /// <summary>
+        /// Parses one content stream through the layout and gives it the redacted content.
+        /// </summary>
+        private static void RewriteStream(PackageTree deploymentLayout, PdfCosStream stream)
+        {
+            deploymentLayout.SplitFunction = new PdfBlockStream();
+            deploymentLayout.ParseContent(stream.DecodedStream, true, true);
+            deploymentLayout.SplitFunction.Position = 0;
+
+            // Keeps an unfiltered stream uncompressed, so its Filter entry still
+            // matches its data.
+            if (stream[PdfNames.Filter] != null)
+            {
+                stream.InternalStream = AssistantDesigner.ListDeployment(deploymentLayout.SplitFunction);
+            }
+            else
+            {
+                stream.InternalStream = deploymentLayout.SplitFunction;
+            }
+        }
+
+        /// <summary>
+        /// Parses a run of joined streams through the layout and replaces the run's streams, from
+        /// startIndex on, with one compressed stream holding the result.
+        /// </summary>
+        private static void ReplaceRun(PackageTree deploymentLayout, PdfBlockStream rootStream, PdfCosArray contents, int startIndex, int startIndexOffset)
+        {
+            rootStream.Position = 0;
+            deploymentLayout.SplitFunction = new PdfBlockStream();
+            deploymentLayout.ParseContent(rootStream, true, true);
+            deploymentLayout.SplitFunction.Position = 0;
+
+            PdfCosStream stream = new PdfCosStream();
+            stream[PdfNames.Filter] = PdfNames.FlateDecode;
+            stream.InternalStream = AssistantDesigner.ListDeployment(deploymentLayout.SplitFunction);
+
+            // Removing at the same index shifts the following items down. For
+            // example, a run starting at 2 with 3 streams removes indexes 2, 3, 4.
+            while (startIndexOffset > 0)
+            {
+                contents.RemoveAt(startIndex);
+                startIndexOffset--;
+            }
+
+            contents.Insert(startIndex, stream);
+            rootStream.SetLength(0);
+        }
+
         private void AttachOptions(List<PdfStandardRectangle> redactInfos, List<PdfColor> colors)
         {
             // A Contents array or a single content stream is rewritten; a missing entry is
             // skipped, and only the colour fills below are drawn.
             PdfCosArray contents = _currentPage.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             PdfCosStream singleContent = _currentPage.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
+            PackageTree deploymentLayout = new PackageTree();
+            XmlFileToken layoutToken = new XmlFileToken(_currentPage.ContentStreamContainer);
+            layoutToken.DeploySymbol.AddRange(redactInfos);
+            deploymentLayout.Context = layoutToken;
             if (singleContent != null)
             {
-                PackageTree singleLayout = new PackageTree();
-                XmlFileToken singleToken = new XmlFileToken(_currentPage.ContentStreamContainer);
-                singleToken.DeploySymbol.AddRange(redactInfos);
-                singleLayout.Context = singleToken;
-                singleLayout.SplitFunction = new PdfBlockStream();
-                singleLayout.ParseContent(singleContent.DecodedStream, true, true);
-                singleLayout.SplitFunction.Position = 0;
-                if (singleContent[PdfNames.Filter] != null)
-                {
-                    singleContent.InternalStream = AssistantDesigner.ListDeployment(singleLayout.SplitFunction);
-                }
-                else
-                {
-                    singleContent.InternalStream = singleLayout.SplitFunction;
-                }
+                RewriteStream(deploymentLayout, singleContent);
             }
             if (contents != null)
             {
-                PackageTree deploymentLayout = new PackageTree();
-                XmlFileToken layoutToken = new XmlFileToken(_currentPage.ContentStreamContainer);
-                layoutToken.DeploySymbol.AddRange(redactInfos);
-                deploymentLayout.Context = layoutToken;
-
                 PdfBlockStream rootStream = new PdfBlockStream();
                 int i = 0;
                 int startIndex = -1;
@@ -224,47 +257,18 @@ namespace Mivoza.Pdf.Redaction
                             // Flushes a pending run. The run is replaced by one compressed stream
                             // at the position of its first element; the ClonePath stream itself is
                             // then parsed on the next index shift.
-                            rootStream.Position = 0;
-                            deploymentLayout.SplitFunction = new PdfBlockStream();
-                            deploymentLayout.ParseContent(rootStream, true, true);
-                            deploymentLayout.SplitFunction.Position = 0;
-
-                            stream = new PdfCosStream();
-                            stream[PdfNames.Filter] = PdfNames.FlateDecode;
-                            stream.InternalStream = AssistantDesigner.ListDeployment(deploymentLayout.SplitFunction);
-
-                            // Removing at the same index shifts the following items down. For
-                            // example, a run starting at 2 with 3 streams removes indexes 2, 3, 4.
-                            while (startIndexOffset > 0)
-                            {
-                                contents.RemoveAt(startIndex);
-                                startIndexOffset--;
-                            }
+                            ReplaceRun(deploymentLayout, rootStream, contents, startIndex, startIndexOffset);
 
                             // After the removal and insert the array is shorter by the run length
                             // minus one, so i is moved back to the inserted stream and the next
                             // index is the ClonePath stream.
-                            contents.Insert(startIndex, stream);
                             i = startIndex;
                             startIndex = -1;
-                            rootStream.SetLength(0);
+                            startIndexOffset = 0;
                         }
                         else
                         {
-                            deploymentLayout.SplitFunction = new PdfBlockStream();
-                            deploymentLayout.ParseContent(stream.DecodedStream, true, true);
-                            deploymentLayout.SplitFunction.Position = 0;
-
-                            // Keeps an unfiltered stream uncompressed, so its Filter entry still
-                            // matches its data.
-                            if (stream[PdfNames.Filter] != null)
-                            {
-                                stream.InternalStream = AssistantDesigner.ListDeployment(deploymentLayout.SplitFunction);
-                            }
-                            else
-                            {
-                                stream.InternalStream = deploymentLayout.SplitFunction;
-                            }
+                            RewriteStream(deploymentLayout, stream);
                         }
                     }
 
@@ -274,23 +278,7 @@ namespace Mivoza.Pdf.Redaction
 
                 if (rootStream.Position > 0)
                 {
-                    rootStream.Position = 0;
-                    deploymentLayout.SplitFunction = new PdfBlockStream();
-                    deploymentLayout.ParseContent(rootStream, true, true);
-                    deploymentLayout.SplitFunction.Position = 0;
-
-                    PdfCosStream runStream = new PdfCosStream();
-                    runStream[PdfNames.Filter] = PdfNames.FlateDecode;
-                    runStream.InternalStream = AssistantDesigner.ListDeployment(deploymentLayout.SplitFunction);
-
-                    while (startIndexOffset > 0)
-                    {
-                        contents.RemoveAt(startIndex);
-                        startIndexOffset--;
-                    }
-
-                    contents.Insert(startIndex, runStream);
-                    rootStream.SetLength(0);
+                    ReplaceRun(deploymentLayout, rootStream, contents, startIndex, startIndexOffset);
                 }
             }
 
