@@ -414,13 +414,12 @@ namespace Mivoza.Pdf.Transforms
 					{
 						break;
 					}
-					int bitOffset = 0;
+					BitStreamReader bits = new BitStreamReader(new System.IO.MemoryStream(row));
 					for (int x = 0; x < width; x++)
 					{
 						for (int i = 0; i < componentCount; i++)
 						{
-							components[i] = ReadSample(row, bitOffset, bitsPerComponent) / maxValue;
-							bitOffset += bitsPerComponent;
+							components[i] = bits.ReadBits(bitsPerComponent) / maxValue;
 						}
 						image.ColorSpace.ConvertToRgb(components, 0, workBuffer, 0);
 						rgbData.Write(workBuffer, 0, 3);
@@ -442,17 +441,6 @@ namespace Mivoza.Pdf.Transforms
 			rgbImage.InternalStream = AssistantDesigner.ListDeployment(rgbData);
 
 			return rgbImage;
-		}
-
-		private static int ReadSample(byte[] row, int bitOffset, int bitsPerComponent)
-		{
-			int value = 0;
-			for (int b = 0; b < bitsPerComponent; b++)
-			{
-				int bit = bitOffset + b;
-				value = (value << 1) | ((row[bit >> 3] >> (7 - (bit & 7))) & 1);
-			}
-			return value;
 		}
 	}
 
