@@ -87,6 +87,27 @@ namespace ValraFen
             return rx.IsMatch(emailAddress);
         }
 
+        /// <summary>
+        /// Adds each entry of a ';'-separated list to the addresses. Entries that fail the pattern,
+        /// or that MailAddress rejects, are dropped without notice.
+        /// </summary>
+        private static void AddAddresses(MailAddressCollection addresses, string list)
+        {
+            foreach (string entry in list.Split(';'))
+            {
+                if (IsRealEmailAddress(entry))
+                {
+                    try
+                    {
+                        addresses.Add(new MailAddress(entry));
+                    }
+                    catch (FormatException)
+                    {
+                    }
+                }
+            }
+        }
+
         public static string SetEndOfEmailParameters(string emailAddress)
         {
             if (emailAddress == null)
@@ -150,60 +171,16 @@ namespace ValraFen
 
             //TO
             theMail.From = new MailAddress(from);
-            string[] arrTo = to.Split(';');
-            for (int i = 0; i < arrTo.Length; i++)
-            {
-                // Entries that fail the pattern, or that MailAddress rejects, are dropped without
-                // notice. Only the empty To list is reported, as false.
-                if (IsRealEmailAddress(arrTo[i]))
-                {
-                    try
-                    {
-                        MailAddress mailAddressTo = new MailAddress(arrTo[i]);
-                        theMail.To.Add(mailAddressTo);
-                    }
-                    catch (FormatException)
-                    {
-                    }
-                }
-            }
+            AddAddresses(theMail.To, to);
             // With no valid To address there is no point building the rest, so the method returns
             // false before it reads Cc, Bcc or attachments.
             if (theMail.To.Count == 0)
                 return false;
             //CC
-            string[] arrCcs = cc.Split(';');
-            for (int i = 0; i < arrCcs.Length; i++)
-            {
-                if (IsRealEmailAddress(arrCcs[i]))
-                {
-                    try
-                    {
-                        MailAddress mailAddressCC = new MailAddress(arrCcs[i]);
-                        theMail.CC.Add(mailAddressCC);
-                    }
-                    catch (FormatException)
-                    {
-                    }
-                }
-            }
+            AddAddresses(theMail.CC, cc);
 
             //BCC
-            string[] arrbccs = bcc.Split(';');
-            for (int i = 0; i < arrbccs.Length; i++)
-            {
-                if (IsRealEmailAddress(arrbccs[i]))
-                {
-                    try
-                    {
-                        MailAddress mailAddressBcc = new MailAddress(arrbccs[i]);
-                        theMail.Bcc.Add(mailAddressBcc);
-                    }
-                    catch (FormatException)
-                    {
-                    }
-                }
-            }
+            AddAddresses(theMail.Bcc, bcc);
 
             //attachments
             string[] arrAttachs = attach.Split(';');
