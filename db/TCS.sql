@@ -1,4 +1,4 @@
-/* TCS database (Firebird 3): the tables that 011_DataAccess and its callers read and write, and every
+/* TCS database (Firebird 3): the tables that DataAccess and its callers read and write, and every
    stored procedure they call. Procedures take their parameters in the order the callers bind them;
    011 HelperDAC binds @lang (AppSettings.ActiveLanguage) first. Procedures that the callers run through
    ExecSPNonQueryWithParameters return RESULT (affected rows), which they read as "@Result".
