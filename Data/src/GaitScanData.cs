@@ -22,7 +22,7 @@ namespace Data
 		/// One float per plate cell; Dispose sets this to null, so callers must assign a new array
 		/// before reusing the object.
 		/// </summary>
-		private float[] _MainBuffer = new float[194 * 194];
+		private float[] _MainBuffer = new float[TcsConstants.NUMBER_OF_SENSORS * TcsConstants.NUMBER_OF_SENSORS];
 		private List<float>[] _FramesBuffer;
 		private List<float> _MaxBuffer = new List<float>();
 		private List<float> _COPBuffer;
@@ -456,7 +456,7 @@ namespace Data
 			for (int i = 0; i < noOfCOPPoints; i++)
 			{
 				double x = (copBuffer[2 * i] + FootLocation[1]) * 3 + 2;
-				double y = 194 - (copBuffer[2 * i + 1] + FootLocation[0]) * 3 - 2;
+				double y = TcsConstants.NUMBER_OF_SENSORS - (copBuffer[2 * i + 1] + FootLocation[0]) * 3 - 2;
 				// Points with a negative coordinate are dropped, so the result can be shorter than
 				// copBuffer.Count / 2.
 				if (x >= 0 && y >= 0)
@@ -477,8 +477,8 @@ namespace Data
 			int noOfCOPPoints = copBuffer.Count / 2;
 			for (int i = 0; i < noOfCOPPoints; i++)
 			{
-				double x = 194 - copBuffer[2 * i + 1] * 3 + 2;
-				double y = 194 - copBuffer[2 * i] * 3 + 2;
+				double x = TcsConstants.NUMBER_OF_SENSORS - copBuffer[2 * i + 1] * 3 + 2;
+				double y = TcsConstants.NUMBER_OF_SENSORS - copBuffer[2 * i] * 3 + 2;
 				staticCOPPoints.Add(new Point(x, y));
 			}
 			return staticCOPPoints;
@@ -498,21 +498,21 @@ namespace Data
 					var lar = (int)FootLocation[3] * 3 + 2;
 					var lta = (int)FootLocation[0] * 3 + 2;
 					var lda = (int)FootLocation[1] * 3 + 2;
-					if (lda + sr >= 194)
+					if (lda + sr >= TcsConstants.NUMBER_OF_SENSORS)
 					{
-						sr = 194 - lda - 1;
+						sr = TcsConstants.NUMBER_OF_SENSORS - lda - 1;
 					}
-					if (194 < (lta + lar + 1))
+					if (TcsConstants.NUMBER_OF_SENSORS < (lta + lar + 1))
 					{
-						lar = 194 - lta - 1;
+						lar = TcsConstants.NUMBER_OF_SENSORS - lta - 1;
 					}
 					// Keeps the top edge at or below 2 when the foot reaches the plate's upper
 					// border.
-					if (194 - lta - lar - 1 < 2)
+					if (TcsConstants.NUMBER_OF_SENSORS - lta - lar - 1 < 2)
 					{
 						return new Int32Rect(lda, 2, sr, lar);
 					}
-					return new Int32Rect(lda, 194 - lta - lar - 1, sr, lar);
+					return new Int32Rect(lda, TcsConstants.NUMBER_OF_SENSORS - lta - lar - 1, sr, lar);
 				}
 				return new Int32Rect(0, 0, 193, 193);
 
@@ -534,10 +534,10 @@ namespace Data
 					tempZoneBuffer[i] = 0;
 			}
 
-			for (int i = 0; i < 194; i++)
+			for (int i = 0; i < TcsConstants.NUMBER_OF_SENSORS; i++)
 			{
-				int temp = i * 194;
-				for (int j = 0; j < 194; j++)
+				int temp = i * TcsConstants.NUMBER_OF_SENSORS;
+				for (int j = 0; j < TcsConstants.NUMBER_OF_SENSORS; j++)
 				{
 					// Walks the grid from the last cell backwards. Neighbours outside the buffer
 					// count as empty.
@@ -550,7 +550,7 @@ namespace Data
 							// not make its neighbour an outline cell.
 							tempZoneBuffer[index] = 11 - zoneIndex;
 						}
-						else if (ZoneValueAt(tempZoneBuffer, index - 194) == 0 || ZoneValueAt(tempZoneBuffer, index + 194) == 0)
+						else if (ZoneValueAt(tempZoneBuffer, index - TcsConstants.NUMBER_OF_SENSORS) == 0 || ZoneValueAt(tempZoneBuffer, index + TcsConstants.NUMBER_OF_SENSORS) == 0)
 						{
 							tempZoneBuffer[index] = 11 - zoneIndex;
 						}
@@ -583,35 +583,35 @@ namespace Data
 						tempZoneBuffer[i] = 0;
 				}
 
-				for (int i = 0; i < 194; i++)
+				for (int i = 0; i < TcsConstants.NUMBER_OF_SENSORS; i++)
 				{
-					int temp = i * 194;
-					for (int j = 0; j < 194; j++)
+					int temp = i * TcsConstants.NUMBER_OF_SENSORS;
+					for (int j = 0; j < TcsConstants.NUMBER_OF_SENSORS; j++)
 					{
 						int index = (37636 - j - temp - 1);
 						if ((int)tempZoneBuffer[index] == zoneIndex)
 						{
 							if (tempZoneBuffer[index - 1] == 0 || tempZoneBuffer[index + 1] == 0)
 							{
-								if (tempZoneBuffer[index - 194] == 0 || tempZoneBuffer[index + 194] == 0)
+								if (tempZoneBuffer[index - TcsConstants.NUMBER_OF_SENSORS] == 0 || tempZoneBuffer[index + TcsConstants.NUMBER_OF_SENSORS] == 0)
 								{
 									// Column is mirrored (194 - j - 1) so points match the flipped
 									// screen orientation; i is the row.
-									dlpPoints.Add(new Point(194 - j - 1, i));
+									dlpPoints.Add(new Point(TcsConstants.NUMBER_OF_SENSORS - j - 1, i));
 								}
 							}
-							if (tempZoneBuffer[index - 1] != 0 && tempZoneBuffer[index + 1] != 0 && tempZoneBuffer[index - 194] != 0 && tempZoneBuffer[index + 194] != 0)
+							if (tempZoneBuffer[index - 1] != 0 && tempZoneBuffer[index + 1] != 0 && tempZoneBuffer[index - TcsConstants.NUMBER_OF_SENSORS] != 0 && tempZoneBuffer[index + TcsConstants.NUMBER_OF_SENSORS] != 0)
 							{
-								if (tempZoneBuffer[index - 194 - 1] == 0 || tempZoneBuffer[index + 194 + 1] == 0)
+								if (tempZoneBuffer[index - TcsConstants.NUMBER_OF_SENSORS - 1] == 0 || tempZoneBuffer[index + TcsConstants.NUMBER_OF_SENSORS + 1] == 0)
 								{
-									dlpPoints.Add(new Point(194 - j - 1, i));
+									dlpPoints.Add(new Point(TcsConstants.NUMBER_OF_SENSORS - j - 1, i));
 								}
 							}
-							if (tempZoneBuffer[index - 1] != 0 && tempZoneBuffer[index + 1] != 0 && tempZoneBuffer[index - 194] != 0 && tempZoneBuffer[index + 194] != 0)
+							if (tempZoneBuffer[index - 1] != 0 && tempZoneBuffer[index + 1] != 0 && tempZoneBuffer[index - TcsConstants.NUMBER_OF_SENSORS] != 0 && tempZoneBuffer[index + TcsConstants.NUMBER_OF_SENSORS] != 0)
 							{
-								if (tempZoneBuffer[index + 194 - 1] == 0 || tempZoneBuffer[index - 194 + 1] == 0)
+								if (tempZoneBuffer[index + TcsConstants.NUMBER_OF_SENSORS - 1] == 0 || tempZoneBuffer[index - TcsConstants.NUMBER_OF_SENSORS + 1] == 0)
 								{
-									dlpPoints.Add(new Point(194 - j - 1, i));
+									dlpPoints.Add(new Point(TcsConstants.NUMBER_OF_SENSORS - j - 1, i));
 								}
 							}
 						}
@@ -645,27 +645,27 @@ namespace Data
 						tempZoneBuffer[i] = 0;
 				}
 
-				for (int i = 0; i < 194; i++)
+				for (int i = 0; i < TcsConstants.NUMBER_OF_SENSORS; i++)
 				{
-					int temp = i * 194;
-					for (int j = 0; j < 194; j++)
+					int temp = i * TcsConstants.NUMBER_OF_SENSORS;
+					for (int j = 0; j < TcsConstants.NUMBER_OF_SENSORS; j++)
 					{
 						int index = (37636 - j - temp - 1);
 						if ((int)tempZoneBuffer[index] == zoneIndex)
 						{
 							if (mode == DirectionMode.Left)
 							{
-								if (tempZoneBuffer[index - 1] == 0 && (tempZoneBuffer[index - 194] == 0 || tempZoneBuffer[index + 194] == 0))
+								if (tempZoneBuffer[index - 1] == 0 && (tempZoneBuffer[index - TcsConstants.NUMBER_OF_SENSORS] == 0 || tempZoneBuffer[index + TcsConstants.NUMBER_OF_SENSORS] == 0))
 								{
-									dlpPoints.Add(new Point(((194 - j - 1) - startP.X) * ratio.Width + offset.X, (i - startP.Y) * ratio.Height + offset.Y));
+									dlpPoints.Add(new Point(((TcsConstants.NUMBER_OF_SENSORS - j - 1) - startP.X) * ratio.Width + offset.X, (i - startP.Y) * ratio.Height + offset.Y));
 
 								}
 							}
 							else
 							{
-								if (tempZoneBuffer[index + 1] == 0 && (tempZoneBuffer[index - 194] == 0 || tempZoneBuffer[index + 194] == 0))
+								if (tempZoneBuffer[index + 1] == 0 && (tempZoneBuffer[index - TcsConstants.NUMBER_OF_SENSORS] == 0 || tempZoneBuffer[index + TcsConstants.NUMBER_OF_SENSORS] == 0))
 								{
-									dlpPoints.Add(new Point(((194 - j - 1) - startP.X) * ratio.Width + offset.X, (i - startP.Y) * ratio.Height + offset.Y));
+									dlpPoints.Add(new Point(((TcsConstants.NUMBER_OF_SENSORS - j - 1) - startP.X) * ratio.Width + offset.X, (i - startP.Y) * ratio.Height + offset.Y));
 								}
 							}
 						}
