@@ -140,7 +140,7 @@ namespace BelleRo
                     var isZipLockExpired = IsPasswordProtectedZipFile(PackageDetails.PackagePath, PackageDetails.Password);
                     Logger.Applog.Write("Is Password Protected?: " + isZipLockExpired.ToString());
 
-                    var IsValidHash = CompareFiles((string)PackageDetails.PackagePath, (string)PackageDetails.Checksum);
+                    var IsValidHash = CompareFiles(PackageDetails.PackagePath, PackageDetails.Checksum);
                     Logger.Applog.Write("Is Valid Hash?: " + IsValidHash.ToString());
                     if (isZipLockExpired == true)
                     {

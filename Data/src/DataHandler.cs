@@ -1225,7 +1225,7 @@ namespace Data
 
 			for (var i = 0; i < 10; i++)
 			{
-				trackMax[i] = FindMaximum((IEnumerable<float>)asubsample[i]);
+				trackMax[i] = FindMaximum(asubsample[i]);
 			}
 
 			var Maxsub = FindMaximum(trackMax);

@@ -335,7 +335,7 @@ namespace DataAccess
             }
             catch (SqlException exception)
             {
-                LoggerAsync.Current.LogError((Exception)exception);
+                LoggerAsync.Current.LogError(exception);
                 // The error is thrown again as a plain Exception with only the message, so the
                 // original type and stack trace are lost to the caller.
                 throw new Exception(exception.Message);

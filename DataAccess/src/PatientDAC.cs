@@ -208,7 +208,7 @@ namespace DataAccess
                     {
                         // The column is read as a 16-bit value to match the SmallInt used when
                         // writing, then widened to int.
-                        ShoeSizeId = (int)Convert.ToInt16(dreader["ShoeSizeId"]);
+                        ShoeSizeId = Convert.ToInt16(dreader["ShoeSizeId"]);
                     }
                     Gender = dreader["Gender"].ToString();
                     Line1 = dreader["Line1"].ToString();

@@ -183,7 +183,7 @@ namespace DataAccess
             }
             catch (SqlException exception)
             {
-                LoggerAsync.Current.LogError((Exception)exception);
+                LoggerAsync.Current.LogError(exception);
                 // The error is thrown again as a plain Exception with only its message.
                 throw new Exception(exception.Message);
             }

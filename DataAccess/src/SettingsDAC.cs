@@ -116,29 +116,29 @@ namespace DataAccess
                         CreatedDate = DateTime.Now;
 
                     if (dreader["DeletionCode"] != DBNull.Value)
-                        DeletionCode = (int)Convert.ToInt16(dreader["DeletionCode"]);
+                        DeletionCode = Convert.ToInt16(dreader["DeletionCode"]);
                     else
                         DeletionCode = 0;
 
                     // When a column is null, the default set in the else branch is applied to this
                     // object only; nothing is written back to the database.
                     if (dreader["ArchitechDefaultView"] != DBNull.Value)
-                        ArchitechDefaultView = (int)Convert.ToInt16(dreader["ArchitechDefaultView"]);
+                        ArchitechDefaultView = Convert.ToInt16(dreader["ArchitechDefaultView"]);
                     else
                         ArchitechDefaultView = 1;
 
                     if (dreader["PatientInfoOption"] != DBNull.Value)
-                        PatientInfoOption = (int)Convert.ToInt16(dreader["PatientInfoOption"]);
+                        PatientInfoOption = Convert.ToInt16(dreader["PatientInfoOption"]);
                     else
                         PatientInfoOption = 0;
 
                     if (dreader["PatientSortMode"] != DBNull.Value)
-                        PatientSortMode = (int)Convert.ToInt16(dreader["PatientSortMode"]);
+                        PatientSortMode = Convert.ToInt16(dreader["PatientSortMode"]);
                     else
                         PatientSortMode = 2;
 
                     if (dreader["RTSpeed"] != DBNull.Value)
-                        RTSpeed = (int)Convert.ToInt16(dreader["RTSpeed"]);
+                        RTSpeed = Convert.ToInt16(dreader["RTSpeed"]);
                     else
                         RTSpeed = 3;
 
@@ -146,20 +146,20 @@ namespace DataAccess
                     // already held. Convert.ToInt16 throws OverflowException above 32767, and the
                     // catch below rethrows that as a plain Exception.
                     if (dreader["Id"] != DBNull.Value)
-                        Id = (int)Convert.ToInt16(dreader["Id"]);
+                        Id = Convert.ToInt16(dreader["Id"]);
 
                     if (dreader["LengthUnit"] != DBNull.Value)
-                        LengthUnit = (int)Convert.ToInt16(dreader["LengthUnit"]);
+                        LengthUnit = Convert.ToInt16(dreader["LengthUnit"]);
                     else
                         LengthUnit = 1;
 
                     if (dreader["WeightUnit"] != DBNull.Value)
-                        WeightUnit = (int)Convert.ToInt16(dreader["WeightUnit"]);
+                        WeightUnit = Convert.ToInt16(dreader["WeightUnit"]);
                     else
                         WeightUnit = 1;
 
                     if (dreader["ShoeSizeUnit"] != DBNull.Value)
-                        ShoeSizeUnit = (int)Convert.ToInt16(dreader["ShoeSizeUnit"]);
+                        ShoeSizeUnit = Convert.ToInt16(dreader["ShoeSizeUnit"]);
                     else
                         ShoeSizeUnit = 3;
 

@@ -124,7 +124,7 @@ namespace GSImportController.Model
         /// </summary>
         void RefreshDivider()
         {
-            _divider = (float)0.6f;
+            _divider = 0.6f;
 
             if (_scanTypeId == ScanTypeId.OldGaitScan)
             {

@@ -1349,7 +1349,7 @@ namespace OBDAVIO.RSAClient
 
                 for (int i = 0; i < temp.Length; i++)
                 {
-                    tempFloat[i] = (float)(temp[i] + 1);
+                    tempFloat[i] = temp[i] + 1;
 
                     if (tempFloat[i] > 10)
                     {
@@ -1521,7 +1521,7 @@ namespace OBDAVIO.RSAClient
                 {
                     // Only the trailing digits are kept, as in DeviceInfo, and they are returned
                     // as a float. An empty serial leaves the value at 0.
-                    _serialNumberOfPlateData[0] = (float)UInt32.Parse(System.Text.RegularExpressions.Regex.Match(new_result.serial, @"\d+$").Value);
+                    _serialNumberOfPlateData[0] = UInt32.Parse(System.Text.RegularExpressions.Regex.Match(new_result.serial, @"\d+$").Value);
                 }
             }
 

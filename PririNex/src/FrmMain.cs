@@ -457,7 +457,7 @@ namespace PririNex
                         // Before any scan has finished, the estimate assumes 12 seconds per scan
                         // spread evenly over the workers. Example: 300 scans and 4 workers gives
                         // 900 seconds.
-                        var totalTime = new TimeSpan(0, 0, (int)(12 * _totalScans/ _numberOfWorker));
+                        var totalTime = new TimeSpan(0, 0, 12 * _totalScans/ _numberOfWorker);
                         lblTimeElapsed.Invoke((MethodInvoker)delegate
                         {
                             lblTimeElapsed.Text = "Estimate Time (dd.hh:mm:ss.ff): " + totalTime.ToString(@"dd\.hh\:mm\:ss\.ff");

@@ -45,7 +45,7 @@ namespace BelleRoEx
             bnLogin.Text = TeltaTec.Resources.Strings.BelleRoEx_UpdaterForm_bnLogin_Text;
             lblDemo.Text = TeltaTec.Resources.Strings.BelleRoEx_UpdaterForm_lblDemo_Text;
 
-            BackgroundImage = (Image)TeltaTec.Resources.Strings.BelleRoEx_UpdaterForm_MELROREL_Splash;
+            BackgroundImage = TeltaTec.Resources.Strings.BelleRoEx_UpdaterForm_MELROREL_Splash;
 
             var isTest = Helper.IsPointingToTest();
             lblDemo.Visible = isTest;
