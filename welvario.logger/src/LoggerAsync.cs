@@ -149,9 +149,8 @@ namespace welvario.logger
                         AdoNetAppender netAppender = appender as AdoNetAppender;
                         if (netAppender != null)
                         {
-                            AdoNetAppender a = netAppender as AdoNetAppender;
-                            a.ConnectionString = settings.ConnectionString;
-                            a.ActivateOptions();
+                            netAppender.ConnectionString = settings.ConnectionString;
+                            netAppender.ActivateOptions();
                         }
                     }
                 }
