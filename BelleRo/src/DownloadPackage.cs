@@ -310,7 +310,7 @@ namespace BelleRo
                 dataStream.Write(byteArray, 0, byteArray.Length);
 
                 var response = (HttpWebResponse)request.GetResponse();
-                var responseFromServer = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd().ToString();
+                var responseFromServer = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
                 return responseFromServer;
             }
             catch (Exception e)
@@ -381,7 +381,7 @@ namespace BelleRo
                 {
                     namespaceManager.CreateSubscription(topicName, _subcribeId.ToString());
                     Logger.Applog.Write("subscriber created successfully...");
-                    PackageDetails.SubcriberName = _subcribeId.ToString().ToString();
+                    PackageDetails.SubcriberName = _subcribeId.ToString();
                     AppBaseSettings.WriteTcsSubscriberName(_subcribeId.ToString() ?? "");
                 }
             }
