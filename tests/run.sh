@@ -7,7 +7,7 @@ export MONO_IOMAP=all
 # ValraFen mails to the host named "smtp": on this machine that name is the test's own listener.
 grep -qw smtp /etc/hosts || echo "127.0.0.1 smtp" >> /etc/hosts
 # Firebird 3 server (Debian's firebird3.0-server) on 127.0.0.1 with the database made from db/TCS.sql.
-# The program's connection (017 AppBaseSettings) is embedded-style: it ignores its data source and opens
+# The program's connection (TCSAppBase's AppBaseSettings) is embedded-style: it ignores its data source and opens
 # %PUBLIC%\Documents\TCS\TCS.FDB, so the PUBLIC folder setting carries the host ("127.0.0.1:/dir").
 # SYSDBA gets the placeholder password that connection string holds: a test value, not a secret.
 fbpw=YOUR_DB_PASSWORD

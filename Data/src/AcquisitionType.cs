@@ -10,7 +10,7 @@ namespace Data
         USB11Converted,
         USB20NotConverted,        
         USB11NotConverted,
-        // Members 009 (TCS) uses.
+        // Members TCS uses.
         SixtyFour,
     }
 }

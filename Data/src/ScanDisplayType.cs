@@ -9,7 +9,7 @@ namespace Data
         Static,
         Postural,
         Architech,
-        // Members 009 (TCS) uses.
+        // Members TCS uses.
         Gauge,
     }
 }

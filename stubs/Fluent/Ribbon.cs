@@ -1,5 +1,5 @@
 // Stand-in for Fluent.Ribbon (assembly Fluent): the ribbon, its tabs and groups and the ribbon
-// controls that the XAML and code of 009, 010 and 028 use, built on the plain WPF controls.
+// controls that the XAML and code of TCS, OrderingSystem and SelreRen use, built on the plain WPF controls.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;

@@ -1,4 +1,4 @@
-// Stand-in for LEADTOOLS WIA (assembly Leadtools.Wia): the WIA session 009 Scanner.cs drives. It
+// Stand-in for LEADTOOLS WIA (assembly Leadtools.Wia): the WIA session TCS's Scanner.cs drives. It
 // hands on to the devices of the Windows Image Acquisition stand-in (stubs/Interop.WIA): WIA is
 // available while a scanner is plugged in; a session enumerates and selects the plugged-in scanners,
 // reads and sets its flatbed item's resolution, position and extent, and acquires that item's page

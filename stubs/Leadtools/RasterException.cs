@@ -1,4 +1,4 @@
-// Stand-in for LEADTOOLS (assembly Leadtools): the imaging error type that 009 Scanner.cs catches.
+// Stand-in for LEADTOOLS (assembly Leadtools): the imaging error type that TCS's Scanner.cs catches.
 using System;
 
 namespace Leadtools

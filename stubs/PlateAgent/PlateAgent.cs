@@ -1,5 +1,5 @@
 // Stand-in for the gait plate's local agent service and the pressure plate it drives: the service
-// that 005 OBDAVIO.RSAClient (RSAPlateHandler) talks to, on this machine only.
+// that OBDAVIO.RSAClient (RSAPlateHandler) talks to, on this machine only.
 // - Discovery: UDP 127.0.0.1:5150; the datagram "discover" is answered with a UdpResponse JSON
 //   {ApiPort, NotificationsPort, Event, Version, Name, Ssl}.
 // - Notifications: websocket ws://localhost:{NotificationsPort}/; {"command":"login","name":...}

@@ -1,5 +1,5 @@
 // Stand-in for the maker's registration service (RegistrationService.svc, a licence server reached
-// over HTTPS by 031's TCSRegistrationServiceController): an HTTPS listener on 127.0.0.1 that
+// over HTTPS by LicenseManager's TCSRegistrationServiceController): an HTTPS listener on 127.0.0.1 that
 // refuses every request (403 Forbidden), whatever the account, password or operation.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Xceed Chart for .NET (Xceed.Chart.Core): the chart model that 009's GraphHandler
+// Stand-in for Xceed Chart for .NET (Xceed.Chart.Core): the chart model that TCS's GraphHandler
 // and XceedChartControl set up: view, axes, walls and the mesh surface series with its palette
 // and grid of values.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for Xceed Chart for .NET: the WinForms chart control that 009 hosts for its 3D pressure
+// Stand-in for Xceed Chart for .NET: the WinForms chart control that TCS hosts for its 3D pressure
 // mesh. It keeps the charts, series and values it is given; the OpenGL 3D renderer is not there,
 // so the control paints each mesh surface flat, seen from above, in its palette colours.
 using System.Drawing;

@@ -1,5 +1,5 @@
 // Stand-in for Xceed Chart for .NET (Xceed.Chart.Standard, Xceed.Chart.GraphicsCore): fill,
-// line and background settings of the chart elements that 009 sets.
+// line and background settings of the chart elements that TCS sets.
 using System.Drawing;
 using Xceed.Chart.Standard;
 

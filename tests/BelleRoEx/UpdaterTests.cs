@@ -118,7 +118,7 @@ namespace Enterprise.Tests.BelleRoExTests
             Host = new TCSServicesHost.ServicesHost(Packages, TimeSpan.Zero);
             Host.Start(Programs.FreePort());
 
-            // The program's own settings: its endpoints, the database server (017's password) and the
+            // The program's own settings: its endpoints, the database server (TCSAppBase's password) and the
             // user's local folder (TCS.Settings.ini) in the sandbox.
             var password = new FirebirdSql.Data.FirebirdClient.FbConnectionStringBuilder(TCSAppBase.AppBaseSettings.DbConnectionString).Password;
             var config = File.ReadAllText(Path.Combine(bin, "BelleRoEx.exe.config"))

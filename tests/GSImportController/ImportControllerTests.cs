@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Enterprise.Tests.GSImport
 {
-    /// <summary>Reading an old GaitScan database file (SQLite) for the import, as 009's import screen does.</summary>
+    /// <summary>Reading an old GaitScan database file (SQLite) for the import, as TCS's import screen does.</summary>
     public class ImportControllerTests
     {
         public ImportControllerTests()

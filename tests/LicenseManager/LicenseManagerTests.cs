@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Enterprise.Tests.LicenseManagerTests
 {
-    /// <summary>Runs 031's controllers in an AppDomain whose config points the registration service at the stand-in.</summary>
+    /// <summary>Runs LicenseManager's controllers in an AppDomain whose config points the registration service at the stand-in.</summary>
     public class RegistrationClient : MarshalByRefObject
     {
         public string Run(string thumbprint)

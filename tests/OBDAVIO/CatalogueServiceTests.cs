@@ -49,7 +49,7 @@ namespace Enterprise.Tests
     }
 
     // The main program's product catalogue over the /TCS30 API of the web API stand-in. Writing the synced rows
-    // into the local tables goes through EF6 on 010's entities, which EF can't load under Mono: the sync is followed
+    // into the local tables goes through EF6 on OrderingSystem's entities, which EF can't load under Mono: the sync is followed
     // up to the hash comparison that decides which rows UpdateOrthoticProducts rewrites.
     public class CatalogueServiceTests : IDisposable
     {

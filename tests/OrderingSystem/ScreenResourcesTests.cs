@@ -52,7 +52,7 @@ namespace Enterprise.Tests.OrderingSystemTests
             Assert.Contains("HeaderTemplateArrowUp", style);
             Assert.Contains("HeaderTemplateArrowDown", style);
 
-            // What OrderingSystemViewModel<T> shows as CurrentView for 009's order list, new order and clinic console.
+            // What OrderingSystemViewModel<T> shows as CurrentView for TCS's order list, new order and clinic console.
             var host = Latin1.GetString(parts["src/views/orderingsystemview.baml"]);
             AssertTemplate(host, nameof(OrderListViewModel), nameof(OrderListView));
             AssertTemplate(host, nameof(NewOrderPatientInfoViewModel), nameof(NewOrderPatientInfoView));

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Enterprise.Tests.TCSServicesTests
 {
-    /// <summary>Runs 019's controllers in an AppDomain whose config points at the stand-in services.</summary>
+    /// <summary>Runs TCSServices' controllers in an AppDomain whose config points at the stand-in services.</summary>
     public class ServicesClient : MarshalByRefObject
     {
         public SvcExecutionErrorType CheckServiceAvailable()

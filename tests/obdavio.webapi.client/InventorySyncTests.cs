@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Enterprise.Tests.InventorySync
 {
-    // The catalogue sync of 008 against the inventory web API stand-in: on hashes the local side holds, and over the
+    // The catalogue sync of obdavio.webapi.client against the inventory web API stand-in: on hashes the local side holds, and over the
     // local database through EF6 (the Firebird provider stand-in that tests/App.config registers).
     public class InventorySyncTests : IDisposable
     {

@@ -29,7 +29,7 @@ namespace Data.Enum
 
         RealSize = 18,
         Overlay = 19,
-        // Members 009 (TCS) uses.
+        // Members TCS uses.
         CALCULATE_CPEI,
         HeatMapOverlay,
         HeatMapS1,
@@ -49,7 +49,7 @@ namespace Data.Enum
         PlaybackMeshSurface = 1,
         MaxPressuresTime = 2,
         MELRORELPressuresTime = 3,
-        // Members 009 (TCS) uses.
+        // Members TCS uses.
         Pressure,
         RTTable,
         LineGraph,
@@ -59,7 +59,7 @@ namespace Data.Enum
     {
         Undefined = 0,
         Compare = 1,
-        // Members 009 (TCS) uses.
+        // Members TCS uses.
         OneScan,
         TwoScans,
         AllScans,
@@ -70,7 +70,7 @@ namespace Data.Enum
         Left = 0,
         Right = 1,
         Static = 2,
-        // Members 009 (TCS) uses.
+        // Members TCS uses.
         Y_UP,
         Y_DOWN,
     }
@@ -108,7 +108,7 @@ namespace Data.Enum
         ZoneStyle2,
         Overlay,
         Compare,
-        // Members 009 (TCS) uses.
+        // Members TCS uses.
         Frame,
         HeatMapS1,
         HeatMapS2,

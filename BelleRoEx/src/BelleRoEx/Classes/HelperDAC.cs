@@ -135,7 +135,7 @@ namespace BelleRoEx.Classes
         public static void CreateCommand(FbCommand com, string comText, FbParameter[] parms)
         {
             CreateCommand(com, comText);
-            // The procedures take the language first, as 011 binds it; the updater has none.
+            // The procedures take the language first, as DataAccess binds it; the updater has none.
             com.Parameters.AddWithValue("@lang", DBNull.Value);
             for (int i = 0; parms != null && i < parms.Length; i++)
                 if (IsNotAbsence(parms[i].Value))

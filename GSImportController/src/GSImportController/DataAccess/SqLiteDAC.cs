@@ -6,7 +6,7 @@ namespace GSImportController.DataAccess
 {
     /// <summary>
     /// Reads an old GaitScan database file (tblpractitioners, tblPatients, tblmeasurements, tbldata) through
-    /// 011's SQLiteHelperDAC, the rows of one practitioner at a time.
+    /// DataAccess's SQLiteHelperDAC, the rows of one practitioner at a time.
     /// </summary>
     public class SqLiteDAC
     {

@@ -39,7 +39,7 @@ namespace obdavio.webapi.shared.Models.Inventory
         OrthoticProducts20,
 
         /// <summary>
-        /// Product lines that 008 names in its delete-confirmation and delay branches; no
+        /// Product lines that obdavio.webapi.client names in its delete-confirmation and delay branches; no
         /// UpdateDirector list builds them.
         /// </summary>
         Orthotic,
