@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Pcl
 		internal override double RemovePciture(char glyph)
 		{
 			int width = _defaultWidth;
-			if (!_widths.TryGetValue((int)glyph, out width))
+			if (!_widths.TryGetValue(glyph, out width))
 			{
 				width = _defaultWidth;
 			}

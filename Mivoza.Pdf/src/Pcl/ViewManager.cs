@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Pcl
         internal override uint SearchPath()
         {
             stream.Read(buffer, 0, 4);
-            return ((uint)(((uint)buffer[3]) + ((uint)buffer[2] * 256) + ((uint)buffer[1] * 256 * 256) + ((uint)buffer[0] * 256 * 256 * 256)));
+            return ((uint)buffer[3]) + ((uint)buffer[2] * 256) + ((uint)buffer[1] * 256 * 256) + ((uint)buffer[0] * 256 * 256 * 256);
         }
 
         #endregion
