@@ -10,10 +10,10 @@ namespace Mivoza.Pdf.Pcl
 {
     internal class ToolbarDictionary
     {
-        internal ToolbarDictionary(MemoryEditor inStream, bool generatorList)
+        internal ToolbarDictionary(MemoryEditor inStream, bool deferred)
         {
             this.activeOutput = inStream;
-            this.rootCaption = generatorList;
+            this.rootCaption = deferred;
             this.childMessage = new Dictionary<OutlineSite, PaneHelper>();
             this.wrapperCount = new List<byte[]>();
             this.generatorList = new List<byte[]>();
@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal PdfCosStream ConnectFunction(bool filterToken)
+        internal PdfCosStream ConnectFunction(bool disposeStream)
         {
             PaneHelper ifdTag = null;
             this.keywordsMap = ContextType.rootCaption;
@@ -433,19 +433,19 @@ namespace Mivoza.Pdf.Pcl
 
             if (childMessage.ContainsKey(OutlineSite.childMessage))
             {
-                PaneHelper planarConfigurationTag = childMessage[OutlineSite.childMessage];
-                this.generatorHeader = (StubCollection)planarConfigurationTag.SearchPath;
+                PaneHelper compressionTag = childMessage[OutlineSite.childMessage];
+                this.generatorHeader = (StubCollection)compressionTag.SearchPath;
             }
 
             this.filterToken = 1;
 
             if (childMessage.ContainsKey(OutlineSite.categoryInstance))
             {
-                PaneHelper compressionTypeTag = childMessage[OutlineSite.categoryInstance];
-                this.filterToken = (int)compressionTypeTag.SearchPath;
+                PaneHelper predictorTag = childMessage[OutlineSite.categoryInstance];
+                this.filterToken = (int)predictorTag.SearchPath;
             }
 
-            PdfCosStream retval = CloseDatabase (this.generatorHeader, this.filterToken, this.keywordsMap, filterToken);
+            PdfCosStream retval = CloseDatabase (this.generatorHeader, this.filterToken, this.keywordsMap, disposeStream);
 
 
             switch (this.keywordsMap)
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Pcl
         private List<byte[]> generatorList;
         private bool maskNonOpaque;
 
-        private PdfCosStream CloseDatabase(StubCollection imageOrganization, int filterMethod, ContextType imageType, bool filterToken)
+        private PdfCosStream CloseDatabase(StubCollection compression, int predictor, ContextType imageType, bool disposeStream)
         {            
             PdfCosStream imageDictionary = null;
             PdfBlockStream imageData = new PdfBlockStream();
@@ -520,7 +520,7 @@ namespace Mivoza.Pdf.Pcl
             else
             {
                 GroupFactory xImageDictionary = new GroupFactory(this.activeOutput.ListDeployment,
-                                                                    this.currentMessage == null && filterToken);
+                                                                    this.currentMessage == null && disposeStream);
                 xImageDictionary.userDataLength += this.EnableAddin;
 
                 imageDictionary = xImageDictionary;
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Pcl
             }
             else
             {
-                switch (imageOrganization)
+                switch (compression)
                 {
                     case StubCollection.keywordsMap:
                     case StubCollection.filterToken:
@@ -557,7 +557,7 @@ namespace Mivoza.Pdf.Pcl
                 this.maskNonOpaque = false;
             }
 
-            switch (imageOrganization)
+            switch (compression)
             {
                 case StubCollection.rootCaption:
                 {                                                           
@@ -628,7 +628,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             imageDecoder.ListDeployment(null, false);
                             PdfBlockStream tmpImageData = imageDecoder.EnableXmlFile(new MemoryStream(wrapperCount[i]));
-                            if (filterMethod == 2)
+                            if (predictor == 2)
                             {
                                 tmpImageData = AssistantDesigner.ProcessProject(tmpImageData, imageParms);
                             }
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     PdfCosDictionary imageParms = new PdfCosDictionary();
                     imageParms[PdfNames.Columns] = new PdfCosNumber(this.CleanPath);
-                    imageParms[PdfNames.K] = new PdfCosNumber(imageOrganization == StubCollection.generatorHeader ? 1 : imageOrganization == StubCollection.keywordsMap ? 0 : -1);
+                    imageParms[PdfNames.K] = new PdfCosNumber(compression == StubCollection.generatorHeader ? 1 : compression == StubCollection.keywordsMap ? 0 : -1);
 
                     if (imageType == ContextType.rootCaption)
                     {
@@ -663,22 +663,22 @@ namespace Mivoza.Pdf.Pcl
                                         
                     if (!this.rootCaption)
                     {
-                        if (imageOrganization == StubCollection.filterToken)
+                        if (compression == StubCollection.filterToken)
                         {
-                            int orientation = 0;
-                            int samplesPerPixel = 1;
+                            int rowsPerStrip = 0;
+                            int fillOrder = 1;
 
                             if (childMessage.ContainsKey(OutlineSite.logToken))
                             {
-                                orientation = (int)childMessage[OutlineSite.logToken].SearchPath;
+                                rowsPerStrip = (int)childMessage[OutlineSite.logToken].SearchPath;
                             }
 
                             if (childMessage.ContainsKey(OutlineSite.namesEnabled))
                             {
-                                samplesPerPixel = (int)childMessage[OutlineSite.namesEnabled].SearchPath;
+                                fillOrder = (int)childMessage[OutlineSite.namesEnabled].SearchPath;
                             }
 
-                            SymbolOptions strip = new SymbolOptions(imageOrganization, this.CleanPath, this.AllocateDeployment, orientation, wrapperCount, samplesPerPixel);
+                            SymbolOptions strip = new SymbolOptions(compression, this.CleanPath, this.AllocateDeployment, rowsPerStrip, wrapperCount, fillOrder);
                             imageData = strip.UpdateAssembly();
                         }
                         else
@@ -732,7 +732,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (this.rootCaption)
                 {
-                    GroupFactory xMaskDictionary = new GroupFactory(this.activeOutput.ListDeployment, filterToken);
+                    GroupFactory xMaskDictionary = new GroupFactory(this.activeOutput.ListDeployment, disposeStream);
                     xMaskDictionary.userDataLength += this.NavigatePane;
 
                     maskDictionary = xMaskDictionary;
