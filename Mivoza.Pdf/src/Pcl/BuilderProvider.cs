@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Pcl {
                 markerNr[i + 1] = (byte)(128 + subsectionBookmark[i]);
             }
 
-            markerNr[markerNr.Length - 1] = (byte)0x0A;
+            markerNr[markerNr.Length - 1] = 0x0A;
             rootCaption.Write(markerNr, 0, markerNr.Length);
         }
 
@@ -238,15 +238,15 @@ namespace Mivoza.Pdf.Pcl {
 
             for (int i = 0; i < filterToken; i++)
             {
-                if (generatorHeader[i + keywordsMap] > (double)1000000000)
+                if (generatorHeader[i + keywordsMap] > 1000000000)
                 {
-                    generatorHeader[i + keywordsMap] = (double)(int)1000000000;
+                    generatorHeader[i + keywordsMap] = 1000000000;
                 }
 
                 // Scaling by 1e9 and then dividing by 10 truncates toward zero at 8 decimals. For
                 // 1.5 this gives 150000000, which prints as "1.5". At the clamp limit, 1e9 * 1e9 =
                 // 1e18, which still fits in a long.
-                long num = (long)(generatorHeader[i + keywordsMap] * (double)1000000000);
+                long num = (long)(generatorHeader[i + keywordsMap] * 1000000000);
 
                 if (num < 0)
                 {

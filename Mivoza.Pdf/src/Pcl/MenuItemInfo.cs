@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
             // Shared padding source: one 0x80 byte followed by zeros. It is only ever read as hash
             // input; writing to it would change the output of every instance.
             digest = new byte[64];
-            digest[0] = (byte)0x80;
+            digest[0] = 0x80;
         }
 
         /// <summary>

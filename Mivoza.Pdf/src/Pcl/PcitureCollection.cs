@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Pcl
 					}
 				}
 
-				if (bbyte == (byte)('\n'))
+				if (bbyte == '\n')
 				{
 					break;
 				}
