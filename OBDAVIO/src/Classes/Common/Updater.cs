@@ -116,14 +116,14 @@ namespace OBDAVIO.Classes.Common
         {
             if (NetworkingHelper.IsInternetConnected)
             {
-                MessengerWrapper.NotifyColleagues(5);
+                MessengerWrapper.NotifyColleagues(MessageTokens.MSG_PRODUCT_STATUS_UPDATE_STARTED);
 
                 BackgroundThreadTask thread = new BackgroundThreadTask("ProductUpdateThread", UpdateProductsPerform, UpdateProductsComplete, ThreadPriority.Lowest);
 
                 thread.Run();
             }
             else
-                MessengerWrapper.NotifyColleagues(6);
+                MessengerWrapper.NotifyColleagues(MessageTokens.MSG_PRODUCT_STATUS_UPDATE_FINISHED);
         }
 
         private void UpdateProductsPerform(object sender, PreformActionEventArg e)
@@ -154,7 +154,7 @@ namespace OBDAVIO.Classes.Common
             Data.Globals.ProductUpdateState = Data.Enum.ProductUpdateState.Completed;
             _onUpdateFinish?.Invoke(UpdateTarget.Product);
             _currentUpdateTarget = UpdateTarget.NoTarget;
-            MessengerWrapper.NotifyColleagues(6);
+            MessengerWrapper.NotifyColleagues(MessageTokens.MSG_PRODUCT_STATUS_UPDATE_FINISHED);
         }
 
         private void DoWork_UpdateProducts(object sender, System.ComponentModel.DoWorkEventArgs e)

@@ -215,7 +215,7 @@ namespace OrderingSystem.Services.Helpers
                     OrderingSystem.Models.EntityContext.OrderingSystem.SaveChanges();
                     // Colleagues are notified only after a successful save. If the save throws, no
                     // notice is sent and the error is only logged.
-                    MessengerWrapper.NotifyColleagues(4);
+                    MessengerWrapper.NotifyColleagues(MessageTokens.MSG_STOCK_STATUS_UPDATED);
                 }
                 catch (Exception ex)
                 {
