@@ -278,13 +278,13 @@ namespace OBDAVIO
 
 			// MaxBuffer is laid out as rows of 194 cells, so the flat index splits into row and
 			// column; e.g. index 400 gives row 2, column 12.
-			int maxY = (maxIndex / 194);
-			int maxX = maxIndex - (maxY * 194);
+			int maxY = (maxIndex / TcsConstants.NUMBER_OF_SENSORS);
+			int maxX = maxIndex - (maxY * TcsConstants.NUMBER_OF_SENSORS);
 
 
 			// The row is flipped against 194 so the point sits in the same orientation as the
 			// cropped image before it is scaled to the control.
-			Point maxIndexPoint = new Point(maxX, 194 - maxY);
+			Point maxIndexPoint = new Point(maxX, TcsConstants.NUMBER_OF_SENSORS - maxY);
 			double pain08PointX = ((double)(maxIndexPoint.X) - (double)CroppingRectangle.X) * realSize.Width;
 			double pain08PointY = ((double)(maxIndexPoint.Y) - (double)CroppingRectangle.Y) * realSize.Height;
 

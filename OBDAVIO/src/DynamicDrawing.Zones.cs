@@ -213,10 +213,10 @@ namespace OBDAVIO
             List<Point> endPointCollection = new List<Point>();
 
             // Adding all the extreme points from the Zone buffer to their right spots on the Collection, adding offset while creating new collection
-            for (int i = 0; i < 194; i++)
+            for (int i = 0; i < TcsConstants.NUMBER_OF_SENSORS; i++)
             {
-                int firstIndex = i * 194;
-                for (int j = 0; j < 194; j++)
+                int firstIndex = i * TcsConstants.NUMBER_OF_SENSORS;
+                for (int j = 0; j < TcsConstants.NUMBER_OF_SENSORS; j++)
                 {
                     // The scan walks the buffer backwards from its last cell. For i = 0 and j = 0
                     // the index is 37635, and for i = 1 and j = 0 it is 37441, so screen row i
@@ -228,27 +228,27 @@ namespace OBDAVIO
                         // horizontally and vertically. The four tests that follow add inner
                         // corners, where only a diagonal neighbour is empty. One cell can pass
                         // several tests and be added more than once.
-                        if (((MaskAt(allZonePoints, foundindex - 1) == 0) || (MaskAt(allZonePoints, foundindex + 1) == 0)) && ((MaskAt(allZonePoints, foundindex - 194) == 0) || (MaskAt(allZonePoints, foundindex + 194) == 0)))
+                        if (((MaskAt(allZonePoints, foundindex - 1) == 0) || (MaskAt(allZonePoints, foundindex + 1) == 0)) && ((MaskAt(allZonePoints, foundindex - TcsConstants.NUMBER_OF_SENSORS) == 0) || (MaskAt(allZonePoints, foundindex + TcsConstants.NUMBER_OF_SENSORS) == 0)))
                         {   
                             // The screen x is 194 - j, which undoes the mirroring. It is then
                             // shifted by the crop origin, scaled to screen units and offset.
-                            endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
+                            endPointCollection.Add(new Point(((TcsConstants.NUMBER_OF_SENSORS - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }
-                        if (((MaskAt(allZonePoints, foundindex - 194 - 1) == 0) && (MaskAt(allZonePoints, foundindex - 194) != 0) && !(MaskAt(allZonePoints, foundindex - 1) == 0)))
+                        if (((MaskAt(allZonePoints, foundindex - TcsConstants.NUMBER_OF_SENSORS - 1) == 0) && (MaskAt(allZonePoints, foundindex - TcsConstants.NUMBER_OF_SENSORS) != 0) && !(MaskAt(allZonePoints, foundindex - 1) == 0)))
                         {
-                            endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
+                            endPointCollection.Add(new Point(((TcsConstants.NUMBER_OF_SENSORS - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }
-                        if (((MaskAt(allZonePoints, foundindex - 194 + 1) == 0) && (MaskAt(allZonePoints, foundindex - 194) != 0) && !(MaskAt(allZonePoints, foundindex + 1) == 0)))
+                        if (((MaskAt(allZonePoints, foundindex - TcsConstants.NUMBER_OF_SENSORS + 1) == 0) && (MaskAt(allZonePoints, foundindex - TcsConstants.NUMBER_OF_SENSORS) != 0) && !(MaskAt(allZonePoints, foundindex + 1) == 0)))
                         {
-                            endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
+                            endPointCollection.Add(new Point(((TcsConstants.NUMBER_OF_SENSORS - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }
-                        if (((MaskAt(allZonePoints, foundindex + 194 + 1) == 0) && (MaskAt(allZonePoints, foundindex + 194) != 0) && !(MaskAt(allZonePoints, foundindex + 1) == 0)))
+                        if (((MaskAt(allZonePoints, foundindex + TcsConstants.NUMBER_OF_SENSORS + 1) == 0) && (MaskAt(allZonePoints, foundindex + TcsConstants.NUMBER_OF_SENSORS) != 0) && !(MaskAt(allZonePoints, foundindex + 1) == 0)))
                         {
-                            endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
+                            endPointCollection.Add(new Point(((TcsConstants.NUMBER_OF_SENSORS - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }
-                        if (((MaskAt(allZonePoints, foundindex + 194 - 1) == 0) && (MaskAt(allZonePoints, foundindex + 194) != 0) && !(MaskAt(allZonePoints, foundindex - 1) == 0)))
+                        if (((MaskAt(allZonePoints, foundindex + TcsConstants.NUMBER_OF_SENSORS - 1) == 0) && (MaskAt(allZonePoints, foundindex + TcsConstants.NUMBER_OF_SENSORS) != 0) && !(MaskAt(allZonePoints, foundindex - 1) == 0)))
                         {
-                            endPointCollection.Add(new Point(((194 - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
+                            endPointCollection.Add(new Point(((TcsConstants.NUMBER_OF_SENSORS - j) - XCropping) * TheRectSize.Width + Offset.X, ((i) - YCropping) * TheRectSize.Height + Offset.Y));
                         }                      
                     }
                 }
@@ -673,16 +673,16 @@ namespace OBDAVIO
             }
 
             //Make bound box rectangle
-            double minleftX = minIndex / 194;
+            double minleftX = minIndex / TcsConstants.NUMBER_OF_SENSORS;
             double minleftY = (double)minIndex - minleftX * 194d;
 
-            double maxleftX = maxIndex / 194;
+            double maxleftX = maxIndex / TcsConstants.NUMBER_OF_SENSORS;
             double maxleftY = (double)maxIndex - maxleftX * 194d;
 
-            double maxRightX = maxRightIndex / 194;
+            double maxRightX = maxRightIndex / TcsConstants.NUMBER_OF_SENSORS;
             double maxRightCoord = (double)maxRightIndex - maxRightX * 194d;
 
-            double minLeftX = minLeftIndex / 194;
+            double minLeftX = minLeftIndex / TcsConstants.NUMBER_OF_SENSORS;
             double minLeftY = (double)minLeftIndex - minLeftX * 194d;
 
             Size RectSize = new Size();
@@ -695,8 +695,8 @@ namespace OBDAVIO
             double x1 = (minLeftY - XCropping) * RectSize.Width + Offset.X;
             // Rows are flipped with 194 - row to match the mirrored image, so the first buffer row
             // ends up at the bottom of the screen.
-            double y = (194 - minleftX - YCropping) * RectSize.Height + Offset.Y;
-            double y1 = (194 - maxleftX - YCropping) * RectSize.Height + Offset.Y;
+            double y = (TcsConstants.NUMBER_OF_SENSORS - minleftX - YCropping) * RectSize.Height + Offset.Y;
+            double y1 = (TcsConstants.NUMBER_OF_SENSORS - maxleftX - YCropping) * RectSize.Height + Offset.Y;
 
             // The text is 10 cells high. At 6 units per cell that is a 60-unit font.
             double fontsize = 10 * Math.Min(RectSize.Height, RectSize.Width);

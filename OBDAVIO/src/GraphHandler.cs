@@ -120,8 +120,8 @@ namespace OBDAVIO
 
             // The buffer is read as rows of 194 values, so dividing an index by 194 gives its row;
             // the 2-row margin pads the surface above and below the contact area.
-            top = Data.DataHandler.GetMinimumRow(maxbuffer.ToArray()) / 194 - 2;
-            bottom = Data.DataHandler.GetMaximumRow(maxbuffer.ToArray()) / 194 + 2;
+            top = Data.DataHandler.GetMinimumRow(maxbuffer.ToArray()) / TcsConstants.NUMBER_OF_SENSORS - 2;
+            bottom = Data.DataHandler.GetMaximumRow(maxbuffer.ToArray()) / TcsConstants.NUMBER_OF_SENSORS + 2;
             // right and portion are both ints, so right / portion is already truncated before
             // Math.Ceiling sees it; e.g. right 97, portion 4 gives 24, then 26 with the margin.
             nCountX = (int)(Math.Ceiling((double)(right / portion)) + 2);
@@ -214,7 +214,7 @@ namespace OBDAVIO
                         x = portion * j;
                         // Each grid cell samples one buffer value every portion steps; the row
                         // stride is 194 values, so row i covers 194 * portion values.
-                        int position = (i + nStartZ) * 194 * portion + ((j + nStartX) * portion);
+                        int position = (i + nStartZ) * TcsConstants.NUMBER_OF_SENSORS * portion + ((j + nStartX) * portion);
                         // An index past the end is clamped to the last value rather than throwing,
                         // e.g. near the bottom edge of the margin.
                         if (!(position < buffer.Count))

@@ -1220,9 +1220,9 @@ namespace OBDAVIO
                 if ((int)buffer[i] == zoneIndex) {
                     // Treats the buffer as rows of 194 values; col is i modulo 194. Example: i =
                     // 400 gives row 2, col 12.
-                    int col = i - (i / 194) * 194;
+                    int col = i - (i / TcsConstants.NUMBER_OF_SENSORS) * TcsConstants.NUMBER_OF_SENSORS;
 
-                    int tempMinCol = minPointIndex - (minPointIndex / 194) * 194;
+                    int tempMinCol = minPointIndex - (minPointIndex / TcsConstants.NUMBER_OF_SENSORS) * TcsConstants.NUMBER_OF_SENSORS;
 
                     if (direction == DirectionMode.Left) {
                         if (col < tempMinCol) {
@@ -1239,11 +1239,11 @@ namespace OBDAVIO
 
             // Integer division happens before the double assignment, so row1 is a whole row number
             // and col1 is the column within that row.
-            double row1 = (minPointIndex / 194);
-            double col1 = minPointIndex - row1 * 194;
+            double row1 = (minPointIndex / TcsConstants.NUMBER_OF_SENSORS);
+            double col1 = minPointIndex - row1 * TcsConstants.NUMBER_OF_SENSORS;
 
             // use it to find Trough heel and rear foots point.
-            var criticalPosition = new Point((col1 - rect.X) * ratio.Width + offset.X, (194 - row1 - rect.Y) * ratio.Height + offset.Y);
+            var criticalPosition = new Point((col1 - rect.X) * ratio.Width + offset.X, (TcsConstants.NUMBER_OF_SENSORS - row1 - rect.Y) * ratio.Height + offset.Y);
 
             // not to display point outside of the arc.
             if (criticalPosition.Y > rect.Height * ratio.Height) {

@@ -1143,8 +1143,8 @@ namespace OBDAVIO
 
 
             var cop = ObjGaitScanData.MainBuffer.CalcStaticCop();
-            double xBendPos = (194 - cop.X - _rect.X) * ratio.Width + _point.X;
-            double yBendPos = (194 - cop.Y - _rect.Y) * ratio.Height + _point.Y;
+            double xBendPos = (TcsConstants.NUMBER_OF_SENSORS - cop.X - _rect.X) * ratio.Width + _point.X;
+            double yBendPos = (TcsConstants.NUMBER_OF_SENSORS - cop.Y - _rect.Y) * ratio.Height + _point.Y;
 
             var drawingVisualCross = new DrawingVisual();
             using (DrawingContext dcCross = drawingVisualCross.RenderOpen())
@@ -1155,7 +1155,7 @@ namespace OBDAVIO
             }
 
             Visuals?.Add( drawingVisualCross );
-            Visuals?.Add( DataHandler.DrawPointSign( drawLineBrush, new Point( 194 - cop.X, 194 - cop.Y ), new Point( _rect.X, _rect.Y ), ratio, _point, _relativeSize ) );
+            Visuals?.Add( DataHandler.DrawPointSign( drawLineBrush, new Point( TcsConstants.NUMBER_OF_SENSORS - cop.X, TcsConstants.NUMBER_OF_SENSORS - cop.Y ), new Point( _rect.X, _rect.Y ), ratio, _point, _relativeSize ) );
 
             List<float> quadrantsLoadDistribution = ObjGaitScanData.MainBuffer.CalcQuadrantsLoadDistribution(cop );
             DrawQuadrantsLoadDistribution( quadrantsLoadDistribution );
