@@ -205,7 +205,7 @@ namespace GaitPlate
                 var dat = value.Split(',');
                 var point = new Point(Convert.ToDouble(dat[1]), Convert.ToDouble(dat[2]));
                 // The value must fit in Int16, otherwise Convert throws OverflowException.
-                marks.Add(point, (Int16)Convert.ToInt16(dat[0]));
+                marks.Add(point, Convert.ToInt16(dat[0]));
             }
 
             return marks;

@@ -255,13 +255,13 @@ namespace OBDAVIO
             // drawn segment.
             for (int i = 0; i < ScreenSize.Height; i++)
             {
-                Yi = (double)i;
+                Yi = i;
                 Xi = (Yi - ExtremePointLeftTop.Y) / SlopeT + ExtremePointLeftTop.X;
                 // With a near-vertical slope, the division above gives almost no x shift, so x is
                 // pinned to the extreme's x.
                 if (SlopeT > 10E+15 || SlopeT < -10E+15)
                 {
-                    Yi = (double)i;
+                    Yi = i;
                     Xi = ExtremePointLeftTop.X;
                 }
                 if ((Yi > Offset.Y && Yi < Offset.Y + RelativeSize.Height && Xi > 5 && Xi < _parent.ActualWidth))
@@ -271,11 +271,11 @@ namespace OBDAVIO
             }
             for (int i = 0; i < ScreenSize.Height; i++)
             {
-                Yi = (double)i;
+                Yi = i;
                 Xi = (Yi - ExtremePointLeftBottom.Y) / SlopeB + ExtremePointLeftBottom.X;
                 if (SlopeB > 10E+15 || SlopeB < -10E+15)
                 {
-                    Yi = (double)i;
+                    Yi = i;
                     Xi = ExtremePointLeftBottom.X;
                 }
                 if ((Yi > Offset.Y && Yi < Offset.Y + RelativeSize.Height && Xi > 5 && Xi < _parent.ActualWidth))
@@ -419,7 +419,7 @@ namespace OBDAVIO
             // hit, and the last one wins.
             for (int i = 0; i < ScreenSize.Width; i++)
             {
-                Xi = (double)i;
+                Xi = i;
                 Yi = -(Xi - ExtremePointLeftTop.X) / SlopeT + ExtremePointLeftTop.Y;
                 if (TopLine.StrokeContains(RedPen, new Point(Xi, Yi)))
                 {
@@ -546,7 +546,7 @@ namespace OBDAVIO
             // last hit wins.
             for (int i = 0; i < ScreenSize.Width; i++)
             {
-                Xi = (double)i;
+                Xi = i;
                 Yi = -(Xi - ExtremePointLeftTop.X) / SlopeT + ExtremePointLeftTop.Y;
                 if (TopLine.StrokeContains(RedPen, new Point(Xi, Yi)))
                 {
@@ -578,7 +578,7 @@ namespace OBDAVIO
 
             for (int i = 0; i < ScreenSize.Width; i++)
             {
-                Xi = (double)i;
+                Xi = i;
                 // This is the lower half of a circle of radius length1/divisionFactor centred on
                 // startTL. Its crossing with the top segment gives A. For example, length1 = 300
                 // and divisionFactor = 3 give a radius of 100. Where |Xi - startTL.X| exceeds the
@@ -592,7 +592,7 @@ namespace OBDAVIO
 
             for (int i = 0; i < ScreenSize.Width; i++)
             {
-                Xi = (double)i;
+                Xi = i;
                 // A line through A perpendicular to the top line. Its crossing with the bottom
                 // segment gives D.
                 Yi = -(Xi - C1Left.X) / SlopeT + C1Left.Y;
@@ -672,7 +672,7 @@ namespace OBDAVIO
 
             for (int i = 0; i < ScreenSize.Width; i++)
             {
-                Xi = (double)i;
+                Xi = i;
                 // AD is extended across the screen. Its crossing with the first-to-last pressure
                 // axis gives B.
                 Yi = (Xi - C1Left.X) * SlopeM + C1Left.Y;
@@ -698,7 +698,7 @@ namespace OBDAVIO
             Point C3 = new Point();
             for (int i = 0; i < ScreenSize.Width; i++)
             {
-                Xi = (double)i;
+                Xi = i;
                 // The same extended AD crossed with the full pressure path gives C. If the path
                 // crosses more than once, the rightmost crossing wins.
                 Yi = (Xi - C1Left.X) * SlopeM + C1Left.Y;

@@ -986,7 +986,7 @@ namespace OBDAVIO
                     DataRow row = obj.Rows[0];
                     // The Id value is converted through a 16-bit integer before being widened to
                     // int.
-                    objPatient.ShoeSizeId = (int)Convert.ToInt16(row["Id"]);
+                    objPatient.ShoeSizeId = Convert.ToInt16(row["Id"]);
                 }
                 else
                 {

@@ -733,50 +733,50 @@ namespace OBDAVIO.Functions
                     continue;
                 }   
                 Facade.GaitReport objGaitReport = new Facade.GaitReport();
-                (objGaitReport as Model.GaitReportInfo).ScanId = ScanId;
-                (objGaitReport as Model.GaitReportInfo).Direction = direction;
+                objGaitReport.ScanId = ScanId;
+                objGaitReport.Direction = direction;
                 // The category mapping is: indexes 8 and 9 get category 1, indexes 10 to 13 get
                 // category 3, and indexes 2 to 6 get category 2.
                 if (index == 8 || index == 9)
                 {
                     //Foot
-                    (objGaitReport as Model.GaitReportInfo).CategoryId = 1;
+                    objGaitReport.CategoryId = 1;
                 }
                 else if (index > 9)
                 {
                     //Arm
-                    (objGaitReport as Model.GaitReportInfo).CategoryId = 3;
+                    objGaitReport.CategoryId = 3;
                 }
                 else
                 {
                     //Body
-                    (objGaitReport as Model.GaitReportInfo).CategoryId = 2;
+                    objGaitReport.CategoryId = 2;
                 }
                 // Zone ids are numbered across categories without overlap. Indexes 8 and 9 become
                 // zones 1 and 2, indexes 2 to 6 become zones 3 to 7, and indexes 10 to 13 become
                 // zones 8 to 11.
                 if (index < 7)
                 {
-                    (objGaitReport as Model.GaitReportInfo).ZoneId = index + 1;
+                    objGaitReport.ZoneId = index + 1;
                 }
                 else if (index > 9)
                 {
-                    (objGaitReport as Model.GaitReportInfo).ZoneId = index - 2;
+                    objGaitReport.ZoneId = index - 2;
                 }
                 else
                 {
-                    (objGaitReport as Model.GaitReportInfo).ZoneId = index - 7;
+                    objGaitReport.ZoneId = index - 7;
                 }
-                (objGaitReport as Model.GaitReportInfo).StartTime = String.Format("{0:0.0}", StartTime[index]);
-                (objGaitReport as Model.GaitReportInfo).EndTime = String.Format("{0:0.0}", EndTime[index]);
-                (objGaitReport as Model.GaitReportInfo).TotalTime = String.Format("{0:0.0}", TotalTime[index]);
-                (objGaitReport as Model.GaitReportInfo).PeakTime = String.Format("{0:0.0}", PeakTime[index]);
-                (objGaitReport as Model.GaitReportInfo).Impulse = String.Format("{0:0.0}", Impulse[index]);
-                (objGaitReport as Model.GaitReportInfo).StartTimeColor = StartTimeColor[index];
-                (objGaitReport as Model.GaitReportInfo).EndTimeColor = EndTimeColor[index];
-                (objGaitReport as Model.GaitReportInfo).TotalTimeColor = TotalTimeColor[index];
-                (objGaitReport as Model.GaitReportInfo).PeakTimeColor = PeakTimeColor[index];
-                (objGaitReport as Model.GaitReportInfo).ImpulseColor = ImpulseColor[index];
+                objGaitReport.StartTime = String.Format("{0:0.0}", StartTime[index]);
+                objGaitReport.EndTime = String.Format("{0:0.0}", EndTime[index]);
+                objGaitReport.TotalTime = String.Format("{0:0.0}", TotalTime[index]);
+                objGaitReport.PeakTime = String.Format("{0:0.0}", PeakTime[index]);
+                objGaitReport.Impulse = String.Format("{0:0.0}", Impulse[index]);
+                objGaitReport.StartTimeColor = StartTimeColor[index];
+                objGaitReport.EndTimeColor = EndTimeColor[index];
+                objGaitReport.TotalTimeColor = TotalTimeColor[index];
+                objGaitReport.PeakTimeColor = PeakTimeColor[index];
+                objGaitReport.ImpulseColor = ImpulseColor[index];
 
                 // On an upgrade, the existing row is removed before the new one is added, so that
                 // saving again does not leave both rows behind.

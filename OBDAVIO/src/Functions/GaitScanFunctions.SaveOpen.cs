@@ -264,7 +264,7 @@ namespace OBDAVIO.Functions
                 // failure.
                 int retval = (int)InteropReturnCode.FAIL; 
                 byte[] retrievingData = new byte[storageSizes];
-                PlateHandler.RetrieveStoringData((int)storageSizes, out retval, out retrievingData);
+                PlateHandler.RetrieveStoringData(storageSizes, out retval, out retrievingData);
 
                 // Returns the bytes only when the buffer exists and the retrieve reported ERR_OK.
                 // Every failure returns null.

@@ -1536,7 +1536,7 @@ namespace OrderingSystem.Services.Classes
                 }
                 // Only a stored value of 1 turns the setting on. A missing row, any other value or
                 // an error gives false.
-                return (int?)val.ISSHOWADDMODSINONEVIEW == 1;
+                return val.ISSHOWADDMODSINONEVIEW == 1;
             }
             catch (Exception ex)
             {

@@ -163,7 +163,7 @@ namespace OrderingSystem.Services.Helpers
 
             // The parameter row is found by the enum member's name, for example "StockUpdateDate".
             // The same lookup is used when the date is written.
-            ORDERINGSYSTEMPARAMETER param = OrderingSystem.Models.EntityContext.OrderingSystem.ORDERINGSYSTEMPARAMETERS.FirstOrDefault(p => p.NAME == name) as ORDERINGSYSTEMPARAMETER;
+            ORDERINGSYSTEMPARAMETER param = OrderingSystem.Models.EntityContext.OrderingSystem.ORDERINGSYSTEMPARAMETERS.FirstOrDefault(p => p.NAME == name);
             if (param == null)
             {
                 // Null means stock status has never been recorded, and CheckProductStockStatus
@@ -195,7 +195,7 @@ namespace OrderingSystem.Services.Helpers
 
 
             OrderingSystem.Models.EntityContext.CreateOrderingHelpSystemContext();
-                var parameter = OrderingSystem.Models.EntityContext.OrderingSystem.ORDERINGSYSTEMPARAMETERS.FirstOrDefault(p => p.NAME == name) as ORDERINGSYSTEMPARAMETER;
+                var parameter = OrderingSystem.Models.EntityContext.OrderingSystem.ORDERINGSYSTEMPARAMETERS.FirstOrDefault(p => p.NAME == name);
                 if (parameter != null)
                 {
                     parameter.STOCKUPDATEDATE = stockUpdateDate;
