@@ -633,7 +633,7 @@ namespace OBDAVIO
                         this.btnExpandAll.IsEnabled = true;
                     if (null != this.imgExpandAll)
                         this.imgExpandAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/expand.png");
-                    // A throwaway Button is passed so SetBorder2 clears both highlights without
+                    // A throwaway Button is passed so both highlights are cleared without
                     // marking any visible button.
                     SetBorder2(new System.Windows.Controls.Button());
                 }
