@@ -269,9 +269,9 @@ namespace Mivoza.Pdf.Graphics
 					// symbols than they save.
 					if(dozens >= 4) {
 						currentWrapper = "C";
-						ret.Append((char)0xFC);
-						parentOutput[(char)0xFC] = wrapperA.SymbolsData[(char)0xFC];
-						queue = wrapperA.SymbolsData[(char)0xFC];
+						ret.Append(PdfCode128ABarcode.rootMessage);
+						parentOutput[PdfCode128ABarcode.rootMessage] = wrapperA.SymbolsData[PdfCode128ABarcode.rootMessage];
+						queue = wrapperA.SymbolsData[PdfCode128ABarcode.rootMessage];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 						continue;
@@ -290,9 +290,9 @@ namespace Mivoza.Pdf.Graphics
 						// character gets a one-symbol shift instead, and the subset stays A.
 						if(start + 1 < originalData.Length && wrapperB.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 							currentWrapper = "B";
-							ret.Append((char)0xFB);
-							parentOutput[(char)0xFB] = wrapperA.SymbolsData[(char)0xFB];
-							queue = wrapperA.SymbolsData[(char)0xFB];
+							ret.Append(PdfCode128ABarcode.versionInstance);
+							parentOutput[PdfCode128ABarcode.versionInstance] = wrapperA.SymbolsData[PdfCode128ABarcode.versionInstance];
+							queue = wrapperA.SymbolsData[PdfCode128ABarcode.versionInstance];
 							checkSum += queue.UncheckNode * coef;
 							coef++;
 							continue;
@@ -300,12 +300,12 @@ namespace Mivoza.Pdf.Graphics
 
 						// Shift and the shifted character both carry a weight, so coef advances
 						// twice.
-						ret.Append((char)0xF4);
-						parentOutput[(char)0xF4] = wrapperA.SymbolsData[(char)0xF4];
+						ret.Append(PdfCode128ABarcode.logToken);
+						parentOutput[PdfCode128ABarcode.logToken] = wrapperA.SymbolsData[PdfCode128ABarcode.logToken];
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
 						parentOutput[c] = wrapperB.SymbolsData[originalData[start]];
-						queue = wrapperA.SymbolsData[(char)0xF4];
+						queue = wrapperA.SymbolsData[PdfCode128ABarcode.logToken];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 
@@ -329,9 +329,9 @@ namespace Mivoza.Pdf.Graphics
 
 					if(dozens >= 4) {
 						currentWrapper = "C";
-						ret.Append((char)0xFC);
-						parentOutput[(char)0xFC] = wrapperB.SymbolsData[(char)0xFC];
-						queue = wrapperB.SymbolsData[(char)0xFC];
+						ret.Append(PdfCode128BBarcode.rootMessage);
+						parentOutput[PdfCode128BBarcode.rootMessage] = wrapperB.SymbolsData[PdfCode128BBarcode.rootMessage];
+						queue = wrapperB.SymbolsData[PdfCode128BBarcode.rootMessage];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 						continue;
@@ -349,20 +349,20 @@ namespace Mivoza.Pdf.Graphics
 					} else if(wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						if(start + 1 < originalData.Length && wrapperA.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 							currentWrapper = "A";
-							ret.Append((char)0xFA);
-							parentOutput[(char)0xFA] = wrapperB.SymbolsData[(char)0xFA];
-							queue = wrapperB.SymbolsData[(char)0xFA];
+							ret.Append(PdfCode128BBarcode.timerDisposed);
+							parentOutput[PdfCode128BBarcode.timerDisposed] = wrapperB.SymbolsData[PdfCode128BBarcode.timerDisposed];
+							queue = wrapperB.SymbolsData[PdfCode128BBarcode.timerDisposed];
 							checkSum += queue.UncheckNode * coef;
 							coef++;
 							continue;
 						}
 
-						ret.Append((char)0xF4);
-						parentOutput[(char)0xF4] = wrapperB.SymbolsData[(char)0xF4];
+						ret.Append(PdfCode128BBarcode.logToken);
+						parentOutput[PdfCode128BBarcode.logToken] = wrapperB.SymbolsData[PdfCode128BBarcode.logToken];
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
 						parentOutput[c] = wrapperA.SymbolsData[originalData[start]];
-						queue = wrapperB.SymbolsData[(char)0xF4];
+						queue = wrapperB.SymbolsData[PdfCode128BBarcode.logToken];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 
@@ -388,31 +388,31 @@ namespace Mivoza.Pdf.Graphics
 						coef++;
 					} else if(start + 1 < originalData.Length && wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1 && wrapperB.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 						currentWrapper = "B";
-						ret.Append((char)0xFB);
-						parentOutput[(char)0xFB] = wrapperC.SymbolsData[(char)0xFB];
-						queue = wrapperC.SymbolsData[(char)0xFB];
+						ret.Append(PdfCode128CBarcode.CodeBSymbol);
+						parentOutput[PdfCode128CBarcode.CodeBSymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
+						queue = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 
 					} else if(start + 1 < originalData.Length && wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1 && wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						currentWrapper = "A";
-						ret.Append((char)0xFA);
-						parentOutput[(char)0xFA] = wrapperC.SymbolsData[(char)0xFA];
-						queue = wrapperC.SymbolsData[(char)0xFA];
+						ret.Append(PdfCode128CBarcode.CodeASymbol);
+						parentOutput[PdfCode128CBarcode.CodeASymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
+						queue = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 					} else if(wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						currentWrapper = "B";
-						ret.Append((char)0xFB);
-						parentOutput[(char)0xFB] = wrapperC.SymbolsData[(char)0xFB];
-						queue = wrapperC.SymbolsData[(char)0xFB];
+						ret.Append(PdfCode128CBarcode.CodeBSymbol);
+						parentOutput[PdfCode128CBarcode.CodeBSymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
+						queue = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 					} else {
 						currentWrapper = "A";
-						ret.Append((char)0xFA);
-						parentOutput[(char)0xFA] = wrapperC.SymbolsData[(char)0xFA];
-						queue = wrapperC.SymbolsData[(char)0xFA];
+						ret.Append(PdfCode128CBarcode.CodeASymbol);
+						parentOutput[PdfCode128CBarcode.CodeASymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
+						queue = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
 						checkSum += queue.UncheckNode * coef;
 						coef++;
 					}
