@@ -35,12 +35,12 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal virtual void SearchServer()
+        internal virtual void ResetPdfCoordinateSystem()
         {
             
         }
 
-        internal virtual void JoinQueue()
+        internal virtual void RestoreVisualCoordinateSystem()
         { 
         }
 
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf
         /// present is found by reference and its existing name reused, so adding the same one twice
         /// never adds a second entry.
         /// </summary>
-        internal string DisableComponent(PdfCosDictionary xObject)
+        internal string AddXObjectResource(PdfCosDictionary xObject)
         {
             // A missing or non-dictionary Resources entry is replaced by a new empty dictionary,
             // so any value stored there that is not a dictionary is lost.
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf
             // An empty name means no entry matched; registered names are never empty because they
             // always carry a prefix and a number.
             string name = "";
-            foreach (var xEntry in xObjects.OpenDomain)
+            foreach (var xEntry in xObjects.Items)
             {
                 if (xEntry.Value == xObject)
                 {
@@ -102,11 +102,11 @@ namespace Mivoza.Pdf
         /// Device RGB, CMYK and gray colour spaces are returned as their own names and are not
         /// added to the resources; only other colour spaces get a /CSn entry.
         /// </summary>
-        internal string EnableAddin(PdfColorSpace colorSpace)
+        internal string AddColorSpaceResource(PdfColorSpace colorSpace)
         {
             if (colorSpace.Type == PdfColorSpaceType.Rgb || colorSpace.Type == PdfColorSpaceType.Cmyk || colorSpace.Type == PdfColorSpaceType.Gray)
             {
-                return colorSpace.RebuildToolbox;
+                return colorSpace.DeviceName;
             }
 
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -126,9 +126,9 @@ namespace Mivoza.Pdf
             string name = "";
             // Matching is by the colour space's object reference, so two equal but separate colour
             // space objects get separate names.
-            foreach (var cSEntry in colorSpaces.OpenDomain)
+            foreach (var cSEntry in colorSpaces.Items)
             {
-                if (cSEntry.Value == colorSpace.CleanPath)
+                if (cSEntry.Value == colorSpace.ColorSpaceObject)
                 {
                     name = cSEntry.Key.Value;
                     break;
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf
                     name = string.Format("/CS{0}", index);
                 }
 
-                colorSpaces[name] = colorSpace.CleanPath;
+                colorSpaces[name] = colorSpace.ColorSpaceObject;
             }
 
             return name;
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf
         /// Same find-or-add scheme as for XObjects, with names /F0, /F1, and so on in the Font
         /// category.
         /// </summary>
-        internal string NavigatePane(PdfFont font)
+        internal string AddFontResource(PdfFont font)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)
@@ -172,9 +172,9 @@ namespace Mivoza.Pdf
             }
 
             string name = "";
-            foreach (var fEntry in fonts.OpenDomain)
+            foreach (var fEntry in fonts.Items)
             {
-                if (fEntry.Value == font.CheckPage)
+                if (fEntry.Value == font.FontDictionary)
                 {
                     name = fEntry.Key.Value;
                     break;
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf
                     name = string.Format("/F{0}", index);
                 }
 
-                fonts[name] = font.CheckPage;
+                fonts[name] = font.FontDictionary;
             }
 
             return name;
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Same find-or-add scheme, with names /GS0, /GS1, and so on in the ExtGState category.
         /// </summary>
-        internal string ListStub(PdfExtendedGraphicState graphicState)
+        internal string AddGraphicsStateResource(PdfExtendedGraphicState graphicState)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)
@@ -217,9 +217,9 @@ namespace Mivoza.Pdf
             }
 
             string name = "";
-            foreach (var exgEntry in extGState.OpenDomain)
+            foreach (var exgEntry in extGState.Items)
             {
-                if (exgEntry.Value == graphicState.PublishView)
+                if (exgEntry.Value == graphicState.DictionaryContainer)
                 {
                     name = exgEntry.Key.Value;
                     break;
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf
                     name = string.Format("/GS{0}", index);
                 }
 
-                extGState[name] = graphicState.PublishView;
+                extGState[name] = graphicState.DictionaryContainer;
             }
 
             return name;
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf
             }
 
             string name = "";
-            foreach (var pEntry in patterns.OpenDomain)
+            foreach (var pEntry in patterns.Items)
             {
                 if (pEntry.Value == pattern.CosResource)
                 {
@@ -290,7 +290,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Same find-or-add scheme, with names /SH0, /SH1, and so on in the Shading category.
         /// </summary>
-        internal string CleanBitmap(PdfShading shading)
+        internal string AddShadingResource(PdfShading shading)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)
@@ -307,9 +307,9 @@ namespace Mivoza.Pdf
             }
 
             string name = "";
-            foreach (var shEntry in shadings.OpenDomain)
+            foreach (var shEntry in shadings.Items)
             {
-                if (shEntry.Value == shading.UncheckNode)
+                if (shEntry.Value == shading.CosDictionary)
                 {
                     name = shEntry.Key.Value;
                     break;
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf
                     name = string.Format("/SH{0}", index);
                 }
 
-                shadings[name] = shading.UncheckNode;
+                shadings[name] = shading.CosDictionary;
             }
 
             return name;

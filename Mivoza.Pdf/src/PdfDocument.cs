@@ -40,7 +40,7 @@ namespace Mivoza.Pdf
             get
             {
                 // The catalog is read live from the file each time rather than cached.
-                return pdfFile.BuildEditor;
+                return pdfFile.Catalog;
             }
         }
 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf
         public virtual void Save(Stream stream, PdfSecurityHandler securityHandler)
         {
             // Passes the document ID set by InitDocument. Before that call, id is null.
-            pdfFile.CleanPath(stream, id, securityHandler);
+            pdfFile.Save(stream, id, securityHandler);
         }
     }
 }

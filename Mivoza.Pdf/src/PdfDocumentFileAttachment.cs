@@ -10,7 +10,7 @@ namespace Mivoza.Pdf
     /// </summary>
     public class PdfDocumentFileAttachment
     {
-        private Network specification;
+        private PdfFileSpecification specification;
         private PdfCosString name;
 
         /// <summary>
@@ -20,14 +20,14 @@ namespace Mivoza.Pdf
         {
             // Create embedded file stream.
 
-            DatabaseContext streamEntry = new DatabaseContext();
+            EmbeddedFileStream streamEntry = new EmbeddedFileStream();
             // Builds the stream wrapper, places the entry in it, and attaches the result to a new
             // specification, so the parts that Payload, MimeType and the dates expect all exist.
-            PcitureStack stream = new PcitureStack();
+            EmbeddedFilesDictionary stream = new EmbeddedFilesDictionary();
 
-            stream.SearchContext = streamEntry;
-            specification = new Network();
-            specification.UncheckNode = stream;
+            stream.FileStream = streamEntry;
+            specification = new PdfFileSpecification();
+            specification.EmbeddedFiles = stream;
             // An explicit Unspecified relationship is written, so new attachments always carry
             // /AFRelationship.
             RelationshipToOwner = PdfFileAttachmentRelationship.Unspecified;
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf
             name = new PdfCosString();
             // When loading from an existing dictionary, the current time is used only when there
             // is no embedded entry to read the dates from.
-            specification = new Network(file);
+            specification = new PdfFileSpecification(file);
 
             DateTime time = DateTime.Now;
 
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf
             Payload = fileData;
         }
 
-        internal Network Specification
+        internal PdfFileSpecification Specification
         {
             get
             {
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf
                 PdfFileAttachmentRelationship relationship = PdfFileAttachmentRelationship.Unspecified;
                 // A missing entry is read as /Unspecified, and unknown names also map to
                 // Unspecified.
-                string value = specification.SelectResource.CleanTemplate("/AFRelationship", "/Unspecified");
+                string value = specification.Dictionary.GetKeyValueAsString("/AFRelationship", "/Unspecified");
 
                 if (value == "/Source")
                 {
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf
             {
                 // The enum name with a leading slash is written as a PDF name. For example, Data
                 // becomes /Data.
-                specification.SelectResource["/AFRelationship"] = new PdfCosName("/" + value.ToString());
+                specification.Dictionary["/AFRelationship"] = new PdfCosName("/" + value.ToString());
             }
         }
 
@@ -145,11 +145,11 @@ namespace Mivoza.Pdf
 
                 if (specification != null)
                 {
-                    if (specification.UncheckNode != null)
+                    if (specification.EmbeddedFiles != null)
                     {
-                        if (specification.UncheckNode.SearchContext != null)
+                        if (specification.EmbeddedFiles.FileStream != null)
                         {
-                            payload = specification.UncheckNode.SearchContext.SelectResource;
+                            payload = specification.EmbeddedFiles.FileStream.Data;
                         }
                     }
                 }
@@ -169,23 +169,23 @@ namespace Mivoza.Pdf
                 // attachment.
                 if (specification == null)
                 {
-                    specification = new Network();
+                    specification = new PdfFileSpecification();
                 }
 
-                if (specification.UncheckNode == null)
+                if (specification.EmbeddedFiles == null)
                 {
-                    specification.UncheckNode = new PcitureStack();
+                    specification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (specification.UncheckNode.SearchContext == null)
+                if (specification.EmbeddedFiles.FileStream == null)
                 {
-                    specification.UncheckNode.SearchContext = new DatabaseContext();
+                    specification.EmbeddedFiles.FileStream = new EmbeddedFileStream();
                 }
 
-                specification.UncheckNode.SearchContext.SelectResource = value;
+                specification.EmbeddedFiles.FileStream.Data = value;
                 // Setting the data resets both the creation date and the modification date to now.
-                specification.UncheckNode.SearchContext.AttachOptions = DateTime.Now;
-                specification.UncheckNode.SearchContext.UncheckNode = DateTime.Now;
+                specification.EmbeddedFiles.FileStream.CreationDate = DateTime.Now;
+                specification.EmbeddedFiles.FileStream.ModificationDate = DateTime.Now;
             }
         }
 
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return specification.SearchContext;
+                return specification.FileName;
             }
 
             set
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf
                 // updated, so they stay in step.
                 if (value != this.FileName)
                 {
-                    specification.SearchContext = value;
+                    specification.FileName = value;
                     name.Value = value;
                 }
             }
@@ -222,11 +222,11 @@ namespace Mivoza.Pdf
 
                 if (specification != null)
                 {
-                    if (specification.UncheckNode != null)
+                    if (specification.EmbeddedFiles != null)
                     {
-                        if (specification.UncheckNode.SearchContext != null)
+                        if (specification.EmbeddedFiles.FileStream != null)
                         {
-                            mimeType = specification.UncheckNode.SearchContext.SearchContext;
+                            mimeType = specification.EmbeddedFiles.FileStream.Subtype;
                         }
                     }
                 }
@@ -238,22 +238,22 @@ namespace Mivoza.Pdf
             {
                 if (specification == null)
                 {
-                    specification = new Network();
+                    specification = new PdfFileSpecification();
                 }
 
-                if (specification.UncheckNode == null)
+                if (specification.EmbeddedFiles == null)
                 {
-                    specification.UncheckNode = new PcitureStack();
+                    specification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (specification.UncheckNode.SearchContext == null)
+                if (specification.EmbeddedFiles.FileStream == null)
                 {
-                    specification.UncheckNode.SearchContext = new DatabaseContext();
+                    specification.EmbeddedFiles.FileStream = new EmbeddedFileStream();
                 }
 
-                specification.UncheckNode.SearchContext.SearchContext = value;
+                specification.EmbeddedFiles.FileStream.Subtype = value;
                 // Changing the MIME type also counts as a modification.
-                specification.UncheckNode.SearchContext.UncheckNode = DateTime.Now;
+                specification.EmbeddedFiles.FileStream.ModificationDate = DateTime.Now;
             }
         }
 
@@ -264,12 +264,12 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return specification.AttachOptions;
+                return specification.Description;
             }
 
             set
             {
-                specification.AttachOptions = value;
+                specification.Description = value;
 
                 ModifyDate = DateTime.Now;
             }
@@ -287,11 +287,11 @@ namespace Mivoza.Pdf
 
                 if (specification != null)
                 {
-                    if (specification.UncheckNode != null)
+                    if (specification.EmbeddedFiles != null)
                     {
-                        if (specification.UncheckNode.SearchContext != null)
+                        if (specification.EmbeddedFiles.FileStream != null)
                         {
-                            date = specification.UncheckNode.SearchContext.AttachOptions;
+                            date = specification.EmbeddedFiles.FileStream.CreationDate;
                         }
                     }
                 }
@@ -303,20 +303,20 @@ namespace Mivoza.Pdf
             {
                 if (specification == null)
                 {
-                    specification = new Network();
+                    specification = new PdfFileSpecification();
                 }
 
-                if (specification.UncheckNode == null)
+                if (specification.EmbeddedFiles == null)
                 {
-                    specification.UncheckNode = new PcitureStack();
+                    specification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (specification.UncheckNode.SearchContext == null)
+                if (specification.EmbeddedFiles.FileStream == null)
                 {
-                    specification.UncheckNode.SearchContext = new DatabaseContext();
+                    specification.EmbeddedFiles.FileStream = new EmbeddedFileStream();
                 }
 
-                specification.UncheckNode.SearchContext.AttachOptions = value;
+                specification.EmbeddedFiles.FileStream.CreationDate = value;
             }
         }
 
@@ -331,11 +331,11 @@ namespace Mivoza.Pdf
 
                 if (specification != null)
                 {
-                    if (specification.UncheckNode != null)
+                    if (specification.EmbeddedFiles != null)
                     {
-                        if (specification.UncheckNode.SearchContext != null)
+                        if (specification.EmbeddedFiles.FileStream != null)
                         {
-                            date = specification.UncheckNode.SearchContext.UncheckNode;
+                            date = specification.EmbeddedFiles.FileStream.ModificationDate;
                         }
                     }
                 }
@@ -347,20 +347,20 @@ namespace Mivoza.Pdf
             {
                 if (specification == null)
                 {
-                    specification = new Network();
+                    specification = new PdfFileSpecification();
                 }
 
-                if (specification.UncheckNode == null)
+                if (specification.EmbeddedFiles == null)
                 {
-                    specification.UncheckNode = new PcitureStack();
+                    specification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (specification.UncheckNode.SearchContext == null)
+                if (specification.EmbeddedFiles.FileStream == null)
                 {
-                    specification.UncheckNode.SearchContext = new DatabaseContext();
+                    specification.EmbeddedFiles.FileStream = new EmbeddedFileStream();
                 }
 
-                specification.UncheckNode.SearchContext.UncheckNode = value;
+                specification.EmbeddedFiles.FileStream.ModificationDate = value;
             }
         }
     }

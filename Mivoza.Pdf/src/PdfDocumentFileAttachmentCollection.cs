@@ -68,7 +68,7 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
     /// <summary>
     /// Gets a <seealso cref="PdfCosArray"/> object.
     /// </summary>
-    internal PdfCosArray SelectResource => data;
+    internal PdfCosArray CosArray => data;
 
     private PdfCosArray FlattenNameTree(PdfCosDictionary tree)
     {
@@ -168,15 +168,15 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
             // Name first, then file spec, to keep the even/odd pairing; both inserts use index*2
             // after base insertion, which matches the item order.
             data.Insert(index * 2, newItem.EmbeddedFileName);
-            data.Insert(index * 2 + 1, newItem.Specification.SelectResource);
+            data.Insert(index * 2 + 1, newItem.Specification.Dictionary);
 
             if (associatedFiles != null)
             {
                 // /AF only receives specs it doesn't already hold, so the same spec is never
                 // listed twice.
-                if (associatedFiles.IndexOf(newItem.Specification.SelectResource) == -1)
+                if (associatedFiles.IndexOf(newItem.Specification.Dictionary) == -1)
                 {
-                    associatedFiles.Add(newItem.Specification.SelectResource);
+                    associatedFiles.Add(newItem.Specification.Dictionary);
                 }
             }
         }
@@ -195,13 +195,13 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
 
         // Overwrites the pair in place; the replaced spec is left in /AF.
         data[index * 2] = newItem.EmbeddedFileName;
-        data[index * 2 + 1] = newItem.Specification.SelectResource;
+        data[index * 2 + 1] = newItem.Specification.Dictionary;
 
         if (associatedFiles != null)
         {
-            if (associatedFiles.IndexOf(newItem.Specification.SelectResource) == -1)
+            if (associatedFiles.IndexOf(newItem.Specification.Dictionary) == -1)
             {
-                associatedFiles.Add(newItem.Specification.SelectResource);
+                associatedFiles.Add(newItem.Specification.Dictionary);
             }
         }
     }
@@ -225,9 +225,9 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
 
         if (associatedFiles != null)
         {
-            if (associatedFiles.IndexOf(removeItem.Specification.SelectResource) != -1)
+            if (associatedFiles.IndexOf(removeItem.Specification.Dictionary) != -1)
             {
-                associatedFiles.Remove(removeItem.Specification.SelectResource);
+                associatedFiles.Remove(removeItem.Specification.Dictionary);
             }
         }
     }
@@ -256,11 +256,11 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
         // Names are first re-encoded through the system encoding, so the ordinal comparison runs
         // on the same normalized strings that will be written.
         var sorted = false;
-        var system = ServerType.DeploySymbol;
+        var system = WinAnsiEncoding.Instance;
 
         for (var i = 0; i < Count; i++)
         {
-            this[i].EmbeddedFileName.Value = system.CloneReference(system.ProcessProject(this[i].EmbeddedFileName.Value));
+            this[i].EmbeddedFileName.Value = system.Decode(system.Encode(this[i].EmbeddedFileName.Value));
         }
 
         // Bubble sort swapping through the indexer, so every swap goes through SetItem and keeps

@@ -38,7 +38,7 @@ public class PdfDocumentInformation
     /// <summary>
     /// Gets PdfCosDictionary object for document information dictionary.
     /// </summary>
-    internal PdfCosDictionaryContainer PublishView
+    internal PdfCosDictionaryContainer InformationDictionary
     {
         get { return information; }
 	}
@@ -57,7 +57,7 @@ public class PdfDocumentInformation
     public string Title
     {
         // Returns an empty string, not null, when the key is missing.
-        get { return information.CleanTemplate("/Title", ""); }
+        get { return information.GetKeyValueAsString("/Title", ""); }
         set
         {
             SetString(PdfNames.Title, value);
@@ -69,7 +69,7 @@ public class PdfDocumentInformation
     /// </summary>
     public string Author
     {
-        get { return information.CleanTemplate("/Author", ""); }
+        get { return information.GetKeyValueAsString("/Author", ""); }
         set
         {
             SetString(PdfNames.Author, value);
@@ -81,7 +81,7 @@ public class PdfDocumentInformation
     /// </summary>
     public string Subject
     {
-        get { return information.CleanTemplate("/Subject", ""); }
+        get { return information.GetKeyValueAsString("/Subject", ""); }
         set
         {
             SetString(PdfNames.Subject, value);
@@ -93,7 +93,7 @@ public class PdfDocumentInformation
     /// </summary>
     public string Keywords
     {
-        get { return information.CleanTemplate("/Keywords", ""); }
+        get { return information.GetKeyValueAsString("/Keywords", ""); }
         set
         {
             SetString(PdfNames.Keywords, value);
@@ -105,7 +105,7 @@ public class PdfDocumentInformation
     /// </summary>
     public string Creator
     {
-        get { return information.CleanTemplate("/Creator", ""); }
+        get { return information.GetKeyValueAsString("/Creator", ""); }
         set
         {
             SetString(PdfNames.Creator, value);
@@ -117,7 +117,7 @@ public class PdfDocumentInformation
     /// </summary>
     public string Producer
     {
-        get { return information.CleanTemplate("/Producer", ""); }
+        get { return information.GetKeyValueAsString("/Producer", ""); }
         set
         {
             SetString(PdfNames.Producer, value);
@@ -131,7 +131,7 @@ public class PdfDocumentInformation
     {
         get
         {
-            var s = information.CleanTemplate("/CreationDate", "");
+            var s = information.GetKeyValueAsString("/CreationDate", "");
 
             // A missing or empty date is reported as DateTime.MinValue.
             if (s.Length == 0)
@@ -141,7 +141,7 @@ public class PdfDocumentInformation
 
             else
             {
-                return WindowTable.SearchPath(s);
+                return PdfStringConverter.ParsePdfDate(s);
             }
         }
 
@@ -149,7 +149,7 @@ public class PdfDocumentInformation
         {
             // MinValue is used as the "no date" marker: setting it removes the key, so get and set
             // round-trip.
-            string s = value == DateTime.MinValue ? null : WindowTable.UncheckNode(value);
+            string s = value == DateTime.MinValue ? null : PdfStringConverter.FormatPdfDate(value);
             SetString(PdfNames.CreationDate, s);
         }
     }
@@ -161,7 +161,7 @@ public class PdfDocumentInformation
     {
         get
         {
-            var s = information.CleanTemplate("/ModDate", "");
+            var s = information.GetKeyValueAsString("/ModDate", "");
 
             if (s.Length == 0)
             {
@@ -170,13 +170,13 @@ public class PdfDocumentInformation
 
             else
             {
-                return WindowTable.SearchPath(s);
+                return PdfStringConverter.ParsePdfDate(s);
             }
         }
 
         set
         {
-            string s = value == DateTime.MinValue ? null : WindowTable.UncheckNode(value);
+            string s = value == DateTime.MinValue ? null : PdfStringConverter.FormatPdfDate(value);
             SetString(PdfNames.ModDate, s);
         }
     }

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf
     /// </summary>
     public class PdfFixedDocument : PdfDocument
     {
-        private SelectionTable _saveTask;
+        private SaveContext _saveTask;
         private PdfDocumentFeatures _documentFeatures;
         private long _seed;
         private PdfCosObject[] _encryptObjects;
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf
                 // Each page is read from the source and placed at pageIndex+i, so source order is
                 // kept; for example pageIndex 3 and a 2-page source fill slots 3 and 4 and push
                 // the old page 3 to slot 5.
-                page = file.ProcessProject(i, true);
+                page = file.LoadPage(i, true);
                 this.Pages.Insert(pageIndex + i, page);
             }
 
@@ -207,9 +207,9 @@ namespace Mivoza.Pdf
 
             // Optional content groups
 
-            if (this._optionalContentProperties != null && file.ShowFile.AddServer != null)
+            if (this._optionalContentProperties != null && file.Loader.OptionalContentProperties != null)
             {
-                PdfCosDictionary defaultConfiguration = file.ShowFile.AddServer[PdfNames.D] as PdfCosDictionary;
+                PdfCosDictionary defaultConfiguration = file.Loader.OptionalContentProperties[PdfNames.D] as PdfCosDictionary;
                 if (defaultConfiguration != null)
                 {
                     PdfCosArray order = defaultConfiguration[PdfNames.Order] as PdfCosArray;
@@ -244,7 +244,7 @@ namespace Mivoza.Pdf
                         // A group is matched by the object number it had in its source file, so a
                         // reference only resolves when a group loaded into this document has that
                         // original number; each match adds a node.
-                        if ((this._optionalContentProperties.CosOCGs[j].AttachOptions as PdfCosDictionaryContainer).OriginalObjectNumber == groupReference.NavigatePane)
+                        if ((this._optionalContentProperties.CosOCGs[j].CosDictionary as PdfCosDictionaryContainer).OriginalObjectNumber == groupReference.NavigatePane)
                         {
                             node = new PdfOptionalContentDisplayTreeNode(this._optionalContentProperties.CosOCGs[j]);
                             parentNode.Nodes.Add(node);
@@ -298,9 +298,9 @@ namespace Mivoza.Pdf
                                 // The elements of the destination array are copied into a new
                                 // array so the direct destination does not share the old
                                 // destination's array.
-                                for (int j2 = 0; j2 < pageNumberDestination.UncheckNode.Length; j2++)
+                                for (int j2 = 0; j2 < pageNumberDestination.CosArray.Length; j2++)
                                 {
-                                    array.Add(pageNumberDestination.UncheckNode[j2]);
+                                    array.Add(pageNumberDestination.CosArray[j2]);
                                 }
                                 PdfPageDirectDestination pageDirectDestination = null;
                                 // A page-number target past the end of the document gives a null
@@ -330,9 +330,9 @@ namespace Mivoza.Pdf
                                 {
                                     PdfPageNumberDestination pageNumberDestination = goToAction.Destination as PdfPageNumberDestination;
                                     PdfCosArray array = new PdfCosArray();
-                                    for (int j2 = 0; j2 < pageNumberDestination.UncheckNode.Length; j2++)
+                                    for (int j2 = 0; j2 < pageNumberDestination.CosArray.Length; j2++)
                                     {
-                                        array.Add(pageNumberDestination.UncheckNode[j2]);
+                                        array.Add(pageNumberDestination.CosArray[j2]);
                                     }
                                     PdfPageDirectDestination pageDirectDestination = null;
                                     if (pageIndex + pageNumberDestination.PageNumber < document.Pages.Count)
@@ -367,9 +367,9 @@ namespace Mivoza.Pdf
                     {
                         PdfPageNumberDestination pageNumberDestination = outlines[i].Destination as PdfPageNumberDestination;
                         PdfCosArray array = new PdfCosArray();
-                        for (int j = 0; j < pageNumberDestination.UncheckNode.Length; j++)
+                        for (int j = 0; j < pageNumberDestination.CosArray.Length; j++)
                         {
-                            array.Add(pageNumberDestination.UncheckNode[j]);
+                            array.Add(pageNumberDestination.CosArray[j]);
                         }
                         PdfPageDirectDestination pageDirectDestination = new PdfPageDirectDestination(array);
                         // Unlike link annotations, outline targets are not range-checked; a page
@@ -395,9 +395,9 @@ namespace Mivoza.Pdf
                         {
                             PdfPageNumberDestination pageNumberDestination = goToAction.Destination as PdfPageNumberDestination;
                             PdfCosArray array = new PdfCosArray();
-                            for (int j = 0; j < pageNumberDestination.UncheckNode.Length; j++)
+                            for (int j = 0; j < pageNumberDestination.CosArray.Length; j++)
                             {
-                                array.Add(pageNumberDestination.UncheckNode[j]);
+                                array.Add(pageNumberDestination.CosArray[j]);
                             }
                             PdfPageDirectDestination pageDirectDestination = new PdfPageDirectDestination(array);
                             pageDirectDestination.Page = document.Pages[pageIndex + pageNumberDestination.PageNumber];
@@ -414,7 +414,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal SelectionTable SaveTask { get { return this._saveTask; } }
+        internal SaveContext SaveTask { get { return this._saveTask; } }
 
         /// <summary>
         /// Gets or sets PDF version.
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf
 
                 // The catalog Version is a name such as "/1.7"; a missing or unrecognised value
                 // gives Unknown.
-                string versionValue = this.pdfFile.BuildEditor.CleanTemplate("/Version", "");
+                string versionValue = this.pdfFile.Catalog.GetKeyValueAsString("/Version", "");
                 switch (versionValue)
                 {
                     case "/1.0": version = PdfVersion.Version10; break;
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf
                     case PdfVersion.Version17: version = "/1.7"; break;
                 }
 
-                this.pdfFile.BuildEditor[PdfNames.Version] = new PdfCosName(version);
+                this.pdfFile.Catalog[PdfNames.Version] = new PdfCosName(version);
             }
         }
 
@@ -501,11 +501,11 @@ namespace Mivoza.Pdf
 
                     if (this._versionExtension != null)
                     {
-                        PdfCosDictionary extensions = this.pdfFile.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
+                        PdfCosDictionary extensions = this.pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
                         if (extensions == null)
                         {
                             extensions = new PdfCosDictionary();
-                            this.pdfFile.BuildEditor[PdfNames.Extensions] = extensions;
+                            this.pdfFile.Catalog[PdfNames.Extensions] = extensions;
                         }
 
                         PdfCosDictionary extension = extensions[PdfNames.ADBE] as PdfCosDictionary;
@@ -514,17 +514,17 @@ namespace Mivoza.Pdf
                             // With no ADBE entry the extension's dictionary is stored directly;
                             // otherwise only its level and base version are copied into the
                             // existing entry.
-                            extensions[PdfNames.ADBE] = this._versionExtension.PublishView;    
+                            extensions[PdfNames.ADBE] = this._versionExtension.CosDictionary;    
                         }
                         else
                         {
-                            extension[PdfNames.ExtensionLevel] = this._versionExtension.PublishView[PdfNames.ExtensionLevel];
-                            extension[PdfNames.BaseVersion] = this._versionExtension.PublishView[PdfNames.BaseVersion];
+                            extension[PdfNames.ExtensionLevel] = this._versionExtension.CosDictionary[PdfNames.ExtensionLevel];
+                            extension[PdfNames.BaseVersion] = this._versionExtension.CosDictionary[PdfNames.BaseVersion];
                         }
                     }
                     else
                     {
-                        PdfCosDictionary extensions = this.pdfFile.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
+                        PdfCosDictionary extensions = this.pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
                         if (extensions != null)
                         {
                             PdfCosDictionary extension = extensions[PdfNames.ADBE] as PdfCosDictionary;
@@ -585,11 +585,11 @@ namespace Mivoza.Pdf
                 this._outputIntents = value;
                 if (this._outputIntents != null)
                 {
-                    this.pdfFile.BuildEditor[PdfNames.OutputIntents] = this._outputIntents.PublishView;
+                    this.pdfFile.Catalog[PdfNames.OutputIntents] = this._outputIntents.CosArray;
                 }
                 else
                 {
-                    this.pdfFile.BuildEditor[PdfNames.OutputIntents] = null;
+                    this.pdfFile.Catalog[PdfNames.OutputIntents] = null;
                 }
             }
         }
@@ -615,11 +615,11 @@ namespace Mivoza.Pdf
 
                 if (this._optionalContentProperties != null)
                 {
-                    this.pdfFile.BuildEditor[PdfNames.OCProperties] = this._optionalContentProperties.CosOptionalContentProperties;
+                    this.pdfFile.Catalog[PdfNames.OCProperties] = this._optionalContentProperties.CosOptionalContentProperties;
                 }
                 else
                 {
-                    this.pdfFile.BuildEditor[PdfNames.OCProperties] = null;
+                    this.pdfFile.Catalog[PdfNames.OCProperties] = null;
                 }
             }
         }
@@ -638,11 +638,11 @@ namespace Mivoza.Pdf
                 this._xmpMetadata = value;
                 if (this._xmpMetadata != null)
                 {
-                    this.pdfFile.BuildEditor[PdfNames.Metadata] = this._xmpMetadata.UncheckNode;
+                    this.pdfFile.Catalog[PdfNames.Metadata] = this._xmpMetadata.MetadataStream;
                 }
                 else
                 {
-                    this.pdfFile.BuildEditor[PdfNames.Metadata] = null;
+                    this.pdfFile.Catalog[PdfNames.Metadata] = null;
                 }
             }
         }
@@ -661,11 +661,11 @@ namespace Mivoza.Pdf
                 this._openAction = value;
                 if (this._openAction != null)
                 {
-                    this.pdfFile.BuildEditor[PdfNames.OpenAction] = this._openAction.CosAction;
+                    this.pdfFile.Catalog[PdfNames.OpenAction] = this._openAction.CosAction;
                 }
                 else
                 {
-                    this.pdfFile.BuildEditor[PdfNames.OpenAction] = null;
+                    this.pdfFile.Catalog[PdfNames.OpenAction] = null;
                 }
             }
         }
@@ -767,14 +767,14 @@ namespace Mivoza.Pdf
 
                     if (this._documentInformation != null)
                     {
-                        this.pdfFile.RebuildToolbox = this._documentInformation.PublishView;
+                        this.pdfFile.Info = this._documentInformation.InformationDictionary;
                     }
                     else
                     {
-                        this.pdfFile.RebuildToolbox = null;
+                        this.pdfFile.Info = null;
                         // Removing the document information also removes the catalog's Metadata
                         // entry.
-                        this.pdfFile.BuildEditor[PdfNames.Metadata] = null;
+                        this.pdfFile.Catalog[PdfNames.Metadata] = null;
                     }
                 }
             }
@@ -796,11 +796,11 @@ namespace Mivoza.Pdf
                     this._viewerPreferences = value;
                     if (this._viewerPreferences != null)
                     {
-                        this.pdfFile.BuildEditor[PdfNames.ViewerPreferences] = this._viewerPreferences.CosDictionary;
+                        this.pdfFile.Catalog[PdfNames.ViewerPreferences] = this._viewerPreferences.CosDictionary;
                     }
                     else
                     {
-                        this.pdfFile.BuildEditor[PdfNames.ViewerPreferences] = null;
+                        this.pdfFile.Catalog[PdfNames.ViewerPreferences] = null;
                     }
                 }
             }
@@ -814,7 +814,7 @@ namespace Mivoza.Pdf
             get
             {
                 PdfDisplayMode displayMode = PdfDisplayMode.UseNone;
-                string mode = this.pdfFile.BuildEditor.CleanTemplate("/PageMode", "/UseNone");
+                string mode = this.pdfFile.Catalog.GetKeyValueAsString("/PageMode", "/UseNone");
                 if (mode == "/UseNone")
                 {
                     displayMode = PdfDisplayMode.UseNone;
@@ -848,7 +848,7 @@ namespace Mivoza.Pdf
                 // the PDF names; an absent or unknown mode reads as UseNone.
                 if (this.DisplayMode != value)
                 {
-                    this.pdfFile.BuildEditor[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
+                    this.pdfFile.Catalog[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
                 }
             }
         }
@@ -861,7 +861,7 @@ namespace Mivoza.Pdf
             get
             {
                 PdfPageLayout pageLayout = PdfPageLayout.SinglePage;
-                string layout = this.pdfFile.BuildEditor.CleanTemplate("/PageLayout", "/SinglePage");
+                string layout = this.pdfFile.Catalog.GetKeyValueAsString("/PageLayout", "/SinglePage");
                 if (layout == "/SinglePage")
                 {
                     pageLayout = PdfPageLayout.SinglePage;
@@ -895,7 +895,7 @@ namespace Mivoza.Pdf
                 // directly as the PageLayout name.
                 if (this.PageLayout != value)
                 {
-                    this.pdfFile.BuildEditor[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
+                    this.pdfFile.Catalog[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
                 }
             }
         }
@@ -905,18 +905,18 @@ namespace Mivoza.Pdf
             PdfCosDictionary additionalEvents = null;
             if (eventAction != null)
             {
-                additionalEvents = this.pdfFile.BuildEditor[PdfNames.AA] as PdfCosDictionary;
+                additionalEvents = this.pdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
                 if (additionalEvents == null)
                 {
                     additionalEvents = new PdfCosDictionary();
-                    this.pdfFile.BuildEditor[PdfNames.AA] = additionalEvents;
+                    this.pdfFile.Catalog[PdfNames.AA] = additionalEvents;
                 }
 
                 additionalEvents[eventName] = eventAction.CosAction;
             }
             else
             {
-                additionalEvents = this.pdfFile.BuildEditor[PdfNames.AA] as PdfCosDictionary;
+                additionalEvents = this.pdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
                 if (additionalEvents != null)
                 {
                     additionalEvents[eventName] = null;
@@ -924,7 +924,7 @@ namespace Mivoza.Pdf
                     // empty AA is left in the catalog.
                     if (additionalEvents.Count == 0)
                     {
-                        this.pdfFile.BuildEditor[PdfNames.AA] = null;
+                        this.pdfFile.Catalog[PdfNames.AA] = null;
                     }
                 }
             }
@@ -960,9 +960,9 @@ namespace Mivoza.Pdf
                                 // Setting Parent to null changes the field's IsClone flag, so the
                                 // flag is kept and put back; only the Parent link is meant to
                                 // change.
-                                bool cloned = cosField.BuildGroup;
+                                bool cloned = cosField.IsModified;
                                 cosField[PdfNames.Parent] = null;
-                                cosField.BuildGroup = cloned;
+                                cosField.IsModified = cloned;
 
                                 PdfCosDictionary fieldResources = cosField[PdfNames.DR] as PdfCosDictionary;
                                 if (fieldResources != null)
@@ -987,11 +987,11 @@ namespace Mivoza.Pdf
         {
             if (this._javaScriptBlocks != null && this._javaScriptBlocks.Count > 0)
             {
-                PdfCosDictionary names = this.pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
+                PdfCosDictionary names = this.pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
                 if (names == null)
                 {
                     names = new PdfCosDictionary();
-                    this.pdfFile.BuildEditor[PdfNames.Names] = names;
+                    this.pdfFile.Catalog[PdfNames.Names] = names;
                 }
 
                 PdfCosDictionary js = names[PdfNames.JavaScript] as PdfCosDictionary;
@@ -1002,7 +1002,7 @@ namespace Mivoza.Pdf
                 }
 
                 this._javaScriptBlocks.AttachOptions();
-                js[PdfNames.Names] = this._javaScriptBlocks.PublishView;
+                js[PdfNames.Names] = this._javaScriptBlocks.CosArray;
             }
         }
 
@@ -1010,11 +1010,11 @@ namespace Mivoza.Pdf
         {
             if (this._namedDestinations != null && this._namedDestinations.Count > 0)
             {
-                PdfCosDictionary names = this.pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
+                PdfCosDictionary names = this.pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
                 if (names == null)
                 {
                     names = new PdfCosDictionary();
-                    this.pdfFile.BuildEditor[PdfNames.Names] = names;
+                    this.pdfFile.Catalog[PdfNames.Names] = names;
                 }
 
                 PdfCosDictionary dests = names[PdfNames.Dests] as PdfCosDictionary;
@@ -1033,13 +1033,13 @@ namespace Mivoza.Pdf
 
         protected override void UpdateFileAttachments()
         {
-            PdfCosDictionary names = this.pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
+            PdfCosDictionary names = this.pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
             if (this._fileAttachments != null && (this._fileAttachments.Count > 0 || (names != null && names[PdfNames.EmbeddedFiles] != null)))
             {
                 if (names == null)
                 {
                     names = new PdfCosDictionary();
-                    this.pdfFile.BuildEditor[PdfNames.Names] = names;
+                    this.pdfFile.Catalog[PdfNames.Names] = names;
                 }
 
                 PdfCosDictionary embeddedFiles = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
@@ -1051,13 +1051,13 @@ namespace Mivoza.Pdf
 
                 this._fileAttachments.UncheckNode();
                 embeddedFiles[PdfNames.Kids] = null;
-                embeddedFiles[PdfNames.Names] = this._fileAttachments.SelectResource;
+                embeddedFiles[PdfNames.Names] = this._fileAttachments.CosArray;
             }
         }
 
         private void UpdateOutlines()
         {
-            PdfCosDictionary outlines = this.pdfFile.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+            PdfCosDictionary outlines = this.pdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             // The "/Source:MIVOZA.Pdf" marker exists only on an outline root that InitOutlines
             // created because the input had none, so only that synthesized root is reconsidered
             // here; an outline read from the input file is left in place even when the collection
@@ -1067,15 +1067,15 @@ namespace Mivoza.Pdf
                 // Removing catalog entries here would set the catalog's IsClone flag to false, so
                 // the flag is captured first and put back afterwards; these edits then do not
                 // change how the catalog is treated on save.
-                bool cloned = this.pdfFile.BuildEditor.BuildGroup;
+                bool cloned = this.pdfFile.Catalog.IsModified;
                 if (this.Outline.Count == 0)
                 {
-                    this.pdfFile.BuildEditor[PdfNames.Outlines] = null;
+                    this.pdfFile.Catalog[PdfNames.Outlines] = null;
                 }
                 // The marker key is removed before writing so it never reaches the output file,
                 // whether or not the outline root itself was dropped.
                 outlines["/Source:MIVOZA.Pdf"] = null;
-                this.pdfFile.BuildEditor.BuildGroup = cloned;
+                this.pdfFile.Catalog.IsModified = cloned;
             }
         }
 
@@ -1088,9 +1088,9 @@ namespace Mivoza.Pdf
                 // The catalog's IsClone flag is saved and put back for the same reason as in
                 // UpdateOutlines: dropping an empty PageLabels entry must not change how the
                 // catalog is treated.
-                bool cloned = this.pdfFile.BuildEditor.BuildGroup;
-                this.pdfFile.BuildEditor[PdfNames.PageLabels] = null;
-                this.pdfFile.BuildEditor.BuildGroup = cloned;
+                bool cloned = this.pdfFile.Catalog.IsModified;
+                this.pdfFile.Catalog[PdfNames.PageLabels] = null;
+                this.pdfFile.Catalog.IsModified = cloned;
             }
         }
 
@@ -1134,19 +1134,19 @@ namespace Mivoza.Pdf
                         // Groups are put in ocgOn according to VisibilityState, and these become
                         // the OCGs of the View usage entry below, not a list of groups that are
                         // on.
-                        ocgOn.Add(this._optionalContentProperties.CosOCGs[i].AttachOptions);
+                        ocgOn.Add(this._optionalContentProperties.CosOCGs[i].CosDictionary);
                     }
 
                     if (this._optionalContentProperties.CosOCGs[i].PrintState != PdfOptionalContentGroupPrintState.PrintWhenVisible)
                     {
                         // Groups are put in ocgOff according to PrintState, and these become the
                         // OCGs of the Print usage entry below.
-                        ocgOff.Add(this._optionalContentProperties.CosOCGs[i].AttachOptions);
+                        ocgOff.Add(this._optionalContentProperties.CosOCGs[i].CosDictionary);
                     }
 
                     if (this._optionalContentProperties.CosOCGs[i].ExportState != PdfOptionalContentGroupExportState.ExportWhenVisible)
                     {
-                        ocg.Add(this._optionalContentProperties.CosOCGs[i].AttachOptions);
+                        ocg.Add(this._optionalContentProperties.CosOCGs[i].CosDictionary);
                     }
                 }
 
@@ -1208,8 +1208,8 @@ namespace Mivoza.Pdf
             {
                 // With no groups left, OCProperties is removed from the catalog and the catalog's
                 // IsClone flag is cleared.
-                this.pdfFile.BuildEditor[PdfNames.OCProperties] = null;
-                this.pdfFile.BuildEditor.BuildGroup = false;
+                this.pdfFile.Catalog[PdfNames.OCProperties] = null;
+                this.pdfFile.Catalog.IsModified = false;
             }
         }
 
@@ -1238,7 +1238,7 @@ namespace Mivoza.Pdf
                 // before the file is written, so the encryption is bound to the same id that is
                 // written to the output.
                 sh.UID = id;
-                sh.EnableAddin(null);
+                sh.ComputeKeys(null);
             }
 
             // A document built without features (a new document, or one opened without a
@@ -1246,11 +1246,11 @@ namespace Mivoza.Pdf
             // features passes the _seed taken from the loaded file.
             if (_documentFeatures == null)
             {
-                pdfFile.CleanPath(stream, id, securityHandler);
+                pdfFile.Save(stream, id, securityHandler);
             }
             else
             {
-                pdfFile.ShowRegistry(stream, id, securityHandler, _seed);
+                pdfFile.SaveIncremental(stream, id, securityHandler, _seed);
             }
 
             SaveModifiedPages(stream, false);
@@ -1276,7 +1276,7 @@ namespace Mivoza.Pdf
             if (sh != null)
             {
                 sh.UID = id;
-                sh.EnableAddin(null);
+                sh.ComputeKeys(null);
             }
             // BeginSave only begins writing; the catalog sync steps run later in EndSave, so
             // changes made between BeginSave and EndSave are still written.
@@ -1302,7 +1302,7 @@ namespace Mivoza.Pdf
             // this call and the next one depend on it.
             pdfFile.RemovePciture(_saveTask, id);
 
-            SaveModifiedPages(_saveTask.ListDeployment, false);
+            SaveModifiedPages(_saveTask.OutputStream, false);
         }
 
         /// <summary>
@@ -1356,7 +1356,7 @@ namespace Mivoza.Pdf
 
             // Perms is removed from the loaded catalog before the feature objects are built, and
             // again at the end after they have been built.
-            file.BuildEditor[PdfNames.Perms] = null;
+            file.Catalog[PdfNames.Perms] = null;
 
             // Pages
             // ~~~~~
@@ -1382,7 +1382,7 @@ namespace Mivoza.Pdf
             {
                 // Forms are initialized only when pages are enabled too, since form fields are
                 // tied to page annotations.
-                InitForms(file.BuildEditor);
+                InitForms(file.Catalog);
             }
 
             // Links
@@ -1443,11 +1443,11 @@ namespace Mivoza.Pdf
 
             InitDocumentInformation();
 
-            pdfFile.BuildEditor[PdfNames.Perms] = null;
+            pdfFile.Catalog[PdfNames.Perms] = null;
             // Clearing IsClone on the catalog after all the setup edits marks it as an object of
             // this document; the later Update methods keep this flag as it is while they edit the
             // catalog.
-            pdfFile.BuildEditor.BuildGroup = false;
+            pdfFile.Catalog.IsModified = false;
 
             // The seed defaults to 1 and is replaced by the loaded file's value only when the
             // document was opened with explicit document features; Save uses the same condition to
@@ -1456,21 +1456,21 @@ namespace Mivoza.Pdf
 
             if (_documentFeatures != null)
             {
-                _seed = pdfFile.ShowFile.ReduceBookmark;
+                _seed = pdfFile.Loader.XrefEntryCount;
             }
 
-            if (pdfFile.ShowFile != null)
+            if (pdfFile.Loader != null)
             {
                 // One slot is made per reference read from the file, and the object number is used
                 // as the index, so GetCosObjectByNumber(n) returns slot n; slots whose reference
                 // was null stay null.
-                this._encryptObjects = new PdfCosObject[pdfFile.ShowFile.CleanTemplate.Length];
+                this._encryptObjects = new PdfCosObject[pdfFile.Loader.XrefEntries.Length];
 
                 for (int i = 0; i < this._encryptObjects.Length; i++)
                 {
-                    if (pdfFile.ShowFile.CleanTemplate[i] != null)
+                    if (pdfFile.Loader.XrefEntries[i] != null)
                     {
-                        this._encryptObjects[i] = pdfFile.ShowFile.CleanTemplate[i].ListDeployment;
+                        this._encryptObjects[i] = pdfFile.Loader.XrefEntries[i].CosObject;
                     }
                 }
             }
@@ -1478,7 +1478,7 @@ namespace Mivoza.Pdf
 
         private void InitExtensions()
         {
-            PdfCosDictionary extensions = this.pdfFile.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensions = this.pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
             if (extensions != null)
             {
                 PdfCosDictionary extension = extensions[PdfNames.ADBE] as PdfCosDictionary;
@@ -1503,7 +1503,7 @@ namespace Mivoza.Pdf
                         PdfGoToAction goToAction = linkAnnotation.Action as PdfGoToAction;
                         if (goToAction != null && goToAction.Destination != null && goToAction.Destination.Type != PdfDestinationType.NamedDestination)
                         {
-                            PdfCosDictionary dictionary = goToAction.Destination.UncheckNode[0] as PdfCosDictionary;
+                            PdfCosDictionary dictionary = goToAction.Destination.CosArray[0] as PdfCosDictionary;
                             if (dictionary != null)
                             {
                                 // The GoTo target page dictionary is turned into an index in this
@@ -1523,7 +1523,7 @@ namespace Mivoza.Pdf
                             PdfPageDirectDestination pageDirectDestination = linkAnnotation.Destination as PdfPageDirectDestination;
                             if (pageDirectDestination != null)
                             {
-                                PdfCosDictionary dictionary = pageDirectDestination.UncheckNode[0] as PdfCosDictionary;
+                                PdfCosDictionary dictionary = pageDirectDestination.CosArray[0] as PdfCosDictionary;
                                 if (dictionary != null)
                                 {
                                     int documentPageIndex = this._pages.SelectResource(dictionary);
@@ -1546,12 +1546,12 @@ namespace Mivoza.Pdf
             // lets items added later find the owner.
             this._outline.SearchContext = this;
 
-            PdfCosDictionary outlines = this.pdfFile.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+            PdfCosDictionary outlines = this.pdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             if (outlines != null)
             {
                 PdfCosDictionary first = outlines[PdfNames.First] as PdfCosDictionary;
                 InitOutlines(first, this._outline);
-                outlines.BuildGroup = false;
+                outlines.IsModified = false;
             }
             else
             {
@@ -1561,8 +1561,8 @@ namespace Mivoza.Pdf
                 // This root is created only because the input had no outline; the marker lets
                 // UpdateOutlines drop it at save time when no bookmarks were added.
                 outlines["/Source:MIVOZA.Pdf"] = new PdfCosBoolean(true);
-                outlines.BuildGroup = false;
-                this.pdfFile.BuildEditor[PdfNames.Outlines] = outlines;
+                outlines.IsModified = false;
+                this.pdfFile.Catalog[PdfNames.Outlines] = outlines;
             }
         }
 
@@ -1581,13 +1581,13 @@ namespace Mivoza.Pdf
                 {
                     // Every item added under a parent item clears that parent's clone flag again,
                     // so a dictionary that gets children is treated as belonging to this document.
-                    parent.SelectResource.UncheckNode.BuildGroup = false;
+                    parent.SelectResource.OutlineDictionary.IsModified = false;
                 }
 
                 PdfPageDirectDestination pageDirectDestination = pdfOutlineItem.Destination as PdfPageDirectDestination;
                 if (pageDirectDestination != null)
                 {
-                    PdfCosDictionary dictionary = pageDirectDestination.UncheckNode[0] as PdfCosDictionary;
+                    PdfCosDictionary dictionary = pageDirectDestination.CosArray[0] as PdfCosDictionary;
                     if (dictionary != null)
                     {
                         for (int i = 0; i < this.Pages.Count; i++)
@@ -1611,7 +1611,7 @@ namespace Mivoza.Pdf
                         pageDirectDestination = pdfGoToAction.Destination as PdfPageDirectDestination;
                         if (pageDirectDestination != null)
                         {
-                            PdfCosDictionary dictionary = pageDirectDestination.UncheckNode[0] as PdfCosDictionary;
+                            PdfCosDictionary dictionary = pageDirectDestination.CosArray[0] as PdfCosDictionary;
                             if (dictionary != null)
                             {
                                 for (int i = 0; i < this.Pages.Count; i++)
@@ -1630,7 +1630,7 @@ namespace Mivoza.Pdf
                 InitOutlines(outline[PdfNames.First] as PdfCosDictionary, pdfOutlineItem.Items);
 
                 outline = next;
-                pdfOutlineItem.UncheckNode.BuildGroup = false;
+                pdfOutlineItem.OutlineDictionary.IsModified = false;
             }
         }
 
@@ -1642,24 +1642,24 @@ namespace Mivoza.Pdf
 
         private void InitJavaScriptFragments()
         {
-            this._javaScriptBlocks = new PdfJavaScriptBlockCollection(pdfFile.BuildEditor);
+            this._javaScriptBlocks = new PdfJavaScriptBlockCollection(pdfFile.Catalog);
         }
 
         private void InitNamedDestinations()
         {
-            this._namedDestinations = new PdfNamedDestinationCollection(pdfFile.BuildEditor, false);
+            this._namedDestinations = new PdfNamedDestinationCollection(pdfFile.Catalog, false);
             for (int i = 0; i < this._namedDestinations.Count; i++)
             {
                 PdfPageDirectDestination pageDirectDestination = this._namedDestinations[i].Destination as PdfPageDirectDestination;
                 if (pageDirectDestination != null)
                 {
-                    PdfCosDictionaryContainer dictionary = pageDirectDestination.UncheckNode[0] as PdfCosDictionaryContainer;
+                    PdfCosDictionaryContainer dictionary = pageDirectDestination.CosArray[0] as PdfCosDictionaryContainer;
                     if (dictionary != null)
                     {
                         // The page is looked up through the file prefix using the destination
                         // context; a negative result means the page was not found and the
                         // destination is left unbound.
-                        int documentPageIndex = pdfFile.ShowFile.HideContext(dictionary.OriginalObjectNumber);
+                        int documentPageIndex = pdfFile.Loader.GetPageIndex(dictionary.OriginalObjectNumber);
                         if (documentPageIndex >= 0)
                         {
                             pageDirectDestination.Page = this.Pages[documentPageIndex];
@@ -1675,25 +1675,25 @@ namespace Mivoza.Pdf
 
             // Any AF array in the loaded catalog is replaced with an empty one before the
             // attachment collection reads the catalog.
-            pdfFile.BuildEditor["/AF"] = afArray;
+            pdfFile.Catalog["/AF"] = afArray;
 
-            _fileAttachments = new PdfDocumentFileAttachmentCollection(pdfFile.BuildEditor);
+            _fileAttachments = new PdfDocumentFileAttachmentCollection(pdfFile.Catalog);
         }
 
         private void InitPageLabelingRanges()
         {
-            this._pageLabelingRanges = new PdfPageLabelingRangeCollection(pdfFile.BuildEditor);
+            this._pageLabelingRanges = new PdfPageLabelingRangeCollection(pdfFile.Catalog);
         }
 
         private void InitDocumentActions()
         {
-            PdfCosDictionary openAction = this.pdfFile.BuildEditor[PdfNames.OpenAction] as PdfCosDictionary;
+            PdfCosDictionary openAction = this.pdfFile.Catalog[PdfNames.OpenAction] as PdfCosDictionary;
             if (openAction != null)
             {
                 this._openAction = PdfAction.CreateAction(openAction);
             }
 
-            PdfCosDictionary additionalActions = this.pdfFile.BuildEditor[PdfNames.AA] as PdfCosDictionary;
+            PdfCosDictionary additionalActions = this.pdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
             if (additionalActions != null)
             {
                 PdfCosDictionary javaScriptAction = additionalActions[PdfNames.WC] as PdfCosDictionary;
@@ -1730,18 +1730,18 @@ namespace Mivoza.Pdf
 
         private void InitDocumentInformation()
         {
-            if (this.pdfFile.RebuildToolbox != null)
+            if (this.pdfFile.Info != null)
             {
-                this._documentInformation = new PdfDocumentInformation(this.pdfFile.RebuildToolbox);
+                this._documentInformation = new PdfDocumentInformation(this.pdfFile.Info);
             }
 
-            PdfCosDictionary viewerPreferences = this.pdfFile.BuildEditor[PdfNames.ViewerPreferences] as PdfCosDictionary;
+            PdfCosDictionary viewerPreferences = this.pdfFile.Catalog[PdfNames.ViewerPreferences] as PdfCosDictionary;
             if (viewerPreferences != null)
             {
                 this._viewerPreferences = new PdfViewerPreferences(viewerPreferences);
             }
 
-            PdfCosStream cosStream = this.pdfFile.BuildEditor[PdfNames.Metadata] as PdfCosStream;
+            PdfCosStream cosStream = this.pdfFile.Catalog[PdfNames.Metadata] as PdfCosStream;
             if (cosStream != null)
             {
                 this._xmpMetadata = new PdfXmpMetadata(cosStream);
@@ -1750,7 +1750,7 @@ namespace Mivoza.Pdf
 
         private void InitOptionalContentProperties()
         {
-            PdfCosDictionary optcProperties = this.pdfFile.BuildEditor[PdfNames.OCProperties] as PdfCosDictionary;
+            PdfCosDictionary optcProperties = this.pdfFile.Catalog[PdfNames.OCProperties] as PdfCosDictionary;
             if (optcProperties != null)
             {
                 this._optionalContentProperties = new PdfOptionalContentProperties(optcProperties);
@@ -1798,7 +1798,7 @@ namespace Mivoza.Pdf
 
         private void InitOutputIntents()
         {
-            PdfCosArray outputIntents = this.pdfFile.BuildEditor[PdfNames.OutputIntents] as PdfCosArray;
+            PdfCosArray outputIntents = this.pdfFile.Catalog[PdfNames.OutputIntents] as PdfCosArray;
             if (outputIntents != null)
             {
                 this._outputIntents = new PdfOutputIntentCollection(outputIntents);

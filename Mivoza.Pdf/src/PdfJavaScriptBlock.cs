@@ -80,12 +80,12 @@ public class PdfJavaScriptBlock
     /// <summary>
     /// Gets PdfCosDictionary object.
     /// </summary>
-    internal PdfCosDictionary SelectResource => actionDictionary;
+    internal PdfCosDictionary CosDictionary => actionDictionary;
 
     /// <summary>
     /// Gets or sets the name string of the code block.
     /// </summary>
-    internal PdfCosString SearchContext
+    internal PdfCosString NameString
     {
         get { return nameString; }
 
@@ -121,9 +121,9 @@ public class PdfJavaScriptBlock
             var result = "";
             var script = actionDictionary[PdfNames.JS] as PdfCosStream;
             // Reads the decoded bytes, so a Flate-compressed script comes back as plain text.
-            var bytes = (script.DecodedStream as PdfBlockStream).DeploySymbol();
+            var bytes = (script.DecodedStream as PdfBlockStream).ToArray();
 
-            result = WindowTable.PublishView(bytes, 0, bytes.Length);
+            result = PdfStringConverter.DecodeText(bytes, 0, bytes.Length);
 
             return result;
         }
@@ -135,8 +135,8 @@ public class PdfJavaScriptBlock
                 throw new ArgumentNullException("Script", "script cannot be null.");
             }
 
-            var system = ServerType.DeploySymbol;
-            var sourceCodeBytes = system.ProcessProject(value);
+            var system = WinAnsiEncoding.Instance;
+            var sourceCodeBytes = system.Encode(value);
             var source = new PdfBlockStream();
 
             source.Write(sourceCodeBytes, 0, sourceCodeBytes.Length);
@@ -149,7 +149,7 @@ public class PdfJavaScriptBlock
             // raw.
             if (source.Length > 32)
             {
-                source = AssistantDesigner.ListDeployment(source);
+                source = StreamFilters.EncodeFlate(source);
                 // A short script later gets a fresh stream, so this /Filter does not linger.
                 script[PdfNames.Filter] = PdfNames.FlateDecode;
             }

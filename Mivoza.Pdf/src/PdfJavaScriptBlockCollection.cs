@@ -47,7 +47,7 @@ public class PdfJavaScriptBlockCollection : Collection<PdfJavaScriptBlock>
         {
             var scriptDictionary = this.nameArray[i + 1] as PdfCosDictionary;
             var block = new PdfJavaScriptBlock(scriptDictionary);
-            block.SearchContext = this.nameArray[i] as PdfCosString;
+            block.NameString = this.nameArray[i] as PdfCosString;
 
             // Base insert, because nameArray already holds these pairs.
             base.InsertItem(i / 2, block);
@@ -57,7 +57,7 @@ public class PdfJavaScriptBlockCollection : Collection<PdfJavaScriptBlock>
     /// <summary>
     /// Gets a PdfCosArray object.
     /// </summary>
-    internal PdfCosArray PublishView => nameArray;
+    internal PdfCosArray CosArray => nameArray;
 
     /// <summary>
     /// Gets all JavaScript entries from a name tree.
@@ -160,11 +160,11 @@ public class PdfJavaScriptBlockCollection : Collection<PdfJavaScriptBlock>
 
             else
             {
-                nameArray.Insert(index * 2, newItem.SearchContext);
+                nameArray.Insert(index * 2, newItem.NameString);
             }
 
             // The action dictionary always goes at the odd slot right after its name.
-            nameArray.Insert(index * 2 + 1, newItem.SelectResource);
+            nameArray.Insert(index * 2 + 1, newItem.CosDictionary);
         }
     }
 
@@ -182,8 +182,8 @@ public class PdfJavaScriptBlockCollection : Collection<PdfJavaScriptBlock>
         // SetItem writes the block's own name object; an unnamed block gets a generated name.
         nameArray[index * 2] = string.IsNullOrEmpty(newItem.Name)
             ? new PdfCosString(Guid.NewGuid().ToString("N"))
-            : newItem.SearchContext;
-        nameArray[index * 2 + 1] = newItem.SelectResource;
+            : newItem.NameString;
+        nameArray[index * 2 + 1] = newItem.CosDictionary;
     }
 
     /// <summary>

@@ -92,7 +92,7 @@ namespace Mivoza.Pdf
         /// Internal raw access to the node; the collection uses it to set /Prev, /Next, /First and
         /// /Last links.
         /// </summary>
-        internal PdfCosDictionary UncheckNode
+        internal PdfCosDictionary OutlineDictionary
         {
             get
             {
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf
             get
             {
                 // Gives null when /Title is absent.
-                return dictionary.CleanTemplate("/Title", null);
+                return dictionary.GetKeyValueAsString("/Title", null);
             }
             set
             {
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf
 
                     if (parent != null)
                     {
-                        dictionary[PdfNames.Parent] = parent.UncheckNode;
+                        dictionary[PdfNames.Parent] = parent.OutlineDictionary;
                     }
                     else
                     {
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf
                 // black.
                 if (array != null && array.Length == PdfConstants.IntegerThree)
                 {
-                    double[] components = array.HideContext();
+                    double[] components = array.ToDoubleArray();
                     // Components run from 0 to 1 and are scaled to bytes with rounding, e.g. 0.5 *
                     // 255 + 0.5 = 128.
                     return new PdfRgbColor((byte)(PdfConstants.IntegerByteMaxValue * components[0] + 0.5), (byte)(PdfConstants.IntegerByteMaxValue * components[1] + 0.5), (byte)(PdfConstants.IntegerByteMaxValue * components[2] + 0.5));
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf
             {
                 if (value != null)
                 {
-                    dictionary[PdfNames.C] = new PdfCosArray(value.TestActivity);
+                    dictionary[PdfNames.C] = new PdfCosArray(value.Components);
                 }
                 else
                 {
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                int style = dictionary.PublishAssistant("/F", PdfConstants.IntegerZero);
+                int style = dictionary.GetKeyValueAsInteger("/F", PdfConstants.IntegerZero);
 
                 // Values above 3 fall back to 0. Negative stored values are not clamped here and
                 // are cast to the enum as they are.
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf
                         }
                         else
                         {
-                            dictionary[PdfNames.Dest] = destination.UncheckNode;
+                            dictionary[PdfNames.Dest] = destination.CosArray;
                         }
 
                         // Setting a destination removes the action, the same rule as in the Action
@@ -349,7 +349,7 @@ namespace Mivoza.Pdf
 			get
 			{
 				// The raw signed /Count entry, or 0 when it is absent.
-				return dictionary.PublishAssistant("/Count", PdfConstants.IntegerZero);
+				return dictionary.GetKeyValueAsInteger("/Count", PdfConstants.IntegerZero);
 			}
 			set
 			{

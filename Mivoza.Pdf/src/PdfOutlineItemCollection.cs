@@ -71,10 +71,10 @@ namespace Mivoza.Pdf
             // item.
             if (this.parent == null)
             {
-                PdfCosDictionary outlines = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                PdfCosDictionary outlines = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                 if (outlines != null)
                 {
-                    newItem.UncheckNode[PdfNames.Parent] = outlines;
+                    newItem.OutlineDictionary[PdfNames.Parent] = outlines;
                 }
             }
 
@@ -84,17 +84,17 @@ namespace Mivoza.Pdf
 
             if (this.parent != null)
             {
-                dictionary = this.parent.UncheckNode;
+                dictionary = this.parent.OutlineDictionary;
             }
             else
             {
-                dictionary = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // The parent's /Count magnitude grows by one while its sign is kept, so the open or
             // closed state survives. For example, 3 becomes 4 and -3 becomes -4. A count of 0 goes
             // to -1, which shows as closed.
-            int count = dictionary.PublishAssistant("/Count", PdfConstants.IntegerZero);
+            int count = dictionary.GetKeyValueAsInteger("/Count", PdfConstants.IntegerZero);
 
             if (count > PdfConstants.IntegerZero)
             {
@@ -122,8 +122,8 @@ namespace Mivoza.Pdf
             // the new item by AttachOptions.
             PdfOutlineItem item = this.Items[index];
 
-            item.UncheckNode[PdfNames.Prev] = null;
-            item.UncheckNode[PdfNames.Next] = null;
+            item.OutlineDictionary[PdfNames.Prev] = null;
+            item.OutlineDictionary[PdfNames.Next] = null;
             item.Parent = null;
 
             base.SetItem(index, newItem);
@@ -134,12 +134,12 @@ namespace Mivoza.Pdf
             // replaced item to the new one.
             if (this.parent == null)
             {
-                item.UncheckNode[PdfNames.Parent] = null;
+                item.OutlineDictionary[PdfNames.Parent] = null;
 
-                PdfCosDictionary outlines = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                PdfCosDictionary outlines = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                 if (outlines != null)
                 {
-                    newItem.UncheckNode[PdfNames.Parent] = outlines;
+                    newItem.OutlineDictionary[PdfNames.Parent] = outlines;
                 }
             }
 
@@ -158,13 +158,13 @@ namespace Mivoza.Pdf
             // list.
             base.RemoveItem(index);
 
-            PdfCosDictionary previousDictionary = item.UncheckNode[PdfNames.Prev] as PdfCosDictionary;
+            PdfCosDictionary previousDictionary = item.OutlineDictionary[PdfNames.Prev] as PdfCosDictionary;
             if (previousDictionary != null)
             {
                 previousDictionary[PdfNames.Next] = null;
             }
              
-            PdfCosDictionary nextDictionary = item.UncheckNode[PdfNames.Next] as PdfCosDictionary;
+            PdfCosDictionary nextDictionary = item.OutlineDictionary[PdfNames.Next] as PdfCosDictionary;
 
 				if (nextDictionary != null)
 				{
@@ -175,22 +175,22 @@ namespace Mivoza.Pdf
             // side's link stays cleared.
             if ((previousDictionary != null) && (nextDictionary != null))
             {
-                previousDictionary[PdfNames.Next] = item.UncheckNode[PdfNames.Next];
-                nextDictionary[PdfNames.Prev] = item.UncheckNode[PdfNames.Prev];
+                previousDictionary[PdfNames.Next] = item.OutlineDictionary[PdfNames.Next];
+                nextDictionary[PdfNames.Prev] = item.OutlineDictionary[PdfNames.Prev];
             }
 
-            item.UncheckNode[PdfNames.Prev] = null;
-            item.UncheckNode[PdfNames.Next] = null;
+            item.OutlineDictionary[PdfNames.Prev] = null;
+            item.OutlineDictionary[PdfNames.Next] = null;
 
             PdfCosDictionary dictionary = null;
 
             if (this.parent != null)
             {
-                dictionary = this.parent.UncheckNode;
+                dictionary = this.parent.OutlineDictionary;
             }
             else
             {
-                dictionary = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // Removing the head moves /First to the new head, or clears it when the list is now
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf
                 dictionary[PdfNames.First] = null;
                 if (this.Count > PdfConstants.IntegerZero)
                 {
-                    dictionary[PdfNames.First] = this.Items[PdfConstants.IntegerZero].UncheckNode;
+                    dictionary[PdfNames.First] = this.Items[PdfConstants.IntegerZero].OutlineDictionary;
                 }
             }
 
@@ -210,13 +210,13 @@ namespace Mivoza.Pdf
                 dictionary[PdfNames.Last] = null;
                 if (this.Count > PdfConstants.IntegerZero)
                 {
-                    dictionary[PdfNames.Last] = this.Items[this.Count - PdfConstants.IntegerOne].UncheckNode;
+                    dictionary[PdfNames.Last] = this.Items[this.Count - PdfConstants.IntegerOne].OutlineDictionary;
                 }
             }
 
             // Mirrors InsertItem: the magnitude shrinks by one and the sign is kept, e.g. -4
             // becomes -3. A count of 0 becomes 1.
-            int count = dictionary.PublishAssistant("/Count", PdfConstants.IntegerZero);
+            int count = dictionary.GetKeyValueAsInteger("/Count", PdfConstants.IntegerZero);
 
             if (count > PdfConstants.IntegerZero)
             {
@@ -241,11 +241,11 @@ namespace Mivoza.Pdf
 
             if (this.parent != null)
             {
-                dictionary = this.parent.UncheckNode;
+                dictionary = this.parent.OutlineDictionary;
             }
             else
             {
-                dictionary = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // Resets the parent's links and count before the items are dropped.
@@ -272,72 +272,72 @@ namespace Mivoza.Pdf
             // /First and /Last to it.
             if (index == 0)
             {
-                newItem.UncheckNode[PdfNames.Prev] = null;
+                newItem.OutlineDictionary[PdfNames.Prev] = null;
 
                 if (this.Count > PdfConstants.IntegerOne)
                 {
-                    newItem.UncheckNode[PdfNames.Next] = this.Items[PdfConstants.IntegerOne].UncheckNode;
-                    this.Items[PdfConstants.IntegerOne].UncheckNode[PdfNames.Prev] = newItem.UncheckNode;
+                    newItem.OutlineDictionary[PdfNames.Next] = this.Items[PdfConstants.IntegerOne].OutlineDictionary;
+                    this.Items[PdfConstants.IntegerOne].OutlineDictionary[PdfNames.Prev] = newItem.OutlineDictionary;
                     // Each neighbour whose links change has BuildGroup set to false.
-                    this.Items[PdfConstants.IntegerOne].UncheckNode.BuildGroup = false;
+                    this.Items[PdfConstants.IntegerOne].OutlineDictionary.IsModified = false;
                 }
                 else
                 {
-                    newItem.UncheckNode[PdfNames.Next] = null;
+                    newItem.OutlineDictionary[PdfNames.Next] = null;
                 }
 
 					PdfCosDictionary outlines = null;
 
 					if (this.parent != null)
 					{
-						outlines = this.parent.UncheckNode;
+						outlines = this.parent.OutlineDictionary;
 					}
 					else
 					{
-						outlines = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+						outlines = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 					}
 
-					outlines[PdfNames.First] = newItem.UncheckNode;
+					outlines[PdfNames.First] = newItem.OutlineDictionary;
             }
 
             if (index == this.Count - 1)
             {
-                newItem.UncheckNode[PdfNames.Next] = null;
+                newItem.OutlineDictionary[PdfNames.Next] = null;
 
                 if (this.Count > PdfConstants.IntegerOne)
                 {
-                    newItem.UncheckNode[PdfNames.Prev] = this.Items[index - 1].UncheckNode;
-                    this.Items[index - 1].UncheckNode[PdfNames.Next] = newItem.UncheckNode;
-                    this.Items[index - 1].UncheckNode.BuildGroup = false;
+                    newItem.OutlineDictionary[PdfNames.Prev] = this.Items[index - 1].OutlineDictionary;
+                    this.Items[index - 1].OutlineDictionary[PdfNames.Next] = newItem.OutlineDictionary;
+                    this.Items[index - 1].OutlineDictionary.IsModified = false;
                 }
                 else
                 {
-                    newItem.UncheckNode[PdfNames.Prev] = null;
+                    newItem.OutlineDictionary[PdfNames.Prev] = null;
                 }
 
 					PdfCosDictionary outlines = null;
 
 					if (this.parent != null)
 					{
-						outlines = this.parent.UncheckNode;
+						outlines = this.parent.OutlineDictionary;
 					}
 					else
 					{
-						outlines = this.layouter.File.BuildEditor[PdfNames.Outlines] as PdfCosDictionary;
+						outlines = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 					}
 
-					outlines[PdfNames.Last] = newItem.UncheckNode;
+					outlines[PdfNames.Last] = newItem.OutlineDictionary;
             }
 
             if (index > 0 && index < this.Count - 1)
             {
-                newItem.UncheckNode[PdfNames.Prev] = this.Items[index - 1].UncheckNode;
-                this.Items[index - 1].UncheckNode[PdfNames.Next] = newItem.UncheckNode;
-                this.Items[index - 1].UncheckNode.BuildGroup = false;
+                newItem.OutlineDictionary[PdfNames.Prev] = this.Items[index - 1].OutlineDictionary;
+                this.Items[index - 1].OutlineDictionary[PdfNames.Next] = newItem.OutlineDictionary;
+                this.Items[index - 1].OutlineDictionary.IsModified = false;
 
-                newItem.UncheckNode[PdfNames.Next] = this.Items[index + 1].UncheckNode;
-                this.Items[index + 1].UncheckNode[PdfNames.Prev] = newItem.UncheckNode;
-                this.Items[index + 1].UncheckNode.BuildGroup = false;
+                newItem.OutlineDictionary[PdfNames.Next] = this.Items[index + 1].OutlineDictionary;
+                this.Items[index + 1].OutlineDictionary[PdfNames.Prev] = newItem.OutlineDictionary;
+                this.Items[index + 1].OutlineDictionary.IsModified = false;
             }
         }
     }

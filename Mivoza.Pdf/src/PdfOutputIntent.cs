@@ -42,7 +42,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfCosDictionary SelectResource
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf
  
 			    // Returns the /S name with its slash, e.g. "/GTS_PDFX". Any other or missing
 			    // subtype reads as Unknown.
-			    string outputType = dictionary.CleanTemplate("/S", "");
+			    string outputType = dictionary.GetKeyValueAsString("/S", "");
 			    switch (outputType)
 				{
 					case "/GTS_PDFX":
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CleanTemplate("/OutputCondition", null);
+                return dictionary.GetKeyValueAsString("/OutputCondition", null);
             }
             set
             {
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CleanTemplate("/OutputConditionIdentifier", null);
+                return dictionary.GetKeyValueAsString("/OutputConditionIdentifier", null);
             }
             set
             {
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CleanTemplate("/RegistryName", null);
+                return dictionary.GetKeyValueAsString("/RegistryName", null);
             }
             set
             {
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CleanTemplate("/Info", null);
+                return dictionary.GetKeyValueAsString("/Info", null);
             }
             set
             {

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfCosArray PublishView
+        internal PdfCosArray CosArray
         {
             get
             {
@@ -63,14 +63,14 @@ namespace Mivoza.Pdf
             {
                 base.InsertItem(index, newItem);
                 // The array is changed at the same index as the list, which keeps the two aligned.
-                this.cosarr.Insert(index, newItem.SelectResource);
+                this.cosarr.Insert(index, newItem.CosDictionary);
             }
         }
 
         protected override void SetItem(int index, PdfOutputIntent newItem)
         {
             base.SetItem(index, newItem);
-            this.cosarr[index] = newItem.SelectResource;
+            this.cosarr[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)

@@ -348,7 +348,7 @@ namespace Mivoza.Pdf
 			PdfCosStream underCosStream = new PdfCosStream();
 			underCosStream["/MIVOZA.Pdf:Type"] = new PdfCosName("/PageEnvelope");
 			underCosStream.InternalStream = new PdfBlockStream();
-			BuilderProvider.SearchContext(underCosStream.InternalStream, " q\n");
+			ContentStreamWriter.WriteString(underCosStream.InternalStream, " q\n");
 
 			// The " q" is inserted first. The under layer's three entries are then inserted at
 			// positions 0 to 2, which places them ahead of it.
@@ -356,7 +356,7 @@ namespace Mivoza.Pdf
 
 			PdfCosStream underCosStreamEnd = new PdfCosStream();
 			underCosStreamEnd.InternalStream = new PdfBlockStream();
-			BuilderProvider.SearchContext(underCosStreamEnd.InternalStream, " Q\n");
+			ContentStreamWriter.WriteString(underCosStreamEnd.InternalStream, " Q\n");
 			contents.Add(underCosStreamEnd);
 
 			// If this were done before inserting the " q", the under layer would fall inside the
@@ -396,7 +396,7 @@ namespace Mivoza.Pdf
 					annotationDictionary[PdfNames.P] = this.contentStreamContainer;
 
 					
-					string subtype = annotationDictionary.CleanTemplate("/Subtype", "");
+					string subtype = annotationDictionary.GetKeyValueAsString("/Subtype", "");
 
 					if (subtype == "/Widget")
 					{
@@ -407,7 +407,7 @@ namespace Mivoza.Pdf
 
 					if (annotation == null)
 					{
-						annotation = PdfAnnotation.ConnectMenuItem(annotationDictionary);
+						annotation = PdfAnnotation.CreateAnnotation(annotationDictionary);
 					}
 
 					this.annotations.Add(annotation);
@@ -421,14 +421,14 @@ namespace Mivoza.Pdf
 			// the count and indexes stay stable.
 			for (int i = 0; i < this.annotations.Count; i++)
 			{
-				string subtype = annotations[i].CosDictionary.CleanTemplate("/Subtype", "");
+				string subtype = annotations[i].CosDictionary.GetKeyValueAsString("/Subtype", "");
 
 				if (subtype == "/Widget")
 				{
-					PdfCosDictionary dictionary = QueueAttribute.AttachOptions(annotations[i].CosDictionary);
+					PdfCosDictionary dictionary = PdfFieldFactory.GetCosCopy(annotations[i].CosDictionary);
 					if (dictionary != null)
 					{
-						PdfField field = QueueAttribute.ListDeployment(dictionary, true);
+						PdfField field = PdfFieldFactory.CreateField(dictionary, true);
 						annotations[i] = field.Widgets[0];
 						fields.Add(field);
 					}
@@ -456,7 +456,7 @@ namespace Mivoza.Pdf
 				for (int i = 0; i < contents.Length; i++)
 				{
 					PdfCosStream contentStream = contents[i] as PdfCosStream;
-					if (contentStream != null && contentStream.CleanTemplate("/XFPdf:Type", "") == "/FormFieldsLayer")
+					if (contentStream != null && contentStream.GetKeyValueAsString("/XFPdf:Type", "") == "/FormFieldsLayer")
 					{
 						fieldsLayer = contentStream;
 						isNewLayer = false;
@@ -482,7 +482,7 @@ namespace Mivoza.Pdf
 						// Hidden widgets are removed without being drawn.
 						if (widget.Visibility == PdfFieldWidgetVisibility.Visible || widget.Visibility == PdfFieldWidgetVisibility.VisibleNonPrintable)
 						{
-							widget.SavePane(fieldsLayer.InternalStream);
+							widget.WriteAppearance(fieldsLayer.InternalStream);
 							hasDrawnWidgets = true;
 						}
 						annotations.Remove(widget);
@@ -515,12 +515,12 @@ namespace Mivoza.Pdf
 			{
 				for (int i = 0; i < annotations.Count; i++)
 				{
-					annotations[i].UncheckAssembly();
+					annotations[i].ProcessAppearanceResources();
 				}
 			}
 		}
 
-		internal override void SearchServer()
+		internal override void ResetPdfCoordinateSystem()
 		{
 			// Undoes the visual transform of the layer: the inverse steps in reverse order.
 			PdfStandardRectangle box = cropBox != null ? cropBox : mediaBox;
@@ -528,30 +528,30 @@ namespace Mivoza.Pdf
 			int rotation = this.Rotation;
 			if (rotation != 180)
 			{
-				SelectionQueue.CleanPath(stream, 1, 0, 0, -1, 0, 0);
+				PdfContentStreamWriter.ConcatenateMatrix(stream, 1, 0, 0, -1, 0, 0);
 			}
 			if (rotation == 90)
 			{
-				SelectionQueue.CleanPath(stream, 0, -1, 1, 0, 0, 0);
+				PdfContentStreamWriter.ConcatenateMatrix(stream, 0, -1, 1, 0, 0, 0);
 			}
 			else if (rotation == 180)
 			{
-				SelectionQueue.CleanPath(stream, -1, 0, 0, 1, 0, 0);
+				PdfContentStreamWriter.ConcatenateMatrix(stream, -1, 0, 0, 1, 0, 0);
 			}
 			else if (rotation == 270 || rotation == -90)
 			{
-				SelectionQueue.CleanPath(stream, 0, 1, -1, 0, 0, 0);
+				PdfContentStreamWriter.ConcatenateMatrix(stream, 0, 1, -1, 0, 0, 0);
 			}
 			double x = rotation == 180 || rotation == 270 || rotation == -90 ? box.URX : box.LLX;
 			double y = rotation == 90 || rotation == 180 ? box.LLY : box.URY;
-			SelectionQueue.CleanPath(stream, 1, 0, 0, 1, -x, -y);
+			PdfContentStreamWriter.ConcatenateMatrix(stream, 1, 0, 0, 1, -x, -y);
 		}
 
-		internal override void JoinQueue()
+		internal override void RestoreVisualCoordinateSystem()
 		{
 			// The visible area is the crop box when present, otherwise the media box.
 			PdfStandardRectangle box = cropBox != null ? cropBox : mediaBox;
-			SelectionQueue.GeneratePartition(this.graphics.StreamCosStream.InternalStream, box.LLX, box.LLY, box.URX, box.URY, this.Rotation);
+			PdfContentStreamWriter.WriteYDownTransform(this.graphics.StreamCosStream.InternalStream, box.LLX, box.LLY, box.URX, box.URY, this.Rotation);
 		}
 
 		/// <summary>
@@ -674,7 +674,7 @@ namespace Mivoza.Pdf
 					if (this.mediaBox != value)
 					{
 						this.mediaBox = value;
-						this.contentStreamContainer[PdfNames.MediaBox] = this.mediaBox.PublishView;
+						this.contentStreamContainer[PdfNames.MediaBox] = this.mediaBox.CosArray;
 					}
                     // With a crop box present, the layers stay bounded by the crop box, so a media
                     // box change does not affect them.
@@ -701,7 +701,7 @@ namespace Mivoza.Pdf
 				{
 					// Clearing the crop box removes the key, and the layers fall back to the media
 					// box.
-					this.contentStreamContainer.CloneDatabase("/CropBox");
+					this.contentStreamContainer.RemoveKey("/CropBox");
 					this.cropBox = value;
 				}
 				else
@@ -710,7 +710,7 @@ namespace Mivoza.Pdf
 					if (this.cropBox != value)
 					{
 						this.cropBox = value;
-						this.contentStreamContainer[PdfNames.CropBox] = this.cropBox.PublishView;
+						this.contentStreamContainer[PdfNames.CropBox] = this.cropBox.CosArray;
 					}
 				}
 
@@ -732,7 +732,7 @@ namespace Mivoza.Pdf
 			{
 				if (value == null)
 				{
-					this.contentStreamContainer.CloneDatabase("/ArtBox");
+					this.contentStreamContainer.RemoveKey("/ArtBox");
 					this.artBox = value;
 				}
 				else
@@ -740,7 +740,7 @@ namespace Mivoza.Pdf
 					if (this.artBox != value)
 					{
 						this.artBox = value;
-						this.contentStreamContainer[PdfNames.ArtBox] = this.artBox.PublishView;
+						this.contentStreamContainer[PdfNames.ArtBox] = this.artBox.CosArray;
 					}
 				}
 			}
@@ -756,7 +756,7 @@ namespace Mivoza.Pdf
 			{
 				if (value == null)
 				{
-					this.contentStreamContainer.CloneDatabase("/TrimBox");
+					this.contentStreamContainer.RemoveKey("/TrimBox");
 					this.trimBox = value;
 				}
 				else
@@ -764,7 +764,7 @@ namespace Mivoza.Pdf
 					if (this.trimBox != value)
 					{
 						this.trimBox = value;
-						this.contentStreamContainer[PdfNames.TrimBox] = this.trimBox.PublishView;
+						this.contentStreamContainer[PdfNames.TrimBox] = this.trimBox.CosArray;
 					}
 				}
 			}
@@ -780,7 +780,7 @@ namespace Mivoza.Pdf
 			{
 				if (value == null)
 				{
-					this.contentStreamContainer.CloneDatabase("/BleedBox");
+					this.contentStreamContainer.RemoveKey("/BleedBox");
 					this.bleedBox = value;
 				}
 				else
@@ -788,7 +788,7 @@ namespace Mivoza.Pdf
 					if (this.bleedBox != value)
 					{
 						this.bleedBox = value;
-						this.contentStreamContainer[PdfNames.BleedBox] = this.bleedBox.PublishView;
+						this.contentStreamContainer[PdfNames.BleedBox] = this.bleedBox.CosArray;
 					}
 				}
 			}
@@ -979,7 +979,7 @@ namespace Mivoza.Pdf
 
 				if (this.viewports != null)
 				{
-					this.CosDictionary[PdfNames.VP] = this.viewports.PublishView;
+					this.CosDictionary[PdfNames.VP] = this.viewports.CosArray;
 				}
 				else
 				{
@@ -1031,19 +1031,19 @@ namespace Mivoza.Pdf
 		
 			// Every object number is assigned before anything is written, so references between
 			// enlisted objects resolve to final numbers.
-			Dictionary<CommandLoader, bool> toSave = ContextQueue.UpdateTreeNode(contentStreamContainer);
-			long nextNumber = document.SaveTask.EnableXmlFile;
+			Dictionary<IIndirectObject, bool> toSave = ContextQueue.UpdateTreeNode(contentStreamContainer);
+			long nextNumber = document.SaveTask.NextObjectNumber;
 
-			foreach(KeyValuePair<CommandLoader, bool> pair in toSave)
+			foreach(KeyValuePair<IIndirectObject, bool> pair in toSave)
 			{
 				nextNumber = pair.Key.AssignObjectNumber(document.SaveTask, nextNumber);
 			}
 
 			// The last assigned number is nextNumber - 1. For example, a start of 10 with three
 			// objects gives 13, so 12 is the last.
-			document.SaveTask.RebuildToolbox(nextNumber - 1);
+			document.SaveTask.EnsureObjectOffsetsCapacity(nextNumber - 1);
 
-			foreach (KeyValuePair<CommandLoader, bool> pair in toSave)
+			foreach (KeyValuePair<IIndirectObject, bool> pair in toSave)
 			{
 				PdfCosName type = null;
 
@@ -1061,7 +1061,7 @@ namespace Mivoza.Pdf
 				pair.Key.Write(document.SaveTask, pair.Key.Number);
 			}
 
-			document.SaveTask.EnableXmlFile = nextNumber;
+			document.SaveTask.NextObjectNumber = nextNumber;
 			// After saving, the page can no longer be drawn on, and its annotations and fields are
 			// released.
 			this.annotations = null;
@@ -1073,7 +1073,7 @@ namespace Mivoza.Pdf
 			PdfCosObject parentDictionaryReference = this.contentStreamContainer[PdfNames.Parent];
 			// The dictionary is emptied to free memory. Only /Parent, /Resources and /Type are
 			// kept, so the page can still be located and referenced.
-			contentStreamContainer.JoinQueue();
+			contentStreamContainer.Release();
 			this.contentStreamContainer[PdfNames.Parent] = parentDictionaryReference;
 			this.contentStreamContainer[PdfNames.Resources] = resources;
 			this.contentStreamContainer[PdfNames.Type] = PdfNames.Page;
@@ -1095,7 +1095,7 @@ namespace Mivoza.Pdf
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
 			}
 
-			List<CommandLoader> imagesToSave = new List<CommandLoader>();
+			List<IIndirectObject> imagesToSave = new List<IIndirectObject>();
 			PdfCosDictionary resources = this.contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources != null)
 			{
@@ -1109,8 +1109,8 @@ namespace Mivoza.Pdf
 						if (xobject != null)
 						{
 							// Each XObject is enlisted together with the objects it depends on.
-							Dictionary<CommandLoader, bool> toSave = ContextQueue.UpdateTreeNode(xobject);
-							foreach (KeyValuePair<CommandLoader, bool> pair in toSave)
+							Dictionary<IIndirectObject, bool> toSave = ContextQueue.UpdateTreeNode(xobject);
+							foreach (KeyValuePair<IIndirectObject, bool> pair in toSave)
 							{
 								imagesToSave.Add(pair.Key);
 							}
@@ -1120,21 +1120,21 @@ namespace Mivoza.Pdf
 			}
 			
 	
-			long nextNumber = document.SaveTask.EnableXmlFile;
+			long nextNumber = document.SaveTask.NextObjectNumber;
 
 			for (int j = 0; j < imagesToSave.Count; j++)
 			{
 				nextNumber = imagesToSave[j].AssignObjectNumber(document.SaveTask, nextNumber);
 			}
 
-			document.SaveTask.RebuildToolbox(nextNumber - 1);
+			document.SaveTask.EnsureObjectOffsetsCapacity(nextNumber - 1);
 
 			for (int j = 0; j < imagesToSave.Count; j++)
 			{
 				imagesToSave[j].Write(document.SaveTask, imagesToSave[j].Number);
 			}
 
-			document.SaveTask.EnableXmlFile = nextNumber;
+			document.SaveTask.NextObjectNumber = nextNumber;
 
 			for (int j = 0; j < imagesToSave.Count; j++)
 			{
@@ -1159,7 +1159,7 @@ namespace Mivoza.Pdf
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
 			}
 
-			long nextNumber = document.SaveTask.EnableXmlFile;
+			long nextNumber = document.SaveTask.NextObjectNumber;
 
 			// Only content streams with a /Filter are numbered and written here. Streams without a
 			// filter are left untouched.
@@ -1170,24 +1170,24 @@ namespace Mivoza.Pdf
 				if (contentStreamCos != null && contentStreamCos[PdfNames.Filter] != null)
 				{
 					// CloseStream assigns the stream its number and returns the next free one.
-					nextNumber = contentStreamCos.CloseDatabase(document.SaveTask, nextNumber);
+					nextNumber = contentStreamCos.AssignObjectNumber(document.SaveTask, nextNumber);
 				}
 			}
 
-			document.SaveTask.RebuildToolbox(nextNumber - 1);
+			document.SaveTask.EnsureObjectOffsetsCapacity(nextNumber - 1);
 
 			for (int i = 0; i < contents.Length; i++)
 			{
 				PdfCosStream contentStreamCos = contents[i] as PdfCosStream;
 				if (contentStreamCos != null && contentStreamCos[PdfNames.Filter] != null)
 				{
-					contentStreamCos.SearchServer(document.SaveTask, contentStreamCos.NavigatePane);
+					contentStreamCos.WriteTo(document.SaveTask, contentStreamCos.ObjectNumber);
 					// The content data is released once it has been written.
 					contentStreamCos.InternalStream = null; // dispose of internal data
 				}
 			}
 
-			document.SaveTask.EnableXmlFile = nextNumber;
+			document.SaveTask.NextObjectNumber = nextNumber;
 		}
 
 

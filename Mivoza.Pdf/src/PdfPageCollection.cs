@@ -25,8 +25,8 @@ namespace Mivoza.Pdf
 		internal PdfPageCollection(PdfFixedDocument document, bool firstOption, bool secondOption, bool thirdOption)
 		{
 			_document = document;
-			_kidsCont = document.File.BuildEditor[PdfNames.Pages] as PdfCosDictionaryContainer;
-			int pageCount = _kidsCont.PublishAssistant("/Count", 0);
+			_kidsCont = document.File.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
+			int pageCount = _kidsCont.GetKeyValueAsInteger("/Count", 0);
 			PdfCosArray kids = _kidsCont[PdfNames.Kids] as PdfCosArray;
 			// A root without /Kids gets an empty array and /Count 0 so the later inserts always
 			// find an array to work on.
@@ -36,15 +36,15 @@ namespace Mivoza.Pdf
 				_kidsCont[PdfNames.Kids] = kids;
 				_kidsCont[PdfNames.Count] = new PdfCosNumber(0);
 			}
-			if (document.File.ShowFile != null)
+			if (document.File.Loader != null)
 			{
-				pageCount = document.File.ShowFile.CloneFile.Count;
+				pageCount = document.File.Loader.PageList.Count;
 			}
 			for (int i = 0; i < pageCount; i++)
 			{
-				PdfPage page = new PdfPage(document.File.ShowFile.CloneFile[i] as PdfCosDictionaryContainer, firstOption, secondOption, thirdOption);
+				PdfPage page = new PdfPage(document.File.Loader.PageList[i] as PdfCosDictionaryContainer, firstOption, secondOption, thirdOption);
 				page.Document = document;
-                page.ContentStreamContainer.BuildGroup = false;
+                page.ContentStreamContainer.IsModified = false;
 				// base.InsertItem is called directly so that loaded pages are not inserted into
 				// the page tree a second time.
 				base.InsertItem(i, page);
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf
 					// are reused, so that the document keeps one group per object.
 					for (int i = 0; i < newItem.OptionalContentGroups.Count; i++)
 					{
-						PdfOptionalContentGroup group = _document.OptionalContentProperties.CosOCGs.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].AttachOptions);
+						PdfOptionalContentGroup group = _document.OptionalContentProperties.CosOCGs.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].CosDictionary);
 						if (group == null)
 						{
 							_document.OptionalContentProperties.CosOCGs.Add(newItem.OptionalContentGroups[i]);

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary SelectResource
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf
             get
             {
                 // Numbering starts at 1 when /St is absent.
-                return dictionary.PublishAssistant("/St", 1);
+                return dictionary.GetKeyValueAsInteger("/St", 1);
             }
             set
             {
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf
             get
             {
                 // An absent /P reads as an empty prefix.
-                return dictionary.CleanTemplate("/P", "");
+                return dictionary.GetKeyValueAsString("/P", "");
             }
             set
             {
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf
             {
                 // A missing or unrecognised /S reads as None, which means no numeric part.
                 var style = PdfPageLabelNumberStyle.None;
-                var numberStyle = dictionary.CleanTemplate("/S", "");
+                var numberStyle = dictionary.GetKeyValueAsString("/S", "");
                 switch (numberStyle)
                 {
                     case "/D":

@@ -54,7 +54,7 @@ namespace Mivoza.Pdf
                 // that has no value, so an odd-length array of 5 yields 2 items.
                 for (int i = 0; i < nums.Length - 1; i += 2)
                 {
-                    int pageNumber = nums.ResolveTemplate(i);
+                    int pageNumber = nums.GetElementAsInteger(i);
                     PdfCosDictionary item = nums[i + 1] as PdfCosDictionary;
 
                     PdfPageLabelingRange pageLabel = new PdfPageLabelingRange(item);
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf
             foreach (PdfPageLabelingRange item in Items)
             {
                 nums.Insert(nums.Length, new PdfCosNumber(item.DocumentPageNumber));
-                nums.Insert(nums.Length, item.SelectResource);
+                nums.Insert(nums.Length, item.CosDictionary);
             }
 
             PdfCosDictionary flat = new PdfCosDictionaryContainer();
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf
             // Item index maps to pair position 2 * index; inserting index 1 puts the page number
             // at 2 and the range dictionary at 3.
             createResource.Insert(2 * index, new PdfCosNumber(newItem.DocumentPageNumber));
-            createResource.Insert(2 * index + 1, newItem.SelectResource);
+            createResource.Insert(2 * index + 1, newItem.CosDictionary);
         }
 
         protected override void SetItem(int index, PdfPageLabelingRange newItem)
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf
 
             PdfCosArray createResource = GetNumsArray(true);
             createResource[2 * index] = new PdfCosNumber(newItem.DocumentPageNumber);
-            createResource[2 * index + 1] = newItem.SelectResource;
+            createResource[2 * index + 1] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)

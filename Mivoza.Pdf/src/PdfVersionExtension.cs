@@ -31,7 +31,7 @@ namespace Mivoza.Pdf
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf
             get
             {
                 // Reads 0 when ExtensionLevel is missing.
-                return dictionary.PublishAssistant("/ExtensionLevel", 0);
+                return dictionary.GetKeyValueAsInteger("/ExtensionLevel", 0);
             }
             set
             {
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf
 
                 // BaseVersion is compared as a name with its leading slash; an absent entry or any
                 // name outside /1.0 to /1.7 reads as Unknown.
-                string stringPdfVersion = dictionary.CleanTemplate("/BaseVersion", "");
+                string stringPdfVersion = dictionary.GetKeyValueAsString("/BaseVersion", "");
 
                 switch (stringPdfVersion)
                 {

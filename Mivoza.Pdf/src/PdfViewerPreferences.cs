@@ -46,7 +46,7 @@ namespace Mivoza.Pdf
             get
             {
                 // Reads false when the entry is missing.
-                return dictionary.CloneFile("/HideToolbar", false);
+                return dictionary.GetKeyValueAsBool("/HideToolbar", false);
             }
 
             set
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CloneFile("/HideMenubar", false);
+                return dictionary.GetKeyValueAsBool("/HideMenubar", false);
             }
 
             set
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CloneFile("/HideWindowUI", false);
+                return dictionary.GetKeyValueAsBool("/HideWindowUI", false);
             }
 
             set
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CloneFile("/FitWindow", false);
+                return dictionary.GetKeyValueAsBool("/FitWindow", false);
             }
 
             set
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CloneFile("/CenterWindow", false);
+                return dictionary.GetKeyValueAsBool("/CenterWindow", false);
             }
 
             set
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CloneFile("/DisplayDocTitle", false);
+                return dictionary.GetKeyValueAsBool("/DisplayDocTitle", false);
             }
 
             set
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf
 
                 // Names are matched with their leading slash; a missing or unrecognised name reads
                 // as UseNone, the same as the default.
-                string stringDisplayMode = dictionary.CleanTemplate("/NonFullScreenPageMode", "/" + PdfDisplayMode.UseNone.ToString());
+                string stringDisplayMode = dictionary.GetKeyValueAsString("/NonFullScreenPageMode", "/" + PdfDisplayMode.UseNone.ToString());
 
                 if (stringDisplayMode == "/UseNone")
                 {
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf
                 PdfPrintScaling printScaling = PdfPrintScaling.AppDefault;
 
                 // Any name other than /None, including a missing entry, reads as AppDefault.
-                string stringPrintScaling = dictionary.CleanTemplate("/PrintScaling", "/" + PdfPrintScaling.AppDefault.ToString());
+                string stringPrintScaling = dictionary.GetKeyValueAsString("/PrintScaling", "/" + PdfPrintScaling.AppDefault.ToString());
 
                 if (stringPrintScaling == "/AppDefault")
                 {
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf
                 PdfDuplexPrinting duplexPrinting = PdfDuplexPrinting.None;
 
                 // A missing entry reads as None, and no None name is ever written back.
-                string stringDuplexPrinting = dictionary.CleanTemplate("/Duplex", "/" + PdfDuplexPrinting.None.ToString());
+                string stringDuplexPrinting = dictionary.GetKeyValueAsString("/Duplex", "/" + PdfDuplexPrinting.None.ToString());
 
                 if (stringDuplexPrinting == "/None")
                 {
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.CloneFile("/PickTrayByPDFSize", false);
+                return dictionary.GetKeyValueAsBool("/PickTrayByPDFSize", false);
             }
 
             set
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf
 
                 if (array != null)
                 {
-                    pageRange = array.CopyPane();
+                    pageRange = array.ToIntArray();
                 }
 
                 return pageRange;
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf
             get
             {
                 // Reads 1 copy when NumCopies is missing.
-                return dictionary.PublishAssistant("/NumCopies", 1);
+                return dictionary.GetKeyValueAsInteger("/NumCopies", 1);
             }
 
             set

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf
         {
             metadataStream = stream;
         }
-        internal PdfCosStream UncheckNode
+        internal PdfCosStream MetadataStream
         {
             get
             {
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf
             {
                 // Reads the decoded bytes, so a filtered (compressed) stream still comes back as
                 // text.
-                byte[] data = (metadataStream.DecodedStream as PdfBlockStream).DeploySymbol();
+                byte[] data = (metadataStream.DecodedStream as PdfBlockStream).ToArray();
                 string metadata = System.Text.Encoding.UTF8.GetString(data, 0, data.Length);
                 return metadata;
             }
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf
                 this.metadataStream.InternalStream.SetLength(0L);
                 // The xpacket header must come first in the stream, which is why the XML
                 // declaration is omitted below.
-                BuilderProvider.SearchContext(this.metadataStream.InternalStream, "<?xpacket begin=\"\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\r\n");
+                ContentStreamWriter.WriteString(this.metadataStream.InternalStream, "<?xpacket begin=\"\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\r\n");
                 System.Xml.XmlWriterSettings xmlSettings = new System.Xml.XmlWriterSettings();
                 xmlSettings.Encoding = System.Text.Encoding.UTF8;
                 xmlSettings.Indent = true;
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf
                 // The writer buffers, so it is flushed before the trailer is appended directly to
                 // the stream; otherwise the trailer could land before the XML.
                 output.Flush();
-                BuilderProvider.SearchContext(this.metadataStream.InternalStream, "\r\n<?xpacket end=\"w\"?>");
+                ContentStreamWriter.WriteString(this.metadataStream.InternalStream, "\r\n<?xpacket end=\"w\"?>");
             }
             catch (Exception)
             {
@@ -397,7 +397,7 @@ namespace Mivoza.Pdf
                 description.ChildNodes.Add(createDateNode);
                 createDateNode.ParentNode = description;
             }
-            createDateNode.Content = WindowTable.AttachOptions(info.CreationDate);
+            createDateNode.Content = PdfStringConverter.FormatXmpDate(info.CreationDate);
             XmlNode modifyDateNode;
             modifyDateNode = description.SelectSingleNode("xmp:ModifyDate");
             if (modifyDateNode == null)
@@ -406,7 +406,7 @@ namespace Mivoza.Pdf
                 description.ChildNodes.Add(modifyDateNode);
                 modifyDateNode.ParentNode = description;
             }
-            modifyDateNode.Content = WindowTable.AttachOptions(info.ModifyDate);
+            modifyDateNode.Content = PdfStringConverter.FormatXmpDate(info.ModifyDate);
         }
         /// <summary>
         /// Brings an existing extension description up to date. The namespaces are declared on the

@@ -74,7 +74,7 @@ namespace OBDAVIO
             }
         }
 
-        public void ShowInfo2()
+        public void ShowCurrentFrameInfo()
         {
             if (GaitScanData != null)
             {
@@ -138,7 +138,7 @@ namespace OBDAVIO
                 }
             }            
             MyApp.AppMainWindow.ribbon.progressbarFrame.Value = GaitScanData.CurrentFrame;
-            ShowInfo2();
+            ShowCurrentFrameInfo();
         }
         public void CreateContextMenu()
         {

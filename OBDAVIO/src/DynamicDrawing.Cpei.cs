@@ -31,7 +31,7 @@ namespace OBDAVIO
             if (bShowCPEI)
             {
                 currentActionMode = Data.Enum.ActionMode.SHOW_CPEI;
-                ShowAllZone3();
+                ShowZoneImageInGray();
             }
             else
                 currentActionMode = Data.Enum.ActionMode.CALCULATE_CPEI;

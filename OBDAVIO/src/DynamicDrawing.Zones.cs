@@ -68,7 +68,7 @@ namespace OBDAVIO
             currentActionMode = ActionMode.HeatMapS2;
             Globals.CurrentDynamicDisplayMode = DynamicDisplayMode.HeatMapS2;                  
           
-            ShowAllZone1();
+            ShowZonesInZoneColors();
             CalculateH4M2();
             ShowZoneText();
 
@@ -472,7 +472,7 @@ namespace OBDAVIO
             return Helper.FindPolyGonExtremePoints(ocP);
         }
            
-        private void ShowAllZone1()
+        private void ShowZonesInZoneColors()
         {            
             DrawBuffer(false, 1.0);
             Clear();
@@ -485,7 +485,7 @@ namespace OBDAVIO
             }
         }
 
-        private void ShowAllZone2()
+        private void ShowZonesInGray()
         {
             DrawBuffer(false, 1.0);
             Clear();
@@ -496,7 +496,7 @@ namespace OBDAVIO
             }
         }
 
-        private void ShowAllZone3()
+        private void ShowZoneImageInGray()
         {
             Clear();
             OriginalBitmapSource = DataHandler.GetZones(GaitScanData.ZoneBuffer,Colors.LightGray, Colors.Transparent);
@@ -726,7 +726,7 @@ namespace OBDAVIO
             // Enum.Parse throws for a pair that has no matching ActionMode member.
             currentActionMode = (ActionMode) Enum.Parse(typeof(ActionMode),"Zone" + zoneIndex1.ToString(CultureInfo.InvariantCulture) + "_" + zoneIndex2.ToString(CultureInfo.InvariantCulture), true);
             
-            ShowAllZone2();
+            ShowZonesInGray();
             ShowZone(zoneIndex1, DataHandler.GetZoneColor(zoneIndex1), new Pen(DynamicDrawing.BrushFactory.Black, 2));
             ShowZone(zoneIndex2, DataHandler.GetZoneColor(zoneIndex2), new Pen(DynamicDrawing.BrushFactory.Black, 2));
             

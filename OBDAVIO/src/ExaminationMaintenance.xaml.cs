@@ -53,7 +53,7 @@ namespace OBDAVIO
                 this.myExaminationMaintenanceExControl.Visibility = Visibility.Visible;
                 keyboardScope = FocusManager.GetFocusScope(myExaminationMaintenanceExControl);
                 FocusManager.SetFocusedElement(keyboardScope, myExaminationMaintenanceExControl.cbChiefComplaint);
-                myExaminationMaintenanceExControl.Tasks(_scanId);
+                myExaminationMaintenanceExControl.LoadExamination(_scanId);
             }
             else
             {
@@ -61,7 +61,7 @@ namespace OBDAVIO
                 this.myExaminationMaintenanceExControl.Visibility = Visibility.Hidden;
                 keyboardScope = FocusManager.GetFocusScope(myExaminationMaintenanceControl);
                 FocusManager.SetFocusedElement(keyboardScope, myExaminationMaintenanceControl.cbChiefComplaint);
-                myExaminationMaintenanceControl.Tasks(_scanId);
+                myExaminationMaintenanceControl.LoadExamination(_scanId);
             }
 
             // Runs after Loaded so ActualWidth and ActualHeight hold the real rendered size rather

@@ -40,7 +40,7 @@ namespace OBDAVIO
         /// and decides IsUpdating. SetData sets SelectedIndex and radio states, which need those
         /// items present.
         /// </summary>
-        public void Tasks(string scanId)
+        public void LoadExamination(string scanId)
         {
             this.ScanId = scanId;
             this.SetScreen();

@@ -38,7 +38,7 @@ namespace OBDAVIO
         /// decides IsUpdating from whether an examination already exists for the scan. SetData then
         /// selects the stored values in that list.
         /// </summary>
-        public void Tasks(string scanId)
+        public void LoadExamination(string scanId)
         {
             ScanId = scanId;
 

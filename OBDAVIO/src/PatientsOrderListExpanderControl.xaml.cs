@@ -500,7 +500,7 @@ namespace OBDAVIO
             if (imgExpandAll != null) imgExpandAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/expand_off.png");
             if (imgCollapseAll != null) imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse.png");
 
-            SetBorder2(btnExpandAll);
+            SetExpandCollapseBorder(btnExpandAll);
         }
 
         private void ExpandAllCanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -521,13 +521,13 @@ namespace OBDAVIO
                 if (imgExpandAll != null) imgExpandAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/expand.png");
                 // A new Button that is never shown takes the highlight, which clears the border
                 // from both real buttons.
-                SetBorder2(new Button());
+                SetExpandCollapseBorder(new Button());
             }
             else
             {
                 if (btnExpandAll != null) btnExpandAll.IsEnabled = false;
                 if (imgExpandAll != null) imgExpandAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/expand_off.png");
-                SetBorder2(btnExpandAll);
+                SetExpandCollapseBorder(btnExpandAll);
             }
 
             e.CanExecute = toExecute;
@@ -559,7 +559,7 @@ namespace OBDAVIO
             if (imgExpandAll != null) imgExpandAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/expand.png");
             if (imgCollapseAll != null) imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse_off.png");
 
-            SetBorder2(btnCollapseAll);
+            SetExpandCollapseBorder(btnCollapseAll);
         }
 
         private void CollapseAllCanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -578,13 +578,13 @@ namespace OBDAVIO
             {
                 if (btnCollapseAll != null) btnCollapseAll.IsEnabled = true;
                 if (imgCollapseAll != null) imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse.png");
-                SetBorder2(new Button());
+                SetExpandCollapseBorder(new Button());
             }
             else
             {
                 if (btnCollapseAll != null) btnCollapseAll.IsEnabled = false;
                 if (imgCollapseAll != null) imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse_off.png");
-                SetBorder2(btnCollapseAll);
+                SetExpandCollapseBorder(btnCollapseAll);
             }
 
             e.CanExecute = toExecute;
@@ -613,7 +613,7 @@ namespace OBDAVIO
             btn.BorderThickness = new Thickness(4, 4, 4, 4);
         }
 
-        public void SetBorder2(Button btn)
+        public void SetExpandCollapseBorder(Button btn)
         {
             if (btn == null)
                 return;
@@ -773,7 +773,7 @@ namespace OBDAVIO
                         if (imgExpandAll != null) imgExpandAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/expand.png");
                         if (imgCollapseAll != null) imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse.png");
 
-                        SetBorder2(new Button());
+                        SetExpandCollapseBorder(new Button());
                     }
                 }
 

@@ -609,7 +609,7 @@ namespace OBDAVIO
             if (null != this.imgCollapseAll)
                 this.imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse.png");
 
-            SetBorder2(this.btnExpandAll);
+            SetExpandCollapseBorder(this.btnExpandAll);
 
         }
         /// <summary>
@@ -635,7 +635,7 @@ namespace OBDAVIO
                         this.imgExpandAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/expand.png");
                     // A throwaway Button is passed so both highlights are cleared without
                     // marking any visible button.
-                    SetBorder2(new System.Windows.Controls.Button());
+                    SetExpandCollapseBorder(new System.Windows.Controls.Button());
                 }
                 else
                 {
@@ -643,7 +643,7 @@ namespace OBDAVIO
                         this.btnExpandAll.IsEnabled = false;
                     if (null != this.imgExpandAll)
                         this.imgExpandAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/expand_off.png");
-                    SetBorder2(this.btnExpandAll);
+                    SetExpandCollapseBorder(this.btnExpandAll);
                 }
                 e.CanExecute = canExecute;
             }
@@ -665,7 +665,7 @@ namespace OBDAVIO
             if (null != this.imgCollapseAll)
                 this.imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse_off.png");
 
-            SetBorder2(this.btnCollapseAll);
+            SetExpandCollapseBorder(this.btnCollapseAll);
         }
 
         private void CollapseAllCanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -683,7 +683,7 @@ namespace OBDAVIO
                         this.btnCollapseAll.IsEnabled = true;
                     if (null != this.imgCollapseAll)
                         this.imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse.png");
-                    SetBorder2(new System.Windows.Controls.Button());
+                    SetExpandCollapseBorder(new System.Windows.Controls.Button());
                 }
                 else
                 {
@@ -691,7 +691,7 @@ namespace OBDAVIO
                         this.btnCollapseAll.IsEnabled = false;
                     if (null != this.imgCollapseAll)
                         this.imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse_off.png");
-                    SetBorder2(this.btnCollapseAll);
+                    SetExpandCollapseBorder(this.btnCollapseAll);
                 }
                 e.CanExecute = canExecute;
             }
@@ -720,7 +720,7 @@ namespace OBDAVIO
         private static RoutedCommand ExpandAll = new RoutedCommand();
         private static RoutedCommand RefreshList = new RoutedCommand();
 
-        public void SetBorder2(Button btn)
+        public void SetExpandCollapseBorder(Button btn)
         {
             if (btn == null)
             {
@@ -862,7 +862,7 @@ namespace OBDAVIO
                         if (null != this.imgCollapseAll)
                             this.imgCollapseAll.Source = Facade.Helper.CreateImage("pack://application:,,,/TCS;component/Images/collapse.png");
 
-                        SetBorder2(new System.Windows.Controls.Button());
+                        SetExpandCollapseBorder(new System.Windows.Controls.Button());
                     }
 
                 }

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Actions
                 this.nextActions = value;
                 if (value != null)
                 {
-                    actionDictionary[PdfNames.Next] = value.PublishView;
+                    actionDictionary[PdfNames.Next] = value.CosArray;
                 }
                 else
                 {
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Actions
             PdfAction action = null;
             if (cosAction != null)
             {
-                string type = cosAction.CleanTemplate("/S", "");
+                string type = cosAction.GetKeyValueAsString("/S", "");
                 switch (type)
                 {
                     case "/GoTo":

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Actions
             }
         }
 
-        internal PdfCosArray PublishView
+        internal PdfCosArray CosArray
         {
             get { return this.cosArray; }
         }

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Actions
                 this.v = value;
                 if (value != null)
                 {
-                    this.CosAction[PdfNames.V] = value.ListDeployment;
+                    this.CosAction[PdfNames.V] = value.CosDictionary;
                 }
                 else
                 {
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Actions
         public int ViewIndex
         {
             // Returns -1 when /V is missing or is not a number.
-            get { return this.CosAction.PublishAssistant("/V", -1); }
+            get { return this.CosAction.GetKeyValueAsInteger("/V", -1); }
             set
             {
                 // A negative index removes /V instead of storing it.
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Actions
         /// </summary>
         public string ViewName
         {
-            get { return this.CosAction.CleanTemplate("/V", ""); }
+            get { return this.CosAction.GetKeyValueAsString("/V", ""); }
             set
             {
                 if (value != null)
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Actions
 
                 if (this.ta != null)
                 {
-                    this.CosAction[PdfNames.TA] = this.ta.UpdateTreeNode;
+                    this.CosAction[PdfNames.TA] = this.ta.AnnotationDictionary;
                 }
                 else
                 {

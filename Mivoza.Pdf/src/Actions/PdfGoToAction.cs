@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Actions
                     }
                     else
                     {
-                        this.CosAction[PdfNames.D] = d.UncheckNode;
+                        this.CosAction[PdfNames.D] = d.CosArray;
                     }
                 }
             }

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Actions
         {
             // Only a single /T string is read. An annotation dictionary or an array stored under
             // /T reads back as empty.
-            get { return this.CosAction.CleanTemplate("/T", ""); }
+            get { return this.CosAction.GetKeyValueAsString("/T", ""); }
             set
             {
                 this.CosAction[PdfNames.T] = new PdfCosString(value);
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Actions
         public bool Hide
         {
             // Defaults to true when /H is missing, so a new action hides its targets.
-            get { return this.CosAction.CloneFile("/H", true); }
+            get { return this.CosAction.GetKeyValueAsBool("/H", true); }
             set
             {
                 this.CosAction[PdfNames.H] = new PdfCosBoolean(value);

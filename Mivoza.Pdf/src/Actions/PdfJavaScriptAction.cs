@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Actions
             if (stream == null)
             {
                 stream = new PdfCosStream();
-                string jscript = cosAction.CleanTemplate("/JS", "");
+                string jscript = cosAction.GetKeyValueAsString("/JS", "");
 
                 if (jscript != "")
                 {
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Actions
                     // content is stored raw.
                     if (streambytes.Length > 64)
                     {
-                        stream.InternalStream = AssistantDesigner.ListDeployment(new MemoryStream(streambytes));
+                        stream.InternalStream = StreamFilters.EncodeFlate(new MemoryStream(streambytes));
                         stream[PdfNames.Filter] = PdfNames.FlateDecode;
                     }
                     else
@@ -67,8 +67,8 @@ namespace Mivoza.Pdf.Actions
                 if (stream == null)
                     return "";
 
-                byte[] scriptBytes = (stream.DecodedStream as PdfBlockStream).DeploySymbol();
-                return WindowTable.PublishView(scriptBytes, 0, scriptBytes.Length);
+                byte[] scriptBytes = (stream.DecodedStream as PdfBlockStream).ToArray();
+                return PdfStringConverter.DecodeText(scriptBytes, 0, scriptBytes.Length);
             }
             set
             {
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Actions
 
                 if (streambytes.Length > 64)
                 {
-                    stream.InternalStream = AssistantDesigner.ListDeployment(new MemoryStream(streambytes));
+                    stream.InternalStream = StreamFilters.EncodeFlate(new MemoryStream(streambytes));
                     stream[PdfNames.Filter] = PdfNames.FlateDecode;
                 }
                 else

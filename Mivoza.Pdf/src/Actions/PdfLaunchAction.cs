@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Actions
 
                 if (dosDict != null)
                 {
-                    dosfile = dosDict.CleanTemplate("/F", "");
+                    dosfile = dosDict.GetKeyValueAsString("/F", "");
                 }
 
                 if (dosfile == "")
@@ -45,11 +45,11 @@ namespace Mivoza.Pdf.Actions
 
                     if (dict != null)
                     {
-                        dosfile = dict.CleanTemplate("/F", "");
+                        dosfile = dict.GetKeyValueAsString("/F", "");
                     }
                     else
                     {
-                        dosfile = this.CosAction.CleanTemplate("/F", "");
+                        dosfile = this.CosAction.GetKeyValueAsString("/F", "");
                     }
                 }
 
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Actions
 
                 if (dosDict != null)
                 {
-                    param = dosDict.CleanTemplate("/P", "");
+                    param = dosDict.GetKeyValueAsString("/P", "");
                 }
 
                 return param;
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Actions
         public bool NewWindow
         {
             // Defaults to false when /NewWindow is missing.
-            get { return this.CosAction.CloneFile("/NewWindow", false); }
+            get { return this.CosAction.GetKeyValueAsBool("/NewWindow", false); }
             set
             {
                 this.CosAction[PdfNames.NewWindow] = new PdfCosBoolean(value);

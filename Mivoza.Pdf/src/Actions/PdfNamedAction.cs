@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Actions
                 // A missing or unrecognised /N reads as FirstPage, so it cannot be told apart from
                 // a real /FirstPage.
                 PdfActionName action = PdfActionName.FirstPage;
-                string type = this.CosAction.CleanTemplate("/N", "");
+                string type = this.CosAction.GetKeyValueAsString("/N", "");
                 switch (type)
                 {
                     case "/FirstPage":

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Actions
                     this.d = value;
                     if (d != null)
                     {
-                        this.CosAction[PdfNames.D] = d.UncheckNode;
+                        this.CosAction[PdfNames.D] = d.CosArray;
                     }
                     else
                     {
@@ -92,15 +92,15 @@ namespace Mivoza.Pdf.Actions
                 PdfCosDictionary filespec = this.CosAction[PdfNames.F] as PdfCosDictionary;
                 if (filespec != null)
                 {
-                    filename = filespec.CleanTemplate("/F", "");
+                    filename = filespec.GetKeyValueAsString("/F", "");
                     if (filename == "")
                     {
-                        filename = filespec.CleanTemplate("/UF", "");
+                        filename = filespec.GetKeyValueAsString("/UF", "");
                     }
                 }
                 else
                 {
-                    filename = this.CosAction.CleanTemplate("/F", "");
+                    filename = this.CosAction.GetKeyValueAsString("/F", "");
                 }
 
                 return filename;
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Actions
         /// </summary>
         public bool NewWindow
         {
-            get { return this.CosAction.CloneFile("/NewWindow", false); }
+            get { return this.CosAction.GetKeyValueAsBool("/NewWindow", false); }
             set
             {
                 this.CosAction[PdfNames.NewWindow] = new PdfCosBoolean(value);

@@ -26,13 +26,13 @@ namespace Mivoza.Pdf.Actions
             this.fields = new List<string>();
             // Only string entries are kept. Field references stored as dictionaries are dropped
             // from Fields but stay in the array.
-            PdfCosArray arr = cosAction.AllocateSolution("/Fields", null);
+            PdfCosArray arr = cosAction.GetKeyValueAsArray("/Fields", null);
 
             if (arr != null)
             {
                 for (int e = 0; e < arr.Length; e++)
                 {
-                    PdfCosString str = arr.BatchBuildToolbar(e) as PdfCosString;
+                    PdfCosString str = arr.GetElement(e) as PdfCosString;
 
                     if (str != null)
                     {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int Flags = this.CosAction.PublishAssistant("/Flags", 0);
+                int Flags = this.CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 1 of /Flags set means "reset all fields except those listed". A missing
                 // /Flags reads as true, meaning only the listed fields are reset.
                 return ((Flags & 1) != 1);

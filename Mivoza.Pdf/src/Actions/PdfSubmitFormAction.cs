@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Actions
             fields = new List<string>();
             // A missing /Fields leaves the list empty. Only string entries are copied, and entries
             // of any other kind are skipped without error.
-            PdfCosArray submitFormFields = root.AllocateSolution("/Fields", null);
+            PdfCosArray submitFormFields = root.GetKeyValueAsArray("/Fields", null);
             if (submitFormFields != null)
             {
                 for (int i = 0; i < submitFormFields.Length; i++)
@@ -65,11 +65,11 @@ namespace Mivoza.Pdf.Actions
                 PdfCosDictionary submitFormActionData = CosAction[PdfNames.F] as PdfCosDictionary;
                 if (submitFormActionData != null)
                 {
-                    result = submitFormActionData.CleanTemplate("/F", "");
+                    result = submitFormActionData.GetKeyValueAsString("/F", "");
                 }
                 else
                 {
-                    result = CosAction.CleanTemplate("/F", "");
+                    result = CosAction.GetKeyValueAsString("/F", "");
                 }
 
                 return result;
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Actions
                 PdfSubmitDataFormat result = PdfSubmitDataFormat.FDF;
                 // When several format bits are set, Pdf wins over XFDF, and XFDF wins over HTML.
                 // For example, flags 0x124 reads as Pdf. No format bit means FDF.
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if ((flags & 0x100) == 0x100)
                 {
                     result = PdfSubmitDataFormat.Pdf;
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Actions
             {
                 // Only the three format bits change and every other bit is kept. For example,
                 // flags 0x25 set to HTML becomes 0x05.
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 switch (value)
                 {
                     case PdfSubmitDataFormat.FDF:
@@ -204,13 +204,13 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 1 set means the listed fields are excluded, so this property is its inverse.
                 return !((flags & 1) == 1);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     // This clears bit 1 and keeps only the lower 16 bits of the flags.
@@ -231,14 +231,14 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 0x2 marks fields without a value as included. Each flag property rereads
                 // /Flags, so setters can be combined in any order.
                 return ((flags & 0x2) == 0x2);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     flags = flags | 0x2;
@@ -258,13 +258,13 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 0x8 selects the GET method.
                 return ((flags & 0x8) == 0x8);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     flags = flags | 0x8;
@@ -284,13 +284,13 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 0x10 controls whether coordinates are submitted.
                 return ((flags & 0x10) == 0x10);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     flags = flags | 0x10;
@@ -310,13 +310,13 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 0x40 includes data from incremental saves.
                 return ((flags & 0x40) == 0x40);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     flags = flags | 0x40;
@@ -336,13 +336,13 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 0x80 includes annotations.
                 return ((flags & 0x80) == 0x80);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     flags = flags | 0x80;
@@ -362,13 +362,13 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 0x200 requests canonical date/time values.
                 return ((flags & 0x200) == 0x200);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     flags = flags | 0x200;
@@ -388,13 +388,13 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 0x400 excludes non-user annotations.
                 return ((flags & 0x0400) == 0x0400);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     flags = flags | 0x0400;
@@ -414,13 +414,13 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 // Bit 0x2000 embeds the form.
                 return ((flags & 0x2000) == 0x2000);
             }
             set
             {
-                int flags = CosAction.PublishAssistant("/Flags", 0);
+                int flags = CosAction.GetKeyValueAsInteger("/Flags", 0);
                 if (value == true)
                 {
                     flags = flags | 0x2000;

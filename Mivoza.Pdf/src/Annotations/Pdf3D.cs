@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DActivationMode result = Pdf3DActivationMode.ExplicitActivation;
                 // A missing or unknown /A reads as ExplicitActivation.
-                string iString = this.Root.CleanTemplate("/A", "");
+                string iString = this.Root.GetKeyValueAsString("/A", "");
                 switch (iString)
                 {
                     case "/PO":
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A missing /AIS counts as /L. Any other value, not only /I, reads as
                 // Instantiated.
-                string iValue = this.Root.CleanTemplate("/AIS", "/L");
+                string iValue = this.Root.GetKeyValueAsString("/AIS", "/L");
                 Pdf3DActivationState result = (iValue == "/L") ? Pdf3DActivationState.Live : Pdf3DActivationState.Instantiated;
                 return result;
             }
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A missing /D, /XD or any unknown value reads as ExplicitDeactivation.
                 Pdf3DDeactivationMode result = Pdf3DDeactivationMode.ExplicitDeactivation;
-                string iString = this.Root.CleanTemplate("/D", "");
+                string iString = this.Root.GetKeyValueAsString("/D", "");
                 switch (iString)
                 {
                     case "/PC":
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DDeactivationState result = Pdf3DDeactivationState.Uninstantiated;
                 // A missing or unknown /DIS reads as Uninstantiated.
-                string iString = this.Root.CleanTemplate("/DIS", "");
+                string iString = this.Root.GetKeyValueAsString("/DIS", "");
                 switch (iString)
                 {
                     case "/L":
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // /TB defaults to true when absent.
-                bool result = this.Root.CloneFile("/TB", true);
+                bool result = this.Root.GetKeyValueAsBool("/TB", true);
                 return result;
             }
             set
@@ -244,7 +244,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // /NP defaults to true when absent.
-                bool result = this.Root.CloneFile("/NP", true);
+                bool result = this.Root.GetKeyValueAsBool("/NP", true);
                 return result;
             }
             set
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DAnimationStyle result = Pdf3DAnimationStyle.None;
                 // An unrecognised subtype reads as None.
-                string iString = _Root.CleanTemplate("/Subtype", "/None");
+                string iString = _Root.GetKeyValueAsString("/Subtype", "/None");
                 if (iString == "/None")
                 {
                     result = Pdf3DAnimationStyle.None;
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // A missing /PC reads as 0.
-                return _Root.PublishAssistant("/PC", 0);
+                return _Root.GetKeyValueAsInteger("/PC", 0);
             }
             set
             {
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return _Root.AddServer("/TM", 1.0);
+                return _Root.GetKeyValueAsNumber("/TM", 1.0);
             }
             set
             {

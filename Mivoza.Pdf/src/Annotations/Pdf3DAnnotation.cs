@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Annotations
         {
             // The constructor sets the 3D subtype, so a new instance is written as a 3D
             // annotation.
-            this.UpdateTreeNode[PdfNames.Subtype] = PdfNames._3D;
+            this.AnnotationDictionary[PdfNames.Subtype] = PdfNames._3D;
             this.annotationType = PdfAnnotationType._3D;
         }
 
@@ -37,13 +37,13 @@ namespace Mivoza.Pdf.Annotations
         {
             // The 3D stream and the activation are each optional; missing or non-dictionary
             // entries leave them null.
-            PdfCosDictionary streamDictionary = this.UpdateTreeNode[PdfNames._3DD] as PdfCosDictionary;
+            PdfCosDictionary streamDictionary = this.AnnotationDictionary[PdfNames._3DD] as PdfCosDictionary;
             if (streamDictionary != null)
             {
                 this.stream3D = new Pdf3DStream(streamDictionary);
             }
 
-            PdfCosDictionary activationDictionary = this.UpdateTreeNode[PdfNames._3DA] as PdfCosDictionary;
+            PdfCosDictionary activationDictionary = this.AnnotationDictionary[PdfNames._3DA] as PdfCosDictionary;
             if (activationDictionary != null)
             {
                 this.activation = new Pdf3DActivation(activationDictionary);
@@ -66,11 +66,11 @@ namespace Mivoza.Pdf.Annotations
                 if (this.stream3D != null)
                 {
                     // The field and /3DD are kept in step; null removes the entry.
-                    this.UpdateTreeNode[PdfNames._3DD] = this.stream3D.UncheckNode;
+                    this.AnnotationDictionary[PdfNames._3DD] = this.stream3D.CosDictionary;
                 }
                 else
                 {
-                    this.UpdateTreeNode[PdfNames._3DD] = null;
+                    this.AnnotationDictionary[PdfNames._3DD] = null;
                 } 
             }
         }
@@ -89,11 +89,11 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The field and /3DA are kept in step, and assigning null removes the
                     // activation from the dictionary.
-                    this.UpdateTreeNode[PdfNames._3DA] = this.activation.Root;
+                    this.AnnotationDictionary[PdfNames._3DA] = this.activation.Root;
                 }
                 else
                 {
-                    this.UpdateTreeNode[PdfNames._3DA] = null;
+                    this.AnnotationDictionary[PdfNames._3DA] = null;
                 }
             }
         }

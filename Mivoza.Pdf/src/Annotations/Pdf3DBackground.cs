@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Annotations
         /// Dictionary that holds every setting of this background; properties read and write it
         /// directly, so changes show up in the document at once.
         /// </summary>
-        PdfCosDictionary rootCaption;
+        PdfCosDictionary cosDictionary;
 
         #endregion
 
@@ -25,14 +25,14 @@ namespace Mivoza.Pdf.Annotations
 
         public Pdf3DBackground()
         {
-            rootCaption = new PdfCosDictionaryContainer();
-            rootCaption[PdfNames.Subtype] = PdfNames.SC;
-            rootCaption[PdfNames.Type] = PdfNames._3DBG;
-            rootCaption[PdfNames.CS] = PdfNames.DeviceRGB;
-            rootCaption[PdfNames.EA] = new PdfCosBoolean(false);
+            cosDictionary = new PdfCosDictionaryContainer();
+            cosDictionary[PdfNames.Subtype] = PdfNames.SC;
+            cosDictionary[PdfNames.Type] = PdfNames._3DBG;
+            cosDictionary[PdfNames.CS] = PdfNames.DeviceRGB;
+            cosDictionary[PdfNames.EA] = new PdfCosBoolean(false);
 
             PdfCosArray color = new PdfCosArray(new double[] { 1d, 1d, 1d });
-            rootCaption[PdfNames.C] = color;
+            cosDictionary[PdfNames.C] = color;
         }
 
         #endregion
@@ -41,22 +41,22 @@ namespace Mivoza.Pdf.Annotations
 
         internal Pdf3DBackground(PdfCosDictionary rootCaption)
         {
-            this.rootCaption = rootCaption;
+            this.cosDictionary = rootCaption;
         }
 
         #endregion
 
         #region Public Properies
 
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return rootCaption;
+                return cosDictionary;
             }
             set
             {
-                rootCaption = value;
+                cosDictionary = value;
             }
         }
 
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfRgbColor color = null;
-                PdfCosArray colorArray = rootCaption[PdfNames.C] as PdfCosArray;
+                PdfCosArray colorArray = cosDictionary[PdfNames.C] as PdfCosArray;
 
                 // Anything other than a three-element array reads back as null rather than as a
                 // partial colour.
@@ -96,12 +96,12 @@ namespace Mivoza.Pdf.Annotations
                     colorArray.Add(new PdfCosNumber(((double)value.R) / 255));
                     colorArray.Add(new PdfCosNumber(((double)value.G) / 255));
                     colorArray.Add(new PdfCosNumber(((double)value.B) / 255));
-                    rootCaption[PdfNames.C] = colorArray;
+                    cosDictionary[PdfNames.C] = colorArray;
                 }
                 else
                 {
                     // Null clears the entry, so the getter then returns null.
-                    rootCaption[PdfNames.C] = null;
+                    cosDictionary[PdfNames.C] = null;
                 }
             }
         }
@@ -115,11 +115,11 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A missing entry reads as false, matching the value the public constructor
                 // writes.
-                return rootCaption.CloneFile("/EA", false);
+                return cosDictionary.GetKeyValueAsBool("/EA", false);
             }
             set
             {
-                rootCaption[PdfNames.EA] = new PdfCosBoolean(value);
+                cosDictionary[PdfNames.EA] = new PdfCosBoolean(value);
             }
         }
 

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
         /// Dictionary for one section plane; a collection stores this same object in its array, so
         /// edits here reach the document.
         /// </summary>
-        PdfCosDictionary rootCaption;
+        PdfCosDictionary cosDictionary;
 
         #endregion
 
@@ -26,10 +26,10 @@ namespace Mivoza.Pdf.Annotations
 
         public Pdf3DCrossSection()
         {
-            rootCaption = new PdfCosDictionaryContainer();
+            cosDictionary = new PdfCosDictionaryContainer();
             // Plane opacity starts at 0.5, the same value the getter falls back to.
-            rootCaption[PdfNames.PO] = new PdfCosNumber(0.5);
-            rootCaption[PdfNames.IV] = new PdfCosBoolean(false);
+            cosDictionary[PdfNames.PO] = new PdfCosNumber(0.5);
+            cosDictionary[PdfNames.IV] = new PdfCosBoolean(false);
         }
         
         #endregion
@@ -38,22 +38,22 @@ namespace Mivoza.Pdf.Annotations
 
         internal Pdf3DCrossSection(PdfCosDictionary rootCaption)
         {
-            this.rootCaption = rootCaption;
+            this.cosDictionary = rootCaption;
         }
 
         #endregion
 
         #region Public Properties
 
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return rootCaption;
+                return cosDictionary;
             }
             set
             {
-                rootCaption = value;
+                cosDictionary = value;
             }
         }
 
@@ -65,11 +65,11 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 double[] center = null;
-                PdfCosArray centerArray = rootCaption[PdfNames.C] as PdfCosArray;
+                PdfCosArray centerArray = cosDictionary[PdfNames.C] as PdfCosArray;
 
                 if (centerArray != null)
                 {
-                    center = centerArray.HideContext();
+                    center = centerArray.ToDoubleArray();
                 }
 
                 return center;
@@ -86,12 +86,12 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     PdfCosArray centerArray = new PdfCosArray(value);
-                    rootCaption[PdfNames.C] = centerArray;
+                    cosDictionary[PdfNames.C] = centerArray;
                 }
                 else
                 {
                     // Null removes the centre entry, so the getter returns null.
-                    rootCaption[PdfNames.C] = null;
+                    cosDictionary[PdfNames.C] = null;
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 object[] orientationArray = null;
-                PdfCosArray cosOrientationArray = rootCaption[PdfNames.O] as PdfCosArray;
+                PdfCosArray cosOrientationArray = cosDictionary[PdfNames.O] as PdfCosArray;
 
                 if (cosOrientationArray != null)
                 {
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         // Null entries are kept as null in the result so their position in the
                         // three-element array is preserved.
-                        PdfCosNull nullObject = cosOrientationArray.BatchBuildToolbar(colorIndex) as PdfCosNull;
+                        PdfCosNull nullObject = cosOrientationArray.GetElement(colorIndex) as PdfCosNull;
 
                         if (nullObject != null)
                         {
@@ -159,11 +159,11 @@ namespace Mivoza.Pdf.Annotations
                         }
                     }
 
-                    rootCaption[PdfNames.O] = orientationArray;
+                    cosDictionary[PdfNames.O] = orientationArray;
                 }
                 else
                 {
-                    rootCaption[PdfNames.O] = null;
+                    cosDictionary[PdfNames.O] = null;
                 }
             }
         }
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return rootCaption.AddServer("/PO", 0.5);
+                return cosDictionary.GetKeyValueAsNumber("/PO", 0.5);
             }
             set
             {
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Annotations
                     value = 1;
                 }
 
-                rootCaption[PdfNames.PO] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.PO] = new PdfCosNumber(value);
             }
         }
 
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfRgbColor color = null;
-                PdfCosArray colorArray = rootCaption[PdfNames.PC] as PdfCosArray;
+                PdfCosArray colorArray = cosDictionary[PdfNames.PC] as PdfCosArray;
 
                 // Element 0 holds the colour space name, so the components are read from indexes 1
                 // to 3 and the array must have four elements.
@@ -229,11 +229,11 @@ namespace Mivoza.Pdf.Annotations
                     colorArray.Add(new PdfCosNumber(((double)value.R) / 255));
                     colorArray.Add(new PdfCosNumber(((double)value.G) / 255));
                     colorArray.Add(new PdfCosNumber(((double)value.B) / 255));
-                    rootCaption[PdfNames.PC] = colorArray;
+                    cosDictionary[PdfNames.PC] = colorArray;
                 }
                 else
                 {
-                    rootCaption[PdfNames.PC] = null;
+                    cosDictionary[PdfNames.PC] = null;
                 }
             }
         }
@@ -246,11 +246,11 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // A missing entry reads as false.
-                return rootCaption.CloneFile("/IV", false);
+                return cosDictionary.GetKeyValueAsBool("/IV", false);
             }
             set
             {
-                rootCaption[PdfNames.IV] = new PdfCosBoolean(value);
+                cosDictionary[PdfNames.IV] = new PdfCosBoolean(value);
             }
         }
 
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfRgbColor color = null;
-                PdfCosArray colorArray = rootCaption[PdfNames.IC] as PdfCosArray;
+                PdfCosArray colorArray = cosDictionary[PdfNames.IC] as PdfCosArray;
 
                 // Same four-element layout as the plane colour: a name followed by three
                 // components between 0 and 1.
@@ -287,11 +287,11 @@ namespace Mivoza.Pdf.Annotations
                     colorArray.Add(new PdfCosNumber(((double)value.R) / 255));
                     colorArray.Add(new PdfCosNumber(((double)value.G) / 255));
                     colorArray.Add(new PdfCosNumber(((double)value.B) / 255));
-                    rootCaption[PdfNames.IC] = colorArray;
+                    cosDictionary[PdfNames.IC] = colorArray;
                 }
                 else
                 {
-                    rootCaption[PdfNames.IC] = null;
+                    cosDictionary[PdfNames.IC] = null;
                 }
             }
         }
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Annotations
         /// Dictionary that owns the array of section dictionaries; the list and that array are kept
         /// in the same order.
         /// </summary>
-        PdfCosDictionary rootCaption;
+        PdfCosDictionary viewDictionary;
 
         #endregion
 
@@ -320,11 +320,11 @@ namespace Mivoza.Pdf.Annotations
 
         internal Pdf3DCrossSectionCollection(PdfCosDictionary rootCaption)
         {
-            this.rootCaption = rootCaption;
+            this.viewDictionary = rootCaption;
 
             // Only dictionary elements are wrapped, so other kinds of entry are skipped and list
             // indexes can then differ from array indexes.
-            PdfCosArray crossSectionArray = rootCaption.AllocateSolution("/SA", null);
+            PdfCosArray crossSectionArray = rootCaption.GetKeyValueAsArray("/SA", null);
 
             if (crossSectionArray != null)
             {
@@ -347,40 +347,40 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void InsertItem(int index, Pdf3DCrossSection newItem)
         {
-            PdfCosArray crossSectionArray = rootCaption.AllocateSolution("/SA", null);
+            PdfCosArray crossSectionArray = viewDictionary.GetKeyValueAsArray("/SA", null);
 
             // The array is created on the first insert, since an empty collection stores no entry.
             if (crossSectionArray == null)
             {
                 crossSectionArray = new PdfCosArray();
-                rootCaption[PdfNames.SA] = crossSectionArray;
+                viewDictionary[PdfNames.SA] = crossSectionArray;
             }
 
             // An item whose dictionary is already present is ignored silently, so the same section
             // cannot be added twice and Count does not grow.
-            if (crossSectionArray.IndexOf(newItem.PublishView) == -1)
+            if (crossSectionArray.IndexOf(newItem.CosDictionary) == -1)
             {
                 base.InsertItem(index, newItem);
-                crossSectionArray.Insert(index, newItem.PublishView);
+                crossSectionArray.Insert(index, newItem.CosDictionary);
             }
 
         }
 
         protected override void SetItem(int index, Pdf3DCrossSection newItem)
         {
-            PdfCosArray crossSectionArray = rootCaption.AllocateSolution("/SA", null);
+            PdfCosArray crossSectionArray = viewDictionary.GetKeyValueAsArray("/SA", null);
 
             if (crossSectionArray == null)
             {
                 crossSectionArray = new PdfCosArray();
-                rootCaption[PdfNames.SA] = crossSectionArray;
+                viewDictionary[PdfNames.SA] = crossSectionArray;
             }
 
             // The list is updated before the array, so an index that is out of range throws before
             // the document is changed.
             base.SetItem(index, newItem);
 
-            crossSectionArray[index] = newItem.PublishView;
+            crossSectionArray[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)
@@ -391,16 +391,16 @@ namespace Mivoza.Pdf.Annotations
 
             base.RemoveItem(index);
 
-            PdfCosArray crossSectionArray = rootCaption[PdfNames.SA] as PdfCosArray;
+            PdfCosArray crossSectionArray = viewDictionary[PdfNames.SA] as PdfCosArray;
 
             if (crossSectionArray != null)
             {
-                crossSectionArray.Remove(removedItem.PublishView);
+                crossSectionArray.Remove(removedItem.CosDictionary);
 
                 // An emptied array is removed rather than left behind as an empty entry.
                 if (crossSectionArray.Length == 0)
                 {
-                    rootCaption[PdfNames.SA] = null;
+                    viewDictionary[PdfNames.SA] = null;
                 }
             }
 
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Annotations
             base.ClearItems();
 
             // Dropping the whole entry clears the document side in one step.
-            rootCaption[PdfNames.SA] = null;
+            viewDictionary[PdfNames.SA] = null;
         }
 
         #endregion

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Annotations
     {
         #region Private Fields
 
-        PdfCosDictionary rootCaption;
+        PdfCosDictionary cosDictionary;
 
         #endregion
 
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
         public Pdf3DLightingScheme()
         {
             // Plain dictionary, unlike the container type the other 3D classes use.
-            rootCaption = new PdfCosDictionary();
+            cosDictionary = new PdfCosDictionary();
             // Writes the subtype at once so a new scheme always carries an explicit style.
             Style = Pdf3DLightingStyle.Artwork;
         }
@@ -32,22 +32,22 @@ namespace Mivoza.Pdf.Annotations
 
         internal Pdf3DLightingScheme(PdfCosDictionary rootCaption)
         {
-            this.rootCaption = rootCaption;
+            this.cosDictionary = rootCaption;
         }
 
         #endregion
 
         #region Internal Public Properties
 
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return rootCaption;
+                return cosDictionary;
             }
             set
             {
-                rootCaption = value;
+                cosDictionary = value;
             }
         }
 
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Annotations
                 Pdf3DLightingStyle style = Pdf3DLightingStyle.Artwork;
                 // A missing subtype reads as Artwork; an unrecognised name also falls through to
                 // Artwork.
-                string subType = rootCaption.CleanTemplate("/Subtype", "/Artwork");
+                string subType = cosDictionary.GetKeyValueAsString("/Subtype", "/Artwork");
 
                 if (subType == "/Artwork")
                 {
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The name is built from the enum member name, so renaming a member changes what
                 // is written and the getter's string checks must match.
-                rootCaption[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
+                cosDictionary[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
             }
         }
 

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Dictionary for one scene node; the node collection shares this object with its array.
         /// </summary>
-        PdfCosDictionary rootCaption;
+        PdfCosDictionary cosDictionary;
 
         #endregion
 
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Annotations
 
         public Pdf3DNode()
         {
-            rootCaption = new PdfCosDictionaryContainer();
+            cosDictionary = new PdfCosDictionaryContainer();
             // Writes an explicit opacity of 1 rather than relying on the getter's default.
             Opacity = 1.0;
         }
@@ -35,22 +35,22 @@ namespace Mivoza.Pdf.Annotations
 
         internal Pdf3DNode(PdfCosDictionary rootCaption)
         {
-            this.rootCaption = rootCaption;
+            this.cosDictionary = rootCaption;
         }
 
         #endregion
 
         #region Internal Public Properties
 
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return rootCaption;
+                return cosDictionary;
             }
             set
             {
-                rootCaption = value;
+                cosDictionary = value;
             }
         }
 
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Returns null when no name has been set.
-                return rootCaption.CleanTemplate("/N", null);
+                return cosDictionary.GetKeyValueAsString("/N", null);
             }
             set
             {
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException("Name", "Name cannot be null or empty.");
                 }
 
-                rootCaption[PdfNames.N] = new PdfCosString(value);
+                cosDictionary[PdfNames.N] = new PdfCosString(value);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return rootCaption.AddServer("/O", 1.0);
+                return cosDictionary.GetKeyValueAsNumber("/O", 1.0);
             }
             set
             {
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Annotations
                     value = 1;
                 }
 
-                rootCaption[PdfNames.O] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.O] = new PdfCosNumber(value);
             }
         }
 
@@ -111,11 +111,11 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // A missing entry reads as true, so nodes without the flag count as visible.
-                return rootCaption.CloneFile("/V", true);
+                return cosDictionary.GetKeyValueAsBool("/V", true);
             }
             set
             {
-                rootCaption[PdfNames.V] = new PdfCosBoolean(value);
+                cosDictionary[PdfNames.V] = new PdfCosBoolean(value);
             }
         }
 
@@ -127,11 +127,11 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 double[] matrix = null;
-                PdfCosArray matrixArray = rootCaption[PdfNames.M] as PdfCosArray;
+                PdfCosArray matrixArray = cosDictionary[PdfNames.M] as PdfCosArray;
 
                 if (matrixArray != null)
                 {
-                    matrix = matrixArray.HideContext();
+                    matrix = matrixArray.ToDoubleArray();
                 }
 
                 return matrix;
@@ -148,12 +148,12 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     PdfCosArray matrixArray = new PdfCosArray(value);
-                    rootCaption[PdfNames.M] = matrixArray;
+                    cosDictionary[PdfNames.M] = matrixArray;
                 }
                 else
                 {
                     // Null removes the matrix entry, so the getter then returns null.
-                    rootCaption[PdfNames.M] = null;
+                    cosDictionary[PdfNames.M] = null;
                 }
             }
         }
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Dictionary that owns the node array; list order and array order are kept together.
         /// </summary>
-        PdfCosDictionary rootCaption;
+        PdfCosDictionary viewDictionary;
 
         #endregion
 
@@ -180,9 +180,9 @@ namespace Mivoza.Pdf.Annotations
 
         internal Pdf3DNodeCollection(PdfCosDictionary rootCaption)
         {
-            this.rootCaption = rootCaption;
+            this.viewDictionary = rootCaption;
 
-            PdfCosArray nodeArray = rootCaption.AllocateSolution("/NA", null);
+            PdfCosArray nodeArray = rootCaption.GetKeyValueAsArray("/NA", null);
 
             if (nodeArray != null)
             {
@@ -207,38 +207,38 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void InsertItem(int index, Pdf3DNode newItem)
         {
-            PdfCosArray nodeArray = rootCaption.AllocateSolution("/NA", null);
+            PdfCosArray nodeArray = viewDictionary.GetKeyValueAsArray("/NA", null);
 
             // The array is created lazily on the first insert.
             if (nodeArray == null)
             {
                 nodeArray = new PdfCosArray();
-                rootCaption[PdfNames.NA] = nodeArray;
+                viewDictionary[PdfNames.NA] = nodeArray;
             }
 
             // A node whose dictionary is already in the array is ignored and not added again.
-            if (nodeArray.IndexOf(newItem.PublishView) == -1)
+            if (nodeArray.IndexOf(newItem.CosDictionary) == -1)
             {
                 base.InsertItem(index, newItem);
-                nodeArray.Insert(index, newItem.PublishView);
+                nodeArray.Insert(index, newItem.CosDictionary);
             }
 
         }
 
         protected override void SetItem(int index, Pdf3DNode newItem)
         {
-            PdfCosArray nodeArray = rootCaption.AllocateSolution("/NA", null);
+            PdfCosArray nodeArray = viewDictionary.GetKeyValueAsArray("/NA", null);
 
             if (nodeArray == null)
             {
                 nodeArray = new PdfCosArray();
-                rootCaption[PdfNames.NA] = nodeArray;
+                viewDictionary[PdfNames.NA] = nodeArray;
             }
             
             // The list is updated first, so a bad index throws before the array is touched.
             base.SetItem(index, newItem);
 
-            nodeArray[index] = newItem.PublishView;
+            nodeArray[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)
@@ -247,16 +247,16 @@ namespace Mivoza.Pdf.Annotations
 
             base.RemoveItem(index);
 
-            PdfCosArray nodeArray = rootCaption.AllocateSolution("/NA", null);
+            PdfCosArray nodeArray = viewDictionary.GetKeyValueAsArray("/NA", null);
 
             if (nodeArray != null)
             {
-                nodeArray.Remove(removedItem.PublishView);
+                nodeArray.Remove(removedItem.CosDictionary);
 
                 // An empty array is removed rather than stored empty.
                 if (nodeArray.Length == 0)
                 {
-                    rootCaption[PdfNames.NA] = null;
+                    viewDictionary[PdfNames.NA] = null;
                 }
             }
 
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Annotations
         {
             base.ClearItems();
 
-            rootCaption[PdfNames.NA] = null;
+            viewDictionary[PdfNames.NA] = null;
         }
 
         #endregion

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Dictionary for the projection; there is no setter, so it is fixed at construction.
         /// </summary>
-        PdfCosDictionary rootCaption;
+        PdfCosDictionary cosDictionary;
 
         #endregion
 
@@ -24,12 +24,12 @@ namespace Mivoza.Pdf.Annotations
 
         public Pdf3DProjection()
         {
-            rootCaption = new PdfCosDictionaryContainer();
+            cosDictionary = new PdfCosDictionaryContainer();
             // Starts as perspective with automatic near and far clipping and a 90 degree field of
             // view.
-            rootCaption[PdfNames.Subtype] = new PdfCosString("/P");
-            rootCaption[PdfNames.CS] = new PdfCosString("/ANF");
-            rootCaption[PdfNames.FOV] = new PdfCosNumber(90);
+            cosDictionary[PdfNames.Subtype] = new PdfCosString("/P");
+            cosDictionary[PdfNames.CS] = new PdfCosString("/ANF");
+            cosDictionary[PdfNames.FOV] = new PdfCosNumber(90);
         }
         
         #endregion
@@ -38,18 +38,18 @@ namespace Mivoza.Pdf.Annotations
 
         internal Pdf3DProjection(PdfCosDictionary rootCaption)
         {
-            this.rootCaption = rootCaption;
+            this.cosDictionary = rootCaption;
         }
 
         #endregion
 
         #region Public Properies
 
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return rootCaption;
+                return cosDictionary;
             }
         }
 
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A missing subtype reads as orthographic, and any value other than /O reads as
                 // perspective.
-                string type = rootCaption.CleanTemplate("/Subtype", "/O");
+                string type = cosDictionary.GetKeyValueAsString("/Subtype", "/O");
 
                 if (type == "/O")
                 {
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Annotations
                 // Values are written as strings, so the getter must read them back as the same
                 // text.
                 string type = (value == Pdf3DProjectionType.Orthographic) ? "/O" : "/P";
-                rootCaption[PdfNames.Subtype] = new PdfCosString(type);
+                cosDictionary[PdfNames.Subtype] = new PdfCosString(type);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // A missing entry reads as automatic; any other value reads as explicit.
-                string style = rootCaption.CleanTemplate("/CS", "/ANF");
+                string style = cosDictionary.GetKeyValueAsString("/CS", "/ANF");
 
                 if (style == "/ANF")
                 {
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 string style = (value == Pdf3DProjectionClippingStyle.AutomaticNearFar) ? "/ANF" : "/XNF";
-                rootCaption[PdfNames.CS] = new PdfCosString(style);
+                cosDictionary[PdfNames.CS] = new PdfCosString(style);
             }
         }
 
@@ -111,11 +111,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return rootCaption.AddServer("/F", 0.0);
+                return cosDictionary.GetKeyValueAsNumber("/F", 0.0);
             }
             set
             {
-                rootCaption[PdfNames.F] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.F] = new PdfCosNumber(value);
             }
         }
 
@@ -126,11 +126,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return rootCaption.AddServer("/N", 0.0);
+                return cosDictionary.GetKeyValueAsNumber("/N", 0.0);
             }
             set
             {
-                rootCaption[PdfNames.N] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.N] = new PdfCosNumber(value);
             }
         }
 
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return rootCaption.AddServer("/FOV", 0.0);
+                return cosDictionary.GetKeyValueAsNumber("/FOV", 0.0);
             }
             set
             {
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Annotations
                     value = 0;
                 }
 
-                rootCaption[PdfNames.FOV] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.FOV] = new PdfCosNumber(value);
             }
         }
 
@@ -170,10 +170,10 @@ namespace Mivoza.Pdf.Annotations
                 // value under the other key, and the getter returns 0.
                 if (Type == Pdf3DProjectionType.Orthographic)
                 {
-                    return rootCaption.AddServer("/OS", 0.0);
+                    return cosDictionary.GetKeyValueAsNumber("/OS", 0.0);
                 }
 
-                return rootCaption.AddServer("/PS", 0.0);
+                return cosDictionary.GetKeyValueAsNumber("/PS", 0.0);
             }
             set
             {
@@ -185,11 +185,11 @@ namespace Mivoza.Pdf.Annotations
 
                 if (Type == Pdf3DProjectionType.Orthographic)
                 {
-                    rootCaption[PdfNames.OS] = new PdfCosNumber(value);
+                    cosDictionary[PdfNames.OS] = new PdfCosNumber(value);
                 }
                 else
                 {
-                    rootCaption[PdfNames.PS] = new PdfCosNumber(value);
+                    cosDictionary[PdfNames.PS] = new PdfCosNumber(value);
                 }
                 
             }
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DProjectionOrthoScaleStrategy strategy = Pdf3DProjectionOrthoScaleStrategy.Absolute;
                 // A missing entry, or any unlisted value including /Absolute, reads as Absolute.
-                string strategyValue = rootCaption.CleanTemplate("/OB", "");
+                string strategyValue = cosDictionary.GetKeyValueAsString("/OB", "");
 
                 switch (strategyValue)
                 {
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Annotations
 
                 }
 
-                rootCaption[PdfNames.OB] = PdfNames.GetMatchingName(strValue);
+                cosDictionary[PdfNames.OB] = PdfNames.GetMatchingName(strValue);
             }
         }
 

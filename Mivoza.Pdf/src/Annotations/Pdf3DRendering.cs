@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
 			this.cosDictionary = cosDictionary;
 		}
 
-		internal PdfCosDictionary PublishView
+		internal PdfCosDictionary CosDictionary
 		{
 			get { return cosDictionary; }
 			set { cosDictionary = value; }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Annotations
 				Pdf3DRenderingMode result = Pdf3DRenderingMode.Solid;
 				// A missing subtype reads as Solid, and a name that matches none of the branches
 				// below also falls back to Solid.
-				string cosCaption = cosDictionary.CleanTemplate("/Subtype", "/Solid");
+				string cosCaption = cosDictionary.GetKeyValueAsString("/Subtype", "/Solid");
 				if (cosCaption == "/Solid")
 				{
 					result = Pdf3DRenderingMode.Solid;
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <value>The opacity of the rendered 3D annotation.</value>
 		public double Opacity
 		{
-			get { return cosDictionary.AddServer("/O", 0.5); }
+			get { return cosDictionary.GetKeyValueAsNumber("/O", 0.5); }
 			set
 			{
 				// Opacity is clamped to 0..1 instead of throwing, e.g. 1.3 is stored as 1.0.
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <value>The value used to facet the shading of the 3D object.</value>
 		public double CreaseValue
 		{
-			get { return cosDictionary.AddServer("/CV", 45.0); }
+			get { return cosDictionary.GetKeyValueAsNumber("/CV", 45.0); }
 			set
 			{
 				// The crease value is clamped to 0..360, e.g. -10 is stored as 0.

@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 		}
 
-		internal PdfCosDictionary UncheckNode
+		internal PdfCosDictionary CosDictionary
 		{
 			get { return cosDictionary; }
 			set { cosDictionary = value; }
@@ -68,12 +68,12 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// Returns the decoded bytes; this assumes the dictionary is a stream, which holds for
 			// streams made by the public constructor.
-			get { return ((cosDictionary as PdfCosStream).DecodedStream as PdfBlockStream).DeploySymbol(); }
+			get { return ((cosDictionary as PdfCosStream).DecodedStream as PdfBlockStream).ToArray(); }
 			set
 			{
 				if (value == null)
 					throw new System.ArgumentNullException("Content", "Content canot be null.");
-				(cosDictionary as PdfCosStream).InternalStream = AssistantDesigner.ListDeployment(new System.IO.MemoryStream(value));
+				(cosDictionary as PdfCosStream).InternalStream = StreamFilters.EncodeFlate(new System.IO.MemoryStream(value));
 				cosDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 			}
 		}
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Annotations
 				// the block itself.
 				if (onInstantiate != null)
 				{
-					PdfCosDictionary cosDictionaryJavaScript = onInstantiate.SelectResource[PdfNames.JS] as PdfCosDictionary;
+					PdfCosDictionary cosDictionaryJavaScript = onInstantiate.CosDictionary[PdfNames.JS] as PdfCosDictionary;
 					cosDictionary[PdfNames.OnInstantiate] = cosDictionaryJavaScript;
 				}
 				else
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Annotations
 				// DefaultView, DefaultViewIndex and DefaultViewName all write the same DV entry,
 				// so the last one set wins.
 				if (defaultView != null)
-					cosDictionary[PdfNames.DV] = (defaultView.ListDeployment);
+					cosDictionary[PdfNames.DV] = (defaultView.CosDictionary);
 				else
 					cosDictionary[PdfNames.DV] = null;
 			}
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// Returns -1 when DV is absent or is not a number, such as when it holds a view or a
 			// name.
-			get { return cosDictionary.PublishAssistant("/DV", -1); }
+			get { return cosDictionary.GetKeyValueAsInteger("/DV", -1); }
 			set { cosDictionary[PdfNames.DV] = new PdfCosNumber(value); }
 		}
 
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <value>The name of the default view.</value>
 		public string DefaultViewName
 		{
-			get { return cosDictionary.CleanTemplate("/DV", null); }
+			get { return cosDictionary.GetKeyValueAsString("/DV", null); }
 			set
 			{
 				if (value != null)

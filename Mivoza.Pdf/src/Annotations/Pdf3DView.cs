@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 		}
 
-		internal PdfCosDictionary ListDeployment
+		internal PdfCosDictionary CosDictionary
 		{
 			get { return cosDictionary; }
 		}
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <value>The name of the view as it will appear in the user interface that is provided for choosing among various 3D views.</value>
 		public string ExternalName
 		{
-			get { return cosDictionary.CleanTemplate("/XN", null); }
+			get { return cosDictionary.GetKeyValueAsString("/XN", null); }
 			set
 			{
 				// Empty strings are rejected here, so a view name cannot be removed through this
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <value>The name used to interface with an external program's user interface.</value>
 		public string InternalName
 		{
-			get { return cosDictionary.CleanTemplate("/IN", null); }
+			get { return cosDictionary.GetKeyValueAsString("/IN", null); }
 			set
 			{
 				if (string.IsNullOrEmpty(value))
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
 				double[] result = null;
 				PdfCosArray renderArray = cosDictionary[PdfNames.C2W] as PdfCosArray;
 				if (renderArray != null)
-					result = renderArray.HideContext();
+					result = renderArray.ToDoubleArray();
 				return result;
 			}
 			set
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Annotations
     /// <value>The path to a U3D stream.</value>
 		public string U3DPath
 		{
-			get { return cosDictionary.CleanTemplate("/U3DPath", null); }
+			get { return cosDictionary.GetKeyValueAsString("/U3DPath", null); }
 			set
 			{
 				// An empty or null path removes both the path and MS, which also discards an MS of
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Annotations
 		public double CenterOfOrbit
 		{
             // Reads as 0 when the CO entry is absent.
-            get { return cosDictionary.AddServer("/CO", 0.0); }
+            get { return cosDictionary.GetKeyValueAsNumber("/CO", 0.0); }
             set { cosDictionary[PdfNames.CO] = new PdfCosNumber(value); }
 		}
 
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				projection = value;
 				if (projection != null)
-					cosDictionary[PdfNames.P] = projection.PublishView;
+					cosDictionary[PdfNames.P] = projection.CosDictionary;
 				else
 					cosDictionary[PdfNames.P] = null;
 			}
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				background = value;
 				if (background != null)
-					cosDictionary[PdfNames.BG] = (background.PublishView);
+					cosDictionary[PdfNames.BG] = (background.CosDictionary);
 				else
 					cosDictionary[PdfNames.BG] = null;
 			}
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				renderMode = value;
 				if (renderMode != null)
-					cosDictionary[PdfNames.RM] = (renderMode.PublishView);
+					cosDictionary[PdfNames.RM] = (renderMode.CosDictionary);
 				else
 					cosDictionary[PdfNames.RM] = null;
 			}
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				lightingScheme = value;
 				if (lightingScheme != null)
-					cosDictionary[PdfNames.LS] = (lightingScheme.PublishView);
+					cosDictionary[PdfNames.LS] = (lightingScheme.CosDictionary);
 				else
 					cosDictionary[PdfNames.LS] = null;
 			}
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Annotations
 		public bool ResetNodes
 		{
 			// Reads as false when the NR entry is absent.
-			get { return cosDictionary.CloneFile("/NR", false); }
+			get { return cosDictionary.GetKeyValueAsBool("/NR", false); }
 			set { cosDictionary[PdfNames.NR] = new PdfCosBoolean(value); }
 		}
 	}

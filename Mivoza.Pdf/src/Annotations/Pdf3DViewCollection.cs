@@ -34,26 +34,26 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// A view whose dictionary is already in the array is silently ignored, so the same
 			// view cannot be added twice.
-			if (cosArray.IndexOf(newItem.ListDeployment) == -1)
+			if (cosArray.IndexOf(newItem.CosDictionary) == -1)
 			{
-				int arrayIndex = index < Count ? cosArray.IndexOf(base[index].ListDeployment) : cosArray.Length;
+				int arrayIndex = index < Count ? cosArray.IndexOf(base[index].CosDictionary) : cosArray.Length;
 				base.InsertItem(index, newItem);
-				cosArray.Insert(arrayIndex, newItem.ListDeployment);
+				cosArray.Insert(arrayIndex, newItem.CosDictionary);
 			}
 		}
 
 		protected override void SetItem(int index, Pdf3DView newItem)
 		{
-			int arrayIndex = cosArray.IndexOf(base[index].ListDeployment);
+			int arrayIndex = cosArray.IndexOf(base[index].CosDictionary);
 			base.SetItem(index, newItem);
 			// Unlike InsertItem, this does not check for duplicates, so one dictionary can end up
 			// in the array twice.
-			cosArray[arrayIndex] = newItem.ListDeployment;
+			cosArray[arrayIndex] = newItem.CosDictionary;
 		}
 
 		protected override void RemoveItem(int index)
 		{
-			PdfCosDictionary cosDictionaryView = base[index].ListDeployment;
+			PdfCosDictionary cosDictionaryView = base[index].CosDictionary;
 			base.RemoveItem(index);
 			// The view's dictionary is taken before the list entry is removed, then removed from
 			// the array by value.

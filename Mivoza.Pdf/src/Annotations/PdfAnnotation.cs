@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Annotations
             this.annotationDictionary[PdfNames.F] = new PdfCosNumber(4);
             // The modification date is stamped with the construction time, and a fresh GUID
             // becomes the unique name, so two new annotations never share an ID by default.
-            this.annotationDictionary[PdfNames.M] = new PdfCosString(WindowTable.UncheckNode(DateTime.Now));
+            this.annotationDictionary[PdfNames.M] = new PdfCosString(PdfStringConverter.FormatPdfDate(DateTime.Now));
             this.annotationDictionary[PdfNames.NM] = new PdfCosString(Guid.NewGuid().ToString("D"));
             // Rect and the cached visual rectangle both start as a 1 by 1 square at the origin, so
             // SavePane never sees a missing rectangle on a new annotation.
@@ -117,8 +117,8 @@ namespace Mivoza.Pdf.Annotations
 
             // The appearance must be parsed before the actions, and both run after the dictionary
             // is assigned, because they read from it and subclasses may override them.
-            this.HideContext();
-            this.QuoteMethod();
+            this.ParseAppearance();
+            this.ParseActions();
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Annotations
         /// Gets or sets the annotation dictionary.
         /// </summary>
         /// <value>The annotation dictionary.</value>
-        internal PdfCosDictionary UpdateTreeNode
+        internal PdfCosDictionary AnnotationDictionary
         {
             get { return this.annotationDictionary; }
             set { this.annotationDictionary = value; }
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 this.mouseEnterAction = value;
                 // Assigning null removes the /E entry, and removes /AA entirely once it is empty.
-                this.ExtractActivator("/E", this.mouseEnterAction);
+                this.SetAdditionalAction("/E", this.mouseEnterAction);
             }
         }
 
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Annotations
             set 
             {
                 this.mouseLeaveAction = value;
-                this.ExtractActivator("/X", this.mouseLeaveAction);
+                this.SetAdditionalAction("/X", this.mouseLeaveAction);
             }
         }
 
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Annotations
             set 
             {
                 this.mouseDownAction = value;
-                this.ExtractActivator("/D", this.mouseDownAction);
+                this.SetAdditionalAction("/D", this.mouseDownAction);
             }
         }
 
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Annotations
             set 
             {
                 this.mouseUpAction = value;
-                this.ExtractActivator("/U", this.mouseUpAction);
+                this.SetAdditionalAction("/U", this.mouseUpAction);
                 // The plain /A action is cleared whenever MouseUp is set, because loading maps /A
                 // onto the mouse-up action, and keeping both would give two sources for one event.
                 this.annotationDictionary[PdfNames.A] = null;
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Annotations
             set 
             {
                 this.pageOpenAction = value;
-                this.ExtractActivator("/PO", this.pageOpenAction);
+                this.SetAdditionalAction("/PO", this.pageOpenAction);
             }
         }
 
@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Annotations
             set 
             {
                 this.pageCloseAction = value;
-                this.ExtractActivator("/PC", this.pageCloseAction);
+                this.SetAdditionalAction("/PC", this.pageCloseAction);
             }
         }
 
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Annotations
             set 
             {
                 this.pageVisibleAction = value;
-                this.ExtractActivator("/PV", this.pageVisibleAction);
+                this.SetAdditionalAction("/PV", this.pageVisibleAction);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Annotations
             set 
             {
                 this.pageInvisibleAction = value;
-                this.ExtractActivator("/PI", this.pageInvisibleAction);
+                this.SetAdditionalAction("/PI", this.pageInvisibleAction);
             }
         }
         /// <summary>
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Annotations
                         // Attaching to a page turns the stored visual rectangle into page
                         // coordinates and writes them to /Rect, so a rectangle set before the page
                         // existed is not lost.
-                        this.BatchBuildToolbar = PdfPageTransformTools.VisualToStandardRectangle(this.visualRectangle, this.page);
+                        this.Rectangle = PdfPageTransformTools.VisualToStandardRectangle(this.visualRectangle, this.page);
                     }
                     //set page rotation if not set       
                     if (this.Rotation == 0 && this.page.Rotation != 0 &&  this.annotationDictionary["/P"] == null)
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Stored negative angles are normalised, so -90 reads back as 270; values of 360
                 // or more are returned as stored.
-                int degrees = this.annotationDictionary.PublishAssistant("/Rotate", 0);
+                int degrees = this.annotationDictionary.GetKeyValueAsInteger("/Rotate", 0);
                 
                 if (degrees < 0)
                 {
@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Annotations
         /// <value>The contents.</value>
         public virtual string Contents
         {
-            get { return this.annotationDictionary.CleanTemplate("/Contents", ""); }
+            get { return this.annotationDictionary.GetKeyValueAsString("/Contents", ""); }
             set 
             {
                 // Writing only on change keeps an unchanged value from replacing the stored string
@@ -379,10 +379,10 @@ namespace Mivoza.Pdf.Annotations
         {
             get 
             {
-                string modify = this.annotationDictionary.CleanTemplate("/CreationDate", "");
+                string modify = this.annotationDictionary.GetKeyValueAsString("/CreationDate", "");
                 // The stored string is parsed on every read, so the getter is not cached and costs
                 // a parse each time.
-                return WindowTable.SearchPath(modify);
+                return PdfStringConverter.ParsePdfDate(modify);
             }
             set 
             {
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Annotations
                 // the existing entry untouched.
                 if (value != this.CreationDate)
                 {
-                    this.annotationDictionary[PdfNames.CreationDate] = new PdfCosString(WindowTable.UncheckNode(value));
+                    this.annotationDictionary[PdfNames.CreationDate] = new PdfCosString(PdfStringConverter.FormatPdfDate(value));
                 }
             }
         }
@@ -403,14 +403,14 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                string modify = this.annotationDictionary.CleanTemplate("/M", "");
-                return WindowTable.SearchPath(modify);
+                string modify = this.annotationDictionary.GetKeyValueAsString("/M", "");
+                return PdfStringConverter.ParsePdfDate(modify);
             }
             set 
             {
                 if (value != this.ModifiedDate)
                 {
-                    this.annotationDictionary[PdfNames.M] = new PdfCosString(WindowTable.UncheckNode(value));
+                    this.annotationDictionary[PdfNames.M] = new PdfCosString(PdfStringConverter.FormatPdfDate(value));
                 }
             }
         }
@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(1, value);
+                this.SetFlag(1, value);
             }
         }
 
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(2, value);
+                this.SetFlag(2, value);
             }
         }
 
@@ -462,7 +462,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(4, value);
+                this.SetFlag(4, value);
             }
         }
         /// <summary>
@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(8, value);
+                this.SetFlag(8, value);
             }
         }
 
@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(16, value);
+                this.SetFlag(16, value);
             }
         }
 
@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(32, value);
+                this.SetFlag(32, value);
             }
         }
 
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(64, value);
+                this.SetFlag(64, value);
             }
         }
 
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(128, value);
+                this.SetFlag(128, value);
             }
         }
 
@@ -557,7 +557,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(256, value);
+                this.SetFlag(256, value);
             }
         }
 
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                this.DetachDirectory(512, value);
+                this.SetFlag(512, value);
             }
         }
 
@@ -582,7 +582,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         /// <value>The base rectangle.</value>
         /// <exception cref="ArgumentNullException">The annotation rectangle cannot be null.</exception>
-        internal virtual PdfStandardRectangle BatchBuildToolbar
+        internal virtual PdfStandardRectangle Rectangle
         {
             get
             {
@@ -621,7 +621,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // The setter writes only /Rect; the cached visualRectangle field is left as it
                 // was.
-                this.annotationDictionary[PdfNames.Rect] = value.PublishView;
+                this.annotationDictionary[PdfNames.Rect] = value.CosArray;
             }
         }
 
@@ -640,7 +640,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     return this.visualRectangle;
                 }
-                return PdfPageTransformTools.StandardToVisualRectangle(BatchBuildToolbar, Page);
+                return PdfPageTransformTools.StandardToVisualRectangle(Rectangle, Page);
             }
             set 
             {
@@ -650,7 +650,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (this.page != null)
                 {
-                    this.BatchBuildToolbar = PdfPageTransformTools.VisualToStandardRectangle(value, page);
+                    this.Rectangle = PdfPageTransformTools.VisualToStandardRectangle(value, page);
                 }
             }
         }
@@ -715,7 +715,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosStream stream = contentStreams[i] as PdfCosStream;
                 // Streams are marked with a private key so that later flattening calls add to the
                 // same layer instead of creating a new stream each time.
-                string type = stream.CleanTemplate("/XFSPDF:Type", "");
+                string type = stream.GetKeyValueAsString("/XFSPDF:Type", "");
                 if (type == "/AnnotationsLayer")
                 {
                     annotationStream = stream;
@@ -733,7 +733,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The drawing is written before the annotation is removed from the page, because
             // SavePane reads Page for resources and would fail once Page is cleared.
-            this.SavePane(annotationStream.InternalStream);
+            this.WriteAppearance(annotationStream.InternalStream);
 
             //remove me from annotations collection
             this.Page.Annotations.Remove(this);
@@ -751,12 +751,12 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         /// <param name="dictionary">The annotation dictionary.</param>
         /// <returns>The resulting PDF annotation.</returns>
-        internal static PdfAnnotation ConnectMenuItem(PdfCosDictionary dictionary)
+        internal static PdfAnnotation CreateAnnotation(PdfCosDictionary dictionary)
         {
             PdfAnnotation annotation = null;
             // The subtype is compared exactly, including its leading slash; an unknown or missing
             // subtype falls back to the plain base annotation.
-            string subtype = dictionary.CleanTemplate("/Subtype", "");
+            string subtype = dictionary.GetKeyValueAsString("/Subtype", "");
 
             if (subtype == "/Text")
             {
@@ -850,7 +850,7 @@ namespace Mivoza.Pdf.Annotations
         /// Resolves the visual template.
         /// </summary>
         /// <returns>The visual template stream.</returns>
-        internal virtual PdfCosStream ResolveTemplate()
+        internal virtual PdfCosStream ResolveAppearanceTemplate()
         {
             PdfCosStream template = null;
 
@@ -859,13 +859,13 @@ namespace Mivoza.Pdf.Annotations
             PdfCosDictionary appearance = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             if (appearance == null)
             {
-                this.CopyPane();
+                this.GenerateAppearance();
                 appearance = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             }
             if (appearance != null)
             {
                 PdfCosDictionary tempPane = appearance[PdfNames.N] as PdfCosDictionary;
-                string apState = this.annotationDictionary.CleanTemplate("/AS", "");
+                string apState = this.annotationDictionary.GetKeyValueAsString("/AS", "");
                 // When /N is a dictionary of states, /AS selects the state; a state that is
                 // missing or is not a stream makes the result null.
                 if (apState != "" && tempPane != null)
@@ -883,14 +883,14 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Copies the appearance.
         /// </summary>
-        internal virtual void CopyPane()
+        internal virtual void GenerateAppearance()
         {
         }
 
         /// <summary>
         /// Tries to parse the annotation appearance stream
         /// </summary>
-        internal virtual void HideContext()
+        internal virtual void ParseAppearance()
         {
             PdfCosDictionary appearance = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             if (appearance != null)
@@ -908,7 +908,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Tries to parse additional actions and standard action.
         /// </summary>
-        internal virtual void QuoteMethod()
+        internal virtual void ParseActions()
         {
             //parse additional actions
             PdfCosDictionary aaDictionary = this.annotationDictionary[PdfNames.AA] as PdfCosDictionary;
@@ -955,7 +955,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         /// <param name="actionName">The actionName.</param>
         /// <param name="action">The action.</param>
-        internal void ExtractActivator(string actionName, PdfAction action)
+        internal void SetAdditionalAction(string actionName, PdfAction action)
         {
             PdfCosDictionary aa;
             if (action != null)
@@ -987,9 +987,9 @@ namespace Mivoza.Pdf.Annotations
         /// Saves the appearance.
         /// </summary>
         /// <param name="outStream">The out stream.</param>
-        internal void SavePane(Stream outStream)
+        internal void WriteAppearance(Stream outStream)
         {
-            PdfStandardRectangle rectangle = this.BatchBuildToolbar;
+            PdfStandardRectangle rectangle = this.Rectangle;
             // Width and height come straight from the rectangle, and only a positive size is
             // drawn; a zero-area or missing template draws nothing.
             double x = Math.Min(rectangle.LLX, rectangle.URX);
@@ -997,7 +997,7 @@ namespace Mivoza.Pdf.Annotations
             double width = rectangle.Width;
             double height = rectangle.Height;
 
-            PdfCosStream template = this.ResolveTemplate();
+            PdfCosStream template = this.ResolveAppearanceTemplate();
             if (template != null && width > 0 && height > 0)
             {
                 double[] mArray = null;
@@ -1006,7 +1006,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray matrixArray = template[PdfNames.Matrix] as PdfCosArray;
                 if (matrixArray != null)
                 {
-                    mArray = matrixArray.HideContext();
+                    mArray = matrixArray.ToDoubleArray();
                     // Reading the matrix assumes at least six numbers in /Matrix.
                     transform = new PdfMatrix(mArray[0], mArray[1], mArray[2], mArray[3], mArray[4], mArray[5]);
                 }
@@ -1021,7 +1021,7 @@ namespace Mivoza.Pdf.Annotations
                 }
 
             //transform it
-            double[] tArray = bboxArray.HideContext();
+            double[] tArray = bboxArray.ToDoubleArray();
             // The BBox is mapped through the form's /Matrix first, so the scale fits the box as it
             // will appear; for example, box 0 0 50 20 in a rect 100 wide and 40 high gives scales
             // of 2 and 2.
@@ -1036,22 +1036,22 @@ namespace Mivoza.Pdf.Annotations
             double yTranslate = y - yScale * tArray[1];
 
             //Save the graphics state
-            BuilderProvider.SearchContext(outStream, " q\n");
+            ContentStreamWriter.WriteString(outStream, " q\n");
 
             //set new clip
-            BuilderProvider.SearchPath(outStream, new double[] { x, y, width, height });
-            BuilderProvider.SearchContext(outStream, " re W n\n");
+            ContentStreamWriter.WriteNumbers(outStream, new double[] { x, y, width, height });
+            ContentStreamWriter.WriteString(outStream, " re W n\n");
 
             //apply matrix
-            BuilderProvider.SearchPath(outStream, new double[] { xScale, 0, 0, yScale, xTranslate, yTranslate });
-            BuilderProvider.SearchContext(outStream, " cm\n");
+            ContentStreamWriter.WriteNumbers(outStream, new double[] { xScale, 0, 0, yScale, xTranslate, yTranslate });
+            ContentStreamWriter.WriteString(outStream, " cm\n");
 
             //add template
             string templateID = "/" + Guid.NewGuid().ToString().ToUpper();
-            BuilderProvider.SearchContext(outStream, templateID + " Do\n");
+            ContentStreamWriter.WriteString(outStream, templateID + " Do\n");
 
             //restore the graphics state
-            BuilderProvider.SearchContext(outStream, " Q\n");
+            ContentStreamWriter.WriteString(outStream, " Q\n");
 
             //fill page resources
             PdfCosDictionary rDictionary = this.Page.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -1076,7 +1076,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Processes the resources of all appearance entries.
         /// </summary>
-        internal void UncheckAssembly()
+        internal void ProcessAppearanceResources()
         {
             PdfCosDictionary appearance = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             if (appearance != null)
@@ -1099,7 +1099,7 @@ namespace Mivoza.Pdf.Annotations
         /// Calculates the appearance matrix.
         /// </summary>
         /// <returns>The matrix.</returns>
-        internal PdfCosArray IncreaseClient()
+        internal PdfCosArray GetAppearanceMatrix()
         {
             PdfCosArray matrix = new PdfCosArray(new double[] { 1, 0, 0, 1, 0, 0 });
 
@@ -1111,15 +1111,15 @@ namespace Mivoza.Pdf.Annotations
             {
                 case -270:
                 case 90:
-                    matrix = new PdfCosArray(new double[] { 0, 1, -1, 0, this.BatchBuildToolbar.Width, 0 });
+                    matrix = new PdfCosArray(new double[] { 0, 1, -1, 0, this.Rectangle.Width, 0 });
                     break;
                 case -90:
                 case 270:
-                    matrix = new PdfCosArray(new double[] { 0, -1, 1, 0, 0, this.BatchBuildToolbar.Height });
+                    matrix = new PdfCosArray(new double[] { 0, -1, 1, 0, 0, this.Rectangle.Height });
                     break;
                 case -180:
                 case 180:
-                    matrix = new PdfCosArray(new double[] { -1, 0, 0, -1, this.BatchBuildToolbar.Width, this.BatchBuildToolbar.Height });
+                    matrix = new PdfCosArray(new double[] { -1, 0, 0, -1, this.Rectangle.Width, this.Rectangle.Height });
                     break;
                 default:
                     break;
@@ -1189,7 +1189,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         /// <param name="flag">The bit flag.</param>
         /// <param name="value">if set to <c>true</c> [value].</param>
-        internal void DetachDirectory(int flag, bool value)
+        internal void SetFlag(int flag, bool value)
         {
             PdfCosNumber flagsNumber = this.annotationDictionary[PdfNames.F] as PdfCosNumber;
             if (flagsNumber == null)

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Throws if /BBox is missing or not an array; entries are read as [llx, lly, urx,
                 // ury].
-                double[] bboxArray = (ContentStreamContainer[PdfNames.BBox] as PdfCosArray).HideContext();
+                double[] bboxArray = (ContentStreamContainer[PdfNames.BBox] as PdfCosArray).ToDoubleArray();
                 double[] matrixArray = null;
                 switch (value)
                 {

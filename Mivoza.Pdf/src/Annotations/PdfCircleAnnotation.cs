@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
             CosDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
             CosDictionary[PdfNames.C] = new PdfCosArray(new double[3] { 1, 0, 0 });
             annotationType = PdfAnnotationType.Circle;
-            CopyPane();
+            GenerateAppearance();
         }
 
         internal PdfCircleAnnotation(PdfCosDictionary dictionary)
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Annotations
                 var color = CosDictionary[PdfNames.IC] as PdfCosArray;
                 if (color != null)
                 {
-                    var cosArray = color.HideContext();
+                    var cosArray = color.ToDoubleArray();
                     switch (cosArray.Length)
                     {
                         case 1:
@@ -81,14 +81,14 @@ namespace Mivoza.Pdf.Annotations
                         {
                             throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                         }
-                        var vector = value.TestActivity;
+                        var vector = value.Components;
                         CosDictionary[PdfNames.IC] = new PdfCosArray(vector);
                     }
                     else
                     {
                         CosDictionary[PdfNames.IC] = null;
                     }
-                    CopyPane();
+                    GenerateAppearance();
                 }
             }
         }
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Annotations
                 var color = CosDictionary[PdfNames.C] as PdfCosArray;
                 if (color != null)
                 {
-                    var cosArray = color.HideContext();
+                    var cosArray = color.ToDoubleArray();
                     switch (cosArray.Length)
                     {
                         case 1:
@@ -138,14 +138,14 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new System.ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
-                    var vector = value.TestActivity;
+                    var vector = value.Components;
                     CosDictionary[PdfNames.C] = new PdfCosArray(vector);
                 }
                 else
                 {
                     CosDictionary[PdfNames.C] = null;
                 }
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Annotations
                 var borderStyle = CosDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (borderStyle != null)
                 {
-                    borderWidth = borderStyle.AddServer("/W", 1);
+                    borderWidth = borderStyle.GetKeyValueAsNumber("/W", 1);
                 }
                 return borderWidth;
             }
@@ -185,26 +185,26 @@ namespace Mivoza.Pdf.Annotations
                         borderStyle[PdfNames.S] = PdfNames.S;
                     }
                     borderStyle[PdfNames.W] = new PdfCosNumber(value);
-                    CopyPane();
+                    GenerateAppearance();
                 }
             }
         }
 
-        internal override PdfStandardRectangle BatchBuildToolbar
+        internal override PdfStandardRectangle Rectangle
         {
             get
             {
-                return base.BatchBuildToolbar;
+                return base.Rectangle;
             }
             set
             {
                 // Moving or resizing the rectangle must redraw the ellipse to the new size.
-                base.BatchBuildToolbar = value;
-                CopyPane();
+                base.Rectangle = value;
+                GenerateAppearance();
             }
         }
 
-        internal override void CopyPane()
+        internal override void GenerateAppearance()
         {
             var localStream = new PdfCosStream();
             localStream[PdfNames.Type] = PdfNames.XObject;
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Annotations
             }
             localStream[PdfNames.Resources] = resources;
 
-            var rect = BatchBuildToolbar;
+            var rect = Rectangle;
             double resRectWidth = rect.Width;
             double resRectHeight = rect.Height;
             int sign = Rotation;
@@ -244,10 +244,10 @@ namespace Mivoza.Pdf.Annotations
             var bbox = new double[4] { 0, 0, resRectWidth, resRectHeight };
 
             localStream[PdfNames.BBox] = new PdfCosArray(bbox);
-            var matrix = SelectionQueue.SelectResource(bbox, sign);
+            var matrix = PdfContentStreamWriter.GetRotationMatrix(bbox, sign);
             localStream[PdfNames.Matrix] = new PdfCosArray(matrix);
             localStream.InternalStream = new PdfBlockStream();
-            BuilderProvider.SearchContext(localStream.InternalStream, ca);
+            ContentStreamWriter.WriteString(localStream.InternalStream, ca);
             double borderWidth = BorderWidth;
             string operatorSymbol;
             // Index is 0 none, 1 fill, 2 stroke, 3 fill and stroke: border adds 2 and interior
@@ -258,23 +258,23 @@ namespace Mivoza.Pdf.Annotations
             // A zero-width border sets no stroke colour, so only the interior, if any, is painted.
             if (BorderColor != null && borderWidth > 0)
             {
-                int componentCount = BorderColor.ConnectVector(doubleBuffer, 0);
-                BuilderProvider.SelectResource(localStream.InternalStream, doubleBuffer, 0, componentCount, true);
+                int componentCount = BorderColor.GetComponents(doubleBuffer, 0);
+                ContentStreamWriter.WriteColor(localStream.InternalStream, doubleBuffer, 0, componentCount, true);
                 opind = 2;
             }
 
             if (InteriorColor != null)
             {
-                int componentCount = InteriorColor.ConnectVector(doubleBuffer, 0);
-                BuilderProvider.SelectResource(localStream.InternalStream, doubleBuffer, 0, componentCount, false);
+                int componentCount = InteriorColor.GetComponents(doubleBuffer, 0);
+                ContentStreamWriter.WriteColor(localStream.InternalStream, doubleBuffer, 0, componentCount, false);
                 opind++;
             }
             operatorSymbol = op[opind];
 
             if (borderWidth > 0)
             {
-                BuilderProvider.SearchPath(localStream.InternalStream, new double[] { borderWidth });
-                BuilderProvider.SearchContext(localStream.InternalStream, "w\n");
+                ContentStreamWriter.WriteNumbers(localStream.InternalStream, new double[] { borderWidth });
+                ContentStreamWriter.WriteString(localStream.InternalStream, "w\n");
             }
 
             // Bezier control-point factor approximating a quarter ellipse with one cubic curve.
@@ -288,27 +288,27 @@ namespace Mivoza.Pdf.Annotations
 
             // The path starts at the right-most point and runs counter-clockwise through top, left
             // and bottom in four curves.
-            BuilderProvider.SearchPath(localStream.InternalStream, new double[] { w + hx, h });
-            BuilderProvider.SearchContext(localStream.InternalStream, "m\n");
+            ContentStreamWriter.WriteNumbers(localStream.InternalStream, new double[] { w + hx, h });
+            ContentStreamWriter.WriteString(localStream.InternalStream, "m\n");
 
-            BuilderProvider.SearchPath(localStream.InternalStream, new double[] { w + hx, h + (hy * l), w + (hx * l), h + hy, w, h + hy });
-            BuilderProvider.SearchContext(localStream.InternalStream, "c\n");
+            ContentStreamWriter.WriteNumbers(localStream.InternalStream, new double[] { w + hx, h + (hy * l), w + (hx * l), h + hy, w, h + hy });
+            ContentStreamWriter.WriteString(localStream.InternalStream, "c\n");
 
-            BuilderProvider.SearchPath(localStream.InternalStream, new double[] { w - (hx * l), h + hy, w - hx, h + (hy * l), w - hx, h });
-            BuilderProvider.SearchContext(localStream.InternalStream, "c\n");
+            ContentStreamWriter.WriteNumbers(localStream.InternalStream, new double[] { w - (hx * l), h + hy, w - hx, h + (hy * l), w - hx, h });
+            ContentStreamWriter.WriteString(localStream.InternalStream, "c\n");
 
-            BuilderProvider.SearchPath(localStream.InternalStream, new double[] { w - hx, h - (hy * l), w - (hx * l), h - hy, w, h - hy });
-            BuilderProvider.SearchContext(localStream.InternalStream, "c\n");
+            ContentStreamWriter.WriteNumbers(localStream.InternalStream, new double[] { w - hx, h - (hy * l), w - (hx * l), h - hy, w, h - hy });
+            ContentStreamWriter.WriteString(localStream.InternalStream, "c\n");
 
-            BuilderProvider.SearchPath(localStream.InternalStream, new double[] { w + (hx * l), h - hy, w + hx, h - (hy * l), w + hx, h });
-            BuilderProvider.SearchContext(localStream.InternalStream, "c\n");
+            ContentStreamWriter.WriteNumbers(localStream.InternalStream, new double[] { w + (hx * l), h - hy, w + hx, h - (hy * l), w + hx, h });
+            ContentStreamWriter.WriteString(localStream.InternalStream, "c\n");
 
             // With no border and no interior the operator is empty, so the path is built but never
             // painted.
-            BuilderProvider.SearchContext(localStream.InternalStream, operatorSymbol + "\n");
+            ContentStreamWriter.WriteString(localStream.InternalStream, operatorSymbol + "\n");
 
             // Content is compressed after writing, so /Filter must be set to match.
-            localStream.InternalStream = AssistantDesigner.ListDeployment(localStream.InternalStream);
+            localStream.InternalStream = StreamFilters.EncodeFlate(localStream.InternalStream);
             localStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
             var appearanceStream = new PdfCosDictionary();

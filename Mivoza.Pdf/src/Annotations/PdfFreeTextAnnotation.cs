@@ -23,10 +23,10 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public PdfFreeTextAnnotation()
 		{
-			this.UpdateTreeNode[PdfNames.Subtype] = PdfNames.FreeText;
+			this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.FreeText;
 			// A Courier 12 black DA is set first so that the font and colour setters below have a
 			// DA to read from.
-			this.UpdateTreeNode[PdfNames.DA] = new PdfCosString("/Courier 12 Tf 0 0 0 rg");
+			this.AnnotationDictionary[PdfNames.DA] = new PdfCosString("/Courier 12 Tf 0 0 0 rg");
 			this.BorderColor = new PdfRgbColor(0, 0, 0);
 			this.BorderWidth = 1;
 			this.Font = new PdfStandardFont(PdfStandardFontFace.Courier, 12);
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
 			this.annotationType = PdfAnnotationType.FreeText;
 			// For a loaded annotation, the font is taken from the existing DA and DR rather than
 			// set, so the appearance is not rebuilt.
-			this.HideContext();
+			this.ParseAppearance();
 		}
 
 		public override string Contents
@@ -57,14 +57,14 @@ namespace Mivoza.Pdf.Annotations
 				{
 					if (value != null)
 					{
-						this.UpdateTreeNode[PdfNames.Contents] = new PdfCosString(value);
+						this.AnnotationDictionary[PdfNames.Contents] = new PdfCosString(value);
 					}
 					else
 					{
-						this.UpdateTreeNode[PdfNames.Contents] = null;
+						this.AnnotationDictionary[PdfNames.Contents] = null;
 					}
 
-					this.CopyPane();
+					this.GenerateAppearance();
 				}
 			}
 		}
@@ -77,10 +77,10 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor color = null;
-				PdfCosArray c = this.UpdateTreeNode[PdfNames.C] as PdfCosArray;
+				PdfCosArray c = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 				if (c != null)
 				{
-					double[] data = c.HideContext();
+					double[] data = c.ToDoubleArray();
 					switch (data.Length)
 					{
 						case 1:
@@ -111,15 +111,15 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] values = value.TestActivity;
-					this.UpdateTreeNode[PdfNames.C] = new PdfCosArray(values);
+					double[] values = value.Components;
+					this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(values);
 				}
 				else
 				{
-					this.UpdateTreeNode[PdfNames.C] = null;
+					this.AnnotationDictionary[PdfNames.C] = null;
 				}
 
-				this.CopyPane();
+				this.GenerateAppearance();
 			}
 		}
 
@@ -153,11 +153,11 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				double width = 1;
-				PdfCosDictionary dict = this.UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+				PdfCosDictionary dict = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 				if (dict != null)
 				{
 					// A missing BS, or a BS without W, is read as a width of 1.
-					width = dict.AddServer("/W", 1);
+					width = dict.GetKeyValueAsNumber("/W", 1);
 				}
 
 				return width;
@@ -174,16 +174,16 @@ namespace Mivoza.Pdf.Annotations
 				// before the width.
 				if (value != this.BorderWidth)
 				{
-					PdfCosDictionary bsDictionary = this.UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+					PdfCosDictionary bsDictionary = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 					if (bsDictionary == null)
 					{
 						bsDictionary = new PdfCosDictionary();
-						this.UpdateTreeNode[PdfNames.BS] = bsDictionary;
+						this.AnnotationDictionary[PdfNames.BS] = bsDictionary;
 						bsDictionary[PdfNames.S] = PdfNames.S;
 					}
 
 					bsDictionary[PdfNames.W] = new PdfCosNumber(value);
-					this.CopyPane();
+					this.GenerateAppearance();
 				}
 			}
 		}
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				this.font = value;
 				this.UpdateDefaultAppearance(this.font, this.TextColor);
-				this.CopyPane();
+				this.GenerateAppearance();
 			}
 		}
 
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor color = null;
-				string resources = QueueAttribute.SelectResource(this.UpdateTreeNode);
+				string resources = PdfFieldFactory.GetDefaultAppearance(this.AnnotationDictionary);
 				if (resources != "")
 				{
 					string[] dataArray = resources.Split(new char[] { ' ', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 
 				this.UpdateDefaultAppearance(this.font, value);
-				this.CopyPane();
+				this.GenerateAppearance();
 			}
 		}
 
@@ -307,17 +307,17 @@ namespace Mivoza.Pdf.Annotations
 		/// Changing the annotation rectangle changes the appearance size, so the appearance is
 		/// rebuilt on every set.
 		/// </summary>
-		internal override PdfStandardRectangle BatchBuildToolbar
+		internal override PdfStandardRectangle Rectangle
 		{
 			get
 			{
-				return base.BatchBuildToolbar;
+				return base.Rectangle;
 			}
 
 			set
 			{
-				base.BatchBuildToolbar = value;
-				this.CopyPane();
+				base.Rectangle = value;
+				this.GenerateAppearance();
 			}
 		}
 
@@ -325,13 +325,13 @@ namespace Mivoza.Pdf.Annotations
 		/// The last Tf in DA gives the font name and size. The font is restored only when that name
 		/// is found in the resources.
 		/// </summary>
-		internal override void HideContext()
+		internal override void ParseAppearance()
 		{
-			base.HideContext();
+			base.ParseAppearance();
 
 			string fontName = "";
 			double fontSize = 0;
-			string resources = QueueAttribute.SelectResource(this.UpdateTreeNode);
+			string resources = PdfFieldFactory.GetDefaultAppearance(this.AnnotationDictionary);
 			if (resources != "")
 			{
 				string[] dataArray = resources.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -351,10 +351,10 @@ namespace Mivoza.Pdf.Annotations
 
 			if (fontName != "")
 			{
-				PdfCosDictionary fontRootDictionary = QueueAttribute.SearchContext(this.UpdateTreeNode, fontName);
+				PdfCosDictionary fontRootDictionary = PdfFieldFactory.FindFontResource(this.AnnotationDictionary, fontName);
 				if (fontRootDictionary != null)
 				{
-					this.font = PdfFont.ConnectFunction(fontRootDictionary);
+					this.font = PdfFont.CreateFont(fontRootDictionary);
 					if (this.font != null)
 					{
 						this.font.Size = fontSize;
@@ -369,19 +369,19 @@ namespace Mivoza.Pdf.Annotations
 		private void UpdateDefaultAppearance(PdfFont textFont, PdfColor color)
 		{
 			string daContent = this.BuildDefaultAppearance(textFont, color);
-			this.UpdateTreeNode[PdfNames.DA] = new PdfCosString(daContent);
+			this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(daContent);
 
 			if (textFont != null)
 			{
-				PdfCosDictionary drDictionary = this.UpdateTreeNode[PdfNames.DR] as PdfCosDictionary;
+				PdfCosDictionary drDictionary = this.AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 				if (drDictionary == null)
 				{
 					drDictionary = new PdfCosDictionary();
-					this.UpdateTreeNode[PdfNames.DR] = drDictionary;
+					this.AnnotationDictionary[PdfNames.DR] = drDictionary;
 				}
 
 				PdfCosDictionary fontDictionary = new PdfCosDictionary();
-				fontDictionary[textFont.SearchServer] = textFont.CheckPage;
+				fontDictionary[textFont.BaseFontWithoutSubsetTag] = textFont.FontDictionary;
 				drDictionary[PdfNames.Font] = fontDictionary;
 			}
 		}
@@ -396,13 +396,13 @@ namespace Mivoza.Pdf.Annotations
 			string contentResult = "";
 			if (textFont != null)
 			{
-				contentResult = string.Format(CultureInfo.InvariantCulture, @"{0} {1:0.######} Tf ", textFont.SearchServer, textFont.Size);
+				contentResult = string.Format(CultureInfo.InvariantCulture, @"{0} {1:0.######} Tf ", textFont.BaseFontWithoutSubsetTag, textFont.Size);
 			}
 
 			string contentBorder = "";
 			if (color != null)
 			{
-				double[] testActivity = color.TestActivity;
+				double[] testActivity = color.Components;
 				switch (testActivity.Length)
 				{
 					case 1:
@@ -426,16 +426,16 @@ namespace Mivoza.Pdf.Annotations
 		/// Rebuilds the normal appearance from the stored state: optional opacity state, border,
 		/// clip to the inner area, background, then the text lines.
 		/// </summary>
-		internal override void CopyPane()
+		internal override void GenerateAppearance()
 		{
 			// Nothing is drawn while the rectangle reports this state; the current appearance is
 			// left as it is.
-			if (this.BatchBuildToolbar.SearchContext)
+			if (this.Rectangle.IsEmpty)
 			{
 				return;
 			}
 
-			PdfStandardRectangle rect = this.BatchBuildToolbar;
+			PdfStandardRectangle rect = this.Rectangle;
 			int rotation = this.Rotation;
 			double width = rect.Width;
 			double height = rect.Height;
@@ -458,11 +458,11 @@ namespace Mivoza.Pdf.Annotations
 			}
 
 			this.NormalAppearance = new PdfAnnotationAppearance(width, height);
-			this.NormalAppearance.Graphics.AttachOptions();
+			this.NormalAppearance.Graphics.Reset();
 
 			// The matrix from IncreaseClient is stored on the appearance stream so that it is
 			// mapped back into the annotation rectangle with the same rotation.
-			PdfCosArray array = this.IncreaseClient();
+			PdfCosArray array = this.GetAppearanceMatrix();
 
 			this.appearance.ContentStreamContainer[PdfNames.Matrix] = array;
 
@@ -493,15 +493,15 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosDictionary gsDictionary = new PdfCosDictionary();
 				gsDictionary["/Opacity"] = opacityRootDict;
 				resDic[PdfNames.ExtGState] = gsDictionary;
-				BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "/Opacity gs\r\n");
+				ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "/Opacity gs\r\n");
 			}
 
 			// The border is drawn first because its width gives the margins. The clip then keeps
 			// later painting inside the border. With width 1 on a 100 x 40 box the clip is 1, 1,
 			// 98, 38.
 			double[] margins = this.DrawBorder(this.appearance, false);
-			SelectionQueue.ReduceBookmark(this.appearance.Graphics.SearchPath.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
-			SelectionQueue.BuildPage(this.appearance.Graphics.SearchPath.InternalStream);
+			PdfContentStreamWriter.RotatedRectangle(this.appearance.Graphics.ContentStream.InternalStream, margins[0], margins[1], width - margins[0] - margins[2], height - margins[1] - margins[3], 0);
+			PdfContentStreamWriter.SetClipNonZero(this.appearance.Graphics.ContentStream.InternalStream);
 
 			PdfColor bgColor = this.InteriorColor;
 			if (bgColor != null)
@@ -518,29 +518,29 @@ namespace Mivoza.Pdf.Annotations
 
 			// DR is rebuilt so that it holds only the current font. Any font entries already there
 			// are replaced.
-			PdfCosDictionary drRootDict = this.UpdateTreeNode[PdfNames.DR] as PdfCosDictionary;
+			PdfCosDictionary drRootDict = this.AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 			if (drRootDict == null)
 			{
 				drRootDict = new PdfCosDictionary();
-				this.UpdateTreeNode[PdfNames.DR] = drRootDict;
+				this.AnnotationDictionary[PdfNames.DR] = drRootDict;
 			}
 
 			PdfCosDictionary fontDict = new PdfCosDictionary();
 			drRootDict[PdfNames.Font] = fontDict;
 
-			fontDict[this.Font.SearchServer] = this.Font.CheckPage;
+			fontDict[this.Font.BaseFontWithoutSubsetTag] = this.Font.FontDictionary;
 			string daContent = this.BuildDefaultAppearance(this.Font, this.TextColor);
-			this.UpdateTreeNode[PdfNames.DA] = new PdfCosString(daContent);
+			this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(daContent);
 
 			string contentText = this.Contents;
 
 			// The font may be replaced by a copy fitted to the text. Only a distinct copy is
 			// prepared with the text, and the copy's resource name is what the stream refers to.
-			PdfFont fCopy = QueueAttribute.CloneReference(this.Font, contentText, null);
+			PdfFont fCopy = PdfFieldFactory.GetSubstituteFont(this.Font, contentText, null);
 
 			if ((object)fCopy != (object)this.Font)
 			{
-				fCopy.BuildPage(contentText);
+				fCopy.UpdateTextSubset(contentText);
 			}
 
 			PdfCosDictionary fontDictionary = resDic[PdfNames.Font] as PdfCosDictionary;
@@ -550,15 +550,15 @@ namespace Mivoza.Pdf.Annotations
 				resDic[PdfNames.Font] = fontDictionary;
 			}
 
-			fontDictionary[fCopy.SearchServer] = fCopy.CheckPage;
+			fontDictionary[fCopy.BaseFontWithoutSubsetTag] = fCopy.FontDictionary;
 
 			// The text is wrapped in a Tx marked-content section inside BT/ET, and the closing
 			// ET/EMC must be written before the stream is compressed and closed.
-			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "/Tx BMC\nBT\n");
+			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
 			string contentAppereance = this.BuildDefaultAppearance(fCopy, this.TextColor);
-			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, contentAppereance);
-			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "\n");
+			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, contentAppereance);
+			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "\n");
 
 			List<string> lines = null;
 			double y = 0;
@@ -590,16 +590,16 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// Text is indented by twice the border width, but never by less than 2.
 				x0 = Math.Max(margins[0] * 2, 2);
-				BuilderProvider.SearchPath(this.appearance.Graphics.SearchPath.InternalStream, new double[] { x0 - x, yTopStart });
-				BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "Td\n");
-				byte[] textBuffer = fCopy.AllocateDeployment(lines[i].TrimEnd('\r', '\n'));
-				this.appearance.Graphics.SearchPath.InternalStream.Write(textBuffer, 0, textBuffer.Length);
-				BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, " Tj\n");
+				ContentStreamWriter.WriteNumbers(this.appearance.Graphics.ContentStream.InternalStream, new double[] { x0 - x, yTopStart });
+				ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "Td\n");
+				byte[] textBuffer = fCopy.EncodeDelimitedString(lines[i].TrimEnd('\r', '\n'));
+				this.appearance.Graphics.ContentStream.InternalStream.Write(textBuffer, 0, textBuffer.Length);
+				ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 				x = x0;
 				yTopStart = -fCopy.Size * factor;
 			}
 
-			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "ET\nEMC\n");
+			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 			this.appearance.Graphics.CompressAndClose();
 		}
 
@@ -622,21 +622,21 @@ namespace Mivoza.Pdf.Annotations
 				double w = annotationAppearance.Width;
 				double h = annotationAppearance.Height;
 
-				SelectionQueue.DeleteToolbox(annotationAppearance.Graphics.SearchPath.InternalStream, width / 2, width / 2);
+				PdfContentStreamWriter.MoveTo(annotationAppearance.Graphics.ContentStream.InternalStream, width / 2, width / 2);
 
-				SelectionQueue.AddServer(annotationAppearance.Graphics.SearchPath.InternalStream, w - width / 2, width / 2);
-				SelectionQueue.AddServer(annotationAppearance.Graphics.SearchPath.InternalStream, w - width / 2, h - width / 2);
-				SelectionQueue.AddServer(annotationAppearance.Graphics.SearchPath.InternalStream, width / 2, h - width / 2);
+				PdfContentStreamWriter.LineTo(annotationAppearance.Graphics.ContentStream.InternalStream, w - width / 2, width / 2);
+				PdfContentStreamWriter.LineTo(annotationAppearance.Graphics.ContentStream.InternalStream, w - width / 2, h - width / 2);
+				PdfContentStreamWriter.LineTo(annotationAppearance.Graphics.ContentStream.InternalStream, width / 2, h - width / 2);
 
-				SelectionQueue.AllocateSolution(annotationAppearance.Graphics.SearchPath.InternalStream);
+				PdfContentStreamWriter.ClosePath(annotationAppearance.Graphics.ContentStream.InternalStream);
 
-				SelectionQueue.RemovePciture(annotationAppearance.Graphics.SearchPath.InternalStream, borderColor.ColorSpace.RebuildToolbox);
+				PdfContentStreamWriter.SetStrokeColorSpace(annotationAppearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.DeviceName);
 
-				int borderLength = borderColor.ConnectVector(this.doubleBuffer, 0);
+				int borderLength = borderColor.GetComponents(this.doubleBuffer, 0);
 
-				SelectionQueue.CheckPage(annotationAppearance.Graphics.SearchPath.InternalStream, borderColor.ColorSpace, this.doubleBuffer, 0, borderLength);
-				SelectionQueue.ShowFile(annotationAppearance.Graphics.SearchPath.InternalStream, width);
-				SelectionQueue.CloseDatabase(annotationAppearance.Graphics.SearchPath.InternalStream);
+				PdfContentStreamWriter.SetStrokeColor(annotationAppearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, this.doubleBuffer, 0, borderLength);
+				PdfContentStreamWriter.SetLineWidth(annotationAppearance.Graphics.ContentStream.InternalStream, width);
+				PdfContentStreamWriter.Stroke(annotationAppearance.Graphics.ContentStream.InternalStream);
 
 				topMargin = width;
 				bottomMargin = width;
@@ -656,20 +656,20 @@ namespace Mivoza.Pdf.Annotations
 			double w = annotationAppearance.Width;
 			double h = annotationAppearance.Height;
 
-			SelectionQueue.DeleteToolbox(annotationAppearance.Graphics.SearchPath.InternalStream, 0, 0);
+			PdfContentStreamWriter.MoveTo(annotationAppearance.Graphics.ContentStream.InternalStream, 0, 0);
 
-			SelectionQueue.AddServer(annotationAppearance.Graphics.SearchPath.InternalStream, w, 0);
-			SelectionQueue.AddServer(annotationAppearance.Graphics.SearchPath.InternalStream, w, h);
-			SelectionQueue.AddServer(annotationAppearance.Graphics.SearchPath.InternalStream, 0, h);
+			PdfContentStreamWriter.LineTo(annotationAppearance.Graphics.ContentStream.InternalStream, w, 0);
+			PdfContentStreamWriter.LineTo(annotationAppearance.Graphics.ContentStream.InternalStream, w, h);
+			PdfContentStreamWriter.LineTo(annotationAppearance.Graphics.ContentStream.InternalStream, 0, h);
 
-			SelectionQueue.AllocateSolution(annotationAppearance.Graphics.SearchPath.InternalStream);
+			PdfContentStreamWriter.ClosePath(annotationAppearance.Graphics.ContentStream.InternalStream);
 
-			SelectionQueue.ShowRegistry(annotationAppearance.Graphics.SearchPath.InternalStream, color.ColorSpace.RebuildToolbox);
+			PdfContentStreamWriter.SetFillColorSpace(annotationAppearance.Graphics.ContentStream.InternalStream, color.ColorSpace.DeviceName);
 
-			int bgLength = color.ConnectVector(this.doubleBuffer, 0);
+			int bgLength = color.GetComponents(this.doubleBuffer, 0);
 
-			SelectionQueue.JoinQueue(annotationAppearance.Graphics.SearchPath.InternalStream, color.ColorSpace, this.doubleBuffer, 0, bgLength);
-			SelectionQueue.DisableComponent(annotationAppearance.Graphics.SearchPath.InternalStream);
+			PdfContentStreamWriter.SetFillColor(annotationAppearance.Graphics.ContentStream.InternalStream, color.ColorSpace, this.doubleBuffer, 0, bgLength);
+			PdfContentStreamWriter.Fill(annotationAppearance.Graphics.ContentStream.InternalStream);
 		}
 	}
 }

@@ -19,11 +19,11 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfInkAnnotation()
         {
-            UpdateTreeNode[PdfNames.Subtype] = PdfNames.Ink;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Ink;
             // A new annotation starts with no strokes, a unit Rect and red color.
-            UpdateTreeNode[PdfNames.InkList] = new PdfCosArray();
-            UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            UpdateTreeNode[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
+            AnnotationDictionary[PdfNames.InkList] = new PdfCosArray();
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
             annotationType = PdfAnnotationType.Ink;
         }
 
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfPoint[][] pts = null;
 
-                PdfCosArray annotlist = UpdateTreeNode[PdfNames.InkList] as PdfCosArray;
+                PdfCosArray annotlist = AnnotationDictionary[PdfNames.InkList] as PdfCosArray;
 
                 if (annotlist != null && annotlist.Length > 0)
                 {
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // A null value removes the InkList but leaves the Rect and the appearance
                     // unchanged, because this branch returns before CopyPane.
-                    UpdateTreeNode[PdfNames.InkList] = null;
+                    AnnotationDictionary[PdfNames.InkList] = null;
                     return;
                 }
 
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Annotations
 
                 PdfCosArray transferList = new PdfCosArray();
 
-                UpdateTreeNode[PdfNames.InkList] = transferList;
+                AnnotationDictionary[PdfNames.InkList] = transferList;
 
                 for (int i = 0; i < value.Length; i++)
                 {
@@ -154,10 +154,10 @@ namespace Mivoza.Pdf.Annotations
                     // stroked lines are not clipped at the edge. For example, points spanning
                     // (100,200)-(150,260) give a Rect of [75 175 175 285]. The Rect is left
                     // unchanged when no non-null point was given.
-                    UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[] { xLLFetch - 25, yLLFetch - 25, xRUFetch + 25, yRUFetch + 25 });
+                    AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { xLLFetch - 25, yLLFetch - 25, xRUFetch + 25, yRUFetch + 25 });
                 }
 
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
@@ -171,11 +171,11 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor c = null;
 
-                PdfCosArray arr = UpdateTreeNode[PdfNames.C] as PdfCosArray;
+                PdfCosArray arr = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
                 if (arr != null)
                 {
-                    double[] data = arr.HideContext();
+                    double[] data = arr.ToDoubleArray();
 
                     // Any other component count, including the empty array, yields a null color.
                     switch (data.Length)
@@ -213,16 +213,16 @@ namespace Mivoza.Pdf.Annotations
 
                     // The components are stored as given by the color object, so the array length
                     // selects the color space when it is read back.
-                    double[] data = value.TestActivity;
+                    double[] data = value.Components;
 
-                    UpdateTreeNode[PdfNames.C] = new PdfCosArray(data);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(data);
                 }
                 else
                 {
-                    UpdateTreeNode[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
 
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
@@ -236,13 +236,13 @@ namespace Mivoza.Pdf.Annotations
             {
                 double width = 1;
 
-                PdfCosDictionary bs = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
                 if (bs != null)
                 {
                     // Missing /W falls back to 1, matching the default returned without a /BS
                     // dictionary.
-                    width = bs.AddServer("/W", 1);
+                    width = bs.GetKeyValueAsNumber("/W", 1);
                 }
 
                 return width;
@@ -257,19 +257,19 @@ namespace Mivoza.Pdf.Annotations
                 // Setting the current width again does not rebuild the appearance.
                 if (value != InkWidth)
                 {
-                    PdfCosDictionary bs = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
                     if (bs == null)
                     {
                         bs = new PdfCosDictionary();
-                        UpdateTreeNode[PdfNames.BS] = bs;
+                        AnnotationDictionary[PdfNames.BS] = bs;
                         // A newly created border style is marked solid.
                         bs[PdfNames.S] = PdfNames.S;
                     }
 
                     bs[PdfNames.W] = new PdfCosNumber(value);
 
-                    CopyPane();
+                    GenerateAppearance();
                 }
             }
         }
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Annotations
         /// and rotation. It replaces any existing /AP, so the property setters call it after every
         /// change.
         /// </summary>
-        internal override void CopyPane()
+        internal override void GenerateAppearance()
         {
             PdfCosStream pane = new PdfCosStream();
             pane[PdfNames.Type] = PdfNames.XObject;
@@ -335,9 +335,9 @@ namespace Mivoza.Pdf.Annotations
             pane[PdfNames.Resources] = res;
             pane.InternalStream = new PdfBlockStream();
 
-            BuilderProvider.SearchContext(pane.InternalStream, path);
+            ContentStreamWriter.WriteString(pane.InternalStream, path);
 
-            PdfStandardRectangle stdRect = BatchBuildToolbar;
+            PdfStandardRectangle stdRect = Rectangle;
 
             double width = stdRect.Width;
             double height = stdRect.Height;
@@ -353,8 +353,8 @@ namespace Mivoza.Pdf.Annotations
                 double ff = stdRect.Width / width;
                 double kk = stdRect.Height / height;
 
-                BuilderProvider.SearchPath(pane.InternalStream, kk, 0, 0, ff);
-                BuilderProvider.SearchContext(pane.InternalStream, "0 0 cm\n");
+                ContentStreamWriter.WriteNumbers(pane.InternalStream, kk, 0, 0, ff);
+                ContentStreamWriter.WriteString(pane.InternalStream, "0 0 cm\n");
             }
 
             // The BBox starts at the origin. Point coordinates are therefore shifted by the Rect's
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Annotations
             // Apply the BBox rectangle
             pane[PdfNames.BBox] = new PdfCosArray(rRectVir);
 
-            double[] writeStream = SelectionQueue.SelectResource(rRectVir, rotation);
+            double[] writeStream = PdfContentStreamWriter.GetRotationMatrix(rRectVir, rotation);
 
             pane[PdfNames.Matrix] = new PdfCosArray(writeStream);
 
@@ -373,13 +373,13 @@ namespace Mivoza.Pdf.Annotations
             // the optional opacity setting.
             if (InkColor != null && width2 > 0)
             {
-                int arrLen = InkColor.ConnectVector(doubleBuffer, 0);
+                int arrLen = InkColor.GetComponents(doubleBuffer, 0);
 
-                BuilderProvider.SelectResource(pane.InternalStream, doubleBuffer, 0, arrLen, true);
-                BuilderProvider.SearchPath(pane.InternalStream, width2);
-                BuilderProvider.SearchContext(pane.InternalStream, "w\n");
+                ContentStreamWriter.WriteColor(pane.InternalStream, doubleBuffer, 0, arrLen, true);
+                ContentStreamWriter.WriteNumbers(pane.InternalStream, width2);
+                ContentStreamWriter.WriteString(pane.InternalStream, "w\n");
 
-                PdfCosArray annotlist = UpdateTreeNode[PdfNames.InkList] as PdfCosArray;
+                PdfCosArray annotlist = AnnotationDictionary[PdfNames.InkList] as PdfCosArray;
 
                 if (annotlist != null)
                 {
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Annotations
 
                         if (arr != null && arr.Length > 0)
                         {
-                            double[] poits = arr.HideContext();
+                            double[] poits = arr.ToDoubleArray();
 
                             // A stroke with a single point gets a move-to but no stroke operator,
                             // so it draws nothing.
@@ -399,8 +399,8 @@ namespace Mivoza.Pdf.Annotations
                                 double x = poits[0] - stdRect.LLX;
                                 double y = poits[1] - stdRect.LLY;
 
-                                BuilderProvider.SearchPath(pane.InternalStream, x, y);
-                                BuilderProvider.SearchContext(pane.InternalStream, "m\n");
+                                ContentStreamWriter.WriteNumbers(pane.InternalStream, x, y);
+                                ContentStreamWriter.WriteString(pane.InternalStream, "m\n");
                             }
 
                             // This loop assumes an even coordinate count; an odd trailing value
@@ -410,13 +410,13 @@ namespace Mivoza.Pdf.Annotations
                                 double x = poits[j] - stdRect.LLX;
                                 double y = poits[j + 1] - stdRect.LLY;
 
-                                BuilderProvider.SearchPath(pane.InternalStream, x, y);
-                                BuilderProvider.SearchContext(pane.InternalStream, "l\n");
+                                ContentStreamWriter.WriteNumbers(pane.InternalStream, x, y);
+                                ContentStreamWriter.WriteString(pane.InternalStream, "l\n");
                             }
 
                             if (poits.Length > 3)
                             {
-                                BuilderProvider.SearchContext(pane.InternalStream, "S\n");
+                                ContentStreamWriter.WriteString(pane.InternalStream, "S\n");
                             }
                         }
                     }
@@ -424,13 +424,13 @@ namespace Mivoza.Pdf.Annotations
             }
 
             // The content is compressed here, so the Filter entry must be set to match.
-            pane.InternalStream = AssistantDesigner.ListDeployment(pane.InternalStream);
+            pane.InternalStream = StreamFilters.EncodeFlate(pane.InternalStream);
             pane[PdfNames.Filter] = PdfNames.FlateDecode;
 
             PdfCosDictionary ap = new PdfCosDictionary();
             ap[PdfNames.N] = pane;
 
-            UpdateTreeNode[PdfNames.AP] = ap;
+            AnnotationDictionary[PdfNames.AP] = ap;
         }
 
         #endregion

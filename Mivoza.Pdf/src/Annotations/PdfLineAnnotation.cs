@@ -20,15 +20,15 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public PdfLineAnnotation()
     {
-      UpdateTreeNode[PdfNames.Subtype] = PdfNames.Line;
-      UpdateTreeNode[PdfNames.C] = new PdfCosArray(1, 0, 0);
-      UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
-      UpdateTreeNode[PdfNames.L] = new PdfCosArray(0, 0, 1, 1);
+      AnnotationDictionary[PdfNames.Subtype] = PdfNames.Line;
+      AnnotationDictionary[PdfNames.C] = new PdfCosArray(1, 0, 0);
+      AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
+      AnnotationDictionary[PdfNames.L] = new PdfCosArray(0, 0, 1, 1);
       annotationType = PdfAnnotationType.Line;
 
       // The appearance is built straight away, so a new annotation is drawn even before any
       // property is set.
-      CopyPane();
+      GenerateAppearance();
     }
 
     /// <summary>
@@ -51,11 +51,11 @@ namespace Mivoza.Pdf.Annotations
       get
       {
         PdfColor interiorColor = null;
-        PdfCosArray cosThreeColor = UpdateTreeNode[PdfNames.IC] as PdfCosArray;
+        PdfCosArray cosThreeColor = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
 
         if (cosThreeColor != null)
         {
-          double[] elements = cosThreeColor.HideContext();
+          double[] elements = cosThreeColor.ToDoubleArray();
 
           switch (elements.Length)
           {
@@ -84,16 +84,16 @@ namespace Mivoza.Pdf.Annotations
               throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
             }
 
-            double[] values = value.TestActivity;
-            UpdateTreeNode[PdfNames.IC] = new PdfCosArray(values);
+            double[] values = value.Components;
+            AnnotationDictionary[PdfNames.IC] = new PdfCosArray(values);
           }
           else
           {
             // Setting null removes /IC, and then no fill is drawn.
-            UpdateTreeNode[PdfNames.IC] = null;
+            AnnotationDictionary[PdfNames.IC] = null;
           }
 
-          CopyPane();
+          GenerateAppearance();
         }
       }
     }
@@ -107,11 +107,11 @@ namespace Mivoza.Pdf.Annotations
       get
       {
         PdfColor lineColor = null;
-        PdfCosArray cosThreeColor = UpdateTreeNode[PdfNames.C] as PdfCosArray;
+        PdfCosArray cosThreeColor = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
         if (cosThreeColor != null)
         {
-          double[] elements = cosThreeColor.HideContext();
+          double[] elements = cosThreeColor.ToDoubleArray();
 
           switch (elements.Length)
           {
@@ -134,15 +134,15 @@ namespace Mivoza.Pdf.Annotations
             throw new ArgumentOutOfRangeException("LineColor", "LineColor must be Gray, RGB or CMYK.");
           }
 
-          double[] values = value.TestActivity;
-          UpdateTreeNode[PdfNames.C] = new PdfCosArray(values);
+          double[] values = value.Components;
+          AnnotationDictionary[PdfNames.C] = new PdfCosArray(values);
         }
         else
         {
-          UpdateTreeNode[PdfNames.C] = null;
+          AnnotationDictionary[PdfNames.C] = null;
         }
 
-        CopyPane();
+        GenerateAppearance();
       }
     }
 
@@ -156,11 +156,11 @@ namespace Mivoza.Pdf.Annotations
       {
         // The width defaults to 1 when there is no /BS dictionary or it has no /W entry.
         double borderWidth = 1;
-        PdfCosDictionary cosBorderStyleDictionary = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+        PdfCosDictionary cosBorderStyleDictionary = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
         if (cosBorderStyleDictionary != null)
         {
-          borderWidth = cosBorderStyleDictionary.AddServer("/W", 1);
+          borderWidth = cosBorderStyleDictionary.GetKeyValueAsNumber("/W", 1);
         }
 
         return borderWidth;
@@ -175,18 +175,18 @@ namespace Mivoza.Pdf.Annotations
 
         if (value != LineWidth)
         {
-          PdfCosDictionary cosBorderStyleDictionary = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+          PdfCosDictionary cosBorderStyleDictionary = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
           if (cosBorderStyleDictionary == null)
           {
             cosBorderStyleDictionary = new PdfCosDictionary();
-            UpdateTreeNode[PdfNames.BS] = cosBorderStyleDictionary;
+            AnnotationDictionary[PdfNames.BS] = cosBorderStyleDictionary;
             cosBorderStyleDictionary[PdfNames.S] = PdfNames.S;
           }
 
           cosBorderStyleDictionary[PdfNames.W] = new PdfCosNumber(value);
 
-          PdfCosArray cosLineArray = UpdateTreeNode[PdfNames.L] as PdfCosArray;
+          PdfCosArray cosLineArray = AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
           if ((cosLineArray != null) && (cosLineArray.Length == 4))
           {
@@ -204,10 +204,10 @@ namespace Mivoza.Pdf.Annotations
             // matches the largest marker size, so arrowheads and circles stay inside Rect. For
             // example, L = (10,10,100,50) with width 2 gives Rect = (0,0,110,60). Recalculating
             // here, after W is written, means the padding uses the new width.
-            UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(System.Math.Min(x1, x2) - 5 * lineWidth, System.Math.Min(y1, y2) - 5 * lineWidth, System.Math.Max(x1, x2) + 5 * lineWidth, System.Math.Max(y1, y2) + 5 * lineWidth);
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(System.Math.Min(x1, x2) - 5 * lineWidth, System.Math.Min(y1, y2) - 5 * lineWidth, System.Math.Max(x1, x2) + 5 * lineWidth, System.Math.Max(y1, y2) + 5 * lineWidth);
           }
 
-          CopyPane();
+          GenerateAppearance();
         }
       }
     }
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Annotations
       {
         PdfLineEndSymbol result = PdfLineEndSymbol.None;
         // Entry 0 of /LE is the start symbol. A name not in the list reads as None.
-        PdfCosArray cosLineSymbolArray = UpdateTreeNode.AllocateSolution("/LE", null);
+        PdfCosArray cosLineSymbolArray = AnnotationDictionary.GetKeyValueAsArray("/LE", null);
 
         if (cosLineSymbolArray != null)
         {
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Annotations
       {
         if (value != StartLineSymbol)
         {
-          PdfCosArray cosLineSymbolArray = UpdateTreeNode[PdfNames.LE] as PdfCosArray;
+          PdfCosArray cosLineSymbolArray = AnnotationDictionary[PdfNames.LE] as PdfCosArray;
 
           if (cosLineSymbolArray == null)
           {
@@ -261,13 +261,13 @@ namespace Mivoza.Pdf.Annotations
             cosLineSymbolArray.Add(new PdfCosName("/None"));
             cosLineSymbolArray.Add(new PdfCosName("/None"));
 
-            UpdateTreeNode[PdfNames.LE] = cosLineSymbolArray;
+            AnnotationDictionary[PdfNames.LE] = cosLineSymbolArray;
           }
 
           // The enum member name becomes the PDF name, such as "/ClosedArrow", which the getters
           // recognise.
           cosLineSymbolArray[0] = new PdfCosName("/" + value.ToString());
-          CopyPane();
+          GenerateAppearance();
         }
       }
     }
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Annotations
       get
       {
         PdfLineEndSymbol result = PdfLineEndSymbol.None;
-        PdfCosArray cosLineSymbolArray = UpdateTreeNode.AllocateSolution("/LE", null);
+        PdfCosArray cosLineSymbolArray = AnnotationDictionary.GetKeyValueAsArray("/LE", null);
 
         if (cosLineSymbolArray != null)
         {
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Annotations
       {
         if (value != EndLineSymbol)
         {
-          PdfCosArray cosLineSymbolArray = UpdateTreeNode[PdfNames.LE] as PdfCosArray;
+          PdfCosArray cosLineSymbolArray = AnnotationDictionary[PdfNames.LE] as PdfCosArray;
 
           if (cosLineSymbolArray == null)
           {
@@ -319,11 +319,11 @@ namespace Mivoza.Pdf.Annotations
             cosLineSymbolArray.Add(new PdfCosName("/None"));
             cosLineSymbolArray.Add(new PdfCosName("/None"));
 
-            UpdateTreeNode[PdfNames.LE] = cosLineSymbolArray;
+            AnnotationDictionary[PdfNames.LE] = cosLineSymbolArray;
           }
 
           cosLineSymbolArray[1] = new PdfCosName("/" + value.ToString());
-          CopyPane();
+          GenerateAppearance();
         }
       }
     }
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Annotations
       get
       {
         PdfPoint result = null;
-        PdfCosArray cosLineArray = UpdateTreeNode[PdfNames.L] as PdfCosArray;
+        PdfCosArray cosLineArray = AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
         if ((cosLineArray != null) && (cosLineArray.Length == 4))
         {
@@ -384,7 +384,7 @@ namespace Mivoza.Pdf.Annotations
           throw new System.ArgumentNullException("StartPoint");
         }
 
-        PdfCosArray cosLineArray = UpdateTreeNode[PdfNames.L] as PdfCosArray;
+        PdfCosArray cosLineArray = AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
         // A missing or malformed /L array is replaced with the default (0,0)-(1,1) line. The other
         // end point is then kept valid.
@@ -396,7 +396,7 @@ namespace Mivoza.Pdf.Annotations
           cosLineArray.Add(new PdfCosNumber(1));
           cosLineArray.Add(new PdfCosNumber(1));
 
-          UpdateTreeNode[PdfNames.L] = cosLineArray;
+          AnnotationDictionary[PdfNames.L] = cosLineArray;
         }
 
         // The incoming point is converted with respect to the page before it is stored. The getter
@@ -414,8 +414,8 @@ namespace Mivoza.Pdf.Annotations
         // Rect is recalculated from the new start point and the stored end point, with the same
         // five-width padding used by the LineWidth setter. This keeps the box around the whole
         // line.
-        UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(System.Math.Min(value.X, x2) - 5 * lineWidth, System.Math.Min(value.Y, y2) - 5 * lineWidth, System.Math.Max(value.X, x2) + 5 * lineWidth, System.Math.Max(value.Y, y2) + 5 * lineWidth);
-        CopyPane();
+        AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(System.Math.Min(value.X, x2) - 5 * lineWidth, System.Math.Min(value.Y, y2) - 5 * lineWidth, System.Math.Max(value.X, x2) + 5 * lineWidth, System.Math.Max(value.Y, y2) + 5 * lineWidth);
+        GenerateAppearance();
       }
     }
 
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Annotations
       get
       {
         PdfPoint result = null;
-        PdfCosArray cosLineArray = UpdateTreeNode[PdfNames.L] as PdfCosArray;
+        PdfCosArray cosLineArray = AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
         if ((cosLineArray != null) && (cosLineArray.Length == 4))
         {
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Annotations
           throw new System.ArgumentNullException("EndPoint");
         }
 
-        PdfCosArray cosLineArray = UpdateTreeNode[PdfNames.L] as PdfCosArray;
+        PdfCosArray cosLineArray = AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
         if ((cosLineArray == null) || (cosLineArray.Length != 4))
         {
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Annotations
           cosLineArray.Add(new PdfCosNumber(1));
           cosLineArray.Add(new PdfCosNumber(1));
 
-          UpdateTreeNode[PdfNames.L] = cosLineArray;
+          AnnotationDictionary[PdfNames.L] = cosLineArray;
         }
 
         // This uses the same page conversion as StartPoint, and the Rect below uses the same
@@ -479,8 +479,8 @@ namespace Mivoza.Pdf.Annotations
         
         double lineWidth = LineWidth;
 
-        UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(System.Math.Min(value.X, x1) - 5 * lineWidth, System.Math.Min(value.Y, y1) - 5 * lineWidth, System.Math.Max(value.X, x1) + 5 * lineWidth, System.Math.Max(value.Y, y1) + 5 * lineWidth);
-        CopyPane();
+        AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(System.Math.Min(value.X, x1) - 5 * lineWidth, System.Math.Min(value.Y, y1) - 5 * lineWidth, System.Math.Max(value.X, x1) + 5 * lineWidth, System.Math.Max(value.Y, y1) + 5 * lineWidth);
+        GenerateAppearance();
       }
     }
 
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Annotations
 
     #region " Internals "
 
-    internal override void CopyPane()
+    internal override void GenerateAppearance()
     {
       PdfCosStream cosAppearanceStream = new PdfCosStream();
       cosAppearanceStream[PdfNames.Type] = PdfNames.XObject;
@@ -525,9 +525,9 @@ namespace Mivoza.Pdf.Annotations
 
       cosAppearanceStream.InternalStream = new PdfBlockStream();
 
-      BuilderProvider.SearchContext(cosAppearanceStream.InternalStream, opacityOpMode);
+      ContentStreamWriter.WriteString(cosAppearanceStream.InternalStream, opacityOpMode);
 
-      PdfStandardRectangle rect = BatchBuildToolbar;
+      PdfStandardRectangle rect = Rectangle;
       double width = rect.Width;
       double height = rect.Height;
 
@@ -543,14 +543,14 @@ namespace Mivoza.Pdf.Annotations
         double wFactor = rect.Width / width;
         double hFactor = rect.Height / height;
 
-        BuilderProvider.SearchPath(cosAppearanceStream.InternalStream, new double[] { hFactor, 0, 0, wFactor });
-        BuilderProvider.SearchContext(cosAppearanceStream.InternalStream, "0 0 cm\n");
+        ContentStreamWriter.WriteNumbers(cosAppearanceStream.InternalStream, new double[] { hFactor, 0, 0, wFactor });
+        ContentStreamWriter.WriteString(cosAppearanceStream.InternalStream, "0 0 cm\n");
       }
 
       double[] bbox = new double[] { 0, 0, width, height };
       cosAppearanceStream[PdfNames.BBox] = new PdfCosArray(bbox);
 
-      double[] matrox = SelectionQueue.SelectResource(bbox, rotationAngle);
+      double[] matrox = PdfContentStreamWriter.GetRotationMatrix(bbox, rotationAngle);
       cosAppearanceStream[PdfNames.Matrix] = new PdfCosArray(matrox);
 
       double lineWidth = LineWidth;
@@ -562,29 +562,29 @@ namespace Mivoza.Pdf.Annotations
 
       if ((LineColor != null) && (lineWidth > 0))
       {
-        int offset = LineColor.ConnectVector(doubleBuffer, 0);
-        BuilderProvider.SelectResource(cosAppearanceStream.InternalStream, doubleBuffer, 0, offset, true);
+        int offset = LineColor.GetComponents(doubleBuffer, 0);
+        ContentStreamWriter.WriteColor(cosAppearanceStream.InternalStream, doubleBuffer, 0, offset, true);
 
         strategyIndex = 2;
       }
 
       if (InteriorColor != null)
       {
-        int offset = InteriorColor.ConnectVector(doubleBuffer, 0);
-        BuilderProvider.SelectResource(cosAppearanceStream.InternalStream, doubleBuffer, 0, offset, false);
+        int offset = InteriorColor.GetComponents(doubleBuffer, 0);
+        ContentStreamWriter.WriteColor(cosAppearanceStream.InternalStream, doubleBuffer, 0, offset, false);
 
         strategyIndex += 1;
       }
 
       if (lineWidth > 0)
       {
-        BuilderProvider.SearchPath(cosAppearanceStream.InternalStream, new double[] { lineWidth });
-        BuilderProvider.SearchContext(cosAppearanceStream.InternalStream, "w\n");
+        ContentStreamWriter.WriteNumbers(cosAppearanceStream.InternalStream, new double[] { lineWidth });
+        ContentStreamWriter.WriteString(cosAppearanceStream.InternalStream, "w\n");
       }
 
       // x1, y1, x2, y2
 
-      PdfCosArray cosLineArray = UpdateTreeNode[PdfNames.L] as PdfCosArray;
+      PdfCosArray cosLineArray = AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
       if ((cosLineArray != null) && (cosLineArray.Length == 4))
       {
@@ -599,16 +599,16 @@ namespace Mivoza.Pdf.Annotations
         PdfPoint pointStartReducted = ViewStub(cosAppearanceStream.InternalStream, pointStart, pointEnd);
         PdfPoint pointEndReducted = ReplacePane(cosAppearanceStream.InternalStream, pointStart, pointEnd);
 
-        BuilderProvider.SearchPath(cosAppearanceStream.InternalStream, new double[] { pointStartReducted.X, pointStartReducted.Y });
-        BuilderProvider.SearchContext(cosAppearanceStream.InternalStream, "m\n");
+        ContentStreamWriter.WriteNumbers(cosAppearanceStream.InternalStream, new double[] { pointStartReducted.X, pointStartReducted.Y });
+        ContentStreamWriter.WriteString(cosAppearanceStream.InternalStream, "m\n");
 
-        BuilderProvider.SearchPath(cosAppearanceStream.InternalStream, new double[] { pointEndReducted.X, pointEndReducted.Y });
-        BuilderProvider.SearchContext(cosAppearanceStream.InternalStream, "l " + fillDrawStrategies[strategyIndex] + "\n");
+        ContentStreamWriter.WriteNumbers(cosAppearanceStream.InternalStream, new double[] { pointEndReducted.X, pointEndReducted.Y });
+        ContentStreamWriter.WriteString(cosAppearanceStream.InternalStream, "l " + fillDrawStrategies[strategyIndex] + "\n");
       }
 
       // This runs after all content is written. The Filter entry below declares FlateDecode, so it
       // must describe the stream in its final state.
-      cosAppearanceStream.InternalStream = AssistantDesigner.ListDeployment(cosAppearanceStream.InternalStream);
+      cosAppearanceStream.InternalStream = StreamFilters.EncodeFlate(cosAppearanceStream.InternalStream);
 
       cosAppearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
@@ -617,7 +617,7 @@ namespace Mivoza.Pdf.Annotations
 
       // Each call replaces the whole appearance dictionary, so any earlier /AP entries other than
       // /N are dropped.
-      UpdateTreeNode[PdfNames.AP] = cosAppearanceDictionary;
+      AnnotationDictionary[PdfNames.AP] = cosAppearanceDictionary;
     }
 
     private PdfPoint ViewStub(Stream rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap)
@@ -680,18 +680,18 @@ namespace Mivoza.Pdf.Annotations
       double x3 = x1 + (markerSize / 2) * System.Math.Sin(angle);
       double y3 = y1 + (markerSize / 2) * System.Math.Cos(angle);
 
-      BuilderProvider.SearchPath(rootCaption, new double[] { x2, y2 });
-      BuilderProvider.SearchContext(rootCaption, "m ");
+      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { x2, y2 });
+      ContentStreamWriter.WriteString(rootCaption, "m ");
 
-      BuilderProvider.SearchPath(rootCaption, new double[] { generatorHeader.X, generatorHeader.Y });
-      BuilderProvider.SearchContext(rootCaption, "l ");
+      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X, generatorHeader.Y });
+      ContentStreamWriter.WriteString(rootCaption, "l ");
 
-      BuilderProvider.SearchPath(rootCaption, new double[] { x3, y3 });
-      BuilderProvider.SearchContext(rootCaption, "l ");
+      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { x3, y3 });
+      ContentStreamWriter.WriteString(rootCaption, "l ");
 
       if (!filterToken)
       {
-        BuilderProvider.SearchContext(rootCaption, "h ");
+        ContentStreamWriter.WriteString(rootCaption, "h ");
       }
 
       // An open arrow leaves the shaft running to the tip, since its barbs do not cover it. A
@@ -718,20 +718,20 @@ namespace Mivoza.Pdf.Annotations
       // the end point.
       const double arc = 0.5522999763488770;
 
-      BuilderProvider.SearchPath(rootCaption, new double[] { generatorHeader.X + markerSize, generatorHeader.Y });
-      BuilderProvider.SearchContext(rootCaption, "m\n");
+      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X + markerSize, generatorHeader.Y });
+      ContentStreamWriter.WriteString(rootCaption, "m\n");
 
-      BuilderProvider.SearchPath(rootCaption, new double[] { generatorHeader.X + markerSize, generatorHeader.Y + (markerSize * arc), generatorHeader.X + (markerSize * arc), generatorHeader.Y + markerSize, generatorHeader.X, generatorHeader.Y + markerSize });
-      BuilderProvider.SearchContext(rootCaption, "c\n");
+      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X + markerSize, generatorHeader.Y + (markerSize * arc), generatorHeader.X + (markerSize * arc), generatorHeader.Y + markerSize, generatorHeader.X, generatorHeader.Y + markerSize });
+      ContentStreamWriter.WriteString(rootCaption, "c\n");
 
-      BuilderProvider.SearchPath(rootCaption, new double[] { generatorHeader.X - (markerSize * arc), generatorHeader.Y + markerSize, generatorHeader.X - markerSize, generatorHeader.Y + (markerSize * arc), generatorHeader.X - markerSize, generatorHeader.Y });
-      BuilderProvider.SearchContext(rootCaption, "c\n");
+      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X - (markerSize * arc), generatorHeader.Y + markerSize, generatorHeader.X - markerSize, generatorHeader.Y + (markerSize * arc), generatorHeader.X - markerSize, generatorHeader.Y });
+      ContentStreamWriter.WriteString(rootCaption, "c\n");
 
-      BuilderProvider.SearchPath(rootCaption, new double[] { generatorHeader.X - markerSize, generatorHeader.Y - (markerSize * arc), generatorHeader.X - (markerSize * arc), generatorHeader.Y - markerSize, generatorHeader.X, generatorHeader.Y - markerSize });
-      BuilderProvider.SearchContext(rootCaption, "c\n");
+      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X - markerSize, generatorHeader.Y - (markerSize * arc), generatorHeader.X - (markerSize * arc), generatorHeader.Y - markerSize, generatorHeader.X, generatorHeader.Y - markerSize });
+      ContentStreamWriter.WriteString(rootCaption, "c\n");
 
-      BuilderProvider.SearchPath(rootCaption, new double[] { generatorHeader.X + (markerSize * arc), generatorHeader.Y - markerSize, generatorHeader.X + markerSize, generatorHeader.Y - (markerSize * arc), generatorHeader.X + markerSize, generatorHeader.Y });
-      BuilderProvider.SearchContext(rootCaption, "c\n");
+      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X + (markerSize * arc), generatorHeader.Y - markerSize, generatorHeader.X + markerSize, generatorHeader.Y - (markerSize * arc), generatorHeader.X + markerSize, generatorHeader.Y });
+      ContentStreamWriter.WriteString(rootCaption, "c\n");
 
       // The shaft is cut back to the circle's edge along the line direction, so the stroke does
       // not cross the inside of the circle.

@@ -26,9 +26,9 @@ namespace Mivoza.Pdf.Annotations
 		public PdfLinkAnnotation()
 		{	
 			//set defaults
-			UpdateTreeNode[PdfNames.Subtype] = PdfNames.Link;
-			UpdateTreeNode[PdfNames.H] = PdfNames.I;
-			UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Link;
+			AnnotationDictionary[PdfNames.H] = PdfNames.I;
+			AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
 			
 			annotationType = PdfAnnotationType.Link;
 		}
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		internal PdfLinkAnnotation(PdfCosDictionary rootCaption) : base(rootCaption)
 		{
-			PdfCosDictionary actionDict = UpdateTreeNode[PdfNames.A] as PdfCosDictionary;
+			PdfCosDictionary actionDict = AnnotationDictionary[PdfNames.A] as PdfCosDictionary;
 
 			// create action
 			if (actionDict != null)
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 
 			// create destination
-			PdfCosArray dList = UpdateTreeNode[PdfNames.Dest] as PdfCosArray;
+			PdfCosArray dList = AnnotationDictionary[PdfNames.Dest] as PdfCosArray;
 
 			// An array destination whose first element is a number refers to a page by index;
 			// anything else is taken as a direct page reference.
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A string or a name under /Dest both become a named destination, checked in that
 				// order after the array form.
-				PdfCosString dString = UpdateTreeNode[PdfNames.Dest] as PdfCosString;
+				PdfCosString dString = AnnotationDictionary[PdfNames.Dest] as PdfCosString;
 
 				if (dString != null)
 				{
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 				else
 				{
-					PdfCosName dName = UpdateTreeNode[PdfNames.Dest] as PdfCosName;
+					PdfCosName dName = AnnotationDictionary[PdfNames.Dest] as PdfCosName;
 
 					if (dName != null)
 					{
@@ -104,15 +104,15 @@ namespace Mivoza.Pdf.Annotations
 
 					if (this.action != null)
 					{
-						UpdateTreeNode[PdfNames.A] = this.action.CosAction;
+						AnnotationDictionary[PdfNames.A] = this.action.CosAction;
 						// Clearing /Dest keeps the dictionary from holding both an action and a
 						// destination.
-						UpdateTreeNode[PdfNames.Dest] = null;
+						AnnotationDictionary[PdfNames.Dest] = null;
 						this.destination = null;
 					}
 					else
 					{
-						UpdateTreeNode[PdfNames.A] = null;
+						AnnotationDictionary[PdfNames.A] = null;
 					}
 				}
 			}
@@ -133,12 +133,12 @@ namespace Mivoza.Pdf.Annotations
 
 					if (this.destination == null)
 					{
-						UpdateTreeNode[PdfNames.Dest] = null;
+						AnnotationDictionary[PdfNames.Dest] = null;
 					}
 					else
 					{
-						UpdateTreeNode[PdfNames.Dest] = this.destination.UncheckNode;
-						UpdateTreeNode[PdfNames.A] = null;
+						AnnotationDictionary[PdfNames.Dest] = this.destination.CosArray;
+						AnnotationDictionary[PdfNames.A] = null;
 						this.action = null;
 					}
 				}
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Annotations
 				// A missing or unrecognised /H value reads as None.
 				PdfLinkAnnotationHighlightStyle value = PdfLinkAnnotationHighlightStyle.None;
 
-				string highlightStyle = UpdateTreeNode.CleanTemplate("/H", "");
+				string highlightStyle = AnnotationDictionary.GetKeyValueAsString("/H", "");
 
 				switch (highlightStyle)
 				{
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// Writes only the first letter of the enum name, so Invert, Outline and Push map
 				// to /I, /O and /P; any other member is written under its own first letter.
-				UpdateTreeNode[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
+				AnnotationDictionary[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
 			}
 		}
 
@@ -193,11 +193,11 @@ namespace Mivoza.Pdf.Annotations
 			{
 				Graphics.PdfColor value = null;
 
-				PdfCosArray colorList = UpdateTreeNode[PdfNames.C] as PdfCosArray;
+				PdfCosArray colorList = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
 				if (colorList != null)
 				{
-					double[] colorValues = colorList.HideContext();
+					double[] colorValues = colorList.ToDoubleArray();
 
 					switch (colorValues.Length)
 					{
@@ -232,18 +232,18 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] colorValues = value.TestActivity;
+					double[] colorValues = value.Components;
 
-					UpdateTreeNode[PdfNames.C] = new PdfCosArray(colorValues);
+					AnnotationDictionary[PdfNames.C] = new PdfCosArray(colorValues);
 				}
 				else
 				{
-					UpdateTreeNode[PdfNames.C] = null;
+					AnnotationDictionary[PdfNames.C] = null;
 				}
 
 				// The appearance is rebuilt even when the color is cleared, so an existing border
 				// disappears.
-				CopyPane();
+				GenerateAppearance();
 			}
 		}
 
@@ -258,11 +258,11 @@ namespace Mivoza.Pdf.Annotations
 				// With no /BS dictionary, or no /W entry in it, the width reads as 1.
 				double width = 1;
 
-				PdfCosDictionary borderStyle = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+				PdfCosDictionary borderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 				if (borderStyle != null)
 				{
-					width = borderStyle.AddServer("/W", 1);
+					width = borderStyle.GetKeyValueAsNumber("/W", 1);
 				}
 
 				return width;
@@ -278,39 +278,39 @@ namespace Mivoza.Pdf.Annotations
 				// appearance rebuild.
 				if (value != this.BorderWidth)
 				{
-					PdfCosDictionary borderStyle = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+					PdfCosDictionary borderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 					if (borderStyle == null)
 					{
 						borderStyle = new PdfCosDictionary();
-						UpdateTreeNode[PdfNames.BS] = borderStyle;
+						AnnotationDictionary[PdfNames.BS] = borderStyle;
 						// A newly created border style gets /S set to the S name before the width
 						// is stored.
 						borderStyle[PdfNames.S] = PdfNames.S;
 					}
 
 					borderStyle[PdfNames.W] = new PdfCosNumber(value);
-					CopyPane();
+					GenerateAppearance();
 				}
 			}
 		}
 
-		internal override Graphics.PdfStandardRectangle BatchBuildToolbar
+		internal override Graphics.PdfStandardRectangle Rectangle
 		{
 			get
 			{
-				return base.BatchBuildToolbar;
+				return base.Rectangle;
 			}
 			set
 			{
 				// The base rectangle must be stored first because CopyPane reads the new size back
 				// through this property.
-				base.BatchBuildToolbar = value;
-				CopyPane();
+				base.Rectangle = value;
+				GenerateAppearance();
 			}
 		}
 
-		internal override void CopyPane()
+		internal override void GenerateAppearance()
 		{
 			PdfCosStream appearanceStream = new PdfCosStream();
 			appearanceStream[PdfNames.Type] = PdfNames.XObject;
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Annotations
 			resourceDictionary[PdfNames.ProcSet] = procSet;
 			appearanceStream[PdfNames.Resources] = resourceDictionary;
 
-			Graphics.PdfStandardRectangle buildTool = BatchBuildToolbar;
+			Graphics.PdfStandardRectangle buildTool = Rectangle;
 			double x = buildTool.Width;
 			double y = buildTool.Height;
 
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Annotations
 			double[] bBox = new double[4] { 0, 0, x, y };
 			appearanceStream[PdfNames.BBox] = new PdfCosArray(bBox);
 
-			double[] matrix = SelectionQueue.SelectResource(bBox, rotation);
+			double[] matrix = PdfContentStreamWriter.GetRotationMatrix(bBox, rotation);
 			appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 			
 			appearanceStream.InternalStream = new PdfBlockStream();
@@ -352,24 +352,24 @@ namespace Mivoza.Pdf.Annotations
 			// stays empty but is still attached.
 			if (BorderColor != null && lineWidth > 0)
 			{
-				int byteCount = BorderColor.ConnectVector(doubleBuffer, 0);
+				int byteCount = BorderColor.GetComponents(doubleBuffer, 0);
 
-				BuilderProvider.SelectResource(appearanceStream.InternalStream, doubleBuffer, 0, byteCount, true);
-				BuilderProvider.SearchPath(appearanceStream.InternalStream, lineWidth);
-				BuilderProvider.SearchContext(appearanceStream.InternalStream, "w\n");
+				ContentStreamWriter.WriteColor(appearanceStream.InternalStream, doubleBuffer, 0, byteCount, true);
+				ContentStreamWriter.WriteNumbers(appearanceStream.InternalStream, lineWidth);
+				ContentStreamWriter.WriteString(appearanceStream.InternalStream, "w\n");
 				// Insetting by half the line width keeps the stroke inside the box: width 2 on a
 				// 100 x 20 box draws the rectangle 1 1 98 18.
-				BuilderProvider.SearchPath(appearanceStream.InternalStream, lineWidth / 2d, lineWidth / 2d, x - lineWidth, y - lineWidth);
-				BuilderProvider.SearchContext(appearanceStream.InternalStream, "re S\n");
+				ContentStreamWriter.WriteNumbers(appearanceStream.InternalStream, lineWidth / 2d, lineWidth / 2d, x - lineWidth, y - lineWidth);
+				ContentStreamWriter.WriteString(appearanceStream.InternalStream, "re S\n");
 			}
 
-			appearanceStream.InternalStream = AssistantDesigner.ListDeployment(appearanceStream.InternalStream);
+			appearanceStream.InternalStream = StreamFilters.EncodeFlate(appearanceStream.InternalStream);
 			// The /Filter entry is set to match the stream that ListDeployment returns.
 			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary appearanceDictionary = new PdfCosDictionary();
 			appearanceDictionary[PdfNames.N] = appearanceStream;
-			UpdateTreeNode[PdfNames.AP] = appearanceDictionary;
+			AnnotationDictionary[PdfNames.AP] = appearanceDictionary;
 		}
 	}
 }

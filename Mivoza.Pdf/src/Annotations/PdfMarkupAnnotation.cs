@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Annotations
         {
             // New annotations are stamped with local time at construction; loaded ones keep their
             // stored date.
-            CosDictionary[PdfNames.CreationDate] = new PdfCosString(WindowTable.UncheckNode(DateTime.Now));
+            CosDictionary[PdfNames.CreationDate] = new PdfCosString(PdfStringConverter.FormatPdfDate(DateTime.Now));
             // The runtime type name is used, so a subclass gets its own name, e.g.
             // PdfCircleAnnotation.
             Subject = GetType().Name;
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Reads /CA with a default of 1 and clamps stored values into 0..1, e.g. 1.4 reads
                 // as 1.
-                double _opacity = (CosDictionary.AddServer("/CA", 1));
+                double _opacity = (CosDictionary.GetKeyValueAsNumber("/CA", 1));
                 if (_opacity > 1)
                 {
                     _opacity = 1;
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
                     CosDictionary[PdfNames.CA] = new PdfCosNumber(value);
                     // The appearance stream embeds opacity, so it is rebuilt whenever opacity
                     // changes.
-                    CopyPane();
+                    GenerateAppearance();
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return CosDictionary.CleanTemplate("/T", "");
+                return CosDictionary.GetKeyValueAsString("/T", "");
             }
             set
             {
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return CosDictionary.CleanTemplate("/Subj", "");
+                return CosDictionary.GetKeyValueAsString("/Subj", "");
             }
             set
             {

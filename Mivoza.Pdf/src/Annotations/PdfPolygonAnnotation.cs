@@ -11,13 +11,13 @@ public class PdfPolygonAnnotation : PdfPolylineAnnotation
 {
         public PdfPolygonAnnotation()
             {
-                UpdateTreeNode[PdfNames.Subtype] = PdfNames.Polygon;
+                AnnotationDictionary[PdfNames.Subtype] = PdfNames.Polygon;
              
-          UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-                 UpdateTreeNode[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });  // default color red.
+          AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+                 AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });  // default color red.
                  annotationType = PdfAnnotationType.Polygon;
                  // Rebuilt after annotationType is set so the first appearance is already closed.
-                 CopyPane();
+                 GenerateAppearance();
             }
 
     internal PdfPolygonAnnotation(PdfCosDictionary rootCaption)

@@ -18,13 +18,13 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
     {
         // Written straight into the dictionary so the appearance built below sees a subtype, a
         // non-empty rectangle and a line colour from the start.
-        UpdateTreeNode[PdfNames.Subtype] = PdfNames.PolyLine;
-               UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-               UpdateTreeNode[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 }); // default color red.
+        AnnotationDictionary[PdfNames.Subtype] = PdfNames.PolyLine;
+               AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+               AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 }); // default color red.
                annotationType = PdfAnnotationType.Polyline;
                // Builds an appearance immediately so a new annotation is never left without an AP
                // entry, even before any points are set.
-               CopyPane();
+               GenerateAppearance();
     }
          
 
@@ -51,7 +51,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                {
                    PdfPoint[] points = null;
                    // [0 0 0 0 0 0 706.217 126.172] - x,y coordinates of 4 vertices...
-                   PdfCosArray pointsArray = UpdateTreeNode[PdfNames.Vertices] as PdfCosArray;
+                   PdfCosArray pointsArray = AnnotationDictionary[PdfNames.Vertices] as PdfCosArray;
                    if (pointsArray != null && pointsArray.Length > 0)
                    {
                        // An odd-length array drops its last number, since integer division keeps
@@ -85,7 +85,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
 
         if (value == null)
            {
-               UpdateTreeNode[PdfNames.Vertices] = null;
+               AnnotationDictionary[PdfNames.Vertices] = null;
                return;
            }
            else
@@ -102,7 +102,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                PdfCosArray pointsArray = new PdfCosArray();
                // The array is attached before filling, so an all-null input leaves an empty
                // Vertices entry while Rect keeps its old value.
-               UpdateTreeNode[PdfNames.Vertices] = pointsArray;
+               AnnotationDictionary[PdfNames.Vertices] = pointsArray;
 
                for (int i = 0; i < value.Length; i++)
                {
@@ -136,10 +136,10 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                {
                    // Padding of 25 on each side; a single point at (100, 200) gives the rectangle
                    // [75 175 125 225].
-                   UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[] { llx - 25, lly - 25, urx + 25, ury + 25 }); // increase bounding rectangle by 25 point in every direction.
+                   AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { llx - 25, lly - 25, urx + 25, ury + 25 }); // increase bounding rectangle by 25 point in every direction.
                }
            }
-           CopyPane();
+           GenerateAppearance();
     }
     }
 
@@ -168,10 +168,10 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
         {
             PdfColor color = null;
 
-            PdfCosArray colorArray = UpdateTreeNode[PdfNames.IC] as PdfCosArray;
+            PdfCosArray colorArray = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
             if (colorArray != null)
             {
-                double[] colors = colorArray.HideContext();
+                double[] colors = colorArray.ToDoubleArray();
 
                 switch (colors.Length)
                 {
@@ -210,15 +210,15 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                            throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                        }
 
-                       double[] colorValue = value.TestActivity;
-                       UpdateTreeNode[PdfNames.IC] = new PdfCosArray(colorValue);
+                       double[] colorValue = value.Components;
+                       AnnotationDictionary[PdfNames.IC] = new PdfCosArray(colorValue);
                    }
                    else
                    {
-                       UpdateTreeNode[PdfNames.IC] = null;
+                       AnnotationDictionary[PdfNames.IC] = null;
                    }
     
-       CopyPane();
+       GenerateAppearance();
                }
     }
     }
@@ -232,10 +232,10 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
         {
             PdfColor color = null;
  
-            PdfCosArray colorArray = UpdateTreeNode[PdfNames.C] as PdfCosArray;
+            PdfCosArray colorArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
             if (colorArray != null)
             {
-                double[] colors = colorArray.HideContext();
+                double[] colors = colorArray.ToDoubleArray();
 
                 switch (colors.Length)
                 {
@@ -269,15 +269,15 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                        throw new ArgumentOutOfRangeException("LineColor", "LineColor must be Gray, RGB or CMYK.");
                    }
 
-                   double[] colorValue = value.TestActivity;
-                   UpdateTreeNode[PdfNames.C] = new PdfCosArray(colorValue);
+                   double[] colorValue = value.Components;
+                   AnnotationDictionary[PdfNames.C] = new PdfCosArray(colorValue);
                }
                else
                {
-                   UpdateTreeNode[PdfNames.C] = null;
+                   AnnotationDictionary[PdfNames.C] = null;
                }
 
-               CopyPane();
+               GenerateAppearance();
     }
     }
     /// <summary>
@@ -291,10 +291,10 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                    // Width defaults to 1 when no border-style dictionary is present.
                    double lineWidth = 1;
 
-                   PdfCosDictionary borderStyle = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+                   PdfCosDictionary borderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                    if (borderStyle != null)
                    {
-                       lineWidth = borderStyle.AddServer("/W", 1);
+                       lineWidth = borderStyle.GetKeyValueAsNumber("/W", 1);
                    }
                    return lineWidth;
                }
@@ -308,11 +308,11 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
         // Skips the rebuild when the width is unchanged.
         if (value != LineWidth)
         {
-                   PdfCosDictionary borderStyle = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+                   PdfCosDictionary borderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                    if (borderStyle == null)
                    {
                        borderStyle = new PdfCosDictionary();
-                       UpdateTreeNode[PdfNames.BS] = borderStyle;
+                       AnnotationDictionary[PdfNames.BS] = borderStyle;
                        // A new border-style dictionary gets a style entry before the width so it
                        // is never left without one.
                        borderStyle[PdfNames.S] = PdfNames.S; //setup style solid.
@@ -320,7 +320,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
 
             borderStyle[PdfNames.W] = new PdfCosNumber(value);
 
-                   CopyPane();
+                   GenerateAppearance();
         }
     }
     }
@@ -330,7 +330,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
         /// Rebuilds the normal appearance stream from the current colours, width, opacity and
         /// vertices, then replaces AP.
         /// </summary>
-        internal override void CopyPane()
+        internal override void GenerateAppearance()
     {
         PdfCosStream paneRoot = new PdfCosStream();
 
@@ -372,9 +372,9 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
 
         // The gs operator, when present, must come before any drawing so it applies to everything
         // that follows.
-        BuilderProvider.SearchContext(paneRoot.InternalStream, opacity);
+        ContentStreamWriter.WriteString(paneRoot.InternalStream, opacity);
 
-                   PdfStandardRectangle stdBBox = this.BatchBuildToolbar;
+                   PdfStandardRectangle stdBBox = this.Rectangle;
                    double width = stdBBox.Width;
                    double height = stdBBox.Height;
 
@@ -389,15 +389,15 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
 
                        double scaleX = stdBBox.Width / width;
                        double scaleY = stdBBox.Height / height;
-                       BuilderProvider.SearchPath(paneRoot.InternalStream, new double[] { scaleY, 0, 0, scaleX });
-                       BuilderProvider.SearchContext(paneRoot.InternalStream, "0 0 cm\n");
+                       ContentStreamWriter.WriteNumbers(paneRoot.InternalStream, new double[] { scaleY, 0, 0, scaleX });
+                       ContentStreamWriter.WriteString(paneRoot.InternalStream, "0 0 cm\n");
             }
 
             double[] bbox = new double[] { 0, 0, width, height };
             paneRoot[PdfNames.BBox] = new PdfCosArray(bbox);
 
         // Calculate the form matrix from the pane BBox and the rotation.
-        double[] matrix = SelectionQueue.SelectResource(bbox, rotation);
+        double[] matrix = PdfContentStreamWriter.GetRotationMatrix(bbox, rotation);
         paneRoot[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 
@@ -412,36 +412,36 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
         // No stroke is requested when the width is zero, even if a line colour is set.
         if (LineColor != null && lineWidth > 0)
         {
-            int idx = LineColor.ConnectVector(doubleBuffer, 0);
-            BuilderProvider.SelectResource(paneRoot.InternalStream, doubleBuffer, 0, idx, true); // activate line color.
+            int idx = LineColor.GetComponents(doubleBuffer, 0);
+            ContentStreamWriter.WriteColor(paneRoot.InternalStream, doubleBuffer, 0, idx, true); // activate line color.
             dreawModeIndex = 2;
         }
 
         if (InteriorColor != null)
         {
-            int idx = InteriorColor.ConnectVector(doubleBuffer, 0);
-            BuilderProvider.SelectResource(paneRoot.InternalStream, doubleBuffer, 0, idx, false); // activate interior color.
+            int idx = InteriorColor.GetComponents(doubleBuffer, 0);
+            ContentStreamWriter.WriteColor(paneRoot.InternalStream, doubleBuffer, 0, idx, false); // activate interior color.
             dreawModeIndex++;
         }
 
         if (lineWidth > 0)
         {
-            BuilderProvider.SearchPath(paneRoot.InternalStream, new double[] { lineWidth });
-            BuilderProvider.SearchContext(paneRoot.InternalStream, "w\n"); // set line width.
+            ContentStreamWriter.WriteNumbers(paneRoot.InternalStream, new double[] { lineWidth });
+            ContentStreamWriter.WriteString(paneRoot.InternalStream, "w\n"); // set line width.
         }
 
-        PdfCosArray pointsArray = UpdateTreeNode[PdfNames.Vertices] as PdfCosArray;
+        PdfCosArray pointsArray = AnnotationDictionary[PdfNames.Vertices] as PdfCosArray;
         if (pointsArray != null && pointsArray.Length > 0)
         {
-            double[] points = pointsArray.HideContext();
+            double[] points = pointsArray.ToDoubleArray();
             if (points.Length > 1)
             {
                 // Vertices are shifted by the rectangle's lower-left corner so the path sits
                 // inside the form BBox starting at 0,0.
                 double x = points[0] - stdBBox.LLX;
                 double y = points[1] - stdBBox.LLY;
-                BuilderProvider.SearchPath(paneRoot.InternalStream, new double[] { x, y });
-                BuilderProvider.SearchContext(paneRoot.InternalStream, "m\n");
+                ContentStreamWriter.WriteNumbers(paneRoot.InternalStream, new double[] { x, y });
+                ContentStreamWriter.WriteString(paneRoot.InternalStream, "m\n");
             }
 
             // Assumes an even count; an odd trailing number would make the index i + 1 go past the
@@ -450,8 +450,8 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
             {
                 double x = points[i] - stdBBox.LLX;
                 double y = points[i + 1] - stdBBox.LLY;
-                BuilderProvider.SearchPath(paneRoot.InternalStream, new double[] { x, y });
-                BuilderProvider.SearchContext(paneRoot.InternalStream, "l\n");
+                ContentStreamWriter.WriteNumbers(paneRoot.InternalStream, new double[] { x, y });
+                ContentStreamWriter.WriteString(paneRoot.InternalStream, "l\n");
             }
 
             // A paint operator is written only when there are at least two points; one point
@@ -462,15 +462,15 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
                 {
                     // Closing the path before painting adds the edge from the last vertex back to
                     // the first.
-                    BuilderProvider.SearchContext(paneRoot.InternalStream, "h "); // close figure if it must be polygon
+                    ContentStreamWriter.WriteString(paneRoot.InternalStream, "h "); // close figure if it must be polygon
                 }
 
-                BuilderProvider.SearchContext(paneRoot.InternalStream, drawModes[dreawModeIndex] + "\n"); // stroke and/or fill the vertices.
+                ContentStreamWriter.WriteString(paneRoot.InternalStream, drawModes[dreawModeIndex] + "\n"); // stroke and/or fill the vertices.
             }
         }
 
         // The content is compressed here, and the Filter entry must match that compression.
-        paneRoot.InternalStream = AssistantDesigner.ListDeployment(paneRoot.InternalStream);
+        paneRoot.InternalStream = StreamFilters.EncodeFlate(paneRoot.InternalStream);
         paneRoot[PdfNames.Filter] = PdfNames.FlateDecode;
 
         // create annotation entry Ap -dictionary with N -stream inside.
@@ -478,7 +478,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
         aP[PdfNames.N] = paneRoot;
 
         // set pane to annotation dictionary.
-        this.UpdateTreeNode[PdfNames.AP] = aP;
+        this.AnnotationDictionary[PdfNames.AP] = aP;
     }
 }
 }

@@ -17,15 +17,15 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
     public PdfRedactionAnnotation()
     {
-        UpdateTreeNode[PdfNames.Subtype] = PdfNames.Redact;
+        AnnotationDictionary[PdfNames.Subtype] = PdfNames.Redact;
         // A 1x1 rectangle at the origin gives the appearance builder a non-empty box until the
         // caller sets real bounds.
-        UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[4] { 0.0, 0.0, 1.0, 1.0 });
-        UpdateTreeNode[PdfNames.C] = new PdfCosArray(new double[3]);
-        UpdateTreeNode[PdfNames.IC] = new PdfCosArray(new double[3]);
+        AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0.0, 0.0, 1.0, 1.0 });
+        AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3]);
+        AnnotationDictionary[PdfNames.IC] = new PdfCosArray(new double[3]);
         annotationType = PdfAnnotationType.Redaction;
         // Builds an initial appearance so a new annotation never lacks an /AP entry.
-        CopyPane();
+        GenerateAppearance();
     }
 
     internal PdfRedactionAnnotation(PdfCosDictionary dictionary)
@@ -45,9 +45,9 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         get
         {
             PdfRgbColor result = null;
-            if (UpdateTreeNode[PdfNames.IC] is PdfCosArray pdfCosArray)
+            if (AnnotationDictionary[PdfNames.IC] is PdfCosArray pdfCosArray)
             {
-                double[] array = pdfCosArray.HideContext();
+                double[] array = pdfCosArray.ToDoubleArray();
                 // A single component is taken as gray and copied into all three channels. A value
                 // of 0.5 becomes (byte)(127.5 + 0.5) = 128 in each.
                 if (array.Length == 1)
@@ -70,15 +70,15 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
             {
                 if (value != null)
                 {
-                    double[] colorComponents = value.TestActivity;
-                    UpdateTreeNode[PdfNames.IC] = new PdfCosArray(colorComponents);
+                    double[] colorComponents = value.Components;
+                    AnnotationDictionary[PdfNames.IC] = new PdfCosArray(colorComponents);
                 }
                 else
                 {
-                    UpdateTreeNode[PdfNames.IC] = null;
+                    AnnotationDictionary[PdfNames.IC] = null;
                 }
 
-                CopyPane();
+                GenerateAppearance();
             }
         }
     }
@@ -92,9 +92,9 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         get
         {
             PdfColor result = null;
-            if (UpdateTreeNode[PdfNames.C] is PdfCosArray pdfCosArray)
+            if (AnnotationDictionary[PdfNames.C] is PdfCosArray pdfCosArray)
             {
-                double[] array = pdfCosArray.HideContext();
+                double[] array = pdfCosArray.ToDoubleArray();
                 if (array.Length == 1)
                 {
                     result = new PdfGrayColor(array[0]);
@@ -120,16 +120,16 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
                     throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                 }
 
-                double[] colorComponents = value.TestActivity;
-                UpdateTreeNode[PdfNames.C] = new PdfCosArray(colorComponents);
+                double[] colorComponents = value.Components;
+                AnnotationDictionary[PdfNames.C] = new PdfCosArray(colorComponents);
             }
             else
             {
-                UpdateTreeNode[PdfNames.C] = null;
+                AnnotationDictionary[PdfNames.C] = null;
             }
 
             // Unlike OverlayInteriorColor, this rebuilds even when the value is unchanged.
-            CopyPane();
+            GenerateAppearance();
         }
     }
 
@@ -142,9 +142,9 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         get
         {
             double result = 1.0;
-            if (UpdateTreeNode[PdfNames.BS] is PdfCosDictionary pdfCosDictionary)
+            if (AnnotationDictionary[PdfNames.BS] is PdfCosDictionary pdfCosDictionary)
             {
-                result = pdfCosDictionary.AddServer("/W", 1.0);
+                result = pdfCosDictionary.GetKeyValueAsNumber("/W", 1.0);
             }
 
             return result;
@@ -158,17 +158,17 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
             if (value != BorderWidth)
             {
-                if (!(UpdateTreeNode[PdfNames.BS] is PdfCosDictionary pdfCosDictionary))
+                if (!(AnnotationDictionary[PdfNames.BS] is PdfCosDictionary pdfCosDictionary))
                 {
                     pdfCosDictionary = new PdfCosDictionary();
-                    UpdateTreeNode[PdfNames.BS] = pdfCosDictionary;
+                    AnnotationDictionary[PdfNames.BS] = pdfCosDictionary;
                     // A newly created /BS dictionary gets a solid /S style so the width has a
                     // style to apply to.
                     pdfCosDictionary[PdfNames.S] = PdfNames.S;
                 }
 
                 pdfCosDictionary[PdfNames.W] = new PdfCosNumber(value);
-                CopyPane();
+                GenerateAppearance();
             }
         }
     }
@@ -186,25 +186,25 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
             overlayAppearance = value;
             if (overlayAppearance != null)
             {
-                UpdateTreeNode[PdfNames.RO] = overlayAppearance.ContentStreamContainer;
+                AnnotationDictionary[PdfNames.RO] = overlayAppearance.ContentStreamContainer;
             }
             else
             {
-                UpdateTreeNode[PdfNames.RO] = null;
+                AnnotationDictionary[PdfNames.RO] = null;
             }
         }
     }
 
-    internal override PdfStandardRectangle BatchBuildToolbar
+    internal override PdfStandardRectangle Rectangle
     {
         get
         {
-            return base.BatchBuildToolbar;
+            return base.Rectangle;
         }
         set
         {
-            base.BatchBuildToolbar = value;
-            CopyPane();
+            base.Rectangle = value;
+            GenerateAppearance();
         }
     }
 
@@ -212,7 +212,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
     /// Rebuilds the whole /AP dictionary from the current properties and discards any appearance
     /// set by other means.
     /// </summary>
-    internal override void CopyPane()
+    internal override void GenerateAppearance()
     {
         PdfCosStream pdfCosStream = new PdfCosStream();
         pdfCosStream[PdfNames.Type] = PdfNames.XObject;
@@ -238,7 +238,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         }
 
         pdfCosStream[PdfNames.Resources] = pdfCosDictionary;
-        PdfStandardRectangle rectangle = BatchBuildToolbar;
+        PdfStandardRectangle rectangle = Rectangle;
         double num = rectangle.Width;
         double num2 = rectangle.Height;
         int rotation = Rotation;
@@ -252,10 +252,10 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
         double[] array = new double[4] { 0.0, 0.0, num, num2 };
         pdfCosStream[PdfNames.BBox] = new PdfCosArray(array);
-        double[] array2 = SelectionQueue.SelectResource(array, rotation);
+        double[] array2 = PdfContentStreamWriter.GetRotationMatrix(array, rotation);
         pdfCosStream[PdfNames.Matrix] = new PdfCosArray(array2);
         pdfCosStream.InternalStream = new PdfBlockStream();
-        BuilderProvider.SearchContext(pdfCosStream.InternalStream, str);
+        ContentStreamWriter.WriteString(pdfCosStream.InternalStream, str);
         double num3 = BorderWidth;
         // Paint operators are indexed by fill (1) plus stroke (2): 0 paints nothing, f fills, S
         // strokes and B does both. The frame only ever uses 0 or 2.
@@ -263,23 +263,23 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         int num4 = 0;
         if (BorderColor != null && num3 > 0.0)
         {
-            int count = BorderColor.ConnectVector(doubleBuffer, 0);
-            BuilderProvider.SelectResource(pdfCosStream.InternalStream, doubleBuffer, 0, count, true);
+            int count = BorderColor.GetComponents(doubleBuffer, 0);
+            ContentStreamWriter.WriteColor(pdfCosStream.InternalStream, doubleBuffer, 0, count, true);
             num4 = 2;
         }
 
         if (num3 > 0.0)
         {
-            BuilderProvider.SearchPath(pdfCosStream.InternalStream, num3);
-            BuilderProvider.SearchContext(pdfCosStream.InternalStream, "w\n");
+            ContentStreamWriter.WriteNumbers(pdfCosStream.InternalStream, num3);
+            ContentStreamWriter.WriteString(pdfCosStream.InternalStream, "w\n");
         }
 
         // The rectangle is inset by half the line width so the stroke stays inside the BBox. With
         // width 2 on a 100x20 box the path is 1 1 98 18.
-        BuilderProvider.SearchPath(pdfCosStream.InternalStream, num3 / 2.0, num3 / 2.0, num - num3, num2 - num3);
-        BuilderProvider.SearchContext(pdfCosStream.InternalStream, "re\n");
-        BuilderProvider.SearchContext(pdfCosStream.InternalStream, array3[num4] + "\n");
-        pdfCosStream.InternalStream = AssistantDesigner.ListDeployment(pdfCosStream.InternalStream);
+        ContentStreamWriter.WriteNumbers(pdfCosStream.InternalStream, num3 / 2.0, num3 / 2.0, num - num3, num2 - num3);
+        ContentStreamWriter.WriteString(pdfCosStream.InternalStream, "re\n");
+        ContentStreamWriter.WriteString(pdfCosStream.InternalStream, array3[num4] + "\n");
+        pdfCosStream.InternalStream = StreamFilters.EncodeFlate(pdfCosStream.InternalStream);
         pdfCosStream[PdfNames.Filter] = PdfNames.FlateDecode;
         PdfCosDictionary pdfCosDictionary3 = new PdfCosDictionary();
         pdfCosDictionary3[PdfNames.N] = pdfCosStream;
@@ -287,7 +287,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         // The same overlay stream object is shared by the rollover and down states.
         pdfCosDictionary3[PdfNames.R] = pdfCosStream2;
         pdfCosDictionary3[PdfNames.D] = pdfCosStream2;
-        UpdateTreeNode[PdfNames.AP] = pdfCosDictionary3;
+        AnnotationDictionary[PdfNames.AP] = pdfCosDictionary3;
     }
 
     /// <summary>
@@ -306,7 +306,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         PdfCosDictionary pdfCosDictionary = new PdfCosDictionary();
         pdfCosDictionary[PdfNames.ProcSet] = pdfCosArray;
         pdfCosStream[PdfNames.Resources] = pdfCosDictionary;
-        PdfStandardRectangle rectangle = BatchBuildToolbar;
+        PdfStandardRectangle rectangle = Rectangle;
         double num = rectangle.Width;
         double num2 = rectangle.Height;
         int rotation = Rotation;
@@ -318,7 +318,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
         double[] array = new double[4] { 0.0, 0.0, num, num2 };
         pdfCosStream[PdfNames.BBox] = new PdfCosArray(array);
-        double[] array2 = SelectionQueue.SelectResource(array, rotation);
+        double[] array2 = PdfContentStreamWriter.GetRotationMatrix(array, rotation);
         pdfCosStream[PdfNames.Matrix] = new PdfCosArray(array2);
         pdfCosStream.InternalStream = new PdfBlockStream();
         if (overlayAppearance != null)
@@ -328,8 +328,8 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
             pdfCosDictionary2["/OverlayAppearance"] = overlayAppearance.ContentStreamContainer;
             // Scale factors map the overlay's own size onto the box. A 50x10 overlay in a 100x20
             // box gives the matrix 2 0 0 2 0 0. A zero-size overlay would divide by zero.
-            BuilderProvider.SearchPath(pdfCosStream.InternalStream, num / overlayAppearance.Width, 0.0, 0.0, num2 / overlayAppearance.Height, 0.0, 0.0);
-            BuilderProvider.SearchContext(pdfCosStream.InternalStream, " cm\n/OverlayAppearance Do");
+            ContentStreamWriter.WriteNumbers(pdfCosStream.InternalStream, num / overlayAppearance.Width, 0.0, 0.0, num2 / overlayAppearance.Height, 0.0, 0.0);
+            ContentStreamWriter.WriteString(pdfCosStream.InternalStream, " cm\n/OverlayAppearance Do");
         }
         else
         {
@@ -338,17 +338,17 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
             int num4 = 0;
             if (OverlayInteriorColor != null)
             {
-                int count = OverlayInteriorColor.ConnectVector(doubleBuffer, 0);
-                BuilderProvider.SelectResource(pdfCosStream.InternalStream, doubleBuffer, 0, count, false);
+                int count = OverlayInteriorColor.GetComponents(doubleBuffer, 0);
+                ContentStreamWriter.WriteColor(pdfCosStream.InternalStream, doubleBuffer, 0, count, false);
                 num4++;
             }
 
-            BuilderProvider.SearchPath(pdfCosStream.InternalStream, num3 / 2.0, num3 / 2.0, num - num3, num2 - num3);
-            BuilderProvider.SearchContext(pdfCosStream.InternalStream, "re\n");
-            BuilderProvider.SearchContext(pdfCosStream.InternalStream, array3[num4] + "\n");
+            ContentStreamWriter.WriteNumbers(pdfCosStream.InternalStream, num3 / 2.0, num3 / 2.0, num - num3, num2 - num3);
+            ContentStreamWriter.WriteString(pdfCosStream.InternalStream, "re\n");
+            ContentStreamWriter.WriteString(pdfCosStream.InternalStream, array3[num4] + "\n");
         }
 
-        pdfCosStream.InternalStream = AssistantDesigner.ListDeployment(pdfCosStream.InternalStream);
+        pdfCosStream.InternalStream = StreamFilters.EncodeFlate(pdfCosStream.InternalStream);
         pdfCosStream[PdfNames.Filter] = PdfNames.FlateDecode;
         return pdfCosStream;
     }

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Annotations
 
 		#region Internal properties
 
-		internal PdfCosDictionary SelectResource
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfRichMediaActivationCondition result = PdfRichMediaActivationCondition.ExplicitActivation;
 				// When /Condition is missing, the getter reports explicit activation. An unknown
 				// value is reported the same way.
-				string value = this.dictionary.CleanTemplate("/Condition", "/XA");
+				string value = this.dictionary.GetKeyValueAsString("/Condition", "/XA");
 				switch (value)
 				{
 					case "/XA":
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Annotations
 				this.configuration = value;
 				// Setting the configuration to null removes /Configuration from the dictionary.
 				// The object kept here and the entry in the dictionary are updated together.
-				this.dictionary[PdfNames.Configuration] = (this.configuration != null ? this.configuration.SelectResource : null);
+				this.dictionary[PdfNames.Configuration] = (this.configuration != null ? this.configuration.CosDictionary : null);
 			}
 		}
 

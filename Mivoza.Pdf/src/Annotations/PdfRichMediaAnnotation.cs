@@ -19,12 +19,12 @@ public class PdfRichMediaAnnotation : PdfAnnotation
 
     public PdfRichMediaAnnotation()
     {
-        UpdateTreeNode[PdfNames.Subtype] = PdfNames.RichMedia;
+        AnnotationDictionary[PdfNames.Subtype] = PdfNames.RichMedia;
         annotationType = PdfAnnotationType.RichMedia;
         richMediaContent = new PdfRichMediaContent();
-        UpdateTreeNode[PdfNames.RichMediaContent] = richMediaContent.SearchContext;
+        AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.CosDictionary;
         richMediaSettings = new PdfRichMediaSettings();
-        UpdateTreeNode[PdfNames.RichMediaSettings] = richMediaSettings.SearchContext;
+        AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
     }
 
     internal PdfRichMediaAnnotation(PdfCosDictionary dictionary)
@@ -33,22 +33,22 @@ public class PdfRichMediaAnnotation : PdfAnnotation
         annotationType = PdfAnnotationType.RichMedia;
         // Missing settings are created and written back, so Settings is never null after loading.
         // Content is not created here and can stay null.
-        if (UpdateTreeNode[PdfNames.RichMediaSettings] is PdfCosDictionary settings)
+        if (AnnotationDictionary[PdfNames.RichMediaSettings] is PdfCosDictionary settings)
         {
             richMediaSettings = new PdfRichMediaSettings(settings);
         }
         else
         {
             richMediaSettings = new PdfRichMediaSettings();
-            UpdateTreeNode[PdfNames.RichMediaSettings] = richMediaSettings.SearchContext;
+            AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
         }
 
-        if (UpdateTreeNode[PdfNames.RichMediaContent] is PdfCosDictionary contentNode)
+        if (AnnotationDictionary[PdfNames.RichMediaContent] is PdfCosDictionary contentNode)
         {
             richMediaContent = new PdfRichMediaContent(contentNode);
         }
 
-        if (UpdateTreeNode[PdfNames.MK] is PdfCosDictionary pdfCosDictionary)
+        if (AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary)
         {
             if (pdfCosDictionary[PdfNames.I] is PdfCosStream streamNode)
             {
@@ -73,7 +73,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
         internal set
         {
             richMediaSettings = value;
-            UpdateTreeNode[PdfNames.RichMediaSettings] = richMediaSettings?.SearchContext;
+            AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings?.CosDictionary;
         }
     }
 
@@ -96,9 +96,9 @@ public class PdfRichMediaAnnotation : PdfAnnotation
         get
         {
             byte[] result = null;
-            if (richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].PublishView.UncheckNode != null)
+            if (richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].FileSpecification.EmbeddedFiles != null)
             {
-                result = richMediaContent.Assets[0].PublishView.UncheckNode.SearchContext.SelectResource;
+                result = richMediaContent.Assets[0].FileSpecification.EmbeddedFiles.FileStream.Data;
             }
 
             return result;
@@ -113,7 +113,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             if (richMediaContent == null)
             {
                 richMediaContent = new PdfRichMediaContent();
-                UpdateTreeNode[PdfNames.RichMediaContent] = richMediaContent.SearchContext;
+                AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.CosDictionary;
             }
 
             // Only the first asset is set or replaced. Any others stay in place.
@@ -155,7 +155,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             if (richMediaSettings == null)
             {
                 richMediaSettings = new PdfRichMediaSettings();
-                UpdateTreeNode[PdfNames.RichMediaSettings] = richMediaSettings.SearchContext;
+                AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
             }
 
             // Assumes MediaActivation already exists on the settings.
@@ -180,7 +180,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             if (richMediaSettings == null)
             {
                 richMediaSettings = new PdfRichMediaSettings();
-                UpdateTreeNode[PdfNames.RichMediaSettings] = richMediaSettings.SearchContext;
+                AnnotationDictionary[PdfNames.RichMediaSettings] = richMediaSettings.CosDictionary;
             }
 
             richMediaSettings.MediaDeactivation.DeactivationCondition = value;
@@ -200,32 +200,32 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                 placeholder = value;
                 if (placeholder != null)
                 {
-                    if (!(UpdateTreeNode[PdfNames.MK] is PdfCosDictionary pdfCosDictionary))
+                    if (!(AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary))
                     {
                         pdfCosDictionary = new PdfCosDictionary();
-                        UpdateTreeNode[PdfNames.MK] = pdfCosDictionary;
+                        AnnotationDictionary[PdfNames.MK] = pdfCosDictionary;
                     }
 
                     pdfCosDictionary[PdfNames.I] = placeholder.ContentStreamContainer;
                 }
-                else if (UpdateTreeNode[PdfNames.MK] is PdfCosDictionary pdfCosDictionary2)
+                else if (AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary2)
                 {
                     pdfCosDictionary2[PdfNames.I] = null;
                     if (pdfCosDictionary2.Count == 0)
                     {
-                        UpdateTreeNode[PdfNames.MK] = null;
+                        AnnotationDictionary[PdfNames.MK] = null;
                     }
                 }
 
                 // Setting a placeholder switches back to the generated appearance and drops any
                 // appearance loaded from the file.
                 isStandardAppearance = true;
-                CopyPane();
+                GenerateAppearance();
             }
         }
     }
 
-    internal override void CopyPane()
+    internal override void GenerateAppearance()
     {
         if (isStandardAppearance)
         {
@@ -235,10 +235,10 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                 double height = 0.0;
                 // The annotation rectangle takes precedence over VisualRectangle for the size. If
                 // neither is set, the appearance is 0x0.
-                if (BatchBuildToolbar != null)
+                if (Rectangle != null)
                 {
-                    width = BatchBuildToolbar.Width;
-                    height = BatchBuildToolbar.Height;
+                    width = Rectangle.Width;
+                    height = Rectangle.Height;
                 }
                 else if (VisualRectangle != null)
                 {
@@ -259,7 +259,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
         }
         else
         {
-            PdfCosArray pdfCosArray = IncreaseClient();
+            PdfCosArray pdfCosArray = GetAppearanceMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = pdfCosArray;
         }
     }
@@ -270,9 +270,9 @@ public class PdfRichMediaAnnotation : PdfAnnotation
         {
             string result = "";
             // Returns an empty string rather than null when there is no first asset with data.
-            if (richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].PublishView != null && richMediaContent.Assets[0].PublishView.UncheckNode != null)
+            if (richMediaContent != null && richMediaContent.Assets != null && richMediaContent.Assets.Count > 0 && richMediaContent.Assets[0].FileSpecification != null && richMediaContent.Assets[0].FileSpecification.EmbeddedFiles != null)
             {
-                result = richMediaContent.Assets[0].PublishView.SearchContext;
+                result = richMediaContent.Assets[0].FileSpecification.FileName;
             }
 
             return result;
@@ -286,7 +286,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
 
             // Requires a first asset to exist, so FlashPayload must be set before FlashFile. The
             // name is written both to the file specification and to the asset name.
-            richMediaContent.Assets[0].PublishView.SearchContext = value;
+            richMediaContent.Assets[0].FileSpecification.FileName = value;
             richMediaContent.Assets[0].AssetName = value;
         }
     }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Annotations
 	{
 		#region Fields
 
-		private Network fileSpec;
+		private PdfFileSpecification fileSpec;
 
 		#endregion
 
@@ -26,9 +26,9 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// Builds an empty holder chain so that the AssetData and MimeType setters can write
 			// through it without null checks.
-			this.fileSpec = new Network();
-			this.fileSpec.UncheckNode = new PcitureStack();
-			this.fileSpec.UncheckNode.SearchContext = new DatabaseContext();
+			this.fileSpec = new PdfFileSpecification();
+			this.fileSpec.EmbeddedFiles = new EmbeddedFilesDictionary();
+			this.fileSpec.EmbeddedFiles.FileStream = new EmbeddedFileStream();
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// Wraps a dictionary that already exists. The name given here is written into it
 			// through the AssetName setter, so a null or empty name throws.
-			this.fileSpec = new Network(dictionary);
+			this.fileSpec = new PdfFileSpecification(dictionary);
 			this.AssetName = name;
 		}
 
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Annotations
 
 		#region Internal properties
 
-		internal Network PublishView
+		internal PdfFileSpecification FileSpecification
 		{
 			get
 			{
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return this.fileSpec.SearchContext;
+				return this.fileSpec.FileName;
 			}
 			set
 			{
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					throw new ArgumentNullException("AssetName cannot be empty.");
 				}
-				this.fileSpec.SearchContext = value;
+				this.fileSpec.FileName = value;
 			}
 		}
 
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return this.fileSpec.UncheckNode.SearchContext.SelectResource;
+				return this.fileSpec.EmbeddedFiles.FileStream.Data;
 			}
 			set
 			{
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					throw new ArgumentNullException();
 				}
-				this.fileSpec.UncheckNode.SearchContext.SelectResource = value;
+				this.fileSpec.EmbeddedFiles.FileStream.Data = value;
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return this.fileSpec.UncheckNode.SearchContext.SearchContext;
+				return this.fileSpec.EmbeddedFiles.FileStream.Subtype;
 			}
 			set
 			{
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					throw new ArgumentNullException("MimeType", "MimeType cannot be null or empty.");
 				}
-				this.fileSpec.UncheckNode.SearchContext.SearchContext = value;
+				this.fileSpec.EmbeddedFiles.FileStream.Subtype = value;
 			}
 		}
 

@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Gets the dictionary which represents PDF RichMedia Asset names.
         /// </summary>
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -82,12 +82,12 @@ namespace Mivoza.Pdf.Annotations
 
             // An asset whose resource dictionary is already in the Names array is silently
             // ignored, so the same asset cannot be listed twice.
-            if (targetModel.IndexOf(newItem.PublishView.SelectResource) == -1)
+            if (targetModel.IndexOf(newItem.FileSpecification.Dictionary) == -1)
             {
                 // Collection index n maps to array slots 2n and 2n+1; for example, index 2 writes
                 // the name at 4 and the resource at 5.
                 targetModel.Insert(2 * index, new PdfCosString(newItem.AssetName));
-                targetModel.Insert((2 * index) + 1, newItem.PublishView.SelectResource);
+                targetModel.Insert((2 * index) + 1, newItem.FileSpecification.Dictionary);
 
                 base.InsertItem(index, newItem);
             }
@@ -104,10 +104,10 @@ namespace Mivoza.Pdf.Annotations
 
             // As with insert, a resource already in the names tree leaves both the array and the
             // collection unchanged.
-            if (targetModel.IndexOf(newItem.PublishView.SelectResource) == -1)
+            if (targetModel.IndexOf(newItem.FileSpecification.Dictionary) == -1)
             {
                 targetModel[2 * index] = new PdfCosString(newItem.AssetName);
-                targetModel[(2 * index) + 1] = newItem.PublishView.SelectResource;
+                targetModel[(2 * index) + 1] = newItem.FileSpecification.Dictionary;
 
                 base.SetItem(index, newItem);
             }

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Annotations
             this.instances = new PdfRichMediaInstanceCollection(this, assets);
         }
 
-        internal PdfCosDictionary SelectResource
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

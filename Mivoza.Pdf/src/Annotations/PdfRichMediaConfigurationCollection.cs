@@ -23,11 +23,11 @@ namespace Mivoza.Pdf.Annotations
 			this.content = content;
 			// Creates an empty /Configurations array if there is none, so the overrides below
 			// always find an array to write to.
-			PdfCosArray instances = content.SearchContext[PdfNames.Configurations] as PdfCosArray;
+			PdfCosArray instances = content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 			if (instances == null)
 			{
 				instances = new PdfCosArray();
-				content.SearchContext[PdfNames.Configurations] = instances;
+				content.CosDictionary[PdfNames.Configurations] = instances;
 			}
 			
 			int insrtIndex = 0;
@@ -63,14 +63,14 @@ namespace Mivoza.Pdf.Annotations
 			// PDF array at the same index it takes in the list.
 			if (this.IndexOf(newItem) == -1)
 			{
-				PdfCosArray instances = this.content.SearchContext[PdfNames.Configurations] as PdfCosArray;
+				PdfCosArray instances = this.content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 				if (instances == null)
 				{
 					instances = new PdfCosArray();
-					this.content.SearchContext[PdfNames.Configurations] = instances;
+					this.content.CosDictionary[PdfNames.Configurations] = instances;
 				}
 				base.InsertItem(index, newItem);
-				instances.Insert(index, newItem.SelectResource);
+				instances.Insert(index, newItem.CosDictionary);
 			}
 		}
 
@@ -86,13 +86,13 @@ namespace Mivoza.Pdf.Annotations
 #pragma warning restore 168
                         base.SetItem(index, newItem);
 
-			PdfCosArray instances = this.content.SearchContext[PdfNames.Configurations] as PdfCosArray;
+			PdfCosArray instances = this.content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 			if (instances == null)
 			{
 				instances = new PdfCosArray();
-				this.content.SearchContext[PdfNames.Configurations] = instances;
+				this.content.CosDictionary[PdfNames.Configurations] = instances;
 			}
-			instances[index] = newItem.SelectResource;
+			instances[index] = newItem.CosDictionary;
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Annotations
 		protected override void RemoveItem(int index)
 		{
 			base.RemoveItem(index);
-            PdfCosArray instances = this.content.SearchContext[PdfNames.Configurations] as PdfCosArray;
+            PdfCosArray instances = this.content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 			// Assumes the array exists and matches the list position for position. If
 			// /Configurations was removed elsewhere, this call fails.
 			instances.RemoveAt(index);
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Annotations
 		protected override void ClearItems()
 		{
 			// Clearing removes the whole /Configurations entry instead of leaving an empty array.
-			this.content.SearchContext[PdfNames.Configurations] = null;
+			this.content.CosDictionary[PdfNames.Configurations] = null;
 			base.ClearItems();
 		}
 

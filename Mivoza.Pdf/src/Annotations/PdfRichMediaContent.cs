@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Annotations
             this.configurations = new PdfRichMediaConfigurationCollection(this, this.assets);
         }
 
-        internal PdfCosDictionary SearchContext
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (this.assets != null)
                 {
-                    this.contentDictionary[PdfNames.Assets] = this.assets.PublishView;
+                    this.contentDictionary[PdfNames.Assets] = this.assets.CosDictionary;
                 }
                 else
                 {

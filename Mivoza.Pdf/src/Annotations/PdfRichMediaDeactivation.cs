@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
 
 		#endregion
 
-		internal PdfCosDictionary PublishView
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfRichMediaDeactivationCondition result = PdfRichMediaDeactivationCondition.ExplicitDeactivation;
 				// When /Condition is missing, the getter reports explicit deactivation. An unknown
 				// value is reported the same way.
-				string value = this.dictionary.CleanTemplate("/Condition", "/XD");
+				string value = this.dictionary.GetKeyValueAsString("/Condition", "/XD");
 				switch (value)
 				{
 					case "/XD":

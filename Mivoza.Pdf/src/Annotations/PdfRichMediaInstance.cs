@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Annotations
             // last one wins.
             for (int i = 0; i < assets.Count; i++)
             {
-                if (assets[i].PublishView.SelectResource == culture)
+                if (assets[i].FileSpecification.Dictionary == culture)
                 {
                     asset = assets[i];
                 }
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal PdfCosDictionary SearchContext
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Annotations
                 this.parameters = value;
                 if (this.parameters != null)
                 {
-                    this.instanceDictionary[PdfNames.Params] = this.parameters.PublishView;
+                    this.instanceDictionary[PdfNames.Params] = this.parameters.CosDictionary;
                 }
                 else
                 {
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // Only the asset resource is stored here; the asset is not added to the
                     // content's names tree by this setter.
-                    this.instanceDictionary[PdfNames.Asset] = this.asset.PublishView.SelectResource;
+                    this.instanceDictionary[PdfNames.Asset] = this.asset.FileSpecification.Dictionary;
                 }
                 else
                 {

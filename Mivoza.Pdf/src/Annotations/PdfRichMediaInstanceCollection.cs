@@ -27,11 +27,11 @@ namespace Mivoza.Pdf.Annotations
 			this.configuration = configuration;
 			// Creates an empty /Instances array if there is none, so the overrides always have an
 			// array to write to.
-			PdfCosArray instances = configuration.SelectResource[PdfNames.Instances] as PdfCosArray;
+			PdfCosArray instances = configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 			if (instances == null)
 			{
 				instances = new PdfCosArray();
-				configuration.SelectResource[PdfNames.Instances] = instances;
+				configuration.CosDictionary[PdfNames.Instances] = instances;
 			}
 			
 			int insrtIndex = 0;
@@ -67,14 +67,14 @@ namespace Mivoza.Pdf.Annotations
 			// at the same index it takes in the list.
 			if (this.IndexOf(newItem) == -1)
 			{
-				PdfCosArray instances = this.configuration.SelectResource[PdfNames.Instances] as PdfCosArray;
+				PdfCosArray instances = this.configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 				if (instances == null)
 				{
 					instances = new PdfCosArray();
-					this.configuration.SelectResource[PdfNames.Instances] = instances;
+					this.configuration.CosDictionary[PdfNames.Instances] = instances;
 				}
 				base.InsertItem(index, newItem);
-				instances.Insert(index, newItem.SearchContext);
+				instances.Insert(index, newItem.CosDictionary);
 			}
 		}
 
@@ -90,13 +90,13 @@ namespace Mivoza.Pdf.Annotations
 #pragma warning restore 168
                         base.SetItem(index, newItem);
 
-			PdfCosArray instances = this.configuration.SelectResource[PdfNames.Instances] as PdfCosArray;
+			PdfCosArray instances = this.configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 			if (instances == null)
 			{
 				instances = new PdfCosArray();
-				this.configuration.SelectResource[PdfNames.Instances] = instances;
+				this.configuration.CosDictionary[PdfNames.Instances] = instances;
 			}
-			instances[index] = newItem.SearchContext;
+			instances[index] = newItem.CosDictionary;
 		}
 
 		/// <summary>
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
 		protected override void RemoveItem(int index)
 		{
 			base.RemoveItem(index);
-                         PdfCosArray instances = this.configuration.SelectResource[PdfNames.Instances] as PdfCosArray;
+                         PdfCosArray instances = this.configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 			
 			// Assumes the array exists and matches the list position for position.
 			instances.RemoveAt(index);
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Annotations
 		protected override void ClearItems()
 		{
 			// Clearing removes the whole /Instances entry instead of leaving an empty array.
-			this.configuration.SelectResource[PdfNames.Instances] = null;
+			this.configuration.CosDictionary[PdfNames.Instances] = null;
 			base.ClearItems();
 		}
 

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Gets dictionary which represents media play parameters.
         /// </summary>
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Returns an empty string when the FlashVars entry is absent.
-                return this.parametersDictionary.CleanTemplate("/FlashVars", string.Empty);
+                return this.parametersDictionary.GetKeyValueAsString("/FlashVars", string.Empty);
             }
 
             set

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal PdfCosDictionary SearchContext
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 this.activation = value;
                 // Setting null removes the Activation entry from the settings dictionary.
-                this.settingsDictionary[PdfNames.Activation] = this.activation == null ? null : this.activation.SelectResource;
+                this.settingsDictionary[PdfNames.Activation] = this.activation == null ? null : this.activation.CosDictionary;
             }
         }
 
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 this.deactivation = value;
                 // Setting null removes the Deactivation entry from the settings dictionary.
-                this.settingsDictionary[PdfNames.Deactivation] = this.deactivation == null ? null : this.deactivation.PublishView;
+                this.settingsDictionary[PdfNames.Deactivation] = this.deactivation == null ? null : this.deactivation.CosDictionary;
             }
         }
     }

@@ -17,10 +17,10 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfRubberStampAnnotation()
         {
-            UpdateTreeNode[PdfNames.Subtype] = PdfNames.Stamp;
-            UpdateTreeNode[PdfNames.Name] = PdfNames.Draft;
-            UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
-            UpdateTreeNode[PdfNames.C] = new PdfCosArray(new double[3] { 1, 0, 0 });
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Stamp;
+            AnnotationDictionary[PdfNames.Name] = PdfNames.Draft;
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3] { 1, 0, 0 });
 
             annotationType = PdfAnnotationType.RubberStamp;
         }
@@ -38,13 +38,13 @@ namespace Mivoza.Pdf.Annotations
         /// Rebuilds the normal appearance: the stamp name in Helvetica Bold 10 as a nested form,
         /// scaled into the annotation rectangle inside a rounded border.
         /// </summary>
-        internal override void CopyPane()
+        internal override void GenerateAppearance()
         {
             // A null name draws a single space so the text form still gets a size.
             string fontText = (StampName ?? " ").ToUpper();
             PdfStandardFont rootFont = new PdfStandardFont(PdfStandardFontFace.HelveticaBold, 10);
             PdfFormXObject platformTitle = new PdfFormXObject(
-                        rootFont.AllocateDomain(fontText),
+                        rootFont.GetTextWidth(fontText),
                         rootFont.Size);
             PdfStringAppearanceOptions indirectLayout = new PdfStringAppearanceOptions();
             indirectLayout.Font = rootFont;
@@ -91,11 +91,11 @@ namespace Mivoza.Pdf.Annotations
             betweenLink[PdfNames.Resources] = attachmentRead;
 
             betweenLink.InternalStream = new PdfBlockStream();
-            Pcl.BuilderProvider.SearchContext(betweenLink.InternalStream, progressTags);
+            Pcl.ContentStreamWriter.WriteString(betweenLink.InternalStream, progressTags);
 
             // Width and height come from the rectangle corners; Abs allows corners given in either
             // order.
-            double[] textPosition = BatchBuildToolbar.SelectResource();
+            double[] textPosition = Rectangle.ToArray();
             double[] workingBitmap = new double[4] {
                 0, 0,
                 Math.Abs(textPosition[2] - textPosition[0]), Math.Abs(textPosition[3] - textPosition[1])};
@@ -110,41 +110,41 @@ namespace Mivoza.Pdf.Annotations
 
             betweenLink[PdfNames.BBox] = new PdfCosArray(workingBitmap);
 
-            double[] currentLeft = Pcl.SelectionQueue.SelectResource(workingBitmap, Rotation);
+            double[] currentLeft = Pcl.PdfContentStreamWriter.GetRotationMatrix(workingBitmap, Rotation);
             betweenLink[PdfNames.Matrix] = new PdfCosArray(currentLeft);
 
             // Without a color only the opacity prefix is written and the stream stays unfiltered.
             if (Color != null)
             {
-                int automationView = Color.ConnectVector(doubleBuffer, 0);
+                int automationView = Color.GetComponents(doubleBuffer, 0);
 
-                Pcl.SelectionQueue.RemovePciture(betweenLink.InternalStream, Color.ColorSpace.RebuildToolbox);
-                Pcl.SelectionQueue.CheckPage(betweenLink.InternalStream, Color.ColorSpace, doubleBuffer, 0, automationView);
-                Pcl.SelectionQueue.ShowRegistry(betweenLink.InternalStream, Color.ColorSpace.RebuildToolbox);
-                Pcl.SelectionQueue.JoinQueue(betweenLink.InternalStream, Color.ColorSpace, doubleBuffer, 0, automationView);
+                Pcl.PdfContentStreamWriter.SetStrokeColorSpace(betweenLink.InternalStream, Color.ColorSpace.DeviceName);
+                Pcl.PdfContentStreamWriter.SetStrokeColor(betweenLink.InternalStream, Color.ColorSpace, doubleBuffer, 0, automationView);
+                Pcl.PdfContentStreamWriter.SetFillColorSpace(betweenLink.InternalStream, Color.ColorSpace.DeviceName);
+                Pcl.PdfContentStreamWriter.SetFillColor(betweenLink.InternalStream, Color.ColorSpace, doubleBuffer, 0, automationView);
 
-                Pcl.SelectionQueue.ShowFile(betweenLink.InternalStream, 1);
+                Pcl.PdfContentStreamWriter.SetLineWidth(betweenLink.InternalStream, 1);
                 // Border inset by 1 on each side with corner values 5, so a 200x50 box gets a
                 // 198x48 frame starting at 1,1.
-                Pcl.SelectionQueue.ExitDomain(betweenLink.InternalStream, 1, 1,
+                Pcl.PdfContentStreamWriter.ChamferedRectangle(betweenLink.InternalStream, 1, 1,
                     workingBitmap[2] - 2, workingBitmap[3] - 2, 5, 5, 0);
-                Pcl.SelectionQueue.CloseDatabase(betweenLink.InternalStream);
-                Pcl.SelectionQueue.CleanPath(betweenLink.InternalStream, 1, 0, 0, -1, 0, 10);
+                Pcl.PdfContentStreamWriter.Stroke(betweenLink.InternalStream);
+                Pcl.PdfContentStreamWriter.ConcatenateMatrix(betweenLink.InternalStream, 1, 0, 0, -1, 0, 10);
                 // Horizontal scale leaves 8 units of margin; for example a 40-wide text form in a
                 // 200-wide box scales by 192/40 = 4.8.
-                Pcl.SelectionQueue.ReplaceDisk(betweenLink.InternalStream, "/StampText", 4, 0,
+                Pcl.PdfContentStreamWriter.DrawXObject(betweenLink.InternalStream, "/StampText", 4, 0,
                     platformTitle.Width, platformTitle.Height, 0, (workingBitmap[2] - 8) / platformTitle.Width, workingBitmap[3] / platformTitle.Height, 1, 1);
 
                 // Compression happens only here, so Filter is set only on this branch to match the
                 // stream bytes.
-                betweenLink.InternalStream = Pcl.AssistantDesigner.ListDeployment(betweenLink.InternalStream);
+                betweenLink.InternalStream = Pcl.StreamFilters.EncodeFlate(betweenLink.InternalStream);
                 betweenLink[PdfNames.Filter] = PdfNames.FlateDecode;
             }
 
 
             PdfCosDictionary backLink = new PdfCosDictionary();
             backLink[PdfNames.N] = betweenLink;
-            UpdateTreeNode[PdfNames.AP] = backLink;
+            AnnotationDictionary[PdfNames.AP] = backLink;
         }
 
         /// <summary>
@@ -155,8 +155,8 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                string stampName = UpdateTreeNode.CleanTemplate("/Name", "/").Substring(1);
-                return Pcl.AddinAttribute.UncheckNode(stampName);
+                string stampName = AnnotationDictionary.GetKeyValueAsString("/Name", "/").Substring(1);
+                return Pcl.PdfUtils.UnescapeName(stampName);
             }
             set
             {
@@ -172,12 +172,12 @@ namespace Mivoza.Pdf.Annotations
                 {
                     if (PdfRubberStampAnnotationName.DeployBookmark(value))
                     {
-                        UpdateTreeNode[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
-                        CopyPane();
+                        AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
+                        GenerateAppearance();
                     }
                     else
                     {
-                        UpdateTreeNode[PdfNames.Name] = PdfNames.GetMatchingName("/" + Pcl.AddinAttribute.AttachOptions(value));
+                        AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + Pcl.PdfUtils.EscapeName(value));
                     }
                 }
             }
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Annotations
                     base.Opacity = value;
                     if (PdfRubberStampAnnotationName.DeployBookmark(StampName))
                     {
-                        CopyPane();
+                        GenerateAppearance();
                     }
                 }
             }
@@ -214,10 +214,10 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Stays null when /C is missing or has a length other than 1, 3 or 4.
                 PdfColor stampColor = null;
-                PdfCosArray cArray = UpdateTreeNode[PdfNames.C] as PdfCosArray;
+                PdfCosArray cArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (cArray != null)
                 {
-                    double[] paramSet = cArray.HideContext();
+                    double[] paramSet = cArray.ToDoubleArray();
                     switch (paramSet.Length)
                     {
                         case 1:
@@ -253,31 +253,31 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("Color", "Color must be Gray, RGB or CMYK.");
                     }
 
-                    double[] iPtr = value.TestActivity;
-                    UpdateTreeNode[PdfNames.C] = new PdfCosArray(iPtr);
+                    double[] iPtr = value.Components;
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(iPtr);
                 }
                 else
                 {
                     // Removing /C also removes the drawn border and text, because the redraw skips
                     // them when no color is set.
-                    UpdateTreeNode[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
 
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
-        internal override PdfStandardRectangle BatchBuildToolbar
+        internal override PdfStandardRectangle Rectangle
         {
             get
             {
-                return base.BatchBuildToolbar;
+                return base.Rectangle;
             }
             // Any new rectangle redraws so the border and text scale follow it.
             set
             {
-                base.BatchBuildToolbar = value;
-                CopyPane();
+                base.Rectangle = value;
+                GenerateAppearance();
             }
         }
     }

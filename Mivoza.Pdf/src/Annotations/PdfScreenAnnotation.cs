@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class PdfScreenAnnotation : PdfAnnotation
     {
-        private TextFileStream firstCaption;
+        private RenditionAction firstCaption;
         private PdfFormXObject valuesList;
 
         /// <summary>
@@ -20,22 +20,22 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfScreenAnnotation()
         {
-            UpdateTreeNode[PdfNames.Subtype] = PdfNames.Screen;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Screen;
 
             annotationType = PdfAnnotationType.Screen;
 
-            firstCaption = new TextFileStream();
-            firstCaption.CloneReference = this;
+            firstCaption = new RenditionAction();
+            firstCaption.ScreenAnnotation = this;
 
-            firstCaption.ProcessProject = new TemplateTable();
-            firstCaption.ProcessProject.AttachOptions = new DialogOptions();
-            firstCaption.ProcessProject.AttachOptions.UncheckNode = new Network();
-            firstCaption.ProcessProject.AttachOptions.UncheckNode.UncheckNode = new PcitureStack();
-            firstCaption.ProcessProject.AttachOptions.UncheckNode.UncheckNode.SearchContext = new DatabaseContext();
+            firstCaption.Rendition = new MediaRendition();
+            firstCaption.Rendition.MediaClip = new MediaClipData();
+            firstCaption.Rendition.MediaClip.Data = new PdfFileSpecification();
+            firstCaption.Rendition.MediaClip.Data.EmbeddedFiles = new EmbeddedFilesDictionary();
+            firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream = new EmbeddedFileStream();
 
             // The action dictionary goes into /A at once, so later property edits land in this
             // annotation.
-            UpdateTreeNode[PdfNames.A] = firstCaption.CosAction;
+            AnnotationDictionary[PdfNames.A] = firstCaption.CosAction;
         }
 
         /// <summary>
@@ -49,8 +49,8 @@ namespace Mivoza.Pdf.Annotations
 
             if (returnCaption != null)
             {
-                firstCaption = new TextFileStream(returnCaption);
-                firstCaption.CloneReference = this;
+                firstCaption = new RenditionAction(returnCaption);
+                firstCaption.ScreenAnnotation = this;
             }
 
             PdfCosDictionary cardStack = rootCaption[PdfNames.MK] as PdfCosDictionary;
@@ -77,17 +77,17 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return UpdateTreeNode.CleanTemplate("/T", "");
+                return AnnotationDictionary.GetKeyValueAsString("/T", "");
             }
             set
             {
                 if (value != null)
                 {
-                    UpdateTreeNode[PdfNames.T] = new PdfCosString(value);
+                    AnnotationDictionary[PdfNames.T] = new PdfCosString(value);
                 }
                 else
                 {
-                    UpdateTreeNode[PdfNames.T] = null;
+                    AnnotationDictionary[PdfNames.T] = null;
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (firstCaption != null)
                 {
-                    moviePayload = firstCaption.ProcessProject.AttachOptions.UncheckNode.UncheckNode.SearchContext.SelectResource;
+                    moviePayload = firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Data;
                 }
 
                 return moviePayload;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (firstCaption != null)
                 {
-                    firstCaption.ProcessProject.AttachOptions.UncheckNode.UncheckNode.SearchContext.SelectResource = value;
+                    firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Data = value;
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (firstCaption != null)
                 {
-                    mimeType = firstCaption.ProcessProject.AttachOptions.UncheckNode.UncheckNode.SearchContext.SearchContext;
+                    mimeType = firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Subtype;
                 }
 
                 return mimeType;
@@ -146,8 +146,8 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The media type is written in two places in the action chain, and both must
                     // stay in step.
-                    firstCaption.ProcessProject.AttachOptions.AttachOptions = value;
-                    firstCaption.ProcessProject.AttachOptions.UncheckNode.UncheckNode.SearchContext.SearchContext = value;
+                    firstCaption.Rendition.MediaClip.ContentType = value;
+                    firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Subtype = value;
                 }
             }
         }
@@ -167,19 +167,19 @@ namespace Mivoza.Pdf.Annotations
 
                     if (valuesList != null)
                     {
-                        PdfCosDictionary cardStack = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                        PdfCosDictionary cardStack = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
                         if (cardStack == null)
                         {
                             cardStack = new PdfCosDictionary();
-                            UpdateTreeNode[PdfNames.MK] = cardStack;
+                            AnnotationDictionary[PdfNames.MK] = cardStack;
                         }
 
                         cardStack[PdfNames.I] = valuesList.ContentStreamContainer;
                     }
                     else
                     {
-                        PdfCosDictionary cardStack = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                        PdfCosDictionary cardStack = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
                         if (cardStack != null)
                         {
@@ -189,14 +189,14 @@ namespace Mivoza.Pdf.Annotations
                             // dictionary.
                             if (cardStack.Count == 0)
                             {
-                                UpdateTreeNode[PdfNames.MK] = null;
+                                AnnotationDictionary[PdfNames.MK] = null;
                             }
                         }
                     }
 
                     // Setting a placeholder replaces any loaded appearance with one drawn from it.
                     isStandardAppearance = true;
-                    CopyPane();
+                    GenerateAppearance();
                 }
             }
         }
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (firstCaption != null)
                 {
-                    wantShow = firstCaption.ProcessProject.UncheckNode;
+                    wantShow = firstCaption.Rendition.Continuous;
                 }
 
                 return wantShow;
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (firstCaption != null)
                 {
-                    firstCaption.ProcessProject.UncheckNode = value;
+                    firstCaption.Rendition.Continuous = value;
                 }
             }
         }
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (firstCaption != null)
                 {
-                    duration = firstCaption.ProcessProject.SearchPath;
+                    duration = firstCaption.Rendition.Duration;
                 }
 
                 return duration;
@@ -243,12 +243,12 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (firstCaption != null)
                 {
-                    firstCaption.ProcessProject.SearchPath = value;
+                    firstCaption.Rendition.Duration = value;
                 }
             }
         }
 
-        internal override void CopyPane()
+        internal override void GenerateAppearance()
         {
             // Drawn appearances are sized from the annotation rectangle, falling back to the
             // visual rectangle, and are zero-sized when neither is set.
@@ -259,10 +259,10 @@ namespace Mivoza.Pdf.Annotations
                     double dimIncrement = 0;
                     double dimStep = 0;
 
-                    if (BatchBuildToolbar != null)
+                    if (Rectangle != null)
                     {
-                        dimIncrement = BatchBuildToolbar.Width;
-                        dimStep = BatchBuildToolbar.Height;
+                        dimIncrement = Rectangle.Width;
+                        dimStep = Rectangle.Height;
                     }
                     else if (VisualRectangle != null)
                     {
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // A loaded appearance keeps its content; only its matrix is updated to fit the
                 // current geometry.
-                PdfCosArray remaining = IncreaseClient();
+                PdfCosArray remaining = GetAppearanceMatrix();
 
                 appearance.ContentStreamContainer[PdfNames.Matrix] = remaining;
             }
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (firstCaption != null)
                 {
-                    movieName = firstCaption.ProcessProject.AttachOptions.UncheckNode.SearchContext;
+                    movieName = firstCaption.Rendition.MediaClip.Data.FileName;
                 }
 
                 return movieName;
@@ -322,10 +322,10 @@ namespace Mivoza.Pdf.Annotations
 
                     // The file name is written to three places in the action chain; all three must
                     // agree.
-                    firstCaption.ProcessProject.AttachOptions.UncheckNode.SearchContext = moviePath;
-                    firstCaption.ProcessProject.SearchContext = moviePath;
+                    firstCaption.Rendition.MediaClip.Data.FileName = moviePath;
+                    firstCaption.Rendition.Name = moviePath;
 
-                    firstCaption.ProcessProject.AttachOptions.SearchContext = moviePath;
+                    firstCaption.Rendition.MediaClip.Name = moviePath;
                 }
             }
         }

@@ -13,26 +13,26 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Sound stream of the annotation.
 		/// </summary>
-		private PdfCosStream pathToken;
+		private PdfCosStream soundStream;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="PdfSoundAnnotation"/> class.
 		/// </summary>
 		public PdfSoundAnnotation()
 		{
-			this.UpdateTreeNode[PdfNames.Subtype] = PdfNames.Sound;
-			this.UpdateTreeNode[PdfNames.Name] = PdfNames.Note;
-			this.UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 20, 20 });
-			this.UpdateTreeNode[PdfNames.C] = new PdfCosArray(new double[3]);
-			this.pathToken = new PdfCosStream();
-			this.UpdateTreeNode[PdfNames.Sound] = this.pathToken;
-			this.pathToken[PdfNames.Type] = PdfNames.Sound;
+			this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Sound;
+			this.AnnotationDictionary[PdfNames.Name] = PdfNames.Note;
+			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 20, 20 });
+			this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3]);
+			this.soundStream = new PdfCosStream();
+			this.AnnotationDictionary[PdfNames.Sound] = this.soundStream;
+			this.soundStream[PdfNames.Type] = PdfNames.Sound;
 			this.annotationType = PdfAnnotationType.Sound;
 
 			this.NoZoom = true;
 			this.NoRotate = true;
 			this.Print = true;
-			this.CopyPane();
+			this.GenerateAppearance();
 		}
 
 		/// <summary>
@@ -44,15 +44,15 @@ namespace Mivoza.Pdf.Annotations
 		{
 			this.annotationType = PdfAnnotationType.Sound;
 
-			this.pathToken = this.UpdateTreeNode[PdfNames.Sound] as PdfCosStream;
+			this.soundStream = this.AnnotationDictionary[PdfNames.Sound] as PdfCosStream;
 
-			if (this.pathToken == null)
+			if (this.soundStream == null)
 			{
-				this.pathToken = new PdfCosStream();
-				this.UpdateTreeNode[PdfNames.Sound] = this.pathToken;
+				this.soundStream = new PdfCosStream();
+				this.AnnotationDictionary[PdfNames.Sound] = this.soundStream;
 			}
 
-			this.pathToken[PdfNames.Type] = PdfNames.Sound;
+			this.soundStream[PdfNames.Type] = PdfNames.Sound;
 		}
 
 		/// <summary>
@@ -64,8 +64,8 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// The stored name carries a leading slash, which is dropped before the value is
 				// passed on; the "/" default makes a missing entry come back as an empty string.
-				string value = this.UpdateTreeNode.CleanTemplate("/Name", "/").Substring(1);
-				return Mivoza.Pdf.Pcl.AddinAttribute.UncheckNode(value);
+				string value = this.AnnotationDictionary.GetKeyValueAsString("/Name", "/").Substring(1);
+				return Mivoza.Pdf.Pcl.PdfUtils.UnescapeName(value);
 			}
 
 			set
@@ -84,12 +84,12 @@ namespace Mivoza.Pdf.Annotations
 					// leaves the current appearance untouched.
 					if (PdfTextAnnotationName.DeployBookmark(value))
 					{
-						this.UpdateTreeNode[PdfNames.Name] = new PdfCosName("/" + value);
-						this.CopyPane();
+						this.AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value);
+						this.GenerateAppearance();
 					}
 					else
 					{
-						this.UpdateTreeNode[PdfNames.Name] = new PdfCosName("/" + Mivoza.Pdf.Pcl.AddinAttribute.AttachOptions(value));
+						this.AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + Mivoza.Pdf.Pcl.PdfUtils.EscapeName(value));
 					}
 				}
 			}
@@ -105,11 +105,11 @@ namespace Mivoza.Pdf.Annotations
 				PdfColor iC = null;
 				// The colour is read from the C entry, which the constructor seeds with three
 				// zeros, so a new annotation reports black here.
-				PdfCosArray array = this.UpdateTreeNode[PdfNames.C] as PdfCosArray;
+				PdfCosArray array = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
 				if (array != null)
 				{
-					double[] values = array.HideContext();
+					double[] values = array.ToDoubleArray();
 
 					// Arrays of any length other than 1, 3 or 4 yield null rather than an error.
 					switch (values.Length)
@@ -142,16 +142,16 @@ namespace Mivoza.Pdf.Annotations
 						throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] values = value.TestActivity;
-					this.UpdateTreeNode[PdfNames.C] = new PdfCosArray(values);
+					double[] values = value.Components;
+					this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(values);
 				}
 				else
 				{
 					// Setting null removes the entry, so the getter then returns null.
-					this.UpdateTreeNode[PdfNames.C] = null;
+					this.AnnotationDictionary[PdfNames.C] = null;
 				}
 
-				this.CopyPane();
+				this.GenerateAppearance();
 			}
 		}
 
@@ -167,11 +167,11 @@ namespace Mivoza.Pdf.Annotations
 				PdfColor oC = new PdfRgbColor(0, 0, 0);
 				// The outline colour lives under a custom key rather than a standard annotation
 				// entry.
-				PdfCosArray array = this.UpdateTreeNode["/XFPDF:OC"] as PdfCosArray;
+				PdfCosArray array = this.AnnotationDictionary["/XFPDF:OC"] as PdfCosArray;
 
 				if (array != null)
 				{
-					double[] values = array.HideContext();
+					double[] values = array.ToDoubleArray();
 
 					switch (values.Length)
 					{
@@ -204,10 +204,10 @@ namespace Mivoza.Pdf.Annotations
 					throw new System.ArgumentOutOfRangeException("OutlineColor", "OutlineColor must be Gray, RGB or CMYK.");
 				}
 
-				double[] values = value.TestActivity;
+				double[] values = value.Components;
 
-				this.UpdateTreeNode["/XFPDF:OC"] = new PdfCosArray(values);
-				this.CopyPane();
+				this.AnnotationDictionary["/XFPDF:OC"] = new PdfCosArray(values);
+				this.GenerateAppearance();
 			}
 		}
 
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Annotations
 					{
 						PdfCosDictionary ap = new PdfCosDictionary();
 						ap[PdfNames.N] = this.appearance.ContentStreamContainer;
-						this.UpdateTreeNode[PdfNames.AP] = ap;
+						this.AnnotationDictionary[PdfNames.AP] = ap;
 						// Marks the appearance as caller-supplied so it is not treated as the
 						// generated one.
 						this.isStandardAppearance = false;
@@ -250,13 +250,13 @@ namespace Mivoza.Pdf.Annotations
 							if (this.page != null)
 							{
 								PdfStandardRectangle rect = Mivoza.Pdf.Pcl.PdfPageTransformTools.VisualToStandardRectangle(visualRect, this.page);
-								this.UpdateTreeNode[PdfNames.Rect] = rect.PublishView;
+								this.AnnotationDictionary[PdfNames.Rect] = rect.CosArray;
 							}
 						}
 					}
 					else
 					{
-						this.UpdateTreeNode[PdfNames.AP] = null;
+						this.AnnotationDictionary[PdfNames.AP] = null;
 					}
 				}
 			}
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// Absent rate, channels or sample size read back as 0 even though the channel and
 				// sample setters reject values below 1.
-				return this.pathToken.AddServer("/R", 0);
+				return this.soundStream.GetKeyValueAsNumber("/R", 0);
 			}
 
 			set
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new System.ArgumentOutOfRangeException("SamplingRate", "SamplingRate cannot be less than zero.");
 				}
 
-				this.pathToken[PdfNames.R] = new PdfCosNumber(value);
+				this.soundStream[PdfNames.R] = new PdfCosNumber(value);
 			}
 		}
 
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return this.pathToken.PublishAssistant("/C", 0);
+				return this.soundStream.GetKeyValueAsInteger("/C", 0);
 			}
 
 			set
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new System.ArgumentOutOfRangeException("SoundChannels", "SoundChannels cannot be less than 1.");
 				}
 
-				this.pathToken[PdfNames.C] = new PdfCosNumber(value);
+				this.soundStream[PdfNames.C] = new PdfCosNumber(value);
 			}
 		}
 
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return this.pathToken.PublishAssistant("/B", 0);
+				return this.soundStream.GetKeyValueAsInteger("/B", 0);
 			}
 
 			set
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new System.ArgumentOutOfRangeException("BitsPerSample", "BitsPerSample cannot be less than 1.");
 				}
 
-				this.pathToken[PdfNames.B] = new PdfCosNumber(value);
+				this.soundStream[PdfNames.B] = new PdfCosNumber(value);
 			}
 		}
 
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A missing or unrecognised encoding name reads as Raw.
 				PdfSoundAnnotationDataEncoding encoding = PdfSoundAnnotationDataEncoding.Raw;
-				string str = this.pathToken.CleanTemplate("/E", string.Empty);
+				string str = this.soundStream.GetKeyValueAsString("/E", string.Empty);
 
 				switch (str)
 				{
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.Annotations
 						break;
 				}
 
-				this.pathToken[PdfNames.E] = new PdfCosName(str);
+				this.soundStream[PdfNames.E] = new PdfCosName(str);
 			}
 		}
 
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return (this.pathToken.DecodedStream as PdfBlockStream).DeploySymbol();
+				return (this.soundStream.DecodedStream as PdfBlockStream).ToArray();
 			}
 
 			set
@@ -406,8 +406,8 @@ namespace Mivoza.Pdf.Annotations
 				MemoryStream stream = new MemoryStream(value);
 				// The audio bytes are compressed before storing, so the Filter entry must say
 				// FlateDecode for readers to decode them.
-				this.pathToken.InternalStream = Mivoza.Pdf.Pcl.AssistantDesigner.ListDeployment(stream);
-				this.pathToken[PdfNames.Filter] = PdfNames.FlateDecode;
+				this.soundStream.InternalStream = Mivoza.Pdf.Pcl.StreamFilters.EncodeFlate(stream);
+				this.soundStream[PdfNames.Filter] = PdfNames.FlateDecode;
 				stream.Dispose();
 				stream = null;
 			}

@@ -16,12 +16,12 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public PdfSquareAnnotation()
 		{
-			this.UpdateTreeNode[PdfNames.Subtype] = PdfNames.Square;
+			this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Square;
 			// Starts as a 1x1 rectangle with a red border colour.
-			this.UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-			this.UpdateTreeNode[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
+			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+			this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
 			this.annotationType = PdfAnnotationType.Square;
-			this.CopyPane();
+			this.GenerateAppearance();
 		}
 
 		/// <summary>
@@ -47,11 +47,11 @@ namespace Mivoza.Pdf.Annotations
 			{
 				PdfColor iCColor = null;
 
-				PdfCosArray array = this.UpdateTreeNode[PdfNames.IC] as PdfCosArray;
+				PdfCosArray array = this.AnnotationDictionary[PdfNames.IC] as PdfCosArray;
 
 				if (array != null)
 				{
-					double[] values = array.HideContext();
+					double[] values = array.ToDoubleArray();
 
 					switch (values.Length)
 					{
@@ -84,15 +84,15 @@ namespace Mivoza.Pdf.Annotations
 							throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 						}
 
-						double[] values = value.TestActivity;
-						this.UpdateTreeNode[PdfNames.IC] = new PdfCosArray(values);
+						double[] values = value.Components;
+						this.AnnotationDictionary[PdfNames.IC] = new PdfCosArray(values);
 					}
 					else
 					{
-						this.UpdateTreeNode[PdfNames.IC] = null;
+						this.AnnotationDictionary[PdfNames.IC] = null;
 					}
 
-					this.CopyPane();
+					this.GenerateAppearance();
 				}
 			}
 		}
@@ -105,11 +105,11 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor colorBorder = null;
-				PdfCosArray array = this.UpdateTreeNode[PdfNames.C] as PdfCosArray;
+				PdfCosArray array = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
 				if (array != null)
 				{
-					double[] values = array.HideContext();
+					double[] values = array.ToDoubleArray();
 
 					switch (values.Length)
 					{
@@ -139,15 +139,15 @@ namespace Mivoza.Pdf.Annotations
 						throw new System.ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] values = value.TestActivity;
-					this.UpdateTreeNode[PdfNames.C] = new PdfCosArray(values);
+					double[] values = value.Components;
+					this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(values);
 				}
 				else
 				{
-					this.UpdateTreeNode[PdfNames.C] = null;
+					this.AnnotationDictionary[PdfNames.C] = null;
 				}
 
-				this.CopyPane();
+				this.GenerateAppearance();
 			}
 		}
 
@@ -161,11 +161,11 @@ namespace Mivoza.Pdf.Annotations
 				// Width defaults to 1 when there is no border style dictionary or it lacks a W
 				// entry.
 				double borderWidth = 1;
-				PdfCosDictionary borderStyle = this.UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+				PdfCosDictionary borderStyle = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 				if (borderStyle != null)
 				{
-					borderWidth = borderStyle.AddServer("/W", 1);
+					borderWidth = borderStyle.GetKeyValueAsNumber("/W", 1);
 				}
 
 				return borderWidth;
@@ -182,17 +182,17 @@ namespace Mivoza.Pdf.Annotations
 				// default 1 on a fresh annotation adds nothing.
 				if (value != this.BorderWidth)
 				{
-					PdfCosDictionary borderStyle = this.UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+					PdfCosDictionary borderStyle = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 					if (borderStyle == null)
 					{
 						borderStyle = new PdfCosDictionary();
-						this.UpdateTreeNode[PdfNames.BS] = borderStyle;
+						this.AnnotationDictionary[PdfNames.BS] = borderStyle;
 						borderStyle[PdfNames.S] = PdfNames.S;
 					}
 
 					borderStyle[PdfNames.W] = new PdfCosNumber(value);
-					this.CopyPane();
+					this.GenerateAppearance();
 				}
 			}
 		}
@@ -200,19 +200,19 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Gets or sets Rect array of the annotation.
 		/// </summary>
-		internal override PdfStandardRectangle BatchBuildToolbar
+		internal override PdfStandardRectangle Rectangle
 		{
 			get
 			{
-				return base.BatchBuildToolbar;
+				return base.Rectangle;
 			}
 
 			set
 			{
-				base.BatchBuildToolbar = value;
+				base.Rectangle = value;
 				// Rect changes the size of the drawn box, so the appearance is rebuilt after each
 				// set.
-				this.CopyPane();
+				this.GenerateAppearance();
 			}
 		}
 
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Copies annotation panes.
 		/// </summary>
-		internal override void CopyPane()
+		internal override void GenerateAppearance()
 		{
 			PdfCosStream appearanceStream = new PdfCosStream();
 			appearanceStream[PdfNames.Type] = PdfNames.XObject;
@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 
 			appearanceStream[PdfNames.Resources] = resources;
-			PdfStandardRectangle matrixRect = this.BatchBuildToolbar;
+			PdfStandardRectangle matrixRect = this.Rectangle;
 			double width = matrixRect.Width;
 			double height = matrixRect.Height;
 			int rotation = this.Rotation;
@@ -266,11 +266,11 @@ namespace Mivoza.Pdf.Annotations
 			double[] bBox = new double[] { 0, 0, width, height };
 			appearanceStream[PdfNames.BBox] = new PdfCosArray(bBox);
 
-			double[] matrix = Mivoza.Pdf.Pcl.SelectionQueue.SelectResource(bBox, rotation);
+			double[] matrix = Mivoza.Pdf.Pcl.PdfContentStreamWriter.GetRotationMatrix(bBox, rotation);
 			appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 			appearanceStream.InternalStream = new PdfBlockStream();
-			Mivoza.Pdf.Pcl.BuilderProvider.SearchContext(appearanceStream.InternalStream, draggingSymbols);
+			Mivoza.Pdf.Pcl.ContentStreamWriter.WriteString(appearanceStream.InternalStream, draggingSymbols);
 
 			double borderWidth = this.BorderWidth;
 
@@ -281,38 +281,38 @@ namespace Mivoza.Pdf.Annotations
 
 			if (this.BorderColor != null && borderWidth > 0)
 			{
-				int valueLength = this.BorderColor.ConnectVector(this.doubleBuffer, 0);
+				int valueLength = this.BorderColor.GetComponents(this.doubleBuffer, 0);
 				// The last argument selects the stroking colour here and the fill colour below.
-				Mivoza.Pdf.Pcl.BuilderProvider.SelectResource(appearanceStream.InternalStream, this.doubleBuffer, 0, valueLength, true);
+				Mivoza.Pdf.Pcl.ContentStreamWriter.WriteColor(appearanceStream.InternalStream, this.doubleBuffer, 0, valueLength, true);
 				actionNumber = 2;
 			}
 
 			if (this.InteriorColor != null)
 			{
-				int valueLength = this.InteriorColor.ConnectVector(this.doubleBuffer, 0);
-				Mivoza.Pdf.Pcl.BuilderProvider.SelectResource(appearanceStream.InternalStream, this.doubleBuffer, 0, valueLength, false);
+				int valueLength = this.InteriorColor.GetComponents(this.doubleBuffer, 0);
+				Mivoza.Pdf.Pcl.ContentStreamWriter.WriteColor(appearanceStream.InternalStream, this.doubleBuffer, 0, valueLength, false);
 				actionNumber++;
 			}
 
 			if (borderWidth > 0)
 			{
-				Mivoza.Pdf.Pcl.BuilderProvider.SearchPath(appearanceStream.InternalStream, new double[] { borderWidth });
-				Mivoza.Pdf.Pcl.BuilderProvider.SearchContext(appearanceStream.InternalStream, "w\n");
+				Mivoza.Pdf.Pcl.ContentStreamWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { borderWidth });
+				Mivoza.Pdf.Pcl.ContentStreamWriter.WriteString(appearanceStream.InternalStream, "w\n");
 			}
 
 			// The rectangle is inset by half the border width so the stroke stays inside the box;
 			// e.g. width 100, border 4 gives x 2 and width 96.
-			Mivoza.Pdf.Pcl.BuilderProvider.SearchPath(appearanceStream.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
-			Mivoza.Pdf.Pcl.BuilderProvider.SearchContext(appearanceStream.InternalStream, "re\n");
-			Mivoza.Pdf.Pcl.BuilderProvider.SearchContext(appearanceStream.InternalStream, drawingActions[actionNumber] + "\n");
+			Mivoza.Pdf.Pcl.ContentStreamWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { borderWidth / 2, borderWidth / 2, width - borderWidth, height - borderWidth });
+			Mivoza.Pdf.Pcl.ContentStreamWriter.WriteString(appearanceStream.InternalStream, "re\n");
+			Mivoza.Pdf.Pcl.ContentStreamWriter.WriteString(appearanceStream.InternalStream, drawingActions[actionNumber] + "\n");
 			// The content is compressed after drawing, so the FlateDecode filter entry must
 			// follow.
-			appearanceStream.InternalStream = Mivoza.Pdf.Pcl.AssistantDesigner.ListDeployment(appearanceStream.InternalStream);
+			appearanceStream.InternalStream = Mivoza.Pdf.Pcl.StreamFilters.EncodeFlate(appearanceStream.InternalStream);
 			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary appearance = new PdfCosDictionary();
 			appearance[PdfNames.N] = appearanceStream;
-			this.UpdateTreeNode[PdfNames.AP] = appearance;
+			this.AnnotationDictionary[PdfNames.AP] = appearance;
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
         {
 			// The /Name and /C keys must be present before CopyPane runs at the end, because it
 			// reads IconName and InteriorColor back from this dictionary.
-			PdfCosDictionary root = UpdateTreeNode;
+			PdfCosDictionary root = AnnotationDictionary;
 			root[PdfNames.Subtype] = PdfNames.Text;
 			root[PdfNames.Name] = PdfNames.Note;
 			root[PdfNames.Rect] = new PdfCosArray(new double[] { 0.0, 0.0, 20.0, 20.0 });
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Annotations
 
             // CopyPane runs last so the appearance reflects the subtype, name, colour and flags
             // already set.
-            CopyPane();
+            GenerateAppearance();
         }
 		/// <summary>
 		/// Returns template of the Comment annotation.
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Overridden. Builds the standard appearance of the annotation.
         /// </summary>
-        internal override void CopyPane()
+        internal override void GenerateAppearance()
         {
 			PdfCosStream appearanceStream = new PdfCosStream();
 			appearanceStream[PdfNames.Type] = PdfNames.XObject;
@@ -156,19 +156,19 @@ namespace Mivoza.Pdf.Annotations
 
 			// The gs operator must come first so the opacity applies to every colour and path
 			// written after it. It is an empty string when no opacity is declared.
-			BuilderProvider.SearchContext(appearanceStream.InternalStream, extGStateOpacityDeclaration);
+			ContentStreamWriter.WriteString(appearanceStream.InternalStream, extGStateOpacityDeclaration);
 
 			// The outline colour is always written because its getter falls back to black. Its
 			// components go into doubleBuffer, and the returned count limits how many are read.
-			startIndex = OutlineColor.ConnectVector(doubleBuffer, 0);
-			BuilderProvider.SelectResource(appearanceStream.InternalStream, doubleBuffer, 0, startIndex, true);
+			startIndex = OutlineColor.GetComponents(doubleBuffer, 0);
+			ContentStreamWriter.WriteColor(appearanceStream.InternalStream, doubleBuffer, 0, startIndex, true);
 
 			// The fill colour is optional. With /C absent, the fill and B operators in the
 			// templates use the graphics-state default.
 			if(InteriorColor != null)
 			{
-				startIndex = InteriorColor.ConnectVector(doubleBuffer, 0);
-				BuilderProvider.SelectResource(appearanceStream.InternalStream, doubleBuffer, 0, startIndex, false);
+				startIndex = InteriorColor.GetComponents(doubleBuffer, 0);
+				ContentStreamWriter.WriteColor(appearanceStream.InternalStream, doubleBuffer, 0, startIndex, false);
 			}
 
 			// A name with no matching case adds no icon path, so the stream holds only the opacity
@@ -176,55 +176,55 @@ namespace Mivoza.Pdf.Annotations
 			switch (IconName)
 			{
 				case "Check":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, checkIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, checkIconTemplate);
 					break;
 				case "Circle":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, circleIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, circleIconTemplate);
 					break;
 				case "Comment":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, commentIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, commentIconTemplate);
 					break;
 				case "Cross":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, crossIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, crossIconTemplate);
 					break;
 				case "Help":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, helpIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, helpIconTemplate);
 					break;
 				case "Insert":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, insertIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, insertIconTemplate);
 					break;
 				case "Key":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, keyIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, keyIconTemplate);
 					break;
 				case "NewParagraph":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, newParagraphIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, newParagraphIconTemplate);
 					break;
 				case "Note":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, noteIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, noteIconTemplate);
 					break;
 				case "Paragraph":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, paragraphIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, paragraphIconTemplate);
 					break;
 				case "RightArrow":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, rightArrowIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, rightArrowIconTemplate);
 					break;
 				case "RightPointer":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, rightPointerIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, rightPointerIconTemplate);
 					break;
 				case "Star":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, starIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, starIconTemplate);
 					break;
 				case "UpArrow":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, upArrowIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, upArrowIconTemplate);
 					break;
 				case "UpLeftArrow":
-					BuilderProvider.SearchContext(appearanceStream.InternalStream, upLeftArrowIconTemplate);
+					ContentStreamWriter.WriteString(appearanceStream.InternalStream, upLeftArrowIconTemplate);
 					break;
 			}
 
 			// The stream is replaced by the result of ListDeployment before /Filter is set, so the
 			// two are kept together.
-			appearanceStream.InternalStream = AssistantDesigner.ListDeployment(appearanceStream.InternalStream);
+			appearanceStream.InternalStream = StreamFilters.EncodeFlate(appearanceStream.InternalStream);
 			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			var apDict = new PdfCosDictionary();
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// Writing /AP last replaces any earlier appearance, including one set through
 			// NormalAppearance.
-			var annot = UpdateTreeNode;
+			var annot = AnnotationDictionary;
 			annot[PdfNames.AP] = apDict;
         }
 
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Annotations
                 {
 					// StateModel only sets a fallback. A "Review" model with no recognised State
 					// reads as None, and a "Marked" model reads as Unmarked.
-					var model = UpdateTreeNode.CleanTemplate("/StateModel", "") as string;
+					var model = AnnotationDictionary.GetKeyValueAsString("/StateModel", "") as string;
                     
                     if (model == "Review")
                     {
@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.Annotations
                 {
 					// A recognised State value overrides the model fallback. An unknown or missing
 					// State keeps the fallback, and with no model at all the result stays NoState.
-					var state = UpdateTreeNode.CleanTemplate("/State", "") as string;
+					var state = AnnotationDictionary.GetKeyValueAsString("/State", "") as string;
                     
                     if (state == "NoState")
                     {
@@ -311,13 +311,13 @@ namespace Mivoza.Pdf.Annotations
                     // default.
                     if (value == PdfTextAnnotationState.NoState)
                     {
-                        var root = UpdateTreeNode;
+                        var root = AnnotationDictionary;
                         root[PdfNames.State] = null;
                         root[PdfNames.StateModel] = null;
                     }
                     else
                     {
-                        var root = UpdateTreeNode;
+                        var root = AnnotationDictionary;
                         // The enum member name is stored as the State text, so renaming a
                         // PdfTextAnnotationState member changes what is written to the file.
                         root[PdfNames.State] = new PdfCosString(value.ToString());
@@ -347,8 +347,8 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The "/" default makes Substring(1) return an empty string when /Name is absent,
                 // rather than failing on a short string.
-                var nameValue = UpdateTreeNode.CleanTemplate("/Name", "/") as string;
-				return AddinAttribute.UncheckNode(nameValue.Substring(1));
+                var nameValue = AnnotationDictionary.GetKeyValueAsString("/Name", "/") as string;
+				return PdfUtils.UnescapeName(nameValue.Substring(1));
             }
             set 
             {
@@ -367,13 +367,13 @@ namespace Mivoza.Pdf.Annotations
 					if (PdfTextAnnotationName.DeployBookmark(value))
 					{
 						var name = new PdfCosName("/" + value);
-						UpdateTreeNode[PdfNames.Name] = name;
-						CopyPane();
+						AnnotationDictionary[PdfNames.Name] = name;
+						GenerateAppearance();
 					}
 					else
 					{
-						var name = new PdfCosName("/" + AddinAttribute.AttachOptions(value));
-						UpdateTreeNode[PdfNames.Name] = name;
+						var name = new PdfCosName("/" + PdfUtils.EscapeName(value));
+						AnnotationDictionary[PdfNames.Name] = name;
 					}
                 }
             }
@@ -390,11 +390,11 @@ namespace Mivoza.Pdf.Annotations
 
 				// Only arrays with 1, 3 or 4 components give a colour; any other length, or a
 				// missing /C, returns null.
-				var cArray = UpdateTreeNode[PdfNames.C] as PdfCosArray;
+				var cArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
                 if (cArray != null)
                 {
-                    var values = cArray.HideContext();
+                    var values = cArray.ToDoubleArray();
 
                     switch (values.Length)
                     {
@@ -435,17 +435,17 @@ namespace Mivoza.Pdf.Annotations
 
 					// The colour's component values are stored as /C, and the icon is then redrawn
 					// with the new fill.
-					double[] values = value.TestActivity;
-					UpdateTreeNode[PdfNames.C] = new PdfCosArray(values);
+					double[] values = value.Components;
+					AnnotationDictionary[PdfNames.C] = new PdfCosArray(values);
                 }
                 else
                 {
                     // Clearing /C removes the fill colour entirely, and InteriorColor then returns
                     // null.
-                    UpdateTreeNode[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
 
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
@@ -462,11 +462,11 @@ namespace Mivoza.Pdf.Annotations
 
                 // The outline colour lives under a private key, because /C already holds the
                 // interior colour.
-                var cArray = UpdateTreeNode["/XFPDF:OC"] as PdfCosArray;
+                var cArray = AnnotationDictionary["/XFPDF:OC"] as PdfCosArray;
 
                 if (cArray != null)
                 {
-                    var values = cArray.HideContext();
+                    var values = cArray.ToDoubleArray();
 
                     switch (values.Length)
                     {
@@ -507,9 +507,9 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentOutOfRangeException("OutlineColor", "OutlineColor must be Gray, RGB or CMYK.");
                 }
 
-				double[] values = value.TestActivity;
-                UpdateTreeNode["/XFPDF:OC"] = new PdfCosArray(values);
-                CopyPane();
+				double[] values = value.Components;
+                AnnotationDictionary["/XFPDF:OC"] = new PdfCosArray(values);
+                GenerateAppearance();
             }
         }
 
@@ -521,11 +521,11 @@ namespace Mivoza.Pdf.Annotations
             get 
             {
                 // A missing /Open entry reads as false.
-                return UpdateTreeNode.CloneFile("/Open", false);
+                return AnnotationDictionary.GetKeyValueAsBool("/Open", false);
             }
             set 
             {
-                UpdateTreeNode[PdfNames.Open] = new PdfCosBoolean(value);
+                AnnotationDictionary[PdfNames.Open] = new PdfCosBoolean(value);
             }
         }
 
@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         var apDict = new PdfCosDictionary();
                         apDict[PdfNames.N] = appearance.ContentStreamContainer;
-						var root = UpdateTreeNode;
+						var root = AnnotationDictionary;
 						root[PdfNames.AP] = apDict;
 
                         // Once set, the custom appearance stops the annotation from being treated
@@ -568,13 +568,13 @@ namespace Mivoza.Pdf.Annotations
 							if(page!=null)
 							{
 								var standardRect = PdfPageTransformTools.VisualToStandardRectangle(rect, page);
-                            	root[PdfNames.Rect] = standardRect.PublishView;
+                            	root[PdfNames.Rect] = standardRect.CosArray;
 							}
                         }
                     }
                     else
                     {
-						var root = UpdateTreeNode;
+						var root = AnnotationDictionary;
 						root[PdfNames.AP] = null;
                     }
                 }

@@ -23,11 +23,11 @@ namespace Mivoza.Pdf.Annotations
 			// A new annotation starts as a highlight over a unit rectangle with an RGB colour of 1
 			// 1 0. These values must be in place before CopyPane runs, because it reads the
 			// subtype, bounds and colour back from the dictionary.
-			UpdateTreeNode[PdfNames.Subtype] = PdfNames.Highlight;
-			UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1});
-                        UpdateTreeNode[PdfNames.C] = new PdfCosArray(new double[3] { 1, 1, 0 });
+			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Highlight;
+			AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1});
+                        AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3] { 1, 1, 0 });
 			annotationType = PdfAnnotationType.TextMarkup;
-			CopyPane();
+			GenerateAppearance();
 		}
 
 		/// <summary>
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Annotations
                           PdfTextMarkupAnnotationType result = PdfTextMarkupAnnotationType.Highlight;
                           // A subtype that is missing or unrecognised falls through to Highlight.
                           // Such a subtype can't be told apart from a real highlight.
-                          string subtype = UpdateTreeNode.CleanTemplate("/Subtype", String.Empty);
+                          string subtype = AnnotationDictionary.GetKeyValueAsString("/Subtype", String.Empty);
                           if (subtype == "/Highlight")
 		          {
                               result = PdfTextMarkupAnnotationType.Highlight;
@@ -80,25 +80,25 @@ namespace Mivoza.Pdf.Annotations
                           {
 				// The enum name becomes the PDF name, so Squiggly is written as "/Squiggly". The
 				// enum member names must therefore match the four strings the getter checks.
-				UpdateTreeNode[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
-				CopyPane();
+				AnnotationDictionary[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
+				GenerateAppearance();
                           }
                       }
                }
 
-              internal override PdfStandardRectangle BatchBuildToolbar
+              internal override PdfStandardRectangle Rectangle
 	      {
 		get
 		{
-		    return base.BatchBuildToolbar;
+		    return base.Rectangle;
 		}
 		set
 		{
 		    // QuadPoints hold one quadrilateral in the order upper-left, upper-right, lower-left,
 		    // lower-right. For a rectangle of 10 20 110 40 this gives 10 40 110 40 10 20 110 20.
-		    base.BatchBuildToolbar = value;
+		    base.Rectangle = value;
                     //http://www.adobe.com/devnet/pdf/datasheets/fpintentbest.html
-                    UpdateTreeNode[PdfNames.QuadPoints] = new PdfCosArray(new double[8]
+                    AnnotationDictionary[PdfNames.QuadPoints] = new PdfCosArray(new double[8]
                     {
                         value.LLX,//1
                         value.URY,//2
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Annotations
 	            });
                     // The appearance size comes from the rectangle, so the appearance is rebuilt
                     // after every change to the bounds.
-                    CopyPane();
+                    GenerateAppearance();
 		}
               }
 
@@ -124,10 +124,10 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor result = null;
-                                PdfCosArray arr = UpdateTreeNode[PdfNames.C] as PdfCosArray;
+                                PdfCosArray arr = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 				if (arr != null)
 				{
-					double[] color = arr.HideContext();
+					double[] color = arr.ToDoubleArray();
 					// The number of components picks the colour space: 1 is gray, 3 is RGB and 4
 					// is CMYK. Any other length, or an empty array, returns null.
 					switch (color.Length)
@@ -155,16 +155,16 @@ namespace Mivoza.Pdf.Annotations
 					{
                                                 throw new ArgumentOutOfRangeException("TextMarkupColor", "TextMarkupColor must be Gray, RGB or CMYK.");
 					}
-					double[] dbl = value.TestActivity;
-                                        UpdateTreeNode[PdfNames.C] = new PdfCosArray(dbl);
+					double[] dbl = value.Components;
+                                        AnnotationDictionary[PdfNames.C] = new PdfCosArray(dbl);
 				}
 				else
 				{
                                         // A null colour removes /C. The rebuilt appearance then
                                         // contains only resources and no drawing operators.
-                                        UpdateTreeNode[PdfNames.C] = null;
+                                        AnnotationDictionary[PdfNames.C] = null;
 				}
-				CopyPane();
+				GenerateAppearance();
 			}
 		}
 
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Annotations
 
 		#region Internal methods
 
-		internal override void CopyPane()
+		internal override void GenerateAppearance()
 		{
 			PdfCosStream ds = new PdfCosStream();
 			ds[PdfNames.Type] = PdfNames.XObject;
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 			ds[PdfNames.Resources] = res;
 
-			PdfStandardRectangle bbox = BatchBuildToolbar;
+			PdfStandardRectangle bbox = Rectangle;
 
 			double width = bbox.Width;
 			double height = bbox.Height;
@@ -232,31 +232,31 @@ namespace Mivoza.Pdf.Annotations
 			double[] w = new double[4] { 0, 0, width, height };
 			ds[PdfNames.BBox] = new PdfCosArray(w);
 
-                        double[] stm = SelectionQueue.SelectResource(w, rotation);
+                        double[] stm = PdfContentStreamWriter.GetRotationMatrix(w, rotation);
                         ds[PdfNames.Matrix] = new PdfCosArray(stm);
 
 			ds.InternalStream = new PdfBlockStream();
 
-			BuilderProvider.SearchContext(ds.InternalStream, prefix);
+			ContentStreamWriter.WriteString(ds.InternalStream, prefix);
 
 			PdfColor color = TextMarkupColor;
 			if (color != null)
 			{
-				int cspace = color.ConnectVector(doubleBuffer, 0);
+				int cspace = color.GetComponents(doubleBuffer, 0);
 
                             switch (TextMarkupType)
                             {
                                 case PdfTextMarkupAnnotationType.Highlight:
                                 {
-                                    BuilderProvider.SelectResource(ds.InternalStream, doubleBuffer, 0, cspace, false);
+                                    ContentStreamWriter.WriteColor(ds.InternalStream, doubleBuffer, 0, cspace, false);
 
                                     // The highlight fills the whole form box, drawn as "0 0 w h re
                                     // f".
-                                    BuilderProvider.SearchContext(ds.InternalStream, "0 0 ");
+                                    ContentStreamWriter.WriteString(ds.InternalStream, "0 0 ");
 
-								    BuilderProvider.SearchPath(ds.InternalStream, width, height);
+								    ContentStreamWriter.WriteNumbers(ds.InternalStream, width, height);
 
-								    BuilderProvider.SearchContext(ds.InternalStream, "re f");
+								    ContentStreamWriter.WriteString(ds.InternalStream, "re f");
 
                                     break;
                                 }
@@ -264,41 +264,41 @@ namespace Mivoza.Pdf.Annotations
                                 {
                                     // The underline is a 1-unit line at y = 0.5, so the stroke
                                     // sits fully inside the box rather than half below y = 0.
-                                    BuilderProvider.SearchContext(ds.InternalStream, "1 w ");
+                                    ContentStreamWriter.WriteString(ds.InternalStream, "1 w ");
 
-                                    BuilderProvider.SelectResource(ds.InternalStream, doubleBuffer, 0, cspace, true);
+                                    ContentStreamWriter.WriteColor(ds.InternalStream, doubleBuffer, 0, cspace, true);
 
-                                    BuilderProvider.SearchContext(ds.InternalStream, "0 0.5 m ");
+                                    ContentStreamWriter.WriteString(ds.InternalStream, "0 0.5 m ");
 
-								    BuilderProvider.SearchPath(ds.InternalStream, width);
+								    ContentStreamWriter.WriteNumbers(ds.InternalStream, width);
 
-								    BuilderProvider.SearchContext(ds.InternalStream, "0.5 l S");
+								    ContentStreamWriter.WriteString(ds.InternalStream, "0.5 l S");
 
                                     break;
                                 }
                                 case PdfTextMarkupAnnotationType.StrikeOut:
                                 {
-                                    BuilderProvider.SelectResource(ds.InternalStream, doubleBuffer, 0, cspace, true);
+                                    ContentStreamWriter.WriteColor(ds.InternalStream, doubleBuffer, 0, cspace, true);
 
                                     // The strike-out is a horizontal line across the full width at
                                     // half the height.
-                                    BuilderProvider.SearchContext(ds.InternalStream, "0 ");
+                                    ContentStreamWriter.WriteString(ds.InternalStream, "0 ");
 
-								    BuilderProvider.SearchPath(ds.InternalStream, height / 2);
+								    ContentStreamWriter.WriteNumbers(ds.InternalStream, height / 2);
 
-								    BuilderProvider.SearchContext(ds.InternalStream, "m ");
+								    ContentStreamWriter.WriteString(ds.InternalStream, "m ");
 
-								    BuilderProvider.SearchPath(ds.InternalStream, width, height / 2);
+								    ContentStreamWriter.WriteNumbers(ds.InternalStream, width, height / 2);
 
-								    BuilderProvider.SearchContext(ds.InternalStream, " l S");
+								    ContentStreamWriter.WriteString(ds.InternalStream, " l S");
 
                                     break;
                                 }
                                 case PdfTextMarkupAnnotationType.Squiggly:
                                 {
-                                    BuilderProvider.SelectResource(ds.InternalStream, doubleBuffer, 0, cspace, true);
+                                    ContentStreamWriter.WriteColor(ds.InternalStream, doubleBuffer, 0, cspace, true);
 
-                                    BuilderProvider.SearchContext(ds.InternalStream, "0 0 m ");
+                                    ContentStreamWriter.WriteString(ds.InternalStream, "0 0 m ");
 
 									double delta = 2;
 
@@ -310,11 +310,11 @@ namespace Mivoza.Pdf.Annotations
 								    // edge.
 								    for (double offset = 2; offset < width; offset = offset + delta)
                                     {
-                                        BuilderProvider.SearchPath(ds.InternalStream, offset, toggle ? delta : 0);
-                                        BuilderProvider.SearchContext(ds.InternalStream, "l ");
+                                        ContentStreamWriter.WriteNumbers(ds.InternalStream, offset, toggle ? delta : 0);
+                                        ContentStreamWriter.WriteString(ds.InternalStream, "l ");
                                         toggle = !toggle;
 									}
-								    BuilderProvider.SearchContext(ds.InternalStream, "S");
+								    ContentStreamWriter.WriteString(ds.InternalStream, "S");
 
                                     break;
                                 }
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// The content stream is compressed, and /Filter is set to match it. The two steps must
 			// stay together.
-			ds.InternalStream = AssistantDesigner.ListDeployment(ds.InternalStream);
+			ds.InternalStream = StreamFilters.EncodeFlate(ds.InternalStream);
 			ds[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary ap = new PdfCosDictionary();
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// This replaces the whole /AP dictionary, so any existing down or rollover appearances
 			// are lost.
-			UpdateTreeNode[PdfNames.AP] = ap;
+			AnnotationDictionary[PdfNames.AP] = ap;
 		}
 
 		#endregion

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Content
                 // Any earlier Bates entry for this key on the page is replaced, not added to.
                 pieceInfo["/MIVOZAPDF:BatesNumber"] = hd;
 
-                hd["/LastModified"] = new PdfCosString(WindowTable.UncheckNode(DateTime.Now));
+                hd["/LastModified"] = new PdfCosString(PdfStringConverter.FormatPdfDate(DateTime.Now));
                 // RemoveBatesNumberInfo deletes page-piece entries by this Private value, not by
                 // key name.
                 hd["/Private"] = new PdfCosName("/BatesN");
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Content
             PdfCosArray vs = page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (vs != null)
             {
-                PartitionEventArgs args = new PartitionEventArgs();
+                BatesNumberParser args = new BatesNumberParser();
                 args.Context = page.ContentStreamContainer;
 
                 for (int i = 0; i < vs.Length; i++)
@@ -121,10 +121,10 @@ namespace Mivoza.Pdf.Content
                 // split across streams is still found.
                 args.HandleEndParsing();
 
-                if (args.BatchBuildToolbar.Count > 0)
+                if (args.BatesNumbers.Count > 0)
                 {
                     // When several Bates numbers are found, the last one found is returned.
-                    gs = args.BatchBuildToolbar[args.BatchBuildToolbar.Count - 1];
+                    gs = args.BatesNumbers[args.BatesNumbers.Count - 1];
                 }
             }
 
@@ -152,9 +152,9 @@ namespace Mivoza.Pdf.Content
             PdfCosArray vs = page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (vs != null)
             {
-                PartitionEventArgs args = new PartitionEventArgs();
+                BatesNumberParser args = new BatesNumberParser();
                 args.Context = page.ContentStreamContainer;
-                args.ViewWindow = true;
+                args.CopyMode = true;
 
                 PdfBlockStream sb = new PdfBlockStream();
 
@@ -196,19 +196,19 @@ namespace Mivoza.Pdf.Content
                             }
                             else
                             {
-                                args.CleanDatabase = new PdfBlockStream();
+                                args.OutputStream = new PdfBlockStream();
                                 args.ParseContent(ls.DecodedStream, true, true);
-                                args.CleanDatabase.Position = 0;
+                                args.OutputStream.Position = 0;
 
                                 // Streams that had a filter are recompressed; unfiltered streams
                                 // get the cleaned bytes as they are.
                                 if (ls[PdfNames.Filter] != null)
                                 {
-                                    ls.InternalStream = AssistantDesigner.ListDeployment(args.CleanDatabase);
+                                    ls.InternalStream = StreamFilters.EncodeFlate(args.OutputStream);
                                 }
                                 else
                                 {
-                                    ls.InternalStream = args.CleanDatabase;
+                                    ls.InternalStream = args.OutputStream;
                                 }
                             }
                         }
@@ -229,16 +229,16 @@ namespace Mivoza.Pdf.Content
         /// Parses a merged run without its Bates number and replaces the run's streams, from
         /// signalHandlingPosition on, with one Flate stream holding the result.
         /// </summary>
-        private static void ReplaceRun(PartitionEventArgs args, PdfBlockStream sb, PdfCosArray vs, int signalHandlingPosition, int tokenPlan)
+        private static void ReplaceRun(BatesNumberParser args, PdfBlockStream sb, PdfCosArray vs, int signalHandlingPosition, int tokenPlan)
         {
             sb.Position = 0;
-            args.CleanDatabase = new PdfBlockStream();
+            args.OutputStream = new PdfBlockStream();
             args.ParseContent(sb, true, true);
-            args.CleanDatabase.Position = 0;
+            args.OutputStream.Position = 0;
 
             PdfCosStream ls = new PdfCosStream();
             ls[PdfNames.Filter] = PdfNames.FlateDecode;
-            ls.InternalStream = AssistantDesigner.ListDeployment(args.CleanDatabase);
+            ls.InternalStream = StreamFilters.EncodeFlate(args.OutputStream);
 
             while (tokenPlan > 0)
             {
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Content
                     PdfCosDictionary directory = fontSize[mappedData[i]] as PdfCosDictionary;
                     if (directory != null)
                     {
-                        string listFilterType = directory.CleanTemplate("/Private", string.Empty);
+                        string listFilterType = directory.GetKeyValueAsString("/Private", string.Empty);
                         if (listFilterType == "/BatesN")
                         {
                             fontSize[mappedData[i]] = null;
@@ -289,7 +289,7 @@ namespace Mivoza.Pdf.Content
                             PdfCosDictionary div = obj[sk[i]] as PdfCosDictionary;
                             if (div != null)
                             {
-                                string smartHeaders = div.CleanTemplate("/Subtype", string.Empty);
+                                string smartHeaders = div.GetKeyValueAsString("/Subtype", string.Empty);
                                 if (smartHeaders == "/Form")
                                 {
                                     // The search recurses into form XObjects, and the content of

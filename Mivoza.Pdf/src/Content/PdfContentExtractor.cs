@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Content
 
             if (contents != null)
             {
-                LineHelper graphicsHelper = new LineHelper();
+                VisualObjectParser graphicsHelper = new VisualObjectParser();
 
                 context.SearchContext.Resources = _page.ContentStreamContainer;
                 context.SearchContext.Encodings = _pageEncodings;
@@ -134,9 +134,9 @@ namespace Mivoza.Pdf.Content
 
                 // Corners and points are mapped from content space to page space using the page's
                 // boxes and rotation, recursing into form objects.
-                UncheckNode(graphicsHelper.IncreaseClient);
+                UncheckNode(graphicsHelper.VisualObjects);
 
-                visualObjectCollection = new PdfVisualObjectCollection(graphicsHelper.IncreaseClient);
+                visualObjectCollection = new PdfVisualObjectCollection(graphicsHelper.VisualObjects);
             }
 
             return visualObjectCollection;
@@ -234,9 +234,9 @@ namespace Mivoza.Pdf.Content
 
             if (contents != null)
             {
-                PageService graphicsHelper = new PageService();
+                VisualImageParser graphicsHelper = new VisualImageParser();
 
-                graphicsHelper.HideContext = includeImageData;
+                graphicsHelper.IncludeImageData = includeImageData;
                 graphicsHelper.Context = _page.ContentStreamContainer;
 
                 for (int i = 0; i < contents.Length; i++)
@@ -253,15 +253,15 @@ namespace Mivoza.Pdf.Content
 
                 graphicsHelper.HandleEndParsing();
 
-                for(int i = 0; i < graphicsHelper.QuoteMethod.Count; i++)
+                for(int i = 0; i < graphicsHelper.Images.Count; i++)
                 {
-                    for (int j = 0; j < graphicsHelper.QuoteMethod[i].ImageCorners.Length; j++)
+                    for (int j = 0; j < graphicsHelper.Images[i].ImageCorners.Length; j++)
                     {
-                        graphicsHelper.QuoteMethod[i].ImageCorners[j] = PdfPageTransformTools.StandardToVisual(graphicsHelper.QuoteMethod[i].ImageCorners[j], _page);
+                        graphicsHelper.Images[i].ImageCorners[j] = PdfPageTransformTools.StandardToVisual(graphicsHelper.Images[i].ImageCorners[j], _page);
                     }
                 }
 
-                imageCollection = new PdfVisualImageCollection(graphicsHelper.QuoteMethod);
+                imageCollection = new PdfVisualImageCollection(graphicsHelper.Images);
             }
 
             return imageCollection;
@@ -279,9 +279,9 @@ namespace Mivoza.Pdf.Content
 
             if (contents != null)
             {
-                DiskSet graphicsHelper = new DiskSet();
+                LayerContentExtractor graphicsHelper = new LayerContentExtractor();
 
-                graphicsHelper.DisconnectBuilder = ocgName;
+                graphicsHelper.LayerName = ocgName;
                 graphicsHelper.Context = _page.ContentStreamContainer;
 
                 for (int i = 0; i < contents.Length; i++)
@@ -300,19 +300,19 @@ namespace Mivoza.Pdf.Content
 
                 // A layer result is built only when the parser wrote some content; otherwise null
                 // is returned.
-                if (graphicsHelper.CopyCondition.Length > 0)
+                if (graphicsHelper.Output.Length > 0)
                 {
-                    graphicsHelper.CopyCondition.Position = 0;
+                    graphicsHelper.Output.Position = 0;
 
                     PdfCosStream groupContents = new PdfCosStream();
-                    groupContents.InternalStream = AssistantDesigner.ListDeployment(graphicsHelper.CopyCondition);
+                    groupContents.InternalStream = StreamFilters.EncodeFlate(graphicsHelper.Output);
                     // Declared as Flate-encoded, which assumes the stream data was compressed by
                     // the call above.
                     groupContents[PdfNames.Filter] = PdfNames.FlateDecode;
 
                     PdfCosDictionary groupDictionary = new PdfCosDictionary();
                     groupDictionary[PdfNames.Contents] = groupContents;
-                    groupDictionary[PdfNames.Resources] = graphicsHelper.ExitGroup;
+                    groupDictionary[PdfNames.Resources] = graphicsHelper.Resources;
                     // The page's boxes and rotation are copied so the layer content is placed the
                     // same way as on the page.
                     groupDictionary[PdfNames.MediaBox] = _page.ContentStreamContainer[PdfNames.MediaBox];
@@ -591,12 +591,12 @@ namespace Mivoza.Pdf.Content
         /// <returns>Page content represented as list of parsed pdf content stream operators.</returns>
         public PdfContentStreamOperatorCollection ExtractContentStreamOperators()
         {
-            CommandFactory commandList = new CommandFactory();
+            OperatorCollector commandList = new OperatorCollector();
 
             PdfPageTransformer pageTransformer = new PdfPageTransformer(_page);
             pageTransformer.ApplyTransform(commandList);
 
-            return commandList.AllocateDeployment;
+            return commandList.Operators;
         }
 
         /// <summary>

@@ -27,14 +27,14 @@ namespace Mivoza.Pdf.Content
         {
             graphicsState = new Stack<PdfGraphicsState>();
             graphicsState.Push(new PdfGraphicsState());
-            keywordsMap = new List<PdfCosObject>();
+            operands = new List<PdfCosObject>();
             // filterToken keeps the count of numeric operands in slot 0 and the values in slots 1
             // to count, so handlers read the first number at index 1.
-            filterToken = new double[XmlRange];
+            numericOperands = new double[OperandSlots];
             // A count of zero means no numeric operands are pending.
-            filterToken[0] = 0;
+            numericOperands[0] = 0;
 
-            generatorHeader = false;
+            stopRequested = false;
             // Shared 16384-byte buffer that receives each token's bytes; it is overwritten by the
             // next token, so any value kept must be copied out.
             workBuffer = new byte[0x4000];
@@ -51,9 +51,9 @@ namespace Mivoza.Pdf.Content
             // The supplied state is passed to the PdfGraphicsState constructor rather than pushed
             // as it is, so this parser starts with its own instance.
             graphicsState.Push(new PdfGraphicsState(initialGraphicsState));
-            keywordsMap = new List<PdfCosObject>();
-            filterToken = new double[XmlRange];
-            filterToken[0] = 0;
+            operands = new List<PdfCosObject>();
+            numericOperands = new double[OperandSlots];
+            numericOperands[0] = 0;
 
             workBuffer = new byte[0x4000];
         }
@@ -84,10 +84,10 @@ namespace Mivoza.Pdf.Content
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public void ParseContent(PdfStream stream, bool clearOperandsList, bool notifyEndParsing)
         {
-            ProcessConverter upcaseToken;
+            TokenType upcaseToken;
             int algoColumn = 0;
             bool duplicateInt = false;
-            generatorHeader = false;
+            stopRequested = false;
 			// Both indexes restart at zero for every stream, so the first operator's range starts
 			// at the beginning of this stream.
 			operatorEndIndex = 0;
@@ -97,8 +97,8 @@ namespace Mivoza.Pdf.Content
 			// operator of this stream.
 			if (clearOperandsList)
             {
-                this.keywordsMap.Clear();
-                this.filterToken[0] = 0;
+                this.operands.Clear();
+                this.numericOperands[0] = 0;
             }
 
             PdfCosObject cosObject = null;
@@ -106,18 +106,18 @@ namespace Mivoza.Pdf.Content
             // The reader lives only for the length of this call and is set to null at the end, so
             // HandleInlineImage and anything else that uses rootCaption works only from inside
             // HandleOperator.
-            this.rootCaption = new ImageLoader(stream);
+            this.lexer = new PdfObjectParser(stream);
 
             while (!duplicateInt)
             {
                 // Stop() may set this flag from another thread; it is checked once per token, so
                 // parsing ends before the next token is read.
-                if (generatorHeader)
+                if (stopRequested)
                 {
                     break;
                 }
 
-                algoColumn = this.rootCaption.AttachOptions.EnableXmlFile(this.workBuffer, out upcaseToken);
+                algoColumn = this.lexer.Lexer.NextToken(this.workBuffer, out upcaseToken);
 
                 // A negative length from the tokenizer means the bytes could not form a token, and
                 // the whole stream is rejected.
@@ -128,93 +128,93 @@ namespace Mivoza.Pdf.Content
 
                 switch (upcaseToken)
                 {
-                    case ProcessConverter.namesEnabled:
+                    case TokenType.ENDSTREAM:
                         // Either of these two token kinds ends the loop; operands still pending
                         // are not passed to any handler.
                         duplicateInt = true;
                         break;
 
-                    case ProcessConverter.sessionToken:
+                    case TokenType.EOF:
                         duplicateInt = true;
                         break;
 
-                    case ProcessConverter.logToken:
-                        cosObject = this.rootCaption.SearchPath(this.workBuffer, 0, 0);
-                        this.keywordsMap.Add(cosObject);
+                    case TokenType.BEG_ARRAY:
+                        cosObject = this.lexer.ParseArray(this.workBuffer, 0, 0);
+                        this.operands.Add(cosObject);
                         break;
 
-                    case ProcessConverter.nextFont:
-                        cosObject = this.rootCaption.ListDeployment(this.workBuffer, 0, 0);
-                        this.keywordsMap.Add(cosObject);
+                    case TokenType.BEG_DICT:
+                        cosObject = this.lexer.ParseDictionary(this.workBuffer, 0, 0);
+                        this.operands.Add(cosObject);
                         break;
 
-                    case ProcessConverter.rootNames:
+                    case TokenType.IDENT:
                         // Name bytes are read without the leading slash, so one is added to match
                         // the PdfNames form, for example "/F1".
-                        cosObject = PdfNames.GetMatchingName("/" + ServerType.DeploySymbol.CloneReference(this.workBuffer, 0, algoColumn));
-                        keywordsMap.Add(cosObject);
+                        cosObject = PdfNames.GetMatchingName("/" + WinAnsiEncoding.Instance.Decode(this.workBuffer, 0, algoColumn));
+                        operands.Add(cosObject);
                         break;
 
-                    case ProcessConverter.rootCaption:
+                    case TokenType.INDIR_NUMERIC:
                         // XmlRange is 65, so at most 64 numbers fit in slots 1 to 64; the 65th
                         // number before an operator throws instead of running past the array.
-                        if (filterToken[0] >= XmlRange - 1)
+                        if (numericOperands[0] >= OperandSlots - 1)
                         {
                             throw new PdfInvalidPageContentException(InvalidInstructionMessage);
                         }
-                        filterToken[0] += 1;
+                        numericOperands[0] += 1;
                         // Numbers go only into filterToken and never into keywordsMap, so the two
                         // lists are indexed independently.
-                        filterToken[(int)filterToken[0]] = WindowTable.SearchContext(this.workBuffer, 0, algoColumn);
+                        numericOperands[(int)numericOperands[0]] = PdfStringConverter.ParseNumber(this.workBuffer, 0, algoColumn);
                         break;
 
-                    case ProcessConverter.generatorHeader:
-                        if (filterToken[0] >= XmlRange - 1)
+                    case TokenType.REALNUMBER:
+                        if (numericOperands[0] >= OperandSlots - 1)
                         {
                             throw new PdfInvalidPageContentException(InvalidInstructionMessage);
                         }
-                        filterToken[0] += 1;
-                        filterToken[(int)filterToken[0]] = WindowTable.SearchContext(this.workBuffer, 0, algoColumn);
+                        numericOperands[0] += 1;
+                        numericOperands[(int)numericOperands[0]] = PdfStringConverter.ParseNumber(this.workBuffer, 0, algoColumn);
                         break;
 
-                    case ProcessConverter.wrapperID:
+                    case TokenType.STRING:
                         // The bytes are copied because workBuffer is reused by the next token.
                         byte[] binaryValue = new byte[algoColumn];
                         Array.Copy(workBuffer, binaryValue, algoColumn);
 						cosObject = new PdfCosString();
 						(cosObject as PdfCosString).BinaryValue = binaryValue;
-                        this.keywordsMap.Add(cosObject);
+                        this.operands.Add(cosObject);
                         break;
 
-                    case ProcessConverter.idCount:
+                    case TokenType.KEYWORD:
                         // Start becomes the end of the previous operator and end becomes the
                         // stream position just after this operator token, so the range covers this
                         // operator's operands and keyword.
                         this.operatorStartIndex = this.operatorEndIndex;
                         this.operatorEndIndex = stream.Position;
-                        PdfContentStreamOperatorType operator1 = PdfContentStreamOperator.GenerateActivator(this.workBuffer, algoColumn);
+                        PdfContentStreamOperatorType operator1 = PdfContentStreamOperator.GetOperatorType(this.workBuffer, algoColumn);
                         // Handlers get the live operand collections; they must copy anything they
                         // keep, because both are cleared straight after.
-                        this.HandleOperator(operator1, this.filterToken, this.keywordsMap);
+                        this.HandleOperator(operator1, this.numericOperands, this.operands);
                         // Operands belong to exactly one operator, so both collections are reset
                         // once it has been handled.
-                        this.keywordsMap.Clear();
-                        this.filterToken[0] = 0;
+                        this.operands.Clear();
+                        this.numericOperands[0] = 0;
                         break;
 
-                    case ProcessConverter.cancelHeader:
+                    case TokenType.STARTXREF:
                         //Not supported
                         break;
 
-                    case ProcessConverter.currentMessage:
+                    case TokenType.XREF:
                         //Not supported
                         break;
 
-                    case ProcessConverter.userDataLength:
+                    case TokenType.UNKNOWN:
                         //Not supported
                         break;
 
-                    case ProcessConverter.nextAddress:
+                    case TokenType.END_DICT:
                         //Not supported
                         break;
 
@@ -224,13 +224,13 @@ namespace Mivoza.Pdf.Content
             }
 
             // A stopped parse never raises the end notification, even when one was requested.
-            if (notifyEndParsing && !generatorHeader)
+            if (notifyEndParsing && !stopRequested)
             {
                 HandleEndParsing();
             }
 
             // The reader is dropped so that it is not kept after the stream is done.
-            this.rootCaption = null;
+            this.lexer = null;
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Content
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public void Stop()
         {
-            generatorHeader = true;
+            stopRequested = true;
         }
 
         /// <summary>
@@ -763,24 +763,24 @@ namespace Mivoza.Pdf.Content
             // stream.
             if (imageDictionary == null)
             {
-                imageDictionary = rootCaption.ListDeployment(workBuffer, 0, 0);
+                imageDictionary = lexer.ParseDictionary(workBuffer, 0, 0);
             }
 
-            int ch = rootCaption.SearchContext.Peek();
+            int ch = lexer.Stream.Peek();
 
             // Exactly one whitespace byte after the data keyword is skipped, and CR followed by LF
             // counts as one, so that image data starting with such a byte is not lost.
             if (ch == 0x0D || ch == 0x0A || ch == 0x20)
             {
-                rootCaption.SearchContext.ReadByte();
+                lexer.Stream.ReadByte();
 
-                if (ch == 0x0D && rootCaption.SearchContext.Peek() == 0x0A)
+                if (ch == 0x0D && lexer.Stream.Peek() == 0x0A)
                 {
-                    ch = rootCaption.SearchContext.ReadByte();
+                    ch = lexer.Stream.ReadByte();
                 }
             }
 
-            var imageStream = imageDictionary.ExitDomain();
+            var imageStream = imageDictionary.ToStream();
 
             // Short inline keys are copied to their full names so the decoder and colour-space
             // code only need to read full names.
@@ -843,34 +843,34 @@ namespace Mivoza.Pdf.Content
 
             if (decodeImageData)
             {
-                imageStream.InternalStream = rootCaption.SearchContext;
+                imageStream.InternalStream = lexer.Stream;
                 imageStream.ReplaceDisk = true;
-                pos1 = rootCaption.SearchContext.Position;
+                pos1 = lexer.Stream.Position;
 
                 imageStreamObject = PdfImageDecoder.Decode(imageStream, true, true);
 
-                pos2 = rootCaption.SearchContext.Position;
+                pos2 = lexer.Stream.Position;
 
                 // When the decoder did not move the stream, the data is skipped by the decoded
                 // stream's length.
                 if (pos1 == pos2)
                 {
-                    rootCaption.SearchContext.Position += imageStreamObject.ImageStream.Length;
+                    lexer.Stream.Position += imageStreamObject.ImageStream.Length;
                 }
 
-                ch = rootCaption.SearchContext.Peek();
+                ch = lexer.Stream.Peek();
 
                 // If the next byte is 'I', the decoder has already consumed the 'E', so the scan
                 // below carries on as if it had just read one, with a space as the byte before it.
-                if (ch == WO)
+                if (ch == LetterI)
                 {
-                    ch = BY;
-                    prev = TX;
+                    ch = LetterE;
+                    prev = Space;
                 }
-                else if (ch == BY)
+                else if (ch == LetterE)
                 {
-                    prev = TX;
-                    rootCaption.SearchContext.ReadByte();
+                    prev = Space;
+                    lexer.Stream.ReadByte();
                 }
             }
             else
@@ -880,9 +880,9 @@ namespace Mivoza.Pdf.Content
                 if (imageStream[PdfNames.Filter] == null)
                 {
                     // We need to find the last position in the stream (end of the image data).
-                    int imageWidth = imageStream.PublishAssistant(PdfNames.Width, 0);
-                    int imageHeight = imageStream.PublishAssistant(PdfNames.Height, 0);
-                    int imageBitsPerComponent = imageStream.PublishAssistant(PdfNames.BitsPerComponent, 0);
+                    int imageWidth = imageStream.GetKeyValueAsInteger(PdfNames.Width, 0);
+                    int imageHeight = imageStream.GetKeyValueAsInteger(PdfNames.Height, 0);
+                    int imageBitsPerComponent = imageStream.GetKeyValueAsInteger(PdfNames.BitsPerComponent, 0);
                     int nComponents = 1;
 
                     if (imageStream[PdfNames.ColorSpace] != null)
@@ -911,11 +911,11 @@ namespace Mivoza.Pdf.Content
                             break;
                     }
 
-                    rootCaption.SearchContext.Position += imageHeight * rowSize;
+                    lexer.Stream.Position += imageHeight * rowSize;
 
                     // A space is used as the byte before the scan, so an end keyword right after
                     // the data is accepted.
-                    ch = TX;
+                    ch = Space;
                 }
             }
 
@@ -925,13 +925,13 @@ namespace Mivoza.Pdf.Content
             // ends the loop.
             while (ch != -1)
             {
-                if (ch == BY)
+                if (ch == LetterE)
                 {
-                    ch = rootCaption.SearchContext.ReadByte();
+                    ch = lexer.Stream.ReadByte();
 
-                    if (ch == WO && AddinAttribute.SelectResource(rootCaption.SearchContext.Peek()))
+                    if (ch == LetterI && PdfUtils.IsWhiteSpace(lexer.Stream.Peek()))
                     {
-                        if (AddinAttribute.SelectResource(prev) || prev == LT || prev == TI)
+                        if (PdfUtils.IsWhiteSpace(prev) || prev == GreaterThan || prev == Tilde)
                         {
                             break;
                         }
@@ -939,7 +939,7 @@ namespace Mivoza.Pdf.Content
                 }
 
                 prev = ch;
-                ch = rootCaption.SearchContext.ReadByte();
+                ch = lexer.Stream.ReadByte();
             }
 
             return imageStreamObject;
@@ -948,11 +948,11 @@ namespace Mivoza.Pdf.Content
 
         #region Private consts
 
-        private const int TI = 0x7E; // '~'.
-        private const int BY = 0x45; // 'E'.
-        private const int LT = 0x3E; // '>'.
-        private const int WO = 0x49; // 'I'.
-        private const int TX = 0x20; // ' '.
+        private const int Tilde = 0x7E; // '~'.
+        private const int LetterE = 0x45; // 'E'.
+        private const int GreaterThan = 0x3E; // '>'.
+        private const int LetterI = 0x49; // 'I'.
+        private const int Space = 0x20; // ' '.
         private const string InvalidInstructionMessage = "Invalid token in page content stream.";
 
         #endregion
@@ -961,13 +961,13 @@ namespace Mivoza.Pdf.Content
 
         protected Stack<PdfGraphicsState> graphicsState;        // Graphics state.
 
-        internal ImageLoader rootCaption;
+        internal PdfObjectParser lexer;
 
-        private volatile bool generatorHeader;
+        private volatile bool stopRequested;
         /// <summary>
         /// 65 slots: slot 0 is the count, which leaves room for 64 numeric operands per operator.
         /// </summary>
-        private const int XmlRange = 0x41;
+        private const int OperandSlots = 0x41;
 
         protected object context;
         protected long operatorStartIndex;
@@ -976,8 +976,8 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// Non-numeric operands (names, strings, arrays, dictionaries) in the order they were read.
         /// </summary>
-        private List<PdfCosObject> keywordsMap;
-        private double[] filterToken;
+        private List<PdfCosObject> operands;
+        private double[] numericOperands;
 
         protected byte[] workBuffer;
 

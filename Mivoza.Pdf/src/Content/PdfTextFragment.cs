@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Content
 			}
 		}
 
-		internal PdfCosDictionary CloneReference
+		internal PdfCosDictionary FontDictionary
 		{
 			get
 			{
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Content
 			subset.FontSize = this.fontSize;
 			subset.Pen = this.pen;
 			subset.Brush = this.brush;
-			subset.CloneReference = this.fontDictionary;
+			subset.FontDictionary = this.fontDictionary;
 
 			List<PdfTextGlyph> subsetGlyphs = new List<PdfTextGlyph>();
 			for (int i = offset; i < offset + length; i++)

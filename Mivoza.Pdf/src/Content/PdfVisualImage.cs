@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Content
 
         //image dictionary
         private PdfCosStream imageDictionary;
-        internal PdfCosStream NavigateTextFile
+        internal PdfCosStream ImageXObject
         {
             get { return this.imageDictionary; }
             set { this.imageDictionary = value; }
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Content
                 // otherwise BlackIs1 in DecodeParms picks it, defaulting to 1 (black is zero).
                 if (this.imageDictionary[PdfNames.ImageMask] != null)
                 {
-                    bool isMask = this.imageDictionary.CloneFile("/ImageMask", false);
+                    bool isMask = this.imageDictionary.GetKeyValueAsBool("/ImageMask", false);
                     photometricInterpretation = (short)(isMask ? 0 : 1);
                 }
                 else
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Content
                     PdfCosDictionary decodeParams = this.imageDictionary[PdfNames.DecodeParms] as PdfCosDictionary;
                     if (decodeParams != null)
                     {
-                        bool isBlackIs1 = decodeParams.CloneFile("/BlackIs1", false);
+                        bool isBlackIs1 = decodeParams.GetKeyValueAsBool("/BlackIs1", false);
                         photometricInterpretation = (short)(isBlackIs1 ? 0 : 1);
 
                     }

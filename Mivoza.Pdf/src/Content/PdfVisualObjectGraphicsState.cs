@@ -4,9 +4,9 @@ namespace Mivoza.Pdf.Content
 {
     public class PdfVisualObjectGraphicsState
     {
-        private double rootCaption;
-        private double generatorHeader;
-        private PdfPathVisualObject keywordsMap;
+        private double fillAlpha;
+        private double strokeAlpha;
+        private PdfPathVisualObject clippingPath;
         private string filterToken;
 
         internal PdfVisualObjectGraphicsState()
@@ -18,14 +18,14 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         public double FillAlpha
         {
-            get { return rootCaption; }
-            internal set { rootCaption = value; }
+            get { return fillAlpha; }
+            internal set { fillAlpha = value; }
         }
 
         public double StrokeAlpha
         {
-            get { return generatorHeader; }
-            internal set { generatorHeader = value; }
+            get { return strokeAlpha; }
+            internal set { strokeAlpha = value; }
         }
 
         /// <summary>
@@ -33,8 +33,8 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         public PdfPathVisualObject ClippingPath
         {
-            get { return keywordsMap; }
-            internal set { keywordsMap = value; }
+            get { return clippingPath; }
+            internal set { clippingPath = value; }
         }
 
         internal string AttachOptions

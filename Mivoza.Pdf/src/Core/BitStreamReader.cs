@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Core
         /// The number of unread bits: whole bytes still in the stream plus the bits left in the
         /// current byte. The stream must support Length.
         /// </summary>
-        internal long AttachOptions { get { return ((stream.Length - stream.Position) * 8 + bitsLeft); } }
+        internal long RemainingBits { get { return ((stream.Length - stream.Position) * 8 + bitsLeft); } }
 
         public bool NoMoreData { get { return (bitsLeft == 0 || currentByte == -1); } }
 
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Core
 
         #region Methods
 
-        internal virtual void SearchContext(Stream stream)
+        internal virtual void SetStream(Stream stream)
         {
             this.stream = stream;
         }

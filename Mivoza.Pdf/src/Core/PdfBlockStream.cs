@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Core
 		}
 
 		//================================================ properties ======================================================
-		internal List<byte[]> ShowFile
+		internal List<byte[]> Blocks
 		{
 			get
 			{
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Core
 			return stream;
 		}
 
-		internal byte[] DeploySymbol()
+		internal byte[] ToArray()
 		{
 			byte[] bytes = new byte[_length];
 			int dstIndex = 0;
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Core
 		/// Reads one line into bytes, keeping its CR, LF or CRLF ending; the buffer must be large
 		/// enough.
 		/// </summary>
-		internal int NavigateTextFile(byte[] bytes)
+		internal int ReadLine(byte[] bytes)
 		{
 			int count = 0;
 

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Core
 
         PdfSecurityHandler m_securityHandler;
 
-        Pcl.DeviceLoader m_loader;
+        Pcl.PdfFileLoader m_loader;
 
         /// <summary>
         /// Opens PDF file represented by input stream.
@@ -59,13 +59,13 @@ namespace Mivoza.Pdf.Core
         /// <exception cref="ArgumentException">Exception parameters cause this exception.</exception>
         public PdfFile(Stream stream, string password)
         {
-            ConnectVector(stream, password);
+            ParseFile(stream, password);
 
-            m_catalog = this.m_loader.DeleteToolbox;
-            m_info = this.m_loader.PublishAssistant;
-            m_securityHandler = this.m_loader.EditAspect;
+            m_catalog = this.m_loader.Catalog;
+            m_info = this.m_loader.Info;
+            m_securityHandler = this.m_loader.SecurityHandler;
 
-            m_random = DeploySymbol();
+            m_random = CreateRandom();
         }
 
         internal PdfFile()
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Core
             m_catalog[PdfNames.Version] = new PdfCosName("/1.4");
             m_catalog[PdfNames.Pages] = pages;
 
-            m_random = DeploySymbol();
+            m_random = CreateRandom();
         }
 
         internal PdfFile(Stream stream, string password, PdfDocumentFeatures features)
@@ -90,14 +90,14 @@ namespace Mivoza.Pdf.Core
             }
             else
             {
-                NavigateTextFile(stream, password);
+                Load(stream, password);
             }
 
-            m_catalog = this.m_loader.DeleteToolbox;
-            m_info = this.m_loader.PublishAssistant;
-            m_securityHandler = this.m_loader.EditAspect;
+            m_catalog = this.m_loader.Catalog;
+            m_info = this.m_loader.Info;
+            m_securityHandler = this.m_loader.SecurityHandler;
 
-            m_random = DeploySymbol();
+            m_random = CreateRandom();
         }
 
         /// <summary>
@@ -115,34 +115,34 @@ namespace Mivoza.Pdf.Core
             // and restored after loading.
             long startPosition = stream.Position;
 
-            DeviceLoader loader = new DeviceLoader(stream);
+            PdfFileLoader loader = new PdfFileLoader(stream);
 
-            bool fileLoaded = loader.ExitDomain();
+            bool fileLoaded = loader.ReadCrossReferences();
 
             if (!fileLoaded)
-                fileLoaded = loader.CopyCondition(startPosition);
+                fileLoaded = loader.RebuildCrossReferences(startPosition);
 
             if (fileLoaded)
-                loader.DeploySymbol("", 0);
+                loader.VerifyPassword("", 0);
 
             //reset postion
             stream.Position = startPosition;
 
-            if (loader.EditAspect != null)
+            if (loader.SecurityHandler != null)
             {
                 // A DeploymentOptions handler is the pass-through handler used elsewhere for
                 // unencrypted output, so it is reported as no encryption.
-                if (loader.EditAspect is DeploymentOptions)
+                if (loader.SecurityHandler is NullSecurityHandler)
                     encAlg = PdfEncryptionAlgorithm.None;
-                else if (loader.EditAspect is PdfRc4SecurityHandler)
+                else if (loader.SecurityHandler is PdfRc4SecurityHandler)
                 {
                     encAlg = PdfEncryptionAlgorithm.RC4;
-                    keySize = (loader.EditAspect as PdfRc4SecurityHandler).KeySize;
+                    keySize = (loader.SecurityHandler as PdfRc4SecurityHandler).KeySize;
                 }
-                else if (loader.EditAspect is PdfAesSecurityHandler)
+                else if (loader.SecurityHandler is PdfAesSecurityHandler)
                 {
                     encAlg = PdfEncryptionAlgorithm.AES;
-                    keySize = (loader.EditAspect as PdfAesSecurityHandler).KeySize;
+                    keySize = (loader.SecurityHandler as PdfAesSecurityHandler).KeySize;
                 }
                 else
                     encAlg = PdfEncryptionAlgorithm.Unknown;
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Core
         /// <returns>True or False</returns>
         public static bool IsPdfFileUserPassword(Stream stream, string password)
         {
-            return ListDeployment(stream, password, 1);
+            return CheckPassword(stream, password, 1);
         }
 
         /// <summary>
@@ -181,28 +181,28 @@ namespace Mivoza.Pdf.Core
         /// <returns>True or False</returns>
         public static bool IsPdfFileOwnerPassword(Stream stream, string password)
         {
-            return ListDeployment(stream, password, 2);
+            return CheckPassword(stream, password, 2);
         }
 
         /// <summary>
         /// options selects which password is checked: 1 for the user password, 2 for the owner
         /// password. The result is false when the file cannot be loaded at all.
         /// </summary>
-        private static bool ListDeployment(Stream stream, string password, int options)
+        private static bool CheckPassword(Stream stream, string password, int options)
         {
             bool ok = false;
 
             long startPosition = stream.Position;
 
-            DeviceLoader loader = new DeviceLoader(stream);
+            PdfFileLoader loader = new PdfFileLoader(stream);
 
-            bool fileLoaded = loader.ExitDomain();
+            bool fileLoaded = loader.ReadCrossReferences();
 
             if (!fileLoaded)
-                fileLoaded = loader.CopyCondition(startPosition);
+                fileLoaded = loader.RebuildCrossReferences(startPosition);
 
             if (fileLoaded)
-                ok = loader.DeploySymbol(password, options);
+                ok = loader.VerifyPassword(password, options);
 
             stream.Position = startPosition;
 
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Core
         /// <returns>Objects count.</returns>
         public int GetCosObjectCount()
         {
-            return m_loader.CleanTemplate.Length;
+            return m_loader.XrefEntries.Length;
         }
 
         /// <summary>
@@ -230,22 +230,22 @@ namespace Mivoza.Pdf.Core
 
             // Numbers outside the cross-reference table, and free slots, give null. A parsed
             // object is cached on its entry so later calls reuse it.
-            if (objectNumber < m_loader.CleanTemplate.Length)
+            if (objectNumber < m_loader.XrefEntries.Length)
             {
-                FormSerializer xref = m_loader.CleanTemplate[objectNumber];
+                XrefEntry xref = m_loader.XrefEntries[objectNumber];
 
                 if (xref != null)
                 {
-                    if (xref.ListDeployment != null)
+                    if (xref.CosObject != null)
                     {
-                        returnValue = xref.ListDeployment;
+                        returnValue = xref.CosObject;
                     }
                     else
                     {
                         PartitionResolver cachedCosObject = new PartitionResolver((int)objectNumber, 0);
-                        returnValue = m_loader.ViewWindow(cachedCosObject, m_securityHandler);
+                        returnValue = m_loader.LoadObject(cachedCosObject, m_securityHandler);
 
-                        xref.ListDeployment = returnValue;
+                        xref.CosObject = returnValue;
                     }
                 }
             }
@@ -274,14 +274,14 @@ namespace Mivoza.Pdf.Core
         /// <returns>PDF page content.</returns>
         public PdfPageContent ExtractPageContent(int pageNumber)
         {
-            PdfCosDictionary pageDictionary = this.m_loader.NavigatePane(pageNumber);
+            PdfCosDictionary pageDictionary = this.m_loader.LoadPageContent(pageNumber);
             PdfPageContent result = new PdfPageContent(pageDictionary);
             return result;
         }
 
         public string[] ExtractPageOptionalContentGroupNames(int pageNumber)
         {
-            PdfCosDictionary pageDictionary = m_loader.CloseDatabase(pageNumber, true, false);
+            PdfCosDictionary pageDictionary = m_loader.LoadPage(pageNumber, true, false);
 
             List<string> ocNames = new List<string>();
 
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Core
         {
             PdfPageOptionalContent result = null;
 
-            PdfCosDictionary pageDictionary = this.m_loader.NavigatePane(pageNumber);
+            PdfCosDictionary pageDictionary = this.m_loader.LoadPageContent(pageNumber);
 
             PdfCosArray stmArray = pageDictionary[PdfNames.Contents] as PdfCosArray;
 
@@ -334,9 +334,9 @@ namespace Mivoza.Pdf.Core
 
             if (stmArray != null)
             {
-                DiskSet parser = new DiskSet();
+                LayerContentExtractor parser = new LayerContentExtractor();
 
-                parser.DisconnectBuilder = ocgName;
+                parser.LayerName = ocgName;
                 parser.Context = pageDictionary;
                 
                 for (int i = 0; i < stmArray.Length; i++)
@@ -359,17 +359,17 @@ namespace Mivoza.Pdf.Core
 
                 // A page dictionary is built only when the parser produced output for the
                 // requested group; otherwise the result is null.
-                if (parser.CopyCondition.Length > 0)
+                if (parser.Output.Length > 0)
                 {
-                    parser.CopyCondition.Position = 0;
+                    parser.Output.Position = 0;
 
                     PdfCosStream newMemStm = new PdfCosStream();
-                    newMemStm.InternalStream = AssistantDesigner.ListDeployment(parser.CopyCondition);
+                    newMemStm.InternalStream = StreamFilters.EncodeFlate(parser.Output);
                     newMemStm[PdfNames.Filter] = PdfNames.FlateDecode;
 
                     PdfCosDictionary dict = new PdfCosDictionary();
                     dict[PdfNames.Contents] = newMemStm;
-                    dict[PdfNames.Resources] = parser.ExitGroup;
+                    dict[PdfNames.Resources] = parser.Resources;
                     dict[PdfNames.MediaBox] = pageDictionary[PdfNames.MediaBox];
                     dict[PdfNames.CropBox] = pageDictionary[PdfNames.CropBox];
                     dict[PdfNames.Rotate] = pageDictionary[PdfNames.Rotate];
@@ -409,7 +409,7 @@ namespace Mivoza.Pdf.Core
         /// <returns>PDF page.</returns>
         public PdfPage ExtractPage(int pageNumber)
         {
-            return ProcessProject(pageNumber, false);
+            return LoadPage(pageNumber, false);
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.Core
         /// <returns>PDF page information.</returns>
         public PdfPageInfo ExtractPageInfo(int pageNumber)
         {
-            PdfCosDictionary pageDictionary = m_loader.CloseDatabase(pageNumber, false, false);
+            PdfCosDictionary pageDictionary = m_loader.LoadPage(pageNumber, false, false);
             PdfPageInfo pageInfo = new PdfPageInfo(pageDictionary);
             return pageInfo;
         }
@@ -430,22 +430,22 @@ namespace Mivoza.Pdf.Core
         /// <param name="pageNumber">File page number, starts from 1.</param>
         /// <param name="addRef">Predefined by closeAllPages argument value.</param>
         /// <returns>New PDF page.</returns>
-        internal PdfPage ProcessProject(int pageNumber, bool addRef)
+        internal PdfPage LoadPage(int pageNumber, bool addRef)
         {
-            PdfCosDictionary pageDictionary = m_loader.CloseDatabase(pageNumber, true, addRef);
+            PdfCosDictionary pageDictionary = m_loader.LoadPage(pageNumber, true, addRef);
             PdfPage page = new PdfPage(pageDictionary as PdfCosDictionaryContainer, true, true, true);
 
             page.ConvertAnnotationToField();
 
-            CloneReference(page);
+            RewriteLinkDestinations(page);
 
             page.ConvertAnnotationToStream();
-            page.ReadGuides(this.m_loader.AddServer);
+            page.ReadGuides(this.m_loader.OptionalContentProperties);
 
             return page;
         }
 
-        void CloneReference(PdfPage page)
+        void RewriteLinkDestinations(PdfPage page)
         {
             // Direct destinations that point at page objects are rewritten into page-number
             // destinations, so they stay valid once the page is detached from this file. A
@@ -459,14 +459,14 @@ namespace Mivoza.Pdf.Core
                     PdfPageDirectDestination dest = link.Destination as PdfPageDirectDestination;
                     if (dest != null)
                     {
-                        PartitionResolver cos = dest.UncheckNode[0] as PartitionResolver;
+                        PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
                         if (cos != null)
                         {
-                            int pageNum = this.m_loader.HideContext(cos.NavigatePane);
+                            int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
                             if (pageNum >= 0)
                             {
-                                dest.UncheckNode[0] = new PdfCosNumber(pageNum);
-                                PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.UncheckNode);
+                                dest.CosArray[0] = new PdfCosNumber(pageNum);
+                                PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.CosArray);
                                 link.Destination = newDest;
                                 dest = null;
                             }
@@ -480,14 +480,14 @@ namespace Mivoza.Pdf.Core
                             dest = action.Destination as PdfPageDirectDestination;
                             if (dest != null)
                             {
-                                PartitionResolver cos = dest.UncheckNode[0] as PartitionResolver;
+                                PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
                                 if (cos != null)
                                 {
-                                    int pageNum = this.m_loader.HideContext(cos.NavigatePane);
+                                    int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
                                     if (pageNum >= 0)
                                     {
-                                        dest.UncheckNode[0] = new PdfCosNumber(pageNum);
-                                        PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.UncheckNode);
+                                        dest.CosArray[0] = new PdfCosNumber(pageNum);
+                                        PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.CosArray);
                                         action.Destination = newDest;
                                         dest = null;
                                     }
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Core
         /// <returns>Javascript fragment collection.</returns>
         public PdfJavaScriptBlockCollection ExtractJavaScriptFragments()
         {
-            this.m_loader.CheckPage();
+            this.m_loader.LoadJavaScript();
 
             PdfJavaScriptBlockCollection jsCollection = new PdfJavaScriptBlockCollection(m_catalog);
 
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Core
         /// <returns>Named destination collection.</returns>
         public PdfNamedDestinationCollection ExtractNamedDestinations(bool enableFastLookup)
         {
-            this.m_loader.JoinQueue();
+            this.m_loader.LoadNamedDestinations();
             PdfNamedDestinationCollection destsCollection = new PdfNamedDestinationCollection(m_catalog, enableFastLookup);
 
             for (int i = 0; i < destsCollection.Count; i++)
@@ -535,14 +535,14 @@ namespace Mivoza.Pdf.Core
                 PdfPageDirectDestination dest = destsCollection[i].Destination as PdfPageDirectDestination;
                 if (dest != null)
                 {
-                    PartitionResolver cos = dest.UncheckNode[0] as PartitionResolver;
+                    PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
                     if (cos != null)
                     {
-                        int pageNum = this.m_loader.HideContext(cos.NavigatePane);
+                        int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
                         if (pageNum >= 0)
                         {
-                            dest.UncheckNode[0] = new PdfCosNumber(pageNum);
-                            PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.UncheckNode);
+                            dest.CosArray[0] = new PdfCosNumber(pageNum);
+                            PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.CosArray);
                             destsCollection[i].Destination = newDest;
                             dest = null;
                         }
@@ -559,7 +559,7 @@ namespace Mivoza.Pdf.Core
         /// <returns>File attachments collection.</returns>
         public PdfDocumentFileAttachmentCollection ExtractFileAttachments()
         {
-            this.m_loader.SearchServer();
+            this.m_loader.LoadEmbeddedFiles();
 
             PdfDocumentFileAttachmentCollection attachments = new PdfDocumentFileAttachmentCollection(this.m_catalog);
 
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Core
         {
             PdfFixedDocument fixDoc = new PdfFixedDocument();
 
-            PdfCosDictionary outlinesDict = this.m_loader.ShowRegistry();
+            PdfCosDictionary outlinesDict = this.m_loader.LoadOutlines();
 
             if (outlinesDict != null)
             {
@@ -606,14 +606,14 @@ namespace Mivoza.Pdf.Core
                 PdfPageDirectDestination dest = outlineItem.Destination as PdfPageDirectDestination;
                 if (dest != null)
                 {
-                    PartitionResolver cos = dest.UncheckNode[0] as PartitionResolver;
+                    PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
                     if (cos != null)
                     {
-                        int pageNum = this.m_loader.HideContext(cos.NavigatePane);
+                        int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
                         if (pageNum >= 0)
                         {
-                            dest.UncheckNode[0] = new PdfCosNumber(pageNum);
-                            PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.UncheckNode);
+                            dest.CosArray[0] = new PdfCosNumber(pageNum);
+                            PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.CosArray);
                             outlineItem.Destination = newDest;
                             dest = null;
                         }
@@ -627,14 +627,14 @@ namespace Mivoza.Pdf.Core
                         dest = action.Destination as PdfPageDirectDestination;
                         if (dest != null)
                         {
-                            PartitionResolver cos = dest.UncheckNode[0] as PartitionResolver;
+                            PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
                             if (cos != null)
                             {
-                                int pageNum = this.m_loader.HideContext(cos.NavigatePane);
+                                int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
                                 if (pageNum >= 0)
                                 {
-                                    dest.UncheckNode[0] = new PdfCosNumber(pageNum);
-                                    PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.UncheckNode);
+                                    dest.CosArray[0] = new PdfCosNumber(pageNum);
+                                    PdfPageNumberDestination newDest = new PdfPageNumberDestination(dest.CosArray);
                                     action.Destination = newDest;
                                     dest = null;
                                 }
@@ -649,18 +649,18 @@ namespace Mivoza.Pdf.Core
             }
         }
 
-        internal ContextQueue BuildEditor
+        internal ContextQueue Catalog
         {
             get { return m_catalog; }
         }
 
-        internal PdfCosDictionaryContainer RebuildToolbox
+        internal PdfCosDictionaryContainer Info
         {
             get { return m_info; }
             set { m_info = value; }
         }
 
-        internal PdfCosDictionaryContainer GeneratePartition
+        internal PdfCosDictionaryContainer Encrypt
         {
             get { return m_encrypt; }
             set { m_encrypt = value; }
@@ -674,7 +674,7 @@ namespace Mivoza.Pdf.Core
             get { return m_securityHandler; }
         }
 
-        internal Pcl.DeviceLoader ShowFile
+        internal Pcl.PdfFileLoader Loader
         {
             get { return this.m_loader; }
             set { this.m_loader = value; }
@@ -685,11 +685,11 @@ namespace Mivoza.Pdf.Core
         /// </summary>
         public int PageCount
         {
-            get { return this.m_loader.CloneDatabase; }
+            get { return this.m_loader.PageCount; }
         }
 
         //See comments about new System.Random() in top of the file.
-        System.Random DeploySymbol()
+        System.Random CreateRandom()
         {
             // The seed mixes fresh GUID bytes into the current ticks. Zero bytes are skipped so
             // the product never collapses to 0. The multiplication may overflow, which is fine
@@ -714,54 +714,54 @@ namespace Mivoza.Pdf.Core
             return random;
         }
 
-        void NavigateTextFile(Stream stream, string password)
+        void Load(Stream stream, string password)
         {
             //Parse file.
-            ConnectVector(stream, password);
+            ParseFile(stream, password);
 
             //Close all page dictionaries.
             this.m_loader.CleanPath();
 
             //Asign table commands.
-            this.m_loader.AllocateDomain();
+            this.m_loader.LoadAllObjects();
 
             //Asign protection helper.
-            this.m_loader.BatchBuildToolbar();
+            this.m_loader.ResolveAllReferences();
         }
 
         /// <summary>
         /// The load steps run in a fixed order. Decryption must be set up by ShowFile before any
         /// object is read, and repair must run before the cross-references are used.
         /// </summary>
-        void ConnectVector(Stream stream, string password)
+        void ParseFile(Stream stream, string password)
         {
             long startPosition = stream.Position;
 
-            m_loader = new Pcl.DeviceLoader(stream);
+            m_loader = new Pcl.PdfFileLoader(stream);
 
-            bool fileLoaded = this.m_loader.ExitDomain();
+            bool fileLoaded = this.m_loader.ReadCrossReferences();
 
             // If the normal cross-reference load fails, a second load is tried from the original
             // start position.
             if (!fileLoaded)
-                fileLoaded = this.m_loader.CopyCondition(startPosition);
+                fileLoaded = this.m_loader.RebuildCrossReferences(startPosition);
 
             if (fileLoaded)
             {
                 //Check password.
-                this.m_loader.ShowFile(password);
+                this.m_loader.LoadSecurityHandler(password);
 
                 //Try repair if file is corrupted.
-                this.m_loader.NavigateTextFile();
+                this.m_loader.LoadCatalog();
 
                 //Assign image xrefs.
-                this.m_loader.TestActivity();
+                this.m_loader.LoadInfo();
 
                 //Assign encoding tables.
-                this.m_loader.ConnectVector();
+                this.m_loader.LoadOptionalContentProperties();
 
                 //Assign file roots and protection handlers.
-                this.m_loader.AllocateDeployment();
+                this.m_loader.LoadPageTreeRoot();
 
                 //Assign saving.
                 this.m_loader.BuildPage();
@@ -772,43 +772,43 @@ namespace Mivoza.Pdf.Core
         {
             long startPosition = stream.Position;
 
-            m_loader = new Pcl.DeviceLoader(stream);
+            m_loader = new Pcl.PdfFileLoader(stream);
 
             long startxref = 0;
 
-            bool fileLoaded = this.m_loader.ExitDomain();
+            bool fileLoaded = this.m_loader.ReadCrossReferences();
 
             if (!fileLoaded)
-                fileLoaded = this.m_loader.CopyCondition(startPosition);
+                fileLoaded = this.m_loader.RebuildCrossReferences(startPosition);
 
             if (fileLoaded)
             {
                 // The original cross-reference offset is kept. Its sign is flipped when the loader
                 // reports a cross-reference stream, so later writers can choose a matching trailer
                 // form and still recover the offset with Math.Abs.
-                startxref = this.m_loader.CleanBitmap;
-                if (this.m_loader.AllocateSolution)
+                startxref = this.m_loader.XrefOffset;
+                if (this.m_loader.IsXrefStream)
                     startxref = -startxref;
 
                 //Check password.
-                this.m_loader.ShowFile(password);
+                this.m_loader.LoadSecurityHandler(password);
 
                 //Try repair if file is corrupted.
-                this.m_loader.NavigateTextFile();
+                this.m_loader.LoadCatalog();
 
                 //Assign image xrefs.
-                this.m_loader.TestActivity();
+                this.m_loader.LoadInfo();
 
                 if (features.EnablePages)
                 {
                     //Assign file roots.
-                    this.m_loader.AllocateDeployment();
+                    this.m_loader.LoadPageTreeRoot();
 
                     //Close all page dictionaries.
                     this.m_loader.CleanPath();
                 }
 
-                string[] dictKeys = this.m_loader.DeleteToolbox.Keys;
+                string[] dictKeys = this.m_loader.Catalog.Keys;
                 foreach (string key in dictKeys)
                 {
                     // A catalog entry is loaded only when its feature is enabled. Unlisted keys
@@ -819,35 +819,35 @@ namespace Mivoza.Pdf.Core
                             if (!features.EnablePages)
                                 continue;
 
-                            this.m_loader.RemovePciture(key);
+                            this.m_loader.LoadCatalogEntry(key);
                             break;
 
                         case "/Outlines":
                             if (!features.EnableDocumentOutline)
                                 continue;
 
-                            this.m_loader.RemovePciture("/Outlines");
+                            this.m_loader.LoadCatalogEntry("/Outlines");
                             break;
 
                         case "/AcroForm":
                             if (!features.EnableDocumentFormFields)
                                 continue;
 
-                            this.m_loader.RemovePciture("/AcroForm");
+                            this.m_loader.LoadCatalogEntry("/AcroForm");
                             break;
 
                         case "/Names":
                             if (features.EnableDocumentJavaScriptFragments)
-                                this.m_loader.RemovePciture("/JavaScripts");
+                                this.m_loader.LoadCatalogEntry("/JavaScripts");
 
                             if (features.EnableDocumentFileAttachments)
-                                this.m_loader.RemovePciture("/EmbeddedFiles");
+                                this.m_loader.LoadCatalogEntry("/EmbeddedFiles");
 
                             if (features.EnableDocumentNamedDestinations)
-                                this.m_loader.RemovePciture("/Dests");
+                                this.m_loader.LoadCatalogEntry("/Dests");
 
                             if (features.EnableXmlFile)
-                                this.m_loader.RemovePciture("/Threads");
+                                this.m_loader.LoadCatalogEntry("/Threads");
 
                             break;
 
@@ -855,12 +855,12 @@ namespace Mivoza.Pdf.Core
                             if (!features.BuildEditor)
                                 continue;
 
-                            this.m_loader.RemovePciture("/StructTreeRoot");
+                            this.m_loader.LoadCatalogEntry("/StructTreeRoot");
 
                             break;
 
                         default:
-                            this.m_loader.RemovePciture(key);
+                            this.m_loader.LoadCatalogEntry(key);
                             break;
                     }
                 }
@@ -870,14 +870,14 @@ namespace Mivoza.Pdf.Core
                 if (features.EnablePages)
                 {
                     //Assign encoding tables.
-                    for (int i = 0; i < this.m_loader.CloneDatabase; ++i)
+                    for (int i = 0; i < this.m_loader.PageCount; ++i)
                     {
-                        this.m_loader.ConnectFunction(i, features.EnablePageAnnotations, features.EnablePageGraphics);
+                        this.m_loader.ResolvePageEntries(i, features.EnablePageAnnotations, features.EnablePageGraphics);
                     }
                 }
 
                 //Needless to say the decode status will be reset during creation of PDF structure.
-                this.m_loader.DeleteToolbox.BuildGroup = false;
+                this.m_loader.Catalog.IsModified = false;
             }
 
             return startxref;
@@ -888,52 +888,52 @@ namespace Mivoza.Pdf.Core
         /// Writes a complete file in order: the header, the objects, the cross-reference table,
         /// then the trailer. A prev of 0 selects a classic trailer with no /Prev.
         /// </summary>
-        internal void CleanPath(Stream stream, byte[] fileId, PdfSecurityHandler securityHandler)
+        internal void Save(Stream stream, byte[] fileId, PdfSecurityHandler securityHandler)
         {
-            AllocateDeployment(stream);
-            SelectionTable tbl = QuoteFile(stream, securityHandler);
-            long resolvedXref = ResolveSolution(tbl);
-            BuildPage(tbl, resolvedXref, 0, fileId);
+            WriteHeader(stream);
+            SaveContext tbl = WriteObjects(stream, securityHandler);
+            long resolvedXref = WriteCrossReferenceTable(tbl);
+            WriteTrailer(tbl, resolvedXref, 0, fileId);
         }
 
-        void AllocateDeployment(Stream stream)
+        void WriteHeader(Stream stream)
         {
             // The catalog stores the version as a name such as "/1.4"; the leading slash is
             // dropped before the header is written.
-            string ver = m_catalog.CleanTemplate("/Version", "/1.4");
+            string ver = m_catalog.GetKeyValueAsString("/Version", "/1.4");
             ver = ver.Substring(1);
-            Pcl.BuilderProvider.DeployBookmark(stream, ver);
+            Pcl.ContentStreamWriter.WriteHeader(stream, ver);
         }
 
         /// <summary>
         /// Performs a full renumber-and-write of the info dictionary, the encryption dictionary and
         /// every object reachable from the catalog, starting at object 1.
         /// </summary>
-        SelectionTable QuoteFile(Stream stream, PdfSecurityHandler security)
+        SaveContext WriteObjects(Stream stream, PdfSecurityHandler security)
         {
-            PdfSecurityHandler secCtx = security ?? new DeploymentOptions();
-            SelectionTable tbl = new SelectionTable(m_random.Next(), stream, secCtx, false);
+            PdfSecurityHandler secCtx = security ?? new NullSecurityHandler();
+            SaveContext tbl = new SaveContext(m_random.Next(), stream, secCtx, false);
 
             long objNum = 1;
 
-            tbl.EnableXmlFile = objNum;
+            tbl.NextObjectNumber = objNum;
 
             // Every object must get its number before any object is written, because references
             // inside a written object use the numbers of other objects.
             if (m_info != null)
-                objNum = m_info.CloseDatabase(tbl, objNum);
+                objNum = m_info.AssignObjectNumber(tbl, objNum);
 
             if (security != null)
             {
-                m_encrypt = security.DisableComponent();
-                objNum = m_encrypt.CloseDatabase(tbl, objNum);
+                m_encrypt = security.CreateEncryptDictionary();
+                objNum = m_encrypt.AssignObjectNumber(tbl, objNum);
             }
             else
                 m_encrypt = null;
 
-            Dictionary<CommandLoader, bool> commands = m_catalog.UpdateTreeNode();
+            Dictionary<IIndirectObject, bool> commands = m_catalog.UpdateTreeNode();
 
-            foreach (KeyValuePair<CommandLoader, bool> item in commands)
+            foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {
                 objNum = item.Key.AssignObjectNumber(tbl, objNum);
             }
@@ -941,23 +941,23 @@ namespace Mivoza.Pdf.Core
             // The slot count is one more than the number of objects numbered from EnableXmlFile
             // on, so that index 0 stays free. Example: numbering 1..9 leaves objNum at 10, giving
             // 10 slots.
-            tbl.CloneReference = new long[objNum - tbl.EnableXmlFile + 1];
+            tbl.ObjectOffsets = new long[objNum - tbl.NextObjectNumber + 1];
 
             if (m_info != null)
-                m_info.SearchServer(tbl, m_info.NavigatePane);
+                m_info.WriteTo(tbl, m_info.ObjectNumber);
 
             // The encryption dictionary is written with a pass-through handler in place, because
             // its own strings must not be encrypted. The real handler is restored afterwards for
             // the catalog objects.
             if (m_encrypt != null)
             {
-                PdfSecurityHandler securityHandler = tbl.ProcessProject;
-                tbl.ProcessProject = new DeploymentOptions();
-                m_encrypt.SearchServer(tbl, m_encrypt.NavigatePane);
-                tbl.ProcessProject = securityHandler;
+                PdfSecurityHandler securityHandler = tbl.SecurityHandler;
+                tbl.SecurityHandler = new NullSecurityHandler();
+                m_encrypt.WriteTo(tbl, m_encrypt.ObjectNumber);
+                tbl.SecurityHandler = securityHandler;
             }
 
-            foreach (KeyValuePair<CommandLoader, bool> item in commands)
+            foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {
                 item.Key.Write(tbl, item.Key.Number);
             }
@@ -965,33 +965,33 @@ namespace Mivoza.Pdf.Core
             return tbl;
         }
 
-        long ResolveSolution(SelectionTable gen)
+        long WriteCrossReferenceTable(SaveContext gen)
         {
 
-            long startxref = gen.ListDeployment.Position;
+            long startxref = gen.OutputStream.Position;
 
             // A full rewrite writes a single subsection starting at object 0, so the size counts
             // slot 0. Example: 12 objects give "0 13".
-            string tmp = string.Format(CultureInfo.InvariantCulture, "xref\n0 {0}\n", gen.CloneReference.Length);
+            string tmp = string.Format(CultureInfo.InvariantCulture, "xref\n0 {0}\n", gen.ObjectOffsets.Length);
 
-            Pcl.BuilderProvider.SearchContext(gen.ListDeployment, tmp);
+            Pcl.ContentStreamWriter.WriteString(gen.OutputStream, tmp);
 
             // Object 0 is always the head of the free list, with generation 65535.
-            Pcl.BuilderProvider.SearchContext(gen.ListDeployment, "0000000000 65535 f\r\n");
+            Pcl.ContentStreamWriter.WriteString(gen.OutputStream, "0000000000 65535 f\r\n");
 
             long i = 1;
-            for (i = 1; i < gen.CloneReference.Length; i++)
+            for (i = 1; i < gen.ObjectOffsets.Length; i++)
             {
                 // Every offset is padded to 10 digits, which, together with the CRLF line ending,
                 // keeps each entry at exactly 20 bytes as the format requires.
-                tmp = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", gen.CloneReference[i]);
-                Pcl.BuilderProvider.SearchContext(gen.ListDeployment, tmp);
+                tmp = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", gen.ObjectOffsets[i]);
+                Pcl.ContentStreamWriter.WriteString(gen.OutputStream, tmp);
             }
 
             return startxref;
         }
 
-        void BuildPage(SelectionTable gen, long startxref, long prev, byte[] fileId)
+        void WriteTrailer(SaveContext gen, long startxref, long prev, byte[] fileId)
         {
 
             // The file identifier is written as a 16-byte hex string, so fileId must hold at least
@@ -1010,10 +1010,10 @@ namespace Mivoza.Pdf.Core
             // absolute value is the real offset.
             if (prev >= 0)
             {
-                Pcl.BuilderProvider.SearchContext(gen.ListDeployment, "trailer\n");
+                Pcl.ContentStreamWriter.WriteString(gen.OutputStream, "trailer\n");
 
                 PdfCosDictionary trailer = new PdfCosDictionary();
-                trailer[PdfNames.Size] = new PdfCosNumber(gen.CloneReference.Length);
+                trailer[PdfNames.Size] = new PdfCosNumber(gen.ObjectOffsets.Length);
                 trailer[PdfNames.Root] = m_catalog;
                 if (m_info != null)
                     trailer[PdfNames.Info] = m_info;
@@ -1024,30 +1024,30 @@ namespace Mivoza.Pdf.Core
                     trailer[PdfNames.Prev] = new PdfCosNumber(Math.Abs(prev));
                 trailer[PdfNames.ID] = arr;
 
-                trailer.SearchServer(gen, 0);
+                trailer.WriteTo(gen, 0);
             }
             else
             {
-                PdfCosStream stream = JoinQueue(gen);
+                PdfCosStream stream = BuildCrossReferenceStream(gen);
                 stream[PdfNames.Root] = m_catalog;
-                stream[PdfNames.Size] = new PdfCosNumber(gen.CloneReference.Length);
+                stream[PdfNames.Size] = new PdfCosNumber(gen.ObjectOffsets.Length);
                 if (m_encrypt != null)
                     stream[PdfNames.Encrypt] = m_encrypt;
                 if (prev != 0)
                     stream[PdfNames.Prev] = new PdfCosNumber(Math.Abs(prev));
                 stream[PdfNames.ID] = arr;
 
-                stream.SearchServer(gen, 0);
+                stream.WriteTo(gen, 0);
             }
 
             // The startxref value is the offset where the cross-reference section written above
             // begins.
-            Pcl.BuilderProvider.SearchContext(gen.ListDeployment, "\nstartxref\n");
-            Pcl.BuilderProvider.SearchPath(gen.ListDeployment, startxref);
-            Pcl.BuilderProvider.SearchContext(gen.ListDeployment, "\n%%EOF\n");
+            Pcl.ContentStreamWriter.WriteString(gen.OutputStream, "\nstartxref\n");
+            Pcl.ContentStreamWriter.WriteNumbers(gen.OutputStream, startxref);
+            Pcl.ContentStreamWriter.WriteString(gen.OutputStream, "\n%%EOF\n");
         }
 
-        internal SelectionTable AllocateDomain(Stream stream, PdfSecurityHandler security, long startref)
+        internal SaveContext AllocateDomain(Stream stream, PdfSecurityHandler security, long startref)
         {
             bool assignMembers = true;
 
@@ -1055,65 +1055,65 @@ namespace Mivoza.Pdf.Core
             // assigned. Any other value continues numbering after existing objects.
             if (startref == 1)
             {
-                AllocateDeployment(stream);
+                WriteHeader(stream);
                 assignMembers = false;
             }
 
             if (security != null)
             {
-                m_encrypt = security.DisableComponent();
+                m_encrypt = security.CreateEncryptDictionary();
             }
             else
                 m_encrypt = null;
 
             Random rnd = new Random();
-            PdfSecurityHandler secCtx = security ?? new DeploymentOptions();
-            SelectionTable gen = new SelectionTable(rnd.Next(), stream, secCtx, assignMembers);
+            PdfSecurityHandler secCtx = security ?? new NullSecurityHandler();
+            SaveContext gen = new SaveContext(rnd.Next(), stream, secCtx, assignMembers);
 
             PdfCosDictionaryContainer pages = m_catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 
             // The page tree is numbered first, and the returned value becomes the next free object
             // number for RemovePciture.
-            startref = pages.CloseDatabase(gen, startref);
+            startref = pages.AssignObjectNumber(gen, startref);
 
-            gen.EnableXmlFile = startref;
+            gen.NextObjectNumber = startref;
 
             return gen;
         }
 
-        internal void RemovePciture(SelectionTable gen, byte[] fileId)
+        internal void RemovePciture(SaveContext gen, byte[] fileId)
         {
-            long objNum = gen.EnableXmlFile;
+            long objNum = gen.NextObjectNumber;
 
             if (m_info != null)
-                objNum = m_info.CloseDatabase(gen, objNum);
+                objNum = m_info.AssignObjectNumber(gen, objNum);
 
             if (m_encrypt != null)
-                objNum = m_encrypt.CloseDatabase(gen, objNum);
+                objNum = m_encrypt.AssignObjectNumber(gen, objNum);
 
-            Dictionary<CommandLoader, bool> commands = m_catalog.UpdateTreeNode();
+            Dictionary<IIndirectObject, bool> commands = m_catalog.UpdateTreeNode();
 
-            foreach (KeyValuePair<CommandLoader, bool> item in commands)
+            foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {
                 objNum = item.Key.AssignObjectNumber(gen, objNum);
             }
 
             // objNum is one past the last number assigned, so objNum - 1 is the highest object
             // number in use.
-            gen.RebuildToolbox(objNum - 1);
+            gen.EnsureObjectOffsetsCapacity(objNum - 1);
 
             if (m_info != null)
-                m_info.SearchServer(gen, m_info.NavigatePane);
+                m_info.WriteTo(gen, m_info.ObjectNumber);
 
             if (m_encrypt != null)
             {
-                PdfSecurityHandler securityHandler = gen.ProcessProject;
-                gen.ProcessProject = new DeploymentOptions();
-                m_encrypt.SearchServer(gen, m_encrypt.NavigatePane);
-                gen.ProcessProject = securityHandler;
+                PdfSecurityHandler securityHandler = gen.SecurityHandler;
+                gen.SecurityHandler = new NullSecurityHandler();
+                m_encrypt.WriteTo(gen, m_encrypt.ObjectNumber);
+                gen.SecurityHandler = securityHandler;
             }
 
-            foreach (KeyValuePair<CommandLoader, bool> item in commands)
+            foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {
                 item.Key.Write(gen, item.Key.Number);
             }
@@ -1121,33 +1121,33 @@ namespace Mivoza.Pdf.Core
             long resolvedXref = 0;
             // The mode flag on the SelectionTable decides between a sparse incremental table and a
             // dense full table.
-            if (gen.BuildEditor)
+            if (gen.IsIncremental)
             {
-                resolvedXref = SearchServer(gen, m_startxref < 0);
+                resolvedXref = WriteIncrementalCrossReferenceTable(gen, m_startxref < 0);
             }
             else
             {
-                resolvedXref = ResolveSolution(gen);
+                resolvedXref = WriteCrossReferenceTable(gen);
             }
-            BuildPage(gen, resolvedXref, m_startxref, fileId);
+            WriteTrailer(gen, resolvedXref, m_startxref, fileId);
         }
 
         /// <summary>
         /// Appends an incremental update to the end of the original stream and ends it with a
         /// trailer whose /Prev points back to the original cross-reference section.
         /// </summary>
-        internal void ShowRegistry(Stream stream, byte[] fileId, PdfSecurityHandler security, long startxref)
+        internal void SaveIncremental(Stream stream, byte[] fileId, PdfSecurityHandler security, long startxref)
         {
             // Appended data must follow the original bytes; the newline keeps the original %%EOF
             // marker on its own line.
             stream.Seek(0, SeekOrigin.End);
             stream.WriteByte((byte)'\n');
 
-            SelectionTable tbl = CheckPage(stream, security, startxref);
+            SaveContext tbl = WriteIncrementalObjects(stream, security, startxref);
 
-            long x = SearchServer(tbl, m_startxref < 0);
+            long x = WriteIncrementalCrossReferenceTable(tbl, m_startxref < 0);
 
-            BuildPage(tbl, x, m_startxref, fileId);
+            WriteTrailer(tbl, x, m_startxref, fileId);
         }
 
         /// <summary>
@@ -1155,39 +1155,39 @@ namespace Mivoza.Pdf.Core
         /// which acts as the first free object number. The encryption dictionary is not renumbered,
         /// so an incremental update keeps the existing one.
         /// </summary>
-        SelectionTable CheckPage(Stream stream, PdfSecurityHandler security, long startxref)
+        SaveContext WriteIncrementalObjects(Stream stream, PdfSecurityHandler security, long startxref)
         {
             System.Random rnd = new Random();
 
-            PdfSecurityHandler secCtx = security ?? new DeploymentOptions();
-            SelectionTable gen = new SelectionTable(rnd.Next(), stream, secCtx, true);
-            gen.EnableXmlFile = startxref;
+            PdfSecurityHandler secCtx = security ?? new NullSecurityHandler();
+            SaveContext gen = new SaveContext(rnd.Next(), stream, secCtx, true);
+            gen.NextObjectNumber = startxref;
 
             if (m_info != null)
             {
-                startxref = m_info.CloseDatabase(gen, startxref);
+                startxref = m_info.AssignObjectNumber(gen, startxref);
             }
 
-            Dictionary<CommandLoader, bool> commands = m_catalog.UpdateTreeNode();
+            Dictionary<IIndirectObject, bool> commands = m_catalog.UpdateTreeNode();
 
-            foreach (KeyValuePair<CommandLoader, bool> item in commands)
+            foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {
                 startxref = item.Key.AssignObjectNumber(gen, startxref);
             }
 
-            gen.EnableXmlFile = startxref;
+            gen.NextObjectNumber = startxref;
 
             // A negative m_startxref means the original file used a cross-reference stream, so one
             // extra slot is reserved for the stream object that JoinQueue numbers later.
             if (m_startxref < 0)
                 ++startxref;
 
-            gen.CloneReference = new long[startxref];
+            gen.ObjectOffsets = new long[startxref];
 
             if (m_info != null)
-                m_info.SearchServer(gen, m_info.NavigatePane);
+                m_info.WriteTo(gen, m_info.ObjectNumber);
 
-            foreach (KeyValuePair<CommandLoader, bool> item in commands)
+            foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {
                 item.Key.Write(gen, item.Key.Number);
             }
@@ -1200,33 +1200,33 @@ namespace Mivoza.Pdf.Core
         /// an incremental update needs. When free is true, no table is written and only the current
         /// position is returned, for the case where a cross-reference stream follows.
         /// </summary>
-        long SearchServer(SelectionTable gen, bool free)
+        long WriteIncrementalCrossReferenceTable(SaveContext gen, bool free)
         {
-            long startxref = gen.ListDeployment.Position;
+            long startxref = gen.OutputStream.Position;
             if (!free)
             {
-                Pcl.BuilderProvider.SearchContext(gen.ListDeployment, "xref" + "\n");
+                Pcl.ContentStreamWriter.WriteString(gen.OutputStream, "xref" + "\n");
                 // Groups consecutive nonzero offsets into subsections, each written as "first
                 // count" then one 20-byte entry per object; entries with a zero offset are
                 // skipped, so they split subsections. Example: offsets at 3,4,5 and 8 give "3 3"
                 // and "8 1".
-                for (int i = 1; i < gen.CloneReference.Length; i++)
+                for (int i = 1; i < gen.ObjectOffsets.Length; i++)
                 {
-                    if (gen.CloneReference[i] != 0)
+                    if (gen.ObjectOffsets[i] != 0)
                     {
                         int num = 0;
-                        for (int j = i; j < gen.CloneReference.Length && gen.CloneReference[j] != 0; j++)
+                        for (int j = i; j < gen.ObjectOffsets.Length && gen.ObjectOffsets[j] != 0; j++)
                         {
                             num++;
                         }
 
                         string tmp = string.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, num);
-                        Pcl.BuilderProvider.SearchContext(gen.ListDeployment, tmp);
+                        Pcl.ContentStreamWriter.WriteString(gen.OutputStream, tmp);
 
                         for (int j = i; j < i + num; j++)
                         {
-                            tmp = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", gen.CloneReference[j]);
-                            Pcl.BuilderProvider.SearchContext(gen.ListDeployment, tmp);
+                            tmp = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", gen.ObjectOffsets[j]);
+                            Pcl.ContentStreamWriter.WriteString(gen.OutputStream, tmp);
                         }
 
                         // The inner loop already wrote entries i through i+num-1, so the cursor
@@ -1238,9 +1238,9 @@ namespace Mivoza.Pdf.Core
 
                 // If nothing but the "xref\n" keyword (5 bytes) was written, no object was in use;
                 // an empty "0 0" subsection keeps the table syntactically valid.
-                if (gen.ListDeployment.Position - startxref <= 5)
+                if (gen.OutputStream.Position - startxref <= 5)
                 {
-                    Pcl.BuilderProvider.SearchContext(gen.ListDeployment, "0 0\n");
+                    Pcl.ContentStreamWriter.WriteString(gen.OutputStream, "0 0\n");
                 }
             }
             return startxref;
@@ -1251,17 +1251,17 @@ namespace Mivoza.Pdf.Core
         /// SearchServer. Each entry is 6 bytes: type 1, a 4-byte big-endian offset and generation
         /// 0, which matches the /W [1 4 1] entry set below.
         /// </summary>
-        PdfCosStream JoinQueue(SelectionTable gen)
+        PdfCosStream BuildCrossReferenceStream(SaveContext gen)
         {
             PdfCosArray arr = new PdfCosArray();
             PdfBlockStream memStm = new PdfBlockStream();
 
-            for (int i = 1; i < gen.CloneReference.Length; i++)
+            for (int i = 1; i < gen.ObjectOffsets.Length; i++)
             {
-                if (gen.CloneReference[i] != 0)
+                if (gen.ObjectOffsets[i] != 0)
                 {
                     int num = 0;
-                    for (int j = i; j < gen.CloneReference.Length && gen.CloneReference[j] != 0; j++)
+                    for (int j = i; j < gen.ObjectOffsets.Length && gen.ObjectOffsets[j] != 0; j++)
                     {
                         num++;
                     }
@@ -1272,7 +1272,7 @@ namespace Mivoza.Pdf.Core
                     for (int j = i; j < i + num; j++)
                     {
                         memStm.WriteByte(1);
-                        long refer = gen.CloneReference[j];
+                        long refer = gen.ObjectOffsets[j];
                         // Only the low 32 bits of the offset are stored, so offsets of 4 GB or
                         // more wrap around.
                         memStm.WriteByte((byte)((refer >> 24) & 0xff));
@@ -1289,8 +1289,8 @@ namespace Mivoza.Pdf.Core
             PdfCosStream stream = new PdfCosStream();
             // The stream itself takes the next object number, and EnableXmlFile moves forward past
             // it.
-            gen.EnableXmlFile = stream.CloseDatabase(gen, gen.EnableXmlFile);
-            stream.InternalStream = AssistantDesigner.ListDeployment(memStm);
+            gen.NextObjectNumber = stream.AssignObjectNumber(gen, gen.NextObjectNumber);
+            stream.InternalStream = StreamFilters.EncodeFlate(memStm);
 
             stream[PdfNames.Filter] = PdfNames.FlateDecode;
             stream[PdfNames.Type] = PdfNames.XRef;

@@ -17,14 +17,14 @@ namespace Mivoza.Pdf.Destinations
 		{
 			// Default explicit array in the /XYZ form: page, left, top, zoom.
 			this.cosArray = new PdfCosArray();
-			this.cosArray.Add(PdfCosNull.ExtractActivator);
+			this.cosArray.Add(PdfCosNull.Instance);
 			this.cosArray.Add(PdfNames.XYZ);
 			this.cosArray.Add(new PdfCosNumber(0.0));
 			this.cosArray.Add(new PdfCosNumber(792.0));
 			this.cosArray.Add(new PdfCosNumber(1.0));
 		}
 
-		internal PdfCosArray UncheckNode
+		internal PdfCosArray CosArray
 		{
 			get
 			{

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Destinations
 
 		public PdfNamedDestination()
 		{
-			base.UncheckNode = null;
+			base.CosArray = null;
 			// The default name is the current tick count written in decimal.
 			this.name = new PdfCosString(DateTime.Now.Ticks.ToString());
 			this.dic = new PdfCosDictionaryContainer();
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Destinations
 			{
 				throw new ArgumentNullException("name");
 			}
-			base.UncheckNode = null;
+			base.CosArray = null;
 			this.name = new PdfCosString(name);
 			this.dic = new PdfCosDictionaryContainer();
 			this.type = PdfDestinationType.NamedDestination;
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Destinations
 		/// </summary>
 		internal PdfNamedDestination(PdfCosDictionary dic)
 		{
-			base.UncheckNode = null;
+			base.CosArray = null;
 			this.dic = dic;
 			PdfCosArray pdfCosArray = dic[PdfNames.D] as PdfCosArray;
 			if (pdfCosArray != null)
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Destinations
 				}
 				this.destination = value;
 				// Keeps /D in dic in step with the new destination.
-				this.dic[PdfNames.D] = this.destination.UncheckNode;
+				this.dic[PdfNames.D] = this.destination.CosArray;
 			}
 		}
 	}

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Destinations
 
                 // Each dictionary key becomes a string key, so both sources end up in the same
                 // flat key/value layout.
-                foreach (KeyValuePair<PdfCosName, PdfCosObject> kv in dests.OpenDomain)
+                foreach (KeyValuePair<PdfCosName, PdfCosObject> kv in dests.Items)
                 {
                     if (kv.Value is PdfCosDictionary || kv.Value is PdfCosArray)
                     {

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Destinations
             {
                 // XYZ is returned both for a missing name and for an unrecognized name.
                 PdfDestinationZoomMode zoomMode = PdfDestinationZoomMode.XYZ;
-                var zoomName = UncheckNode[1] as PdfCosName;
+                var zoomName = CosArray[1] as PdfCosName;
 
                 if (zoomName != null)
                 {
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Destinations
             {
                 if (value != ZoomMode)
                 {
-                    var zoomName = UncheckNode[1] as PdfCosName;
+                    var zoomName = CosArray[1] as PdfCosName;
 
                     // Changes the existing name object in place, so slot 1 must already hold a
                     // name. Otherwise this throws.
@@ -113,20 +113,20 @@ namespace Mivoza.Pdf.Destinations
                 {
                     case PdfDestinationZoomMode.XYZ:
                         {
-                            result = UncheckNode.GetElementAsNumber(3);
+                            result = CosArray.GetElementAsNumber(3);
                             break;
                         }
 
                     case PdfDestinationZoomMode.FitH:
                     case PdfDestinationZoomMode.FitBH:
                         {
-                            result = UncheckNode.GetElementAsNumber(2);
+                            result = CosArray.GetElementAsNumber(2);
                             break;
                         }
 
                     case PdfDestinationZoomMode.FitR:
                         {
-                            result = UncheckNode.GetElementAsNumber(5);
+                            result = CosArray.GetElementAsNumber(5);
                             break;
                         }
                 }
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Destinations
                         {
                             PdfCosNumber val = new PdfCosNumber(value);
 
-                            UncheckNode[3] = val;
+                            CosArray[3] = val;
                             break;
                         }
 
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Destinations
                         {
                             PdfCosNumber val = new PdfCosNumber(value);
 
-                            UncheckNode[2] = val;
+                            CosArray[2] = val;
                             break;
                         }
 
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Destinations
                         {
                             PdfCosNumber val = new PdfCosNumber(value);
 
-                            UncheckNode[5] = val;
+                            CosArray[5] = val;
                             break;
                         }
                 }
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Destinations
                     case PdfDestinationZoomMode.FitR:
                     case PdfDestinationZoomMode.FitBV:
                         {
-                            result = UncheckNode.GetElementAsNumber(2);
+                            result = CosArray.GetElementAsNumber(2);
                             break;
                         }
                 }
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Destinations
                         {
                             PdfCosNumber val = new PdfCosNumber(value);
 
-                            UncheckNode[2] = val;
+                            CosArray[2] = val;
                             break;
                         }
                 }
@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Destinations
 
                 if (ZoomMode == PdfDestinationZoomMode.FitR)
                 {
-                    result = UncheckNode.GetElementAsNumber(3);
+                    result = CosArray.GetElementAsNumber(3);
                 }
 
                 return result;
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Destinations
                 {
                     PdfCosNumber val = new PdfCosNumber(value);
 
-                    UncheckNode[3] = val;
+                    CosArray[3] = val;
                 }
             }
         }
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Destinations
 
                 if (ZoomMode == PdfDestinationZoomMode.FitR)
                 {
-                    result = UncheckNode.GetElementAsNumber(4);
+                    result = CosArray.GetElementAsNumber(4);
                 }
 
                 return result;
@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Destinations
                 {
                     PdfCosNumber val = new PdfCosNumber(value);
 
-                    UncheckNode[4] = val;
+                    CosArray[4] = val;
                 }
             }
         }
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Destinations
 
                 if (ZoomMode == PdfDestinationZoomMode.XYZ)
                 {
-                    result = UncheckNode.GetElementAsNumber(4);
+                    result = CosArray.GetElementAsNumber(4);
                 }
 
                 // Stored as a factor and shown as a percent. For example, a stored 1.5 gives 150.
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Destinations
                     // in destination it is stored in absolute zoom level
                     PdfCosNumber val = new PdfCosNumber(value / 100.0);
 
-                    UncheckNode[4] = val;
+                    CosArray[4] = val;
                 }
             }
         }
@@ -356,14 +356,14 @@ namespace Mivoza.Pdf.Destinations
             {
                 case PdfDestinationZoomMode.XYZ:
                     {
-                        while (UncheckNode.Length > 5)
+                        while (CosArray.Length > 5)
                         {
-                            UncheckNode.RemoveAt(UncheckNode.Length - 1);
+                            CosArray.RemoveAt(CosArray.Length - 1);
                         }
 
-                        while (UncheckNode.Length < 5)
+                        while (CosArray.Length < 5)
                         {
-                            UncheckNode.Add(new PdfCosNumber(0.0));
+                            CosArray.Add(new PdfCosNumber(0.0));
                         }
 
                         break;
@@ -372,9 +372,9 @@ namespace Mivoza.Pdf.Destinations
                 case PdfDestinationZoomMode.Fit:
                 case PdfDestinationZoomMode.FitB:
                     {
-                        while (UncheckNode.Length > 2)
+                        while (CosArray.Length > 2)
                         {
-                            UncheckNode.RemoveAt(UncheckNode.Length - 1);
+                            CosArray.RemoveAt(CosArray.Length - 1);
                         }
 
                         break;
@@ -385,14 +385,14 @@ namespace Mivoza.Pdf.Destinations
                 case PdfDestinationZoomMode.FitBH:
                 case PdfDestinationZoomMode.FitBV:
                     {
-                        while (UncheckNode.Length > 3)
+                        while (CosArray.Length > 3)
                         {
-                            UncheckNode.RemoveAt(UncheckNode.Length - 1);
+                            CosArray.RemoveAt(CosArray.Length - 1);
                         }
 
-                        while (UncheckNode.Length < 3)
+                        while (CosArray.Length < 3)
                         {
-                            UncheckNode.Add(new PdfCosNumber(0.0));
+                            CosArray.Add(new PdfCosNumber(0.0));
                         }
 
                         break;
@@ -402,9 +402,9 @@ namespace Mivoza.Pdf.Destinations
                     {
                         // Extra entries are not trimmed for FitR; the array is only padded up to
                         // 6.
-                        while (UncheckNode.Length < 6)
+                        while (CosArray.Length < 6)
                         {
-                            UncheckNode.Add(new PdfCosNumber(0.0));
+                            CosArray.Add(new PdfCosNumber(0.0));
                         }
 
                         break;

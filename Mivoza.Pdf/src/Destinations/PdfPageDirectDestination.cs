@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Destinations
         {
             // The given array becomes the destination's backing array, so edits write straight
             // into it.
-            UncheckNode = namesArray;
+            CosArray = namesArray;
             type = PdfDestinationType.PageDestination;
         }
 
@@ -48,11 +48,11 @@ namespace Mivoza.Pdf.Destinations
                     if (page == null)
                     {
                         // Null page.
-                        UncheckNode[0] = new PdfCosNull();
+                        CosArray[0] = new PdfCosNull();
                     }
                     else
                     {
-                        UncheckNode[0] = page.ContentStreamContainer;
+                        CosArray[0] = page.ContentStreamContainer;
                     }
                 }
             }

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Destinations
         internal PdfPageNumberDestination(PdfCosArray namesArray)
             : base()
         {
-            UncheckNode = namesArray;
+            CosArray = namesArray;
             type = PdfDestinationType.PageNumberDestination;
         }
 
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Destinations
         {
             get
             {
-                PdfCosNumber page = UncheckNode[0] as PdfCosNumber;
+                PdfCosNumber page = CosArray[0] as PdfCosNumber;
 
                 // Throws if slot 0 does not hold a number. Fractional values are truncated.
                 return ((int)page.Value);
@@ -44,14 +44,14 @@ namespace Mivoza.Pdf.Destinations
                     throw new System.ArgumentOutOfRangeException("PageNumber", "PageNumber cannot be less than 0.");
                 }
 
-                PdfCosNumber page = UncheckNode[0] as PdfCosNumber;
+                PdfCosNumber page = CosArray[0] as PdfCosNumber;
 
                 // A slot holding something other than a number is replaced with a new number
                 // object before the value is written.
                 if (page == null)
                 {
                     page = new PdfCosNumber();
-                    UncheckNode[0] = page;
+                    CosArray[0] = page;
                 }
 
                 page.Value = value;

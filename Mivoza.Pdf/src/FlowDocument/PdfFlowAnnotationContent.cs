@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.FlowDocument
 
 			// The annotation is added only when drawing onto a page; other graphics targets get
 			// just the background.
-			PdfPage myPage = graphics.UncheckNode as PdfPage;
+			PdfPage myPage = graphics.Container as PdfPage;
 
 			if (myPage != null)
 			{

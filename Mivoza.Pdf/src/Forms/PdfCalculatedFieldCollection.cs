@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Forms
 				base.InsertItem(index, newItem);
 				// The array is updated at the same index as the collection, and the two must stay
 				// aligned index for index.
-				cos.Insert(index, newItem.DeploySymbol);
+				cos.Insert(index, newItem.FieldDictionary);
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Forms
 				pdfForm.AssignItems[PdfNames.CO] = cos;
 			}
 
-			cos[index] = newItem.DeploySymbol;
+			cos[index] = newItem.FieldDictionary;
 		}
 
 		protected override void RemoveItem(int index)

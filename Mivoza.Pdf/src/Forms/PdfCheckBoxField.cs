@@ -21,43 +21,43 @@ namespace Mivoza.Pdf.Forms
         public PdfCheckBoxField(string name) : base(name)
         {
             // A public constructor must reject bad names; the base constructor does no check.
-            this.QuoteFile(name);
+            this.ValidateName(name);
             this.Type = PdfFieldType.CheckBox;
 
             // A new checkbox is one merged field and widget dictionary, so ResolveSolution below
             // builds exactly one widget from it. It starts unchecked: both /AS and /V are /Off.
-            DeploySymbol[PdfNames.FT] = PdfNames.Btn;
-            DeploySymbol[PdfNames.Type] = PdfNames.Annot;
-            DeploySymbol[PdfNames.Subtype] = PdfNames.Widget;
-            DeploySymbol[PdfNames.H] = PdfNames.I;
-            DeploySymbol[PdfNames.AS] = PdfNames.Off;
-            DeploySymbol[PdfNames.V] = PdfNames.Off;
+            FieldDictionary[PdfNames.FT] = PdfNames.Btn;
+            FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            FieldDictionary[PdfNames.H] = PdfNames.I;
+            FieldDictionary[PdfNames.AS] = PdfNames.Off;
+            FieldDictionary[PdfNames.V] = PdfNames.Off;
             // The rectangle is a 1x1 placeholder, matching the 1x1 appearances created below.
-            DeploySymbol[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
             // Annotation flags 4 is the Print bit.
-            DeploySymbol[PdfNames.F] = new PdfCosNumber(4);
+            FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
 
-            DeploySymbol[PdfNames.T] = new PdfCosString(this.name);
+            FieldDictionary[PdfNames.T] = new PdfCosString(this.name);
 
             PdfCosDictionary borderStyle = new PdfCosDictionary();
             borderStyle[PdfNames.S] = PdfNames.S;
             borderStyle[PdfNames.W] = new PdfCosNumber(1);
 
-            DeploySymbol[PdfNames.BS] = borderStyle;
+            FieldDictionary[PdfNames.BS] = borderStyle;
 
             PdfCosDictionary states = new PdfCosDictionary();
             // The appearance dictionary lists only the /Yes state, so "Yes" is the on state.
-            states[PdfNames.Yes] = PdfCosNull.ExtractActivator;
+            states[PdfNames.Yes] = PdfCosNull.Instance;
             PdfCosDictionary dictAp = new PdfCosDictionary();
             dictAp[PdfNames.N] = states;
 
-            DeploySymbol[PdfNames.AP] = dictAp;
+            FieldDictionary[PdfNames.AP] = dictAp;
 
-            NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+            SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 
             // This must run after Type is set to CheckBox, so the widget is a PdfCheckBoxWidget
             // and the casts below succeed.
-            this.ResolveSolution();
+            this.LoadWidgets();
 
             this.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             this.Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -74,14 +74,14 @@ namespace Mivoza.Pdf.Forms
         {
             this.Type = PdfFieldType.CheckBox;
 
-            this.DeploySymbol = dictionary;
+            this.FieldDictionary = dictionary;
             if (assignName)
             {
                 this.name = name;
-                this.NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+                this.SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
             }
             
-            this.ResolveSolution();
+            this.LoadWidgets();
         }
 
         #endregion Constructors
@@ -173,36 +173,36 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void RebuildToolbox(FileToken token)
+        internal override void ImportFdfData(FdfField token)
         {
             // Read-only is lifted for the value import and then restored, before the imported
             // flags are applied in the base method.
             bool fieldReadOnly = this.ReadOnly;
             this.ReadOnly = false;
 
-            if (token.EnableXmlFile.Length > 0)
+            if (token.Value.Length > 0)
             {
                 // Names may come with a leading slash, e.g. "/Yes" becomes "Yes", which is then
                 // matched against export values.
-                int startIndex = token.EnableXmlFile.StartsWith("/") ? 1 : 0;
-                this.Value = token.EnableXmlFile.Substring(startIndex);
+                int startIndex = token.Value.StartsWith("/") ? 1 : 0;
+                this.Value = token.Value.Substring(startIndex);
             }
 
             this.ReadOnly = fieldReadOnly;
 
-            base.RebuildToolbox(token);
+            base.ImportFdfData(token);
         }
 
         /// <summary>
         /// Loads and sets field value from XFDF.
         /// </summary>
         /// <param name="element">XML element containing field name and value.</param>
-        internal override void GeneratePartition(MenuProvider element)
+        internal override void ImportXfdfData(XFdfField element)
         {
             // As above, read-only is lifted while the value is set and then restored.
             bool fieldReadOnly = this.ReadOnly;
             this.ReadOnly = false;
-            this.Value = element.AttachOptions;
+            this.Value = element.Value;
             this.ReadOnly = fieldReadOnly;
         }
 

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Forms
 			this.exportValue = "Yes";
             this.m_index = -1;
 
-            PdfCosDictionary appearanceDictionary = this.UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+            PdfCosDictionary appearanceDictionary = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 
 			if (appearanceDictionary != null)
             {
@@ -69,9 +69,9 @@ namespace Mivoza.Pdf.Forms
                         {
                             // Substring(1) drops the leading slash of the name key before it is
                             // processed.
-                            this.exportValue = AddinAttribute.UncheckNode(appearanceState.Substring(1));
+                            this.exportValue = PdfUtils.UnescapeName(appearanceState.Substring(1));
 
-                            PdfCosDictionary parentDictionary = UpdateTreeNode[PdfNames.Parent] as PdfCosDictionary;
+                            PdfCosDictionary parentDictionary = AnnotationDictionary[PdfNames.Parent] as PdfCosDictionary;
                             if (parentDictionary == null)
                                 break;
 
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Forms
 			{
                 string result = "";
                 if (this.m_index == -1)
-                    result = "/" + AddinAttribute.AttachOptions(this.ExportValue);
+                    result = "/" + PdfUtils.EscapeName(this.ExportValue);
                 else
                     result = "/" + this.m_index;
 
@@ -122,17 +122,17 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return this.UpdateTreeNode.CleanTemplate("/AS", "/Off");
+				return this.AnnotationDictionary.GetKeyValueAsString("/AS", "/Off");
 			}
 
 			set
 			{
 				if (value != this.OffState)
 				{
-					UpdateTreeNode[PdfNames.AS] = new PdfCosName(value);
+					AnnotationDictionary[PdfNames.AS] = new PdfCosName(value);
 
-					if (this.UpdateTreeNode.CleanTemplate("/V", "") != "")
-						this.UpdateTreeNode[PdfNames.V] = new PdfCosName(value);
+					if (this.AnnotationDictionary.GetKeyValueAsString("/V", "") != "")
+						this.AnnotationDictionary[PdfNames.V] = new PdfCosName(value);
 				}
 			}
 		}
@@ -143,12 +143,12 @@ namespace Mivoza.Pdf.Forms
 			{
 				PdfCheckStyle checkStyle = PdfCheckStyle.Unknown;
 
-                PdfCosDictionary widgetCharacteristicsDictionary = this.UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                PdfCosDictionary widgetCharacteristicsDictionary = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                 if (widgetCharacteristicsDictionary != null)
 				{
 					// These /CA characters are the ZapfDingbats codes matched to each mark style.
 					// Cross accepts three codes on read but always writes "8".
-					string characteristicValue = widgetCharacteristicsDictionary.CleanTemplate("/CA", "");
+					string characteristicValue = widgetCharacteristicsDictionary.GetKeyValueAsString("/CA", "");
 
 					if (characteristicValue == "4")
 						checkStyle = PdfCheckStyle.Check;
@@ -173,12 +173,12 @@ namespace Mivoza.Pdf.Forms
 				// code. In both cases the appearances are rebuilt afterwards.
 				if (value != PdfCheckStyle.Unknown)
 				{
-                    PdfCosDictionary widgetCharacteristicsDictionary = this.UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                    PdfCosDictionary widgetCharacteristicsDictionary = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
                     if (widgetCharacteristicsDictionary == null)
 					{
                         widgetCharacteristicsDictionary = new PdfCosDictionary();
-                        this.UpdateTreeNode[PdfNames.MK] = widgetCharacteristicsDictionary;
+                        this.AnnotationDictionary[PdfNames.MK] = widgetCharacteristicsDictionary;
 					}
 
 					// Default that applies if a style has no branch below.
@@ -201,18 +201,18 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-                    PdfCosDictionary widgetCharacteristicsDictionary = this.UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                    PdfCosDictionary widgetCharacteristicsDictionary = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if (widgetCharacteristicsDictionary != null)
 					{
                         widgetCharacteristicsDictionary[PdfNames.CA] = null;
 
                         if (widgetCharacteristicsDictionary.Count == 0)
-                            this.UpdateTreeNode[PdfNames.MK] = null;
+                            this.AnnotationDictionary[PdfNames.MK] = null;
 					}
 				}
 
 				// Rebuilds both normal appearances so the drawn mark matches the new style.
-				this.CopyPane();
+				this.GenerateAppearance();
 			}
 		}
 
@@ -237,11 +237,11 @@ namespace Mivoza.Pdf.Forms
                 // number.
                 if (this.m_index == -1)
 				{
-					string oldExportState = "/" + AddinAttribute.AttachOptions(this.exportValue);
+					string oldExportState = "/" + PdfUtils.EscapeName(this.exportValue);
 
 					this.exportValue = value;
 
-                    PdfCosDictionary appearanceDictionary = this.UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+                    PdfCosDictionary appearanceDictionary = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
                     if (appearanceDictionary != null)
 					{
                         PdfCosDictionary normalAppearanceDictionary = appearanceDictionary[PdfNames.N] as PdfCosDictionary;
@@ -250,8 +250,8 @@ namespace Mivoza.Pdf.Forms
                             // The stream is read before its key is removed. If the old key was
                             // absent, null is stored under the new key.
                             PdfCosObject stream = normalAppearanceDictionary[oldExportState];
-                            normalAppearanceDictionary.CloneDatabase(oldExportState);
-                            normalAppearanceDictionary["/" + AddinAttribute.AttachOptions(this.exportValue)] = stream;
+                            normalAppearanceDictionary.RemoveKey(oldExportState);
+                            normalAppearanceDictionary["/" + PdfUtils.EscapeName(this.exportValue)] = stream;
 						}
 					}
 				}
@@ -278,8 +278,8 @@ namespace Mivoza.Pdf.Forms
             {
                 // The field dictionary is used when it has a /T name; otherwise its /Parent is
                 // used, so /V is written on the named field.
-                PdfCosDictionary widgetCharacteristicsDictionary = this.Field.DeploySymbol;
-                if (widgetCharacteristicsDictionary.CleanTemplate("/T", "") == "")
+                PdfCosDictionary widgetCharacteristicsDictionary = this.Field.FieldDictionary;
+                if (widgetCharacteristicsDictionary.GetKeyValueAsString("/T", "") == "")
                     widgetCharacteristicsDictionary = widgetCharacteristicsDictionary[PdfNames.Parent] as PdfCosDictionary;
 
                 if (value)
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Forms
 
                         if (widget.ExportValue == this.ExportValue)
                         {
-                            widget.OffState = AddinAttribute.UncheckNode(widget.CheckedState);
+                            widget.OffState = PdfUtils.UnescapeName(widget.CheckedState);
                             widgetCharacteristicsDictionary[PdfNames.V] = new PdfCosName(widget.OffState);
                         }
                         else
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Forms
                         {
                             // /V is cleared only if it still points at this widget's on state, so
                             // turning off one state does not clear a different selected value.
-                            if (widgetCharacteristicsDictionary.CleanTemplate("/V", "") == widget.OffState)
+                            if (widgetCharacteristicsDictionary.GetKeyValueAsString("/V", "") == widget.OffState)
                                 widgetCharacteristicsDictionary[PdfNames.V] = PdfNames.Off;
 
                             widget.OffState = "/Off";
@@ -452,17 +452,17 @@ namespace Mivoza.Pdf.Forms
         private void DefineAppearance(string appearanceState, string checkBoxState, PdfAnnotationAppearance appearance)
 		{
             checkBoxState = checkBoxState.Substring(1);
-            checkBoxState = AddinAttribute.AttachOptions(checkBoxState);
+            checkBoxState = PdfUtils.EscapeName(checkBoxState);
 
             checkBoxState = "/" + checkBoxState;
 
 			if (appearance != null)
 			{
-                PdfCosDictionary appearanceDictionary = this.UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+                PdfCosDictionary appearanceDictionary = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 				if (appearanceDictionary == null)
 				{
                     appearanceDictionary = new PdfCosDictionary();
-                    this.UpdateTreeNode[PdfNames.AP] = appearanceDictionary;
+                    this.AnnotationDictionary[PdfNames.AP] = appearanceDictionary;
 				}
 
                 PdfCosDictionary appearanceStateStream = appearanceDictionary[appearanceState] as PdfCosDictionary;
@@ -476,17 +476,17 @@ namespace Mivoza.Pdf.Forms
 			}
 			else
 			{
-                PdfCosDictionary appearanceDictionary = this.UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+                PdfCosDictionary appearanceDictionary = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
                 if (appearanceDictionary != null)
 				{
                     PdfCosDictionary appearanceStateStream = appearanceDictionary[appearanceState] as PdfCosDictionary;
 
                     if (appearanceStateStream != null)
 					{
-                        appearanceStateStream.CloneDatabase(checkBoxState);
+                        appearanceStateStream.RemoveKey(checkBoxState);
 
                         if (appearanceStateStream.Count == 0)
-                            appearanceDictionary.CloneDatabase(appearanceState);
+                            appearanceDictionary.RemoveKey(appearanceState);
 					}
 				}
 			}
@@ -497,9 +497,9 @@ namespace Mivoza.Pdf.Forms
 		/// non-Off states exist, the last one read wins. BuildGroup is turned off on streams taken
 		/// from the document.
 		/// </summary>
-		internal override void HideContext()
+		internal override void ParseAppearance()
 		{
-            PdfCosDictionary appearanceDictionary = this.UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+            PdfCosDictionary appearanceDictionary = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 
 			if (appearanceDictionary != null)
 			{
@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Forms
 							if (stream != null)
 							{
 								this.m_offAppearance = new PdfAnnotationAppearance(stream);
-								this.m_offAppearance.ContentStreamContainer.BuildGroup = false;
+								this.m_offAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 						else
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.Forms
 							if (stream != null)
 							{
 								this.appearance = new PdfAnnotationAppearance(stream);
-								this.appearance.ContentStreamContainer.BuildGroup = false;
+								this.appearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 					}
@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.Forms
 							if (stream != null)
 							{
 								this.m_rOffAppearance = new PdfAnnotationAppearance(stream);
-								this.m_rOffAppearance.ContentStreamContainer.BuildGroup = false;
+								this.m_rOffAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 						else
@@ -555,7 +555,7 @@ namespace Mivoza.Pdf.Forms
 							if (stream != null)
 							{
 								this.m_rOnAppearance = new PdfAnnotationAppearance(stream);
-								this.m_rOnAppearance.ContentStreamContainer.BuildGroup = false;
+								this.m_rOnAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 					}
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Forms
 							if (stream != null)
 							{
 								this.m_dOffAppearance = new PdfAnnotationAppearance(stream);
-								this.m_dOffAppearance.ContentStreamContainer.BuildGroup = false;
+								this.m_dOffAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 						else
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Forms
 							if (stream != null)
 							{
 								this.m_dOnAppearance = new PdfAnnotationAppearance(stream);
-								this.m_dOnAppearance.ContentStreamContainer.BuildGroup = false;
+								this.m_dOnAppearance.ContentStreamContainer.IsModified = false;
 							}
 						}
 					}
@@ -592,13 +592,13 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void CopyPane()
+		internal override void GenerateAppearance()
 		{
 			// No appearances are generated when the widget rectangle reports SearchContext.
-			if (this.BatchBuildToolbar.SearchContext)
+			if (this.Rectangle.IsEmpty)
 				return;
 
-			PdfStandardRectangle widgetRectangle = this.BatchBuildToolbar;
+			PdfStandardRectangle widgetRectangle = this.Rectangle;
 			int rotation = this.Rotation;
 			double width = widgetRectangle.Width;
 			double height = widgetRectangle.Height;
@@ -616,13 +616,13 @@ namespace Mivoza.Pdf.Forms
 			// Assigning through the property registers the stream under the checked state in /N
 			// before it is drawn. The unchecked appearance is built the same way with no mark.
 			this.CheckedStateNormalAppearance = new PdfAnnotationAppearance(width, height);
-			this.CheckedStateNormalAppearance.Graphics.AttachOptions();
-			PdfCosArray matrix = this.IncreaseClient();
+			this.CheckedStateNormalAppearance.Graphics.Reset();
+			PdfCosArray matrix = this.GetAppearanceMatrix();
 			this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 			this.BuildStream(this.appearance, "/N", true);
 
 			this.UncheckedStateNormalAppearance = new PdfAnnotationAppearance(width, height);
-			this.UncheckedStateNormalAppearance.Graphics.AttachOptions();
+			this.UncheckedStateNormalAppearance.Graphics.Reset();
 			this.m_offAppearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 			this.BuildStream(this.m_offAppearance, "/N", false);
 		}
@@ -651,61 +651,61 @@ namespace Mivoza.Pdf.Forms
 			if (markColor == null)
 				return;
 
-			var contentStream = stateAppearance.Graphics.SearchPath.InternalStream;
+			var contentStream = stateAppearance.Graphics.ContentStream.InternalStream;
 
-			int componentCount = markColor.ConnectVector(this.doubleBuffer, 0);
-			SelectionQueue.ShowRegistry(contentStream, markColor.ColorSpace.RebuildToolbox);
-			SelectionQueue.JoinQueue(contentStream, markColor.ColorSpace, this.doubleBuffer, 0, componentCount);
-			SelectionQueue.RemovePciture(contentStream, markColor.ColorSpace.RebuildToolbox);
-			SelectionQueue.CheckPage(contentStream, markColor.ColorSpace, this.doubleBuffer, 0, componentCount);
+			int componentCount = markColor.GetComponents(this.doubleBuffer, 0);
+			PdfContentStreamWriter.SetFillColorSpace(contentStream, markColor.ColorSpace.DeviceName);
+			PdfContentStreamWriter.SetFillColor(contentStream, markColor.ColorSpace, this.doubleBuffer, 0, componentCount);
+			PdfContentStreamWriter.SetStrokeColorSpace(contentStream, markColor.ColorSpace.DeviceName);
+			PdfContentStreamWriter.SetStrokeColor(contentStream, markColor.ColorSpace, this.doubleBuffer, 0, componentCount);
 
 			switch (this.CheckStyle)
 			{
 				case PdfCheckStyle.Check:
-					SelectionQueue.CleanPath(contentStream, 1, 0, 0, 1, markRectangle.LLX, markRectangle.URY);
+					PdfContentStreamWriter.ConcatenateMatrix(contentStream, 1, 0, 0, 1, markRectangle.LLX, markRectangle.URY);
 					// The glyph path is drawn in a unit box about 11.83 by 11.426. These
 					// transforms move it to the top-left corner, scale it to the mark rectangle,
 					// offset it, and flip the y axis.
-					SelectionQueue.CleanPath(contentStream, markRectangle.Width / 11.83, 0, 0, markRectangle.Height / 11.426, 0, 0);
-					SelectionQueue.CleanPath(contentStream, 1, 0, 0, 1, -1.3007813, 1.4000387);
-					SelectionQueue.CleanPath(contentStream, 1, 0, 0, -1, 0, 0);
+					PdfContentStreamWriter.ConcatenateMatrix(contentStream, markRectangle.Width / 11.83, 0, 0, markRectangle.Height / 11.426, 0, 0);
+					PdfContentStreamWriter.ConcatenateMatrix(contentStream, 1, 0, 0, 1, -1.3007813, 1.4000387);
+					PdfContentStreamWriter.ConcatenateMatrix(contentStream, 1, 0, 0, -1, 0, 0);
 					string checkPath = "12.867188 1.4000387 m 13.130859 1.85707 l 11.414063 3.0699606 9.8232422 4.6051168 8.3583984 6.4625387 c 6.8935547 8.3199606 5.8359375 10.139297 5.1855469 11.920547 c 4.7988281 12.175429 l 4.4648438 12.392226 4.1777344 12.609023 3.9375 12.82582 c 3.8964844 12.614882 3.7822266 12.275039 3.5947266 11.806289 c 3.3925781 11.305312 l 2.953125 10.221328 2.5825195 9.4640036 2.2807617 9.0333395 c 1.9790039 8.6026754 1.6523438 8.3697653 1.3007813 8.334609 c 1.7753906 7.9010153 2.1884766 7.6842184 2.5400391 7.6842184 c 3.0263672 7.6842184 3.5595703 8.3375387 4.1396484 9.6441793 c 4.4560547 10.347304 l 5.4931641 8.4898825 6.7456055 6.778945 8.2133789 5.2144918 c 9.6811523 3.6500387 11.232422 2.3785543 12.867188 1.4000387 c f ";
-					BuilderProvider.SearchContext(contentStream, checkPath);
+					ContentStreamWriter.WriteString(contentStream, checkPath);
 					break;
 
 				case PdfCheckStyle.Circle:
-					SelectionQueue.UpdateAssembly(contentStream, markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0);
-					SelectionQueue.DisableComponent(contentStream);
+					PdfContentStreamWriter.Ellipse(contentStream, markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0);
+					PdfContentStreamWriter.Fill(contentStream);
 					break;
 
 				case PdfCheckStyle.Cross:
-					SelectionQueue.ShowFile(contentStream, 1);
-					SelectionQueue.CloneDatabase(contentStream, markRectangle.LLX, markRectangle.LLY, markRectangle.URX, markRectangle.URY);
-					SelectionQueue.CloneDatabase(contentStream, markRectangle.LLX, markRectangle.URY, markRectangle.URX, markRectangle.LLY);
-					SelectionQueue.CloseDatabase(contentStream);
+					PdfContentStreamWriter.SetLineWidth(contentStream, 1);
+					PdfContentStreamWriter.Line(contentStream, markRectangle.LLX, markRectangle.LLY, markRectangle.URX, markRectangle.URY);
+					PdfContentStreamWriter.Line(contentStream, markRectangle.LLX, markRectangle.URY, markRectangle.URX, markRectangle.LLY);
+					PdfContentStreamWriter.Stroke(contentStream);
 					break;
 
 				case PdfCheckStyle.Diamond:
-					SelectionQueue.DeleteToolbox(contentStream, markRectangle.LLX, markRectangle.LLY + markRectangle.Height / 2);
-					SelectionQueue.AddServer(contentStream, markRectangle.LLX + markRectangle.Width / 2, markRectangle.URY);
-					SelectionQueue.AddServer(contentStream, markRectangle.URX, markRectangle.LLY + markRectangle.Height / 2);
-					SelectionQueue.AddServer(contentStream, markRectangle.LLX + markRectangle.Width / 2, markRectangle.LLY);
-					SelectionQueue.DisableComponent(contentStream);
+					PdfContentStreamWriter.MoveTo(contentStream, markRectangle.LLX, markRectangle.LLY + markRectangle.Height / 2);
+					PdfContentStreamWriter.LineTo(contentStream, markRectangle.LLX + markRectangle.Width / 2, markRectangle.URY);
+					PdfContentStreamWriter.LineTo(contentStream, markRectangle.URX, markRectangle.LLY + markRectangle.Height / 2);
+					PdfContentStreamWriter.LineTo(contentStream, markRectangle.LLX + markRectangle.Width / 2, markRectangle.LLY);
+					PdfContentStreamWriter.Fill(contentStream);
 					break;
 
 				case PdfCheckStyle.Square:
-					SelectionQueue.ReduceBookmark(contentStream, markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0);
-					SelectionQueue.DisableComponent(contentStream);
+					PdfContentStreamWriter.RotatedRectangle(contentStream, markRectangle.LLX, markRectangle.LLY, markRectangle.Width, markRectangle.Height, 0);
+					PdfContentStreamWriter.Fill(contentStream);
 					break;
 
 				case PdfCheckStyle.Star:
-					SelectionQueue.CleanPath(contentStream, 1, 0, 0, 1, markRectangle.LLX, markRectangle.URY);
+					PdfContentStreamWriter.ConcatenateMatrix(contentStream, 1, 0, 0, 1, markRectangle.LLX, markRectangle.URY);
 					// The star path is placed the same way using its own 11.9 by 11.324 box.
-					SelectionQueue.CleanPath(contentStream, markRectangle.Width / 11.9, 0, 0, markRectangle.Height / 11.324, 0, 0);
-					SelectionQueue.CleanPath(contentStream, 1, 0, 0, 1, -1.7688802, 3.052578);
-					SelectionQueue.CleanPath(contentStream, 1, 0, 0, -1, 0, 0);
+					PdfContentStreamWriter.ConcatenateMatrix(contentStream, markRectangle.Width / 11.9, 0, 0, markRectangle.Height / 11.324, 0, 0);
+					PdfContentStreamWriter.ConcatenateMatrix(contentStream, 1, 0, 0, 1, -1.7688802, 3.052578);
+					PdfContentStreamWriter.ConcatenateMatrix(contentStream, 1, 0, 0, -1, 0, 0);
 					string starPath = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
-					BuilderProvider.SearchContext(contentStream, starPath);
+					ContentStreamWriter.WriteString(contentStream, starPath);
 					break;
 			}
 		}

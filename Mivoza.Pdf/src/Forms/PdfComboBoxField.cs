@@ -14,33 +14,33 @@ namespace Mivoza.Pdf.Forms
         public PdfComboBoxField(string name)
             : base(name)
         {
-            QuoteFile(name);
+            ValidateName(name);
             Type = PdfFieldType.ComboBox;
 
-            QuoteFile(name);
+            ValidateName(name);
             Type = PdfFieldType.ComboBox;
 
             // standard PDF combo box
-            DeploySymbol[PdfNames.FT] = PdfNames.Ch;
+            FieldDictionary[PdfNames.FT] = PdfNames.Ch;
             // Flag 0x00020000 on a choice field (/FT /Ch) makes it a combo box rather than a list
             // box.
-            DeploySymbol[PdfNames.Ff] = new PdfCosNumber(0x00020000);
+            FieldDictionary[PdfNames.Ff] = new PdfCosNumber(0x00020000);
 
-            DeploySymbol[PdfNames.Type] = PdfNames.Annot;
-            DeploySymbol[PdfNames.Subtype] = PdfNames.Widget;
+            FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
             // Placeholder 1x1 rectangle at the origin.
-            DeploySymbol[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
             // Annotation flag 4 is the PDF Print flag.
-            DeploySymbol[PdfNames.F] = new PdfCosNumber(0x4);
-            DeploySymbol[PdfNames.T] = new PdfCosString(name);
-            DeploySymbol[PdfNames.Opt] = new PdfCosArray();
+            FieldDictionary[PdfNames.F] = new PdfCosNumber(0x4);
+            FieldDictionary[PdfNames.T] = new PdfCosString(name);
+            FieldDictionary[PdfNames.Opt] = new PdfCosArray();
             var dictionary = new PdfCosDictionary();
             dictionary[PdfNames.S] = PdfNames.S;
             dictionary[PdfNames.W] = new PdfCosNumber(1);
-            DeploySymbol[PdfNames.BS] = dictionary;
+            FieldDictionary[PdfNames.BS] = dictionary;
 
-            NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
-            ResolveSolution();
+            SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
+            LoadWidgets();
             // Default font is Helvetica 10 in black, so the appearance has text settings before
             // any are given.
             Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
@@ -64,15 +64,15 @@ namespace Mivoza.Pdf.Forms
                 dictionary[PdfNames.Opt] = optValue;
             }
 
-            DeploySymbol = dictionary;
+            FieldDictionary = dictionary;
 
             if (isImported)
             {
                 this.name = name;
-                NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+                SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
             }
 
-            ResolveSolution();
+            LoadWidgets();
             PopulateField();
         }
 
@@ -80,12 +80,12 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                var flags = TestActivity;
+                var flags = FieldFlags;
                 return (flags & 0x00040000) == 0x00040000;
             }
             set
             {
-                var flags = TestActivity;
+                var flags = FieldFlags;
                 if (value)
                 {
                     flags |= 0x00040000;
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     flags &= ~0x00040000;
                 }
-                TestActivity = flags;
+                FieldFlags = flags;
                 // Keeps the cached flag in step, since CheckPage reads the cached field, not the
                 // flags.
                 edit = Editable;
@@ -108,12 +108,12 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                var flags = TestActivity;
+                var flags = FieldFlags;
                 return (flags & 0x00400000) != 0x00400000;
             }
             set
             {
-                var flags = TestActivity;
+                var flags = FieldFlags;
                 if (value)
                 {
                     flags &= ~0x00400000;
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     flags |= 0x00400000;
                 }
-                TestActivity = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -130,40 +130,40 @@ namespace Mivoza.Pdf.Forms
         /// The value is applied before the flags, so the Editable state in force at that moment
         /// decides whether unlisted text is kept.
         /// </summary>
-        internal override void RebuildToolbox(FileToken token)
+        internal override void ImportFdfData(FdfField token)
         {
             var readOnly = ReadOnly;
             ReadOnly = false;
-            CheckPage = token.EnableXmlFile;
+            CheckPage = token.Value;
             ReadOnly = readOnly;
 
-            base.RebuildToolbox(token);
+            base.ImportFdfData(token);
 
             // long.MaxValue marks an unset token entry; the first branch returns early so the
             // later branches are skipped.
-            if (token.BuildEditor != long.MaxValue)
+            if (token.FieldFlags != long.MaxValue)
             {
-                Editable = (token.BuildEditor & 0x00040000) == 0x00040000;
-                Sort = (token.BuildEditor & 0x00080000) == 0x00080000;
-                EnableSpellCheck = (token.BuildEditor & 0x00400000) != 0x00400000;
-                CommitOnSelectionChange = (token.BuildEditor & 0x04000000) == 0x04000000;
+                Editable = (token.FieldFlags & 0x00040000) == 0x00040000;
+                Sort = (token.FieldFlags & 0x00080000) == 0x00080000;
+                EnableSpellCheck = (token.FieldFlags & 0x00400000) != 0x00400000;
+                CommitOnSelectionChange = (token.FieldFlags & 0x04000000) == 0x04000000;
                 return;
             }
 
-            if (token.RebuildToolbox != long.MaxValue)
+            if (token.SetFieldFlags != long.MaxValue)
             {
-                Editable = (token.RebuildToolbox & 0x00040000) == 0x00040000;
-                Sort = (token.RebuildToolbox & 0x00080000) == 0x00080000;
-                EnableSpellCheck = (token.RebuildToolbox & 0x00400000) != 0x00400000;
-                CommitOnSelectionChange = (token.RebuildToolbox & 0x04000000) == 0x04000000;
+                Editable = (token.SetFieldFlags & 0x00040000) == 0x00040000;
+                Sort = (token.SetFieldFlags & 0x00080000) == 0x00080000;
+                EnableSpellCheck = (token.SetFieldFlags & 0x00400000) != 0x00400000;
+                CommitOnSelectionChange = (token.SetFieldFlags & 0x04000000) == 0x04000000;
             }
 
-            if (token.GeneratePartition != long.MaxValue)
+            if (token.ClearFieldFlags != long.MaxValue)
             {
-                Editable = (token.GeneratePartition & 0x00040000) != 0x00040000;
-                Sort = (token.GeneratePartition & 0x00080000) != 0x00080000;
-                EnableSpellCheck = (token.GeneratePartition & 0x00400000) == 0x00400000;
-                CommitOnSelectionChange = (token.GeneratePartition & 0x04000000) != 0x04000000;
+                Editable = (token.ClearFieldFlags & 0x00040000) != 0x00040000;
+                Sort = (token.ClearFieldFlags & 0x00080000) != 0x00080000;
+                EnableSpellCheck = (token.ClearFieldFlags & 0x00400000) == 0x00400000;
+                CommitOnSelectionChange = (token.ClearFieldFlags & 0x04000000) != 0x04000000;
             }
         }
     }

@@ -29,13 +29,13 @@ namespace Mivoza.Pdf.Forms
         /// Rebuilds the normal appearance from the current rectangle, rotation, border and
         /// selection.
         /// </summary>
-        internal override void CopyPane()
+        internal override void GenerateAppearance()
         {
-            if (BatchBuildToolbar.SearchContext)
+            if (Rectangle.IsEmpty)
             {
                 return;
             }
-            var rectangle = BatchBuildToolbar;
+            var rectangle = Rectangle;
 
             var rotation = Rotation;
             var width = rectangle.Width;
@@ -51,15 +51,15 @@ namespace Mivoza.Pdf.Forms
             }
 
             NormalAppearance = new PdfAnnotationAppearance(width, height);
-            NormalAppearance.Graphics.AttachOptions();
+            NormalAppearance.Graphics.Reset();
 
-            var rotationArray = IncreaseClient();
+            var rotationArray = GetAppearanceMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = rotationArray;
             CopyCondition(appearance);
 
             var offsets = ExitGroup(appearance, false);
-            SelectionQueue.ReduceBookmark(appearance.Graphics.SearchPath.InternalStream, offsets[0], offsets[1], width - offsets[0] - offsets[2], height - offsets[1] - offsets[3], 0);
-            SelectionQueue.BuildPage(appearance.Graphics.SearchPath.InternalStream);
+            PdfContentStreamWriter.RotatedRectangle(appearance.Graphics.ContentStream.InternalStream, offsets[0], offsets[1], width - offsets[0] - offsets[2], height - offsets[1] - offsets[3], 0);
+            PdfContentStreamWriter.SetClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             // Without a font or a selection only the border and background are drawn.
             if (Font == null || ConnectDomain.SelectedIndex == -1)
@@ -67,21 +67,21 @@ namespace Mivoza.Pdf.Forms
                 return;
             }
 
-            var dr = UpdateTreeNode[PdfNames.DR] as PdfCosDictionary;
+            var dr = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
             if (dr == null)
             {
                 dr = new PdfCosDictionary();
-                UpdateTreeNode[PdfNames.DR] = dr;
+                AnnotationDictionary[PdfNames.DR] = dr;
             }
 
             // The /DR font dictionary is replaced on each redraw, so it holds only the current
             // font.
             var font = new PdfCosDictionary();
             dr[PdfNames.Font] = font;
-            font[Font.SearchServer] = Font.CheckPage;
+            font[Font.BaseFontWithoutSubsetTag] = Font.FontDictionary;
             
             var daValue = DisconnectBuilder(Font, TextColor);
-            UpdateTreeNode[PdfNames.DA] = new PdfCosString(daValue);
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString(daValue);
 
             var resources = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Forms
                 resources[PdfNames.Font] = aFonts;
             }
 
-            aFonts[Font.SearchServer] = Font.CheckPage;
+            aFonts[Font.BaseFontWithoutSubsetTag] = Font.FontDictionary;
 
             var procSet = new PdfCosArray();
             procSet.Add(PdfNames.PDF);
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Forms
 
             // Text is wrapped in /Tx BMC ... EMC as a marked-content section for the field's
             // variable text.
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "/Tx BMC\nBT\n");
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
             var dsValue = DisconnectBuilder(Font, TextColor);
             // Size 0 means auto size in the DA string; the stream is written with size 10 and the
             // font size is then set back to 0.
@@ -121,12 +121,12 @@ namespace Mivoza.Pdf.Forms
                 dsValue = DisconnectBuilder(Font, TextColor);
                 Font.Size = 0;
             }
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, dsValue);
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "\n");
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, dsValue);
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
             // Centres the font height vertically; if the font is taller than the box, y is clamped
             // to 1.
-            var y = (height - Font.ConnectVector) / 2;
+            var y = (height - Font.ScaledAscent) / 2;
 
             if (y < 0)
             {
@@ -136,14 +136,14 @@ namespace Mivoza.Pdf.Forms
             // Left inset is twice the first border offset, at least 2 units.
             var x = Math.Max(offsets[0]*2, 2);
 
-            BuilderProvider.SearchPath(appearance.Graphics.SearchPath.InternalStream, x, y);
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "Td\n");
+            ContentStreamWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, x, y);
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
             // The display name is shown, not the exported value.
-            var bytes = Font.AllocateDeployment(ConnectDomain.SelectedItem.Name);
-            appearance.Graphics.SearchPath.InternalStream.Write(bytes, 0, bytes.Length);
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, " Tj\n");
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "ET\nEMC\n");
+            var bytes = Font.EncodeDelimitedString(ConnectDomain.SelectedItem.Name);
+            appearance.Graphics.ContentStream.InternalStream.Write(bytes, 0, bytes.Length);
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
             appearance.Graphics.CompressAndClose();
         }

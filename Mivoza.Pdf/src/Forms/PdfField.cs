@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Forms
 
         #region Internal Properties (4)
 
-        internal PdfCosDictionary DeploySymbol
+        internal PdfCosDictionary FieldDictionary
         {
             get { return this.fieldDictionary; }
             set
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Forms
 
                 while (true)
                 {
-                    string partial = current.CleanTemplate("/T", "");
+                    string partial = current.GetKeyValueAsString("/T", "");
                     if (partial == "" && !isFirstPass)
                     {
                         break;
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfCosDictionary NavigateTextFile
+        internal PdfCosDictionary SourceDictionary
         {
             get { return this.sourceDictionary; }
             set
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Forms
         /// Returns the chain of dictionaries from the topmost ancestor down to this field, ending
         /// with the field's own dictionary.
         /// </summary>
-        internal List<PdfCosDictionary> ConnectVector
+        internal List<PdfCosDictionary> AncestorDictionaries
         {
             get
             {
@@ -152,16 +152,16 @@ namespace Mivoza.Pdf.Forms
         /// Field flags (/Ff) as a bit set: bit 1 read-only, bit 2 required, bit 4 no-export. A
         /// missing /Ff reads as 0, meaning no flags set.
         /// </summary>
-        internal int TestActivity
+        internal int FieldFlags
         {
-            get { return this.fieldDictionary.PublishAssistant("/Ff", 0); }
+            get { return this.fieldDictionary.GetKeyValueAsInteger("/Ff", 0); }
             set
             {
                 this.fieldDictionary[PdfNames.Ff] = new PdfCosNumber(value);
             }
         }
 
-        internal bool CleanPath
+        internal bool UpdateInProgress
         {
             get { return this.updateInProgress; }
             set { this.updateInProgress = value; }
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // Validate before any change so that an invalid name leaves the field and its form
                 // untouched.
-                this.QuoteFile(value);
+                this.ValidateName(value);
                 
                 if (Form != null)
                 {
@@ -229,10 +229,10 @@ namespace Mivoza.Pdf.Forms
                 // The field's /T is updated before the form is told about the new name, and the
                 // cached name is changed last, so the form code still sees the old name in
                 // this.name while updating.
-                this.DeploySymbol[PdfNames.T] = new PdfCosString(value);
+                this.FieldDictionary[PdfNames.T] = new PdfCosString(value);
                 // The source dictionary is refreshed after /T changes so that it matches the
                 // renamed dictionary.
-                this.sourceDictionary = QueueAttribute.SearchPath(this.fieldDictionary);
+                this.sourceDictionary = PdfFieldFactory.CreateParentNodes(this.fieldDictionary);
 
                 if (Form != null)
                 {
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         public virtual string AlternateName
         {
-            get { return this.fieldDictionary.CleanTemplate("/TU", null); }
+            get { return this.fieldDictionary.GetKeyValueAsString("/TU", null); }
             set
             {
                 // No write happens when the value is unchanged; setting null removes /TU instead
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         public string MappingName
         {
-            get { return this.fieldDictionary.CleanTemplate("/TM", null); }
+            get { return this.fieldDictionary.GetKeyValueAsString("/TM", null); }
             set
             {
                 // Same rule as AlternateName: an unchanged value is not written and null removes
@@ -311,14 +311,14 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int activity = TestActivity;
+                int activity = FieldFlags;
                 // Each flag property reads and rewrites the whole /Ff value, so the other bits are
                 // kept.
                 return (activity & 1) == 1;
             }
             set
             {
-                int activity = TestActivity;
+                int activity = FieldFlags;
                 if (value)
                 {
                     activity = activity | 1;
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Forms
                     activity = activity & ~1;
                 }
 
-                TestActivity = activity;
+                FieldFlags = activity;
             }
         }
 
@@ -339,12 +339,12 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int activity = TestActivity;
+                int activity = FieldFlags;
                 return (activity & 2) == 2;
             }
             set
             {
-                int activity = TestActivity;
+                int activity = FieldFlags;
                 if (value)
                 {
                     activity = activity | 2;
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Forms
                     activity = activity & ~2;
                 }
 
-                TestActivity = activity;
+                FieldFlags = activity;
             }
         }
 
@@ -371,12 +371,12 @@ namespace Mivoza.Pdf.Forms
             // sets it.
             get
             {
-                int activity = TestActivity;
+                int activity = FieldFlags;
                 return !((activity & 4) == 4);
             }
             set
             {
-                int activity = TestActivity;
+                int activity = FieldFlags;
 
                 if (value)
                 {
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Forms
                     activity = activity | 4;
                 }
                 
-                TestActivity = activity;
+                FieldFlags = activity;
             }
         }
 
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Forms
         protected virtual object GetFieldValue()
         {
             // A missing /V reads as an empty string, not null.
-            return this.fieldDictionary.CleanTemplate("/V", "");
+            return this.fieldDictionary.GetKeyValueAsString("/V", "");
         }
 
         /// <summary>
@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal void AllocateDeployment()
         {
-            if (fieldDictionary.CleanTemplate("/Subtype", "") == "/Widget")
+            if (fieldDictionary.GetKeyValueAsString("/Subtype", "") == "/Widget")
             {
                 // -1 means the widget is not on a page or is not in its annotation list, so
                 // /Annots is left alone.
@@ -495,10 +495,10 @@ namespace Mivoza.Pdf.Forms
                     widgetIndex = this.widgets[0].Page.Annotations.IndexOf(this.widgets[0]);
                 }
 
-                PdfCosDictionary widgetCopy = QueueAttribute.DeployBookmark(fieldDictionary);
+                PdfCosDictionary widgetCopy = PdfFieldFactory.GetWidget(fieldDictionary);
                 if (widgetCopy != null)
                 {
-                    this.widgets[0].UpdateTreeNode = widgetCopy;
+                    this.widgets[0].AnnotationDictionary = widgetCopy;
 
                     if (widgetIndex != -1)
                     {
@@ -513,7 +513,7 @@ namespace Mivoza.Pdf.Forms
         /// Rejects null or empty names, and any name with a blank segment, e.g. "a..b" or "a. .b".
         /// The message names the parameter "name".
         /// </summary>
-        internal void QuoteFile(string fieldName)
+        internal void ValidateName(string fieldName)
         {
             if (string.IsNullOrEmpty(fieldName))
             {
@@ -534,9 +534,9 @@ namespace Mivoza.Pdf.Forms
         /// Otherwise there is one widget for each /Kids entry. Call this only after the field type
         /// is set, because the type chooses the widget class.
         /// </summary>
-        internal void ResolveSolution()
+        internal void LoadWidgets()
         {
-            string subtype = fieldDictionary.CleanTemplate("/Subtype", "");
+            string subtype = fieldDictionary.GetKeyValueAsString("/Subtype", "");
             PdfFieldWidget widget;
             if (subtype == "/Widget")
             {
@@ -597,7 +597,7 @@ namespace Mivoza.Pdf.Forms
 
         private void LoadAdditionalActions()
         {
-            PdfCosDictionary additionalActions = this.DeploySymbol[PdfNames.AA] as PdfCosDictionary;
+            PdfCosDictionary additionalActions = this.FieldDictionary[PdfNames.AA] as PdfCosDictionary;
 
             // K - The JavaScript action to be performed when the user types a keystroke into a text field or combo box or modifies the selection in a scrollable list box.
             // F - The JavaScript action to be performed before the field is formatted to display its current value.
@@ -639,19 +639,19 @@ namespace Mivoza.Pdf.Forms
             if (action != null)
             {
 
-                additionalActions = this.DeploySymbol[PdfNames.AA] as PdfCosDictionary;
+                additionalActions = this.FieldDictionary[PdfNames.AA] as PdfCosDictionary;
 
                 if (additionalActions == null)
                 {
                     additionalActions = new PdfCosDictionary();
-                    this.DeploySymbol[PdfNames.AA] = additionalActions;
+                    this.FieldDictionary[PdfNames.AA] = additionalActions;
                 }
 
                 additionalActions[key] = action.CosAction;
             }
             else
             {
-                PdfCosDictionary aaDictionary = this.DeploySymbol[PdfNames.AA] as PdfCosDictionary;
+                PdfCosDictionary aaDictionary = this.FieldDictionary[PdfNames.AA] as PdfCosDictionary;
                 if (aaDictionary != null)
                 {
                     aaDictionary[key] = null;
@@ -659,7 +659,7 @@ namespace Mivoza.Pdf.Forms
                     // dictionary is written out.
                     if (aaDictionary.Count == 0)
                     {
-                        this.DeploySymbol[PdfNames.AA] = null;
+                        this.FieldDictionary[PdfNames.AA] = null;
                     }   
                 }
             }
@@ -671,30 +671,30 @@ namespace Mivoza.Pdf.Forms
         /// second value sets the flags and the third, if present, is applied afterwards with its
         /// bits inverted, so it wins for all three.
         /// </summary>
-        internal virtual void RebuildToolbox(FileToken token)
+        internal virtual void ImportFdfData(FdfField token)
         {
-            if (token.BuildEditor != long.MaxValue)
+            if (token.FieldFlags != long.MaxValue)
             {
-                this.ReadOnly = (token.BuildEditor & 1) == 1;
-                this.Required = (token.BuildEditor & 2) == 2;
+                this.ReadOnly = (token.FieldFlags & 1) == 1;
+                this.Required = (token.FieldFlags & 2) == 2;
                 // A set bit 4 in the imported value means Export is false here, which sets the
                 // stored no-export bit.
-                this.Export = !((token.BuildEditor & 4) == 4);
+                this.Export = !((token.FieldFlags & 4) == 4);
             }
             else
             {
-                if (token.RebuildToolbox != long.MaxValue)
+                if (token.SetFieldFlags != long.MaxValue)
                 {
-                    this.ReadOnly = (token.RebuildToolbox & 1) == 1;
-                    this.Required = (token.RebuildToolbox & 2) == 2;
-                    this.Export = !((token.RebuildToolbox & 4) == 4);
+                    this.ReadOnly = (token.SetFieldFlags & 1) == 1;
+                    this.Required = (token.SetFieldFlags & 2) == 2;
+                    this.Export = !((token.SetFieldFlags & 4) == 4);
                 }
 
-                if (token.GeneratePartition != long.MaxValue)
+                if (token.ClearFieldFlags != long.MaxValue)
                 {
-                    this.ReadOnly = !((token.GeneratePartition & 1) == 1);
-                    this.Required = !((token.GeneratePartition & 2) == 2);
-                    this.Export = (token.GeneratePartition & 4) == 4;
+                    this.ReadOnly = !((token.ClearFieldFlags & 1) == 1);
+                    this.Required = !((token.ClearFieldFlags & 2) == 2);
+                    this.Export = (token.ClearFieldFlags & 4) == 4;
                 }
             }
         }
@@ -703,12 +703,12 @@ namespace Mivoza.Pdf.Forms
         /// Loads and sets field value from XFDF.
         /// </summary>
         /// <param name="element">XML element containing field name and value.</param>
-        internal virtual void GeneratePartition(MenuProvider element)
+        internal virtual void ImportXfdfData(XFdfField element)
         {
-            this.Value = element.AttachOptions;
+            this.Value = element.Value;
         }
 
-        internal virtual void ShowFile(string fieldValue)
+        internal virtual void ImportValue(string fieldValue)
         {
             this.Value = fieldValue;
         }

@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Forms
 
                 for (var j = 0; j < widgets.Count; j++)
                 {
-                    if (widgets[j].UpdateTreeNode == dictionary)
+                    if (widgets[j].AnnotationDictionary == dictionary)
                     {
                         return widgets[j];
                     }

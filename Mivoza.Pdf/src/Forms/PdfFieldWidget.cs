@@ -27,13 +27,13 @@ namespace Mivoza.Pdf.Forms
         {
             // Marks the new dictionary as a widget, and gives it a border style entry with width 1
             // so BorderWidth reads 1 before anything is set.
-            UpdateTreeNode[PdfNames.Subtype] = PdfNames.Widget;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Widget;
 
             var borderStyleDictionary = new PdfCosDictionary();
             borderStyleDictionary[PdfNames.S] = PdfNames.S;
             borderStyleDictionary[PdfNames.W] = new PdfCosNumber(1);
 
-            UpdateTreeNode[PdfNames.BS] = borderStyleDictionary;
+            AnnotationDictionary[PdfNames.BS] = borderStyleDictionary;
 
             annotationType = PdfAnnotationType.Widget;
         }
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Forms
             : base(dictionary)
         {
             annotationType = PdfAnnotationType.Widget;
-            QuoteMethod();
+            ParseActions();
         }
 
         public PdfField Field
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Forms
                 _focusAction = value;
                 // Mirrors the action into the additional-actions dictionary under the focus key,
                 // so the stored document matches the field.
-                ExtractActivator("/Fo", _focusAction);
+                SetAdditionalAction("/Fo", _focusAction);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Forms
             {
                 _blurAction = value;
                 // Same as Focus, under the blur key.
-                ExtractActivator("/Bl", _blurAction);
+                SetAdditionalAction("/Bl", _blurAction);
             }
         }
 
@@ -100,13 +100,13 @@ namespace Mivoza.Pdf.Forms
             {
                 PdfColor color = null;
 
-                var mk = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                 if(mk != null)
                 {
-                    var bc = mk.AllocateSolution("/BC", null) as PdfCosArray;
+                    var bc = mk.GetKeyValueAsArray("/BC", null) as PdfCosArray;
                     if(bc != null)
                     {
-                        var values = bc.HideContext();
+                        var values = bc.ToDoubleArray();
 
                         switch(values.Length)
                         {
@@ -137,14 +137,14 @@ namespace Mivoza.Pdf.Forms
                         throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
 
-                    var mk = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                    var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if(mk == null)
                     {
                         mk = new PdfCosDictionary();
-                        UpdateTreeNode[PdfNames.MK] = mk;
+                        AnnotationDictionary[PdfNames.MK] = mk;
                     }
 
-                    var dva = value.TestActivity;
+                    var dva = value.Components;
 
                     var bc = new PdfCosArray(dva);
                     mk[PdfNames.BC] = bc;
@@ -153,18 +153,18 @@ namespace Mivoza.Pdf.Forms
                 {
                     // Null removes BC, and also drops MK once it is empty, so no empty MK
                     // dictionary is left behind.
-                    var mk = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                    var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if(mk != null)
                     {
                         mk[PdfNames.BC] = null;
                         if(mk.Count == 0)
                         {
-                            UpdateTreeNode[PdfNames.MK] = null;
+                            AnnotationDictionary[PdfNames.MK] = null;
                         }
                     }
                 }
 
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
@@ -177,10 +177,10 @@ namespace Mivoza.Pdf.Forms
             {
                 double width = 1;
 
-                var bs = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+                var bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if(bs != null)
                 {
-                    width = bs.AddServer("/W", 1);
+                    width = bs.GetKeyValueAsNumber("/W", 1);
                 }
 
                 return width;
@@ -195,12 +195,12 @@ namespace Mivoza.Pdf.Forms
                 // Skips the write and the update notice when the width is unchanged.
                 if(value != BorderWidth)
                 {
-                    var bs = UpdateTreeNode[PdfNames.BS] as PdfCosDictionary;
+                    var bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
                     if(bs == null)
                     {
                         bs = new PdfCosDictionary();
-                        UpdateTreeNode[PdfNames.BS] = bs;
+                        AnnotationDictionary[PdfNames.BS] = bs;
                         // A new BS dictionary gets its style entry as well as its width, matching
                         // the one built in the constructor.
                         bs[PdfNames.S] = PdfNames.S;
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Forms
 
                     bs[PdfNames.W] = new PdfCosNumber(value);
 
-                    CopyPane();
+                    GenerateAppearance();
                 }
             }
         }
@@ -222,13 +222,13 @@ namespace Mivoza.Pdf.Forms
             {
                 PdfColor color = null;
 
-                var mk = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                 if(mk != null)
                 {
-                    var bg = mk.AllocateSolution("/BG", null) as PdfCosArray;
+                    var bg = mk.GetKeyValueAsArray("/BG", null) as PdfCosArray;
                     if(bg != null)
                     {
-                        var values = bg.HideContext();
+                        var values = bg.ToDoubleArray();
 
                         switch(values.Length)
                         {
@@ -255,32 +255,32 @@ namespace Mivoza.Pdf.Forms
                         throw new ArgumentOutOfRangeException("BackgroundColor", "BackgroundColor must be Gray, RGB or CMYK.");
                     }
 
-                    var mk = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                    var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if(mk == null)
                     {
                         mk = new PdfCosDictionary();
-                        UpdateTreeNode[PdfNames.MK] = mk;
+                        AnnotationDictionary[PdfNames.MK] = mk;
                     }
 
-                    var dva = value.TestActivity;
+                    var dva = value.Components;
 
                     var bg = new PdfCosArray(dva);
                     mk[PdfNames.BG] = bg;
                 }
                 else
                 {
-                    var mk = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                    var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if(mk != null)
                     {
                         mk[PdfNames.BG] = null;
                         if(mk.Count == 0)
                         {
-                            UpdateTreeNode[PdfNames.MK] = null;
+                            AnnotationDictionary[PdfNames.MK] = null;
                         }
                     }
                 }
 
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Forms
             {
                 PdfColor color = null;
 
-                var da = QueueAttribute.SelectResource(UpdateTreeNode);
+                var da = PdfFieldFactory.GetDefaultAppearance(AnnotationDictionary);
 
                 // An empty string means there is no default appearance, so null is returned.
                 if(da != "")
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Forms
                 // Rewrites the whole default-appearance string with the current font, so the font
                 // and the colour stay together in one string.
                 CreateDefaultAppearance(_font, value);
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
@@ -381,10 +381,10 @@ namespace Mivoza.Pdf.Forms
             {
                 var rotation = 0;
 
-                var mk = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                 if(mk != null)
                 {
-                    rotation = mk.PublishAssistant("/R", 0);
+                    rotation = mk.GetKeyValueAsInteger("/R", 0);
                 }
 
                 return rotation;
@@ -401,15 +401,15 @@ namespace Mivoza.Pdf.Forms
 
                         if(value != Rotation)
                         {
-                            var mk = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+                            var mk = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                             if(mk == null)
                             {
                                 mk = new PdfCosDictionary();
-                                UpdateTreeNode[PdfNames.MK] = mk;
+                                AnnotationDictionary[PdfNames.MK] = mk;
                             }
                             mk[PdfNames.R] = new PdfCosNumber(value);
 
-                            CopyPane();
+                            GenerateAppearance();
                         }
 
                         break;
@@ -433,12 +433,12 @@ namespace Mivoza.Pdf.Forms
                 var ttfont = _font as PdfTrueTypeFont;
                 if(ttfont != null)
                 {
-                    ttfont.EditAspect = false;
+                    ttfont.IsSubset = false;
                 }
                 // TextColor is read before the string is rewritten, so changing the font keeps the
                 // current colour.
                 CreateDefaultAppearance(_font, TextColor);
-                CopyPane();
+                GenerateAppearance();
             }
         }
 
@@ -504,7 +504,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // The enum value is written straight into F as the flag bits, and it replaces
                 // every other flag already there.
-                UpdateTreeNode[PdfNames.F] = new PdfCosNumber((int)value);
+                AnnotationDictionary[PdfNames.F] = new PdfCosNumber((int)value);
             }
         }
 
@@ -616,14 +616,14 @@ namespace Mivoza.Pdf.Forms
         /// Gets the font and size back from the "Tf" operator in the default-appearance string. The
         /// font name comes two tokens before the operator and the size one token before.
         /// </summary>
-        internal override void HideContext()
+        internal override void ParseAppearance()
         {
-            base.HideContext();
+            base.ParseAppearance();
 
             var fontSize = 0.0;
             var fontSymbol = "";
 
-            var text = QueueAttribute.SelectResource(UpdateTreeNode);
+            var text = PdfFieldFactory.GetDefaultAppearance(AnnotationDictionary);
             if(text != "")
             {
                 var items = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -644,10 +644,10 @@ namespace Mivoza.Pdf.Forms
             {
                 // The font is resolved through the resource dictionaries under the name taken from
                 // the string; if it is not found, _font stays as it was.
-                var resources = QueueAttribute.SearchContext(UpdateTreeNode, fontSymbol);
+                var resources = PdfFieldFactory.FindFontResource(AnnotationDictionary, fontSymbol);
                 if(resources != null)
                 {
-                    _font = PdfFont.ConnectFunction(resources);
+                    _font = PdfFont.CreateFont(resources);
                     if(_font != null)
                     {
                         _font.Size = fontSize;
@@ -656,11 +656,11 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void QuoteMethod()
+        internal override void ParseActions()
         {
-            base.QuoteMethod();
+            base.ParseActions();
 
-            var aa = UpdateTreeNode[PdfNames.AA] as PdfCosDictionary;
+            var aa = AnnotationDictionary[PdfNames.AA] as PdfCosDictionary;
             if(aa != null)
             {
                 InitAdditionalAction(aa, "/Fo", ref _focusAction);
@@ -679,14 +679,14 @@ namespace Mivoza.Pdf.Forms
 
             if(font != null)
             {
-                fontOperator = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.SearchServer, font.Size);
+                fontOperator = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.BaseFontWithoutSubsetTag, font.Size);
             }
 
             var fillColor = "";
 
             if(color != null)
             {
-                switch(color.ConnectVector(doubleBuffer, 0))
+                switch(color.GetComponents(doubleBuffer, 0))
                 {
                     case 1:
                         fillColor = string.Format(CultureInfo.InvariantCulture, "{0:0.######} g ", doubleBuffer[0]);
@@ -708,23 +708,23 @@ namespace Mivoza.Pdf.Forms
 
             // DA is always replaced. With a null font and a null colour it becomes an empty
             // string.
-            UpdateTreeNode[PdfNames.DA] = new PdfCosString(appearance);
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString(appearance);
 
             if(font != null)
             {
-                var dr = UpdateTreeNode[PdfNames.DR] as PdfCosDictionary;
+                var dr = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 
                 if(dr == null)
                 {
                     dr = new PdfCosDictionary();
-                    UpdateTreeNode[PdfNames.DR] = dr;
+                    AnnotationDictionary[PdfNames.DR] = dr;
                 }
 
                 // Builds a fresh font dictionary holding only this font, which replaces any fonts
                 // already in DR.
                 var fonts = new PdfCosDictionary();
 
-                fonts[font.SearchServer] = font.CheckPage;
+                fonts[font.BaseFontWithoutSubsetTag] = font.FontDictionary;
 
                 dr[PdfNames.Font] = fonts;
             }
@@ -742,19 +742,19 @@ namespace Mivoza.Pdf.Forms
                 var width = rootCaption.Width;
                 var height = rootCaption.Height;
 
-                SelectionQueue.DeleteToolbox(rootCaption.Graphics.SearchPath.InternalStream, 0, 0);
-                SelectionQueue.AddServer(rootCaption.Graphics.SearchPath.InternalStream, width, 0);
-                SelectionQueue.AddServer(rootCaption.Graphics.SearchPath.InternalStream, width, height);
-                SelectionQueue.AddServer(rootCaption.Graphics.SearchPath.InternalStream, 0, height);
-                SelectionQueue.AllocateSolution(rootCaption.Graphics.SearchPath.InternalStream);
+                PdfContentStreamWriter.MoveTo(rootCaption.Graphics.ContentStream.InternalStream, 0, 0);
+                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, width, 0);
+                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, width, height);
+                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, 0, height);
+                PdfContentStreamWriter.ClosePath(rootCaption.Graphics.ContentStream.InternalStream);
 
-                SelectionQueue.ShowRegistry(rootCaption.Graphics.SearchPath.InternalStream, backgroundColor.ColorSpace.ResourceName);
+                PdfContentStreamWriter.SetFillColorSpace(rootCaption.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace.ResourceName);
 
-                var componentsCount = backgroundColor.ConnectVector(doubleBuffer, 0);
+                var componentsCount = backgroundColor.GetComponents(doubleBuffer, 0);
 
-                SelectionQueue.JoinQueue(rootCaption.Graphics.SearchPath.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, componentsCount);
+                PdfContentStreamWriter.SetFillColor(rootCaption.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, componentsCount);
 
-                SelectionQueue.DisableComponent(rootCaption.Graphics.SearchPath.InternalStream);
+                PdfContentStreamWriter.Fill(rootCaption.Graphics.ContentStream.InternalStream);
             }
         }
 
@@ -777,19 +777,19 @@ namespace Mivoza.Pdf.Forms
                 var width = rootCaption.Width;
                 var height = rootCaption.Height;
 
-                SelectionQueue.DeleteToolbox(rootCaption.Graphics.SearchPath.InternalStream, borderWidth / 2, borderWidth / 2);
-                SelectionQueue.AddServer(rootCaption.Graphics.SearchPath.InternalStream, width - borderWidth / 2, borderWidth / 2);
-                SelectionQueue.AddServer(rootCaption.Graphics.SearchPath.InternalStream, width - borderWidth / 2, height - borderWidth / 2);
-                SelectionQueue.AddServer(rootCaption.Graphics.SearchPath.InternalStream, borderWidth / 2, height - borderWidth / 2);
-                SelectionQueue.AllocateSolution(rootCaption.Graphics.SearchPath.InternalStream);
-                SelectionQueue.RemovePciture(rootCaption.Graphics.SearchPath.InternalStream, borderColor.ColorSpace.ResourceName);
+                PdfContentStreamWriter.MoveTo(rootCaption.Graphics.ContentStream.InternalStream, borderWidth / 2, borderWidth / 2);
+                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, width - borderWidth / 2, borderWidth / 2);
+                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, width - borderWidth / 2, height - borderWidth / 2);
+                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, borderWidth / 2, height - borderWidth / 2);
+                PdfContentStreamWriter.ClosePath(rootCaption.Graphics.ContentStream.InternalStream);
+                PdfContentStreamWriter.SetStrokeColorSpace(rootCaption.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.ResourceName);
 
-                var componentsCount = borderColor.ConnectVector(doubleBuffer, 0);
+                var componentsCount = borderColor.GetComponents(doubleBuffer, 0);
 
-                SelectionQueue.CheckPage(rootCaption.Graphics.SearchPath.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, componentsCount);
+                PdfContentStreamWriter.SetStrokeColor(rootCaption.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, componentsCount);
 
-                SelectionQueue.ShowFile(rootCaption.Graphics.SearchPath.InternalStream, borderWidth);
-                SelectionQueue.CloseDatabase(rootCaption.Graphics.SearchPath.InternalStream);
+                PdfContentStreamWriter.SetLineWidth(rootCaption.Graphics.ContentStream.InternalStream, borderWidth);
+                PdfContentStreamWriter.Stroke(rootCaption.Graphics.ContentStream.InternalStream);
 
                 // Returns left, bottom, right and top insets equal to the border width, or all
                 // zeros when no border is drawn.

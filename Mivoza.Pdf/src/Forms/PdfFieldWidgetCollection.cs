@@ -67,12 +67,12 @@ namespace Mivoza.Pdf.Forms
 
                 // A radio widget is linked to /Kids and /Parent only when the field already has a
                 // /Kids array.
-                var kids = field.DeploySymbol[PdfNames.Kids] as PdfCosArray;
+                var kids = field.FieldDictionary[PdfNames.Kids] as PdfCosArray;
 
-                if (kids != null && kids.IndexOf(newItem.UpdateTreeNode) == -1)
+                if (kids != null && kids.IndexOf(newItem.AnnotationDictionary) == -1)
                 {
-                    kids.Add(newItem.UpdateTreeNode);
-                    newItem.UpdateTreeNode[PdfNames.Parent] = field.DeploySymbol;
+                    kids.Add(newItem.AnnotationDictionary);
+                    newItem.AnnotationDictionary[PdfNames.Parent] = field.FieldDictionary;
                 }
             }
 
@@ -81,15 +81,15 @@ namespace Mivoza.Pdf.Forms
                 // A widget sharing the field's own dictionary is not added to /Kids;
                 // AllocateDeployment must first supply /Kids, since it is used without a null
                 // check.
-                if (newItem.UpdateTreeNode != field.DeploySymbol)
+                if (newItem.AnnotationDictionary != field.FieldDictionary)
                 {
                      field.AllocateDeployment();
-                     var kids = field.DeploySymbol[PdfNames.Kids] as PdfCosArray;
+                     var kids = field.FieldDictionary[PdfNames.Kids] as PdfCosArray;
 
-                     if (kids.IndexOf(newItem.UpdateTreeNode) == -1)
+                     if (kids.IndexOf(newItem.AnnotationDictionary) == -1)
                      {
-                         kids.Add(newItem.UpdateTreeNode);
-                         newItem.UpdateTreeNode[PdfNames.Parent] = field.DeploySymbol;
+                         kids.Add(newItem.AnnotationDictionary);
+                         newItem.AnnotationDictionary[PdfNames.Parent] = field.FieldDictionary;
                      }
                 }
 
@@ -122,9 +122,9 @@ namespace Mivoza.Pdf.Forms
             var oldItem = Items[index];
             oldItem.Field.AllocateDeployment();
             oldItem.Field = null;
-            var kids = field.DeploySymbol[PdfNames.Kids] as PdfCosArray;
-            kids.Remove(oldItem.UpdateTreeNode);
-            oldItem.UpdateTreeNode[PdfNames.Parent] = null;
+            var kids = field.FieldDictionary[PdfNames.Kids] as PdfCosArray;
+            kids.Remove(oldItem.AnnotationDictionary);
+            oldItem.AnnotationDictionary[PdfNames.Parent] = null;
 
             if (oldItem.Page != null)
             {

@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Forms
 			get 
 			{
                 
-                return parentOptions.CloneFile("/NeedAppearances", false);
+                return parentOptions.GetKeyValueAsBool("/NeedAppearances", false);
 			}
 			set
 			{
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Forms
                 // LimitPath lists the field's dictionaries from the top-level node (index 0) down.
                 // The loop below walks /Fields and then each matching /Kids level by /T name, so
                 // partial names shared with existing fields reuse the existing nodes.
-                List<PdfCosDictionary> tokens = field.ConnectVector;
+                List<PdfCosDictionary> tokens = field.AncestorDictionaries;
 
                 // If the top-level dictionary is already in /Fields, the field is attached and
                 // nothing is added.
@@ -153,11 +153,11 @@ namespace Mivoza.Pdf.Forms
                     {
                         bool node = false; 
 
-                        string token = tokens[i].CleanTemplate("/T", "");
+                        string token = tokens[i].GetKeyValueAsString("/T", "");
                         for (int j = 0; j < cosFields.Length; j++)
                         {
                             PdfCosDictionary cosField = cosFields[j] as PdfCosDictionary;
-                            string cosToken = cosField.CleanTemplate("/T", "");
+                            string cosToken = cosField.GetKeyValueAsString("/T", "");
                             if (cosToken == token)
                             {
                                 node = true;
@@ -174,8 +174,8 @@ namespace Mivoza.Pdf.Forms
                             // field's kids are merged under that node and reparented to it.
                             if (i +1 == tokens.Count)
                             {
-                                QueueAttribute.DeployBookmark(nodeGroup);
-                                QueueAttribute.DeployBookmark(tokens[i]); 
+                                PdfFieldFactory.GetWidget(nodeGroup);
+                                PdfFieldFactory.GetWidget(tokens[i]); 
 
                                 PdfCosArray nodeFields = nodeGroup[PdfNames.Kids] as PdfCosArray;
                                 PdfCosArray fieldFields = tokens[i][PdfNames.Kids] as PdfCosArray;
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal void RemoveField(PdfField field)
         {
-            PdfCosDictionary parentCosField = field.DeploySymbol;
+            PdfCosDictionary parentCosField = field.FieldDictionary;
             PdfCosDictionary parent = parentCosField[PdfNames.Parent] as PdfCosDictionary;
             while (parent != null)
             {
@@ -281,13 +281,13 @@ namespace Mivoza.Pdf.Forms
                 {
                     cosField[PdfNames.Parent] = parentOptions;
 
-                    cosField.BuildGroup = false;
+                    cosField.IsModified = false;
                 }
             }
 
             if (el != null)
             {
-                QueueAttribute.UncheckNode(el, childElements);
+                PdfFieldFactory.AddFields(el, childElements);
             }
 
             for (int i = 0; i < childElements.Count; i++)
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Forms
 
                         if (annotations == null)
                             continue;
-                        if (annotations.IndexOf(field.Widgets[j].UpdateTreeNode) != -1)
+                        if (annotations.IndexOf(field.Widgets[j].AnnotationDictionary) != -1)
                         {
                             index = k;
 
@@ -345,7 +345,7 @@ namespace Mivoza.Pdf.Forms
             parentOptions = new PdfCosDictionaryContainer();
             parentOptions[PdfNames.Fields] = new PdfCosArray();
 
-            cloneMemory.File.BuildEditor[PdfNames.AcroForm] = parentOptions;
+            cloneMemory.File.Catalog[PdfNames.AcroForm] = parentOptions;
         }
 
         /// <summary>
@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Forms
 
                 if (cosField != null)
                 {
-                    cosField.BuildGroup = flag;
+                    cosField.IsModified = flag;
 
                     PdfCosArray kids = cosField[PdfNames.Kids] as PdfCosArray;
                     if (kids != null)
@@ -372,15 +372,15 @@ namespace Mivoza.Pdf.Forms
 
                     if (ap != null)
                     {
-                        ap.ExtractServer(flag);
+                        ap.SetModified(flag);
 
                         PdfCosDictionary cosDictionary = ap[PdfNames.N] as PdfCosDictionary;
 
                         if (cosDictionary != null)
                         {
-                            cosDictionary.BuildGroup = flag;
+                            cosDictionary.IsModified = flag;
 
-                            cosDictionary.ExtractServer(flag);
+                            cosDictionary.SetModified(flag);
                         }
                     }
                 }
@@ -400,12 +400,12 @@ namespace Mivoza.Pdf.Forms
 		{
 			if (dataFormat == PdfFormDataFormat.FDF)
 			{
-                BookmarkConverter reader = BookmarkConverter.SearchPath(stream);
+                FdfFileReader reader = FdfFileReader.Parse(stream);
 				this.ImportFdfData(reader);
 			}
 			if (dataFormat == PdfFormDataFormat.XFDF)
 			{
-                IconLoader reader = IconLoader.ListDeployment(stream);
+                XFdfFileReader reader = XFdfFileReader.Read(stream);
 				this.ImportXFdfData(reader);
 			}
 			if (dataFormat == PdfFormDataFormat.XML)
@@ -419,17 +419,17 @@ namespace Mivoza.Pdf.Forms
         /// an exception thrown while setting one field is swallowed so the other fields still
         /// import.
         /// </summary>
-        internal void ImportFdfData(BookmarkConverter reader)
+        internal void ImportFdfData(FdfFileReader reader)
         {
-            for (int i = 0; i < reader.AttachOptions.Count; i++)
+            for (int i = 0; i < reader.Fields.Count; i++)
             {
-                FileToken fdfField = reader.AttachOptions[i];
-                PdfField field = this.Fields[fdfField.CloneReference];
+                FdfField fdfField = reader.Fields[i];
+                PdfField field = this.Fields[fdfField.FullName];
                 if (field != null)
                 {
                     try
                     {
-                        field.RebuildToolbox(fdfField);
+                        field.ImportFdfData(fdfField);
                     }
                     catch
                     { }
@@ -437,19 +437,19 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void ImportXFdfData(IconLoader reader)
+        internal void ImportXFdfData(XFdfFileReader reader)
         {
-            FileFactory xFdfFields = reader.SearchPath;
+            XFdfFieldCollection xFdfFields = reader.Fields;
             if (xFdfFields != null)
             {
                 for (int i = 0; i < xFdfFields.Count; i++)
                 {
-                    PdfField field = this.Fields[xFdfFields[i].SearchContext];
+                    PdfField field = this.Fields[xFdfFields[i].Name];
                     if (field != null)
                     {
                         try
                         {
-                            field.GeneratePartition(xFdfFields[i]);
+                            field.ImportXfdfData(xFdfFields[i]);
                         }
                         catch
                         { }
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     try
                     {                       
-                        field.ShowFile(value);
+                        field.ImportValue(value);
                     }
                     catch
                     { }
@@ -556,18 +556,18 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         private void ExportFdfData(Stream stream, string pdfFileName)
         {
-            SelectionTable st = new SelectionTable(0, stream, new DeploymentOptions(), false);
-            BuilderProvider.SearchContext(stream, "%FDF-1.2\n");
+            SaveContext st = new SaveContext(0, stream, new NullSecurityHandler(), false);
+            ContentStreamWriter.WriteString(stream, "%FDF-1.2\n");
 
             PdfCosDictionaryContainer fdf = new PdfCosDictionaryContainer();
-            fdf.CloseDatabase(st, 1);
+            fdf.AssignObjectNumber(st, 1);
 
             PdfCosDictionary cosDictionary = new PdfCosDictionary();
             cosDictionary[PdfNames.F] = new PdfCosString(pdfFileName);
             PdfCosArray idsArr = new PdfCosArray();
             // FDF /ID holds two entries. Both are set from the document ID, so the original and
             // modified IDs are the same.
-            GroupHelper time = new GroupHelper(WindowTable.SelectResource(this.cloneMemory.ID));
+            GroupHelper time = new GroupHelper(PdfStringConverter.ToHexString(this.cloneMemory.ID));
             idsArr.Add(time);
             idsArr.Add(time);
             cosDictionary[PdfNames.ID] = idsArr;
@@ -589,7 +589,7 @@ namespace Mivoza.Pdf.Forms
             fdf[PdfNames.FDF] = cosDictionary;
             fdf.Write(st, 1);
 
-            BuilderProvider.SearchContext(stream, "trailer\n<</Root 1 0 R>>\n");
+            ContentStreamWriter.WriteString(stream, "trailer\n<</Root 1 0 R>>\n");
 
             stream.Flush();
         }
@@ -642,7 +642,7 @@ namespace Mivoza.Pdf.Forms
             xmlWriter.WriteEndElement();       
             xmlWriter.WriteStartElement("ids");
 
-            string id = WindowTable.SelectResource(this.cloneMemory.ID);
+            string id = PdfStringConverter.ToHexString(this.cloneMemory.ID);
             // Removes the first and last characters of the converted ID before it is written as
             // the original and modified attributes.
             id = id.Substring(1, id.Length - 2);
@@ -673,8 +673,8 @@ namespace Mivoza.Pdf.Forms
 
         private void AddXFdfField(XmlWriter xfdfWriter, PdfCosDictionary cosDictionary)
         {
-            string fieldName = cosDictionary.CleanTemplate("/T", "");
-            string value = cosDictionary.CleanTemplate("/V", "");
+            string fieldName = cosDictionary.GetKeyValueAsString("/T", "");
+            string value = cosDictionary.GetKeyValueAsString("/V", "");
             PdfCosArray cosKids = cosDictionary[PdfNames.Kids] as PdfCosArray;
             // A node with no name but with kids is still written, with an empty name, so its
             // descendants keep their nesting.
@@ -698,7 +698,7 @@ namespace Mivoza.Pdf.Forms
                     if (value.StartsWith("/"))
                     {
                         value = value.Substring(1);
-                        value = AddinAttribute.UncheckNode(value);
+                        value = PdfUtils.UnescapeName(value);
                     }
                     xfdfWriter.WriteString(value); 
 
@@ -742,8 +742,8 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         private void AddXmlField(XmlWriter xfdfWriter, PdfCosDictionary cosDictionary)
         {
-            string fieldName = cosDictionary.CleanTemplate("/T", "");
-            string value = cosDictionary.CleanTemplate("/V", "");
+            string fieldName = cosDictionary.GetKeyValueAsString("/T", "");
+            string value = cosDictionary.GetKeyValueAsString("/V", "");
             PdfCosArray cosKids = cosDictionary[PdfNames.Kids] as PdfCosArray;
             if (fieldName != "")
             {
@@ -771,7 +771,7 @@ namespace Mivoza.Pdf.Forms
                     if (value.StartsWith("/"))
                     {
                         value = value.Substring(1);
-                        value = AddinAttribute.UncheckNode(value);
+                        value = PdfUtils.UnescapeName(value);
                     }
                     xfdfWriter.WriteString(value);
                 }

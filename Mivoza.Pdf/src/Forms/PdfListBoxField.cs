@@ -22,29 +22,29 @@ namespace Mivoza.Pdf.Forms
             // Builds a merged field and widget dictionary: a choice field (/FT /Ch) that is also a
             // widget annotation. It starts with a 1x1 rect, flag 4, an empty option list and a
             // 1-point border.
-            QuoteFile(name);
+            ValidateName(name);
 
             Type = PdfFieldType.ListBox;
 
-            DeploySymbol[PdfNames.FT] = PdfNames.Ch;
+            FieldDictionary[PdfNames.FT] = PdfNames.Ch;
 
-            DeploySymbol[PdfNames.Type] = PdfNames.Annot;
-            DeploySymbol[PdfNames.Subtype] = PdfNames.Widget;
-            DeploySymbol[PdfNames.Rect] = new PdfCosArray(new double[] {0, 0, 1, 1 });
-            DeploySymbol[PdfNames.F] = new PdfCosNumber(4);
-            DeploySymbol[PdfNames.T] = new PdfCosString(name);
-            DeploySymbol[PdfNames.Opt] = new PdfCosArray();
+            FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] {0, 0, 1, 1 });
+            FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
+            FieldDictionary[PdfNames.T] = new PdfCosString(name);
+            FieldDictionary[PdfNames.Opt] = new PdfCosArray();
 
             PdfCosDictionary borderStyleDictionary = new PdfCosDictionary();
             borderStyleDictionary[PdfNames.S] = PdfNames.S;
             borderStyleDictionary[PdfNames.W] = new PdfCosNumber(1);
 
-            DeploySymbol[PdfNames.BS] = borderStyleDictionary;
+            FieldDictionary[PdfNames.BS] = borderStyleDictionary;
 
             // The flag is computed once the dictionary is fully populated.
-            NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+            SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 
-            ResolveSolution();
+            LoadWidgets();
 
             // The default appearance is 10-point black Helvetica.
             Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
@@ -64,16 +64,16 @@ namespace Mivoza.Pdf.Forms
                 cosField[PdfNames.Opt] = optionsArray;
             }
 
-            DeploySymbol = cosField;
+            FieldDictionary = cosField;
 
 
             if (created)
             {
                 this.name = name;
-                NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+                SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
             }
 
-            ResolveSolution();
+            LoadWidgets();
 
             PopulateField();
         }
@@ -81,38 +81,38 @@ namespace Mivoza.Pdf.Forms
 		#endregion Constructors 
 		#region Methods (1) 
 
-        internal override void RebuildToolbox(FileToken node)
+        internal override void ImportFdfData(FdfField node)
         {
             // ReadOnly is turned off while CheckPage is set and then restored, so the import works
             // on read-only fields.
             bool ro = ReadOnly;
             ReadOnly = false;
-            CheckPage = node.EnableXmlFile;
+            CheckPage = node.Value;
             ReadOnly = ro;
 
-            base.RebuildToolbox(node);
+            base.ImportFdfData(node);
 
             // Bit 0x80000 maps to Sort and bit 0x4000000 to CommitOnSelectionChange. Each is set
             // from the matching bit in BuildEditor.
-            if (node.BuildEditor != long.MaxValue)
+            if (node.FieldFlags != long.MaxValue)
             {
-                Sort = (node.BuildEditor & 0x80000) == 0x80000;
-                CommitOnSelectionChange = (node.BuildEditor & 0x4000000) == 0x4000000;
+                Sort = (node.FieldFlags & 0x80000) == 0x80000;
+                CommitOnSelectionChange = (node.FieldFlags & 0x4000000) == 0x4000000;
             }
             else
             {
-                if (node.RebuildToolbox != long.MaxValue)
+                if (node.SetFieldFlags != long.MaxValue)
                 {
-                    Sort = (node.RebuildToolbox & 0x80000) == 0x80000;
-                    CommitOnSelectionChange = (node.RebuildToolbox & 0x4000000) == 0x4000000;
+                    Sort = (node.SetFieldFlags & 0x80000) == 0x80000;
+                    CommitOnSelectionChange = (node.SetFieldFlags & 0x4000000) == 0x4000000;
                 }
 
                 // When GeneratePartition is present, both properties are set to the inverse of
                 // their bits in GeneratePartition.
-                if (node.GeneratePartition != long.MaxValue)
+                if (node.ClearFieldFlags != long.MaxValue)
                 {
-                    Sort = !((node.GeneratePartition & 0x80000) == 0x80000);
-                    CommitOnSelectionChange = !((node.GeneratePartition & 0x4000000) == 0x4000000);
+                    Sort = !((node.ClearFieldFlags & 0x80000) == 0x80000);
+                    CommitOnSelectionChange = !((node.ClearFieldFlags & 0x4000000) == 0x4000000);
                 }
             }
         }

@@ -49,14 +49,14 @@ namespace Mivoza.Pdf.Forms
 
         #region internal override void CopyPane ()
 
-        internal override void CopyPane ()
+        internal override void GenerateAppearance ()
         {
             // Nothing is drawn for an annotation rectangle that reports this state.
-            if (BatchBuildToolbar.SearchContext)
+            if (Rectangle.IsEmpty)
                 return;
 
             // create appearance stream
-            var rectangle = BatchBuildToolbar;
+            var rectangle = Rectangle;
             var angle = (int) Rotation;
             var width = rectangle.Width;
             var height = rectangle.Height;
@@ -71,10 +71,10 @@ namespace Mivoza.Pdf.Forms
             }
 
             NormalAppearance = new PdfAnnotationAppearance (width, height);
-            NormalAppearance.Graphics.AttachOptions ();
+            NormalAppearance.Graphics.Reset ();
 
             // create and add form matrix
-            var formMatrix = IncreaseClient ();
+            var formMatrix = GetAppearanceMatrix ();
             appearance.ContentStreamContainer [PdfNames.Matrix] = formMatrix;
 
             // update appearance paramenters
@@ -85,11 +85,11 @@ namespace Mivoza.Pdf.Forms
             var borderWidth = ExitGroup (appearance, false);
             // Clips to the area inside the four border widths so row text and the highlight stay
             // off the border.
-            SelectionQueue.ReduceBookmark (appearance.Graphics.SearchPath.InternalStream, borderWidth [0], borderWidth [1], width - borderWidth [0] - borderWidth [2], height - borderWidth [1] - borderWidth [3], 0.0);
+            PdfContentStreamWriter.RotatedRectangle (appearance.Graphics.ContentStream.InternalStream, borderWidth [0], borderWidth [1], width - borderWidth [0] - borderWidth [2], height - borderWidth [1] - borderWidth [3], 0.0);
 
             // write page data
 
-            SelectionQueue.BuildPage (appearance.Graphics.SearchPath.InternalStream);
+            PdfContentStreamWriter.SetClipNonZero (appearance.Graphics.ContentStream.InternalStream);
 
             // set font
 
@@ -99,13 +99,13 @@ namespace Mivoza.Pdf.Forms
             // create helper resource dictionaries
 
             // create DR dictionary
-            var drDictionary = UpdateTreeNode [PdfNames.DR] as PdfCosDictionary;
+            var drDictionary = AnnotationDictionary [PdfNames.DR] as PdfCosDictionary;
 
             // Reuses an existing DR dictionary so other entries in it survive.
             if (drDictionary == null)
             {
                 drDictionary = new PdfCosDictionary ();
-                UpdateTreeNode [PdfNames.DR] = drDictionary;
+                AnnotationDictionary [PdfNames.DR] = drDictionary;
             }
 
             // create font resource dictionary
@@ -115,14 +115,14 @@ namespace Mivoza.Pdf.Forms
             drDictionary [PdfNames.Font] = fontResourceDictionary;
 
             // add font to dictionary
-            fontResourceDictionary [Font.SearchServer] = Font.CheckPage;
+            fontResourceDictionary [Font.BaseFontWithoutSubsetTag] = Font.FontDictionary;
 
             // update DA with current font
 
             var da = DisconnectBuilder (Font, TextColor);
             // Stores the font and colour string as DA so the text can be regenerated with the same
             // settings.
-            UpdateTreeNode [PdfNames.DA] = new PdfCosString (da);
+            AnnotationDictionary [PdfNames.DA] = new PdfCosString (da);
 
             // add font to /N stream of the field
 
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Forms
                 resources [PdfNames.Font] = nomFontReturnDictionary;
             }
 
-            nomFontReturnDictionary [Font.SearchServer] = Font.CheckPage;
+            nomFontReturnDictionary [Font.BaseFontWithoutSubsetTag] = Font.FontDictionary;
 
             var procSet = new PdfCosArray ();
 
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             // Marked content around text drawn into the field's appearance.
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "/Tx BMC\n");
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\n");
 
             // Highlight is drawn before BT because rectangles cannot be painted inside a text
             // object.
@@ -207,14 +207,14 @@ namespace Mivoza.Pdf.Forms
                 appearance.Graphics.DrawRectangle(selBrush, 0, selPos, width, size);
             }
 
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "BT\n");
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "BT\n");
 
             // write text
 
             var textColor = DisconnectBuilder (Font, TextColor);
 
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, textColor);
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "\n");
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, textColor);
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
             var y = top;
             var x = Math.Max (borderWidth [0] * 2.0, 2.0);
@@ -222,14 +222,14 @@ namespace Mivoza.Pdf.Forms
             for (var i = start; i <= end; i++)
             {
                 // top left position
-                BuilderProvider.SearchPath(appearance.Graphics.SearchPath.InternalStream, x, y);
-                BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "Td\n");
+                ContentStreamWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, x, y);
+                ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
                 // output text
 
-                var textBytes = Font.AllocateDeployment (TestSelection.Items [i].Name);
-                appearance.Graphics.SearchPath.InternalStream.Write(textBytes, 0, textBytes.Length);
-                BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, " Tj\n");
+                var textBytes = Font.EncodeDelimitedString (TestSelection.Items [i].Name);
+                appearance.Graphics.ContentStream.InternalStream.Write(textBytes, 0, textBytes.Length);
+                ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
                 // move to next row
                 x = 0;
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             // Closes the text object and the marked content opened above, in reverse order.
-            BuilderProvider.SearchContext(appearance.Graphics.SearchPath.InternalStream, "ET\nEMC\n");
+            ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
             appearance.Graphics.CompressAndClose ();
         }

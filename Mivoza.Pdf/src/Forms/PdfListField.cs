@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         protected bool isUnlistedValue;
         protected bool edit;
-        internal PdfListItemCollection generatorList;
+        internal PdfListItemCollection items;
         /// <summary>
         /// -1 means nothing is selected; any other value is an index into generatorList.
         /// </summary>
@@ -26,12 +26,12 @@ namespace Mivoza.Pdf.Forms
         {
             edit = false;
             isUnlistedValue = false;
-            generatorList = new PdfListItemCollection(this);
+            items = new PdfListItemCollection(this);
         }
 
         public PdfListItemCollection Items
         {
-            get { return generatorList; }
+            get { return items; }
         }
 
         /// <summary>
@@ -41,12 +41,12 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                var flags = TestActivity;
+                var flags = FieldFlags;
                 return (flags & 0x00080000) == 0x00080000;
             }
             set
             {
-                var flags = TestActivity;
+                var flags = FieldFlags;
                 if (value)
                 {
                     flags |= 0x00080000;
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     flags &= ~0x00080000;
                 }
-                TestActivity = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -66,12 +66,12 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                var flags = TestActivity;
+                var flags = FieldFlags;
                 return (flags & 0x04000000) == 0x04000000;
             }
             set
             {
-                var flags = TestActivity;
+                var flags = FieldFlags;
                 if (value)
                 {
                     flags |= 0x04000000;
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     flags &= ~0x04000000;
                 }
-                TestActivity = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Forms
                     // selection.
                     for (var i = 0; i < Widgets.Count; i++)
                     {
-                        Widgets[i].CopyPane();
+                        Widgets[i].GenerateAppearance();
                     }
                 }
             }
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Forms
             set
             {
                 // Valid range is -1 to Count-1; with an empty list only -1 is accepted.
-                if (value < -1 || value >= generatorList.Count)
+                if (value < -1 || value >= items.Count)
                 {
                     throw new ArgumentOutOfRangeException("SelectedIndex", "SelectedIndex can not be lower than -1 or greater than or equal to Items.Count");
                 }
@@ -136,19 +136,19 @@ namespace Mivoza.Pdf.Forms
                     selectedItemIndex = new PdfCosArray(new double[] { selectedIndex });
                 }
 
-                DeploySymbol[PdfNames.I] = selectedItemIndex;
+                FieldDictionary[PdfNames.I] = selectedItemIndex;
             }
         }
 
 
         public PdfListItem SelectedItem
         {
-            get { return (selectedIndex != -1) ? generatorList[selectedIndex] : null; }
+            get { return (selectedIndex != -1) ? items[selectedIndex] : null; }
             set
             {
                 // A null value gives index -1 and clears the selection; a non-null item must
                 // already be in Items.
-                var index = generatorList.IndexOf(value);
+                var index = items.IndexOf(value);
 
                 if (index == -1 && value != null)
                 {
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Forms
                     return (value != null) ? value.ToString() : "";
                 }
 
-                return (selectedIndex != -1) ? generatorList[selectedIndex].Value : null;
+                return (selectedIndex != -1) ? items[selectedIndex].Value : null;
             }
             set
             {
@@ -193,11 +193,11 @@ namespace Mivoza.Pdf.Forms
 
                 var itemFound = false;
 
-                for (var i = 0; i < generatorList.Count; i++)
+                for (var i = 0; i < items.Count; i++)
                 {
                     // The first item with an equal value wins, so duplicate values always select
                     // the lowest index.
-                    if (generatorList[i].Value == value)
+                    if (items[i].Value == value)
                     {
                         SelectedIndex = i;
                         itemFound = true;
@@ -230,16 +230,16 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         protected internal void PopulateField()
         {
-            var value = DeploySymbol.CleanTemplate("/V", null);
+            var value = FieldDictionary.GetKeyValueAsString("/V", null);
 
             // Bit 0x00040000 is the same flag the Editable property tests.
-            edit = (TestActivity & 0x00040000) == 0x00040000;
+            edit = (FieldFlags & 0x00040000) == 0x00040000;
 
             // Kept set for the whole load and cleared at the end, so adding items here is marked
             // as coming from the dictionary.
-            generatorList.SelectResource = true;
+            items.SelectResource = true;
 
-            var optArray = DeploySymbol[PdfNames.Opt] as PdfCosArray;
+            var optArray = FieldDictionary[PdfNames.Opt] as PdfCosArray;
 
             if (optArray != null)
             {
@@ -247,19 +247,19 @@ namespace Mivoza.Pdf.Forms
                 {
                     PdfListItem listItem = null;
 
-                    var item = optArray.BatchBuildToolbar(i) as PdfCosArray;
+                    var item = optArray.GetElement(i) as PdfCosArray;
 
                     if (item != null)
                     {
                         string itemValue = null, itemName = null;
 
-                        var stringGeneratorObject = item.BatchBuildToolbar(0) as PdfCosString;
+                        var stringGeneratorObject = item.GetElement(0) as PdfCosString;
                         if (stringGeneratorObject != null)
                         {
                             itemValue = stringGeneratorObject.Value;
                         }
 
-                        var pdfCosString = item.BatchBuildToolbar(1) as PdfCosString;
+                        var pdfCosString = item.GetElement(1) as PdfCosString;
                         if (pdfCosString != null)
                         {
                             itemName = pdfCosString.Value;
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Forms
                     }
                     else
                     {
-                        var pdfCosObject = optArray.BatchBuildToolbar(i) as PdfCosString;
+                        var pdfCosObject = optArray.GetElement(i) as PdfCosString;
                         if (pdfCosObject != null)
                         {
                             listItem = new PdfListItem(pdfCosObject.Value, pdfCosObject.Value);
@@ -301,20 +301,20 @@ namespace Mivoza.Pdf.Forms
 
                     if (listItem != null)
                     {
-                        generatorList.Add(listItem);
+                        items.Add(listItem);
 
                         // Sets the field directly instead of through CurrentIndex, so loading
                         // neither writes /V nor redraws widgets; with duplicate values the last
                         // match is kept.
                         if (listItem.Value == value)
                         {
-                            selectedIndex = generatorList.Count - 1;
+                            selectedIndex = items.Count - 1;
                         }
                     }
                 }
             }
 
-            generatorList.SelectResource = false;
+            items.SelectResource = false;
         }
 
         /// <summary>
@@ -337,13 +337,13 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void GeneratePartition(Pcl.MenuProvider source)
+        internal override void ImportXfdfData(Pcl.XFdfField source)
         {
             // ReadOnly is lifted only for the assignment so imported values are applied even to
             // read-only fields.
             var readOnly = ReadOnly;
             ReadOnly = false;
-            CheckPage = source.AttachOptions;
+            CheckPage = source.Value;
             ReadOnly = readOnly;
         }
     }

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // Assumes the field dictionary already holds an Opt array; without one this
                 // throws.
-                var opt = field.DeploySymbol[PdfNames.Opt] as PdfCosArray;
+                var opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
                 var writeDevice = new PdfCosArray ();
 
                 writeDevice.Add (new PdfCosString (newItem.Value));
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Forms
         {
             if (!readOnly)
             {
-                var opt = field.DeploySymbol[PdfNames.Opt] as PdfCosArray;
+                var opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
                 var writeDevice = new PdfCosArray ();
 
                 writeDevice.Add (new PdfCosString (newItem.Value));
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Forms
         {
             if (!readOnly)
             {
-                var opt = field.DeploySymbol[PdfNames.Opt] as PdfCosArray;
+                var opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
                 opt.RemoveAt (index);
             }
 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         protected override void ClearItems ()
         {
-            var opt = field.DeploySymbol[PdfNames.Opt] as PdfCosArray;
+            var opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
             opt.Clear ();
             base.ClearItems ();
         }

@@ -16,32 +16,32 @@ namespace Mivoza.Pdf.Forms
         public PdfPushButtonField (string name)
             : base (name)
         {
-            QuoteFile (name);
+            ValidateName (name);
 
             Type = PdfFieldType.PushButton;
 
-            DeploySymbol[PdfNames.FT] = PdfNames.Btn;
+            FieldDictionary[PdfNames.FT] = PdfNames.Btn;
             // Sets field flag bit 17, the push button flag, so the button keeps no on/off value.
-            DeploySymbol[PdfNames.Ff] = new PdfCosNumber (0x00010000);
-            DeploySymbol[PdfNames.Type] = PdfNames.Annot;
-            DeploySymbol[PdfNames.Subtype] = PdfNames.Widget;
-            DeploySymbol[PdfNames.H] = PdfNames.I;
+            FieldDictionary[PdfNames.Ff] = new PdfCosNumber (0x00010000);
+            FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            FieldDictionary[PdfNames.H] = PdfNames.I;
             // Placeholder 1 x 1 rectangle at the origin until a real position is set.
-            DeploySymbol[PdfNames.Rect] = new PdfCosArray (0, 0, 1, 1);
+            FieldDictionary[PdfNames.Rect] = new PdfCosArray (0, 0, 1, 1);
             // Annotation flag 4 marks the widget as printable.
-            DeploySymbol[PdfNames.F] = new PdfCosNumber (4);
-            DeploySymbol[PdfNames.T] = new PdfCosString (name);
+            FieldDictionary[PdfNames.F] = new PdfCosNumber (4);
+            FieldDictionary[PdfNames.T] = new PdfCosString (name);
 
             var borderStyle = new PdfCosDictionary ();
 
             borderStyle [PdfNames.S] = PdfNames.S;
             borderStyle [PdfNames.W] = new PdfCosNumber (1.0);
 
-            DeploySymbol[PdfNames.BS] = borderStyle;
+            FieldDictionary[PdfNames.BS] = borderStyle;
 
-            NavigateTextFile = QueueAttribute.SearchPath (DeploySymbol);
+            SourceDictionary = PdfFieldFactory.CreateParentNodes (FieldDictionary);
 
-            ResolveSolution ();
+            LoadWidgets ();
 
             // widget defaults
             Widgets [0].Font = new PdfStandardFont (PdfStandardFontFace.Helvetica, 10);
@@ -58,17 +58,17 @@ namespace Mivoza.Pdf.Forms
         {
             Type = PdfFieldType.PushButton;
 
-            DeploySymbol = dictionary;
+            FieldDictionary = dictionary;
 
             // Only when createName is set does the loaded field take the name and rebuild its
             // lookup from the supplied dictionary.
             if (createName)
             {
                 this.name = name;
-                NavigateTextFile = QueueAttribute.SearchPath (DeploySymbol);
+                SourceDictionary = PdfFieldFactory.CreateParentNodes (FieldDictionary);
             }
 
-            ResolveSolution ();
+            LoadWidgets ();
         }
 
         #endregion internal PdfPushButtonField (string name, PdfCosDictionary dictionary, bool createName)

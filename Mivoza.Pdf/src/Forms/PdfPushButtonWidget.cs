@@ -48,17 +48,17 @@ namespace Mivoza.Pdf.Forms
 					{
 						// The rollover look is stored under AP/R; the AP dictionary is created on
 						// demand so the first extra appearance can be attached.
-						PdfCosDictionary apDictionary = UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary apDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (apDictionary == null)
 						{
 							apDictionary = new PdfCosDictionary();
-							UpdateTreeNode[PdfNames.AP] = apDictionary;
+							AnnotationDictionary[PdfNames.AP] = apDictionary;
 						}
 						apDictionary[PdfNames.R] = rolloverAppearance.ContentStreamContainer;
 					}
 					else
 					{
-						PdfCosDictionary apDictionary = UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary apDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (apDictionary != null)
 						{
 							apDictionary[PdfNames.R] = null;
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Forms
 							// Once the last entry is removed, AP itself is dropped so no empty
 							// dictionary is left in the widget.
 							if (apDictionary.Count == 0)
-								UpdateTreeNode[PdfNames.AP] = null;
+								AnnotationDictionary[PdfNames.AP] = null;
 						}
 					}
 				}
@@ -88,11 +88,11 @@ namespace Mivoza.Pdf.Forms
 					downAppearance = value;
 					if (downAppearance != null)
 					{
-						PdfCosDictionary apDictionary = UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary apDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (apDictionary == null)
 						{
 							apDictionary = new PdfCosDictionary();
-							UpdateTreeNode[PdfNames.AP] = apDictionary;
+							AnnotationDictionary[PdfNames.AP] = apDictionary;
 						}
 						// The pressed look is stored under AP/D and follows the same
 						// create-on-demand and drop-when-empty rule as the rollover look.
@@ -100,13 +100,13 @@ namespace Mivoza.Pdf.Forms
 					}
 					else
 					{
-						PdfCosDictionary apDictionary = UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary apDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (apDictionary != null)
 						{
 							apDictionary[PdfNames.D] = null;
 
 							if (apDictionary.Count == 0)
-								UpdateTreeNode[PdfNames.AP] = null;
+								AnnotationDictionary[PdfNames.AP] = null;
 						}
 					}
 				}
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Forms
 				PdfPushButtonHighlightMode highlightMode = PdfPushButtonHighlightMode.None;
 
 				// Any name other than /I, /O or /P, including an absent entry, reads back as None.
-				string PdfName = UpdateTreeNode.CleanTemplate("/H", "");
+				string PdfName = AnnotationDictionary.GetKeyValueAsString("/H", "");
 
 				switch (PdfName)
 				{
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				// The setter writes the enum name's first letter, so Invert becomes /I; it relies
 				// on each mode starting with a distinct letter that matches the getter's cases.
-				UpdateTreeNode[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
+				AnnotationDictionary[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
 			}
 		}
 
@@ -151,10 +151,10 @@ namespace Mivoza.Pdf.Forms
 			{
 				string retval = "";
 
-				PdfCosDictionary mkDictionary = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+				PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (mkDictionary != null)
 				{
-					retval = mkDictionary.CleanTemplate("/CA", "");
+					retval = mkDictionary.GetKeyValueAsString("/CA", "");
 				}
 				return retval;
 			}
@@ -164,28 +164,28 @@ namespace Mivoza.Pdf.Forms
 				// is dropped if that leaves it empty.
 				if (!String.IsNullOrEmpty(value))
 				{
-					PdfCosDictionary mkDictionary = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (mkDictionary == null)
 					{
 						mkDictionary = new PdfCosDictionary();
-						UpdateTreeNode[PdfNames.MK] = mkDictionary;
+						AnnotationDictionary[PdfNames.MK] = mkDictionary;
 					}
 					mkDictionary[PdfNames.CA] = new PdfCosString(value);
 				}
 				else
 				{
-					PdfCosDictionary mkDictionary = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (mkDictionary != null)
 					{
 						mkDictionary[PdfNames.CA] = null;
 
 						if (mkDictionary.Count == 0)
-							UpdateTreeNode[PdfNames.MK] = null;
+							AnnotationDictionary[PdfNames.MK] = null;
 					}
 				}
 
 				// The caption is redrawn even when the value did not change.
-				CopyPane();
+				GenerateAppearance();
 			}
 		}
 
@@ -210,29 +210,29 @@ namespace Mivoza.Pdf.Forms
 						if (iconSize == null || (iconSize.Height == 0 && iconSize.Width == 0))
 							iconSize = new PdfSize(icon.Width, icon.Height);
 
-						PdfCosDictionary mkDictionary = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+						PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 						if (mkDictionary == null)
 						{
 							mkDictionary = new PdfCosDictionary();
-							UpdateTreeNode[PdfNames.MK] = mkDictionary;
+							AnnotationDictionary[PdfNames.MK] = mkDictionary;
 						}
 						mkDictionary[PdfNames.I] = value.ContentStreamContainer;
 					}
 					else
 					{
-						PdfCosDictionary mkDictionary = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+						PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 						if (mkDictionary != null)
 						{
 							mkDictionary[PdfNames.I] = null;
 
 							if (mkDictionary.Count == 0)
 							{
-								UpdateTreeNode[PdfNames.MK] = null;
+								AnnotationDictionary[PdfNames.MK] = null;
 							}
 						}
 					}
 
-					CopyPane();
+					GenerateAppearance();
 				}
 			}
 		}
@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Forms
 				if (iconSize != value)
 				{
 					iconSize = value;
-					CopyPane();
+					GenerateAppearance();
 				}
 			}
 		}
@@ -260,11 +260,11 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				PdfPushButtonIconLayout retval = PdfPushButtonIconLayout.NoIcon;
-				PdfCosDictionary mkDictionary = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+				PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (mkDictionary != null)
 				{
 					// A missing TP entry reads as 0, and an absent MK reads as NoIcon.
-					retval = (PdfPushButtonIconLayout)mkDictionary.PublishAssistant("/TP", 0);
+					retval = (PdfPushButtonIconLayout)mkDictionary.GetKeyValueAsInteger("/TP", 0);
 				}
 				return retval;
 			}
@@ -274,14 +274,14 @@ namespace Mivoza.Pdf.Forms
 				// writes nothing and skips the redraw.
 				if (IconLayout != value)
 				{
-					PdfCosDictionary mkDictionary = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (mkDictionary == null)
 					{
 						mkDictionary = new PdfCosDictionary();
-						UpdateTreeNode[PdfNames.MK] = mkDictionary;
+						AnnotationDictionary[PdfNames.MK] = mkDictionary;
 					}
 					mkDictionary[PdfNames.TP] = new PdfCosNumber((int)value);
-					CopyPane();
+					GenerateAppearance();
 				}
 			}
 		}
@@ -291,14 +291,14 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				// A missing Q entry defaults to 1.
-				return (PdfStringHorizontalAlign)UpdateTreeNode.PublishAssistant("/Q", 1);
+				return (PdfStringHorizontalAlign)AnnotationDictionary.GetKeyValueAsInteger("/Q", 1);
 			}
 			set
 			{
 				if (value != Align)
 				{
-					UpdateTreeNode[PdfNames.Q] = new PdfCosNumber((int)value);
-					CopyPane();
+					AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((int)value);
+					GenerateAppearance();
 				}
 			}
 		}
@@ -307,11 +307,11 @@ namespace Mivoza.Pdf.Forms
 		/// Rebuilds the cached appearances and icon from the AP and MK streams after loading;
 		/// entries that are not streams leave the cached fields unchanged.
 		/// </summary>
-		internal override void HideContext()
+		internal override void ParseAppearance()
 		{
-			base.HideContext ();
+			base.ParseAppearance ();
 
-			PdfCosDictionary apDictionary = UpdateTreeNode[PdfNames.AP] as PdfCosDictionary;
+			PdfCosDictionary apDictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 
 			if (apDictionary != null)
 			{
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Forms
 				}
 			}
 
-			PdfCosDictionary mkDictionary = UpdateTreeNode[PdfNames.MK] as PdfCosDictionary;
+			PdfCosDictionary mkDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
 			if (mkDictionary != null)
 			{
@@ -345,13 +345,13 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void CopyPane()
+		internal override void GenerateAppearance()
 		{
 			// No redraw happens while the rectangle's SearchContext flag is set.
-			if (BatchBuildToolbar.SearchContext)
+			if (Rectangle.IsEmpty)
 				return;
 
-			var standardRectangle = BatchBuildToolbar;
+			var standardRectangle = Rectangle;
 
 			int effRotation = Rotation;
 			
@@ -375,9 +375,9 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			NormalAppearance = new PdfAnnotationAppearance(width, height);
-			NormalAppearance.Graphics.AttachOptions();
+			NormalAppearance.Graphics.Reset();
 
-			PdfCosArray matrix = IncreaseClient();
+			PdfCosArray matrix = GetAppearanceMatrix();
 
 			// The matrix is set before the stream is built so the content is drawn in the rotated
 			// space.
@@ -399,8 +399,8 @@ namespace Mivoza.Pdf.Forms
 
 			// The rectangle passed here is the box left after the insets; for example, 100x20 with
 			// insets of 1 on every side gives (1, 1, 98, 18).
-			SelectionQueue.ReduceBookmark(rootCaption.Graphics.SearchPath.InternalStream, binding[0], binding[1], width - binding[0] - binding[2], height - binding[1] - binding[3], 0);
-			SelectionQueue.BuildPage(rootCaption.Graphics.SearchPath.InternalStream);
+			PdfContentStreamWriter.RotatedRectangle(rootCaption.Graphics.ContentStream.InternalStream, binding[0], binding[1], width - binding[0] - binding[2], height - binding[1] - binding[3], 0);
+			PdfContentStreamWriter.SetClipNonZero(rootCaption.Graphics.ContentStream.InternalStream);
 
 			string text = Caption;
 
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Forms
 
 			PdfFont font = appearanceFont != null ? appearanceFont : Font;
 
-			font.BuildPage(text);
+			font.UpdateTextSubset(text);
 
 			PdfCosDictionary resourceDictionary = rootCaption.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resourceDictionary == null)
@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Forms
 
 			// The font is registered in the stream's own resources so the font operator written
 			// below resolves inside this appearance.
-			fontDictionary[font.SearchServer] = font.CheckPage;
+			fontDictionary[font.BaseFontWithoutSubsetTag] = font.FontDictionary;
 
 			PdfCosArray procSetArray = new PdfCosArray();
 			procSetArray.Add(PdfNames.PDF);
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Forms
 
 			resourceDictionary[PdfNames.ProcSet] = procSetArray;
 
-			BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, "BT\n");
+			ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, "BT\n");
 			string fontOperator = DisconnectBuilder(font, TextColor);
 
 			// A font size of 0 is replaced by 10 and the operator is rebuilt; this changes the
@@ -452,9 +452,9 @@ namespace Mivoza.Pdf.Forms
 				fontOperator = DisconnectBuilder(font, TextColor);
 			}
 			
-			BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, fontOperator + "\n");
+			ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, fontOperator + "\n");
 
-			double textLocationY = ((height - Font.ConnectVector) / 2);
+			double textLocationY = ((height - Font.ScaledAscent) / 2);
 
 			// When the font is taller than the box, the text baseline is pinned to 1 instead of
 			// going negative.
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			// This centered value is kept only for alignments outside the switch below.
-			double textLocationX = (width - (binding[0] + 2) - (binding[1] + 2) - Font.AllocateDomain(text)) / 2;
+			double textLocationX = (width - (binding[0] + 2) - (binding[1] + 2) - Font.GetTextWidth(text)) / 2;
 
 			switch (Align)
 			{
@@ -473,10 +473,10 @@ namespace Mivoza.Pdf.Forms
 					textLocationX = Math.Max(binding[0] * 2, 2);
 					break;
 				case PdfStringHorizontalAlign.Center:
-					textLocationX = (width - Font.AllocateDomain(text)) / 2;
+					textLocationX = (width - Font.GetTextWidth(text)) / 2;
 					break;
 				case PdfStringHorizontalAlign.Right:
-					textLocationX = (width - (binding[2] + 2) - Font.AllocateDomain(text));
+					textLocationX = (width - (binding[2] + 2) - Font.GetTextWidth(text));
 					break;
 			}
 
@@ -486,22 +486,22 @@ namespace Mivoza.Pdf.Forms
 				{
 					case PdfPushButtonIconLayout.IconTop:
 						{
-							double iconY = (height - Font.ConnectVector - iconSize.Height) / 2;
+							double iconY = (height - Font.ScaledAscent - iconSize.Height) / 2;
 
 							rootCaption.Graphics.DrawFormXObject(icon, (rootCaption.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
 
 							// With the icon on top, the text sits one line-height plus one unit
 							// above the icon's top edge.
-							textLocationY = iconY + iconSize.Height + Font.ConnectVector + 1;
+							textLocationY = iconY + iconSize.Height + Font.ScaledAscent + 1;
 						}
 						break;
 					case PdfPushButtonIconLayout.IconBottom:
 						{
-							double iconY = (height - Font.ConnectVector - iconSize.Height) / 2 + Font.ConnectVector + 1;
+							double iconY = (height - Font.ScaledAscent - iconSize.Height) / 2 + Font.ScaledAscent + 1;
 
 							rootCaption.Graphics.DrawFormXObject(icon, (rootCaption.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
 
-							textLocationY = iconY - Font.ConnectVector;
+							textLocationY = iconY - Font.ScaledAscent;
 						}
 						break;
 					case PdfPushButtonIconLayout.IconLeft:
@@ -534,15 +534,15 @@ namespace Mivoza.Pdf.Forms
 							{
 								case PdfStringHorizontalAlign.Left:
 								case PdfStringHorizontalAlign.Justified:
-									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.AllocateDomain(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 								case PdfStringHorizontalAlign.Center:
 									textLocationX -= iconSize.Width / 2;
-									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.AllocateDomain(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 								case PdfStringHorizontalAlign.Right:
 									textLocationX -= iconSize.Width;
-									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.AllocateDomain(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 							}
 						}
@@ -558,17 +558,17 @@ namespace Mivoza.Pdf.Forms
 			// layout closes it with Td, Tj and ET.
 			if (IconLayout != PdfPushButtonIconLayout.IconOnly)
 			{
-				BuilderProvider.SearchPath(rootCaption.Graphics.SearchPath.InternalStream, new double[] { textLocationX, textLocationY });
-                BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, "Td\n");
+				ContentStreamWriter.WriteNumbers(rootCaption.Graphics.ContentStream.InternalStream, new double[] { textLocationX, textLocationY });
+                ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, "Td\n");
 
 				// The caption is written as the encoded bytes from the font, not as the raw
 				// string.
-				byte[] buffer = font.AllocateDeployment(text);
+				byte[] buffer = font.EncodeDelimitedString(text);
 
-				rootCaption.Graphics.SearchPath.InternalStream.Write(buffer, 0, buffer.Length);
+				rootCaption.Graphics.ContentStream.InternalStream.Write(buffer, 0, buffer.Length);
 
-                BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, " Tj\n");
-                BuilderProvider.SearchContext(rootCaption.Graphics.SearchPath.InternalStream, "ET\n");
+                ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, " Tj\n");
+                ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, "ET\n");
 			}
 
 			rootCaption.Graphics.CompressAndClose();

@@ -16,55 +16,55 @@ namespace Mivoza.Pdf.Forms
 		public PdfRadioButtonField(string name)
 			: base(name)
 		{
-			QuoteFile(name);
+			ValidateName(name);
 
 			Type = PdfFieldType.RadioButton;
 
-            DeploySymbol[PdfNames.FT] = PdfNames.Btn;
+            FieldDictionary[PdfNames.FT] = PdfNames.Btn;
 
-			DeploySymbol[PdfNames.T] = new PdfCosString(name);
+			FieldDictionary[PdfNames.T] = new PdfCosString(name);
 
-			DeploySymbol[PdfNames.V] = PdfNames.Off;
+			FieldDictionary[PdfNames.V] = PdfNames.Off;
 
 			PdfCosArray kidsArray = new PdfCosArray();
 
-			DeploySymbol[PdfNames.Kids] = kidsArray;
+			FieldDictionary[PdfNames.Kids] = kidsArray;
 
 			// 32768 is the radio flag in Ff, which marks this Btn field as a radio group rather
 			// than a check box.
-			DeploySymbol[PdfNames.Ff] = new PdfCosNumber(32768);
+			FieldDictionary[PdfNames.Ff] = new PdfCosNumber(32768);
 
-			NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+			SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 		}
 
 		internal PdfRadioButtonField(string name, PdfCosDictionary fieldDictionary, bool initializeWidgetsRoot)
 			: base(name)
 		{
-			QuoteFile(name);
+			ValidateName(name);
 
 			Type = PdfFieldType.RadioButton;
 
-			DeploySymbol = fieldDictionary;
+			FieldDictionary = fieldDictionary;
 
 			if (initializeWidgetsRoot)
 			{
 				this.name = name;
-				NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+				SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 			}
 
-			ResolveSolution();
+			LoadWidgets();
 		}
 
 		public bool NoToggleToOff
 		{
 			get
 			{
-				int ff = TestActivity;
+				int ff = FieldFlags;
 				return ((ff & 16384) == 16384);
 			}
 			set
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 
 				if (value == true)
 				{
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Forms
 					flags &= ~16384;
 				}
 
-				TestActivity = flags;
+				FieldFlags = flags;
 			}
 		}
 
@@ -84,12 +84,12 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                int ff = TestActivity;
+                int ff = FieldFlags;
                 return ((ff & 33554432) == 33554432);
             }
             set
             {
-                int flags = TestActivity;
+                int flags = FieldFlags;
 
                 if (value == true)
                 {
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Forms
                     flags &= ~33554432;
                 }
 
-                TestActivity = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void RebuildToolbox(FileToken settings)
+		internal override void ImportFdfData(FdfField settings)
 		{
 			bool ro = ReadOnly;
 
@@ -268,44 +268,44 @@ namespace Mivoza.Pdf.Forms
 			// import also works on read-only fields.
 			ReadOnly = false;
 
-			if (settings.EnableXmlFile.Length > 0)
+			if (settings.Value.Length > 0)
 			{
 				// A leading slash from a name-style value is stripped before the value is matched.
-				int i = (settings.EnableXmlFile.StartsWith("/") ? 1 : 0);
-				CheckPage = settings.EnableXmlFile.Substring(i);
+				int i = (settings.Value.StartsWith("/") ? 1 : 0);
+				CheckPage = settings.Value.Substring(i);
 			}
 
 			ReadOnly = ro;
 
-			base.RebuildToolbox(settings);
+			base.ImportFdfData(settings);
 
 			// If BuildEditor is set it decides NoToggleToOff; otherwise RebuildToolbox sets the
 			// flag and GeneratePartition, when set, overrides it with the inverted bit.
 			// long.MaxValue means not supplied.
-			if (settings.BuildEditor != long.MaxValue)
+			if (settings.FieldFlags != long.MaxValue)
 			{
-				NoToggleToOff = ((settings.BuildEditor & 16384L) == 16384L);
+				NoToggleToOff = ((settings.FieldFlags & 16384L) == 16384L);
 			}
 			else
 			{
-				if (settings.RebuildToolbox != long.MaxValue)
+				if (settings.SetFieldFlags != long.MaxValue)
 				{
-					NoToggleToOff = ((settings.RebuildToolbox & 16384L) == 16384L);
+					NoToggleToOff = ((settings.SetFieldFlags & 16384L) == 16384L);
 				}
-				if (settings.GeneratePartition != long.MaxValue)
+				if (settings.ClearFieldFlags != long.MaxValue)
 				{
-					NoToggleToOff = (!((settings.GeneratePartition & 16384L) == 16384L));
+					NoToggleToOff = (!((settings.ClearFieldFlags & 16384L) == 16384L));
 				}
 			}
 		}
 
-		internal override void GeneratePartition(MenuProvider context)
+		internal override void ImportXfdfData(XFdfField context)
 		{
 			bool ro = ReadOnly;
 
 			ReadOnly = false;
 
-			CheckPage = context.AttachOptions;
+			CheckPage = context.Value;
 			
 			ReadOnly = ro;
 		}

@@ -20,24 +20,24 @@ namespace Mivoza.Pdf.Forms
 		///
 		public PdfRadioButtonWidget()
 		{
-			UpdateTreeNode[PdfNames.Type] = PdfNames.Annot;
-			UpdateTreeNode[PdfNames.Subtype] = PdfNames.Widget;
+			AnnotationDictionary[PdfNames.Type] = PdfNames.Annot;
+			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Widget;
 
-			UpdateTreeNode[PdfNames.H] = PdfNames.I;
-			UpdateTreeNode[PdfNames.AS] = PdfNames.Off;
+			AnnotationDictionary[PdfNames.H] = PdfNames.I;
+			AnnotationDictionary[PdfNames.AS] = PdfNames.Off;
 			// Starts as a 1x1 rectangle so the annotation has valid bounds before the caller
 			// positions it.
-			UpdateTreeNode[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
 			// Flag value 4 is the print flag, so the widget is printed with the page.
-			UpdateTreeNode[PdfNames.F] = new PdfCosNumber(0x04);
+			AnnotationDictionary[PdfNames.F] = new PdfCosNumber(0x04);
 			var n = new PdfCosDictionary();
 			// The checked-state entry holds a placeholder until a real appearance stream replaces
 			// it.
-			n[PdfNames.Yes] = PdfCosNull.ExtractActivator;
+			n[PdfNames.Yes] = PdfCosNull.Instance;
 
 			var ap = new PdfCosDictionary();
 			ap[PdfNames.N] = n;
-			UpdateTreeNode[PdfNames.AP] = ap;
+			AnnotationDictionary[PdfNames.AP] = ap;
 
 			// ZapfDingbats at size 1 supplies the check glyph; the size is rescaled when the
 			// appearance is drawn.

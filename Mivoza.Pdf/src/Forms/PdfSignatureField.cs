@@ -28,28 +28,28 @@ namespace Mivoza.Pdf.Forms
 			: base(name)
 		{
 			// Name checking runs before any entry is written to the dictionary.
-			this.QuoteFile(name);
+			this.ValidateName(name);
 
 			this.Type = PdfFieldType.Signature;
-			DeploySymbol[PdfNames.FT] = PdfNames.Sig;
-			DeploySymbol[PdfNames.T] = new PdfCosString(name);
+			FieldDictionary[PdfNames.FT] = PdfNames.Sig;
+			FieldDictionary[PdfNames.T] = new PdfCosString(name);
 
-			DeploySymbol[PdfNames.Type] = PdfNames.Annot;
-			DeploySymbol[PdfNames.Subtype] = PdfNames.Widget;
-			DeploySymbol[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
-			DeploySymbol[PdfNames.F] = new PdfCosNumber(0x04);
+			FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+			FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+			FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			FieldDictionary[PdfNames.F] = new PdfCosNumber(0x04);
 
 			var bs = new PdfCosDictionary();
 			// Border style Solid with width 1.
 			bs[PdfNames.S] = PdfNames.S;
 			bs[PdfNames.W] = new PdfCosNumber(1);
-			DeploySymbol[PdfNames.BS] = bs;
+			FieldDictionary[PdfNames.BS] = bs;
 
 			// The widget list has to be built before ResolveSolution and before Signature or
 			// CreateAppearance reads Widgets[0].
-			base.NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+			base.SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 
-			this.ResolveSolution();
+			this.LoadWidgets();
 		}
 
 		/// <summary>
@@ -60,9 +60,9 @@ namespace Mivoza.Pdf.Forms
 			: base(fieldName)
 		{
 			Type = PdfFieldType.Signature;
-			DeploySymbol = dictionary;
+			FieldDictionary = dictionary;
 
-			PdfCosDictionary lockDictionary = DeploySymbol[PdfNames.Lock] as PdfCosDictionary;
+			PdfCosDictionary lockDictionary = FieldDictionary[PdfNames.Lock] as PdfCosDictionary;
 			if(lockDictionary != null)
 			{
 				lockFieldAction = new PdfSignatureLockFieldAction(lockDictionary);
@@ -70,16 +70,16 @@ namespace Mivoza.Pdf.Forms
 
 			if(initialize == true)
 			{
-				NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+				SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 			}
 
-			PdfCosDictionary validationDictionary = DeploySymbol[PdfNames.V] as PdfCosDictionary;
+			PdfCosDictionary validationDictionary = FieldDictionary[PdfNames.V] as PdfCosDictionary;
 			if(validationDictionary != null)
 			{
 				signature = new PdfDigitalSignature(validationDictionary);
 			}
 
-			this.ResolveSolution();
+			this.LoadWidgets();
 		}
 		///
 		/// <summary>
@@ -100,11 +100,11 @@ namespace Mivoza.Pdf.Forms
 				signature = value;
 				if(signature == null)
 				{
-					DeploySymbol[PdfNames.V] = null;
+					FieldDictionary[PdfNames.V] = null;
 				}
 				else
 				{
-					DeploySymbol[PdfNames.V] = signature.IncreaseClient;
+					FieldDictionary[PdfNames.V] = signature.IncreaseClient;
 				}
 
 				CreateAppearance();
@@ -128,11 +128,11 @@ namespace Mivoza.Pdf.Forms
 				// Null removes the Lock entry, so no fields are locked when the field is signed.
 				if(lockFieldAction == null)
 				{
-					DeploySymbol[PdfNames.Lock] = null;
+					FieldDictionary[PdfNames.Lock] = null;
 				}
 				else
 				{
-					DeploySymbol[PdfNames.Lock] = lockFieldAction.PublishView;
+					FieldDictionary[PdfNames.Lock] = lockFieldAction.CosDictionary;
 				}
 			}
 		}
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Forms
 				return;
 			}
 
-			widget.CopyPane();
+			widget.GenerateAppearance();
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Forms
 			this.dictionary = dictionary;
 		}
 
-		internal PdfCosDictionary PublishView
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Forms
 				PdfSignatureLockType rc = PdfSignatureLockType.All;
 				// An absent Action reads as All, and any name that is not recognised also maps to
 				// All.
-				string action = dictionary.CleanTemplate("/Action", "/All");
+				string action = dictionary.GetKeyValueAsString("/Action", "/All");
 				if(action == "/All")
 				{
 					rc = PdfSignatureLockType.All;

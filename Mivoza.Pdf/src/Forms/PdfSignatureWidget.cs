@@ -36,14 +36,14 @@ namespace Mivoza.Pdf.Forms
 		/// Builds the visible block of signer, reason, location and date; nothing is drawn when no
 		/// signature is set.
 		/// </summary>
-		internal override void CopyPane()
+		internal override void GenerateAppearance()
 		{
 			if(OrderBuilder.Signature == null)
 			{
 				return;
 			}
 
-			PdfStandardRectangle bounding = BatchBuildToolbar;
+			PdfStandardRectangle bounding = Rectangle;
 
 			int rotation = Rotation;
 
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Forms
 
 			NormalAppearance = new PdfAnnotationAppearance(width, height);
 
-			var matrix = IncreaseClient();
+			var matrix = GetAppearanceMatrix();
 
 			// The matrix turns the content back into the page orientation to match the swapped
 			// size.
@@ -85,10 +85,10 @@ namespace Mivoza.Pdf.Forms
 			// time held in the signature.
 			var rowDate = string.Format(culture, "{0}", DateTime.Now);
 
-			double rowContactInfoWidth = font.AllocateDomain(rowContactInfo);
-			double rowReasonInfoWidth = font.AllocateDomain(rowReasonInfo);
-			double rowLocationInfoWidth = font.AllocateDomain(rowLocationInfo);
-			double rowDateWidth = font.AllocateDomain(rowDate);
+			double rowContactInfoWidth = font.GetTextWidth(rowContactInfo);
+			double rowReasonInfoWidth = font.GetTextWidth(rowReasonInfo);
+			double rowLocationInfoWidth = font.GetTextWidth(rowLocationInfo);
+			double rowDateWidth = font.GetTextWidth(rowDate);
 
 			double widestRow = Math.Max(rowContactInfoWidth, rowReasonInfoWidth);
 			widestRow = Math.Max(widestRow, rowLocationInfoWidth);

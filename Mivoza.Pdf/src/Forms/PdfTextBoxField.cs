@@ -26,29 +26,29 @@ namespace Mivoza.Pdf.Forms
 		public PdfTextBoxField(string name)
 			: base(name)
 		{
-			this.QuoteFile(name);
+			this.ValidateName(name);
 			
 			this.Type = PdfFieldType.TextBox;
-			DeploySymbol[PdfNames.FT] = PdfNames.Tx;
+			FieldDictionary[PdfNames.FT] = PdfNames.Tx;
 						
-			DeploySymbol[PdfNames.Type] = PdfNames.Annot;
-			DeploySymbol[PdfNames.Subtype] = PdfNames.Widget;
-			DeploySymbol[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
-			DeploySymbol[PdfNames.F] = new PdfCosNumber(0x04);
-			DeploySymbol[PdfNames.T] = new PdfCosString(name);
+			FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+			FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+			FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			FieldDictionary[PdfNames.F] = new PdfCosNumber(0x04);
+			FieldDictionary[PdfNames.T] = new PdfCosString(name);
 
 			var bs = new PdfCosDictionary();
 			bs[PdfNames.S] = PdfNames.S;
 			bs[PdfNames.W] = new PdfCosNumber(1);
-			DeploySymbol[PdfNames.BS] = bs;
+			FieldDictionary[PdfNames.BS] = bs;
 
 			// New text boxes scroll by default, which clears the do-not-scroll flag.
 			this.Scroll = true;
 			base.ReadOnly = false;
 
-			base.NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+			base.SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 
-			this.ResolveSolution();
+			this.LoadWidgets();
 
 			// The font and color are set after ResolveSolution, once Widgets[0] exists.
 			base.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
@@ -58,15 +58,15 @@ namespace Mivoza.Pdf.Forms
 		internal PdfTextBoxField(string fieldName, PdfCosDictionary dictionary, bool initialize) : base(fieldName)
 		{
 			this.Type = PdfFieldType.TextBox;
-			DeploySymbol = dictionary;
+			FieldDictionary = dictionary;
 
 			if(initialize == true)
 			{
 				this.name = fieldName;
-				NavigateTextFile = QueueAttribute.SearchPath(DeploySymbol);
+				SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 			}
 
-			this.ResolveSolution();
+			this.LoadWidgets();
 		}
 		///
 		/// <summary>
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return DeploySymbol.CleanTemplate("/V", null);
+				return FieldDictionary.GetKeyValueAsString("/V", null);
 			}
 
 			set
@@ -94,24 +94,24 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int flags = TestActivity;
-				return (flags & (int)(MenuItemTree.addressCollection)) == (int)MenuItemTree.addressCollection;
+				int flags = FieldFlags;
+				return (flags & (int)(PdfFieldFlags.Multiline)) == (int)PdfFieldFlags.Multiline;
 			}
 
 			set
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 
 				if(value)
 				{
-					flags |= (int)(MenuItemTree.addressCollection);
+					flags |= (int)(PdfFieldFlags.Multiline);
 				}
 				else
 				{
-					flags &= ~(int)(MenuItemTree.addressCollection);
+					flags &= ~(int)(PdfFieldFlags.Multiline);
 				}
 
-				TestActivity = flags;
+				FieldFlags = flags;
 
 				// Multiline, Password and Comb exclude one another, so turning one on clears the
 				// other two; turning one off changes nothing else.
@@ -131,24 +131,24 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int flags = TestActivity;
-				return !((flags & (int)(MenuItemTree.cancelHeader)) == (int)MenuItemTree.cancelHeader);
+				int flags = FieldFlags;
+				return !((flags & (int)(PdfFieldFlags.DoNotScroll)) == (int)PdfFieldFlags.DoNotScroll);
 			}
 
 			set
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 
 				if(value)
 				{
-					flags &= ~(int)(MenuItemTree.cancelHeader);
+					flags &= ~(int)(PdfFieldFlags.DoNotScroll);
 				}
 				else
 				{
-					flags |= (int)(MenuItemTree.cancelHeader);
+					flags |= (int)(PdfFieldFlags.DoNotScroll);
 				}
 
-				TestActivity = flags;
+				FieldFlags = flags;
 			}
 		}
 		///
@@ -160,24 +160,24 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int flags = TestActivity;
-				return !((flags & (int)(MenuItemTree.namesEnabled)) == (int)MenuItemTree.namesEnabled);
+				int flags = FieldFlags;
+				return !((flags & (int)(PdfFieldFlags.DoNotSpellCheck)) == (int)PdfFieldFlags.DoNotSpellCheck);
 			}
 
 			set
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 
 				if(value)
 				{
-					flags &= ~(int)(MenuItemTree.namesEnabled);
+					flags &= ~(int)(PdfFieldFlags.DoNotSpellCheck);
 				}
 				else
 				{
-					flags |= (int)(MenuItemTree.namesEnabled);
+					flags |= (int)(PdfFieldFlags.DoNotSpellCheck);
 				}
 
-				TestActivity = flags;
+				FieldFlags = flags;
 			}
 		}
 		///
@@ -189,24 +189,24 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int flags = TestActivity;
-				return (flags & (int)(MenuItemTree.wrapperCount)) == (int)MenuItemTree.wrapperCount;
+				int flags = FieldFlags;
+				return (flags & (int)(PdfFieldFlags.Password)) == (int)PdfFieldFlags.Password;
 			}
 
 			set
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 
 				if(value)
 				{
-					flags |= (int)(MenuItemTree.wrapperCount);
+					flags |= (int)(PdfFieldFlags.Password);
 				}
 				else
 				{
-					flags &= ~(int)(MenuItemTree.wrapperCount);
+					flags &= ~(int)(PdfFieldFlags.Password);
 				}
 
-				TestActivity = flags;
+				FieldFlags = flags;
 
 				if(Password == true)
 				{
@@ -224,24 +224,24 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int flags = TestActivity;
-				return (flags & (int)(MenuItemTree.currentMessage)) == (int)MenuItemTree.currentMessage;
+				int flags = FieldFlags;
+				return (flags & (int)(PdfFieldFlags.Comb)) == (int)PdfFieldFlags.Comb;
 			}
 
 			set
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 
 				if(value)
 				{
-					flags |= (int)(MenuItemTree.currentMessage);
+					flags |= (int)(PdfFieldFlags.Comb);
 				}
 				else
 				{
-					flags &= ~(int)(MenuItemTree.currentMessage);
+					flags &= ~(int)(PdfFieldFlags.Comb);
 				}
 
-				TestActivity = flags;
+				FieldFlags = flags;
 
 				// This tests value rather than reading the flag again, unlike Multiline and
 				// Password; the effect is the same.
@@ -261,24 +261,24 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int flags = TestActivity;
-				return (flags & (int)(MenuItemTree.generatorList)) == (int)MenuItemTree.generatorList;
+				int flags = FieldFlags;
+				return (flags & (int)(PdfFieldFlags.FileSelect)) == (int)PdfFieldFlags.FileSelect;
 			}
 
 			set
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 
 				if(value)
 				{
-					flags |= (int)(MenuItemTree.generatorList);
+					flags |= (int)(PdfFieldFlags.FileSelect);
 				}
 				else
 				{
-					flags &= ~(int)(MenuItemTree.generatorList);
+					flags &= ~(int)(PdfFieldFlags.FileSelect);
 				}
 
-				TestActivity = flags;
+				FieldFlags = flags;
 
 				// A file-select field turns off spell check, password and multiline and turns on
 				// scrolling.
@@ -300,18 +300,18 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return DeploySymbol.CleanTemplate("/DV", null);
+				return FieldDictionary.GetKeyValueAsString("/DV", null);
 			}
 
 			set
 			{
 				if(value == null)
 				{
-					DeploySymbol[PdfNames.DV] = null;
+					FieldDictionary[PdfNames.DV] = null;
 				}
 				else
 				{
-					DeploySymbol[PdfNames.DV] = new PdfCosString(value);
+					FieldDictionary[PdfNames.DV] = new PdfCosString(value);
 				}
 			}
 		}
@@ -320,13 +320,13 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 				return (flags & RichTextFlag) == RichTextFlag;
 			}
 
 			set
 			{
-				int flags = TestActivity;
+				int flags = FieldFlags;
 
 				if(value)
 				{
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Forms
 					flags &= ~RichTextFlag;
 				}
 
-				TestActivity = flags;
+				FieldFlags = flags;
 			}
 		}
 		///
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				// When MaxLen is absent, 0 is returned.
-				return DeploySymbol.PublishAssistant("/MaxLen", default(int));
+				return FieldDictionary.GetKeyValueAsInteger("/MaxLen", default(int));
 			}
 
 			set
@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.Forms
 				// added just to hold 0.
 				if(this.MaxLength != value)
 				{
-					DeploySymbol[PdfNames.MaxLen] = new PdfCosNumber(value);
+					FieldDictionary[PdfNames.MaxLen] = new PdfCosNumber(value);
 				}
 			}
 		}
@@ -372,17 +372,17 @@ namespace Mivoza.Pdf.Forms
 			{
 				if(value != null)
 				{
-					DeploySymbol[PdfNames.V] = new PdfCosString(value.ToString());
+					FieldDictionary[PdfNames.V] = new PdfCosString(value.ToString());
 				}
 				else
 				{
-					DeploySymbol[PdfNames.V] = null;
+					FieldDictionary[PdfNames.V] = null;
 				}
 
 				// Every widget is redrawn so that each view shows the new value.
 				for(int i = 0; i < Widgets.Count; i++)
 				{
-					(Widgets[i]).CopyPane();
+					(Widgets[i]).GenerateAppearance();
 				}
 			}
 		}
@@ -391,56 +391,56 @@ namespace Mivoza.Pdf.Forms
 		/// Imports one field from form data; ReadOnly is lifted for the duration so the value can
 		/// be written, then put back.
 		/// </summary>
-		internal override void RebuildToolbox(FileToken fieldToken)
+		internal override void ImportFdfData(FdfField fieldToken)
 		{
 			bool readOnlyEnabled = ReadOnly;
 			ReadOnly = false;
-			Value = fieldToken.EnableXmlFile;
-			Text = fieldToken.EnableXmlFile;
+			Value = fieldToken.Value;
+			Text = fieldToken.Value;
 			ReadOnly = readOnlyEnabled;
 
-			base.RebuildToolbox(fieldToken);
+			base.ImportFdfData(fieldToken);
 
 			// long.MaxValue means the flag value is absent; the first value that is present sets
 			// all five text options and wins.
-			if(fieldToken.BuildEditor != long.MaxValue)
+			if(fieldToken.FieldFlags != long.MaxValue)
 			{
-				this.Multiline = (fieldToken.BuildEditor & (long)MenuItemTree.addressCollection) == (long)MenuItemTree.addressCollection;
-				this.Password = (fieldToken.BuildEditor & (long)MenuItemTree.wrapperCount) == (long)MenuItemTree.wrapperCount;
-				this.SpellCheck = !((fieldToken.BuildEditor & (long)MenuItemTree.namesEnabled) == (long)MenuItemTree.namesEnabled);
-				this.Scroll = !((fieldToken.BuildEditor & (long)MenuItemTree.cancelHeader) == (long)MenuItemTree.cancelHeader);
-				this.Comb = (fieldToken.BuildEditor & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage;
+				this.Multiline = (fieldToken.FieldFlags & (long)PdfFieldFlags.Multiline) == (long)PdfFieldFlags.Multiline;
+				this.Password = (fieldToken.FieldFlags & (long)PdfFieldFlags.Password) == (long)PdfFieldFlags.Password;
+				this.SpellCheck = !((fieldToken.FieldFlags & (long)PdfFieldFlags.DoNotSpellCheck) == (long)PdfFieldFlags.DoNotSpellCheck);
+				this.Scroll = !((fieldToken.FieldFlags & (long)PdfFieldFlags.DoNotScroll) == (long)PdfFieldFlags.DoNotScroll);
+				this.Comb = (fieldToken.FieldFlags & (long)PdfFieldFlags.Comb) == (long)PdfFieldFlags.Comb;
 				return;
 			}
-			else if(fieldToken.RebuildToolbox != long.MaxValue)
+			else if(fieldToken.SetFieldFlags != long.MaxValue)
 			{
-				this.Multiline = (fieldToken.RebuildToolbox & (long)MenuItemTree.addressCollection) == (long)MenuItemTree.addressCollection;
-				this.Password = (fieldToken.RebuildToolbox & (long)MenuItemTree.wrapperCount) == (long)MenuItemTree.wrapperCount;
-				this.SpellCheck = !((fieldToken.RebuildToolbox & (long)MenuItemTree.namesEnabled) == (long)MenuItemTree.namesEnabled);
-				this.Scroll = !((fieldToken.RebuildToolbox & (long)MenuItemTree.cancelHeader) == (long)MenuItemTree.cancelHeader);
-				this.Comb = (fieldToken.RebuildToolbox & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage;
+				this.Multiline = (fieldToken.SetFieldFlags & (long)PdfFieldFlags.Multiline) == (long)PdfFieldFlags.Multiline;
+				this.Password = (fieldToken.SetFieldFlags & (long)PdfFieldFlags.Password) == (long)PdfFieldFlags.Password;
+				this.SpellCheck = !((fieldToken.SetFieldFlags & (long)PdfFieldFlags.DoNotSpellCheck) == (long)PdfFieldFlags.DoNotSpellCheck);
+				this.Scroll = !((fieldToken.SetFieldFlags & (long)PdfFieldFlags.DoNotScroll) == (long)PdfFieldFlags.DoNotScroll);
+				this.Comb = (fieldToken.SetFieldFlags & (long)PdfFieldFlags.Comb) == (long)PdfFieldFlags.Comb;
 			}
 
 			// This branch reads GeneratePartition and applies the inverse of each flag.
-			if(fieldToken.GeneratePartition != long.MaxValue)
+			if(fieldToken.ClearFieldFlags != long.MaxValue)
 			{
-				this.Multiline = !((fieldToken.GeneratePartition & (long)MenuItemTree.addressCollection) == (long)MenuItemTree.addressCollection);
-				this.Password = !((fieldToken.GeneratePartition & (long)MenuItemTree.wrapperCount) == (long)MenuItemTree.wrapperCount);
-				this.SpellCheck = (fieldToken.GeneratePartition & (long)MenuItemTree.namesEnabled) == (long)MenuItemTree.namesEnabled;
-				this.Scroll = (fieldToken.GeneratePartition & (long)MenuItemTree.cancelHeader) == (long)MenuItemTree.cancelHeader;
-				this.Comb = !((fieldToken.GeneratePartition & (long)MenuItemTree.currentMessage) == (long)MenuItemTree.currentMessage);
+				this.Multiline = !((fieldToken.ClearFieldFlags & (long)PdfFieldFlags.Multiline) == (long)PdfFieldFlags.Multiline);
+				this.Password = !((fieldToken.ClearFieldFlags & (long)PdfFieldFlags.Password) == (long)PdfFieldFlags.Password);
+				this.SpellCheck = (fieldToken.ClearFieldFlags & (long)PdfFieldFlags.DoNotSpellCheck) == (long)PdfFieldFlags.DoNotSpellCheck;
+				this.Scroll = (fieldToken.ClearFieldFlags & (long)PdfFieldFlags.DoNotScroll) == (long)PdfFieldFlags.DoNotScroll;
+				this.Comb = !((fieldToken.ClearFieldFlags & (long)PdfFieldFlags.Comb) == (long)PdfFieldFlags.Comb);
 			}
 		}
 
 		/// <summary>
 		/// Sets the value from form data; ReadOnly is lifted around the write and then put back.
 		/// </summary>
-		internal override void GeneratePartition(MenuProvider fieldData)
+		internal override void ImportXfdfData(XFdfField fieldData)
 		{
 			bool readOnlyEnabled = ReadOnly;
 			ReadOnly = false;
-			Value = fieldData.AttachOptions;
-			Text = fieldData.AttachOptions;
+			Value = fieldData.Value;
+			Text = fieldData.Value;
 			ReadOnly = readOnlyEnabled;
 		}
 	}

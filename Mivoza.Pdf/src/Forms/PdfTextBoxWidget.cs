@@ -39,12 +39,12 @@ namespace Mivoza.Pdf.Forms
 			{
 				// The Q entry is inherited, so the lookup starts at this node and climbs Parent
 				// links until one defines it.
-				PdfCosDictionary textNode = this.UpdateTreeNode[PdfNames.Parent] as PdfCosDictionary;
-				int alignment = this.UpdateTreeNode.PublishAssistant(PdfNames.Q, -1);
+				PdfCosDictionary textNode = this.AnnotationDictionary[PdfNames.Parent] as PdfCosDictionary;
+				int alignment = this.AnnotationDictionary.GetKeyValueAsInteger(PdfNames.Q, -1);
 
 				while (alignment == -1 && textNode != null)
 				{
-					alignment = textNode.PublishAssistant(PdfNames.Q, -1);
+					alignment = textNode.GetKeyValueAsInteger(PdfNames.Q, -1);
 					textNode = textNode[PdfNames.Parent] as PdfCosDictionary;
 				}
 
@@ -64,8 +64,8 @@ namespace Mivoza.Pdf.Forms
                 // current alignment costs nothing.
                 if (value != this.Align)
                 {
-                    this.UpdateTreeNode[PdfNames.Q] = new PdfCosNumber((int)value);
-                    this.CopyPane();
+                    this.AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((int)value);
+                    this.GenerateAppearance();
                 }
 			}
 		}
@@ -73,14 +73,14 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// Recreates the content of the annotation widget.
         /// </summary>
-		internal override void CopyPane()
+		internal override void GenerateAppearance()
         {
-			if (this.BatchBuildToolbar.SearchContext)
+			if (this.Rectangle.IsEmpty)
 			{
 				return;
 			}
 
-			PdfStandardRectangle rectangle = this.BatchBuildToolbar;
+			PdfStandardRectangle rectangle = this.Rectangle;
 			int rotation = this.Rotation;
 
             double width = rectangle.Width;
@@ -103,9 +103,9 @@ namespace Mivoza.Pdf.Forms
             }
 
             this.NormalAppearance = new PdfAnnotationAppearance(width, height);
-			this.NormalAppearance.Graphics.AttachOptions();
+			this.NormalAppearance.Graphics.Reset();
 
-			PdfCosArray matrix = IncreaseClient();
+			PdfCosArray matrix = GetAppearanceMatrix();
 
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
@@ -115,8 +115,8 @@ namespace Mivoza.Pdf.Forms
 
             // The clip rectangle is inset by the four border widths so that text never paints over
             // the border.
-            SelectionQueue.ReduceBookmark(appearance.Graphics.SearchPath.InternalStream, borders[0], borders[1], width - borders[0] - borders[2], height - borders[1] - borders[3], 0.0);
-            SelectionQueue.BuildPage(appearance.Graphics.SearchPath.InternalStream);
+            PdfContentStreamWriter.RotatedRectangle(appearance.Graphics.ContentStream.InternalStream, borders[0], borders[1], width - borders[0] - borders[2], height - borders[1] - borders[3], 0.0);
+            PdfContentStreamWriter.SetClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 			
 			double cellWidth = 0.0;
 
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Forms
 				// gives cells of 20.
 				cellWidth = width / this.AttachXmlFile.MaxLength;
 
-				if ( this.AttachXmlFile.DeploySymbol["/XFld"] != null && borders[0] > 0.0)
+				if ( this.AttachXmlFile.FieldDictionary["/XFld"] != null && borders[0] > 0.0)
 				{
 					PdfPen pen = new PdfPen(this.BorderColor, 1.0);
 
@@ -146,21 +146,21 @@ namespace Mivoza.Pdf.Forms
 				return;
 			}
 				
-			PdfCosDictionary defaultResources = this.UpdateTreeNode[PdfNames.DR] as PdfCosDictionary;
+			PdfCosDictionary defaultResources = this.AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 
 			if (defaultResources == null)
 			{
 				defaultResources = new PdfCosDictionary();
-				this.UpdateTreeNode[PdfNames.DR] = defaultResources;
+				this.AnnotationDictionary[PdfNames.DR] = defaultResources;
 			}
 				
 			// The font dictionary is replaced rather than merged, so the default resources only
 			// ever hold the current font.
 			PdfCosDictionary defaultFonts = new PdfCosDictionary();
 			defaultResources[PdfNames.Font] = defaultFonts;
-			defaultFonts[this.Font.SearchServer] = this.Font.CheckPage;
+			defaultFonts[this.Font.BaseFontWithoutSubsetTag] = this.Font.FontDictionary;
             string defaultAppearance = this.DisconnectBuilder(this.Font, this.TextColor);
-            this.UpdateTreeNode[PdfNames.DA] = new PdfCosString(defaultAppearance);
+            this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(defaultAppearance);
                 
 			string _text = this.AttachXmlFile.Text ?? "";
 				
@@ -185,16 +185,16 @@ namespace Mivoza.Pdf.Forms
 							}
 						}
 						
-						if (flag || !((PdfTrueTypeFont)font).ShowRegistry.EnableXmlFile(_text))
+						if (flag || !((PdfTrueTypeFont)font).FontEncoding.CanEncode(_text))
 						{
-							font = ((PdfTrueTypeFont)font).DeleteToolbox();
-							font.BuildPage(_text);
+							font = ((PdfTrueTypeFont)font).Duplicate();
+							font.UpdateTextSubset(_text);
 						}
 				}
             }
 			else
             {
-                font.BuildPage(_text);
+                font.UpdateTextSubset(_text);
             }
 
             PdfCosDictionary resources = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Forms
 				resources[PdfNames.Font] = fontResources;
 			}
 				
-			fontResources[font.SearchServer] = font.CheckPage;
+			fontResources[font.BaseFontWithoutSubsetTag] = font.FontDictionary;
             PdfCosArray procSet = new PdfCosArray();
             procSet.Add(PdfNames.PDF);
             procSet.Add(PdfNames.Text);
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Forms
 
             resources[PdfNames.ProcSet] = procSet;
 				
-			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "/Tx BMC\nBT\n");
+			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
 			string textAppearance = this.DisconnectBuilder(font, this.TextColor);
 
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Forms
 				
 				if (!this.AttachXmlFile.Multiline && _text != "")
 				{
-					double textWidth = font.AllocateDomain(_text);
+					double textWidth = font.GetTextWidth(_text);
 					// The width is reduced by 4 to leave a 2 point margin on each side; text
 					// measuring 200 at size 10 in a 104 wide box scales to size 5.
 					double scale = (width - 4) / textWidth;
@@ -263,8 +263,8 @@ namespace Mivoza.Pdf.Forms
 				textAppearance = this.DisconnectBuilder(font, this.TextColor);
 			}
 
-			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, textAppearance);
-			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "\n");
+			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, textAppearance);
+			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "\n");
 			bool hasXfa = this.Field.Form != null ? this.Field.Form.AssignItems[PdfNames.XFA] != null : false;
 			List<string> lines = null;
 			double startY = 0.0;
@@ -286,14 +286,14 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-					startY = height - 1 - font.ConnectVector;
+					startY = height - 1 - font.ScaledAscent;
 				}
 			}
 			else
 			{
 				lines = new List<string>();
 				lines.Add(_text);
-				startY = (height - font.ConnectVector) / 2;
+				startY = (height - font.ScaledAscent) / 2;
 			}
 
 			// A negative start would put the text below the box, so it is clamped to 1.
@@ -317,21 +317,21 @@ namespace Mivoza.Pdf.Forms
 							x = Math.Max(borders[0] * 2, 2);
 							break;
 						case PdfStringHorizontalAlign.Center:
-							x = (width - font.AllocateDomain(lines[i])) / 2;
+							x = (width - font.GetTextWidth(lines[i])) / 2;
 							break;
 						case PdfStringHorizontalAlign.Right:
-							x = width - (borders[2] + 2) - font.AllocateDomain(lines[i]);
+							x = width - (borders[2] + 2) - font.GetTextWidth(lines[i]);
 							break;
 					}
 
 					// Td moves relative to the previous line start, so x is given as a difference
 					// from previousX and each later line moves down by one line advance.
-					BuilderProvider.SearchPath(appearance.Graphics.SearchPath.InternalStream, new double[] { x - previousX, offsetY });
-					BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "Td\n");
+					ContentStreamWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, new double[] { x - previousX, offsetY });
+					ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
-					byte[] lineBytes = font.AllocateDeployment(lines[i].TrimEnd('\r', '\n'));
-					this.appearance.Graphics.SearchPath.InternalStream.Write(lineBytes, 0, lineBytes.Length);
-					BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, " Tj\n");
+					byte[] lineBytes = font.EncodeDelimitedString(lines[i].TrimEnd('\r', '\n'));
+					this.appearance.Graphics.ContentStream.InternalStream.Write(lineBytes, 0, lineBytes.Length);
+					ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
 					previousX = x;
 					offsetY = -font.Size * lineSpacing;
@@ -358,16 +358,16 @@ namespace Mivoza.Pdf.Forms
 				for (int i = 0; i < _text.Length; i++)
 				{
 					string _b = this.AttachXmlFile.Text.Substring(i, 1);
-					double charWidth = font.AllocateDomain(_b);
+					double charWidth = font.GetTextWidth(_b);
 					// Each character is centred in its cell; in a cell of 20, a glyph 8 wide
 					// starts 6 into the cell.
 					double charX = (firstCell + i) * cellWidth + (cellWidth - charWidth) / 2;
 					double offsetX =  charX - previousCharX;
-					BuilderProvider.SearchPath(this.appearance.Graphics.SearchPath.InternalStream, new double[] { offsetX, offsetY });
-					BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "Td\n");
-					byte[] charBytes = font.AllocateDeployment(_text.Substring(i, 1));
-					this.appearance.Graphics.SearchPath.InternalStream.Write(charBytes, 0, charBytes.Length);
-					BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, " Tj\n");
+					ContentStreamWriter.WriteNumbers(this.appearance.Graphics.ContentStream.InternalStream, new double[] { offsetX, offsetY });
+					ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "Td\n");
+					byte[] charBytes = font.EncodeDelimitedString(_text.Substring(i, 1));
+					this.appearance.Graphics.ContentStream.InternalStream.Write(charBytes, 0, charBytes.Length);
+					ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
 					previousCharX = charX;
 					// After the first character all moves are horizontal only, since comb text
@@ -383,7 +383,7 @@ namespace Mivoza.Pdf.Forms
 				this.Font.Size = 0;
 			}
 
-			BuilderProvider.SearchContext(this.appearance.Graphics.SearchPath.InternalStream, "ET\nEMC\n");
+			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 			this.appearance.Graphics.CompressAndClose();
         }
 	}

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Graphics
         protected char stopSymbol;
         protected double intercharacterGapSize;
         protected string allowedSymbols;
-        internal Dictionary<char, BarcodeSymbolData> parentOutput;
+        internal Dictionary<char, BarcodeSymbolData> symbolsData;
 
         // Constructors
 
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
             startSymbol = '\0';
             stopSymbol = '\0';
             allowedSymbols = "";
-            parentOutput = new Dictionary<char, BarcodeSymbolData>();
+            symbolsData = new Dictionary<char, BarcodeSymbolData>();
             barWidthReduction = 0;
 
             // This is a virtual call from a constructor, so derived Initialize overrides run
@@ -190,12 +190,12 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return parentOutput;
+                return symbolsData;
             }
 
             set
             {
-                parentOutput = value;
+                symbolsData = value;
             }
         }
 
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Top and bottom quiet zones are measured in modules and scaled by xDimension.
             // yDimension is already an absolute height.
-            double result = yDimension + (BatchBuildToolbar + ResolveTemplate) * xDimension;
+            double result = yDimension + (QuietZoneTop + QuietZoneBottom) * xDimension;
 
             if (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.Bottom)
             {
@@ -291,12 +291,12 @@ namespace Mivoza.Pdf.Graphics
 
             double height = Height;
             double width = Width;
-            double top = this.generatorHeader + BatchBuildToolbar * xDimension;
+            double top = this.top + QuietZoneTop * xDimension;
             string barcodeText = GetBarcodeText();
 
             if (barcodeTextPosition != Graphics.PdfBarcodeTextPosition.None)
             {
-                textWidth = font.AllocateDomain(barcodeText);
+                textWidth = font.GetTextWidth(barcodeText);
                 textHeight = font.Size;
             }
 
@@ -304,10 +304,10 @@ namespace Mivoza.Pdf.Graphics
             {
                 // The background covers the whole area, quiet zones included, so it uses the
                 // unadjusted top and height.
-                rootCaption.SearchContext(left, this.generatorHeader, width, height, backgroundColor);
+                renderer.DrawBar(left, this.top, width, height, backgroundColor);
             }
 
-            height -= (BatchBuildToolbar + ResolveTemplate) * xDimension;
+            height -= (QuietZoneTop + QuietZoneBottom) * xDimension;
             double barcodeHeight = height;
 
             if (barcodeTextPosition != Graphics.PdfBarcodeTextPosition.None)
@@ -325,11 +325,11 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // x is an offset from left. DrawChar adds this.left itself.
-            double x = ViewWindow * xDimension;
+            double x = QuietZoneLeft * xDimension;
 
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
-                double barCharacterWidth = RegisterContext(barcodeSymbols[i], x, top, barcodeHeight, xDimension);
+                double barCharacterWidth = DrawChar(barcodeSymbols[i], x, top, barcodeHeight, xDimension);
 
                 // A gap is added after the last symbol too, but only x moves and nothing more is
                 // drawn.
@@ -340,33 +340,33 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfStringVerticalAlign textVerticalAlign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
 
-                rootCaption.AttachOptions(barcodeText, font, left, this.generatorHeader + BatchBuildToolbar * xDimension, barcodeWidth, height, textWidth, textVerticalAlign, textColor, backgroundColor);
+                renderer.DrawText(barcodeText, font, left, this.top + QuietZoneTop * xDimension, barcodeWidth, height, textWidth, textVerticalAlign, textColor, backgroundColor);
             }
         }
 
-        internal override double RegisterContext(char symbol, double left, double top, double height, double xDimension)
+        internal override double DrawChar(char symbol, double left, double top, double height, double xDimension)
         {
             // The dictionary indexer throws KeyNotFoundException for a symbol with no entry, so
             // the null check below only catches entries stored as null.
-            BarcodeSymbolData symbolData = parentOutput[symbol];
+            BarcodeSymbolData symbolData = symbolsData[symbol];
             var adjustX = left;
 
             left = this.left + left;
 
             if (symbolData != null)
             {
-                for (int codeElementIndex = 0; codeElementIndex < symbolData.SearchPath.Length; codeElementIndex++)
+                for (int codeElementIndex = 0; codeElementIndex < symbolData.Elements.Length; codeElementIndex++)
                 {
                     // Even indexes are bars and odd indexes are spaces. Each bar is narrowed by
                     // barWidthReduction, centred in its slot, and skipped if nothing would remain.
-                    if (codeElementIndex % 2 == 0 && symbolData.SearchPath[codeElementIndex] * xDimension - barWidthReduction > 0)
+                    if (codeElementIndex % 2 == 0 && symbolData.Elements[codeElementIndex] * xDimension - barWidthReduction > 0)
                     {
-                        rootCaption.SearchContext(left + barWidthReduction / 2, top, symbolData.SearchPath[codeElementIndex] * xDimension - barWidthReduction, height, barColor);
+                        renderer.DrawBar(left + barWidthReduction / 2, top, symbolData.Elements[codeElementIndex] * xDimension - barWidthReduction, height, barColor);
                     }
 
                     // The advance uses the full element width, so narrowing a bar never shifts
                     // later bars.
-                    left += symbolData.SearchPath[codeElementIndex] * xDimension;
+                    left += symbolData.Elements[codeElementIndex] * xDimension;
                 }
             }
 
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal virtual double GetCharWidth(char symbol)
         {
-            BarcodeSymbolData symbolData = parentOutput[symbol];
+            BarcodeSymbolData symbolData = symbolsData[symbol];
 
             if (symbolData == null)
             {
@@ -385,14 +385,14 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // The ratio is 1, so element values are taken as module counts.
-            return symbolData.SearchContext(1);
+            return symbolData.GetWidth(1);
         }
 
         protected internal virtual double GetBarcodeWidth()
         {
             // Measured in modules, with the quiet zones included. For example, zones of 2 + 2 and
             // two 10-module symbols with gap 1 give 2+10+1+10+2 = 25.
-            double barcodeWidth = ViewWindow;
+            double barcodeWidth = QuietZoneLeft;
             string barcodeSymbols = GetBarcodeSymbols();
 
             for (int i = 0; i < barcodeSymbols.Length; i++)
@@ -405,16 +405,16 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            barcodeWidth += CleanDatabase;
+            barcodeWidth += QuietZoneRight;
 
             return barcodeWidth;
         }
 
         protected char GetSymbolByValue(int checkValue)
         {
-            foreach (KeyValuePair<char, BarcodeSymbolData> pair in parentOutput)
+            foreach (KeyValuePair<char, BarcodeSymbolData> pair in symbolsData)
             {
-                if (pair.Value.UncheckNode == checkValue)
+                if (pair.Value.Value == checkValue)
                 {
                     return pair.Value.Symbol;
                 }

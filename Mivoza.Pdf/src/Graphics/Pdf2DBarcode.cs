@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics
             if (data != null)
             {
                 // Text data is converted to bytes here on every call and is not cached.
-                return Pcl.ServerType.DeploySymbol.ProcessProject(data);
+                return Pcl.WinAnsiEncoding.Instance.Encode(data);
             }
 
             return null;

@@ -4,10 +4,10 @@ namespace Mivoza.Pdf.Graphics
 {
     public abstract class PdfBarcode
     {
-        internal Pcl.TextFileSettings rootCaption = new Pcl.TextFileSettings();
+        internal Pcl.BarcodeRenderer renderer = new Pcl.BarcodeRenderer();
 
         protected double left;
-        internal double generatorHeader;
+        internal double top;
         protected PdfColor backgroundColor;
         protected PdfColor barColor;
         protected PdfColor textColor;
@@ -28,19 +28,19 @@ namespace Mivoza.Pdf.Graphics
             quietZones.Left = quietZones.Right = quietZones.Top = quietZones.Bottom = 3;
         }
 
-        internal PdfGraphics ReplaceDisk
+        internal PdfGraphics TargetGraphics
         {
             get
             {
-                return rootCaption.PublishView;
+                return renderer.Graphics;
             }
             set
             {
-                rootCaption.PublishView = value;
+                renderer.Graphics = value;
             }
         }
 
-        internal double ViewWindow
+        internal double QuietZoneLeft
         {
             get
             {
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double CleanDatabase
+        internal double QuietZoneRight
         {
             get
             {
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double BatchBuildToolbar
+        internal double QuietZoneTop
         {
             get
             {
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double ResolveTemplate
+        internal double QuietZoneBottom
         {
             get
             {
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double CopyPane
+        internal double Left
         {
             get
             {
@@ -84,15 +84,15 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double HideContext
+        internal double Top
         {
             get
             {
-                return generatorHeader;
+                return top;
             }
             set
             {
-                generatorHeader = value;
+                top = value;
             }
         }
 
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The base version draws nothing and reports zero width for the symbol.
         /// </summary>
-        internal virtual double RegisterContext(char symbol, double x, double y, double width, double height)
+        internal virtual double DrawChar(char symbol, double x, double y, double width, double height)
         {
             return 0.0D;
         }
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 if (flag)
                 {
-                    rootCaption.SearchContext(left, top, ((double)bars[i] * barWidth), barHeight, barColor);
+                    renderer.DrawBar(left, top, ((double)bars[i] * barWidth), barHeight, barColor);
                 }
 
                 // Advance past spaces as well as bars so the next entry starts at the right place.

@@ -26,8 +26,8 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The array is laid out as [/CalGray, parameter dictionary]; every property reads
 			// index 1, so the dictionary must stay second.
-			AllocateDeployment.Add(PdfNames.CalGray);
-			AllocateDeployment.Add(new PdfCosDictionary());
+			CosArray.Add(PdfNames.CalGray);
+			CosArray.Add(new PdfCosDictionary());
 			// Setting WhitePoint also enforces its three-element rule, so a default space always
 			// has one and ConvertToRgb can index it.
 			WhitePoint = new double[] { 0.9505, 1.0, 1.089 };
@@ -37,9 +37,9 @@ namespace Mivoza.Pdf.Graphics
 
 		#endregion
 
-		internal PdfCosArray AllocateDeployment
+		internal PdfCosArray CosArray
 		{
-			get { return this.CleanPath as PdfCosArray; }
+			get { return this.ColorSpaceObject as PdfCosArray; }
 		}
 
 		/// <summary>
@@ -50,10 +50,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] arr = null;
-				PdfCosDictionary dict = this.AllocateDeployment[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				PdfCosArray a = dict[PdfNames.WhitePoint] as PdfCosArray;
 				if (a != null)
-					arr = a.HideContext();
+					arr = a.ToDoubleArray();
 				return arr;
 			}
 			set
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
                 // and Gamma accept null to remove the entry.
                 if (value == null || value.Length != 3)
 					throw new System.ArgumentOutOfRangeException("WhitePoint", "WhitePoint array must have 3 elements.");
-				PdfCosDictionary dict = this.AllocateDeployment[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
                 dict[PdfNames.WhitePoint] = new PdfCosArray(value);
 			}
 		}
@@ -75,17 +75,17 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] arr = null;
-				PdfCosDictionary dict = this.AllocateDeployment[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				PdfCosArray a = dict[PdfNames.BlackPoint] as PdfCosArray;
 				if (a != null)
-					arr = a.HideContext();
+					arr = a.ToDoubleArray();
 				return arr;
 			}
 			set
 			{
                 if(value != null && value.Length != 3)
 					throw new System.ArgumentOutOfRangeException("BlackPoint", "BlackPoint array must have 3 elements.");
-				PdfCosDictionary dict = this.AllocateDeployment[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
                 if (value != null)
 				    dict[PdfNames.BlackPoint] = new PdfCosArray(value);
                 else
@@ -100,14 +100,14 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				PdfCosDictionary dict = this.AllocateDeployment[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				// Falls back to 1.0 when the dictionary has no Gamma entry, matching the default
 				// set by the public constructor.
-				return dict.AddServer("/Gamma", 1.0);
+				return dict.GetKeyValueAsNumber("/Gamma", 1.0);
 			}
 			set
 			{
-				PdfCosDictionary dict = this.AllocateDeployment[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				dict[PdfNames.Gamma] = new PdfCosNumber(value);
 			}
 		}
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType GeneratePartition
+		internal override PdfColorSpaceType DeviceType
 		{
 			get { return PdfColorSpaceType.Gray; }
 		}
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Same pipeline as ConvertToRgb, but the three channels are collapsed to one gray value
 		/// with fixed luma weights 0.21, 0.72 and 0.07, which sum to 1.0.
 		/// </summary>
-		internal override void DeploySymbol(double[] color, int colorOffset, double[] output, int outputOffset)
+		internal override void ToDeviceComponents(double[] color, int colorOffset, double[] output, int outputOffset)
 		{
 			double[] wp = this.WhitePoint;
 			double A = wp[0] * color[colorOffset];
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Only components[0] is read; extra entries are ignored.
 		/// </summary>
-		internal override PdfColor NavigateTextFile(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			PdfCalGrayColor c = new PdfCalGrayColor(this);
 			c.Gray = components[0];

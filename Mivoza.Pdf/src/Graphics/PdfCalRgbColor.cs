@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Writes Red, Green and Blue in that order and returns 3, the number of values written.
 		/// </summary>
-		internal override int ConnectVector(double[] output, int offset)
+		internal override int GetComponents(double[] output, int offset)
 		{
 			output[offset] = this.red;
             output[offset + 1] = this.green;

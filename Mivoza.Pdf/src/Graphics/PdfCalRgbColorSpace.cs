@@ -30,9 +30,9 @@ namespace Mivoza.Pdf.Graphics
 		public PdfCalRgbColorSpace() :
             base(new PdfCosArray())
 		{
-			QuoteFile.Add(PdfNames.CalRGB);
+			CosArray.Add(PdfNames.CalRGB);
 			// The array is [/CalRGB, parameter dictionary]; every property reads index 1.
-			QuoteFile.Add(new PdfCosDictionary());
+			CosArray.Add(new PdfCosDictionary());
             WhitePoint = new double[] { 0.9505, 1.0, 1.089 };
 			type = PdfColorSpaceType.CalRgb;
 			dRGB = new double[32];
@@ -40,9 +40,9 @@ namespace Mivoza.Pdf.Graphics
 
 		#endregion
 
-		internal PdfCosArray QuoteFile
+		internal PdfCosArray CosArray
 		{
-			get { return this.CleanPath as PdfCosArray; }
+			get { return this.ColorSpaceObject as PdfCosArray; }
 		}
 
 		/// <summary>
@@ -53,17 +53,17 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] arr = null;
-				PdfCosDictionary dict = this.QuoteFile[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				PdfCosArray a = dict[PdfNames.WhitePoint] as PdfCosArray;
 				if (a != null)
-					arr = a.HideContext();
+					arr = a.ToDoubleArray();
 				return arr;
 			}
 			set
 			{
                 if (value == null || value.Length != 3)
 					throw new System.ArgumentOutOfRangeException("WhitePoint", "WhitePoint array must have 3 elements.");
-				PdfCosDictionary dict = this.QuoteFile[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
                 dict[PdfNames.WhitePoint] = new PdfCosArray(value);
 			}
 		}
@@ -76,17 +76,17 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] arr = null;
-				PdfCosDictionary dict = this.QuoteFile[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				PdfCosArray a = dict[PdfNames.BlackPoint] as PdfCosArray;
 				if (a != null)
-					arr = a.HideContext();
+					arr = a.ToDoubleArray();
 				return arr;
 			}
 			set
 			{
                 if (value != null && value.Length != 3)
 					throw new System.ArgumentOutOfRangeException("BlackPoint", "BlackPoint array must have 3 elements.");
-				PdfCosDictionary dict = this.QuoteFile[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				if (value != null)
                     dict[PdfNames.BlackPoint] = new PdfCosArray(value);
                 else
@@ -102,10 +102,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] arr = null;
-				PdfCosDictionary dict = this.QuoteFile[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				PdfCosArray a = dict[PdfNames.Gamma] as PdfCosArray;
 				if (a != null)
-					arr = a.HideContext();
+					arr = a.ToDoubleArray();
 				return arr;
 			}
 			set
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Graphics
                 // null removes the entry.
                 if (value != null && value.Length != 3)
 					throw new System.ArgumentOutOfRangeException("Gamma", "Gamma array must have 3 elements.");
-                PdfCosDictionary dict = this.QuoteFile[1] as PdfCosDictionary;
+                PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
                 if (value != null)
 				    dict[PdfNames.Gamma] = new PdfCosArray(value);
                 else
@@ -130,10 +130,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] arr = null;
-				PdfCosDictionary dict = this.QuoteFile[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
 				PdfCosArray a = dict[PdfNames.Matrix] as PdfCosArray;
 				if (a != null)
-					arr = a.HideContext();
+					arr = a.ToDoubleArray();
 				return arr;
 			}
 			set
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Graphics
                 // ConvertToRgb.
                 if(value != null && value.Length != 9)
 					throw new System.ArgumentOutOfRangeException("Matrix", "Matrix array must have 9 elements.");
-				PdfCosDictionary dict = this.QuoteFile[1] as PdfCosDictionary;
+				PdfCosDictionary dict = this.CosArray[1] as PdfCosDictionary;
                 if (value != null)
 				    dict[PdfNames.Matrix] = new PdfCosArray(value);
                 else
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType GeneratePartition
+		internal override PdfColorSpaceType DeviceType
 		{
 			get { return PdfColorSpaceType.Rgb; }
 		}
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Same steps as ConvertToRgb but leaves 0..1 doubles in output instead of bytes; it shares
 		/// the dRGB buffer too.
 		/// </summary>
-		internal override void DeploySymbol(double[] color, int colorOffset, double[] output, int outputOffset)
+		internal override void ToDeviceComponents(double[] color, int colorOffset, double[] output, int outputOffset)
 		{
             double[] gamma = this.Gamma;
             if (gamma == null)
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Setters throw ArgumentOutOfRangeException if any component is outside 0..1.
 		/// </summary>
-		internal override PdfColor NavigateTextFile(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			PdfCalRgbColor c = new PdfCalRgbColor(this);
 			c.Red = components[0];

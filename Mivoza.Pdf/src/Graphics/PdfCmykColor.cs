@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Writes C, M, Y and K in that order and returns 4.
 		/// </summary>
-		internal override int ConnectVector(double[] output, int offset)
+		internal override int GetComponents(double[] output, int offset)
 		{
 			output[offset] = this.c;
 			output[offset + 1] = this.m;

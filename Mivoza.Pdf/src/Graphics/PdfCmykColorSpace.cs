@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Graphics
 			return !(obj as PdfCmykColorSpace == null);
         }
 
-		internal override string RebuildToolbox
+		internal override string DeviceName
 		{
 			get { return "/DeviceCMYK"; }
 		}
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics
 			get { return 4; }
 		}
 
-		internal override PdfColorSpaceType GeneratePartition
+		internal override PdfColorSpaceType DeviceType
 		{
 			get { return PdfColorSpaceType.Cmyk; }
 		}
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// CMYK is already the device space, so the four components pass through unchanged.
 		/// </summary>
-		internal override void DeploySymbol(double[] color, int colorOffset, double[] output, int outputOffset)
+		internal override void ToDeviceComponents(double[] color, int colorOffset, double[] output, int outputOffset)
 		{
 			output[outputOffset] = color[colorOffset];
 			output[outputOffset + 1] = color[colorOffset + 1];
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
 			output[outputOffset + 3] = color[colorOffset + 3];
 		}
 
-		internal override PdfColor NavigateTextFile(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			// Uses the constructor that skips range checks, so components from the document are
 			// kept as they are.

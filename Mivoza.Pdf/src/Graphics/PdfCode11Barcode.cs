@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (symbolData != null)
                     {
-                        checkValue += symbolData.UncheckNode * weight;
+                        checkValue += symbolData.Value * weight;
                     }
                 }
 
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (symbolData != null)
                         {
-                            checkValue += symbolData.UncheckNode * weight;
+                            checkValue += symbolData.Value * weight;
                         }
                     }
 

@@ -65,17 +65,17 @@ namespace Mivoza.Pdf.Graphics
 				// checkSumKeyOffset, so the lookups below see this call's table.
 				var encodedData = this.GetDataToEncode(this.data);
 				//making check sum
-				var queue = parentOutput[startSymbol];
-				var checkSum = queue.UncheckNode;
+				var queue = symbolsData[startSymbol];
+				var checkSum = queue.Value;
 
 				for(var i = 0; i < encodedData.Length; i++) {
-					queue = parentOutput[encodedData[i]];
+					queue = symbolsData[encodedData[i]];
 
 					if(queue != null) {
 						// Weights run from 1 for the first encoded symbol, with the start symbol
 						// unweighted. Example: start value 104, then values 33 and 34 give 104 +
 						// 33 + 68 = 205, and 205 % 103 = 102.
-						checkSum += queue.UncheckNode * (i + 1);
+						checkSum += queue.Value * (i + 1);
 					}
 				}
 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// Each call rebuilds the key-to-pattern table from scratch; keys from an earlier
 			// string must not leak into this one.
-			parentOutput.Clear();
+			symbolsData.Clear();
 
 			var wrapperA = new PdfCode128ABarcode();
 			var wrapperB = new PdfCode128BBarcode();
@@ -118,10 +118,10 @@ namespace Mivoza.Pdf.Graphics
 			// with nothing between them.
 			if(string.IsNullOrEmpty(originalData)) {
 				startSymbol = wrapperA.StartSymbol;
-				parentOutput[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
+				symbolsData[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
 				stopSymbol = wrapperA.StopSymbol;
-				parentOutput[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
-				parentOutput[(char)0] = wrapperA.SymbolsData[(char)0];
+				symbolsData[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
+				symbolsData[(char)0] = wrapperA.SymbolsData[(char)0];
 
 				return "";
 			}
@@ -131,28 +131,28 @@ namespace Mivoza.Pdf.Graphics
 				if(wrapperA.AllowedSymbols.IndexOf(originalData[0]) != -1) {
 					checkSum = 103;
 					startSymbol = wrapperA.StartSymbol;
-					parentOutput[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
+					symbolsData[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
 					stopSymbol = wrapperA.StopSymbol;
-					parentOutput[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
-					parentOutput[originalData[0]] = wrapperA.SymbolsData[originalData[0]];
+					symbolsData[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
+					symbolsData[originalData[0]] = wrapperA.SymbolsData[originalData[0]];
 					queue = wrapperA.SymbolsData[originalData[0]];
 					// Start value plus the one character at weight 1, reduced modulo 103.
-					checkSum = (checkSum + queue.UncheckNode) % 103;
+					checkSum = (checkSum + queue.Value) % 103;
 					var symbol = wrapperA.GetSymbolByValue(checkSum);
-					parentOutput[symbol] = wrapperA.SymbolsData[symbol];
+					symbolsData[symbol] = wrapperA.SymbolsData[symbol];
 
 					return originalData;
 				} else {
 					checkSum = 104;
 					startSymbol = wrapperB.StartSymbol;
-					parentOutput[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
+					symbolsData[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
 					stopSymbol = wrapperB.StopSymbol;
-					parentOutput[wrapperB.StopSymbol] = wrapperB.SymbolsData[wrapperB.StopSymbol];
-					parentOutput[originalData[0]] = wrapperB.SymbolsData[originalData[0]];
+					symbolsData[wrapperB.StopSymbol] = wrapperB.SymbolsData[wrapperB.StopSymbol];
+					symbolsData[originalData[0]] = wrapperB.SymbolsData[originalData[0]];
 					queue = wrapperB.SymbolsData[originalData[0]];
-					checkSum = (checkSum + queue.UncheckNode) % 103;
+					checkSum = (checkSum + queue.Value) % 103;
 					var symbol = wrapperB.GetSymbolByValue(checkSum);
-					parentOutput[symbol] = wrapperB.SymbolsData[symbol];
+					symbolsData[symbol] = wrapperB.SymbolsData[symbol];
 
 					return originalData;
 				}
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Graphics
 				currentWrapper = "C";
 				checkSum = 105;
 				startSymbol = wrapperC.StartSymbol;
-				parentOutput[wrapperC.StartSymbol] = wrapperC.SymbolsData[wrapperC.StartSymbol];
+				symbolsData[wrapperC.StartSymbol] = wrapperC.SymbolsData[wrapperC.StartSymbol];
 
 				// Two digits become one value from 0 to 99. Example: "42" gives 4 * 10 + 2 = 42.
 				var c3 = (char)(((originalData[0] - '0') * 10) + (originalData[1] - '0'));
@@ -178,77 +178,77 @@ namespace Mivoza.Pdf.Graphics
 				// different subsets. GetFreeKey moves a repeat up by 256 until the slot is free,
 				// so each position keeps its own pattern.
 				var c2 = GetFreeKey(c3);
-				parentOutput[c2] = wrapperC.SymbolsData[c3];
+				symbolsData[c2] = wrapperC.SymbolsData[c3];
 				ret.Append(c2);
 
 				start += 2;
 				queue = wrapperC.SymbolsData[c3];
-				checkSum += queue.UncheckNode * coef;
+				checkSum += queue.Value * coef;
 				coef++;
 			} else if(wrapperB.AllowedSymbols.IndexOf(originalData[0]) != -1 && wrapperB.AllowedSymbols.IndexOf(originalData[1]) != -1) {
 				currentWrapper = "B";
 				checkSum = 104;
 				startSymbol = wrapperB.StartSymbol;
-				parentOutput[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
+				symbolsData[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
 
 				var c2 = GetFreeKey(originalData[0]);
-				parentOutput[c2] = wrapperB.SymbolsData[originalData[0]];
+				symbolsData[c2] = wrapperB.SymbolsData[originalData[0]];
 				ret.Append(c2);
 
 				c2 = GetFreeKey(originalData[1]);
-				parentOutput[c2] = wrapperB.SymbolsData[originalData[1]];
+				symbolsData[c2] = wrapperB.SymbolsData[originalData[1]];
 				ret.Append(c2);
 
 				start += 2;
 				queue = wrapperB.SymbolsData[originalData[0]];
-				checkSum += queue.UncheckNode * coef;
+				checkSum += queue.Value * coef;
 				coef++;
 				queue = wrapperB.SymbolsData[originalData[1]];
-				checkSum += queue.UncheckNode * coef;
+				checkSum += queue.Value * coef;
 				coef++;
 			} else if(wrapperA.AllowedSymbols.IndexOf(originalData[0]) != -1 && wrapperA.AllowedSymbols.IndexOf(originalData[1]) != -1) {
 				currentWrapper = "A";
 				checkSum = 103;
 				startSymbol = wrapperA.StartSymbol;
-				parentOutput[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
+				symbolsData[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
 
 				var c1 = GetFreeKey(originalData[0]);
-				parentOutput[c1] = wrapperA.SymbolsData[originalData[0]];
+				symbolsData[c1] = wrapperA.SymbolsData[originalData[0]];
 				ret.Append(c1);
 
 				c1 = GetFreeKey(originalData[1]);
-				parentOutput[c1] = wrapperA.SymbolsData[originalData[1]];
+				symbolsData[c1] = wrapperA.SymbolsData[originalData[1]];
 				ret.Append(c1);
 				start += 2;
 				queue = wrapperA.SymbolsData[originalData[0]];
-				checkSum += queue.UncheckNode * coef;
+				checkSum += queue.Value * coef;
 				coef++;
 				queue = wrapperA.SymbolsData[originalData[1]];
-				checkSum += queue.UncheckNode * coef;
+				checkSum += queue.Value * coef;
 				coef++;
 			} else if(wrapperB.AllowedSymbols.IndexOf(originalData[0]) != -1) {
 				currentWrapper = "B";
 				checkSum = 104;
 				startSymbol = wrapperB.StartSymbol;
-				parentOutput[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
+				symbolsData[wrapperB.StartSymbol] = wrapperB.SymbolsData[wrapperB.StartSymbol];
 				var c = GetFreeKey(originalData[0]);
-				parentOutput[c] = wrapperB.SymbolsData[originalData[0]];
+				symbolsData[c] = wrapperB.SymbolsData[originalData[0]];
 				ret.Append(c);
 				start++;
 				queue = wrapperB.SymbolsData[originalData[0]];
-				checkSum += queue.UncheckNode * coef;
+				checkSum += queue.Value * coef;
 				coef++;
 			} else {
 				currentWrapper = "A";
 				checkSum = 103;
 				startSymbol = wrapperA.StartSymbol;
-				parentOutput[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
+				symbolsData[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
 				var c = GetFreeKey(originalData[0]);
-				parentOutput[c] = wrapperA.SymbolsData[originalData[0]];
+				symbolsData[c] = wrapperA.SymbolsData[originalData[0]];
 				ret.Append(c);
 				start++;
 				queue = wrapperA.SymbolsData[originalData[0]];
-				checkSum += queue.UncheckNode * coef;
+				checkSum += queue.Value * coef;
 				coef++;
 			}
 
@@ -269,10 +269,10 @@ namespace Mivoza.Pdf.Graphics
 					// symbols than they save.
 					if(dozens >= 4) {
 						currentWrapper = "C";
-						ret.Append(PdfCode128ABarcode.rootMessage);
-						parentOutput[PdfCode128ABarcode.rootMessage] = wrapperA.SymbolsData[PdfCode128ABarcode.rootMessage];
-						queue = wrapperA.SymbolsData[PdfCode128ABarcode.rootMessage];
-						checkSum += queue.UncheckNode * coef;
+						ret.Append(PdfCode128ABarcode.CodeCSymbol);
+						symbolsData[PdfCode128ABarcode.CodeCSymbol] = wrapperA.SymbolsData[PdfCode128ABarcode.CodeCSymbol];
+						queue = wrapperA.SymbolsData[PdfCode128ABarcode.CodeCSymbol];
+						checkSum += queue.Value * coef;
 						coef++;
 						continue;
 					}
@@ -280,9 +280,9 @@ namespace Mivoza.Pdf.Graphics
 					if(wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
-						parentOutput[c] = wrapperA.SymbolsData[originalData[start]];
+						symbolsData[c] = wrapperA.SymbolsData[originalData[start]];
 						queue = wrapperA.SymbolsData[originalData[start]];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 						start++;
 					} else if(wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1) {
@@ -290,27 +290,27 @@ namespace Mivoza.Pdf.Graphics
 						// character gets a one-symbol shift instead, and the subset stays A.
 						if(start + 1 < originalData.Length && wrapperB.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 							currentWrapper = "B";
-							ret.Append(PdfCode128ABarcode.versionInstance);
-							parentOutput[PdfCode128ABarcode.versionInstance] = wrapperA.SymbolsData[PdfCode128ABarcode.versionInstance];
-							queue = wrapperA.SymbolsData[PdfCode128ABarcode.versionInstance];
-							checkSum += queue.UncheckNode * coef;
+							ret.Append(PdfCode128ABarcode.CodeBSymbol);
+							symbolsData[PdfCode128ABarcode.CodeBSymbol] = wrapperA.SymbolsData[PdfCode128ABarcode.CodeBSymbol];
+							queue = wrapperA.SymbolsData[PdfCode128ABarcode.CodeBSymbol];
+							checkSum += queue.Value * coef;
 							coef++;
 							continue;
 						}
 
 						// Shift and the shifted character both carry a weight, so coef advances
 						// twice.
-						ret.Append(PdfCode128ABarcode.logToken);
-						parentOutput[PdfCode128ABarcode.logToken] = wrapperA.SymbolsData[PdfCode128ABarcode.logToken];
+						ret.Append(PdfCode128ABarcode.ShiftSymbol);
+						symbolsData[PdfCode128ABarcode.ShiftSymbol] = wrapperA.SymbolsData[PdfCode128ABarcode.ShiftSymbol];
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
-						parentOutput[c] = wrapperB.SymbolsData[originalData[start]];
-						queue = wrapperA.SymbolsData[PdfCode128ABarcode.logToken];
-						checkSum += queue.UncheckNode * coef;
+						symbolsData[c] = wrapperB.SymbolsData[originalData[start]];
+						queue = wrapperA.SymbolsData[PdfCode128ABarcode.ShiftSymbol];
+						checkSum += queue.Value * coef;
 						coef++;
 
 						queue = wrapperB.SymbolsData[originalData[start]];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 
 						start++;
@@ -329,10 +329,10 @@ namespace Mivoza.Pdf.Graphics
 
 					if(dozens >= 4) {
 						currentWrapper = "C";
-						ret.Append(PdfCode128BBarcode.rootMessage);
-						parentOutput[PdfCode128BBarcode.rootMessage] = wrapperB.SymbolsData[PdfCode128BBarcode.rootMessage];
-						queue = wrapperB.SymbolsData[PdfCode128BBarcode.rootMessage];
-						checkSum += queue.UncheckNode * coef;
+						ret.Append(PdfCode128BBarcode.CodeCSymbol);
+						symbolsData[PdfCode128BBarcode.CodeCSymbol] = wrapperB.SymbolsData[PdfCode128BBarcode.CodeCSymbol];
+						queue = wrapperB.SymbolsData[PdfCode128BBarcode.CodeCSymbol];
+						checkSum += queue.Value * coef;
 						coef++;
 						continue;
 					}
@@ -340,34 +340,34 @@ namespace Mivoza.Pdf.Graphics
 					if(wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
-						parentOutput[c] = wrapperB.SymbolsData[originalData[start]];
+						symbolsData[c] = wrapperB.SymbolsData[originalData[start]];
 
 						queue = wrapperB.SymbolsData[originalData[start]];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 						start++;
 					} else if(wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						if(start + 1 < originalData.Length && wrapperA.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 							currentWrapper = "A";
-							ret.Append(PdfCode128BBarcode.timerDisposed);
-							parentOutput[PdfCode128BBarcode.timerDisposed] = wrapperB.SymbolsData[PdfCode128BBarcode.timerDisposed];
-							queue = wrapperB.SymbolsData[PdfCode128BBarcode.timerDisposed];
-							checkSum += queue.UncheckNode * coef;
+							ret.Append(PdfCode128BBarcode.CodeASymbol);
+							symbolsData[PdfCode128BBarcode.CodeASymbol] = wrapperB.SymbolsData[PdfCode128BBarcode.CodeASymbol];
+							queue = wrapperB.SymbolsData[PdfCode128BBarcode.CodeASymbol];
+							checkSum += queue.Value * coef;
 							coef++;
 							continue;
 						}
 
-						ret.Append(PdfCode128BBarcode.logToken);
-						parentOutput[PdfCode128BBarcode.logToken] = wrapperB.SymbolsData[PdfCode128BBarcode.logToken];
+						ret.Append(PdfCode128BBarcode.ShiftSymbol);
+						symbolsData[PdfCode128BBarcode.ShiftSymbol] = wrapperB.SymbolsData[PdfCode128BBarcode.ShiftSymbol];
 						var c = GetFreeKey(originalData[start]);
 						ret.Append(c);
-						parentOutput[c] = wrapperA.SymbolsData[originalData[start]];
-						queue = wrapperB.SymbolsData[PdfCode128BBarcode.logToken];
-						checkSum += queue.UncheckNode * coef;
+						symbolsData[c] = wrapperA.SymbolsData[originalData[start]];
+						queue = wrapperB.SymbolsData[PdfCode128BBarcode.ShiftSymbol];
+						checkSum += queue.Value * coef;
 						coef++;
 
 						queue = wrapperA.SymbolsData[originalData[start]];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 
 						start++;
@@ -380,40 +380,40 @@ namespace Mivoza.Pdf.Graphics
 					if(start + 1 < originalData.Length && (char.IsDigit(originalData[start]) && char.IsDigit(originalData[start + 1]))) {
 						var c2 = (char)(((originalData[start] - '0') * 10) + (originalData[start + 1] - '0'));
 						var c1 = GetFreeKey(c2);
-						parentOutput[c1] = wrapperC.SymbolsData[c2];
+						symbolsData[c1] = wrapperC.SymbolsData[c2];
 						ret.Append(c1);
 						start += 2;
 						queue = wrapperC.SymbolsData[c2];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 					} else if(start + 1 < originalData.Length && wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1 && wrapperB.AllowedSymbols.IndexOf(originalData[start + 1]) != -1) {
 						currentWrapper = "B";
 						ret.Append(PdfCode128CBarcode.CodeBSymbol);
-						parentOutput[PdfCode128CBarcode.CodeBSymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
+						symbolsData[PdfCode128CBarcode.CodeBSymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
 						queue = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 
 					} else if(start + 1 < originalData.Length && wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1 && wrapperA.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						currentWrapper = "A";
 						ret.Append(PdfCode128CBarcode.CodeASymbol);
-						parentOutput[PdfCode128CBarcode.CodeASymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
+						symbolsData[PdfCode128CBarcode.CodeASymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
 						queue = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 					} else if(wrapperB.AllowedSymbols.IndexOf(originalData[start]) != -1) {
 						currentWrapper = "B";
 						ret.Append(PdfCode128CBarcode.CodeBSymbol);
-						parentOutput[PdfCode128CBarcode.CodeBSymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
+						symbolsData[PdfCode128CBarcode.CodeBSymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
 						queue = wrapperC.SymbolsData[PdfCode128CBarcode.CodeBSymbol];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 					} else {
 						currentWrapper = "A";
 						ret.Append(PdfCode128CBarcode.CodeASymbol);
-						parentOutput[PdfCode128CBarcode.CodeASymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
+						symbolsData[PdfCode128CBarcode.CodeASymbol] = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
 						queue = wrapperC.SymbolsData[PdfCode128CBarcode.CodeASymbol];
-						checkSum += queue.UncheckNode * coef;
+						checkSum += queue.Value * coef;
 						coef++;
 					}
 				}
@@ -428,10 +428,10 @@ namespace Mivoza.Pdf.Graphics
 			// distance from the plain value is kept for GetCheckSumSymbols.
 			var toggledSymbol = GetFreeKey((char)checkSum);
 			checkSumKeyOffset = toggledSymbol - checkSum;
-			parentOutput[toggledSymbol] = wrapperA.SymbolsData[checkSymbol];
+			symbolsData[toggledSymbol] = wrapperA.SymbolsData[checkSymbol];
 
 			stopSymbol = wrapperA.StopSymbol;
-			parentOutput[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
+			symbolsData[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
 			return ret.ToString();
 		}
 
@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.Graphics
 		/// of the char range.
 		/// </summary>
 		private char GetFreeKey(char symbol) {
-			while(parentOutput.ContainsKey(symbol)) {
+			while(symbolsData.ContainsKey(symbol)) {
 				symbol = (char)(symbol + 256);
 			}
 

@@ -40,114 +40,114 @@ namespace Mivoza.Pdf.Graphics
 			// Each entry holds the symbol's value used by the checksum and six alternating
 			// bar/space widths; keys '\0'..'c' are the chars with codes 0..99, so (char)pairValue
 			// finds the right pattern.
-			parentOutput['\0'] = new BarcodeSymbolData('\0', 0,   new byte[] { 2, 1, 2, 2, 2, 2 });
-			parentOutput['\u0001'] = new BarcodeSymbolData('\u0001', 1,   new byte[] { 2, 2, 2, 1, 2, 2 });
-			parentOutput['\u0002'] = new BarcodeSymbolData('\u0002', 2,   new byte[] { 2, 2, 2, 2, 2, 1 });
-			parentOutput['\u0003'] = new BarcodeSymbolData('\u0003', 3,   new byte[] { 1, 2, 1, 2, 2, 3 });
-			parentOutput['\u0004'] = new BarcodeSymbolData('\u0004', 4,   new byte[] { 1, 2, 1, 3, 2, 2 });
-			parentOutput['\u0005'] = new BarcodeSymbolData('\u0005', 5,   new byte[] { 1, 3, 1, 2, 2, 2 });
-			parentOutput['\u0006'] = new BarcodeSymbolData('\u0006', 6,   new byte[] { 1, 2, 2, 2, 1, 3 });
-			parentOutput['\u0007'] = new BarcodeSymbolData('\u0007', 7,   new byte[] { 1, 2, 2, 3, 1, 2 });
-			parentOutput['\u0008'] = new BarcodeSymbolData('\u0008', 8,   new byte[] { 1, 3, 2, 2, 1, 2 });
-			parentOutput['\t'] = new BarcodeSymbolData('\t', 9,   new byte[] { 2, 2, 1, 2, 1, 3 });
-			parentOutput['\n'] = new BarcodeSymbolData('\n', 10,   new byte[] { 2, 2, 1, 3, 1, 2 });
-			parentOutput['\u000B'] = new BarcodeSymbolData('\u000B', 11,   new byte[] { 2, 3, 1, 2, 1, 2 });
-			parentOutput['\u000C'] = new BarcodeSymbolData('\u000C', 12,   new byte[] { 1, 1, 2, 2, 3, 2 });
-			parentOutput['\r'] = new BarcodeSymbolData('\r', 13,   new byte[] { 1, 2, 2, 1, 3, 2 });
-			parentOutput['\u000E'] = new BarcodeSymbolData('\u000E', 14,   new byte[] { 1, 2, 2, 2, 3, 1 });
-			parentOutput['\u000F'] = new BarcodeSymbolData('\u000F', 15,   new byte[] { 1, 1, 3, 2, 2, 2 });
-			parentOutput['\u0010'] = new BarcodeSymbolData('\u0010', 16,   new byte[] { 1, 2, 3, 1, 2, 2 });
-			parentOutput['\u0011'] = new BarcodeSymbolData('\u0011', 17,   new byte[] { 1, 2, 3, 2, 2, 1 });
-			parentOutput['\u0012'] = new BarcodeSymbolData('\u0012', 18,   new byte[] { 2, 2, 3, 2, 1, 1 });
-			parentOutput['\u0013'] = new BarcodeSymbolData('\u0013', 19,   new byte[] { 2, 2, 1, 1, 3, 2 });
-			parentOutput['\u0014'] = new BarcodeSymbolData('\u0014', 20,   new byte[] { 2, 2, 1, 2, 3, 1 });
-			parentOutput['\u0015'] = new BarcodeSymbolData('\u0015', 21,   new byte[] { 2, 1, 3, 2, 1, 2 });
-			parentOutput['\u0016'] = new BarcodeSymbolData('\u0016', 22,   new byte[] { 2, 2, 3, 1, 1, 2 });
-			parentOutput['\u0017'] = new BarcodeSymbolData('\u0017', 23,   new byte[] { 3, 1, 2, 1, 3, 1 });
-			parentOutput['\u0018'] = new BarcodeSymbolData('\u0018', 24,   new byte[] { 3, 1, 1, 2, 2, 2 });
-			parentOutput['\u0019'] = new BarcodeSymbolData('\u0019', 25,   new byte[] { 3, 2, 1, 1, 2, 2 });
-			parentOutput['\u001A'] = new BarcodeSymbolData('\u001A', 26,   new byte[] { 3, 2, 1, 2, 2, 1 });
-			parentOutput['\u001B'] = new BarcodeSymbolData('\u001B', 27,   new byte[] { 3, 1, 2, 2, 1, 2 });
-			parentOutput['\u001C'] = new BarcodeSymbolData('\u001C', 28,   new byte[] { 3, 2, 2, 1, 1, 2 });
-			parentOutput['\u001D'] = new BarcodeSymbolData('\u001D', 29,   new byte[] { 3, 2, 2, 2, 1, 1 });
-			parentOutput['\u001E'] = new BarcodeSymbolData('\u001E', 30,   new byte[] { 2, 1, 2, 1, 2, 3 });
-			parentOutput['\u001F'] = new BarcodeSymbolData('\u001F', 31,   new byte[] { 2, 1, 2, 3, 2, 1 });
-			parentOutput[' '] = new BarcodeSymbolData(' ', 32,   new byte[] { 2, 3, 2, 1, 2, 1 });
-			parentOutput['!'] = new BarcodeSymbolData('!', 33,   new byte[] { 1, 1, 1, 3, 2, 3 });
-			parentOutput['"'] = new BarcodeSymbolData('"', 34,   new byte[] { 1, 3, 1, 1, 2, 3 });
-			parentOutput['#'] = new BarcodeSymbolData('#', 35,   new byte[] { 1, 3, 1, 3, 2, 1 });
-			parentOutput['$'] = new BarcodeSymbolData('$', 36,   new byte[] { 1, 1, 2, 3, 1, 3 });
-			parentOutput['%'] = new BarcodeSymbolData('%', 37,   new byte[] { 1, 3, 2, 1, 1, 3 });
-			parentOutput['&'] = new BarcodeSymbolData('&', 38,   new byte[] { 1, 3, 2, 3, 1, 1 });
-			parentOutput['\''] = new BarcodeSymbolData('\'', 39,   new byte[] { 2, 1, 1, 3, 1, 3 });
-			parentOutput['('] = new BarcodeSymbolData('(', 40,   new byte[] { 2, 3, 1, 1, 1, 3 });
-			parentOutput[')'] = new BarcodeSymbolData(')', 41,   new byte[] { 2, 3, 1, 3, 1, 1 });
-			parentOutput['*'] = new BarcodeSymbolData('*', 42,   new byte[] { 1, 1, 2, 1, 3, 3 });
-			parentOutput['+'] = new BarcodeSymbolData('+', 43,   new byte[] { 1, 1, 2, 3, 3, 1 });
-			parentOutput[','] = new BarcodeSymbolData(',', 44,   new byte[] { 1, 3, 2, 1, 3, 1 });
-			parentOutput['-'] = new BarcodeSymbolData('-', 45,   new byte[] { 1, 1, 3, 1, 2, 3 });
-			parentOutput['.'] = new BarcodeSymbolData('.', 46,   new byte[] { 1, 1, 3, 3, 2, 1 });
-			parentOutput['/'] = new BarcodeSymbolData('/', 47,   new byte[] { 1, 3, 3, 1, 2, 1 });
-			parentOutput['0'] = new BarcodeSymbolData('0', 48,   new byte[] { 3, 1, 3, 1, 2, 1 });
-			parentOutput['1'] = new BarcodeSymbolData('1', 49,   new byte[] { 2, 1, 1, 3, 3, 1 });
-			parentOutput['2'] = new BarcodeSymbolData('2', 50,   new byte[] { 2, 3, 1, 1, 3, 1 });
-			parentOutput['3'] = new BarcodeSymbolData('3', 51,   new byte[] { 2, 1, 3, 1, 1, 3 });
-			parentOutput['4'] = new BarcodeSymbolData('4', 52,   new byte[] { 2, 1, 3, 3, 1, 1 });
-			parentOutput['5'] = new BarcodeSymbolData('5', 53,   new byte[] { 2, 1, 3, 1, 3, 1 });
-			parentOutput['6'] = new BarcodeSymbolData('6', 54,   new byte[] { 3, 1, 1, 1, 2, 3 });
-			parentOutput['7'] = new BarcodeSymbolData('7', 55,   new byte[] { 3, 1, 1, 3, 2, 1 });
-			parentOutput['8'] = new BarcodeSymbolData('8', 56,   new byte[] { 3, 3, 1, 1, 2, 1 });
-			parentOutput['9'] = new BarcodeSymbolData('9', 57,   new byte[] { 3, 1, 2, 1, 1, 3 });
-			parentOutput[':'] = new BarcodeSymbolData(':', 58,   new byte[] { 3, 1, 2, 3, 1, 1 });
-			parentOutput[';'] = new BarcodeSymbolData(';', 59,   new byte[] { 3, 3, 2, 1, 1, 1 });
-			parentOutput['<'] = new BarcodeSymbolData('<', 60,   new byte[] { 3, 1, 4, 1, 1, 1 });
-			parentOutput['='] = new BarcodeSymbolData('=', 61,   new byte[] { 2, 2, 1, 4, 1, 1 });
-			parentOutput['>'] = new BarcodeSymbolData('>', 62,   new byte[] { 4, 3, 1, 1, 1, 1 });
-			parentOutput['?'] = new BarcodeSymbolData('?', 63,   new byte[] { 1, 1, 1, 2, 2, 4 });
-			parentOutput['@'] = new BarcodeSymbolData('@', 64,   new byte[] { 1, 1, 1, 4, 2, 2 });
-			parentOutput['A'] = new BarcodeSymbolData('A', 65,   new byte[] { 1, 2, 1, 1, 2, 4 });
-			parentOutput['B'] = new BarcodeSymbolData('B', 66,   new byte[] { 1, 2, 1, 4, 2, 1 });
-			parentOutput['C'] = new BarcodeSymbolData('C', 67,   new byte[] { 1, 4, 1, 1, 2, 2 });
-			parentOutput['D'] = new BarcodeSymbolData('D', 68,   new byte[] { 1, 4, 1, 2, 2, 1 });
-			parentOutput['E'] = new BarcodeSymbolData('E', 69,   new byte[] { 1, 1, 2, 2, 1, 4 });
-			parentOutput['F'] = new BarcodeSymbolData('F', 70,   new byte[] { 1, 1, 2, 4, 1, 2 });
-			parentOutput['G'] = new BarcodeSymbolData('G', 71,   new byte[] { 1, 2, 2, 1, 1, 4 });
-			parentOutput['H'] = new BarcodeSymbolData('H', 72,   new byte[] { 1, 2, 2, 4, 1, 1 });
-			parentOutput['I'] = new BarcodeSymbolData('I', 73,   new byte[] { 1, 4, 2, 1, 1, 2 });
-			parentOutput['J'] = new BarcodeSymbolData('J', 74,   new byte[] { 1, 4, 2, 2, 1, 1 });
-			parentOutput['K'] = new BarcodeSymbolData('K', 75,   new byte[] { 2, 4, 1, 2, 1, 1 });
-			parentOutput['L'] = new BarcodeSymbolData('L', 76,   new byte[] { 2, 2, 1, 1, 1, 4 });
-			parentOutput['M'] = new BarcodeSymbolData('M', 77,   new byte[] { 4, 1, 3, 1, 1, 1 });
-			parentOutput['N'] = new BarcodeSymbolData('N', 78,   new byte[] { 2, 4, 1, 1, 1, 2 });
-			parentOutput['O'] = new BarcodeSymbolData('O', 79,   new byte[] { 1, 3, 4, 1, 1, 1 });
-			parentOutput['P'] = new BarcodeSymbolData('P', 80,   new byte[] { 1, 1, 1, 2, 4, 2 });
-			parentOutput['Q'] = new BarcodeSymbolData('Q', 81,   new byte[] { 1, 2, 1, 1, 4, 2 });
-			parentOutput['R'] = new BarcodeSymbolData('R', 82,   new byte[] { 1, 2, 1, 2, 4, 1 });
-			parentOutput['S'] = new BarcodeSymbolData('S', 83,   new byte[] { 1, 1, 4, 2, 1, 2 });
-			parentOutput['T'] = new BarcodeSymbolData('T', 84,   new byte[] { 1, 2, 4, 1, 1, 2 });
-			parentOutput['U'] = new BarcodeSymbolData('U', 85,   new byte[] { 1, 2, 4, 2, 1, 1 });
-			parentOutput['V'] = new BarcodeSymbolData('V', 86,   new byte[] { 4, 1, 1, 2, 1, 2 });
-			parentOutput['W'] = new BarcodeSymbolData('W', 87,   new byte[] { 4, 2, 1, 1, 1, 2 });
-			parentOutput['X'] = new BarcodeSymbolData('X', 88,   new byte[] { 4, 2, 1, 2, 1, 1 });
-			parentOutput['Y'] = new BarcodeSymbolData('Y', 89,   new byte[] { 2, 1, 2, 1, 4, 1 });
-			parentOutput['Z'] = new BarcodeSymbolData('Z', 90,   new byte[] { 2, 1, 4, 1, 2, 1 });
-			parentOutput['['] = new BarcodeSymbolData('[', 91,   new byte[] { 4, 1, 2, 1, 2, 1 });
-			parentOutput['\\'] = new BarcodeSymbolData('\\', 92,   new byte[] { 1, 1, 1, 1, 4, 3 });
-			parentOutput[']'] = new BarcodeSymbolData(']', 93,   new byte[] { 1, 1, 1, 3, 4, 1 });
-			parentOutput['^'] = new BarcodeSymbolData('^', 94,   new byte[] { 1, 3, 1, 1, 4, 1 });
-			parentOutput['_'] = new BarcodeSymbolData('_', 95,   new byte[] { 1, 1, 4, 1, 1, 3 });
-			parentOutput['`'] = new BarcodeSymbolData('`', 96,   new byte[] { 1, 1, 4, 3, 1, 1 });
-			parentOutput['a'] = new BarcodeSymbolData('a', 97,   new byte[] { 4, 1, 1, 1, 1, 3 });
-			parentOutput['b'] = new BarcodeSymbolData('b', 98,   new byte[] { 4, 1, 1, 3, 1, 1 });
-			parentOutput['c'] = new BarcodeSymbolData('c', 99,   new byte[] { 1, 1, 3, 1, 4, 1 });
-			parentOutput['û'] = new BarcodeSymbolData('û', 100,  new byte[] { 1, 1, 4, 1, 3, 1 });
-			parentOutput['ú'] = new BarcodeSymbolData('ú', 101,  new byte[] { 3, 1, 1, 1, 4, 1 });
-			parentOutput['ð'] = new BarcodeSymbolData('ð', 102,  new byte[] { 4, 1, 1, 1, 3, 1 });
+			symbolsData['\0'] = new BarcodeSymbolData('\0', 0,   new byte[] { 2, 1, 2, 2, 2, 2 });
+			symbolsData['\u0001'] = new BarcodeSymbolData('\u0001', 1,   new byte[] { 2, 2, 2, 1, 2, 2 });
+			symbolsData['\u0002'] = new BarcodeSymbolData('\u0002', 2,   new byte[] { 2, 2, 2, 2, 2, 1 });
+			symbolsData['\u0003'] = new BarcodeSymbolData('\u0003', 3,   new byte[] { 1, 2, 1, 2, 2, 3 });
+			symbolsData['\u0004'] = new BarcodeSymbolData('\u0004', 4,   new byte[] { 1, 2, 1, 3, 2, 2 });
+			symbolsData['\u0005'] = new BarcodeSymbolData('\u0005', 5,   new byte[] { 1, 3, 1, 2, 2, 2 });
+			symbolsData['\u0006'] = new BarcodeSymbolData('\u0006', 6,   new byte[] { 1, 2, 2, 2, 1, 3 });
+			symbolsData['\u0007'] = new BarcodeSymbolData('\u0007', 7,   new byte[] { 1, 2, 2, 3, 1, 2 });
+			symbolsData['\u0008'] = new BarcodeSymbolData('\u0008', 8,   new byte[] { 1, 3, 2, 2, 1, 2 });
+			symbolsData['\t'] = new BarcodeSymbolData('\t', 9,   new byte[] { 2, 2, 1, 2, 1, 3 });
+			symbolsData['\n'] = new BarcodeSymbolData('\n', 10,   new byte[] { 2, 2, 1, 3, 1, 2 });
+			symbolsData['\u000B'] = new BarcodeSymbolData('\u000B', 11,   new byte[] { 2, 3, 1, 2, 1, 2 });
+			symbolsData['\u000C'] = new BarcodeSymbolData('\u000C', 12,   new byte[] { 1, 1, 2, 2, 3, 2 });
+			symbolsData['\r'] = new BarcodeSymbolData('\r', 13,   new byte[] { 1, 2, 2, 1, 3, 2 });
+			symbolsData['\u000E'] = new BarcodeSymbolData('\u000E', 14,   new byte[] { 1, 2, 2, 2, 3, 1 });
+			symbolsData['\u000F'] = new BarcodeSymbolData('\u000F', 15,   new byte[] { 1, 1, 3, 2, 2, 2 });
+			symbolsData['\u0010'] = new BarcodeSymbolData('\u0010', 16,   new byte[] { 1, 2, 3, 1, 2, 2 });
+			symbolsData['\u0011'] = new BarcodeSymbolData('\u0011', 17,   new byte[] { 1, 2, 3, 2, 2, 1 });
+			symbolsData['\u0012'] = new BarcodeSymbolData('\u0012', 18,   new byte[] { 2, 2, 3, 2, 1, 1 });
+			symbolsData['\u0013'] = new BarcodeSymbolData('\u0013', 19,   new byte[] { 2, 2, 1, 1, 3, 2 });
+			symbolsData['\u0014'] = new BarcodeSymbolData('\u0014', 20,   new byte[] { 2, 2, 1, 2, 3, 1 });
+			symbolsData['\u0015'] = new BarcodeSymbolData('\u0015', 21,   new byte[] { 2, 1, 3, 2, 1, 2 });
+			symbolsData['\u0016'] = new BarcodeSymbolData('\u0016', 22,   new byte[] { 2, 2, 3, 1, 1, 2 });
+			symbolsData['\u0017'] = new BarcodeSymbolData('\u0017', 23,   new byte[] { 3, 1, 2, 1, 3, 1 });
+			symbolsData['\u0018'] = new BarcodeSymbolData('\u0018', 24,   new byte[] { 3, 1, 1, 2, 2, 2 });
+			symbolsData['\u0019'] = new BarcodeSymbolData('\u0019', 25,   new byte[] { 3, 2, 1, 1, 2, 2 });
+			symbolsData['\u001A'] = new BarcodeSymbolData('\u001A', 26,   new byte[] { 3, 2, 1, 2, 2, 1 });
+			symbolsData['\u001B'] = new BarcodeSymbolData('\u001B', 27,   new byte[] { 3, 1, 2, 2, 1, 2 });
+			symbolsData['\u001C'] = new BarcodeSymbolData('\u001C', 28,   new byte[] { 3, 2, 2, 1, 1, 2 });
+			symbolsData['\u001D'] = new BarcodeSymbolData('\u001D', 29,   new byte[] { 3, 2, 2, 2, 1, 1 });
+			symbolsData['\u001E'] = new BarcodeSymbolData('\u001E', 30,   new byte[] { 2, 1, 2, 1, 2, 3 });
+			symbolsData['\u001F'] = new BarcodeSymbolData('\u001F', 31,   new byte[] { 2, 1, 2, 3, 2, 1 });
+			symbolsData[' '] = new BarcodeSymbolData(' ', 32,   new byte[] { 2, 3, 2, 1, 2, 1 });
+			symbolsData['!'] = new BarcodeSymbolData('!', 33,   new byte[] { 1, 1, 1, 3, 2, 3 });
+			symbolsData['"'] = new BarcodeSymbolData('"', 34,   new byte[] { 1, 3, 1, 1, 2, 3 });
+			symbolsData['#'] = new BarcodeSymbolData('#', 35,   new byte[] { 1, 3, 1, 3, 2, 1 });
+			symbolsData['$'] = new BarcodeSymbolData('$', 36,   new byte[] { 1, 1, 2, 3, 1, 3 });
+			symbolsData['%'] = new BarcodeSymbolData('%', 37,   new byte[] { 1, 3, 2, 1, 1, 3 });
+			symbolsData['&'] = new BarcodeSymbolData('&', 38,   new byte[] { 1, 3, 2, 3, 1, 1 });
+			symbolsData['\''] = new BarcodeSymbolData('\'', 39,   new byte[] { 2, 1, 1, 3, 1, 3 });
+			symbolsData['('] = new BarcodeSymbolData('(', 40,   new byte[] { 2, 3, 1, 1, 1, 3 });
+			symbolsData[')'] = new BarcodeSymbolData(')', 41,   new byte[] { 2, 3, 1, 3, 1, 1 });
+			symbolsData['*'] = new BarcodeSymbolData('*', 42,   new byte[] { 1, 1, 2, 1, 3, 3 });
+			symbolsData['+'] = new BarcodeSymbolData('+', 43,   new byte[] { 1, 1, 2, 3, 3, 1 });
+			symbolsData[','] = new BarcodeSymbolData(',', 44,   new byte[] { 1, 3, 2, 1, 3, 1 });
+			symbolsData['-'] = new BarcodeSymbolData('-', 45,   new byte[] { 1, 1, 3, 1, 2, 3 });
+			symbolsData['.'] = new BarcodeSymbolData('.', 46,   new byte[] { 1, 1, 3, 3, 2, 1 });
+			symbolsData['/'] = new BarcodeSymbolData('/', 47,   new byte[] { 1, 3, 3, 1, 2, 1 });
+			symbolsData['0'] = new BarcodeSymbolData('0', 48,   new byte[] { 3, 1, 3, 1, 2, 1 });
+			symbolsData['1'] = new BarcodeSymbolData('1', 49,   new byte[] { 2, 1, 1, 3, 3, 1 });
+			symbolsData['2'] = new BarcodeSymbolData('2', 50,   new byte[] { 2, 3, 1, 1, 3, 1 });
+			symbolsData['3'] = new BarcodeSymbolData('3', 51,   new byte[] { 2, 1, 3, 1, 1, 3 });
+			symbolsData['4'] = new BarcodeSymbolData('4', 52,   new byte[] { 2, 1, 3, 3, 1, 1 });
+			symbolsData['5'] = new BarcodeSymbolData('5', 53,   new byte[] { 2, 1, 3, 1, 3, 1 });
+			symbolsData['6'] = new BarcodeSymbolData('6', 54,   new byte[] { 3, 1, 1, 1, 2, 3 });
+			symbolsData['7'] = new BarcodeSymbolData('7', 55,   new byte[] { 3, 1, 1, 3, 2, 1 });
+			symbolsData['8'] = new BarcodeSymbolData('8', 56,   new byte[] { 3, 3, 1, 1, 2, 1 });
+			symbolsData['9'] = new BarcodeSymbolData('9', 57,   new byte[] { 3, 1, 2, 1, 1, 3 });
+			symbolsData[':'] = new BarcodeSymbolData(':', 58,   new byte[] { 3, 1, 2, 3, 1, 1 });
+			symbolsData[';'] = new BarcodeSymbolData(';', 59,   new byte[] { 3, 3, 2, 1, 1, 1 });
+			symbolsData['<'] = new BarcodeSymbolData('<', 60,   new byte[] { 3, 1, 4, 1, 1, 1 });
+			symbolsData['='] = new BarcodeSymbolData('=', 61,   new byte[] { 2, 2, 1, 4, 1, 1 });
+			symbolsData['>'] = new BarcodeSymbolData('>', 62,   new byte[] { 4, 3, 1, 1, 1, 1 });
+			symbolsData['?'] = new BarcodeSymbolData('?', 63,   new byte[] { 1, 1, 1, 2, 2, 4 });
+			symbolsData['@'] = new BarcodeSymbolData('@', 64,   new byte[] { 1, 1, 1, 4, 2, 2 });
+			symbolsData['A'] = new BarcodeSymbolData('A', 65,   new byte[] { 1, 2, 1, 1, 2, 4 });
+			symbolsData['B'] = new BarcodeSymbolData('B', 66,   new byte[] { 1, 2, 1, 4, 2, 1 });
+			symbolsData['C'] = new BarcodeSymbolData('C', 67,   new byte[] { 1, 4, 1, 1, 2, 2 });
+			symbolsData['D'] = new BarcodeSymbolData('D', 68,   new byte[] { 1, 4, 1, 2, 2, 1 });
+			symbolsData['E'] = new BarcodeSymbolData('E', 69,   new byte[] { 1, 1, 2, 2, 1, 4 });
+			symbolsData['F'] = new BarcodeSymbolData('F', 70,   new byte[] { 1, 1, 2, 4, 1, 2 });
+			symbolsData['G'] = new BarcodeSymbolData('G', 71,   new byte[] { 1, 2, 2, 1, 1, 4 });
+			symbolsData['H'] = new BarcodeSymbolData('H', 72,   new byte[] { 1, 2, 2, 4, 1, 1 });
+			symbolsData['I'] = new BarcodeSymbolData('I', 73,   new byte[] { 1, 4, 2, 1, 1, 2 });
+			symbolsData['J'] = new BarcodeSymbolData('J', 74,   new byte[] { 1, 4, 2, 2, 1, 1 });
+			symbolsData['K'] = new BarcodeSymbolData('K', 75,   new byte[] { 2, 4, 1, 2, 1, 1 });
+			symbolsData['L'] = new BarcodeSymbolData('L', 76,   new byte[] { 2, 2, 1, 1, 1, 4 });
+			symbolsData['M'] = new BarcodeSymbolData('M', 77,   new byte[] { 4, 1, 3, 1, 1, 1 });
+			symbolsData['N'] = new BarcodeSymbolData('N', 78,   new byte[] { 2, 4, 1, 1, 1, 2 });
+			symbolsData['O'] = new BarcodeSymbolData('O', 79,   new byte[] { 1, 3, 4, 1, 1, 1 });
+			symbolsData['P'] = new BarcodeSymbolData('P', 80,   new byte[] { 1, 1, 1, 2, 4, 2 });
+			symbolsData['Q'] = new BarcodeSymbolData('Q', 81,   new byte[] { 1, 2, 1, 1, 4, 2 });
+			symbolsData['R'] = new BarcodeSymbolData('R', 82,   new byte[] { 1, 2, 1, 2, 4, 1 });
+			symbolsData['S'] = new BarcodeSymbolData('S', 83,   new byte[] { 1, 1, 4, 2, 1, 2 });
+			symbolsData['T'] = new BarcodeSymbolData('T', 84,   new byte[] { 1, 2, 4, 1, 1, 2 });
+			symbolsData['U'] = new BarcodeSymbolData('U', 85,   new byte[] { 1, 2, 4, 2, 1, 1 });
+			symbolsData['V'] = new BarcodeSymbolData('V', 86,   new byte[] { 4, 1, 1, 2, 1, 2 });
+			symbolsData['W'] = new BarcodeSymbolData('W', 87,   new byte[] { 4, 2, 1, 1, 1, 2 });
+			symbolsData['X'] = new BarcodeSymbolData('X', 88,   new byte[] { 4, 2, 1, 2, 1, 1 });
+			symbolsData['Y'] = new BarcodeSymbolData('Y', 89,   new byte[] { 2, 1, 2, 1, 4, 1 });
+			symbolsData['Z'] = new BarcodeSymbolData('Z', 90,   new byte[] { 2, 1, 4, 1, 2, 1 });
+			symbolsData['['] = new BarcodeSymbolData('[', 91,   new byte[] { 4, 1, 2, 1, 2, 1 });
+			symbolsData['\\'] = new BarcodeSymbolData('\\', 92,   new byte[] { 1, 1, 1, 1, 4, 3 });
+			symbolsData[']'] = new BarcodeSymbolData(']', 93,   new byte[] { 1, 1, 1, 3, 4, 1 });
+			symbolsData['^'] = new BarcodeSymbolData('^', 94,   new byte[] { 1, 3, 1, 1, 4, 1 });
+			symbolsData['_'] = new BarcodeSymbolData('_', 95,   new byte[] { 1, 1, 4, 1, 1, 3 });
+			symbolsData['`'] = new BarcodeSymbolData('`', 96,   new byte[] { 1, 1, 4, 3, 1, 1 });
+			symbolsData['a'] = new BarcodeSymbolData('a', 97,   new byte[] { 4, 1, 1, 1, 1, 3 });
+			symbolsData['b'] = new BarcodeSymbolData('b', 98,   new byte[] { 4, 1, 1, 3, 1, 1 });
+			symbolsData['c'] = new BarcodeSymbolData('c', 99,   new byte[] { 1, 1, 3, 1, 4, 1 });
+			symbolsData['û'] = new BarcodeSymbolData('û', 100,  new byte[] { 1, 1, 4, 1, 3, 1 });
+			symbolsData['ú'] = new BarcodeSymbolData('ú', 101,  new byte[] { 3, 1, 1, 1, 4, 1 });
+			symbolsData['ð'] = new BarcodeSymbolData('ð', 102,  new byte[] { 4, 1, 1, 1, 3, 1 });
 			// The start symbol carries value 105, which seeds the checksum sum.
-			parentOutput['þ'] = new BarcodeSymbolData('þ', 105,  new byte[] { 2, 1, 1, 2, 3, 2 });
+			symbolsData['þ'] = new BarcodeSymbolData('þ', 105,  new byte[] { 2, 1, 1, 2, 3, 2 });
 			// The stop pattern has seven widths and value -1; it is never weighted into the
 			// checksum.
-			parentOutput['ÿ'] = new BarcodeSymbolData('ÿ', -1,   new byte[] { 2, 3, 3, 1, 1, 1, 2 });
+			symbolsData['ÿ'] = new BarcodeSymbolData('ÿ', -1,   new byte[] { 2, 3, 3, 1, 1, 1, 2 });
 		}
 
 		/// <summary>
@@ -160,8 +160,8 @@ namespace Mivoza.Pdf.Graphics
 			if (enableCheckSum == true)
 			{
 				char[] controlSymbols = new char[1];
-				BarcodeSymbolData symbol = parentOutput[startSymbol];
-				int sum = symbol.UncheckNode;
+				BarcodeSymbolData symbol = symbolsData[startSymbol];
+				int sum = symbol.Value;
 
 				string dataForChecksum = GetDataForChecksum();
 
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Graphics
 					position++;
 					if (dataForChecksum[i] == 'ð')
 					{
-						sum += parentOutput['ð'].UncheckNode * position;
+						sum += symbolsData['ð'].Value * position;
 						i--;
 						continue;
 					}
@@ -186,12 +186,12 @@ namespace Mivoza.Pdf.Graphics
 					// Assumes two decimal digits here; any other char in the pair makes int.Parse
 					// throw.
 					int symbolValue = int.Parse(sequence);
-					symbol = parentOutput[(char)symbolValue];
+					symbol = symbolsData[(char)symbolValue];
 					// A missing table entry is skipped, so it adds nothing to the sum and its
 					// position weight is lost.
 					if (symbol != null)
 					{
-						sum += symbol.UncheckNode * position;
+						sum += symbol.Value * position;
 					}
 				}
 

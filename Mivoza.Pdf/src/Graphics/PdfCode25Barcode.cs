@@ -46,19 +46,19 @@ namespace Mivoza.Pdf.Graphics
 
 			// Nine alternating bar/space widths per digit, where 3 marks wide and 1 narrow.
 			// Exactly two elements in each pattern are wide.
-			this.parentOutput['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 1, 3, 1, 3, 1, 1 });
-			this.parentOutput['1'] = new BarcodeSymbolData('1', 1, new byte[] { 3, 1, 1, 1, 1, 1, 1, 1, 3 });
-			this.parentOutput['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 3, 1, 1, 1, 1, 1, 3 });
-			this.parentOutput['3'] = new BarcodeSymbolData('3', 3, new byte[] { 3, 1, 3, 1, 1, 1, 1, 1, 1 });
-			this.parentOutput['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 1, 1, 3, 1, 1, 1, 3 });
-			this.parentOutput['5'] = new BarcodeSymbolData('5', 5, new byte[] { 3, 1, 1, 1, 3, 1, 1, 1, 1 });
-			this.parentOutput['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 1, 3, 1, 3, 1, 1, 1, 1 });
-			this.parentOutput['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 1, 3, 1, 3 });
-			this.parentOutput['8'] = new BarcodeSymbolData('8', 8, new byte[] { 3, 1, 1, 1, 1, 1, 3, 1, 1 });
-			this.parentOutput['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 1, 3, 1, 1, 1, 3, 1, 1 });
+			this.symbolsData['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 1, 3, 1, 3, 1, 1 });
+			this.symbolsData['1'] = new BarcodeSymbolData('1', 1, new byte[] { 3, 1, 1, 1, 1, 1, 1, 1, 3 });
+			this.symbolsData['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 3, 1, 1, 1, 1, 1, 3 });
+			this.symbolsData['3'] = new BarcodeSymbolData('3', 3, new byte[] { 3, 1, 3, 1, 1, 1, 1, 1, 1 });
+			this.symbolsData['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 1, 1, 3, 1, 1, 1, 3 });
+			this.symbolsData['5'] = new BarcodeSymbolData('5', 5, new byte[] { 3, 1, 1, 1, 3, 1, 1, 1, 1 });
+			this.symbolsData['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 1, 3, 1, 3, 1, 1, 1, 1 });
+			this.symbolsData['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 1, 3, 1, 3 });
+			this.symbolsData['8'] = new BarcodeSymbolData('8', 8, new byte[] { 3, 1, 1, 1, 1, 1, 3, 1, 1 });
+			this.symbolsData['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 1, 3, 1, 1, 1, 3, 1, 1 });
 
-			this.parentOutput['þ'] = new BarcodeSymbolData('þ', 0, new byte[] { 3, 1, 3, 1, 1 });
-			this.parentOutput['ÿ'] = new BarcodeSymbolData('ÿ', 0, new byte[] { 3, 1, 1, 1, 3 });
+			this.symbolsData['þ'] = new BarcodeSymbolData('þ', 0, new byte[] { 3, 1, 3, 1, 1 });
+			this.symbolsData['ÿ'] = new BarcodeSymbolData('ÿ', 0, new byte[] { 3, 1, 1, 1, 3 });
 		}
 
 		/// <summary>
@@ -107,13 +107,13 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		internal override double GetCharWidth(char barcodeSymbol)
 		{
-			BarcodeSymbolData symbol = parentOutput[barcodeSymbol];
+			BarcodeSymbolData symbol = symbolsData[barcodeSymbol];
 			if (symbol == null)
 			{
 				return 0.0;
 			}
 
-            return symbol.SearchContext(wideToNarrowRatio);
+            return symbol.GetWidth(wideToNarrowRatio);
 		}
 
         /// <summary>
@@ -121,36 +121,36 @@ namespace Mivoza.Pdf.Graphics
         /// odd indices are spaces; spaces only advance x. The returned width is relative to the
         /// passed currentX, so the caller keeps the running position without the left offset.
         /// </summary>
-        internal override double RegisterContext(char barcodeSymbol, double currentX, double currentY, double barHeight, double narrowBarWidth)
+        internal override double DrawChar(char barcodeSymbol, double currentX, double currentY, double barHeight, double narrowBarWidth)
 		{
-			BarcodeSymbolData symbol = parentOutput[barcodeSymbol];
+			BarcodeSymbolData symbol = symbolsData[barcodeSymbol];
 
 			double x = currentX;
 			currentX = (this.left + currentX);
 
 			if (symbol != null)
 			{
-				for (int i = 0; i < symbol.SearchPath.Length; i++)
+				for (int i = 0; i < symbol.Elements.Length; i++)
 				{
 					if (i % 2 == 0)
 					{
-						if (symbol.SearchPath[i] > 1)
+						if (symbol.Elements[i] > 1)
 						{
 							// Each bar is narrowed by barWidthReduction and shifted right by half
 							// of it, so it stays centred in its slot while x still advances by the
 							// full width.
-							this.rootCaption.SearchContext(currentX + this.barWidthReduction / 2.0, currentY, narrowBarWidth * wideToNarrowRatio - this.barWidthReduction, barHeight, barColor);
+							this.renderer.DrawBar(currentX + this.barWidthReduction / 2.0, currentY, narrowBarWidth * wideToNarrowRatio - this.barWidthReduction, barHeight, barColor);
 							currentX += narrowBarWidth * wideToNarrowRatio;
 						}
 						else
 						{
-							this.rootCaption.SearchContext(currentX + this.barWidthReduction / 2.0, currentY, narrowBarWidth - this.barWidthReduction, barHeight, barColor);
+							this.renderer.DrawBar(currentX + this.barWidthReduction / 2.0, currentY, narrowBarWidth - this.barWidthReduction, barHeight, barColor);
 							currentX += narrowBarWidth;
 						}
                     }
                     else
                     {
-                        if (symbol.SearchPath[i] > 1)
+                        if (symbol.Elements[i] > 1)
                         {
                             currentX += narrowBarWidth * wideToNarrowRatio;
                         }

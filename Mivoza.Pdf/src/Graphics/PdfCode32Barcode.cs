@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public class PdfCode32Barcode : PdfCode39Barcode
     {
-        private string categoryInstance = "0123456789BCDFGHJKLMNPQRSTUVWXYZ";
+        private string base32Alphabet = "0123456789BCDFGHJKLMNPQRSTUVWXYZ";
 
         /// <summary>
         /// Initializes the new instance of the PdfCode32Barcode class.
@@ -42,40 +42,40 @@ namespace Mivoza.Pdf.Graphics
 
             // Each entry holds the nine element widths of one symbol in narrow units (1 is narrow,
             // 3 is wide), and its value matches the symbol's index in categoryInstance.
-            parentOutput['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
-            parentOutput['1'] = new BarcodeSymbolData('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
-            parentOutput['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
-            parentOutput['3'] = new BarcodeSymbolData('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
-            parentOutput['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
-            parentOutput['5'] = new BarcodeSymbolData('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
-            parentOutput['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
-            parentOutput['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
-            parentOutput['8'] = new BarcodeSymbolData('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
-            parentOutput['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
-            parentOutput['B'] = new BarcodeSymbolData('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
-            parentOutput['C'] = new BarcodeSymbolData('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
-            parentOutput['D'] = new BarcodeSymbolData('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
-            parentOutput['F'] = new BarcodeSymbolData('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
-            parentOutput['G'] = new BarcodeSymbolData('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
-            parentOutput['H'] = new BarcodeSymbolData('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
-            parentOutput['J'] = new BarcodeSymbolData('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
-            parentOutput['K'] = new BarcodeSymbolData('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
-            parentOutput['L'] = new BarcodeSymbolData('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
-            parentOutput['M'] = new BarcodeSymbolData('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
-            parentOutput['N'] = new BarcodeSymbolData('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
-            parentOutput['P'] = new BarcodeSymbolData('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
-            parentOutput['Q'] = new BarcodeSymbolData('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
-            parentOutput['R'] = new BarcodeSymbolData('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
-            parentOutput['S'] = new BarcodeSymbolData('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
-            parentOutput['T'] = new BarcodeSymbolData('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
-            parentOutput['U'] = new BarcodeSymbolData('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
-            parentOutput['V'] = new BarcodeSymbolData('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
-            parentOutput['W'] = new BarcodeSymbolData('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
-            parentOutput['X'] = new BarcodeSymbolData('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
-            parentOutput['Y'] = new BarcodeSymbolData('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
-            parentOutput['Z'] = new BarcodeSymbolData('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
+            symbolsData['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
+            symbolsData['1'] = new BarcodeSymbolData('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
+            symbolsData['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
+            symbolsData['3'] = new BarcodeSymbolData('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
+            symbolsData['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
+            symbolsData['5'] = new BarcodeSymbolData('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
+            symbolsData['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
+            symbolsData['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
+            symbolsData['8'] = new BarcodeSymbolData('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
+            symbolsData['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
+            symbolsData['B'] = new BarcodeSymbolData('B', 10, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
+            symbolsData['C'] = new BarcodeSymbolData('C', 11, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
+            symbolsData['D'] = new BarcodeSymbolData('D', 12, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
+            symbolsData['F'] = new BarcodeSymbolData('F', 13, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
+            symbolsData['G'] = new BarcodeSymbolData('G', 14, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
+            symbolsData['H'] = new BarcodeSymbolData('H', 15, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
+            symbolsData['J'] = new BarcodeSymbolData('J', 16, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
+            symbolsData['K'] = new BarcodeSymbolData('K', 17, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
+            symbolsData['L'] = new BarcodeSymbolData('L', 18, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
+            symbolsData['M'] = new BarcodeSymbolData('M', 19, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
+            symbolsData['N'] = new BarcodeSymbolData('N', 20, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
+            symbolsData['P'] = new BarcodeSymbolData('P', 21, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
+            symbolsData['Q'] = new BarcodeSymbolData('Q', 22, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
+            symbolsData['R'] = new BarcodeSymbolData('R', 23, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
+            symbolsData['S'] = new BarcodeSymbolData('S', 24, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
+            symbolsData['T'] = new BarcodeSymbolData('T', 25, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
+            symbolsData['U'] = new BarcodeSymbolData('U', 26, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
+            symbolsData['V'] = new BarcodeSymbolData('V', 27, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
+            symbolsData['W'] = new BarcodeSymbolData('W', 28, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
+            symbolsData['X'] = new BarcodeSymbolData('X', 29, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
+            symbolsData['Y'] = new BarcodeSymbolData('Y', 30, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
+            symbolsData['Z'] = new BarcodeSymbolData('Z', 31, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
 
-            parentOutput['*'] = new BarcodeSymbolData('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
+            symbolsData['*'] = new BarcodeSymbolData('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Graphics
                 int index = numberToModulo % 32;
                 numberToModulo = numberToModulo / 32;
 
-                modulo32.Insert(0, categoryInstance[index]);
+                modulo32.Insert(0, base32Alphabet[index]);
             }
 
             // The result is always six symbols, so zero encodes as "000000".

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					elements[e] = (byte)(pattern[e] == '1' ? 3 : 1);
 				}
-				parentOutput[symbol] = new BarcodeSymbolData(symbol, i < patterns.Length ? i : 0, elements);
+				symbolsData[symbol] = new BarcodeSymbolData(symbol, i < patterns.Length ? i : 0, elements);
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics
 			int sum = 0;
 			for (int i = 0; i < encoded.Length; i++)
 			{
-				sum += parentOutput[encoded[i]].UncheckNode;
+				sum += symbolsData[encoded[i]].Value;
 			}
 
 			return new char[] { GetSymbolByValue(sum % 43) };
@@ -74,21 +74,21 @@ namespace Mivoza.Pdf.Graphics
 
 		internal override double GetCharWidth(char symbol)
 		{
-			BarcodeSymbolData symbolData = parentOutput[symbol];
-			return symbolData == null ? 0 : symbolData.SearchContext(wideToNarrowRatio);
+			BarcodeSymbolData symbolData = symbolsData[symbol];
+			return symbolData == null ? 0 : symbolData.GetWidth(wideToNarrowRatio);
 		}
 
-		internal override double RegisterContext(char symbol, double left, double top, double height, double xDimension)
+		internal override double DrawChar(char symbol, double left, double top, double height, double xDimension)
 		{
-			BarcodeSymbolData symbolData = parentOutput[symbol];
+			BarcodeSymbolData symbolData = symbolsData[symbol];
 			double x = this.left + left;
 
-			for (int i = 0; symbolData != null && i < symbolData.SearchPath.Length; i++)
+			for (int i = 0; symbolData != null && i < symbolData.Elements.Length; i++)
 			{
-				double width = (symbolData.SearchPath[i] > 1 ? wideToNarrowRatio : 1) * xDimension;
+				double width = (symbolData.Elements[i] > 1 ? wideToNarrowRatio : 1) * xDimension;
 				if (i % 2 == 0 && width - barWidthReduction > 0)
 				{
-					rootCaption.SearchContext(x + barWidthReduction / 2, top, width - barWidthReduction, height, barColor);
+					renderer.DrawBar(x + barWidthReduction / 2, top, width - barWidthReduction, height, barColor);
 				}
 				x += width;
 			}

@@ -43,155 +43,155 @@ namespace Mivoza.Pdf.Graphics
             // Maps each input character to the one or two basic Code 39 characters that stand for
             // it. The values use only digits, uppercase letters, space and the shift characters
             // '$', '%', '/' and '+'.
-            this.urlCollection = new Dictionary<char, char[]>();
+            this.extendedEncoding = new Dictionary<char, char[]>();
 
             ////0-9       
-            this.urlCollection[(char)48] = new char[] { '0' };
+            this.extendedEncoding[(char)48] = new char[] { '0' };
             // Digits, uppercase letters and space already belong to the basic set and map to
             // themselves, so they take one symbol each.
-            this.urlCollection[(char)49] = new char[] { '1' };
-            this.urlCollection[(char)50] = new char[] { '2' };
-            this.urlCollection[(char)51] = new char[] { '3' };
-            this.urlCollection[(char)52] = new char[] { '4' };
-            this.urlCollection[(char)53] = new char[] { '5' };
-            this.urlCollection[(char)54] = new char[] { '6' };
-            this.urlCollection[(char)55] = new char[] { '7' };
-            this.urlCollection[(char)56] = new char[] { '8' };
-            this.urlCollection[(char)57] = new char[] { '9' };
+            this.extendedEncoding[(char)49] = new char[] { '1' };
+            this.extendedEncoding[(char)50] = new char[] { '2' };
+            this.extendedEncoding[(char)51] = new char[] { '3' };
+            this.extendedEncoding[(char)52] = new char[] { '4' };
+            this.extendedEncoding[(char)53] = new char[] { '5' };
+            this.extendedEncoding[(char)54] = new char[] { '6' };
+            this.extendedEncoding[(char)55] = new char[] { '7' };
+            this.extendedEncoding[(char)56] = new char[] { '8' };
+            this.extendedEncoding[(char)57] = new char[] { '9' };
 
             ////A-Z
-            this.urlCollection[(char)65] = new char[] { 'A' };
-            this.urlCollection[(char)66] = new char[] { 'B' };
-            this.urlCollection[(char)67] = new char[] { 'C' };
-            this.urlCollection[(char)68] = new char[] { 'D' };
-            this.urlCollection[(char)69] = new char[] { 'E' };
-            this.urlCollection[(char)70] = new char[] { 'F' };
-            this.urlCollection[(char)71] = new char[] { 'G' };
-            this.urlCollection[(char)72] = new char[] { 'H' };
-            this.urlCollection[(char)73] = new char[] { 'I' };
-            this.urlCollection[(char)74] = new char[] { 'J' };
-            this.urlCollection[(char)75] = new char[] { 'K' };
-            this.urlCollection[(char)76] = new char[] { 'L' };
-            this.urlCollection[(char)77] = new char[] { 'M' };
-            this.urlCollection[(char)78] = new char[] { 'N' };
-            this.urlCollection[(char)79] = new char[] { 'O' };
-            this.urlCollection[(char)80] = new char[] { 'P' };
-            this.urlCollection[(char)81] = new char[] { 'Q' };
-            this.urlCollection[(char)82] = new char[] { 'R' };
-            this.urlCollection[(char)83] = new char[] { 'S' };
-            this.urlCollection[(char)84] = new char[] { 'T' };
-            this.urlCollection[(char)85] = new char[] { 'U' };
-            this.urlCollection[(char)86] = new char[] { 'V' };
-            this.urlCollection[(char)87] = new char[] { 'W' };
-            this.urlCollection[(char)88] = new char[] { 'X' };
-            this.urlCollection[(char)89] = new char[] { 'Y' };
-            this.urlCollection[(char)90] = new char[] { 'Z' };
+            this.extendedEncoding[(char)65] = new char[] { 'A' };
+            this.extendedEncoding[(char)66] = new char[] { 'B' };
+            this.extendedEncoding[(char)67] = new char[] { 'C' };
+            this.extendedEncoding[(char)68] = new char[] { 'D' };
+            this.extendedEncoding[(char)69] = new char[] { 'E' };
+            this.extendedEncoding[(char)70] = new char[] { 'F' };
+            this.extendedEncoding[(char)71] = new char[] { 'G' };
+            this.extendedEncoding[(char)72] = new char[] { 'H' };
+            this.extendedEncoding[(char)73] = new char[] { 'I' };
+            this.extendedEncoding[(char)74] = new char[] { 'J' };
+            this.extendedEncoding[(char)75] = new char[] { 'K' };
+            this.extendedEncoding[(char)76] = new char[] { 'L' };
+            this.extendedEncoding[(char)77] = new char[] { 'M' };
+            this.extendedEncoding[(char)78] = new char[] { 'N' };
+            this.extendedEncoding[(char)79] = new char[] { 'O' };
+            this.extendedEncoding[(char)80] = new char[] { 'P' };
+            this.extendedEncoding[(char)81] = new char[] { 'Q' };
+            this.extendedEncoding[(char)82] = new char[] { 'R' };
+            this.extendedEncoding[(char)83] = new char[] { 'S' };
+            this.extendedEncoding[(char)84] = new char[] { 'T' };
+            this.extendedEncoding[(char)85] = new char[] { 'U' };
+            this.extendedEncoding[(char)86] = new char[] { 'V' };
+            this.extendedEncoding[(char)87] = new char[] { 'W' };
+            this.extendedEncoding[(char)88] = new char[] { 'X' };
+            this.extendedEncoding[(char)89] = new char[] { 'Y' };
+            this.extendedEncoding[(char)90] = new char[] { 'Z' };
 
             ////a-z
-            this.urlCollection[(char)97] = new char[] { '+', 'A' };
+            this.extendedEncoding[(char)97] = new char[] { '+', 'A' };
             // Each lowercase letter becomes '+' followed by its uppercase form, which makes it two
             // symbols wide. For example "ab" becomes "+A+B".
-            this.urlCollection[(char)98] = new char[] { '+', 'B' };
-            this.urlCollection[(char)99] = new char[] { '+', 'C' };
-            this.urlCollection[(char)100] = new char[] { '+', 'D' };
-            this.urlCollection[(char)101] = new char[] { '+', 'E' };
-            this.urlCollection[(char)102] = new char[] { '+', 'F' };
-            this.urlCollection[(char)103] = new char[] { '+', 'G' };
-            this.urlCollection[(char)104] = new char[] { '+', 'H' };
-            this.urlCollection[(char)105] = new char[] { '+', 'I' };
-            this.urlCollection[(char)106] = new char[] { '+', 'J' };
-            this.urlCollection[(char)107] = new char[] { '+', 'K' };
-            this.urlCollection[(char)108] = new char[] { '+', 'L' };
-            this.urlCollection[(char)109] = new char[] { '+', 'M' };
-            this.urlCollection[(char)110] = new char[] { '+', 'N' };
-            this.urlCollection[(char)111] = new char[] { '+', 'O' };
-            this.urlCollection[(char)112] = new char[] { '+', 'P' };
-            this.urlCollection[(char)113] = new char[] { '+', 'Q' };
-            this.urlCollection[(char)114] = new char[] { '+', 'R' };
-            this.urlCollection[(char)115] = new char[] { '+', 'S' };
-            this.urlCollection[(char)116] = new char[] { '+', 'T' };
-            this.urlCollection[(char)117] = new char[] { '+', 'U' };
-            this.urlCollection[(char)118] = new char[] { '+', 'V' };
-            this.urlCollection[(char)119] = new char[] { '+', 'W' };
-            this.urlCollection[(char)120] = new char[] { '+', 'X' };
-            this.urlCollection[(char)121] = new char[] { '+', 'Y' };
-            this.urlCollection[(char)122] = new char[] { '+', 'Z' };
+            this.extendedEncoding[(char)98] = new char[] { '+', 'B' };
+            this.extendedEncoding[(char)99] = new char[] { '+', 'C' };
+            this.extendedEncoding[(char)100] = new char[] { '+', 'D' };
+            this.extendedEncoding[(char)101] = new char[] { '+', 'E' };
+            this.extendedEncoding[(char)102] = new char[] { '+', 'F' };
+            this.extendedEncoding[(char)103] = new char[] { '+', 'G' };
+            this.extendedEncoding[(char)104] = new char[] { '+', 'H' };
+            this.extendedEncoding[(char)105] = new char[] { '+', 'I' };
+            this.extendedEncoding[(char)106] = new char[] { '+', 'J' };
+            this.extendedEncoding[(char)107] = new char[] { '+', 'K' };
+            this.extendedEncoding[(char)108] = new char[] { '+', 'L' };
+            this.extendedEncoding[(char)109] = new char[] { '+', 'M' };
+            this.extendedEncoding[(char)110] = new char[] { '+', 'N' };
+            this.extendedEncoding[(char)111] = new char[] { '+', 'O' };
+            this.extendedEncoding[(char)112] = new char[] { '+', 'P' };
+            this.extendedEncoding[(char)113] = new char[] { '+', 'Q' };
+            this.extendedEncoding[(char)114] = new char[] { '+', 'R' };
+            this.extendedEncoding[(char)115] = new char[] { '+', 'S' };
+            this.extendedEncoding[(char)116] = new char[] { '+', 'T' };
+            this.extendedEncoding[(char)117] = new char[] { '+', 'U' };
+            this.extendedEncoding[(char)118] = new char[] { '+', 'V' };
+            this.extendedEncoding[(char)119] = new char[] { '+', 'W' };
+            this.extendedEncoding[(char)120] = new char[] { '+', 'X' };
+            this.extendedEncoding[(char)121] = new char[] { '+', 'Y' };
+            this.extendedEncoding[(char)122] = new char[] { '+', 'Z' };
 
             ////Control chars and symbols
-            this.urlCollection[(char)0] = new char[] { '%', 'U' };
+            this.extendedEncoding[(char)0] = new char[] { '%', 'U' };
             // Codes 1 to 26 map to '$' followed by the letter at the same position in the
             // alphabet. For example code 1 becomes "$A" and code 26 becomes "$Z".
-            this.urlCollection[(char)1] = new char[] { '$', 'A' };
-            this.urlCollection[(char)2] = new char[] { '$', 'B' };
-            this.urlCollection[(char)3] = new char[] { '$', 'C' };
-            this.urlCollection[(char)4] = new char[] { '$', 'D' };
-            this.urlCollection[(char)5] = new char[] { '$', 'E' };
-            this.urlCollection[(char)6] = new char[] { '$', 'F' };
-            this.urlCollection[(char)7] = new char[] { '$', 'G' };
-            this.urlCollection[(char)8] = new char[] { '$', 'H' };
-            this.urlCollection[(char)9] = new char[] { '$', 'I' };
-            this.urlCollection[(char)10] = new char[] { '$', 'J' };
-            this.urlCollection[(char)11] = new char[] { '$', 'K' };
-            this.urlCollection[(char)12] = new char[] { '$', 'L' };
-            this.urlCollection[(char)13] = new char[] { '$', 'M' };
-            this.urlCollection[(char)14] = new char[] { '$', 'N' };
-            this.urlCollection[(char)15] = new char[] { '$', 'O' };
-            this.urlCollection[(char)16] = new char[] { '$', 'P' };
-            this.urlCollection[(char)17] = new char[] { '$', 'Q' };
-            this.urlCollection[(char)18] = new char[] { '$', 'R' };
-            this.urlCollection[(char)19] = new char[] { '$', 'S' };
-            this.urlCollection[(char)20] = new char[] { '$', 'T' };
-            this.urlCollection[(char)21] = new char[] { '$', 'U' };
-            this.urlCollection[(char)22] = new char[] { '$', 'V' };
-            this.urlCollection[(char)23] = new char[] { '$', 'W' };
-            this.urlCollection[(char)24] = new char[] { '$', 'X' };
-            this.urlCollection[(char)25] = new char[] { '$', 'Y' };
-            this.urlCollection[(char)26] = new char[] { '$', 'Z' };
+            this.extendedEncoding[(char)1] = new char[] { '$', 'A' };
+            this.extendedEncoding[(char)2] = new char[] { '$', 'B' };
+            this.extendedEncoding[(char)3] = new char[] { '$', 'C' };
+            this.extendedEncoding[(char)4] = new char[] { '$', 'D' };
+            this.extendedEncoding[(char)5] = new char[] { '$', 'E' };
+            this.extendedEncoding[(char)6] = new char[] { '$', 'F' };
+            this.extendedEncoding[(char)7] = new char[] { '$', 'G' };
+            this.extendedEncoding[(char)8] = new char[] { '$', 'H' };
+            this.extendedEncoding[(char)9] = new char[] { '$', 'I' };
+            this.extendedEncoding[(char)10] = new char[] { '$', 'J' };
+            this.extendedEncoding[(char)11] = new char[] { '$', 'K' };
+            this.extendedEncoding[(char)12] = new char[] { '$', 'L' };
+            this.extendedEncoding[(char)13] = new char[] { '$', 'M' };
+            this.extendedEncoding[(char)14] = new char[] { '$', 'N' };
+            this.extendedEncoding[(char)15] = new char[] { '$', 'O' };
+            this.extendedEncoding[(char)16] = new char[] { '$', 'P' };
+            this.extendedEncoding[(char)17] = new char[] { '$', 'Q' };
+            this.extendedEncoding[(char)18] = new char[] { '$', 'R' };
+            this.extendedEncoding[(char)19] = new char[] { '$', 'S' };
+            this.extendedEncoding[(char)20] = new char[] { '$', 'T' };
+            this.extendedEncoding[(char)21] = new char[] { '$', 'U' };
+            this.extendedEncoding[(char)22] = new char[] { '$', 'V' };
+            this.extendedEncoding[(char)23] = new char[] { '$', 'W' };
+            this.extendedEncoding[(char)24] = new char[] { '$', 'X' };
+            this.extendedEncoding[(char)25] = new char[] { '$', 'Y' };
+            this.extendedEncoding[(char)26] = new char[] { '$', 'Z' };
             // Codes 27 to 31 continue the '%' series from 'A'. Code 0 uses "%U" instead, and
             // further '%' pairs are used for other symbols below.
-            this.urlCollection[(char)27] = new char[] { '%', 'A' };
-            this.urlCollection[(char)28] = new char[] { '%', 'B' };
-            this.urlCollection[(char)29] = new char[] { '%', 'C' };
-            this.urlCollection[(char)30] = new char[] { '%', 'D' };
-            this.urlCollection[(char)31] = new char[] { '%', 'E' };
-            this.urlCollection[(char)32] = new char[] { ' ' };
+            this.extendedEncoding[(char)27] = new char[] { '%', 'A' };
+            this.extendedEncoding[(char)28] = new char[] { '%', 'B' };
+            this.extendedEncoding[(char)29] = new char[] { '%', 'C' };
+            this.extendedEncoding[(char)30] = new char[] { '%', 'D' };
+            this.extendedEncoding[(char)31] = new char[] { '%', 'E' };
+            this.extendedEncoding[(char)32] = new char[] { ' ' };
             // Codes 33 to 47 map in order to '/' followed by 'A' through 'O'. Colon, code 58,
             // continues the '/' series as "/Z".
-            this.urlCollection[(char)33] = new char[] { '/', 'A' };
-            this.urlCollection[(char)34] = new char[] { '/', 'B' };
-            this.urlCollection[(char)35] = new char[] { '/', 'C' };
-            this.urlCollection[(char)36] = new char[] { '/', 'D' };
-            this.urlCollection[(char)37] = new char[] { '/', 'E' };
-            this.urlCollection[(char)38] = new char[] { '/', 'F' };
-            this.urlCollection[(char)39] = new char[] { '/', 'G' };
-            this.urlCollection[(char)40] = new char[] { '/', 'H' };
-            this.urlCollection[(char)41] = new char[] { '/', 'I' };
-            this.urlCollection[(char)42] = new char[] { '/', 'J' };
-            this.urlCollection[(char)43] = new char[] { '/', 'K' };
-            this.urlCollection[(char)44] = new char[] { '/', 'L' };
-            this.urlCollection[(char)45] = new char[] { '/', 'M' };
-            this.urlCollection[(char)46] = new char[] { '/', 'N' };
-            this.urlCollection[(char)47] = new char[] { '/', 'O' };
-            this.urlCollection[(char)58] = new char[] { '/', 'Z' };
+            this.extendedEncoding[(char)33] = new char[] { '/', 'A' };
+            this.extendedEncoding[(char)34] = new char[] { '/', 'B' };
+            this.extendedEncoding[(char)35] = new char[] { '/', 'C' };
+            this.extendedEncoding[(char)36] = new char[] { '/', 'D' };
+            this.extendedEncoding[(char)37] = new char[] { '/', 'E' };
+            this.extendedEncoding[(char)38] = new char[] { '/', 'F' };
+            this.extendedEncoding[(char)39] = new char[] { '/', 'G' };
+            this.extendedEncoding[(char)40] = new char[] { '/', 'H' };
+            this.extendedEncoding[(char)41] = new char[] { '/', 'I' };
+            this.extendedEncoding[(char)42] = new char[] { '/', 'J' };
+            this.extendedEncoding[(char)43] = new char[] { '/', 'K' };
+            this.extendedEncoding[(char)44] = new char[] { '/', 'L' };
+            this.extendedEncoding[(char)45] = new char[] { '/', 'M' };
+            this.extendedEncoding[(char)46] = new char[] { '/', 'N' };
+            this.extendedEncoding[(char)47] = new char[] { '/', 'O' };
+            this.extendedEncoding[(char)58] = new char[] { '/', 'Z' };
             // Codes 59 to 63, 91 to 95 and 123 to 127 take '%' pairs in sequence, running from F
             // to J, K to O and P to T. '@' uses "%V" and '`' uses "%W".
-            this.urlCollection[(char)59] = new char[] { '%', 'F' };
-            this.urlCollection[(char)60] = new char[] { '%', 'G' };
-            this.urlCollection[(char)61] = new char[] { '%', 'H' };
-            this.urlCollection[(char)62] = new char[] { '%', 'I' };
-            this.urlCollection[(char)63] = new char[] { '%', 'J' };
-            this.urlCollection[(char)64] = new char[] { '%', 'V' };
-            this.urlCollection[(char)91] = new char[] { '%', 'K' };
-            this.urlCollection[(char)92] = new char[] { '%', 'L' };
-            this.urlCollection[(char)93] = new char[] { '%', 'M' };
-            this.urlCollection[(char)94] = new char[] { '%', 'N' };
-            this.urlCollection[(char)95] = new char[] { '%', 'O' };
-            this.urlCollection[(char)96] = new char[] { '%', 'W' };
-            this.urlCollection[(char)123] = new char[] { '%', 'P' };
-            this.urlCollection[(char)124] = new char[] { '%', 'Q' };
-            this.urlCollection[(char)125] = new char[] { '%', 'R' };
-            this.urlCollection[(char)126] = new char[] { '%', 'S' };
-            this.urlCollection[(char)127] = new char[] { '%', 'T' };
+            this.extendedEncoding[(char)59] = new char[] { '%', 'F' };
+            this.extendedEncoding[(char)60] = new char[] { '%', 'G' };
+            this.extendedEncoding[(char)61] = new char[] { '%', 'H' };
+            this.extendedEncoding[(char)62] = new char[] { '%', 'I' };
+            this.extendedEncoding[(char)63] = new char[] { '%', 'J' };
+            this.extendedEncoding[(char)64] = new char[] { '%', 'V' };
+            this.extendedEncoding[(char)91] = new char[] { '%', 'K' };
+            this.extendedEncoding[(char)92] = new char[] { '%', 'L' };
+            this.extendedEncoding[(char)93] = new char[] { '%', 'M' };
+            this.extendedEncoding[(char)94] = new char[] { '%', 'N' };
+            this.extendedEncoding[(char)95] = new char[] { '%', 'O' };
+            this.extendedEncoding[(char)96] = new char[] { '%', 'W' };
+            this.extendedEncoding[(char)123] = new char[] { '%', 'P' };
+            this.extendedEncoding[(char)124] = new char[] { '%', 'Q' };
+            this.extendedEncoding[(char)125] = new char[] { '%', 'R' };
+            this.extendedEncoding[(char)126] = new char[] { '%', 'S' };
+            this.extendedEncoding[(char)127] = new char[] { '%', 'T' };
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // The dictionary indexer throws KeyNotFoundException for any character that has no
                 // entry, such as one above 127, so no unmapped character ever reaches the output.
-                char[] entry = this.urlCollection[originalData[i]];
+                char[] entry = this.extendedEncoding[originalData[i]];
                 if (entry != null)
                 {
                     // The symbols of a pair are appended in stored order, with the shift character
@@ -229,6 +229,6 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Internal collection of data mappings.
         /// </summary>
-        private Dictionary<char, char[]> urlCollection;
+        private Dictionary<char, char[]> extendedEncoding;
     }
 }

@@ -48,61 +48,61 @@ namespace Mivoza.Pdf.Graphics
             // Each entry holds a character, its check-sum value, and six alternating bar and space
             // widths in modules. Values 0 to 46 must stay unique, because GetSymbolByValue maps a
             // computed check value back to one symbol.
-            parentOutput['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 3, 1, 1, 1, 2 });
-            parentOutput['1'] = new BarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
-            parentOutput['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
-            parentOutput['3'] = new BarcodeSymbolData('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
-            parentOutput['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
-            parentOutput['5'] = new BarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
-            parentOutput['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
-            parentOutput['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
-            parentOutput['8'] = new BarcodeSymbolData('8', 8, new byte[] { 1, 3, 1, 2, 1, 1 });
-            parentOutput['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 4, 1, 1, 1, 1 });
-            parentOutput['A'] = new BarcodeSymbolData('A', 10, new byte[] { 2, 1, 1, 1, 1, 3 });
-            parentOutput['B'] = new BarcodeSymbolData('B', 11, new byte[] { 2, 1, 1, 2, 1, 2 });
-            parentOutput['C'] = new BarcodeSymbolData('C', 12, new byte[] { 2, 1, 1, 3, 1, 1 });
-            parentOutput['D'] = new BarcodeSymbolData('D', 13, new byte[] { 2, 2, 1, 1, 1, 2 });
-            parentOutput['E'] = new BarcodeSymbolData('E', 14, new byte[] { 2, 2, 1, 2, 1, 1 });
-            parentOutput['F'] = new BarcodeSymbolData('F', 15, new byte[] { 2, 3, 1, 1, 1, 1 });
-            parentOutput['G'] = new BarcodeSymbolData('G', 16, new byte[] { 1, 1, 2, 1, 1, 3 });
-            parentOutput['H'] = new BarcodeSymbolData('H', 17, new byte[] { 1, 1, 2, 2, 1, 2 });
-            parentOutput['I'] = new BarcodeSymbolData('I', 18, new byte[] { 1, 1, 2, 3, 1, 1 });
-            parentOutput['J'] = new BarcodeSymbolData('J', 19, new byte[] { 1, 2, 2, 1, 1, 2 });
-            parentOutput['K'] = new BarcodeSymbolData('K', 20, new byte[] { 1, 3, 2, 1, 1, 1 });
-            parentOutput['L'] = new BarcodeSymbolData('L', 21, new byte[] { 1, 1, 1, 1, 2, 3 });
-            parentOutput['M'] = new BarcodeSymbolData('M', 22, new byte[] { 1, 1, 1, 2, 2, 2 });
-            parentOutput['N'] = new BarcodeSymbolData('N', 23, new byte[] { 1, 1, 1, 3, 2, 1 });
-            parentOutput['O'] = new BarcodeSymbolData('O', 24, new byte[] { 1, 2, 1, 1, 2, 2 });
-            parentOutput['P'] = new BarcodeSymbolData('P', 25, new byte[] { 1, 3, 1, 1, 2, 1 });
-            parentOutput['Q'] = new BarcodeSymbolData('Q', 26, new byte[] { 2, 1, 2, 1, 1, 2 });
-            parentOutput['R'] = new BarcodeSymbolData('R', 27, new byte[] { 2, 1, 2, 2, 1, 1 });
-            parentOutput['S'] = new BarcodeSymbolData('S', 28, new byte[] { 2, 1, 1, 1, 2, 2 });
-            parentOutput['T'] = new BarcodeSymbolData('T', 29, new byte[] { 2, 1, 1, 2, 2, 1 });
-            parentOutput['U'] = new BarcodeSymbolData('U', 30, new byte[] { 2, 2, 1, 1, 2, 1 });
-            parentOutput['V'] = new BarcodeSymbolData('V', 31, new byte[] { 2, 2, 2, 1, 1, 1 });
-            parentOutput['W'] = new BarcodeSymbolData('W', 32, new byte[] { 1, 1, 2, 1, 2, 2 });
-            parentOutput['X'] = new BarcodeSymbolData('X', 33, new byte[] { 1, 1, 2, 2, 2, 1 });
-            parentOutput['Y'] = new BarcodeSymbolData('Y', 34, new byte[] { 1, 2, 2, 1, 2, 1 });
-            parentOutput['Z'] = new BarcodeSymbolData('Z', 35, new byte[] { 1, 2, 3, 1, 1, 1 });
-            parentOutput['-'] = new BarcodeSymbolData('-', 36, new byte[] { 1, 2, 1, 1, 3, 1 });
-            parentOutput['.'] = new BarcodeSymbolData('.', 37, new byte[] { 3, 1, 1, 1, 1, 2 });
-            parentOutput[' '] = new BarcodeSymbolData(' ', 38, new byte[] { 3, 1, 1, 2, 1, 1 });
-            parentOutput['$'] = new BarcodeSymbolData('$', 39, new byte[] { 3, 2, 1, 1, 1, 1 });
-            parentOutput['/'] = new BarcodeSymbolData('/', 40, new byte[] { 1, 1, 2, 1, 3, 1 });
-            parentOutput['+'] = new BarcodeSymbolData('+', 41, new byte[] { 1, 1, 3, 1, 2, 1 });
-            parentOutput['%'] = new BarcodeSymbolData('%', 42, new byte[] { 2, 1, 1, 1, 3, 1 });
+            symbolsData['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 3, 1, 1, 1, 2 });
+            symbolsData['1'] = new BarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
+            symbolsData['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
+            symbolsData['3'] = new BarcodeSymbolData('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
+            symbolsData['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+            symbolsData['5'] = new BarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
+            symbolsData['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
+            symbolsData['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
+            symbolsData['8'] = new BarcodeSymbolData('8', 8, new byte[] { 1, 3, 1, 2, 1, 1 });
+            symbolsData['9'] = new BarcodeSymbolData('9', 9, new byte[] { 1, 4, 1, 1, 1, 1 });
+            symbolsData['A'] = new BarcodeSymbolData('A', 10, new byte[] { 2, 1, 1, 1, 1, 3 });
+            symbolsData['B'] = new BarcodeSymbolData('B', 11, new byte[] { 2, 1, 1, 2, 1, 2 });
+            symbolsData['C'] = new BarcodeSymbolData('C', 12, new byte[] { 2, 1, 1, 3, 1, 1 });
+            symbolsData['D'] = new BarcodeSymbolData('D', 13, new byte[] { 2, 2, 1, 1, 1, 2 });
+            symbolsData['E'] = new BarcodeSymbolData('E', 14, new byte[] { 2, 2, 1, 2, 1, 1 });
+            symbolsData['F'] = new BarcodeSymbolData('F', 15, new byte[] { 2, 3, 1, 1, 1, 1 });
+            symbolsData['G'] = new BarcodeSymbolData('G', 16, new byte[] { 1, 1, 2, 1, 1, 3 });
+            symbolsData['H'] = new BarcodeSymbolData('H', 17, new byte[] { 1, 1, 2, 2, 1, 2 });
+            symbolsData['I'] = new BarcodeSymbolData('I', 18, new byte[] { 1, 1, 2, 3, 1, 1 });
+            symbolsData['J'] = new BarcodeSymbolData('J', 19, new byte[] { 1, 2, 2, 1, 1, 2 });
+            symbolsData['K'] = new BarcodeSymbolData('K', 20, new byte[] { 1, 3, 2, 1, 1, 1 });
+            symbolsData['L'] = new BarcodeSymbolData('L', 21, new byte[] { 1, 1, 1, 1, 2, 3 });
+            symbolsData['M'] = new BarcodeSymbolData('M', 22, new byte[] { 1, 1, 1, 2, 2, 2 });
+            symbolsData['N'] = new BarcodeSymbolData('N', 23, new byte[] { 1, 1, 1, 3, 2, 1 });
+            symbolsData['O'] = new BarcodeSymbolData('O', 24, new byte[] { 1, 2, 1, 1, 2, 2 });
+            symbolsData['P'] = new BarcodeSymbolData('P', 25, new byte[] { 1, 3, 1, 1, 2, 1 });
+            symbolsData['Q'] = new BarcodeSymbolData('Q', 26, new byte[] { 2, 1, 2, 1, 1, 2 });
+            symbolsData['R'] = new BarcodeSymbolData('R', 27, new byte[] { 2, 1, 2, 2, 1, 1 });
+            symbolsData['S'] = new BarcodeSymbolData('S', 28, new byte[] { 2, 1, 1, 1, 2, 2 });
+            symbolsData['T'] = new BarcodeSymbolData('T', 29, new byte[] { 2, 1, 1, 2, 2, 1 });
+            symbolsData['U'] = new BarcodeSymbolData('U', 30, new byte[] { 2, 2, 1, 1, 2, 1 });
+            symbolsData['V'] = new BarcodeSymbolData('V', 31, new byte[] { 2, 2, 2, 1, 1, 1 });
+            symbolsData['W'] = new BarcodeSymbolData('W', 32, new byte[] { 1, 1, 2, 1, 2, 2 });
+            symbolsData['X'] = new BarcodeSymbolData('X', 33, new byte[] { 1, 1, 2, 2, 2, 1 });
+            symbolsData['Y'] = new BarcodeSymbolData('Y', 34, new byte[] { 1, 2, 2, 1, 2, 1 });
+            symbolsData['Z'] = new BarcodeSymbolData('Z', 35, new byte[] { 1, 2, 3, 1, 1, 1 });
+            symbolsData['-'] = new BarcodeSymbolData('-', 36, new byte[] { 1, 2, 1, 1, 3, 1 });
+            symbolsData['.'] = new BarcodeSymbolData('.', 37, new byte[] { 3, 1, 1, 1, 1, 2 });
+            symbolsData[' '] = new BarcodeSymbolData(' ', 38, new byte[] { 3, 1, 1, 2, 1, 1 });
+            symbolsData['$'] = new BarcodeSymbolData('$', 39, new byte[] { 3, 2, 1, 1, 1, 1 });
+            symbolsData['/'] = new BarcodeSymbolData('/', 40, new byte[] { 1, 1, 2, 1, 3, 1 });
+            symbolsData['+'] = new BarcodeSymbolData('+', 41, new byte[] { 1, 1, 3, 1, 2, 1 });
+            symbolsData['%'] = new BarcodeSymbolData('%', 42, new byte[] { 2, 1, 1, 1, 3, 1 });
             // The start symbol has value 0, so it never changes a weighted sum even if it appears
             // in the encoded data.
-            parentOutput['*'] = new BarcodeSymbolData('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
+            symbolsData['*'] = new BarcodeSymbolData('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
             // The stop entry carries a seventh width, a final bar after the start pattern, and
             // also has value 0.
-            parentOutput['ÿ'] = new BarcodeSymbolData('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
+            symbolsData['ÿ'] = new BarcodeSymbolData('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
             // These four symbols fill values 43 to 46. They are not in allowedSymbols, so only the
             // check-sum step can produce them.
-            parentOutput['û'] = new BarcodeSymbolData('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
-            parentOutput['ü'] = new BarcodeSymbolData('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
-            parentOutput['ý'] = new BarcodeSymbolData('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
-            parentOutput['þ'] = new BarcodeSymbolData('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
+            symbolsData['û'] = new BarcodeSymbolData('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
+            symbolsData['ü'] = new BarcodeSymbolData('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
+            symbolsData['ý'] = new BarcodeSymbolData('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
+            symbolsData['þ'] = new BarcodeSymbolData('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
 
 
         }
@@ -127,11 +127,11 @@ namespace Mivoza.Pdf.Graphics
                     {
                         weight = 20;
                     }
-                    BarcodeSymbolData node = parentOutput[data[i]];
+                    BarcodeSymbolData node = symbolsData[data[i]];
                     // Characters with no table entry add nothing to either sum instead of failing.
                     if (node != null)
                     {
-                        num += (node.UncheckNode * weight);
+                        num += (node.Value * weight);
                     }
 
 
@@ -169,10 +169,10 @@ namespace Mivoza.Pdf.Graphics
                     {
                         weight = 15;
                     }
-                    BarcodeSymbolData node = parentOutput[data[i]];
+                    BarcodeSymbolData node = symbolsData[data[i]];
                     if (node != null)
                     {
-                        num += (node.UncheckNode * weight);
+                        num += (node.Value * weight);
                     }
 
 

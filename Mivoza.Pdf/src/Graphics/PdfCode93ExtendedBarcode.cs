@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Graphics
     /// <summary>
     /// Set only in Initialize. It is never null once construction has called Initialize.
     /// </summary>
-    Dictionary<char, char[]> urlCollection;
+    Dictionary<char, char[]> extendedEncoding;
 
     /// <summary>
     /// Leaves the data unset. Initialize is expected to have been called by the base constructor.
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics
       // Maps each of the 128 ASCII codes to one or two basic Code 93 symbols. The characters 'û',
       // 'ü', 'ý' and 'þ' act as the four shift symbols, and each must have a pattern in the base
       // class output table. For example, 'a' becomes "þA" and '\x001b' becomes "üA".
-      urlCollection = new Dictionary<char, char[]>()
+      extendedEncoding = new Dictionary<char, char[]>()
       {
         { '\x0000',  new char[]{ 'ü', 'U' } },
         { '\x0001',  new char[]{ 'û', 'A' } },
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Graphics
       {
         // The indexer throws KeyNotFoundException for any character outside the table, such as 'é'
         // or any code above 0x7f, so input must be limited to the 128 ASCII codes listed here.
-        substitution = urlCollection[originalData[i]];
+        substitution = extendedEncoding[originalData[i]];
 
         // Every table entry is a non-null array, so this check never skips anything; an unmapped
         // character fails on the lookup above instead.

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal double[] TestActivity
+		internal double[] Components
 		{
 			get
 			{
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// The subclass writes its components starting at index 0. The array size comes
 				// from the colour space's component count.
-				ConnectVector(result, 0);
+				GetComponents(result, 0);
 
 				return result;
 			}
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
 
 		public abstract PdfColor Copy();
 
-		internal abstract int ConnectVector(double[] components, int offset);
+		internal abstract int GetComponents(double[] components, int offset);
 
 		public override int GetHashCode()
 		{
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The conversion goes through the colour space, so every subclass must fill Components
 			// in the order its space expects.
-			return colorSpace.ComponentsToRgbColor(TestActivity);
+			return colorSpace.ComponentsToRgbColor(Components);
 		}
 	}
 }

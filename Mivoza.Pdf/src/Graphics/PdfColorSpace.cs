@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
 			this.workBuffer = new byte[8];
 		}
 
-		internal string ConnectVector
+		internal string StrokeOperator
 		{
 			get
 			{
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal string TestActivity
+		internal string FillOperator
 		{
 			get
 			{
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfCosObject CleanPath
+		internal PdfCosObject ColorSpaceObject
 		{
 			get
 			{
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal virtual PdfColorSpaceType GeneratePartition
+		internal virtual PdfColorSpaceType DeviceType
 		{
 			get
 			{
@@ -137,16 +137,16 @@ namespace Mivoza.Pdf.Graphics
 		{
 		}
 
-		internal virtual PdfColor NavigateTextFile(double[] components)
+		internal virtual PdfColor CreateColor(double[] components)
 		{
 			return null;
 		}
 
-		internal virtual void DeploySymbol(double[] source, int sourceOffset, double[] destination, int destinationOffset)
+		internal virtual void ToDeviceComponents(double[] source, int sourceOffset, double[] destination, int destinationOffset)
 		{
 		}
 
-		internal virtual string RebuildToolbox
+		internal virtual string DeviceName
 		{
 			get { return null; }
 		}

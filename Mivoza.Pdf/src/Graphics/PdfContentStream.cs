@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Bytes go straight into the underlying stream with no token separation. Callers must
             // supply their own whitespace between a raw write and the next operator.
-            this.graphics.SearchPath.InternalStream.WriteByte(b);
+            this.graphics.ContentStream.InternalStream.WriteByte(b);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The operator writes itself into the same stream that all other methods use. Its
             // output is therefore interleaved in call order with the operators written here.
-            op.UncheckAssembly(this.graphics.SearchPath.InternalStream);
+            op.Write(this.graphics.ContentStream.InternalStream);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // This resets the graphics object's state. As the summary says, it restores the
             // initial graphics state, transformation, clipping, color space, color and text state.
-            this.graphics.AttachOptions();
+            this.graphics.Reset();
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The coordinate reset is delegated to the resource node, so no matrix operator is
             // written directly here.
-            this.graphics.UncheckNode.SearchServer();
+            this.graphics.Container.ResetPdfCoordinateSystem();
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // This is the counterpart of ResetPdfCoordinateSystem. It moves the origin to the
             // top-left corner of the page instead.
-            this.graphics.UncheckNode.JoinQueue();
+            this.graphics.Container.RestoreVisualCoordinateSystem();
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // offset and count are passed unchecked to Stream.Write. An out-of-range value throws
             // from the stream, and nothing is written.
-            this.graphics.SearchPath.InternalStream.Write(buffer, offset, count);
+            this.graphics.ContentStream.InternalStream.Write(buffer, offset, count);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The non-zero winding rule emits "b", and any other fill mode emits the even-odd form
             // "b*". Both close the path, then fill and stroke it.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // This is the same choice between "B" and "B*" as above, but the path is not closed
             // first.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
         }
 
         /// <summary>
@@ -152,18 +152,18 @@ namespace Mivoza.Pdf.Graphics
             // A fresh serializer is built on each call and writes straight into the page's stream,
             // so the tag and property list land before the operator. The order matters because
             // content-stream operands always precede their operator.
-            var selectionTable = new SelectionTable(0, this.graphics.SearchPath.InternalStream, new DeploymentOptions(), false);
+            var selectionTable = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
             // The tag is written first and the properties second. That gives the "/Tag properties
             // BDC" form, where the first operand is the tag.
-            tag.SearchServer(selectionTable, 0);
+            tag.WriteTo(selectionTable, 0);
             // Properties may be either an inline dictionary or a name that refers to a property
             // list resource. Other object types are rejected above, before anything has been
             // written, so a rejected call leaves the stream untouched.
-            properties.SearchServer(selectionTable, 0);
+            properties.WriteTo(selectionTable, 0);
 
             // The leading space separates the operator from the last byte of the serialized
             // properties. The trailing space separates it from whatever is written next.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, " BDC ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, " BDC ");
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // "BI", "ID" and "EI" must be written in that order, with image dictionary entries and
             // data in between. No check of that order is made here.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "BI ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "BI ");
         }
 
         /// <summary>
@@ -190,9 +190,9 @@ namespace Mivoza.Pdf.Graphics
             // The tag's raw value is passed through AddinAttribute.AttachOptions before it is
             // written. The result is emitted directly before "BMC", so it must already be a
             // complete name token.
-            tagValue = AddinAttribute.AttachOptions(tagValue, true);
+            tagValue = PdfUtils.EscapeName(tagValue, true);
 
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, tagValue + " BMC ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, tagValue + " BMC ");
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // "BT" and "ET" must pair up, and text objects cannot nest. Pairing is left entirely
             // to callers.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "BT ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "BT ");
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Graphics
         public void BeginCompatibilitySection()
         {
             // "BX" and "EX" sections may nest, but each "BX" needs a matching "EX".
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "BX ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "BX ");
         }
 
         /// <summary>
@@ -233,8 +233,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // All six coordinates are written as operands before "c", in the order x1 y1 x2 y2 x3
             // y3 that the operator expects.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "c ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "c ");
         }
 
         /// <summary>
@@ -250,8 +250,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The six numbers form the matrix [a b c d e f]. For example, "1 0 0 1 10 20 cm"
             // translates the origin by (10, 20).
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { a, b, c, d, e, f });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "cm ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "cm ");
         }
 
         /// <summary>
@@ -267,8 +267,8 @@ namespace Mivoza.Pdf.Graphics
             // The color space is resolved to a resource name through the graphics object's
             // resource node. That name is the only operand of cs, so it must be registered where
             // the page resources can find it.
-            var name = this.graphics.UncheckNode.EnableAddin(colorSpace);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, name + " cs ");
+            var name = this.graphics.Container.AddColorSpaceResource(colorSpace);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " cs ");
         }
 
 
@@ -284,8 +284,8 @@ namespace Mivoza.Pdf.Graphics
 
             // This resolves to a resource name the same way as SetFillColorSpace, but emits the
             // stroking operator CS.
-            var name = this.graphics.UncheckNode.EnableAddin(colorSpace);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, name + " CS ");
+            var name = this.graphics.Container.AddColorSpaceResource(colorSpace);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " CS ");
         }
 
         /// <summary>
@@ -297,17 +297,17 @@ namespace Mivoza.Pdf.Graphics
         {
             // The dash array is always bracketed. A null or empty pattern produces "[]", which
             // means a solid line, as in "[] 0 d".
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "[");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "[");
             if (dashPattern != null && dashPattern.Length > 0)
             {
-                BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, dashPattern);
+                ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, dashPattern);
             }
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "]");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "]");
 
             // The phase is written after the closing bracket. For example, a pattern of {3, 2}
             // with phase 1 produces "[3 2] 1 d".
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { dashPhase });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "d ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { dashPhase });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "d ");
         }
 
         /// <summary>
@@ -322,8 +322,8 @@ namespace Mivoza.Pdf.Graphics
             // The image's dictionary is registered as an XObject resource, and the returned name
             // is the Do operand. The image must not be null, because its CosDictionary is read
             // without a check.
-            var name = this.graphics.UncheckNode.DisableComponent(image.CosDictionary);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, name + " Do ");
+            var name = this.graphics.Container.AddXObjectResource(image.CosDictionary);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " Do ");
         }
 
         /// <summary>
@@ -337,8 +337,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The form XObject goes through the same registration path as images and is painted
             // with the same Do operator. A null xObject fails when CosDictionary is accessed.
-            var name = this.graphics.UncheckNode.DisableComponent(xObject.CosDictionary);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, name + " Do ");
+            var name = this.graphics.Container.AddXObjectResource(xObject.CosDictionary);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " Do ");
         }
 
         /// <summary>
@@ -360,13 +360,13 @@ namespace Mivoza.Pdf.Graphics
             // This is the same serialization sequence as BeginMarkedContentWithPropertyList. It
             // must stay tag first, then properties, then the operator, or readers will misparse
             // the DP operands.
-            var selectionTable = new SelectionTable(0, this.graphics.SearchPath.InternalStream, new DeploymentOptions(), false);
-            tag.SearchServer(selectionTable, 0);
-            properties.SearchServer(selectionTable, 0);
+            var selectionTable = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
+            tag.WriteTo(selectionTable, 0);
+            properties.WriteTo(selectionTable, 0);
 
             // The leading space keeps "DP" from running into a dictionary or name that was just
             // serialized.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, " DP ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, " DP ");
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndInlineImage()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "EI ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "EI ");
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndMarkedContent()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "EMC ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "EMC ");
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndText()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "ET ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "ET ");
         }
 
         /// <summary>
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndCompatibilitySection()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "EX ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "EX ");
         }
 
         /// <summary>
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Fill mode NonZeroWinding emits "f". Every other value falls back to the even-odd
             // form "f*".
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
         }
 
         /// <summary>
@@ -420,8 +420,8 @@ namespace Mivoza.Pdf.Graphics
             // Gray is clamped into the range 0 to 1. For example, -0.5 is written as 0 and 1.7 is
             // written as 1.
             g = g < 0.0 ? 0.0 : (g > 1.0 ? 1.0 : g);
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { g });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "g ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { g });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "g ");
         }
 
         /// <summary>
@@ -433,8 +433,8 @@ namespace Mivoza.Pdf.Graphics
             // This applies the same clamping as the fill gray, so out-of-range input never reaches
             // the "G" operand.
             g = g < 0.0 ? 0.0 : (g > 1.0 ? 1.0 : g);
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { g });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "G ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { g });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "G ");
         }
 
 
@@ -449,8 +449,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The extended graphics state is registered as a resource, and the returned name is
             // the only operand of gs. No null check is made here before registration.
-            var name = this.graphics.UncheckNode.ListStub(gs);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, name + " gs ");
+            var name = this.graphics.Container.AddGraphicsStateResource(gs);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " gs ");
         }
 
         /// <summary>
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseSubpath()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "h ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "h ");
         }
 
         /// <summary>
@@ -469,8 +469,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // Flatness is clamped into the range 0 to 100. For example, 150 is written as 100.
             flatness = flatness < 0.0 ? 0.0 : (flatness > 100.0 ? 100.0 : flatness);
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { flatness });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "i ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { flatness });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "i ");
         }
 
         /// <summary>
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The image data that follows is raw bytes, so it should be written with WriteBytes
             // after this call.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "ID ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "ID ");
         }
 
         /// <summary>
@@ -494,8 +494,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The enum's integer value is written as the operand. For "j", the value maps directly
             // to the PDF line join number.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { (int)lineJoin });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "j ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { (int)lineJoin });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "j ");
         }
 
         /// <summary>
@@ -509,8 +509,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The enum's integer value is the "J" operand. Its numeric values must match the PDF
             // line cap codes.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { (int)lineCap });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "J ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { (int)lineCap });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "J ");
         }
 
 
@@ -524,8 +524,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetCmykFillColor(double c, double m, double y, double k)
         {
             // The CMYK components are written as given, without the clamping used for gray.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { c, m, y, k });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "k ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { c, m, y, k });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "k ");
         }
 
         /// <summary>
@@ -538,8 +538,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetCmykStrokeColor(double c, double m, double y, double k)
         {
             // The components are written unclamped, in the same way as SetCmykFillColor.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { c, m, y, k });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "K ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { c, m, y, k });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "K ");
         }
 
         /// <summary>
@@ -549,8 +549,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y">The y coordinate of the line end.</param>
         public void LineTo(double x, double y)
         {
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { x, y });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "l ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { x, y });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "l ");
         }
 
         /// <summary>
@@ -560,8 +560,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y">The y coordinate to move to to.</param>
         public void MoveTo(double x, double y)
         {
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { x, y });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "m ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { x, y });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "m ");
         }
 
         /// <summary>
@@ -575,8 +575,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The miter limit is not checked against the minimum of 1 mentioned in the parameter
             // documentation. It is written exactly as passed.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { miterLimit });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "M ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { miterLimit });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "M ");
         }
 
         /// <summary>
@@ -592,9 +592,9 @@ namespace Mivoza.Pdf.Graphics
             var tagValue = tag.Value;
             // This uses the same tag conversion as BeginMarkedContent. The converted value is
             // written immediately before "MP".
-            tagValue = AddinAttribute.AttachOptions(tagValue, true);
+            tagValue = PdfUtils.EscapeName(tagValue, true);
 
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, tagValue + " MP ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, tagValue + " MP ");
         }
 
         /// <summary>
@@ -607,7 +607,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // "n" ends the path without painting it. It is typically written right after "W" or
             // "W*" so that the clip is applied without drawing anything.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "n ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "n ");
         }
 
         /// <summary>
@@ -617,7 +617,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Every "q" written here must be matched by a "Q" later in the same stream. No count
             // of open saves is kept here.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "q ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "q ");
         }
 
         /// <summary>
@@ -628,7 +628,7 @@ namespace Mivoza.Pdf.Graphics
         /// </remarks>
         public void RestoreGraphicsState()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Q ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Q ");
         }
 
         /// <summary>
@@ -642,8 +642,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The operands are the corner, then the width and height, not a second corner. For
             // example, (10, 20, 100, 50) spans from x = 10 to 110 and from y = 20 to 70.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { x, y, width, height });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "re ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { x, y, width, height });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "re ");
         }
 
         /// <summary>
@@ -656,8 +656,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The RGB components are written unclamped. Values outside the range 0 to 1 reach the
             // output unchanged.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { r, g, b });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "rg ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { r, g, b });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "rg ");
         }
 
         /// <summary>
@@ -669,8 +669,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetRgbStrokeColor(double r, double g, double b)
         {
             // The RGB stroke components are written as given, without clamping.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { r, g, b });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "RG ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { r, g, b });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "RG ");
         }
 
         /// <summary>
@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseAndStrokePath()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "s ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "s ");
         }
 
         /// <summary>
@@ -686,7 +686,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void StrokePath()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "S ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "S ");
         }
 
         /// <summary>
@@ -697,8 +697,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // A null or empty array is passed straight to the number writer. The operand count
             // must match the current fill color space.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, color);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "sc ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, color);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "sc ");
         }
 
         /// <summary>
@@ -709,8 +709,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The operand count must match the current stroke color space, and no check is made
             // here.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, color);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "SC ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, color);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "SC ");
         }
 
         #region Patterns
@@ -771,17 +771,17 @@ namespace Mivoza.Pdf.Graphics
             // uncolored-free pattern call. A non-null color comes before the pattern name, so a
             // tiling pattern with components writes "c1 c2 c3 /P1 scn".
             if (color != null)
-                BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, color);
+                ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, color);
             // The pattern name must be the last operand before scn. For this reason it is written
             // after any color components and never before them.
             if (pattern != null)
             {
-                var patternName = this.graphics.UncheckNode.EditAspect(pattern);
-                BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, patternName + " ");
+                var patternName = this.graphics.Container.EditAspect(pattern);
+                ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, patternName + " ");
             }
             // scn is always emitted, even when both color and pattern are null. In that case the
             // operator has no operands.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "scn ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "scn ");
         }
 
         /// <summary>
@@ -797,16 +797,16 @@ namespace Mivoza.Pdf.Graphics
             // Color components are written before the pattern name, mirroring SetFillColorN, but
             // they apply to stroking.
             if (color != null)
-                BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, color);
+                ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, color);
             if (pattern != null)
             {
                 // The pattern is registered as a resource. Its name followed by a space must
                 // directly precede SCN.
-                var patternName = this.graphics.UncheckNode.EditAspect(pattern);
-                BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, patternName + " ");
+                var patternName = this.graphics.Container.EditAspect(pattern);
+                ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, patternName + " ");
             }
             // SCN is emitted unconditionally, just as scn is in the fill variant.
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "SCN ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "SCN ");
         }
         #endregion Patterns
 
@@ -825,8 +825,8 @@ namespace Mivoza.Pdf.Graphics
             // The shading is registered as a resource, and its name is emitted before sh. sh
             // paints the shading over the current clipping area, so it needs no path operators
             // before it.
-            var name = this.graphics.UncheckNode.CleanBitmap(sh);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, name + " sh ");
+            var name = this.graphics.Container.AddShadingResource(sh);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " sh ");
         }
 
         #endregion
@@ -837,7 +837,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void MoveToStartOfNextTextLine()
         {
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "T* ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "T* ");
         }
 
         /// <summary>
@@ -846,8 +846,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="characterSpacing">The character spacing parameter value.</param>
         public void SetCharacterSpacing(double characterSpacing)
         {
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { characterSpacing });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Tc ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { characterSpacing });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tc ");
         }
 
         /// <summary>
@@ -859,8 +859,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The offset is relative to the start of the current line, not to the current glyph
             // position.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { tx, ty });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Td ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { tx, ty });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Td ");
         }
 
         /// <summary>
@@ -872,8 +872,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // "TD" also sets the leading to -ty. For example, "0 -14 TD" moves down 14 and sets
             // the leading to 14.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { tx, ty });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "TD ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { tx, ty });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "TD ");
         }
 
         /// <summary>
@@ -891,12 +891,12 @@ namespace Mivoza.Pdf.Graphics
 
             // The font is mapped to a resource name, which is written before the size. The Tf
             // operand order is name first, then size, as in "/F1 12 Tf".
-            var fontResource = this.graphics.UncheckNode.NavigatePane(font);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, fontResource + " ");
+            var fontResource = this.graphics.Container.AddFontResource(font);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, fontResource + " ");
             // The size is written as a plain number operand. Zero or negative values are passed
             // through unchanged.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { size });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Tf ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { size });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tf ");
         }
 
         /// <summary>
@@ -911,9 +911,9 @@ namespace Mivoza.Pdf.Graphics
 
             // The string is serialized through the object writer rather than written as raw text,
             // so the output is a proper string operand ahead of Tj.
-            var selectionTable = new SelectionTable(0, this.graphics.SearchPath.InternalStream, new DeploymentOptions(), false);
-            text.SearchServer(selectionTable, 0);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Tj ");
+            var selectionTable = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
+            text.WriteTo(selectionTable, 0);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tj ");
         }
 
         /// <summary>
@@ -927,9 +927,9 @@ namespace Mivoza.Pdf.Graphics
 
             // The array is serialized as one operand, with strings and numbers mixed. Numbers
             // inside it adjust glyph positions for TJ.
-            var selectionTable = new SelectionTable(0, this.graphics.SearchPath.InternalStream, new DeploymentOptions(), false);
-            textArray.SearchServer(selectionTable, 0);
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "TJ ");
+            var selectionTable = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
+            textArray.WriteTo(selectionTable, 0);
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "TJ ");
         }
 
         /// <summary>
@@ -938,8 +938,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textLeading">the text leading parameter value.</param>
         public void SetTextLeading(double textLeading)
         {
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { textLeading });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "TL ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { textLeading });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "TL ");
         }
 
         /// <summary>
@@ -955,8 +955,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // "Tm" replaces both the text matrix and the text line matrix. The values are not
             // concatenated with the previous ones.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { a, b, c, d, e, f });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Tm ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tm ");
         }
 
         /// <summary>
@@ -967,8 +967,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The rendering mode is written through the integer writer, so the output is a whole
             // number such as "2 Tr" rather than a decimal.
-            BuilderProvider.ListDeployment(this.graphics.SearchPath.InternalStream, new long[] { (int)textRenderingMode });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Tr ");
+            ContentStreamWriter.WriteIntegers(this.graphics.ContentStream.InternalStream, new long[] { (int)textRenderingMode });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tr ");
         }
 
         /// <summary>
@@ -977,8 +977,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textRise">The text rise parameter value.</param>
         public void SetTextRise(double textRise)
         {
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { textRise });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Ts ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { textRise });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Ts ");
         }
 
         /// <summary>
@@ -987,8 +987,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="wordSpacing">The word spacing parameter.</param>
         public void SetWordSpacing(double wordSpacing)
         {
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { wordSpacing });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Tw ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { wordSpacing });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tw ");
         }
 
         /// <summary>
@@ -997,8 +997,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="horizontalScaling">The horizontal scaling parameter value.</param>
         public void SetTextHorizontalScaling(double horizontalScaling)
         {
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { horizontalScaling });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "Tz ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { horizontalScaling });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tz ");
         }
 
         #endregion // Text
@@ -1014,8 +1014,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // In "v", the current point serves as the first control point, so only x2, y2, x3 and
             // y3 are written.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { x2, y2, x3, y3 });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "v ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { x2, y2, x3, y3 });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "v ");
         }
 
         /// <summary>
@@ -1027,8 +1027,8 @@ namespace Mivoza.Pdf.Graphics
         /// </remarks>
         public void SetLineWidth(double lineWidth)
         {
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { lineWidth });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "w ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { lineWidth });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "w ");
         }
 
         /// <summary>
@@ -1042,7 +1042,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // This chooses between the "W" and "W*" clip rules in the same way. The clip takes
             // effect only after the next path-painting operator, such as "n".
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
         }
 
         /// <summary>
@@ -1058,8 +1058,8 @@ namespace Mivoza.Pdf.Graphics
         public void YCurveTo(double x1, double y1, double x3, double y3)
         {
             // In "y", the end point (x3, y3) serves as the second control point.
-            BuilderProvider.SearchPath((Stream)this.graphics.SearchPath.InternalStream, new double[] { x1, y1, x3, y3 });
-            BuilderProvider.SearchContext(this.graphics.SearchPath.InternalStream, "y ");
+            ContentStreamWriter.WriteNumbers((Stream)this.graphics.ContentStream.InternalStream, new double[] { x1, y1, x3, y3 });
+            ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "y ");
         }
 
         #endregion Public Methods  

@@ -38,24 +38,24 @@ namespace Mivoza.Pdf.Graphics
       wideToNarrowRatio = 2;
 
       // data
-      parentOutput['0'] = new BarcodeSymbolData('0', 0, new byte[] { 2, 2, 1, 1, 1 });
+      symbolsData['0'] = new BarcodeSymbolData('0', 0, new byte[] { 2, 2, 1, 1, 1 });
       // Each digit has five elements, and exactly two of them are wide. For example, '1' is
       // narrow, narrow, narrow, wide, wide.
-      parentOutput['1'] = new BarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-      parentOutput['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-      parentOutput['3'] = new BarcodeSymbolData('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-      parentOutput['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-      parentOutput['5'] = new BarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-      parentOutput['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-      parentOutput['7'] = new BarcodeSymbolData('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-      parentOutput['8'] = new BarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-      parentOutput['9'] = new BarcodeSymbolData('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+      symbolsData['1'] = new BarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 2 });
+      symbolsData['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 2 });
+      symbolsData['3'] = new BarcodeSymbolData('3', 3, new byte[] { 1, 1, 2, 2, 1 });
+      symbolsData['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 2 });
+      symbolsData['5'] = new BarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1 });
+      symbolsData['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+      symbolsData['7'] = new BarcodeSymbolData('7', 7, new byte[] { 2, 1, 1, 1, 2 });
+      symbolsData['8'] = new BarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+      symbolsData['9'] = new BarcodeSymbolData('9', 9, new byte[] { 2, 1, 2, 1, 1 });
 
       // start and end
-      parentOutput[startSymbol] = new BarcodeSymbolData(startSymbol, 0, new byte[] { 2, 1, 2 });
+      symbolsData[startSymbol] = new BarcodeSymbolData(startSymbol, 0, new byte[] { 2, 1, 2 });
       // The start and stop patterns have three elements each. The start pattern and the stop
       // pattern are mirror images of each other.
-      parentOutput[stopSymbol] = new BarcodeSymbolData(stopSymbol, 0, new byte[] { 1, 2, 2 });
+      symbolsData[stopSymbol] = new BarcodeSymbolData(stopSymbol, 0, new byte[] { 1, 2, 2 });
     }
   }
 }

@@ -45,11 +45,11 @@ namespace Mivoza.Pdf.Graphics
         {
             double width = 0;
             var data = EncodeData();
-            PageHelper attribs = FindSymbolAttributes(data);
+            DataMatrixSymbolAttributes attribs = FindSymbolAttributes(data);
             // Each call encodes the data again. When no symbol size fits, the width is 0 rather
             // than an exception as in Render.
             if (attribs != null)
-                width = (attribs.CloneReference * xDimension) + (ViewWindow + CleanDatabase) * xDimension;
+                width = (attribs.SymbolColumns * xDimension) + (QuietZoneLeft + QuietZoneRight) * xDimension;
             return width;
         }
 
@@ -61,10 +61,10 @@ namespace Mivoza.Pdf.Graphics
         {
             double height = 0;
             var data = EncodeData();
-            PageHelper attribs = FindSymbolAttributes(data);
+            DataMatrixSymbolAttributes attribs = FindSymbolAttributes(data);
             // Each call encodes the data again. When no symbol size fits, the height is 0.
             if (attribs != null)
-                height = (attribs.ProcessProject * xDimension) + (BatchBuildToolbar + ResolveTemplate) * xDimension;
+                height = (attribs.SymbolRows * xDimension) + (QuietZoneTop + QuietZoneBottom) * xDimension;
             return height;
         }
 
@@ -132,20 +132,20 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Calls the correct bits generation routine 
         /// </summary>
-        private ConfigStack CreateEncoder(DataMatrixEncoding barcodeEncoding)
+        private DataMatrixEncoder CreateEncoder(DataMatrixEncoding barcodeEncoding)
         {
-            ConfigStack outputBits = null;
+            DataMatrixEncoder outputBits = null;
             // The default branch covers ASCII and any other value.
             switch (barcodeEncoding)
             {
                 case DataMatrixEncoding.Numeric:
-                    outputBits = new SymbolFactory();
+                    outputBits = new DataMatrixNumericEncoder();
                     break;
                 case DataMatrixEncoding.Base256:
-                    outputBits = new ProjectSet();
+                    outputBits = new DataMatrixBase256Encoder();
                     break;
                 default:
-                    outputBits = new RegistryDesigner();
+                    outputBits = new DataMatrixAsciiEncoder();
                     break;
             }
             return outputBits;
@@ -154,24 +154,24 @@ namespace Mivoza.Pdf.Graphics
         private byte[] EncodeData()
         {
             var encoding = DetermineEncoding();
-            ConfigStack result = CreateEncoder(encoding);
-            return result.DeployBookmark(GetData());
+            DataMatrixEncoder result = CreateEncoder(encoding);
+            return result.Encode(GetData());
         }
         /// <summary>
         /// Get attributes for the barcode
         /// </summary>
         /// <param name="data">data to encode</param>
         /// <returns>attributes object</returns>
-        private PageHelper FindSymbolAttributes(byte[] data)
+        private DataMatrixSymbolAttributes FindSymbolAttributes(byte[] data)
         {
-            PageHelper barcodeAttrib = null;
+            DataMatrixSymbolAttributes barcodeAttrib = null;
             if (_size != DataMatrixBarcodeSize.Auto)
             {
                 // The enum's integer value is used directly as the table index, so enum order and
                 // table order must match.
                 barcodeAttrib = symbolAttributes[(int)_size];
                 // A fixed size that is too small yields null, which makes Render throw.
-                if (data.Length > barcodeAttrib.NavigateTextFile)
+                if (data.Length > barcodeAttrib.DataCodewords)
                     barcodeAttrib = null;
             }
             else
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Graphics
                 // Auto never picks a rectangle.
                 for (int i = 0; i < symbolAttributes.Length; i++)
                 {
-                    if (data.Length <= symbolAttributes[i].NavigateTextFile)
+                    if (data.Length <= symbolAttributes[i].DataCodewords)
                     {
                         barcodeAttrib = symbolAttributes[i];
                         break;
@@ -194,13 +194,13 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Fills up data part of the barcode with appropriate padding codewords.
         /// </summary>
-        private byte[] PadCodewords(byte[] dataBytes, PageHelper attribs)
+        private byte[] PadCodewords(byte[] dataBytes, DataMatrixSymbolAttributes attribs)
         {
             byte[] codewords = dataBytes;
             // Data that already fills NavigateTextFile is returned as the same array, unpadded.
-            if (dataBytes.Length < attribs.NavigateTextFile)
+            if (dataBytes.Length < attribs.DataCodewords)
             {
-                codewords = new byte[attribs.NavigateTextFile];
+                codewords = new byte[attribs.DataCodewords];
                 Array.Copy(dataBytes, 0, codewords, 0, dataBytes.Length);
                 for (int i = dataBytes.Length; i < codewords.Length; i++)
                 {
@@ -220,15 +220,15 @@ namespace Mivoza.Pdf.Graphics
         /// <para>The only input data represents the data block codeword part and the return value contains all codewords ordered
         /// according to the structure appendix.</para>
         /// </summary>
-        private byte[] AddErrorCorrection(byte[] dataBytes, PageHelper attribs)
+        private byte[] AddErrorCorrection(byte[] dataBytes, DataMatrixSymbolAttributes attribs)
         {
             byte[] codewordsInterleaved = null;
             byte[] codewords = PadCodewords(dataBytes, attribs);
             //Interleaving is trivial if only one block, use full capacity
-            if (attribs.TestActivity == 1)
+            if (attribs.InterleavedBlocks == 1)
             {
                 // Calculate error correction codewords for the one and only block
-                byte[] checkCode = ReedSolomonEncoder.Encode(codewords, attribs.ConnectVector, 256, Gf256Polynomial);
+                byte[] checkCode = ReedSolomonEncoder.Encode(codewords, attribs.ErrorCodewords, 256, Gf256Polynomial);
                 codewordsInterleaved = new byte[codewords.Length + checkCode.Length - 1];
                 Array.Copy(codewords, 0, codewordsInterleaved, 0, codewords.Length);
                 // Append ECC
@@ -238,14 +238,14 @@ namespace Mivoza.Pdf.Graphics
             {
 
                 // Temporary buffer for storing data codewords
-                bool truncated144 = attribs.ProcessProject == 144 && attribs.CloneReference == 144;
+                bool truncated144 = attribs.SymbolRows == 144 && attribs.SymbolColumns == 144;
                 // When blocks are filled round-robin, the data codewords in their original order
                 // are already interleaved. That is why codewords is appended unchanged below.
-                byte[][] inputData = new byte[attribs.TestActivity][];
-                byte[][] outputData = new byte[attribs.TestActivity][];
-                int blockDataCapacity = attribs.CleanPath;
-                int outputBlockSize = attribs.ConnectVector / attribs.TestActivity;
-                int interleaveLoops = attribs.TestActivity;
+                byte[][] inputData = new byte[attribs.InterleavedBlocks][];
+                byte[][] outputData = new byte[attribs.InterleavedBlocks][];
+                int blockDataCapacity = attribs.BlockErrorCodewords;
+                int outputBlockSize = attribs.ErrorCodewords / attribs.InterleavedBlocks;
+                int interleaveLoops = attribs.InterleavedBlocks;
 
                 // Split data into blocks
                 for (int i = 0; i < interleaveLoops; i++)
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 // Interleave the data and ECC codewords
-                byte[] checkCodewordsInterleaved = new byte[attribs.ConnectVector];
+                byte[] checkCodewordsInterleaved = new byte[attribs.ErrorCodewords];
                 // Error-correction byte i of block j lands at i*blocks + j, using the same
                 // round-robin order as the data.
                 for (int i = 0; i < outputBlockSize; i++)
@@ -296,15 +296,15 @@ namespace Mivoza.Pdf.Graphics
         {
             var encoding = EncodeData();
 
-            PageHelper attr = FindSymbolAttributes(encoding);
+            DataMatrixSymbolAttributes attr = FindSymbolAttributes(encoding);
             if (attr == null)
                 throw new PdfBarcodeException("The data can not be encoded as a DataMatrix barcode.");
 
             byte[] codewordList = AddErrorCorrection(encoding, attr);
-            PageInvoker layout = new PageInvoker();
+            DataMatrixPlacement layout = new DataMatrixPlacement();
             // Cell values are 0 for off and 1 for always-on. Any other value is (codeword index +
             // 1) * 10 + bit number.
-            int[] mappingMatrix = layout.CloneReference(attr.ShowFile, attr.DeploySymbol);
+            int[] mappingMatrix = layout.GetPlacement(attr.MappingRows, attr.MappingColumns);
             layout = null; //gc
             double xModuleWidth = xDimension;
             // Modules are square, so both sides use xDimension.
@@ -312,45 +312,45 @@ namespace Mivoza.Pdf.Graphics
             double xCompleteWidth = this.left;
             // The background is drawn before the margin offsets are added, so it also covers the
             // quiet zones.
-            double yCompleteHeight = generatorHeader;
+            double yCompleteHeight = top;
 
             //draw background color
             if (backgroundColor != null)
-                rootCaption.SearchContext(xCompleteWidth, yCompleteHeight, Width, Height, backgroundColor);
+                renderer.DrawBar(xCompleteWidth, yCompleteHeight, Width, Height, backgroundColor);
             //account for margins, offsets will be applied when drawing...
-            xCompleteWidth += (ViewWindow * xDimension);
-            yCompleteHeight += (BatchBuildToolbar * xDimension);
+            xCompleteWidth += (QuietZoneLeft * xDimension);
+            yCompleteHeight += (QuietZoneTop * xDimension);
 
             // Each region is its data area plus two modules, one for each pair of border bars.
-            double regionWidth = (attr.BuildEditor + 2) * xModuleWidth;
-            double regionHeight = (attr.EnableXmlFile + 2) * yModuleHeight;
+            double regionWidth = (attr.DataRegionColumns + 2) * xModuleWidth;
+            double regionHeight = (attr.DataRegionRows + 2) * yModuleHeight;
             //draw the finder pattern
-            for (int vRegion = 0; vRegion < attr.GeneratePartition; vRegion++)
+            for (int vRegion = 0; vRegion < attr.VerticalRegions; vRegion++)
             {
                 // Larger y is lower in this layout, so the bottom bar sits on the region's last
                 // module row.
-                for (int hRegion = 0; hRegion < attr.RebuildToolbox; hRegion++)
+                for (int hRegion = 0; hRegion < attr.HorizontalRegions; hRegion++)
                 {
                     //draw the left vertical bar
-                    rootCaption.SearchContext(xCompleteWidth + (hRegion * regionWidth),
+                    renderer.DrawBar(xCompleteWidth + (hRegion * regionWidth),
                         yCompleteHeight + (vRegion * regionHeight),
                         xModuleWidth,
                         regionHeight, barColor);
 
                     //draw the bottom horizontal bar
-                    rootCaption.SearchContext(xCompleteWidth + (hRegion * regionWidth),
+                    renderer.DrawBar(xCompleteWidth + (hRegion * regionWidth),
                         yCompleteHeight + (vRegion * regionHeight) + regionHeight - yModuleHeight,
                         regionWidth,
                         yModuleHeight, barColor);
 
                     //draw the top alignment
-                    for (int x = 0; x < attr.BuildEditor; x++)
+                    for (int x = 0; x < attr.DataRegionColumns; x++)
                     {
                         // Odd columns only give the alternating pattern. The extra xModuleWidth
                         // skips the left bar column.
                         if ((x & 0x01) == 1)
                         {
-                            rootCaption.SearchContext(xCompleteWidth + (hRegion * regionWidth) + xModuleWidth + (x * xModuleWidth),
+                            renderer.DrawBar(xCompleteWidth + (hRegion * regionWidth) + xModuleWidth + (x * xModuleWidth),
                                 yCompleteHeight + (vRegion * regionHeight) ,
                                 xModuleWidth,
                                 yModuleHeight, barColor);
@@ -358,11 +358,11 @@ namespace Mivoza.Pdf.Graphics
                     }
 
                     //draw the right alignment
-                    for (int y = 0; y < attr.EnableXmlFile; y++)
+                    for (int y = 0; y < attr.DataRegionRows; y++)
                     {
                         if ((y & 0x01) == 1)
                         {
-                            rootCaption.SearchContext(xCompleteWidth + (hRegion * regionWidth) + regionWidth - xModuleWidth,
+                            renderer.DrawBar(xCompleteWidth + (hRegion * regionWidth) + regionWidth - xModuleWidth,
                                 yCompleteHeight + (vRegion * regionHeight) + (y * yModuleHeight),
                                 xModuleWidth,
                                 yModuleHeight, barColor);
@@ -372,29 +372,29 @@ namespace Mivoza.Pdf.Graphics
             }
 
             //plot the other cells
-            xCompleteWidth = left + (ViewWindow * xDimension) + xModuleWidth;
+            xCompleteWidth = left + (QuietZoneLeft * xDimension) + xModuleWidth;
             // The extra module on each axis steps past the left bar and the top alignment row.
-            yCompleteHeight = generatorHeader + (BatchBuildToolbar * xDimension) + yModuleHeight;
-            for (int y = 0; y < attr.ShowFile; y++)
+            yCompleteHeight = top + (QuietZoneTop * xDimension) + yModuleHeight;
+            for (int y = 0; y < attr.MappingRows; y++)
             {
                 //plot each cell
-                for (int x = 0; x < attr.DeploySymbol; x++)
+                for (int x = 0; x < attr.MappingColumns; x++)
                 {
-                    var cellValue = mappingMatrix[(y * attr.DeploySymbol) + x];
+                    var cellValue = mappingMatrix[(y * attr.MappingColumns) + x];
                     if (cellValue != 0)
                     {
                         //get the proper x, y position
                         double cellX = xCompleteWidth + (x * xModuleWidth);
                         double cellY = yCompleteHeight + (y * yModuleHeight);
                         //add finder values:
-                        cellX += (x / attr.BuildEditor) * 2 * xModuleWidth;
+                        cellX += (x / attr.DataRegionColumns) * 2 * xModuleWidth;
                         // Each completed region before this cell adds two border modules on that
                         // axis.
-                        cellY += (y / attr.EnableXmlFile) * 2 * yModuleHeight;
+                        cellY += (y / attr.DataRegionRows) * 2 * yModuleHeight;
 
                         //is this a simple block?
                         if (cellValue == 1)
-                            rootCaption.SearchContext(cellX, cellY, xModuleWidth, yModuleHeight, barColor);
+                            renderer.DrawBar(cellX, cellY, xModuleWidth, yModuleHeight, barColor);
                         else
                         {
                             // Example: 53 gives codeword 4, bit 3. The shift below moves that bit
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.Graphics
                             dataToPlot = (byte)(dataToPlot >> (8 - shift));
 
                             if ((dataToPlot & 0x01) == 1)
-                                rootCaption.SearchContext(cellX, cellY, xModuleWidth, yModuleHeight, barColor);
+                                renderer.DrawBar(cellX, cellY, xModuleWidth, yModuleHeight, barColor);
                         }
                     }
                 }
@@ -413,37 +413,37 @@ namespace Mivoza.Pdf.Graphics
         }
 
         //Attributes of all supported symbol sizes
-        private static readonly PageHelper[] symbolAttributes ={
-                new PageHelper(10, 10, 1, 1, 3, 5, 1, 3),
-                new PageHelper(12, 12, 1, 1, 5, 7, 1, 5),
-                new PageHelper(14, 14, 1, 1, 8, 10, 1, 8),
-                new PageHelper(16, 16, 1, 1, 12, 12, 1, 12),
-				new PageHelper(18, 18, 1, 1, 18, 14, 1, 18),
-                new PageHelper(20, 20, 1, 1, 22, 18, 1, 22),
-                new PageHelper(22, 22, 1, 1, 30, 20, 1, 30),
-                new PageHelper(24, 24, 1, 1, 36, 24, 1, 32),
-                new PageHelper(26, 26, 1, 1, 44, 28, 1, 44),
-                new PageHelper(32, 32, 2, 2, 62, 36, 1, 62),
-                new PageHelper(36, 36, 2, 2, 86, 42, 1, 86),
-                new PageHelper(40, 40, 2, 2, 114, 48, 1, 114),
-                new PageHelper(44, 44, 2, 2, 144, 56, 1, 144),
-                new PageHelper(48, 48, 2, 2, 174, 68, 1, 174),              
-                new PageHelper(52, 52, 2, 2, 204, 84, 2, 102),
-                new PageHelper(64, 64, 4, 4, 280, 112, 2, 140),
-                new PageHelper(72, 72, 4, 4, 368, 144, 4, 92),
-                new PageHelper(80, 80, 4, 4, 456, 192, 4, 114),
-                new PageHelper(88, 88, 4, 4, 576, 224, 4, 144),
-                new PageHelper(96, 96, 4, 4, 696, 272, 4, 174),
-                new PageHelper(104, 104, 4, 4, 816, 336, 6, 136),
-                new PageHelper(120, 120, 6, 6, 1050, 408, 6, 175),
-                new PageHelper(132, 132, 6, 6, 1304, 496, 8, 163),
-                new PageHelper(144, 144, 6, 6, 1558, 620, 10, 156),
-                new PageHelper(8, 18, 1, 1, 5, 7, 1, 5),
-                new PageHelper(8, 32, 2, 1, 10, 11, 1, 10),
-                new PageHelper(12, 26, 1, 1, 16, 14, 1, 16),
-                new PageHelper(12, 36, 2, 1, 22, 18, 1, 22),
-                new PageHelper(16, 36, 2, 1, 32, 24, 1, 32),
-                new PageHelper(16, 48, 2, 1, 49, 28, 1, 49)
+        private static readonly DataMatrixSymbolAttributes[] symbolAttributes ={
+                new DataMatrixSymbolAttributes(10, 10, 1, 1, 3, 5, 1, 3),
+                new DataMatrixSymbolAttributes(12, 12, 1, 1, 5, 7, 1, 5),
+                new DataMatrixSymbolAttributes(14, 14, 1, 1, 8, 10, 1, 8),
+                new DataMatrixSymbolAttributes(16, 16, 1, 1, 12, 12, 1, 12),
+				new DataMatrixSymbolAttributes(18, 18, 1, 1, 18, 14, 1, 18),
+                new DataMatrixSymbolAttributes(20, 20, 1, 1, 22, 18, 1, 22),
+                new DataMatrixSymbolAttributes(22, 22, 1, 1, 30, 20, 1, 30),
+                new DataMatrixSymbolAttributes(24, 24, 1, 1, 36, 24, 1, 32),
+                new DataMatrixSymbolAttributes(26, 26, 1, 1, 44, 28, 1, 44),
+                new DataMatrixSymbolAttributes(32, 32, 2, 2, 62, 36, 1, 62),
+                new DataMatrixSymbolAttributes(36, 36, 2, 2, 86, 42, 1, 86),
+                new DataMatrixSymbolAttributes(40, 40, 2, 2, 114, 48, 1, 114),
+                new DataMatrixSymbolAttributes(44, 44, 2, 2, 144, 56, 1, 144),
+                new DataMatrixSymbolAttributes(48, 48, 2, 2, 174, 68, 1, 174),              
+                new DataMatrixSymbolAttributes(52, 52, 2, 2, 204, 84, 2, 102),
+                new DataMatrixSymbolAttributes(64, 64, 4, 4, 280, 112, 2, 140),
+                new DataMatrixSymbolAttributes(72, 72, 4, 4, 368, 144, 4, 92),
+                new DataMatrixSymbolAttributes(80, 80, 4, 4, 456, 192, 4, 114),
+                new DataMatrixSymbolAttributes(88, 88, 4, 4, 576, 224, 4, 144),
+                new DataMatrixSymbolAttributes(96, 96, 4, 4, 696, 272, 4, 174),
+                new DataMatrixSymbolAttributes(104, 104, 4, 4, 816, 336, 6, 136),
+                new DataMatrixSymbolAttributes(120, 120, 6, 6, 1050, 408, 6, 175),
+                new DataMatrixSymbolAttributes(132, 132, 6, 6, 1304, 496, 8, 163),
+                new DataMatrixSymbolAttributes(144, 144, 6, 6, 1558, 620, 10, 156),
+                new DataMatrixSymbolAttributes(8, 18, 1, 1, 5, 7, 1, 5),
+                new DataMatrixSymbolAttributes(8, 32, 2, 1, 10, 11, 1, 10),
+                new DataMatrixSymbolAttributes(12, 26, 1, 1, 16, 14, 1, 16),
+                new DataMatrixSymbolAttributes(12, 36, 2, 1, 22, 18, 1, 22),
+                new DataMatrixSymbolAttributes(16, 36, 2, 1, 32, 24, 1, 32),
+                new DataMatrixSymbolAttributes(16, 48, 2, 1, 49, 28, 1, 49)
         };
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 		}
 
-		internal PdfCosDictionary PublishView
+		internal PdfCosDictionary CosDictionary
 		{
 			get { return container; }
 			set { container = value; }

@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics
 			return result.GetHashCode();
 		}
 
-		internal override int ConnectVector(double[] output, int offset)
+		internal override int GetComponents(double[] output, int offset)
 		{
 			int length = this.colorComponents.Length;
 			Array.Copy(this.colorComponents, 0, output, offset, length);

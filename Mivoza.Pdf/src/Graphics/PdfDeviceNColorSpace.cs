@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Graphics
             this.colorantNames = new PdfDeviceNColorantNameCollection(nameArray);
 
             // The alternate is read from index 2 through GetLastItem rather than a plain indexer.
-            var alternateColorSpace = this.CosArray.BatchBuildToolbar(2);
+            var alternateColorSpace = this.CosArray.GetElement(2);
             this.alternate = PdfColorSpace.CreateFromCosColorSpace(alternateColorSpace);
 
             // A tint transform that is not a dictionary is left null, so later conversions through
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics
             this.tintTransform.Range = new[] { 0.0, 1.0, 0.0, 1.0, 0.0, 1.0, 0.0, 1.0 };
             ((PdfPostScriptFunction)this.tintTransform).PostScript = new[] { (byte)'{', (byte)'d', (byte)'u', (byte)'p', (byte)' ', (byte)'d', (byte)'u', (byte)'p', (byte)' ', (byte)'d', (byte)'u', (byte)'p', (byte)'}' };
 
-            this.CosArray.Add(this.tintTransform.UncheckNode);
+            this.CosArray.Add(this.tintTransform.CosDictionary);
 
 
             this.Type = PdfColorSpaceType.DeviceN;
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 
                 this.tintTransform = value;
 
-                this.CosArray[3] = this.tintTransform.UncheckNode;
+                this.CosArray[3] = this.tintTransform.CosDictionary;
             }
         }
 
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (this.attributes != null)
                 {
-                    this.CosArray[4] = this.attributes.PublishView;
+                    this.CosArray[4] = this.attributes.CosDictionary;
                 }
             }
         }
@@ -192,11 +192,11 @@ namespace Mivoza.Pdf.Graphics
         /// Color operators are chosen by the alternate space, since DeviceN values are emitted
         /// through it.
         /// </summary>
-        internal override PdfColorSpaceType GeneratePartition
+        internal override PdfColorSpaceType DeviceType
         {
             get
             {
-                return this.alternate.GeneratePartition;
+                return this.alternate.DeviceType;
             }
         }
 
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Graphics
         /// Writes the tint-transformed components of the alternate space, not the DeviceN
         /// components themselves.
         /// </summary>
-        internal override void DeploySymbol(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
+        internal override void ToDeviceComponents(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
         {
             if (srcOffset != 0)
             {
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Graphics
 
             double[] altColor = this.tintTransform.Calculate(srcColorComponents);
 
-            this.alternate.DeploySymbol(altColor, 0, dstColorComponents, dstOffset);
+            this.alternate.ToDeviceComponents(altColor, 0, dstColorComponents, dstOffset);
 
         }
 
@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Graphics
         /// Copies exactly ColorComponentCount values; comps must hold at least that many or
         /// Array.Copy throws.
         /// </summary>
-        internal override PdfColor NavigateTextFile(double[] comps)
+        internal override PdfColor CreateColor(double[] comps)
         {
             PdfDeviceNColor color = new PdfDeviceNColor(this);
             color.ColorComponents = new double[this.ColorComponentCount];

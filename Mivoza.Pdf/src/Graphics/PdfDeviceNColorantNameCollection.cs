@@ -18,12 +18,12 @@ namespace Mivoza.Pdf.Graphics
 			int k = 0;
 			for (int i = 0; i < CosArray.Length; i++)
 			{
-				PdfCosName cosName = CosArray.BatchBuildToolbar(i) as PdfCosName;
+				PdfCosName cosName = CosArray.GetElement(i) as PdfCosName;
 				if (cosName != null)
 				{
 					// Substring(1) removes the leading slash of the PDF name before the text is
 					// converted back.
-					string name = AddinAttribute.UncheckNode(cosName.Value.Substring(1));
+					string name = PdfUtils.UnescapeName(cosName.Value.Substring(1));
 					// The base insert is called directly here because the names already exist in
 					// the array; the override would add them a second time.
 					base.InsertItem(k, name);
@@ -37,13 +37,13 @@ namespace Mivoza.Pdf.Graphics
 			base.InsertItem(index, newItem);
 			// Every list change is repeated on the backing array, so indexes in both must stay the
 			// same.
-			CosArray.Insert(index, new PdfCosName("/" + AddinAttribute.AttachOptions(newItem)));
+			CosArray.Insert(index, new PdfCosName("/" + PdfUtils.EscapeName(newItem)));
 		}
 
 		protected override void SetItem(int index, string newItem)
 		{
 			base.SetItem(index, newItem);
-			CosArray[index] = new PdfCosName("/" + AddinAttribute.AttachOptions(newItem));
+			CosArray[index] = new PdfCosName("/" + PdfUtils.EscapeName(newItem));
 		}
 
 		protected override void RemoveItem(int index)

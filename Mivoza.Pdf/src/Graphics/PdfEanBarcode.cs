@@ -167,41 +167,41 @@ namespace Mivoza.Pdf.Graphics
             // starts the pattern with a space. Keys '0'-'9' are right-half digits that start with
             // a bar. Keys 0xf0 and 0xf1 are the add-on start and separator, and 0xfd, 0xfe and
             // 0xff are the start, middle and stop guards.
-            parentOutput[(char)0x00] = new BarcodeSymbolData((char)0x00, 0, new byte[] { 0, 3, 2, 1, 1 });
-            parentOutput[(char)0x01] = new BarcodeSymbolData((char)0x01, 1, new byte[] { 0, 2, 2, 2, 1 });
-            parentOutput[(char)0x02] = new BarcodeSymbolData((char)0x02, 2, new byte[] { 0, 2, 1, 2, 2 });
-            parentOutput[(char)0x03] = new BarcodeSymbolData((char)0x03, 3, new byte[] { 0, 1, 4, 1, 1 });
-            parentOutput[(char)0x04] = new BarcodeSymbolData((char)0x04, 4, new byte[] { 0, 1, 1, 3, 2 });
-            parentOutput[(char)0x05] = new BarcodeSymbolData((char)0x05, 5, new byte[] { 0, 1, 2, 3, 1 });
-            parentOutput[(char)0x06] = new BarcodeSymbolData((char)0x06, 6, new byte[] { 0, 1, 1, 1, 4 });
-            parentOutput[(char)0x07] = new BarcodeSymbolData((char)0x07, 7, new byte[] { 0, 1, 3, 1, 2 });
-            parentOutput[(char)0x08] = new BarcodeSymbolData((char)0x08, 8, new byte[] { 0, 1, 2, 1, 3 });
-            parentOutput[(char)0x09] = new BarcodeSymbolData((char)0x09, 9, new byte[] { 0, 3, 1, 1, 2 });
-            parentOutput[(char)0x10] = new BarcodeSymbolData((char)0x10, 0, new byte[] { 0, 1, 1, 2, 3 });
-            parentOutput[(char)0x11] = new BarcodeSymbolData((char)0x11, 1, new byte[] { 0, 1, 2, 2, 2 });
-            parentOutput[(char)0x12] = new BarcodeSymbolData((char)0x12, 2, new byte[] { 0, 2, 2, 1, 2 });
-            parentOutput[(char)0x13] = new BarcodeSymbolData((char)0x13, 3, new byte[] { 0, 1, 1, 4, 1 });
-            parentOutput[(char)0x14] = new BarcodeSymbolData((char)0x14, 4, new byte[] { 0, 2, 3, 1, 1 });
-            parentOutput[(char)0x15] = new BarcodeSymbolData((char)0x15, 5, new byte[] { 0, 1, 3, 2, 1 });
-            parentOutput[(char)0x16] = new BarcodeSymbolData((char)0x16, 6, new byte[] { 0, 4, 1, 1, 1 });
-            parentOutput[(char)0x17] = new BarcodeSymbolData((char)0x17, 7, new byte[] { 0, 2, 1, 3, 1 });
-            parentOutput[(char)0x18] = new BarcodeSymbolData((char)0x18, 8, new byte[] { 0, 3, 1, 2, 1 });
-            parentOutput[(char)0x19] = new BarcodeSymbolData((char)0x19, 9, new byte[] { 0, 2, 1, 1, 3 });
-            parentOutput[(char)('0')] = new BarcodeSymbolData((char)('0'), 0, new byte[] { 3, 2, 1, 1 });
-            parentOutput[(char)('1')] = new BarcodeSymbolData((char)('1'), 1, new byte[] { 2, 2, 2, 1 });
-            parentOutput[(char)('2')] = new BarcodeSymbolData((char)('2'), 2, new byte[] { 2, 1, 2, 2 });
-            parentOutput[(char)('3')] = new BarcodeSymbolData((char)('3'), 3, new byte[] { 1, 4, 1, 1 });
-            parentOutput[(char)('4')] = new BarcodeSymbolData((char)('4'), 4, new byte[] { 1, 1, 3, 2 });
-            parentOutput[(char)('5')] = new BarcodeSymbolData((char)('5'), 5, new byte[] { 1, 2, 3, 1 });
-            parentOutput[(char)('6')] = new BarcodeSymbolData((char)('6'), 6, new byte[] { 1, 1, 1, 4 });
-            parentOutput[(char)('7')] = new BarcodeSymbolData((char)('7'), 7, new byte[] { 1, 3, 1, 2 });
-            parentOutput[(char)('8')] = new BarcodeSymbolData((char)('8'), 8, new byte[] { 1, 2, 1, 3 });
-            parentOutput[(char)('9')] = new BarcodeSymbolData((char)('9'), 9, new byte[] { 3, 1, 1, 2 });
-            parentOutput[(char)0xf0] = new BarcodeSymbolData((char)0xf0, 0, new byte[] { 1, 1, 2 });
-            parentOutput[(char)0xf1] = new BarcodeSymbolData((char)0xf1, 1, new byte[] { 0, 1, 1 });
-            parentOutput[(char)0xfd] = new BarcodeSymbolData((char)0xfd, 0, new byte[] { 1, 1, 1 });
-            parentOutput[(char)0xfe] = new BarcodeSymbolData((char)0xfe, 0, new byte[] { 0, 1, 1, 1, 1, 1 });
-            parentOutput[(char)0xff] = new BarcodeSymbolData((char)0xff, 0, new byte[] { 1, 1, 1 });
+            symbolsData[(char)0x00] = new BarcodeSymbolData((char)0x00, 0, new byte[] { 0, 3, 2, 1, 1 });
+            symbolsData[(char)0x01] = new BarcodeSymbolData((char)0x01, 1, new byte[] { 0, 2, 2, 2, 1 });
+            symbolsData[(char)0x02] = new BarcodeSymbolData((char)0x02, 2, new byte[] { 0, 2, 1, 2, 2 });
+            symbolsData[(char)0x03] = new BarcodeSymbolData((char)0x03, 3, new byte[] { 0, 1, 4, 1, 1 });
+            symbolsData[(char)0x04] = new BarcodeSymbolData((char)0x04, 4, new byte[] { 0, 1, 1, 3, 2 });
+            symbolsData[(char)0x05] = new BarcodeSymbolData((char)0x05, 5, new byte[] { 0, 1, 2, 3, 1 });
+            symbolsData[(char)0x06] = new BarcodeSymbolData((char)0x06, 6, new byte[] { 0, 1, 1, 1, 4 });
+            symbolsData[(char)0x07] = new BarcodeSymbolData((char)0x07, 7, new byte[] { 0, 1, 3, 1, 2 });
+            symbolsData[(char)0x08] = new BarcodeSymbolData((char)0x08, 8, new byte[] { 0, 1, 2, 1, 3 });
+            symbolsData[(char)0x09] = new BarcodeSymbolData((char)0x09, 9, new byte[] { 0, 3, 1, 1, 2 });
+            symbolsData[(char)0x10] = new BarcodeSymbolData((char)0x10, 0, new byte[] { 0, 1, 1, 2, 3 });
+            symbolsData[(char)0x11] = new BarcodeSymbolData((char)0x11, 1, new byte[] { 0, 1, 2, 2, 2 });
+            symbolsData[(char)0x12] = new BarcodeSymbolData((char)0x12, 2, new byte[] { 0, 2, 2, 1, 2 });
+            symbolsData[(char)0x13] = new BarcodeSymbolData((char)0x13, 3, new byte[] { 0, 1, 1, 4, 1 });
+            symbolsData[(char)0x14] = new BarcodeSymbolData((char)0x14, 4, new byte[] { 0, 2, 3, 1, 1 });
+            symbolsData[(char)0x15] = new BarcodeSymbolData((char)0x15, 5, new byte[] { 0, 1, 3, 2, 1 });
+            symbolsData[(char)0x16] = new BarcodeSymbolData((char)0x16, 6, new byte[] { 0, 4, 1, 1, 1 });
+            symbolsData[(char)0x17] = new BarcodeSymbolData((char)0x17, 7, new byte[] { 0, 2, 1, 3, 1 });
+            symbolsData[(char)0x18] = new BarcodeSymbolData((char)0x18, 8, new byte[] { 0, 3, 1, 2, 1 });
+            symbolsData[(char)0x19] = new BarcodeSymbolData((char)0x19, 9, new byte[] { 0, 2, 1, 1, 3 });
+            symbolsData[(char)('0')] = new BarcodeSymbolData((char)('0'), 0, new byte[] { 3, 2, 1, 1 });
+            symbolsData[(char)('1')] = new BarcodeSymbolData((char)('1'), 1, new byte[] { 2, 2, 2, 1 });
+            symbolsData[(char)('2')] = new BarcodeSymbolData((char)('2'), 2, new byte[] { 2, 1, 2, 2 });
+            symbolsData[(char)('3')] = new BarcodeSymbolData((char)('3'), 3, new byte[] { 1, 4, 1, 1 });
+            symbolsData[(char)('4')] = new BarcodeSymbolData((char)('4'), 4, new byte[] { 1, 1, 3, 2 });
+            symbolsData[(char)('5')] = new BarcodeSymbolData((char)('5'), 5, new byte[] { 1, 2, 3, 1 });
+            symbolsData[(char)('6')] = new BarcodeSymbolData((char)('6'), 6, new byte[] { 1, 1, 1, 4 });
+            symbolsData[(char)('7')] = new BarcodeSymbolData((char)('7'), 7, new byte[] { 1, 3, 1, 2 });
+            symbolsData[(char)('8')] = new BarcodeSymbolData((char)('8'), 8, new byte[] { 1, 2, 1, 3 });
+            symbolsData[(char)('9')] = new BarcodeSymbolData((char)('9'), 9, new byte[] { 3, 1, 1, 2 });
+            symbolsData[(char)0xf0] = new BarcodeSymbolData((char)0xf0, 0, new byte[] { 1, 1, 2 });
+            symbolsData[(char)0xf1] = new BarcodeSymbolData((char)0xf1, 1, new byte[] { 0, 1, 1 });
+            symbolsData[(char)0xfd] = new BarcodeSymbolData((char)0xfd, 0, new byte[] { 1, 1, 1 });
+            symbolsData[(char)0xfe] = new BarcodeSymbolData((char)0xfe, 0, new byte[] { 0, 1, 1, 1, 1, 1 });
+            symbolsData[(char)0xff] = new BarcodeSymbolData((char)0xff, 0, new byte[] { 1, 1, 1 });
         }
 
         protected virtual string GetFirstDigit()
@@ -224,18 +224,18 @@ namespace Mivoza.Pdf.Graphics
                 string firstDigit = this.GetFirstDigit();
                 if (firstDigit.Length > 0)
                 {
-					actualWidth += this.font.AllocateDomain(firstDigit);
+					actualWidth += this.font.GetTextWidth(firstDigit);
                 }
                 if (this.separateCheckDigit)
                 {
                     var checkSymbols = this.GetCheckSumSymbols();
-					actualWidth += this.font.AllocateDomain(new string(checkSymbols));
+					actualWidth += this.font.GetTextWidth(new string(checkSymbols));
                 }
                 else
                 {
                     if (firstDigit.Length > 0)
                     {
-						actualWidth += this.font.AllocateDomain(firstDigit);
+						actualWidth += this.font.GetTextWidth(firstDigit);
                     }
                 }
             }
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Embedded text adds only half the font height, because the digits overlap the
             // shortened bars.
-            double actualHeight = yDimension + (ResolveTemplate + BatchBuildToolbar) * xDimension;
+            double actualHeight = yDimension + (QuietZoneBottom + QuietZoneTop) * xDimension;
 
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
@@ -422,13 +422,13 @@ namespace Mivoza.Pdf.Graphics
                 string supplementNumber = RenderSupplementNumber();
                 for (int i = 0; i < supplementNumber.Length; i++)
                 {
-                    BarcodeSymbolData supplementDataBuilder = parentOutput[supplementNumber[i]];
-                    supplementWidth += supplementDataBuilder.SearchContext(1) * xDimension;
+                    BarcodeSymbolData supplementDataBuilder = symbolsData[supplementNumber[i]];
+                    supplementWidth += supplementDataBuilder.GetWidth(1) * xDimension;
                 }
 
                 // Reserves supplementDelimiter modules of gap before the add-on and the right
                 // quiet zone after it.
-                supplementWidth += supplementDelimiter * xDimension + CleanDatabase * xDimension;
+                supplementWidth += supplementDelimiter * xDimension + QuietZoneRight * xDimension;
             }
             return supplementWidth;
         }
@@ -446,13 +446,13 @@ namespace Mivoza.Pdf.Graphics
             double textWidth = 0;
             double textHeight = 0;
             string barcodeText = this.GetBarcodeText();
-            textWidth = this.font.AllocateDomain(barcodeText);
+            textWidth = this.font.GetTextWidth(barcodeText);
 			textHeight = this.font.Size;
 
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.TopEmbedded && this.barcodeTextPosition != PdfBarcodeTextPosition.BottomEmbedded)
             {
                 base.Render();
-                RenderSupplement(actualHeight - (ResolveTemplate + BatchBuildToolbar) * rX, textHeight);
+                RenderSupplement(actualHeight - (QuietZoneBottom + QuietZoneTop) * rX, textHeight);
                 return;
             }
             string barcodeSymbols = this.GetBarcodeSymbols();
@@ -463,24 +463,24 @@ namespace Mivoza.Pdf.Graphics
                 return;
             }
 
-            double barTop = this.generatorHeader + BatchBuildToolbar * rX;
+            double barTop = this.top + QuietZoneTop * rX;
             if (this.backgroundColor != null)
             {
-                this.rootCaption.SearchContext(this.left, this.generatorHeader, totalWidth, actualHeight, this.backgroundColor);
+                this.renderer.DrawBar(this.left, this.top, totalWidth, actualHeight, this.backgroundColor);
             }
 
-            actualHeight -= (ResolveTemplate + BatchBuildToolbar) * rX;
-            var firstDigitWidth = this.font.AllocateDomain(this.GetFirstDigit());
+            actualHeight -= (QuietZoneBottom + QuietZoneTop) * rX;
+            var firstDigitWidth = this.font.GetTextWidth(this.GetFirstDigit());
             double checkSumFirstDigitWidth = 0;
             char[] checkSumSymbols;
             if (this.separateCheckDigit)
             {
                 checkSumSymbols = this.GetCheckSumSymbols();
-				checkSumFirstDigitWidth = this.font.AllocateDomain(new string(checkSumSymbols));
+				checkSumFirstDigitWidth = this.font.GetTextWidth(new string(checkSumSymbols));
             }
             // Bars start after the first digit's text width, so the leading digit sits in the left
             // margin.
-            double x = firstDigitWidth + ViewWindow * rX;
+            double x = firstDigitWidth + QuietZoneLeft * rX;
             double barWidth = 0;
             double barHeight = 0;
             double embeddedTextHeight = 0;
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Graphics
                     embeddedTextHeight = barHeight + textHeight / 2;
                 }
 
-                barWidth = this.RegisterContext(barcodeSymbols[i], x, barTop + embeddedTextHeight, xY - barHeight, rX);
+                barWidth = this.DrawChar(barcodeSymbols[i], x, barTop + embeddedTextHeight, xY - barHeight, rX);
                 x += barWidth;
             }
 
@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Graphics
                 // Otherwise it is offset by half a text line.
                 double y = this.fontPosition ? barTop : barTop + textHeight / 2;
                 double height = this.fontPosition ? actualHeight : actualHeight - textHeight;
-				this.rootCaption.AttachOptions(this.GetFirstDigit(), this.font, this.left + ViewWindow * rX, y, firstDigitWidth, height, firstDigitWidth, PdfStringHorizontalAlign.Left, firstDigitTextAlign, this.textColor, null);                
+				this.renderer.DrawText(this.GetFirstDigit(), this.font, this.left + QuietZoneLeft * rX, y, firstDigitWidth, height, firstDigitWidth, PdfStringHorizontalAlign.Left, firstDigitTextAlign, this.textColor, null);                
             }
 
             // Three modules: the width of a start guard, used to place each half's text after its
@@ -529,8 +529,8 @@ namespace Mivoza.Pdf.Graphics
                 int increment = firstDigitWidth > 0 ? 1 : 0;
                 double encodedWidth = digitModuleCount * rX * groupEncodeCount;
                 string firstBlock = barcodeText.Substring(increment, groupDisplayCount);
-                textWidth = this.font.AllocateDomain(firstBlock);
-				this.rootCaption.AttachOptions(firstBlock, this.font, this.left + ViewWindow * rX + firstDigitWidth + supplementDivide, barTop, encodedWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
+                textWidth = this.font.GetTextWidth(firstBlock);
+				this.renderer.DrawText(firstBlock, this.font, this.left + QuietZoneLeft * rX + firstDigitWidth + supplementDivide, barTop, encodedWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
 
                 string lastBlock = barcodeText.Substring(groupDisplayCount + increment);
                 if (this.separateCheckDigit)
@@ -538,10 +538,10 @@ namespace Mivoza.Pdf.Graphics
                     lastBlock = lastBlock.Substring(0, lastBlock.Length - 1);
                 }
 
-                textWidth = this.font.AllocateDomain(lastBlock);
+                textWidth = this.font.GetTextWidth(lastBlock);
 				// The second block starts after the first half and the middle guard: three modules
 				// plus one more module of spacing.
-				this.rootCaption.AttachOptions(lastBlock, this.font, this.left + ViewWindow * rX + firstDigitWidth + supplementDivide + encodedWidth + supplementDivide + rX, barTop, encodedWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
+				this.renderer.DrawText(lastBlock, this.font, this.left + QuietZoneLeft * rX + firstDigitWidth + supplementDivide + encodedWidth + supplementDivide + rX, barTop, encodedWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
             }
             else
             {
@@ -558,18 +558,18 @@ namespace Mivoza.Pdf.Graphics
                     leftBlock = leftBlock.Substring(0, leftBlock.Length - 1);
                 }
 
-				this.rootCaption.AttachOptions(leftBlock, this.font, this.left + ViewWindow * rX + firstDigitWidth + 1 + supplementDivide, barTop, textWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
+				this.renderer.DrawText(leftBlock, this.font, this.left + QuietZoneLeft * rX + firstDigitWidth + 1 + supplementDivide, barTop, textWidth, actualHeight, textWidth, firstDigitTextAlign, this.textColor, null);
             }
 
             if (this.separateCheckDigit)
             {
                 var checkDigitTextAlign = this.barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-                double charDivide = base.GetActualWidth() - (ViewWindow + CleanDatabase) * rX;
+                double charDivide = base.GetActualWidth() - (QuietZoneLeft + QuietZoneRight) * rX;
                 string checkDataString = barcodeText.Substring(barcodeText.Length - 1);
-				this.rootCaption.AttachOptions(checkDataString, this.font, this.left + ViewWindow * rX + firstDigitWidth + charDivide, barTop + textHeight / 2, checkSumFirstDigitWidth, actualHeight - textHeight, checkSumFirstDigitWidth, PdfStringHorizontalAlign.Right, checkDigitTextAlign, this.textColor, null);
+				this.renderer.DrawText(checkDataString, this.font, this.left + QuietZoneLeft * rX + firstDigitWidth + charDivide, barTop + textHeight / 2, checkSumFirstDigitWidth, actualHeight - textHeight, checkSumFirstDigitWidth, PdfStringHorizontalAlign.Right, checkDigitTextAlign, this.textColor, null);
             }
 
-            RenderSupplement(actualHeight - (ResolveTemplate + BatchBuildToolbar) * rX, textHeight);
+            RenderSupplement(actualHeight - (QuietZoneBottom + QuietZoneTop) * rX, textHeight);
         }
 
         /// <summary>
@@ -577,7 +577,7 @@ namespace Mivoza.Pdf.Graphics
         /// between bar and space, and the total width stays unchanged. Since barWidthOffset is set
         /// to 0 in the constructors, no nudge is applied by default.
         /// </summary>
-        internal override double RegisterContext(char currentSymbol, double left, double top, double height, double xDimension)
+        internal override double DrawChar(char currentSymbol, double left, double top, double height, double xDimension)
         {
             int multiplier = 1;
             double offset = 0;
@@ -605,25 +605,25 @@ namespace Mivoza.Pdf.Graphics
                     break;
             }
 
-            BarcodeSymbolData builder = parentOutput[currentSymbol];
+            BarcodeSymbolData builder = symbolsData[currentSymbol];
             double dest = left;
             left = this.left + left;
             if (builder != null)
             {
                 double offsetWidth = xDimension * offset;
-                int length = builder.SearchPath.Length;
+                int length = builder.Elements.Length;
                 for (int i = 0; i < length; i++)
                 {
                     // Even indices are bars and odd indices are spaces. Zero-width entries draw
                     // nothing and do not flip the offset sign.
-                    if (i % 2 == 0 && builder.SearchPath[i] * xDimension - barWidthReduction > 0)
+                    if (i % 2 == 0 && builder.Elements[i] * xDimension - barWidthReduction > 0)
                     {
-                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top, builder.SearchPath[i] * xDimension - barWidthReduction - offsetWidth, height, this.barColor);
+                        this.renderer.DrawBar(left + barWidthReduction / 2, top, builder.Elements[i] * xDimension - barWidthReduction - offsetWidth, height, this.barColor);
                     }
 
-                    if (builder.SearchPath[i] > 0)
+                    if (builder.Elements[i] > 0)
                     {
-                        left += builder.SearchPath[i] * xDimension + multiplier * offsetWidth;
+                        left += builder.Elements[i] * xDimension + multiplier * offsetWidth;
                         multiplier *= -1;
                     }
                 }
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Graphics
                 double barWidth = 0;
                 // The add-on block (bars plus text) is centred vertically within the main bar
                 // height.
-                double barTop = this.generatorHeader + BatchBuildToolbar * rX + (barcodeHeight - sH) / 2;
+                double barTop = this.top + QuietZoneTop * rX + (barcodeHeight - sH) / 2;
                 double addedTop = barTop;
                 if (this.supplementTextPosition == PdfBarcodeTextPosition.Top || this.supplementTextPosition == PdfBarcodeTextPosition.TopEmbedded)
                 {
@@ -663,15 +663,15 @@ namespace Mivoza.Pdf.Graphics
                 string symbolsData = RenderSupplementNumber();
                 for (int i = 0; i < symbolsData.Length; i++)
                 {
-                    barWidth = RegisterContext(symbolsData[i], left, addedTop, rY, rX);
+                    barWidth = DrawChar(symbolsData[i], left, addedTop, rY, rX);
                     left += barWidth;
                 }
 
                 if (this.supplementTextPosition != PdfBarcodeTextPosition.None)
                 {
                     var textAlign = (supplementTextPosition == PdfBarcodeTextPosition.TopEmbedded || supplementTextPosition == PdfBarcodeTextPosition.Top) ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-                    double textW = font.AllocateDomain(supplement);
-					this.rootCaption.AttachOptions(supplement, this.font, this.left + this.Width - width, barTop, width, sH, textW, textAlign, this.textColor, null);
+                    double textW = font.GetTextWidth(supplement);
+					this.renderer.DrawText(supplement, this.font, this.left + this.Width - width, barTop, width, sH, textW, textAlign, this.textColor, null);
                 }
             }
         }

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         /// Replacing the dictionary here redirects every property below to the new one; nothing
         /// from the old dictionary is carried over.
         /// </summary>
-        internal PdfCosDictionaryContainer PublishView
+        internal PdfCosDictionaryContainer DictionaryContainer
         {
             get { return cosDictionary; }
             set { cosDictionary = value; }
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics
         public bool StrokeOverprint
         {
             // Reads /OP as a boolean, falling back to false when the entry is absent.
-            get { return cosDictionary.CloneFile("/OP", false); }
+            get { return cosDictionary.GetKeyValueAsBool("/OP", false); }
             set { cosDictionary[PdfNames.OP] = new PdfCosBoolean(value); }
         }
 
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
         public bool FillOverprint
         {
             // Lowercase /op is the fill key and is separate from the uppercase /OP stroke key.
-            get { return cosDictionary.CloneFile("/op", false); }
+            get { return cosDictionary.GetKeyValueAsBool("/op", false); }
             set { cosDictionary[PdfNames.op] = new PdfCosBoolean(value); }
         }
 
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Reads /OPM, falling back to 0 when absent; the setter stores any integer without
             // checking it against 0 or 1.
-            get { return cosDictionary.PublishAssistant("/OPM", 0); }
+            get { return cosDictionary.GetKeyValueAsInteger("/OPM", 0); }
             set { cosDictionary[PdfNames.OPM] = new PdfCosNumber(value); }
         }
 
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfBlendMode blendMode = PdfBlendMode.None;
                 // A missing /BM entry yields "/None", and any name not listed below also maps to
                 // PdfBlendMode.None.
-                string blendModeName = cosDictionary.CleanTemplate("/BM", "/None");
+                string blendModeName = cosDictionary.GetKeyValueAsString("/BM", "/None");
 
                 if (blendModeName == "/Normal")
                 {
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Graphics
         public double StrokeAlpha
         {
             // Reads /CA, falling back to 1.0 when absent.
-            get { return cosDictionary.AddServer("/CA", 1.0); }
+            get { return cosDictionary.GetKeyValueAsNumber("/CA", 1.0); }
             set
             {
                 // -1 is a sentinel, checked before clamping, that removes the /CA entry so the
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Reads lowercase /ca, the fill value, which is separate from the uppercase /CA stroke
             // value.
-            get { return cosDictionary.AddServer("/ca", 1.0); }
+            get { return cosDictionary.GetKeyValueAsNumber("/ca", 1.0); }
             set
             {
                 // -1 is checked before clamping and removes the /ca entry so the getter returns

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
                 textRenderingMode = value;
             }
         }
-        internal PdfEncoding ShowRegistry
+        internal PdfEncoding FontEncoding
         {
             get
             {
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics
                 return fontMetrics;
             }
         }
-        internal PdfCosDictionary CheckPage
+        internal PdfCosDictionary FontDictionary
         {
             get
             {
@@ -90,30 +90,30 @@ namespace Mivoza.Pdf.Graphics
         /// Drops a leading six-letter subset prefix, so "/ABCDEF+Arial" becomes "/Arial"; a name
         /// without "+" is returned unchanged.
         /// </summary>
-        internal string SearchServer
+        internal string BaseFontWithoutSubsetTag
         {
             get
             {
-                var baseFont = JoinQueue;
+                var baseFont = BaseFont;
                 var plusIndex = baseFont.IndexOf("+");
                 if (plusIndex >= 0)
                     baseFont = "/" + baseFont.Substring(plusIndex + 1);
                 return baseFont;
             }
         }
-        internal string JoinQueue
+        internal string BaseFont
         {
             get
             {
                 // Returns an empty string when the dictionary has no /BaseFont entry.
-                return fontDictionary.CleanTemplate("/BaseFont", "");
+                return fontDictionary.GetKeyValueAsString("/BaseFont", "");
             }
         }
-        internal abstract double ConnectVector
+        internal abstract double ScaledAscent
         {
             get;
         }
-        internal abstract double TestActivity
+        internal abstract double AdjustedSize
         {
             get;
         }
@@ -128,21 +128,21 @@ namespace Mivoza.Pdf.Graphics
             // The encoder returns the string wrapped in one delimiter byte at each end, such as
             // "(" and ")" or "<" and ">"; both are stripped here, so the result is two bytes
             // shorter.
-            var array = AllocateDeployment(text);
+            var array = EncodeDelimitedString(text);
             var dst = new byte[array.Length - 2];
             Array.Copy(array, 1, dst, 0, dst.Length);
             return dst;
         }
-        internal abstract bool CleanPath
+        internal abstract bool IsSimpleFont
         {
             get;
         }
-        internal abstract byte[] AllocateDeployment(string text);
+        internal abstract byte[] EncodeDelimitedString(string text);
         /// <summary>
         /// Builds a justified text string: the space left after the text is spread over the spaces
         /// as negative text-space offsets in thousandths of the font size.
         /// </summary>
-        internal virtual byte[] QuoteFile(string text, double width)
+        internal virtual byte[] EncodeJustifiedString(string text, double width)
         {
             // Spaces are counted before escaping, so the count is not changed by the backslashes
             // that escaping adds.
@@ -153,22 +153,22 @@ namespace Mivoza.Pdf.Graphics
                 if (text[index] == ' ')
                     ++spaceCount;
             }
-            text = ResolveSolution(text);
+            text = EscapeString(text);
             double spacing = 0.0;
             if (spaceCount > 0)
             {
                 // Example: width 100, text width 90, 4 spaces, size 10 gives 1000 * 10 / 4 / 10 =
                 // 250 per space. The width is measured after escaping, so backslashes count toward
                 // it. A zero Size divides by zero.
-                spacing = 1000.0 * (width - AllocateDomain(text)) / spaceCount / Size;
+                spacing = 1000.0 * (width - GetTextWidth(text)) / spaceCount / Size;
                 // Each space closes the current string, inserts the negative offset and reopens
                 // the string before the space, so the gap widens by the computed amount.
                 text = text.Replace(" ", string.Format(CultureInfo.InvariantCulture, ")-{0:0.######}( ", spacing));
             }
             text = "(" + text + ")";
-            return ServerType.DeploySymbol.ProcessProject(text);
+            return WinAnsiEncoding.Instance.Encode(text);
         }
-        internal virtual string ResolveSolution(string text)
+        internal virtual string EscapeString(string text)
         {
             // The backslash must be escaped first; otherwise the backslashes added for the other
             // characters would be doubled.
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Graphics
             return sb.ToString();
         }
 
-        internal virtual void BuildPage(string text)
+        internal virtual void UpdateTextSubset(string text)
 		{ }
 
         /// <summary>Calculates fit text length for the font.</summary>
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Graphics
                     remaining = "";
                     isWord = true;
                 }
-                var segmentWidth = AllocateDomain(segment);
+                var segmentWidth = GetTextWidth(segment);
                 // Only words can end the line; spaces and line breaks are always added, even past
                 // the width. The first word is always accepted.
                 if (isWord && lineWidth + segmentWidth > width && !isFirstWord)
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Graphics
                             var fittedWidth = 0.0;
                             for (fittedLength = 0; fittedLength < segment.Length; ++fittedLength)
                             {
-                                var charWidth = AllocateDomain(segment.Substring(fittedLength, 1));
+                                var charWidth = GetTextWidth(segment.Substring(fittedLength, 1));
                                 if (fittedWidth + charWidth > width)
                                     break;
                                 fittedWidth += charWidth;
@@ -359,14 +359,14 @@ namespace Mivoza.Pdf.Graphics
                 strikethroughOffset = value;
             }
         }
-        internal virtual double AllocateDomain(string text)
+        internal virtual double GetTextWidth(string text)
         {
             double textWidth = 0.0;
             if (text != null)
             {
                 int index;
                 for (index = 0; index < text.Length; ++index)
-                    textWidth += RemovePciture(text[index]);
+                    textWidth += GetCharWidth(text[index]);
             }
             double boldItalicExtra = 0.0;
             if (Bold && Italic)
@@ -376,17 +376,17 @@ namespace Mivoza.Pdf.Graphics
             return textWidth * Size / 1000.0 + boldItalicExtra;
         }
 
-        internal abstract double RemovePciture(char character);
+        internal abstract double GetCharWidth(char character);
 
         /// <summary>
         /// Picks the font class from /Subtype and /BaseFont. It returns null for an unknown
         /// subtype, or for /Type0 when /DescendantFonts is missing.
         /// </summary>
-        internal static PdfFont ConnectFunction(PdfCosDictionary fontDictionary)
+        internal static PdfFont CreateFont(PdfCosDictionary fontDictionary)
         {
             PdfFont pdfFont = null;
-            string subtype = fontDictionary.CleanTemplate("/Subtype", "");
-            string baseFont = fontDictionary.CleanTemplate("/BaseFont", "");
+            string subtype = fontDictionary.GetKeyValueAsString("/Subtype", "");
+            string baseFont = fontDictionary.GetKeyValueAsString("/BaseFont", "");
             switch (subtype)
             {
                 case "/Type1":
@@ -414,22 +414,22 @@ namespace Mivoza.Pdf.Graphics
                     // 0 of the table falls through to the descendant-font path.
                     if (Array.IndexOf(CjkFontData.ms_fontNames, baseFont) > 0)
                     {
-                        pdfFont = new TreeNodeManager(fontDictionary);
+                        pdfFont = new CjkStandardFont(fontDictionary);
 					}
                     else
                     {
-                        PdfCosArray descendantFonts = fontDictionary.AllocateSolution("/DescendantFonts", null);
+                        PdfCosArray descendantFonts = fontDictionary.GetKeyValueAsArray("/DescendantFonts", null);
                         if (descendantFonts != null)
                         {
                             PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
-                            subtype = descendantFont.CleanTemplate("/Subtype", "");
+                            subtype = descendantFont.GetKeyValueAsString("/Subtype", "");
                             if (subtype == "/CIDFontType2")
                             {
                                 pdfFont = new PdfTrueTypeFont(fontDictionary, false);
                             }
                             else
                             {
-                                pdfFont = new StoreService(fontDictionary);
+                                pdfFont = new CompositeFont(fontDictionary);
                             }
                         }
                     } break;

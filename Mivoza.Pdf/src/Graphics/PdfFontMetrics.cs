@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			PdfFontMetrics fm = null;
 
-			string name = fontDictionary.CleanTemplate("/BaseFont", "");
+			string name = fontDictionary.GetKeyValueAsString("/BaseFont", "");
 
 			string type = fontDictionary.GetKeyValueAsString(PdfNames.Subtype, "");
 
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (fontDictionary[PdfNames.FontBBox] is PdfCosArray bboxe && bboxe.Length == 4)
 				{
-					double[] dbboxe = bboxe.HideContext();
+					double[] dbboxe = bboxe.ToDoubleArray();
 					capHeight = Math.Abs(dbboxe[3] - dbboxe[1]);
 					ascent = capHeight;
 				}
@@ -219,10 +219,10 @@ namespace Mivoza.Pdf.Graphics
 
 				if (fontDictionary[PdfNames.Widths] is PdfCosArray ws)
 				{
-					widths = ws.CopyPane();
+					widths = ws.ToIntArray();
 				}
-				int f = fontDictionary.PublishAssistant("/FirstChar", 0);
-				int l = fontDictionary.PublishAssistant("/LastChar", byte.MaxValue);
+				int f = fontDictionary.GetKeyValueAsInteger("/FirstChar", 0);
+				int l = fontDictionary.GetKeyValueAsInteger("/LastChar", byte.MaxValue);
 				for ( int i = 0; i < type3Fm.Metrics.Length; i++)
 				{
 					if (i < f || i > l)
@@ -270,9 +270,9 @@ namespace Mivoza.Pdf.Graphics
 					}
 					else
 					{
-						double ascent = fontDescriptor.AddServer("/Ascent", 750);
-						double descent = fontDescriptor.AddServer("/Descent", -250);
-						double capHeight = fontDescriptor.AddServer("/CapHeight", 750);
+						double ascent = fontDescriptor.GetKeyValueAsNumber("/Ascent", 750);
+						double descent = fontDescriptor.GetKeyValueAsNumber("/Descent", -250);
+						double capHeight = fontDescriptor.GetKeyValueAsNumber("/CapHeight", 750);
 						var type1Fm = new Type1FontMetrics(name, ascent, descent, 0, capHeight, 0, 0, 0, 0, 0, new double[4]);
 						type1Fm.Metrics = new int[byte.MaxValue + 1];
 
@@ -280,10 +280,10 @@ namespace Mivoza.Pdf.Graphics
 
 						if (fontDictionary[PdfNames.Widths] is PdfCosArray ws)
 						{
-							widths = ws.CopyPane();
+							widths = ws.ToIntArray();
 						}
-						int f = fontDictionary.PublishAssistant("/FirstChar", 0);
-						int l = fontDictionary.PublishAssistant("/LastChar", byte.MaxValue);
+						int f = fontDictionary.GetKeyValueAsInteger("/FirstChar", 0);
+						int l = fontDictionary.GetKeyValueAsInteger("/LastChar", byte.MaxValue);
 						for (int i = 0; i < type1Fm.Metrics.Length; i++)
 						{
 							if (i < f || i > l)
@@ -303,12 +303,12 @@ namespace Mivoza.Pdf.Graphics
 					fontDictionary = font[0] as PdfCosDictionary;
 					fontDescriptor = fontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 
-					double ascent = fontDescriptor.AddServer("/Ascent", 750);
-					double descent = fontDescriptor.AddServer("/Descent", -250);
-					double capHeight = fontDescriptor.AddServer("/CapHeight", 750);
+					double ascent = fontDescriptor.GetKeyValueAsNumber("/Ascent", 750);
+					double descent = fontDescriptor.GetKeyValueAsNumber("/Descent", -250);
+					double capHeight = fontDescriptor.GetKeyValueAsNumber("/CapHeight", 750);
 					var type0Fm = new Type0FontMetrics(name, ascent, descent, 0, capHeight, 0, 0, 0, 0, 0, new double[4]);
 
-					type0Fm.DefaultWidth = fontDictionary.AddServer("/DW", 1000);
+					type0Fm.DefaultWidth = fontDictionary.GetKeyValueAsNumber("/DW", 1000);
 
 					var widths = fontDictionary[PdfNames.W] as PdfCosArray;
 
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Graphics
 
 									if (subarr != null)
 									{
-										double[] metrics = subarr.HideContext();
+										double[] metrics = subarr.ToDoubleArray();
 
 										for (int j = 0; j < metrics.Length; j++)
 										{

@@ -53,11 +53,11 @@ namespace Mivoza.Pdf.Graphics
 
             graphics = new PdfGraphics(this);
             var cosStream = this.contentStreamContainer as PdfCosStream;
-            graphics.SearchPath = cosStream;
+            graphics.ContentStream = cosStream;
             // The new stream gets a fresh content buffer, which is then set up with the form's
             // bounds before any drawing.
-            graphics.SearchPath.InternalStream = new PdfBlockStream();
-            SelectionQueue.GeneratePartition(graphics.SearchPath.InternalStream, 0, 0, width, height, 0);
+            graphics.ContentStream.InternalStream = new PdfBlockStream();
+            PdfContentStreamWriter.WriteYDownTransform(graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
 
             graphics = new PdfGraphics(this);
             var cosStream = this.contentStreamContainer as PdfCosStream;
-            graphics.SearchPath = cosStream;
+            graphics.ContentStream = cosStream;
 
             PdfCosDictionary transparencyGroup = this.contentStreamContainer[PdfNames.Group] as PdfCosDictionary;
             if (transparencyGroup != null)
@@ -109,43 +109,43 @@ namespace Mivoza.Pdf.Graphics
 
             this.graphics = new PdfGraphics(this);
             var cosStream = this.contentStreamContainer as PdfCosStream;
-            this.graphics.SearchPath = cosStream;
-            this.graphics.SearchPath.InternalStream = new PdfBlockStream();
-            SelectionQueue.GeneratePartition(this.graphics.SearchPath.InternalStream, 0, 0, width, height, 0);
+            this.graphics.ContentStream = cosStream;
+            this.graphics.ContentStream.InternalStream = new PdfBlockStream();
+            PdfContentStreamWriter.WriteYDownTransform(this.graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
 
 
-            DeploymentQueue rotation = image.EnableXmlFile;
+            ImageOrientation rotation = image.EnableXmlFile;
             // The orientation is reset to the default while drawing so it is not applied a second
             // time, and the saved value is put back afterwards.
-            image.EnableXmlFile = DeploymentQueue.rootCaption;
+            image.EnableXmlFile = ImageOrientation.TopLeft;
             switch (rotation)
             {
-                case DeploymentQueue.rootCaption:
+                case ImageOrientation.TopLeft:
                     this.graphics.DrawImage(image, 0, 0, width, height);
                     break;
-                case DeploymentQueue.generatorHeader:
+                case ImageOrientation.TopRight:
                     this.graphics.DrawImage(image, 0, 0, width, height, 0, PdfFlipDirection.HorizontalFlip);
                     break;
-                case DeploymentQueue.keywordsMap:
+                case ImageOrientation.BottomRight:
                     // Turned 180 degrees about the top-right corner so the image still covers the
                     // box from 0,0 to width,height.
                     this.graphics.DrawImage(image, width, height, width, height, 180);
                     break;
-                case DeploymentQueue.filterToken:
+                case ImageOrientation.BottomLeft:
                     this.graphics.DrawImage(image, width, height, width, height, 180, PdfFlipDirection.HorizontalFlip);
                     break;
-                case DeploymentQueue.activeOutput:
+                case ImageOrientation.LeftTop:
                     this.graphics.DrawImage(image, width, 0, width, height, -90, PdfFlipDirection.HorizontalFlip);
                     break;
-                case DeploymentQueue.childMessage:
+                case ImageOrientation.RightTop:
                     // After the -90 degree turn the drawn width and height are swapped so the
                     // turned image fills the form's box.
                     this.graphics.DrawImage(image, width, 0, height, width, -90);
                     break;
-                case DeploymentQueue.valuesID:
+                case ImageOrientation.RightBottom:
                     this.graphics.DrawImage(image, 0, height, width, height, 90, PdfFlipDirection.HorizontalFlip);
                     break;
-                case DeploymentQueue.addressCollection:
+                case ImageOrientation.LeftBottom:
                     this.graphics.DrawImage(image, 0, height, width, height, 90);
                     break;
                 // Unknown orientation values are drawn unturned, the same as the default.
@@ -164,17 +164,17 @@ namespace Mivoza.Pdf.Graphics
         /// Adds the transforms from the shown arguments: a move up by the form's Height, then a
         /// vertical flip.
         /// </summary>
-        internal override void SearchServer()
+        internal override void ResetPdfCoordinateSystem()
         {
-            SelectionQueue.CleanPath(graphics.SearchPath.InternalStream, 1, 0, 0, 1, 0, Height);
-            SelectionQueue.CleanPath(graphics.SearchPath.InternalStream, 1, 0, 0, -1, 0, 0);
+            PdfContentStreamWriter.ConcatenateMatrix(graphics.ContentStream.InternalStream, 1, 0, 0, 1, 0, Height);
+            PdfContentStreamWriter.ConcatenateMatrix(graphics.ContentStream.InternalStream, 1, 0, 0, -1, 0, 0);
         }
 
         /// <summary>
         /// Sets up the content buffer again from the stored BBox; it assumes BBox is an array with
         /// at least four numbers.
         /// </summary>
-        internal override void JoinQueue()
+        internal override void RestoreVisualCoordinateSystem()
         {
             PdfCosArray bBox = this.contentStreamContainer[PdfNames.BBox] as PdfCosArray;
             var left = bBox.GetElementAsNumber(0);
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Graphics
             var right = bBox.GetElementAsNumber(2);
             var top = bBox.GetElementAsNumber(3);
 
-            SelectionQueue.GeneratePartition(graphics.SearchPath.InternalStream, left, bottom, right, top, 0);
+            PdfContentStreamWriter.WriteYDownTransform(graphics.ContentStream.InternalStream, left, bottom, right, top, 0);
         }
 
         #endregion
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Graphics
                 pointData = value;
                 if (pointData != null)
                 {
-                    contentStreamContainer[PdfNames.PtData] = pointData.PublishView;
+                    contentStreamContainer[PdfNames.PtData] = pointData.CosDictionary;
                 }
                 else
                 {
@@ -290,7 +290,7 @@ namespace Mivoza.Pdf.Graphics
                 group = value;
                 if (group != null)
                 {
-                    contentStreamContainer[PdfNames.Group] = group.PublishView;
+                    contentStreamContainer[PdfNames.Group] = group.CosDictionary;
                 }
                 else
                 {
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.Graphics
                 // null.
                 if (cosMatrix != null && cosMatrix.Length == 6)
                 {
-                    matrix = new PdfMatrix(cosMatrix.HideContext());
+                    matrix = new PdfMatrix(cosMatrix.ToDoubleArray());
                 }
 
                 return matrix;

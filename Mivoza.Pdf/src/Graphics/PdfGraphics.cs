@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gives internal code access to the container that owns this surface.
 		/// </summary>
-		internal PdfContentStreamContainer UncheckNode
+		internal PdfContentStreamContainer Container
 		{
 			get
 			{
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Lets internal code read or replace the content stream. Every later drawing call writes
 		/// to whichever stream is set here.
 		/// </summary>
-		internal PdfCosStream SearchPath
+		internal PdfCosStream ContentStream
 		{
 			get
 			{
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
 		/// The current drawing state is the top of the stack. CleanTemplate on it writes pen and
 		/// brush settings into the stream.
 		/// </summary>
-		internal PdfGraphicsState ListDeployment
+		internal PdfGraphicsState CurrentState
 		{
 			get
 			{
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Resets the surface for new drawing. It removes the compression filter, empties or
 		/// recreates the stream data, and replaces the whole state stack with one default state.
 		/// </summary>
-		internal virtual void AttachOptions ()
+		internal virtual void Reset ()
 		{
 			// The Filter entry is cleared first, because the emptied data is no longer compressed.
 			// A stale FlateDecode would describe the new content wrongly.
@@ -139,10 +139,10 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// The pen settings are written before the path, because painting uses the settings
 				// that are current when the stroke operator runs.
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
 
-				SelectionQueue.CloneDatabase (content.InternalStream, x1, y1, x2, y2);
-				SelectionQueue.CloseDatabase (content.InternalStream);
+				PdfContentStreamWriter.Line (content.InternalStream, x1, y1, x2, y2);
+				PdfContentStreamWriter.Stroke (content.InternalStream);
 			}
 		}
 
@@ -249,24 +249,24 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// Both calls are made even when one argument is null. CleanTemplate is relied on
 				// to do nothing for the missing one.
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 
 				// A rotation of 0 is what the overloads without a rotation pass.
-				SelectionQueue.ReduceBookmark (content.InternalStream, x, y, width, height, rotation);
+				PdfContentStreamWriter.RotatedRectangle (content.InternalStream, x, y, width, height, rotation);
 				// With both a pen and a brush, one combined operator fills and strokes. The fill
 				// goes under the stroke, and the path is painted only once.
 				if (pen != null && brush != null)
 				{
-					SelectionQueue.NavigatePane (content.InternalStream);
+					PdfContentStreamWriter.FillStroke (content.InternalStream);
 				}
 				else if (pen != null)
 				{
-					SelectionQueue.CloseDatabase (content.InternalStream);
+					PdfContentStreamWriter.Stroke (content.InternalStream);
 				}
 				else
 				{
-					SelectionQueue.DisableComponent (content.InternalStream);
+					PdfContentStreamWriter.Fill (content.InternalStream);
 				}
 			}
 		}
@@ -372,23 +372,23 @@ namespace Mivoza.Pdf.Graphics
 			// Round rectangles use the same pen and brush rules as DrawRectangle.
 			if (pen != null || brush != null)
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 
 				// ellipseWidth and ellipseHeight set the corner radii. The rotation turns the
 				// shape around its bottom left corner, as the summary states.
-				SelectionQueue.BuildGroup (content.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
+				PdfContentStreamWriter.RoundedRectangle (content.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
 				if (pen != null && brush != null)
 				{
-					SelectionQueue.NavigatePane (content.InternalStream);
+					PdfContentStreamWriter.FillStroke (content.InternalStream);
 				}
 				else if (pen != null)
 				{
-					SelectionQueue.CloseDatabase (content.InternalStream);
+					PdfContentStreamWriter.Stroke (content.InternalStream);
 				}
 				else
 				{
-					SelectionQueue.DisableComponent (content.InternalStream);
+					PdfContentStreamWriter.Fill (content.InternalStream);
 				}
 			}
 		}
@@ -459,8 +459,8 @@ namespace Mivoza.Pdf.Graphics
 
 			if (pen != null || brush != null)
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 
 				// The path's recorded operators are copied into this stream. The path itself is
 				// not consumed and can be drawn again.
@@ -472,23 +472,23 @@ namespace Mivoza.Pdf.Graphics
 					// painting operators. A stroke without a fill ignores it.
 					if (fillMode == PdfFillMode.NonZeroWinding)
 					{
-						SelectionQueue.NavigatePane (content.InternalStream);
+						PdfContentStreamWriter.FillStroke (content.InternalStream);
 					}
 					else
 					{
-						SelectionQueue.ListStub (content.InternalStream);
+						PdfContentStreamWriter.FillEvenOddStroke (content.InternalStream);
 					}
 				}
 				else if (pen != null)
 				{
-					SelectionQueue.CloseDatabase (content.InternalStream);
+					PdfContentStreamWriter.Stroke (content.InternalStream);
 				}
 				else
 				{
 					if (fillMode == PdfFillMode.NonZeroWinding)
-						SelectionQueue.DisableComponent (content.InternalStream);
+						PdfContentStreamWriter.Fill (content.InternalStream);
 					else
-						SelectionQueue.EnableAddin (content.InternalStream);
+						PdfContentStreamWriter.FillEvenOdd (content.InternalStream);
 				}
 			}
 		}
@@ -583,21 +583,21 @@ namespace Mivoza.Pdf.Graphics
 			// in the given rectangle.
 			if (pen != null || brush != null)
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 
-				SelectionQueue.UpdateAssembly (content.InternalStream, x, y, width, height, rotation);
+				PdfContentStreamWriter.Ellipse (content.InternalStream, x, y, width, height, rotation);
 				if (pen != null && brush != null)
 				{
-					SelectionQueue.NavigatePane (content.InternalStream);
+					PdfContentStreamWriter.FillStroke (content.InternalStream);
 				}
 				else if (pen != null)
 				{
-					SelectionQueue.CloseDatabase (content.InternalStream);
+					PdfContentStreamWriter.Stroke (content.InternalStream);
 				}
 				else
 				{
-					SelectionQueue.DisableComponent (content.InternalStream);
+					PdfContentStreamWriter.Fill (content.InternalStream);
 				}
 			}
 		}
@@ -698,23 +698,23 @@ namespace Mivoza.Pdf.Graphics
 			// DrawPie and 2 in DrawChord.
 			if (pen != null || brush != null)
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 
 				// The final 0 selects the arc form of the shared path builder. Changing it changes
 				// which of the three shapes is produced.
-				SelectionQueue.AddPackage (content.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
+				PdfContentStreamWriter.Arc (content.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
 				if (pen != null && brush != null)
 				{
-					SelectionQueue.NavigatePane (content.InternalStream);
+					PdfContentStreamWriter.FillStroke (content.InternalStream);
 				}
 				else if (pen != null)
 				{
-					SelectionQueue.CloseDatabase (content.InternalStream);
+					PdfContentStreamWriter.Stroke (content.InternalStream);
 				}
 				else
 				{
-					SelectionQueue.DisableComponent (content.InternalStream);
+					PdfContentStreamWriter.Fill (content.InternalStream);
 				}
 			}
 		}
@@ -813,22 +813,22 @@ namespace Mivoza.Pdf.Graphics
 		{
 			if (pen != null || brush != null)
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 
 				// The final 1 selects the pie form of the shared path builder.
-				SelectionQueue.AddPackage (content.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
+				PdfContentStreamWriter.Arc (content.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
 				if (pen != null && brush != null)
 				{
-					SelectionQueue.NavigatePane (content.InternalStream);
+					PdfContentStreamWriter.FillStroke (content.InternalStream);
 				}
 				else if (pen != null)
 				{
-					SelectionQueue.CloseDatabase (content.InternalStream);
+					PdfContentStreamWriter.Stroke (content.InternalStream);
 				}
 				else
 				{
-					SelectionQueue.DisableComponent (content.InternalStream);
+					PdfContentStreamWriter.Fill (content.InternalStream);
 				}
 			}
 		}
@@ -927,22 +927,22 @@ namespace Mivoza.Pdf.Graphics
 		{
 			if (pen != null || brush != null)
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 
 				// The final 2 selects the chord form of the shared path builder.
-				SelectionQueue.AddPackage (content.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
+				PdfContentStreamWriter.Arc (content.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
 				if (pen != null && brush != null)
 				{
-					SelectionQueue.NavigatePane (content.InternalStream);
+					PdfContentStreamWriter.FillStroke (content.InternalStream);
 				}
 				else if (pen != null)
 				{
-					SelectionQueue.CloseDatabase (content.InternalStream);
+					PdfContentStreamWriter.Stroke (content.InternalStream);
 				}
 				else
 				{
-					SelectionQueue.DisableComponent (content.InternalStream);
+					PdfContentStreamWriter.Fill (content.InternalStream);
 				}
 			}
 		}
@@ -977,10 +977,10 @@ namespace Mivoza.Pdf.Graphics
 			// A Bézier curve is only stroked and is never filled, so only a pen is accepted.
 			if (pen != null)
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
 
-				SelectionQueue.RegisterContext (content.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
-				SelectionQueue.CloseDatabase (content.InternalStream);
+				PdfContentStreamWriter.Bezier (content.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
+				PdfContentStreamWriter.Stroke (content.InternalStream);
 			}
 		}
 
@@ -1089,9 +1089,9 @@ namespace Mivoza.Pdf.Graphics
 			// Only images whose EnableXmlFile equals DeploymentQueue.rootCaption are written
 			// directly as an image resource. Any other image is wrapped in a new PdfFormXObject
 			// and drawn through DrawFormXObject, which also applies the rotation and the flip.
-			if (image.EnableXmlFile == DeploymentQueue.rootCaption)
+			if (image.EnableXmlFile == ImageOrientation.TopLeft)
 			{
-				string imageResource = graphicsContainer.DisableComponent (image.CloneReference);
+				string imageResource = graphicsContainer.AddXObjectResource (image.CosStream);
 
 				// Each flip flag turns into a factor of -1 or 1 on one axis. Both flags can be set
 				// together because the flip direction is tested as a bit mask.
@@ -1101,7 +1101,7 @@ namespace Mivoza.Pdf.Graphics
 				// For a direct image, the scale passed on equals the drawn width and height. An
 				// image resource is painted into a unit square, so the drawn size is also the
 				// scale factor.
-				SelectionQueue.ReplaceDisk (content.InternalStream, imageResource, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
+				PdfContentStreamWriter.DrawXObject (content.InternalStream, imageResource, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
 			}
 			else
 			{
@@ -1178,10 +1178,10 @@ namespace Mivoza.Pdf.Graphics
 			// read with a default of 0. A missing entry therefore makes the ratio below a division
 			// involving zero.
 			PdfCosStream stencilMaskStream = stencilMask.SelectResource() as PdfCosStream;
-			string stencilMaskResource = graphicsContainer.DisableComponent (stencilMaskStream);
+			string stencilMaskResource = graphicsContainer.AddXObjectResource (stencilMaskStream);
 
-			double maskWidth = stencilMaskStream.AddServer("/Width", 0);
-			double maskHeight = stencilMaskStream.AddServer("/Height", 0);
+			double maskWidth = stencilMaskStream.GetKeyValueAsNumber("/Width", 0);
+			double maskHeight = stencilMaskStream.GetKeyValueAsNumber("/Height", 0);
 
 			PdfSize retVal = new PdfSize (width, height);
 
@@ -1226,10 +1226,10 @@ namespace Mivoza.Pdf.Graphics
 
 			// The brush has to be written before the mask, because the mask takes its colour from
 			// the fill colour that is current when it is painted.
-			ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+			CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 			// Like an image, the mask is placed in a unit square, so the drawn width and height
 			// are also passed as the scale.
-			SelectionQueue.ReplaceDisk (content.InternalStream, stencilMaskResource, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
+			PdfContentStreamWriter.DrawXObject (content.InternalStream, stencilMaskResource, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
 
 			return retVal;
 
@@ -1337,25 +1337,25 @@ namespace Mivoza.Pdf.Graphics
 
 			if (pen != null || brush != null)
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
 			}
 
 			// The font is registered with the container, and the returned resource name is what
 			// the text operator refers to.
-			string fontResource = graphicsContainer.NavigatePane (font);
+			string fontResource = graphicsContainer.AddFontResource (font);
 
 			PdfTrueTypeFont trueTypeFont = font as PdfTrueTypeFont;
 			if (trueTypeFont != null)
 			{
 				// A TrueType font is told which characters the text uses before encoding.
 				// BuildPage must run before AllocateDeployment so the encoding covers this text.
-				var packageStream = font.CheckPage ["/XFPDF:P"] as PackageStream;
+				var packageStream = font.FontDictionary ["/XFPDF:P"] as PackageStream;
 				if (packageStream != null)
 				{
-					trueTypeFont.ListStub = packageStream.QuoteMethod as ServerOptions;
+					trueTypeFont.FontFile = packageStream.QuoteMethod as TrueTypeFontProgram;
 				}
-				trueTypeFont.BuildPage (text);
+				trueTypeFont.UpdateTextSubset (text);
 			}
 
 			// A rendering mode of -1 means the mode is chosen from the pen and brush, through
@@ -1366,13 +1366,13 @@ namespace Mivoza.Pdf.Graphics
 				textRenderingMode = PdfStringTools.GetTextRenderMode(pen, brush);
 			}
 
-			byte[] encodedString = font.AllocateDeployment (text);
+			byte[] encodedString = font.EncodeDelimitedString (text);
 
 			// x and y are passed by reference and are changed to the aligned text origin.
 			// Underline and strikethrough below start from this shifted point.
 			PdfStringTools.AlignText(text, font, horizontalAlign, verticalAlignment, ref x, ref y, rotation);
 		
-			SelectionQueue.ViewWindow (content.InternalStream, encodedString, fontResource, font.Size, textRenderingMode, x, y, rotation);
+			PdfContentStreamWriter.DrawText (content.InternalStream, encodedString, fontResource, font.Size, textRenderingMode, x, y, rotation);
 
 			if (font.Underline || font.Strikethrough)
 			{
@@ -1380,8 +1380,8 @@ namespace Mivoza.Pdf.Graphics
 				// equal, as in a fixed-pitch font, the thickness is a tenth of the "i" width;
 				// otherwise it is a third. With "i" 3 and "m" 9 the thickness is 1, and with both
 				// at 6 it is 0.6.
-				double interWidth = font.AllocateDomain ("i");
-				double mWidth = font.AllocateDomain ("m");
+				double interWidth = font.GetTextWidth ("i");
+				double mWidth = font.GetTextWidth ("m");
 				double lineWidth = interWidth == mWidth ? interWidth / 10 : interWidth / 3;
 
 				// The pen uses the brush colour, or the pen colour when the text is drawn with a
@@ -1394,20 +1394,20 @@ namespace Mivoza.Pdf.Graphics
 					// The underline sits one thickness below the baseline and is as long as the
 					// measured text.
 					double p11Y = y + lineWidth;
-					double p12X = p11X + font.AllocateDomain (text);
+					double p12X = p11X + font.GetTextWidth (text);
 					double p12Y = y + lineWidth;
 
 					// Both end points are rotated around the text origin, so the underline follows
 					// rotated text.
-					SelectionQueue.DeployBookmark (x, y, p11X, p11Y, rotation, out p11X, out p11Y);
-					SelectionQueue.DeployBookmark (x, y, p12X, p12Y, rotation, out p12X, out p12Y);
+					PdfContentStreamWriter.RotatePoint (x, y, p11X, p11Y, rotation, out p11X, out p11Y);
+					PdfContentStreamWriter.RotatePoint (x, y, p12X, p12Y, rotation, out p12X, out p12Y);
 
 					DrawLine (linePen, p11X, p11Y, p12X, p12Y);
 				}
 				if (font.Strikethrough)
 				{
 					double p21X = x;
-					double p22X = p21X + font.AllocateDomain (text);
+					double p22X = p21X + font.GetTextWidth (text);
 
 					double p21Y = y;
 					double p22Y = y;
@@ -1417,8 +1417,8 @@ namespace Mivoza.Pdf.Graphics
 					// as the distance above the baseline.
 					if( font.StrikethroughOffset == 0)
 					{
-						p21Y = p21Y - font.ConnectVector / 2 + lineWidth;
-						p22Y = p22Y - font.ConnectVector / 2 + lineWidth;
+						p21Y = p21Y - font.ScaledAscent / 2 + lineWidth;
+						p22Y = p22Y - font.ScaledAscent / 2 + lineWidth;
 					}
 					else
 					{
@@ -1426,8 +1426,8 @@ namespace Mivoza.Pdf.Graphics
 						p22Y -= font.StrikethroughOffset;
 					}
 
-					SelectionQueue.DeployBookmark (x, y, p21X, p21Y, rotation, out p21X, out p21Y);
-					SelectionQueue.DeployBookmark (x, y, p22X, p22Y, rotation, out p22X, out p22Y);
+					PdfContentStreamWriter.RotatePoint (x, y, p21X, p21Y, rotation, out p21X, out p21Y);
+					PdfContentStreamWriter.RotatePoint (x, y, p22X, p22Y, rotation, out p22X, out p22Y);
 
 					DrawLine (linePen, p21X, p21Y, p22X, p22Y);
 				}
@@ -1460,22 +1460,22 @@ namespace Mivoza.Pdf.Graphics
 			if ((appearanceOptions.Pen != null && appearanceOptions.Pen.Color != null) ||
 			    (appearanceOptions.Brush != null && appearanceOptions.Brush.Color != null))
 			{
-				ListDeployment.CleanTemplate (content.InternalStream, appearanceOptions.Pen, graphicsContainer);
-				ListDeployment.CleanTemplate (content.InternalStream, appearanceOptions.Brush, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, appearanceOptions.Pen, graphicsContainer);
+				CurrentState.Apply (content.InternalStream, appearanceOptions.Brush, graphicsContainer);
 			}
 
-			string fontResource = graphicsContainer.NavigatePane (appearanceOptions.Font);
+			string fontResource = graphicsContainer.AddFontResource (appearanceOptions.Font);
 
 			PdfTrueTypeFont trueTypeFont = appearanceOptions.Font as PdfTrueTypeFont;
 			if (trueTypeFont != null)
 			{
-				var packageStream = appearanceOptions.Font.CheckPage ["/XFPDF:P"] as PackageStream;
+				var packageStream = appearanceOptions.Font.FontDictionary ["/XFPDF:P"] as PackageStream;
 				if (packageStream != null)
 				{
-					trueTypeFont.ListStub = packageStream.QuoteMethod as ServerOptions;
+					trueTypeFont.FontFile = packageStream.QuoteMethod as TrueTypeFontProgram;
 				}
 
-				trueTypeFont.BuildPage (text);
+				trueTypeFont.UpdateTextSubset (text);
 
 			}
 
@@ -1513,8 +1513,8 @@ namespace Mivoza.Pdf.Graphics
 				double tempY = splitCharWidth;			
 
 				// Text wrapping/buffering
-				SelectionQueue.CleanDatabase(content.InternalStream, textRenderingMode, x, y, layoutOptions.Rotation);
-				SelectionQueue.QuoteMethod(content.InternalStream, fontResource, appearanceOptions.Font.Size);
+				PdfContentStreamWriter.BeginText(content.InternalStream, textRenderingMode, x, y, layoutOptions.Rotation);
+				PdfContentStreamWriter.SetTextFontAndSize(content.InternalStream, fontResource, appearanceOptions.Font.Size);
 
 				for (int i = 0; i < splitText.Count; ++i)
 				{
@@ -1525,7 +1525,7 @@ namespace Mivoza.Pdf.Graphics
 					double lineWidth = 0;
 					// lineHeight actually holds the measured width of the line. It is used for the
 					// alignment offsets and for the decoration length.
-					double lineHeight = appearanceOptions.Font.AllocateDomain(line);
+					double lineHeight = appearanceOptions.Font.GetTextWidth(line);
 
 
 
@@ -1546,21 +1546,21 @@ namespace Mivoza.Pdf.Graphics
 					// The text position moves relative to the previous line. Subtracting
 					// prevLineWidth undoes the last line's alignment offset, and prevLeading steps
 					// down one line.
-					SelectionQueue.HideContext(content.InternalStream, lineWidth - prevLineWidth, prevLeading);
+					PdfContentStreamWriter.MoveTextPosition(content.InternalStream, lineWidth - prevLineWidth, prevLeading);
 
 					byte[] stringBytes = null;
 
 					//Justified alignment code
 					if (layoutOptions.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lastLineSplitByNewline && i != splitText.Count - 1)
 					{
-						stringBytes = appearanceOptions.Font.QuoteFile (line, layoutOptions.Width);
+						stringBytes = appearanceOptions.Font.EncodeJustifiedString (line, layoutOptions.Width);
 					}
 					else
 					{
-						stringBytes = appearanceOptions.Font.AllocateDeployment (line);
+						stringBytes = appearanceOptions.Font.EncodeDelimitedString (line);
 					}
 
-					SelectionQueue.ResolveTemplate(content.InternalStream, stringBytes);
+					PdfContentStreamWriter.ShowTextArray(content.InternalStream, stringBytes);
 
 					// Each line adds three numbers, x, y and width, and the decoration loop below
 					// reads them back in steps of 3.
@@ -1571,18 +1571,18 @@ namespace Mivoza.Pdf.Graphics
 					// The line step is the font's TestActivity plus the spacing adjustment, stored
 					// as a negative so the next move goes down. tempY collects the same distance
 					// for the decoration positions.
-					prevLeading = -(appearanceOptions.Font.TestActivity + layoutOptions.LineSpacingAdjustment);
+					prevLeading = -(appearanceOptions.Font.AdjustedSize + layoutOptions.LineSpacingAdjustment);
 					prevLineWidth = lineWidth;
 					tempY -= prevLeading;
 				}
 
 				// The text object is closed before the decorations are drawn, because the lines
 				// are path painting and are written outside it.
-				SelectionQueue.DisconnectBuilder (content.InternalStream);
+				PdfContentStreamWriter.EndText (content.InternalStream);
 				if (appearanceOptions.Font.Underline || appearanceOptions.Font.Strikethrough)
 				{
-					double interWidth = appearanceOptions.Font.AllocateDomain ("i");
-					double mWidth = appearanceOptions.Font.AllocateDomain ("m");
+					double interWidth = appearanceOptions.Font.GetTextWidth ("i");
+					double mWidth = appearanceOptions.Font.GetTextWidth ("m");
 					double lineWidth = interWidth == mWidth ? interWidth / 10 : interWidth / 3;
 
 					// The wrapped decorations use the computed thickness directly as the pen
@@ -1600,8 +1600,8 @@ namespace Mivoza.Pdf.Graphics
 
 							// Decoration points are rotated around the layout origin, not around
 							// each line, so they follow the same rotation as the text object.
-							SelectionQueue.DeployBookmark (lineX, lineY, p11X, p11Y, layoutOptions.Rotation, out p11X, out p11Y);
-							SelectionQueue.DeployBookmark (lineX, lineY, p12X, p12Y, layoutOptions.Rotation, out p12X, out p12Y);
+							PdfContentStreamWriter.RotatePoint (lineX, lineY, p11X, p11Y, layoutOptions.Rotation, out p11X, out p11Y);
+							PdfContentStreamWriter.RotatePoint (lineX, lineY, p12X, p12Y, layoutOptions.Rotation, out p12X, out p12Y);
 
 							DrawLine (linePen, p11X, p11Y, p12X, p12Y);
 
@@ -1611,12 +1611,12 @@ namespace Mivoza.Pdf.Graphics
 						{
 
 							double p21X = wordCoords [i];
-							double p21Y = wordCoords [i + 1] - appearanceOptions.Font.ConnectVector / 2;
+							double p21Y = wordCoords [i + 1] - appearanceOptions.Font.ScaledAscent / 2;
 							double p22X = p21X + wordCoords [i + 2];
-							double p22Y = wordCoords [i + 1] - appearanceOptions.Font.ConnectVector / 2;
+							double p22Y = wordCoords [i + 1] - appearanceOptions.Font.ScaledAscent / 2;
 
-							SelectionQueue.DeployBookmark (lineX, lineY, p21X, p21Y, layoutOptions.Rotation, out p21X, out p21Y);
-							SelectionQueue.DeployBookmark (lineX, lineY, p22X, p22Y, layoutOptions.Rotation, out p22X, out p22Y);
+							PdfContentStreamWriter.RotatePoint (lineX, lineY, p21X, p21Y, layoutOptions.Rotation, out p21X, out p21Y);
+							PdfContentStreamWriter.RotatePoint (lineX, lineY, p22X, p22Y, layoutOptions.Rotation, out p22X, out p22Y);
 
 							DrawLine (linePen, p21X, p21Y, p22X, p22Y);
 						}
@@ -1730,19 +1730,19 @@ namespace Mivoza.Pdf.Graphics
 
 			// The state push here and the pop below match the save and restore operators written
 			// around the passes.
-			PdfGraphicsState newState = new PdfGraphicsState (ListDeployment);
+			PdfGraphicsState newState = new PdfGraphicsState (CurrentState);
 
 			graphicsState.Push (newState);
 
-			SelectionQueue.QuoteFile (content.InternalStream);
+			PdfContentStreamWriter.SaveGraphicsState (content.InternalStream);
 
 			// The origin is moved to x, y and then rotated. The second transform moves down by the
 			// first line's height, so the passes can lay out lines from the first baseline.
 			PdfMatrix trans1 = new PdfMatrix (1, 0, 0, 1, x, y);
 			trans1.Rotate (rotation);
-			SelectionQueue.CleanPath (content.InternalStream, trans1.M11, trans1.M12, trans1.M21, trans1.M22, trans1.TX, trans1.TY);
+			PdfContentStreamWriter.ConcatenateMatrix (content.InternalStream, trans1.M11, trans1.M12, trans1.M21, trans1.M22, trans1.TX, trans1.TY);
 
-			SelectionQueue.CleanPath (content.InternalStream, 1, 0, 0, 1, 0, firstLineHeight);
+			PdfContentStreamWriter.ConcatenateMatrix (content.InternalStream, 1, 0, 0, 1, 0, firstLineHeight);
 
 			// end is the number of lines that fit in the height. Every pass stops at that line, so
 			// overflow is neither drawn nor linked.
@@ -1754,7 +1754,7 @@ namespace Mivoza.Pdf.Graphics
 			DrawFormattedText (lines, end, formattedContent.WrappedWidth);
 			DrawFormattedDecorations (lines, end);
 
-			SelectionQueue.ResolveSolution (content.InternalStream);
+			PdfContentStreamWriter.RestoreGraphicsState (content.InternalStream);
 
 			graphicsState.Pop ();
 
@@ -1804,12 +1804,12 @@ namespace Mivoza.Pdf.Graphics
 
 					if (textBlock.BackgroundColor != null && textBlock.BackgroundColor.Color != null)
 					{
-						ListDeployment.CleanTemplate (content.InternalStream, textBlock.BackgroundColor, graphicsContainer);
+						CurrentState.Apply (content.InternalStream, textBlock.BackgroundColor, graphicsContainer);
 						// The rectangle uses a negative height, so it extends from the background
 						// baseline offset by the line height.
-						SelectionQueue.ReduceBookmark (content.InternalStream, width, topOffset - textBlock.BackgroundBaselineOffset, textRectangleWidth,
+						PdfContentStreamWriter.RotatedRectangle (content.InternalStream, width, topOffset - textBlock.BackgroundBaselineOffset, textRectangleWidth,
 							-lines [lineIndex].Height, 0);
-						SelectionQueue.DisableComponent (content.InternalStream);
+						PdfContentStreamWriter.Fill (content.InternalStream);
 					}
 
 					width += textRectangleWidth;
@@ -1838,10 +1838,10 @@ namespace Mivoza.Pdf.Graphics
 
 							if (scriptTextBlock.BackgroundColor != null && scriptTextBlock.BackgroundColor.Color != null)
 							{
-								ListDeployment.CleanTemplate (content.InternalStream, scriptTextBlock.BackgroundColor, graphicsContainer);
-								SelectionQueue.ReduceBookmark (content.InternalStream, tempWidth, -fontSize + topOffset, rectangleWidth,
+								CurrentState.Apply (content.InternalStream, scriptTextBlock.BackgroundColor, graphicsContainer);
+								PdfContentStreamWriter.RotatedRectangle (content.InternalStream, tempWidth, -fontSize + topOffset, rectangleWidth,
 									-scriptTextBlock.Height, 0);
-								SelectionQueue.DisableComponent (content.InternalStream);
+								PdfContentStreamWriter.Fill (content.InternalStream);
 							}
 
 							tempWidth += rectangleWidth;
@@ -1900,13 +1900,13 @@ namespace Mivoza.Pdf.Graphics
 
 			// The text object starts at the origin set by the transform. The rendering mode is
 			// then set for each block.
-			SelectionQueue.CleanDatabase(content.InternalStream, 2, 0, 0, 0);
+			PdfContentStreamWriter.BeginText(content.InternalStream, 2, 0, 0, 0);
 
 			for (int lineIndex = 0;lineIndex < end;++lineIndex)
 			{
 				if (lines [lineIndex].IsFirstInParagraph)
 				{
-					SelectionQueue.HideContext(content.InternalStream, 0, -lines [lineIndex].Format.SpacingBefore);
+					PdfContentStreamWriter.MoveTextPosition(content.InternalStream, 0, -lines [lineIndex].Format.SpacingBefore);
 				}
 
 				blocks = lines [lineIndex].Blocks;
@@ -1914,7 +1914,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (width != 0)
 				{
-					SelectionQueue.HideContext(content.InternalStream, width, 0);
+					PdfContentStreamWriter.MoveTextPosition(content.InternalStream, width, 0);
 				}
 
 				i = 0;
@@ -1932,7 +1932,7 @@ namespace Mivoza.Pdf.Graphics
 
 					if ((textItem.TextColor != null) && (textItem.TextColor.Color != null))
 					{
-						ListDeployment.CleanTemplate (content.InternalStream, textItem.TextColor, graphicsContainer);
+						CurrentState.Apply (content.InternalStream, textItem.TextColor, graphicsContainer);
 					}
 
 					// A rendering mode of -1 is worked out from the block's text colour alone.
@@ -1942,24 +1942,24 @@ namespace Mivoza.Pdf.Graphics
 						textRenderingMode = PdfStringTools.GetTextRenderMode(null, textItem.TextColor);
 					}
 
-					SelectionQueue.BatchBuildToolbar(content.InternalStream, textRenderingMode);
+					PdfContentStreamWriter.SetTextRendering(content.InternalStream, textRenderingMode);
 
-					string fontResource = graphicsContainer.NavigatePane (textItem.Font);
+					string fontResource = graphicsContainer.AddFontResource (textItem.Font);
 
 					// The TrueType font must learn the block's characters before the text is
 					// encoded below.
 					PdfTrueTypeFont trueTypeFont = textItem.Font as PdfTrueTypeFont;
 					if (trueTypeFont != null)
 					{
-						var packageStream = textItem.Font.CheckPage ["/XFPDF:P"] as PackageStream;
+						var packageStream = textItem.Font.FontDictionary ["/XFPDF:P"] as PackageStream;
 						if (packageStream != null)
 						{
-							trueTypeFont.ListStub = packageStream.QuoteMethod as ServerOptions;
+							trueTypeFont.FontFile = packageStream.QuoteMethod as TrueTypeFontProgram;
 						}
-						trueTypeFont.BuildPage (itemText);
+						trueTypeFont.UpdateTextSubset (itemText);
 					}
 
-					SelectionQueue.QuoteMethod(content.InternalStream, fontResource, textItem.Font.Size);     
+					PdfContentStreamWriter.SetTextFontAndSize(content.InternalStream, fontResource, textItem.Font.Size);     
 
 					byte[] stringBytes = null;
 					double renderTextWidth = 0;
@@ -1969,12 +1969,12 @@ namespace Mivoza.Pdf.Graphics
 					if (lines [lineIndex].Format.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].IsLastInParagraph && !lines [lineIndex].EndsWithLineBreak)
 					{
 						renderTextWidth = textItem.LayoutWidth;
-						stringBytes = textItem.Font.QuoteFile (itemText, renderTextWidth);
+						stringBytes = textItem.Font.EncodeJustifiedString (itemText, renderTextWidth);
 					}
 					else
 					{
 						renderTextWidth = textItem.Width;
-						stringBytes = textItem.Font.AllocateDeployment (itemText);
+						stringBytes = textItem.Font.EncodeDelimitedString (itemText);
 					}
 
 					// The spacing part is taken out of the text width here and moved over
@@ -1993,32 +1993,32 @@ namespace Mivoza.Pdf.Graphics
 
 						if (textItemBatch.WordsDelimeter != 0)
 						{
-							double charWidth = textItemBatch.Font.AllocateDomain (textItemBatch.WordsDelimeter.ToString ());
+							double charWidth = textItemBatch.Font.GetTextWidth (textItemBatch.WordsDelimeter.ToString ());
 
 							int count = (int)(spaceLen / charWidth);
 							if (count > 0)
 							{
-								SelectionQueue.HideContext(content.InternalStream, spaceLen - count * charWidth, 0);
+								PdfContentStreamWriter.MoveTextPosition(content.InternalStream, spaceLen - count * charWidth, 0);
 
 								string parList = "".PadLeft (count, textItemBatch.WordsDelimeter);
-								byte[] parText = textItemBatch.Font.AllocateDeployment (parList);
-								SelectionQueue.ResolveTemplate(content.InternalStream, parText);
+								byte[] parText = textItemBatch.Font.EncodeDelimitedString (parList);
+								PdfContentStreamWriter.ShowTextArray(content.InternalStream, parText);
 
 								spaceLen = count * charWidth;
 							}
 						}
-						SelectionQueue.HideContext(content.InternalStream, spaceLen, 0);
+						PdfContentStreamWriter.MoveTextPosition(content.InternalStream, spaceLen, 0);
 						// After such a block, width is reset from the fixed position, so the
 						// end-of-line move returns to the line start correctly.
 						width = position - renderTextWidth;
 					}
 
-					SelectionQueue.ResolveTemplate(content.InternalStream, stringBytes);
-					SelectionQueue.HideContext(content.InternalStream, renderTextWidth, 0);
+					PdfContentStreamWriter.ShowTextArray(content.InternalStream, stringBytes);
+					PdfContentStreamWriter.MoveTextPosition(content.InternalStream, renderTextWidth, 0);
 
 					DrawScriptText (textItem);
 
-					SelectionQueue.HideContext(content.InternalStream, textRectangleWidth, 0);
+					PdfContentStreamWriter.MoveTextPosition(content.InternalStream, textRectangleWidth, 0);
 
 					width = width + renderTextWidth + textRectangleWidth;
 				}
@@ -2028,10 +2028,10 @@ namespace Mivoza.Pdf.Graphics
 				{
 					if (lines [lineIndex].IsLastInParagraph)
 					{
-						SelectionQueue.HideContext(content.InternalStream, 0, -lines [lineIndex].Format.SpacingAfter);
+						PdfContentStreamWriter.MoveTextPosition(content.InternalStream, 0, -lines [lineIndex].Format.SpacingAfter);
 						// At a paragraph end, the move first applies SpacingAfter and then moves
 						// back by the line's width and down by the next line's height.
-						SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].Height);
+						PdfContentStreamWriter.MoveTextPosition(content.InternalStream, -width, -lines [lineIndex + 1].Height);
 					}
 					else
 					{
@@ -2040,20 +2040,20 @@ namespace Mivoza.Pdf.Graphics
 						switch (lines [lineIndex + 1].Format.LineSpacingMode)
 						{
 							case PdfFormattedParagraphLineSpacing.Single:
-								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].Height);
+								PdfContentStreamWriter.MoveTextPosition(content.InternalStream, -width, -lines [lineIndex + 1].Height);
 								break;
 							case PdfFormattedParagraphLineSpacing.Exact:
-								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].Format.LineSpacing);
+								PdfContentStreamWriter.MoveTextPosition(content.InternalStream, -width, -lines [lineIndex + 1].Format.LineSpacing);
 								break;
 							case PdfFormattedParagraphLineSpacing.Multiple:
-								SelectionQueue.HideContext(content.InternalStream, -width, -lines [lineIndex + 1].Height * lines [lineIndex + 1].Format.LineSpacing);
+								PdfContentStreamWriter.MoveTextPosition(content.InternalStream, -width, -lines [lineIndex + 1].Height * lines [lineIndex + 1].Format.LineSpacing);
 								break;
 						}
 					}
 				}
 			}
 
-			SelectionQueue.DisconnectBuilder (content.InternalStream);
+			PdfContentStreamWriter.EndText (content.InternalStream);
 		}
 
 		/// <summary>
@@ -2084,7 +2084,7 @@ namespace Mivoza.Pdf.Graphics
 
 				relY = 0;
 
-				SelectionQueue.HideContext(content.InternalStream, relY, fontSize);
+				PdfContentStreamWriter.MoveTextPosition(content.InternalStream, relY, fontSize);
 
 				for (int j = 0;j < list.Count;++j)
 				{
@@ -2092,7 +2092,7 @@ namespace Mivoza.Pdf.Graphics
 
 					if (textItem.TextColor != null && textItem.TextColor.Color != null)
 					{
-						ListDeployment.CleanTemplate (content.InternalStream, textItem.TextColor, graphicsContainer);
+						CurrentState.Apply (content.InternalStream, textItem.TextColor, graphicsContainer);
 					}
 
 					textRenderingMode = (int)textItem.Font.TextRenderingMode;
@@ -2101,42 +2101,42 @@ namespace Mivoza.Pdf.Graphics
 						textRenderingMode = PdfStringTools.GetTextRenderMode(null, textItem.TextColor);
 					}
 
-					SelectionQueue.BatchBuildToolbar(content.InternalStream, textRenderingMode);
+					PdfContentStreamWriter.SetTextRendering(content.InternalStream, textRenderingMode);
 
-					string fontResource = graphicsContainer.NavigatePane (textItem.Font);
+					string fontResource = graphicsContainer.AddFontResource (textItem.Font);
 
 					PdfTrueTypeFont trueTypeFont = textItem.Font as PdfTrueTypeFont;
 					if (trueTypeFont != null)
 					{
-						var packageStream = textItem.Font.CheckPage ["/XFPDF:P"] as PackageStream;
+						var packageStream = textItem.Font.FontDictionary ["/XFPDF:P"] as PackageStream;
 						if (packageStream != null)
 						{
-							trueTypeFont.ListStub = packageStream.QuoteMethod as ServerOptions;
+							trueTypeFont.FontFile = packageStream.QuoteMethod as TrueTypeFontProgram;
 						}
-						trueTypeFont.BuildPage (textItem.Text);
+						trueTypeFont.UpdateTextSubset (textItem.Text);
 					}
 
-					SelectionQueue.QuoteMethod(content.InternalStream, fontResource, textItem.Font.Size);
+					PdfContentStreamWriter.SetTextFontAndSize(content.InternalStream, fontResource, textItem.Font.Size);
 
 					byte[] stringBytes = null;
 					double renderTextWidth = 0;
 					double textRectangleWidth = System.Math.Max (textItem.SubscriptWidth, textItem.SuperscriptWidth);
 
 					renderTextWidth = textItem.Width;
-					stringBytes = textItem.Font.AllocateDeployment (textItem.Text);
+					stringBytes = textItem.Font.EncodeDelimitedString (textItem.Text);
 
 					renderTextWidth -= textRectangleWidth;
 
-					SelectionQueue.ResolveTemplate(content.InternalStream, stringBytes);
-					SelectionQueue.HideContext(content.InternalStream, renderTextWidth, 0);
+					PdfContentStreamWriter.ShowTextArray(content.InternalStream, stringBytes);
+					PdfContentStreamWriter.MoveTextPosition(content.InternalStream, renderTextWidth, 0);
 
-					SelectionQueue.HideContext(content.InternalStream, textRectangleWidth, 0);
+					PdfContentStreamWriter.MoveTextPosition(content.InternalStream, textRectangleWidth, 0);
 					relY = relY + renderTextWidth + textRectangleWidth;
 				}
 
 				// Undoes this group's horizontal and vertical move, leaving the position where the
 				// block's text ended.
-				SelectionQueue.HideContext(content.InternalStream, -relY, -fontSize);
+				PdfContentStreamWriter.MoveTextPosition(content.InternalStream, -relY, -fontSize);
 			}
 		}
 
@@ -2179,20 +2179,20 @@ namespace Mivoza.Pdf.Graphics
 					{
 						if (textItem.Font.Underline || textItem.Font.Strikethrough)
 						{
-							double interWidth = textItem.Font.AllocateDomain ("i");
-							double mWidth = textItem.Font.AllocateDomain ("m");
+							double interWidth = textItem.Font.GetTextWidth ("i");
+							double mWidth = textItem.Font.GetTextWidth ("m");
 							double lineWidth = interWidth == mWidth ? interWidth / 10 : interWidth / 3;
 
 							PdfPen linePen = new PdfPen (textItem.TextColor.Color, lineWidth * 0.75);
-							ListDeployment.CleanTemplate (content.InternalStream, linePen, graphicsContainer);
+							CurrentState.Apply (content.InternalStream, linePen, graphicsContainer);
 
 
 							if (textItem.Font.Underline)
 							{
 								// The underline is placed one and a half thicknesses below the
 								// line offset.
-								SelectionQueue.DeleteToolbox(content.InternalStream, width, topOffset + lineWidth * 1.5);
-								SelectionQueue.AddServer(content.InternalStream, width + textRectangleWidth, topOffset + lineWidth * 1.5);
+								PdfContentStreamWriter.MoveTo(content.InternalStream, width, topOffset + lineWidth * 1.5);
+								PdfContentStreamWriter.LineTo(content.InternalStream, width + textRectangleWidth, topOffset + lineWidth * 1.5);
 							}
 
 							if (textItem.Font.Strikethrough)
@@ -2200,13 +2200,13 @@ namespace Mivoza.Pdf.Graphics
 								// A StrikethroughOffset of 0 falls back to half of ConnectVector.
 								// This pass does not add the one-thickness shift that single-line
 								// text uses.
-								double tempStrikethroughOffset = textItem.Font.StrikethroughOffset == 0 ? textItem.Font.ConnectVector / 2 : textItem.Font.StrikethroughOffset;
-								SelectionQueue.DeleteToolbox(content.InternalStream, width, topOffset - tempStrikethroughOffset);
-								SelectionQueue.AddServer(content.InternalStream, width + textRectangleWidth, topOffset - tempStrikethroughOffset);
+								double tempStrikethroughOffset = textItem.Font.StrikethroughOffset == 0 ? textItem.Font.ScaledAscent / 2 : textItem.Font.StrikethroughOffset;
+								PdfContentStreamWriter.MoveTo(content.InternalStream, width, topOffset - tempStrikethroughOffset);
+								PdfContentStreamWriter.LineTo(content.InternalStream, width + textRectangleWidth, topOffset - tempStrikethroughOffset);
 							}
 							// Underline and strikethrough of one block are stroked by a single
 							// operator as separate segments.
-							SelectionQueue.CloseDatabase(content.InternalStream);
+							PdfContentStreamWriter.Stroke(content.InternalStream);
 						}
 					}
 
@@ -2236,26 +2236,26 @@ namespace Mivoza.Pdf.Graphics
 							{
 								if (scriptTextBlock.Font.Underline || scriptTextBlock.Font.Strikethrough)
 								{
-									double interWidth = scriptTextBlock.Font.AllocateDomain ("i");
-									double mWidth = scriptTextBlock.Font.AllocateDomain ("m");
+									double interWidth = scriptTextBlock.Font.GetTextWidth ("i");
+									double mWidth = scriptTextBlock.Font.GetTextWidth ("m");
 									double lineWidth = interWidth == mWidth ? interWidth / 10 : interWidth / 3;
 
 									PdfPen linePen = new PdfPen (scriptTextBlock.TextColor.Color, lineWidth * 0.75);
-									ListDeployment.CleanTemplate (content.InternalStream, linePen, graphicsContainer);
+									CurrentState.Apply (content.InternalStream, linePen, graphicsContainer);
 
 									if (scriptTextBlock.Font.Underline)
 									{
-										SelectionQueue.DeleteToolbox(content.InternalStream, tempWidth, -fontSize + topOffset + lineWidth * 1.5);
-										SelectionQueue.AddServer(content.InternalStream, tempWidth + rectangleWidth, -fontSize + topOffset + lineWidth * 1.5);
+										PdfContentStreamWriter.MoveTo(content.InternalStream, tempWidth, -fontSize + topOffset + lineWidth * 1.5);
+										PdfContentStreamWriter.LineTo(content.InternalStream, tempWidth + rectangleWidth, -fontSize + topOffset + lineWidth * 1.5);
 									}
 
 									if (scriptTextBlock.Font.Strikethrough)
 									{
-										SelectionQueue.DeleteToolbox(content.InternalStream, tempWidth, -fontSize + topOffset - scriptTextBlock.Font.ConnectVector / 2);
-										SelectionQueue.AddServer(content.InternalStream, tempWidth + rectangleWidth, -fontSize + topOffset - scriptTextBlock.Font.ConnectVector / 2);
+										PdfContentStreamWriter.MoveTo(content.InternalStream, tempWidth, -fontSize + topOffset - scriptTextBlock.Font.ScaledAscent / 2);
+										PdfContentStreamWriter.LineTo(content.InternalStream, tempWidth + rectangleWidth, -fontSize + topOffset - scriptTextBlock.Font.ScaledAscent / 2);
 									}
 
-									SelectionQueue.CloseDatabase(content.InternalStream);
+									PdfContentStreamWriter.Stroke(content.InternalStream);
 								}
 							}
 							tempWidth += rectangleWidth;
@@ -2438,9 +2438,9 @@ namespace Mivoza.Pdf.Graphics
 
 			// The shading is registered as a resource. The paint operator fills the whole current
 			// clipping area, so any limits must be set before this call.
-			string shadingResource = graphicsContainer.CleanBitmap (shading);
+			string shadingResource = graphicsContainer.AddShadingResource (shading);
 
-			SelectionQueue.CleanBitmap (content.InternalStream, shadingResource);
+			PdfContentStreamWriter.PaintShading (content.InternalStream, shadingResource);
 		}
 
 		/// <summary>
@@ -2473,11 +2473,11 @@ namespace Mivoza.Pdf.Graphics
 			// Clips use non-zero winding unless even-odd is asked for.
 			if (fillMode == PdfFillMode.NonZeroWinding)
 			{
-				SelectionQueue.BuildPage (content.InternalStream);
+				PdfContentStreamWriter.SetClipNonZero (content.InternalStream);
 			}
 			else
 			{
-				SelectionQueue.AllocateDomain (content.InternalStream);
+				PdfContentStreamWriter.SetClipEvenOdd (content.InternalStream);
 			}
 		}
 
@@ -2488,14 +2488,14 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The new state is a copy of the current one, so changes made after the save are
 			// dropped again by the matching restore.
-			PdfGraphicsState newState = new PdfGraphicsState (ListDeployment);
+			PdfGraphicsState newState = new PdfGraphicsState (CurrentState);
 
 			graphicsState.Push (newState);
 
 			// The stack entry and the save operator in the stream are pushed together.
 			// RestoreGraphicsState pops both together, which keeps the stack depth equal to the
 			// save nesting in the content.
-			SelectionQueue.QuoteFile (content.InternalStream);
+			PdfContentStreamWriter.SaveGraphicsState (content.InternalStream);
 		}
 
 		/// <summary>
@@ -2513,7 +2513,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// The restore operator is written before the state is popped, which mirrors the order
 			// used when saving.
-			SelectionQueue.ResolveSolution (content.InternalStream);
+			PdfContentStreamWriter.RestoreGraphicsState (content.InternalStream);
 			graphicsState.Pop ();
 		}
 
@@ -2528,7 +2528,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// The uncompressed data is replaced by the result of AssistantDesigner.ListDeployment.
 			// Drawing after this call would append to that replaced stream.
-			content.InternalStream = AssistantDesigner.ListDeployment (content.InternalStream);
+			content.InternalStream = StreamFilters.EncodeFlate (content.InternalStream);
 		}
 
 		/// <summary>
@@ -2539,9 +2539,9 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The extended state is registered with the container, and the name returned is
 			// referenced by the operator.
-			string exGState = graphicsContainer.ListStub (extendedGraphicState);
+			string exGState = graphicsContainer.AddGraphicsStateResource (extendedGraphicState);
 
-			SelectionQueue.AllocateDeployment(content.InternalStream, exGState);
+			PdfContentStreamWriter.SetGraphicsState(content.InternalStream, exGState);
 		}
 
 		/// <summary>
@@ -2558,7 +2558,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The matrix is combined with the current transform, not substituted for it. Use
 			// SaveGraphicsState and RestoreGraphicsState to return to an earlier transform.
-			SelectionQueue.CleanPath (content.InternalStream, m11, m12, m21, m22, tx, ty);
+			PdfContentStreamWriter.ConcatenateMatrix (content.InternalStream, m11, m12, m21, m22, tx, ty);
 		}
 
 		/// <summary>
@@ -2606,9 +2606,9 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The barcode is given its position and this surface, and it then draws itself through
 			// the surface.
-			barcode.CopyPane = x;
-			barcode.HideContext = y;
-			barcode.ReplaceDisk = this;
+			barcode.Left = x;
+			barcode.Top = y;
+			barcode.TargetGraphics = this;
 			barcode.Render ();
 		}
 
@@ -2695,14 +2695,14 @@ namespace Mivoza.Pdf.Graphics
 
 			// The form's container is registered as a resource of this surface's container. The
 			// returned name is what the content stream refers to.
-			string formXObjectResource = graphicsContainer.DisableComponent (formXObject.ContentStreamContainer);
+			string formXObjectResource = graphicsContainer.AddXObjectResource (formXObject.ContentStreamContainer);
 
 			int verticalFlip = (flipDirection & PdfFlipDirection.VerticalFlip) == PdfFlipDirection.VerticalFlip ? -1 : 1;
 			int horizontalFlip = (flipDirection & PdfFlipDirection.HorizontalFlip) == PdfFlipDirection.HorizontalFlip ? -1 : 1;
 
 			// The scale is the requested size divided by the form's own size. A 100 x 50 form
 			// drawn at 200 x 50 is scaled by 2 horizontally and 1 vertically.
-			SelectionQueue.ReplaceDisk (content.InternalStream, formXObjectResource, x, y, width, height, rotation, width / formXObject.Width, height / formXObject.Height, verticalFlip, horizontalFlip);
+			PdfContentStreamWriter.DrawXObject (content.InternalStream, formXObjectResource, x, y, width, height, rotation, width / formXObject.Width, height / formXObject.Height, verticalFlip, horizontalFlip);
 		}
 
 		/// <summary>
@@ -2712,7 +2712,7 @@ namespace Mivoza.Pdf.Graphics
 		public void BeginMarkedContent (string tag)
 		{
 			// Each BeginMarkedContent must be closed by an EndMarkedContent on the same surface.
-			SelectionQueue.UpdateTreeNode(content.InternalStream, tag);
+			PdfContentStreamWriter.BeginMarkedContent(content.InternalStream, tag);
 		}
 
 		/// <summary>
@@ -2722,7 +2722,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <param name="inlineDictionary">The inline property list</param>
 		public void BeginMarkedContent (string tag, PdfCosDictionary inlineDictionary)
 		{
-			SelectionQueue.UpdateTreeNode(content.InternalStream, tag, inlineDictionary);
+			PdfContentStreamWriter.BeginMarkedContent(content.InternalStream, tag, inlineDictionary);
 		}
 
 		/// <summary>
@@ -2730,7 +2730,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public void EndMarkedContent ()
 		{
-			SelectionQueue.ExtractActivator (content.InternalStream);
+			PdfContentStreamWriter.EndMarkedContent (content.InternalStream);
 		}
 	}
 }

@@ -47,12 +47,12 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Current clipping path.
 		/// </summary>
-		internal PdfPathVisualObject AddServer;
+		internal PdfPathVisualObject ClippingPath;
 
 		/// <summary>
 		/// Name of the last ExtGState set with "gs".
 		/// </summary>
-		internal string PublishAssistant;
+		internal string ExtGStateName;
 
 		public PdfGraphicsState()
 		{
@@ -89,23 +89,23 @@ namespace Mivoza.Pdf.Graphics
 			FillAlpha = source.FillAlpha;
 			StrokeAlpha = source.StrokeAlpha;
 			BlendMode = source.BlendMode;
-			AddServer = source.AddServer;
-			PublishAssistant = source.PublishAssistant;
+			ClippingPath = source.ClippingPath;
+			ExtGStateName = source.ExtGStateName;
 		}
 
 		/// <summary>
 		/// PostScript name of the current font (its /BaseFont without the slash).
 		/// </summary>
-		internal string CloneFile()
+		internal string GetFontName()
 		{
-			string name = FontDictionary == null ? "" : FontDictionary.CleanTemplate("/BaseFont", "");
+			string name = FontDictionary == null ? "" : FontDictionary.GetKeyValueAsString("/BaseFont", "");
 			return name.StartsWith("/") ? name.Substring(1) : name;
 		}
 
 		/// <summary>
 		/// Writes the pen settings that differ from this state and records them.
 		/// </summary>
-		internal void CleanTemplate(Stream stream, PdfPen pen, PdfContentStreamContainer container)
+		internal void Apply(Stream stream, PdfPen pen, PdfContentStreamContainer container)
 		{
 			if (pen == null)
 			{
@@ -115,23 +115,23 @@ namespace Mivoza.Pdf.Graphics
 			if (LineWidth != pen.Width)
 			{
 				LineWidth = pen.Width;
-				SelectionQueue.ShowFile(stream, LineWidth);
+				PdfContentStreamWriter.SetLineWidth(stream, LineWidth);
 			}
 			if (LineCap != pen.LineCap)
 			{
 				LineCap = pen.LineCap;
-				SelectionQueue.NavigateTextFile(stream, (int)LineCap);
+				PdfContentStreamWriter.SetLineCap(stream, (int)LineCap);
 			}
 			if (LineJoin != pen.LineJoin)
 			{
 				LineJoin = pen.LineJoin;
-				SelectionQueue.ConnectVector(stream, (int)LineJoin);
+				PdfContentStreamWriter.SetLineJoin(stream, (int)LineJoin);
 			}
 			if (DashPhase != pen.DashOffset || !SameValues(DashPattern ?? new double[0], pen.DashPattern ?? new double[0]))
 			{
 				DashPattern = pen.DashPattern;
 				DashPhase = pen.DashOffset;
-				SelectionQueue.TestActivity(stream, DashPattern, DashPhase);
+				PdfContentStreamWriter.SetDashPattern(stream, DashPattern, DashPhase);
 			}
 
 			WriteColor(stream, pen.Color, container, true);
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Writes the brush colour when it differs from the fill colour of this state.
 		/// </summary>
-		internal void CleanTemplate(Stream stream, PdfBrush brush, PdfContentStreamContainer container)
+		internal void Apply(Stream stream, PdfBrush brush, PdfContentStreamContainer container)
 		{
 			if (brush != null)
 			{
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal void CleanTemplate(Stream stream, PdfColor fillColor, PdfContentStreamContainer container)
+		internal void Apply(Stream stream, PdfColor fillColor, PdfContentStreamContainer container)
 		{
 			WriteColor(stream, fillColor, container, false);
 		}
@@ -161,20 +161,20 @@ namespace Mivoza.Pdf.Graphics
 			}
 
 			PdfPatternColorSpace patternSpace = color.ColorSpace as PdfPatternColorSpace;
-			string spaceID = patternSpace != null ? "/Pattern" : container.EnableAddin(color.ColorSpace);
+			string spaceID = patternSpace != null ? "/Pattern" : container.AddColorSpaceResource(color.ColorSpace);
 			string patternID = patternSpace != null ? container.EditAspect(patternSpace.Pattern) : null;
-			double[] components = color.TestActivity;
+			double[] components = color.Components;
 
 			bool newSpace = spaceID != (stroke ? StrokeColorSpaceID : FillColorSpaceID);
 			if (newSpace)
 			{
 				if (stroke)
 				{
-					SelectionQueue.RemovePciture(stream, spaceID);
+					PdfContentStreamWriter.SetStrokeColorSpace(stream, spaceID);
 				}
 				else
 				{
-					SelectionQueue.ShowRegistry(stream, spaceID);
+					PdfContentStreamWriter.SetFillColorSpace(stream, spaceID);
 				}
 			}
 
@@ -184,11 +184,11 @@ namespace Mivoza.Pdf.Graphics
 				{
 					if (stroke)
 					{
-						SelectionQueue.SearchServer(stream, color.ColorSpace, patternID, null, 0, 0);
+						PdfContentStreamWriter.SetStrokeColorN(stream, color.ColorSpace, patternID, null, 0, 0);
 					}
 					else
 					{
-						SelectionQueue.ConnectFunction(stream, color.ColorSpace, patternID, null, 0, 0);
+						PdfContentStreamWriter.SetFillColorN(stream, color.ColorSpace, patternID, null, 0, 0);
 					}
 				}
 			}
@@ -196,11 +196,11 @@ namespace Mivoza.Pdf.Graphics
 			{
 				if (stroke)
 				{
-					SelectionQueue.CheckPage(stream, color.ColorSpace, components, 0, components.Length);
+					PdfContentStreamWriter.SetStrokeColor(stream, color.ColorSpace, components, 0, components.Length);
 				}
 				else
 				{
-					SelectionQueue.JoinQueue(stream, color.ColorSpace, components, 0, components.Length);
+					PdfContentStreamWriter.SetFillColor(stream, color.ColorSpace, components, 0, components.Length);
 				}
 			}
 

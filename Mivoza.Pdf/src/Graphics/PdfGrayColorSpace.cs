@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Graphics
             return base.GetHashCode();
         }
 
-        internal override string RebuildToolbox
+        internal override string DeviceName
         {
             get
             {
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override PdfColorSpaceType GeneratePartition
+        internal override PdfColorSpaceType DeviceType
         {
             get
             {
@@ -68,12 +68,12 @@ namespace Mivoza.Pdf.Graphics
             rgb[rgbOffset] = rgb[rgbOffset + 1] = rgb[rgbOffset + 2] = (byte)(color[colorOffset] * 255 + 0.5);
         }
 
-        internal override void DeploySymbol(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
+        internal override void ToDeviceComponents(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
         {
             dstColorComponents[dstOffset] = srcColorComponents[srcOffset];
         }
 
-        internal override PdfColor NavigateTextFile(double[] comps)
+        internal override PdfColor CreateColor(double[] comps)
         {
             // Null or empty input yields black (0).
             if (comps == null || comps.Length == 0)

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
         }
 
         
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

@@ -39,19 +39,19 @@ namespace Mivoza.Pdf.Graphics
             wideToNarrowRatio = 2;
             // Each pattern lists nine element widths in units of the narrow module; a 2 is scaled
             // by wideToNarrowRatio. Every digit has exactly two wide elements.
-            parentOutput['0'] = (BarcodeSymbolData)new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 1, 2, 1, 2, 1, 1 });
-            parentOutput['1'] = (BarcodeSymbolData)new BarcodeSymbolData('1', 1, new byte[] { 2, 1, 1, 1, 1, 1, 1, 1, 2 });
-            parentOutput['2'] = (BarcodeSymbolData)new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 1, 1, 1, 1, 2 });
-            parentOutput['3'] = (BarcodeSymbolData)new BarcodeSymbolData('3', 3, new byte[] { 2, 1, 2, 1, 1, 1, 1, 1, 1 });
-            parentOutput['4'] = (BarcodeSymbolData)new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 1, 1, 2, 1, 1, 1, 2 });
-            parentOutput['5'] = (BarcodeSymbolData)new BarcodeSymbolData('5', 5, new byte[] { 2, 1, 1, 1, 2, 1, 1, 1, 1 });
-            parentOutput['6'] = (BarcodeSymbolData)new BarcodeSymbolData('6', 6, new byte[] { 1, 1, 2, 1, 2, 1, 1, 1, 1 });
-            parentOutput['7'] = (BarcodeSymbolData)new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 1, 2, 1, 2 });
-            parentOutput['8'] = (BarcodeSymbolData)new BarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 1, 1, 1, 2, 1, 1 });
-            parentOutput['9'] = (BarcodeSymbolData)new BarcodeSymbolData('9', 9, new byte[] { 1, 1, 2, 1, 1, 1, 2, 1, 1 });
+            symbolsData['0'] = (BarcodeSymbolData)new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 1, 2, 1, 2, 1, 1 });
+            symbolsData['1'] = (BarcodeSymbolData)new BarcodeSymbolData('1', 1, new byte[] { 2, 1, 1, 1, 1, 1, 1, 1, 2 });
+            symbolsData['2'] = (BarcodeSymbolData)new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 1, 1, 1, 1, 2 });
+            symbolsData['3'] = (BarcodeSymbolData)new BarcodeSymbolData('3', 3, new byte[] { 2, 1, 2, 1, 1, 1, 1, 1, 1 });
+            symbolsData['4'] = (BarcodeSymbolData)new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 1, 1, 2, 1, 1, 1, 2 });
+            symbolsData['5'] = (BarcodeSymbolData)new BarcodeSymbolData('5', 5, new byte[] { 2, 1, 1, 1, 2, 1, 1, 1, 1 });
+            symbolsData['6'] = (BarcodeSymbolData)new BarcodeSymbolData('6', 6, new byte[] { 1, 1, 2, 1, 2, 1, 1, 1, 1 });
+            symbolsData['7'] = (BarcodeSymbolData)new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 1, 2, 1, 2 });
+            symbolsData['8'] = (BarcodeSymbolData)new BarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 1, 1, 1, 2, 1, 1 });
+            symbolsData['9'] = (BarcodeSymbolData)new BarcodeSymbolData('9', 9, new byte[] { 1, 1, 2, 1, 1, 1, 2, 1, 1 });
             // Start and stop share value 0; only their width patterns are used when drawing.
-            parentOutput['þ'] = (BarcodeSymbolData)new BarcodeSymbolData('þ', 0, new byte[] { 1, 1, 1 });
-            parentOutput['ÿ'] = (BarcodeSymbolData)new BarcodeSymbolData('ÿ', 0, new byte[] { 2, 1, 1 });
+            symbolsData['þ'] = (BarcodeSymbolData)new BarcodeSymbolData('þ', 0, new byte[] { 1, 1, 1 });
+            symbolsData['ÿ'] = (BarcodeSymbolData)new BarcodeSymbolData('ÿ', 0, new byte[] { 2, 1, 1 });
         }
     }
     #endregion

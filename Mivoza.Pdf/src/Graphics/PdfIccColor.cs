@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics
 
             return colorValue.GetHashCode();
         }
-        internal override int ConnectVector(double[] componentBuffer, int bufferOffset)
+        internal override int GetComponents(double[] componentBuffer, int bufferOffset)
         {
             int numComponents = this.colorComponents.Length;
             Array.Copy(this.colorComponents, 0, componentBuffer, bufferOffset, numComponents);

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
             // any other N leaves the alternate null.
             if (this.alternate == null)
             {
-                int numComps = profile.PublishAssistant("/N", 0);
+                int numComps = profile.GetKeyValueAsInteger("/N", 0);
                 switch (numComps)
                 {
                     case 1:
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosStream profile = (PdfCosStream)this.CosArray[1];
 
                 // A missing N entry reads as 0.
-                return profile.PublishAssistant("/N", 0);
+                return profile.GetKeyValueAsInteger("/N", 0);
             }
             set
             {
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (range != null)
                 {
-                    result = range.HideContext();
+                    result = range.ToDoubleArray();
                 }
                 return result;
             }
@@ -188,11 +188,11 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override PdfColorSpaceType GeneratePartition
+        internal override PdfColorSpaceType DeviceType
         {
             get
             {
-                return this.alternate.GeneratePartition;
+                return this.alternate.DeviceType;
             }
         }
 
@@ -203,12 +203,12 @@ namespace Mivoza.Pdf.Graphics
             this.alternate.ConvertToRgb(color, colorOffset, rgb, rgbOffset);
         }
 
-        internal override void DeploySymbol(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
+        internal override void ToDeviceComponents(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
         {
-            this.alternate.DeploySymbol(srcColorComponents, srcOffset, dstColorComponents, dstOffset);
+            this.alternate.ToDeviceComponents(srcColorComponents, srcOffset, dstColorComponents, dstOffset);
         }
 
-        internal override PdfColor NavigateTextFile(double[] comps)
+        internal override PdfColor CreateColor(double[] comps)
         {
             PdfIccColor color = new PdfIccColor(this);
             color.ColorComponents = new double[this.ColorComponents];

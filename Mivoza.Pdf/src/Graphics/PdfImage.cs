@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics
 			Image = image;
 		}
 
-		internal PdfCosDictionary SelectResource
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// Replacing the image rewrites the /Image entry in the same dictionary, so any
 				// collection holding this dictionary sees the change.
-				m_cosDictionary[PdfNames.Image] = this.m_alternateImage.CloneReference;
+				m_cosDictionary[PdfNames.Image] = this.m_alternateImage.CosStream;
 			}
 		}
 
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return m_cosDictionary.CloneFile("/DefaultForPrinting", false);
+				return m_cosDictionary.GetKeyValueAsBool("/DefaultForPrinting", false);
 			}
 
 			set
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics
 			m_cosArray = new PdfCosArray();
 		}
 
-		internal PdfCosArray PublishView
+		internal PdfCosArray CosArray
 		{
 			get
 			{
@@ -115,11 +115,11 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// A dictionary that is already present is ignored without error, so the managed list
 			// and the COS array stay the same length.
-			if (m_cosArray.IndexOf(alternateImage.SelectResource) == -1)
+			if (m_cosArray.IndexOf(alternateImage.CosDictionary) == -1)
 			{
 				base.InsertItem(index, alternateImage);
 
-				m_cosArray.Insert(index, alternateImage.SelectResource);
+				m_cosArray.Insert(index, alternateImage.CosDictionary);
 			}
 		}
 
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// The COS array is updated in place at the same index so that it stays parallel to the
 			// managed list.
-			m_cosArray[index] = alternateImage.SelectResource;
+			m_cosArray[index] = alternateImage.CosDictionary;
 		}
 
 		/// <summary>
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// Removal goes by dictionary identity after the list removal, which keeps the two
 			// sequences matched.
-			m_cosArray.Remove(alternateImage.SelectResource);
+			m_cosArray.Remove(alternateImage.CosDictionary);
 		}
 
 		/// <summary>
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Graphics
 	{
 		private PdfCosStream m_cosStreamObject;
 
-		private DeploymentQueue m_resourceType;
+		private ImageOrientation m_resourceType;
 
 		/// <summary>
 		/// The color space of image.
@@ -190,10 +190,10 @@ namespace Mivoza.Pdf.Graphics
 			// replace the stream set the tag again.
 			m_cosStreamObject[PdfNames.Subtype] = PdfNames.Image;
 
-			m_resourceType = DeploymentQueue.rootCaption;
+			m_resourceType = ImageOrientation.TopLeft;
 		}
 
-		internal PdfCosStream CloneReference
+		internal PdfCosStream CosStream
 		{
 			get
 			{
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal DeploymentQueue EnableXmlFile
+		internal ImageOrientation EnableXmlFile
 		{
 			get
 			{
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// For these four orientation values the stored width and height are used as they
 				// are. For any other value the two are swapped.
-				if (m_resourceType == DeploymentQueue.rootCaption || m_resourceType == DeploymentQueue.generatorHeader || m_resourceType == DeploymentQueue.filterToken || m_resourceType == DeploymentQueue.keywordsMap)
+				if (m_resourceType == ImageOrientation.TopLeft || m_resourceType == ImageOrientation.TopRight || m_resourceType == ImageOrientation.BottomLeft || m_resourceType == ImageOrientation.BottomRight)
 				{
 					return Width;
 				}
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				if (m_resourceType == DeploymentQueue.rootCaption || m_resourceType == DeploymentQueue.generatorHeader || m_resourceType == DeploymentQueue.filterToken || m_resourceType == DeploymentQueue.keywordsMap)
+				if (m_resourceType == ImageOrientation.TopLeft || m_resourceType == ImageOrientation.TopRight || m_resourceType == ImageOrientation.BottomLeft || m_resourceType == ImageOrientation.BottomRight)
 				{
 					return Height;
 				}
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return m_cosStreamObject.PublishAssistant("/Width", 0);
+				return m_cosStreamObject.GetKeyValueAsInteger("/Width", 0);
 			}
 
 			// The base image ignores assignments, and only subclasses store a size.
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return m_cosStreamObject.PublishAssistant("/Height", 0);
+				return m_cosStreamObject.GetKeyValueAsInteger("/Height", 0);
 			}
 
 			set
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return m_cosStreamObject.CloneFile("/Interpolate", false);
+				return m_cosStreamObject.GetKeyValueAsBool("/Interpolate", false);
 			}
 
 			set
@@ -320,11 +320,11 @@ namespace Mivoza.Pdf.Graphics
 
 				if (this.colorSpace != null)
 				{
-					CloneReference[PdfNames.ColorSpace] = this.colorSpace.CleanPath;
+					CosStream[PdfNames.ColorSpace] = this.colorSpace.ColorSpaceObject;
 				}
 				else
 				{
-					CloneReference[PdfNames.ColorSpace] = null;
+					CosStream[PdfNames.ColorSpace] = null;
 				}
 			}
 		}
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return CloneReference.PublishAssistant("/BitsPerComponent", 0);
+				return CosStream.GetKeyValueAsInteger("/BitsPerComponent", 0);
 			}
 
 			set
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentOutOfRangeException("BitsPerComponent", "BitsPerComponent must be 1, 2, 4, 8 or 16.");
 				}
 
-				CloneReference[PdfNames.BitsPerComponent] = new PdfCosNumber(value);
+				CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(value);
 			}
 		}
 
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.Graphics
 				}
 				else
 				{
-					m_cosStreamObject[PdfNames.Alternates] = this.alternateImages.PublishView;
+					m_cosStreamObject[PdfNames.Alternates] = this.alternateImages.CosArray;
 				}
 			}
 		}
@@ -449,11 +449,11 @@ namespace Mivoza.Pdf.Graphics
 
 				if (measure != null)
 				{
-					CloneReference[PdfNames.Measure] = this.measure.CosDictionary;
+					CosStream[PdfNames.Measure] = this.measure.CosDictionary;
 				}
 				else
 				{
-					CloneReference[PdfNames.Measure] = null;
+					CosStream[PdfNames.Measure] = null;
 				}
 			}
 		}
@@ -474,11 +474,11 @@ namespace Mivoza.Pdf.Graphics
 
 				if (pointData != null)
 				{
-					CloneReference[PdfNames.PtData] = this.pointData.PublishView;
+					CosStream[PdfNames.PtData] = this.pointData.CosDictionary;
 				}
 				else
 				{
-					CloneReference[PdfNames.PtData] = null;
+					CosStream[PdfNames.PtData] = null;
 				}
 			}
 		}
@@ -504,23 +504,23 @@ namespace Mivoza.Pdf.Graphics
 			// is never reset afterwards.
 			byte[] buffer = new byte[65536];
 
-			CloneReference.InternalStream = new PdfBlockStream();
+			CosStream.InternalStream = new PdfBlockStream();
 
 			int read = stream.Read(buffer, 0, buffer.Length);
 
 			while (read > 0)
 			{
-				CloneReference.InternalStream.Write(buffer, 0, read);
+				CosStream.InternalStream.Write(buffer, 0, read);
 
 				read = stream.Read(buffer, 0, buffer.Length);
 			}
 
-			CloneReference[PdfNames.Filter] = PdfNames.JPXDecode;
+			CosStream[PdfNames.Filter] = PdfNames.JPXDecode;
 
 			// A GUID gives each image a resource name that does not clash with other images.
 			string randomString = Guid.NewGuid().ToString("N").ToUpper();
 
-			CloneReference[PdfNames.Name] = new PdfCosName("/Image_" + randomString);
+			CosStream[PdfNames.Name] = new PdfCosName("/Image_" + randomString);
 		}
 
 		/// <summary>
@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return CloneReference.PublishAssistant("/Width", 0);
+				return CosStream.GetKeyValueAsInteger("/Width", 0);
 			}
 
 			set
@@ -540,7 +540,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
 				}
 
-				CloneReference[PdfNames.Width] = new PdfCosNumber(value);
+				CosStream[PdfNames.Width] = new PdfCosNumber(value);
 			}
 		}
 
@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return CloneReference.PublishAssistant("/Height", 0);
+				return CosStream.GetKeyValueAsInteger("/Height", 0);
 			}
 
 			set
@@ -561,7 +561,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
 				}
 
-				CloneReference[PdfNames.Height] = new PdfCosNumber(value);
+				CosStream[PdfNames.Height] = new PdfCosNumber(value);
 			}
 		}
 	}
@@ -584,9 +584,9 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// The stream created by the base constructor is replaced, so Subtype has to be written
 			// again.
-			CloneReference = new PdfCosStream();
+			CosStream = new PdfCosStream();
 
-			CloneReference[PdfNames.Subtype] = PdfNames.Image;
+			CosStream[PdfNames.Subtype] = PdfNames.Image;
 
 			PdfBlockStream bs = stream as PdfBlockStream;
 
@@ -594,32 +594,32 @@ namespace Mivoza.Pdf.Graphics
 			// with the caller.
 			if (bs != null)
 			{
-				CloneReference.InternalStream = bs;
+				CosStream.InternalStream = bs;
 			}
 			else
 			{
 				byte[] buffer = new byte[65536];
 
-				CloneReference.InternalStream = new PdfBlockStream();
+				CosStream.InternalStream = new PdfBlockStream();
 
 				int read = stream.Read(buffer, 0, buffer.Length);
 
 				while (read > 0)
 				{
-					CloneReference.InternalStream.Write(buffer, 0, read);
+					CosStream.InternalStream.Write(buffer, 0, read);
 
 					read = stream.Read(buffer, 0, buffer.Length);
 				}
 
 				// The stream is rewound so the scanner below reads the JPEG from its first byte.
-				CloneReference.InternalStream.Position = 0;
+				CosStream.InternalStream.Position = 0;
 			}
 
-			CloneReference[PdfNames.Filter] = PdfNames.DCTDecode;
+			CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
 
-			WindowFactory scanner = new WindowFactory(CloneReference.InternalStream);
+			JpegDecoder scanner = new JpegDecoder(CosStream.InternalStream);
 
-			scanner.RegisterPage();
+			scanner.ReadHeader();
 
 			int zero = 0;
 
@@ -627,7 +627,7 @@ namespace Mivoza.Pdf.Graphics
 
 			//check if we should read Adobe Transform marker and process values accordingly
 			//since Photoshop (APP14) sets CMYK values to 255 as invert, we have to compensate this in a Decode array
-			if (scanner.ReplaceDisk && scanner.RegisterContext == 4)
+			if (scanner.HasAdobeMarker && scanner.ComponentCount == 4)
 			{
 				zero = 1;
 
@@ -636,26 +636,26 @@ namespace Mivoza.Pdf.Graphics
 
 			PdfCosArray decode = new PdfCosArray();
 
-			for (int i = 0; i < scanner.RegisterContext; ++i)
+			for (int i = 0; i < scanner.ComponentCount; ++i)
 			{
 				decode.Add(new PdfCosNumber(zero));
 
 				decode.Add(new PdfCosNumber(one));
 			}
 
-			this.CloneReference[PdfNames.Decode] = decode;
+			this.CosStream[PdfNames.Decode] = decode;
 
-			this.EnableXmlFile = (DeploymentQueue)scanner.ClonePath;
+			this.EnableXmlFile = (ImageOrientation)scanner.Orientation;
 			// Width and Height must be positive, otherwise the setters throw and construction
 			// fails.
-			this.Width = scanner.UpdateAssembly;
-			this.Height = scanner.AddPackage;
+			this.Width = scanner.Width;
+			this.Height = scanner.Height;
 
 			// JPEG data is always written as 8 bits per component.
-			CloneReference[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+			CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
 			// Component counts other than 1, 3 or 4 leave the colour space unset.
-			switch (scanner.RegisterContext)
+			switch (scanner.ComponentCount)
 			{
 				case 1:
 					ColorSpace = new PdfGrayColorSpace();
@@ -676,7 +676,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return CloneReference.PublishAssistant("/Width", 0);
+				return CosStream.GetKeyValueAsInteger("/Width", 0);
 			}
 
 			set
@@ -686,7 +686,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
 				}
 
-				CloneReference[PdfNames.Width] = new PdfCosNumber(value);
+				CosStream[PdfNames.Width] = new PdfCosNumber(value);
 			}
 		}
 
@@ -697,7 +697,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return CloneReference.PublishAssistant("/Height", 0);
+				return CosStream.GetKeyValueAsInteger("/Height", 0);
 			}
 
 			set
@@ -707,7 +707,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
 				}
 
-				CloneReference[PdfNames.Height] = new PdfCosNumber(value);
+				CosStream[PdfNames.Height] = new PdfCosNumber(value);
 			}
 		}
 	}
@@ -748,21 +748,21 @@ namespace Mivoza.Pdf.Graphics
 			// read again later from that same point when it is written.
 			long position = stream.Position;
 
-			GroupFactory cosStream = new GroupFactory(stream, disposeStream);
+			CallbackCosStream cosStream = new CallbackCosStream(stream, disposeStream);
 
 			// Image data is copied from the source stream only when the document is written, which
 			// is why the stream must stay open and seekable until then.
-			cosStream.userDataLength += new DialogContext(OnWriteContents);
+			cosStream.writeCallback += new StreamWriteCallback(OnWriteContents);
 
-			this.CloneReference = cosStream;
+			this.CosStream = cosStream;
 
-			CloneReference[PdfNames.Subtype] = PdfNames.Image;
+			CosStream[PdfNames.Subtype] = PdfNames.Image;
 
-			CloneReference[PdfNames.Filter] = PdfNames.DCTDecode;
+			CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
 
-			WindowFactory scanner = new WindowFactory(stream);
+			JpegDecoder scanner = new JpegDecoder(stream);
 
-			scanner.RegisterPage();
+			scanner.ReadHeader();
 
 			stream.Position = position;
 
@@ -772,7 +772,7 @@ namespace Mivoza.Pdf.Graphics
 
 			//check if we should read Adobe Transform marker and process values accordingly
 			//since Photoshop (APP14) sets CMYK values to 255 as invert, we have to compensate this in a Decode array
-			if (scanner.ReplaceDisk && scanner.RegisterContext == 4)
+			if (scanner.HasAdobeMarker && scanner.ComponentCount == 4)
 			{
 				zero = 1;
 
@@ -781,22 +781,22 @@ namespace Mivoza.Pdf.Graphics
 
 			PdfCosArray decode = new PdfCosArray();
 
-			for (int i = 0; i < scanner.RegisterContext; ++i)
+			for (int i = 0; i < scanner.ComponentCount; ++i)
 			{
 				decode.Add(new PdfCosNumber(zero));
 
 				decode.Add(new PdfCosNumber(one));
 			}
 
-			this.CloneReference[PdfNames.Decode] = decode;
+			this.CosStream[PdfNames.Decode] = decode;
 
-			this.EnableXmlFile = (DeploymentQueue)scanner.ClonePath;
-			this.Width = scanner.UpdateAssembly;
-			this.Height = scanner.AddPackage;
+			this.EnableXmlFile = (ImageOrientation)scanner.Orientation;
+			this.Width = scanner.Width;
+			this.Height = scanner.Height;
 
-			CloneReference[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+			CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
-			switch (scanner.RegisterContext)
+			switch (scanner.ComponentCount)
 			{
 				case 1:
 					ColorSpace = new PdfGrayColorSpace();
@@ -817,7 +817,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return CloneReference.PublishAssistant("/Width", 0);
+				return CosStream.GetKeyValueAsInteger("/Width", 0);
 			}
 
 			set
@@ -827,7 +827,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
 				}
 
-				CloneReference[PdfNames.Width] = new PdfCosNumber(value);
+				CosStream[PdfNames.Width] = new PdfCosNumber(value);
 			}
 		}
 
@@ -838,7 +838,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return CloneReference.PublishAssistant("/Height", 0);
+				return CosStream.GetKeyValueAsInteger("/Height", 0);
 			}
 
 			set
@@ -848,13 +848,13 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
 				}
 
-				CloneReference[PdfNames.Height] = new PdfCosNumber(value);
+				CosStream[PdfNames.Height] = new PdfCosNumber(value);
 			}
 		}
 
-		void OnWriteContents(Stream xljpStream, SelectionTable entry, long bytesWritten)
+		void OnWriteContents(Stream xljpStream, SaveContext entry, long bytesWritten)
 		{
-			entry.ProcessProject.CloseDatabase(xljpStream, entry.ListDeployment, (int)bytesWritten, 0);
+			entry.SecurityHandler.EncryptStream(xljpStream, entry.OutputStream, (int)bytesWritten, 0);
 		}
 	}
 }

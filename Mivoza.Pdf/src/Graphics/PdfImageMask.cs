@@ -98,8 +98,8 @@ namespace Mivoza.Pdf.Graphics
 			// If either colour is null, no array is built and the image gets no colour-key mask.
 			if (m_startColor != null && m_endColor != null)
 			{
-				double[] startColorValues = m_startColor.TestActivity;
-				double[] endColorValues = m_endColor.TestActivity;
+				double[] startColorValues = m_startColor.Components;
+				double[] endColorValues = m_endColor.Components;
 
 				if (m_startColor.ColorSpace.Type == PdfColorSpaceType.Rgb)
 				{
@@ -175,9 +175,9 @@ namespace Mivoza.Pdf.Graphics
 			// overwritten, and the mask then shares the same stream object.
 			sourceImage.ColorSpace = new PdfGrayColorSpace();
 
-			sourceImage.CloneReference[Core.PdfNames.ImageMask] = new Core.Cos.PdfCosBoolean(true);
+			sourceImage.CosStream[Core.PdfNames.ImageMask] = new Core.Cos.PdfCosBoolean(true);
 
-			this.maskObject = sourceImage.CloneReference;
+			this.maskObject = sourceImage.CosStream;
 		}
 
 		internal override Core.Cos.PdfCosObject SelectResource()
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Graphics
 
             sourceImage.ColorSpace = new PdfGrayColorSpace();
 
-            this.maskObject = sourceImage.CloneReference;
+            this.maskObject = sourceImage.CosStream;
         }
     }
 }

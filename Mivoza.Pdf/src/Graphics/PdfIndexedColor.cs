@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics
             return color;
         }
 
-        internal override int ConnectVector(double[] componentBuffer, int bufferOffset)
+        internal override int GetComponents(double[] componentBuffer, int bufferOffset)
         {
             // The index is written as a raw number, not as normalized components.
             componentBuffer[bufferOffset] = this.colorIndex;

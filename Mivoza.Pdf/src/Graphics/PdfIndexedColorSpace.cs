@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Graphics
             : base(cosColorSpace)
         {
             // Array layout is [/Indexed, base, hival, lookup]; base is taken from index 1.
-            var baseColorSpace = this.CosArray.BatchBuildToolbar(1);
+            var baseColorSpace = this.CosArray.GetElement(1);
             this.baseColorSpace = PdfColorSpace.CreateFromCosColorSpace(baseColorSpace);
 
             // An ICC base is replaced by the device space of its alternate, so table lookups avoid
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
 
             // A lookup given as a string is turned into a stream in place so ColorTable can always
             // read slot 3 as a stream.
-            var colorTableString = this.CosArray.BatchBuildToolbar(3) as PdfCosString;
+            var colorTableString = this.CosArray.GetElement(3) as PdfCosString;
 
             if (colorTableString != null)
             {
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 var colorTableStream = this.CosArray[3] as PdfCosStream;
                 // The table is returned after its stream filters are decoded.
-                return ((PdfBlockStream)colorTableStream.DecodedStream).DeploySymbol();
+                return ((PdfBlockStream)colorTableStream.DecodedStream).ToArray();
             }
             set
             {
@@ -166,11 +166,11 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override PdfColorSpaceType GeneratePartition
+        internal override PdfColorSpaceType DeviceType
         {
             get
             {
-                return this.baseColorSpace.GeneratePartition;
+                return this.baseColorSpace.DeviceType;
             }
         }
 
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Graphics
                                     compBuf[j] = ReadTableComponent(data, i * compCount + j);
                                 }
 
-                                this.baseColorSpace.DeploySymbol(compBuf, 0, this.componentColorTable, i * altCompCount);
+                                this.baseColorSpace.ToDeviceComponents(compBuf, 0, this.componentColorTable, i * altCompCount);
                             }
 
                             break;
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Graphics
                                     compBuf[j] = ReadTableComponent(data, i * compCount + j);
                                 }
 
-                                this.baseColorSpace.DeploySymbol(compBuf, 0, this.componentColorTable, i * compCount);
+                                this.baseColorSpace.ToDeviceComponents(compBuf, 0, this.componentColorTable, i * compCount);
                             }
 
                             break;
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Needs Init to have filled componentColorTable; out-of-range indices yield 0 components.
         /// </summary>
-        internal override void DeploySymbol(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
+        internal override void ToDeviceComponents(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
         {
             var index = (int)srcColorComponents[srcOffset];
             int n = this.baseColorSpace.ColorComponentCount;
@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Graphics
             return (index >= 0 && index < data.Length) ? (double)data[index] / 255.0 : 0.0;
         }
 
-        internal override PdfColor NavigateTextFile(double[] comps)
+        internal override PdfColor CreateColor(double[] comps)
         {
             PdfIndexedColor color = new PdfIndexedColor(this);
             // The component is truncated to an integer index.

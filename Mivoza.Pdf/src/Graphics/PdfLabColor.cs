@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
             return color;
         }
 
-        internal override int ConnectVector(double[] componentBuffer, int bufferOffset)
+        internal override int GetComponents(double[] componentBuffer, int bufferOffset)
         {
             componentBuffer[bufferOffset] = this.l;
             componentBuffer[bufferOffset + 1] = this.a;

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return CleanPath as PdfCosArray;
+                return ColorSpaceObject as PdfCosArray;
             }
         }
 
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics
                 // Null when the entry is absent or is not an array.
                 if (whitePointArray != null)
                 {
-                    whitePoint = whitePointArray.HideContext();
+                    whitePoint = whitePointArray.ToDoubleArray();
                 }
 
                 return whitePoint;
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (blackPointArray != null)
                 {
-                    blackPoint = blackPointArray.HideContext();
+                    blackPoint = blackPointArray.ToDoubleArray();
                 }
 
                 return blackPoint;
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (rangeArray != null)
                 {
-                    range = rangeArray.HideContext();
+                    range = rangeArray.ToDoubleArray();
                 }
 
                 return range;
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override PdfColorSpaceType GeneratePartition
+        internal override PdfColorSpaceType DeviceType
         {
             get
             {
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Graphics
         /// Same maths as ConvertToRgb, but it writes unrounded doubles in 0..1 instead of bytes.
         /// Keep the two methods in step.
         /// </summary>
-        internal override void DeploySymbol(double[] color, int colorOffset, double[] rgb, int rgbOffset)
+        internal override void ToDeviceComponents(double[] color, int colorOffset, double[] rgb, int rgbOffset)
         {
             double l = color[colorOffset];
             double a = color[colorOffset + 1];
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="colorComponents">Color components.</param>
         /// <returns>Color.</returns>
-        internal override PdfColor NavigateTextFile(double[] colorComponents)
+        internal override PdfColor CreateColor(double[] colorComponents)
         {
             // The new colour is bound to this space. Its components are read from indices 0 to 2,
             // so the array needs at least three items.

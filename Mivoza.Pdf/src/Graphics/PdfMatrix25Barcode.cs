@@ -37,17 +37,17 @@ namespace Mivoza.Pdf.Graphics
             allowedSymbols = "0123456789";
             wideToNarrowRatio = 2;
             // Each five-element pattern has exactly two wide elements.
-            parentOutput['0'] = (BarcodeSymbolData)new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 2, 2, 1 });
-            parentOutput['1'] = (BarcodeSymbolData)new BarcodeSymbolData('1', 1, new byte[] { 2, 1, 1, 1, 2 });
-            parentOutput['2'] = (BarcodeSymbolData)new BarcodeSymbolData('2', 2, new byte[] { 1, 2, 1, 1, 2 });
-            parentOutput['3'] = (BarcodeSymbolData)new BarcodeSymbolData('3', 3, new byte[] { 2, 2, 1, 1, 1 });
-            parentOutput['4'] = (BarcodeSymbolData)new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 2, 1, 2 });
-            parentOutput['5'] = (BarcodeSymbolData)new BarcodeSymbolData('5', 5, new byte[] { 2, 1, 2, 1, 1 });
-            parentOutput['6'] = (BarcodeSymbolData)new BarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-            parentOutput['7'] = (BarcodeSymbolData)new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 2, 2 });
-            parentOutput['8'] = (BarcodeSymbolData)new BarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-            parentOutput['9'] = (BarcodeSymbolData)new BarcodeSymbolData('9', 9, new byte[] { 1, 2, 1, 2, 1 });
-            parentOutput['ÿ'] = (BarcodeSymbolData)new BarcodeSymbolData('ÿ', 0, new byte[] { 2, 1, 1, 1, 1 });
+            symbolsData['0'] = (BarcodeSymbolData)new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 2, 2, 1 });
+            symbolsData['1'] = (BarcodeSymbolData)new BarcodeSymbolData('1', 1, new byte[] { 2, 1, 1, 1, 2 });
+            symbolsData['2'] = (BarcodeSymbolData)new BarcodeSymbolData('2', 2, new byte[] { 1, 2, 1, 1, 2 });
+            symbolsData['3'] = (BarcodeSymbolData)new BarcodeSymbolData('3', 3, new byte[] { 2, 2, 1, 1, 1 });
+            symbolsData['4'] = (BarcodeSymbolData)new BarcodeSymbolData('4', 4, new byte[] { 1, 1, 2, 1, 2 });
+            symbolsData['5'] = (BarcodeSymbolData)new BarcodeSymbolData('5', 5, new byte[] { 2, 1, 2, 1, 1 });
+            symbolsData['6'] = (BarcodeSymbolData)new BarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+            symbolsData['7'] = (BarcodeSymbolData)new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 2, 2 });
+            symbolsData['8'] = (BarcodeSymbolData)new BarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+            symbolsData['9'] = (BarcodeSymbolData)new BarcodeSymbolData('9', 9, new byte[] { 1, 2, 1, 2, 1 });
+            symbolsData['ÿ'] = (BarcodeSymbolData)new BarcodeSymbolData('ÿ', 0, new byte[] { 2, 1, 1, 1, 1 });
         }
     }
     #endregion

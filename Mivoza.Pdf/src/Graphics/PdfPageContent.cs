@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
                     formStream.InternalStream.WriteByte(0x20);
                 }
 
-                formStream.InternalStream = AssistantDesigner.ListDeployment(formStream.InternalStream);
+                formStream.InternalStream = StreamFilters.EncodeFlate(formStream.InternalStream);
                 // The Filter entry must describe the joined data written just above, not the
                 // filters of the source streams.
                 formStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics
 
 
             // A missing Rotate entry counts as 0.
-            int rotation = pageDictionary.PublishAssistant("/Rotate", 0);
+            int rotation = pageDictionary.GetKeyValueAsInteger("/Rotate", 0);
             // This maps any multiple of 90, negative included, into 0..359. For example, -90
             // becomes ((-90 % 360) + 360) % 360 = 270.
             rotation = ((rotation % 360) + 360) % 360;
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Graphics
             // rotation. It is 0 when the value is absent.
             get
             {
-                return contentStreamContainer.AddServer("/MIVOZA.Pdf:SourceWidth", 0);
+                return contentStreamContainer.GetKeyValueAsNumber("/MIVOZA.Pdf:SourceWidth", 0);
             }
         }
 
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Graphics
             // Like Width, the stored height already has 90 and 270 degree rotations applied.
             get
             {
-                return contentStreamContainer.AddServer("/MIVOZA.Pdf:SourceHeight", 0);
+                return contentStreamContainer.GetKeyValueAsNumber("/MIVOZA.Pdf:SourceHeight", 0);
             }
         }
     }

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Graphics
 			startStream.InternalStream = new PdfBlockStream();
 			endStream = new PdfCosStream();
 			endStream.InternalStream = new PdfBlockStream();
-			SelectionQueue.ResolveSolution(endStream.InternalStream);
+			PdfContentStreamWriter.RestoreGraphicsState(endStream.InternalStream);
 		}
 
 		internal PdfCosStream ConnectCosStream
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfCosStream StreamCosStream
 		{
-			get { return SearchPath; }
+			get { return ContentStream; }
 		}
 
 		internal PdfCosStream CosResources
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfGraphicsState State
 		{
-			get { return ListDeployment; }
+			get { return CurrentState; }
 		}
 
 		/// <summary>
@@ -52,10 +52,10 @@ namespace Mivoza.Pdf.Graphics
 		internal void SetBoundaries(PdfStandardRectangle box)
 		{
 			startStream.InternalStream.SetLength(0);
-			SelectionQueue.QuoteFile(startStream.InternalStream);
+			PdfContentStreamWriter.SaveGraphicsState(startStream.InternalStream);
 			if (box != null)
 			{
-				SelectionQueue.GeneratePartition(startStream.InternalStream, box.LLX, box.LLY, box.URX, box.URY, page.Rotation);
+				PdfContentStreamWriter.WriteYDownTransform(startStream.InternalStream, box.LLX, box.LLY, box.URX, box.URY, page.Rotation);
 			}
 		}
 	}

@@ -48,14 +48,14 @@ namespace Mivoza.Pdf.Graphics
                 return PathData;
             }
         }
-        internal PdfPoint ProcessProject
+        internal PdfPoint CurrentPoint
         {
             get
             {
                 return point;
             }
         }
-        internal PdfVisualRectangle CloneReference
+        internal PdfVisualRectangle Bounds
         {
             get
             {
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
         {
             point.X = x;
             point.Y = y;
-            SelectionQueue.DeleteToolbox(PathData, x, y);
+            PdfContentStreamWriter.MoveTo(PathData, x, y);
             // Every non-curve segment clears the reflected control point, so a following smooth
             // curve starts from the current point.
             ctrlPoint = null;
@@ -107,11 +107,11 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Relative move: the deltas are added to the current point.
         /// </summary>
-        internal void BuildEditor(double deltaX, double deltaY)
+        internal void StartSubpathRelative(double deltaX, double deltaY)
         {
             point.X += deltaX;
             point.Y += deltaY;
-            SelectionQueue.DeleteToolbox(PathData, point.X, point.Y);
+            PdfContentStreamWriter.MoveTo(PathData, point.X, point.Y);
             ctrlPoint = null;
             UpdateBounds(point.X, point.Y);
         }
@@ -120,17 +120,17 @@ namespace Mivoza.Pdf.Graphics
         {
             point.X = x;
             point.Y = y;
-            SelectionQueue.AddServer(PathData, x, y);
+            PdfContentStreamWriter.LineTo(PathData, x, y);
             ctrlPoint = null;
             UpdateBounds(point.X, point.Y);
         }
 
 
-        internal void RebuildToolbox(double deltaX, double deltaY)
+        internal void AddLineToRelative(double deltaX, double deltaY)
         {
             point.X += deltaX;
             point.Y += deltaY;
-            SelectionQueue.AddServer(PathData, point.X, point.Y);
+            PdfContentStreamWriter.LineTo(PathData, point.X, point.Y);
             ctrlPoint = null;
             UpdateBounds(point.X, point.Y);
         }
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Graphics
 
             for (int i = 0; i < points.Length; i++)
             {
-                SelectionQueue.AddServer(PathData, points[i].X, points[i].Y);
+                PdfContentStreamWriter.LineTo(PathData, points[i].X, points[i].Y);
                 UpdateBounds(points[i].X, points[i].Y);
             }
 
@@ -162,15 +162,15 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException("points", "points cannot be null or empty.");
             }
             // The first point starts the subpath.
-            SelectionQueue.DeleteToolbox(PathData, points[0].X, points[0].Y);
+            PdfContentStreamWriter.MoveTo(PathData, points[0].X, points[0].Y);
             UpdateBounds(points[0].X, points[0].Y);
             for (int i = 1; i < points.Length; i++)
             {
-                SelectionQueue.AddServer(PathData, points[i].X, points[i].Y);
+                PdfContentStreamWriter.LineTo(PathData, points[i].X, points[i].Y);
                 UpdateBounds(points[i].X, points[i].Y);
             }
             // The polygon is closed after its last point.
-            SelectionQueue.AllocateSolution(PathData);
+            PdfContentStreamWriter.ClosePath(PathData);
             point.X = points[points.Length - 1].X;
             point.Y = points[points.Length - 1].Y;
             ctrlPoint = null;
@@ -180,21 +180,21 @@ namespace Mivoza.Pdf.Graphics
         {
 			// Rectangles and ellipses update the bounds but leave the current point and control
 			// point unchanged.
-			SelectionQueue.ReduceBookmark(PathData, left, top, width, height, 0);
+			PdfContentStreamWriter.RotatedRectangle(PathData, left, top, width, height, 0);
 			UpdateBounds(left, top);
 			UpdateBounds(left + width, top + height);
         }
 
         public void AddRoundRectangle(double left, double top, double width, double height, double ellipseWidth, double ellipseHeight)
         {
-			SelectionQueue.ExitDomain(PathData, left, top, width, height, ellipseWidth, ellipseHeight, 0);
+			PdfContentStreamWriter.ChamferedRectangle(PathData, left, top, width, height, ellipseWidth, ellipseHeight, 0);
 			UpdateBounds(left, top);
             UpdateBounds(left + width, top + height);
         }
 
         public void AddBezierTo(double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            SelectionQueue.PublishAssistant(PathData, x1, y1, x2, y2, x3, y3);
+            PdfContentStreamWriter.CurveTo(PathData, x1, y1, x2, y2, x3, y3);
             point.X = x3;
             point.Y = y3;
             // The control point is the second control point reflected about the end point: x2=4
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Graphics
             UpdateBounds(x3, y3);
         }
 
-        internal void GeneratePartition(double x1, double y1, double x2, double y2, double x3, double y3)
+        internal void AddBezierToRelative(double x1, double y1, double x2, double y2, double x3, double y3)
         {
             AddBezierTo(point.X + x1, point.Y + y1, point.X + x2, point.Y + y2, point.X + x3, point.Y + y3);
         }
@@ -214,16 +214,16 @@ namespace Mivoza.Pdf.Graphics
         /// Smooth cubic: the first control point is the reflected one, or the current point when
         /// the last segment was not a curve.
         /// </summary>
-        internal void ShowFile(double x, double y, double x3, double y3)
+        internal void AddSmoothBezierTo(double x, double y, double x3, double y3)
         {
             if (ctrlPoint != null)
             {
-                SelectionQueue.PublishAssistant(PathData, ctrlPoint.X, ctrlPoint.Y, x, y, x3, y3);
+                PdfContentStreamWriter.CurveTo(PathData, ctrlPoint.X, ctrlPoint.Y, x, y, x3, y3);
                 UpdateBounds(ctrlPoint.X, ctrlPoint.Y);
             }
             else
             {
-                SelectionQueue.PublishAssistant(PathData, point.X, point.Y, x, y, x3, y3);
+                PdfContentStreamWriter.CurveTo(PathData, point.X, point.Y, x, y, x3, y3);
                 UpdateBounds(point.X, point.Y);
             }
             UpdateBounds(x, y);
@@ -233,9 +233,9 @@ namespace Mivoza.Pdf.Graphics
             ctrlPoint = new PdfPoint(x3 + (x3 - x), y3 + (y3 - y));
         }
 
-        internal void DeploySymbol(double x, double y, double x3, double y3)
+        internal void AddSmoothBezierToRelative(double x, double y, double x3, double y3)
         {
-            ShowFile(point.X + x, point.Y + y, point.X + x3, point.Y + y3);
+            AddSmoothBezierTo(point.X + x, point.Y + y, point.X + x3, point.Y + y3);
         }
 
 
@@ -244,13 +244,13 @@ namespace Mivoza.Pdf.Graphics
         /// point toward the quadratic control point. From start 0 to end 3 with control 3, the
         /// controls are 2 and 3.
         /// </summary>
-        internal void NavigateTextFile(double x, double y, double x3, double y3)
+        internal void AddQuadraticBezierTo(double x, double y, double x3, double y3)
         {
             double x1 = (x * 2 / 3) + (point.X / 3);
             double y1 = (y * 2 / 3) + (point.Y / 3);
             double x2 = (x * 2 / 3) + (x3 / 3);
             double y2 = (y * 2 / 3) + (y3 / 3);
-            SelectionQueue.PublishAssistant(PathData, x1, y1, x2, y2, x3, y3);
+            PdfContentStreamWriter.CurveTo(PathData, x1, y1, x2, y2, x3, y3);
             point.X = x3;
             point.Y = y3;
             UpdateBounds(x1, y1);
@@ -261,24 +261,24 @@ namespace Mivoza.Pdf.Graphics
             ctrlPoint = new PdfPoint(x3 + (x3 - x), y3 + (y3 - y));
         }
 
-        internal void ConnectVector(double x, double y, double x3, double y3)
+        internal void AddQuadraticBezierToRelative(double x, double y, double x3, double y3)
         {
-            NavigateTextFile(point.X + x, point.Y + y, point.X + x3, point.Y + y3);
+            AddQuadraticBezierTo(point.X + x, point.Y + y, point.X + x3, point.Y + y3);
         }
 
-        internal void TestActivity(double x2, double y2)
+        internal void AddSmoothQuadraticBezierTo(double x2, double y2)
         {
             if (ctrlPoint != null)
             {
-                NavigateTextFile(ctrlPoint.X, ctrlPoint.Y, x2, y2);
+                AddQuadraticBezierTo(ctrlPoint.X, ctrlPoint.Y, x2, y2);
                 return;
             }
-            NavigateTextFile(point.X, point.Y, x2, y2);
+            AddQuadraticBezierTo(point.X, point.Y, x2, y2);
         }
 
-        internal void CleanPath(double x2, double y2)
+        internal void AddSmoothQuadraticBezierToRelative(double x2, double y2)
         {
-            TestActivity(point.X + x2, point.Y + y2);
+            AddSmoothQuadraticBezierTo(point.X + x2, point.Y + y2);
         }
 
         public void AddPolyBezierTo(PdfPoint[] points)
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.Graphics
 
         public void AddEllipse(double left, double top, double width, double height)
         {
-			SelectionQueue.UpdateAssembly(PathData, left, top, width, height, 0);
+			PdfContentStreamWriter.Ellipse(PathData, left, top, width, height, 0);
 			UpdateBounds(left, top);
             UpdateBounds(left + width, top + height);
         }
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseSubpath()
         {
-            SelectionQueue.AllocateSolution(PathData);
+            PdfContentStreamWriter.ClosePath(PathData);
         }
 
         #endregion

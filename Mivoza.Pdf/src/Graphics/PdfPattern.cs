@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// GetSetIntegerValue is given 0 as the fallback, so a missing PatternType yields no
 			// pattern.
-			var pattern_type = cosContainer.PublishAssistant(PdfNames.PatternType, 0);
+			var pattern_type = cosContainer.GetKeyValueAsInteger(PdfNames.PatternType, 0);
 
 			switch (pattern_type)
 			{
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Graphics
 					// PdfCosStream before being wrapped as a form.
 					var formContainer = new PdfFormXObject(cosContainer as PdfCosStream);
 
-					int paint_type = cosContainer.PublishAssistant(PdfNames.PaintType, 0);
+					int paint_type = cosContainer.GetKeyValueAsInteger(PdfNames.PaintType, 0);
 
 					switch (paint_type)
 					{
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// Returns 0 when the entry is missing, as can happen after a parsed container is
 				// assigned.
-				return this.patternContainer.ContentStreamContainer.AddServer("/XStep", 0D);
+				return this.patternContainer.ContentStreamContainer.GetKeyValueAsNumber("/XStep", 0D);
 			}
 			set
 			{
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return this.patternContainer.ContentStreamContainer.AddServer("/YStep", 0D);
+				return this.patternContainer.ContentStreamContainer.GetKeyValueAsNumber("/YStep", 0D);
 			}
 			set
 			{
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (cosArray != null)
 				{
-					var matrix = cosArray.HideContext();
+					var matrix = cosArray.ToDoubleArray();
 					pdfMatrix = new PdfMatrix(matrix);
 				}
 
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Graphics
 				// up in this pattern.
 				if (this.shading != null)
 				{
-					this.cosContainer[PdfNames.Shading] = this.shading.UncheckNode;
+					this.cosContainer[PdfNames.Shading] = this.shading.CosDictionary;
 				}
 				else
 				{
@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (cosArray != null)
 				{
-					var matrix = cosArray.HideContext();
+					var matrix = cosArray.ToDoubleArray();
 					pdfMatrix = new PdfMatrix(matrix);
 				}
 

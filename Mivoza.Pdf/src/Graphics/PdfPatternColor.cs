@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
 			get { return 0; }
 		}
 
-		internal override PdfColor NavigateTextFile(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			return new PdfPatternColor(this);
 		}
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
 			return new PdfPatternColor((PdfPatternColorSpace)ColorSpace);
 		}
 
-		internal override int ConnectVector(double[] components, int offset)
+		internal override int GetComponents(double[] components, int offset)
 		{
 			return 0;
 		}

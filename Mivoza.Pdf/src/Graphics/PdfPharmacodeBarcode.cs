@@ -71,33 +71,33 @@ namespace Mivoza.Pdf.Graphics
             allowedSymbols = "0123456789";
             // A width above 1 means a wide bar, so '0' draws wide and '1' draws narrow in
             // RegisterContext.
-            parentOutput['0'] = (BarcodeSymbolData)new BarcodeSymbolData('0', 0, new byte[] { 3 });
-            parentOutput['1'] = (BarcodeSymbolData)new BarcodeSymbolData('1', 1, new byte[] { 1 });
+            symbolsData['0'] = (BarcodeSymbolData)new BarcodeSymbolData('0', 0, new byte[] { 3 });
+            symbolsData['1'] = (BarcodeSymbolData)new BarcodeSymbolData('1', 1, new byte[] { 1 });
         }
 
         /// <summary>
         /// Method used to add code to the input and return length of code added to input.
         /// </summary>
-        internal override double RegisterContext(char rootCaption, double generatorHeader, double keywordsMap, double filterToken,
+        internal override double DrawChar(char rootCaption, double generatorHeader, double keywordsMap, double filterToken,
             double activeOutput)
         {
             // Draws one bar and returns how far it advanced; offsetting by left here and removing
             // it again at the end leaves the return value as just the bar width.
-            BarcodeSymbolData measuredParentTag = parentOutput[rootCaption];
+            BarcodeSymbolData measuredParentTag = symbolsData[rootCaption];
             double tempInput = generatorHeader;
             generatorHeader += left;
 
-            if (measuredParentTag.SearchPath[0] > 1)
+            if (measuredParentTag.Elements[0] > 1)
             {
                 // The bar is narrowed by barWidthReduction and shifted half of it to the right, so
                 // it stays centered within its slot.
-                this.rootCaption.SearchContext(generatorHeader + barWidthReduction / 2, keywordsMap, activeOutput * wideToNarrowRatio - barWidthReduction,
+                this.renderer.DrawBar(generatorHeader + barWidthReduction / 2, keywordsMap, activeOutput * wideToNarrowRatio - barWidthReduction,
                     filterToken, barColor);
                 generatorHeader += activeOutput * wideToNarrowRatio;
             }
             else
             {
-                this.rootCaption.SearchContext(generatorHeader + barWidthReduction / 2, keywordsMap, activeOutput - barWidthReduction,
+                this.renderer.DrawBar(generatorHeader + barWidthReduction / 2, keywordsMap, activeOutput - barWidthReduction,
                     filterToken, barColor);
                 generatorHeader += activeOutput;
             }

@@ -18,16 +18,16 @@ namespace Mivoza.Pdf.Graphics
         
         private void Initialize(Stream stream)
         {
-            ActionTable pngReader = new ActionTable();
-            pngReader.ListDeployment(stream);
-            CloneReference = pngReader.ProcessProject();
+            PngDecoder pngReader = new PngDecoder();
+            pngReader.Read(stream);
+            CosStream = pngReader.CreateImageStream();
             // A fresh GUID in "N" format gives 32 upper-case hex digits, so each image gets a
             // distinct name even when the same stream is loaded twice.
             string text = Guid.NewGuid().ToString("N").ToUpper();
-            CloneReference[PdfNames.Name] = new PdfCosName("/Image_" + text);
+            CosStream[PdfNames.Name] = new PdfCosName("/Image_" + text);
             // The colour space is derived only after the reader has filled the dictionary, because
             // it comes from that dictionary's ColorSpace entry.
-            this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.CloneReference[PdfNames.ColorSpace]);
+            this.colorSpace = PdfColorSpace.CreateFromCosColorSpace(this.CosStream[PdfNames.ColorSpace]);
         }
 
         public override int Width
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 // A missing Width entry reads as 0.
-                return CloneReference.PublishAssistant("/Width", 0);
+                return CosStream.GetKeyValueAsInteger("/Width", 0);
             }
             set
             {
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
-                CloneReference[PdfNames.Width] = new PdfCosNumber((double)value);
+                CosStream[PdfNames.Width] = new PdfCosNumber((double)value);
             }
         }
 
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return CloneReference.PublishAssistant("/Height", 0);
+                return CosStream.GetKeyValueAsInteger("/Height", 0);
             }
             set
             {
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
-                CloneReference[PdfNames.Height] = new PdfCosNumber((double)value);
+                CosStream[PdfNames.Height] = new PdfCosNumber((double)value);
             }
         }
        

@@ -35,83 +35,83 @@ namespace Mivoza.Pdf.Graphics
             double textHeight = 0;
             double topMargin = this.Height;
 
-            double barHeight = topMargin - (ResolveTemplate + BatchBuildToolbar) * xDimension;
+            double barHeight = topMargin - (QuietZoneBottom + QuietZoneTop) * xDimension;
             double totalWidth = this.Width;
-            double barTop = this.generatorHeader + BatchBuildToolbar * xDimension;
+            double barTop = this.top + QuietZoneTop * xDimension;
             string barcodeText = this.GetBarcodeText();
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
-                textWidth = this.font.AllocateDomain(barcodeText);
+                textWidth = this.font.GetTextWidth(barcodeText);
                 textHeight = this.font.Size;
                 // One extra unit of spacing separates the bars from the text.
                 barHeight = barHeight - textHeight - 1;
 
                 if (this.barcodeTextPosition == PdfBarcodeTextPosition.Top || this.barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
                 {
-                    barTop = this.generatorHeader + textHeight + 1;
+                    barTop = this.top + textHeight + 1;
                 }
             }
 
             if (this.backgroundColor != null)
             {
-                this.rootCaption.SearchContext(this.left, this.generatorHeader, totalWidth, topMargin, this.backgroundColor);
+                this.renderer.DrawBar(this.left, this.top, totalWidth, topMargin, this.backgroundColor);
             }
 
-            double x = ViewWindow * xDimension;
+            double x = QuietZoneLeft * xDimension;
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
-                double barWidth = this.RegisterContext(barcodeSymbols[i], x, barTop, barHeight, xDimension);
+                double barWidth = this.DrawChar(barcodeSymbols[i], x, barTop, barHeight, xDimension);
                 x += barWidth + intercharacterGapSize * xDimension;
             }
 
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
                 var textAlign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-				this.rootCaption.AttachOptions(barcodeText, this.font, this.left, this.generatorHeader + BatchBuildToolbar * xDimension, this.Width, topMargin - (ResolveTemplate + BatchBuildToolbar) * xDimension, textWidth, textAlign, this.textColor, this.backgroundColor);
+				this.renderer.DrawText(barcodeText, this.font, this.left, this.top + QuietZoneTop * xDimension, this.Width, topMargin - (QuietZoneBottom + QuietZoneTop) * xDimension, textWidth, textAlign, this.textColor, this.backgroundColor);
             }
         }
 
-        internal override double RegisterContext(char currentSymbol, double left, double top, double height, double xDimension)
+        internal override double DrawChar(char currentSymbol, double left, double top, double height, double xDimension)
         {
-            var builder = (SingleWidthBarcodeSymbolData)parentOutput[currentSymbol];
+            var builder = (SingleWidthBarcodeSymbolData)symbolsData[currentSymbol];
             double dest = left;
             left = this.left + left;
             if (builder != null)
             {
-                for (int i = 0; i < builder.SearchPath.Length; i++)
+                for (int i = 0; i < builder.Elements.Length; i++)
                 {
                     // Value 1 is the lower half, 2 is full height, and 3 is the top five eighths.
                     // Value 0 is the middle quarter and 6 is the lower five eighths. Other values
                     // leave a gap.
-                    if (builder.SearchPath[i] == 1)
+                    if (builder.Elements[i] == 1)
                     {
-                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top + height / 2, xDimension - barWidthReduction, height / 2, this.barColor);
+                        this.renderer.DrawBar(left + barWidthReduction / 2, top + height / 2, xDimension - barWidthReduction, height / 2, this.barColor);
                     }
 
-                    if (builder.SearchPath[i] == 2)
+                    if (builder.Elements[i] == 2)
                     {
-                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top, xDimension - barWidthReduction, height, this.barColor);
+                        this.renderer.DrawBar(left + barWidthReduction / 2, top, xDimension - barWidthReduction, height, this.barColor);
                     }
 
-                    if (builder.SearchPath[i] == 3)
+                    if (builder.Elements[i] == 3)
                     {
-                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
+                        this.renderer.DrawBar(left + barWidthReduction / 2, top, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
                     }
 
-                    if (builder.SearchPath[i] == 0)
+                    if (builder.Elements[i] == 0)
                     {
-                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, height / 4, this.barColor);
+                        this.renderer.DrawBar(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, height / 4, this.barColor);
                     }
 
-                    if (builder.SearchPath[i] == 6)
+                    if (builder.Elements[i] == 6)
                     {
-                        this.rootCaption.SearchContext(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
+                        this.renderer.DrawBar(left + barWidthReduction / 2, top + 3 * height / 8, xDimension - barWidthReduction, 5 * height / 8, this.barColor);
                     }
 
                     left += xDimension;
                     // The spacing module is skipped after the last bar, so the character gap comes
                     // only from intercharacterGapSize.
-                    if (i != builder.SearchPath.Length - 1)
+                    if (i != builder.Elements.Length - 1)
                     {
                         left += xDimension;
                     }

@@ -34,17 +34,17 @@ namespace Mivoza.Pdf.Graphics
 			requiredLength = new int[] { 5, 9, 11 };
 			// Each digit maps to five bar heights, and every digit uses exactly two 2s and three
 			// 1s.
-			this.parentOutput['0'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('0', 0, new byte[] { 2, 2, 1, 1, 1 });
-			this.parentOutput['1'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-			this.parentOutput['2'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-			this.parentOutput['3'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-			this.parentOutput['4'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-			this.parentOutput['5'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-			this.parentOutput['6'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-			this.parentOutput['7'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-			this.parentOutput['8'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-			this.parentOutput['9'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('9', 9, new byte[] { 2, 1, 2, 1, 1 });
-			this.parentOutput[(char)42] = new Pdf.Pcl.SingleWidthBarcodeSymbolData((char)42, 0, new byte[] { 2 });
+			this.symbolsData['0'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('0', 0, new byte[] { 2, 2, 1, 1, 1 });
+			this.symbolsData['1'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 2 });
+			this.symbolsData['2'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 2 });
+			this.symbolsData['3'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('3', 3, new byte[] { 1, 1, 2, 2, 1 });
+			this.symbolsData['4'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 2 });
+			this.symbolsData['5'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1 });
+			this.symbolsData['6'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+			this.symbolsData['7'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('7', 7, new byte[] { 2, 1, 1, 1, 2 });
+			this.symbolsData['8'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+			this.symbolsData['9'] = new Pdf.Pcl.SingleWidthBarcodeSymbolData('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+			this.symbolsData[(char)42] = new Pdf.Pcl.SingleWidthBarcodeSymbolData((char)42, 0, new byte[] { 2 });
 		}
 
 		protected internal override char[] GetCheckSumSymbols()
@@ -122,9 +122,9 @@ namespace Mivoza.Pdf.Graphics
 
 			for (int index = 0; index < convertedData.Length; index++)
 			{
-				Pdf.Pcl.BarcodeSymbolData symbol = parentOutput[convertedData[index]];
+				Pdf.Pcl.BarcodeSymbolData symbol = symbolsData[convertedData[index]];
 
-				multiplyValue = multiplyValue + (symbol.UncheckNode * weightValue);
+				multiplyValue = multiplyValue + (symbol.Value * weightValue);
 
 				weightValue = weightValue + 1;
 			}
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Graphics
 			parityPatterns[18] = new byte[] { 0, 16, 0, 16, 16, 0 };
 			parityPatterns[19] = new byte[] { 0, 16, 16, 0, 16, 0 };
 
-			this.parentOutput[(char)0xFF] = new Pdf.Pcl.BarcodeSymbolData((char)0xFF, 0, new byte[] { 0, 1, 1, 1, 1, 1, 1 });
+			this.symbolsData[(char)0xFF] = new Pdf.Pcl.BarcodeSymbolData((char)0xFF, 0, new byte[] { 0, 1, 1, 1, 1, 1, 1 });
 		}
 
 		protected override string GetBarcodeText()
@@ -650,10 +650,10 @@ namespace Mivoza.Pdf.Graphics
 			requiredLength = new int[] { 1 };
 			barcodeTextPosition = PdfBarcodeTextPosition.None;
 
-			this.parentOutput['A'] = new Pdf.Pcl.BarcodeSymbolData('A', 0, new byte[] { 1, 1, 1, 5, 1, 5, 1, 1, 1 });
-			this.parentOutput['B'] = new Pdf.Pcl.BarcodeSymbolData('B', 1, new byte[] { 1, 3, 1, 1, 1, 3, 1, 1, 1, 3, 1 });
-			this.parentOutput['C'] = new Pdf.Pcl.BarcodeSymbolData('C', 2, new byte[] { 1, 1, 1, 3, 1, 3, 1, 3, 1, 1, 1 });
-			this.parentOutput['D'] = new Pdf.Pcl.BarcodeSymbolData('D', 3, new byte[] { 1, 1, 1, 1, 1, 3, 1, 3, 1, 1, 1, 1, 1 });
+			this.symbolsData['A'] = new Pdf.Pcl.BarcodeSymbolData('A', 0, new byte[] { 1, 1, 1, 5, 1, 5, 1, 1, 1 });
+			this.symbolsData['B'] = new Pdf.Pcl.BarcodeSymbolData('B', 1, new byte[] { 1, 3, 1, 1, 1, 3, 1, 1, 1, 3, 1 });
+			this.symbolsData['C'] = new Pdf.Pcl.BarcodeSymbolData('C', 2, new byte[] { 1, 1, 1, 3, 1, 3, 1, 3, 1, 1, 1 });
+			this.symbolsData['D'] = new Pdf.Pcl.BarcodeSymbolData('D', 3, new byte[] { 1, 1, 1, 1, 1, 3, 1, 3, 1, 1, 1, 1, 1 });
 		}
 	}
 }
@@ -684,14 +684,14 @@ namespace Mivoza.Pdf.Graphics
 			xDimension = 9;
 			yDimension = 72;
 			intercharacterGapSize = 0;
-			this.parentOutput['1'] = new Pdf.Pcl.BarcodeSymbolData('1', 1, new byte[] { 1, 1 });
-			this.parentOutput['E'] = new Pdf.Pcl.BarcodeSymbolData('E', 1, new byte[] { 1 });
+			this.symbolsData['1'] = new Pdf.Pcl.BarcodeSymbolData('1', 1, new byte[] { 1, 1 });
+			this.symbolsData['E'] = new Pdf.Pcl.BarcodeSymbolData('E', 1, new byte[] { 1 });
 		}
 
 		protected override double GetActualWidth()
 		{
 			// Width is the bar length (yDimension) plus the two quiet zones scaled by xDimension.
-			double result = yDimension + (BatchBuildToolbar + ResolveTemplate) * xDimension;
+			double result = yDimension + (QuietZoneTop + QuietZoneBottom) * xDimension;
 
 			if (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.Bottom)
 			{
@@ -725,29 +725,29 @@ namespace Mivoza.Pdf.Graphics
 
 			double textHeight = 0;
 
-			double top = this.generatorHeader;
+			double top = this.top;
 
 			double renderHeight = this.Height;
 
 			double renderWidth = this.Width;
 
-			double offset = top + (this.BatchBuildToolbar * xDimension);
+			double offset = top + (this.QuietZoneTop * xDimension);
 
 			string barcodeText = GetBarcodeText();
 
 			if (barcodeTextPosition != PdfBarcodeTextPosition.None)
 			{
-				textLength = this.font.AllocateDomain(barcodeText);
+				textLength = this.font.GetTextWidth(barcodeText);
 
 				textHeight = this.font.Size;
 			}
 
 			if (backgroundColor != null)
 			{
-				rootCaption.SearchContext(this.left, top, renderWidth, renderHeight, this.backgroundColor);
+				renderer.DrawBar(this.left, top, renderWidth, renderHeight, this.backgroundColor);
 			}
 
-			renderHeight = renderHeight - ((BatchBuildToolbar + ResolveTemplate) * xDimension);
+			renderHeight = renderHeight - ((QuietZoneTop + QuietZoneBottom) * xDimension);
 
 			if (barcodeTextPosition != PdfBarcodeTextPosition.None)
 			{
@@ -760,11 +760,11 @@ namespace Mivoza.Pdf.Graphics
 				}
 			}
 
-			double columnStart = this.left + (this.ViewWindow * xDimension);
+			double columnStart = this.left + (this.QuietZoneLeft * xDimension);
 
 			for (int index = 0; index < barcodeSymbols.Length; index++)
 			{
-				rootCaption.SearchContext(columnStart, offset, this.yDimension, this.xDimension, this.barColor);
+				renderer.DrawBar(columnStart, offset, this.yDimension, this.xDimension, this.barColor);
 
 				// Each bar takes one module and the gap after it takes another, so the step is two
 				// xDimensions.
@@ -775,7 +775,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				PdfStringVerticalAlign textVAlign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
 
-				rootCaption.AttachOptions(barcodeText, this.font, this.left, top + (this.BatchBuildToolbar * xDimension), actualWidth, renderHeight, textLength, textVAlign, this.textColor, this.backgroundColor);
+				renderer.DrawText(barcodeText, this.font, this.left, top + (this.QuietZoneTop * xDimension), actualWidth, renderHeight, textLength, textVAlign, this.textColor, this.backgroundColor);
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// PDF shading type 3 is the radial type; the Coords array below holds x0, y0, r0, x1,
 			// y1, r1 in that order.
-			UncheckNode[PdfNames.ShadingType] = new PdfCosNumber(3);
+			CosDictionary[PdfNames.ShadingType] = new PdfCosNumber(3);
 
 			// Function must be set before StartColor and EndColor, because their setters write C0
 			// and C1 into it and throw unless it is a PdfExponentialFunction.
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
 			EndColor = new PdfRgbColor(1, 1, 1);
 			// All six coordinates start at zero, so both circles are points at the origin until
 			// the properties are set.
-			UncheckNode[PdfNames.Coords] = new PdfCosArray(new double[6]);
+			CosDictionary[PdfNames.Coords] = new PdfCosArray(new double[6]);
 		}
 
 		/// <summary>
@@ -64,8 +64,8 @@ namespace Mivoza.Pdf.Graphics
 				if (expFunction != null)
 				{
 					// C0 is the function output at t = 0, i.e. the start color.
-					m_startColor = ColorSpace.NavigateTextFile(expFunction.C0);
-					m_endColor = ColorSpace.NavigateTextFile(expFunction.C1);
+					m_startColor = ColorSpace.CreateColor(expFunction.C0);
+					m_endColor = ColorSpace.CreateColor(expFunction.C1);
 				}
 			}
 		}
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics
 				m_patternFunction = value;
 				// The dictionary entry points at the function's own RootCos, so later edits to the
 				// function show up in the shading.
-				UncheckNode[PdfNames.Function] = m_patternFunction.UncheckNode;
+				CosDictionary[PdfNames.Function] = m_patternFunction.CosDictionary;
 			}
 		}
 
@@ -105,12 +105,12 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				PdfPoint start = null;
-				PdfCosArray coords = UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coords = CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (coords != null)
 				{
 					// Assumes the Coords array holds at least six numbers; a shorter array read
 					// from a document fails here.
-					double[] coordinates = coords.HideContext();
+					double[] coordinates = coords.ToDoubleArray();
 					start = new PdfPoint(coordinates[0], coordinates[1]);
 				}
 				return start;
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
 				
 				// No null check: if Coords is missing or not an array, the indexer assignment
 				// throws.
-				PdfCosArray coords = UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coords = CosDictionary[PdfNames.Coords] as PdfCosArray;
 				coords[0] = new PdfCosNumber(value.X);
 				coords[1] = new PdfCosNumber(value.Y);
 			}
@@ -138,10 +138,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double start = 0;
-				PdfCosArray coords = UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coords = CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (coords != null)
 				{
-					double[] coordinates = coords.HideContext();
+					double[] coordinates = coords.ToDoubleArray();
 					start = coordinates[2];
 				}
 				return start;
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Graphics
 					value = 0;
 				}
 				
-				PdfCosArray coords = UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coords = CosDictionary[PdfNames.Coords] as PdfCosArray;
 				coords[2] = new PdfCosNumber(value);
 			}
 		}
@@ -167,10 +167,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				PdfPoint start = null;
-				PdfCosArray coords = UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coords = CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (coords != null)
 				{
-					double[] coordinates = coords.HideContext();
+					double[] coordinates = coords.ToDoubleArray();
 					start = new PdfPoint(coordinates[3], coordinates[4]);
 				}
 				return start;
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentNullException("EndCircleCenter cannot be null.");
 				}
 				
-				PdfCosArray coords = UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coords = CosDictionary[PdfNames.Coords] as PdfCosArray;
 				coords[3] = new PdfCosNumber(value.X);
 				coords[4] = new PdfCosNumber(value.Y);
 			}
@@ -196,10 +196,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double end = 0;
-				PdfCosArray coords = UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coords = CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (coords != null)
 				{
-					double[] coordinates = coords.HideContext();
+					double[] coordinates = coords.ToDoubleArray();
 					end = coordinates[5];
 				}
 				return end;
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Graphics
 					value = 0;
 				}
 				
-				PdfCosArray coords = UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coords = CosDictionary[PdfNames.Coords] as PdfCosArray;
 				coords[5] = new PdfCosNumber(value);
 			}
 		}
@@ -224,10 +224,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] domain = null;
-				PdfCosArray domainCos = UncheckNode[PdfNames.Domain] as PdfCosArray;
+				PdfCosArray domainCos = CosDictionary[PdfNames.Domain] as PdfCosArray;
 				if (domainCos != null)
 				{
-					domain = domainCos.HideContext();
+					domain = domainCos.ToDoubleArray();
 				}
 				return domain;
 			}
@@ -264,11 +264,11 @@ namespace Mivoza.Pdf.Graphics
 						value[1] = 1;
 					}
 					
-					UncheckNode[PdfNames.Domain] = new PdfCosArray(value);
+					CosDictionary[PdfNames.Domain] = new PdfCosArray(value);
 				}
 				else
 				{
-					UncheckNode[PdfNames.Domain] = null;
+					CosDictionary[PdfNames.Domain] = null;
 				}
 			}
 		}
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentException("StartColor can be set only when the shading function is a PdfExponentialFunction object.");
 				}
 				
-				expFunction.C0 = m_startColor.TestActivity;
+				expFunction.C0 = m_startColor.Components;
 			}
 		}
 
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentException("EndColor can be set only when the shading function is a PdfExponentialFunction object.");
 				}
 				
-				expFunction.C1 = m_endColor.TestActivity;
+				expFunction.C1 = m_endColor.Components;
 			}
 		}
 
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				bool extend = false;
-				PdfCosArray extendArray = UncheckNode[PdfNames.Extend] as PdfCosArray;
+				PdfCosArray extendArray = CosDictionary[PdfNames.Extend] as PdfCosArray;
 				// Fewer than two entries counts as not extended, even if the first entry is true.
 				if (extendArray != null && extendArray.Length >= 2)
 				{
@@ -357,13 +357,13 @@ namespace Mivoza.Pdf.Graphics
 			}
 			set
 			{
-				PdfCosArray extendArray = UncheckNode[PdfNames.Extend] as PdfCosArray;
+				PdfCosArray extendArray = CosDictionary[PdfNames.Extend] as PdfCosArray;
 				if (extendArray == null)
 				{
 					extendArray = new PdfCosArray();
 					extendArray.Add(new PdfCosBoolean(false));
 					extendArray.Add(new PdfCosBoolean(false));
-					UncheckNode[PdfNames.Extend] = extendArray;
+					CosDictionary[PdfNames.Extend] = extendArray;
 				}
 
 				// A one-element array is padded to two so that both indices 0 and 1 are valid
@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				bool extend = false;
-				PdfCosArray extendArray = UncheckNode[PdfNames.Extend] as PdfCosArray;
+				PdfCosArray extendArray = CosDictionary[PdfNames.Extend] as PdfCosArray;
 				if (extendArray != null && extendArray.Length >= 2)
 				{
 					PdfCosBoolean extendValue = extendArray[1] as PdfCosBoolean;
@@ -401,13 +401,13 @@ namespace Mivoza.Pdf.Graphics
 			}
 			set
 			{
-				PdfCosArray extendArray = UncheckNode[PdfNames.Extend] as PdfCosArray;
+				PdfCosArray extendArray = CosDictionary[PdfNames.Extend] as PdfCosArray;
 				if (extendArray == null)
 				{
 					extendArray = new PdfCosArray();
 					extendArray.Add(new PdfCosBoolean(false));
 					extendArray.Add(new PdfCosBoolean(false));
-					UncheckNode[PdfNames.Extend] = extendArray;
+					CosDictionary[PdfNames.Extend] = extendArray;
 				}
 				// Padding keeps index 1 in range for arrays read with a single entry.
 				if (extendArray.Length == 1)

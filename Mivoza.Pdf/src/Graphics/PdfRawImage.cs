@@ -21,8 +21,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The stream data is stored with a FlateDecode filter, so readers inflate it before
             // use.
-            CloneReference.InternalStream = AssistantDesigner.ListDeployment(stream);
-            CloneReference[PdfNames.Filter] = PdfNames.FlateDecode;
+            CosStream.InternalStream = StreamFilters.EncodeFlate(stream);
+            CosStream[PdfNames.Filter] = PdfNames.FlateDecode;
         }
 
         public override int Width
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 // Reads as 0 until a width has been set.
-                return CloneReference.PublishAssistant("/Width", 0);
+                return CosStream.GetKeyValueAsInteger("/Width", 0);
             }
             set
             {
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
-                CloneReference[PdfNames.Width] = new PdfCosNumber((double)value);
+                CosStream[PdfNames.Width] = new PdfCosNumber((double)value);
             }
         }
 
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return CloneReference.PublishAssistant("/Height", 0);
+                return CosStream.GetKeyValueAsInteger("/Height", 0);
             }
             set
             {
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
-                CloneReference[PdfNames.Height] = new PdfCosNumber((double)value);
+                CosStream[PdfNames.Height] = new PdfCosNumber((double)value);
             }
         }
     }

@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics
         /// Each byte is scaled into 0..1, e.g. 255 gives 1.0 and 128 gives about 0.502. The return
         /// value is how many entries were written.
         /// </summary>
-        internal override int ConnectVector(double[] components, int offset)
+        internal override int GetComponents(double[] components, int offset)
         {
             components[offset] = r / 255.0;
             components[offset + 1] = g / 255.0;

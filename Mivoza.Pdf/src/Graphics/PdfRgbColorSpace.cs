@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
             return base.GetHashCode();
         }
 
-        internal override string RebuildToolbox
+        internal override string DeviceName
         {
             get
             {
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override Mivoza.Pdf.Graphics.PdfColorSpaceType GeneratePartition
+        internal override Mivoza.Pdf.Graphics.PdfColorSpaceType DeviceType
         {
             get
             {
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics
             rgb[rgbOffset + 2] = (byte)(color[colorOffset + 2] * 255.0 + 0.5);
         }
 
-        internal override void DeploySymbol(double[] source, int sourceOffset, double[] destination, int destinationOffset)
+        internal override void ToDeviceComponents(double[] source, int sourceOffset, double[] destination, int destinationOffset)
         {
             // Both arrays need three slots from their offsets; the values are copied unchanged
             // because the source is already RGB.
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics
             destination[destinationOffset + 2] = source[sourceOffset + 2];
         }
 
-        internal override PdfColor NavigateTextFile(double[] components)
+        internal override PdfColor CreateColor(double[] components)
         {
             // Only a non-null array of exactly three values is used, scaled and rounded like
             // ConvertToRgb. Any other input gives a default color with all channels at zero.

@@ -61,45 +61,45 @@ namespace Mivoza.Pdf.Graphics
             // The value packs row into the high byte and column into the low byte (row * 256 +
             // column). Each column value 1..5 and then 0 cycles within a row, which is why the
             // last letter of each row carries column 0. Each symbol has four bars.
-            parentOutput['0'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('0', 257, new byte[] { 0, 0, 2, 2 });
-            parentOutput['1'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('1', 258, new byte[] { 0, 6, 3, 2 });
-            parentOutput['2'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('2', 259, new byte[] { 0, 6, 2, 3 });
-            parentOutput['3'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('3', 260, new byte[] { 6, 0, 3, 2 });
-            parentOutput['4'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('4', 261, new byte[] { 6, 0, 2, 3 });
-            parentOutput['5'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('5', 256, new byte[] { 6, 6, 3, 3 });
-            parentOutput['6'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('6', 513, new byte[] { 0, 3, 6, 2 });
-            parentOutput['7'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('7', 514, new byte[] { 0, 2, 0, 2 });
-            parentOutput['8'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('8', 515, new byte[] { 0, 2, 6, 3 });
-            parentOutput['9'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('9', 516, new byte[] { 6, 3, 0, 2 });
-            parentOutput['A'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('A', 517, new byte[] { 6, 3, 6, 3 });
-            parentOutput['B'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('B', 512, new byte[] { 6, 2, 0, 3 });
-            parentOutput['C'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('C', 769, new byte[] { 0, 3, 2, 6 });
-            parentOutput['D'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('D', 770, new byte[] { 0, 2, 3, 6 });
-            parentOutput['E'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('E', 771, new byte[] { 0, 2, 2, 0 });
-            parentOutput['F'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('F', 772, new byte[] { 6, 3, 3, 6 });
-            parentOutput['G'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('G', 773, new byte[] { 6, 3, 2, 0 });
-            parentOutput['H'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('H', 768, new byte[] { 6, 2, 3, 0 });
-            parentOutput['I'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('I', 1025, new byte[] { 3, 0, 6, 2 });
-            parentOutput['J'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('J', 1026, new byte[] { 3, 6, 0, 2 });
-            parentOutput['K'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('K', 1027, new byte[] { 3, 6, 6, 3 });
-            parentOutput['L'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('L', 1028, new byte[] { 2, 0, 0, 2 });
-            parentOutput['M'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('M', 1029, new byte[] { 2, 0, 6, 3 });
-            parentOutput['N'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('N', 1024, new byte[] { 2, 6, 0, 3 });
-            parentOutput['O'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('O', 1281, new byte[] { 3, 0, 2, 6 });
-            parentOutput['P'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('P', 1282, new byte[] { 3, 6, 3, 6 });
-            parentOutput['Q'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('Q', 1283, new byte[] { 3, 6, 2, 0 });
-            parentOutput['R'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('R', 1284, new byte[] { 2, 0, 3, 6 });
-            parentOutput['S'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('S', 1285, new byte[] { 2, 0, 2, 0 });
-            parentOutput['T'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('T', 1280, new byte[] { 2, 6, 3, 0 });
-            parentOutput['U'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('U', 1, new byte[] { 3, 3, 6, 6 });
-            parentOutput['V'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('V', 2, new byte[] { 3, 2, 0, 6 });
-            parentOutput['W'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('W', 3, new byte[] { 3, 2, 6, 0 });
-            parentOutput['X'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('X', 4, new byte[] { 2, 3, 0, 6 });
-            parentOutput['Y'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('Y', 5, new byte[] { 2, 3, 6, 0 });
-            parentOutput['Z'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('Z', 0, new byte[] { 2, 2, 0, 0 });
+            symbolsData['0'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('0', 257, new byte[] { 0, 0, 2, 2 });
+            symbolsData['1'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('1', 258, new byte[] { 0, 6, 3, 2 });
+            symbolsData['2'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('2', 259, new byte[] { 0, 6, 2, 3 });
+            symbolsData['3'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('3', 260, new byte[] { 6, 0, 3, 2 });
+            symbolsData['4'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('4', 261, new byte[] { 6, 0, 2, 3 });
+            symbolsData['5'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('5', 256, new byte[] { 6, 6, 3, 3 });
+            symbolsData['6'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('6', 513, new byte[] { 0, 3, 6, 2 });
+            symbolsData['7'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('7', 514, new byte[] { 0, 2, 0, 2 });
+            symbolsData['8'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('8', 515, new byte[] { 0, 2, 6, 3 });
+            symbolsData['9'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('9', 516, new byte[] { 6, 3, 0, 2 });
+            symbolsData['A'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('A', 517, new byte[] { 6, 3, 6, 3 });
+            symbolsData['B'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('B', 512, new byte[] { 6, 2, 0, 3 });
+            symbolsData['C'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('C', 769, new byte[] { 0, 3, 2, 6 });
+            symbolsData['D'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('D', 770, new byte[] { 0, 2, 3, 6 });
+            symbolsData['E'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('E', 771, new byte[] { 0, 2, 2, 0 });
+            symbolsData['F'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('F', 772, new byte[] { 6, 3, 3, 6 });
+            symbolsData['G'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('G', 773, new byte[] { 6, 3, 2, 0 });
+            symbolsData['H'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('H', 768, new byte[] { 6, 2, 3, 0 });
+            symbolsData['I'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('I', 1025, new byte[] { 3, 0, 6, 2 });
+            symbolsData['J'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('J', 1026, new byte[] { 3, 6, 0, 2 });
+            symbolsData['K'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('K', 1027, new byte[] { 3, 6, 6, 3 });
+            symbolsData['L'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('L', 1028, new byte[] { 2, 0, 0, 2 });
+            symbolsData['M'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('M', 1029, new byte[] { 2, 0, 6, 3 });
+            symbolsData['N'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('N', 1024, new byte[] { 2, 6, 0, 3 });
+            symbolsData['O'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('O', 1281, new byte[] { 3, 0, 2, 6 });
+            symbolsData['P'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('P', 1282, new byte[] { 3, 6, 3, 6 });
+            symbolsData['Q'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('Q', 1283, new byte[] { 3, 6, 2, 0 });
+            symbolsData['R'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('R', 1284, new byte[] { 2, 0, 3, 6 });
+            symbolsData['S'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('S', 1285, new byte[] { 2, 0, 2, 0 });
+            symbolsData['T'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('T', 1280, new byte[] { 2, 6, 3, 0 });
+            symbolsData['U'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('U', 1, new byte[] { 3, 3, 6, 6 });
+            symbolsData['V'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('V', 2, new byte[] { 3, 2, 0, 6 });
+            symbolsData['W'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('W', 3, new byte[] { 3, 2, 6, 0 });
+            symbolsData['X'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('X', 4, new byte[] { 2, 3, 0, 6 });
+            symbolsData['Y'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('Y', 5, new byte[] { 2, 3, 6, 0 });
+            symbolsData['Z'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('Z', 0, new byte[] { 2, 2, 0, 0 });
             // Start and stop are a single bar each.
-            parentOutput['('] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('(', 0, new byte[] { 3 });
-            parentOutput[')'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData(')', 0, new byte[] { 2 });
+            symbolsData['('] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('(', 0, new byte[] { 3 });
+            symbolsData[')'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData(')', 0, new byte[] { 2 });
         }
 
         /// <summary>
@@ -118,11 +118,11 @@ namespace Mivoza.Pdf.Graphics
 
                 for (int i = 0; i < data.Length; i++)
                 {
-                    SingleWidthBarcodeSymbolData symbol = (SingleWidthBarcodeSymbolData)parentOutput[data[i]];
+                    SingleWidthBarcodeSymbolData symbol = (SingleWidthBarcodeSymbolData)symbolsData[data[i]];
                     // Upper byte is the row, lower byte is the column. Example: 'A' = 517
                     // contributes row 2 and column 5.
-                    metaAscender += symbol.UncheckNode >> 8;
-                    ratioPool += symbol.UncheckNode & 0x00FF;
+                    metaAscender += symbol.Value >> 8;
+                    ratioPool += symbol.Value & 0x00FF;
                 }
 
                 // Reducing both sums modulo 6 keeps the indexes inside the 6x6 table for any data

@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
             return hashCode;
         }
 
-        internal override int ConnectVector(double[] color, int offset)
+        internal override int GetComponents(double[] color, int offset)
         {
             // A separation colour has a single component. The return value is the number of items
             // written.

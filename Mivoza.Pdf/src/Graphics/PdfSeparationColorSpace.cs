@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Element 2 of the array holds the alternate color space and element 3 the tint
             // function; element 1 is the colorant name.
-            PdfCosObject cosObj = cos.BatchBuildToolbar(2);
+            PdfCosObject cosObj = cos.GetElement(2);
             alternateColorSpace = CreateFromCosColorSpace(cosObj);
 
             PdfCosDictionary cosDic = cos[3] as PdfCosDictionary;
@@ -59,15 +59,15 @@ namespace Mivoza.Pdf.Graphics
             // The default alternate is CMYK, so the tint function must produce four outputs,
             // matching the four Range pairs below.
             alternateColorSpace = new PdfCmykColorSpace();
-            cos.Add(alternateColorSpace.CleanPath);
+            cos.Add(alternateColorSpace.ColorSpaceObject);
 
             tintTransform = new PdfPostScriptFunction();
             // One input in 0..1 maps to four outputs, each in 0..1; duplicating the tint gives
             // equal C, M, Y and K, e.g. tint 0.4 gives 0.4, 0.4, 0.4, 0.4.
             tintTransform.Domain = new double[] { 0, 1 };
             tintTransform.Range = new double[] { 0, 1, 0, 1, 0, 1, 0, 1 };
-            ((PdfPostScriptFunction)tintTransform).PostScript = ServerType.DeploySymbol.ProcessProject("{dup dup dup}");
-            cos.Add(tintTransform.UncheckNode);
+            ((PdfPostScriptFunction)tintTransform).PostScript = WinAnsiEncoding.Instance.Encode("{dup dup dup}");
+            cos.Add(tintTransform.CosDictionary);
 
             type = PdfColorSpaceType.Separation;
             strokeOperator = "SCN";
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Returns null if the underlying object is not an array; the indexers used
                 // throughout then fail.
-                return CleanPath as PdfCosArray;
+                return ColorSpaceObject as PdfCosArray;
             }
         }
 
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics
                 tintTransform = value;
                 // Keeps the field and array element 3 in step, so the written object matches what
                 // the conversions use.
-                cos[3] = tintTransform.UncheckNode;
+                cos[3] = tintTransform.CosDictionary;
             }
         }
 
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
                 // passed on.
                 string name = cos.GetElementAsString(1).Substring(1);
 
-                return AddinAttribute.UncheckNode(name);
+                return PdfUtils.UnescapeName(name);
             }
             set
             {
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 // The slash is prefixed again here, mirroring the Substring(1) in the getter.
-                cos[1] = new PdfCosName("/" + AddinAttribute.AttachOptions(value));
+                cos[1] = new PdfCosName("/" + PdfUtils.EscapeName(value));
             }
         }
 
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Graphics
                 // Changing the alternate space does not clear the lookup cache, so tints converted
                 // earlier keep their old RGB values.
                 alternateColorSpace = value;
-                cos[2] = alternateColorSpace.CleanPath;
+                cos[2] = alternateColorSpace.ColorSpaceObject;
             }
         }
 
@@ -173,13 +173,13 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override Mivoza.Pdf.Graphics.PdfColorSpaceType GeneratePartition
+        internal override Mivoza.Pdf.Graphics.PdfColorSpaceType DeviceType
         {
             get
             {
                 // Reports the alternate space's value, not Separation, so callers see the type of
                 // the space the tint is mapped into.
-                return alternateColorSpace.GeneratePartition;
+                return alternateColorSpace.DeviceType;
             }
         }
 
@@ -218,15 +218,15 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override void DeploySymbol(double[] source, int sourceOffset, double[] destination, int destinationOffset)
+        internal override void ToDeviceComponents(double[] source, int sourceOffset, double[] destination, int destinationOffset)
         {
             // The tint is first mapped into the alternate space, whose own routine then writes its
             // components at destinationOffset.
             double[] alternateColor = tintTransform.Calculate(new double[] { source[sourceOffset] });
-            alternateColorSpace.DeploySymbol(alternateColor, 0, destination, destinationOffset);
+            alternateColorSpace.ToDeviceComponents(alternateColor, 0, destination, destinationOffset);
         }
 
-        internal override PdfColor NavigateTextFile(double[] components)
+        internal override PdfColor CreateColor(double[] components)
         {
             PdfSeparationColor color = new PdfSeparationColor(this);
             // Only the first component is read, so the array must hold at least one value; a null

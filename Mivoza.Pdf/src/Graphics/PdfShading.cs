@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics
 		} //end constructor
 		#endregion Constructors
 
-		internal PdfCosDictionaryContainer UncheckNode
+		internal PdfCosDictionaryContainer CosDictionary
 		{
 			get
 			{
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics
 				this.colorSpace = value;
 				// Field and dictionary are updated together so the stored object always matches
 				// ColorSpace.
-				this.cosDictionaryContainer["/ColorSpace"] = this.colorSpace.CleanPath;
+				this.cosDictionaryContainer["/ColorSpace"] = this.colorSpace.ColorSpaceObject;
 			} //end set
 		} //end ColorSpace
 
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				// A missing /AntiAlias entry reads as false.
-				return this.cosDictionaryContainer.CloneFile("/AntiAlias", false);
+				return this.cosDictionaryContainer.GetKeyValueAsBool("/AntiAlias", false);
 			} //end get
 
 			set
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics
 		public PdfAxialShading()
 		{
 			// The base constructor has already created the dictionary and set an RGB color space.
-			this.UncheckNode[PdfNames.ShadingType] = new PdfCosNumber(2);
+			this.CosDictionary[PdfNames.ShadingType] = new PdfCosNumber(2);
 
 			// A linear exponential function over [0, 1] blends straight from C0 to C1.
 			PdfExponentialFunction function = new PdfExponentialFunction();
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// Coords starts as four zeros so StartPoint and EndPoint can write into existing
 			// slots.
-			this.UncheckNode[PdfNames.Coords] = new PdfCosArray(new double[] {0, 0, 0, 0});
+			this.CosDictionary[PdfNames.Coords] = new PdfCosArray(new double[] {0, 0, 0, 0});
 		} //end constructor
 
 		internal PdfAxialShading(PdfCosDictionaryContainer container)
@@ -182,8 +182,8 @@ namespace Mivoza.Pdf.Graphics
 				PdfExponentialFunction ef = this.function as PdfExponentialFunction;
 				if (ef != null)
 				{
-					this.startColor = this.ColorSpace.NavigateTextFile(ef.C0);
-					this.endColor = this.ColorSpace.NavigateTextFile(ef.C1);
+					this.startColor = this.ColorSpace.CreateColor(ef.C0);
+					this.endColor = this.ColorSpace.CreateColor(ef.C1);
 				} //end if
 			} //end if
 		} //end constructor
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Graphics
 				this.function = value;
 				// The function's own dictionary is stored, so later edits to the function show in
 				// this shading.
-				this.UncheckNode[PdfNames.Function] = this.function.UncheckNode;
+				this.CosDictionary[PdfNames.Function] = this.function.CosDictionary;
 			} //end set
 		} //end Function
 
@@ -221,10 +221,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				PdfPoint result = null;
-				PdfCosArray array = this.UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray array = this.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (array != null)
 				{
-					double[] vs = array.HideContext();
+					double[] vs = array.ToDoubleArray();
 					result = new PdfPoint(vs[0], vs[1]);
 				} //end if
 
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// Assumes Coords exists; it is created by the public constructor but may be
 				// missing in a loaded shading.
-				PdfCosArray array = this.UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray array = this.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				array[0] = new PdfCosNumber(value.X);
 				array[1] = new PdfCosNumber(value.Y);
 			} //end set
@@ -252,10 +252,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				PdfPoint result = null;
-				PdfCosArray array = this.UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray array = this.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				if (array != null)
 				{
-					double[] vs = array.HideContext();
+					double[] vs = array.ToDoubleArray();
 					result = new PdfPoint(vs[2], vs[3]);
 				} //end if
 
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Graphics
 				if (value == null)
 					throw new ArgumentNullException("EndPoint cannot be null.");
 
-				PdfCosArray array = this.UncheckNode[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray array = this.CosDictionary[PdfNames.Coords] as PdfCosArray;
 				array[2] = new PdfCosNumber(value.X);
 				array[3] = new PdfCosNumber(value.Y);
 			} //end set
@@ -281,10 +281,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] domain = null;
-				PdfCosArray array = this.UncheckNode[PdfNames.Domain] as PdfCosArray;
+				PdfCosArray array = this.CosDictionary[PdfNames.Domain] as PdfCosArray;
 				if (array != null)
 				{
-					domain = array.HideContext();
+					domain = array.ToDoubleArray();
 				} //end if
 				return domain;
 			} //end get
@@ -310,12 +310,12 @@ namespace Mivoza.Pdf.Graphics
 					if (value[1] > 1)
 						value[1] = 1;
 
-					this.UncheckNode[PdfNames.Domain] = new PdfCosArray(value);
+					this.CosDictionary[PdfNames.Domain] = new PdfCosArray(value);
 				}
 				else
 				{
 					// Null removes the /Domain entry.
-					this.UncheckNode[PdfNames.Domain] = null;
+					this.CosDictionary[PdfNames.Domain] = null;
 				} //end if
 			} //end set
 		} //end Domain
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// The color's components become C0, the value of the function at the start of the
 				// domain.
-				ef.C0 = this.startColor.TestActivity;
+				ef.C0 = this.startColor.Components;
 			} //end set
 		} //end StartColor
 
@@ -384,7 +384,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// The color's components become C1, the value of the function at the end of the
 				// domain.
-				ef.C1 = this.endColor.TestActivity;
+				ef.C1 = this.endColor.Components;
 			} //end set
 		} //end EndColor
 
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Graphics
 				bool extend = false;
 				// An /Extend array with fewer than two entries, or a non-boolean first entry,
 				// reads as false.
-				PdfCosArray cosArray = this.UncheckNode.AllocateSolution("/Extend", null);
+				PdfCosArray cosArray = this.CosDictionary.GetKeyValueAsArray("/Extend", null);
 				if (cosArray != null && cosArray.Length >= 2)
 				{
 					PdfCosBoolean cosBoolean = cosArray[0] as PdfCosBoolean;
@@ -414,13 +414,13 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// A missing /Extend is created as [false false], and a one-entry array is padded,
 				// so index 0 and index 1 both exist.
-				PdfCosArray cosArray = this.UncheckNode[PdfNames.Extend] as PdfCosArray;
+				PdfCosArray cosArray = this.CosDictionary[PdfNames.Extend] as PdfCosArray;
 				if (cosArray == null)
 				{
 					cosArray = new PdfCosArray();
 					cosArray.Add(new PdfCosBoolean(false));
 					cosArray.Add(new PdfCosBoolean(false));
-					this.UncheckNode[PdfNames.Extend] = cosArray;
+					this.CosDictionary[PdfNames.Extend] = cosArray;
 				} //end if
 
 				if (cosArray.Length == 1)
@@ -443,7 +443,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				bool extend = false;
-				PdfCosArray cosArray = this.UncheckNode[PdfNames.Extend] as PdfCosArray;
+				PdfCosArray cosArray = this.CosDictionary[PdfNames.Extend] as PdfCosArray;
 				// An /Extend array with fewer than two entries, or a non-boolean second entry,
 				// reads as false.
 				if (cosArray != null && cosArray.Length >= 2)
@@ -459,13 +459,13 @@ namespace Mivoza.Pdf.Graphics
 
 			set
 			{
-				PdfCosArray cosArray = this.UncheckNode[PdfNames.Extend] as PdfCosArray;
+				PdfCosArray cosArray = this.CosDictionary[PdfNames.Extend] as PdfCosArray;
 				if (cosArray == null)
 				{
 					cosArray = new PdfCosArray();
 					cosArray.Add(new PdfCosBoolean(false));
 					cosArray.Add(new PdfCosBoolean(false));
-					this.UncheckNode[PdfNames.Extend] = cosArray;
+					this.CosDictionary[PdfNames.Extend] = cosArray;
 				} //end if
 
 				if (cosArray.Length == 1)
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Graphics
 		public PdfFunctionShading()
 		{
 			// No function or domain is set here; Function stays null until assigned.
-			this.UncheckNode[PdfNames.ShadingType] = new PdfCosNumber(1);
+			this.CosDictionary[PdfNames.ShadingType] = new PdfCosNumber(1);
 		} //end constructor
 
 		internal PdfFunctionShading(PdfCosDictionaryContainer container)
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentNullException("Function", "Function cannot be null.");
 
 				this.function = value;
-				this.UncheckNode[PdfNames.Function] = this.function.UncheckNode;
+				this.CosDictionary[PdfNames.Function] = this.function.CosDictionary;
 			} //end set
 		} //end Function
 
@@ -539,10 +539,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] domain = null;
-				PdfCosArray array = this.UncheckNode[PdfNames.Domain] as PdfCosArray;
+				PdfCosArray array = this.CosDictionary[PdfNames.Domain] as PdfCosArray;
 				if (array != null)
 				{
-					domain = array.HideContext();
+					domain = array.ToDoubleArray();
 				} //end if
 				return domain;
 			} //end get
@@ -580,12 +580,12 @@ namespace Mivoza.Pdf.Graphics
 					if (value[3] > 1)
 						value[3] = 1;
 
-					this.UncheckNode[PdfNames.Domain] = new PdfCosArray(value);
+					this.CosDictionary[PdfNames.Domain] = new PdfCosArray(value);
 				}
 				else
 				{
 					// Null removes the /Domain entry.
-					this.UncheckNode[PdfNames.Domain] = null;
+					this.CosDictionary[PdfNames.Domain] = null;
 				} //end if
 			} //end set
 		} //end Domain
@@ -598,10 +598,10 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] matrix = null;
-				PdfCosArray array = this.UncheckNode[PdfNames.Matrix] as PdfCosArray;
+				PdfCosArray array = this.CosDictionary[PdfNames.Matrix] as PdfCosArray;
 				if (array != null)
 				{
-					matrix = array.HideContext();
+					matrix = array.ToDoubleArray();
 				} //end if
 				return matrix;
 			} //end get
@@ -614,12 +614,12 @@ namespace Mivoza.Pdf.Graphics
 					if (value.Length != 6)
 						throw new ArgumentOutOfRangeException("Matrix", "Matrix array must have 6 elements.");
 
-					this.UncheckNode[PdfNames.Matrix] = new PdfCosArray(value);
+					this.CosDictionary[PdfNames.Matrix] = new PdfCosArray(value);
 				}
 				else
 				{
 					// Null removes the /Matrix entry.
-					this.UncheckNode[PdfNames.Matrix] = null;
+					this.CosDictionary[PdfNames.Matrix] = null;
 				} //end if
 			} //end set
 		} //end Matrix  	

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Graphics
 	{
 		#region Fields
 
-		private TreeNodeManager m_fontProgramStandardFont;
+		private CjkStandardFont m_fontProgramStandardFont;
 		private PdfStandardFontFace m_fontFace;
 
 		#endregion // Fields
@@ -21,8 +21,8 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfStandardFont(PdfCosDictionary cosObject)
 		{
-			CheckPage = cosObject;
-			string baseFont = cosObject.CleanTemplate("/BaseFont", null);
+			FontDictionary = cosObject;
+			string baseFont = cosObject.GetKeyValueAsString("/BaseFont", null);
 
 			if (baseFont == "/Helvetica")
 			{
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
 			m_fontFace = fontFace;
 			Underline = false;
 			Strikethrough = false;
-			CheckPage = CreateFontDictionary();
+			FontDictionary = CreateFontDictionary();
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Graphics
 			Bold = font.Bold;
 			Underline = font.Underline;
 			Strikethrough = font.Strikethrough;
-			CheckPage = CreateFontDictionary();
+			FontDictionary = CreateFontDictionary();
 		}
 
 		#endregion // Constructors
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Graphics
 				if (m_fontFace != value)
 				{
 					m_fontFace = value;
-					CheckPage = CreateFontDictionary();
+					FontDictionary = CreateFontDictionary();
 				}
 			}
 		}
@@ -388,18 +388,18 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Internal Methods
 
-		internal override double RemovePciture(char c)
+		internal override double GetCharWidth(char c)
 		{
 			if (m_fontProgramStandardFont == null)
 			{
-				byte[] enc = ServerType.DeploySymbol.ProcessProject(c.ToString());
+				byte[] enc = WinAnsiEncoding.Instance.Encode(c.ToString());
 				return FontData.ms_type1FontWidths[(int)m_fontFace][enc[0]];
 			}
 
-			return m_fontProgramStandardFont.RemovePciture(c);
+			return m_fontProgramStandardFont.GetCharWidth(c);
 		}
 
-		internal override double ConnectVector
+		internal override double ScaledAscent
 		{
 			get
 			{
@@ -408,11 +408,11 @@ namespace Mivoza.Pdf.Graphics
 					return Size * FontData.ms_type1FontCapHeight[(int)m_fontFace] / 1000;
 				}
 
-				return m_fontProgramStandardFont.ConnectVector;
+				return m_fontProgramStandardFont.ScaledAscent;
 			}
 		}
 
-		internal override double TestActivity
+		internal override double AdjustedSize
 		{
 			get
 			{
@@ -421,11 +421,11 @@ namespace Mivoza.Pdf.Graphics
 					return Size;
 				}
 
-				return m_fontProgramStandardFont.TestActivity;
+				return m_fontProgramStandardFont.AdjustedSize;
 			}
 		}
 
-		internal override bool CleanPath
+		internal override bool IsSimpleFont
 		{
 			get 
 			{
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Graphics
 					return true;
 				}
 
-				return m_fontProgramStandardFont.CleanPath;
+				return m_fontProgramStandardFont.IsSimpleFont;
 			}
 		}
 
@@ -456,14 +456,14 @@ namespace Mivoza.Pdf.Graphics
 				}
 				fontDictionary[PdfNames.BaseFont] = new PdfCosName(FontData.ms_fontNames[i]);
 
-				encoding = new ServerType();
+				encoding = new WinAnsiEncoding();
 			}
 			else
 			{
-				m_fontProgramStandardFont = new TreeNodeManager(m_fontFace, Size);
-				fontDictionary = m_fontProgramStandardFont.CheckPage as PdfCosDictionaryContainer;
+				m_fontProgramStandardFont = new CjkStandardFont(m_fontFace, Size);
+				fontDictionary = m_fontProgramStandardFont.FontDictionary as PdfCosDictionaryContainer;
 
-				encoding = new AssemblyService();
+				encoding = new IdentityEncoding();
 			}
 			InitFontMetrics();
 			return fontDictionary;
@@ -495,15 +495,15 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override byte[] AllocateDeployment(string value)
+		internal override byte[] EncodeDelimitedString(string value)
 		{
 			if (m_fontProgramStandardFont == null)
 			{
-				value = '(' + ResolveSolution(value) + ')';
-				return ServerType.DeploySymbol.ProcessProject(value);
+				value = '(' + EscapeString(value) + ')';
+				return WinAnsiEncoding.Instance.Encode(value);
 			}
 
-			return m_fontProgramStandardFont.AllocateDeployment(value);
+			return m_fontProgramStandardFont.EncodeDelimitedString(value);
 		}
 
 		#endregion // Internal Methods

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			// Coordinates are normalised so LL holds the smaller x and y; [10, 20, 0, 5] becomes
 			// [0, 5, 10, 20].
-			double[] ra = cosArray.HideContext();
+			double[] ra = cosArray.ToDoubleArray();
 			if (ra[0] > ra[2])
 			{
 				// Elements of the passed array are swapped in place, so the caller's array is
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Replacing the array skips normalisation and re-points every coordinate property at the
 		/// new array.
 		/// </summary>
-		internal PdfCosArray PublishView
+		internal PdfCosArray CosArray
 		{
 			get
 			{
@@ -309,12 +309,12 @@ namespace Mivoza.Pdf.Graphics
 		} //end IsPointInRectangle
 		#endregion PublicMethods
 
-		internal double[] SelectResource()
+		internal double[] ToArray()
 		{
-			return this.cosArray.HideContext();
+			return this.cosArray.ToDoubleArray();
 		} //end SelectResource
 
-		internal bool SearchContext
+		internal bool IsEmpty
 		{
 			get
 			{
@@ -325,7 +325,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfPoint[] AttachOptions(PdfPoint[] points)
 		{
-			return Pdf.Pcl.SelectionQueue.AttachOptions(new PdfPoint[] { new PdfPoint(this.LLX, this.LLY), new PdfPoint(this.URX, this.URY) }, points);
+			return Pdf.Pcl.PdfContentStreamWriter.ClipPolygon(new PdfPoint[] { new PdfPoint(this.LLX, this.LLY), new PdfPoint(this.URX, this.URY) }, points);
 		} //end AttachOptions
 	} //end PdfStandardRectangle
 } //end namespace Mivoza.Pdf.Graphics

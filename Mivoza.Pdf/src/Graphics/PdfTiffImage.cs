@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public class PdfTiffImage : PdfImage
     {
-        private MethodList reader;
+        private TiffReader reader;
         private int frameCount;
         private int activeFrame;
 
@@ -27,9 +27,9 @@ namespace Mivoza.Pdf.Graphics
         
         private void Initialize(Stream stream, int frameIndex)
         {
-            reader = new MethodList();
-            reader.SelectResource(stream);
-            frameCount = reader.PublishView.Count;
+            reader = new TiffReader();
+            reader.Read(stream);
+            frameCount = reader.Directories.Count;
             // Setting -1 first ensures the ActiveFrame setter below sees a change and loads the
             // frame, even for index 0.
             this.activeFrame = -1;
@@ -58,37 +58,37 @@ namespace Mivoza.Pdf.Graphics
                     activeFrame = value;
                     // Out-of-range values are clamped, and the getter returns the clamped index,
                     // not the value assigned.
-                    if (activeFrame > reader.PublishView.Count - 1)
+                    if (activeFrame > reader.Directories.Count - 1)
                     {
-                        activeFrame = reader.PublishView.Count - 1;
+                        activeFrame = reader.Directories.Count - 1;
                     }
                     if (activeFrame < 0)
                     {
                         activeFrame = 0;
                     }
-                    ToolbarDictionary frame = reader.PublishView[activeFrame];
-                    PaneHelper compressionEntry;
-                    StubCollection compression;
-                    if (frame.GeneratePartition.ContainsKey(OutlineSite.childMessage))
+                    TiffDirectory frame = reader.Directories[activeFrame];
+                    TiffField compressionEntry;
+                    TiffCompression compression;
+                    if (frame.Fields.ContainsKey(TiffFieldTag.Compression))
                     {
-                        compressionEntry = frame.GeneratePartition[OutlineSite.childMessage];
-                        compression = (StubCollection)(int)compressionEntry.SearchPath;
+                        compressionEntry = frame.Fields[TiffFieldTag.Compression];
+                        compression = (TiffCompression)(int)compressionEntry.Value;
                         // These compression modes are refused with a decode exception.
-                        if (((compression == StubCollection.childMessage || compression == StubCollection.valuesID) || compression == StubCollection.generatorList))
+                        if (((compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg) || compression == TiffCompression.PackBits))
                         {
                             throw new TiffDecodeException("Unsupported compression mode in TIFF image.");
                         }
                     }
-                    int width = frame.CleanPath;
-                    int height = frame.AllocateDeployment;
+                    int width = frame.Width;
+                    int height = frame.Height;
                     // A zero product means either the width or the height is zero.
                     if (width * height == 0)
                     {
                         throw new TiffDecodeException("Invalid TIFF image, width or height is zero.");
                     }
                     // False is passed here, so switching frames never disposes the source stream.
-                    CloneReference = frame.ConnectFunction(false);
-                    colorSpace = PdfColorSpace.CreateFromCosColorSpace(CloneReference[PdfNames.ColorSpace]);
+                    CosStream = frame.CreateImage(false);
+                    colorSpace = PdfColorSpace.CreateFromCosColorSpace(CosStream[PdfNames.ColorSpace]);
                 }
             }
         }
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return CloneReference.PublishAssistant("/Width", 0);
+                return CosStream.GetKeyValueAsInteger("/Width", 0);
             }
             set
             {
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
-                CloneReference[PdfNames.Width] = new PdfCosNumber((double)value);
+                CosStream[PdfNames.Width] = new PdfCosNumber((double)value);
             }
         }
 
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return CloneReference.PublishAssistant("/Height", 0);
+                return CosStream.GetKeyValueAsInteger("/Height", 0);
             }
             set
             {
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
-                CloneReference[PdfNames.Height] = new PdfCosNumber((double)value);
+                CosStream[PdfNames.Height] = new PdfCosNumber((double)value);
             }
         }
     }

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics
                 // null CS entry.
                 if (colorSpace != null)
                 {
-                    cosGroup[PdfNames.CS] = colorSpace.CleanPath;
+                    cosGroup[PdfNames.CS] = colorSpace.ColorSpaceObject;
                 }
                 else
                 {

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
 	/// </summary>
 	public class PdfTrueTypeFont : PdfFont
 	{
-		private ServerOptions _fontFile = null;
+		private TrueTypeFontProgram _fontFile = null;
 		private ushort[] _widths;
 		private string _name = null;
 		private bool EmbeddedFont = false;
@@ -38,20 +38,20 @@ namespace Mivoza.Pdf.Graphics
 		internal PdfTrueTypeFont(PdfCosDictionary dictionary, bool header)
 		{
 
-			CheckPage = dictionary;
+			FontDictionary = dictionary;
 
-			var descriptorDictionary = CheckPage[PdfNames.FontDescriptor] as PdfCosDictionary;
+			var descriptorDictionary = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 			if (descriptorDictionary != null)
 			{
 				var fontFile = descriptorDictionary[PdfNames.FontFile2] as PdfCosStream;
 				if (fontFile != null && header)
 				{
-					_fontFile = new DomainConverter(fontFile.DecodedStream);
-					_name = _fontFile.AllocateDomain;
+					_fontFile = new TrueTypeFontFile(fontFile.DecodedStream);
+					_name = _fontFile.FontName;
 				}
 				else
 				{
-					_name = dictionary.CleanTemplate("/BaseFont", "/").Substring(1);
+					_name = dictionary.GetKeyValueAsString("/BaseFont", "/").Substring(1);
 					int plusIndex;
 					plusIndex = _name.IndexOf("+");
 					if (plusIndex != -1)
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics
 
 			var encodingValue = encodingName != null ? encodingName.Value : "";
 
-			encoding = PdfEncoding.BuildEditor(encodingValue);
+			encoding = PdfEncoding.FromName(encodingValue);
 
 			enableTextCopy = true;
 
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Graphics
 		internal PdfTrueTypeFont(Stream stream, double size, bool embed, bool deviceName)
 		{
 			Size = size;
-			_fontFile = new DomainConverter(stream);
+			_fontFile = new TrueTypeFontFile(stream);
 			Create(embed, deviceName);
 		}
 
@@ -110,10 +110,10 @@ namespace Mivoza.Pdf.Graphics
 		internal PdfTrueTypeFont(PdfTrueTypeFont font)
 		{
 			Size = font.Size;
-			_fontFile = font.ListStub;
-			CheckPage = font.CheckPage;
+			_fontFile = font.FontFile;
+			FontDictionary = font.FontDictionary;
 			fontMetrics = font.fontMetrics;
-			encoding = font.ShowRegistry;
+			encoding = font.FontEncoding;
 		}
 
 		/// <summary>
@@ -127,8 +127,8 @@ namespace Mivoza.Pdf.Graphics
 		internal PdfTrueTypeFont(Stream stream, int index, double size, bool embed, bool deviceName)
 		{
 			Size = size;
-			_fontFile = new DomainConverter(stream);
-			(_fontFile as DomainConverter).ExtractActivator = index;
+			_fontFile = new TrueTypeFontFile(stream);
+			(_fontFile as TrueTypeFontFile).FontIndex = index;
 			Create(embed, deviceName);
 		}
 
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Gets or sets the font file.
 		/// </summary>
 		/// <value>The font file.</value>
-		internal ServerOptions ListStub
+		internal TrueTypeFontProgram FontFile
 		{
 			get { return _fontFile; }
 			set { _fontFile = value; }
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <value>
 		/// 	<c>true</c> if the font is subset; otherwise, <c>false</c>.
 		/// </value>
-		internal bool EditAspect
+		internal bool IsSubset
 		{
 			get { return EmbeddedFont; }
 			set
@@ -157,11 +157,11 @@ namespace Mivoza.Pdf.Graphics
 				if (EmbeddedFont)
 				{
 					EmbeddedFont = value;
-					_fontFile.RemovePciture = EmbeddedFont;
+					_fontFile.Subset = EmbeddedFont;
 
 					if (!EmbeddedFont)
 					{
-						string baseFont = CheckPage.CleanTemplate("/BaseFont", "");
+						string baseFont = FontDictionary.GetKeyValueAsString("/BaseFont", "");
 
 						int plusIndex = baseFont.IndexOf("+");
 						if (plusIndex >= 0)
@@ -169,8 +169,8 @@ namespace Mivoza.Pdf.Graphics
 							baseFont = "/" + baseFont.Substring(plusIndex + 1);
 						}
 
-						CheckPage[PdfNames.BaseFont] = new PdfCosName(baseFont);
-						CheckPage[PdfNames.Name] = new PdfCosName(baseFont);
+						FontDictionary[PdfNames.BaseFont] = new PdfCosName(baseFont);
+						FontDictionary[PdfNames.Name] = new PdfCosName(baseFont);
 					}
 				}
 			}
@@ -180,29 +180,29 @@ namespace Mivoza.Pdf.Graphics
 		/// Gets the font ascent at the current font size.
 		/// </summary>
 		/// <value>The scaled ascent.</value>
-		internal override double ConnectVector
+		internal override double ScaledAscent
 		{
 			get
 			{
 				double ascent = 750d;
 
 				PdfCosDictionary descriptor = null;
-				if (CleanPath)
+				if (IsSimpleFont)
 				{
-					descriptor = CheckPage[PdfNames.FontDescriptor] as PdfCosDictionary;
+					descriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 				}
 				else
 				{
-					PdfCosArray descendantFonts = CheckPage[PdfNames.DescendantFonts] as PdfCosArray;
+					PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
 					PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
 					descriptor = descendantFont[PdfNames.FontDescriptor] as PdfCosDictionary;
 				}
 
-				ascent = descriptor.AddServer("/Ascent", -1d);
+				ascent = descriptor.GetKeyValueAsNumber("/Ascent", -1d);
 
 				if (ascent < 0)
 				{
-					ascent = descriptor.AddServer("/CapHeight", -1d);
+					ascent = descriptor.GetKeyValueAsNumber("/CapHeight", -1d);
 					if (ascent < 0)
 					{
 						ascent = 750d;
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Gets the adjusted font size.
 		/// </summary>
 		/// <value>The adjusted font size.</value>
-		internal override double TestActivity
+		internal override double AdjustedSize
 		{
 			get
 			{
@@ -237,9 +237,9 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets a value indicating whether the font is a simple TrueType font.
 		/// </summary>
-		internal override bool CleanPath
+		internal override bool IsSimpleFont
 		{
-			get { return CheckPage.CleanTemplate("/Subtype", "") == "/TrueType"; }
+			get { return FontDictionary.GetKeyValueAsString("/Subtype", "") == "/TrueType"; }
 		}
 
 		/// <summary>
@@ -259,12 +259,12 @@ namespace Mivoza.Pdf.Graphics
 		{
 			EmbeddedFont = true;
 			enableTextCopy = true;
-			encoding = ServerType.DeploySymbol;
+			encoding = WinAnsiEncoding.Instance;
 
-			_fontFile.EditAspect();
-			_name = _fontFile.AllocateDomain;
+			_fontFile.Load();
+			_name = _fontFile.FontName;
 
-			CheckPage = _fontFile.ListStub(embed, deviceName);
+			FontDictionary = _fontFile.CreateFontDictionary(embed, deviceName);
 
 			Initialize();
 		}
@@ -276,11 +276,11 @@ namespace Mivoza.Pdf.Graphics
 		{
 			ParseWidths();
 
-			PdfCosDictionary descriptorDictionary = CheckPage[PdfNames.FontDescriptor] as PdfCosDictionary;
+			PdfCosDictionary descriptorDictionary = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 
 			if (descriptorDictionary == null)
 			{
-				PdfCosArray descendantFonts = CheckPage[PdfNames.DescendantFonts] as PdfCosArray;
+				PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
 				if (descendantFonts != null)
 				{
 					PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Graphics
 
 			if (descriptorDictionary != null)
 			{
-				string fontName = AddinAttribute.UncheckNode(descriptorDictionary.CleanTemplate("/FontName", "/").Substring(1));
+				string fontName = PdfUtils.UnescapeName(descriptorDictionary.GetKeyValueAsString("/FontName", "/").Substring(1));
 
 				//fix problem with subsetted fonts that have no bbox declared.
 				PdfCosArray bbox = descriptorDictionary[PdfNames.FontBBox] as PdfCosArray;
@@ -302,15 +302,15 @@ namespace Mivoza.Pdf.Graphics
 					bbox = new PdfCosArray(new double[] { 0, 0, 0, 0 });
 				}
 
-				double ascent = descriptorDictionary.AddServer("/Ascent", 0d);
-				double descent = descriptorDictionary.AddServer("/Descent", 0d);
-				double leading = descriptorDictionary.AddServer("/Leading", 0d);
-				double capHeight = descriptorDictionary.AddServer("/CapHeight", 0d);
-				double xHeight = descriptorDictionary.AddServer("/XHeight", 0d);
-				double stemV = descriptorDictionary.AddServer("/StemV", 0d);
-				double stemH = descriptorDictionary.AddServer("/StemH", 0d);
-				double avgWidth = descriptorDictionary.AddServer("/AvgWidth", 0d);
-				double maxWidth = descriptorDictionary.AddServer("/MaxWidth", 0d);
+				double ascent = descriptorDictionary.GetKeyValueAsNumber("/Ascent", 0d);
+				double descent = descriptorDictionary.GetKeyValueAsNumber("/Descent", 0d);
+				double leading = descriptorDictionary.GetKeyValueAsNumber("/Leading", 0d);
+				double capHeight = descriptorDictionary.GetKeyValueAsNumber("/CapHeight", 0d);
+				double xHeight = descriptorDictionary.GetKeyValueAsNumber("/XHeight", 0d);
+				double stemV = descriptorDictionary.GetKeyValueAsNumber("/StemV", 0d);
+				double stemH = descriptorDictionary.GetKeyValueAsNumber("/StemH", 0d);
+				double avgWidth = descriptorDictionary.GetKeyValueAsNumber("/AvgWidth", 0d);
+				double maxWidth = descriptorDictionary.GetKeyValueAsNumber("/MaxWidth", 0d);
 
 				fontMetrics = new PdfFontMetrics(
 					fontName,
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Graphics
 					stemH,
 					avgWidth,
 					maxWidth,
-					bbox.HideContext());
+					bbox.ToDoubleArray());
 			}
 		}
 
@@ -337,11 +337,11 @@ namespace Mivoza.Pdf.Graphics
 			PdfCosArray w = null;
 			PdfCosNumber dw = null;
 
-			PdfCosArray wDictionary = CheckPage[PdfNames.Widths] as PdfCosArray;
+			PdfCosArray wDictionary = FontDictionary[PdfNames.Widths] as PdfCosArray;
 
 			if (wDictionary == null)
 			{
-				PdfCosArray descendantFonts = CheckPage[PdfNames.DescendantFonts] as PdfCosArray;
+				PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
 				if (descendantFonts != null)
 				{
 					PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Graphics
 
 			if (wDictionary != null)
 			{
-				int firstChar = CheckPage.PublishAssistant("/FirstChar", 0);
+				int firstChar = FontDictionary.GetKeyValueAsInteger("/FirstChar", 0);
 
 				for (int i = 0; i < wDictionary.Length; i++)
 				{
@@ -418,26 +418,26 @@ namespace Mivoza.Pdf.Graphics
 		/// Duplicates this instance.
 		/// </summary>
 		/// <returns></returns>
-		internal PdfTrueTypeFont DeleteToolbox()
+		internal PdfTrueTypeFont Duplicate()
 		{
-			PdfTrueTypeFont image = new PdfTrueTypeFont(CheckPage, false);
+			PdfTrueTypeFont image = new PdfTrueTypeFont(FontDictionary, false);
 
 			if (_fontFile == null)
 			{
-				PdfCosDictionary descriptorDictionary = CheckPage[PdfNames.FontDescriptor] as PdfCosDictionary;
+				PdfCosDictionary descriptorDictionary = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 				if (descriptorDictionary != null)
 				{
 					PdfCosStream fontFile2 = descriptorDictionary[PdfNames.FontFile2] as PdfCosStream;
 					if (fontFile2 != null)
 					{
-						_fontFile = new DomainConverter(fontFile2.DecodedStream);
-						_fontFile.EditAspect();
+						_fontFile = new TrueTypeFontFile(fontFile2.DecodedStream);
+						_fontFile.Load();
 					}
 					else
 					{
-						Stream fontStream = ServerOptions.ConnectMenuItem(SearchServer, 0);
-						_fontFile = new DomainConverter(fontStream);
-						_fontFile.EditAspect(); //make sure Font dictionary is created.
+						Stream fontStream = TrueTypeFontProgram.OpenInstalledFont(BaseFontWithoutSubsetTag, 0);
+						_fontFile = new TrueTypeFontFile(fontStream);
+						_fontFile.Load(); //make sure Font dictionary is created.
 
 						fontStream = null;
 					}
@@ -446,8 +446,8 @@ namespace Mivoza.Pdf.Graphics
 
 			if (_fontFile != null)
 			{
-				image.ListStub = _fontFile;
-				image.CheckPage = _fontFile.ListStub(true, true);
+				image.FontFile = _fontFile;
+				image.FontDictionary = _fontFile.CreateFontDictionary(true, true);
 				image.Size = Size;
 
 				image.Initialize();
@@ -470,17 +470,17 @@ namespace Mivoza.Pdf.Graphics
 
 			byte[] bytes = null;
 
-			if (CleanPath)
+			if (IsSimpleFont)
 			{
-				text = ResolveSolution(text);
-				bytes = ServerType.DeploySymbol.ProcessProject(text);
+				text = EscapeString(text);
+				bytes = WinAnsiEncoding.Instance.Encode(text);
 			}
 			else if (_fontFile != null)
 			{
 				bytes = new byte[text.Length * 2];
 				for (int i = 0; i < text.Length; i++)
 				{
-					int glyph = _fontFile.CleanDatabase(text[i]);
+					int glyph = _fontFile.GetGlyphIndex(text[i]);
 
 					if (glyph >= 0)
 					{
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 			else
 			{
-				bytes = encoding.ProcessProject(text);
+				bytes = encoding.Encode(text);
 			}
 
 			return bytes;
@@ -502,14 +502,14 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		/// <param name="text">The text.</param>
 		/// <returns></returns>
-		internal override byte[] AllocateDeployment(string text)
+		internal override byte[] EncodeDelimitedString(string text)
 		{
 			byte[] bytes = null;
 
-			if (CleanPath)
+			if (IsSimpleFont)
 			{
-				text = "(" + ResolveSolution(text) + ")";
-				bytes = encoding.ProcessProject(text);
+				text = "(" + EscapeString(text) + ")";
+				bytes = encoding.Encode(text);
 			}
 			else
 			{
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					for (int i = 0; i < text.Length; i++)
 					{
-						int glyph = _fontFile.CleanDatabase(text[i]);
+						int glyph = _fontFile.GetGlyphIndex(text[i]);
 						if (glyph >= 0)
 						{
 							builder.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}{1:X02}", ((glyph >> 8) & 0xFF), (glyph & 0xFF));
@@ -528,7 +528,7 @@ namespace Mivoza.Pdf.Graphics
 				}
 				else
 				{
-					bytes = encoding.ProcessProject(text);
+					bytes = encoding.Encode(text);
 					for (int i = 0; i < bytes.Length; i++)
 					{
 						builder.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}", bytes[i]);
@@ -538,7 +538,7 @@ namespace Mivoza.Pdf.Graphics
 
 				builder.Append(">");
 
-				bytes = ServerType.DeploySymbol.ProcessProject(builder.ToString());
+				bytes = WinAnsiEncoding.Instance.Encode(builder.ToString());
 			}
 
 			return bytes;
@@ -549,7 +549,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		/// <param name="glyphs">The glyphs.</param>
 		/// <returns></returns>
-		internal byte[] AddServer(int[] glyphs)
+		internal byte[] EncodeGlyphs(int[] glyphs)
 		{
 			byte[] bytes = null;
 			StringBuilder builder = new StringBuilder("<");
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Graphics
 
 			builder.Append(">");
 
-			bytes = ServerType.DeploySymbol.ProcessProject(builder.ToString());
+			bytes = WinAnsiEncoding.Instance.Encode(builder.ToString());
 
 			return bytes;
 		}
@@ -577,13 +577,13 @@ namespace Mivoza.Pdf.Graphics
 		/// <param name="text">The text.</param>
 		/// <param name="wordSpacing">The target width of the text.</param>
 		/// <returns></returns>
-		internal override byte[] QuoteFile(string text, double wordSpacing)
+		internal override byte[] EncodeJustifiedString(string text, double wordSpacing)
 		{
 			byte[] bytes = null;
 
-			if (CleanPath)
+			if (IsSimpleFont)
 			{
-				bytes = base.QuoteFile(text, wordSpacing);
+				bytes = base.EncodeJustifiedString(text, wordSpacing);
 			}
 			else
 			{
@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (wordOcurrences > 0)
 				{
-					double w = 1000d * (wordSpacing - AllocateDomain(text)) / wordOcurrences / Size;
+					double w = 1000d * (wordSpacing - GetTextWidth(text)) / wordOcurrences / Size;
 					adjust = string.Format(CultureInfo.InvariantCulture, ">-{0:0.######}<", w);
 				}
 
@@ -617,7 +617,7 @@ namespace Mivoza.Pdf.Graphics
 
 					if (_fontFile == null)
 					{
-						byte[] charBytes = encoding.ProcessProject(text[i].ToString());
+						byte[] charBytes = encoding.Encode(text[i].ToString());
 						for (int j = 0; j < charBytes.Length; j++)
 						{
 							builder.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}", charBytes[j]);
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.Graphics
 						continue;
 					}
 
-					int glyph = _fontFile.CleanDatabase(text[i]);
+					int glyph = _fontFile.GetGlyphIndex(text[i]);
 
 					if (glyph == -1)
 					{
@@ -637,7 +637,7 @@ namespace Mivoza.Pdf.Graphics
 
 				builder.Append(">");
 
-				bytes = ServerType.DeploySymbol.ProcessProject(builder.ToString());
+				bytes = WinAnsiEncoding.Instance.Encode(builder.ToString());
 			}
 
 			return bytes;
@@ -647,13 +647,13 @@ namespace Mivoza.Pdf.Graphics
 		/// Updates the glyphs subset.
 		/// </summary>
 		/// <param name="glyphs">The glyphs.</param>
-		internal void PublishAssistant(int[] glyphs)
+		internal void AddGlyphsToSubset(int[] glyphs)
 		{
-			_fontFile.CleanBitmap(glyphs);
+			_fontFile.RecordUsedChars(glyphs);
 
-			if (!CleanPath)
+			if (!IsSimpleFont)
 			{
-				PdfCosArray descendantFonts = CheckPage[PdfNames.DescendantFonts] as PdfCosArray;
+				PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
 				PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
 				PdfCosArray w = descendantFont[PdfNames.W] as PdfCosArray;
 
@@ -671,7 +671,7 @@ namespace Mivoza.Pdf.Graphics
 						{
 							double first = w.GetElementAsNumber(i);
 
-							var widthListElement = w.BatchBuildToolbar(i + 1) as PdfCosNumber; //check if is a range or a single width in W element
+							var widthListElement = w.GetElement(i + 1) as PdfCosNumber; //check if is a range or a single width in W element
 							if (widthListElement != null)
 							{
 								double last = widthListElement.Value;
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Graphics
 
 						if (!noMac)
 						{
-							double ptr = _fontFile.ReplaceDisk(glyph);
+							double ptr = _fontFile.GetGlyphWidth(glyph);
 
 							//add width
 							PdfCosArray wList = new PdfCosArray(new double[] { ptr });
@@ -718,7 +718,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Builds the page.
 		/// </summary>
 		/// <param name="text">The text.</param>
-		internal override void BuildPage(string text)
+		internal override void UpdateTextSubset(string text)
 		{
 			if (_fontFile != null)
 			{
@@ -726,7 +726,7 @@ namespace Mivoza.Pdf.Graphics
 
 				for (int i = 0; i < text.Length; i++)
 				{
-					int glyph = _fontFile.CleanDatabase(text[i]);
+					int glyph = _fontFile.GetGlyphIndex(text[i]);
 
 					if (glyph >= 0)
 					{
@@ -734,11 +734,11 @@ namespace Mivoza.Pdf.Graphics
 					}
 				}
 
-				PublishAssistant(glyphs.ToArray());
+				AddGlyphsToSubset(glyphs.ToArray());
 
 				if (enableTextCopy)
 				{
-					_fontFile.CleanBitmap(text);
+					_fontFile.RecordUsedChars(text);
 				}
 			}
 		}
@@ -748,13 +748,13 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		/// <param name="glyphs">The glyphs.</param>
 		/// <returns></returns>
-		internal int CloneFile(int[] glyphs)
+		internal int GetGlyphsWidth(int[] glyphs)
 		{
 			int width = 0;
 
 			for (int i = 0; i < glyphs.Length; i++)
 			{
-				width = width + CleanTemplate(glyphs[i]);
+				width = width + GetGlyphWidth(glyphs[i]);
 			}
 
 			return width;
@@ -765,13 +765,13 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		/// <param name="glyph">The glyph.</param>
 		/// <returns></returns>
-		internal ushort CleanTemplate(int glyph)
+		internal ushort GetGlyphWidth(int glyph)
 		{
 			ushort width = 0;
 
 			if (_fontFile != null)
 			{
-				width = _fontFile.ViewWindow(glyph);
+				width = _fontFile.GetAdvanceWidth(glyph);
 			}
 
 			return width;
@@ -788,7 +788,7 @@ namespace Mivoza.Pdf.Graphics
 
 			if (_fontFile != null)
 			{
-				width = _fontFile.ViewWindow(glyph);
+				width = _fontFile.GetAdvanceWidth(glyph);
 				return width;
 			}
 
@@ -804,7 +804,7 @@ namespace Mivoza.Pdf.Graphics
 		public void UpdateCharsSubset(char[] chars)
 		{
 			var text = new string(chars);
-			BuildPage(text);
+			UpdateTextSubset(text);
 		}
 
 		/// <summary>
@@ -813,7 +813,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <param name="glyphs">The glyphs.</param>
 		public void UpdateGlyphsSubset(int[] glyphs)
 		{
-			PublishAssistant(glyphs);
+			AddGlyphsToSubset(glyphs);
 		}
 
 		/// <summary>
@@ -821,13 +821,13 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		/// <param name="glyph">The character.</param>
 		/// <returns></returns>
-		internal override double RemovePciture(char glyph)
+		internal override double GetCharWidth(char glyph)
 		{
 			double width = 0d;
 			if (_fontFile != null)
 			{
-				int newGlyph = _fontFile.CleanDatabase(glyph);
-				width = _fontFile.ReplaceDisk(newGlyph);
+				int newGlyph = _fontFile.GetGlyphIndex(glyph);
+				width = _fontFile.GetGlyphWidth(newGlyph);
 			}
 			else
 			{

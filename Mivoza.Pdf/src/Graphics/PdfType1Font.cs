@@ -14,31 +14,31 @@ namespace Mivoza.Pdf.Graphics
         internal PdfType1Font(Stream metricsStream, bool isAfm, Stream fontStream, double size, bool embed)
         {
             Size = size;
-            VectorType metrics;
+            Type1FontInfo metrics;
             if (isAfm)
-                metrics = Assistant.DeployBookmark(metricsStream);
+                metrics = AfmParser.Parse(metricsStream);
             else
             {
-                ActivitySite pfmParser = new ActivitySite("");
-                metrics = pfmParser.PublishView(metricsStream);
+                PfmParser pfmParser = new PfmParser("");
+                metrics = pfmParser.Parse(metricsStream);
             }
 
-            CheckPage = CreateFontDictionary(metrics, embed ? fontStream : null);
-            encoding = ServerType.DeploySymbol;
+            FontDictionary = CreateFontDictionary(metrics, embed ? fontStream : null);
+            encoding = WinAnsiEncoding.Instance;
             LoadFontMetrics();
         }
 
         internal PdfType1Font(PdfCosDictionary fontDictionary)
         {
-            CheckPage = fontDictionary;
+            FontDictionary = fontDictionary;
 
             PdfCosArray widthsArray = fontDictionary[PdfNames.Widths] as PdfCosArray;
             if (widthsArray != null)
             {
-                double[] values = widthsArray.HideContext();
+                double[] values = widthsArray.ToDoubleArray();
 
-                int firstChar = fontDictionary.PublishAssistant("/FirstChar", 0);
-                int lastChar = fontDictionary.PublishAssistant("/LastChar", 0xFF);
+                int firstChar = fontDictionary.GetKeyValueAsInteger("/FirstChar", 0);
+                int lastChar = fontDictionary.GetKeyValueAsInteger("/LastChar", 0xFF);
 
                 widths = new double[0x100];
                 int first = Math.Max(firstChar, 0);
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            encoding = PdfEncoding.RebuildToolbox(fontDictionary[PdfNames.Encoding]);
+            encoding = PdfEncoding.FromCosObject(fontDictionary[PdfNames.Encoding]);
             LoadFontMetrics();
         }
 
@@ -65,34 +65,34 @@ namespace Mivoza.Pdf.Graphics
             return new PdfType1Font(metricsStream, false, fontStream, size, embed);
         }
 
-        private PdfCosDictionaryContainer CreateFontDictionary(VectorType metrics, Stream fontStream)
+        private PdfCosDictionaryContainer CreateFontDictionary(Type1FontInfo metrics, Stream fontStream)
         {
             widths = new double[0x100];
             for (int code = 0; code < 0x100; code++)
             {
-                if (metrics.DeleteToolbox.ContainsKey(code))
-                    widths[code] = metrics.DeleteToolbox[code];
+                if (metrics.Widths.ContainsKey(code))
+                    widths[code] = metrics.Widths[code];
                 else
-                    widths[code] = metrics.PublishAssistant;
+                    widths[code] = metrics.DefaultWidth;
             }
 
             PdfCosDictionaryContainer descriptor = new PdfCosDictionaryContainer();
             descriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            descriptor[PdfNames.FontName] = new PdfCosName("/" + AddinAttribute.AttachOptions(metrics.ResolveSolution));
-            descriptor[PdfNames.CapHeight] = new PdfCosNumber(metrics.EnableAddin);
-            descriptor[PdfNames.Ascent] = new PdfCosNumber(metrics.ListStub);
-            descriptor[PdfNames.Descent] = new PdfCosNumber(metrics.EditAspect);
-            descriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ShowRegistry);
-            descriptor[PdfNames.StemV] = new PdfCosNumber(metrics.AllocateSolution);
-            descriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.JoinQueue);
-            descriptor[PdfNames.Flags] = new PdfCosNumber(metrics.AddServer);
+            descriptor[PdfNames.FontName] = new PdfCosName("/" + PdfUtils.EscapeName(metrics.FontName));
+            descriptor[PdfNames.CapHeight] = new PdfCosNumber(metrics.CapHeight);
+            descriptor[PdfNames.Ascent] = new PdfCosNumber(metrics.Ascender);
+            descriptor[PdfNames.Descent] = new PdfCosNumber(metrics.Descender);
+            descriptor[PdfNames.ItalicAngle] = new PdfCosNumber(metrics.ItalicAngle);
+            descriptor[PdfNames.StemV] = new PdfCosNumber(metrics.StdVW);
+            descriptor[PdfNames.FontBBox] = new PdfCosArray(metrics.FontBBox);
+            descriptor[PdfNames.Flags] = new PdfCosNumber(metrics.Flags);
             if (fontStream != null)
             {
                 int[] lengths = new int[3];
-                PdfBlockStream fontData = StoreContext.DeployBookmark(fontStream, out lengths);
+                PdfBlockStream fontData = PfbReader.ReadSections(fontStream, out lengths);
 
                 PdfCosStream fontFile = new PdfCosStream();
-                fontFile.InternalStream = AssistantDesigner.ListDeployment(fontData);
+                fontFile.InternalStream = StreamFilters.EncodeFlate(fontData);
                 fontData.Dispose();
                 fontData = null;
                 fontFile[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -105,8 +105,8 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDictionaryContainer fontDictionary = new PdfCosDictionaryContainer();
             fontDictionary[PdfNames.Type] = PdfNames.Font;
             fontDictionary[PdfNames.Subtype] = PdfNames.Type1;
-            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + AddinAttribute.AttachOptions(metrics.ResolveSolution));
-            fontDictionary[PdfNames.Name] = new PdfCosName("/" + AddinAttribute.AttachOptions(metrics.ResolveSolution));
+            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + PdfUtils.EscapeName(metrics.FontName));
+            fontDictionary[PdfNames.Name] = new PdfCosName("/" + PdfUtils.EscapeName(metrics.FontName));
             fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
             fontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
             fontDictionary[PdfNames.LastChar] = new PdfCosNumber(0xFF);
@@ -118,41 +118,41 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadFontMetrics()
         {
-            PdfCosDictionary descriptor = CheckPage[PdfNames.FontDescriptor] as PdfCosDictionary;
+            PdfCosDictionary descriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
             if (descriptor != null)
             {
-                string fontName = AddinAttribute.UncheckNode(descriptor.CleanTemplate("/FontName", "/").Substring(1));
+                string fontName = PdfUtils.UnescapeName(descriptor.GetKeyValueAsString("/FontName", "/").Substring(1));
                 PdfCosArray bbox = descriptor[PdfNames.FontBBox] as PdfCosArray;
                 if (bbox == null)
                     bbox = new PdfCosArray(new double[4]);
 
-                double ascent = descriptor.AddServer("/Ascent", 0);
-                double descent = descriptor.AddServer("/Descent", 0);
-                double leading = descriptor.AddServer("/Leading", 0);
-                double capHeight = descriptor.AddServer("/CapHeight", 0);
-                double xHeight = descriptor.AddServer("/XHeight", 0);
-                double stemV = descriptor.AddServer("/StemV", 0);
-                double stemH = descriptor.AddServer("/StemH", 0);
-                double avgWidth = descriptor.AddServer("/AvgWidth", 0);
-                double maxWidth = descriptor.AddServer("/MaxWidth", 0);
+                double ascent = descriptor.GetKeyValueAsNumber("/Ascent", 0);
+                double descent = descriptor.GetKeyValueAsNumber("/Descent", 0);
+                double leading = descriptor.GetKeyValueAsNumber("/Leading", 0);
+                double capHeight = descriptor.GetKeyValueAsNumber("/CapHeight", 0);
+                double xHeight = descriptor.GetKeyValueAsNumber("/XHeight", 0);
+                double stemV = descriptor.GetKeyValueAsNumber("/StemV", 0);
+                double stemH = descriptor.GetKeyValueAsNumber("/StemH", 0);
+                double avgWidth = descriptor.GetKeyValueAsNumber("/AvgWidth", 0);
+                double maxWidth = descriptor.GetKeyValueAsNumber("/MaxWidth", 0);
 
-                fontMetrics = new PdfFontMetrics(fontName, ascent, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, bbox.HideContext());
+                fontMetrics = new PdfFontMetrics(fontName, ascent, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, bbox.ToDoubleArray());
             }
         }
 
 
-        internal override double ConnectVector
+        internal override double ScaledAscent
         {
             get
             {
                 double height = 750;
-                PdfCosDictionary descriptor = CheckPage[PdfNames.FontDescriptor] as PdfCosDictionary;
+                PdfCosDictionary descriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                 if (descriptor != null)
                 {
-                    height = descriptor.AddServer("/CapHeight", -1);
+                    height = descriptor.GetKeyValueAsNumber("/CapHeight", -1);
                     if (height < 0)
                     {
-                        height = descriptor.AddServer("/Ascent", -1);
+                        height = descriptor.GetKeyValueAsNumber("/Ascent", -1);
                         if (height < 0)
                             height = 750;
                     }
@@ -162,26 +162,26 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double TestActivity
+        internal override double AdjustedSize
         {
             get { return Size; }
         }
 
-        internal override bool CleanPath
+        internal override bool IsSimpleFont
         {
             get { return true; }
         }
 
-        internal override byte[] AllocateDeployment(string text)
+        internal override byte[] EncodeDelimitedString(string text)
         {
-            text = "(" + ResolveSolution(text) + ")";
-            byte[] bytes = encoding.ProcessProject(text);
+            text = "(" + EscapeString(text) + ")";
+            byte[] bytes = encoding.Encode(text);
             return bytes;
         }
 
-        internal override double RemovePciture(char ch)
+        internal override double GetCharWidth(char ch)
         {
-            byte[] bytes = encoding.ProcessProject(ch.ToString());
+            byte[] bytes = encoding.Encode(ch.ToString());
             double width = 0;
             if (widths != null && bytes[0] < widths.Length)
                 width = widths[bytes[0]];

@@ -41,17 +41,17 @@ namespace Mivoza.Pdf.Graphics
                 name = "Unknown";
             }
 
-            CheckPage = new PdfCosDictionaryContainer();
-            CheckPage[PdfNames.Name] = new PdfCosName("/" + name);
-            CheckPage[PdfNames.Type] = PdfNames.Font;
-            CheckPage[PdfNames.Subtype] = PdfNames.Type3;
-            CheckPage[PdfNames.FirstChar] = new PdfCosNumber(0);
-            CheckPage[PdfNames.LastChar] = new PdfCosNumber(255);
-            CheckPage[PdfNames.Widths] = new PdfCosArray(new double[256]);
+            FontDictionary = new PdfCosDictionaryContainer();
+            FontDictionary[PdfNames.Name] = new PdfCosName("/" + name);
+            FontDictionary[PdfNames.Type] = PdfNames.Font;
+            FontDictionary[PdfNames.Subtype] = PdfNames.Type3;
+            FontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
+            FontDictionary[PdfNames.LastChar] = new PdfCosNumber(255);
+            FontDictionary[PdfNames.Widths] = new PdfCosArray(new double[256]);
             FontBBox = new PdfStandardRectangle(0, 0, 0, 0);
             FontMatrix = new PdfMatrix(1, 0, 0, 1, 0, 0);
-            CheckPage[PdfNames.Encoding] = CreateEncoding();
-            CheckPage[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
+            FontDictionary[PdfNames.Encoding] = CreateEncoding();
+            FontDictionary[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
 
             glyphs = new PdfType3GlyphCollection(this);
         }
@@ -79,11 +79,11 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)CheckPage.PublishAssistant(PdfNames.FirstChar, 0);
+                return (byte)FontDictionary.GetKeyValueAsInteger(PdfNames.FirstChar, 0);
             }
             set
             {
-                CheckPage[PdfNames.FirstChar] = new PdfCosNumber(value);
+                FontDictionary[PdfNames.FirstChar] = new PdfCosNumber(value);
             }
         }
 
@@ -94,11 +94,11 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)CheckPage.PublishAssistant(PdfNames.LastChar, 255);
+                return (byte)FontDictionary.GetKeyValueAsInteger(PdfNames.LastChar, 255);
             }
             set
             {
-                CheckPage[PdfNames.LastChar] = new PdfCosNumber(value);
+                FontDictionary[PdfNames.LastChar] = new PdfCosNumber(value);
             }
         }
 
@@ -111,10 +111,10 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 double[] array = null;
-                PdfCosArray warray = CheckPage[PdfNames.Widths] as PdfCosArray;
+                PdfCosArray warray = FontDictionary[PdfNames.Widths] as PdfCosArray;
                 if (warray != null)
                 {
-                    array = warray.HideContext();
+                    array = warray.ToDoubleArray();
                 }
 
                 return array;
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("Widths");
                 }
 
-                CheckPage[PdfNames.Widths] = new PdfCosArray(value);
+                FontDictionary[PdfNames.Widths] = new PdfCosArray(value);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 PdfStandardRectangle rect = null;
-                PdfCosArray carray = CheckPage[PdfNames.FontBBox] as PdfCosArray;
+                PdfCosArray carray = FontDictionary[PdfNames.FontBBox] as PdfCosArray;
                 if (carray != null && carray.Length >= 4)
                 {
                     rect = new PdfStandardRectangle(carray);
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("FontBBox");
                 }
 
-                CheckPage[PdfNames.FontBBox] = value.PublishView;
+                FontDictionary[PdfNames.FontBBox] = value.CosArray;
             }
         }
 
@@ -166,10 +166,10 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 PdfMatrix matrix = null;
-                PdfCosArray carray = CheckPage[PdfNames.FontMatrix] as PdfCosArray;
+                PdfCosArray carray = FontDictionary[PdfNames.FontMatrix] as PdfCosArray;
                 if (carray != null && carray.Length >= 6)
                 {
-                    matrix = new PdfMatrix(carray.HideContext());
+                    matrix = new PdfMatrix(carray.ToDoubleArray());
                 }
 
                 return matrix;
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentNullException("FontMatrix");
                 }
-                CheckPage[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
+                FontDictionary[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
             }
         }
 
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Graphics
 
         #endregion
 
-        internal override bool CleanPath
+        internal override bool IsSimpleFont
         {
             get
             {
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double ConnectVector
+        internal override double ScaledAscent
         {
             get
             {
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double TestActivity
+        internal override double AdjustedSize
         {
             get
             {
@@ -232,13 +232,13 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override byte[] AllocateDeployment(string text)
+        internal override byte[] EncodeDelimitedString(string text)
         {
-            text = "(" + ResolveSolution(text) + ")";
-            return ServerType.DeploySymbol.ProcessProject(text);
+            text = "(" + EscapeString(text) + ")";
+            return WinAnsiEncoding.Instance.Encode(text);
         }
 
-        internal override double RemovePciture(char character)
+        internal override double GetCharWidth(char character)
         {
             double width = 0;
 

@@ -79,21 +79,21 @@ namespace Mivoza.Pdf.Graphics
             }
 
             graphics = new PdfGraphics(this);
-            graphics.SearchPath = contentStreamContainer as PdfCosStream;
-            graphics.SearchPath.InternalStream = new PdfBlockStream();
+            graphics.ContentStream = contentStreamContainer as PdfCosStream;
+            graphics.ContentStream.InternalStream = new PdfBlockStream();
 
             if (coloredGlyph)
             {
-                BuilderProvider.SearchPath(graphics.SearchPath.InternalStream, new double[] { size.Width });
-                BuilderProvider.SearchContext(graphics.SearchPath.InternalStream, " 0 d0\n");
+                ContentStreamWriter.WriteNumbers(graphics.ContentStream.InternalStream, new double[] { size.Width });
+                ContentStreamWriter.WriteString(graphics.ContentStream.InternalStream, " 0 d0\n");
             }
             else
             {
-                BuilderProvider.SearchPath(graphics.SearchPath.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
-                BuilderProvider.SearchContext(graphics.SearchPath.InternalStream, " d1\n");
+                ContentStreamWriter.WriteNumbers(graphics.ContentStream.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
+                ContentStreamWriter.WriteString(graphics.ContentStream.InternalStream, " d1\n");
             }
 
-            SelectionQueue.GeneratePartition(graphics.SearchPath.InternalStream, 0, 0, size.Width, size.Height, 0);
+            PdfContentStreamWriter.WriteYDownTransform(graphics.ContentStream.InternalStream, 0, 0, size.Width, size.Height, 0);
 
         }
 

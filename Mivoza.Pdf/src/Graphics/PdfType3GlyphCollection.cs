@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Graphics
         internal PdfType3GlyphCollection(PdfType3Font font)
         {
             this.font = font;
-            this.charProcs = font.CheckPage[PdfNames.CharProcs] as PdfCosDictionary;
+            this.charProcs = font.FontDictionary[PdfNames.CharProcs] as PdfCosDictionary;
         }
 
         #endregion
@@ -53,13 +53,13 @@ namespace Mivoza.Pdf.Graphics
             base.RemoveItem(index);
 
             string glyphId = string.Format("/{0:x02}", glyphToRemove.AddServer);
-            charProcs.CloneDatabase(glyphId);
+            charProcs.RemoveKey(glyphId);
         }
 
         protected override void ClearItems()
         {
             base.ClearItems();
-            charProcs.OpenDomain.Clear();
+            charProcs.Items.Clear();
         }
     }
 }

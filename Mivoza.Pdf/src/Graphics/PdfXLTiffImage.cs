@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public class PdfXLTiffImage : PdfImage
     {
-        private MethodList reader;
+        private TiffReader reader;
         private int frameCount;
 
         public PdfXLTiffImage(Stream stream) : this(stream, 0)
@@ -41,9 +41,9 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         private void Initialize(Stream stream, int frameIndex, bool disposeStream)
         {
-            reader = new MethodList();
-            reader.SelectResource(stream, 0L, false, true);
-            frameCount = reader.PublishView.Count;
+            reader = new TiffReader();
+            reader.Read(stream, 0L, false, true);
+            frameCount = reader.Directories.Count;
             LoadFrame(frameIndex, disposeStream);
         }
 
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 // A missing Width entry reads as 0 instead of throwing.
-                return CloneReference.PublishAssistant("/Width", 0);
+                return CosStream.GetKeyValueAsInteger("/Width", 0);
             }
             set
             {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Width", "Width cannot be less than or equal to zero.");
                 }
                 
-                base.CloneReference[PdfNames.Width] = new PdfCosNumber((double)value);
+                base.CosStream[PdfNames.Width] = new PdfCosNumber((double)value);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 // A missing Height entry reads as 0.
-                return CloneReference.PublishAssistant("/Height", 0);
+                return CosStream.GetKeyValueAsInteger("/Height", 0);
             }
             set
             {
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException("Height", "Height cannot be less than or equal to zero.");
                 }
-                base.CloneReference[PdfNames.Height] = new PdfCosNumber((double)value);
+                base.CosStream[PdfNames.Height] = new PdfCosNumber((double)value);
             }
         }
 
@@ -97,30 +97,30 @@ namespace Mivoza.Pdf.Graphics
             // Out-of-range indices are clamped rather than rejected: 7 on a three-frame file loads
             // frame 2, and -1 loads frame 0. With zero frames the index ends at 0 and the lookup
             // below fails.
-            if (frameIndex > reader.PublishView.Count - 1)
+            if (frameIndex > reader.Directories.Count - 1)
             {
-                frameIndex = reader.PublishView.Count - 1;
+                frameIndex = reader.Directories.Count - 1;
             }
             if (frameIndex < 0)
             {
                 frameIndex = 0;
             }
-            ToolbarDictionary frame = reader.PublishView[frameIndex];
-            PaneHelper compressionEntry;
-            StubCollection compression;
+            TiffDirectory frame = reader.Directories[frameIndex];
+            TiffField compressionEntry;
+            TiffCompression compression;
             // The compression tag is optional; when it is absent no mode is rejected here.
-            if (frame.GeneratePartition.ContainsKey(OutlineSite.childMessage))
+            if (frame.Fields.ContainsKey(TiffFieldTag.Compression))
             {
-                compressionEntry = frame.GeneratePartition[OutlineSite.childMessage];
-                compression = (StubCollection)(int)compressionEntry.SearchPath;
+                compressionEntry = frame.Fields[TiffFieldTag.Compression];
+                compression = (TiffCompression)(int)compressionEntry.Value;
                 // These three compression modes are refused up front with a decode exception.
-                if (((compression == StubCollection.childMessage || compression == StubCollection.valuesID) || compression == StubCollection.generatorList))
+                if (((compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg) || compression == TiffCompression.PackBits))
                 {
                     throw new TiffDecodeException("Unsupported compression mode in TIFF image.");
                 }
             }
-            int width = frame.CleanPath;
-            int height = frame.AllocateDeployment;
+            int width = frame.Width;
+            int height = frame.Height;
             // A zero width or height makes the product zero, so one test catches either side.
             if (width * height == 0)
             {
@@ -128,10 +128,10 @@ namespace Mivoza.Pdf.Graphics
             }
             // The disposeStream flag is passed on with the frame, so ownership of the source
             // stream follows the caller's choice.
-            base.CloneReference = frame.ConnectFunction(disposeStream);
+            base.CosStream = frame.CreateImage(disposeStream);
             // The colour space is rebuilt from the frame's own dictionary so that it matches the
             // frame just loaded.
-            colorSpace = PdfColorSpace.CreateFromCosColorSpace(CloneReference[PdfNames.ColorSpace]);
+            colorSpace = PdfColorSpace.CreateFromCosColorSpace(CosStream[PdfNames.ColorSpace]);
         }
 
     }

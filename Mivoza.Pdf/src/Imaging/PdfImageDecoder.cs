@@ -21,10 +21,10 @@ namespace Mivoza.Pdf.Imaging
         internal static PdfVisualImage Decode(PdfCosStream image, bool inline, bool decodeData)
         {
             PdfVisualImage result = new PdfVisualImage();
-            result.NavigateTextFile = image;
+            result.ImageXObject = image;
             result.Width = Number(image, "/Width", "/W");
             result.Height = Number(image, "/Height", "/H");
-            result.IsImageMask = image.CloneFile("/ImageMask", false) || image.CloneFile("/IM", false);
+            result.IsImageMask = image.GetKeyValueAsBool("/ImageMask", false) || image.GetKeyValueAsBool("/IM", false);
             result.BitsPerComponent = result.IsImageMask ? 1 : Number(image, "/BitsPerComponent", "/BPC");
             PdfCosObject colorSpace = image[PdfNames.ColorSpace] ?? image["/CS"];
             if (colorSpace != null)
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Imaging
 
         private static int Number(PdfCosDictionary dictionary, string key, string inlineKey)
         {
-            return dictionary.PublishAssistant(key, dictionary.PublishAssistant(inlineKey, 0));
+            return dictionary.GetKeyValueAsInteger(key, dictionary.GetKeyValueAsInteger(inlineKey, 0));
         }
     }
 }

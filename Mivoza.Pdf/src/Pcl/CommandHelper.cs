@@ -4,69 +4,69 @@ namespace Mivoza.Pdf.Pcl
 	/// Members run implicitly from 0 to 29. currentQuery is set explicitly to 21, so it shares its
 	/// value with rootNames.
 	/// </summary>
-	internal enum CommandHelper
+	internal enum CjkFontFace
 	{
-		rootCaption, 
+		HeiseiKakuGothicW5, 
 
-		generatorHeader, 
+		HeiseiKakuGothicW5Bold, 
 
-		keywordsMap, 
+		HeiseiKakuGothicW5Italic, 
 
-		filterToken, 
+		HeiseiKakuGothicW5BoldItalic, 
 		
-		activeOutput, 
+		HeiseiMinchoW3, 
 		
-		childMessage, 
+		HeiseiMinchoW3Bold, 
 		
-		valuesID, 
+		HeiseiMinchoW3Italic, 
 		
-		addressCollection, 
+		HeiseiMinchoW3BoldItalic, 
 		
-		wrapperCount, 
+		KozMinProVIRegular, 
 		
-		generatorList, 
+		KozMinProVIRegularBold, 
 		
-		namesEnabled, 
+		KozMinProVIRegularItalic, 
 
-		cancelHeader, 
+		KozMinProVIRegularBoldItalic, 
 		
-		currentMessage, 
+		HanyangSystemsGothicMedium, 
 		
-		idCount, 
+		HanyangSystemsGothicMediumBold, 
 
-		sessionToken, 
+		HanyangSystemsGothicMediumItalic, 
 		
-		userDataLength, 
+		HanyangSystemsGothicMediumBoldItalic, 
 		
-		nextFont, 
+		HanyangSystemsShinMyeongJoMedium, 
 		
-		nextAddress, 
+		HanyangSystemsShinMyeongJoMediumBold, 
 		
-		logToken,
+		HanyangSystemsShinMyeongJoMediumItalic,
 		
-		rootMessage, 
+		HanyangSystemsShinMyeongJoMediumBoldItalic, 
 		
-		versionInstance, 
+		MonotypeHeiMedium, 
 		
-		timerDisposed, 
+		MonotypeHeiMediumBold, 
 		
-		rootNames, 
+		MonotypeHeiMediumItalic, 
 		
-		wrapperID, 
+		MonotypeHeiMediumBoldItalic, 
 		
-		filterDisposed, 
+		MonotypeSungLight, 
 		
-		nameID, 
+		MonotypeSungLightBold, 
 		
-		valuesList, 
+		MonotypeSungLightItalic, 
 		
-		firstCaption, 
+		MonotypeSungLightBoldItalic, 
 		
-		pathToken,
+		SinoTypeSongLight,
 		
-		cancelAvailable, 
+		SinoTypeSongLightBold, 
 		
-		propStoreHeader,
+		SinoTypeSongLightItalic,
 
 		/// <summary>
 		/// This value is explicit and equals the implicit value of rootNames.

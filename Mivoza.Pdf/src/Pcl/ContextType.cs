@@ -3,22 +3,22 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Values run from 0 to 6, then jump to 8, so 7 is skipped.
 	/// </summary>
-	internal enum ContextType
+	internal enum TiffPhotometric
 	{
-		rootCaption, 
+		WhiteIsZero, 
 
-		generatorHeader, 
+		BlackIsZero, 
 		
-		keywordsMap,
+		Rgb,
 		
-		filterToken,
+		Palette,
 		
-		activeOutput,
+		TransparencyMask,
 		
-		childMessage,
+		Separated,
 		
-		valuesID,
+		YCbCr,
 
-		addressCollection = 8
+		CieLab = 8
 	}
 }

@@ -4,26 +4,26 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Represents extended font metrics.
     /// </summary>
-    internal class ControlSerializer
+    internal class PfmExtendedMetrics
     {
-        internal ushort rootCaption;
+        internal ushort size;
         internal byte[] generatorHeader;
-        internal ushort keywordsMap;
-        internal ushort filterToken;
-        internal ushort activeOutput;
-        internal ushort childMessage;
-        internal short valuesID;
-        internal short addressCollection;
-        internal short wrapperCount;
-        internal short generatorList;
-        internal short namesEnabled;
-        internal short cancelHeader;
-        internal short currentMessage;
+        internal ushort capHeight;
+        internal ushort xHeight;
+        internal ushort lowerCaseAscent;
+        internal ushort lowerCaseDescent;
+        internal short slant;
+        internal short superScript;
+        internal short subScript;
+        internal short superScriptSize;
+        internal short subScriptSize;
+        internal short underlineOffset;
+        internal short underlineWidth;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="ControlSerializer"/> class.
+        /// Initializes a new instance of the <see cref="PfmExtendedMetrics"/> class.
         /// </summary>
-        public ControlSerializer()
+        public PfmExtendedMetrics()
         {
         }
     }

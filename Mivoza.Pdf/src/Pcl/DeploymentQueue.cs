@@ -3,15 +3,15 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Values start at 1, not 0, so default(DeploymentQueue) matches no member.
 	/// </summary>
-	internal enum DeploymentQueue
+	internal enum ImageOrientation
 	{
-		rootCaption = 1, 
-		generatorHeader = 2, 
-		keywordsMap = 3, 
-		filterToken = 4, 
-		activeOutput = 5, 
-		childMessage = 6, 
-		valuesID = 7, 
-		addressCollection = 8
+		TopLeft = 1, 
+		TopRight = 2, 
+		BottomRight = 3, 
+		BottomLeft = 4, 
+		LeftTop = 5, 
+		RightTop = 6, 
+		RightBottom = 7, 
+		LeftBottom = 8
 	}
 }

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// These fields are static and shared by all users of the class. None of them is readonly.
 		/// </summary>
-		internal static Dictionary<string, int> generatorList = null;
+		internal static Dictionary<string, int> encodingNames = null;
 		internal static Dictionary<string, int> activeTimer = null;
 		internal static Dictionary<string, int> cancelInitialized = null;
 		internal static Dictionary<string, int> nodeCacheAndkeywordsMap = null;

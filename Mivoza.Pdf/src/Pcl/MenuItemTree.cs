@@ -7,26 +7,26 @@ namespace Mivoza.Pdf.Pcl
 	/// 33554432, so they are indistinguishable.
 	/// </summary>
 	[Flags]
-    internal enum MenuItemTree
+    internal enum PdfFieldFlags
 	{
-		rootCaption = 1, 
-		generatorHeader = 2, 
-		keywordsMap = 4, 
-		filterToken = 16384, 
-		activeOutput = 0x8000, 
-		childMessage = 0x10000, 
-		valuesID = 33554432, 
-		addressCollection = 4096, 
-		wrapperCount = 8192, 
-		generatorList = 1048576, 
-		namesEnabled = 4194304, 
-		cancelHeader = 8388608, 
-		currentMessage = 16777216, 
-		idCount = 33554432, 
-		sessionToken = 131072,
-		userDataLength = 262144,
-		nextFont = 524288,
-		nextAddress = 2097152,
-		logToken = 67108864
+		ReadOnly = 1, 
+		Required = 2, 
+		NoExport = 4, 
+		NoToggleToOff = 16384, 
+		Radio = 0x8000, 
+		Pushbutton = 0x10000, 
+		RadiosInUnison = 33554432, 
+		Multiline = 4096, 
+		Password = 8192, 
+		FileSelect = 1048576, 
+		DoNotSpellCheck = 4194304, 
+		DoNotScroll = 8388608, 
+		Comb = 16777216, 
+		RichText = 33554432, 
+		Combo = 131072,
+		Edit = 262144,
+		Sort = 524288,
+		MultiSelect = 2097152,
+		CommitOnSelChange = 67108864
 	}
 }

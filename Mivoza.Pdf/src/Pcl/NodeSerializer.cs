@@ -3,50 +3,50 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Represents font metrics header.
     /// </summary>
-    internal class NodeSerializer
+    internal class PfmHeader
     {
-        internal ushort rootCaption;
-        internal ulong generatorHeader;
-        internal byte[] keywordsMap;
-        internal ushort filterToken;
-        internal ushort activeOutput;
-        internal ushort childMessage;
-        internal ushort valuesID;
-        internal ushort addressCollection;
-        internal ushort wrapperCount;
-        internal ushort generatorList;
-        internal byte namesEnabled;
-        internal byte cancelHeader;
-        internal byte currentMessage;
-        internal ushort idCount;
-        internal byte sessionToken;
-        internal ushort userDataLength;
-        internal ushort nextFont;
-        internal byte nextAddress;
-        internal ushort logToken;
-        internal ushort rootMessage;
-        internal byte versionInstance;
-        internal byte timerDisposed;
-        internal byte rootNames;
-        internal byte wrapperID;
-        internal ushort filterDisposed;
-        internal ulong nameID;
-        internal ulong valuesList;
-        internal ulong firstCaption;
-        internal ulong pathToken;
-        internal ushort cancelAvailable;
-        internal ulong propStoreHeader;
-        internal ulong currentQuery;
-        internal ulong activeVariable;
-        internal ulong pathAvailable;
-        internal ulong cancelToken;
-        internal ulong fontCount;
+        internal ushort version;
+        internal ulong size;
+        internal byte[] copyright;
+        internal ushort type;
+        internal ushort points;
+        internal ushort vertRes;
+        internal ushort horizRes;
+        internal ushort ascent;
+        internal ushort internalLeading;
+        internal ushort externalLeading;
+        internal byte italic;
+        internal byte underline;
+        internal byte strikeOut;
+        internal ushort weight;
+        internal byte charSet;
+        internal ushort pixWidth;
+        internal ushort pixHeight;
+        internal byte pitchAndFamily;
+        internal ushort avgWidth;
+        internal ushort maxWidth;
+        internal byte firstChar;
+        internal byte lastChar;
+        internal byte defaultChar;
+        internal byte breakChar;
+        internal ushort widthBytes;
+        internal ulong device;
+        internal ulong face;
+        internal ulong bitsPointer;
+        internal ulong bitsOffset;
+        internal ushort sizeFields;
+        internal ulong extMetricsOffset;
+        internal ulong extentTable;
+        internal ulong originTable;
+        internal ulong pairKernTable;
+        internal ulong trackKernTable;
+        internal ulong driverInfo;
 
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="NodeSerializer"/> class.
+        /// Initializes a new instance of the <see cref="PfmHeader"/> class.
         /// </summary>
-        public NodeSerializer()
+        public PfmHeader()
         {
         }
     }

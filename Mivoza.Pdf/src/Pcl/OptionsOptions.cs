@@ -4,21 +4,21 @@ namespace Mivoza.Pdf.Pcl
 	/// Pairs of members share a value, such as rootCaption and generatorHeader at 0. Converting a
 	/// value back to a name yields only one of each pair.
 	/// </summary>
-	internal enum OptionsOptions
+	internal enum ZlibCompressionLevel
 	{
-		rootCaption = 0, 
-		generatorHeader = 0, 
-		keywordsMap = 1,
-		filterToken = 1,
-		activeOutput = 2,
-		childMessage = 3,
-		valuesID = 4,
-		addressCollection = 5,
-		wrapperCount = 6,
-		generatorList = 6,
-		namesEnabled = 7,
-		cancelHeader = 8,
-		currentMessage = 9,
-		idCount = 9
+		None = 0, 
+		Level0 = 0, 
+		BestSpeed = 1,
+		Level1 = 1,
+		Level2 = 2,
+		Level3 = 3,
+		Level4 = 4,
+		Level5 = 5,
+		Default = 6,
+		Level6 = 6,
+		Level7 = 7,
+		Level8 = 8,
+		BestCompression = 9,
+		Level9 = 9
 	}
 }

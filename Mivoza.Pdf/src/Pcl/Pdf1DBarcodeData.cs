@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal int UncheckNode
+        internal int Value
         {
             get
             {
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal byte[] SearchPath
+        internal byte[] Elements
         {
             get
             {
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Pcl
         /// With a ratio of 1, the element values are summed as they stand. Otherwise any element
         /// above 1 counts as wideRatio modules. For example, {1,1,2} at ratio 3 gives 1+1+3 = 5.
         /// </summary>
-        internal virtual double SearchContext(double wideRatio)
+        internal virtual double GetWidth(double wideRatio)
         {
             double width = 0;
             double narrowWidth = 1;
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Pcl
         {
         }
 
-        internal override double SearchContext(double wideRatio)
+        internal override double GetWidth(double wideRatio)
         {
             double width = 0;
 

@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 PdfPortfolioDisplayMode viewMode = PdfPortfolioDisplayMode.Details;
 
-                string view = dictionary.CleanTemplate("/View", "/D");
+                string view = dictionary.GetKeyValueAsString("/View", "/D");
                 switch (view)
                 {
                     case "/D":
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Pcl
                     sortInformation = value;
                     if (sortInformation != null)
                     {
-                        dictionary[PdfNames.Sort] = sortInformation.PublishView;
+                        dictionary[PdfNames.Sort] = sortInformation.CosDictionary;
                     }
                     else
                     {
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Pcl
                     attributeDefinitions = value;
                     if (attributeDefinitions != null)
                     {
-                        dictionary[PdfNames.Schema] = attributeDefinitions.SelectResource;
+                        dictionary[PdfNames.Schema] = attributeDefinitions.CosDictionary;
                     }
                     else
                     {

@@ -12,26 +12,26 @@ namespace Mivoza.Pdf.Pcl
         public MethodSite() {
         }
 
-        internal override void UncheckNode(int code, string value) {
+        internal override void MapCode(int code, string value) {
         }
 
-        internal override int SearchPath(char ch) {
+        internal override int GetCode(char ch) {
             return -1;
         }
 
-        internal override char[] ListDeployment(int code) {
+        internal override char[] GetChars(int code) {
             return null;
         }
 
-        internal override byte[] ProcessProject(string text) {
+        internal override byte[] Encode(string text) {
             return null;
         }
 
-        internal override int ProcessProject(string text, byte[] buffer) {
+        internal override int Encode(string text, byte[] buffer) {
             return 0;
         }
 
-        internal override string CloneReference(byte[] data, int offset, int count) {
+        internal override string Decode(byte[] data, int offset, int count) {
             return null;
         }
     }
@@ -39,14 +39,14 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Identity encoding used for CID fonts.
     /// </summary>
-    internal class AssemblyService : MethodSite
+    internal class IdentityEncoding : MethodSite
     {
-        public AssemblyService(){
+        public IdentityEncoding(){
         }
 
-        private static AssemblyService instance = new AssemblyService();
+        private static IdentityEncoding instance = new IdentityEncoding();
 
-        internal override int SearchPath(char ch)
+        internal override int GetCode(char ch)
         {
             return -1;
         }
@@ -54,18 +54,18 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Identity mapping: the code itself is the single character, and no table is kept.
         /// </summary>
-        internal override char[] ListDeployment(int code)
+        internal override char[] GetChars(int code)
         {
             return new[] { (char)code };
         }
 
-        internal override byte[] ProcessProject(string text)
+        internal override byte[] Encode(string text)
         {
             byte[] data = null;
             if (text != null)
             {
                 data = new byte[text.Length * 2];
-                ProcessProject(text, data);
+                Encode(text, data);
             }
 
             return data;
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Pcl
         /// Writes each UTF-16 unit as two big-endian bytes, so 'A' (0x0041) becomes 00 41. The
         /// buffer must hold twice text.Length bytes, and the return value is that byte count.
         /// </summary>
-        internal override int ProcessProject(string text, byte[] buffer)
+        internal override int Encode(string text, byte[] buffer)
         {
             if (text == null)
                 return 0;
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Decoding is not supported and always returns null.
         /// </summary>
-        internal override string CloneReference(byte[] data, int offset, int count)
+        internal override string Decode(byte[] data, int offset, int count)
         {
             return null;
         }
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Returns the one static instance created when the type loads.
         /// </summary>
-        internal static AssemblyService DeploySymbol
+        internal static IdentityEncoding Instance
         {
             get { return instance; }
         }
@@ -113,34 +113,34 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// Holds a code-to-string table plus a kind for each code. Only kinds 1 and 2 are queried.
     /// </summary>
-    internal class DialogFactory : MethodSite
+    internal class ToUnicodeEncoding : MethodSite
     {
         private Dictionary<int, string> characters;
-        private Dictionary<int, int> codeKinds;
+        private Dictionary<int, int> codeLengths;
 
-        internal DialogFactory()
+        internal ToUnicodeEncoding()
         {
             this.characters = new Dictionary<int, string>();
-            this.codeKinds = new Dictionary<int, int>();
+            this.codeLengths = new Dictionary<int, int>();
         }
 
         /// <summary>
         /// Unknown codes report false, as does any kind other than 1.
         /// </summary>
-        internal bool NavigateTextFile(int code)
+        internal bool IsOneByteCode(int code)
         {
             bool retVal = false;
-            if (this.codeKinds.ContainsKey(code) && this.codeKinds[code] == 1) {
+            if (this.codeLengths.ContainsKey(code) && this.codeLengths[code] == 1) {
                 retVal = true;
             }
 
             return retVal;
         }
 
-        internal bool ConnectVector(int code)
+        internal bool IsTwoByteCode(int code)
         {
             bool retVal = false;
-            if (this.codeKinds.ContainsKey(code) && this.codeKinds[code] == 2) {
+            if (this.codeLengths.ContainsKey(code) && this.codeLengths[code] == 2) {
                 retVal = true;
             }
 
@@ -150,20 +150,20 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Overwrites any earlier kind for the code.
         /// </summary>
-        internal void TestActivity(int code, int kind)
+        internal void SetCodeLength(int code, int kind)
         {
-            this.codeKinds[code] = kind;
+            this.codeLengths[code] = kind;
         }
 
         /// <summary>
         /// A repeated code keeps the last value.
         /// </summary>
-        internal override void UncheckNode(int code, string value)
+        internal override void MapCode(int code, string value)
         {
             this.characters[code] = value;
         }
 
-        internal override int SearchPath(char ch)
+        internal override int GetCode(char ch)
         {
             return -1;
         }
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Pcl
         /// Unknown codes give an empty array. Code 0 mapped to "\0" also gives an empty array
         /// rather than a NUL character.
         /// </summary>
-        internal override char[] ListDeployment(int code)
+        internal override char[] GetChars(int code)
         {
             string retVal = "";
             if (this.characters.ContainsKey(code)) {
@@ -186,17 +186,17 @@ namespace Mivoza.Pdf.Pcl
             return retVal.ToCharArray();
         }
 
-        internal override byte[] ProcessProject(string text)
+        internal override byte[] Encode(string text)
         {
             return null;
         }
 
-        internal override int ProcessProject(string text, byte[] buffer)
+        internal override int Encode(string text, byte[] buffer)
         {
             return 0;
         }
 
-        internal override string CloneReference(byte[] data, int offset, int count)
+        internal override string Decode(byte[] data, int offset, int count)
         {
             return null;
         }
@@ -215,12 +215,12 @@ namespace Mivoza.Pdf.Pcl
             this.characters = new Dictionary<int, string>();
         }
 
-        internal override void UncheckNode(int code, string value)
+        internal override void MapCode(int code, string value)
         {
             this.characters[code] = value;
         }
 
-        internal override int SearchPath(char ch)
+        internal override int GetCode(char ch)
         {
             return -1;
         }
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Unknown codes give an empty array, never null.
         /// </summary>
-        internal override char[] ListDeployment(int code)
+        internal override char[] GetChars(int code)
         {
             string retVal = "";
             bool found = this.characters.TryGetValue(code, out retVal);
@@ -239,17 +239,17 @@ namespace Mivoza.Pdf.Pcl
             return retVal.ToCharArray();
         }
 
-        internal override byte[] ProcessProject(string text)
+        internal override byte[] Encode(string text)
         {
             return null;
         }
 
-        internal override int ProcessProject(string text, byte[] buffer)
+        internal override int Encode(string text, byte[] buffer)
         {
             return 0;
         }
 
-        internal override string CloneReference(byte[] data, int offset, int count)
+        internal override string Decode(byte[] data, int offset, int count)
         {
             return null;
         }
@@ -260,50 +260,50 @@ namespace Mivoza.Pdf.Pcl
     /// filterToken[i]. The constructor does not set filterToken, so it must be assigned before any
     /// lookup.
     /// </summary>
-    internal class IconFactory : Core.Encodings.PdfEncoding
+    internal class SingleByteEncoding : Core.Encodings.PdfEncoding
     {
-        protected byte[] activeOutput;
-        protected string filterToken;
+        protected byte[] codes;
+        protected string characters;
 
-        internal IconFactory()
+        internal SingleByteEncoding()
         {
-            this.activeOutput = new byte[256];
+            this.codes = new byte[256];
         }
 
         /// <summary>
         /// Replaces the character at the first position holding this byte, and unknown codes change
         /// nothing. Positions stay aligned only when value is one character long.
         /// </summary>
-        internal override void UncheckNode(int code, string value)
+        internal override void MapCode(int code, string value)
         {
-            int index = System.Array.IndexOf(this.activeOutput, (byte)code);
+            int index = System.Array.IndexOf(this.codes, (byte)code);
             if (index != -1)
             {
-                string fnt = this.filterToken.Substring(0, index);
-                string coding = this.filterToken.Substring(index + 1);
-                this.filterToken = fnt + value + coding;
+                string fnt = this.characters.Substring(0, index);
+                string coding = this.characters.Substring(index + 1);
+                this.characters = fnt + value + coding;
             }
         }
 
-        internal override int SearchPath(char ch)
+        internal override int GetCode(char ch)
         {
-            return this.filterToken.IndexOf(ch);
+            return this.characters.IndexOf(ch);
         }
 
         /// <summary>
         /// The code must be in the table; an index of -1 makes the string indexer throw.
         /// </summary>
-        internal override char[] ListDeployment(int code)
+        internal override char[] GetChars(int code)
         {
-            int index = System.Array.IndexOf(this.activeOutput, (byte)code);
-            return new[] { this.filterToken[index] };
+            int index = System.Array.IndexOf(this.codes, (byte)code);
+            return new[] { this.characters[index] };
         }
 
         /// <summary>
         /// Characters missing from the table pass through as their own byte when at most 0xFF, and
         /// become 32, a space, otherwise; U+20AC becomes 32.
         /// </summary>
-        internal override byte[] ProcessProject(string text)
+        internal override byte[] Encode(string text)
         {
             if (text == null)
                 return null;
@@ -311,9 +311,9 @@ namespace Mivoza.Pdf.Pcl
             byte[] data = new byte[text.Length];
             for (int i = 0; i < text.Length; i++)
             {
-                int f = this.filterToken.IndexOf(text[i]);
+                int f = this.characters.IndexOf(text[i]);
                 if (f >= 0)
-                    data[i] = this.activeOutput[f];
+                    data[i] = this.codes[f];
                 else
                 {
                     data[i] = (text[i] <= 0xFF) ? (byte)text[i] : (byte)32;
@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Pcl
         /// Writes at most buffer.Length bytes, drops the rest of the text and returns the count
         /// written. Null or empty text writes nothing.
         /// </summary>
-        internal override int ProcessProject(string text, byte[] buffer)
+        internal override int Encode(string text, byte[] buffer)
         {
             if (System.String.IsNullOrEmpty(text))
                 return 0;
@@ -336,9 +336,9 @@ namespace Mivoza.Pdf.Pcl
 
             for (int i = 0; i < maxDataLength; i++)
             {
-                int f = this.filterToken.IndexOf(text[i]);
+                int f = this.characters.IndexOf(text[i]);
                 if (f >= 0)
-                    buffer[i] = this.activeOutput[f];
+                    buffer[i] = this.codes[f];
                 else
                 {
                     buffer[i] = (text[i] <= 0xFF) ? (byte)text[i] : (byte)32;
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Pcl
         /// Every byte from offset to offset + count must appear in the table, or the -1 index
         /// throws.
         /// </summary>
-        internal override string CloneReference(byte[] data, int offset, int count)
+        internal override string Decode(byte[] data, int offset, int count)
         {
             if (data == null)
                 return null;
@@ -360,8 +360,8 @@ namespace Mivoza.Pdf.Pcl
             char[] chars = new char[count];
             for (int i = offset; i < offset + count; i++)
             {
-                int index = System.Array.IndexOf(this.activeOutput, data[i]);
-                chars[i - offset] = this.filterToken[index];
+                int index = System.Array.IndexOf(this.codes, data[i]);
+                chars[i - offset] = this.characters[index];
             }
 
             return new string(chars);
@@ -370,13 +370,13 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// True for null, or when every character is in the table.
         /// </summary>
-        internal override bool EnableXmlFile(string text)
+        internal override bool CanEncode(string text)
         {
             if (text != null)
             {
                 for (int i = 0; i < text.Length; i++)
                 {
-                    int index = this.filterToken.IndexOf(text[i]);
+                    int index = this.characters.IndexOf(text[i]);
                     if (index == -1)
                         return false;
                 }

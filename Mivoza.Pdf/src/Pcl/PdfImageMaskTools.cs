@@ -21,9 +21,9 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         internal static void ApplyConstantAlpha(PdfCosStream image, double alpha)
         {
-            int width = image.PublishAssistant("/Width", 0);
+            int width = image.GetKeyValueAsInteger("/Width", 0);
 
-            int height = image.PublishAssistant("/Height", 0);
+            int height = image.GetKeyValueAsInteger("/Height", 0);
 
             // Gray should be value from 0.0 to 1.0.
 
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
                 masks[PdfNames.ColorSpace] = PdfNames.DeviceGray;
                 // The data is stored through the same call that the FlateDecode filter entry on
                 // the mask refers to.
-                masks.InternalStream = AssistantDesigner.ListDeployment(data);
+                masks.InternalStream = StreamFilters.EncodeFlate(data);
                 // Length is taken from the stored stream after encoding, not from the raw pixel
                 // count.
                 masks[PdfNames.Length] = new PdfCosNumber(masks.Stream.Length);
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Pcl
                 }
 
                 // Re-encodes the changed data and refreshes Length to match.
-                masks.InternalStream = AssistantDesigner.ListDeployment(data);
+                masks.InternalStream = StreamFilters.EncodeFlate(data);
                 masks[PdfNames.Length] = new PdfCosNumber(masks.Stream.Length);
             }
         }

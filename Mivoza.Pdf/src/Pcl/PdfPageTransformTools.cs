@@ -188,19 +188,19 @@ namespace Mivoza.Pdf.Pcl
                         if (surrogateObj2 != null)
                         {
 
-                            ServerOptions fontInfo = surrogateObj2.QuoteMethod as ServerOptions;
-                            string encoding = font.CleanTemplate("/Encoding", "");
+                            TrueTypeFontProgram fontInfo = surrogateObj2.QuoteMethod as TrueTypeFontProgram;
+                            string encoding = font.GetKeyValueAsString("/Encoding", "");
 
                             // Identity-H fonts get a ToUnicode map so that text can be extracted.
                             if (encoding == "/Identity-H")
                             {
-                                font["/ToUnicode"] = fontInfo.NavigatePane();
+                                font["/ToUnicode"] = fontInfo.CreateToUnicodeMap();
                             }
 
-                            PdfBlockStream buffer = fontInfo.EnableAddin();
-                            bool removesubsetprefix = fontInfo.RemovePciture;
+                            PdfBlockStream buffer = fontInfo.GetFontProgram();
+                            bool removesubsetprefix = fontInfo.Subset;
                             bool uriformap = fontInfo.CloseDatabase;
-                            string fontname = font.CleanTemplate("/BaseFont", "");
+                            string fontname = font.GetKeyValueAsString("/BaseFont", "");
 
                             // Process BaseFont name.
                             if (removesubsetprefix == false && fontname.IndexOf("+") != -1)
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Pcl
                             {
                                 d[PdfNames.FontName] = new PdfCosName(fontname);
                                 PdfCosStream ff = new PdfCosStream();
-                                ff.InternalStream = AssistantDesigner.ListDeployment(buffer);
+                                ff.InternalStream = StreamFilters.EncodeFlate(buffer);
                                 ff[PdfNames.Filter] = PdfNames.FlateDecode;
                                 // Length1 records the uncompressed size of the font program, taken
                                 // before encoding.
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Pcl
 
                         if (xObject != null)
                         {
-                            string subtype = xObject.CleanTemplate("/Subtype", "");
+                            string subtype = xObject.GetKeyValueAsString("/Subtype", "");
 
                             if (subtype == "/Form")
                             {
@@ -281,9 +281,9 @@ namespace Mivoza.Pdf.Pcl
 
                 // The guard is removed only after the nested forms have been processed, so a form
                 // that reaches back to this dictionary is skipped.
-                resources.CloneDatabase("/SubsetInProgress");
+                resources.RemoveKey("/SubsetInProgress");
             }
-            resources.BuildGroup = false;
+            resources.IsModified = false;
         }
 
         /// <summary>

@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Pcl
         internal static void AlignText(string text, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign
                                                                  , ref double x, ref double y, double angle)
         {
-            double numActual = font.AllocateDomain(text);
+            double numActual = font.GetTextWidth(text);
 
             AlignText(numActual, font, horizontalAlign, verticalAlign, ref x, ref y, angle);
         }
@@ -108,12 +108,12 @@ namespace Mivoza.Pdf.Pcl
             // Process vertical offset.
             if (verticalAlign == PdfStringVerticalAlign.Top)
             {
-                deltaY = font.ConnectVector;
+                deltaY = font.ScaledAscent;
             }
 
             if (verticalAlign == PdfStringVerticalAlign.Middle)
             {
-                deltaY = font.ConnectVector / 2.0;
+                deltaY = font.ScaledAscent / 2.0;
             }
 
             if (verticalAlign == PdfStringVerticalAlign.Bottom)
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Pcl
             double offsetX = x - deltaX;
             double offsetY = y + deltaY;
 
-            SelectionQueue.DeployBookmark(x, y, offsetX, offsetY, angle, out x, out y);
+            PdfContentStreamWriter.RotatePoint(x, y, offsetX, offsetY, angle, out x, out y);
         }
 
         internal static List<string> SplitText(string text, PdfFont font, PdfStringLayoutOptions layout)
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Pcl
         internal static List<string> ArrangeLines(List<string> lines, PdfStringAppearanceOptions appearance, PdfStringLayoutOptions layout, out double baselineOffset)
         {
             baselineOffset = Double.NaN;
-            double lh = appearance.Font.TestActivity;
+            double lh = appearance.Font.AdjustedSize;
             bool resizeByLineCount = layout.Height <= 0;
             List<string> result = new List<string>();
 
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Pcl
             if (layout.VerticalAlign == PdfStringVerticalAlign.Top)
             {
                 // Calculate vertical offset.
-                baselineOffset = appearance.Font.ConnectVector;
+                baselineOffset = appearance.Font.ScaledAscent;
 
                 double resourceDictOutputSize = 0;
 
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Pcl
                         // starting from the second line.
                         if (i > 0)
                         {
-                            lh = appearance.Font.TestActivity + layout.LineSpacingAdjustment;
+                            lh = appearance.Font.AdjustedSize + layout.LineSpacingAdjustment;
                         }
                     }
                     else
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Pcl
                 // The block height counts one ConnectVector for the first line plus spaced line
                 // heights for the rest, and it is centred in the layout height. A negative start
                 // value means the block is taller than the layout.
-                double height = appearance.Font.ConnectVector + ((lines.Count - 1) * (lh + layout.LineSpacingAdjustment));
+                double height = appearance.Font.ScaledAscent + ((lines.Count - 1) * (lh + layout.LineSpacingAdjustment));
                 double resourceDictOutputSize = (layout.Height - height) / 2;
                 double lh2 = lh;
 
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (i == 0)
                     {
-                        lh2 = appearance.Font.ConnectVector;
+                        lh2 = appearance.Font.ScaledAscent;
                     }
                     else
                     {
@@ -269,12 +269,12 @@ namespace Mivoza.Pdf.Pcl
                     if (resizeByLineCount == false)
                     {
                         // Skip the lines above the bounding rectangle.
-                        if (resourceDictOutputSize + lh > appearance.Font.ConnectVector)
+                        if (resourceDictOutputSize + lh > appearance.Font.ScaledAscent)
                         {
                             // Calculate vertical offset.
                             if (double.IsNaN(baselineOffset))
                             {
-                                baselineOffset = resourceDictOutputSize + appearance.Font.ConnectVector;
+                                baselineOffset = resourceDictOutputSize + appearance.Font.ScaledAscent;
                             }
 
                             if (resourceDictOutputSize + lh2 > layout.Height)
@@ -289,14 +289,14 @@ namespace Mivoza.Pdf.Pcl
 
                         if (i > 0)
                         {
-                            lh = appearance.Font.TestActivity + layout.LineSpacingAdjustment;
+                            lh = appearance.Font.AdjustedSize + layout.LineSpacingAdjustment;
                         }
                     }
                     else
                     {
                         if (double.IsNaN(baselineOffset))
                         {
-                            baselineOffset = resourceDictOutputSize + appearance.Font.ConnectVector;
+                            baselineOffset = resourceDictOutputSize + appearance.Font.ScaledAscent;
                         }
 
                         result.Add(lines[i]);
@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (resizeByLineCount == false)
                     {
-                        if (resourceDictOutputSize - appearance.Font.ConnectVector > 0.0)
+                        if (resourceDictOutputSize - appearance.Font.ScaledAscent > 0.0)
                         {
                             result.Insert(0, lines[i]);
                             resourceDictOutputSize -= lh;
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Pcl
 
                         if (i > 0)
                         {
-                            lh = appearance.Font.TestActivity + layout.LineSpacingAdjustment;
+                            lh = appearance.Font.AdjustedSize + layout.LineSpacingAdjustment;
                         }
                     }
                     else

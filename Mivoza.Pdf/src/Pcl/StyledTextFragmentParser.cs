@@ -106,11 +106,11 @@ namespace Mivoza.Pdf.Pcl
                     // spaces resolve to a plain colour.
                     if (state.FillColorSpace.Type == PdfColorSpaceType.Pattern)
                     {
-                        fragment.Brush = new PdfPatternBrush(state.FillColorSpace.NavigateTextFile(state.FillColor) as PdfPatternColor);
+                        fragment.Brush = new PdfPatternBrush(state.FillColorSpace.CreateColor(state.FillColor) as PdfPatternColor);
                     }
                     else
                     {
-                        fragment.Brush = new PdfBrush(state.FillColorSpace.NavigateTextFile(state.FillColor));
+                        fragment.Brush = new PdfBrush(state.FillColorSpace.CreateColor(state.FillColor));
                     }
                 }
             }
@@ -120,11 +120,11 @@ namespace Mivoza.Pdf.Pcl
                 {
                     if (state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
                     {
-                        fragment.Pen = new PdfPatternPen(state.StrokeColorSpace.NavigateTextFile(state.StrokeColor) as PdfPatternColor, state.LineWidth);
+                        fragment.Pen = new PdfPatternPen(state.StrokeColorSpace.CreateColor(state.StrokeColor) as PdfPatternColor, state.LineWidth);
                     }
                     else
                     {
-                        fragment.Pen = new PdfPen(state.StrokeColorSpace.NavigateTextFile(state.StrokeColor), state.LineWidth);
+                        fragment.Pen = new PdfPen(state.StrokeColorSpace.CreateColor(state.StrokeColor), state.LineWidth);
                     }
                     // Cap and join are copied along with the stroke width so stroked text outlines
                     // can be reproduced.

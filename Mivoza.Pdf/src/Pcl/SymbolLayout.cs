@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		internal override void SearchContext(System.IO.Stream stream)
+		internal override void SetStream(System.IO.Stream stream)
 		{
 			if (this.stream == null)
 			{

@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosStream xobject = FindXObjectInResources(resources, xobjectName);
                 if (xobject != null)
                 {
-                    string subtype = xobject.CleanTemplate("/Subtype", "");
+                    string subtype = xobject.GetKeyValueAsString("/Subtype", "");
                     // The Parent entry is set only while a form is being parsed, so a form that
                     // paints itself, directly or through another form, is skipped instead of
                     // recursing without end.
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             // The form matrix is applied to a copy of the state, so the caller's
                             // CTM is unchanged once the form returns.
-                            PdfMatrix matrix = new PdfMatrix(matrixArray.HideContext());
+                            PdfMatrix matrix = new PdfMatrix(matrixArray.ToDoubleArray());
                             state = new PdfGraphicsState(state);
                             state.CTM.Multiply(matrix);
                         }
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Pcl
                     // so each font is set up once per extraction, including inside forms.
                     if (!parserContext.FontDecoders.ContainsKey(state.FontDictionary))
                     {
-                        parserContext.FontDecoders[state.FontDictionary] = new ActivityService(state.FontDictionary, parserContext.Encodings);
+                        parserContext.FontDecoders[state.FontDictionary] = new FontDecoder(state.FontDictionary, parserContext.Encodings);
                     }
                     if (!parserContext.FontMetrics.ContainsKey(state.FontDictionary))
                     {
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Pcl
                     if (state.FontDictionary != null && parserContext.FontDecoders.ContainsKey(state.FontDictionary))
                     {
                         List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
-                        ActivityService decoder = parserContext.FontDecoders[state.FontDictionary];
+                        FontDecoder decoder = parserContext.FontDecoders[state.FontDictionary];
                         // TJ numbers are accumulated as a running offset in thousandths of text
                         // space, and each string's glyphs are stamped with the offset in force
                         // before it; LayoutGlyphs subtracts that value from the advance position.
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Pcl
                             str = textArray[i] as PdfCosString;
                             if (str != null)
                             {
-                                stringGlyphs = decoder.PublishView(str.BinaryValue);
+                                stringGlyphs = decoder.DecodeGlyphs(str.BinaryValue);
                                 for (j = 0; j < stringGlyphs.Count; j++)
                                 {
                                     stringGlyphs[j].GlyphCorners[0].X = offset;
@@ -273,8 +273,8 @@ namespace Mivoza.Pdf.Pcl
                         // The vertical scale of the text matrix turns the nominal size into the
                         // size as drawn; with Tm scaling y by 2, a 12 pt font gives 24.
                         fragment.TransformedFontSize = state.FontSize * scale.Y;
-                        fragment.PostScriptFontName = state.CloneFile();
-                        fragment.CloneReference = state.FontDictionary;
+                        fragment.PostScriptFontName = state.GetFontName();
+                        fragment.FontDictionary = state.FontDictionary;
                         fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                         this.fragments.Add(fragment);
                         // Styling is applied after the fragment is added; fragments whose font has
@@ -302,14 +302,14 @@ namespace Mivoza.Pdf.Pcl
             byte[] bytes = text.BinaryValue;
             if (state.FontDictionary != null && parserContext.FontDecoders.ContainsKey(state.FontDictionary))
             {
-                ActivityService decoder = parserContext.FontDecoders[state.FontDictionary];
-                List<PdfTextGlyph> glyphs = decoder.PublishView(bytes);
+                FontDecoder decoder = parserContext.FontDecoders[state.FontDictionary];
+                List<PdfTextGlyph> glyphs = decoder.DecodeGlyphs(bytes);
                 PdfPoint scale = state.Tm.EnableXmlFile();
                 PdfTextFragment fragment = new PdfTextFragment();
                 fragment.FontSize = state.FontSize;
                 fragment.TransformedFontSize = state.FontSize * scale.Y;
-                fragment.PostScriptFontName = state.CloneFile();
-                fragment.CloneReference = state.FontDictionary;
+                fragment.PostScriptFontName = state.GetFontName();
+                fragment.FontDictionary = state.FontDictionary;
                 fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                 this.fragments.Add(fragment);
                 ApplyTextStyle(fragment, state);

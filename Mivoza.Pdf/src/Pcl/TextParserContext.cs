@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Pcl
     {
         #region Variables
         PdfCosDictionary resources;
-        Dictionary<PdfCosDictionary, ActivityService> fontDecoders;
+        Dictionary<PdfCosDictionary, FontDecoder> fontDecoders;
         Dictionary<PdfCosDictionary, PdfFontMetrics> fontMetrics;
         PdfEncodingCollection encodings;
         /// <summary>
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
         internal TextParserContext(PdfCosDictionary resources)
         {
             this.resources = resources;
-            fontDecoders = new Dictionary<PdfCosDictionary, ActivityService>();
+            fontDecoders = new Dictionary<PdfCosDictionary, FontDecoder>();
             fontMetrics = new Dictionary<PdfCosDictionary, PdfFontMetrics>();
         }
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
             set { resources = value; }
         }
 
-        internal Dictionary<PdfCosDictionary, ActivityService> FontDecoders
+        internal Dictionary<PdfCosDictionary, FontDecoder> FontDecoders
         {
             get { return fontDecoders; }
         }

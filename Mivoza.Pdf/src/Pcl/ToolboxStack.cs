@@ -7,55 +7,55 @@ namespace Mivoza.Pdf.Pcl
     /// Indirect wrapper around another object, written as "n 0 obj ... endobj" so it can be
     /// referenced by number.
     /// </summary>
-    internal class ToolboxStack : PdfCosObject, Mivoza.Pdf.Pcl.CommandLoader
+    internal class IndirectObject : PdfCosObject, Mivoza.Pdf.Pcl.IIndirectObject
     {
-        private PdfCosObject generatorHeader;
-        private long keywordsMap;
-        private long filterToken;
-        protected int activeOutput = 0;
-        protected int childMessage = 0;
+        private PdfCosObject value;
+        private long objectNumber;
+        private long generationNumber;
+        protected int numberedSaveId = 0;
+        protected int writtenSaveId = 0;
 
-        internal ToolboxStack(PdfCosObject rootCaption)
+        internal IndirectObject(PdfCosObject rootCaption)
         {
-            this.rootCaption = PdfCosObjectType.CosContainer;
-            generatorHeader = rootCaption;
+            this.objectType = PdfCosObjectType.CosContainer;
+            value = rootCaption;
         }
 
-        internal PdfCosObject EnableAddin
+        internal PdfCosObject Value
         {
-            get { return generatorHeader; }
+            get { return value; }
         }
 
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
         public long Number
         {
-            get { return NavigatePane; }
+            get { return ObjectNumber; }
             // The setter ignores its value; numbers are only assigned through CloseDatabase.
             set { }
         }
 
-        internal long NavigatePane
+        internal long ObjectNumber
         {
-            get { return keywordsMap; }
-            set { keywordsMap = value; }
+            get { return objectNumber; }
+            set { objectNumber = value; }
         }
 
-        internal long ListStub
+        internal long GenerationNumber
         {
-            get { return filterToken; }
-            set { filterToken = value; }
+            get { return generationNumber; }
+            set { generationNumber = value; }
         }
 
         /// <summary>
         /// Assigns a number once per save pass: a repeated call with the same SearchPath returns
         /// the counter unchanged. For example, with counter 7 this object gets 7 and 8 is returned.
         /// </summary>
-        internal long CloseDatabase(SelectionTable rootCaption, long generatorHeader)
+        internal long AssignObjectNumber(SaveContext rootCaption, long generatorHeader)
         {
-            if (rootCaption.SearchPath != activeOutput)
+            if (rootCaption.SaveId != numberedSaveId)
             {
-                activeOutput = rootCaption.SearchPath;
-                keywordsMap = generatorHeader;
+                numberedSaveId = rootCaption.SaveId;
+                objectNumber = generatorHeader;
                 generatorHeader += 1;
             }
             return generatorHeader;
@@ -64,32 +64,32 @@ namespace Mivoza.Pdf.Pcl
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return this.CloseDatabase(saveContext as SelectionTable, objectNumber);
+            return this.AssignObjectNumber(saveContext as SaveContext, objectNumber);
         }
 
         /// <summary>
         /// Writes at most once per pass, keyed by a separate id so numbering and writing each track
         /// the pass independently.
         /// </summary>
-        internal override void SearchServer(SelectionTable rootCaption, long generatorHeader)
+        internal override void WriteTo(SaveContext rootCaption, long generatorHeader)
         {
-            if (rootCaption.SearchPath != childMessage)
+            if (rootCaption.SaveId != writtenSaveId)
             {
-                childMessage = rootCaption.SearchPath;
+                writtenSaveId = rootCaption.SaveId;
                 // The byte offset is recorded before the header is written, so the table points at
                 // "n 0 obj".
-                rootCaption.CloneReference[this.keywordsMap] = rootCaption.ListDeployment.Position;
-                BuilderProvider.ListDeployment(rootCaption.ListDeployment, new long[] { this.keywordsMap });
-                BuilderProvider.SearchContext(rootCaption.ListDeployment, "0 obj\n");
-                this.EnableAddin.SearchServer(rootCaption, this.keywordsMap);
-                BuilderProvider.SearchContext(rootCaption.ListDeployment, "\nendobj\n");
+                rootCaption.ObjectOffsets[this.objectNumber] = rootCaption.OutputStream.Position;
+                ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { this.objectNumber });
+                ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 obj\n");
+                this.Value.WriteTo(rootCaption, this.objectNumber);
+                ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendobj\n");
             }
         }
 
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
         public void Write(object saveContext, long objectNumber)
         {
-            this.SearchServer(saveContext as SelectionTable, objectNumber);
+            this.WriteTo(saveContext as SaveContext, objectNumber);
         }
     }
 }

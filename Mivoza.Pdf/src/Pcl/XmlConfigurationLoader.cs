@@ -11,10 +11,10 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// A named node of exported field data, holding either a value or child nodes.
     /// </summary>
-    internal class MenuProvider
+    internal class XFdfField
     {
         #region Construction
-        internal MenuProvider(string name, string value)
+        internal XFdfField(string name, string value)
         {
             this.name = name;
             this.value = value;
@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Retrieves the name of the field.
         /// </summary>
-        public string SearchContext
+        public string Name
         {
             get { return this.name; }
             internal set { this.name = value; }
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Retrieves string value associated with the node.
         /// </summary>
-        public string AttachOptions
+        public string Value
         {
             get { return this.value; }
             internal set { this.value = value; }
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Retrieves collection of sub nodes.
         /// </summary>
-        internal FileFactory UncheckNode
+        internal XFdfFieldCollection Children
         {
             get { return this.children; }
             set { this.children = value; }
@@ -48,42 +48,42 @@ namespace Mivoza.Pdf.Pcl
         #region Fields
         private string name;
         private string value;
-        private FileFactory children;
+        private XFdfFieldCollection children;
         #endregion
     }
 
-    internal sealed class FileFactory : System.Collections.Generic.List<MenuProvider>
+    internal sealed class XFdfFieldCollection : System.Collections.Generic.List<XFdfField>
     {
-        internal FileFactory(IconLoader owner)
+        internal XFdfFieldCollection(XFdfFileReader owner)
         {
 
         }
     }
 
-    internal class IconLoader
+    internal class XFdfFileReader
     {
         #region Construction
-        internal IconLoader()
+        internal XFdfFileReader()
         {
             this.text = "";
         }
 
-        internal IconLoader(Stream stream)
+        internal XFdfFileReader(Stream stream)
         {
             this.text = "";
-            this.EnableXmlFile(stream);
+            this.Load(stream);
         }
         #endregion
-        internal string AttachOptions
+        internal string Text
         {
             get { return this.text; }
             set { this.text = value; }
         }
-        internal string UncheckNode
+        internal string Href
         {
             get { return this.href; }
         }
-        internal FileFactory SearchPath
+        internal XFdfFieldCollection Fields
         {
             get { return this.fields; }
         }
@@ -91,17 +91,17 @@ namespace Mivoza.Pdf.Pcl
         /// The stream is disposed after reading unless a null file name is passed, so callers give
         /// up the stream unless they pass null.
         /// </summary>
-        internal static IconLoader ListDeployment(Stream stream)
+        internal static XFdfFileReader Read(Stream stream)
         {
-            return ListDeployment("", stream);
+            return Read("", stream);
         }
-        internal static IconLoader ListDeployment(string fileName, Stream stream)
+        internal static XFdfFileReader Read(string fileName, Stream stream)
         {
-            IconLoader reader = new IconLoader();
+            XFdfFileReader reader = new XFdfFileReader();
 
             try
             {
-                reader.EnableXmlFile(stream);
+                reader.Load(stream);
             }
             catch
             {
@@ -128,17 +128,17 @@ namespace Mivoza.Pdf.Pcl
                 this.validated = true;
         }
 
-        protected void EnableXmlFile(Stream stream)
+        protected void Load(Stream stream)
         {
             XmlDocument xmlDoc = new XmlDocument();
 
             xmlDoc.Load(stream);
 
-            NodeLayout xmlLayout = new NodeLayout(xmlDoc);
-            xmlLayout.UncheckNode();
+            XFdfParser xmlLayout = new XFdfParser(xmlDoc);
+            xmlLayout.Parse();
 
-            this.fields = xmlLayout.SearchContext;
-            this.href = xmlLayout.AttachOptions;           
+            this.fields = xmlLayout.Fields;
+            this.href = xmlLayout.Href;           
 
             xmlDoc = null;
         }
@@ -147,31 +147,31 @@ namespace Mivoza.Pdf.Pcl
         #region Invisible
         private string text;
         private string href;
-        private FileFactory fields;
+        private XFdfFieldCollection fields;
         private bool validated = true;
         #endregion
     }
 
-    internal class NodeLayout
+    internal class XFdfParser
     {
         #region Construction
-        internal NodeLayout(XmlDocument document)
+        internal XFdfParser(XmlDocument document)
         {
             this.document = document;
         }
         #endregion
         #region Properties
-        internal FileFactory SearchContext
+        internal XFdfFieldCollection Fields
         {
             get { return this.fields; }
         }
-        internal string AttachOptions
+        internal string Href
         {
             get { return this.href; }
         }
         #endregion
         #region Methods
-        internal void UncheckNode()
+        internal void Parse()
         {
             XmlNode rootNode = this.document.Root;
 
@@ -188,23 +188,23 @@ namespace Mivoza.Pdf.Pcl
 
             if (fieldsNode != null)
             {
-                this.fields = this.SearchPath(fieldsNode.ChildNodes);
+                this.fields = this.ParseFields(fieldsNode.ChildNodes);
             }
         }
 
-        private FileFactory SearchPath(List<XmlNode> nodes)
+        private XFdfFieldCollection ParseFields(List<XmlNode> nodes)
         {
-            FileFactory toolbox = this.ListDeployment(nodes);
-            toolbox = this.ProcessProject(toolbox);
+            XFdfFieldCollection toolbox = this.ReadFieldTree(nodes);
+            toolbox = this.Flatten(toolbox);
             return toolbox;
         }
         /// <summary>
         /// Nodes without a name attribute, or with one that is blank after trimming, are skipped
         /// together with all their children.
         /// </summary>
-        private FileFactory ListDeployment(List<XmlNode> nodes)
+        private XFdfFieldCollection ReadFieldTree(List<XmlNode> nodes)
         {
-            FileFactory options = new FileFactory(null);
+            XFdfFieldCollection options = new XFdfFieldCollection(null);
             XmlName nameAttr = new XmlName("name");
 
             for (int i = 0; i < nodes.Count; i++)
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Pcl
 
                 if (fieldName.Length > 0)
                 {
-                    MenuProvider field = new MenuProvider(fieldName, fieldValue);
+                    XFdfField field = new XFdfField(fieldName, fieldValue);
                     options.Add(field);
                     List<XmlNode> childNodes = node.SelectNodes("field");
 
@@ -228,14 +228,14 @@ namespace Mivoza.Pdf.Pcl
                     // read.
                     if (childNodes.Count > 0)
                     {
-                        field.UncheckNode = this.ListDeployment(childNodes);
+                        field.Children = this.ReadFieldTree(childNodes);
                     }
                     else
                     {
                         XmlNode valueNode = node.SelectSingleNode("value");
                         if (valueNode != null)
                         {
-                            field.AttachOptions = valueNode.Content;
+                            field.Value = valueNode.Content;
                         }
                     }
                 }
@@ -247,40 +247,40 @@ namespace Mivoza.Pdf.Pcl
         /// <summary>
         /// Turns the nested tree into a flat list of leaves with dotted full names, such as a.b.c.
         /// </summary>
-        private FileFactory ProcessProject(FileFactory tree)
+        private XFdfFieldCollection Flatten(XFdfFieldCollection tree)
         {
-            FileFactory flatList = new FileFactory(null);
+            XFdfFieldCollection flatList = new XFdfFieldCollection(null);
 
             for (int i = 0; i < tree.Count; i++)
             {
-                this.CloneReference(flatList, tree[i].SearchContext, tree[i]);
+                this.AddLeaves(flatList, tree[i].Name, tree[i]);
             }
 
             return flatList;
         }
 
-        private void CloneReference(FileFactory flatList, string fullName, MenuProvider field)
+        private void AddLeaves(XFdfFieldCollection flatList, string fullName, XFdfField field)
         {
             int i;
             // Only leaves are added, so a group name appears only as a prefix of its descendants.
-            if (field.UncheckNode != null && field.UncheckNode.Count > 0)
+            if (field.Children != null && field.Children.Count > 0)
             {
-                for (i = 0; i < field.UncheckNode.Count; i++)
+                for (i = 0; i < field.Children.Count; i++)
                 {
-                    this.CloneReference(flatList, fullName + "." + field.UncheckNode[i].SearchContext, field.UncheckNode[i]);
+                    this.AddLeaves(flatList, fullName + "." + field.Children[i].Name, field.Children[i]);
                 }
 
                 return;
             }
 
-            MenuProvider item = new MenuProvider(fullName, field.AttachOptions);
+            XFdfField item = new XFdfField(fullName, field.Value);
             flatList.Add(item);
         }
         #endregion
 
         #region Invisible
         private XmlDocument document;
-        private FileFactory fields;
+        private XFdfFieldCollection fields;
         private string href;
         #endregion
     }

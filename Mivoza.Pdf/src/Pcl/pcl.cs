@@ -96,17 +96,17 @@ namespace Mivoza.Pdf.Pcl {
 			get;
 		}
 	}
-	internal enum StubCollection : int {
-		rootCaption = 1,
-		generatorHeader = 2,
-		keywordsMap = 3,
-		filterToken = 4,
-		activeOutput = 5,
-		childMessage = 6,
-		valuesID = 7,
-		addressCollection = 8,
-		wrapperCount = 32946,
-		generatorList = 32773
+	internal enum TiffCompression : int {
+		None = 1,
+		CcittRle = 2,
+		CcittGroup3 = 3,
+		CcittGroup4 = 4,
+		Lzw = 5,
+		OldJpeg = 6,
+		Jpeg = 7,
+		AdobeDeflate = 8,
+		Deflate = 32946,
+		PackBits = 32773
 	}
 	[Flags]
 	internal enum SymbolStack : int {

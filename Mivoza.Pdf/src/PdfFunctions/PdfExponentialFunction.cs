@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
 		public PdfExponentialFunction() : base()
         {
-            this.UncheckNode[PdfNames.FunctionType] = new PdfCosNumber(2);
+            this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(2);
         }
 
 		internal PdfExponentialFunction(bool useDefaults) : this()
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.PdfFunctions
 			this.Exponent = 1;
 			this.C0 = new double[]{0, 0, 0, 0};
 
-			this.UncheckNode[PdfNames.FunctionType] = new PdfCosNumber(2);
+			this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(2);
 		}
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.PdfFunctions
             this.C0 = c0;
             this.C1 = c1;
             this.Exponent = exponent;
-            this.UncheckNode[PdfNames.FunctionType] = new PdfCosNumber(2);
+            this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(2);
         }
 
         #region Properties
@@ -60,11 +60,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 double[] c0 = null;
 
-                PdfCosArray c0Array = this.UncheckNode[PdfNames.C0] as PdfCosArray;
+                PdfCosArray c0Array = this.CosDictionary[PdfNames.C0] as PdfCosArray;
 
                 if (c0Array != null)
                 {
-                    c0 = c0Array.HideContext();
+                    c0 = c0Array.ToDoubleArray();
                 }
 
                 return c0;
@@ -74,11 +74,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value != null)
                 {
-                    this.UncheckNode[PdfNames.C0] = new PdfCosArray(value);
+                    this.CosDictionary[PdfNames.C0] = new PdfCosArray(value);
                 }
                 else
                 {
-                    this.UncheckNode[PdfNames.C0] = null;
+                    this.CosDictionary[PdfNames.C0] = null;
                 }
             }
         }
@@ -92,11 +92,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 double[] c1 = null;
 
-                PdfCosArray c1Array = this.UncheckNode[PdfNames.C1] as PdfCosArray;
+                PdfCosArray c1Array = this.CosDictionary[PdfNames.C1] as PdfCosArray;
 
                 if (c1Array != null)
                 {
-                    c1 = c1Array.HideContext();
+                    c1 = c1Array.ToDoubleArray();
                 }
 
                 return c1;
@@ -106,11 +106,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value != null)
                 {
-                    this.UncheckNode[PdfNames.C1] = new PdfCosArray(value);
+                    this.CosDictionary[PdfNames.C1] = new PdfCosArray(value);
                 }
                 else
                 {
-                    this.UncheckNode[PdfNames.C1] = null;
+                    this.CosDictionary[PdfNames.C1] = null;
                 }
             }
         }
@@ -122,12 +122,12 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return this.UncheckNode.AddServer("/N", 0.0);
+                return this.CosDictionary.GetKeyValueAsNumber("/N", 0.0);
             }
 
             set
             {
-                this.UncheckNode[PdfNames.N] = new PdfCosNumber(value);
+                this.CosDictionary[PdfNames.N] = new PdfCosNumber(value);
             }
         }
 

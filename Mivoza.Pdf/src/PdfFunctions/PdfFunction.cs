@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
 		private PdfCosDictionary functionDictionary;
 
-        internal PdfCosDictionary UncheckNode
+        internal PdfCosDictionary CosDictionary
         {
             get { return this.functionDictionary; }
 			set { this.functionDictionary = value; }
@@ -78,11 +78,11 @@ namespace Mivoza.Pdf.PdfFunctions
 			{
 				double[] domain = null;
 
-                PdfCosArray domainArray = this.UncheckNode[PdfNames.Domain] as PdfCosArray;
+                PdfCosArray domainArray = this.CosDictionary[PdfNames.Domain] as PdfCosArray;
 
 				if (domainArray != null)
 				{
-					domain = domainArray.HideContext();
+					domain = domainArray.ToDoubleArray();
 				}
 
 				return domain;
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.PdfFunctions
 					throw new ArgumentNullException("Domain");
 				}
 
-                this.UncheckNode[PdfNames.Domain] = new PdfCosArray(value);
+                this.CosDictionary[PdfNames.Domain] = new PdfCosArray(value);
 			}
 		}
 
@@ -109,11 +109,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 double[] range = null;
 
-                PdfCosArray rangeArray = this.UncheckNode[PdfNames.Range] as PdfCosArray;
+                PdfCosArray rangeArray = this.CosDictionary[PdfNames.Range] as PdfCosArray;
 
                 if (rangeArray != null)
                 {
-                    range = rangeArray.HideContext();
+                    range = rangeArray.ToDoubleArray();
                 }
 
                 return range;
@@ -123,11 +123,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value != null)
                 {
-                    this.UncheckNode[PdfNames.Range] = new PdfCosArray(value);
+                    this.CosDictionary[PdfNames.Range] = new PdfCosArray(value);
                 }
                 else
                 {
-                    this.UncheckNode[PdfNames.Range] = null;
+                    this.CosDictionary[PdfNames.Range] = null;
                 }
             }
         }
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.PdfFunctions
         public static PdfFunction CreateFromCosFunction(PdfCosDictionary cosFunction)
         {
 			PdfFunction function = null;
-            int typeValue = cosFunction.PublishAssistant("/FunctionType", -1);
+            int typeValue = cosFunction.GetKeyValueAsInteger("/FunctionType", -1);
 
             // Function types 0, 2, 3 and 4 are supported; any other type, or a missing one, gives
             // null.

@@ -25,11 +25,11 @@ namespace Mivoza.Pdf.PdfFunctions
 				
 				if (cosFunc == null)
 				{
-					PdfCosDictionary funcDictionary = functionsArray.BatchBuildToolbar(i) as PdfCosDictionary;
+					PdfCosDictionary funcDictionary = functionsArray.GetElement(i) as PdfCosDictionary;
 					
 					if (funcDictionary != null)
 					{
-						cosFunc = funcDictionary.ReduceBookmark();
+						cosFunc = funcDictionary.ToContainer();
 					}
 				}
 				
@@ -49,16 +49,16 @@ namespace Mivoza.Pdf.PdfFunctions
 			
 			// A dictionary that is already in the array is not added again, so inserting an
 			// existing function does not duplicate it.
-			if (this.functionsArray.IndexOf(newItem.UncheckNode) == -1)
+			if (this.functionsArray.IndexOf(newItem.CosDictionary) == -1)
 			{
-				this.functionsArray.Insert(index, newItem.UncheckNode);
+				this.functionsArray.Insert(index, newItem.CosDictionary);
 			}
 		}
 
 		protected override void SetItem(int index, PdfFunction newItem)
 		{
 			base.SetItem(index, newItem);
-			this.functionsArray[index] = newItem.UncheckNode;
+			this.functionsArray[index] = newItem.CosDictionary;
 		}
 
 		protected override void RemoveItem(int index)
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.PdfFunctions
 			base.RemoveItem(index);
 			// The array entry is removed by value, not by index, so it is the matching dictionary
 			// that is removed.
-			this.functionsArray.Remove(removedItem.UncheckNode);
+			this.functionsArray.Remove(removedItem.CosDictionary);
 		}
 		protected override void ClearItems()
 		{

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		/// </summary>
 		public PdfPostScriptFunction() : base(new PdfCosStream())
 		{
-			UncheckNode[PdfNames.FunctionType] = new PdfCosNumber(4);
+			CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(4);
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		public PdfPostScriptFunction(byte[] postScript) : this()
 		{
 			this.PostScript = postScript;
-			UncheckNode[PdfNames.FunctionType] = new PdfCosNumber(4);
+			CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(4);
 		}
 
 		#region Internal
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				instructions = new List<Instruction>();
 
 				byte[] buffer = new byte[64];
-				SymbolTable scanner = new SymbolTable((UncheckNode as PdfCosStream).DecodedStream);
+				PdfLexer scanner = new PdfLexer((CosDictionary as PdfCosStream).DecodedStream);
 				ParseProcedure(scanner, buffer);
 			}
 		}
@@ -107,11 +107,11 @@ namespace Mivoza.Pdf.PdfFunctions
 
 		#region PDF Type 4. Initialization
 
-		private bool ParseProcedure(SymbolTable scanner, byte[] buffer)
+		private bool ParseProcedure(PdfLexer scanner, byte[] buffer)
 		{
 			bool result = true;
 			int count = 0;
-			ProcessConverter token = ProcessConverter.wrapperCount;
+			TokenType token = TokenType.NULL;
 			Instruction context = null;
 			int ifContext = -1;
 			int elseContext = -1;
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
 			while (result)
 			{
-				count = scanner.EnableXmlFile(buffer, out token);
+				count = scanner.NextToken(buffer, out token);
 
 				if (count < 0)
 				{
@@ -129,22 +129,22 @@ namespace Mivoza.Pdf.PdfFunctions
 
 				switch (token)
 				{
-					case ProcessConverter.sessionToken: //EOF
+					case TokenType.EOF: //EOF
 
 						result = false;
 						break;
 
-					case ProcessConverter.rootCaption: //Integer
-					case ProcessConverter.generatorHeader: //Real
+					case TokenType.INDIR_NUMERIC: //Integer
+					case TokenType.REALNUMBER: //Real
 
-						double value = WindowTable.SearchContext(buffer, 0, count);
+						double value = PdfStringConverter.ParseNumber(buffer, 0, count);
 
 						context = new Instruction(InstructionType.Number, value);
 						this.instructions.Add(context);
 
 						break;
 
-					case ProcessConverter.versionInstance: //"{"
+					case TokenType.BEG_PROC: //"{"
 
 						ifContext = this.instructions.Count;
 						endContext = -1;
@@ -158,21 +158,21 @@ namespace Mivoza.Pdf.PdfFunctions
 						if (!result)
 							break;
 
-						count = scanner.EnableXmlFile(buffer, out token);
+						count = scanner.NextToken(buffer, out token);
 						if (count < 0)
 						{
 							result = false;
 							break;
 						}
 
-						if (token == ProcessConverter.versionInstance)
+						if (token == TokenType.BEG_PROC)
 						{
 							endContext = this.instructions.Count;
 							result = ParseProcedure(scanner, buffer);
 							if (!result)
 								break;
 
-							count = scanner.EnableXmlFile(buffer, out token);
+							count = scanner.NextToken(buffer, out token);
 							if (count < 0)
 							{
 								result = false;
@@ -180,9 +180,9 @@ namespace Mivoza.Pdf.PdfFunctions
 							}
 						}
 
-						if (token == ProcessConverter.idCount)
+						if (token == TokenType.KEYWORD)
 						{
-							string identifier = ServerType.DeploySymbol.CloneReference(buffer, 0, count);
+							string identifier = WinAnsiEncoding.Instance.Decode(buffer, 0, count);
 
 							if (identifier == "if")
 							{
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
 						break;
 
-					case ProcessConverter.timerDisposed: //"}"
+					case TokenType.END_PROC: //"}"
 
 						context = new Instruction();
 						context.Type = InstructionType.Operator;
@@ -237,9 +237,9 @@ namespace Mivoza.Pdf.PdfFunctions
 
 						return true;
 
-					case ProcessConverter.idCount: //Identifier
+					case TokenType.KEYWORD: //Identifier
 
-						string key = ServerType.DeploySymbol.CloneReference(buffer, 0, count);
+						string key = WinAnsiEncoding.Instance.Decode(buffer, 0, count);
 
 						int index = Array.IndexOf(operators, key);
 						if (index < 0)
@@ -778,7 +778,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		{
 			get
 			{
-				return (UncheckNode as PdfCosStream).Stream;
+				return (CosDictionary as PdfCosStream).Stream;
 			}
 			set
 			{
@@ -787,7 +787,7 @@ namespace Mivoza.Pdf.PdfFunctions
 					throw new ArgumentNullException("Stream", "Stream cannot be null.");
 				}
 
-				(UncheckNode as PdfCosStream).Stream = value;
+				(CosDictionary as PdfCosStream).Stream = value;
 			}
 		}
 

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		{
 			// FunctionType 0 marks a sampled function; the samples themselves live in the stream
 			// body.
-			this.UncheckNode[PdfNames.FunctionType] = new PdfCosNumber(0.0);
+			this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(0.0);
 		}
 		public PdfSampleFunction(int[] size, int bitsPerSample, PdfFunctionInterpolationMode interpolationMode, double[] encode, double[] decode, byte[] samples) : this()
 		{
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		{
 			get
 			{
-				return ((PdfCosStream)this.UncheckNode).Stream;
+				return ((PdfCosStream)this.CosDictionary).Stream;
 			}
 			set
 			{
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				{
 					throw new ArgumentNullException("Samples");
 				}
-				((PdfCosStream)this.UncheckNode).Stream = value;
+				((PdfCosStream)this.CosDictionary).Stream = value;
 			}
 		}
 		public int[] Size
@@ -51,10 +51,10 @@ namespace Mivoza.Pdf.PdfFunctions
 			get
 			{
 				int[] size = null;
-				PdfCosArray pdfCosArray = this.UncheckNode[PdfNames.Size] as PdfCosArray;
+				PdfCosArray pdfCosArray = this.CosDictionary[PdfNames.Size] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					size = pdfCosArray.CopyPane();
+					size = pdfCosArray.ToIntArray();
 				}
 				return size;
 			}
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				{
 					throw new ArgumentNullException("Size");
 				}
-				this.UncheckNode[PdfNames.Size] = new PdfCosArray(value);
+				this.CosDictionary[PdfNames.Size] = new PdfCosArray(value);
 			}
 		}
 		public double[] Encode
@@ -72,10 +72,10 @@ namespace Mivoza.Pdf.PdfFunctions
 			get
 			{
 				double[] result = null;
-				PdfCosArray pdfCosArray = this.UncheckNode[PdfNames.Encode] as PdfCosArray;
+				PdfCosArray pdfCosArray = this.CosDictionary[PdfNames.Encode] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.HideContext();
+					result = pdfCosArray.ToDoubleArray();
 				}
 				return result;
 			}
@@ -83,10 +83,10 @@ namespace Mivoza.Pdf.PdfFunctions
 			{
 				if (value != null)
 				{
-					this.UncheckNode[PdfNames.Encode] = new PdfCosArray(value);
+					this.CosDictionary[PdfNames.Encode] = new PdfCosArray(value);
 					return;
 				}
-				this.UncheckNode[PdfNames.Encode] = null;
+				this.CosDictionary[PdfNames.Encode] = null;
 			}
 		}
 		public double[] Decode
@@ -94,10 +94,10 @@ namespace Mivoza.Pdf.PdfFunctions
 			get
 			{
 				double[] result = null;
-				PdfCosArray pdfCosArray = this.UncheckNode[PdfNames.Decode] as PdfCosArray;
+				PdfCosArray pdfCosArray = this.CosDictionary[PdfNames.Decode] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.HideContext();
+					result = pdfCosArray.ToDoubleArray();
 				}
 				return result;
 			}
@@ -105,32 +105,32 @@ namespace Mivoza.Pdf.PdfFunctions
 			{
 				if (value != null)
 				{
-					this.UncheckNode[PdfNames.Decode] = new PdfCosArray(value);
+					this.CosDictionary[PdfNames.Decode] = new PdfCosArray(value);
 					return;
 				}
-				this.UncheckNode[PdfNames.Decode] = null;
+				this.CosDictionary[PdfNames.Decode] = null;
 			}
 		}
 		public int BitsPerSample
 		{
 			get
 			{
-				return this.UncheckNode.PublishAssistant("/BitsPerSample", 0);
+				return this.CosDictionary.GetKeyValueAsInteger("/BitsPerSample", 0);
 			}
 			set
 			{
-				this.UncheckNode[PdfNames.BitsPerSample] = new PdfCosNumber((double)value);
+				this.CosDictionary[PdfNames.BitsPerSample] = new PdfCosNumber((double)value);
 			}
 		}
 		public PdfFunctionInterpolationMode InterpolationMode
 		{
 			get
 			{
-				return (PdfFunctionInterpolationMode)this.UncheckNode.PublishAssistant("/Order", 1);
+				return (PdfFunctionInterpolationMode)this.CosDictionary.GetKeyValueAsInteger("/Order", 1);
 			}
 			set
 			{
-				this.UncheckNode[PdfNames.Order] = new PdfCosNumber((double)(int)value);
+				this.CosDictionary[PdfNames.Order] = new PdfCosNumber((double)(int)value);
 			}
 		}
 		/// <summary>
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				count = checked(count * size[i]);
 			}
 			this.sampleValues = new double[count];
-			Stream stream = ((PdfCosStream)this.UncheckNode).DecodedStream;
+			Stream stream = ((PdfCosStream)this.CosDictionary).DecodedStream;
 			BitStreamReader bitStreamReader = new BitStreamReader(stream);
 			int bitsPerSample = this.BitsPerSample;
 			double sample = 0.0;

@@ -14,21 +14,21 @@ namespace Mivoza.Pdf.PdfFunctions
 		protected PdfFunctionCollection functions;
 		internal PdfStitchingFunction(PdfCosDictionary dictionary) : base(dictionary)
 		{
-			PdfCosArray pdfCosArray = this.UncheckNode[PdfNames.Functions] as PdfCosArray;
+			PdfCosArray pdfCosArray = this.CosDictionary[PdfNames.Functions] as PdfCosArray;
 			if (pdfCosArray == null)
 			{
 				pdfCosArray = new PdfCosArray();
-				this.UncheckNode[PdfNames.Functions] = pdfCosArray;
+				this.CosDictionary[PdfNames.Functions] = pdfCosArray;
 			}
 			this.functions = new PdfFunctionCollection(pdfCosArray);
 		}
 		public PdfStitchingFunction()
 		{
 			PdfCosArray functionsArray = new PdfCosArray();
-			this.UncheckNode[PdfNames.Functions] = functionsArray;
+			this.CosDictionary[PdfNames.Functions] = functionsArray;
 			this.functions = new PdfFunctionCollection(functionsArray);
 			// FunctionType 3 marks a stitching function.
-			this.UncheckNode[PdfNames.FunctionType] = new PdfCosNumber(3.0);
+			this.CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(3.0);
 		}
 		public PdfFunctionCollection Functions
 		{
@@ -42,10 +42,10 @@ namespace Mivoza.Pdf.PdfFunctions
 			get
 			{
 				double[] result = null;
-				PdfCosArray pdfCosArray = this.UncheckNode[PdfNames.Bounds] as PdfCosArray;
+				PdfCosArray pdfCosArray = this.CosDictionary[PdfNames.Bounds] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.HideContext();
+					result = pdfCosArray.ToDoubleArray();
 				}
 				return result;
 			}
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				{
 					throw new ArgumentNullException("Bounds");
 				}
-				this.UncheckNode[PdfNames.Bounds] = new PdfCosArray(value);
+				this.CosDictionary[PdfNames.Bounds] = new PdfCosArray(value);
 			}
 		}
 		public double[] Encode
@@ -63,10 +63,10 @@ namespace Mivoza.Pdf.PdfFunctions
 			get
 			{
 				double[] result = null;
-				PdfCosArray pdfCosArray = this.UncheckNode[PdfNames.Encode] as PdfCosArray;
+				PdfCosArray pdfCosArray = this.CosDictionary[PdfNames.Encode] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.HideContext();
+					result = pdfCosArray.ToDoubleArray();
 				}
 				return result;
 			}
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				{
 					throw new ArgumentNullException("Encode");
 				}
-				this.UncheckNode[PdfNames.Encode] = new PdfCosArray(value);
+				this.CosDictionary[PdfNames.Encode] = new PdfCosArray(value);
 			}
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Portfolios
         /// <summary>
         /// Gets the embedded files array for publishing
         /// </summary>
-        internal PdfCosArray PublishView
+        internal PdfCosArray CosArray
         {
             get
             {
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
 
                 embeddedFiles.Insert(index * 2, newItem.NameKey);
-                embeddedFiles.Insert(index * 2 + 1, newItem.FileSpecification.SelectResource);
+                embeddedFiles.Insert(index * 2 + 1, newItem.FileSpecification.Dictionary);
             }
         }
 
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Portfolios
             base.SetItem(index, newItem);
 
             embeddedFiles[index * 2] = newItem.NameKey;
-            embeddedFiles[index * 2 + 1] = newItem.FileSpecification.SelectResource;
+            embeddedFiles[index * 2 + 1] = newItem.FileSpecification.Dictionary;
         }
 
         /// <summary>
@@ -164,11 +164,11 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         internal void AttachOptions()
         {
-            ServerType converter = ServerType.DeploySymbol;
+            WinAnsiEncoding converter = WinAnsiEncoding.Instance;
             int i; ;
             for (i = 0; i < base.Count; i++)
             {
-                base[i].NameKey.Value = converter.CloneReference(converter.ProcessProject(base[i].NameKey.Value));
+                base[i].NameKey.Value = converter.Decode(converter.Encode(base[i].NameKey.Value));
             }
 
             bool sorted = false;

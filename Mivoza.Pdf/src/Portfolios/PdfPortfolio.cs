@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Portfolios
 				PdfVersion version = PdfVersion.Unknown;
 				// Version names are compared with their leading slash. Any missing or unlisted
 				// value gives PdfVersion.Unknown.
-				string name = pdfFile.BuildEditor.CleanTemplate("/Version", "");
+				string name = pdfFile.Catalog.GetKeyValueAsString("/Version", "");
 				switch (name)
 				{
 					case "/1.0":
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Portfolios
 						name = "/1.7";
 						break;
 				}
-				pdfFile.BuildEditor[PdfNames.Version] = new PdfCosName(name);
+				pdfFile.Catalog[PdfNames.Version] = new PdfCosName(name);
 			}
 		}
 
@@ -144,28 +144,28 @@ namespace Mivoza.Pdf.Portfolios
 					_extension = value;
 					if (_extension != null)
 					{
-						PdfCosDictionary extensionsDict = pdfFile.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
+						PdfCosDictionary extensionsDict = pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 						if (extensionsDict == null)
 						{
 							extensionsDict = new PdfCosDictionary();
-							pdfFile.BuildEditor[PdfNames.Extensions] = extensionsDict;
+							pdfFile.Catalog[PdfNames.Extensions] = extensionsDict;
 						}
 						PdfCosDictionary adbeDict = extensionsDict[PdfNames.ADBE] as PdfCosDictionary;
 						if (adbeDict == null)
 						{
 							// The extension's own dictionary is attached as is, while an existing
 							// /ADBE entry only gets its two values copied in.
-							extensionsDict[PdfNames.ADBE] = _extension.PublishView;
+							extensionsDict[PdfNames.ADBE] = _extension.CosDictionary;
 						}
 						else
 						{
-							adbeDict[PdfNames.ExtensionLevel] = _extension.PublishView[PdfNames.ExtensionLevel];
-							adbeDict[PdfNames.BaseVersion] = _extension.PublishView[PdfNames.BaseVersion];
+							adbeDict[PdfNames.ExtensionLevel] = _extension.CosDictionary[PdfNames.ExtensionLevel];
+							adbeDict[PdfNames.BaseVersion] = _extension.CosDictionary[PdfNames.BaseVersion];
 						}
 					}
 					else
 					{
-						PdfCosDictionary extensionsDict = pdfFile.BuildEditor[PdfNames.Extensions] as PdfCosDictionary;
+						PdfCosDictionary extensionsDict = pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 						if (extensionsDict != null)
 						{
 							PdfCosDictionary adbeDict = extensionsDict[PdfNames.ADBE] as PdfCosDictionary;
@@ -278,13 +278,13 @@ namespace Mivoza.Pdf.Portfolios
 				int last = 0;
 				_view.RootFolder.AssignIds(ref last);
 			}
-			PdfCosDictionary nameTree = pdfFile.BuildEditor[PdfNames.Names] as PdfCosDictionary;
+			PdfCosDictionary nameTree = pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
 			if (_items != null && (_items.Count > 0 || (nameTree != null && nameTree[PdfNames.EmbeddedFiles] != null)))
 			{
 				if (nameTree == null)
 				{
 					nameTree = new PdfCosDictionary();
-					pdfFile.BuildEditor[PdfNames.Names] = nameTree;
+					pdfFile.Catalog[PdfNames.Names] = nameTree;
 				}
 				PdfCosDictionary embeddedFilesTree = nameTree[PdfNames.EmbeddedFiles] as PdfCosDictionary;
 				if (embeddedFilesTree == null)
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Portfolios
 					nameTree[PdfNames.EmbeddedFiles] = embeddedFilesTree;
 				}
 
-				for (int i = 0; i < _items.PublishView.Length; i += 2)
+				for (int i = 0; i < _items.CosArray.Length; i += 2)
 				{
 					string folderPrefix = "";
 					if (_items[i / 2].Folder != null)
@@ -302,15 +302,15 @@ namespace Mivoza.Pdf.Portfolios
 					}
 					PdfCosString cosString = new PdfCosString(folderPrefix + _items[i / 2].FileName);
 					_items[i / 2].NameKey = cosString;
-					_items.PublishView[i] = cosString;
-					if (_view != null && _view.InitialItem != null && _items.PublishView[i + 1] == _view.InitialItem.FileSpecification.SelectResource)
+					_items.CosArray[i] = cosString;
+					if (_view != null && _view.InitialItem != null && _items.CosArray[i + 1] == _view.InitialItem.FileSpecification.Dictionary)
 					{
 						_view.Dictionary[PdfNames.D] = cosString;
 					}
 				}
 				_items.AttachOptions();
 				embeddedFilesTree[PdfNames.Kids] = null;
-				embeddedFilesTree[PdfNames.Names] = _items.PublishView;
+				embeddedFilesTree[PdfNames.Names] = _items.CosArray;
 			}
 		}
 
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			// Names are refreshed before writing so the saved file holds the current keys.
 			UpdateFileAttachments();
-			pdfFile.CleanPath(stream, id, securityHandler);
+			pdfFile.Save(stream, id, securityHandler);
 		}
 
 		protected override void InitDocument(PdfFile file)
@@ -339,13 +339,13 @@ namespace Mivoza.Pdf.Portfolios
 			// Declares extension level 3 on base version 1.7 and makes the viewer open with the
 			// attachments panel.
 			VersionExtension = extension;
-			file.BuildEditor[PdfNames.PageMode] = PdfNames.UseAttachments;
-			file.BuildEditor[PdfNames.Perms] = null;
+			file.Catalog[PdfNames.PageMode] = PdfNames.UseAttachments;
+			file.Catalog[PdfNames.Perms] = null;
 			EnsurePageTree();
 			LoadCollection();
 
             // ShowFile is cleared at the end, so the portfolio does not keep the loaded page list.
-            pdfFile.ShowFile = null;
+            pdfFile.Loader = null;
 		}
 
 		/// <summary>
@@ -354,15 +354,15 @@ namespace Mivoza.Pdf.Portfolios
 		/// </summary>
 		private void EnsurePageTree()
 		{
-			PdfCosDictionary pagesCont = pdfFile.BuildEditor[PdfNames.Pages] as PdfCosDictionary;
+			PdfCosDictionary pagesCont = pdfFile.Catalog[PdfNames.Pages] as PdfCosDictionary;
 			if (pagesCont == null)
 			{
 				pagesCont = new PdfCosDictionaryContainer();
 				pagesCont[PdfNames.Type] = PdfNames.Pages;
-				pdfFile.BuildEditor[PdfNames.Pages] = pagesCont;
+				pdfFile.Catalog[PdfNames.Pages] = pagesCont;
 			}
 
-			var count = pagesCont.PublishAssistant("/Count", 0);
+			var count = pagesCont.GetKeyValueAsInteger("/Count", 0);
 			if (count == 0)
 			{
 				pagesCont[PdfNames.Count] = new PdfCosNumber(1);
@@ -380,20 +380,20 @@ namespace Mivoza.Pdf.Portfolios
 
 		private void LoadCollection()
 		{
-			_items = new PdfPortfolioItemCollection(pdfFile.BuildEditor);
+			_items = new PdfPortfolioItemCollection(pdfFile.Catalog);
 
-			PdfCosDictionary collectionDict = pdfFile.BuildEditor[PdfNames.Collection] as PdfCosDictionary;
+			PdfCosDictionary collectionDict = pdfFile.Catalog[PdfNames.Collection] as PdfCosDictionary;
 			if (collectionDict != null)
 			{
 				_view = new PdfCollection(collectionDict);
 				// /D holds the name-tree key of the startup document, and the last matching key
 				// wins.
-				string documentId = _view.Dictionary.CleanTemplate("/D", "");
+				string documentId = _view.Dictionary.GetKeyValueAsString("/D", "");
 				if (documentId != "")
 				{
-					for (int i = 0; i < _items.PublishView.Length; i += 2)
+					for (int i = 0; i < _items.CosArray.Length; i += 2)
 					{
-						PdfCosString fileSpecCosId = _items.PublishView[i] as PdfCosString;
+						PdfCosString fileSpecCosId = _items.CosArray[i] as PdfCosString;
 						if (fileSpecCosId != null && fileSpecCosId.Value == documentId)
 						{
 							_view.InitialItem = _items[i / 2];
@@ -402,9 +402,9 @@ namespace Mivoza.Pdf.Portfolios
 				}
 				if (_view.RootFolder != null)
 				{
-					for (int i = 0; i < _items.PublishView.Length; i += 2)
+					for (int i = 0; i < _items.CosArray.Length; i += 2)
 					{
-						PdfCosString filenameCos = _items.PublishView[i] as PdfCosString;
+						PdfCosString filenameCos = _items.CosArray[i] as PdfCosString;
 						if (filenameCos != null)
 						{
 							string filename = filenameCos.Value;
@@ -431,7 +431,7 @@ namespace Mivoza.Pdf.Portfolios
 				// the catalog.
 				_view = new PdfCollection();
 				_view.DisplayMode = PdfPortfolioDisplayMode.Details;
-				pdfFile.BuildEditor[PdfNames.Collection] = _view.Dictionary;
+				pdfFile.Catalog[PdfNames.Collection] = _view.Dictionary;
 			}
 		}
 	}

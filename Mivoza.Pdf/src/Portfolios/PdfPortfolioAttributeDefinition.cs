@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Portfolios
 			_cosDictionary = cosDictionary;
 		}
 
-		internal PdfCosDictionary SelectResource
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Portfolios
 			get
 			{
 				PdfPortfolioAttributeDefinitionType fieldtype = PdfPortfolioAttributeDefinitionType.NoType;
-				string name = _cosDictionary.CleanTemplate("/Subtype", null);
+				string name = _cosDictionary.GetKeyValueAsString("/Subtype", null);
 				if (name != null)
 				{
 					// An unknown subtype gives an index of -1, which is cast to the enum as is.
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return _cosDictionary.CleanTemplate("/N", null);
+				return _cosDictionary.GetKeyValueAsString("/N", null);
 			}
 			set
 			{
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Portfolios
 			get
 			{
 				// A missing /O reads as 0.
-				return _cosDictionary.PublishAssistant("/O", 0);
+				return _cosDictionary.GetKeyValueAsInteger("/O", 0);
 			}
 			set
 			{
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Portfolios
 			get
 			{
 				// A missing /V or /E reads as true.
-				return _cosDictionary.CloneFile("/V", true);
+				return _cosDictionary.GetKeyValueAsBool("/V", true);
 			}
 			set
 			{
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Portfolios
 		{
 			get
 			{
-				return _cosDictionary.CloneFile("/E", true);
+				return _cosDictionary.GetKeyValueAsBool("/E", true);
 			}
 			set
 			{

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Portfolios
 			}
 		}
 
-		internal PdfCosDictionary SelectResource
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Portfolios
 				}
 				// Keys are stored with a leading slash after AddinAttribute.AttachOptions runs,
 				// and Keys strips that slash and applies the reverse call.
-				key = "/" + AddinAttribute.AttachOptions(key);
+				key = "/" + PdfUtils.EscapeName(key);
 				if (_fields.ContainsKey(key))
 				{
 					return _fields[key];
@@ -83,12 +83,12 @@ namespace Mivoza.Pdf.Portfolios
 				{
 					throw new System.ArgumentException("'Type' is a reserved key.", "key");
 				}
-				key = "/" + AddinAttribute.AttachOptions(key);
+				key = "/" + PdfUtils.EscapeName(key);
 				if (value != null)
 				{
 					// The definition's own dictionary is stored, so later changes to the
 					// definition show up in the schema.
-					_cosDictionary[key] = value.SelectResource;
+					_cosDictionary[key] = value.CosDictionary;
 					_fields[key] = value;
 				}
 				else
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Portfolios
 					{
 						_fields.Remove(key);
 					}
-					_cosDictionary.CloneDatabase(key);
+					_cosDictionary.RemoveKey(key);
 				}
 			}
 		}
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Portfolios
 				_fields.Keys.CopyTo(keys, 0);
 				for (int i = 0; i < keys.Length; i++)
 				{
-					keys[i] = AddinAttribute.UncheckNode(keys[i].Substring(1));
+					keys[i] = PdfUtils.UnescapeName(keys[i].Substring(1));
 				}
 				return keys;
 			}

@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return dictionary.PublishAssistant("/ID", -1);
+                return dictionary.GetKeyValueAsInteger("/ID", -1);
             }
 
             set
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return dictionary.CleanTemplate("/Name", "");
+                return dictionary.GetKeyValueAsString("/Name", "");
             }
 
             // Both null and empty are refused, since a folder must always carry a name.
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return dictionary.CleanTemplate("/Desc", "");
+                return dictionary.GetKeyValueAsString("/Desc", "");
             }
 
             // Assigning null writes a null entry for Desc; the getter then returns the empty
@@ -120,10 +120,10 @@ namespace Mivoza.Pdf.Portfolios
             {
                 System.DateTime creationDate = System.DateTime.MinValue;
 
-                string pdfCreationDate = dictionary.CleanTemplate("/CreationDate", "");
+                string pdfCreationDate = dictionary.GetKeyValueAsString("/CreationDate", "");
                 if (pdfCreationDate != "")
                 {
-                    creationDate = WindowTable.SearchPath(pdfCreationDate);
+                    creationDate = PdfStringConverter.ParsePdfDate(pdfCreationDate);
                 }
 
                 return creationDate;
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Portfolios
 
             set
             {
-                dictionary[PdfNames.CreationDate] = new PdfCosString(WindowTable.UncheckNode(value));
+                dictionary[PdfNames.CreationDate] = new PdfCosString(PdfStringConverter.FormatPdfDate(value));
             }
         }
 
@@ -141,10 +141,10 @@ namespace Mivoza.Pdf.Portfolios
             {
                 System.DateTime modifyDate = System.DateTime.MinValue;
 
-                string pdfModifyDate = dictionary.CleanTemplate("/ModDate", "");
+                string pdfModifyDate = dictionary.GetKeyValueAsString("/ModDate", "");
                 if (pdfModifyDate != "")
                 {
-                    modifyDate = WindowTable.SearchPath(pdfModifyDate);
+                    modifyDate = PdfStringConverter.ParsePdfDate(pdfModifyDate);
                 }
 
                 return modifyDate;
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Portfolios
 
             set
             {
-                dictionary[PdfNames.ModDate] = new PdfCosString(WindowTable.UncheckNode(value));
+                dictionary[PdfNames.ModDate] = new PdfCosString(PdfStringConverter.FormatPdfDate(value));
             }
         }
 
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Portfolios
                     if (thumbnail != null)
                     {
                         // The dictionary holds the image's reference object, not the image itself.
-                        dictionary[PdfNames.Thumb] = thumbnail.CloneReference;
+                        dictionary[PdfNames.Thumb] = thumbnail.CosStream;
                     }
                     else
                     {

@@ -13,19 +13,19 @@ namespace Mivoza.Pdf.Portfolios
     /// </summary>
     public class PdfPortfolioItem
     {
-        private Network fileSpecification;
+        private PdfFileSpecification fileSpecification;
         private PdfCosString nameKey;
         private PdfPortfolioItemAttributes attributes;
         private PdfPortfolioFolder folder;
 
         public PdfPortfolioItem()
         {
-            DatabaseContext parametersDictionary = new DatabaseContext();
-            PcitureStack embeddedFileStream = new PcitureStack();
-            embeddedFileStream.SearchContext = parametersDictionary;
+            EmbeddedFileStream parametersDictionary = new EmbeddedFileStream();
+            EmbeddedFilesDictionary embeddedFileStream = new EmbeddedFilesDictionary();
+            embeddedFileStream.FileStream = parametersDictionary;
 
-            fileSpecification = new Network();
-            fileSpecification.UncheckNode = embeddedFileStream;
+            fileSpecification = new PdfFileSpecification();
+            fileSpecification.EmbeddedFiles = embeddedFileStream;
 
             nameKey = new PdfCosString();
 
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             nameKey = new PdfCosString();
 
-            this.fileSpecification = new Network(dictionary);
+            this.fileSpecification = new PdfFileSpecification(dictionary);
 
             PdfCosDictionary attributesDictionary = dictionary[PdfNames.CI] as PdfCosDictionary;
             if (attributesDictionary != null)
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Portfolios
             this.Payload = data;
         }
 
-        internal Network FileSpecification
+        internal PdfFileSpecification FileSpecification
         {
             get { return fileSpecification; }
             set { fileSpecification = value; }
@@ -87,9 +87,9 @@ namespace Mivoza.Pdf.Portfolios
                 byte[] stream = null;
 
                 // Returns null instead of throwing when any object on the way is missing.
-                if ((this.fileSpecification != null) && (this.fileSpecification.UncheckNode != null) && (this.fileSpecification.UncheckNode.SearchContext != null))
+                if ((this.fileSpecification != null) && (this.fileSpecification.EmbeddedFiles != null) && (this.fileSpecification.EmbeddedFiles.FileStream != null))
                 {
-                    stream = this.fileSpecification.UncheckNode.SearchContext.SelectResource;
+                    stream = this.fileSpecification.EmbeddedFiles.FileStream.Data;
                 }
 
                 return stream;
@@ -106,36 +106,36 @@ namespace Mivoza.Pdf.Portfolios
                 // specification was replaced.
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new Network();
+                    fileSpecification = new PdfFileSpecification();
                 }
 
-                if (fileSpecification.UncheckNode == null)
+                if (fileSpecification.EmbeddedFiles == null)
                 {
-                    fileSpecification.UncheckNode = new PcitureStack();
+                    fileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (fileSpecification.UncheckNode.SearchContext == null)
+                if (fileSpecification.EmbeddedFiles.FileStream == null)
                 {
-                    fileSpecification.UncheckNode.SearchContext = new DatabaseContext();
+                    fileSpecification.EmbeddedFiles.FileStream = new EmbeddedFileStream();
                 }
 
-                fileSpecification.UncheckNode.SearchContext.SelectResource = value;
+                fileSpecification.EmbeddedFiles.FileStream.Data = value;
                 // Replacing the data sets both dates to now.
-                fileSpecification.UncheckNode.SearchContext.AttachOptions = DateTime.Now;
-                fileSpecification.UncheckNode.SearchContext.UncheckNode = DateTime.Now;
+                fileSpecification.EmbeddedFiles.FileStream.CreationDate = DateTime.Now;
+                fileSpecification.EmbeddedFiles.FileStream.ModificationDate = DateTime.Now;
             }
         }
 
         public string FileName
         {
-            get { return fileSpecification.SearchContext; }
+            get { return fileSpecification.FileName; }
 
             set
             {
                 // Name key is updated together with the file name, and only when the name changes.
                 if (value != this.FileName)
                 {
-                    fileSpecification.SearchContext = value;
+                    fileSpecification.FileName = value;
                     nameKey.Value = value;
                 }
             }
@@ -147,9 +147,9 @@ namespace Mivoza.Pdf.Portfolios
             {
                 string mimeType = null;
 
-                if ((this.fileSpecification != null) && (this.fileSpecification.UncheckNode != null) && (this.fileSpecification.UncheckNode.SearchContext != null))
+                if ((this.fileSpecification != null) && (this.fileSpecification.EmbeddedFiles != null) && (this.fileSpecification.EmbeddedFiles.FileStream != null))
                 {
-                    mimeType = this.fileSpecification.UncheckNode.SearchContext.SearchContext;
+                    mimeType = this.fileSpecification.EmbeddedFiles.FileStream.Subtype;
                 }
 
                 return mimeType;
@@ -159,31 +159,31 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new Network();
+                    fileSpecification = new PdfFileSpecification();
                 }
 
-                if (fileSpecification.UncheckNode == null)
+                if (fileSpecification.EmbeddedFiles == null)
                 {
-                    fileSpecification.UncheckNode = new PcitureStack();
+                    fileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (fileSpecification.UncheckNode.SearchContext == null)
+                if (fileSpecification.EmbeddedFiles.FileStream == null)
                 {
-                    fileSpecification.UncheckNode.SearchContext = new DatabaseContext();
+                    fileSpecification.EmbeddedFiles.FileStream = new EmbeddedFileStream();
                 }
 
-                fileSpecification.UncheckNode.SearchContext.SearchContext = value;
-                fileSpecification.UncheckNode.SearchContext.UncheckNode = DateTime.Now;
+                fileSpecification.EmbeddedFiles.FileStream.Subtype = value;
+                fileSpecification.EmbeddedFiles.FileStream.ModificationDate = DateTime.Now;
             }
         }
 
         public string Description
         {
-            get { return fileSpecification.AttachOptions; }
+            get { return fileSpecification.Description; }
             
             set
             {
-                fileSpecification.AttachOptions = value;
+                fileSpecification.Description = value;
                 // Changing the description also counts as a change, so the modification date
                 // moves.
                 this.ModifyDate = DateTime.Now;
@@ -197,9 +197,9 @@ namespace Mivoza.Pdf.Portfolios
                 System.DateTime dateTime = System.DateTime.MinValue;
 
                 // Missing objects give DateTime.MinValue, not an exception.
-                if ((this.fileSpecification != null) && (this.fileSpecification.UncheckNode != null) && (this.fileSpecification.UncheckNode.SearchContext != null))
+                if ((this.fileSpecification != null) && (this.fileSpecification.EmbeddedFiles != null) && (this.fileSpecification.EmbeddedFiles.FileStream != null))
                 {
-                    dateTime = this.fileSpecification.UncheckNode.SearchContext.AttachOptions;
+                    dateTime = this.fileSpecification.EmbeddedFiles.FileStream.CreationDate;
                 }
 
                 return dateTime;
@@ -209,20 +209,20 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new Network();
+                    fileSpecification = new PdfFileSpecification();
                 }
 
-                if (fileSpecification.UncheckNode == null)
+                if (fileSpecification.EmbeddedFiles == null)
                 {
-                    fileSpecification.UncheckNode = new PcitureStack();
+                    fileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (fileSpecification.UncheckNode.SearchContext == null)
+                if (fileSpecification.EmbeddedFiles.FileStream == null)
                 {
-                    fileSpecification.UncheckNode.SearchContext = new DatabaseContext();
+                    fileSpecification.EmbeddedFiles.FileStream = new EmbeddedFileStream();
                 }
 
-                fileSpecification.UncheckNode.SearchContext.AttachOptions = value;
+                fileSpecification.EmbeddedFiles.FileStream.CreationDate = value;
             }
         }
 
@@ -232,9 +232,9 @@ namespace Mivoza.Pdf.Portfolios
             {
                 System.DateTime dateTime = System.DateTime.MinValue;
 
-                if ((this.fileSpecification != null) && (this.fileSpecification.UncheckNode != null) && (this.fileSpecification.UncheckNode.SearchContext != null))
+                if ((this.fileSpecification != null) && (this.fileSpecification.EmbeddedFiles != null) && (this.fileSpecification.EmbeddedFiles.FileStream != null))
                 {
-                    dateTime = this.fileSpecification.UncheckNode.SearchContext.UncheckNode;
+                    dateTime = this.fileSpecification.EmbeddedFiles.FileStream.ModificationDate;
                 }
 
                 return dateTime;
@@ -244,20 +244,20 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new Network();
+                    fileSpecification = new PdfFileSpecification();
                 }
 
-                if (fileSpecification.UncheckNode == null)
+                if (fileSpecification.EmbeddedFiles == null)
                 {
-                    fileSpecification.UncheckNode = new PcitureStack();
+                    fileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (fileSpecification.UncheckNode.SearchContext == null)
+                if (fileSpecification.EmbeddedFiles.FileStream == null)
                 {
-                    fileSpecification.UncheckNode.SearchContext = new DatabaseContext();
+                    fileSpecification.EmbeddedFiles.FileStream = new EmbeddedFileStream();
                 }
 
-                fileSpecification.UncheckNode.SearchContext.UncheckNode = value;
+                fileSpecification.EmbeddedFiles.FileStream.ModificationDate = value;
             }
         }
 
@@ -273,11 +273,11 @@ namespace Mivoza.Pdf.Portfolios
                     {
                         // Here the file specification must not be null; unlike the date and
                         // payload setters, none is created.
-                        fileSpecification.SelectResource[PdfNames.CI] = attributes.Dictionary;
+                        fileSpecification.Dictionary[PdfNames.CI] = attributes.Dictionary;
                     }
                     else
                     {
-                        fileSpecification.SelectResource[PdfNames.CI] = null;
+                        fileSpecification.Dictionary[PdfNames.CI] = null;
                     }
                 }
             }

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Portfolios
 
                 // Key passes through AddinAttribute.AttachOptions and gets a leading slash before
                 // lookup.
-                attributeKey = "/" + AddinAttribute.AttachOptions(attributeKey);
+                attributeKey = "/" + PdfUtils.EscapeName(attributeKey);
                 return dictionary[attributeKey];
             }
 
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Portfolios
                     throw new ArgumentException("'Type' is a reserved key, it cannot be used as an attribute key.", "attributeKey");
                 }
 
-                attributeKey = "/" + AddinAttribute.AttachOptions(attributeKey);
+                attributeKey = "/" + PdfUtils.EscapeName(attributeKey);
                 // Assigning null removes the entry instead of storing a null.
                 if (value != null)
                 {
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 else
                 {
-                    dictionary.CloneDatabase(attributeKey);
+                    dictionary.RemoveKey(attributeKey);
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Portfolios
                     // leading slash and pass through AddinAttribute.UncheckNode.
                     if (keys[cursor] != "/Type")
                     {
-                        string dictionaryKey = AddinAttribute.UncheckNode(keys[cursor].Substring(1));
+                        string dictionaryKey = PdfUtils.UnescapeName(keys[cursor].Substring(1));
                         keysList.Add(dictionaryKey);
                     }
                 }

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Portfolios
         /// <summary>
         /// Gets the sort dictionary for publishing
         /// </summary>
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Portfolios
                         {
                             fieldName = fieldName.Substring(1);
                         }
-                        fieldName = AddinAttribute.UncheckNode(fieldName);
+                        fieldName = PdfUtils.UnescapeName(fieldName);
 
                         sortFields[i] = fieldName;
                     }
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Portfolios
                 PdfCosArray fieldArray = new PdfCosArray();
                 for (int i = 0; i < value.Length; i++)
                 {
-                    string fieldName = "/" + AddinAttribute.AttachOptions(value[i]);
+                    string fieldName = "/" + PdfUtils.EscapeName(value[i]);
                     fieldArray.Add(new PdfCosName(fieldName));
                 }
 

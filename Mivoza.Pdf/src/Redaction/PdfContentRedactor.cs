@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Redaction
                 PdfRedactionAnnotation redactionAnnotation = _currentPage.Annotations[i] as PdfRedactionAnnotation;
                 if (redactionAnnotation != null)
                 {
-                    redactInfos.Add(redactionAnnotation.BatchBuildToolbar);
+                    redactInfos.Add(redactionAnnotation.Rectangle);
                     // Annotation redaction never fills with a colour; the annotation's own
                     // appearance is drawn instead.
                     colors.Add(null);
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Redaction
             }
 
             List<PdfStandardRectangle> redactInfos = new List<PdfStandardRectangle>();
-            redactInfos.Add(redactionAnnotation.BatchBuildToolbar);
+            redactInfos.Add(redactionAnnotation.Rectangle);
             List<PdfColor> colors = new List<PdfColor>();
             colors.Add(null);
 
@@ -166,21 +166,21 @@ namespace Mivoza.Pdf.Redaction
         /// <summary>
         /// Parses one content stream through the layout and gives it the redacted content.
         /// </summary>
-        private static void RewriteStream(PackageTree deploymentLayout, PdfCosStream stream)
+        private static void RewriteStream(PageRedactionFunction deploymentLayout, PdfCosStream stream)
         {
-            deploymentLayout.SplitFunction = new PdfBlockStream();
+            deploymentLayout.RedactionStream = new PdfBlockStream();
             deploymentLayout.ParseContent(stream.DecodedStream, true, true);
-            deploymentLayout.SplitFunction.Position = 0;
+            deploymentLayout.RedactionStream.Position = 0;
 
             // Keeps an unfiltered stream uncompressed, so its Filter entry still
             // matches its data.
             if (stream[PdfNames.Filter] != null)
             {
-                stream.InternalStream = AssistantDesigner.ListDeployment(deploymentLayout.SplitFunction);
+                stream.InternalStream = StreamFilters.EncodeFlate(deploymentLayout.RedactionStream);
             }
             else
             {
-                stream.InternalStream = deploymentLayout.SplitFunction;
+                stream.InternalStream = deploymentLayout.RedactionStream;
             }
         }
 
@@ -188,16 +188,16 @@ namespace Mivoza.Pdf.Redaction
         /// Parses a run of joined streams through the layout and replaces the run's streams, from
         /// startIndex on, with one compressed stream holding the result.
         /// </summary>
-        private static void ReplaceRun(PackageTree deploymentLayout, PdfBlockStream rootStream, PdfCosArray contents, int startIndex, int startIndexOffset)
+        private static void ReplaceRun(PageRedactionFunction deploymentLayout, PdfBlockStream rootStream, PdfCosArray contents, int startIndex, int startIndexOffset)
         {
             rootStream.Position = 0;
-            deploymentLayout.SplitFunction = new PdfBlockStream();
+            deploymentLayout.RedactionStream = new PdfBlockStream();
             deploymentLayout.ParseContent(rootStream, true, true);
-            deploymentLayout.SplitFunction.Position = 0;
+            deploymentLayout.RedactionStream.Position = 0;
 
             PdfCosStream stream = new PdfCosStream();
             stream[PdfNames.Filter] = PdfNames.FlateDecode;
-            stream.InternalStream = AssistantDesigner.ListDeployment(deploymentLayout.SplitFunction);
+            stream.InternalStream = StreamFilters.EncodeFlate(deploymentLayout.RedactionStream);
 
             // Removing at the same index shifts the following items down. For
             // example, a run starting at 2 with 3 streams removes indexes 2, 3, 4.
@@ -217,9 +217,9 @@ namespace Mivoza.Pdf.Redaction
             // skipped, and only the colour fills below are drawn.
             PdfCosArray contents = _currentPage.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             PdfCosStream singleContent = _currentPage.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
-            PackageTree deploymentLayout = new PackageTree();
-            XmlFileToken layoutToken = new XmlFileToken(_currentPage.ContentStreamContainer);
-            layoutToken.DeploySymbol.AddRange(redactInfos);
+            PageRedactionFunction deploymentLayout = new PageRedactionFunction();
+            PageRedactionToken layoutToken = new PageRedactionToken(_currentPage.ContentStreamContainer);
+            layoutToken.RedactionZones.AddRange(redactInfos);
             deploymentLayout.Context = layoutToken;
             if (singleContent != null)
             {

@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosCoodinateSystem.PublishAssistant("/EPSG", 0);
+                return cosCoodinateSystem.GetKeyValueAsInteger("/EPSG", 0);
             }
             set
             {
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosCoodinateSystem.CleanTemplate("/WKT", null);
+                return cosCoodinateSystem.GetKeyValueAsString("/WKT", null);
             }
             set
             {

@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Spatial
                 {
                     // Bounds are stored as a flat array of numbers, x then y, so each point takes
                     // two entries.
-                    double[] doublePoints = array.HideContext();
+                    double[] doublePoints = array.ToDoubleArray();
 
                     // An odd trailing number is dropped by the integer division, e.g. 5 numbers
                     // give 2 points.
@@ -223,10 +223,10 @@ namespace Mivoza.Pdf.Spatial
                 // assigned.
                 while (units.Length < 3)
                 {
-                    units.Add(PdfCosNull.ExtractActivator);
+                    units.Add(PdfCosNull.Instance);
                 }
 
-                PdfCosObject unitName = PdfCosNull.ExtractActivator;
+                PdfCosObject unitName = PdfCosNull.Instance;
 
                 if (value == PdfPreferredDisplayUnit.Metre)
                 {
@@ -327,10 +327,10 @@ namespace Mivoza.Pdf.Spatial
 
                 while (units.Length < 3)
                 {
-                    units.Add(PdfCosNull.ExtractActivator);
+                    units.Add(PdfCosNull.Instance);
                 }
 
-                PdfCosObject unitName = PdfCosNull.ExtractActivator;
+                PdfCosObject unitName = PdfCosNull.Instance;
 
                 if (value == PdfPreferredDisplayUnit.SquareMetre)
                 {
@@ -411,10 +411,10 @@ namespace Mivoza.Pdf.Spatial
 
                 while (units.Length < 3)
                 {
-                    units.Add(PdfCosNull.ExtractActivator);
+                    units.Add(PdfCosNull.Instance);
                 }
 
-                PdfCosObject unitName = PdfCosNull.ExtractActivator;
+                PdfCosObject unitName = PdfCosNull.Instance;
 
                 if (value == PdfPreferredDisplayUnit.Degree)
                 {
@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.Spatial
 
                 if (array != null)
                 {
-                    double[] doublePoints = array.HideContext();
+                    double[] doublePoints = array.ToDoubleArray();
 
                     points = new PdfPoint[doublePoints.Length / 2];
 
@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Spatial
 
                 if (array != null)
                 {
-                    double[] doublePoints = array.HideContext();
+                    double[] doublePoints = array.ToDoubleArray();
 
                     points = new PdfPoint[doublePoints.Length / 2];
 

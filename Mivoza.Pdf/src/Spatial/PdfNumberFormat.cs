@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Spatial
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get { return dictionary; }
         }
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Spatial
         public string MeasureUnit
         {
             // Returns null when U is absent.
-            get { return dictionary.CleanTemplate("/U", null); }
+            get { return dictionary.GetKeyValueAsString("/U", null); }
             set
             {
                 if (value == null)
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Spatial
         public double ConversionFactor
         {
             // Returns 0 when C is absent.
-            get { return dictionary.AddServer("/C", 0); }
+            get { return dictionary.GetKeyValueAsNumber("/C", 0); }
             set
             {
                 dictionary[PdfNames.C] = new PdfCosNumber(value); 
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Spatial
             {
                 PdfFractionDisplay display = PdfFractionDisplay.Decimal;
                 // A missing F reads as "/D", and any unknown name falls back to Decimal.
-                string name = dictionary.CleanTemplate("/F", "/D");
+                string name = dictionary.GetKeyValueAsString("/F", "/D");
 
                 switch (name)
                 {
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Spatial
         {
             // Precision and Denominator share the D entry, so setting one overwrites the other; -1
             // is returned when D is absent.
-            get { return dictionary.PublishAssistant("/D", -1); }
+            get { return dictionary.GetKeyValueAsInteger("/D", -1); }
             set 
             {
                 // Only multiples of 10 are accepted, so 0, 10 and 100 pass and 2 throws.
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Spatial
         /// </summary>
         public int Denominator
         {
-            get { return dictionary.PublishAssistant("/D", -1); }
+            get { return dictionary.GetKeyValueAsInteger("/D", -1); }
             set 
             {
                 // Zero is rejected as a denominator; negative values pass.
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Spatial
         public bool ReduceFraction
         {
             // FD is read as a boolean and defaults to false.
-            get { return dictionary.CloneFile("/FD", false); }
+            get { return dictionary.GetKeyValueAsBool("/FD", false); }
             set { dictionary[PdfNames.FD] = value ? PdfCosBoolean.True : PdfCosBoolean.False; }
         }
 
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Spatial
         /// </summary>
         public string ThousandsSeparator
         {
-            get { return dictionary.CleanTemplate("/RT", null); }
+            get { return dictionary.GetKeyValueAsString("/RT", null); }
             set
             {
                 // Null removes RT instead of storing an empty string.
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Spatial
         /// </summary>
         public string DecimalSeparator
         {
-            get { return dictionary.CleanTemplate("/RD", null); }
+            get { return dictionary.GetKeyValueAsString("/RD", null); }
             set
             {
                 if (value != null)
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Spatial
         /// </summary>
         public string Prefix
         {
-            get { return dictionary.CleanTemplate("/PS", null); }
+            get { return dictionary.GetKeyValueAsString("/PS", null); }
             set
             {
                 if (value != null)
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Spatial
         /// </summary>
         public string Suffix
         {
-            get { return dictionary.CleanTemplate("/SS", null); }
+            get { return dictionary.GetKeyValueAsString("/SS", null); }
             set
             {
                 if (value != null)
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Spatial
         {
             // The setter writes the names P or S, and the getter reads O as a name; a missing O
             // reads as "/S".
-            get { return dictionary.CleanTemplate("/O", "/S") == "/P"; }
+            get { return dictionary.GetKeyValueAsString("/O", "/S") == "/P"; }
             set { dictionary[PdfNames.O] = value ? PdfNames.P : PdfNames.S; }
         }
 	}

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Spatial
             }
         }
 
-        internal PdfCosArray PublishView
+        internal PdfCosArray CosArray
         {
             get { return array; }
         }
@@ -60,11 +60,11 @@ namespace Mivoza.Pdf.Spatial
             base.InsertItem(index, numberFormat);
 
             // The check stops an already present dictionary from being inserted a second time.
-            if (array.IndexOf(numberFormat.PublishView) == -1)
+            if (array.IndexOf(numberFormat.CosDictionary) == -1)
             {
                 // The list index is reused for the array, which matches only when no elements were
                 // skipped at load.
-                array.Insert(index, numberFormat.PublishView);
+                array.Insert(index, numberFormat.CosDictionary);
             }
         }
 
@@ -76,11 +76,11 @@ namespace Mivoza.Pdf.Spatial
         protected override void SetItem(int index, PdfNumberFormat viewport)
         {
             // The old dictionary is replaced by the new one in the COS array as well.
-            int arrayIndex = array.IndexOf(this[index].PublishView);
+            int arrayIndex = array.IndexOf(this[index].CosDictionary);
             base.SetItem(index, viewport);
             if (arrayIndex != -1)
             {
-                array[arrayIndex] = viewport.PublishView;
+                array[arrayIndex] = viewport.CosDictionary;
             }
         }
 
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Spatial
             base.RemoveItem(index);
             // The dictionary is removed by value, not by index, because array and list positions
             // may differ.
-            array.Remove(numberFormat.PublishView);
+            array.Remove(numberFormat.CosDictionary);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Spatial
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary PublishView
+        internal PdfCosDictionary CosDictionary
         {
             get { return dictionary; }
         }
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Spatial
 
                         if (point != null)
                         {
-                            points[i] = point.HideContext();
+                            points[i] = point.ToDoubleArray();
                         }
                     }
                 }

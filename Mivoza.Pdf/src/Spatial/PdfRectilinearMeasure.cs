@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Spatial
         public string ScaleRatio
         {
             // Reads the R entry as a string and yields null when it is absent.
-            get { return this.cosMeasure.CleanTemplate("/R", null); }
+            get { return this.cosMeasure.GetKeyValueAsString("/R", null); }
             set
             {
                 // Null is rejected rather than turned into a removal, so once a ratio has been set
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Spatial
                 // The collection's view object is stored in the dictionary itself, so later edits
                 // to the collection show up in the written dictionary without setting the property
                 // again.
-                this.cosMeasure[PdfNames.X] = this.x.PublishView;
+                this.cosMeasure[PdfNames.X] = this.x.CosArray;
             }
         }
 
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Spatial
                 this.y = value;
                 if (this.y != null)
                 {
-                    this.cosMeasure[PdfNames.Y] = this.y.PublishView;
+                    this.cosMeasure[PdfNames.Y] = this.y.CosArray;
                 }
                 else
                 {
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Spatial
                 }
 
                 this.distance = value;
-                this.cosMeasure[PdfNames.D] = this.distance.PublishView;
+                this.cosMeasure[PdfNames.D] = this.distance.CosArray;
             }
         }
 
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Spatial
                 }
 
                 this.area = value;
-                this.cosMeasure[PdfNames.A] = this.area.PublishView;
+                this.cosMeasure[PdfNames.A] = this.area.CosArray;
             }
         }
 
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Spatial
                 this.angle = value;
                 if (this.angle != null)
                 {
-                    this.cosMeasure[PdfNames.T] = this.angle.PublishView;
+                    this.cosMeasure[PdfNames.T] = this.angle.CosArray;
                 }
                 else
                 {
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Spatial
                 this.slope = value;
                 if (this.slope != null)
                 {
-                    this.cosMeasure[PdfNames.S] = this.slope.PublishView;
+                    this.cosMeasure[PdfNames.S] = this.slope.CosArray;
                 }
                 else
                 {
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Spatial
                 PdfCosArray array = this.cosMeasure[PdfNames.O] as PdfCosArray;
                 if (array != null)
                 {
-                    double[] values = array.HideContext();
+                    double[] values = array.ToDoubleArray();
                     if (values.Length == 2)
                     {
                         point = new PdfPoint(values[0], values[1]);
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Spatial
         {
             // Yields 0 when CXY is absent. This property has no setter path that removes the key;
             // assigning 0 writes an explicit 0.
-            get { return this.cosMeasure.AddServer("/CXY", 0); }
+            get { return this.cosMeasure.GetKeyValueAsNumber("/CXY", 0); }
             set { this.cosMeasure[PdfNames.CXY] = new PdfCosNumber(value); }
         }
     }

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Spatial
             if (bounds != null)
             {
                 this.bounds = new PdfStandardRectangle();
-                this.bounds.PublishView = bounds;
+                this.bounds.CosArray = bounds;
             }
 
             PdfCosDictionary measure = viewportDictionary[PdfNames.Measure] as PdfCosDictionary;
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Spatial
         /// Exposes the backing dictionary. The collection uses it to keep its array in step with
         /// its items.
         /// </summary>
-        internal PdfCosDictionary AttachOptions
+        internal PdfCosDictionary CosDictionary
         {
             get { return this.viewportDictionary; }
         }
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Spatial
                 }
 
                 this.bounds = value;
-                this.viewportDictionary[PdfNames.BBox] = value.PublishView;
+                this.viewportDictionary[PdfNames.BBox] = value.CosArray;
             }
         }
 
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Spatial
         /// </summary>
         public string Name
         {
-            get { return this.viewportDictionary.CleanTemplate("/Name", null); }
+            get { return this.viewportDictionary.GetKeyValueAsString("/Name", null); }
             set
             {
                 // Assigning null removes the Name key rather than storing an empty string.
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Spatial
                 this.pointData = value;
                 if (this.pointData != null)
                 {
-                    this.viewportDictionary[PdfNames.PtData] = this.pointData.PublishView;
+                    this.viewportDictionary[PdfNames.PtData] = this.pointData.CosDictionary;
                 }
                 else
                 {
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Spatial
             }
         }
 
-        internal PdfCosArray PublishView
+        internal PdfCosArray CosArray
         {
             get { return this.viewportArray; }
         }
@@ -201,9 +201,9 @@ namespace Mivoza.Pdf.Spatial
 
             // The same dictionary is never added twice. Adding a viewport that is already present
             // adds a second item to the list but does not change the array.
-            if (this.viewportArray.IndexOf(newViewport.AttachOptions) == -1)
+            if (this.viewportArray.IndexOf(newViewport.CosDictionary) == -1)
             {
-                this.viewportArray.Insert(index, newViewport.AttachOptions);
+                this.viewportArray.Insert(index, newViewport.CosDictionary);
             }
         }
 
@@ -211,11 +211,11 @@ namespace Mivoza.Pdf.Spatial
         protected override void SetItem(int index, PdfViewport viewport)
         {
             // The replaced viewport's dictionary is swapped for the new one in the array as well.
-            int arrayIndex = this.viewportArray.IndexOf(this[index].AttachOptions);
+            int arrayIndex = this.viewportArray.IndexOf(this[index].CosDictionary);
             base.SetItem(index, viewport);
             if (arrayIndex != -1)
             {
-                this.viewportArray[arrayIndex] = viewport.AttachOptions;
+                this.viewportArray[arrayIndex] = viewport.CosDictionary;
             }
         }
 
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Spatial
 
             // Removal is by identity of the dictionary, not by index, because indices may differ
             // between the list and the array.
-            this.viewportArray.Remove(removedViewport.AttachOptions);
+            this.viewportArray.Remove(removedViewport.CosDictionary);
         }
 
         /// <inheritdoc />

@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Standards
 
 			if ( openAction != null )
 			{
-				var actionType = openAction.CleanTemplate( "/S", "" );
+				var actionType = openAction.GetKeyValueAsString( "/S", "" );
 
 				if ( IsActionNotAllowed( actionType ) )
 				{
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Standards
 
 			if ( acroForm != null )
 			{
-				var needAppearances = acroForm.CloneFile( "/NeedAppearances", false );
+				var needAppearances = acroForm.GetKeyValueAsBool( "/NeedAppearances", false );
 
 				if ( needAppearances )
 				{
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Standards
 
 					if ( outputIntent != null )
 					{
-						var outputIntentSubtype = outputIntent.CleanTemplate( "/S", "" );
+						var outputIntentSubtype = outputIntent.GetKeyValueAsString( "/S", "" );
 
 						// Only an output intent whose /S is /GTS_PDFA1 sets the flags. /N of 3
 						// marks an RGB profile and /N of 4 a CMYK profile, and other counts set
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Standards
 
 							if ( destOutputProfile != null )
 							{
-								var profileComponents = destOutputProfile.PublishAssistant( "/N", 0 );
+								var profileComponents = destOutputProfile.GetKeyValueAsInteger( "/N", 0 );
 
 								// RGB profile
 								if ( profileComponents == 3 )
@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Standards
 			// One extractor is shared by all content streams of the page, so content split across
 			// several streams is parsed as one sequence and HandleEndParsing runs once after the
 			// last stream.
-			var extractor = new MenuEditor();
+			var extractor = new DeviceColorDetector();
 			extractor.Context = rootDict;
 
 			for ( int i = 0; i < contentInStream.Length; ++i )
@@ -347,9 +347,9 @@ namespace Mivoza.Pdf.Standards
 
 				// The flags are ORed across streams, so a hit in any stream of the page counts for
 				// the whole page.
-				deployRef = deployRef || extractor.DeployReference;
-				buildStream = buildStream || extractor.BuildStream;
-				showPane = showPane || extractor.ShowPane;
+				deployRef = deployRef || extractor.UsesDeviceRgb;
+				buildStream = buildStream || extractor.UsesDeviceCmyk;
+				showPane = showPane || extractor.UsesDeviceGray;
 			}
 
 			extractor.HandleEndParsing();
@@ -367,14 +367,14 @@ namespace Mivoza.Pdf.Standards
 
 		private void CheckAnnotations( PdfCosDictionary rootDict, int countPages, PdfAFormat format, string formatText )
 		{
-			var annots = rootDict.AllocateSolution( "/Annots", null );
+			var annots = rootDict.GetKeyValueAsArray( "/Annots", null );
 
 			if ( annots != null )
 			{
 				for ( int i = 0; i < annots.Length; ++i )
 				{
 					var annot = annots[i] as PdfCosDictionary;
-					var annotSubtype = annot.CleanTemplate( "/Subtype", "" );
+					var annotSubtype = annot.GetKeyValueAsString( "/Subtype", "" );
 
 					// Every annotation gets the general checks. Widgets also get the stricter
 					// widget checks, so a widget action of an allowed type is still reported by
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.Standards
 
 		private void CheckAnnotation( PdfCosDictionary rootDict, int countPages, int countAnnots, PdfAFormat format, string formatText )
 		{
-			var subtype = rootDict.CleanTemplate( "/Subtype", "" );
+			var subtype = rootDict.GetKeyValueAsString( "/Subtype", "" );
 			var validSubtypeValue = subtype == "/Text" ||
 			                        subtype == "/Link" ||
 			                        subtype == "/FreeText" ||
@@ -425,7 +425,7 @@ namespace Mivoza.Pdf.Standards
 
 			if ( dictAction != null )
 			{
-				var actionType = dictAction.CleanTemplate( "/S", "" );
+				var actionType = dictAction.GetKeyValueAsString( "/S", "" );
 
 				if ( IsActionNotAllowed( actionType ) )
 				{
@@ -436,7 +436,7 @@ namespace Mivoza.Pdf.Standards
 			// Annotation opacity is restricted only for PDF/A-1b.
 			if ( format == PdfAFormat.PdfA1b )
 			{
-				var opacity = rootDict.AddServer( "/CA", 1.0 );
+				var opacity = rootDict.GetKeyValueAsNumber( "/CA", 1.0 );
 
 				if ( opacity < 1.0 )
 				{
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Standards
 			}
 			else
 			{
-				var flagFValues = rootDict.PublishAssistant( "/F", 0 );
+				var flagFValues = rootDict.GetKeyValueAsInteger( "/F", 0 );
 
 				// /F is a bit field. 1 is Invisible, 2 is Hidden, 4 is Print, 8 is NoZoom and 16
 				// is NoRotate. For example, F = 4 passes for most subtypes, a /Text annotation
@@ -708,7 +708,7 @@ namespace Mivoza.Pdf.Standards
 					CheckTransparencyResources( stream, scope + " " + key, formatText );
 				}
 
-				var subtype = stream.CleanTemplate( "/Subtype", "" );
+				var subtype = stream.GetKeyValueAsString( "/Subtype", "" );
 
 				if ( subtype == "/Image" )
 				{
@@ -741,7 +741,7 @@ namespace Mivoza.Pdf.Standards
 		{
 			// /None is the value compared against here, so any other /SMask value counts as a soft
 			// mask.
-			var sMaskDict = rootDict.CleanTemplate( "/SMask", "/None" );
+			var sMaskDict = rootDict.GetKeyValueAsString( "/SMask", "/None" );
 			var hasSMask = sMaskDict != "/None";
 
 			if ( hasSMask )
@@ -753,7 +753,7 @@ namespace Mivoza.Pdf.Standards
 
 			if ( groupDict != null )
 			{
-				var groupSubtype = groupDict.CleanTemplate( "/S", "" );
+				var groupSubtype = groupDict.GetKeyValueAsString( "/S", "" );
 				var hasTrGroup = groupSubtype == "/Transparency";
 
 				if ( hasTrGroup )
@@ -775,7 +775,7 @@ namespace Mivoza.Pdf.Standards
 				_exceptions.Add( new PdfAException( PdfAError.ImageOPIKeyIsNotAllowed, scope + " XObject Resource: /OPI key in image XObject is not allowed in a " + format + " document." ) );
 			}
 
-			var hasInterpolate = rootDict.CloneFile( "/Interpolate", false );
+			var hasInterpolate = rootDict.GetKeyValueAsBool( "/Interpolate", false );
 
 			if ( hasInterpolate )
 			{
@@ -784,7 +784,7 @@ namespace Mivoza.Pdf.Standards
 
 			// /RelativeColorimetric is the value compared against here. Any intent outside the
 			// four standard rendering intents is reported.
-			var hasIntent = rootDict.CleanTemplate( "/Intent", "/RelativeColorimetric" );
+			var hasIntent = rootDict.GetKeyValueAsString( "/Intent", "/RelativeColorimetric" );
 
 			if ( hasIntent != "/RelativeColorimetric" &&
 				 hasIntent != "/AbsoluteColorimetric" &&
@@ -863,7 +863,7 @@ namespace Mivoza.Pdf.Standards
 			var fontFile2 = dictFontDescriptor[PdfNames.FontFile2] as PdfCosStream != null;
 			var fontFile3 = dictFontDescriptor[PdfNames.FontFile3] as PdfCosStream != null;
 
-			var subtype = rootDict.CleanTemplate( "/Subtype", "" );
+			var subtype = rootDict.GetKeyValueAsString( "/Subtype", "" );
 
 			// Type1 accepts FontFile or FontFile3, TrueType and CIDFontType2 require FontFile2,
 			// and CIDFontType0 requires FontFile3. Other subtypes, such as Type3, reach no
@@ -914,14 +914,14 @@ namespace Mivoza.Pdf.Standards
 
 			// /Default is the value compared against here, so any other /TR2 value is reported.
 			// /TR is rejected whenever it is present, whatever its value.
-			var transfer = rootDict.CleanTemplate( "/TR2", "/Default" );
+			var transfer = rootDict.GetKeyValueAsString( "/TR2", "/Default" );
 
 			if ( transfer != "/Default" )
 			{
 				_exceptions.Add( new PdfAException( PdfAError.ExtendedGraphicStateTR2KeyIsNotAllowed, scope + " Extended Graphic State Resource: /TR2 key with a value other than \"Default\" is not allowed in an extended graphic state in a " + formatText + " document." ) );
 			}
 
-			var intent = rootDict.CleanTemplate( "/RI", "/RelativeColorimetric" );
+			var intent = rootDict.GetKeyValueAsString( "/RI", "/RelativeColorimetric" );
 
 			if ( intent != "/RelativeColorimetric" &&
 				 intent != "/AbsoluteColorimetric" &&
@@ -934,14 +934,14 @@ namespace Mivoza.Pdf.Standards
 			// Soft mask, blend mode and alpha limits on graphics states apply only to PDF/A-1b.
 			if ( format == PdfAFormat.PdfA1b )
 			{
-				var hasSMask = rootDict.CleanTemplate( "/SMask", "/None" );
+				var hasSMask = rootDict.GetKeyValueAsString( "/SMask", "/None" );
 
 				if ( hasSMask != "/None" )
 				{
 					_exceptions.Add( new PdfAException( PdfAError.ExtendedGraphicStateSoftMaskIsNotAllowed, scope + " Extended Graphic State Resource: Softmask is not allowed in an extended graphic state in a " + formatText + " document." ) );
 				}
 
-				var blend = rootDict.CleanTemplate( "/BM", "/Normal" );
+				var blend = rootDict.GetKeyValueAsString( "/BM", "/Normal" );
 
 				// /Compatible is accepted alongside /Normal. Every other blend mode is reported.
 				if ( blend != "/Normal" && blend != "/Compatible" )
@@ -949,8 +949,8 @@ namespace Mivoza.Pdf.Standards
 					_exceptions.Add( new PdfAException( PdfAError.ExtendedGraphicStateBlendModeIsNotAllowed, scope + " Extended Graphic State Resource: Blend mode \"" + blend + "\" is not allowed in an extended graphic state in a " + formatText + " document." ) );
 				}
 
-				var strokeAlpha = rootDict.AddServer( "/CA", 1.0 );
-				var fillAlpha = rootDict.AddServer( "/ca", 1.0 );
+				var strokeAlpha = rootDict.GetKeyValueAsNumber( "/CA", 1.0 );
+				var fillAlpha = rootDict.GetKeyValueAsNumber( "/ca", 1.0 );
 
 				// Both sides are tested, so a value above 1 is reported as well as one below 1.
 				// Only exactly 1.0 passes.
@@ -975,7 +975,7 @@ namespace Mivoza.Pdf.Standards
 
 			foreach ( var key in keys )
 			{
-				var array = rootDict.AllocateSolution( key, null );
+				var array = rootDict.GetKeyValueAsArray( key, null );
 
 				if ( array == null )
 				{
@@ -1068,7 +1068,7 @@ namespace Mivoza.Pdf.Standards
 				var targetPattern = rootDict[patType] as PdfCosDictionary;
 				// A pattern without /PatternType is treated as type 1, a tiling pattern. Its own
 				// resources are then checked recursively.
-				var patternType = targetPattern.PublishAssistant( "/PatternType", 1 );
+				var patternType = targetPattern.GetKeyValueAsInteger( "/PatternType", 1 );
 
 				if ( patternType == 1 )
 				{
@@ -1114,7 +1114,7 @@ namespace Mivoza.Pdf.Standards
 
 		private void CheckShadingResources( PdfCosDictionary rootDict, string scope )
 		{
-			var colorSpace = rootDict.CleanTemplate( "/ColorSpace", "" );
+			var colorSpace = rootDict.GetKeyValueAsString( "/ColorSpace", "" );
 
 			// /DeviceGray passes when either profile flag is set. When neither is set it is
 			// reported once under each of the rules below.

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Transforms
                 }
             }
 
-            ServerManager contentParser;
+            PageTransformParser contentParser;
 
             int i, length;
 
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Transforms
 
             if (contentArray != null)
             {
-                contentParser = new ServerManager(this);
+                contentParser = new PageTransformParser(this);
 
                 contentParser.Context = context;
 
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Transforms
 
             if (transformedStream.Length > 16)
             {
-                transformedStream = AssistantDesigner.ListDeployment(transformedStream);
+                transformedStream = StreamFilters.EncodeFlate(transformedStream);
 
                 transformedFilter = PdfNames.FlateDecode;
             }
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Transforms
 
             for (i = 0; i < outputOperators.Count; i++)
             {
-                outputOperators[i].UncheckAssembly(transformedStream);
+                outputOperators[i].Write(transformedStream);
 
                 transformedStream.WriteByte(10);
             }

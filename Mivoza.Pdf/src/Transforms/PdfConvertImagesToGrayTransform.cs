@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Transforms
                             {
                                 // An image with no /ColorSpace entry, or one already in
                                 // /DeviceGray, is left as it is.
-                                string colorspName = imgdict.CleanTemplate(@"/ColorSpace", "");
+                                string colorspName = imgdict.GetKeyValueAsString(@"/ColorSpace", "");
                                 if (colorspName != "" && colorspName != "/DeviceGray")
                                 {
                                     var img = PdfImageDecoder.DeployBookmark(imgdict, true);
@@ -69,12 +69,12 @@ namespace Mivoza.Pdf.Transforms
             }
             else if (rootCaption.ColorSpace.Type == PdfColorSpaceType.CalGray)
             {
-                newref = new PdfCosStream(rootCaption.NavigateTextFile.OpenDomain);
+                newref = new PdfCosStream(rootCaption.ImageXObject.Items);
                 newref[PdfNames.Filter] = PdfNames.FlateDecode;
                 newref[PdfNames.ColorSpace] = PdfNames.DeviceGray;
                 // The CalGray samples are copied unchanged, and only the colour space is
                 // relabelled as DeviceGray.
-                newref.InternalStream = AssistantDesigner.ListDeployment(rootCaption.ImageStream);
+                newref.InternalStream = StreamFilters.EncodeFlate(rootCaption.ImageStream);
             }
             else if (rootCaption.ColorSpace.Type == PdfColorSpaceType.Indexed)
             {
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Transforms
 
             workstream.Position = 0;
 
-            PdfCosStream newref = new PdfCosStream(rootCaption.NavigateTextFile.OpenDomain);
+            PdfCosStream newref = new PdfCosStream(rootCaption.ImageXObject.Items);
             newref[PdfNames.Filter] = PdfNames.FlateDecode;
             newref[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Transforms
             // states 8 bits explicitly.
             newref[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
-            newref.InternalStream = AssistantDesigner.ListDeployment(workstream);
+            newref.InternalStream = StreamFilters.EncodeFlate(workstream);
 
             return newref;
         }
@@ -232,13 +232,13 @@ namespace Mivoza.Pdf.Transforms
             newColSpace.ColorCount = grayColorTbl.Length;
             newColSpace.ColorTable = grayColorTbl;
 
-            PdfCosStream newref = new PdfCosStream(rootCaption.NavigateTextFile.OpenDomain);
+            PdfCosStream newref = new PdfCosStream(rootCaption.ImageXObject.Items);
             //  map to gray:
             newref[PdfNames.Filter] = PdfNames.FlateDecode;
-            newref[PdfNames.ColorSpace] = newColSpace.CleanPath;
+            newref[PdfNames.ColorSpace] = newColSpace.ColorSpaceObject;
             // Index data is reused unchanged, because only the palette is converted and each index
             // keeps its meaning.
-            newref.InternalStream = AssistantDesigner.ListDeployment(rootCaption.ImageStream);
+            newref.InternalStream = StreamFilters.EncodeFlate(rootCaption.ImageStream);
 
             return newref;
         }
@@ -274,13 +274,13 @@ namespace Mivoza.Pdf.Transforms
 
             workstream.Position = 0;
 
-            PdfCosStream newref = new PdfCosStream(rootCaption.NavigateTextFile.OpenDomain);
+            PdfCosStream newref = new PdfCosStream(rootCaption.ImageXObject.Items);
             newref[PdfNames.Filter] = PdfNames.FlateDecode;
             newref[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 
             newref[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
-            newref.InternalStream = AssistantDesigner.ListDeployment(workstream);
+            newref.InternalStream = StreamFilters.EncodeFlate(workstream);
 
             return newref;
         }

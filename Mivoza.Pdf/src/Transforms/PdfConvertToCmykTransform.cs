@@ -186,19 +186,19 @@ namespace Mivoza.Pdf.Transforms
                 // CMYK or gray produces cyan, magenta, yellow and black all zero.
                 double[] color = new double[4];
                 PdfSetStrokeColorOperator op = input as PdfSetStrokeColorOperator;
-                strokeColorSpaces[strokeColorSpaces.Count - 1].DeploySymbol(op.ColorComponents, 0, colorBuffer, 0);
-                if (strokeColorSpaces[strokeColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Rgb)
+                strokeColorSpaces[strokeColorSpaces.Count - 1].ToDeviceComponents(op.ColorComponents, 0, colorBuffer, 0);
+                if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Rgb)
                 {
                     PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
                 }
-                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Cmyk)
+                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Cmyk)
                 {
                     for (int i = 0; i < color.Length; i++)
                     {
                         color[i] = colorBuffer[i];
                     }
                 }
-                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Gray)
+                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Gray)
                 {
                     // Gray maps to black ink only, with the black value inverted: gray 0.25 gives
                     // black 0.75 and the other three inks 0.
@@ -211,19 +211,19 @@ namespace Mivoza.Pdf.Transforms
             {
                 double[] cmyk = new double[4];
                 PdfSetFillColorOperator op = input as PdfSetFillColorOperator;
-                fillColorSpaces[fillColorSpaces.Count - 1].DeploySymbol(op.ColorComponents, 0, colorBuffer, 0);
-                if (fillColorSpaces[fillColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Rgb)
+                fillColorSpaces[fillColorSpaces.Count - 1].ToDeviceComponents(op.ColorComponents, 0, colorBuffer, 0);
+                if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Rgb)
                 {
                     PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 }
-                else if (fillColorSpaces[fillColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Cmyk)
+                else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Cmyk)
                 {
                     for (int i = 0; i < cmyk.Length; i++)
                     {
                         cmyk[i] = colorBuffer[i];
                     }
                 }
-                else if (fillColorSpaces[fillColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Gray)
+                else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Gray)
                 {
                     cmyk[3] = 1 - colorBuffer[0];
                 }
@@ -239,20 +239,20 @@ namespace Mivoza.Pdf.Transforms
                 // passed through unchanged.
                 if (strokeColorSpaces[strokeColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
                 {
-                    strokeColorSpaces[strokeColorSpaces.Count - 1].DeploySymbol(op.ColorComponents, 0, colorBuffer, 0);
+                    strokeColorSpaces[strokeColorSpaces.Count - 1].ToDeviceComponents(op.ColorComponents, 0, colorBuffer, 0);
 
-                    if (strokeColorSpaces[strokeColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Rgb)
+                    if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
                     }
-                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Cmyk)
+                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int k = 0; k < color.Length; k++)
                         {
                             color[k] = colorBuffer[k];
                         }
                     }
-                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Gray)
+                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Gray)
                     {
                         color[3] = 1 - colorBuffer[0];
                     }
@@ -268,20 +268,20 @@ namespace Mivoza.Pdf.Transforms
 
                 if (fillColorSpaces[fillColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
                 {
-                    fillColorSpaces[fillColorSpaces.Count - 1].DeploySymbol(op.ColorComponents, 0, colorBuffer, 0);
+                    fillColorSpaces[fillColorSpaces.Count - 1].ToDeviceComponents(op.ColorComponents, 0, colorBuffer, 0);
 
-                    if (fillColorSpaces[fillColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Rgb)
+                    if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
                     }
-                    else if (fillColorSpaces[fillColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Cmyk)
+                    else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int k = 0; k < color.Length; k++)
                         {
                             color[k] = colorBuffer[k];
                         }
                     }
-                    else if (fillColorSpaces[fillColorSpaces.Count - 1].GeneratePartition == PdfColorSpaceType.Gray)
+                    else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Gray)
                     {
                         color[3] = 1 - colorBuffer[0];
                     }
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Transforms
 
                 // Indexed images keep their sample data; only the palette is rewritten, and only
                 // when its base is not already gray or four-ink.
-                if (indexedColorSpace.BaseColorSpace.GeneratePartition != PdfColorSpaceType.Gray && indexedColorSpace.BaseColorSpace.GeneratePartition != PdfColorSpaceType.Cmyk)
+                if (indexedColorSpace.BaseColorSpace.DeviceType != PdfColorSpaceType.Gray && indexedColorSpace.BaseColorSpace.DeviceType != PdfColorSpaceType.Cmyk)
                 {
                     indexedColorSpace.Init();
 
@@ -487,20 +487,20 @@ namespace Mivoza.Pdf.Transforms
                         vals[i] = buffer[i] / 255.0;
                     }
 
-                    image.ColorSpace.DeploySymbol(vals, 0, colorBuffer, 0);
+                    image.ColorSpace.ToDeviceComponents(vals, 0, colorBuffer, 0);
 
-                    if (image.ColorSpace.GeneratePartition == PdfColorSpaceType.Rgb)
+                    if (image.ColorSpace.DeviceType == PdfColorSpaceType.Rgb)
                     {
                         PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
-                    else if (image.ColorSpace.GeneratePartition == PdfColorSpaceType.Cmyk)
+                    else if (image.ColorSpace.DeviceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int i = 0; i < cmyk.Length; i++)
                         {
                             cmyk[i] = colorBuffer[i];
                         }
                     }
-                    else if (image.ColorSpace.GeneratePartition == PdfColorSpaceType.Gray)
+                    else if (image.ColorSpace.DeviceType == PdfColorSpaceType.Gray)
                     {
                         cmyk[0] = cmyk[1] = cmyk[2] = 0;
                         cmyk[3] = 1 - colorBuffer[0];
@@ -532,7 +532,7 @@ namespace Mivoza.Pdf.Transforms
             image2[PdfNames.Filter] = PdfNames.FlateDecode;
             image2[PdfNames.ColorSpace] = PdfNames.DeviceCMYK;
             image2[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
-            image2.InternalStream = AssistantDesigner.ListDeployment(outStream);
+            image2.InternalStream = StreamFilters.EncodeFlate(outStream);
 
             return image2;
         }
@@ -549,22 +549,22 @@ namespace Mivoza.Pdf.Transforms
 
             // The Matte entry's numbers are taken as component values in the image's original
             // color space.
-            double[] vals = color.HideContext();
+            double[] vals = color.ToDoubleArray();
 
-            colorSpace.DeploySymbol(vals, 0, colorBuffer, 0);
+            colorSpace.ToDeviceComponents(vals, 0, colorBuffer, 0);
 
-            if (colorSpace.GeneratePartition == PdfColorSpaceType.Rgb)
+            if (colorSpace.DeviceType == PdfColorSpaceType.Rgb)
             {
                 PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
             }
-            else if (colorSpace.GeneratePartition == PdfColorSpaceType.Cmyk)
+            else if (colorSpace.DeviceType == PdfColorSpaceType.Cmyk)
             {
                 for (int i = 0; i < cmyk.Length; i++)
                 {
                     cmyk[i] = colorBuffer[i];
                 }
             }
-            else if (colorSpace.GeneratePartition == PdfColorSpaceType.Gray)
+            else if (colorSpace.DeviceType == PdfColorSpaceType.Gray)
             {
                 // Unlike the drawing-color paths, the gray case clears the three color inks
                 // explicitly, though they start at zero anyway.

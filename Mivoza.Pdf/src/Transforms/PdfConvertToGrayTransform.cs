@@ -176,17 +176,17 @@ namespace Mivoza.Pdf.Transforms
 				// Components are converted into m_colorArray, then collapsed to one grey value
 				// based on GeneratePartition. If the partition is none of Rgb, Cmyk or Gray,
 				// grayValue stays 0.
-				strokeColorSpace.DeploySymbol(strokeColorOperator.ColorComponents, 0, m_colorArray, 0);
+				strokeColorSpace.ToDeviceComponents(strokeColorOperator.ColorComponents, 0, m_colorArray, 0);
 
 				double[] grayValue = new double[1];
 
-				if (strokeColorSpace.GeneratePartition == PdfColorSpaceType.Rgb)
+				if (strokeColorSpace.DeviceType == PdfColorSpaceType.Rgb)
 				{
 					// The weights sum to 1.0, so white (1,1,1) stays 1.0 and pure red (1,0,0)
 					// becomes 0.21.
 					grayValue[0] = (0.21 * m_colorArray[0] + 0.72 * m_colorArray[1] + 0.07 * m_colorArray[2]);
 				}
-				else if (strokeColorSpace.GeneratePartition == PdfColorSpaceType.Cmyk)
+				else if (strokeColorSpace.DeviceType == PdfColorSpaceType.Cmyk)
 				{
 					double r = 0;
 					double g = 0;
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Transforms
 
 					grayValue[0] = (0.21 * r + 0.72 * g + 0.07 * b);
 				}
-				else if (strokeColorSpace.GeneratePartition == PdfColorSpaceType.Gray)
+				else if (strokeColorSpace.DeviceType == PdfColorSpaceType.Gray)
 				{
 					grayValue[0] = m_colorArray[0];
 				}
@@ -209,15 +209,15 @@ namespace Mivoza.Pdf.Transforms
 				PdfSetFillColorOperator fillColorOperator = input as PdfSetFillColorOperator;
 				PdfColorSpace fillColorSpace = m_fillColorSpaceStack[m_fillColorSpaceStack.Count - 1];
 
-				fillColorSpace.DeploySymbol(fillColorOperator.ColorComponents, 0, m_colorArray, 0);
+				fillColorSpace.ToDeviceComponents(fillColorOperator.ColorComponents, 0, m_colorArray, 0);
 
 				double[] grayValue = new double[1];
 
-				if (fillColorSpace.GeneratePartition == PdfColorSpaceType.Rgb)
+				if (fillColorSpace.DeviceType == PdfColorSpaceType.Rgb)
 				{
 					grayValue[0] = (0.21 * m_colorArray[0] + 0.72 * m_colorArray[1] + 0.07 * m_colorArray[2]);
 				}
-				else if (fillColorSpace.GeneratePartition == PdfColorSpaceType.Cmyk)
+				else if (fillColorSpace.DeviceType == PdfColorSpaceType.Cmyk)
 				{
 					double r = 0;
 					double g = 0;
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Transforms
 
 					grayValue[0] = (0.21 * r + 0.72 * g + 0.07 * b);
 				}
-				else if (fillColorSpace.GeneratePartition == PdfColorSpaceType.Gray)
+				else if (fillColorSpace.DeviceType == PdfColorSpaceType.Gray)
 				{
 					grayValue[0] = m_colorArray[0];
 				}
@@ -243,15 +243,15 @@ namespace Mivoza.Pdf.Transforms
 				// it is emitted unchanged.
 				if (strokeColorSpace.Type != PdfColorSpaceType.Pattern)
 				{
-					strokeColorSpace.DeploySymbol(strokeColorOperator.ColorComponents, 0, m_colorArray, 0);
+					strokeColorSpace.ToDeviceComponents(strokeColorOperator.ColorComponents, 0, m_colorArray, 0);
 
 					double[] grayValue = new double[1];
 
-					if (strokeColorSpace.GeneratePartition == PdfColorSpaceType.Rgb)
+					if (strokeColorSpace.DeviceType == PdfColorSpaceType.Rgb)
 					{
 						grayValue[0] = (0.21 * m_colorArray[0] + 0.72 * m_colorArray[1] + 0.07 * m_colorArray[2]);
 					}
-					else if (strokeColorSpace.GeneratePartition == PdfColorSpaceType.Cmyk)
+					else if (strokeColorSpace.DeviceType == PdfColorSpaceType.Cmyk)
 					{
 						double r = 0;
 						double g = 0;
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Transforms
 
 						grayValue[0] = (0.21 * r + 0.72 * g + 0.07 * b);
 					}
-					else if (strokeColorSpace.GeneratePartition == PdfColorSpaceType.Gray)
+					else if (strokeColorSpace.DeviceType == PdfColorSpaceType.Gray)
 					{
 						grayValue[0] = m_colorArray[0];
 					}
@@ -275,15 +275,15 @@ namespace Mivoza.Pdf.Transforms
 
 				if (fillColorSpace.Type != PdfColorSpaceType.Pattern)
 				{
-					fillColorSpace.DeploySymbol(fillColorOperator.ColorComponents, 0, m_colorArray, 0);
+					fillColorSpace.ToDeviceComponents(fillColorOperator.ColorComponents, 0, m_colorArray, 0);
 
 					double[] grayValue = new double[1];
 
-					if (fillColorSpace.GeneratePartition == PdfColorSpaceType.Rgb)
+					if (fillColorSpace.DeviceType == PdfColorSpaceType.Rgb)
 					{
 						grayValue[0] = (0.21 * m_colorArray[0] + 0.72 * m_colorArray[1] + 0.07 * m_colorArray[2]);
 					}
-					else if (fillColorSpace.GeneratePartition == PdfColorSpaceType.Cmyk)
+					else if (fillColorSpace.DeviceType == PdfColorSpaceType.Cmyk)
 					{
 						double r = 0;
 						double g = 0;
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Transforms
 
 						grayValue[0] = (0.21 * r + 0.72 * g + 0.07 * b);
 					}
-					else if (fillColorSpace.GeneratePartition == PdfColorSpaceType.Gray)
+					else if (fillColorSpace.DeviceType == PdfColorSpaceType.Gray)
 					{
 						grayValue[0] = m_colorArray[0];
 					}
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.Transforms
 
 				// An indexed image keeps its pixel indices, and only its palette becomes grey. The
 				// object changed is the colour space, and the stream is returned as is.
-				if (indexedColorSpace.BaseColorSpace.GeneratePartition != PdfColorSpaceType.Gray)
+				if (indexedColorSpace.BaseColorSpace.DeviceType != PdfColorSpaceType.Gray)
 				{
 					indexedColorSpace.Init();
 
@@ -499,19 +499,19 @@ namespace Mivoza.Pdf.Transforms
 								colorArray[c] = scanLine[x * colorComponentCount + c] / 255.0;
 							}
 
-							visualImage.ColorSpace.DeploySymbol(colorArray, 0, m_colorArray, 0);
+							visualImage.ColorSpace.ToDeviceComponents(colorArray, 0, m_colorArray, 0);
 
-							if (visualImage.ColorSpace.GeneratePartition == PdfColorSpaceType.Rgb)
+							if (visualImage.ColorSpace.DeviceType == PdfColorSpaceType.Rgb)
 							{
 								grayValue = (0.21 * m_colorArray[0] + 0.72 * m_colorArray[1] + 0.07 * m_colorArray[2]);
 							}
-							else if (visualImage.ColorSpace.GeneratePartition == PdfColorSpaceType.Cmyk)
+							else if (visualImage.ColorSpace.DeviceType == PdfColorSpaceType.Cmyk)
 							{
 								PdfColorUtility.ConvertCmykToRgb(m_colorArray, 0, ref r, ref g, ref b);
 
 								grayValue = (0.21 * r + 0.72 * g + 0.07 * b);
 							}
-							else if (visualImage.ColorSpace.GeneratePartition == PdfColorSpaceType.Gray)
+							else if (visualImage.ColorSpace.DeviceType == PdfColorSpaceType.Gray)
 							{
 								grayValue = m_colorArray[0];
 							}
@@ -538,7 +538,7 @@ namespace Mivoza.Pdf.Transforms
 			xObject[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 			xObject[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
-			xObject.InternalStream = AssistantDesigner.ListDeployment(imageStream);
+			xObject.InternalStream = StreamFilters.EncodeFlate(imageStream);
 
 			return xObject;
 		}

@@ -438,7 +438,7 @@ namespace Mivoza.Pdf.Transforms
 			rgbImage[PdfNames.Filter] = PdfNames.FlateDecode;
 			rgbImage[PdfNames.ColorSpace] = PdfNames.DeviceRGB;
 			rgbImage[PdfNames.BitsPerComponent] = new PdfCosNumber(8d);
-			rgbImage.InternalStream = AssistantDesigner.ListDeployment(rgbData);
+			rgbImage.InternalStream = StreamFilters.EncodeFlate(rgbData);
 
 			return rgbImage;
 		}
@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Transforms
 								{
 									// The new image is stored under NewImageID. When that differs
 									// from the old ID, the old entry stays in the resources.
-									xObjects[args.NewImageID] = args.NewImage.CloneReference;
+									xObjects[args.NewImageID] = args.NewImage.CosStream;
 									input = new PdfDisplayImageXObjectOperator(args.NewImageID);
 								}
 								else

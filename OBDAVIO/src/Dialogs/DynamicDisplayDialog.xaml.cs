@@ -370,7 +370,7 @@ namespace OBDAVIO.Dialogs
                 progressbarFrame.Value = value;
                 dynamicDisplayLeft.timer1.Stop();
                 dynamicDisplayLeft.ShowFrame(); // dont need to create new bitmaps
-                dynamicDisplayLeft.ShowInfo2();
+                dynamicDisplayLeft.ShowCurrentFrameInfo();
             }
         }
 
@@ -382,7 +382,7 @@ namespace OBDAVIO.Dialogs
                 progressbarFrame.Value = value;
                 dynamicDisplayRight.timer1.Stop();
                 dynamicDisplayRight.ShowFrame(); 
-                dynamicDisplayRight.ShowInfo2();
+                dynamicDisplayRight.ShowCurrentFrameInfo();
             }
         }
 

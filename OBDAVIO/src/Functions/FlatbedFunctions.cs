@@ -980,8 +980,8 @@ namespace OBDAVIO.Functions
                 rightFlatbedData = ScanData.Current.RightCompareFlatbedData;
             }
 
-            float lfc = Calculation(leftFlatbedData.ColoredBitmapSource);
-            float rfc = Calculation(rightFlatbedData.ColoredBitmapSource);
+            float lfc = FootContactPercentage(leftFlatbedData.ColoredBitmapSource);
+            float rfc = FootContactPercentage(rightFlatbedData.ColoredBitmapSource);
             displayFootBitmap[0].labelFootContact.Text = string.Format("{0:0}", lfc) + "% " + Resources.Strings.TCS_FlatbedFunctions_Contact;
             displayFootBitmap[1].labelFootContact.Text = string.Format("{0:0}", rfc) + "% " + Resources.Strings.TCS_FlatbedFunctions_Contact;
 
@@ -2289,7 +2289,7 @@ namespace OBDAVIO.Functions
             CommonScanFunctions.currentDropAction = DropAction.None;
 
         }
-        static public float Calculation(BitmapSource bitmapSource)
+        static public float FootContactPercentage(BitmapSource bitmapSource)
         {
             WriteableBitmap writeableBitmap = new WriteableBitmap(bitmapSource);
             System.Windows.Media.Color[,] ca = BitmapHelper.GetColorMatrix(writeableBitmap);

@@ -771,7 +771,7 @@ namespace OBDAVIO.Functions
                         // playback move past it.
                         dynamicDisplay.timer1.Stop();
                         dynamicDisplay.ShowFrame(1);
-                        dynamicDisplay.ShowInfo2();
+                        dynamicDisplay.ShowCurrentFrameInfo();
                     }
                 }
             }

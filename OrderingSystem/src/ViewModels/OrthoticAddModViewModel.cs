@@ -327,16 +327,16 @@ namespace OrderingSystem.ViewModels
         /// <summary>
         /// Backing field for FootArea.
         /// </summary>
-        private int uk = 0;
+        private int _footArea = 0;
 
         public int FootArea
         {
-            get { return uk; }
+            get { return _footArea; }
             set
             {
-                if (uk == value)
+                if (_footArea == value)
                     return;
-                uk = value;
+                _footArea = value;
                 OnPropertyChanged("FootArea");
             }
         }

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Core.Cos
 			this.elements = items;
 			// A new array starts as modified, including one built by ConnectFunction.
 			this.modified = true;
-			this.rootCaption = PdfCosObjectType.Array;
+			this.objectType = PdfCosObjectType.Array;
 		}
 
 		/// <summary>
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// Gets or sets the BuildGroup value indicating whether array or any object or array within array or any object or array within any object or array within any object within array contains object that has modified flag set.
 		/// </summary>
 		/// <value>The BuildGroup.</value>
-		internal bool BuildGroup
+		internal bool IsModified
 		{
 			get
 			{
@@ -106,17 +106,17 @@ namespace Mivoza.Pdf.Core.Cos
 					PdfCosDictionary dictionary = elements[i] as PdfCosDictionary;
 					if (dictionary != null && dictionary.Type == PdfCosObjectType.Dictionary)
 					{
-						if (dictionary.BuildGroup)
+						if (dictionary.IsModified)
 						{
-							return dictionary.BuildGroup;
+							return dictionary.IsModified;
 						}
 					}
 					else
 					{
 						PdfCosArray array = elements[i] as PdfCosArray;
-						if (array != null && array.BuildGroup)
+						if (array != null && array.IsModified)
 						{
-							return array.BuildGroup;
+							return array.IsModified;
 						}
 					}
 				}
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// recursively on any direct dictionary or array within.
 		/// </summary>
 		/// <param name="modified">The modified.</param>
-		internal void ExtractServer(bool modified)
+		internal void SetModified(bool modified)
 		{
 			this.modified = modified;
 
@@ -146,14 +146,14 @@ namespace Mivoza.Pdf.Core.Cos
 				PdfCosDictionary dictionary = elements[i] as PdfCosDictionary;
 				if (dictionary != null && dictionary.Type == PdfCosObjectType.Dictionary)
 				{
-					dictionary.ExtractServer(modified);
+					dictionary.SetModified(modified);
 				}
 				else
 				{
 					PdfCosArray array = elements[i] as PdfCosArray;
 					if (array != null)
 					{
-						array.ExtractServer(modified);
+						array.SetModified(modified);
 					}
 				}
 			}
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <param name="index">The index.</param>
 		/// <returns>Element at specified index.</returns>
 		/// <exception cref="T:System.ArgumentOutOfRangeException">index is out of range.</exception>
-		internal PdfCosObject BatchBuildToolbar(int index)
+		internal PdfCosObject GetElement(int index)
 		{
 			if (index < 0 || index >= elements.Count)
 			{
@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>Element element as number or 0.</returns>
 		public double GetElementAsNumber(int index)
 		{
-			PdfCosNumber number = this.BatchBuildToolbar(index) as PdfCosNumber;
+			PdfCosNumber number = this.GetElement(index) as PdfCosNumber;
 			if (number == null)
 			{
 				return 0;
@@ -317,9 +317,9 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		/// <param name="index">The index.</param>
 		/// <returns>Element element as integer or 0.</returns>
-		internal int ResolveTemplate(int index)
+		internal int GetElementAsInteger(int index)
 		{
-			PdfCosNumber number = this.BatchBuildToolbar(index) as PdfCosNumber;
+			PdfCosNumber number = this.GetElement(index) as PdfCosNumber;
 			if (number == null)
 			{
 				return 0;
@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Core.Cos
 		{
 			// BatchBuildToolbar throws for an index out of range, so a bad index never reaches the
 			// null return.
-			PdfCosObject obj = this.BatchBuildToolbar(index);
+			PdfCosObject obj = this.GetElement(index);
 			if (obj != null)
 			{
 				return obj.ToString();
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>Element element as boolean or false.</returns>
 		public bool GetElementAsBool(int index)
 		{
-			PdfCosBoolean boolean = this.BatchBuildToolbar(index) as PdfCosBoolean;
+			PdfCosBoolean boolean = this.GetElement(index) as PdfCosBoolean;
 			if (boolean == null)
 			{
 				return false;
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>
 		/// Array of ints.
 		/// </returns>
-		internal int[] CopyPane()
+		internal int[] ToIntArray()
 		{
 			int[] values = new int[elements.Count];
 			for (int i = 0; i < values.Length; i++)
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>
 		/// Array of doubles.
 		/// </returns>
-		internal double[] HideContext()
+		internal double[] ToDoubleArray()
 		{
 			double[] values = new double[elements.Count];
 			for (int i = 0; i < values.Length; i++)
@@ -404,9 +404,9 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
-			BuilderProvider.SearchContext(table.ListDeployment, "[");
+			ContentStreamWriter.WriteString(table.OutputStream, "[");
 			for (int i = 0; i < elements.Count; i++)
 			{
 				// Elements that are containers are written as indirect references with generation
@@ -414,29 +414,29 @@ namespace Mivoza.Pdf.Core.Cos
 				PdfCosDictionaryContainer container = elements[i] as PdfCosDictionaryContainer;
 				if (container != null)
 				{
-					BuilderProvider.ListDeployment(table.ListDeployment, container.NavigatePane);
-					BuilderProvider.SearchContext(table.ListDeployment, "0 R ");
+					ContentStreamWriter.WriteIntegers(table.OutputStream, container.ObjectNumber);
+					ContentStreamWriter.WriteString(table.OutputStream, "0 R ");
 				}
 				else
 				{
-					elements[i].SearchServer(table, version);
-					BuilderProvider.SearchContext(table.ListDeployment, " ");
+					elements[i].WriteTo(table, version);
+					ContentStreamWriter.WriteString(table.OutputStream, " ");
 				}
 			}
 
-			BuilderProvider.SearchContext(table.ListDeployment, "]");
+			ContentStreamWriter.WriteString(table.OutputStream, "]");
 		}
 
 		/// <summary>
 		/// Tries to free resources and reduce memory usage.
 		/// </summary>
-		internal override void JoinQueue()
+		internal override void Release()
 		{
 			// Children release their resources first, then the list is emptied, so the array has
 			// Length 0 afterwards.
 			for (int i = 0; i < elements.Count; i++)
 			{
-				elements[i].JoinQueue();
+				elements[i].Release();
 			}
 
 			this.elements.Clear();
@@ -448,14 +448,14 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>
 		/// Returns this object or it's copy if it is a container.
 		/// </returns>
-		internal override PdfCosObject ConnectFunction()
+		internal override PdfCosObject Clone()
 		{
 			// Each element is copied in turn, so the result shares no element objects with this
 			// array.
 			PdfCosArray array = new PdfCosArray();
 			for (int i = 0; i < elements.Count; i++)
 			{
-				array.Add(elements[i].ConnectFunction());
+				array.Add(elements[i].Clone());
 			}
 
 			return array;
@@ -482,8 +482,8 @@ namespace Mivoza.Pdf.Core.Cos
 
 			for (int i = 0; i < this.Length; i++)
 			{
-				PdfCosObject first = array.BatchBuildToolbar(i);
-				PdfCosObject second = this.BatchBuildToolbar(i);
+				PdfCosObject first = array.GetElement(i);
+				PdfCosObject second = this.GetElement(i);
 				if (!second.IsLogicalMatch(first))
 				{
 					return false;
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Core.Cos
 				{
 					// The object number is used when set; a zero number falls back to
 					// RegisterContext, so text can be produced before numbers are assigned.
-					sb.AppendFormat(CultureInfo.InvariantCulture, "{0} 0 R ", container.NavigatePane != 0 ? container.NavigatePane : container.RegisterContext);
+					sb.AppendFormat(CultureInfo.InvariantCulture, "{0} 0 R ", container.ObjectNumber != 0 ? container.ObjectNumber : container.SourceObjectNumber);
 				}
 				else
 				{
@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		public PdfCosBinaryString()
 		{
-			this.rootCaption = PdfCosObjectType.String;
+			this.objectType = PdfCosObjectType.String;
 		}
 
 		/// <summary>
@@ -592,15 +592,15 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
 			string chars = "0123456789ABCDEF";
 			int value = 0;
 			// The bytes written are the result of ShowRegistry, not the raw value, so the written
 			// bytes and ToString can differ.
-			byte[] localValue = table.ProcessProject.ShowRegistry(this.value, (int)version, 0);
+			byte[] localValue = table.SecurityHandler.Encrypt(this.value, (int)version, 0);
 
-			table.ListDeployment.WriteByte((byte)'<');
+			table.OutputStream.WriteByte((byte)'<');
 			if (localValue != null)
 			{
 				for (int i = 0; i < localValue.Length; i++)
@@ -608,14 +608,14 @@ namespace Mivoza.Pdf.Core.Cos
 					// Each byte becomes two hex digits, high nibble first: 0x3A is written as "3"
 					// then "A".
 					value = (localValue[i] >> 4) & 0xF;
-					table.ListDeployment.WriteByte((byte)chars[value]);
+					table.OutputStream.WriteByte((byte)chars[value]);
 
 					value = localValue[i] & 0xF;
-					table.ListDeployment.WriteByte((byte)chars[value]);
+					table.OutputStream.WriteByte((byte)chars[value]);
 				}
 			}
 
-			table.ListDeployment.WriteByte((byte)'>');
+			table.OutputStream.WriteByte((byte)'>');
 		}
 
 		/// <summary>
@@ -635,7 +635,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>
 		/// Returns this object or it's copy if it is a container.
 		/// </returns>
-		internal override PdfCosObject ConnectFunction()
+		internal override PdfCosObject Clone()
 		{
 			return new PdfCosBinaryString(this.value);
 		}
@@ -656,7 +656,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		public PdfCosBoolean()
 		{
-			this.rootCaption = PdfCosObjectType.Bool;
+			this.objectType = PdfCosObjectType.Bool;
 		}
 
 		/// <summary>
@@ -744,9 +744,9 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
-			BuilderProvider.SearchContext(table.ListDeployment, this.value ? "true" : "false");
+			ContentStreamWriter.WriteString(table.OutputStream, this.value ? "true" : "false");
 		}
 
 		/// <summary>
@@ -771,7 +771,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>
 		/// Returns this object or it's copy if it is a container.
 		/// </returns>
-		internal override PdfCosObject ConnectFunction()
+		internal override PdfCosObject Clone()
 		{
 			return new PdfCosBoolean(value);
 		}
@@ -845,9 +845,9 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
-			BuilderProvider.SearchContext(table.ListDeployment, "null");
+			ContentStreamWriter.WriteString(table.OutputStream, "null");
 		}
 	}
 
@@ -889,7 +889,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				// Every value is copied through ConnectFunction, so later edits to this container
 				// do not reach the source dictionary.
-				this[item] = dictionary[item].ConnectFunction();
+				this[item] = dictionary[item].Clone();
 			}
 
 			var contentsCos = dictionary[PdfNames.Contents] as PdfCosString;
@@ -899,7 +899,7 @@ namespace Mivoza.Pdf.Pcl
 				// Contents is replaced by raw text that is written verbatim, so its exact length
 				// in the output is fixed and known once written; DisconnectBuilder and
 				// CopyCondition then bound it in the stream.
-				this[PdfNames.Contents] = new GroupHelper(WindowTable.SelectResource(contents));
+				this[PdfNames.Contents] = new GroupHelper(PdfStringConverter.ToHexString(contents));
 			}
 
 			// The ByteRange value is a fixed-width run of spaces between brackets, written
@@ -964,57 +964,57 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
 			// The object's offset goes into the cross-reference table before its header is
 			// written, so it points at the "N 0 obj" line.
-			table.CloneReference[this.NavigatePane] = table.ListDeployment.Position;
-			BuilderProvider.ListDeployment(table.ListDeployment, this.NavigatePane);
-			BuilderProvider.SearchContext(table.ListDeployment, "0 obj\n");
-			BuilderProvider.SearchContext(table.ListDeployment, "<<\n");
+			table.ObjectOffsets[this.ObjectNumber] = table.OutputStream.Position;
+			ContentStreamWriter.WriteIntegers(table.OutputStream, this.ObjectNumber);
+			ContentStreamWriter.WriteString(table.OutputStream, "0 obj\n");
+			ContentStreamWriter.WriteString(table.OutputStream, "<<\n");
 
-			foreach (var item in this.OpenDomain)
+			foreach (var item in this.Items)
 			{
 				var container = item.Value as PdfCosDictionaryContainer;
 				// Values that are containers are written as "N 0 R" references rather than inline,
 				// so their own content is written elsewhere.
 				if (container != null)
 				{
-					BuilderProvider.SearchContext(table.ListDeployment, item.Key.Value + ' ');
-					BuilderProvider.ListDeployment(table.ListDeployment, container.NavigatePane);
-					BuilderProvider.SearchContext(table.ListDeployment, "0 R\n");
+					ContentStreamWriter.WriteString(table.OutputStream, item.Key.Value + ' ');
+					ContentStreamWriter.WriteIntegers(table.OutputStream, container.ObjectNumber);
+					ContentStreamWriter.WriteString(table.OutputStream, "0 R\n");
 				}
 				else
 				{
-					BuilderProvider.SearchContext(table.ListDeployment, item.Key.Value + ' ');
+					ContentStreamWriter.WriteString(table.OutputStream, item.Key.Value + ' ');
 
 					if (item.Key.Equals(PdfNames.ByteRange))
 					{
 						// Taken after the key and its space are written, so the position is the
 						// first byte of the value itself.
-						this.byteRangeStart = table.ListDeployment.Position;
+						this.byteRangeStart = table.OutputStream.Position;
 					}
 
 					if (item.Key.Equals(PdfNames.Contents))
 					{
 						// Like the ByteRange position, this points at the first byte of the
 						// Contents value, not at its key.
-						this.contentsStart = table.ListDeployment.Position;
+						this.contentsStart = table.OutputStream.Position;
 					}
 
-					item.Value.SearchServer(table, version);
+					item.Value.WriteTo(table, version);
 
 					if (item.Key.Equals(PdfNames.Contents))
 					{
 						// Together with the start, this spans the written Contents value; for
 						// example a start of 1000 and an end of 1514 cover 514 bytes.
-						this.contentsEnd = table.ListDeployment.Position;
+						this.contentsEnd = table.OutputStream.Position;
 					}
 				}
 			}
 
-			BuilderProvider.SearchContext(table.ListDeployment, ">>");
-			BuilderProvider.SearchContext(table.ListDeployment, "\nendobj\n");
+			ContentStreamWriter.WriteString(table.OutputStream, ">>");
+			ContentStreamWriter.WriteString(table.OutputStream, "\nendobj\n");
 		}
 	}
 
@@ -1045,17 +1045,17 @@ namespace Mivoza.Pdf.Pcl
 		/// <returns>
 		/// Dictionary of the containers reachable from this container, including itself.
 		/// </returns>
-		internal Dictionary<CommandLoader, bool> UpdateTreeNode()
+		internal Dictionary<IIndirectObject, bool> UpdateTreeNode()
 		{
 			return UpdateTreeNode(this);
 		}
 
-		internal static Dictionary<CommandLoader, bool> UpdateTreeNode(PdfCosObject root)
+		internal static Dictionary<IIndirectObject, bool> UpdateTreeNode(PdfCosObject root)
 		{
 			Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
 			stack.Push(root);
 
-			var result = new Dictionary<CommandLoader, bool>();
+			var result = new Dictionary<IIndirectObject, bool>();
 			while (stack.Count > 0)
 			{
 				PdfCosObject item = stack.Pop();
@@ -1063,7 +1063,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					case PdfCosObjectType.CosContainer:
 						// Entries of this type are recorded but not descended into.
-						ToolboxStack newContainer = item as ToolboxStack;
+						IndirectObject newContainer = item as IndirectObject;
 						if (!result.ContainsKey(newContainer))
 						{
 							result[newContainer] = true;
@@ -1174,7 +1174,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <returns>
 		/// Dictionary of the containers reachable from the dictionary.
 		/// </returns>
-		internal Dictionary<CommandLoader, bool> ConnectMenuItem(PdfCosDictionary dictionary)
+		internal Dictionary<IIndirectObject, bool> ConnectMenuItem(PdfCosDictionary dictionary)
 		{
 			Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
 			stack.Push(dictionary);
@@ -1182,14 +1182,14 @@ namespace Mivoza.Pdf.Pcl
 			// below does not stop the walk at the start itself.
 			dictionary[PdfNames.Type] = null;
 
-			var result = new Dictionary<CommandLoader, bool>();
+			var result = new Dictionary<IIndirectObject, bool>();
 			while (stack.Count > 0)
 			{
 				PdfCosObject item = stack.Pop();
 				switch (item.Type)
 				{
 					case PdfCosObjectType.CosContainer:
-						ToolboxStack newContainer = item as ToolboxStack;
+						IndirectObject newContainer = item as IndirectObject;
 						if (!result.ContainsKey(newContainer))
 						{
 							result[newContainer] = true;
@@ -1198,7 +1198,7 @@ namespace Mivoza.Pdf.Pcl
 						break;
 					case PdfCosObjectType.Cos:
 						PdfCosDictionaryContainer container = item as PdfCosDictionaryContainer;
-						string type = container.CleanTemplate("/Type", string.Empty);
+						string type = container.GetKeyValueAsString("/Type", string.Empty);
 						// Other /Page and /Pages nodes are neither recorded nor followed, so the
 						// walk stays within one page and does not spread through the page tree.
 						if (type != "/Page" && type != "/Pages" && !result.ContainsKey(container))
@@ -1310,7 +1310,7 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		public PartitionResolver()
 		{
-			this.rootCaption = PdfCosObjectType.IndirectReference;
+			this.objectType = PdfCosObjectType.IndirectReference;
 		}
 
 		/// <summary>
@@ -1373,11 +1373,11 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
 			// The object and generation numbers are written first, then "R".
-			BuilderProvider.ListDeployment(table.ListDeployment, keywordsMap, filterToken);
-			BuilderProvider.SearchContext(table.ListDeployment, "R");
+			ContentStreamWriter.WriteIntegers(table.OutputStream, keywordsMap, filterToken);
+			ContentStreamWriter.WriteString(table.OutputStream, "R");
 		}
 
 		/// <summary>
@@ -1427,7 +1427,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		public PdfCosName()
 		{
-			this.rootCaption = PdfCosObjectType.Name;
+			this.objectType = PdfCosObjectType.Name;
 		}
 
 		/// <summary>
@@ -1482,11 +1482,11 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
 			// The name is passed through AttachOptions before writing, so the written bytes can
 			// differ from Value and ToString.
-			BuilderProvider.SearchContext(table.ListDeployment, AddinAttribute.AttachOptions(this.value, true));
+			ContentStreamWriter.WriteString(table.OutputStream, PdfUtils.EscapeName(this.value, true));
 		}
 
 		/// <summary>
@@ -1511,7 +1511,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>
 		/// Returns this object or it's copy if it is a container.
 		/// </returns>
-		internal override PdfCosObject ConnectFunction()
+		internal override PdfCosObject Clone()
 		{
 			return new PdfCosName(value);
 		}
@@ -1552,7 +1552,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		public PdfCosNull()
 		{
-			this.rootCaption = PdfCosObjectType.Null;
+			this.objectType = PdfCosObjectType.Null;
 		}
 
 		/// <summary>
@@ -1564,7 +1564,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// Gets the null.
 		/// </summary>
 		/// <value>The null.</value>
-		internal static PdfCosNull ExtractActivator
+		internal static PdfCosNull Instance
 		{
 			get
 			{
@@ -1591,9 +1591,9 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
-			BuilderProvider.SearchContext(table.ListDeployment, "null");
+			ContentStreamWriter.WriteString(table.OutputStream, "null");
 		}
 
 		/// <summary>
@@ -1623,7 +1623,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		public PdfCosNumber()
 		{
-			this.rootCaption = PdfCosObjectType.Number;
+			this.objectType = PdfCosObjectType.Number;
 		}
 
 		/// <summary>
@@ -1669,9 +1669,9 @@ namespace Mivoza.Pdf.Core.Cos
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
-			BuilderProvider.SearchPath(table.ListDeployment, value);
+			ContentStreamWriter.WriteNumbers(table.OutputStream, value);
 		}
 
 		/// <summary>
@@ -1696,7 +1696,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>
 		/// Returns this object or it's copy if it is a container.
 		/// </returns>
-		internal override PdfCosObject ConnectFunction()
+		internal override PdfCosObject Clone()
 		{
 			return new PdfCosNumber(value);
 		}
@@ -1799,9 +1799,9 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		/// <param name="table">The cross-references table.</param>
 		/// <param name="version">The PDF version.</param>
-		internal override void SearchServer(SelectionTable table, long version)
+		internal override void WriteTo(SaveContext table, long version)
 		{
-			BuilderProvider.SearchContext(table.ListDeployment, this.ToString());
+			ContentStreamWriter.WriteString(table.OutputStream, this.ToString());
 		}
 
 		/// <summary>

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Core.Cos
     /// </summary>
     public class PdfCosDictionary : PdfCosObject
     {
-        private bool valuesID = false;
+        private bool modified = false;
         #region Public constructors
 
         /// <summary>
@@ -22,8 +22,8 @@ namespace Mivoza.Pdf.Core.Cos
         public PdfCosDictionary()
         {
             items = new Dictionary<PdfCosName, PdfCosObject>();
-            valuesID = true;
-            rootCaption = PdfCosObjectType.Dictionary;
+            modified = true;
+            objectType = PdfCosObjectType.Dictionary;
         }
 
         #endregion Constructors
@@ -33,8 +33,8 @@ namespace Mivoza.Pdf.Core.Cos
             // A null map falls back to an empty one; a non-null map is shared, not copied, and
             // starts clean.
             items = dictionaryItems != null ? dictionaryItems : new Dictionary<PdfCosName, PdfCosObject>();
-            valuesID = false;
-            rootCaption = PdfCosObjectType.Dictionary;
+            modified = false;
+            objectType = PdfCosObjectType.Dictionary;
         }
 
         #region Dictionary members
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Core.Cos
                 // value skips the check.
                 if (this[key] == null)
                 {
-                    EditAspect(key);
+                    ValidateKey(key);
                 }
                 var pdfKey = PdfNames.GetMatchingName(key);
                 this[pdfKey] = value;
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Rejects null, empty, keys without a leading "/" and the bare "/".
         /// </summary>
-        private void EditAspect(string rootCaption)
+        private void ValidateKey(string rootCaption)
         {
             if (rootCaption == null || rootCaption.Length == 0)
             {
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Each typed getter below returns the default when the key is absent or the value is of
         /// another type; there is no conversion between types.
         /// </summary>
-        internal byte[] CleanBitmap(string rootCaption, byte[] generatorHeader)
+        internal byte[] GetKeyValueAsBytes(string rootCaption, byte[] generatorHeader)
         {
             PdfCosString tmpString = this[rootCaption] as PdfCosString;
             if (tmpString != null)
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Core.Cos
             return generatorHeader;
         }
 
-        internal PdfCosArray AllocateSolution(string rootCaption, PdfCosArray generatorHeader)
+        internal PdfCosArray GetKeyValueAsArray(string rootCaption, PdfCosArray generatorHeader)
         {
             PdfCosArray tmpArr = this[rootCaption] as PdfCosArray;
             if (tmpArr != null)
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Core.Cos
             return generatorHeader;
         }
 
-        internal PdfCosDictionaryContainer DeleteToolbox(string rootCaption, PdfCosDictionaryContainer generatorHeader)
+        internal PdfCosDictionaryContainer GetKeyValueAsDictionary(string rootCaption, PdfCosDictionaryContainer generatorHeader)
         {
             PdfCosDictionaryContainer tmpObj = this[rootCaption] as PdfCosDictionaryContainer;
             if (tmpObj != null)
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Core.Cos
             return generatorHeader;
         }
 
-        internal double AddServer(string rootCaption, double generatorHeader)
+        internal double GetKeyValueAsNumber(string rootCaption, double generatorHeader)
         {
             PdfCosNumber tmpNumber = this[rootCaption] as PdfCosNumber;
             if (tmpNumber != null)
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Core.Cos
             return defaultValue;
         }
 
-        internal int PublishAssistant(string rootCaption, int generatorHeader)
+        internal int GetKeyValueAsInteger(string rootCaption, int generatorHeader)
         {
             PdfCosNumber tmpNumber = this[rootCaption] as PdfCosNumber;
             if (tmpNumber != null)
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Core.Cos
             return generatorHeader;
         }
 
-        internal int PublishAssistant(PdfCosName rootCaption, int generatorHeader)
+        internal int GetKeyValueAsInteger(PdfCosName rootCaption, int generatorHeader)
         {
             PdfCosNumber tmpNumber = this[rootCaption] as PdfCosNumber;
             if (tmpNumber != null)
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Core.Cos
             return generatorHeader;
         }
 
-        internal string CleanTemplate(string rootCaption, string generatorHeader)
+        internal string GetKeyValueAsString(string rootCaption, string generatorHeader)
         {
             PdfCosObject tmpObj = this[rootCaption];
             if (tmpObj != null)
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Core.Cos
             return defaultValue;
         }
 
-        internal bool CloneFile(string rootCaption, bool generatorHeader)
+        internal bool GetKeyValueAsBool(string rootCaption, bool generatorHeader)
         {
             PdfCosBoolean tmpBool = this[rootCaption] as PdfCosBoolean;
             if (tmpBool != null)
@@ -207,24 +207,24 @@ namespace Mivoza.Pdf.Core.Cos
             return defaultValue;
         }
 
-        internal void CloneDatabase(string rootCaption)
+        internal void RemoveKey(string rootCaption)
         {
-            EditAspect(rootCaption);
+            ValidateKey(rootCaption);
             PdfCosName key = PdfNames.GetMatchingName(rootCaption);
             this[key] = null;
-            valuesID = true;
+            modified = true;
         }
 
         /// <summary>
         /// The new object shares this dictionary's item map, so changes through either are seen by
         /// both.
         /// </summary>
-        internal PdfCosDictionaryContainer ReduceBookmark()
+        internal PdfCosDictionaryContainer ToContainer()
         {
             return new PdfCosDictionaryContainer(items);
         }
 
-        internal PdfCosStream ExitDomain()
+        internal PdfCosStream ToStream()
         {
             return new PdfCosStream(items);
         }
@@ -233,13 +233,13 @@ namespace Mivoza.Pdf.Core.Cos
         /// True when this dictionary was changed or any nested dictionary or array reports a
         /// change. Arrays are not searched inside other arrays.
         /// </summary>
-        internal bool BuildGroup
+        internal bool IsModified
         {
             get 
             {
-                if (valuesID)
+                if (modified)
                 {
-                    return valuesID;
+                    return modified;
                 }
 
                 PdfCosDictionary tmpDict;
@@ -252,18 +252,18 @@ namespace Mivoza.Pdf.Core.Cos
                     // objects count as their own changes.
                     if (tmpDict != null && tmpDict.Type == PdfCosObjectType.Dictionary)
                     {
-                        if (!tmpDict.BuildGroup)
+                        if (!tmpDict.IsModified)
                         {
                             continue;
                         }
-                        result = tmpDict.BuildGroup;
+                        result = tmpDict.IsModified;
                         return result;
                     }
 
                     tmpArray = keyvalue.Value as PdfCosArray;
-                    if (tmpArray != null && tmpArray.BuildGroup)
+                    if (tmpArray != null && tmpArray.IsModified)
                     {
-                        result = tmpArray.BuildGroup;
+                        result = tmpArray.IsModified;
                         return result;
                     }
                 }
@@ -272,11 +272,11 @@ namespace Mivoza.Pdf.Core.Cos
             }
             set 
             {
-                valuesID = value; 
+                modified = value; 
             }
         }
 
-        internal Dictionary<PdfCosName, PdfCosObject> OpenDomain 
+        internal Dictionary<PdfCosName, PdfCosObject> Items 
         {
             get { return items; } 
         }
@@ -324,14 +324,14 @@ namespace Mivoza.Pdf.Core.Cos
                 if (value != null)
                 {
                     items[key] = value;
-                    valuesID = true;
+                    modified = true;
                 }
                 else
                 {
                     if (items.ContainsKey(key))
                     {
                         items.Remove(key);
-                        valuesID = true;
+                        modified = true;
                     }
                 }
             }
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Core.Cos
                     result.AppendFormat(System.Globalization.CultureInfo.InvariantCulture,
                                                                     "{0} {1} 0 R\n",
                                                                     keyvalue.Key,
-                                                                    contObj.NavigatePane != 0 ? contObj.NavigatePane : contObj.RegisterContext);
+                                                                    contObj.ObjectNumber != 0 ? contObj.ObjectNumber : contObj.SourceObjectNumber);
                 }
                 else
                 {
@@ -370,9 +370,9 @@ namespace Mivoza.Pdf.Core.Cos
         /// Sets or clears the dirty flag on this dictionary and every nested direct dictionary and
         /// array, recursively; indirect objects keep their own flag.
         /// </summary>
-        internal void ExtractServer(bool rootCaption)
+        internal void SetModified(bool rootCaption)
         {
-            valuesID = rootCaption;
+            modified = rootCaption;
             PdfCosDictionary tmpDict;
             PdfCosArray tmpArray;
             foreach (KeyValuePair<PdfCosName, PdfCosObject> keyvalue in items)
@@ -383,7 +383,7 @@ namespace Mivoza.Pdf.Core.Cos
                 {
                     if (tmpDict.Type == PdfCosObjectType.Dictionary)
                     {
-                        tmpDict.ExtractServer(rootCaption);
+                        tmpDict.SetModified(rootCaption);
                     }
                 }
                 else
@@ -391,42 +391,42 @@ namespace Mivoza.Pdf.Core.Cos
                     tmpArray = keyvalue.Value as PdfCosArray;
                     if (tmpArray != null)
                     {
-                        tmpArray.ExtractServer(rootCaption);
+                        tmpArray.SetModified(rootCaption);
                     }
                 }
             }
         }
 
-        internal override void SearchServer(Mivoza.Pdf.Pcl.SelectionTable rootCaption, long generatorHeader)
+        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
         {
-            this.UpdateAssembly(rootCaption, generatorHeader);
+            this.WriteDictionary(rootCaption, generatorHeader);
         }
 
-        internal void UpdateAssembly(Mivoza.Pdf.Pcl.SelectionTable rootCaption, long generatorHeader)
+        internal void WriteDictionary(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
         {
-            BuilderProvider.SearchContext(rootCaption.ListDeployment, "<<");
-            this.AddPackage(rootCaption, generatorHeader);
-            BuilderProvider.SearchContext(rootCaption.ListDeployment, ">>");
+            ContentStreamWriter.WriteString(rootCaption.OutputStream, "<<");
+            this.WriteEntries(rootCaption, generatorHeader);
+            ContentStreamWriter.WriteString(rootCaption.OutputStream, ">>");
         }
 
-        internal void AddPackage(Mivoza.Pdf.Pcl.SelectionTable rootCaption, long generatorHeader)
+        internal void WriteEntries(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
         {
-            CommandLoader tmpRef;
+            IIndirectObject tmpRef;
             foreach (KeyValuePair<PdfCosName, PdfCosObject> keyvalue in items)
             {
                 // Each value comes after its name and one space; an indirect value is written as
                 // "n 0 R" instead of inline.
-                BuilderProvider.SearchContext(rootCaption.ListDeployment, AddinAttribute.AttachOptions(keyvalue.Key.Value, true));
-                rootCaption.ListDeployment.WriteByte((byte)' ');
-                tmpRef = keyvalue.Value as CommandLoader;
+                ContentStreamWriter.WriteString(rootCaption.OutputStream, PdfUtils.EscapeName(keyvalue.Key.Value, true));
+                rootCaption.OutputStream.WriteByte((byte)' ');
+                tmpRef = keyvalue.Value as IIndirectObject;
                 if (tmpRef != null)
                 {
-                    BuilderProvider.ListDeployment(rootCaption.ListDeployment, new long[] { tmpRef.Number });
-                    BuilderProvider.SearchContext(rootCaption.ListDeployment, "0 R");
+                    ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { tmpRef.Number });
+                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 R");
                 }
                 else
                 {
-                    keyvalue.Value.SearchServer(rootCaption, generatorHeader);
+                    keyvalue.Value.WriteTo(rootCaption, generatorHeader);
                 }
             }
         }
@@ -435,27 +435,27 @@ namespace Mivoza.Pdf.Core.Cos
     /// <summary>
     /// Dictionary written as an indirect object with its own number.
     /// </summary>
-    public class PdfCosDictionaryContainer : PdfCosDictionary, Mivoza.Pdf.Pcl.CommandLoader
+    public class PdfCosDictionaryContainer : PdfCosDictionary, Mivoza.Pdf.Pcl.IIndirectObject
     {
-        private long keywordsMap;
-        private long filterToken;
-        private long addressCollection;
-        private long wrapperCount;
+        private long objectNumber;
+        private long generationNumber;
+        private long sourceObjectNumber;
+        private long originalObjectNumber;
         protected int setObjectNumberContextID = 0;
         protected int saveContextID = 0;
 
         #region Public constructors
         public PdfCosDictionaryContainer()
         {
-            addressCollection = 0;
-            rootCaption = PdfCosObjectType.Cos;
+            sourceObjectNumber = 0;
+            objectType = PdfCosObjectType.Cos;
         }
 
         internal PdfCosDictionaryContainer(Dictionary<PdfCosName, PdfCosObject> rootCaption)
             : base(rootCaption)
         {
-            addressCollection = 0;
-            this.rootCaption = PdfCosObjectType.Cos;
+            sourceObjectNumber = 0;
+            this.objectType = PdfCosObjectType.Cos;
         }
 
         /// <summary>
@@ -464,8 +464,8 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="dictionary">Origanal dictionary</param>
         public PdfCosDictionaryContainer(PdfCosDictionary dictionary)
         {
-            addressCollection = 0;
-            rootCaption = PdfCosObjectType.Cos;
+            sourceObjectNumber = 0;
+            objectType = PdfCosObjectType.Cos;
             string[] keys = dictionary.Keys;
             for (int i = 0; i < keys.Length; i++)
             {
@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Core.Cos
                 // a fresh copy counts as unchanged.
                 this[keys[i]] = dictionary[keys[i]];
             }
-            BuildGroup = false;
+            IsModified = false;
         }
 
         #endregion
@@ -481,67 +481,67 @@ namespace Mivoza.Pdf.Core.Cos
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
         public long Number
         {
-            get { return keywordsMap; }
+            get { return objectNumber; }
             set {}
         }
 
-        internal long NavigatePane
+        internal long ObjectNumber
         {
-            get { return keywordsMap; }
-            set { keywordsMap = value; }
+            get { return objectNumber; }
+            set { objectNumber = value; }
         }
 
-        internal long ListStub
+        internal long GenerationNumber
         {
-            get { return filterToken; }
-            set { filterToken = value; }
+            get { return generationNumber; }
+            set { generationNumber = value; }
         }
 
         /// <summary>
         /// Number from the source file; 0 means the object is new.
         /// </summary>
-        internal long RegisterContext
+        internal long SourceObjectNumber
         {
-            get { return addressCollection; }
-            set { addressCollection = value; }
+            get { return sourceObjectNumber; }
+            set { sourceObjectNumber = value; }
         }
 
         public long OriginalObjectNumber
         {
-            get { return wrapperCount; }
-            internal set  { wrapperCount = value; }
+            get { return originalObjectNumber; }
+            internal set  { originalObjectNumber = value; }
         }
 
-        internal override void JoinQueue()
+        internal override void Release()
         {
             // Removes every entry from the shared item map, so any object built on the same map is
             // emptied as well.
-            OpenDomain.Clear();
+            Items.Clear();
         }
 
-        internal virtual long CloseDatabase(Mivoza.Pdf.Pcl.SelectionTable rootCaption, long generatorHeader)
+        internal virtual long AssignObjectNumber(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
         {
-            if (rootCaption.SearchPath != setObjectNumberContextID)
+            if (rootCaption.SaveId != setObjectNumberContextID)
             {
-                setObjectNumberContextID = rootCaption.SearchPath;
+                setObjectNumberContextID = rootCaption.SaveId;
 
                 // A fresh file takes the next counter value. When editing, an object that came
                 // from the source file keeps its old number and the counter does not advance.
-                if (!rootCaption.BuildEditor)
+                if (!rootCaption.IsIncremental)
                 {
-                    keywordsMap = generatorHeader;
+                    objectNumber = generatorHeader;
                     generatorHeader += 1;
                 }
                 else //reuse object number when editing
                 {
-                    if (addressCollection == 0)
+                    if (sourceObjectNumber == 0)
                     {
-                        keywordsMap = generatorHeader;
+                        objectNumber = generatorHeader;
                         generatorHeader += 1;
                     }
                     else
                     {
-                        keywordsMap = addressCollection;
+                        objectNumber = sourceObjectNumber;
                     }
                 }
             }
@@ -552,23 +552,23 @@ namespace Mivoza.Pdf.Core.Cos
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return this.CloseDatabase(saveContext as Mivoza.Pdf.Pcl.SelectionTable, objectNumber);
+            return this.AssignObjectNumber(saveContext as Mivoza.Pdf.Pcl.SaveContext, objectNumber);
         }
 
-        internal override void SearchServer(Mivoza.Pdf.Pcl.SelectionTable rootCaption, long generatorHeader)
+        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
         {
             // When editing, only changed objects are written again; unchanged ones stay in the
             // source file.
-            if (BuildGroup || !rootCaption.BuildEditor)
+            if (IsModified || !rootCaption.IsIncremental)
             {
-                if (rootCaption.SearchPath != saveContextID)
+                if (rootCaption.SaveId != saveContextID)
                 {
-                    saveContextID = rootCaption.SearchPath;
-                    rootCaption.CloneReference[this.keywordsMap] = rootCaption.ListDeployment.Position;
-                    BuilderProvider.ListDeployment(rootCaption.ListDeployment, new long[] { this.keywordsMap });
-                    BuilderProvider.SearchContext(rootCaption.ListDeployment, "0 obj\n");
-                    base.SearchServer(rootCaption, this.keywordsMap);
-                    BuilderProvider.SearchContext(rootCaption.ListDeployment, "\nendobj\n");
+                    saveContextID = rootCaption.SaveId;
+                    rootCaption.ObjectOffsets[this.objectNumber] = rootCaption.OutputStream.Position;
+                    ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { this.objectNumber });
+                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 obj\n");
+                    base.WriteTo(rootCaption, this.objectNumber);
+                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendobj\n");
                 }
             }
         }
@@ -576,7 +576,7 @@ namespace Mivoza.Pdf.Core.Cos
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
         public void Write(object saveContext, long objectNumber)
         {
-            this.SearchServer(saveContext as SelectionTable, objectNumber);
+            this.WriteTo(saveContext as SaveContext, objectNumber);
         }
     }
 }

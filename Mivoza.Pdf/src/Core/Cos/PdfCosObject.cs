@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.Core.Cos
 {
     public abstract class PdfCosObject
     {
-        internal PdfCosObjectType rootCaption;
+        internal PdfCosObjectType objectType;
 
         public PdfCosObject()
         {
@@ -10,21 +10,21 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosObjectType Type
         {
-            get { return rootCaption; }
+            get { return objectType; }
         }
 
-        internal virtual void SearchServer(Mivoza.Pdf.Pcl.SelectionTable rootCaption, long generatorHeader)
+        internal virtual void WriteTo(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
         {
         }
 
-        internal virtual void JoinQueue()
+        internal virtual void Release()
         {
         }
 
         /// <summary>
         /// Base implementation returns the object itself; overrides may substitute another object.
         /// </summary>
-        internal virtual PdfCosObject ConnectFunction()
+        internal virtual PdfCosObject Clone()
         {
             return this;
         }

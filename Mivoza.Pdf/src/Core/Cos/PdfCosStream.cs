@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Core.Cos
         private bool generatorList;
         private bool namesEnabled;
         private long cancelHeader;
-        private PdfStream currentMessage;
+        private PdfStream internalStream;
 
         #region Public constructors
         public PdfCosStream()
@@ -49,8 +49,8 @@ namespace Mivoza.Pdf.Core.Cos
         [EditorBrowsable(EditorBrowsableState.Never)]
         public PdfStream InternalStream
         {
-            get { return currentMessage; }
-            set { currentMessage = value; }
+            get { return internalStream; }
+            set { internalStream = value; }
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Core.Cos
             {
                 // The clone is read while the original position is saved and restored only when
                 // ReplaceDisk is set; otherwise reading starts at 0.
-                PdfStream resultStream = this.currentMessage.Clone();
+                PdfStream resultStream = this.internalStream.Clone();
                 if (!namesEnabled)
                 {
                     resultStream.Position = 0;
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Core.Cos
                 // parameters are missing.
                 for (i = 0; i < filters.Length; i++)
                 {
-                    parms.Add(PdfCosNull.ExtractActivator);
+                    parms.Add(PdfCosNull.Instance);
                 }
 
                 string filterName;
@@ -128,12 +128,12 @@ namespace Mivoza.Pdf.Core.Cos
                 }
                 if (namesEnabled)
                 {
-                    resultStream.Position = currentMessage.Position;
+                    resultStream.Position = internalStream.Position;
                 }
-                var tmpResult = AssistantDesigner.DeployBookmark(resultStream, filters as PdfCosArray, parms as PdfCosArray, namesEnabled);
+                var tmpResult = StreamFilters.Decode(resultStream, filters as PdfCosArray, parms as PdfCosArray, namesEnabled);
                 if (namesEnabled)
                 {
-                    currentMessage.Position = resultStream.Position;
+                    internalStream.Position = resultStream.Position;
                 }
                 return tmpResult;
             }
@@ -146,23 +146,23 @@ namespace Mivoza.Pdf.Core.Cos
         {
             get
             {
-                if (currentMessage == null)
+                if (internalStream == null)
                 {
                     return null;
                 }
                 // Throws a cast error when the stream is not a PdfBlockStream.
-                return (currentMessage as PdfBlockStream).DeploySymbol();
+                return (internalStream as PdfBlockStream).ToArray();
             }
             set
             {
                 if (value != null)
                 {
-                    currentMessage = new PdfBlockStream();
-                    currentMessage.Write(value, 0, value.Length);
+                    internalStream = new PdfBlockStream();
+                    internalStream.Write(value, 0, value.Length);
                 }
                 else
                 {
-                    currentMessage = null;
+                    internalStream = null;
                 }
             }
         }
@@ -171,40 +171,40 @@ namespace Mivoza.Pdf.Core.Cos
         {
             return string.Format(System.Globalization.CultureInfo.InvariantCulture,
                                         "{0} {1} obj\r\n{2}\r\nstream\r\n...\r\nendstream\r\nendobj",
-                                        NavigatePane,
-                                        ListStub,
+                                        ObjectNumber,
+                                        GenerationNumber,
                                         base.ToString());
         }
             
-        internal override void SearchServer(Mivoza.Pdf.Pcl.SelectionTable rootCaption, long generatorHeader)
+        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
         {
-            if (BuildGroup || !rootCaption.BuildEditor)
+            if (IsModified || !rootCaption.IsIncremental)
             {
-                if (rootCaption.SearchPath != saveContextID)
+                if (rootCaption.SaveId != saveContextID)
                 {
-                    saveContextID = rootCaption.SearchPath;
-                    PdfStream tmpStream = currentMessage;
+                    saveContextID = rootCaption.SaveId;
+                    PdfStream tmpStream = internalStream;
                     if (tmpStream != null)
                     {
                         // The data is rewound and passed through ShowRegistry with this object's
                         // number. /Length is set before the dictionary is written so that it
                         // records the length of the transformed data.
                         tmpStream.Position = 0;
-                        tmpStream = rootCaption.ProcessProject.ShowRegistry(tmpStream, (int)this.NavigatePane, 0) as PdfStream;
+                        tmpStream = rootCaption.SecurityHandler.Encrypt(tmpStream, (int)this.ObjectNumber, 0) as PdfStream;
                         this["/Length"] = new PdfCosNumber(tmpStream.Length);
                     }
-                    rootCaption.CloneReference[this.NavigatePane] = rootCaption.ListDeployment.Position;
-                    BuilderProvider.ListDeployment(rootCaption.ListDeployment, new long[] { this.NavigatePane });
-                    BuilderProvider.SearchContext(rootCaption.ListDeployment, "0 obj\n");
-                    this.UpdateAssembly(rootCaption, this.NavigatePane);
+                    rootCaption.ObjectOffsets[this.ObjectNumber] = rootCaption.OutputStream.Position;
+                    ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { this.ObjectNumber });
+                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 obj\n");
+                    this.WriteDictionary(rootCaption, this.ObjectNumber);
 
                     if (tmpStream != null)
                     {
-                        BuilderProvider.SearchContext(rootCaption.ListDeployment, "\nstream\n");
-                        tmpStream.WriteTo(rootCaption.ListDeployment);
-                        BuilderProvider.SearchContext(rootCaption.ListDeployment, "\nendstream");
+                        ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nstream\n");
+                        tmpStream.WriteTo(rootCaption.OutputStream);
+                        ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendstream");
                     }
-                    BuilderProvider.SearchContext(rootCaption.ListDeployment, "\nendobj\n");
+                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendobj\n");
                 }
             }
         }

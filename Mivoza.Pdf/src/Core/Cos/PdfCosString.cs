@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Core.Cos
 
 		public PdfCosString()
 		{
-			rootCaption = PdfCosObjectType.String;
+			objectType = PdfCosObjectType.String;
 		}
 
 		public PdfCosString(string value)
@@ -48,9 +48,9 @@ namespace Mivoza.Pdf.Core.Cos
 			return textValue;
 		}
 
-		internal override void SearchServer(SelectionTable writer, Int64 objectNumber)
+		internal override void WriteTo(SaveContext writer, Int64 objectNumber)
 		{
-			var data = WindowTable.DeployBookmark(textValue);
+			var data = PdfStringConverter.EncodeText(textValue);
 
 			// Binary content takes precedence over the text whenever both are set.
 			if (binaryValue != null)
@@ -58,12 +58,12 @@ namespace Mivoza.Pdf.Core.Cos
 
 			// Null data skips the transform and is written as an empty literal "()".
 			if (data != null)
-				data = writer.ProcessProject.ShowRegistry(data, (Int32)objectNumber, 0);
+				data = writer.SecurityHandler.Encrypt(data, (Int32)objectNumber, 0);
 
-			UncheckAssembly(writer.ListDeployment, data);
+			WriteLiteral(writer.OutputStream, data);
 		}
 
-		internal void UncheckAssembly(System.IO.Stream stream, Byte[] data)
+		internal void WriteLiteral(System.IO.Stream stream, Byte[] data)
 		{
 			stream.WriteByte(0x28); // (
 
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Core.Cos
 			return System.Linq.Enumerable.SequenceEqual(binaryValue, item.binaryValue);
 		}
 
-		internal override PdfCosObject ConnectFunction()
+		internal override PdfCosObject Clone()
 		{
 			// The copy carries the text and any binary content.
 			return new PdfCosString(textValue) { BinaryValue = binaryValue == null ? null : (Byte[])binaryValue.Clone() };

@@ -16,15 +16,15 @@ namespace Mivoza.Pdf.Core.Encodings
     [EditorBrowsable(EditorBrowsableState.Never)]
     public partial class PdfAdobeGlyphList
     {
-        static Dictionary<string, char> rootCaption;
+        static Dictionary<string, char> glyphCodes;
 
         /// <summary>
         /// Returns the same dictionary instance that lookups use, not a copy, so entries changed
         /// through it change LookupGlyphCode results.
         /// </summary>
-        internal static Dictionary<string, char> PublishView
+        internal static Dictionary<string, char> GlyphCodes
         {
-            get { return rootCaption; }
+            get { return glyphCodes; }
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Core.Encodings
                 charName = charName.Substring(0, index);
 
             char code;
-            if (rootCaption.TryGetValue(charName, out code))
+            if (glyphCodes.TryGetValue(charName, out code))
             {
                 return (int) code;
             }

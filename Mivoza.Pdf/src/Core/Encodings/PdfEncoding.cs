@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Core.Encodings
 
             // The header is decoded with ServerType.DeploySymbol, and the byte just before the
             // newline is left out. Math.Max keeps the count at zero for an empty header.
-            encoding.GeneratePartition = ServerType.DeploySymbol.CloneReference(data1, 0, Math.Max(count - 1, 0));
+            encoding.Name = WinAnsiEncoding.Instance.Decode(data1, 0, Math.Max(count - 1, 0));
 
             int ch = 0;
             int gc = 0;
@@ -72,23 +72,23 @@ namespace Mivoza.Pdf.Core.Encodings
                 ch = data1[0] * 256 + data1[1];
                 gc = data1[2] * 256 + data1[3];
 
-                encoding.UncheckNode(ch, ((char)gc).ToString());
+                encoding.MapCode(ch, ((char)gc).ToString());
             }
 
             return encoding;
         }
 
-        internal static PdfEncoding BuildEditor(string encodingName)
+        internal static PdfEncoding FromName(string encodingName)
         {
             // Null or unknown names, and /WinAnsiEncoding, keep this ServerType default. Each call
             // returns a new instance.
-            PdfEncoding encoding = new ServerType();
+            PdfEncoding encoding = new WinAnsiEncoding();
             string bName;
             if ((bName = encodingName) != null)
             {
                 // The name table is built once and cached on FunctionContext. Its keys keep their
                 // leading slash.
-                if (FunctionContext.generatorList == null)
+                if (FunctionContext.encodingNames == null)
                 {
                     var generatorList = new Dictionary<string, int>(8);
                     generatorList.Add("/WinAnsiEncoding", 0);
@@ -99,15 +99,15 @@ namespace Mivoza.Pdf.Core.Encodings
                     generatorList.Add("/UniKS-UCS2-H", 5);
                     generatorList.Add("/UniCNS-UCS2-H", 6);
                     generatorList.Add("/UniGB-UCS2-H", 7);
-                    FunctionContext.generatorList = generatorList;
+                    FunctionContext.encodingNames = generatorList;
                 }
                 int i;
-                if (FunctionContext.generatorList.TryGetValue(bName, out i))
+                if (FunctionContext.encodingNames.TryGetValue(bName, out i))
                 {
                     switch (i)
                     {
                         case 1:
-                            encoding = new DiskTable();
+                            encoding = new MacRomanEncoding();
                             break;
                         // Identity-H and every listed Asian CMap share the two-byte identity
                         // encoding.
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Core.Encodings
                         case 5:
                         case 6:
                         case 7:
-                            encoding = new AssemblyService();
+                            encoding = new IdentityEncoding();
                             break;
                     }
                 }
@@ -125,27 +125,27 @@ namespace Mivoza.Pdf.Core.Encodings
             return encoding;
         }
 
-        internal static PdfEncoding RebuildToolbox(PdfCosObject encodingObject)
+        internal static PdfEncoding FromCosObject(PdfCosObject encodingObject)
         {
             // An object that is neither a name nor a dictionary returns ServerType.DeploySymbol
             // itself rather than a fresh encoding.
-            PdfEncoding encoding = ServerType.DeploySymbol;
+            PdfEncoding encoding = WinAnsiEncoding.Instance;
 
             PdfCosName name = encodingObject as PdfCosName;
             if (name != null)
             {
-                encoding = PdfEncoding.BuildEditor(name.Value);
+                encoding = PdfEncoding.FromName(name.Value);
             }
             else
             {
                 PdfCosDictionary dict = encodingObject as PdfCosDictionary;
                 if (dict != null)
                 {
-                    encoding = new ServerType();
+                    encoding = new WinAnsiEncoding();
                     name = dict[PdfNames.BaseEncoding] as PdfCosName;
                     if (name != null)
                     {
-                        encoding = PdfEncoding.BuildEditor(name.Value);
+                        encoding = PdfEncoding.FromName(name.Value);
                     }
 
                     // A number entry sets the code that later name entries are assigned to. ch
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Core.Encodings
                             {
                                 int glyph = PdfAdobeGlyphList.LookupGlyphCode(name.Value.Substring(1));
                                 char gc = (char)glyph;
-                                encoding.UncheckNode(ch, gc.ToString());
+                                encoding.MapCode(ch, gc.ToString());
                             }
                             if (name != null)
                                 ch++;
@@ -185,49 +185,49 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Set from the header line by CreateEncoding.
         /// </summary>
-        internal string GeneratePartition { get; set; }
+        internal string Name { get; set; }
 
 
         /// <summary>
         /// The base implementation ignores mappings. Subclasses that store codes override it.
         /// </summary>
-        internal virtual void UncheckNode(int code, string value)
+        internal virtual void MapCode(int code, string value)
         {
         }
 
         /// <summary>
         /// -1 means the character cannot be encoded, and ShowFile relies on this value.
         /// </summary>
-        internal virtual int SearchPath(char ch)
+        internal virtual int GetCode(char ch)
         {
             return -1;
         }
 
-        internal virtual char[] ListDeployment(int code)
+        internal virtual char[] GetChars(int code)
         {
             return null;
         }
 
-        internal virtual byte[] ProcessProject(string text)
+        internal virtual byte[] Encode(string text)
         {
             return null;
         }
 
-        internal virtual int ProcessProject(string text, byte[] buffer)
+        internal virtual int Encode(string text, byte[] buffer)
         {
             return 0;
         }
 
-        internal string CloneReference(byte[] data)
+        internal string Decode(byte[] data)
         {
             // Null data gives null; otherwise the whole array is decoded.
             if (data == null)
                 return null;
 
-            return this.CloneReference(data, 0, data.Length);
+            return this.Decode(data, 0, data.Length);
         }
 
-        internal virtual string CloneReference(byte[] data, int offset, int count)
+        internal virtual string Decode(byte[] data, int offset, int count)
         {
             return null;
         }
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// The base accepts every string, including null.
         /// </summary>
-        internal virtual bool EnableXmlFile(string text)
+        internal virtual bool CanEncode(string text)
         {
             return true;
         }
@@ -246,15 +246,15 @@ namespace Mivoza.Pdf.Core.Encodings
         /// True when any character is missing from a new ServerType's table. False for null, empty
         /// or fully encodable text.
         /// </summary>
-        internal static bool ShowFile(string text)
+        internal static bool HasUnencodableChars(string text)
         {
             if (text == null)
                 return false;
 
-            ServerType srvEnc = new ServerType();
+            WinAnsiEncoding srvEnc = new WinAnsiEncoding();
             for (int i = 0; i < text.Length; i++)
             {
-                if (srvEnc.SearchPath(text[i]) == -1)
+                if (srvEnc.GetCode(text[i]) == -1)
                 {
                     return true;
                 }

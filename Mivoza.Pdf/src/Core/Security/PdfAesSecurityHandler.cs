@@ -14,13 +14,13 @@ namespace Mivoza.Pdf.Core.Security
 	{
 
 		byte[] m_SALT = new byte[] { 0x73, 0x41, 0x6C, 0x54 };
-		IconQueue m_Encryptor;
+		CbcBlockCipher m_Encryptor;
 		byte[] m_EncryptionKey;
 		byte[] m_Ue;
 		byte[] m_Oe;
 		byte[] m_Perms;
 		bool m_UseEnhancedPasswordAlgorithm;
-		NodeType m_Encryptor2;
+		AesCbcCipher m_Encryptor2;
 
 		/// <summary>
 		/// Initializes new instance of PdfAesSecurityHandler class.
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Core.Security
 		public PdfAesSecurityHandler()
 		{
 			KeySize = 128;
-			m_Encryptor = new IconQueue();
+			m_Encryptor = new CbcBlockCipher();
 		}
 
 		/// <summary>
@@ -74,15 +74,15 @@ namespace Mivoza.Pdf.Core.Security
 		/// Prepares initial encryption dictionary entries. Called while document is saved.
 		/// </summary>
 		/// <param name="id0Value">ID array first entry value.</param>
-		internal override void EnableAddin(byte[] id0Value)
+		internal override void ComputeKeys(byte[] id0Value)
 		{
 			if (KeySize == 128)
 			{
-				base.EnableAddin(id0Value);
+				base.ComputeKeys(id0Value);
 				return;
 			}
 
-			security = new MenuItemInfo();
+			security = new Md5Digest();
 
 			// generate encryption key
 			m_EncryptionKey = new byte[32];
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="encryptionKey">Encryption key.</param>
 		private void GenerateUserKey(byte[] encryptionKey)
 		{
-			string plainTextPassword = VectorTree.DeployBookmark(UserPassword ?? "");
+			string plainTextPassword = SaslPrep.Prepare(UserPassword ?? "");
 			byte[] pwdBuff1 = Encoding.UTF8.GetBytes(plainTextPassword);
 			int pwdLength = pwdBuff1.Length > 127 ? 127 : pwdBuff1.Length;
 			if (pwdLength < pwdBuff1.Length)
@@ -123,9 +123,9 @@ namespace Mivoza.Pdf.Core.Security
 			Array.Copy(pwdBuff1, 0, pwdBuff2, 0, pwdLength);
 			Array.Copy(validationSalt, 0, pwdBuff2, pwdLength, 8);
 
-			ActivityProvider activityProvider = new ActivityProvider();
+			Sha256Digest activityProvider = new Sha256Digest();
 
-			byte[] userKeyTmp = activityProvider.ResolveSolution(pwdBuff2);
+			byte[] userKeyTmp = activityProvider.ComputeHash(pwdBuff2);
 			if (m_UseEnhancedPasswordAlgorithm)
 				userKeyTmp = ComputeStrongHash(pwdBuff1, userKeyTmp, null);
 			userKey = new byte[48];
@@ -137,16 +137,16 @@ namespace Mivoza.Pdf.Core.Security
 			byte[] keySalt = new byte[16];
 			Array.Copy(pwdBuff1, 0, pwdBuff2, 0, pwdLength);
 			Array.Copy(validationSalt, 8, pwdBuff2, pwdLength, 8);
-			userKeyTmp = activityProvider.ResolveSolution(pwdBuff2);
+			userKeyTmp = activityProvider.ComputeHash(pwdBuff2);
 			if (m_UseEnhancedPasswordAlgorithm)
 				userKeyTmp = ComputeStrongHash(pwdBuff1, userKeyTmp, null);
 
-			m_Encryptor.ListDeployment(true, keySalt, userKeyTmp);
+			m_Encryptor.Init(true, keySalt, userKeyTmp);
 
 			m_Ue = new byte[32];
 
-			m_Encryptor.EnableXmlFile(encryptionKey, 0, m_Ue, 0);
-			m_Encryptor.EnableXmlFile(encryptionKey, 16, m_Ue, 16);
+			m_Encryptor.ProcessBlock(encryptionKey, 0, m_Ue, 0);
+			m_Encryptor.ProcessBlock(encryptionKey, 16, m_Ue, 16);
 		}
 
 		/// <summary>
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Core.Security
 		private void GenerateOwnerKey(byte[] encryptionKey)
 		{
 
-			string plainTextPassword = VectorTree.DeployBookmark(OwnerPassword ?? "");
+			string plainTextPassword = SaslPrep.Prepare(OwnerPassword ?? "");
 			byte[] pwdBuff1 = Encoding.UTF8.GetBytes(plainTextPassword);
 			int pwdLength = pwdBuff1.Length > 127 ? 127 : pwdBuff1.Length;
 			if (pwdLength < pwdBuff1.Length)
@@ -178,9 +178,9 @@ namespace Mivoza.Pdf.Core.Security
 			Array.Copy(validationSalt, 0, pwdBuff2, pwdLength, 8);
 			Array.Copy(userKey, 0, pwdBuff2, pwdLength + 8, userKey.Length);
 
-			ActivityProvider ActivityProvider = new ActivityProvider();
+			Sha256Digest ActivityProvider = new Sha256Digest();
 
-			byte[] ownerKeyTmp = ActivityProvider.ResolveSolution(pwdBuff2);
+			byte[] ownerKeyTmp = ActivityProvider.ComputeHash(pwdBuff2);
 			if (m_UseEnhancedPasswordAlgorithm)
 				ownerKeyTmp = ComputeStrongHash(pwdBuff1, ownerKeyTmp, userKey);
 			ownerKey = new byte[48];
@@ -193,15 +193,15 @@ namespace Mivoza.Pdf.Core.Security
 			Array.Copy(pwdBuff1, 0, pwdBuff2, 0, pwdLength);
 			Array.Copy(validationSalt, 8, pwdBuff2, pwdLength, 8);
 			Array.Copy(userKey, 0, pwdBuff2, pwdLength + 8, userKey.Length);
-			ownerKeyTmp = ActivityProvider.ResolveSolution(pwdBuff2);
+			ownerKeyTmp = ActivityProvider.ComputeHash(pwdBuff2);
 			if (m_UseEnhancedPasswordAlgorithm)
 				ownerKeyTmp = ComputeStrongHash(pwdBuff1, ownerKeyTmp, userKey);
 
-			m_Encryptor.ListDeployment(true, keySalt, ownerKeyTmp);
+			m_Encryptor.Init(true, keySalt, ownerKeyTmp);
 
 			m_Oe = new byte[32];
-			m_Encryptor.EnableXmlFile(encryptionKey, 0, m_Oe, 0);
-			m_Encryptor.EnableXmlFile(encryptionKey, 16, m_Oe, 16);
+			m_Encryptor.ProcessBlock(encryptionKey, 0, m_Oe, 0);
+			m_Encryptor.ProcessBlock(encryptionKey, 16, m_Oe, 16);
 		}
 
 		/// <summary>
@@ -229,9 +229,9 @@ namespace Mivoza.Pdf.Core.Security
 				permissionsBlock[i] = (byte)rnd.Next(256);
 
 			m_Perms = new byte[16];
-			EditorFactory editorFactory = new EditorFactory();
-			editorFactory.CheckPage(true, encryptionKey);
-			editorFactory.ConnectFunction(permissionsBlock, 0, m_Perms, 0);
+			AesEngine editorFactory = new AesEngine();
+			editorFactory.Init(true, encryptionKey);
+			editorFactory.ProcessBlock(permissionsBlock, 0, m_Perms, 0);
 		}
 
 		/// <summary>
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
 		/// <returns>Encrypted bytes.</returns>
-		internal override byte[] ShowRegistry(byte[] buffer, int objNumber, int objGeneration)
+		internal override byte[] Encrypt(byte[] buffer, int objNumber, int objGeneration)
 		{
 			long lData = GC.GetTotalMemory(false);
 			long millis = DateTime.Now.Ticks + Environment.TickCount;
@@ -263,12 +263,12 @@ namespace Mivoza.Pdf.Core.Security
 			ivBuffer[13] = (byte)((long)(millis >> (1 * 2)) & 0xFF);
 			ivBuffer[14] = (byte)((long)(millis >> (1 * 1)) & 0xFF);
 			ivBuffer[15] = (byte)((long)(millis & 0xFF));
-			ivBuffer = security.CloneDatabase(ivBuffer);
+			ivBuffer = security.ComputeHash(ivBuffer);
 
 			byte[] key = KeySize == 128 ? GetObjectEncryptionKey(objNumber, objGeneration, m_SALT) : m_EncryptionKey;
-			NodeType encryptor = new NodeType(true, key, ivBuffer);
+			AesCbcCipher encryptor = new AesCbcCipher(true, key, ivBuffer);
 
-			byte[] encryptedData = encryptor.SearchContext(buffer);
+			byte[] encryptedData = encryptor.DoFinal(buffer);
 			return encryptedData;
 		}
 
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
 		/// <returns>Plain text bytes.</returns>
-		internal override byte[] CheckPage(byte[] buffer, int objNumber, int objGeneration)
+		internal override byte[] Decrypt(byte[] buffer, int objNumber, int objGeneration)
 		{
 			byte[] plainTextData = null;
 			if (buffer.Length > 16)
@@ -292,11 +292,11 @@ namespace Mivoza.Pdf.Core.Security
 				Array.Copy(buffer, ivBuffer.Length, encryptedData, 0, encryptedData.Length);
 
 				byte[] key = KeySize == 128 ? GetObjectEncryptionKey(objNumber, objGeneration, m_SALT) : m_EncryptionKey;
-				NodeType decrypt = new NodeType(false, key, ivBuffer);
+				AesCbcCipher decrypt = new AesCbcCipher(false, key, ivBuffer);
 
 				try 
 				{ 
-					plainTextData = decrypt.SearchContext(encryptedData);
+					plainTextData = decrypt.DoFinal(encryptedData);
 				}
 				catch
 				{
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// </summary>
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
-		internal override void SearchServer(int objNumber, int objGeneration)
+		internal override void BeginStreamEncryption(int objNumber, int objGeneration)
 		{
 			long lData = GC.GetTotalMemory(false);
 			long millis = DateTime.Now.Ticks + Environment.TickCount;
@@ -333,10 +333,10 @@ namespace Mivoza.Pdf.Core.Security
 			ivBuffer[13] = (byte)((long)(millis >> (1 * 2)) & 0xFF);
 			ivBuffer[14] = (byte)((long)(millis >> (1 * 1)) & 0xFF);
 			ivBuffer[15] = (byte)((long)(millis & 0xFF));
-			ivBuffer = security.CloneDatabase(ivBuffer);
+			ivBuffer = security.ComputeHash(ivBuffer);
 
 			byte[] key = KeySize == 128 ? GetObjectEncryptionKey(objNumber, objGeneration, m_SALT) : m_EncryptionKey;
-			m_Encryptor2 = new NodeType(true, key, ivBuffer);
+			m_Encryptor2 = new AesCbcCipher(true, key, ivBuffer);
 		}
 
 		/// <summary>
@@ -346,9 +346,9 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="bufferOffset">The zero-based byte offset in buffer at which to begin copying the bytes.</param>
 		/// <param name="count">The number of bytes to be copied.</param>
 		/// <param name="outputStream">Output stream.</param>
-		internal override void JoinQueue(byte[] buffer, int bufferOffset, int count, Stream outputStream)
+		internal override void EncryptToStream(byte[] buffer, int bufferOffset, int count, Stream outputStream)
 		{
-			byte[] encryptedData = m_Encryptor2.AttachOptions(buffer, bufferOffset, count);
+			byte[] encryptedData = m_Encryptor2.ProcessBytes(buffer, bufferOffset, count);
 			if (encryptedData != null)
 				outputStream.Write(encryptedData, 0, encryptedData.Length);
 		}
@@ -357,9 +357,9 @@ namespace Mivoza.Pdf.Core.Security
 		/// Gets last bytes after encryption.
 		/// </summary>
 		/// <param name="outputStream">Output stream.</param>
-		internal override void ConnectFunction(Stream outputStream)
+		internal override void EndStreamEncryption(Stream outputStream)
 		{
-			byte[] lastBuffer = m_Encryptor2.SelectResource();
+			byte[] lastBuffer = m_Encryptor2.DoFinal();
 
 			if (lastBuffer != null)
 				outputStream.Write(lastBuffer, 0, lastBuffer.Length);
@@ -372,7 +372,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="outputStream">Output stream.</param>
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
-		internal override void CloseDatabase(Stream inputStream, Stream outputStream, int objNumber, int objGeneration)
+		internal override void EncryptStream(Stream inputStream, Stream outputStream, int objNumber, int objGeneration)
 		{
 			long lData = GC.GetTotalMemory(false);
 			long millis = DateTime.Now.Ticks + Environment.TickCount;
@@ -394,10 +394,10 @@ namespace Mivoza.Pdf.Core.Security
 			ivBuffer[13] = (byte)((long)(millis >> (1 * 2)) & 0xFF);
 			ivBuffer[14] = (byte)((long)(millis >> (1 * 1)) & 0xFF);
 			ivBuffer[15] = (byte)((long)(millis & 0xFF));
-			ivBuffer = security.CloneDatabase(ivBuffer);
+			ivBuffer = security.ComputeHash(ivBuffer);
 
 			byte[] key = KeySize == 128 ? GetObjectEncryptionKey(objNumber, objGeneration, m_SALT) : m_EncryptionKey;
-			NodeType encryptor = new NodeType(true, key, ivBuffer);
+			AesCbcCipher encryptor = new AesCbcCipher(true, key, ivBuffer);
 
 			byte[] sBuffer = new byte[1024];
 			int streamlength;
@@ -407,14 +407,14 @@ namespace Mivoza.Pdf.Core.Security
 				streamlength = inputStream.Read(sBuffer, 0, sBuffer.Length);
 				if (streamlength > 0)
 				{
-					byte[] encryptedData = encryptor.AttachOptions(sBuffer, 0, streamlength);
+					byte[] encryptedData = encryptor.ProcessBytes(sBuffer, 0, streamlength);
 					if (encryptedData != null)
 						outputStream.Write(encryptedData, 0, encryptedData.Length);
 				}
 			}
 			while (streamlength >= sBuffer.Length);
 
-			byte[] lastBuffer = encryptor.SelectResource();
+			byte[] lastBuffer = encryptor.DoFinal();
 
 			if (lastBuffer != null)
 				outputStream.Write(lastBuffer, 0, lastBuffer.Length);
@@ -427,10 +427,10 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
 		/// <returns>Encrypted bytes.</returns>
-		internal override Stream ShowRegistry(Stream buffer, int objNumber, int objGeneration)
+		internal override Stream Encrypt(Stream buffer, int objNumber, int objGeneration)
 		{
 			PdfBlockStream result = new PdfBlockStream();
-			CloseDatabase(buffer, result, objNumber, objGeneration);
+			EncryptStream(buffer, result, objNumber, objGeneration);
 			return result;
 		}
 
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
 		/// <returns>Plain text bytes.</returns>
-		internal override Stream CheckPage(Stream buffer, int objNumber, int objGeneration)
+		internal override Stream Decrypt(Stream buffer, int objNumber, int objGeneration)
 		{
 			PdfBlockStream result = null;
 			if (buffer.Length > 16)
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Core.Security
 
 				byte[] key = KeySize == 128 ? GetObjectEncryptionKey(objNumber, objGeneration, m_SALT) : m_EncryptionKey;
 				result = new PdfBlockStream();
-				NodeType decrypt = new NodeType(false, key, ivBuffer);
+				AesCbcCipher decrypt = new AesCbcCipher(false, key, ivBuffer);
 
 				byte[] sBuffer = new byte[1024];
 				int streamlength;
@@ -462,14 +462,14 @@ namespace Mivoza.Pdf.Core.Security
 					streamlength = buffer.Read(sBuffer, 0, sBuffer.Length);
 					if (streamlength > 0)
 					{
-						byte[] plainText_data = decrypt.AttachOptions(sBuffer, 0, streamlength);
+						byte[] plainText_data = decrypt.ProcessBytes(sBuffer, 0, streamlength);
 						if (plainText_data != null)
 							result.Write(plainText_data, 0, plainText_data.Length);
 					}
 				}
 				while (streamlength >= sBuffer.Length);
 
-				byte[] list = decrypt.SelectResource();
+				byte[] list = decrypt.DoFinal();
 
 				if (list != null)
 					result.Write(list, 0, list.Length);
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Core.Security
 			string password = isUserKey ? UserPassword : OwnerPassword;
 			if (password == null)
 				password = "";
-			string plainTextPassword = VectorTree.DeployBookmark(password);
+			string plainTextPassword = SaslPrep.Prepare(password);
 			byte[] pwdBuff1 = Encoding.UTF8.GetBytes(plainTextPassword);
 			int pwdLength = pwdBuff1.Length > 127 ? 127 : pwdBuff1.Length;
 			byte[] tempBuffer;
@@ -531,9 +531,9 @@ namespace Mivoza.Pdf.Core.Security
 				Array.Copy(uBytes, 0, pwdBuffer2, pwdLength + 8, 48);
 			}
 
-			ActivityProvider ActivityProvider = new ActivityProvider();
+			Sha256Digest ActivityProvider = new Sha256Digest();
 
-			byte[] file_key = ActivityProvider.ResolveSolution(pwdBuffer2);
+			byte[] file_key = ActivityProvider.ComputeHash(pwdBuffer2);
 			if (Revision == 6)
 			{
 				if (isUserKey)
@@ -544,23 +544,23 @@ namespace Mivoza.Pdf.Core.Security
 
 			byte[] keySalt = new byte[16];
 
-			IconQueue aes = new IconQueue();
-			aes.ListDeployment(false, keySalt, file_key);
+			CbcBlockCipher aes = new CbcBlockCipher();
+			aes.Init(false, keySalt, file_key);
 
 			m_EncryptionKey = new byte[32]; // 256 bits
-			aes.EnableXmlFile(pwdBuffer, 0, m_EncryptionKey, 0);
-			aes.EnableXmlFile(pwdBuffer, 16, m_EncryptionKey, 16);
+			aes.ProcessBlock(pwdBuffer, 0, m_EncryptionKey, 0);
+			aes.ProcessBlock(pwdBuffer, 16, m_EncryptionKey, 16);
 
-			EditorFactory editorFactory = new EditorFactory();
-			editorFactory.CheckPage(false, m_EncryptionKey);
-			editorFactory.ConnectFunction(perms, 0, tmpPwd, 0);
+			AesEngine editorFactory = new AesEngine();
+			editorFactory.Init(false, m_EncryptionKey);
+			editorFactory.ProcessBlock(perms, 0, tmpPwd, 0);
 		}
 
 		/// <summary>
 		/// Generates encryption dictionary key values.
 		/// </summary>
 		/// <returns>PdfCosDictionaryContainer</returns>
-		internal override PdfCosDictionaryContainer DisableComponent()
+		internal override PdfCosDictionaryContainer CreateEncryptDictionary()
 		{
 			int v, r;
 			string cfm;
@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.Core.Security
 				cfm = "/AESV2";
 			}
 
-			PdfCosDictionaryContainer encryptionDictionary = base.DisableComponent();
+			PdfCosDictionaryContainer encryptionDictionary = base.CreateEncryptDictionary();
 
 			if (m_Oe != null)
 				encryptionDictionary["/OE"] = new PdfCosString(m_Oe);

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Core.Security
 		internal PdfDigitalSignature(PdfCosDictionary dictionary)
 		{
 			m_DigitalSignature = new ActivatorEditor(dictionary);
-			m_DigitalSignature.BuildGroup = false;
+			m_DigitalSignature.IsModified = false;
 		}
 
 		internal PdfDigitalSignature()
@@ -69,12 +69,12 @@ namespace Mivoza.Pdf.Core.Security
 		{
 			get
 			{
-				return m_DigitalSignature.CleanTemplate("/Location", "");
+				return m_DigitalSignature.GetKeyValueAsString("/Location", "");
 			}
 			set
 			{
 				if (value == null)
-					m_DigitalSignature.CloneDatabase("/Location");
+					m_DigitalSignature.RemoveKey("/Location");
 				else
 					m_DigitalSignature["/Location"] = new PdfCosString(value);
 			}
@@ -87,12 +87,12 @@ namespace Mivoza.Pdf.Core.Security
 		{
 			get
 			{
-				return m_DigitalSignature.CleanTemplate("/Reason", "");
+				return m_DigitalSignature.GetKeyValueAsString("/Reason", "");
 			}
 			set
 			{
 				if (value == null)
-					m_DigitalSignature.CloneDatabase("/Reason");
+					m_DigitalSignature.RemoveKey("/Reason");
 				else
 					m_DigitalSignature["/Reason"] = new PdfCosString(value);
 			}
@@ -105,13 +105,13 @@ namespace Mivoza.Pdf.Core.Security
 		{
 			get
 			{
-				return m_DigitalSignature.CleanTemplate("/Name", "");
+				return m_DigitalSignature.GetKeyValueAsString("/Name", "");
 			}
 
 			set
 			{
 				if (value == null)
-					m_DigitalSignature.CloneDatabase("/Name");
+					m_DigitalSignature.RemoveKey("/Name");
 				else
 					m_DigitalSignature["/Name"] = new PdfCosString(value);
 			}
@@ -124,12 +124,12 @@ namespace Mivoza.Pdf.Core.Security
 		{
 			get
 			{
-				return m_DigitalSignature.CleanTemplate("/ContactInfo", "");
+				return m_DigitalSignature.GetKeyValueAsString("/ContactInfo", "");
 			}
 			set
 			{
 				if (value == null)
-					m_DigitalSignature.CloneDatabase("/ContactInfo");
+					m_DigitalSignature.RemoveKey("/ContactInfo");
 				else
 					m_DigitalSignature["/ContactInfo"] = new PdfCosString(value);
 			}

@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
 		/// <returns>Encrypted bytes.</returns>
-		internal override byte[] ShowRegistry(byte[] buffer, int objNumber, int objGeneration)
+		internal override byte[] Encrypt(byte[] buffer, int objNumber, int objGeneration)
 		{
 			byte[] key = GetObjectEncryptionKey(objNumber, objGeneration, null);
 
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
 		/// <returns>Plain text bytes.</returns>
-		internal override byte[] CheckPage(byte[] buffer, int objNumber, int objGeneration)
+		internal override byte[] Decrypt(byte[] buffer, int objNumber, int objGeneration)
 		{
 			byte[] key = GetObjectEncryptionKey(objNumber, objGeneration, null);
 
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// </summary>
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
-		internal override void SearchServer(int objNumber, int objGeneration)
+		internal override void BeginStreamEncryption(int objNumber, int objGeneration)
 		{
 			byte[] key = GetObjectEncryptionKey(objNumber, objGeneration, null);
 			SetupRC4(key, 0, key.Length);
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="bufferOffset">The zero-based byte offset in buffer at which to begin copying the bytes.</param>
 		/// <param name="count">The number of bytes to be copied.</param>
 		/// <param name="outputStream">Output stream.</param>
-		internal override void JoinQueue(byte[] buffer, int bufferOffset, int count, Stream outputStream)
+		internal override void EncryptToStream(byte[] buffer, int bufferOffset, int count, Stream outputStream)
 		{
 			byte temp;
 			byte[] enc = new byte[count];
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// Does not encrypt. 
 		/// </summary>
 		/// <param name="outputStream">Output stream.</param>
-		internal override void ConnectFunction(Stream outputStream)
+		internal override void EndStreamEncryption(Stream outputStream)
 		{
 
 		}
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="outputStream">Output stream.</param>
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
-		internal override void CloseDatabase(Stream inputStream, Stream outputStream, int objNumber, int objGeneration)
+		internal override void EncryptStream(Stream inputStream, Stream outputStream, int objNumber, int objGeneration)
 		{
 			byte[] key = GetObjectEncryptionKey(objNumber, objGeneration, null);
 			SetupRC4(key, 0, key.Length);
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
 		/// <returns>Encrypted stream.</returns>
-		internal override Stream ShowRegistry(Stream buffer, int objNumber, int objGeneration)
+		internal override Stream Encrypt(Stream buffer, int objNumber, int objGeneration)
 		{
 			byte[] key = GetObjectEncryptionKey(objNumber, objGeneration, null);
 			SetupRC4(key, 0, key.Length);
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="objNumber">Pdf indirect object number.</param>
 		/// <param name="objGeneration">Pdf indirect object generation number.</param>
 		/// <returns>Decrypted stream.</returns>
-		internal override Stream CheckPage(Stream buffer, int objNumber, int objGeneration)
+		internal override Stream Decrypt(Stream buffer, int objNumber, int objGeneration)
 		{
 			byte[] key = GetObjectEncryptionKey(objNumber, objGeneration, null);
 			SetupRC4(key, 0, key.Length);
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// Generates encryption dictionary key values.
 		/// </summary>
 		/// <returns>PdfCosDictionaryContainer.</returns>
-		internal override PdfCosDictionaryContainer DisableComponent()
+		internal override PdfCosDictionaryContainer CreateEncryptDictionary()
 		{
 			int v, r;
 
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Core.Security
 				}
 			}
 
-			PdfCosDictionaryContainer encryptionDictionary = base.DisableComponent();
+			PdfCosDictionaryContainer encryptionDictionary = base.CreateEncryptDictionary();
 
 			encryptionDictionary["/O"] = new PdfCosString(ownerKey);
 			encryptionDictionary["/U"] = new PdfCosString(userKey);

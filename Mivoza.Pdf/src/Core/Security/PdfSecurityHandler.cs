@@ -17,50 +17,50 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Every member defaults to a no-op or null. Derived handlers supply the actual protection.
         /// </summary>
-        internal virtual void RemovePciture() { }
+        internal virtual void InitializeEncryption() { }
 
-        internal virtual byte[] ShowRegistry(byte[] input, int inOff, int len)
+        internal virtual byte[] Encrypt(byte[] input, int inOff, int len)
         {
             return null;
         }
 
-        internal virtual byte[] CheckPage(byte[] input, int inOff, int len)
+        internal virtual byte[] Decrypt(byte[] input, int inOff, int len)
         {
             return null;
         }
 
-        internal virtual void SearchServer(int value, int objectNumber)
+        internal virtual void BeginStreamEncryption(int value, int objectNumber)
         {
 
         }
 
-        internal virtual void JoinQueue(byte[] string1, int offset, int length, Stream outStream)
+        internal virtual void EncryptToStream(byte[] string1, int offset, int length, Stream outStream)
         {
             // By default the bytes are written unchanged. Handlers that encrypt override this to
             // transform them first.
             outStream.Write(string1, offset, length);
         }
 
-        internal virtual void ConnectFunction(Stream document)
+        internal virtual void EndStreamEncryption(Stream document)
         {
             
         }
 
-        internal virtual void CloseDatabase(Stream inputStream, Stream outputStream, int objNumber, int objGeneration)
+        internal virtual void EncryptStream(Stream inputStream, Stream outputStream, int objNumber, int objGeneration)
         {
         }
 
-        internal virtual Stream ShowRegistry(Stream inputStream, int len, int objectNumber)
-        {
-            return null;
-        }
-
-        internal virtual Stream CheckPage(Stream inputStream, int len, int objectNumber)
+        internal virtual Stream Encrypt(Stream inputStream, int len, int objectNumber)
         {
             return null;
         }
 
-        internal virtual PdfCosDictionaryContainer DisableComponent()
+        internal virtual Stream Decrypt(Stream inputStream, int len, int objectNumber)
+        {
+            return null;
+        }
+
+        internal virtual PdfCosDictionaryContainer CreateEncryptDictionary()
         {
             return null;
         }

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Core.Security
         private byte[] _fileKeyBytes;
         private int _fileKeyBytesToUse;
 
-        internal MenuItemInfo security;
+        internal Md5Digest security;
 
         byte[] _pad = { 
                           0x28, 0xBF, 0x4E, 0x5E, 0x4E, 0x75, 0x8A, 0x41, 
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Core.Security
                 _userPassword = value;
                 // The byte form of the password is made here, so setting the password again
                 // refreshes it.
-                _userPasswordBuf = (_userPassword != null) ? ServerType.DeploySymbol.ProcessProject(_userPassword) : null;
+                _userPasswordBuf = (_userPassword != null) ? WinAnsiEncoding.Instance.Encode(_userPassword) : null;
             }
         }
 
@@ -305,14 +305,14 @@ namespace Mivoza.Pdf.Core.Security
             set { _uid = value; }
         }
 
-        internal override void RemovePciture()
+        internal override void InitializeEncryption()
         {
-            EnableAddin(null);
+            ComputeKeys(null);
         }
 
-        internal virtual void EnableAddin(byte[] ownerEntry)
+        internal virtual void ComputeKeys(byte[] ownerEntry)
         {
-            security = new MenuItemInfo();
+            security = new Md5Digest();
             // Order matters. The padded passwords feed the owner key, the owner key feeds the file
             // key, and the file key encrypts the user key.
             PreparePaddedPasswords();
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Core.Security
                     System.Buffer.BlockCopy(_pad, 0, _paddedUserPassword, _userPassword.Length, 32 - _userPasswordBuf.Length);
                 }
             }         
-            byte[] tempKey = (_ownerPassword != null) ? ServerType.DeploySymbol.ProcessProject(_ownerPassword) : null;
+            byte[] tempKey = (_ownerPassword != null) ? WinAnsiEncoding.Instance.Encode(_ownerPassword) : null;
             // A null or empty owner password falls back to the padding alone.
             if (tempKey == null || tempKey.Length == 0)
             {
@@ -392,15 +392,15 @@ namespace Mivoza.Pdf.Core.Security
                 mem.WriteByte(0xFF);
             }
 
-            byte[] digest = security.CloneDatabase(mem.ToArray());
+            byte[] digest = security.ComputeHash(mem.ToArray());
             Buffer.BlockCopy(digest, 0, _fileKeyBytes, 0, _fileKeyBytes.Length);
             // 128-bit keys and revision 3 rehash the key 50 times, feeding each output back in.
             if (_keySize == 128 || _revision == 3)
             {
                 for (int i = 0; i < 50; i++)
                 {
-                    Buffer.BlockCopy(security.CloneDatabase(_fileKeyBytes), 0, _fileKeyBytes, 0, _fileKeyBytes.Length);
-                    security.ConnectFunction();
+                    Buffer.BlockCopy(security.ComputeHash(_fileKeyBytes), 0, _fileKeyBytes, 0, _fileKeyBytes.Length);
+                    security.Reset();
                 }
             }
         }
@@ -411,13 +411,13 @@ namespace Mivoza.Pdf.Core.Security
             {
                 // With no stored /O the owner key is built from the padded owner password. With
                 // one, the stored entry is copied as it is.
-                byte[] pswdMd5 = security.CloneDatabase(_paddedOwnerPassword);
+                byte[] pswdMd5 = security.ComputeHash(_paddedOwnerPassword);
 
                 if (_keySize == 128 || _revision == 3)
                 {
                     for (int i = 0; i < 50; i++)
                     {
-                        pswdMd5 = security.CloneDatabase(pswdMd5);
+                        pswdMd5 = security.ComputeHash(pswdMd5);
                     }
                 }
 
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf.Core.Security
                 {
                     mem.Write(_uid, 0, _uid.Length);
                 }
-                byte[] digest = security.CloneDatabase(mem.ToArray());
+                byte[] digest = security.ComputeHash(mem.ToArray());
                 Buffer.BlockCopy(digest, 0, userKey, 0, 16);
 
                 SetupRC4(_fileKeyBytes, 0, _fileKeyBytes.Length);
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Core.Security
                 mem.Write(salt, 0, salt.Length);
             }
 
-            byte[] digest = security.CloneDatabase(mem.ToArray());
+            byte[] digest = security.ComputeHash(mem.ToArray());
             byte[] fileKey = new byte[_fileKeyBytesToUse];
             Buffer.BlockCopy(digest, 0, fileKey, 0, _fileKeyBytesToUse);
             return fileKey;
@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.Core.Security
                 Buffer.BlockCopy(userEntry, 32, validationSalt, 0, 8);
                 Buffer.BlockCopy(userEntry, 40, keySalt, 0, 8);
                 string curPassword = _userPassword ?? "";
-                curPassword = VectorTree.DeployBookmark(curPassword);
+                curPassword = SaslPrep.Prepare(curPassword);
                 byte[] passwordBytes = UTF8Encoding.UTF8.GetBytes(curPassword);
                 // The password is capped at 127 UTF-8 bytes. A 200-byte password hashes only its
                 // first 127 bytes.
@@ -610,8 +610,8 @@ namespace Mivoza.Pdf.Core.Security
                 byte[] toHash = new byte[length + 8];
                 Buffer.BlockCopy(passwordBytes, 0, toHash, 0, length);
                 Buffer.BlockCopy(validationSalt, 0, toHash, length, 8);
-                ActivityProvider sha256 = new ActivityProvider();
-                byte[] hash = sha256.ResolveSolution(toHash);
+                Sha256Digest sha256 = new Sha256Digest();
+                byte[] hash = sha256.ComputeHash(toHash);
 
                 // Revision 6 runs the first hash through ComputeStrongHash, and the password is
                 // trimmed to the same 127 bytes used above.
@@ -640,7 +640,7 @@ namespace Mivoza.Pdf.Core.Security
                 // For RC4 keys the check rebuilds /U from the supplied password and compares it
                 // with the stored entry. Only the first 16 bytes are compared when the key is
                 // 128-bit or the revision is 3, because the tail of that /U is filler.
-                EnableAddin(ownerEntry);
+                ComputeKeys(ownerEntry);
                 int keyLen = _keySize == 128 || _revision == 3 ? 16 : 32;
                 for (int i = 0; i < keyLen; i++)
                 {
@@ -671,7 +671,7 @@ namespace Mivoza.Pdf.Core.Security
                 Buffer.BlockCopy(ownerEntry, 40, keySalt, 0, 8);                
 
                 string curPassword = _ownerPassword ?? "";
-                curPassword = VectorTree.DeployBookmark(curPassword);
+                curPassword = SaslPrep.Prepare(curPassword);
                 byte[] passwordBytes = UTF8Encoding.UTF8.GetBytes(curPassword);
                 int length = passwordBytes.Length > 0x7F ? 0x7F : passwordBytes.Length;
 
@@ -681,8 +681,8 @@ namespace Mivoza.Pdf.Core.Security
                 Buffer.BlockCopy(passwordBytes, 0, toHash, 0, length);
                 Buffer.BlockCopy(validationSalt, 0, toHash, length, 8);
                 Buffer.BlockCopy(userEntry, 0, toHash, length + 8, 48);
-                ActivityProvider sha256 = new ActivityProvider();
-                byte[] hash = sha256.ResolveSolution(toHash);
+                Sha256Digest sha256 = new Sha256Digest();
+                byte[] hash = sha256.ComputeHash(toHash);
 
                 if (_revision == 6)
                 {
@@ -720,16 +720,16 @@ namespace Mivoza.Pdf.Core.Security
             // For RC4 keys the owner password only unwraps /O. The result is put in the user
             // password buffer and checked through the user path, so a right owner password passes
             // only if it unwraps to a valid user password.
-            security = new MenuItemInfo();
+            security = new Md5Digest();
             PreparePaddedPasswords();
 
-            byte[] digest = security.CloneDatabase(_paddedOwnerPassword);
+            byte[] digest = security.ComputeHash(_paddedOwnerPassword);
 
             if (_keySize == 128 || _revision == 3)
             {
                 for (int i = 0; i < 50; i++)
                 {
-                    digest = security.CloneDatabase(digest);
+                    digest = security.ComputeHash(digest);
                 }
             }
 
@@ -770,10 +770,10 @@ namespace Mivoza.Pdf.Core.Security
         //Algorithm defined in extension 3 of ISO 32000-1:2008. 
         protected byte[] ComputeStrongHash(byte[] password, byte[] k, byte[] u)
         {
-            ActivityProvider hash256 = new ActivityProvider();
-            PathEditor hash384 = new PathEditor(384);
-            PathEditor hash512 = new PathEditor(512);
-            ToolboxService[] tempHash = { hash256, hash384, hash512 };
+            Sha256Digest hash256 = new Sha256Digest();
+            Sha512FamilyDigest hash384 = new Sha512FamilyDigest(384);
+            Sha512FamilyDigest hash512 = new Sha512FamilyDigest(512);
+            MessageDigest[] tempHash = { hash256, hash384, hash512 };
 
             byte[] input = new byte[64 * 1024];
             byte[] AES_CBCIV = new byte[16];
@@ -809,14 +809,14 @@ namespace Mivoza.Pdf.Core.Security
                 // so k must be at least 32 bytes on every round.
                 System.Buffer.BlockCopy(k, 0, AES_K, 0, 16);
                 System.Buffer.BlockCopy(k, 16, AES_CBCIV, 0, 16);
-                IconQueue aes = new IconQueue();
-                aes.ListDeployment(true, AES_CBCIV, AES_K);
+                CbcBlockCipher aes = new CbcBlockCipher();
+                aes.Init(true, AES_CBCIV, AES_K);
                 inputCount = 0;
                 // Works in 16-byte blocks. With a 16-byte k, empty u and a 1-byte password the
                 // input is 64 × 17 = 1088 bytes, exactly 68 blocks.
                 while (inputCount < dataLength)
                 {
-                    aes.EnableXmlFile(input, inputCount, e, inputCount);
+                    aes.ProcessBlock(input, inputCount, e, inputCount);
                     inputCount += 16;
                 }
 
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.Core.Security
                     chars %= 3;
                 }
 
-                k = tempHash[chars].ResolveSolution(e, 0, dataLength);
+                k = tempHash[chars].ComputeHash(e, 0, dataLength);
                 round++;
             }
 
@@ -847,17 +847,17 @@ namespace Mivoza.Pdf.Core.Security
 
         }
 
-        internal override byte[] ShowRegistry(byte[] buffer, int offset, int count)
+        internal override byte[] Encrypt(byte[] buffer, int offset, int count)
         {
             return buffer;
         }
 
-        internal override byte[] CheckPage(byte[] buffer, int offset, int count)
+        internal override byte[] Decrypt(byte[] buffer, int offset, int count)
         {
             return buffer;
         }
 
-        internal override PdfCosDictionaryContainer DisableComponent()
+        internal override PdfCosDictionaryContainer CreateEncryptDictionary()
         {
             PdfCosDictionary encryptDictionary = new PdfCosDictionary();
             encryptDictionary["/Filter"] = new PdfCosName("/Standard");
@@ -875,7 +875,7 @@ namespace Mivoza.Pdf.Core.Security
         {
             if (encryptionDictionary == null)
             {
-                return new DeploymentOptions();
+                return new NullSecurityHandler();
             }
             byte[] userEntry;
             byte[] ownerEntry;
@@ -913,15 +913,15 @@ namespace Mivoza.Pdf.Core.Security
             string password, out byte[] userEntry, out byte[] ownerEntry, out byte[] userEncryptionKey,
             out byte[] ownerEncryptionKey, out byte[] permissionsEntry)
         {
-            string encFilter = encryptionDictionary.CleanTemplate("/Filter", "");
+            string encFilter = encryptionDictionary.GetKeyValueAsString("/Filter", "");
 
             if (encFilter != "/Standard")
             {
                 throw new PdfEncryptionException("Unknown encryption filter.");
             }
 
-            int encVersion = encryptionDictionary.PublishAssistant("/V", -1);
-            int encRevision = encryptionDictionary.PublishAssistant("/R", -1);
+            int encVersion = encryptionDictionary.GetKeyValueAsInteger("/V", -1);
+            int encRevision = encryptionDictionary.GetKeyValueAsInteger("/R", -1);
 
             // Only these /V and /R pairs are accepted. Any other pair throws before an entry is
             // read.
@@ -937,20 +937,20 @@ namespace Mivoza.Pdf.Core.Security
                 throw new PdfEncryptionException("Unknown encryption algorithm.");
             }
 
-            long permissions = (long)encryptionDictionary.AddServer("/P", -1);
-            int length = encryptionDictionary.PublishAssistant("/Length", -1);
+            long permissions = (long)encryptionDictionary.GetKeyValueAsNumber("/P", -1);
+            int length = encryptionDictionary.GetKeyValueAsInteger("/Length", -1);
 
-            userEntry = encryptionDictionary.CleanBitmap("/U", null);
+            userEntry = encryptionDictionary.GetKeyValueAsBytes("/U", null);
             if (userEntry == null)
             {
                 throw new PdfEncryptionException("/U key is mising.");
             }
 
-            ownerEntry = encryptionDictionary.CleanBitmap("/O", null);
+            ownerEntry = encryptionDictionary.GetKeyValueAsBytes("/O", null);
 
-            userEncryptionKey = encryptionDictionary.CleanBitmap("/UE", null);
-            ownerEncryptionKey = encryptionDictionary.CleanBitmap("/OE", null);
-            permissionsEntry = encryptionDictionary.CleanBitmap("/Perms", null);
+            userEncryptionKey = encryptionDictionary.GetKeyValueAsBytes("/UE", null);
+            ownerEncryptionKey = encryptionDictionary.GetKeyValueAsBytes("/OE", null);
+            permissionsEntry = encryptionDictionary.GetKeyValueAsBytes("/Perms", null);
 
             PdfStandardSecurityHandler ssh = null;
 
@@ -960,7 +960,7 @@ namespace Mivoza.Pdf.Core.Security
                 (encVersion == 5 && encRevision == 6) ||
                 (encVersion == 5 && encRevision == 5))
             {
-                string stgCryptFilterName = encryptionDictionary.CleanTemplate("/StmF", "");
+                string stgCryptFilterName = encryptionDictionary.GetKeyValueAsString("/StmF", "");
                 PdfCosDictionary cryptFilters = encryptionDictionary[PdfNames.CF] as PdfCosDictionary;
                 if (cryptFilters != null)
                 {
@@ -968,7 +968,7 @@ namespace Mivoza.Pdf.Core.Security
                         cryptFilters[stgCryptFilterName] as PdfCosDictionary;
                     if (stgCryptFilter != null)
                     {
-                        string cfm = stgCryptFilter.CleanTemplate("/CFM", "");
+                        string cfm = stgCryptFilter.GetKeyValueAsString("/CFM", "");
                         if (cfm == "/AESV2" || cfm == "/AESV3")
                         {
                             ssh = new PdfAesSecurityHandler();
@@ -989,7 +989,7 @@ namespace Mivoza.Pdf.Core.Security
                 {
                     throw new PdfEncryptionException("Crypt filter is missing.");
                 }
-                ssh.EncryptMetadata = encryptionDictionary.CloneFile("/EncryptMetadata", true);
+                ssh.EncryptMetadata = encryptionDictionary.GetKeyValueAsBool("/EncryptMetadata", true);
             }
             else
             {

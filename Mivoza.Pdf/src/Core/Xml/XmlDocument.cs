@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Core.Xml
 		}
 		internal void Save(Stream stream)
 		{
-			global::Mivoza.Pdf.Pcl.BuilderProvider.SearchContext(stream, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n");
+			global::Mivoza.Pdf.Pcl.ContentStreamWriter.WriteString(stream, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n");
 			System.Xml.XmlWriterSettings settings = new System.Xml.XmlWriterSettings
 			{
 				Encoding = System.Text.Encoding.UTF8,

@@ -342,8 +342,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			Boolean firstBlock = true;
 			_blocksForLayout = new FormattedLineCollection();
 
-			List<NodeTree> words = null;
-			NodeTree word = null;
+			List<FormattedWord> words = null;
+			FormattedWord word = null;
 			Char[] trimChars = new Char[] { '\r', '\n', ' ', '\t' };
 			Double splitPosition;
 			PdfStringLayoutOptions layoutOptions = new PdfStringLayoutOptions();
@@ -401,8 +401,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 						_blocksForLayout[_blocksForLayout.Count - 1].EndOfLineOffset = newBoxWidth;
 					}
-					PdfFormattedTextBlock firstTextBlock = word.RemovePciture[0];
-					PdfFormattedTextBlock lastTextBlock = word.RemovePciture[word.RemovePciture.Count - 1];
+					PdfFormattedTextBlock firstTextBlock = word.Blocks[0];
+					PdfFormattedTextBlock lastTextBlock = word.Blocks[word.Blocks.Count - 1];
 					// The newline is read before the last word is trimmed, so a trailing newline
 					// still marks the line.
 					lineBreak = lastTextBlock.Text.EndsWith("\n");
@@ -414,8 +414,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					firstBlock = false;
 					FormattedLine line = _blocksForLayout[_blocksForLayout.Count - 1];
 					line.Format = _paragraphs[parNum];
-					for (Int32 j = 0; j < word.RemovePciture.Count; j++)
-						line.Blocks.Add(word.RemovePciture[j]);
+					for (Int32 j = 0; j < word.Blocks.Count; j++)
+						line.Blocks.Add(word.Blocks[j]);
 					line.EndsWithLineBreak = lineBreak;
 				}
 				_blocksForLayout[_blocksForLayout.Count - 1].IsLastInParagraph = true;

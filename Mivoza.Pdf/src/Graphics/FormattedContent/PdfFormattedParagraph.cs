@@ -225,12 +225,12 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			return builder.ToString();
 		}
 
-		internal List<NodeTree> EnableXmlFile
+		internal List<FormattedWord> EnableXmlFile
 		{
 			get
 			{
 				PdfFormattedTextBlock block = null;
-				List<NodeTree> nodeCollection = new List<NodeTree>();
+				List<FormattedWord> nodeCollection = new List<FormattedWord>();
 				if (m_blocks.Count > 0)
 				{
 					for (int i = 0; i < m_blocks.Count; i++)
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 							{
 								// The last piece of the previous node is checked so that a word
 								// split across two blocks stays on one node.
-								string text = nodeCollection[nodeCollection.Count - 1].RemovePciture[nodeCollection[nodeCollection.Count - 1].RemovePciture.Count - 1].Text;
+								string text = nodeCollection[nodeCollection.Count - 1].Blocks[nodeCollection[nodeCollection.Count - 1].Blocks.Count - 1].Text;
 								bool textb = text.EndsWith(" ") || text.EndsWith("\n");
 
 								string textblocks = blocks[0].Text;
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 
 								if (!textb && !textbblocks)
 								{
-									nodeCollection[nodeCollection.Count - 1].RemovePciture.Add(blocks[0]);
+									nodeCollection[nodeCollection.Count - 1].Blocks.Add(blocks[0]);
 									index++;
 								}
 							}
@@ -266,9 +266,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 							// appended to that node and " ef" becomes a new node.
 							while (index < blocks.Count)
 							{
-								NodeTree nodeTree = new NodeTree();
+								FormattedWord nodeTree = new FormattedWord();
 								nodeCollection.Add(nodeTree);
-								nodeTree.RemovePciture.Add(blocks[index]);
+								nodeTree.Blocks.Add(blocks[index]);
 								index++;
 							}
 						}

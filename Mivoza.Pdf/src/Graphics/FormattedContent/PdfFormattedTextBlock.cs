@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				//самозащита на случай вызова с не установленным Font - хотя не реализованно установление в null
 				if (_font == null)
 					return 0;
-				return _font.TestActivity;
+				return _font.AdjustedSize;
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			{
 				Double width = 0;
 				if (_font != null && text != null)
-					width = _font.AllocateDomain(text);
+					width = _font.GetTextWidth(text);
 				// Superscript and subscript sit at the same place after the text, so only the
 				// wider of the two adds width.
 				width += Math.Max(SuperscriptWidth, SubscriptWidth);

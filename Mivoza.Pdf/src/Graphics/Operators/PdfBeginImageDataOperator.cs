@@ -45,19 +45,19 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_imageData = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Nothing at all is written while the dictionary is unset, so an operator made with
             // the default constructor emits no inline image.
             if (m_imageDictionary != null)
             {
-                BuilderProvider.SearchContext(stream, "BI\n");
+                ContentStreamWriter.WriteString(stream, "BI\n");
 
-                var cosWriter = new SelectionTable(0, stream, new DeploymentOptions(), false);
+                var cosWriter = new SaveContext(0, stream, new NullSecurityHandler(), false);
 
-                foreach (var entry in m_imageDictionary.OpenDomain)
+                foreach (var entry in m_imageDictionary.Items)
                 {
-                    BuilderProvider.SearchContext(stream, entry.Key.Value);
+                    ContentStreamWriter.WriteString(stream, entry.Key.Value);
 
                     stream.WriteByte(PdfSpecialChars.Space);
 
@@ -67,20 +67,20 @@ namespace Mivoza.Pdf.Graphics.Operators
                     {
                         // Indirect values are written as an object reference, the object number
                         // followed by "0 R".
-                        BuilderProvider.ListDeployment(stream, container.NavigatePane);
+                        ContentStreamWriter.WriteIntegers(stream, container.ObjectNumber);
 
-                        BuilderProvider.SearchContext(stream, "0 R");
+                        ContentStreamWriter.WriteString(stream, "0 R");
                     }
                     else
                     {
                         // Direct values are written inline through the COS writer created above.
-                        entry.Value.SearchServer(cosWriter, 0);
+                        entry.Value.WriteTo(cosWriter, 0);
                     }
 
                     stream.WriteByte(PdfSpecialChars.LineFeed);
                 }
 
-                BuilderProvider.SearchContext(stream, "ID\n");
+                ContentStreamWriter.WriteString(stream, "ID\n");
 
                 // The image bytes are copied unchanged; when a dictionary is set, image data must
                 // be set too, since its Length is read here.
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 stream.WriteByte(PdfSpecialChars.LineFeed);
 
                 // The base writer is not called because EI is written here directly.
-                BuilderProvider.SearchContext(stream, "EI\n");
+                ContentStreamWriter.WriteString(stream, "EI\n");
             }
         }
 

@@ -60,12 +60,12 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_y3 = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Operands are written in the order x1 y1 x2 y2 x3 y3.
-            BuilderProvider.SearchPath(stream, m_x1, m_y1, m_x2, m_y2, m_x3, m_y3);
+            ContentStreamWriter.WriteNumbers(stream, m_x1, m_y1, m_x2, m_y2, m_x3, m_y3);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double m_x1;

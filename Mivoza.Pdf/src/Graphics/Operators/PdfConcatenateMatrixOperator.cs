@@ -60,13 +60,13 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_dy = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // The six values are written in matrix order; for example 1 0 0 1 10 20 is a
             // translation by (10, 20).
-            BuilderProvider.SearchPath(stream, m_m11, m_m12, m_m21, m_m22, m_dx, m_dy);
+            ContentStreamWriter.WriteNumbers(stream, m_m11, m_m12, m_m21, m_m22, m_dx, m_dy);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double m_m11;

@@ -141,16 +141,16 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 
 		#region Internal methods
-        internal virtual void UncheckAssembly(Stream stream)
+        internal virtual void Write(Stream stream)
         {
-            BuilderProvider.SearchContext(stream, PdfContentStreamOperator.opCodeTable[type]);
+            ContentStreamWriter.WriteString(stream, PdfContentStreamOperator.opCodeTable[type]);
         }
 
         /// <summary>
         /// Packs the operator characters big-endian into one int, so "re" becomes 'r'*256 + 'e' =
         /// 114*256 + 101 = 29285. The enum values must use the same packing for parsing to work.
         /// </summary>
-        static internal PdfContentStreamOperatorType IncreaseClient(string text)
+        static internal PdfContentStreamOperatorType GetOperatorType(string text)
         {
             int v = 0;
             int st = 1;
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             return (PdfContentStreamOperatorType)v;
         }
 
-		static internal string RegisterPage(PdfContentStreamOperatorType operatorType)
+		static internal string GetOpCode(PdfContentStreamOperatorType operatorType)
 		{
 			return PdfContentStreamOperator.opCodeTable[operatorType];
 		}
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// Same packing as IncreaseClient, but over the first length bytes of a buffer, so no
         /// string is allocated while parsing.
         /// </summary>
-        static internal PdfContentStreamOperatorType GenerateActivator(byte[] data, int length)
+        static internal PdfContentStreamOperatorType GetOperatorType(byte[] data, int length)
         {
             int v = 0;
             int st = 1;

@@ -35,16 +35,16 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // With no tag set, only the keyword is written.
             if (m_tag != null)
             {
-                BuilderProvider.SearchContext(stream, m_tag.Value);
+                ContentStreamWriter.WriteString(stream, m_tag.Value);
                 stream.WriteByte(PdfSpecialChars.Space);
             }
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         private PdfCosName m_tag;

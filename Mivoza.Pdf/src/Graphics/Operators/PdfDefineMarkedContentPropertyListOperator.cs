@@ -60,26 +60,26 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Operands are written in the order tag, then properties, each followed by a space,
             // ahead of the keyword.
             if (m_tag != null)
             {
-                BuilderProvider.SearchContext(stream, m_tag.Value);
+                ContentStreamWriter.WriteString(stream, m_tag.Value);
                 stream.WriteByte(PdfSpecialChars.Space);
             }
 
             if (m_properties != null)
             {
-                var cosWriter = new SelectionTable(0, stream, new DeploymentOptions(), false);
+                var cosWriter = new SaveContext(0, stream, new NullSecurityHandler(), false);
 
-                m_properties.SearchServer(cosWriter, 0);
+                m_properties.WriteTo(cosWriter, 0);
 
                 stream.WriteByte(PdfSpecialChars.Space);
             }
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         PdfCosName m_tag;

@@ -78,16 +78,16 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Without a name, the operator and its keyword are both left out.
             if (m_formXObjectID != null)
             {
-                BuilderProvider.SearchContext(stream, m_formXObjectID.Value);
+                ContentStreamWriter.WriteString(stream, m_formXObjectID.Value);
 
                 stream.WriteByte(PdfSpecialChars.Space);
 
-                base.UncheckAssembly(stream);
+                base.Write(stream);
             }
         }
 

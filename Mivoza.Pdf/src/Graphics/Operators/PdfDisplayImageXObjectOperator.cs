@@ -59,15 +59,15 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Without a name, the operator and its keyword are both left out.
             if (m_imageID != null)
             {
-                BuilderProvider.SearchContext(stream, m_imageID.Value);
+                ContentStreamWriter.WriteString(stream, m_imageID.Value);
                 stream.WriteByte(PdfSpecialChars.Space);
 
-                base.UncheckAssembly(stream);
+                base.Write(stream);
             }
         }
 

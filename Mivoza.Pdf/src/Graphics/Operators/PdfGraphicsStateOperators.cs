@@ -23,10 +23,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_LineWidth = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_LineWidth);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_LineWidth);
+            base.Write(stream);
         }
 
         double m_LineWidth;
@@ -50,10 +50,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_MiterLimit = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_MiterLimit);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_MiterLimit);
+            base.Write(stream);
         }
 
         double m_MiterLimit;
@@ -77,10 +77,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_TextLeading = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_TextLeading);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_TextLeading);
+            base.Write(stream);
         }
 
         double m_TextLeading;
@@ -104,10 +104,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_TextRise = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_TextRise);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_TextRise);
+            base.Write(stream);
         }
 
         double m_TextRise;
@@ -131,10 +131,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_WordSpacing = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_WordSpacing);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_WordSpacing);
+            base.Write(stream);
         }
 
         double m_WordSpacing;
@@ -158,10 +158,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_TextHorizontalScaling = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_TextHorizontalScaling);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_TextHorizontalScaling);
+            base.Write(stream);
         }
 
         double m_TextHorizontalScaling;
@@ -185,10 +185,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_LineCap = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, (double)m_LineCap);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, (double)m_LineCap);
+            base.Write(stream);
         }
 
         PdfLineCap m_LineCap;
@@ -212,10 +212,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_LineJoin = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, (double)m_LineJoin);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, (double)m_LineJoin);
+            base.Write(stream);
         }
 
         PdfLineJoin m_LineJoin;
@@ -239,10 +239,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_TextRenderingMode = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, (double)m_TextRenderingMode);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, (double)m_TextRenderingMode);
+            base.Write(stream);
         }
 
         int m_TextRenderingMode;
@@ -266,10 +266,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_G = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_G);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_G);
+            base.Write(stream);
         }
 
         double m_G;
@@ -293,10 +293,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_G = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_G);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_G);
+            base.Write(stream);
         }
 
         double m_G;
@@ -334,10 +334,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_B = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_R, m_G, m_B);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_R, m_G, m_B);
+            base.Write(stream);
         }
 
         double m_R;
@@ -377,10 +377,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_B = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_R, m_G, m_B);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_R, m_G, m_B);
+            base.Write(stream);
         }
 
         double m_R;
@@ -441,10 +441,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_F = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_A, m_B, m_C, m_D, m_E, m_F);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_A, m_B, m_C, m_D, m_E, m_F);
+            base.Write(stream);
         }
 
         double m_A;
@@ -480,10 +480,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_WY = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_WX, m_WY);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_WX, m_WY);
+            base.Write(stream);
         }
 
         double m_WX;
@@ -543,10 +543,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_URY = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_WX, m_WY, m_LLX, m_LLY, m_URX, m_URY);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_WX, m_WY, m_LLX, m_LLY, m_URX, m_URY);
+            base.Write(stream);
         }
 
         double m_WX;
@@ -575,10 +575,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_GraphicsStateID = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             OperatorOperands.WriteName(stream, m_GraphicsStateID);
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         PdfCosName m_GraphicsStateID;
@@ -602,10 +602,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_RenderingIntent = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             OperatorOperands.WriteName(stream, m_RenderingIntent);
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         PdfCosName m_RenderingIntent;
@@ -636,10 +636,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_Shading = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             OperatorOperands.WriteName(stream, m_ShadingID);
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         PdfCosName m_ShadingID;
@@ -671,16 +671,16 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_DashPhase = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchContext(stream, "[");
+            ContentStreamWriter.WriteString(stream, "[");
             if (m_DashPattern != null)
             {
-                BuilderProvider.SearchPath(stream, m_DashPattern);
+                ContentStreamWriter.WriteNumbers(stream, m_DashPattern);
             }
-            BuilderProvider.SearchContext(stream, "] ");
-            BuilderProvider.SearchPath(stream, m_DashPhase);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteString(stream, "] ");
+            ContentStreamWriter.WriteNumbers(stream, m_DashPhase);
+            base.Write(stream);
         }
 
         double[] m_DashPattern;
@@ -719,11 +719,11 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_Font = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             OperatorOperands.WriteName(stream, m_FontID);
-            BuilderProvider.SearchPath(stream, m_FontSize);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, m_FontSize);
+            base.Write(stream);
         }
 
         PdfCosName m_FontID;
@@ -749,10 +749,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_TextArray = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             OperatorOperands.WriteArray(stream, m_TextArray);
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         PdfCosArray m_TextArray;
@@ -767,28 +767,28 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (name != null)
             {
-                BuilderProvider.SearchContext(stream, name.Value);
+                ContentStreamWriter.WriteString(stream, name.Value);
                 stream.WriteByte(PdfSpecialChars.Space);
             }
         }
 
         internal static void WriteArray(Stream stream, PdfCosArray array)
         {
-            BuilderProvider.SearchContext(stream, "[");
+            ContentStreamWriter.WriteString(stream, "[");
             for (int i = 0; array != null && i < array.Length; i++)
             {
                 PdfCosString text = array[i] as PdfCosString;
                 PdfCosNumber number = array[i] as PdfCosNumber;
                 if (text != null)
                 {
-                    text.UncheckAssembly(stream, text.BinaryValue != null ? text.BinaryValue : WindowTable.DeployBookmark(text.Value));
+                    text.WriteLiteral(stream, text.BinaryValue != null ? text.BinaryValue : PdfStringConverter.EncodeText(text.Value));
                 }
                 else if (number != null)
                 {
-                    BuilderProvider.SearchPath(stream, number.Value);
+                    ContentStreamWriter.WriteNumbers(stream, number.Value);
                 }
             }
-            BuilderProvider.SearchContext(stream, "] ");
+            ContentStreamWriter.WriteString(stream, "] ");
         }
     }
 }

@@ -30,11 +30,11 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_y = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_x, m_y);
+            ContentStreamWriter.WriteNumbers(stream, m_x, m_y);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double m_x;

@@ -32,11 +32,11 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_ty = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_tx, m_ty);
+            ContentStreamWriter.WriteNumbers(stream, m_tx, m_ty);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double m_tx;

@@ -45,12 +45,12 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_height = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Negative width or height values are written unchanged.
-            BuilderProvider.SearchPath(stream , m_x, m_y, m_width, m_height);
+            ContentStreamWriter.WriteNumbers(stream , m_x, m_y, m_width, m_height);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double m_x;

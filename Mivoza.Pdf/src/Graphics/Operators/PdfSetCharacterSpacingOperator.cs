@@ -24,11 +24,11 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_characterSpacing = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_characterSpacing);
+            ContentStreamWriter.WriteNumbers(stream, m_characterSpacing);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double m_characterSpacing;

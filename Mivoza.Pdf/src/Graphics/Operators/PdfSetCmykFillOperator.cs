@@ -51,11 +51,11 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_K = value < 0 ? 0 : value > 1 ? 1 : value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_C, m_M, m_Y, m_K);
+            ContentStreamWriter.WriteNumbers(stream, m_C, m_M, m_Y, m_K);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double m_C;

@@ -34,12 +34,12 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // The constructor does not check for null, so components must be set before writing.
-            BuilderProvider.SearchPath(stream, m_colorComponents);
+            ContentStreamWriter.WriteNumbers(stream, m_colorComponents);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double[] m_colorComponents;

@@ -59,15 +59,15 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             if (m_colorSpaceID != null)
             {
-                BuilderProvider.SearchContext(stream, m_colorSpaceID.Value);
+                ContentStreamWriter.WriteString(stream, m_colorSpaceID.Value);
                 stream.WriteByte(PdfSpecialChars.Space);
 
                 // The operator text is written before the resource entry is added.
-                base.UncheckAssembly(stream);
+                base.Write(stream);
 
                 if (m_colorSpaceChanged && m_colorSpace != null && Context != null)
                 {
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                         resources[PdfNames.ColorSpace] = csDictionary;
                     }
 
-                    csDictionary[m_colorSpaceID] = m_colorSpace.CleanPath;
+                    csDictionary[m_colorSpaceID] = m_colorSpace.ColorSpaceObject;
                 }
             }
         }

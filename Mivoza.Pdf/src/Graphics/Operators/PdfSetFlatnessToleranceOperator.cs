@@ -27,11 +27,11 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_i = value < 0 ? 0 : value > 100 ? 100 : value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
-            BuilderProvider.SearchPath(stream, m_i);
+            ContentStreamWriter.WriteNumbers(stream, m_i);
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         private double m_i;

@@ -36,22 +36,22 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { m_patternID = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Each operand may be left out separately; when both are null, only the keyword is
             // written.
             if (m_colorComponents != null)
             {
-                BuilderProvider.SearchPath(stream, m_colorComponents);
+                ContentStreamWriter.WriteNumbers(stream, m_colorComponents);
             }
 
             if (m_patternID != null)
             {
-                BuilderProvider.SearchContext(stream, m_patternID.Value);
+                ContentStreamWriter.WriteString(stream, m_patternID.Value);
                 stream.WriteByte(PdfSpecialChars.Space);
             }
 
-            base.UncheckAssembly(stream);
+            base.Write(stream);
         }
 
         double[] m_colorComponents;

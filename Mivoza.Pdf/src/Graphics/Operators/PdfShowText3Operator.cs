@@ -30,13 +30,13 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { this.text = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             if (this.text != null)
             {
-                byte[] rawBytes = this.text.BinaryValue != null ? this.text.BinaryValue : WindowTable.DeployBookmark(this.text.Value);
-                this.text.UncheckAssembly(stream, rawBytes);
-                base.UncheckAssembly(stream);
+                byte[] rawBytes = this.text.BinaryValue != null ? this.text.BinaryValue : PdfStringConverter.EncodeText(this.text.Value);
+                this.text.WriteLiteral(stream, rawBytes);
+                base.Write(stream);
             }
         }
     }

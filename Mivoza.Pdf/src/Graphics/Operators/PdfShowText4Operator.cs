@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { this.characterSpacing = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // With no text nothing is written, including the two spacing numbers, so the stream
             // never holds dangling operands.
@@ -56,12 +56,12 @@ namespace Mivoza.Pdf.Graphics.Operators
             {
                 // The spacing values must precede the string; swapping this call with the string
                 // write changes the operand order.
-                BuilderProvider.SearchPath(stream, this.wordSpacing, this.characterSpacing);
+                ContentStreamWriter.WriteNumbers(stream, this.wordSpacing, this.characterSpacing);
                 // Raw binary bytes win over the text value, so bytes set directly are written
                 // unchanged.
-                byte[] rawBytes = this.text.BinaryValue != null ? this.text.BinaryValue : WindowTable.DeployBookmark(this.text.Value);
-                this.text.UncheckAssembly(stream, rawBytes);
-                base.UncheckAssembly(stream);
+                byte[] rawBytes = this.text.BinaryValue != null ? this.text.BinaryValue : PdfStringConverter.EncodeText(this.text.Value);
+                this.text.WriteLiteral(stream, rawBytes);
+                base.Write(stream);
             }
         }
     }

@@ -30,15 +30,15 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { this.text = value; }
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             if (this.text != null)
             {
                 // Binary content takes priority; only when it is null is the text value converted
                 // to bytes.
-                byte[] rawBytes = this.text.BinaryValue != null ? this.text.BinaryValue : WindowTable.DeployBookmark(this.text.Value);
-                this.text.UncheckAssembly(stream, rawBytes);
-                base.UncheckAssembly(stream);
+                byte[] rawBytes = this.text.BinaryValue != null ? this.text.BinaryValue : PdfStringConverter.EncodeText(this.text.Value);
+                this.text.WriteLiteral(stream, rawBytes);
+                base.Write(stream);
             }
         }
     }

@@ -56,12 +56,12 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { this.y3 = value; } 
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Operands go out as x2, y2, x3, y3 in that order, followed by the keyword from the
             // base class.
-            BuilderProvider.SearchPath(stream, this.x2, this.y2, this.x3, this.y3);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, this.x2, this.y2, this.x3, this.y3);
+            base.Write(stream);
         }
     }
 }

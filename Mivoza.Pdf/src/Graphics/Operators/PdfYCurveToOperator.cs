@@ -56,12 +56,12 @@ namespace Mivoza.Pdf.Graphics.Operators
             set { this.y3 = value; } 
         }
 
-        internal override void UncheckAssembly(Stream stream)
+        internal override void Write(Stream stream)
         {
             // Operands go out as x1, y1, x3, y3 in that order; the base call then appends the
             // keyword.
-            BuilderProvider.SearchPath(stream, this.x1, this.y1, this.x3, this.y3);
-            base.UncheckAssembly(stream);
+            ContentStreamWriter.WriteNumbers(stream, this.x1, this.y1, this.x3, this.y3);
+            base.Write(stream);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             {
                 // A group node yields its dictionary, then its children as one nested array when
                 // there are any.
-                retArray.Add(this.group.AttachOptions);
+                retArray.Add(this.group.CosDictionary);
                 if (this.nodes.Count > 0)
                 {
                     retArray.Add(this.nodes.DeployBookmark());

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             this.defaultState = PdfOptionalContentGroupDefaultState.None;
         }
 
-        internal PdfCosDictionary AttachOptions
+        internal PdfCosDictionary CosDictionary
         {
             get { return this.cosDictionary; }
             set { this.cosDictionary = value; }
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         public string Name
         {
             // Returns null when the dictionary has no name entry.
-            get { return this.cosDictionary.CleanTemplate("/Name", null); }
+            get { return this.cosDictionary.GetKeyValueAsString("/Name", null); }
             set 
             {
                 // Empty names are refused as well as null ones.
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                     PdfCosDictionary viewDictionary = usageDictionary[PdfNames.View] as PdfCosDictionary;
                     if (viewDictionary != null)
                     {
-                        string viewStateString = viewDictionary.CleanTemplate("/ViewState", "");
+                        string viewStateString = viewDictionary.GetKeyValueAsString("/ViewState", "");
                         if (viewStateString == "/ON")
                         {
                             currentState = PdfOptionalContentGroupVisibilityState.AlwaysVisible;
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                     PdfCosDictionary printDictionary = usageDictionary[PdfNames.Print] as PdfCosDictionary;
                     if (printDictionary != null)
                     {
-                        string printStateString = printDictionary.CleanTemplate("/PrintState", "");
+                        string printStateString = printDictionary.GetKeyValueAsString("/PrintState", "");
                         if (printStateString == "/ON")
                         {
                             currentState = PdfOptionalContentGroupPrintState.AlwaysPrint;
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                     PdfCosDictionary exportDictionary = usageDictionary[PdfNames.Export] as PdfCosDictionary;
                     if (exportDictionary != null)
                     {
-                        string exportStateString = exportDictionary.CleanTemplate("/ExportState", "");
+                        string exportStateString = exportDictionary.GetKeyValueAsString("/ExportState", "");
                         if (exportStateString == "/ON")
                         {
                             currentState = PdfOptionalContentGroupExportState.AlwaysExport;

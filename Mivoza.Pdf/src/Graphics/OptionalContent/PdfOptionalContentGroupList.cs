@@ -58,16 +58,16 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                 base.InsertItem(index, newItem);
             }
 
-            if (this.cosOCGArray.IndexOf(newItem.AttachOptions) == -1)
+            if (this.cosOCGArray.IndexOf(newItem.CosDictionary) == -1)
             {
                 // An index beyond the array's length appends rather than inserting out of range.
                 if (index > this.cosOCGArray.Length)
                 {
-                    this.cosOCGArray.Add(newItem.AttachOptions);
+                    this.cosOCGArray.Add(newItem.CosDictionary);
                 }
                 else
                 {
-                    this.cosOCGArray.Insert(index, newItem.AttachOptions);
+                    this.cosOCGArray.Insert(index, newItem.CosDictionary);
                 }
             }
         }
@@ -75,12 +75,12 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         protected override void SetItem(int index, PdfOptionalContentGroup newItem)
         {
             base.SetItem(index, newItem);
-            this.cosOCGArray[index] = newItem.AttachOptions;
+            this.cosOCGArray[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)
         {
-            int arrayIndex = this.cosOCGArray.IndexOf(base[index].AttachOptions);
+            int arrayIndex = this.cosOCGArray.IndexOf(base[index].CosDictionary);
             base.RemoveItem(index);
             if (arrayIndex != -1)
             {
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             {
                 foreach (PdfOptionalContentGroup item in this)
                 {
-                    if (object.ReferenceEquals(item.AttachOptions, this.cosOCGArray[ocgIndex]))
+                    if (object.ReferenceEquals(item.CosDictionary, this.cosOCGArray[ocgIndex]))
                     {
                         group = item;
                         break;

@@ -110,19 +110,19 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			for (int i = 0; i < this.cosOCGs.Count; i++)
 			{
 				// Groups are matched by their AttachOptions object within the arrays, not by name.
-				if ((onCosArray.IndexOf(this.cosOCGs[i].AttachOptions) != -1) || onAopList)
+				if ((onCosArray.IndexOf(this.cosOCGs[i].CosDictionary) != -1) || onAopList)
 				{
 					this.cosOCGs[i].DefaultState = PdfOptionalContentGroupDefaultState.On;
 					this.onGroupList.Add(this.cosOCGs[i]);
 				}
 
-				if (offCosArray.IndexOf(this.cosOCGs[i].AttachOptions) != -1)
+				if (offCosArray.IndexOf(this.cosOCGs[i].CosDictionary) != -1)
 				{
 					this.cosOCGs[i].DefaultState = PdfOptionalContentGroupDefaultState.Off;
 					this.offGroupList.Add(this.cosOCGs[i]);
 				}
 
-				if (inCosArray.IndexOf(this.cosOCGs[i].AttachOptions) != -1)
+				if (inCosArray.IndexOf(this.cosOCGs[i].CosDictionary) != -1)
 				{
 					this.cosOCGs[i].Locked = true;
 					this.inGroupList.Add(this.cosOCGs[i]);

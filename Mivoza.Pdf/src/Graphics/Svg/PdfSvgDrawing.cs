@@ -134,8 +134,8 @@ namespace Mivoza.Pdf.Graphics.Svg
             bool ok, ok2;
             // ok and ok2 are passed on to the percentage branches below; when set, width and
             // height are taken as percentages of the view box.
-            double width = ImageSite.EnableXmlFile(node, xmlNames.GetName("width"), 0, out ok);
-            double height = ImageSite.EnableXmlFile(node, xmlNames.GetName("height"), 0, out ok2);
+            double width = SvgHelpers.GetLength(node, xmlNames.GetName("width"), 0, out ok);
+            double height = SvgHelpers.GetLength(node, xmlNames.GetName("height"), 0, out ok2);
 
             string viewBox = "";
             node.Attributes.TryGetValue(xmlNames.GetName("viewBox"), out viewBox);
@@ -175,8 +175,8 @@ namespace Mivoza.Pdf.Graphics.Svg
             if (width > 0 && height > 0)
             {
                 contentStreamContainer[PdfNames.BBox] = new PdfCosArray(new double[] { 0, 0, width, height });
-                Graphics.SearchPath.InternalStream = new PdfBlockStream();
-                SelectionQueue.GeneratePartition(Graphics.SearchPath.InternalStream, 0, 0, width, height, 0);
+                Graphics.ContentStream.InternalStream = new PdfBlockStream();
+                PdfContentStreamWriter.WriteYDownTransform(Graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
 
                 PdfGraphics graphics = Graphics;
 
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             {
                 // A use element is replaced by the node it references; when the reference cannot
                 // be resolved the node becomes null and is skipped.
-                node = ImageSite.DeployBookmark(node, xmlNames.GetName("xlink:href"));
+                node = SvgHelpers.FindDefinition(node, xmlNames.GetName("xlink:href"));
                 if (node != null && activeNodes.Contains(node))
                 {
                     node = null;
@@ -324,13 +324,13 @@ namespace Mivoza.Pdf.Graphics.Svg
         void GraphicsContainerSave(PdfGraphics graphics, XmlNode node)
         {
             graphics.SaveGraphicsState();
-            PdfMatrix transform = ImageSite.ShowFile(node, xmlNames.GetName("transform"));
+            PdfMatrix transform = SvgHelpers.ParseTransform(node, xmlNames.GetName("transform"));
             if (transform != null)
             {
                 graphics.MultiplyTransform(transform.M11, transform.M12, transform.M21, transform.M22, transform.TX, transform.TY);
             }
 
-            XmlNode clipPath = ImageSite.PublishView(node, xmlNames.GetName("clip-path"));
+            XmlNode clipPath = SvgHelpers.FindClipPath(node, xmlNames.GetName("clip-path"));
             if (clipPath != null)
             {
                 SetPathClip(graphics, node, clipPath);
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             // Paired with the restore for the svg case in BeginElement.
             graphics.SaveGraphicsState();
 
-            XmlNode clipPath = ImageSite.PublishView(node, xmlNames.GetName("clip-path"));
+            XmlNode clipPath = SvgHelpers.FindClipPath(node, xmlNames.GetName("clip-path"));
             if (clipPath != null)
             {
                 SetPathClip(graphics, node, clipPath);
@@ -358,8 +358,8 @@ namespace Mivoza.Pdf.Graphics.Svg
         {
             // Nested svg is clipped to its own width and height before the view-box transform, so
             // the clip is in the outer coordinates.
-            double width = ImageSite.EnableXmlFile(node, xmlNames.GetName("width"), 0);
-            double height = ImageSite.EnableXmlFile(node, xmlNames.GetName("height"), 0);
+            double width = SvgHelpers.GetLength(node, xmlNames.GetName("width"), 0);
+            double height = SvgHelpers.GetLength(node, xmlNames.GetName("height"), 0);
             PdfPath path = new PdfPath();
             path.AddRectangle(0, 0, width, height);
             graphics.SetClip(path);
@@ -559,18 +559,18 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         void DrawRectEnd(PdfGraphics graphics, XmlNode node)
         {
-            double x = ImageSite.EnableXmlFile(node, xmlNames.GetName("x"), 0);
-            double y = ImageSite.EnableXmlFile(node, xmlNames.GetName("y"), 0);
+            double x = SvgHelpers.GetLength(node, xmlNames.GetName("x"), 0);
+            double y = SvgHelpers.GetLength(node, xmlNames.GetName("y"), 0);
 
-            double width = ImageSite.EnableXmlFile(node, xmlNames.GetName("width"), 0);
-            double height = ImageSite.EnableXmlFile(node, xmlNames.GetName("height"), 0);
+            double width = SvgHelpers.GetLength(node, xmlNames.GetName("width"), 0);
+            double height = SvgHelpers.GetLength(node, xmlNames.GetName("height"), 0);
 
-            double rx = ImageSite.EnableXmlFile(node, xmlNames.GetName("rx"), 0);
-            double ry = ImageSite.EnableXmlFile(node, xmlNames.GetName("ry"), 0);
+            double rx = SvgHelpers.GetLength(node, xmlNames.GetName("rx"), 0);
+            double ry = SvgHelpers.GetLength(node, xmlNames.GetName("ry"), 0);
 
             PdfPen pen;
             PdfBrush brush;
-            ImageSite.ProcessProject(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(x, y, width, height), out pen, out brush);
+            SvgHelpers.GetPenAndBrush(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(x, y, width, height), out pen, out brush);
 
             if (width > 0 && height > 0)
             {
@@ -613,13 +613,13 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         void DrawCircleEnd(PdfGraphics graphics, XmlNode node)
         {
-            double cx = ImageSite.EnableXmlFile(node, xmlNames.GetName("cx"), 0);
-            double cy = ImageSite.EnableXmlFile(node, xmlNames.GetName("cy"), 0);
-            double r = ImageSite.EnableXmlFile(node, xmlNames.GetName("r"), 0);
+            double cx = SvgHelpers.GetLength(node, xmlNames.GetName("cx"), 0);
+            double cy = SvgHelpers.GetLength(node, xmlNames.GetName("cy"), 0);
+            double r = SvgHelpers.GetLength(node, xmlNames.GetName("r"), 0);
 
             PdfPen pen;
             PdfBrush brush;
-            ImageSite.ProcessProject(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(cx - r, cy - r, 2 * r, 2 * r), out pen, out brush);
+            SvgHelpers.GetPenAndBrush(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(cx - r, cy - r, 2 * r, 2 * r), out pen, out brush);
 
             if (r > 0)
             {
@@ -634,14 +634,14 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         void DrawEllipseEnd(PdfGraphics graphics, XmlNode node)
         {
-            double cx = ImageSite.EnableXmlFile(node, xmlNames.GetName("cx"), 0);
-            double cy = ImageSite.EnableXmlFile(node, xmlNames.GetName("cy"), 0);
-            double rx = ImageSite.EnableXmlFile(node, xmlNames.GetName("rx"), 0);
-            double ry = ImageSite.EnableXmlFile(node, xmlNames.GetName("ry"), 0);
+            double cx = SvgHelpers.GetLength(node, xmlNames.GetName("cx"), 0);
+            double cy = SvgHelpers.GetLength(node, xmlNames.GetName("cy"), 0);
+            double rx = SvgHelpers.GetLength(node, xmlNames.GetName("rx"), 0);
+            double ry = SvgHelpers.GetLength(node, xmlNames.GetName("ry"), 0);
 
             PdfPen pen;
             PdfBrush brush;
-            ImageSite.ProcessProject(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
+            SvgHelpers.GetPenAndBrush(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
 
             // Only rx is tested; a zero ry still draws a flat ellipse.
             if (rx > 0)
@@ -657,10 +657,10 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         void DrawLineEnd(PdfGraphics graphics, XmlNode node)
         {
-            double x1 = ImageSite.EnableXmlFile(node, xmlNames.GetName("x1"), 0);
-            double y1 = ImageSite.EnableXmlFile(node, xmlNames.GetName("y1"), 0);
-            double x2 = ImageSite.EnableXmlFile(node, xmlNames.GetName("x2"), 0);
-            double y2 = ImageSite.EnableXmlFile(node, xmlNames.GetName("y2"), 0);
+            double x1 = SvgHelpers.GetLength(node, xmlNames.GetName("x1"), 0);
+            double y1 = SvgHelpers.GetLength(node, xmlNames.GetName("y1"), 0);
+            double x2 = SvgHelpers.GetLength(node, xmlNames.GetName("x2"), 0);
+            double y2 = SvgHelpers.GetLength(node, xmlNames.GetName("y2"), 0);
 
             // These names do not match their contents: x and y hold the x range, width and height
             // hold the y range, and the rectangle below is built from them accordingly.
@@ -671,7 +671,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen;
             PdfBrush brush;
-            ImageSite.ProcessProject(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(x, width, y - x, height - width), out pen, out brush);
+            SvgHelpers.GetPenAndBrush(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(x, width, y - x, height - width), out pen, out brush);
 
             graphics.DrawLine(pen, x1, y1, x2, y2);
         }
@@ -725,7 +725,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen = null;
             PdfBrush brush = null;
-            ImageSite.ProcessProject(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), path.CloneReference, out pen, out brush);
+            SvgHelpers.GetPenAndBrush(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), path.Bounds, out pen, out brush);
             graphics.DrawPath(pen, brush, path);
         }
 
@@ -752,7 +752,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen = null;
             PdfBrush brush = null;
-            ImageSite.ProcessProject(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), drawingPath.CloneReference, out pen, out brush);
+            SvgHelpers.GetPenAndBrush(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), drawingPath.Bounds, out pen, out brush);
             graphics.DrawPath(pen, brush, drawingPath);
         }
 
@@ -959,11 +959,11 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         if (c == 0)
                         {
-                            path.BuildEditor(commandpath[c], commandpath[c + 1]);
+                            path.StartSubpathRelative(commandpath[c], commandpath[c + 1]);
                         }
                         else
                         {
-                            path.RebuildToolbox(commandpath[c], commandpath[c + 1]);
+                            path.AddLineToRelative(commandpath[c], commandpath[c + 1]);
                         }
                     }
                     break;
@@ -976,7 +976,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 case 'l'://Relative LineTo
                     for (c = 0; c < commandindex - 1; c += 2)
                     {
-                        path.RebuildToolbox(commandpath[c], commandpath[c + 1]);
+                        path.AddLineToRelative(commandpath[c], commandpath[c + 1]);
                     }
                     break;
                 case 'H'://Horizontal Absolute LineTo
@@ -984,25 +984,25 @@ namespace Mivoza.Pdf.Graphics.Svg
                     // coordinate.
                     for (c = 0; c < commandindex; c++)
                     {
-                        path.AddLineTo(commandpath[c], path.ProcessProject.Y);
+                        path.AddLineTo(commandpath[c], path.CurrentPoint.Y);
                     }
                     break;
                 case 'h'://Horizontal Relative LineTo
                     for (c = 0; c < commandindex; c++)
                     {
-                        path.RebuildToolbox(commandpath[c], 0);
+                        path.AddLineToRelative(commandpath[c], 0);
                     }
                     break;
                 case 'V'://Vertical Absolute LineTo
                     for (c = 0; c < commandindex; c++)
                     {
-                        path.AddLineTo(path.ProcessProject.X, commandpath[c]);
+                        path.AddLineTo(path.CurrentPoint.X, commandpath[c]);
                     }
                     break;
                 case 'v'://Vertical Relative LineTo
                     for (c = 0; c < commandindex; c++)
                     {
-                        path.RebuildToolbox(0, commandpath[c]);
+                        path.AddLineToRelative(0, commandpath[c]);
                     }
                     break;
                 case 'C'://Absolute Curve
@@ -1016,43 +1016,43 @@ namespace Mivoza.Pdf.Graphics.Svg
                 case 'c': //Relative Curve
                     for (c = 0; c < commandindex - 5; c += 6)
                     {
-                        path.GeneratePartition(commandpath[c], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)], commandpath[(c + 4)], commandpath[(c + 5)]);
+                        path.AddBezierToRelative(commandpath[c], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)], commandpath[(c + 4)], commandpath[(c + 5)]);
                     }
                     break;
                 case 'S'://Absolute Smooth Curve
                     for (c = 0; c < commandindex - 3; c += 4)
                     {
-                        path.ShowFile(commandpath[(c)], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)]);
+                        path.AddSmoothBezierTo(commandpath[(c)], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)]);
                     }
                     break;
                 case 's'://Relative Smooth Curve
                     for (c = 0; c < commandindex - 3; c += 4)
                     {
-                        path.DeploySymbol(commandpath[(c)], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)]);
+                        path.AddSmoothBezierToRelative(commandpath[(c)], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)]);
                     }
                     break;
                 case 'Q'://Absolute QuadraticBezier Curve
                     for (c = 0; c < commandindex - 3; c += 4)
                     {
-                        path.NavigateTextFile(commandpath[(c)], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)]);
+                        path.AddQuadraticBezierTo(commandpath[(c)], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)]);
                     }
                     break;
                 case 'q'://Relative QuadraticBezier Curve
                     for (c = 0; c < commandindex - 3; c += 4)
                     {
-                        path.ConnectVector(commandpath[(c)], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)]);
+                        path.AddQuadraticBezierToRelative(commandpath[(c)], commandpath[(c + 1)], commandpath[(c + 2)], commandpath[(c + 3)]);
                     }
                     break;
                 case 'T'://Absolute SmoothQuadraticBezier Curve
                     for (c = 0; c < commandindex - 1; c += 2)
                     {
-                        path.TestActivity(commandpath[c], commandpath[c + 1]);
+                        path.AddSmoothQuadraticBezierTo(commandpath[c], commandpath[c + 1]);
                     }
                     break;
                 case 't'://Relative SmoothQuadraticBezier Curve
                     for (c = 0; c < commandindex - 1; c += 2)
                     {
-                        path.CleanPath(commandpath[c], commandpath[c + 1]);
+                        path.AddSmoothQuadraticBezierToRelative(commandpath[c], commandpath[c + 1]);
                     }
                     break;
                 case 'A'://Absolute Elliptical Arc Curve
@@ -1085,17 +1085,17 @@ namespace Mivoza.Pdf.Graphics.Svg
                             {
                                 // For relative arcs the end point is made absolute first, because
                                 // the arc helper works from the current absolute point.
-                                acturalpoint.X = path.ProcessProject.X + acturalpoint.X;
-                                acturalpoint.Y = path.ProcessProject.Y + acturalpoint.Y;
+                                acturalpoint.X = path.CurrentPoint.X + acturalpoint.X;
+                                acturalpoint.Y = path.CurrentPoint.Y + acturalpoint.Y;
                             }
-                            middlepath = ImageSite.NavigateTextFile(path.ProcessProject, acturalpoint, rx, ry, rotation, largeArc, sweep);
+                            middlepath = SvgHelpers.ConvertArcToCenter(path.CurrentPoint, acturalpoint, rx, ry, rotation, largeArc, sweep);
                             x = middlepath[2] - middlepath[0];
                             y = middlepath[3] - middlepath[1];
                             double width = middlepath[0] * 2;
                             double height = middlepath[1] * 2;
                             double offsetX = -middlepath[4];
                             double offsetY = -middlepath[5];
-                            middleresult = SelectionQueue.RebuildToolbox(x, y, width, height, offsetX, offsetY);
+                            middleresult = PdfContentStreamWriter.GetArcBeziers(x, y, width, height, offsetX, offsetY);
 
                             // The three matrices translate to the arc centre, rotate by the x-axis
                             // rotation, and translate back; the order matters, since rotating
@@ -1126,8 +1126,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         void DrawText(PdfGraphics graphics, XmlNode node)
         {
-            double x = ImageSite.EnableXmlFile(node, xmlNames.GetName("x"), 0);
-            double y = ImageSite.EnableXmlFile(node, xmlNames.GetName("y"), 0);
+            double x = SvgHelpers.GetLength(node, xmlNames.GetName("x"), 0);
+            double y = SvgHelpers.GetLength(node, xmlNames.GetName("y"), 0);
 
 
             PdfSize size = new PdfSize(0, 0);
@@ -1136,14 +1136,14 @@ namespace Mivoza.Pdf.Graphics.Svg
                 size = DrawTspan(graphics, node.ChildNodes[c], x, y);
 
                 // Each tspan continues where the previous one ended unless it has its own x or y.
-                x = ImageSite.EnableXmlFile(node.ChildNodes[c], xmlNames.GetName("x"), x) + size.Width;
-                y = ImageSite.EnableXmlFile(node.ChildNodes[c], xmlNames.GetName("y"), y) + size.Height;
+                x = SvgHelpers.GetLength(node.ChildNodes[c], xmlNames.GetName("x"), x) + size.Width;
+                y = SvgHelpers.GetLength(node.ChildNodes[c], xmlNames.GetName("y"), y) + size.Height;
             }
         }
 
         PdfSize DrawTspan(PdfGraphics graphics, XmlNode node, double x, double y)
         {
-            PdfMatrix transform = ImageSite.ShowFile(node, xmlNames.GetName("transform"));
+            PdfMatrix transform = SvgHelpers.ParseTransform(node, xmlNames.GetName("transform"));
             if (transform != null)
             {
                 // The state is saved only when a transform parses, and restored under the same
@@ -1153,20 +1153,20 @@ namespace Mivoza.Pdf.Graphics.Svg
             }
 
             PdfSize size = new PdfSize(0, 0);
-            x = ImageSite.EnableXmlFile(node, xmlNames.GetName("x"), x);
-            y = ImageSite.EnableXmlFile(node, xmlNames.GetName("y"), y);
+            x = SvgHelpers.GetLength(node, xmlNames.GetName("x"), x);
+            y = SvgHelpers.GetLength(node, xmlNames.GetName("y"), y);
 
-            double dx = ImageSite.EnableXmlFile(node, xmlNames.GetName("dx"), 0);
-            double dy = ImageSite.EnableXmlFile(node, xmlNames.GetName("dy"), 0);
+            double dx = SvgHelpers.GetLength(node, xmlNames.GetName("dx"), 0);
+            double dy = SvgHelpers.GetLength(node, xmlNames.GetName("dy"), 0);
 
             x = x + dx;
             y = y + dy;
 
-            string val = ImageSite.DeploySymbol(node, xmlNames.GetName("font-size"));
+            string val = SvgHelpers.GetProperty(node, xmlNames.GetName("font-size"));
             double fontSize = 0;
             if (val.Length > 0)
             {
-                fontSize = ImageSite.CloneReference(val, fontSize);
+                fontSize = SvgHelpers.ParseLength(val, fontSize);
             }
 
             // Text without a positive font size is not drawn and advances by zero.
@@ -1175,7 +1175,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 PdfStringHorizontalAlign horizontalAlign = PdfStringHorizontalAlign.Left;
                 PdfStringVerticalAlign verticalAlign = PdfStringVerticalAlign.Bottom;
 
-                string val3 = ImageSite.DeploySymbol(node, xmlNames.GetName("text-anchor"));
+                string val3 = SvgHelpers.GetProperty(node, xmlNames.GetName("text-anchor"));
                 switch (val3)
                 {
                     case "start":
@@ -1191,10 +1191,10 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 PdfFont font = m_defaultRegularFont;
 
-                string val5 = ImageSite.DeploySymbol(node, xmlNames.GetName("font-style"));
+                string val5 = SvgHelpers.GetProperty(node, xmlNames.GetName("font-style"));
                 bool italic = val5 == "italic" || val5 == "oblique";
 
-                string val4 = ImageSite.DeploySymbol(node, xmlNames.GetName("font-weight"));
+                string val4 = SvgHelpers.GetProperty(node, xmlNames.GetName("font-weight"));
                 bool bold = val4 == "bold" || val4 == "bolder" || val4 == "600" || val4 == "700" || val4 == "800" || val4 == "900";
 
                 if (bold && italic)
@@ -1215,7 +1215,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 double oldSize = font.Size;
                 font.Size = fontSize;
 
-                string val2 = ImageSite.DeploySymbol(node, xmlNames.GetName("text-decoration"));
+                string val2 = SvgHelpers.GetProperty(node, xmlNames.GetName("text-decoration"));
                 switch (val2)
                 {
                     case "underline":
@@ -1228,7 +1228,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 PdfPen pen = null;
                 PdfBrush brush = null;
-                ImageSite.ProcessProject(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(x, y, font.AllocateDomain(node.Content), fontSize), out pen, out brush);
+                SvgHelpers.GetPenAndBrush(node, xmlNames.GetName("stroke"), xmlNames.GetName("fill"), new PdfVisualRectangle(x, y, font.GetTextWidth(node.Content), fontSize), out pen, out brush);
 
                 PdfStringLayoutOptions layoutOptions = new PdfStringLayoutOptions();
                 layoutOptions.X = x;
@@ -1244,7 +1244,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 // consecutive tspans do not run together.
                 graphics.DrawString(node.Content + " ", appearanceOptions, layoutOptions);
 
-                double cx = font.AllocateDomain(node.Content + " ");
+                double cx = font.GetTextWidth(node.Content + " ");
 
                 // The advance includes dx, because the next tspan starts from the unshifted x.
                 size.Width = dx + cx;
@@ -1265,8 +1265,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         void PushShapeState(PdfGraphics graphics, XmlNode node)
         {
-            PdfMatrix transform = ImageSite.ShowFile(node, xmlNames.GetName("transform"));
-            XmlNode clipPath = ImageSite.PublishView(node, xmlNames.GetName("clip-path"));
+            PdfMatrix transform = SvgHelpers.ParseTransform(node, xmlNames.GetName("transform"));
+            XmlNode clipPath = SvgHelpers.FindClipPath(node, xmlNames.GetName("clip-path"));
             // State is saved only when needed, and the node is recorded so PopShapeState restores
             // exactly once.
             if (transform != null || clipPath != null)
@@ -1320,12 +1320,12 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 if (child.Name.Value == "rect")
                 {
-                    double x = ImageSite.EnableXmlFile(child, xmlNames.GetName("x"), 0);
-                    double y = ImageSite.EnableXmlFile(child, xmlNames.GetName("y"), 0);
-                    double width = ImageSite.EnableXmlFile(child, xmlNames.GetName("width"), 0);
-                    double height = ImageSite.EnableXmlFile(child, xmlNames.GetName("height"), 0);
-                    double rx = ImageSite.EnableXmlFile(child, xmlNames.GetName("rx"), 0);
-                    double ry = ImageSite.EnableXmlFile(child, xmlNames.GetName("ry"), 0);
+                    double x = SvgHelpers.GetLength(child, xmlNames.GetName("x"), 0);
+                    double y = SvgHelpers.GetLength(child, xmlNames.GetName("y"), 0);
+                    double width = SvgHelpers.GetLength(child, xmlNames.GetName("width"), 0);
+                    double height = SvgHelpers.GetLength(child, xmlNames.GetName("height"), 0);
+                    double rx = SvgHelpers.GetLength(child, xmlNames.GetName("rx"), 0);
+                    double ry = SvgHelpers.GetLength(child, xmlNames.GetName("ry"), 0);
 
                     if (width > 0 && height > 0)
                     {
@@ -1364,7 +1364,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             clipPathNode.Attributes.TryGetValue(xmlNames.GetName("clip-rule"), out clipRule);
             if (clipRule == null)
             {
-                clipRule = ImageSite.DeploySymbol(node, xmlNames.GetName("clip-rule"));
+                clipRule = SvgHelpers.GetProperty(node, xmlNames.GetName("clip-rule"));
             }
 
             graphics.SetClip(path, clipRule == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding);

@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Imaging.Png
             output.WriteByte((byte)((dataLength >> 8) & 255));
             output.WriteByte((byte)(dataLength & 255));
 
-            var buff = ServerType.DeploySymbol.ProcessProject(type);
+            var buff = WinAnsiEncoding.Instance.Encode(type);
 
             // write chunk type
             output.Write(buff, 0, buff.Length);
@@ -115,11 +115,11 @@ namespace Mivoza.Pdf.Imaging.Png
                 output.Write(data, 0, data.Length);
 
             // write CRC
-            var crc = new FileService();
-            crc.EnableXmlFile(buff, 0, buff.Length);
+            var crc = new Crc32();
+            crc.Update(buff, 0, buff.Length);
             if (data != null)
-                crc.EnableXmlFile(data, 0, data.Length);
-            var crcData = crc.ListDeployment;
+                crc.Update(data, 0, data.Length);
+            var crcData = crc.Value;
 
             output.WriteByte((byte)((crcData >> 24) & 255));
             output.WriteByte((byte)((crcData >> 16) & 255));
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Imaging.Png
                 memory.Write(bitmap, 0, bitmap.Length);
             }
 
-            memory = AssistantDesigner.ListDeployment(memory);
+            memory = StreamFilters.EncodeFlate(memory);
 
             var length = (int)memory.Length;
 
@@ -168,18 +168,18 @@ namespace Mivoza.Pdf.Imaging.Png
             memory.WriteTo(output);
 
             // write CRC
-            var crc = new FileService();
-            crc.EnableXmlFile(idat, 0, idat.Length);
+            var crc = new Crc32();
+            crc.Update(idat, 0, idat.Length);
 
             memory.Position = 0;
             var readed = memory.Read(buffer, 0, buffer.Length);
             while (readed > 0)
             {
-                crc.EnableXmlFile(buffer, 0, readed);
+                crc.Update(buffer, 0, readed);
                 readed = memory.Read(buffer, 0, buffer.Length);
             }
 
-            var crcData = crc.ListDeployment;
+            var crcData = crc.Value;
             output.WriteByte((byte)((crcData >> 24) & 255));
             output.WriteByte((byte)((crcData >> 16) & 255));
             output.WriteByte((byte)((crcData >> 8) & 255));

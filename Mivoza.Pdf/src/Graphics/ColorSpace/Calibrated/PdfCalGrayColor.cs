@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.ColorSpace.Calibrated
 		/// Writes one component and returns 1, the number of slots used, so callers can advance the
 		/// offset.
 		/// </summary>
-		internal override int ConnectVector(double[] components, int offset)
+		internal override int GetComponents(double[] components, int offset)
 		{
 			components[offset] = this.gray;
 

@@ -1,9 +1,0 @@
-using System.IO;
-
-namespace Mivoza.Pdf.Pcl
-{
-	/// <summary>
-	/// This delegate receives the source stream, a SelectionTable and an object number.
-	/// </summary>
-	internal delegate void DialogContext(Stream sourceStream, SelectionTable saveContext, long objectNumber);
-}

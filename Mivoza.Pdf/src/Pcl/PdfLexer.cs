@@ -1,0 +1,870 @@
+namespace Mivoza.Pdf.Pcl
+{
+	using System.IO;
+
+	using Mivoza.Pdf;
+	using Mivoza.Pdf.Core;
+
+	/// <summary>
+	/// Tokenizer over one stream. Every reader below consumes bytes from that stream and steps back
+	/// one byte when it reads a byte that belongs to the next token, so the stream position always
+	/// sits at the start of the next unread token.
+	/// </summary>
+	internal class PdfLexer
+	{
+		/// <summary>
+		/// ReadByte returns this value at end of stream. It is compared with ints throughout, which
+		/// is why bytes are never cast before checking for it.
+		/// </summary>
+		private const int EOF = -1;
+
+		private PdfStream stream;
+
+		internal PdfLexer(PdfStream rootCaption)
+		{
+			this.stream = rootCaption;
+		}
+
+		/// <summary>
+		/// True for the ASCII hex digits 0-9, A-F and a-f only. The int parameter lets callers pass
+		/// a ReadByte result, including EOF, which returns false.
+		/// </summary>
+		internal static bool IsHexDigit(int rootCaption)
+		{
+			if (rootCaption >= '0' && rootCaption <= '9')
+			{
+				return true;
+			}
+			else if (rootCaption >= 'A' && rootCaption <= 'F')
+			{
+				return true;
+			}
+			else if (rootCaption >= 'a' && rootCaption <= 'f')
+			{
+				return true;
+			}
+			else
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Converts one hex digit to its value, for example 'c' gives 2 + 10 = 12. Any other input,
+		/// including EOF, gives 0, so callers should check the digit first.
+		/// </summary>
+		internal static int HexDigitValue(int rootCaption)
+		{
+			if (rootCaption >= '0' && rootCaption <= '9')
+			{
+				return rootCaption - '0';
+			}
+			else if (rootCaption >= 'A' && rootCaption <= 'F')
+			{
+				return (rootCaption - 'A') + 10;
+			}
+			else if (rootCaption >= 'a' && rootCaption <= 'f')
+			{
+				return (rootCaption - 'a') + 10;
+			}
+			else
+			{
+				return 0;
+			}
+		}
+
+		/// <summary>
+		/// Maps the first generatorHeader bytes of the buffer to a keyword kind. The length selects
+		/// the candidate first, so a word that only starts like a keyword does not match. A length
+		/// of zero or no match gives idCount. The buffer must hold at least generatorHeader bytes.
+		/// </summary>
+		internal static TokenType GetKeywordType(byte[] rootCaption, int generatorHeader)
+		{
+			if (generatorHeader > 0)
+			{
+				switch (rootCaption[0])
+				{
+					case 82:
+						if (generatorHeader == 1)
+						{
+							if (rootCaption[0] == 82)
+							{
+								return TokenType.INDIR_REF;
+							}
+						}
+						break;
+					case 101:
+						if (generatorHeader == 6)
+						{
+							if (rootCaption[0] == 101 && rootCaption[1] == 110 && rootCaption[2] == 100 && rootCaption[3] == 111 && rootCaption[4] == 98 && rootCaption[5] == 106)
+							{
+								return TokenType.END_INDIR_OBJ;
+							}
+						}
+						else if (generatorHeader == 9)
+						{
+							if (rootCaption[0] == 101 && rootCaption[1] == 110 && rootCaption[2] == 100 && rootCaption[3] == 115 && rootCaption[4] == 116 && rootCaption[5] == 114 && rootCaption[6] == 101 && rootCaption[7] == 97 && rootCaption[8] == 109)
+							{
+								return TokenType.ENDSTREAM;
+							}
+						}
+						break;
+					case 102:
+						if (generatorHeader == 5)
+						{
+							if (rootCaption[0] == 102 && rootCaption[1] == 97 && rootCaption[2] == 108 && rootCaption[3] == 115 && rootCaption[4] == 101)
+							{
+								return TokenType.BOOL_FALSE;
+							}
+						}
+						break;
+					case 115:
+						if (generatorHeader == 6)
+						{
+							if (rootCaption[0] == 115 && rootCaption[1] == 116 && rootCaption[2] == 114 && rootCaption[3] == 101 && rootCaption[4] == 97 && rootCaption[5] == 109)
+							{
+								return TokenType.BEG_INDIR_STREAM;
+							}
+						}
+						else if (generatorHeader == 9)
+						{
+							if (rootCaption[0] == 115 && rootCaption[1] == 116 && rootCaption[2] == 97 && rootCaption[3] == 114 && rootCaption[4] == 116 && rootCaption[5] == 120 && rootCaption[6] == 114 && rootCaption[7] == 101 && rootCaption[8] == 102)
+							{
+								return TokenType.STARTXREF;
+							}
+						}
+						break;
+					case 116:
+						if (generatorHeader == 4)
+						{
+							if (rootCaption[0] == 116 && rootCaption[1] == 114 && rootCaption[2] == 117 && rootCaption[3] == 101)
+							{
+								return TokenType.BOOL_TRUE;
+							}
+						}
+						else if (generatorHeader == 7)
+						{
+							if (rootCaption[0] == 116 && rootCaption[1] == 114 && rootCaption[2] == 97 && rootCaption[3] == 105 && rootCaption[4] == 108 && rootCaption[5] == 101 && rootCaption[6] == 114)
+							{
+								return TokenType.TRAILER;
+							}
+						}
+						break;
+					case 110:
+						if (generatorHeader == 4)
+						{
+							if (rootCaption[0] == 110 && rootCaption[1] == 117 && rootCaption[2] == 108 && rootCaption[3] == 108)
+							{
+								return TokenType.NULL;
+							}
+						}
+						break;
+					case 111:
+						if (generatorHeader == 3)
+						{
+							if (rootCaption[0] == 111 && rootCaption[1] == 98 && rootCaption[2] == 106)
+							{
+								return TokenType.BEG_INDIR_OBJ;
+							}
+						}
+						break;
+					case 120:
+						if (generatorHeader == 4)
+						{
+							if (rootCaption[0] == 120 && rootCaption[1] == 114 && rootCaption[2] == 101 && rootCaption[3] == 102)
+							{
+								return TokenType.XREF;
+							}
+						}
+						break;
+				}
+			}
+
+			return TokenType.KEYWORD;
+		}
+
+		/// <summary>
+		/// Skips bytes until AddinAttribute.SelectResource rejects one, then steps back so that
+		/// byte is read again. There is no step back at EOF, because nothing was consumed there.
+		/// </summary>
+		internal void SkipWhiteSpace()
+		{
+			int yOrigin = 0;
+
+			do
+			{
+				yOrigin = stream.ReadByte();
+			}
+			while (PdfUtils.IsWhiteSpace(yOrigin));
+
+			if (yOrigin != EOF)
+			{
+				stream.Seek(-1, SeekOrigin.Current);
+			}
+		}
+
+		/// <summary>
+		/// Consumes the rest of a comment up to and including the first CR or LF. Only one byte of
+		/// a CR LF pair is taken, and the other is left for the whitespace skipper.
+		/// </summary>
+		internal void SkipComment()
+		{
+			int yOrigin = 0;
+
+			do
+			{
+				yOrigin = stream.ReadByte();
+			}
+			while (yOrigin != '\x0A' && yOrigin != '\x0D' && yOrigin != EOF);
+		}
+
+		/// <summary>
+		/// Reads an optional sign, digits, and at most one '.', then more digits. A '.' seen
+		/// anywhere sets the kind to generatorHeader, and otherwise the kind stays rootCaption.
+		/// Example: "-12.5" gives 5 bytes. A second '.' or any other non-digit ends the number and
+		/// is pushed back. Output stops silently when the buffer is full.
+		/// </summary>
+		internal int ReadNumber(byte[] rootCaption, out TokenType generatorHeader)
+		{
+			int sessionCount = 0;
+			generatorHeader = TokenType.INDIR_NUMERIC;
+
+			bool contextMap = false;
+			bool newestEntity = false;
+			bool maximumData;
+
+			int searchCount = this.stream.ReadByte();
+
+			switch (searchCount)
+			{
+				case EOF:
+					break;
+				case '.':
+					rootCaption[sessionCount++] = (byte)searchCount;
+					generatorHeader = TokenType.REALNUMBER;
+					contextMap = true;
+					break;
+				case '+':
+				case '-':
+				case '0':
+				case '1':
+				case '2':
+				case '3':
+				case '4':
+				case '5':
+				case '6':
+				case '7':
+				case '8':
+				case '9':
+					rootCaption[sessionCount++] = (byte)searchCount;
+					newestEntity = true;
+					break;
+				default:
+					// The first byte is not part of a number, so it is put back and 0 bytes are
+					// returned.
+					this.stream.Seek(-1, SeekOrigin.Current);
+					break;
+			}
+
+			if (newestEntity)
+			{
+				maximumData = false;
+
+				// A '.' in this loop ends the integer part, and control passes to the fraction
+				// loop below.
+				while (sessionCount < rootCaption.Length)
+				{
+					searchCount = this.stream.ReadByte();
+
+					switch (searchCount)
+					{
+						case EOF:
+							maximumData = true;
+							break;
+						case '.':
+							rootCaption[sessionCount++] = (byte)searchCount;
+							generatorHeader = TokenType.REALNUMBER;
+							contextMap = true;
+							maximumData = true;
+							break;
+						case '0':
+						case '1':
+						case '2':
+						case '3':
+						case '4':
+						case '5':
+						case '6':
+						case '7':
+						case '8':
+						case '9':
+							rootCaption[sessionCount++] = (byte)searchCount;
+							break;
+						default:
+							this.stream.Seek(-1, SeekOrigin.Current);
+							maximumData = true;
+							break;
+					}
+
+					if (maximumData)
+					{
+						break;
+					}
+				}
+			}
+
+			if (contextMap)
+			{
+				maximumData = false;
+
+				while (sessionCount < rootCaption.Length)
+				{
+					searchCount = this.stream.ReadByte();
+
+					switch (searchCount)
+					{
+						case EOF:
+							maximumData = true;
+							break;
+						case '0':
+						case '1':
+						case '2':
+						case '3':
+						case '4':
+						case '5':
+						case '6':
+						case '7':
+						case '8':
+						case '9':
+							rootCaption[sessionCount++] = (byte)searchCount;
+							break;
+						default:
+							this.stream.Seek(-1, SeekOrigin.Current);
+							maximumData = true;
+							break;
+					}
+
+					if (maximumData)
+					{
+						break;
+					}
+				}
+			}
+
+			return sessionCount;
+		}
+
+		/// <summary>
+		/// Reads a name body up to a delimiter or whitespace, which is pushed back. Each #XY escape
+		/// is decoded to one byte, for example "#4F" gives (4 &lt;&lt; 4) + 15 = 79. Returns the
+		/// number of bytes written, which is limited to the buffer length.
+		/// </summary>
+		internal int ReadName(byte[] rootCaption)
+		{
+			int sessionCount = 0;
+			bool maximumData = false;
+			int connectionMap = 0;
+
+			while (sessionCount < rootCaption.Length)
+			{
+				int newOption;
+
+				switch (connectionMap = this.stream.ReadByte())
+				{
+					case EOF:
+						maximumData = true;
+						break;
+
+					case 0x00:
+					case 0x09:
+					case 0x0A:
+					case 0x0C:
+					case 0x0D:
+					case 0x20:
+					case '%':
+					case '(':
+					case ')':
+					case '[':
+					case ']':
+					case '{':
+					case '}':
+					case '/':
+					case '<':
+					case '>':
+						// Delimiters end the name but belong to the next token, hence the step
+						// back.
+						this.stream.Seek(-1, SeekOrigin.Current);
+						maximumData = true;
+						break;
+
+					case '#':
+						newOption = 0;
+
+						connectionMap = this.stream.ReadByte();
+
+						switch (connectionMap)
+						{
+							case EOF:
+								maximumData = true;
+								break;
+							case '0':
+							case '1':
+							case '2':
+							case '3':
+							case '4':
+							case '5':
+							case '6':
+							case '7':
+							case '8':
+							case '9':
+								newOption = (connectionMap - '0') << 4;
+								break;
+							case 'A':
+							case 'B':
+							case 'C':
+							case 'D':
+							case 'E':
+							case 'F':
+								newOption = ((connectionMap - 'A') + 10) << 4;
+								break;
+							case 'a':
+							case 'b':
+							case 'c':
+							case 'd':
+							case 'e':
+							case 'f':
+								newOption = ((connectionMap - 'a') + 10) << 4;
+								break;
+							default:
+								// A '#' that is not followed by a hex digit ends the name. The '#'
+								// itself is dropped.
+								this.stream.Seek(-1, SeekOrigin.Current);
+								maximumData = true;
+								break;
+						}
+
+						if (maximumData)
+						{
+							break;
+						}
+
+						connectionMap = this.stream.ReadByte();
+
+
+						switch (connectionMap)
+						{
+							case EOF:
+								// The stream ended after a single hex digit, so only the high
+								// nibble is stored.
+								rootCaption[sessionCount++] = (byte)(newOption);
+								maximumData = true;
+								break;
+							case '0':
+							case '1':
+							case '2':
+							case '3':
+							case '4':
+							case '5':
+							case '6':
+							case '7':
+							case '8':
+							case '9':
+								connectionMap = connectionMap - '0';
+								break;
+							case 'A':
+							case 'B':
+							case 'C':
+							case 'D':
+							case 'E':
+							case 'F':
+								connectionMap = connectionMap - 'A' + 10;
+								break;
+							case 'a':
+							case 'b':
+							case 'c':
+							case 'd':
+							case 'e':
+							case 'f':
+								connectionMap = connectionMap - 'a' + 10;
+								break;
+							default:
+								this.stream.Seek(-1, SeekOrigin.Current);
+								maximumData = true;
+								break;
+						}
+
+						if (maximumData)
+						{
+							break;
+						}
+
+						rootCaption[sessionCount++] = (byte)(newOption + connectionMap);
+						break;
+
+					default:
+						rootCaption[sessionCount++] = (byte)connectionMap;
+						break;
+				}
+
+				if (maximumData)
+				{
+					break;
+				}
+			}
+
+			return sessionCount;
+		}
+
+		/// <summary>
+		/// Decodes a literal string whose opening '(' the caller has already consumed. That is why
+		/// the depth starts at 1, and balanced inner parentheses are kept as data. Returns the
+		/// decoded length, which is set when the closing ')' or EOF is reached, and is the buffer
+		/// length when the buffer fills first.
+		/// </summary>
+		internal int ReadLiteralString(byte[] rootCaption)
+		{
+			int sessionCount = 0;
+			int newHeader = rootCaption.Length;
+			int rootCounter = 1;
+
+			int dataWrapper = 0;
+
+			int connectionMap = 0;
+
+			while (sessionCount < rootCaption.Length)
+			{
+				connectionMap = this.stream.ReadByte();
+
+				switch (connectionMap)
+				{
+					case '(':
+						rootCounter++;
+						rootCaption[sessionCount++] = (byte)connectionMap;
+						break;
+
+					case ')':
+						rootCounter--;
+						if (rootCounter == 0)
+						{
+							newHeader = sessionCount;
+							// Setting sessionCount to the buffer length is how the loop is exited.
+							sessionCount = rootCaption.Length;
+						}
+						else
+						{
+							rootCaption[sessionCount++] = (byte)connectionMap;
+						}
+						break;
+
+					case '\\':
+						connectionMap = this.stream.ReadByte();
+
+						switch (connectionMap)
+						{
+							case EOF:
+								newHeader = sessionCount;
+								sessionCount = rootCaption.Length;
+								break;
+							// A backslash before a line end is a line continuation, so nothing is
+							// stored. For CR LF, both bytes are consumed.
+							case '\x0A':
+								break;
+							case '\x0D':
+								connectionMap = this.stream.ReadByte();
+								if (connectionMap != '\x0A' && connectionMap != EOF)
+								{
+									this.stream.Seek(-1, SeekOrigin.Current);
+								}
+								break;
+							case 'n':
+								rootCaption[sessionCount++] = (byte)('\x0A');
+								break;
+							case 'r':
+								rootCaption[sessionCount++] = (byte)('\x0D');
+								break;
+							case 't':
+								rootCaption[sessionCount++] = (byte)('\x09');
+								break;
+							case 'b':
+								rootCaption[sessionCount++] = (byte)('\x08');
+								break;
+							case 'f':
+								rootCaption[sessionCount++] = (byte)('\x0C');
+								break;
+							case '(':
+								rootCaption[sessionCount++] = (byte)('(');
+								break;
+							case ')':
+								rootCaption[sessionCount++] = (byte)(')');
+								break;
+							case '\\':
+								rootCaption[sessionCount++] = (byte)('\\');
+								break;
+							case '0':
+							case '1':
+							case '2':
+							case '3':
+							case '4':
+							case '5':
+							case '6':
+							case '7':
+							case '8':
+							case '9':
+								// An escape of up to three digits is accumulated base 8, for
+								// example "\101" gives (1 * 8 + 0) * 8 + 1 = 65. The cast to byte
+								// keeps only the low 8 bits.
+								dataWrapper = connectionMap - '0';
+
+								connectionMap = this.stream.ReadByte();
+								if (connectionMap >= '0' && connectionMap <= '9')
+								{
+									dataWrapper = dataWrapper * 8 + (connectionMap - '0');
+
+									connectionMap = this.stream.ReadByte();
+									if (connectionMap >= '0' && connectionMap <= '9')
+									{
+										dataWrapper = dataWrapper * 8 + (connectionMap - '0');
+									}
+									else if (connectionMap != EOF)
+									{
+										this.stream.Seek(-1, SeekOrigin.Current);
+									}
+								}
+								else if (connectionMap != EOF)
+								{
+									this.stream.Seek(-1, SeekOrigin.Current);
+								}
+
+								rootCaption[sessionCount++] = (byte)(dataWrapper);
+
+								break;
+							default:
+								// An unknown escape keeps the byte and drops the backslash. At
+								// this point EOF cannot occur, because it was handled above.
+								rootCaption[sessionCount++] = (byte)(connectionMap);
+								break;
+						}
+						break;
+
+					case EOF:
+						newHeader = sessionCount;
+						sessionCount = rootCaption.Length;
+						break;
+
+					default:
+						rootCaption[sessionCount++] = (byte)connectionMap;
+						break;
+				}
+			}
+
+			return newHeader;
+		}
+
+		/// <summary>
+		/// Decodes a hex string whose '&lt;' the caller has already consumed, skipping whitespace
+		/// and other bytes. Digits pair up high then low, for example "4a" gives 4 * 16 + 10 = 74.
+		/// A lone digit pending when '&gt;' arrives is not written.
+		/// </summary>
+		internal int ReadHexString(byte[] rootCaption)
+		{
+			int sessionCount = 0;
+			int newHeader = rootCaption.Length;
+
+			bool maximumData = false;
+			int valuesID = 0;
+
+			while (sessionCount < rootCaption.Length)
+			{
+				int connectionMap = this.stream.ReadByte();
+
+				switch (connectionMap)
+				{
+					case EOF:
+						newHeader = sessionCount;
+						sessionCount = rootCaption.Length;
+						break;
+
+					case 0x00:
+					case 0x09:
+					case 0x0A:
+					case 0x0C:
+					case 0x0D:
+					case 0x20:
+						break;
+
+					case '0':
+					case '1':
+					case '2':
+					case '3':
+					case '4':
+					case '5':
+					case '6':
+					case '7':
+					case '8':
+					case '9':
+					case 'A':
+					case 'B':
+					case 'C':
+					case 'D':
+					case 'E':
+					case 'F':
+					case 'a':
+					case 'b':
+					case 'c':
+					case 'd':
+					case 'e':
+					case 'f':
+						if (maximumData)
+						{
+							rootCaption[sessionCount] = (byte)((valuesID * 16) + HexDigitValue(connectionMap));
+							sessionCount++;
+						}
+						else
+						{
+							valuesID = HexDigitValue(connectionMap);
+						}
+
+						maximumData = !maximumData;
+						break;
+
+					case '>':
+						newHeader = sessionCount;
+						sessionCount = rootCaption.Length;
+						break;
+
+					default:
+						break;
+				}
+			}
+
+			return newHeader;
+		}
+
+		/// <summary>
+		/// Returns the next token's bytes in the buffer and its kind in generatorHeader. Whitespace
+		/// and comments are skipped in a loop. Only a stray ')' or a single '&gt;' leaves the loop,
+		/// and those return EOF as the length with the kind userDataLength.
+		/// </summary>
+		internal int NextToken(byte[] rootCaption, out TokenType generatorHeader)
+		{
+			int sessionCount = 0;
+			int connectionMap = 0;
+			bool searchQuery = true;
+
+			while (searchQuery)
+			{
+				connectionMap = this.stream.ReadByte();
+
+				switch (connectionMap)
+				{
+					case EOF:
+						generatorHeader = TokenType.EOF;
+						return sessionCount;
+
+					case 0x00:
+					case 0x09:
+					case 0x0A:
+					case 0x0C:
+					case 0x0D:
+					case 0x20:
+						SkipWhiteSpace();
+						break;
+
+					case '%':
+						SkipComment();
+						break;
+
+					case '(':
+						sessionCount = ReadLiteralString(rootCaption);
+						generatorHeader = TokenType.STRING;
+						return sessionCount;
+
+					case ')':
+						generatorHeader = TokenType.UNKNOWN;
+						searchQuery = false;
+						break;
+
+					case '<':
+						connectionMap = this.stream.ReadByte();
+						// "<<" is a dictionary opener. Otherwise the byte is pushed back and a hex
+						// string is read.
+						if (connectionMap == '<')
+						{
+							generatorHeader = TokenType.BEG_DICT;
+						}
+						else
+						{
+							this.stream.Seek(-1, SeekOrigin.Current);
+							sessionCount = ReadHexString(rootCaption);
+							generatorHeader = TokenType.STRING;
+						}
+						return sessionCount;
+
+					case '>':
+						connectionMap = this.stream.ReadByte();
+						if (connectionMap == '>')
+						{
+							generatorHeader = TokenType.END_DICT;
+							return sessionCount;
+						}
+						else
+						{
+							generatorHeader = TokenType.UNKNOWN;
+							searchQuery = false;
+						}
+						break;
+
+					case '[':
+						generatorHeader = TokenType.BEG_ARRAY;
+						return sessionCount;
+
+					case ']':
+						generatorHeader = TokenType.END_ARRAY;
+						return sessionCount;
+
+					case '{':
+						generatorHeader = TokenType.BEG_PROC;
+						return sessionCount;
+
+					case '}':
+						generatorHeader = TokenType.END_PROC;
+						return sessionCount;
+
+					case '/':
+						sessionCount = ReadName(rootCaption);
+						generatorHeader = TokenType.IDENT;
+						return sessionCount;
+
+					case '+':
+					case '-':
+					case '.':
+					case '0':
+					case '1':
+					case '2':
+					case '3':
+					case '4':
+					case '5':
+					case '6':
+					case '7':
+					case '8':
+					case '9':
+						// The first byte is pushed back so SearchPath sees the sign or digit
+						// itself.
+						this.stream.Seek(-1, SeekOrigin.Current);
+						sessionCount = ReadNumber(rootCaption, out generatorHeader);
+						return sessionCount;
+
+					default:
+						// Any other byte starts a bare word. It is read with the name rules and
+						// then classified as a keyword or as idCount.
+						this.stream.Seek(-1, SeekOrigin.Current);
+						sessionCount = ReadName(rootCaption);
+						generatorHeader = GetKeywordType(rootCaption, sessionCount);
+						return sessionCount;
+				}
+			}
+
+			generatorHeader = TokenType.UNKNOWN;
+			return EOF;
+		}
+	}
+}
