@@ -4,7 +4,7 @@ using System.IO;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Feeds byte buffers through a PageDesigner and collects what it produces.
+    /// Feeds byte buffers through a PaddedBufferedBlockCipher and collects what it produces.
     /// </summary>
     internal class AesCbcCipher
     {

@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// AES block engine: one 16-byte block at a time (ECB, no padding) on the framework's Aes.
-    /// CheckPage sets direction and key, ConnectFunction transforms one block.
+    /// Init sets direction and key, ProcessBlock transforms one block.
     /// </summary>
     internal class AesEngine
     {

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
         private int batesNestingLevel;
         private long batesStartIndex;
         /// <summary>
-        /// ViewWindow selects the mode: true copies the content, false collects Bates numbers.
+        /// CopyMode selects the mode: true copies the content, false collects Bates numbers.
         /// </summary>
         public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
         {

@@ -4,8 +4,8 @@ namespace Mivoza.Pdf.Pcl
 {
 
     /// <summary>
-    /// CBC chaining over the block engine: buf keeps the initial vector, mac the running chaining
-    /// block, and K1 a saved ciphertext block during decryption.
+    /// CBC chaining over the block engine: iv keeps the initial vector, chainBlock the running chaining
+    /// block, and savedCipherBlock a saved ciphertext block during decryption.
     /// </summary>
     internal class CbcBlockCipher
     {
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Pcl
         {
             this.forEncryption = forEncryption;
             // The whole vector is copied. One longer than the block size throws; a shorter one
-            // leaves the tail of buf as it was before.
+            // leaves the tail of iv as it was before.
             Array.Copy(parameters, 0, iv, 0, parameters.Length);
             // Runs after the copy so the chaining block starts from the new vector.
             Reset();

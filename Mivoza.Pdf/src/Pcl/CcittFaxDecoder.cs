@@ -7,7 +7,7 @@ using Mivoza.Pdf.Core.Cos;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// CCITTFaxDecode filter: runs the fax decoder (SymbolOptions) over the whole stream with the
+    /// CCITTFaxDecode filter: runs the fax decoder (FaxDecoder) over the whole stream with the
     /// /K, /Columns, /Rows and /BlackIs1 decode parameters. K &lt; 0 is Group 4, K = 0 Group 3
     /// one-dimensional, K &gt; 0 Group 3 two-dimensional.
     /// </summary>

@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
 	/// Members run implicitly from 0 to 29. currentQuery is set explicitly to 21, so it shares its
-	/// value with rootNames.
+	/// value with MonotypeHeiMediumItalic.
 	/// </summary>
 	internal enum CjkFontFace
 	{
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Pcl
 		SinoTypeSongLightItalic,
 
 		/// <summary>
-		/// This value is explicit and equals the implicit value of rootNames.
+		/// This value is explicit and equals the implicit value of MonotypeHeiMediumItalic.
 		/// </summary>
 		currentQuery = 21
 	}

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Pcl
         {
             var faceIndex = (int)standardFontFace;
             // Assumes the standard face values for these fonts start at 100 and map one to one
-            // onto CommandHelper values.
+            // onto CjkFontFace values.
             fontFace = (CjkFontFace)(faceIndex - 100);
             Size = size;
             FontDictionary = CreateFontDictionary();

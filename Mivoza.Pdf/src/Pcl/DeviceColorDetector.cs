@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Pcl
                         if (letter == 'I')
                         {
                             // "EI" counts as the end only when followed by a byte that
-                            // SelectResource accepts, and when the byte before E passes the same
+                            // IsWhiteSpace accepts, and when the byte before E passes the same
                             // check or is 0x3e, so that EI bytes inside the image data are not
                             // taken as the end.
                             if (PdfUtils.IsWhiteSpace(this.lexer.Stream.Peek()))

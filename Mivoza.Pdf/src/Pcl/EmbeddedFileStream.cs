@@ -100,7 +100,7 @@ internal class EmbeddedFileStream
 
         set
         {
-            // The value is passed through AttachOptions before being stored; the stored name gets
+            // The value is passed through PdfUtils.EscapeName before being stored; the stored name gets
             // a "/" prefix so it reads back without one.
             PdfUtils.EscapeName(value);
 

@@ -8,7 +8,7 @@ using System.IO;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// The base reader returns fixed placeholder values for multi-byte reads; ViewManager overrides
+    /// The base reader returns fixed placeholder values for multi-byte reads; BigEndianReader overrides
     /// them with big-endian reads.
     /// </summary>
     internal class EndianReader

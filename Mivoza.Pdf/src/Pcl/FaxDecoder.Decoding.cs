@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
         /// </returns>
         internal PdfBlockStream Decode()
         {
-            // Output is the concatenation of every decoded row, each exactly rootMessage bytes
+            // Output is the concatenation of every decoded row, each exactly rowBytes bytes
             // long, in row order.
             PdfBlockStream outputStream = new PdfBlockStream();
 
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
 
             for (int i = 0; i < height; i++)
             {
-                // A zero nextFont means all rows come from a single band, so band 0 is used
+                // A zero rowsPerStrip means all rows come from a single band, so band 0 is used
                 // throughout.
                 int curBand = rowsPerStrip != 0 ? i / rowsPerStrip : 0;
 
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Pcl
                         if (bytesToFill != 0)
                         {
                             // The aligned path is only taken for 8 or more whole bytes; shorter
-                            // spans go straight to HideContext, which fills at most 7.
+                            // spans go straight to FillBytes, which fills at most 7.
                             if ((bytesToFill / 4) > 1)
                             {
                                 for (; bytesToFill != 0 && !IsMultipleOfFour(index); index++, bytesToFill--)
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Pcl
                                 }
 
                                 // Example: 13 bytes left after alignment gives 12 aligned bytes
-                                // and 1 left over for HideContext.
+                                // and 1 left over for FillBytes.
                                 int alignedCount = bytesToFill - (bytesToFill % 4);
                                 bytesToFill -= alignedCount;
 
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     else
                     {
-                        // managerCount[runLength] holds runLength leading one bits, shifted to the
+                        // leadingBitMasks[runLength] holds runLength leading one bits, shifted to the
                         // current bit position within the byte.
                         buffer[index] &= (byte)(~(leadingBitMasks[runLength] >> shift));
                     }
@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Pcl
         /// <returns>Returns the result.</returns>
         private int PeekBits(int bitCount)
         {
-            // Bits are consumed from the least significant end of rootNames; bytes are appended
+            // Bits are consumed from the least significant end of bitBuffer; bytes are appended
             // above the bits already held.
             return bitBuffer & ((1 << bitCount) - 1);
         }
@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.Pcl
         /// <returns>The result.</returns>
         private bool SkipToEndOfLine()
         {
-            // filterDisposed is set when an end-of-line code was already consumed while decoding
+            // eolConsumed is set when an end-of-line code was already consumed while decoding
             // the previous row; in that case the scan for eleven zero bits is skipped.
             if (eolConsumed == 0)
             {
@@ -652,7 +652,7 @@ namespace Mivoza.Pdf.Pcl
                 runCount = (int)doubled;
             }
 
-            // A zero width or an allocation that would overflow fails the setup, leaving nameID
+            // A zero width or an allocation that would overflow fails the setup, leaving runs
             // null.
             if (runCount == 0 || runCount * 2L > int.MaxValue)
             {
@@ -660,7 +660,7 @@ namespace Mivoza.Pdf.Pcl
             }
 
             // Two-dimensional coding splits this array in two halves, the current row starting at
-            // firstCaption and the reference row at valuesList; the halves are swapped after each
+            // currentRowStart and the reference row at referenceRowStart; the halves are swapped after each
             // row.
             runs = new int[2 * runCount];
             currentRowStart = 0;
@@ -747,7 +747,7 @@ namespace Mivoza.Pdf.Pcl
                 this.SkipBits(1);
 
                 // The first stored value of the reference row is the starting reference position;
-                // activeVariable then walks the remaining runs.
+                // referenceIndex then walks the remaining runs.
                 referenceIndex = referenceRowStart;
                 int referencePosition = runs[referenceIndex];
                 referenceIndex++;
@@ -781,7 +781,7 @@ namespace Mivoza.Pdf.Pcl
         /// <param name="length">The run length.</param>
         private void AddRun(int length)
         {
-            // Makeup codes collect in cancelAvailable; the terminating code adds its own length
+            // Makeup codes collect in makeUpLength; the terminating code adds its own length
             // and stores the total as a single run.
             runs[rowRunEnd] = makeUpLength + length;
             rowRunEnd++;
@@ -978,7 +978,7 @@ namespace Mivoza.Pdf.Pcl
                 switch (code.kind)
                 {
                     // Kind 1 skips past two reference runs without storing a run; the skipped
-                    // length stays open in cancelAvailable and is added to the next stored run.
+                    // length stays open in makeUpLength and is added to the next stored run.
                     case 1:
                         this.SkipReferenceRuns(ref referencePosition);
                         referencePosition += runs[referenceIndex];
@@ -1199,7 +1199,7 @@ namespace Mivoza.Pdf.Pcl
             internal int runLength;
 
             /// <summary>
-            /// Initializes a new instance of the AssistantType struct.
+            /// Initializes a new instance of the CodeEntry struct.
             /// </summary>
             /// <param name="kind">The code kind.</param>
             /// <param name="bitCount">The number of bits of the code.</param>

@@ -144,7 +144,7 @@ internal class FdfFileReader
 				var fieldData = new FdfField();
 				fieldData.FullName = qualifiedName;
 				fieldData.Value = bookmarkData.GetKeyValueAsString("/V", "");
-				// Absent numeric entries keep the Int64.MaxValue marker that FileToken uses for
+				// Absent numeric entries keep the Int64.MaxValue marker that FdfField uses for
 				// values the file did not provide.
 				fieldData.FieldFlags = (long) bookmarkData.GetKeyValueAsNumber("/Ff", Int64.MaxValue);
 				fieldData.SetFieldFlags = (long) bookmarkData.GetKeyValueAsNumber("/SetFf", Int64.MaxValue);

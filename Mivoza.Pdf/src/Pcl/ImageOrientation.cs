@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// Values start at 1, not 0, so default(DeploymentQueue) matches no member.
+	/// Values start at 1, not 0, so default(ImageOrientation) matches no member.
 	/// </summary>
 	internal enum ImageOrientation
 	{

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Pcl
         public long Number
         {
             get { return ObjectNumber; }
-            // The setter ignores its value; numbers are only assigned through CloseDatabase.
+            // The setter ignores its value; numbers are only assigned through AssignObjectNumber.
             set { }
         }
 
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Assigns a number once per save pass: a repeated call with the same SearchPath returns
+        /// Assigns a number once per save pass: a repeated call with the same SaveId returns
         /// the counter unchanged. For example, with counter 7 this object gets 7 and 8 is returned.
         /// </summary>
         internal long AssignObjectNumber(SaveContext rootCaption, long generatorHeader)

@@ -5,8 +5,8 @@ using BitMiracle.LibJpeg.Classic;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// JPEG (DCT) data: RegisterPage reads the markers up to the frame header (size, component
-    /// count, Adobe APP14 marker, EXIF orientation); CleanDatabase decodes the samples with
+    /// JPEG (DCT) data: ReadHeader reads the markers up to the frame header (size, component
+    /// count, Adobe APP14 marker, EXIF orientation); Decode decodes the samples with
     /// BitMiracle.LibJpeg.NET and writes them row by row.
     /// </summary>
     internal class JpegDecoder

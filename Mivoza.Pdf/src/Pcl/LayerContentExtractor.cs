@@ -9,8 +9,8 @@ using Mivoza.Pdf.Graphics.Operators;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// Copies the content that belongs to the optional layer named by DisconnectBuilder into
-    /// CopyCondition. The resources used are gathered in ExitGroup.
+    /// Copies the content that belongs to the optional layer named by LayerName into
+    /// Output. The resources used are gathered in Resources.
     /// </summary>
     internal class LayerContentExtractor : PdfContentParser
     {
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                 }
 
-                // idCount counts marked-content depth only while inside the layer. Zero means
+                // markedContentDepth counts marked-content depth only while inside the layer. Zero means
                 // outside the layer. The match opens depth 1. Any BDC or BMC nested inside raises
                 // it, so the matching EMC can be recognised.
                 if (includeText)

@@ -8,8 +8,8 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// LZW decoder (PDF LZWDecode and TIFF LZW): 9 to 12 bit codes, most significant bit first,
     /// 256 clears the table, 257 ends the data. With EarlyChange 1 (the default) the code width
-    /// grows one code early. The decoding state is kept between EnableXmlFile(input, output) calls,
-    /// so data may arrive in pieces; CloneReference starts a new run.
+    /// grows one code early. The decoding state is kept between Decode(input, output) calls,
+    /// so data may arrive in pieces; Reset starts a new run.
     /// </summary>
     internal class LzwDecoder
     {

@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// MD5 digest: 64-byte blocks, a bit count kept modulo 2^64, and a 16-byte little-endian
-    /// result. It is one-shot: CloneDatabase resets the state on every call, so input cannot be fed
+    /// result. It is one-shot: ComputeHash resets the state on every call, so input cannot be fed
     /// across calls.
     /// </summary>
     internal class Md5Digest
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.Pcl
         byte[] outBuf;
 
         /// <summary>
-        /// Result of the most recent CloneDatabase call; null before the first one.
+        /// Result of the most recent ComputeHash call; null before the first one.
         /// </summary>
         internal byte[] Hash
         {
@@ -422,7 +422,7 @@ namespace Mivoza.Pdf.Pcl
             // The reset is required because the previous finalisation left the state zeroed.
             Reset();
             Update(input, inOff, inOff + inLen);
-            // The same array is kept for DeleteToolbox and returned, so changes by the caller show
+            // The same array is kept for Hash and returned, so changes by the caller show
             // through that property.
             outBuf = Finish();
             return outBuf;

@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Pcl
 				if ((first.Y < rootCaption && second.Y > rootCaption) || (first.Y > rootCaption && second.Y < rootCaption))
 				{
 					// Vertical segments are handled here because their slope would divide by zero
-					// in BuildEditor.
+					// in GetLine.
 					if (first.X == second.X)
 					{
 						result.Add(new PdfPoint(first.X, rootCaption));
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Same as UncheckNode, but keeps the part with X &lt;= limit.
+		/// Same as ClipToMaxY, but keeps the part with X &lt;= limit.
 		/// </summary>
 		private static List<PdfPoint> ClipToMaxX(double rootCaption, List<PdfPoint> generatorHeader)
 		{
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Pcl
 				if ((first.X < rootCaption && second.X > rootCaption) || (first.X > rootCaption && second.X < rootCaption))
 				{
 					// A horizontal segment crosses the X limit at its own Y. This branch keeps
-					// BuildEditor from dividing by zero.
+					// GetLine from dividing by zero.
 					if (first.Y == second.Y)
 					{
 						result.Add(new PdfPoint(rootCaption, first.Y));
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Keeps the part with Y &gt;= limit. This is the mirror of UncheckNode.
+		/// Keeps the part with Y &gt;= limit. This is the mirror of ClipToMaxY.
 		/// </summary>
 		private static List<PdfPoint> ClipToMinY(double rootCaption, List<PdfPoint> generatorHeader)
 		{
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Keeps the part with X &gt;= limit. This is the mirror of SearchPath.
+		/// Keeps the part with X &gt;= limit. This is the mirror of ClipToMaxX.
 		/// </summary>
 		private static List<PdfPoint> ClipToMinX(double rootCaption, List<PdfPoint> generatorHeader)
 		{
@@ -470,7 +470,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Same as BuildPage, but with the even-odd clipping rule.
+		/// Same as SetClipNonZero, but with the even-odd clipping rule.
 		/// </summary>
 		internal static void SetClipEvenOdd(Stream rootCaption)
 		{
@@ -520,7 +520,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Fill counterpart of SearchServer, ending with scn.
+		/// Fill counterpart of SetStrokeColorN, ending with scn.
 		/// </summary>
 		internal static void SetFillColorN(Stream rootCaption, PdfColorSpace generatorHeader, string keywordsMap, double[] filterToken, int activeOutput, int childMessage)
 		{
@@ -904,7 +904,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Elliptical arc with the same split rule as RebuildToolbox. wrapperCount chooses the
+		/// Elliptical arc with the same split rule as GetArcBeziers. wrapperCount chooses the
 		/// shape: 0 gives an open arc, 1 a pie (the centre, a line to the arc start, then a close),
 		/// and 2 a chord (the arc closed straight back). Any other value writes no moveto, so the
 		/// curves continue the current path.
@@ -1088,7 +1088,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Opens a text object (BT) with a rotated text matrix. The -x term mirrors y so glyphs
 		/// stand upright under the flipped page matrix. The caller must close it with
-		/// DisconnectBuilder.
+		/// EndText.
 		/// </summary>
 		internal static void BeginText(Stream rootCaption, int generatorHeader, double keywordsMap, double filterToken, double activeOutput)
 		{
@@ -1165,7 +1165,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Marked content with a property dictionary written inline in the stream, then BDC. It
-		/// must be paired with ExtractActivator.
+		/// must be paired with EndMarkedContent.
 		/// </summary>
 		internal static void BeginMarkedContent(Stream rootCaption, string generatorHeader, PdfCosDictionary keywordsMap)
 		{
@@ -1179,7 +1179,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Optional-content marked section. generatorHeader must be a property name from the page
-		/// resources. It must be paired with ExtractActivator.
+		/// resources. It must be paired with EndMarkedContent.
 		/// </summary>
 		internal static void BeginOptionalContent(Stream rootCaption, string generatorHeader)
 		{

@@ -256,8 +256,8 @@ namespace Mivoza.Pdf.Pcl
     }
 
     /// <summary>
-    /// Single-byte table in which position i pairs byte activeOutput[i] with character
-    /// filterToken[i]. The constructor does not set filterToken, so it must be assigned before any
+    /// Single-byte table in which position i pairs byte codes[i] with character
+    /// characters[i]. The constructor does not set characters, so it must be assigned before any
     /// lookup.
     /// </summary>
     internal class SingleByteEncoding : Core.Encodings.PdfEncoding

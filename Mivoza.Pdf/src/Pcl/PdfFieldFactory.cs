@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Pcl
                     if (keyHelper != "/Kids" && keyHelper != "/Parent")
                     {
                         // Closer dictionaries win. A key is copied from an ancestor only when
-                        // nothing nearer set it, and the value is copied through ConnectFunction.
+                        // nothing nearer set it, and the value is copied through Clone.
                         if (otherMap[keyHelper] == null)
                         {
                             otherMap[keyHelper] = sheetResolver[keyHelper].Clone();
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Pcl
 
         /// <summary>
         /// Creates the typed field object that matches /FT and /Ff, inherited ones included, as
-        /// AttachOptions merges them. An unrecognised type yields a plain PdfField carrying only
+        /// GetCosCopy merges them. An unrecognised type yields a plain PdfField carrying only
         /// the name.
         /// </summary>
         internal static PdfField CreateField(PdfCosDictionary rootCaption, bool generatorHeader)
@@ -568,8 +568,8 @@ namespace Mivoza.Pdf.Pcl
                         {
                             PdfTrueTypeFont mapProcessor = rootCaption as PdfTrueTypeFont;
 
-                            // Only TrueType fonts with CleanPath set are replaced. They are cached
-                            // by SearchServer so each source font is substituted once.
+                            // Only TrueType fonts with IsSimpleFont set are replaced. They are cached
+                            // by BaseFontWithoutSubsetTag so each source font is substituted once.
                             if (mapProcessor != null && mapProcessor.IsSimpleFont)
                             {
                                 if (keywordsMap.ContainsKey("Font:" + mapProcessor.BaseFontWithoutSubsetTag))
@@ -588,8 +588,8 @@ namespace Mivoza.Pdf.Pcl
                         break;
 
                     case 2:
-                        // A font already backed by AssemblyService is kept as is. Otherwise a
-                        // shared TreeNodeManager font is made for this category. Cases 3 and 4
+                        // A font already backed by IdentityEncoding is kept as is. Otherwise a
+                        // shared CjkStandardFont font is made for this category. Cases 3 and 4
                         // follow the same pattern with their own cache keys.
                         if (rootCaption.FontEncoding != null && rootCaption.FontEncoding is IdentityEncoding)
                         {

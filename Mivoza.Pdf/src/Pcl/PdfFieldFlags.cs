@@ -3,7 +3,7 @@ using System;
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// This is a Flags enum, but the values are not in bit order. valuesID and idCount share
+	/// This is a Flags enum, but the values are not in bit order. RadiosInUnison and RichText share
 	/// 33554432, so they are indistinguishable.
 	/// </summary>
 	[Flags]

@@ -34,7 +34,7 @@ internal class PdfFileSpecification
 
         if (embeddedFiles != null)
         {
-            // The /EF dictionary is wrapped only if present; otherwise UncheckNode stays null.
+            // The /EF dictionary is wrapped only if present; otherwise EmbeddedFiles stays null.
             embeddedFileSet = new EmbeddedFilesDictionary(embeddedFiles);
         }
     }

@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Maps the first generatorHeader bytes of the buffer to a keyword kind. The length selects
 		/// the candidate first, so a word that only starts like a keyword does not match. A length
-		/// of zero or no match gives idCount. The buffer must hold at least generatorHeader bytes.
+		/// of zero or no match gives KEYWORD. The buffer must hold at least generatorHeader bytes.
 		/// </summary>
 		internal static TokenType GetKeywordType(byte[] rootCaption, int generatorHeader)
 		{
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Skips bytes until AddinAttribute.SelectResource rejects one, then steps back so that
+		/// Skips bytes until PdfUtils.IsWhiteSpace rejects one, then steps back so that
 		/// byte is read again. There is no step back at EOF, because nothing was consumed there.
 		/// </summary>
 		internal void SkipWhiteSpace()
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Reads an optional sign, digits, and at most one '.', then more digits. A '.' seen
-		/// anywhere sets the kind to generatorHeader, and otherwise the kind stays rootCaption.
+		/// anywhere sets the kind to REALNUMBER, and otherwise the kind stays INDIR_NUMERIC.
 		/// Example: "-12.5" gives 5 bytes. A second '.' or any other non-digit ends the number and
 		/// is pushed back. Output stops silently when the buffer is full.
 		/// </summary>
@@ -742,7 +742,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Returns the next token's bytes in the buffer and its kind in generatorHeader. Whitespace
 		/// and comments are skipped in a loop. Only a stray ')' or a single '&gt;' leaves the loop,
-		/// and those return EOF as the length with the kind userDataLength.
+		/// and those return EOF as the length with the kind UNKNOWN.
 		/// </summary>
 		internal int NextToken(byte[] rootCaption, out TokenType generatorHeader)
 		{
@@ -847,7 +847,7 @@ namespace Mivoza.Pdf.Pcl
 					case '7':
 					case '8':
 					case '9':
-						// The first byte is pushed back so SearchPath sees the sign or digit
+						// The first byte is pushed back so ReadNumber sees the sign or digit
 						// itself.
 						this.stream.Seek(-1, SeekOrigin.Current);
 						sessionCount = ReadNumber(rootCaption, out generatorHeader);
@@ -855,7 +855,7 @@ namespace Mivoza.Pdf.Pcl
 
 					default:
 						// Any other byte starts a bare word. It is read with the name rules and
-						// then classified as a keyword or as idCount.
+						// then classified as a keyword or as KEYWORD.
 						this.stream.Seek(-1, SeekOrigin.Current);
 						sessionCount = ReadName(rootCaption);
 						generatorHeader = GetKeywordType(rootCaption, sessionCount);

@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
 
         /// <summary>
         /// Shifts the origin so the text is anchored as requested. Top moves the point down by the
-        /// full ConnectVector and Middle by half of it, and Center moves it left by half the width,
+        /// full ScaledAscent and Middle by half of it, and Center moves it left by half the width,
         /// before the shift is rotated by the angle.
         /// </summary>
         internal static void AlignText(double textWidth, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Pcl
             // Lines are constrained in the middle of the bounding rectangle.
             if (layout.VerticalAlign == PdfStringVerticalAlign.Middle)
             {
-                // The block height counts one ConnectVector for the first line plus spaced line
+                // The block height counts one ScaledAscent for the first line plus spaced line
                 // heights for the rest, and it is centred in the layout height. A negative start
                 // value means the block is taller than the layout.
                 double height = appearance.Font.ScaledAscent + ((lines.Count - 1) * (lh + layout.LineSpacingAdjustment));

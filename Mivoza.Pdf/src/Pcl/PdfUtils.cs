@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 		internal static bool IsDelimiter(int c)
 		{
-			// The PDF delimiters ( ) < > [ ] { } /. '%' is checked separately by AttachOptions.
+			// The PDF delimiters ( ) < > [ ] { } /. '%' is checked separately by EscapeName.
 			return c == 40 || c == 41 || c == 60 || c == 62 || c == 91 || c == 93 || c == 123 || c == 125 || c == 47;
 		}
 		internal static string EscapeName(string s)

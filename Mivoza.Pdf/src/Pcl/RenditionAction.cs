@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal PdfScreenAnnotation ScreenAnnotation
         {
-            // A null value throws, because the setter reads value.UpdateTreeNode without a null
+            // A null value throws, because the setter reads value.AnnotationDictionary without a null
             // check.
             set
             {

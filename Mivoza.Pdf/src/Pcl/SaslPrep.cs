@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// Prepares document passwords by removing, mapping and checking characters against the
-    /// character tables held in PaneAttribute.
+    /// character tables held in StringPrepTables.
     /// </summary>
     internal class SaslPrep
     {

@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Pcl
         #region Constructor
 
         /// <summary>
-        /// The state is initialised here, and ResolveSolution resets it again before each digest,
+        /// The state is initialised here, and ComputeHash resets it again before each digest,
         /// so one instance can be reused.
         /// </summary>
         internal Sha256Digest()

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Pcl
         private int wordBufferOffset;
 
         /// <summary>
-        /// Together these two fields count the input bytes. ProcessBlock and CheckPage fold
+        /// Together these two fields count the input bytes. ProcessBlock and Finish fold
         /// overflow above 2^61 bytes into byteCountHigh, so that low × 8 fits in 64 bits.
         /// </summary>
         private long byteCountLow;
@@ -89,8 +89,8 @@ namespace Mivoza.Pdf.Pcl
         #region Methods
 
         /// <summary>
-        /// Unlike ActivityProvider this does not reset first. It relies on ConnectFunction calling
-        /// BuildPage after each digest.
+        /// Unlike Sha256Digest this does not reset first. It relies on DoFinal calling
+        /// Reset after each digest.
         /// </summary>
         internal override byte[] ComputeHash(byte[] input, int offset, int length)
         {
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.Pcl
                 UInt64ToBigEndian(H8, output, offset + 56);
             }
 
-            // Reinitialises the state, so the next ResolveSolution starts from a clean hash.
+            // Reinitialises the state, so the next ComputeHash starts from a clean hash.
             Reset();
         }
 

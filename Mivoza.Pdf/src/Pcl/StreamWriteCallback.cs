@@ -3,7 +3,7 @@ using System.IO;
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// This delegate receives the source stream, a SelectionTable and an object number.
+	/// This delegate receives the source stream, a SaveContext and an object number.
 	/// </summary>
 	internal delegate void StreamWriteCallback(Stream sourceStream, SaveContext saveContext, long objectNumber);
 }

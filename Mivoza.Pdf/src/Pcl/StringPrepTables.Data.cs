@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
     /// Fills the SASLprep (RFC 4013) character tables of RFC 3454 that password preparation
-    /// (VectorTree) checks, for the characters a .NET string holds (the Basic Multilingual Plane):
+    /// (SaslPrep) checks, for the characters a .NET string holds (the Basic Multilingual Plane):
     /// A.1 unassigned, B.1 mapped to nothing, C.1.2 non-ASCII spaces, C.2.1 to C.9 prohibited
     /// characters, D.1 right-to-left and D.2 left-to-right characters. A.1 and D.2 are taken from
     /// the framework's Unicode categories (unassigned; letters and spacing marks that are not

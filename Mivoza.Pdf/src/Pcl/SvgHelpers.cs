@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Pcl
 	/// </summary>
 	internal class SvgHelpers
 	{
-		#region ImageSite()
+		#region SvgHelpers()
 
 		public SvgHelpers()
 		{
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region DeployBookmark ()
+		#region FindDefinition ()
 
 		internal static XmlNode FindDefinition(XmlNode rootCaption, XmlName generatorHeader)
 		{
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region PublishView ()
+		#region FindClipPath ()
 
 		internal static XmlNode FindClipPath(XmlNode rootCaption, XmlName generatorHeader)
 		{
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region SelectResource ()
+		#region FindGradient ()
 
 		internal static XmlNode FindGradient(XmlNode rootCaption, XmlName generatorHeader)
 		{
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region AttachOptions ()
+		#region GetGradientColor ()
 
 		internal static PdfColor GetGradientColor(XmlNode rootCaption, XmlName generatorHeader, PdfVisualRectangle keywordsMap, PdfColor filterToken)
 		{
@@ -273,7 +273,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region UncheckNode ()
+		#region CreateLinearGradient ()
 
 		private static PdfColor CreateLinearGradient(XmlNode rootCaption, PdfVisualRectangle generatorHeader)
 		{
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region SearchPath ()
+		#region CreateRadialGradient ()
 
 		private static PdfColor CreateRadialGradient(XmlNode rootCaption, PdfVisualRectangle generatorHeader)
 		{
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region ListDeployment ()
+		#region CreateGradientFunction ()
 
 		private static PdfFunction CreateGradientFunction(XmlNode rootCaption)
 		{
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region ProcessProject ()
+		#region GetPenAndBrush ()
 
 		internal static void GetPenAndBrush(XmlNode rootCaption, XmlName generatorHeader, XmlName keywordsMap, PdfVisualRectangle filterToken, out PdfPen activeOutput, out PdfBrush childMessage)
 		{
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region CloneReference ()
+		#region ParseLength ()
 
 		/// <summary>
 		/// The fallback argument is ignored: an unparsable string yields 0, not the fallback.
@@ -559,7 +559,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region EnableXmlFile ()
+		#region GetLength ()
 
 		internal static double GetLength(XmlNode rootCaption, XmlName generatorHeader, double keywordsMap)
 		{
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region BuildEditor ()
+		#region GetColor ()
 
 		internal static PdfColor GetColor(XmlNode rootCaption, XmlName generatorHeader, PdfColor keywordsMap)
 		{
@@ -1407,7 +1407,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region GeneratePartition ()
+		#region ParseStyle ()
 
 		/// <summary>
 		/// Parses an inline style like "fill:red; stroke:blue" into a dictionary, where the last
@@ -1443,7 +1443,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region ShowFile ()
+		#region ParseTransform ()
 
 		internal static PdfMatrix ParseTransform(XmlNode rootCaption, XmlName generatorHeader)
 		{
@@ -1544,7 +1544,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region DeploySymbol ()
+		#region GetProperty ()
 
 		internal static string GetProperty(XmlNode rootCaption, XmlName generatorHeader)
 		{
@@ -1625,7 +1625,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#endregion
 
-		#region NavigateTextFile ()
+		#region ConvertArcToCenter ()
 
 		/// <summary>Converts from SVG parameterization to center parameterization</summary>
 		internal static double[] ConvertArcToCenter(PdfPoint rootCaption, PdfPoint generatorHeader, double keywordsMap, double filterToken, double activeOutput, bool childMessage, bool valuesID)

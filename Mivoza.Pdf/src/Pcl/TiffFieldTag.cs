@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
 	/// Values start at 0xFE and rise with gaps; hex and decimal literals are mixed. For example,
-	/// activeVariable 292 is 0x124, which directly follows currentQuery at 0x123.
+	/// T4Options 292 is 0x124, which directly follows GrayResponseCurve at 0x123.
 	/// </summary>
 	internal enum TiffFieldTag
 	{
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
 		GrayResponseUnit = 0x122,
 		GrayResponseCurve = 0x123, 
 		/// <summary>
-		/// The decimal literals continue the hex run. For example, pathAvailable 293 is 0x125.
+		/// The decimal literals continue the hex run. For example, T6Options 293 is 0x125.
 		/// </summary>
 		T4Options = 292,
 		T6Options = 293, 
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Pcl
 		SMaxSampleValue = 341, 
 		TransferRange = 342, 
 		/// <summary>
-		/// A second block starts at 0x200. nextSyncObject 530 is 0x212.
+		/// A second block starts at 0x200. YCbCrSubSampling 530 is 0x212.
 		/// </summary>
 		JPEGProc = 0x200, 
 		JPEGInterchangeFormat = 0x201, 

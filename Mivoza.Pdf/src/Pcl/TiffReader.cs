@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Pcl
     using Mivoza.Pdf.Imaging.Tiff;
 
     /// <summary>
-    /// Represents the MethodList.
+    /// Represents the TiffReader.
     /// </summary>
     internal class TiffReader
     {
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Pcl
         private List<TiffDirectory> directories;
 
         /// <summary>
-        /// Initializes a new instance of the MethodList class.
+        /// Initializes a new instance of the TiffReader class.
         /// </summary>
         internal TiffReader()
         {
@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Gets the PublishView.
+        /// Gets the Directories.
         /// </summary>
         internal List<TiffDirectory> Directories
         {

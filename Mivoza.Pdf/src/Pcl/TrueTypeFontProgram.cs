@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// Reads the tables after the table directory (called by QuoteFile).
+        /// Reads the tables after the table directory (called by ReadFont).
         /// </summary>
         protected void ReadTables()
         {

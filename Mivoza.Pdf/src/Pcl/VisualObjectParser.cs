@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Pcl
             }
             else if (op == PdfContentStreamOperatorType.EndPath)
             {
-                // End-path either drops the pending segments or emits them unpainted. ReplacePane
+                // End-path either drops the pending segments or emits them unpainted. EndPath
                 // decides which.
                 this.EndPath(cachedState);
             }

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Pcl
         }
 
         /// <summary>
-        /// The copy shares the same ListDeployment reference rather than cloning it, so changes made
+        /// The copy shares the same CosObject reference rather than cloning it, so changes made
         /// through one copy are seen by the other.
         /// </summary>
         internal XrefEntry(XrefEntry serializer)

@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.Pcl
 {
 	/// <summary>
-	/// Pairs of members share a value, such as rootCaption and generatorHeader at 0. Converting a
+	/// Pairs of members share a value, such as None and Level0 at 0. Converting a
 	/// value back to a name yields only one of each pair.
 	/// </summary>
 	internal enum ZlibCompressionLevel

@@ -5,9 +5,9 @@ using System.IO.Compression;
 namespace Mivoza.Pdf.Pcl
 {
     /// <summary>
-    /// zlib stream (RFC 1950) over the framework's DeflateStream. AspectQueue.rootCaption
+    /// zlib stream (RFC 1950) over the framework's DeflateStream. ZlibMode.Compress
     /// compresses what is written into the output stream (2-byte header, deflate data, Adler-32);
-    /// AspectQueue.generatorHeader collects compressed bytes and inflates them into the output
+    /// ZlibMode.Decompress collects compressed bytes and inflates them into the output
     /// stream when finished. The output stream is left open.
     /// </summary>
     internal class ZlibStream
