@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Core.Cos
 			// The list passed in is kept as the element store, not copied, so later changes to it
 			// show in this array.
 			this.elements = items;
-			// A new array starts as modified, including one built by ConnectFunction.
+			// A new array starts as modified, including one built by Clone.
 			this.modified = true;
 			this.objectType = PdfCosObjectType.Array;
 		}
@@ -87,9 +87,9 @@ namespace Mivoza.Pdf.Core.Cos
 		}
 
 		/// <summary>
-		/// Gets or sets the BuildGroup value indicating whether array or any object or array within array or any object or array within any object or array within any object within array contains object that has modified flag set.
+		/// Gets or sets the IsModified value indicating whether array or any object or array within array or any object or array within any object or array within any object within array contains object that has modified flag set.
 		/// </summary>
-		/// <value>The BuildGroup.</value>
+		/// <value>The IsModified.</value>
 		internal bool IsModified
 		{
 			get
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Core.Cos
 				return false;
 			}
 
-			// Setting this touches only this array's flag; ExtractServer sets it on every nested
+			// Setting this touches only this array's flag; SetModified sets it on every nested
 			// dictionary and array as well.
 			set
 			{
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <returns>Element element as string or null.</returns>
 		public string GetElementAsString(int index)
 		{
-			// BatchBuildToolbar throws for an index out of range, so a bad index never reaches the
+			// GetElement throws for an index out of range, so a bad index never reaches the
 			// null return.
 			PdfCosObject obj = this.GetElement(index);
 			if (obj != null)
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Core.Cos
 				if (container != null)
 				{
 					// The object number is used when set; a zero number falls back to
-					// RegisterContext, so text can be produced before numbers are assigned.
+					// SourceObjectNumber, so text can be produced before numbers are assigned.
 					sb.AppendFormat(CultureInfo.InvariantCulture, "{0} 0 R ", container.ObjectNumber != 0 ? container.ObjectNumber : container.SourceObjectNumber);
 				}
 				else
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Core.Cos
 		{
 			string chars = "0123456789ABCDEF";
 			int value = 0;
-			// The bytes written are the result of ShowRegistry, not the raw value, so the written
+			// The bytes written are the result of Encrypt, not the raw value, so the written
 			// bytes and ToString can differ.
 			byte[] localValue = table.SecurityHandler.Encrypt(this.value, (int)version, 0);
 
@@ -887,7 +887,7 @@ namespace Mivoza.Pdf.Pcl
 			string[] keys = dictionary.Keys;
 			foreach (var item in keys)
 			{
-				// Every value is copied through ConnectFunction, so later edits to this container
+				// Every value is copied through Clone, so later edits to this container
 				// do not reach the source dictionary.
 				this[item] = dictionary[item].Clone();
 			}
@@ -1484,7 +1484,7 @@ namespace Mivoza.Pdf.Core.Cos
 		/// <param name="version">The PDF version.</param>
 		internal override void WriteTo(SaveContext table, long version)
 		{
-			// The name is passed through AttachOptions before writing, so the written bytes can
+			// The name is passed through PdfUtils.EscapeName before writing, so the written bytes can
 			// differ from Value and ToString.
 			ContentStreamWriter.WriteString(table.OutputStream, PdfUtils.EscapeName(this.value, true));
 		}
