@@ -799,14 +799,14 @@ namespace Mivoza.Pdf.Pcl
 		private object version;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.PackageStream" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.SurrogateObject" /> class.
 		/// </summary>
 		internal PackageStream()
 		{
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.PackageStream" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.SurrogateObject" /> class.
 		/// </summary>
 		/// <param name="category">The application.</param>
 		internal PackageStream(object category)
@@ -872,14 +872,14 @@ namespace Mivoza.Pdf.Pcl
 		private long byteRangeStart;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.ActivatorEditor" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.SignatureDictionary" /> class.
 		/// </summary>
 		internal ActivatorEditor()
 		{
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.ActivatorEditor" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.SignatureDictionary" /> class.
 		/// </summary>
 		/// <param name="dictionary">The dictionary.</param>
 		internal ActivatorEditor(PdfCosDictionary dictionary)
@@ -897,19 +897,19 @@ namespace Mivoza.Pdf.Pcl
 			{
 				byte[] contents = contentsCos.BinaryValue;
 				// Contents is replaced by raw text that is written verbatim, so its exact length
-				// in the output is fixed and known once written; DisconnectBuilder and
-				// CopyCondition then bound it in the stream.
+				// in the output is fixed and known once written; ContentsStart and
+				// ContentsEnd then bound it in the stream.
 				this[PdfNames.Contents] = new GroupHelper(PdfStringConverter.ToHexString(contents));
 			}
 
 			// The ByteRange value is a fixed-width run of spaces between brackets, written
 			// verbatim, so the real offsets can later be written over it in place without shifting
-			// any byte after it; ExitGroup records where that run starts.
+			// any byte after it; ByteRangeStart records where that run starts.
 			this[PdfNames.ByteRange] = new GroupHelper("[                                ]");
 		}
 
 		/// <summary>
-		/// Gets or sets the DisconnectBuilder.
+		/// Gets or sets the ContentsStart.
 		/// </summary>
 		/// <value>The position where the contents value starts.</value>
 		internal long DisconnectBuilder
@@ -926,7 +926,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Gets or sets the CopyCondition.
+		/// Gets or sets the ContentsEnd.
 		/// </summary>
 		/// <value>The position where the contents value ends.</value>
 		internal long CopyCondition
@@ -943,7 +943,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Gets or sets the ExitGroup.
+		/// Gets or sets the ByteRangeStart.
 		/// </summary>
 		/// <value>The position where the byte range value starts.</value>
 		internal long ExitGroup
@@ -1024,14 +1024,14 @@ namespace Mivoza.Pdf.Pcl
 	internal class ContextQueue : PdfCosDictionaryContainer
 	{
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.ContextQueue" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.CatalogDictionary" /> class.
 		/// </summary>
 		internal ContextQueue()
 		{
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.ContextQueue" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.CatalogDictionary" /> class.
 		/// </summary>
 		/// <param name="dictionary">The dictionary.</param>
 		internal ContextQueue(PdfCosDictionary dictionary)
@@ -1306,7 +1306,7 @@ namespace Mivoza.Pdf.Pcl
 		private int filterToken;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.PartitionResolver" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.IndirectReference" /> class.
 		/// </summary>
 		public PartitionResolver()
 		{
@@ -1314,7 +1314,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.PartitionResolver" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.IndirectReference" /> class.
 		/// </summary>
 		/// <param name="objectNumber">The object number.</param>
 		/// <param name="generationNumber">The generation number.</param>
@@ -1747,14 +1747,14 @@ namespace Mivoza.Pdf.Pcl
 		private string stringValue;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.GroupHelper" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.RawCosObject" /> class.
 		/// </summary>
 		internal GroupHelper()
 		{
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.GroupHelper" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.RawCosObject" /> class.
 		/// </summary>
 		/// <param name="stringValue">The string value.</param>
 		internal GroupHelper(string stringValue)
