@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Pcl
                     string xType = xObjectStream.GetKeyValueAsString("/Subtype", "");
                     if (xType == "/Image")
                     {
-                        // Image pixels are decoded only when GeneratePartition is set. Otherwise
+                        // Image pixels are decoded only when IncludeImageData is set. Otherwise
                         // an empty image object carries just the geometry and metadata.
                         PdfVisualImage imageObject = loader.GeneratePartition ? PdfImageDecoder.Decode(xObjectStream, false, true) : new PdfVisualImage();
                         imageObject.ImageID = xObjectName.Value;
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Pcl
                         }
                         xObjectStream[PdfNames.Parent] = null;
                         loader.Resources = savedContext;
-                        // With ShowFile set, the form's items are wrapped in one group item.
+                        // With KeepGraphicContainers set, the form's items are wrapped in one group item.
                         // Otherwise they are appended flat, as if drawn directly by this stream.
                         if (loader.ShowFile)
                         {
