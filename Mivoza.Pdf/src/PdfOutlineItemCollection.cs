@@ -61,7 +61,7 @@ namespace Mivoza.Pdf
             if (newItem == null)
                 throw new ArgumentNullException("outline");
 
-			// The base insert must run first, because AttachOptions reads neighbours and Count
+			// The base insert must run first, because LinkInsertedItem reads neighbours and Count
 			// from the updated list.
 			base.InsertItem(index, newItem);
 
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf
                 throw new ArgumentNullException("outline");
 
             // Unlinks the replaced item before it leaves the list. Its neighbours are relinked to
-            // the new item by AttachOptions.
+            // the new item by LinkInsertedItem.
             PdfOutlineItem item = this.Items[index];
 
             item.OutlineDictionary[PdfNames.Prev] = null;
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf
                 {
                     newItem.OutlineDictionary[PdfNames.Next] = this.Items[PdfConstants.IntegerOne].OutlineDictionary;
                     this.Items[PdfConstants.IntegerOne].OutlineDictionary[PdfNames.Prev] = newItem.OutlineDictionary;
-                    // Each neighbour whose links change has BuildGroup set to false.
+                    // Each neighbour whose links change has IsModified set to false.
                     this.Items[PdfConstants.IntegerOne].OutlineDictionary.IsModified = false;
                 }
                 else

@@ -19,8 +19,8 @@ namespace Mivoza.Pdf
 		private PdfCosDictionaryContainer _kidsCont;
 
 		/// <summary>
-		/// Builds one PdfPage per entry of ShowFile.CloneFile, using that count over the root
-		/// /Count whenever ShowFile is set.
+		/// Builds one PdfPage per entry of Loader.PageList, using that count over the root
+		/// /Count whenever Loader is set.
 		/// </summary>
 		internal PdfPageCollection(PdfFixedDocument document, bool firstOption, bool secondOption, bool thirdOption)
 		{
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf
 						}
 						else
 						{
-                            // PublishView is raised only around the replacement and lowered again
+                            // AllowInsert is raised only around the replacement and lowered again
                             // straight after it.
                             newItem.OptionalContentGroups.PublishView = true;
 							newItem.OptionalContentGroups[i] = group;

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf
 
         /// <summary>
         /// A new stream is typed /Metadata with subtype /XML and starts with PDF/A part "1",
-        /// conformance "B". The PDF/A output itself stays off until SearchPath is set.
+        /// conformance "B". The PDF/A output itself stays off until PdfaEnabled is set.
         /// </summary>
         public PdfXmpMetadata()
         {
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf
             }
         }
         /// <summary>
-        /// When true, CloneReference adds or refreshes the PDF/A identification in the packet.
+        /// When true, UpdateFromDocumentInformation adds or refreshes the PDF/A identification in the packet.
         /// </summary>
         internal bool SearchPath
         {
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf
             producerNode.Content = info.Producer;
         }
         /// <summary>
-        /// The dates are formatted by WindowTable.AttachOptions before they are stored.
+        /// The dates are formatted by PdfStringConverter.FormatXmpDate before they are stored.
         /// </summary>
         void UpdateXmpBasic(XmlNode description, XmlNameCache nameCache, PdfDocumentInformation info)
         {

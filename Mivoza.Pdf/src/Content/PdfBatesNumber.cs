@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Content
                 int signalHandlingPosition = -1;
                 int tokenPlan = 0;
 
-                // Runs of consecutive streams with ClonePath false are merged into one buffer and
+                // Runs of consecutive streams with CreatedByGraphics false are merged into one buffer and
                 // replaced by a single Flate stream, placed at the position of the first stream in
                 // the run.
                 do
@@ -182,14 +182,14 @@ namespace Mivoza.Pdf.Content
                         }
                         else
                         {
-                            // The merged run is rewritten when a ClonePath stream follows it;
+                            // The merged run is rewritten when a CreatedByGraphics stream follows it;
                             // a run at the end of the array is rewritten after the loop.
                             if (sb.Position > 0)
                             {
                                 ReplaceRun(args, sb, vs, signalHandlingPosition, tokenPlan);
 
                                 // After removing the run, the array shrinks by the run length, so
-                                // i is moved back and the ClonePath stream is processed next.
+                                // i is moved back and the CreatedByGraphics stream is processed next.
                                 i = signalHandlingPosition;
                                 signalHandlingPosition = -1;
                                 tokenPlan = 0;

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Content
             graphicsState = new Stack<PdfGraphicsState>();
             graphicsState.Push(new PdfGraphicsState());
             operands = new List<PdfCosObject>();
-            // filterToken keeps the count of numeric operands in slot 0 and the values in slots 1
+            // numericOperands keeps the count of numeric operands in slot 0 and the values in slots 1
             // to count, so handlers read the first number at index 1.
             numericOperands = new double[OperandSlots];
             // A count of zero means no numeric operands are pending.
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Content
             PdfCosObject cosObject = null;
 
             // The reader lives only for the length of this call and is set to null at the end, so
-            // HandleInlineImage and anything else that uses rootCaption works only from inside
+            // HandleInlineImage and anything else that uses lexer works only from inside
             // HandleOperator.
             this.lexer = new PdfObjectParser(stream);
 
@@ -156,14 +156,14 @@ namespace Mivoza.Pdf.Content
                         break;
 
                     case TokenType.INDIR_NUMERIC:
-                        // XmlRange is 65, so at most 64 numbers fit in slots 1 to 64; the 65th
+                        // OperandSlots is 65, so at most 64 numbers fit in slots 1 to 64; the 65th
                         // number before an operator throws instead of running past the array.
                         if (numericOperands[0] >= OperandSlots - 1)
                         {
                             throw new PdfInvalidPageContentException(InvalidInstructionMessage);
                         }
                         numericOperands[0] += 1;
-                        // Numbers go only into filterToken and never into keywordsMap, so the two
+                        // Numbers go only into numericOperands and never into operands, so the two
                         // lists are indexed independently.
                         numericOperands[(int)numericOperands[0]] = PdfStringConverter.ParseNumber(this.workBuffer, 0, algoColumn);
                         break;
@@ -919,7 +919,7 @@ namespace Mivoza.Pdf.Content
                 }
             }
 
-            // Looks for 'E' then 'I', with the next byte accepted by AddinAttribute.SelectResource
+            // Looks for 'E' then 'I', with the next byte accepted by PdfUtils.IsWhiteSpace
             // and the byte before 'E' accepted by it or equal to '>' or '~'; this stops image
             // bytes that happen to contain "EI" from ending the image. The end of the stream also
             // ends the loop.

@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Core
 
             if (loader.SecurityHandler != null)
             {
-                // A DeploymentOptions handler is the pass-through handler used elsewhere for
+                // A NullSecurityHandler handler is the pass-through handler used elsewhere for
                 // unencrypted output, so it is reported as no encryption.
                 if (loader.SecurityHandler is NullSecurityHandler)
                     encAlg = PdfEncryptionAlgorithm.None;
@@ -730,7 +730,7 @@ namespace Mivoza.Pdf.Core
         }
 
         /// <summary>
-        /// The load steps run in a fixed order. Decryption must be set up by ShowFile before any
+        /// The load steps run in a fixed order. Decryption must be set up by LoadSecurityHandler before any
         /// object is read, and repair must run before the cross-references are used.
         /// </summary>
         void ParseFile(Stream stream, string password)
@@ -866,7 +866,7 @@ namespace Mivoza.Pdf.Core
                 }
 
                 // Per-page resources depend on the page dictionaries loaded above, so this loop
-                // must run after AllocateDeployment and CleanPath.
+                // must run after LoadPageTreeRoot and CleanPath.
                 if (features.EnablePages)
                 {
                     //Assign encoding tables.
@@ -938,7 +938,7 @@ namespace Mivoza.Pdf.Core
                 objNum = item.Key.AssignObjectNumber(tbl, objNum);
             }
 
-            // The slot count is one more than the number of objects numbered from EnableXmlFile
+            // The slot count is one more than the number of objects numbered from NextObjectNumber
             // on, so that index 0 stays free. Example: numbering 1..9 leaves objNum at 10, giving
             // 10 slots.
             tbl.ObjectOffsets = new long[objNum - tbl.NextObjectNumber + 1];
@@ -1006,7 +1006,7 @@ namespace Mivoza.Pdf.Core
             arr.Add(new Pcl.GroupHelper(fileKey));
 
             // A prev of zero or more means a classic trailer dictionary, and a negative prev means
-            // a cross-reference stream. The sign is the one recorded by TestActivity, and the
+            // a cross-reference stream. The sign is the one recorded by LoadWithFeatures, and the
             // absolute value is the real offset.
             if (prev >= 0)
             {
@@ -1073,7 +1073,7 @@ namespace Mivoza.Pdf.Core
             PdfCosDictionaryContainer pages = m_catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 
             // The page tree is numbered first, and the returned value becomes the next free object
-            // number for RemovePciture.
+            // number for EndSave.
             startref = pages.AssignObjectNumber(gen, startref);
 
             gen.NextObjectNumber = startref;
@@ -1119,7 +1119,7 @@ namespace Mivoza.Pdf.Core
             }
 
             long resolvedXref = 0;
-            // The mode flag on the SelectionTable decides between a sparse incremental table and a
+            // The mode flag on the SaveContext decides between a sparse incremental table and a
             // dense full table.
             if (gen.IsIncremental)
             {
@@ -1178,7 +1178,7 @@ namespace Mivoza.Pdf.Core
             gen.NextObjectNumber = startxref;
 
             // A negative m_startxref means the original file used a cross-reference stream, so one
-            // extra slot is reserved for the stream object that JoinQueue numbers later.
+            // extra slot is reserved for the stream object that BuildCrossReferenceStream numbers later.
             if (m_startxref < 0)
                 ++startxref;
 
@@ -1248,7 +1248,7 @@ namespace Mivoza.Pdf.Core
 
         /// <summary>
         /// Builds a cross-reference stream covering the same runs of nonzero offsets as
-        /// SearchServer. Each entry is 6 bytes: type 1, a 4-byte big-endian offset and generation
+        /// WriteIncrementalCrossReferenceTable. Each entry is 6 bytes: type 1, a 4-byte big-endian offset and generation
         /// 0, which matches the /W [1 4 1] entry set below.
         /// </summary>
         PdfCosStream BuildCrossReferenceStream(SaveContext gen)
@@ -1287,7 +1287,7 @@ namespace Mivoza.Pdf.Core
             }
 
             PdfCosStream stream = new PdfCosStream();
-            // The stream itself takes the next object number, and EnableXmlFile moves forward past
+            // The stream itself takes the next object number, and NextObjectNumber moves forward past
             // it.
             gen.NextObjectNumber = stream.AssignObjectNumber(gen, gen.NextObjectNumber);
             stream.InternalStream = StreamFilters.EncodeFlate(memStm);

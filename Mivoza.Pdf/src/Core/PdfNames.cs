@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Core
 {
     /// <summary>
     /// Static catalogue of PDF name objects. Each well-known name is created once in the static
-    /// constructor and indexed by its text in rootCaption, so callers can share one instance per
+    /// constructor and indexed by its text in namesByText, so callers can share one instance per
     /// name instead of allocating a new one each time.
     /// </summary>
     public class PdfNames
@@ -761,7 +761,7 @@ namespace Mivoza.Pdf.Core
                     PdfNames.ZapfDingbats = new PdfCosName("/ZapfDingbats");
                     PdfNames.Zoom = new PdfCosName("/Zoom");
 
-            // These helpers copy the field values into rootCaption as they are at this moment.
+            // These helpers copy the field values into namesByText as they are at this moment.
             // Assigning a new instance to a public field later does not change what
             // GetMatchingName returns for that text.
             PdfNames.RegisterNames1();

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics
 			// Returning null, not an empty array, is how a disabled check sum is signalled to the
 			// caller.
 			if(enableCheckSum) {
-				// Rebuilding the encoded data also clears and refills parentOutput and resets
+				// Rebuilding the encoded data also clears and refills symbolsData and resets
 				// checkSumKeyOffset, so the lookups below see this call's table.
 				var encodedData = this.GetDataToEncode(this.data);
 				//making check sum

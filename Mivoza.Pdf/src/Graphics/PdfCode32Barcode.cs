@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics
             showCheckSum = true;
 
             // Each entry holds the nine element widths of one symbol in narrow units (1 is narrow,
-            // 3 is wide), and its value matches the symbol's index in categoryInstance.
+            // 3 is wide), and its value matches the symbol's index in base32Alphabet.
             symbolsData['0'] = new BarcodeSymbolData('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
             symbolsData['1'] = new BarcodeSymbolData('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
             symbolsData['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });

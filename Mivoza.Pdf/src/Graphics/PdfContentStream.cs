@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException("tag");
 
             var tagValue = tag.Value;
-            // The tag's raw value is passed through AddinAttribute.AttachOptions before it is
+            // The tag's raw value is passed through PdfUtils.EscapeName before it is
             // written. The result is emitted directly before "BMC", so it must already be a
             // complete name token.
             tagValue = PdfUtils.EscapeName(tagValue, true);

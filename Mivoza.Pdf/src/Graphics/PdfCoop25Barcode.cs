@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
     protected override void Initialize()
     {
       // 'þ' and 'ÿ' are chosen to stay outside allowedSymbols, so the start and stop keys in
-      // parentOutput cannot collide with a digit.
+      // symbolsData cannot collide with a digit.
       startSymbol = 'þ';
       stopSymbol = 'ÿ';
       allowedSymbols = "0123456789";

@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Graphics
         private byte[] PadCodewords(byte[] dataBytes, DataMatrixSymbolAttributes attribs)
         {
             byte[] codewords = dataBytes;
-            // Data that already fills NavigateTextFile is returned as the same array, unpadded.
+            // Data that already fills DataCodewords is returned as the same array, unpadded.
             if (dataBytes.Length < attribs.DataCodewords)
             {
                 codewords = new byte[attribs.DataCodewords];

@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics
 			// symbol, allowed set and table entries rather than being overwritten by them.
 			startSymbol = 'ý';
 			// Every character that GetDataToEncode can emit, including the 'ð' prefix, must appear
-			// in this set and have an entry in parentOutput.
+			// in this set and have an entry in symbolsData.
 			allowedSymbols = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~\u007Fðñòóô";
 			symbolsData[' '] = new Pcl.BarcodeSymbolData(' ', 0, new byte[] { 2, 1, 2, 2, 2, 2 });
 			symbolsData['!'] = new Pcl.BarcodeSymbolData('!', 1, new byte[] { 2, 2, 2, 1, 2, 2 });

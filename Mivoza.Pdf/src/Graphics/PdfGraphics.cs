@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
 			graphicsState = new Stack<PdfGraphicsState>();
 			PdfGraphicsState state = new PdfGraphicsState ();
 			// The first state gets a dash phase, an empty dash pattern, and a line cap and line
-			// join that are not the defaults. AttachOptions instead pushes a plain new
+			// join that are not the defaults. Reset instead pushes a plain new
 			// PdfGraphicsState, so the two starting states differ.
 			state.DashPhase = 99999999;
 			state.DashPattern = new double[0];
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
 
 			content = new PdfCosStream ();
 			content.InternalStream = new PdfBlockStream();
-			// ClonePath is set on the new content stream right after it is created.
+			// CreatedByGraphics is set on the new content stream right after it is created.
 			content.ClonePath = true;
 		}
 
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 		/// <summary>
-		/// The current drawing state is the top of the stack. CleanTemplate on it writes pen and
+		/// The current drawing state is the top of the stack. Apply on it writes pen and
 		/// brush settings into the stream.
 		/// </summary>
 		internal PdfGraphicsState CurrentState
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Graphics
 			// chosen by which of the two are set.
 			if (pen != null || brush != null)
 			{
-				// Both calls are made even when one argument is null. CleanTemplate is relied on
+				// Both calls are made even when one argument is null. Apply is relied on
 				// to do nothing for the missing one.
 				CurrentState.Apply (content.InternalStream, pen, graphicsContainer);
 				CurrentState.Apply (content.InternalStream, brush, graphicsContainer);
@@ -694,7 +694,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <param name="rotation">The clockwise rotation in degrees.</param>
 		public void DrawArc (PdfPen pen, PdfBrush brush, double x, double y, double width, double height, double startAngle, double sweepAngle, double rotation)
 		{
-			// Arc, pie and chord share AddPackage. Only the last argument differs: 0 here, 1 in
+			// Arc, pie and chord share Arc. Only the last argument differs: 0 here, 1 in
 			// DrawPie and 2 in DrawChord.
 			if (pen != null || brush != null)
 			{
@@ -1043,7 +1043,7 @@ namespace Mivoza.Pdf.Graphics
 			// width or height, so the caller always receives the size that was actually drawn.
 			PdfSize retVal = new PdfSize (width, height);
 
-			// The ratio of the image's BuildEditor to its RebuildToolbox drives the
+			// The ratio of the image's OrientedWidth to its OrientedHeight drives the
 			// aspect-preserving sizing below. For example, 200 over 100 gives a ratio of 2.
 			double ratio = (double)image.BuildEditor / (double)image.RebuildToolbox;
 
@@ -1086,7 +1086,7 @@ namespace Mivoza.Pdf.Graphics
 			
 			}
 
-			// Only images whose EnableXmlFile equals DeploymentQueue.rootCaption are written
+			// Only images whose Orientation equals ImageOrientation.TopLeft are written
 			// directly as an image resource. Any other image is wrapped in a new PdfFormXObject
 			// and drawn through DrawFormXObject, which also applies the rotation and the flip.
 			if (image.EnableXmlFile == ImageOrientation.TopLeft)
@@ -1349,7 +1349,7 @@ namespace Mivoza.Pdf.Graphics
 			if (trueTypeFont != null)
 			{
 				// A TrueType font is told which characters the text uses before encoding.
-				// BuildPage must run before AllocateDeployment so the encoding covers this text.
+				// UpdateTextSubset must run before EncodeDelimitedString so the encoding covers this text.
 				var packageStream = font.FontDictionary ["/XFPDF:P"] as PackageStream;
 				if (packageStream != null)
 				{
@@ -1359,7 +1359,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 
 			// A rendering mode of -1 means the mode is chosen from the pen and brush, through
-			// PartitionScope.PublishView.
+			// PdfStringTools.GetTextRenderMode.
 			int textRenderingMode = (int)font.TextRenderingMode;
 			if (textRenderingMode == -1)
 			{
@@ -1413,7 +1413,7 @@ namespace Mivoza.Pdf.Graphics
 					double p22Y = y;
 
 					// A StrikethroughOffset of 0 means the position comes from half of
-					// ConnectVector, moved down by one thickness. Any other value is used directly
+					// ScaledAscent, moved down by one thickness. Any other value is used directly
 					// as the distance above the baseline.
 					if( font.StrikethroughOffset == 0)
 					{
@@ -1455,7 +1455,7 @@ namespace Mivoza.Pdf.Graphics
 				resourceDictionary [PdfNames.Font] = fontDictionary;
 			}
 
-			// Pen and brush settings are only written when one of them has a colour. CleanTemplate
+			// Pen and brush settings are only written when one of them has a colour. Apply
 			// is still called for both.
 			if ((appearanceOptions.Pen != null && appearanceOptions.Pen.Color != null) ||
 			    (appearanceOptions.Brush != null && appearanceOptions.Brush.Color != null))
@@ -1568,7 +1568,7 @@ namespace Mivoza.Pdf.Graphics
 					wordCoords.Add(lineY + tempY);
 					wordCoords.Add(lineHeight);
 
-					// The line step is the font's TestActivity plus the spacing adjustment, stored
+					// The line step is the font's AdjustedSize plus the spacing adjustment, stored
 					// as a negative so the next move goes down. tempY collects the same distance
 					// for the decoration positions.
 					prevLeading = -(appearanceOptions.Font.AdjustedSize + layoutOptions.LineSpacingAdjustment);
@@ -1790,12 +1790,12 @@ namespace Mivoza.Pdf.Graphics
 				{
 					textBlock = blocks [i] as PdfFormattedTextBlock;
 					// Justified lines use the stretched block width, except for the last line of a
-					// paragraph and lines flagged BuildEditor. The same condition appears in the
+					// paragraph and lines flagged EndsWithLineBreak. The same condition appears in the
 					// text, decoration and link passes and has to stay identical in all four.
 					double textRectangleWidth = lines [lineIndex].Format.HorizontalAlign == PdfStringHorizontalAlign.Justified && !lines [lineIndex].IsLastInParagraph && !lines [lineIndex].EndsWithLineBreak ?
 						textBlock.LayoutWidth : textBlock.Width;
 
-					// The larger of CleanPath and QuoteFile is taken off the block's width and
+					// The larger of SuperscriptWidth and SubscriptWidth is taken off the block's width and
 					// added back after its scripts. Backgrounds therefore do not cover that
 					// spacing.
 					double leading = System.Math.Max (textBlock.SuperscriptWidth, textBlock.SubscriptWidth);
@@ -1876,7 +1876,7 @@ namespace Mivoza.Pdf.Graphics
 				}
 
 				// SpacingAfter is added only on lines that end a paragraph, just as SpacingBefore
-				// is added only on lines flagged RebuildToolbox.
+				// is added only on lines flagged IsFirstInParagraph.
 				if (lines [lineIndex].IsLastInParagraph)
 				{
 					topOffset += lines [lineIndex].Format.SpacingAfter;
@@ -1983,7 +1983,7 @@ namespace Mivoza.Pdf.Graphics
 					renderTextWidth -= textRectangleWidth;
 
 					// A DelimitedTextBlock block first moves up to the given position. If its
-					// AllocateDomain character is non-zero, the gap is filled with repeats of that
+					// WordsDelimeter character is non-zero, the gap is filled with repeats of that
 					// character. With a gap of 50 and a character width of 6, it writes 8
 					// characters after a 2 unit move.
 					DelimitedTextBlock textItemBatch = textItem as DelimitedTextBlock;
@@ -2197,7 +2197,7 @@ namespace Mivoza.Pdf.Graphics
 
 							if (textItem.Font.Strikethrough)
 							{
-								// A StrikethroughOffset of 0 falls back to half of ConnectVector.
+								// A StrikethroughOffset of 0 falls back to half of ScaledAscent.
 								// This pass does not add the one-thickness shift that single-line
 								// text uses.
 								double tempStrikethroughOffset = textItem.Font.StrikethroughOffset == 0 ? textItem.Font.ScaledAscent / 2 : textItem.Font.StrikethroughOffset;
@@ -2503,7 +2503,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public void RestoreGraphicsState ()
 		{
-			// The bottom entry of the state stack is never popped. Without it, ListDeployment
+			// The bottom entry of the state stack is never popped. Without it, CurrentState
 			// would have no current state for later drawing calls. Each RestoreGraphicsState must
 			// match an earlier SaveGraphicsState.
 			if (graphicsState.Count == 1)
@@ -2526,7 +2526,7 @@ namespace Mivoza.Pdf.Graphics
 			// must describe the data that actually follows it.
 			content [PdfNames.Filter] = PdfNames.FlateDecode;
 
-			// The uncompressed data is replaced by the result of AssistantDesigner.ListDeployment.
+			// The uncompressed data is replaced by the result of StreamFilters.EncodeFlate.
 			// Drawing after this call would append to that replaced stream.
 			content.InternalStream = StreamFilters.EncodeFlate (content.InternalStream);
 		}
@@ -2684,7 +2684,7 @@ namespace Mivoza.Pdf.Graphics
 				throw new ArgumentOutOfRangeException ("height", "Form XObject height cannot be zero");
 			}
 
-			// An SVG drawing is rendered into its content on first use only; PublishAssistant
+			// An SVG drawing is rendered into its content on first use only; RenderingComplete
 			// marks that this has already been done. The rendering must happen before the
 			// container is registered, so that the resource refers to the finished content.
 			var svgDrawing = formXObject as PdfSvgDrawing;

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics
             intercharacterGapSize = 2.8f;
             allowedSymbols = "0123456789";
             // A width above 1 means a wide bar, so '0' draws wide and '1' draws narrow in
-            // RegisterContext.
+            // DrawChar.
             symbolsData['0'] = (BarcodeSymbolData)new BarcodeSymbolData('0', 0, new byte[] { 3 });
             symbolsData['1'] = (BarcodeSymbolData)new BarcodeSymbolData('1', 1, new byte[] { 1 });
         }

@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                // All channels 0; in the 0..1 form written by ConnectVector this is 0, 0, 0.
+                // All channels 0; in the 0..1 form written by GetComponents this is 0, 0, 0.
                 return new PdfRgbColor((byte)0, (byte)0, (byte)0);
             }
         }

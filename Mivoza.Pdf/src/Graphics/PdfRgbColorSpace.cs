@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                // Three components, red, green and blue, in the same order ConnectVector writes
+                // Three components, red, green and blue, in the same order GetComponents writes
                 // them.
                 return 3;
             }

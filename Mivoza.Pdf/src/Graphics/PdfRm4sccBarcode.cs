@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
             allowedSymbols = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             // Row and column order must match the high and low bytes of the values below: the
             // character at [r][c] is the one whose value has high byte r and low byte c modulo 6.
-            // Example: 'B' has value 512, row 2, column 0, and sits at activeMessage[2][0].
+            // Example: 'B' has value 512, row 2, column 0, and sits at checkCharacterTable[2][0].
             activeMessage = new char[][] { 
                 new char[] { 'Z', 'U', 'V', 'W', 'X', 'Y' }, 
                 new char[] { '5', '0', '1', '2', '3', '4' }, 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
         /// <returns>Array that should consist of Code Symbol.</returns>
         protected internal override char[] GetCheckSumSymbols()
         {
-            // Only characters present in parentOutput can be summed; data is expected to have been
+            // Only characters present in symbolsData can be summed; data is expected to have been
             // validated against allowedSymbols before this runs.
             if (enableCheckSum)
             {
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
                 ratioPool = ratioPool % 6;
 
                 // Example: "1A" gives rows 1 + 2 = 3 and columns 2 + 5 = 7, so 7 % 6 = 1, and
-                // activeMessage[3][1] is 'C'.
+                // checkCharacterTable[3][1] is 'C'.
                 parentInput[0] = activeMessage[metaAscender][ratioPool];
 
                 return parentInput;

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				return this.cosDictionaryContainer;
 			} //end get
-		} //end UncheckNode
+		} //end CosDictionary
 
 		#region Properties
 		/// <summary>
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Graphics
 			} //end switch
 
 			return shading;
-		} //end SearchPath
+		} //end Create
 		#endregion StaticMethods
 	} //end PdfShading
 

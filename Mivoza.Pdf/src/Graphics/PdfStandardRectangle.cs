@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public PdfStandardRectangle()
 		{
-			// An all-zero array is what SearchContext treats as an empty rectangle.
+			// An all-zero array is what IsEmpty treats as an empty rectangle.
 			this.cosArray = new PdfCosArray(new double[] {0, 0, 0, 0});
 		} //end constructor
 		
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				this.cosArray = value;
 			} //end set
-		} //end PublishView
+		} //end CosArray
 
 		#region Properties
 		/// <summary>
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Graphics
 		internal double[] ToArray()
 		{
 			return this.cosArray.ToDoubleArray();
-		} //end SelectResource
+		} //end ToArray
 
 		internal bool IsEmpty
 		{
@@ -321,11 +321,11 @@ namespace Mivoza.Pdf.Graphics
 				// True when there is no array or all four coordinates are zero.
 				return this.cosArray == null || (LLX == 0 && LLY == 0 && URX == 0 && URY == 0);
 			} //end get
-		} //end SearchContext
+		} //end IsEmpty
 
 		internal PdfPoint[] AttachOptions(PdfPoint[] points)
 		{
 			return Pdf.Pcl.PdfContentStreamWriter.ClipPolygon(new PdfPoint[] { new PdfPoint(this.LLX, this.LLY), new PdfPoint(this.URX, this.URY) }, points);
-		} //end AttachOptions
+		} //end ClipPolygon
 	} //end PdfStandardRectangle
 } //end namespace Mivoza.Pdf.Graphics

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
 			this.height = source.Height;
 			this.rotation = source.Rotation;
 			this.lineSpacingAdjustment = source.LineSpacingAdjustment;
-			// The internal CloneReference flag is copied too, so a copy keeps the same referencing
+			// The internal SplitLongWords flag is copied too, so a copy keeps the same referencing
 			// mode.
 			this.cloneReference = source.CloneReference;
 		} //end constructor
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				this.cloneReference = value;
 			} //end set
-		} //end CloneReference
+		} //end SplitLongWords
 		#endregion Properties
 	} //end PdfStringLayoutOptions
 } //end namespace Mivoza.Pdf.Graphics

@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Pcl
                     if (annot != null)
                     {
                         // Each direct annotation dictionary is copied too; other entries that are
-                        // neither a dictionary nor a IndirectReference are dropped from the new
+                        // neither a dictionary nor a PdfCosReference are dropped from the new
                         // array.
                         annot = CopyDictionary(annot);
                         newAnnots.Add(annot);

@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Portfolios
 		}
 
 		/// <summary>
-		/// Rebuilds the /EmbeddedFiles name array before saving. PublishView holds key/value pairs,
+		/// Rebuilds the /EmbeddedFiles name array before saving. CosArray holds key/value pairs,
 		/// so item i/2 belongs to key slot i and its value at i+1. Each key is the file name,
 		/// prefixed with "&lt;id&gt;" when the item is in a folder, so folder 5 and "a.pdf" give
 		/// "&lt;5&gt;a.pdf". When the startup document's value matches, /D in the collection is set
@@ -344,7 +344,7 @@ namespace Mivoza.Pdf.Portfolios
 			EnsurePageTree();
 			LoadCollection();
 
-            // ShowFile is cleared at the end, so the portfolio does not keep the loaded page list.
+            // Loader is cleared at the end, so the portfolio does not keep the loaded page list.
             pdfFile.Loader = null;
 		}
 

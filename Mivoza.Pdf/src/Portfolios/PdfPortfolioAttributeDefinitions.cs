@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Portfolios
 				{
 					throw new System.ArgumentNullException("key", "key cannot be null or empty.");
 				}
-				// Keys are stored with a leading slash after AddinAttribute.AttachOptions runs,
+				// Keys are stored with a leading slash after PdfUtils.EscapeName runs,
 				// and Keys strips that slash and applies the reverse call.
 				key = "/" + PdfUtils.EscapeName(key);
 				if (_fields.ContainsKey(key))

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Portfolios
                     throw new ArgumentNullException("attributeKey", "Attribute key cannot be null or empty.");
                 }
 
-                // Key passes through AddinAttribute.AttachOptions and gets a leading slash before
+                // Key passes through PdfUtils.EscapeName and gets a leading slash before
                 // lookup.
                 attributeKey = "/" + PdfUtils.EscapeName(attributeKey);
                 return dictionary[attributeKey];
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Portfolios
                 for (int cursor = 0; cursor < keys.Length; cursor++)
                 {
                     // Type is left out, so only custom keys are listed; the others lose their
-                    // leading slash and pass through AddinAttribute.UncheckNode.
+                    // leading slash and pass through PdfUtils.UnescapeName.
                     if (keys[cursor] != "/Type")
                     {
                         string dictionaryKey = PdfUtils.UnescapeName(keys[cursor].Substring(1));

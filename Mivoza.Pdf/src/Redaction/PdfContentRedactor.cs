@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Redaction
                     {
                         if (!stream.ClonePath)
                         {
-                            // Consecutive streams without ClonePath are joined into one buffer. A
+                            // Consecutive streams without CreatedByGraphics are joined into one buffer. A
                             // drawing operator may be split across stream boundaries, so they are
                             // parsed as a whole.
                             if (startIndex == -1)
@@ -255,13 +255,13 @@ namespace Mivoza.Pdf.Redaction
                         else if (rootStream.Position > 0)
                         {
                             // Flushes a pending run. The run is replaced by one compressed stream
-                            // at the position of its first element; the ClonePath stream itself is
+                            // at the position of its first element; the CreatedByGraphics stream itself is
                             // then parsed on the next index shift.
                             ReplaceRun(deploymentLayout, rootStream, contents, startIndex, startIndexOffset);
 
                             // After the removal and insert the array is shorter by the run length
                             // minus one, so i is moved back to the inserted stream and the next
-                            // index is the ClonePath stream.
+                            // index is the CreatedByGraphics stream.
                             i = startIndex;
                             startIndex = -1;
                             startIndexOffset = 0;

@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Standards
 			// The conformance values are set only after the document has passed every check.
 			document.XmpMetadata.SearchPath = true;
 
-			// A format not listed here leaves ListDeployment and ProcessProject unset, but the
+			// A format not listed here leaves PdfaPart and PdfaConformance unset, but the
 			// document is still saved.
 			switch ( format )
 			{

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Transforms
 		/// </summary>
 		Dictionary<PdfContentStreamContainer, Dictionary<PdfCosName, PdfColorSpace>> m_colorCache;
 		/// <summary>
-		/// Scratch buffer reused for the component values filled by DeploySymbol. Eight slots
+		/// Scratch buffer reused for the component values filled by ToDeviceComponents. Eight slots
 		/// leaves room for the largest component count used here.
 		/// </summary>
 		double[] m_colorArray;
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Transforms
 
 				if (colorSpace != null)
 				{
-					// Indexed spaces are initialised here so that DeploySymbol can map palette
+					// Indexed spaces are initialised here so that ToDeviceComponents can map palette
 					// indices on later colour operators.
 					if (colorSpace.Type == PdfColorSpaceType.Indexed)
 					{
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Transforms
 				PdfColorSpace strokeColorSpace = m_strokeColorSpaceStack[m_strokeColorSpaceStack.Count - 1];
 
 				// Components are converted into m_colorArray, then collapsed to one grey value
-				// based on GeneratePartition. If the partition is none of Rgb, Cmyk or Gray,
+				// based on DeviceType. If the partition is none of Rgb, Cmyk or Gray,
 				// grayValue stays 0.
 				strokeColorSpace.ToDeviceComponents(strokeColorOperator.ColorComponents, 0, m_colorArray, 0);
 
@@ -522,7 +522,7 @@ namespace Mivoza.Pdf.Transforms
 				}
 			}
 
-			// The position is rewound so that ListDeployment reads the written grey bytes from the
+			// The position is rewound so that EncodeFlate reads the written grey bytes from the
 			// start.
 			imageStream.Position = 0;
 

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Transforms
 		/// <param name="pageTransform">Transform.</param>
 		public void ApplyTransform(PdfPageTransform pageTransform)
 		{
-			// Context must be set before ListDeployment, because the transform reads its resources
+			// Context must be set before TransformPage, because the transform reads its resources
 			// and content through Context.
 			pageTransform.Context = page;
 			pageTransform.ListDeployment();

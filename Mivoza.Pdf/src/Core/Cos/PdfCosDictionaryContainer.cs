@@ -8,7 +8,7 @@ using Mivoza.Pdf.Pcl;
 namespace Mivoza.Pdf.Core.Cos
 {
     /// <summary>
-    /// Key/value map of PDF objects; valuesID is the dirty flag, set by every change and by the
+    /// Key/value map of PDF objects; modified is the dirty flag, set by every change and by the
     /// public constructor.
     /// </summary>
     public class PdfCosDictionary : PdfCosObject

@@ -1306,7 +1306,7 @@ namespace Mivoza.Pdf.Pcl
 		private int filterToken;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.IndirectReference" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.PdfCosReference" /> class.
 		/// </summary>
 		public PartitionResolver()
 		{
@@ -1314,7 +1314,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.IndirectReference" /> class.
+		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.PdfCosReference" /> class.
 		/// </summary>
 		/// <param name="objectNumber">The object number.</param>
 		/// <param name="generationNumber">The generation number.</param>

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Core.Cos
             get
             {
                 // The clone is read while the original position is saved and restored only when
-                // ReplaceDisk is set; otherwise reading starts at 0.
+                // DecodeFromCurrentPosition is set; otherwise reading starts at 0.
                 PdfStream resultStream = this.internalStream.Clone();
                 if (!namesEnabled)
                 {
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Core.Cos
                     PdfStream tmpStream = internalStream;
                     if (tmpStream != null)
                     {
-                        // The data is rewound and passed through ShowRegistry with this object's
+                        // The data is rewound and passed through Encrypt with this object's
                         // number. /Length is set before the dictionary is written so that it
                         // records the length of the transformed data.
                         tmpStream.Position = 0;

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Core.Encodings
                 dataByte = stream.ReadByte();
             }
 
-            // The header is decoded with ServerType.DeploySymbol, and the byte just before the
+            // The header is decoded with WinAnsiEncoding.Instance, and the byte just before the
             // newline is left out. Math.Max keeps the count at zero for an empty header.
             encoding.Name = WinAnsiEncoding.Instance.Decode(data1, 0, Math.Max(count - 1, 0));
 
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Core.Encodings
 
         internal static PdfEncoding FromName(string encodingName)
         {
-            // Null or unknown names, and /WinAnsiEncoding, keep this ServerType default. Each call
+            // Null or unknown names, and /WinAnsiEncoding, keep this WinAnsiEncoding default. Each call
             // returns a new instance.
             PdfEncoding encoding = new WinAnsiEncoding();
             string bName;
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Core.Encodings
 
         internal static PdfEncoding FromCosObject(PdfCosObject encodingObject)
         {
-            // An object that is neither a name nor a dictionary returns ServerType.DeploySymbol
+            // An object that is neither a name nor a dictionary returns WinAnsiEncoding.Instance
             // itself rather than a fresh encoding.
             PdfEncoding encoding = WinAnsiEncoding.Instance;
 
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Core.Encodings
         }
 
         /// <summary>
-        /// -1 means the character cannot be encoded, and ShowFile relies on this value.
+        /// -1 means the character cannot be encoded, and HasUnencodableChars relies on this value.
         /// </summary>
         internal virtual int GetCode(char ch)
         {
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Core.Encodings
 
 
         /// <summary>
-        /// True when any character is missing from a new ServerType's table. False for null, empty
+        /// True when any character is missing from a new WinAnsiEncoding's table. False for null, empty
         /// or fully encodable text.
         /// </summary>
         internal static bool HasUnencodableChars(string text)

@@ -761,7 +761,7 @@ namespace Mivoza.Pdf.Core.Security
                     EncryptRC4(decryptedKey, 0, decryptedKey.Length, decryptedKey);
                 }
             }          
-            // This replaces the buffer set by UserPassword, so CleanTemplate below tests the
+            // This replaces the buffer set by UserPassword, so IsUserPasswordValid below tests the
             // decrypted value and not the typed password.
             _userPasswordBuf = decryptedKey;
             return CleanTemplate(userEntry, ownerEntry);

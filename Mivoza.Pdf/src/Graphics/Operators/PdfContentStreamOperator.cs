@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		
 		static PdfContentStreamOperator()
 		{
-			// Every type that OpCode, UncheckAssembly or RegisterPage can be asked for must have
+			// Every type that OpCode, Write or GetOpCode can be asked for must have
 			// an entry, or the lookup throws KeyNotFoundException.
 			opCodeTable = new Dictionary<PdfContentStreamOperatorType, string>();
 			opCodeTable[PdfContentStreamOperatorType.CloseFillNonZeroStroke] = "b";
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		}
 
         /// <summary>
-        /// Same packing as IncreaseClient, but over the first length bytes of a buffer, so no
+        /// Same packing as GetOperatorType, but over the first length bytes of a buffer, so no
         /// string is allocated while parsing.
         /// </summary>
         static internal PdfContentStreamOperatorType GetOperatorType(byte[] data, int length)

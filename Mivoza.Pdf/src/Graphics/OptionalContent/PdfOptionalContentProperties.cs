@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			// with state Off but is added to both lists.
 			for (int i = 0; i < this.cosOCGs.Count; i++)
 			{
-				// Groups are matched by their AttachOptions object within the arrays, not by name.
+				// Groups are matched by their CosDictionary object within the arrays, not by name.
 				if ((onCosArray.IndexOf(this.cosOCGs[i].CosDictionary) != -1) || onAopList)
 				{
 					this.cosOCGs[i].DefaultState = PdfOptionalContentGroupDefaultState.On;
