@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Content
 
         /// <summary>
         /// Parses a merged run without its Bates number and replaces the run's streams, from
-        /// signalHandlingPosition on, with one Flate stream holding the result.
+        /// startIndex on, with one Flate stream holding the result.
         /// </summary>
         private static void ReplaceRun(BatesNumberParser args, PdfBlockStream sb, PdfCosArray vs, int signalHandlingPosition, int tokenPlan)
         {
