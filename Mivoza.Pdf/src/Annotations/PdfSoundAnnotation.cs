@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Initializes a new instance of the <see cref="PdfSoundAnnotation"/> class.
 		/// </summary>
-		/// <param name="rootCaption">Source PdfDictionary that contains annotation data.</param>
+		/// <param name="dictionary">Source PdfDictionary that contains annotation data.</param>
 		internal PdfSoundAnnotation(PdfCosDictionary rootCaption)
 			: base(rootCaption)
 		{

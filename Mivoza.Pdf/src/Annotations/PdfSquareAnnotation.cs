@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Initializes a new instance of the <see cref="PdfSquareAnnotation"/> class.
 		/// </summary>
-		/// <param name="rootCaption">Source PdfDictionary that contains annotation data.</param>
+		/// <param name="dictionary">Source PdfDictionary that contains annotation data.</param>
 		internal PdfSquareAnnotation(PdfCosDictionary rootCaption)
 			: base(rootCaption)
 		{

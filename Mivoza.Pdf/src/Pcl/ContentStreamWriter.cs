@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Pcl {
         }
 
         /// <summary>
-        /// Writes filterToken numbers starting at index keywordsMap, then the colour operator for
+        /// Writes count numbers starting at index offset, then the colour operator for
         /// that many components. One component gives gray, three give RGB, four give CMYK. The
         /// uppercase operator sets the stroking colour and the lowercase one sets the filling
         /// colour. Any other count writes the numbers with no operator.

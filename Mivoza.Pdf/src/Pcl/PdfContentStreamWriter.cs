@@ -13,8 +13,8 @@ namespace Mivoza.Pdf.Pcl
 	internal class PdfContentStreamWriter
 	{
 		/// <summary>
-		/// Rotates the point (keywordsMap, filterToken) about the centre (rootCaption,
-		/// generatorHeader) by activeOutput degrees and returns it in childMessage/valuesID. The y
+		/// Rotates the point (px, py) about the centre (cx,
+		/// cy) by angle degrees and returns it in x/y. The y
 		/// difference is taken as centre minus point, so a positive angle turns counter-clockwise
 		/// as seen on a y-down page. Example: centre (0,0), point (10,0), angle 90 gives d = 10,
 		/// sita = 90, result (0, -10).
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Builds a 6-number matrix that moves the box rootCaption ([x0, y0, x1, y1]) to the origin
+		/// Builds a 6-number matrix that moves the box rect ([x0, y0, x1, y1]) to the origin
 		/// and turns it by the page rotation. Only 0, 90, 180 and 270 are handled; any other value
 		/// returns null, so callers must check for it.
 		/// </summary>
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Clips a polygon to an axis-aligned rectangle, one edge at a time (Sutherland–Hodgman).
-		/// rootCaption[0] is the minimum corner and rootCaption[1] the maximum. Each pass feeds the
+		/// bounds[0] is the minimum corner and bounds[1] the maximum. Each pass feeds the
 		/// next, so the order only affects where points land in the output, not the clipped shape.
 		/// </summary>
 		internal static PdfPoint[] ClipPolygon(PdfPoint[] rootCaption, PdfPoint[] generatorHeader)
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Finds where the segment meets the vertical line x = rootCaption. Callers pass only
+		/// Finds where the segment meets the vertical line x = lineX. Callers pass only
 		/// segments with differing X.
 		/// </summary>
 		private static PdfPoint IntersectVertical(double rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap)
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Finds where the segment meets the horizontal line y = rootCaption. A strict crossing
+		/// Finds where the segment meets the horizontal line y = lineY. A strict crossing
 		/// means the Y values differ, so the slope k is never zero here.
 		/// </summary>
 		private static PdfPoint IntersectHorizontal(double rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap)
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Approximates an elliptical arc in the box (x, y, w, h) with cubic Béziers. Angles are in
-		/// degrees: childMessage is the sweep and activeOutput is the start. The sweep is split
+		/// degrees: sweepAngle is the sweep and startAngle is the start. The sweep is split
 		/// into equal pieces of at most 90 degrees. Example: a sweep of 200 gives n = 3 and delta ≈
 		/// 66.67. Each piece writes 8 numbers: start point, control 1, control 2, end point.
 		/// </summary>
@@ -344,8 +344,8 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// Writes a translation plus a y-flip (and a quarter turn for 90/270) so later drawing can
-		/// use y-down coordinates. The box edges generatorHeader, keywordsMap, filterToken,
-		/// activeOutput are used as x0, y0, x1, y1. Each rotation picks a different corner as the
+		/// use y-down coordinates. The box edges llx, lly, urx,
+		/// ury are used as x0, y0, x1, y1. Each rotation picks a different corner as the
 		/// new origin. A rotation other than 0, ±90, 180 or 270 writes nothing.
 		/// </summary>
 		internal static void WriteYDownTransform(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, int childMessage)
@@ -614,8 +614,8 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// A rectangle at (x, y) with width filterToken and height activeOutput, turned by
-		/// childMessage degrees about its first corner. It is written as a closed path because the
+		/// A rectangle at (x, y) with width width and height height, turned by
+		/// rotation degrees about its first corner. It is written as a closed path because the
 		/// re specifier cannot carry rotation.
 		/// </summary>
 		internal static void RotatedRectangle(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage)
@@ -634,8 +634,8 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// A rectangle with cut corners drawn with "y" curves. Each corner point is the shared
-		/// control point, and childMessage and valuesID set how far the cut reaches along each edge
-		/// (half of each on either side). Every point is then rotated by addressCollection about
+		/// control point, and ellipseWidth and ellipseHeight set how far the cut reaches along each edge
+		/// (half of each on either side). Every point is then rotated by rotation about
 		/// (x, y). All points are computed before rotating, because the rotation overwrites them in
 		/// place.
 		/// </summary>
@@ -702,9 +702,9 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// A rounded rectangle. childMessage and valuesID are the corner sizes, halved to the x and
+		/// A rounded rectangle. ellipseWidth and ellipseHeight are the corner sizes, halved to the x and
 		/// y radii. k = 0.55 is the quarter-circle Bézier handle factor. The path is rotated by
-		/// addressCollection about (x, y) and is left open; callers close or paint it.
+		/// rotation about (x, y) and is left open; callers close or paint it.
 		/// </summary>
 		internal static void RoundedRectangle(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage, double valuesID, double addressCollection)
 		{
@@ -832,7 +832,7 @@ namespace Mivoza.Pdf.Pcl
 
 		/// <summary>
 		/// A full ellipse in the box (x, y, w, h) from four Bézier quarters with handle factor
-		/// 0.55. It starts at the right middle and is rotated by childMessage about (x, y). The
+		/// 0.55. It starts at the right middle and is rotated by rotation about (x, y). The
 		/// path is not closed with "h".
 		/// </summary>
 		internal static void Ellipse(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage)
@@ -904,7 +904,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Elliptical arc with the same split rule as GetArcBeziers. wrapperCount chooses the
+		/// Elliptical arc with the same split rule as GetArcBeziers. arcType chooses the
 		/// shape: 0 gives an open arc, 1 a pie (the centre, a line to the arc start, then a close),
 		/// and 2 a chord (the arc closed straight back). Any other value writes no moveto, so the
 		/// curves continue the current path.
@@ -1035,8 +1035,8 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Places an XObject: saves state, then writes a rotation by valuesID degrees about an
-		/// anchor, then a scale, then Do, then restores. generatorList and namesEnabled are ±1 flip
+		/// Places an XObject: saves state, then writes a rotation by rotation degrees about an
+		/// anchor, then a scale, then Do, then restores. flipY and flipX are ±1 flip
 		/// factors on the height and width. A value of -1 moves the anchor so the flipped image
 		/// stays in its box.
 		/// </summary>
@@ -1050,7 +1050,7 @@ namespace Mivoza.Pdf.Pcl
 			double yt = filterToken + childMessage * sv;
 
 			// If both flags are -1, the anchor is the rotated far corner along the width. If only
-			// generatorList is -1, the anchor is the unrotated (x, y). If only namesEnabled is -1,
+			// flipY is -1, the anchor is the unrotated (x, y). If only flipX is -1,
 			// the anchor is the rotated corner opposite (x, y). Otherwise the default offset by
 			// height from above is kept.
 			if (generatorList == -1 && namesEnabled == -1)
@@ -1178,7 +1178,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Optional-content marked section. generatorHeader must be a property name from the page
+		/// Optional-content marked section. name must be a property name from the page
 		/// resources. It must be paired with EndMarkedContent.
 		/// </summary>
 		internal static void BeginOptionalContent(Stream rootCaption, string generatorHeader)

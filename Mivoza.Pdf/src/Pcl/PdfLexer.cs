@@ -74,9 +74,9 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Maps the first generatorHeader bytes of the buffer to a keyword kind. The length selects
+		/// Maps the first length bytes of the buffer to a keyword kind. The length selects
 		/// the candidate first, so a word that only starts like a keyword does not match. A length
-		/// of zero or no match gives KEYWORD. The buffer must hold at least generatorHeader bytes.
+		/// of zero or no match gives KEYWORD. The buffer must hold at least length bytes.
 		/// </summary>
 		internal static TokenType GetKeywordType(byte[] rootCaption, int generatorHeader)
 		{
@@ -740,7 +740,7 @@ namespace Mivoza.Pdf.Pcl
 		}
 
 		/// <summary>
-		/// Returns the next token's bytes in the buffer and its kind in generatorHeader. Whitespace
+		/// Returns the next token's bytes in the buffer and its kind in tokenType. Whitespace
 		/// and comments are skipped in a loop. Only a stray ')' or a single '&gt;' leaves the loop,
 		/// and those return EOF as the length with the kind UNKNOWN.
 		/// </summary>
