@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Annotations
             this.annotationDictionary[PdfNames.M] = new PdfCosString(PdfStringConverter.FormatPdfDate(DateTime.Now));
             this.annotationDictionary[PdfNames.NM] = new PdfCosString(Guid.NewGuid().ToString("D"));
             // Rect and the cached visual rectangle both start as a 1 by 1 square at the origin, so
-            // SavePane never sees a missing rectangle on a new annotation.
+            // WriteAppearance never sees a missing rectangle on a new annotation.
             this.annotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
             this.visualRectangle = new PdfVisualRectangle(0, 0, 1, 1);
             this.annotationType = PdfAnnotationType.Unknown;
@@ -683,7 +683,7 @@ namespace Mivoza.Pdf.Annotations
                     }
                     else
                     {
-                        // Removing /AP leaves ResolveTemplate to call CopyPane to rebuild an
+                        // Removing /AP leaves ResolveAppearanceTemplate to call GenerateAppearance to rebuild an
                         // appearance later.
                         this.annotationDictionary[PdfNames.AP] = null;
                     }
@@ -732,7 +732,7 @@ namespace Mivoza.Pdf.Annotations
             }
 
             // The drawing is written before the annotation is removed from the page, because
-            // SavePane reads Page for resources and would fail once Page is cleared.
+            // WriteAppearance reads Page for resources and would fail once Page is cleared.
             this.WriteAppearance(annotationStream.InternalStream);
 
             //remove me from annotations collection
@@ -854,7 +854,7 @@ namespace Mivoza.Pdf.Annotations
         {
             PdfCosStream template = null;
 
-            // A missing /AP gives the subtype a chance to generate one through CopyPane before the
+            // A missing /AP gives the subtype a chance to generate one through GenerateAppearance before the
             // template is looked up.
             PdfCosDictionary appearance = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             if (appearance == null)

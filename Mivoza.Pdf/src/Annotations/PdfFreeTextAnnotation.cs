@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Annotations
 			this.NormalAppearance = new PdfAnnotationAppearance(width, height);
 			this.NormalAppearance.Graphics.Reset();
 
-			// The matrix from IncreaseClient is stored on the appearance stream so that it is
+			// The matrix from GetAppearanceMatrix is stored on the appearance stream so that it is
 			// mapped back into the annotation rectangle with the same rotation.
 			PdfCosArray array = this.GetAppearanceMatrix();
 

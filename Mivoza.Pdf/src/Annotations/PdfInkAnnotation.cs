@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
                 if (value == null)
                 {
                     // A null value removes the InkList but leaves the Rect and the appearance
-                    // unchanged, because this branch returns before CopyPane.
+                    // unchanged, because this branch returns before GenerateAppearance.
                     AnnotationDictionary[PdfNames.InkList] = null;
                     return;
                 }

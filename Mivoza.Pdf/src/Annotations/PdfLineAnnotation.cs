@@ -400,7 +400,7 @@ namespace Mivoza.Pdf.Annotations
         }
 
         // The incoming point is converted with respect to the page before it is stored. The getter
-        // runs the reverse conversion through DeployBookmark, so a value read back matches the one
+        // runs the reverse conversion through StandardToVisual, so a value read back matches the one
         // that was set.
         value = PdfPageTransformTools.VisualToStandard(value, Page);
         cosLineArray[0] = new PdfCosNumber(value.X);

@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 			set
 			{
-				// The base rectangle must be stored first because CopyPane reads the new size back
+				// The base rectangle must be stored first because GenerateAppearance reads the new size back
 				// through this property.
 				base.Rectangle = value;
 				GenerateAppearance();
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 
 			appearanceStream.InternalStream = StreamFilters.EncodeFlate(appearanceStream.InternalStream);
-			// The /Filter entry is set to match the stream that ListDeployment returns.
+			// The /Filter entry is set to match the stream that EncodeFlate returns.
 			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary appearanceDictionary = new PdfCosDictionary();

@@ -182,7 +182,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         set
         {
             // Replacing the overlay does not rebuild /AP here. The new overlay shows only after
-            // the next call to CopyPane.
+            // the next call to GenerateAppearance.
             overlayAppearance = value;
             if (overlayAppearance != null)
             {

@@ -56,7 +56,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             }
         }
 
-        // A loaded file that already has an appearance is kept as is. CopyPane then only updates
+        // A loaded file that already has an appearance is kept as is. GenerateAppearance then only updates
         // its matrix and does not redraw it.
         if (appearance != null)
         {

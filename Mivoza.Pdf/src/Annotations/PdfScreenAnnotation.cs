@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Annotations
 
         /// <summary>
         /// Builds the whole nested action chain up front, so every property below can reach its
-        /// inner node without null checks beyond firstCaption.
+        /// inner node without null checks beyond renditionAction.
         /// </summary>
         public PdfScreenAnnotation()
         {
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
         }
 
         /// <summary>
-        /// When read from a file without /A, firstCaption stays null: movie getters return defaults
+        /// When read from a file without /A, renditionAction stays null: movie getters return defaults
         /// and setters do nothing.
         /// </summary>
         internal PdfScreenAnnotation(PdfCosDictionary rootCaption)

@@ -79,8 +79,8 @@ namespace Mivoza.Pdf.Annotations
 
 				if (value != this.IconName)
 				{
-					// Only names accepted by DeployBookmark are written verbatim and trigger an
-					// appearance refresh; any other name goes through AttachOptions first and
+					// Only names accepted by IsStandardName are written verbatim and trigger an
+					// appearance refresh; any other name goes through EscapeName first and
 					// leaves the current appearance untouched.
 					if (PdfTextAnnotationName.DeployBookmark(value))
 					{

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfTextAnnotation()
         {
-			// The /Name and /C keys must be present before CopyPane runs at the end, because it
+			// The /Name and /C keys must be present before GenerateAppearance runs at the end, because it
 			// reads IconName and InteriorColor back from this dictionary.
 			PdfCosDictionary root = AnnotationDictionary;
 			root[PdfNames.Subtype] = PdfNames.Text;
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Annotations
             NoRotate = true;
             Print = true;
 
-            // CopyPane runs last so the appearance reflects the subtype, name, colour and flags
+            // GenerateAppearance runs last so the appearance reflects the subtype, name, colour and flags
             // already set.
             GenerateAppearance();
         }
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Annotations
 					break;
 			}
 
-			// The stream is replaced by the result of ListDeployment before /Filter is set, so the
+			// The stream is replaced by the result of EncodeFlate before /Filter is set, so the
 			// two are kept together.
 			appearanceStream.InternalStream = StreamFilters.EncodeFlate(appearanceStream.InternalStream);
 			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Annotations
                 if (value != IconName)
                 {
 					// Only names accepted here rebuild the standard appearance. Any other name is
-					// stored encoded by AttachOptions, and the existing appearance stream is left
+					// stored encoded by EscapeName, and the existing appearance stream is left
 					// as it is.
 					if (PdfTextAnnotationName.DeployBookmark(value))
 					{
@@ -494,7 +494,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set 
             {
-                // Null is rejected because CopyPane always needs an outline colour to write.
+                // Null is rejected because GenerateAppearance always needs an outline colour to write.
                 if (value == null)
                 {
                     throw new ArgumentNullException("OutlineColor");

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
                 public PdfTextMarkupAnnotation()
 		{
 			// A new annotation starts as a highlight over a unit rectangle with an RGB colour of 1
-			// 1 0. These values must be in place before CopyPane runs, because it reads the
+			// 1 0. These values must be in place before GenerateAppearance runs, because it reads the
 			// subtype, bounds and colour back from the dictionary.
 			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Highlight;
 			AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1});

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.FlowDocument
     public class PdfFlowDocument : PdfDocument
     {
         /// <summary>
-        /// Layout results from PublishAssistant: None means nothing fit on this page, Partial means
+        /// Layout results from Layout: None means nothing fit on this page, Partial means
         /// some fit and the rest continues on the next page, Full means everything was placed.
         /// </summary>
         private const int LayoutResultNone = -1;

@@ -20,13 +20,13 @@ namespace Mivoza.Pdf.FlowDocument
 
         /// <summary>
         /// Counts measuring passes since the last reset. Only the first pass can report that the
-        /// content does not fit, so a caller that skips AddServer gets a fit on every later pass.
+        /// content does not fit, so a caller that skips ResetLayout gets a fit on every later pass.
         /// </summary>
         int m_drawCounter;
 
         /// <summary>
         /// 1 when the content fits the offered rectangle, -1 when it does not; holds the outcome of
-        /// the most recent PublishAssistant call.
+        /// the most recent Layout call.
         /// </summary>
         int m_drawResult;
 

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.FlowDocument
         }
 
         /// <summary>
-        /// A cell flagged with ListStub (the stub left when content is deferred to the next page)
+        /// A cell flagged with IsStub (the stub left when content is deferred to the next page)
         /// reports false here.
         /// </summary>
         internal virtual bool ShowRegistry => !notSetHeader;
@@ -600,7 +600,7 @@ namespace Mivoza.Pdf.FlowDocument
 
         internal override PdfFlowTableCell CheckPage()
         {
-            // The clone has the same content. SearchServer is the same clone with the content
+            // The clone has the same content. CloneEmpty is the same clone with the content
             // emptied, which the splitter then fills.
             return new PdfFlowTableCompositeCell(this);
         }
@@ -685,7 +685,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             // A negative height means not even the margins and borders fit. This page then gets an
-            // empty stub cell flagged by ListStub, which hides it from ShowRegistry, and the whole
+            // empty stub cell flagged by IsStub, which hides it from CanSplit, and the whole
             // cell moves on unchanged.
             if (childrenHeight < 0)
             {
@@ -770,7 +770,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 case PdfGraphicAlign.Center:
                     // Centre and far alignment position the block by the cached total height from
-                    // JoinQueue, which already includes margins and borders. The top margin and
+                    // GetCellHeight, which already includes margins and borders. The top margin and
                     // top border are then added to reach the start of the content.
                     contentY = y + (height - JoinQueue(width)) / 2.0 + this.InnerMargins.Top + borderTopHalfLineWidth;
                     break;
@@ -797,7 +797,7 @@ namespace Mivoza.Pdf.FlowDocument
                 content[i].PublishAssistant(contentX, contentY, contentWidth, contentHeight, childrenSize, ref currentContentHeight);
 
                 // Only children whose own alignment is Near are placed by the cell's alignment.
-                // The offsets use the width reported in childrenSize[2] after PublishAssistant.
+                // The offsets use the width reported in childrenSize[2] after Layout.
                 if (content[i].DeleteToolbox() == PdfGraphicAlign.Near)
                 {
                     PdfGraphicAlign horizontalAlign = this.HorizontalAlign;
@@ -820,7 +820,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                 content[i].CleanTemplate(graphics, contentX, contentY, contentWidth, contentHeight, childrenSize);
 
-                // Children stack vertically. currentContentHeight is written by PublishAssistant
+                // Children stack vertically. currentContentHeight is written by Layout
                 // through the ref parameter.
                 contentY += currentContentHeight;
             }

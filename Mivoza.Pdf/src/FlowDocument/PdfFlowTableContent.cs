@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.FlowDocument
 				headerTableHeight = layout[2].Height;
 			}
 			// Continues from the row after the one that ended the previous page. _lastRowIndex
-			// starts at -1 after AddServer, so the first page starts at row 0.
+			// starts at -1 after ResetLayout, so the first page starts at row 0.
 			_firstRowIndex = _lastRowIndex + 1;
 			double outerMarginWidth = availableWidth - (OuterMargins.Left + OuterMargins.Right);
 			double tableWidth = outerMarginWidth - (InnerMargins.Left + InnerMargins.Right);
@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.FlowDocument
 				tableHeight += rh;
 			}
 			tableHeight += headerTableHeight;
-			// An index of 0 means not even the first row fit, and -1 tells CloneFile to move the
+			// An index of 0 means not even the first row fit, and -1 tells Split to move the
 			// whole table to the next page.
 			if (index == 0)
 			{
@@ -671,7 +671,7 @@ namespace Mivoza.Pdf.FlowDocument
 									}
 									// Overwrites the cell's own 1 with 2: 0 is a free column, 1 is
 									// a column covered by a span, 2 is the column where a span
-									// starts. GetCell, HideContext and MarkSpanStartCells all read
+									// starts. GetCell, GetCellIndex and MarkSpanStartCells all read
 									// this map.
 									_cellStore[i][x1] = 2; //register main span cell in occupation map here to prevent overlap;
 									ProcessToken ProcessToken = new ProcessToken();
@@ -955,7 +955,7 @@ namespace Mivoza.Pdf.FlowDocument
 						cellH += _rowHeights[k];
 					}
 					PdfFlowTableCell[] split = tok.cell.ConnectFunction(tok.cellWidth, cellH);
-					// When a cell cannot be split, SearchServer supplies the first part instead.
+					// When a cell cannot be split, CloneEmpty supplies the first part instead.
 					if (split[0] == null)
 					{
 						split[0] = tok.cell.SearchServer();

@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.FlowDocument
 						break;
 				}
 
-				// The cached size from the last JoinQueue call is used, so layout must run before
+				// The cached size from the last GetCellHeight call is used, so layout must run before
 				// drawing.
 				graphics.DrawFormXObject(image, imageX, imageY, cachedSize.Width, cachedSize.Height);
 			}

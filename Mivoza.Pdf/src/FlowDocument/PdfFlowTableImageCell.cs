@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.FlowDocument
 						break;
 				}
 
-				// Uses the size cached by the last JoinQueue call.
+				// Uses the size cached by the last GetCellHeight call.
 				graphics.DrawImage(image, imageX, imageY, cachedSize.Width, cachedSize.Height);
 			}
 		}

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.FlowDocument
 		}
 
 		/// <summary>
-		/// True if any non-null cell reports ShowRegistry; image and form XObject cells always
+		/// True if any non-null cell reports CanSplit; image and form XObject cells always
 		/// report false.
 		/// </summary>
 		internal bool SearchPath

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.FlowDocument
         private PdfFormattedContent formattedContent;
         /// <summary>
         /// Holds the outcome of the last layout pass: 1 when everything fit, 0 when only part fit,
-        /// and -1 when nothing fit. CleanTemplate reads it to decide what to draw.
+        /// and -1 when nothing fit. Draw reads it to decide what to draw.
         /// </summary>
         private int step;
         /// <summary>
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             this.formattedContent = formattedContent;
-            // The word-wrap state is kept when SearchPath is set and cleared otherwise.
+            // The word-wrap state is kept when IsSplit is set and cleared otherwise.
             if (!formattedContent.IsSplit)
             { 
                 formattedContent.ClearWordWrapState();

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Forms
             this.ValidateName(name);
             this.Type = PdfFieldType.CheckBox;
 
-            // A new checkbox is one merged field and widget dictionary, so ResolveSolution below
+            // A new checkbox is one merged field and widget dictionary, so LoadWidgets below
             // builds exactly one widget from it. It starts unchecked: both /AS and /V are /Off.
             FieldDictionary[PdfNames.FT] = PdfNames.Btn;
             FieldDictionary[PdfNames.Type] = PdfNames.Annot;
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Forms
         }
 
         /// <summary>
-        /// Wraps a dictionary that already exists. The DeploySymbol setter takes the name from the
+        /// Wraps a dictionary that already exists. The FieldDictionary setter takes the name from the
         /// dictionary. When assignName is true, the given name replaces it and the source
         /// dictionary is refreshed.
         /// </summary>

@@ -494,7 +494,7 @@ namespace Mivoza.Pdf.Forms
 
 		/// <summary>
 		/// Loads the existing appearance streams into the six appearance fields. When several
-		/// non-Off states exist, the last one read wins. BuildGroup is turned off on streams taken
+		/// non-Off states exist, the last one read wins. IsModified is turned off on streams taken
 		/// from the document.
 		/// </summary>
 		internal override void ParseAppearance()
@@ -594,7 +594,7 @@ namespace Mivoza.Pdf.Forms
 
 		internal override void GenerateAppearance()
 		{
-			// No appearances are generated when the widget rectangle reports SearchContext.
+			// No appearances are generated when the widget rectangle reports IsEmpty.
 			if (this.Rectangle.IsEmpty)
 				return;
 
@@ -604,7 +604,7 @@ namespace Mivoza.Pdf.Forms
 			double height = widgetRectangle.Height;
 
 			// For a quarter-turn rotation, the appearance box takes the rotated size and the
-			// matrix from IncreaseClient maps it back. For example, a 20x10 widget at 90 degrees
+			// matrix from GetAppearanceMatrix maps it back. For example, a 20x10 widget at 90 degrees
 			// draws in a 10x20 box.
 			if (rotation == 90 || rotation == 270 || rotation == -90 || rotation == -270)
 			{
@@ -630,7 +630,7 @@ namespace Mivoza.Pdf.Forms
 		private void BuildStream(PdfAnnotationAppearance stateAppearance, string appearanceState, bool drawCheckMark)
 		{
 			this.CopyCondition(stateAppearance);
-			// ExitGroup returns left, bottom, right and top margins. The mark is inset a further 2
+			// DrawBorder returns left, bottom, right and top margins. The mark is inset a further 2
 			// units inside them.
 			double[] margins = this.ExitGroup(stateAppearance, appearanceState == "/D");
 

@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Forms
                     flags &= ~0x00040000;
                 }
                 FieldFlags = flags;
-                // Keeps the cached flag in step, since CheckPage reads the cached field, not the
+                // Keeps the cached flag in step, since TextValue reads the cached field, not the
                 // flags.
                 edit = Editable;
             }

@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Forms
             else
             {
                 // Removing from the document takes all widgets off their pages before
-                // form.BuildEditor gets the field.
+                // form.RemoveField gets the field.
                 for (var f = field.Widgets.Count - 1; f >= 0; f--)
                 {
                     field.Widgets[f].Page.Annotations.Remove(field.Widgets[f]);

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Forms
             if (IndexOf(newItem) == -1)
             {
                 // A widget sharing the field's own dictionary is not added to /Kids;
-                // AllocateDeployment must first supply /Kids, since it is used without a null
+                // SeparateWidget must first supply /Kids, since it is used without a null
                 // check.
                 if (newItem.AnnotationDictionary != field.FieldDictionary)
                 {

@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Forms
 
         internal override void ImportFdfData(FdfField node)
         {
-            // ReadOnly is turned off while CheckPage is set and then restored, so the import works
+            // ReadOnly is turned off while TextValue is set and then restored, so the import works
             // on read-only fields.
             bool ro = ReadOnly;
             ReadOnly = false;
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Forms
             base.ImportFdfData(node);
 
             // Bit 0x80000 maps to Sort and bit 0x4000000 to CommitOnSelectionChange. Each is set
-            // from the matching bit in BuildEditor.
+            // from the matching bit in FieldFlags.
             if (node.FieldFlags != long.MaxValue)
             {
                 Sort = (node.FieldFlags & 0x80000) == 0x80000;
@@ -107,8 +107,8 @@ namespace Mivoza.Pdf.Forms
                     CommitOnSelectionChange = (node.SetFieldFlags & 0x4000000) == 0x4000000;
                 }
 
-                // When GeneratePartition is present, both properties are set to the inverse of
-                // their bits in GeneratePartition.
+                // When ClearFieldFlags is present, both properties are set to the inverse of
+                // their bits in ClearFieldFlags.
                 if (node.ClearFieldFlags != long.MaxValue)
                 {
                     Sort = !((node.ClearFieldFlags & 0x80000) == 0x80000);

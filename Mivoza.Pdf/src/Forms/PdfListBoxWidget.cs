@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Forms
 
         #endregion internal PdfListBoxWidget (PdfCosDictionary dictionary)
 
-        #region internal PdfListBoxField TestSelection
+        #region internal PdfListBoxField ListBoxField
 
         /// <summary>
         /// Null when the owning field is not a list box field; the drawing code dereferences it
@@ -45,9 +45,9 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        #endregion internal PdfListBoxField TestSelection
+        #endregion internal PdfListBoxField ListBoxField
 
-        #region internal override void CopyPane ()
+        #region internal override void GenerateAppearance ()
 
         internal override void GenerateAppearance ()
         {
@@ -244,6 +244,6 @@ namespace Mivoza.Pdf.Forms
             appearance.Graphics.CompressAndClose ();
         }
 
-        #endregion internal override void CopyPane ()
+        #endregion internal override void GenerateAppearance ()
     }
 }

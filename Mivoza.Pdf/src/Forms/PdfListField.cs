@@ -11,14 +11,14 @@ namespace Mivoza.Pdf.Forms
     public abstract class PdfListField : PdfField
     {
         /// <summary>
-        /// True when the value is typed text that matches no item; CheckPage then returns the raw
+        /// True when the value is typed text that matches no item; TextValue then returns the raw
         /// value instead of an item value.
         /// </summary>
         protected bool isUnlistedValue;
         protected bool edit;
         internal PdfListItemCollection items;
         /// <summary>
-        /// -1 means nothing is selected; any other value is an index into generatorList.
+        /// -1 means nothing is selected; any other value is an index into items.
         /// </summary>
         protected int selectedIndex = -1;
 

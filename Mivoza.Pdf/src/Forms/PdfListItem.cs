@@ -25,14 +25,14 @@ namespace Mivoza.Pdf.Forms
 
         #endregion public PdfListItem (string name, string value)
 
-        #region internal static PdfListItem SelectResource (string name, string value)
+        #region internal static PdfListItem Create (string name, string value)
 
         internal static PdfListItem SelectResource (string name, string value)
         {
             return new PdfListItem (name, value);
         }
 
-        #endregion internal static PdfListItem SelectResource (string name, string value)
+        #endregion internal static PdfListItem Create (string name, string value)
 
         #region public string Name
 

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Forms
 
         #endregion internal PdfListItemCollection (PdfListField field)
 
-        #region internal bool SelectResource
+        #region internal bool ReadOnly
 
         /// <summary>
         /// When set, edits change only the in-memory list and leave Opt untouched, so items can be
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        #endregion internal bool SelectResource
+        #endregion internal bool ReadOnly
 
         #region protected override void InsertItem (int index, PdfListItem newItem)
 

@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Forms
 
 		internal override void GenerateAppearance()
 		{
-			// No redraw happens while the rectangle's SearchContext flag is set.
+			// No redraw happens while the rectangle's IsEmpty flag is set.
 			if (Rectangle.IsEmpty)
 				return;
 

@@ -279,8 +279,8 @@ namespace Mivoza.Pdf.Forms
 
 			base.ImportFdfData(settings);
 
-			// If BuildEditor is set it decides NoToggleToOff; otherwise RebuildToolbox sets the
-			// flag and GeneratePartition, when set, overrides it with the inverted bit.
+			// If FieldFlags is set it decides NoToggleToOff; otherwise SetFieldFlags sets the
+			// flag and ClearFieldFlags, when set, overrides it with the inverted bit.
 			// long.MaxValue means not supplied.
 			if (settings.FieldFlags != long.MaxValue)
 			{

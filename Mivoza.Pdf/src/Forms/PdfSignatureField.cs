@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Forms
 			bs[PdfNames.W] = new PdfCosNumber(1);
 			FieldDictionary[PdfNames.BS] = bs;
 
-			// The widget list has to be built before ResolveSolution and before Signature or
+			// The widget list has to be built before LoadWidgets and before Signature or
 			// CreateAppearance reads Widgets[0].
 			base.SourceDictionary = PdfFieldFactory.CreateParentNodes(FieldDictionary);
 

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Forms
 
 			this.LoadWidgets();
 
-			// The font and color are set after ResolveSolution, once Widgets[0] exists.
+			// The font and color are set after LoadWidgets, once Widgets[0] exists.
 			base.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
 			base.Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
 		}
@@ -421,7 +421,7 @@ namespace Mivoza.Pdf.Forms
 				this.Comb = (fieldToken.SetFieldFlags & (long)PdfFieldFlags.Comb) == (long)PdfFieldFlags.Comb;
 			}
 
-			// This branch reads GeneratePartition and applies the inverse of each flag.
+			// This branch reads ClearFieldFlags and applies the inverse of each flag.
 			if(fieldToken.ClearFieldFlags != long.MaxValue)
 			{
 				this.Multiline = !((fieldToken.ClearFieldFlags & (long)PdfFieldFlags.Multiline) == (long)PdfFieldFlags.Multiline);

@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Forms
 						bool flag = false;
 						
 						// Any character above 255 cannot be encoded with a single-byte font, so
-						// that case switches to the font returned by DeleteToolbox.
+						// that case switches to the font returned by Duplicate.
 						for (int i = 0; i < _text.Length; i++)
 						{
 							if (_text[i] > 255)
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Forms
 				if (!hasXfa)
 				{
 					// Without XFA the first baseline sits one line advance below a 2 point top
-					// margin; with XFA it uses ConnectVector below a 1 point margin.
+					// margin; with XFA it uses ScaledAscent below a 1 point margin.
 					startY = height  - 2 - font.Size * lineSpacing;
 				}
 				else
