@@ -121,12 +121,12 @@ namespace Mivoza.Pdf.FlowDocument
             }
         }
 
-        internal bool DisableComponent //HorizontalAlignIsSet
+        internal bool DisableComponent
         {
             get { return horizontalAlignIsSet; }
             set { horizontalAlignIsSet = value; }
         }
-        internal bool EnableAddin //VerticalAlignIsSet
+        internal bool EnableAddin
         {
             get { return verticalAlignIsSet; }
             set { verticalAlignIsSet = value; }
@@ -144,12 +144,12 @@ namespace Mivoza.Pdf.FlowDocument
                 bordersIsSet = true;
             }
         }
-        internal bool NavigatePane //BordersIsSet
+        internal bool NavigatePane
         {
             get { return bordersIsSet; }
             set { bordersIsSet = value; }
         }
-        internal bool ListStub //NotSetHeader
+        internal bool ListStub
         {
             get { return notSetHeader; }
             set { notSetHeader = value; }
