@@ -245,7 +245,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Same find-or-add scheme, with names /PAT0, /PAT1, and so on in the Pattern category.
         /// </summary>
-        internal string EditAspect(PdfPattern pattern)
+        internal string AddPatternResource(PdfPattern pattern)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)

@@ -7,8 +7,8 @@ public class PdfDocumentFeatures
     /// </summary>
     public PdfDocumentFeatures()
     {
-        EnableXmlFile = false;
-        BuildEditor = false;
+        EnableDocumentThreads = false;
+        EnableDocumentStructureTree = false;
         EnablePages = true;
     }
 
@@ -23,8 +23,8 @@ public class PdfDocumentFeatures
         EnableDocumentFileAttachments = enable;
         EnableDocumentOutline = enable;
         EnableDocumentNamedDestinations = enable;
-        EnableXmlFile = enable;
-        BuildEditor = enable;
+        EnableDocumentThreads = enable;
+        EnableDocumentStructureTree = enable;
         EnablePages = enable;
         EnablePageGraphics = enable;
         EnablePageAnnotations = enable;
@@ -55,8 +55,8 @@ public class PdfDocumentFeatures
     public bool EnableDocumentNamedDestinations { get; set; }
 
 
-    internal bool EnableXmlFile { get; set; }
+    internal bool EnableDocumentThreads { get; set; }
 
 
-    internal bool BuildEditor { get; set; }
+    internal bool EnableDocumentStructureTree { get; set; }
 }

@@ -251,7 +251,7 @@ public class PdfDocumentFileAttachmentCollection : Collection<PdfDocumentFileAtt
     /// <summary>
     /// Sorts all items in alphabetic order according to their Names.
     /// </summary>
-    internal void UncheckNode()
+    internal void SortByName()
     {
         // Names are first re-encoded through the system encoding, so the ordinal comparison runs
         // on the same normalized strings that will be written.

@@ -236,7 +236,7 @@ namespace Mivoza.Pdf
             PdfOptionalContentDisplayTreeNode node = parentNode;
             for (int i = 0; i < order.Length; i++)
             {
-                PartitionResolver groupReference = order[i] as PartitionResolver;
+                PdfCosReference groupReference = order[i] as PdfCosReference;
                 if (groupReference != null)
                 {
                     for (int j = 0; j < this._optionalContentProperties.CosOCGs.Count; j++)
@@ -244,7 +244,7 @@ namespace Mivoza.Pdf
                         // A group is matched by the object number it had in its source file, so a
                         // reference only resolves when a group loaded into this document has that
                         // original number; each match adds a node.
-                        if ((this._optionalContentProperties.CosOCGs[j].CosDictionary as PdfCosDictionaryContainer).OriginalObjectNumber == groupReference.NavigatePane)
+                        if ((this._optionalContentProperties.CosOCGs[j].CosDictionary as PdfCosDictionaryContainer).OriginalObjectNumber == groupReference.ObjectNumber)
                         {
                             node = new PdfOptionalContentDisplayTreeNode(this._optionalContentProperties.CosOCGs[j]);
                             parentNode.Nodes.Add(node);
@@ -945,11 +945,11 @@ namespace Mivoza.Pdf
         {
             if (this.Form != null)
             {
-                PdfCosDictionary formDefaultResources = this.Form.AssignItems[PdfNames.DR] as PdfCosDictionary;
+                PdfCosDictionary formDefaultResources = this.Form.CosDictionary[PdfNames.DR] as PdfCosDictionary;
 
                 if (this.Form != null)
                 {
-                    PdfCosArray fields = this.Form.AssignItems[PdfNames.Fields] as PdfCosArray;
+                    PdfCosArray fields = this.Form.CosDictionary[PdfNames.Fields] as PdfCosArray;
                     if (fields != null)
                     {
                         for (int i = 0; i < fields.Length; i++)
@@ -978,7 +978,7 @@ namespace Mivoza.Pdf
 
                     // The merged dictionary is written back even if no field had DR, in which case
                     // the value read at the start is written back as it was.
-                    this.Form.AssignItems[PdfNames.DR] = formDefaultResources;
+                    this.Form.CosDictionary[PdfNames.DR] = formDefaultResources;
                 }
             }
         }
@@ -1001,7 +1001,7 @@ namespace Mivoza.Pdf
                     names[PdfNames.JavaScript] = js;
                 }
 
-                this._javaScriptBlocks.AttachOptions();
+                this._javaScriptBlocks.SortByName();
                 js[PdfNames.Names] = this._javaScriptBlocks.CosArray;
             }
         }
@@ -1049,7 +1049,7 @@ namespace Mivoza.Pdf
                     names[PdfNames.EmbeddedFiles] = embeddedFiles;
                 }
 
-                this._fileAttachments.UncheckNode();
+                this._fileAttachments.SortByName();
                 embeddedFiles[PdfNames.Kids] = null;
                 embeddedFiles[PdfNames.Names] = this._fileAttachments.CosArray;
             }
@@ -1098,7 +1098,7 @@ namespace Mivoza.Pdf
         {
             if (this._xmpMetadata != null && this._documentInformation != null)
             {
-                this._xmpMetadata.CloneReference(this._documentInformation);
+                this._xmpMetadata.UpdateFromDocumentInformation(this._documentInformation);
             }
         }
 
@@ -1155,7 +1155,7 @@ namespace Mivoza.Pdf
                 // The Order array is rebuilt from the display tree on every save, so changes made
                 // to DisplayTree, including nodes added by InsertFile, replace whatever Order the
                 // file had.
-                defaultGroup[PdfNames.Order] = this._optionalContentProperties.DisplayTree.Nodes.DeployBookmark();
+                defaultGroup[PdfNames.Order] = this._optionalContentProperties.DisplayTree.Nodes.ToCosArray();
 
                 // The AS array is created only when at least one group has a non-Unused view,
                 // print or export state, so a document that uses none of them gets no empty AS
@@ -1280,7 +1280,7 @@ namespace Mivoza.Pdf
             }
             // BeginSave only begins writing; the catalog sync steps run later in EndSave, so
             // changes made between BeginSave and EndSave are still written.
-            _saveTask = pdfFile.AllocateDomain(stream, securityHandler, _seed);
+            _saveTask = pdfFile.BeginSave(stream, securityHandler, _seed);
         }
 
         /// <summary>
@@ -1300,7 +1300,7 @@ namespace Mivoza.Pdf
 
             // EndSave must follow BeginSave on the same instance; _saveTask is null otherwise and
             // this call and the next one depend on it.
-            pdfFile.RemovePciture(_saveTask, id);
+            pdfFile.EndSave(_saveTask, id);
 
             SaveModifiedPages(_saveTask.OutputStream, false);
         }
@@ -1509,7 +1509,7 @@ namespace Mivoza.Pdf
                                 // The GoTo target page dictionary is turned into an index in this
                                 // document, and the destination is bound only when that page is
                                 // found here.
-                                int documentPageIndex = this._pages.SelectResource(dictionary);
+                                int documentPageIndex = this._pages.IndexOfPageDictionary(dictionary);
                                 if (documentPageIndex != -1 && documentPageIndex < this._pages.Count)
                                 {
                                     (goToAction.Destination as PdfPageDirectDestination).Page = this._pages[documentPageIndex];
@@ -1526,7 +1526,7 @@ namespace Mivoza.Pdf
                                 PdfCosDictionary dictionary = pageDirectDestination.CosArray[0] as PdfCosDictionary;
                                 if (dictionary != null)
                                 {
-                                    int documentPageIndex = this._pages.SelectResource(dictionary);
+                                    int documentPageIndex = this._pages.IndexOfPageDictionary(dictionary);
                                     if (documentPageIndex != -1 && documentPageIndex < this._pages.Count)
                                     {
                                         pageDirectDestination.Page = this._pages[documentPageIndex];
@@ -1544,7 +1544,7 @@ namespace Mivoza.Pdf
             this._outline = new PdfOutlineItemCollection(null);
             // The outline root collection has no parent item and is tied to this document, which
             // lets items added later find the owner.
-            this._outline.SearchContext = this;
+            this._outline.Document = this;
 
             PdfCosDictionary outlines = this.pdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             if (outlines != null)
@@ -1577,11 +1577,11 @@ namespace Mivoza.Pdf
                 PdfOutlineItem pdfOutlineItem = new PdfOutlineItem(outline);
                 parent.Add(pdfOutlineItem);
 
-                if (parent.SelectResource != null)
+                if (parent.Parent != null)
                 {
                     // Every item added under a parent item clears that parent's clone flag again,
                     // so a dictionary that gets children is treated as belonging to this document.
-                    parent.SelectResource.OutlineDictionary.IsModified = false;
+                    parent.Parent.OutlineDictionary.IsModified = false;
                 }
 
                 PdfPageDirectDestination pageDirectDestination = pdfOutlineItem.Destination as PdfPageDirectDestination;
@@ -1766,7 +1766,7 @@ namespace Mivoza.Pdf
                             // ResolveGroups is set only while the groups already in the page's
                             // resources are being re-added, and cleared afterwards, so later
                             // additions by callers behave normally.
-                            this._pages[i].OptionalContentGroups.PublishView = true;
+                            this._pages[i].OptionalContentGroups.AllowInsert = true;
                             string[] keys = pageProperties.Keys;
                             foreach (string key in keys)
                             {
@@ -1789,7 +1789,7 @@ namespace Mivoza.Pdf
                                     }
                                 }
                             }
-                            this._pages[i].OptionalContentGroups.PublishView = false;
+                            this._pages[i].OptionalContentGroups.AllowInsert = false;
                         }
                     }
                 }

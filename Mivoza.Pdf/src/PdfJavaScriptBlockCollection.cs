@@ -213,7 +213,7 @@ public class PdfJavaScriptBlockCollection : Collection<PdfJavaScriptBlock>
     /// <summary>
     /// Sorts all items in alphabetic order according to their Names.
     /// </summary>
-    internal void AttachOptions()
+    internal void SortByName()
     {
         // Bubble sort through the indexer, so SetItem moves the pairs along with the blocks.
         var sorted = false;

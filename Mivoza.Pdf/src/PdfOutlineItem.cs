@@ -331,7 +331,7 @@ namespace Mivoza.Pdf
 			{
 				// The sign of /Count holds the expand state: zero or above means open, below zero
 				// means closed.
-				return this.SearchPath >= PdfConstants.IntegerZero;
+				return this.RawCount >= PdfConstants.IntegerZero;
 			}
 			set
 			{
@@ -339,12 +339,12 @@ namespace Mivoza.Pdf
 				{
 					// Negating keeps the magnitude. A count of 0 cannot turn negative, so an item
 					// with no children always reads as expanded.
-					this.SearchPath = -this.SearchPath;
+					this.RawCount = -this.RawCount;
 				}
 			}
 		}
 
-		internal int SearchPath
+		internal int RawCount
 		{
 			get
 			{
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf
 			}
 			set
 			{
-				if (value != this.SearchPath)
+				if (value != this.RawCount)
 				{
 					dictionary[PdfNames.Count] = new PdfCosNumber(value);
 				}

@@ -18,14 +18,14 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Only used when parent is null, to reach the catalog's /Outlines dictionary.
         /// </summary>
-        private PdfFixedDocument layouter;
+        private PdfFixedDocument document;
 
         internal PdfOutlineItemCollection(PdfOutlineItem item)
         {
             this.parent = item;
         }
 
-        internal PdfOutlineItem SelectResource
+        internal PdfOutlineItem Parent
         {
             get
             {
@@ -37,15 +37,15 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfFixedDocument SearchContext
+        internal PdfFixedDocument Document
         {
             get
             {
-                return layouter;
+                return document;
             }
             set
             {
-                layouter = value;
+                document = value;
             }
         }
 
@@ -71,14 +71,14 @@ namespace Mivoza.Pdf
             // item.
             if (this.parent == null)
             {
-                PdfCosDictionary outlines = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+                PdfCosDictionary outlines = this.document.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                 if (outlines != null)
                 {
                     newItem.OutlineDictionary[PdfNames.Parent] = outlines;
                 }
             }
 
-            AttachOptions(index, newItem);
+            LinkInsertedItem(index, newItem);
 
             PdfCosDictionary dictionary = null;
 
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                dictionary = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.document.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // The parent's /Count magnitude grows by one while its sign is kept, so the open or
@@ -136,14 +136,14 @@ namespace Mivoza.Pdf
             {
                 item.OutlineDictionary[PdfNames.Parent] = null;
 
-                PdfCosDictionary outlines = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+                PdfCosDictionary outlines = this.document.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                 if (outlines != null)
                 {
                     newItem.OutlineDictionary[PdfNames.Parent] = outlines;
                 }
             }
 
-            AttachOptions(index, newItem);
+            LinkInsertedItem(index, newItem);
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                dictionary = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.document.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // Removing the head moves /First to the new head, or clears it when the list is now
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                dictionary = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+                dictionary = this.document.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // Resets the parent's links and count before the items are dropped.
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf
         /// Links newItem to its neighbours at index and updates the parent's /First and /Last. It
         /// expects the list to contain newItem already.
         /// </summary>
-        private void AttachOptions(int index, PdfOutlineItem newItem)
+        private void LinkInsertedItem(int index, PdfOutlineItem newItem)
         {
             // Both the index-0 and last-index branches can run for a single item, setting both
             // /First and /Last to it.
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf
 					}
 					else
 					{
-						outlines = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+						outlines = this.document.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 					}
 
 					outlines[PdfNames.First] = newItem.OutlineDictionary;
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf
 					}
 					else
 					{
-						outlines = this.layouter.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+						outlines = this.document.File.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 					}
 
 					outlines[PdfNames.Last] = newItem.OutlineDictionary;

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf
 				// Fields are tied to this page through ParentPage, not through the constructor
 				// argument.
 				this.fields = new PdfFieldCollection(null);
-				this.fields.AttachOptions = this;
+				this.fields.Page = this;
 			}
 
 			PdfCosArray viewports = pageDictionary["/VP"] as PdfCosArray;
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf
 			this.annotations = new PdfAnnotationCollection(this);
 			
 			this.fields = new PdfFieldCollection(null);
-			this.fields.AttachOptions = this;
+			this.fields.Page = this;
 
 			this.ocgs = new PdfOptionalContentGroupCollection();
 		}
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf
 				{
 					// This flag is raised while groups are added from existing properties and is
 					// lowered again after the loop.
-					this.ocgs.PublishView = true;
+					this.ocgs.AllowInsert = true;
 					string[] propertyKeys = properties.Keys;
 					foreach (string key in propertyKeys)
 					{
@@ -236,10 +236,10 @@ namespace Mivoza.Pdf
 									int j = 0;
 									for (; j < on.Length; j++)
 									{
-										PartitionResolver reference = on[j] as PartitionResolver;
+										PdfCosReference reference = on[j] as PdfCosReference;
 										if (reference != null)
 										{
-											if (reference.NavigatePane == propertyDictionary.OriginalObjectNumber)
+											if (reference.ObjectNumber == propertyDictionary.OriginalObjectNumber)
 											{
 												group.DefaultState = PdfOptionalContentGroupDefaultState.On;
 											}
@@ -259,10 +259,10 @@ namespace Mivoza.Pdf
 									int j = 0;
 									for (; j < off.Length; j++)
 									{
-										PartitionResolver reference = off[j] as PartitionResolver;
+										PdfCosReference reference = off[j] as PdfCosReference;
 										if (reference != null)
 										{
-											if (reference.NavigatePane == propertyDictionary.OriginalObjectNumber)
+											if (reference.ObjectNumber == propertyDictionary.OriginalObjectNumber)
 											{
 												group.DefaultState = PdfOptionalContentGroupDefaultState.Off;
 											}
@@ -275,10 +275,10 @@ namespace Mivoza.Pdf
 									int j = 0;
 									for (; j < locked.Length; j++)
 									{
-										PartitionResolver reference = locked[j] as PartitionResolver;
+										PdfCosReference reference = locked[j] as PdfCosReference;
 										if (reference != null)
 										{
-											if (reference.NavigatePane == propertyDictionary.OriginalObjectNumber)
+											if (reference.ObjectNumber == propertyDictionary.OriginalObjectNumber)
 											{
 												group.Locked = true;
 											}
@@ -289,7 +289,7 @@ namespace Mivoza.Pdf
 						}
 					}
 
-					this.ocgs.PublishView = false;
+					this.ocgs.AllowInsert = false;
 				}
 			}
 		}
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf
 				}
 				else
 				{
-					PartitionResolver contentStreamReference = this.contentStreamContainer[PdfNames.Contents] as PartitionResolver;
+					PdfCosReference contentStreamReference = this.contentStreamContainer[PdfNames.Contents] as PdfCosReference;
 					if (contentStreamReference != null)
 					{
 						contents.Add(contentStreamReference);
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf
 					{
 						// Widgets are resolved through the field collection first. Any annotation
 						// still unresolved is created generically.
-						annotation = fields.CloneReference(annotationDictionary);
+						annotation = fields.FindWidget(annotationDictionary);
 					}
 
 					if (annotation == null)
@@ -1031,7 +1031,7 @@ namespace Mivoza.Pdf
 		
 			// Every object number is assigned before anything is written, so references between
 			// enlisted objects resolve to final numbers.
-			Dictionary<IIndirectObject, bool> toSave = ContextQueue.UpdateTreeNode(contentStreamContainer);
+			Dictionary<IIndirectObject, bool> toSave = CatalogDictionary.CollectContainers(contentStreamContainer);
 			long nextNumber = document.SaveTask.NextObjectNumber;
 
 			foreach(KeyValuePair<IIndirectObject, bool> pair in toSave)
@@ -1109,7 +1109,7 @@ namespace Mivoza.Pdf
 						if (xobject != null)
 						{
 							// Each XObject is enlisted together with the objects it depends on.
-							Dictionary<IIndirectObject, bool> toSave = ContextQueue.UpdateTreeNode(xobject);
+							Dictionary<IIndirectObject, bool> toSave = CatalogDictionary.CollectContainers(xobject);
 							foreach (KeyValuePair<IIndirectObject, bool> pair in toSave)
 							{
 								imagesToSave.Add(pair.Key);

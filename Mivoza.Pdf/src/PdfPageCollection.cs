@@ -80,12 +80,12 @@ namespace Mivoza.Pdf
 				for (int i = 0; i < newItem.Fields.Count; i++)
 				{
 					PdfField field = _document.Form.Fields[newItem.Fields[i].Name];
-                    _document.Form.Fields.UncheckNode(newItem.Fields[i]);
+                    _document.Form.Fields.AddDocumentField(newItem.Fields[i]);
 
 					if (field != null)
 					{
-						newItem.Fields.SearchPath(newItem.Fields[i]);
-						newItem.Fields.ProcessProject(i, field);
+						newItem.Fields.RemoveInternal(newItem.Fields[i]);
+						newItem.Fields.InsertInternal(i, field);
 					}
 				}
 
@@ -109,9 +109,9 @@ namespace Mivoza.Pdf
 						{
                             // AllowInsert is raised only around the replacement and lowered again
                             // straight after it.
-                            newItem.OptionalContentGroups.PublishView = true;
+                            newItem.OptionalContentGroups.AllowInsert = true;
 							newItem.OptionalContentGroups[i] = group;
-                            newItem.OptionalContentGroups.PublishView = false;
+                            newItem.OptionalContentGroups.AllowInsert = false;
 						}
 					}
 				}
@@ -163,11 +163,11 @@ namespace Mivoza.Pdf
 			_kidsCont[PdfNames.Count] = new PdfCosNumber(0);
 		}
 
-		internal int SelectResource(PdfCosDictionary cosHeader)
+		internal int IndexOfPageDictionary(PdfCosDictionary pageDictionary)
 		{
 			for (int i = 0; i < Count; i++)
 			{
-				if (this[i].ContentStreamContainer == cosHeader)
+				if (this[i].ContentStreamContainer == pageDictionary)
 				{
 					return i;
 				}

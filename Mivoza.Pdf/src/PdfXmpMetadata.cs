@@ -57,7 +57,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// When true, UpdateFromDocumentInformation adds or refreshes the PDF/A identification in the packet.
         /// </summary>
-        internal bool SearchPath
+        internal bool PdfaEnabled
         {
             get
             {
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf
                 pdfaEnabled = value;
             }
         }
-        internal string ListDeployment
+        internal string PdfaPart
         {
             get
             {
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf
                 pdfaPart = value;
             }
         }
-        internal string ProcessProject
+        internal string PdfaConformance
         {
             get
             {
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf
         /// already in the stream. Existing nodes are reused and only the listed properties are
         /// overwritten. The stream is then rewritten in full inside an xpacket wrapper.
         /// </summary>
-        internal void CloneReference(PdfDocumentInformation info)
+        internal void UpdateFromDocumentInformation(PdfDocumentInformation info)
         {
             XmlDocument xmlFile = new XmlDocument();
             XmlDocument copyInfo = new XmlDocument();

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Actions
             }
         }
 
-        internal string ListDeployment
+        internal string DestinationName
         {
             get { return this.destinationName; }
         }

@@ -39,9 +39,9 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Constructors
 
-        internal Pdf3DBackground(PdfCosDictionary rootCaption)
+        internal Pdf3DBackground(PdfCosDictionary dictionary)
         {
-            this.cosDictionary = rootCaption;
+            this.cosDictionary = dictionary;
         }
 
         #endregion

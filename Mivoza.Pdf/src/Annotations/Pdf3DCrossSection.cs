@@ -36,9 +36,9 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Constructors
 
-        internal Pdf3DCrossSection(PdfCosDictionary rootCaption)
+        internal Pdf3DCrossSection(PdfCosDictionary dictionary)
         {
-            this.cosDictionary = rootCaption;
+            this.cosDictionary = dictionary;
         }
 
         #endregion
@@ -318,13 +318,13 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Constructors
 
-        internal Pdf3DCrossSectionCollection(PdfCosDictionary rootCaption)
+        internal Pdf3DCrossSectionCollection(PdfCosDictionary viewDictionary)
         {
-            this.viewDictionary = rootCaption;
+            this.viewDictionary = viewDictionary;
 
             // Only dictionary elements are wrapped, so other kinds of entry are skipped and list
             // indexes can then differ from array indexes.
-            PdfCosArray crossSectionArray = rootCaption.GetKeyValueAsArray("/SA", null);
+            PdfCosArray crossSectionArray = viewDictionary.GetKeyValueAsArray("/SA", null);
 
             if (crossSectionArray != null)
             {

@@ -30,9 +30,9 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Constructors
 
-        internal Pdf3DLightingScheme(PdfCosDictionary rootCaption)
+        internal Pdf3DLightingScheme(PdfCosDictionary dictionary)
         {
-            this.cosDictionary = rootCaption;
+            this.cosDictionary = dictionary;
         }
 
         #endregion

@@ -33,9 +33,9 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Constructors
 
-        internal Pdf3DNode(PdfCosDictionary rootCaption)
+        internal Pdf3DNode(PdfCosDictionary dictionary)
         {
-            this.cosDictionary = rootCaption;
+            this.cosDictionary = dictionary;
         }
 
         #endregion
@@ -178,11 +178,11 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Constructors
 
-        internal Pdf3DNodeCollection(PdfCosDictionary rootCaption)
+        internal Pdf3DNodeCollection(PdfCosDictionary viewDictionary)
         {
-            this.viewDictionary = rootCaption;
+            this.viewDictionary = viewDictionary;
 
-            PdfCosArray nodeArray = rootCaption.GetKeyValueAsArray("/NA", null);
+            PdfCosArray nodeArray = viewDictionary.GetKeyValueAsArray("/NA", null);
 
             if (nodeArray != null)
             {

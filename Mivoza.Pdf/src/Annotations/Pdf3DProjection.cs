@@ -36,9 +36,9 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Constructors
 
-        internal Pdf3DProjection(PdfCosDictionary rootCaption)
+        internal Pdf3DProjection(PdfCosDictionary dictionary)
         {
-            this.cosDictionary = rootCaption;
+            this.cosDictionary = dictionary;
         }
 
         #endregion

@@ -30,23 +30,23 @@ namespace Mivoza.Pdf.Annotations
 			cosDictionary = new PdfCosStream();
 			cosDictionary[PdfNames.Type] = PdfNames._3D;
 			cosDictionary[PdfNames.Subtype] = PdfNames.U3D;
-			PdfCosArray viewsCosCaption = new PdfCosArray();
-			cosDictionary[PdfNames.VA] = viewsCosCaption;
-			views = new Pdf3DViewCollection(viewsCosCaption);
+			PdfCosArray viewsArray = new PdfCosArray();
+			cosDictionary[PdfNames.VA] = viewsArray;
+			views = new Pdf3DViewCollection(viewsArray);
 		}
 
 		internal Pdf3DStream(PdfCosDictionary cosDictionary)
 		{
 			this.cosDictionary = cosDictionary;
-			PdfCosArray viewsCosCaption = cosDictionary[PdfNames.VA] as PdfCosArray;
+			PdfCosArray viewsArray = cosDictionary[PdfNames.VA] as PdfCosArray;
 			// A stream read without a view array gets an empty one, so Views always has a backing
 			// array to write to.
-			if (viewsCosCaption == null)
+			if (viewsArray == null)
 			{
-				viewsCosCaption = new PdfCosArray();
-				cosDictionary[PdfNames.VA] = viewsCosCaption;
+				viewsArray = new PdfCosArray();
+				cosDictionary[PdfNames.VA] = viewsArray;
 			}
-			views = new Pdf3DViewCollection(viewsCosCaption);
+			views = new Pdf3DViewCollection(viewsArray);
 			PdfCosDictionary cosAnimationStyle = cosDictionary[PdfNames.AN] as PdfCosDictionary;
 			if (cosAnimationStyle != null)
 			{

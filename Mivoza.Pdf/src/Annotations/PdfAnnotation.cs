@@ -1131,15 +1131,15 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Processes the resources of an appearance entry.
         /// </summary>
-        /// <param name="tempPane">The temp appearance.</param>
-        private void AttachAppearanceResources(PdfCosDictionary tempPane)
+        /// <param name="tempAppearance">The temp appearance.</param>
+        private void AttachAppearanceResources(PdfCosDictionary tempAppearance)
         {
-            string subtype = tempPane.GetKeyValueAsString(PdfNames.Subtype, "");
+            string subtype = tempAppearance.GetKeyValueAsString(PdfNames.Subtype, "");
             // A form stream's resources are processed directly; anything else is treated as a
             // state dictionary whose entries are processed one by one.
             if (subtype == "/Form")
             {
-                PdfCosDictionary resources = tempPane[PdfNames.Resources] as PdfCosDictionary;
+                PdfCosDictionary resources = tempAppearance[PdfNames.Resources] as PdfCosDictionary;
                 if (resources != null)
                 {
                     PdfPageTransformTools.EmbedFontSubsets(resources);
@@ -1147,12 +1147,12 @@ namespace Mivoza.Pdf.Annotations
             }
             else
             {
-                string[] apKeys = tempPane.Keys;
+                string[] apKeys = tempAppearance.Keys;
                 PdfCosName apNamed = null;
                 for (int i = 0; i < apKeys.Length; i++)
                 {
                     apNamed = PdfNames.GetMatchingName(apKeys[i]);
-                    PdfCosDictionary apTempAppearance = tempPane[apNamed] as PdfCosDictionary;
+                    PdfCosDictionary apTempAppearance = tempAppearance[apNamed] as PdfCosDictionary;
                     if (apTempAppearance != null)
                     {
                         PdfCosDictionary resources = apTempAppearance[PdfNames.Resources] as PdfCosDictionary;

@@ -402,19 +402,19 @@ namespace Mivoza.Pdf.Annotations
 			string contentBorder = "";
 			if (color != null)
 			{
-				double[] testActivity = color.Components;
-				switch (testActivity.Length)
+				double[] components = color.Components;
+				switch (components.Length)
 				{
 					case 1:
 						// "1 g"
-						contentBorder = string.Format(CultureInfo.InvariantCulture, @"{0:0.######} g ", testActivity[0]);
+						contentBorder = string.Format(CultureInfo.InvariantCulture, @"{0:0.######} g ", components[0]);
 						break;
 					case 3:
 						//1 0 0 rg
-						contentBorder = string.Format(CultureInfo.InvariantCulture, @"{0:0.######} {1:0.######} {2:0.######} rg ", testActivity[0], testActivity[1], testActivity[2]);
+						contentBorder = string.Format(CultureInfo.InvariantCulture, @"{0:0.######} {1:0.######} {2:0.######} rg ", components[0], components[1], components[2]);
 						break;
 					case 4:
-						contentBorder = string.Format(CultureInfo.InvariantCulture, @"{0:0.######} {1:0.######} {2:0.######} {3:0.######} k ", testActivity[0], testActivity[1], testActivity[2], testActivity[3]);
+						contentBorder = string.Format(CultureInfo.InvariantCulture, @"{0:0.######} {1:0.######} {2:0.######} {3:0.######} k ", components[0], components[1], components[2], components[3]);
 						break;
 				}
 			}

@@ -30,8 +30,8 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// This constructor wraps an existing dictionary and leaves its entries untouched.
         /// </summary>
-        internal PdfInkAnnotation(PdfCosDictionary rootCaption)
-            : base(rootCaption)
+        internal PdfInkAnnotation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
             annotationType = PdfAnnotationType.Ink;
         }

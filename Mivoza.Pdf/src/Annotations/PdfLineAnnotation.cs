@@ -34,8 +34,8 @@ namespace Mivoza.Pdf.Annotations
     /// <summary>
     /// Wraps an existing dictionary and keeps its stored appearance instead of rebuilding it.
     /// </summary>
-    internal PdfLineAnnotation(PdfCosDictionary rootCaption)
-      : base(rootCaption)
+    internal PdfLineAnnotation(PdfCosDictionary dictionary)
+      : base(dictionary)
     {
       annotationType = PdfAnnotationType.Line;
     }
@@ -596,8 +596,8 @@ namespace Mivoza.Pdf.Annotations
         // Each marker draw writes its own sub-path and returns the point where the line should
         // start or end. Both markers are therefore emitted before the main "m ... l" segment, and
         // all of them are painted by the single paint operator that ends that segment.
-        PdfPoint pointStartReducted = ViewStub(cosAppearanceStream.InternalStream, pointStart, pointEnd);
-        PdfPoint pointEndReducted = ReplacePane(cosAppearanceStream.InternalStream, pointStart, pointEnd);
+        PdfPoint pointStartReducted = DrawStartLineSymbol(cosAppearanceStream.InternalStream, pointStart, pointEnd);
+        PdfPoint pointEndReducted = DrawEndLineSymbol(cosAppearanceStream.InternalStream, pointStart, pointEnd);
 
         ContentStreamWriter.WriteNumbers(cosAppearanceStream.InternalStream, new double[] { pointStartReducted.X, pointStartReducted.Y });
         ContentStreamWriter.WriteString(cosAppearanceStream.InternalStream, "m\n");
@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Annotations
       AnnotationDictionary[PdfNames.AP] = cosAppearanceDictionary;
     }
 
-    private PdfPoint ViewStub(Stream rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap)
+    private PdfPoint DrawStartLineSymbol(Stream stream, PdfPoint start, PdfPoint end)
     {
       PdfLineEndSymbol symbol = StartLineSymbol;
 
@@ -628,16 +628,16 @@ namespace Mivoza.Pdf.Annotations
 
       switch (symbol)
       {
-        case PdfLineEndSymbol.None: result = generatorHeader; break;
-        case PdfLineEndSymbol.Circle: result = NavigateComponent(rootCaption, generatorHeader, keywordsMap); break;
-        case PdfLineEndSymbol.ClosedArrow: result = SplitFunction(rootCaption, generatorHeader, keywordsMap, false); break;
-        case PdfLineEndSymbol.OpenArrow: result = SplitFunction(rootCaption, generatorHeader, keywordsMap, true); break;
+        case PdfLineEndSymbol.None: result = start; break;
+        case PdfLineEndSymbol.Circle: result = DrawCircle(stream, start, end); break;
+        case PdfLineEndSymbol.ClosedArrow: result = DrawArrow(stream, start, end, false); break;
+        case PdfLineEndSymbol.OpenArrow: result = DrawArrow(stream, start, end, true); break;
       }
 
       return result;
     }
 
-    private PdfPoint ReplacePane(Stream rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap)
+    private PdfPoint DrawEndLineSymbol(Stream stream, PdfPoint start, PdfPoint end)
     {
       PdfLineEndSymbol symbol = EndLineSymbol;
 
@@ -645,19 +645,19 @@ namespace Mivoza.Pdf.Annotations
 
       switch (symbol)
       {
-        case PdfLineEndSymbol.None: result = keywordsMap; break;
-        case PdfLineEndSymbol.Circle: result = NavigateComponent(rootCaption, keywordsMap, generatorHeader); break;
-        case PdfLineEndSymbol.ClosedArrow: result = SplitFunction(rootCaption, keywordsMap, generatorHeader, false); break;
-        case PdfLineEndSymbol.OpenArrow: result = SplitFunction(rootCaption, keywordsMap, generatorHeader, true); break;
+        case PdfLineEndSymbol.None: result = end; break;
+        case PdfLineEndSymbol.Circle: result = DrawCircle(stream, end, start); break;
+        case PdfLineEndSymbol.ClosedArrow: result = DrawArrow(stream, end, start, false); break;
+        case PdfLineEndSymbol.OpenArrow: result = DrawArrow(stream, end, start, true); break;
       }
 
       return result;
     }
 
-    private PdfPoint SplitFunction(Stream rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap, bool filterToken)
+    private PdfPoint DrawArrow(Stream stream, PdfPoint start, PdfPoint end, bool open)
     {
       double lineWidth = LineWidth;
-      double length = System.Math.Sqrt((generatorHeader.X - keywordsMap.X) * (generatorHeader.X - keywordsMap.X) + (generatorHeader.Y - keywordsMap.Y) * (generatorHeader.Y - keywordsMap.Y));
+      double length = System.Math.Sqrt((start.X - end.X) * (start.X - end.X) + (start.Y - end.Y) * (start.Y - end.Y));
 
       // The marker is five line widths long but never more than a third of the line, so markers at
       // both ends cannot overlap. For a 12-unit line with width 1, markerSize is min(4, 5) = 4.
@@ -666,10 +666,10 @@ namespace Mivoza.Pdf.Annotations
       // The y difference is taken as start minus end, which flips the sign of the angle. That is
       // why y1 below subtracts the sine term instead of adding it. For a line going straight up,
       // the angle is -90°, and y1 comes out as start.Y + markerSize.
-      double angle = System.Math.Atan2(generatorHeader.Y - keywordsMap.Y, keywordsMap.X - generatorHeader.X);
+      double angle = System.Math.Atan2(start.Y - end.Y, end.X - start.X);
 
-      double x1 = generatorHeader.X + markerSize * System.Math.Cos(angle);
-      double y1 = generatorHeader.Y - markerSize * System.Math.Sin(angle);
+      double x1 = start.X + markerSize * System.Math.Cos(angle);
+      double y1 = start.Y - markerSize * System.Math.Sin(angle);
 
       // Offsets of ±markerSize/2 perpendicular to the line give the two barb ends, so the arrow is
       // markerSize long and markerSize wide. With width 2 on a 60-unit line, markerSize is min(20,
@@ -680,58 +680,58 @@ namespace Mivoza.Pdf.Annotations
       double x3 = x1 + (markerSize / 2) * System.Math.Sin(angle);
       double y3 = y1 + (markerSize / 2) * System.Math.Cos(angle);
 
-      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { x2, y2 });
-      ContentStreamWriter.WriteString(rootCaption, "m ");
+      ContentStreamWriter.WriteNumbers(stream, new double[] { x2, y2 });
+      ContentStreamWriter.WriteString(stream, "m ");
 
-      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X, generatorHeader.Y });
-      ContentStreamWriter.WriteString(rootCaption, "l ");
+      ContentStreamWriter.WriteNumbers(stream, new double[] { start.X, start.Y });
+      ContentStreamWriter.WriteString(stream, "l ");
 
-      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { x3, y3 });
-      ContentStreamWriter.WriteString(rootCaption, "l ");
+      ContentStreamWriter.WriteNumbers(stream, new double[] { x3, y3 });
+      ContentStreamWriter.WriteString(stream, "l ");
 
-      if (!filterToken)
+      if (!open)
       {
-        ContentStreamWriter.WriteString(rootCaption, "h ");
+        ContentStreamWriter.WriteString(stream, "h ");
       }
 
       // An open arrow leaves the shaft running to the tip, since its barbs do not cover it. A
       // closed arrow stops the shaft at the base so the stroke does not poke through the filled
       // head.
-      return filterToken == true ? generatorHeader : new PdfPoint(x1, y1);
+      return open == true ? start : new PdfPoint(x1, y1);
     }
 
-    private PdfPoint NavigateComponent(Stream rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap)
+    private PdfPoint DrawCircle(Stream stream, PdfPoint start, PdfPoint end)
     {
       double lineWidth = LineWidth;
-      double length = System.Math.Sqrt((generatorHeader.X - keywordsMap.X) * (generatorHeader.X - keywordsMap.X) + (generatorHeader.Y - keywordsMap.Y) * (generatorHeader.Y - keywordsMap.Y));
+      double length = System.Math.Sqrt((start.X - end.X) * (start.X - end.X) + (start.Y - end.Y) * (start.Y - end.Y));
 
       // The circle radius is three line widths, capped at a third of the line length.
       double markerSize = System.Math.Min(length / 3, lineWidth * 3);
 
-      double angle = System.Math.Atan2(generatorHeader.Y - keywordsMap.Y, keywordsMap.X - generatorHeader.X);
+      double angle = System.Math.Atan2(start.Y - end.Y, end.X - start.X);
 
-      double x1 = generatorHeader.X + markerSize * System.Math.Cos(angle);
-      double y1 = generatorHeader.Y - markerSize * System.Math.Sin(angle);
+      double x1 = start.X + markerSize * System.Math.Cos(angle);
+      double y1 = start.Y - markerSize * System.Math.Sin(angle);
 
       // This is the Bézier control-point factor for a quarter circle. The four "c" segments below
       // start at the right-hand point and go counter-clockwise to trace a full circle centred on
       // the end point.
       const double arc = 0.5522999763488770;
 
-      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X + markerSize, generatorHeader.Y });
-      ContentStreamWriter.WriteString(rootCaption, "m\n");
+      ContentStreamWriter.WriteNumbers(stream, new double[] { start.X + markerSize, start.Y });
+      ContentStreamWriter.WriteString(stream, "m\n");
 
-      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X + markerSize, generatorHeader.Y + (markerSize * arc), generatorHeader.X + (markerSize * arc), generatorHeader.Y + markerSize, generatorHeader.X, generatorHeader.Y + markerSize });
-      ContentStreamWriter.WriteString(rootCaption, "c\n");
+      ContentStreamWriter.WriteNumbers(stream, new double[] { start.X + markerSize, start.Y + (markerSize * arc), start.X + (markerSize * arc), start.Y + markerSize, start.X, start.Y + markerSize });
+      ContentStreamWriter.WriteString(stream, "c\n");
 
-      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X - (markerSize * arc), generatorHeader.Y + markerSize, generatorHeader.X - markerSize, generatorHeader.Y + (markerSize * arc), generatorHeader.X - markerSize, generatorHeader.Y });
-      ContentStreamWriter.WriteString(rootCaption, "c\n");
+      ContentStreamWriter.WriteNumbers(stream, new double[] { start.X - (markerSize * arc), start.Y + markerSize, start.X - markerSize, start.Y + (markerSize * arc), start.X - markerSize, start.Y });
+      ContentStreamWriter.WriteString(stream, "c\n");
 
-      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X - markerSize, generatorHeader.Y - (markerSize * arc), generatorHeader.X - (markerSize * arc), generatorHeader.Y - markerSize, generatorHeader.X, generatorHeader.Y - markerSize });
-      ContentStreamWriter.WriteString(rootCaption, "c\n");
+      ContentStreamWriter.WriteNumbers(stream, new double[] { start.X - markerSize, start.Y - (markerSize * arc), start.X - (markerSize * arc), start.Y - markerSize, start.X, start.Y - markerSize });
+      ContentStreamWriter.WriteString(stream, "c\n");
 
-      ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader.X + (markerSize * arc), generatorHeader.Y - markerSize, generatorHeader.X + markerSize, generatorHeader.Y - (markerSize * arc), generatorHeader.X + markerSize, generatorHeader.Y });
-      ContentStreamWriter.WriteString(rootCaption, "c\n");
+      ContentStreamWriter.WriteNumbers(stream, new double[] { start.X + (markerSize * arc), start.Y - markerSize, start.X + markerSize, start.Y - (markerSize * arc), start.X + markerSize, start.Y });
+      ContentStreamWriter.WriteString(stream, "c\n");
 
       // The shaft is cut back to the circle's edge along the line direction, so the stroke does
       // not cross the inside of the circle.

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Annotations
 		/// Rebuilds the action and destination objects from an existing dictionary; no appearance
 		/// is regenerated on load.
 		/// </summary>
-		internal PdfLinkAnnotation(PdfCosDictionary rootCaption) : base(rootCaption)
+		internal PdfLinkAnnotation(PdfCosDictionary dictionary) : base(dictionary)
 		{
 			PdfCosDictionary actionDict = AnnotationDictionary[PdfNames.A] as PdfCosDictionary;
 
@@ -324,9 +324,9 @@ namespace Mivoza.Pdf.Annotations
 			resourceDictionary[PdfNames.ProcSet] = procSet;
 			appearanceStream[PdfNames.Resources] = resourceDictionary;
 
-			Graphics.PdfStandardRectangle buildTool = Rectangle;
-			double x = buildTool.Width;
-			double y = buildTool.Height;
+			Graphics.PdfStandardRectangle rectangle = Rectangle;
+			double x = rectangle.Width;
+			double y = rectangle.Height;
 
 			// For quarter-turn rotations the box dimensions are swapped, so a 100 x 20 rectangle
 			// rotated 90 gets a BBox of 0 0 20 100.
@@ -334,8 +334,8 @@ namespace Mivoza.Pdf.Annotations
 
 			if (rotation == 90 || rotation == -90 || rotation == 270 || rotation == -270)
 			{
-				x = buildTool.Height;
-				y = buildTool.Width;
+				x = rectangle.Height;
+				y = rectangle.Width;
 			}
 
 			double[] bBox = new double[4] { 0, 0, x, y };

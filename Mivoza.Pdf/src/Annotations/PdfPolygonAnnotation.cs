@@ -20,8 +20,8 @@ public class PdfPolygonAnnotation : PdfPolylineAnnotation
                  GenerateAppearance();
             }
 
-    internal PdfPolygonAnnotation(PdfCosDictionary rootCaption)
-           : base(rootCaption)
+    internal PdfPolygonAnnotation(PdfCosDictionary dictionary)
+           : base(dictionary)
     {
         annotationType = PdfAnnotationType.Polygon;
     }

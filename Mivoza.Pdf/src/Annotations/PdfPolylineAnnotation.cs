@@ -32,8 +32,8 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
     /// Wraps an existing dictionary; the appearance already stored there is kept, so no rebuild
     /// happens here.
     /// </summary>
-    internal PdfPolylineAnnotation(PdfCosDictionary rootCaption)
-           : base(rootCaption)
+    internal PdfPolylineAnnotation(PdfCosDictionary dictionary)
+           : base(dictionary)
     {
         annotationType = PdfAnnotationType.Polyline;
     }

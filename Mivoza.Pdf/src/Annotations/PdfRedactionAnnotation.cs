@@ -283,7 +283,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         pdfCosStream[PdfNames.Filter] = PdfNames.FlateDecode;
         PdfCosDictionary pdfCosDictionary3 = new PdfCosDictionary();
         pdfCosDictionary3[PdfNames.N] = pdfCosStream;
-        PdfCosStream pdfCosStream2 = ReplaceView();
+        PdfCosStream pdfCosStream2 = CreateOverlayStream();
         // The same overlay stream object is shared by the rollover and down states.
         pdfCosDictionary3[PdfNames.R] = pdfCosStream2;
         pdfCosDictionary3[PdfNames.D] = pdfCosStream2;
@@ -295,7 +295,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
     /// rectangle is filled with the interior colour, or only a path is emitted with no paint when
     /// there is no colour.
     /// </summary>
-    internal PdfCosStream ReplaceView()
+    internal PdfCosStream CreateOverlayStream()
     {
         PdfCosStream pdfCosStream = new PdfCosStream();
         pdfCosStream[PdfNames.Type] = PdfNames.XObject;

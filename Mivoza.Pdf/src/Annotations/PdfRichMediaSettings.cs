@@ -40,10 +40,10 @@ namespace Mivoza.Pdf.Annotations
 
             // Existing Activation and Deactivation dictionaries are wrapped as they are; missing
             // ones are created and written back through the setters.
-            PdfCosDictionary settingsAlias = settingsDictionary[PdfNames.Activation] as PdfCosDictionary;
-            if (settingsAlias != null)
+            PdfCosDictionary activationDictionary = settingsDictionary[PdfNames.Activation] as PdfCosDictionary;
+            if (activationDictionary != null)
             {
-                this.activation = new PdfRichMediaActivation(settingsAlias);
+                this.activation = new PdfRichMediaActivation(activationDictionary);
             }
             else
             {

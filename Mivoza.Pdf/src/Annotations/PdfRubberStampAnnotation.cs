@@ -28,8 +28,8 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Wraps an existing dictionary read from a file; its entries are left as found.
         /// </summary>
-        internal PdfRubberStampAnnotation(PdfCosDictionary rootCaption)
-            : base(rootCaption)
+        internal PdfRubberStampAnnotation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
             annotationType = PdfAnnotationType.RubberStamp;
         }
@@ -64,34 +64,34 @@ namespace Mivoza.Pdf.Annotations
             betweenLink[PdfNames.Subtype] = PdfNames.Form;
             betweenLink[PdfNames.FormType] = new PdfCosNumber(1);
 
-            PdfCosDictionary itemRecord = new PdfCosDictionary();
-            itemRecord["/StampText"] = platformTitle.ContentStreamContainer;
-            PdfCosArray standardConnection = new PdfCosArray();
-            standardConnection.Add(PdfNames.PDF);
-            PdfCosDictionary attachmentRead = new PdfCosDictionary();
-            attachmentRead[PdfNames.ProcSet] = standardConnection;
-            attachmentRead[PdfNames.XObject] = itemRecord;
+            PdfCosDictionary xObjects = new PdfCosDictionary();
+            xObjects["/StampText"] = platformTitle.ContentStreamContainer;
+            PdfCosArray procSet = new PdfCosArray();
+            procSet.Add(PdfNames.PDF);
+            PdfCosDictionary resources = new PdfCosDictionary();
+            resources[PdfNames.ProcSet] = procSet;
+            resources[PdfNames.XObject] = xObjects;
             // Stays empty when opacity is fully opaque or out of range, so no graphics state is
             // referenced.
-            string progressTags = "";
+            string opacityOperator = "";
             // Opacity 1 needs no transparency state; values outside 0 to 1 are ignored.
             if (Opacity < 1 && Opacity >= 0)
             {
-                PdfCosDictionaryContainer clipboardContext = new PdfCosDictionaryContainer();
-                clipboardContext[PdfNames.Type] = PdfNames.ExtGState;
-                clipboardContext[PdfNames.CA] = new PdfCosNumber(Opacity);
+                PdfCosDictionaryContainer opacityState = new PdfCosDictionaryContainer();
+                opacityState[PdfNames.Type] = PdfNames.ExtGState;
+                opacityState[PdfNames.CA] = new PdfCosNumber(Opacity);
                 // Both stroke (CA) and fill (ca) alpha are set so text and border fade alike.
-                clipboardContext[PdfNames.ca] = new PdfCosNumber(Opacity);
-                PdfCosDictionary systemBuilder = new PdfCosDictionary();
-                systemBuilder["/Opacity"] = clipboardContext;
-                attachmentRead[PdfNames.ExtGState] = systemBuilder;
-                progressTags = "/Opacity gs\r\n";
+                opacityState[PdfNames.ca] = new PdfCosNumber(Opacity);
+                PdfCosDictionary extGStates = new PdfCosDictionary();
+                extGStates["/Opacity"] = opacityState;
+                resources[PdfNames.ExtGState] = extGStates;
+                opacityOperator = "/Opacity gs\r\n";
             }
 
-            betweenLink[PdfNames.Resources] = attachmentRead;
+            betweenLink[PdfNames.Resources] = resources;
 
             betweenLink.InternalStream = new PdfBlockStream();
-            Pcl.ContentStreamWriter.WriteString(betweenLink.InternalStream, progressTags);
+            Pcl.ContentStreamWriter.WriteString(betweenLink.InternalStream, opacityOperator);
 
             // Width and height come from the rectangle corners; Abs allows corners given in either
             // order.
@@ -110,18 +110,18 @@ namespace Mivoza.Pdf.Annotations
 
             betweenLink[PdfNames.BBox] = new PdfCosArray(workingBitmap);
 
-            double[] currentLeft = Pcl.PdfContentStreamWriter.GetRotationMatrix(workingBitmap, Rotation);
-            betweenLink[PdfNames.Matrix] = new PdfCosArray(currentLeft);
+            double[] matrix = Pcl.PdfContentStreamWriter.GetRotationMatrix(workingBitmap, Rotation);
+            betweenLink[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             // Without a color only the opacity prefix is written and the stream stays unfiltered.
             if (Color != null)
             {
-                int automationView = Color.GetComponents(doubleBuffer, 0);
+                int componentCount = Color.GetComponents(doubleBuffer, 0);
 
                 Pcl.PdfContentStreamWriter.SetStrokeColorSpace(betweenLink.InternalStream, Color.ColorSpace.DeviceName);
-                Pcl.PdfContentStreamWriter.SetStrokeColor(betweenLink.InternalStream, Color.ColorSpace, doubleBuffer, 0, automationView);
+                Pcl.PdfContentStreamWriter.SetStrokeColor(betweenLink.InternalStream, Color.ColorSpace, doubleBuffer, 0, componentCount);
                 Pcl.PdfContentStreamWriter.SetFillColorSpace(betweenLink.InternalStream, Color.ColorSpace.DeviceName);
-                Pcl.PdfContentStreamWriter.SetFillColor(betweenLink.InternalStream, Color.ColorSpace, doubleBuffer, 0, automationView);
+                Pcl.PdfContentStreamWriter.SetFillColor(betweenLink.InternalStream, Color.ColorSpace, doubleBuffer, 0, componentCount);
 
                 Pcl.PdfContentStreamWriter.SetLineWidth(betweenLink.InternalStream, 1);
                 // Border inset by 1 on each side with corner values 5, so a 200x50 box gets a
@@ -142,9 +142,9 @@ namespace Mivoza.Pdf.Annotations
             }
 
 
-            PdfCosDictionary backLink = new PdfCosDictionary();
-            backLink[PdfNames.N] = betweenLink;
-            AnnotationDictionary[PdfNames.AP] = backLink;
+            PdfCosDictionary appearanceDictionary = new PdfCosDictionary();
+            appearanceDictionary[PdfNames.N] = betweenLink;
+            AnnotationDictionary[PdfNames.AP] = appearanceDictionary;
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Annotations
                 // Setting the same name again does nothing, so no redraw happens.
                 if (value != StampName)
                 {
-                    if (PdfRubberStampAnnotationName.DeployBookmark(value))
+                    if (PdfRubberStampAnnotationName.IsStandardName(value))
                     {
                         AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
                         GenerateAppearance();
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Annotations
                 if (Opacity != value)
                 {
                     base.Opacity = value;
-                    if (PdfRubberStampAnnotationName.DeployBookmark(StampName))
+                    if (PdfRubberStampAnnotationName.IsStandardName(StampName))
                     {
                         GenerateAppearance();
                     }

@@ -32,22 +32,22 @@ namespace Mivoza.Pdf.Annotations
         /// Exact, case-sensitive match against the standard names; null and custom names return
         /// false.
         /// </summary>
-        internal static bool DeployBookmark(string rootCaption)
+        internal static bool IsStandardName(string name)
         {
-            return rootCaption == Approved     ||
-                   rootCaption == AsIs         ||
-                   rootCaption == Confidential ||
-                   rootCaption == Departmental ||
-                   rootCaption == Draft        ||
-                   rootCaption == Experimental ||
-                   rootCaption == Expired      ||
-                   rootCaption == Final        ||
-                   rootCaption == ForComment   ||
-                   rootCaption == ForPublicRelease ||
-                   rootCaption == NotApproved  ||
-                   rootCaption == NotForPublicRelease ||
-                   rootCaption == Sold         ||
-                   rootCaption == TopSecret;
+            return name == Approved     ||
+                   name == AsIs         ||
+                   name == Confidential ||
+                   name == Departmental ||
+                   name == Draft        ||
+                   name == Experimental ||
+                   name == Expired      ||
+                   name == Final        ||
+                   name == ForComment   ||
+                   name == ForPublicRelease ||
+                   name == NotApproved  ||
+                   name == NotForPublicRelease ||
+                   name == Sold         ||
+                   name == TopSecret;
         }
     }
 }

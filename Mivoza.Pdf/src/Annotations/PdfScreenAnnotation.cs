@@ -11,8 +11,8 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class PdfScreenAnnotation : PdfAnnotation
     {
-        private RenditionAction firstCaption;
-        private PdfFormXObject valuesList;
+        private RenditionAction renditionAction;
+        private PdfFormXObject placeholder;
 
         /// <summary>
         /// Builds the whole nested action chain up front, so every property below can reach its
@@ -24,44 +24,44 @@ namespace Mivoza.Pdf.Annotations
 
             annotationType = PdfAnnotationType.Screen;
 
-            firstCaption = new RenditionAction();
-            firstCaption.ScreenAnnotation = this;
+            renditionAction = new RenditionAction();
+            renditionAction.ScreenAnnotation = this;
 
-            firstCaption.Rendition = new MediaRendition();
-            firstCaption.Rendition.MediaClip = new MediaClipData();
-            firstCaption.Rendition.MediaClip.Data = new PdfFileSpecification();
-            firstCaption.Rendition.MediaClip.Data.EmbeddedFiles = new EmbeddedFilesDictionary();
-            firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream = new EmbeddedFileStream();
+            renditionAction.Rendition = new MediaRendition();
+            renditionAction.Rendition.MediaClip = new MediaClipData();
+            renditionAction.Rendition.MediaClip.Data = new PdfFileSpecification();
+            renditionAction.Rendition.MediaClip.Data.EmbeddedFiles = new EmbeddedFilesDictionary();
+            renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.FileStream = new EmbeddedFileStream();
 
             // The action dictionary goes into /A at once, so later property edits land in this
             // annotation.
-            AnnotationDictionary[PdfNames.A] = firstCaption.CosAction;
+            AnnotationDictionary[PdfNames.A] = renditionAction.CosAction;
         }
 
         /// <summary>
         /// When read from a file without /A, renditionAction stays null: movie getters return defaults
         /// and setters do nothing.
         /// </summary>
-        internal PdfScreenAnnotation(PdfCosDictionary rootCaption)
-            : base(rootCaption)
+        internal PdfScreenAnnotation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
-            PdfCosDictionary returnCaption = rootCaption[PdfNames.A] as PdfCosDictionary;
+            PdfCosDictionary actionDictionary = dictionary[PdfNames.A] as PdfCosDictionary;
 
-            if (returnCaption != null)
+            if (actionDictionary != null)
             {
-                firstCaption = new RenditionAction(returnCaption);
-                firstCaption.ScreenAnnotation = this;
+                renditionAction = new RenditionAction(actionDictionary);
+                renditionAction.ScreenAnnotation = this;
             }
 
-            PdfCosDictionary cardStack = rootCaption[PdfNames.MK] as PdfCosDictionary;
+            PdfCosDictionary mkDictionary = dictionary[PdfNames.MK] as PdfCosDictionary;
 
-            if (cardStack != null)
+            if (mkDictionary != null)
             {
-                PdfCosStream progContext = cardStack[PdfNames.I] as PdfCosStream;
+                PdfCosStream iconStream = mkDictionary[PdfNames.I] as PdfCosStream;
 
-                if (progContext != null)
+                if (iconStream != null)
                 {
-                    valuesList = new PdfFormXObject(progContext);
+                    placeholder = new PdfFormXObject(iconStream);
                 }
             }
 
@@ -101,9 +101,9 @@ namespace Mivoza.Pdf.Annotations
             {
                 byte[] moviePayload = null;
 
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
-                    moviePayload = firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Data;
+                    moviePayload = renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Data;
                 }
 
                 return moviePayload;
@@ -115,9 +115,9 @@ namespace Mivoza.Pdf.Annotations
                     throw new System.ArgumentNullException("MoviePayload", "MoviePayload cannot be null.");
                 }
 
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
-                    firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Data = value;
+                    renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Data = value;
                 }
             }
         }
@@ -128,9 +128,9 @@ namespace Mivoza.Pdf.Annotations
             {
                 string mimeType = null;
 
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
-                    mimeType = firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Subtype;
+                    mimeType = renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Subtype;
                 }
 
                 return mimeType;
@@ -142,12 +142,12 @@ namespace Mivoza.Pdf.Annotations
                     throw new System.ArgumentNullException("MimeType", "MimeType cannot be null or empty.");
                 }
 
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
                     // The media type is written in two places in the action chain, and both must
                     // stay in step.
-                    firstCaption.Rendition.MediaClip.ContentType = value;
-                    firstCaption.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Subtype = value;
+                    renditionAction.Rendition.MediaClip.ContentType = value;
+                    renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.FileStream.Subtype = value;
                 }
             }
         }
@@ -156,16 +156,16 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return valuesList;
+                return placeholder;
             }
             set
             {
                 // Reassigning the same form does nothing, so the appearance is not rebuilt.
-                if (valuesList != value)
+                if (placeholder != value)
                 {
-                    valuesList = value;
+                    placeholder = value;
 
-                    if (valuesList != null)
+                    if (placeholder != null)
                     {
                         PdfCosDictionary cardStack = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Annotations
                             AnnotationDictionary[PdfNames.MK] = cardStack;
                         }
 
-                        cardStack[PdfNames.I] = valuesList.ContentStreamContainer;
+                        cardStack[PdfNames.I] = placeholder.ContentStreamContainer;
                     }
                     else
                     {
@@ -207,18 +207,18 @@ namespace Mivoza.Pdf.Annotations
             {
                 bool wantShow = false;
 
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
-                    wantShow = firstCaption.Rendition.Continuous;
+                    wantShow = renditionAction.Rendition.Continuous;
                 }
 
                 return wantShow;
             }
             set
             {
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
-                    firstCaption.Rendition.Continuous = value;
+                    renditionAction.Rendition.Continuous = value;
                 }
             }
         }
@@ -232,18 +232,18 @@ namespace Mivoza.Pdf.Annotations
             {
                 double duration = -1;
 
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
-                    duration = firstCaption.Rendition.Duration;
+                    duration = renditionAction.Rendition.Duration;
                 }
 
                 return duration;
             }
             set
             {
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
-                    firstCaption.Rendition.Duration = value;
+                    renditionAction.Rendition.Duration = value;
                 }
             }
         }
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Annotations
             // visual rectangle, and are zero-sized when neither is set.
             if (isStandardAppearance)
             {
-                if (valuesList != null)
+                if (placeholder != null)
                 {
                     double dimIncrement = 0;
                     double dimStep = 0;
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Annotations
 
                     PdfAnnotationAppearance appeComponent = new PdfAnnotationAppearance(dimIncrement, dimStep);
 
-                    appeComponent.Graphics.DrawFormXObject(valuesList,
+                    appeComponent.Graphics.DrawFormXObject(placeholder,
                         0, 0, appeComponent.Width, appeComponent.Height);
 
                     NormalAppearance = appeComponent;
@@ -302,9 +302,9 @@ namespace Mivoza.Pdf.Annotations
             {
                 string movieName = "";
 
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
-                    movieName = firstCaption.Rendition.MediaClip.Data.FileName;
+                    movieName = renditionAction.Rendition.MediaClip.Data.FileName;
                 }
 
                 return movieName;
@@ -316,16 +316,16 @@ namespace Mivoza.Pdf.Annotations
                     throw new System.ArgumentNullException("MovieFile", "MovieFile cannot be null or empty.");
                 }
 
-                if (firstCaption != null)
+                if (renditionAction != null)
                 {
                     string moviePath = value;
 
                     // The file name is written to three places in the action chain; all three must
                     // agree.
-                    firstCaption.Rendition.MediaClip.Data.FileName = moviePath;
-                    firstCaption.Rendition.Name = moviePath;
+                    renditionAction.Rendition.MediaClip.Data.FileName = moviePath;
+                    renditionAction.Rendition.Name = moviePath;
 
-                    firstCaption.Rendition.MediaClip.Name = moviePath;
+                    renditionAction.Rendition.MediaClip.Name = moviePath;
                 }
             }
         }

@@ -39,8 +39,8 @@ namespace Mivoza.Pdf.Annotations
 		/// Initializes a new instance of the <see cref="PdfSoundAnnotation"/> class.
 		/// </summary>
 		/// <param name="dictionary">Source PdfDictionary that contains annotation data.</param>
-		internal PdfSoundAnnotation(PdfCosDictionary rootCaption)
-			: base(rootCaption)
+		internal PdfSoundAnnotation(PdfCosDictionary dictionary)
+			: base(dictionary)
 		{
 			this.annotationType = PdfAnnotationType.Sound;
 
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Annotations
 					// Only names accepted by IsStandardName are written verbatim and trigger an
 					// appearance refresh; any other name goes through EscapeName first and
 					// leaves the current appearance untouched.
-					if (PdfTextAnnotationName.DeployBookmark(value))
+					if (PdfTextAnnotationName.IsStandardName(value))
 					{
 						this.AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value);
 						this.GenerateAppearance();

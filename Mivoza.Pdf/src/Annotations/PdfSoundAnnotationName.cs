@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		/// <param name="str">String to test.</param>
 		/// <returns>Returns true if string is one of supported defaults.</returns>
-		internal static bool DeployBookmark(string str)
+		internal static bool IsStandardName(string str)
 		{
 			// Comparison is ordinal and case-sensitive; "speaker" does not match.
 			return str == Speaker || str == Microphone;

@@ -28,8 +28,8 @@ namespace Mivoza.Pdf.Annotations
 		/// Initializes a new instance of the <see cref="PdfSquareAnnotation"/> class.
 		/// </summary>
 		/// <param name="dictionary">Source PdfDictionary that contains annotation data.</param>
-		internal PdfSquareAnnotation(PdfCosDictionary rootCaption)
-			: base(rootCaption)
+		internal PdfSquareAnnotation(PdfCosDictionary dictionary)
+			: base(dictionary)
 		{
 			this.annotationType = PdfAnnotationType.Square;
 		}
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Annotations
 			PdfCosDictionary resources = new PdfCosDictionary();
 			resources[PdfNames.ProcSet] = procSet;
 
-			string draggingSymbols = string.Empty;
+			string opacityOperator = string.Empty;
 
 			// A graphics state is only added for opacity in [0, 1); full opacity or out-of-range
 			// values draw without one.
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosDictionary graphicsState = new PdfCosDictionary();
 				graphicsState["/Opacity"] = extGState;
 				resources[PdfNames.ExtGState] = graphicsState;
-				draggingSymbols = "/Opacity gs\r\n";
+				opacityOperator = "/Opacity gs\r\n";
 			}
 
 			appearanceStream[PdfNames.Resources] = resources;
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Annotations
 			appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 			appearanceStream.InternalStream = new PdfBlockStream();
-			Mivoza.Pdf.Pcl.ContentStreamWriter.WriteString(appearanceStream.InternalStream, draggingSymbols);
+			Mivoza.Pdf.Pcl.ContentStreamWriter.WriteString(appearanceStream.InternalStream, opacityOperator);
 
 			double borderWidth = this.BorderWidth;
 

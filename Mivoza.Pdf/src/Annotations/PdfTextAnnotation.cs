@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Annotations
 					// Only names accepted here rebuild the standard appearance. Any other name is
 					// stored encoded by EscapeName, and the existing appearance stream is left
 					// as it is.
-					if (PdfTextAnnotationName.DeployBookmark(value))
+					if (PdfTextAnnotationName.IsStandardName(value))
 					{
 						var name = new PdfCosName("/" + value);
 						AnnotationDictionary[PdfNames.Name] = name;

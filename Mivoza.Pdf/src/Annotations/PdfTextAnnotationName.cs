@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Annotations
 		/// The comparison is ordinal and case-sensitive, so "note" or "Note " is rejected, and a
 		/// null name returns false.
 		/// </summary>
-		internal static bool DeployBookmark(string name)
+		internal static bool IsStandardName(string name)
 		{
 			// Keep this list in step with the constants. A new icon added above without a matching
 			// clause here will fail this check.

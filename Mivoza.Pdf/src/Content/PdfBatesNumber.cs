@@ -46,13 +46,13 @@ namespace Mivoza.Pdf.Content
 
             // The provider options are read once and stored on every page, so each page records
             // the same DocSettings.
-            string settings = batesNumberProvider.AttachOptions();
+            string settings = batesNumberProvider.GetBatesSettings();
 
             for (int i = 0; i < document.Pages.Count; i++)
             {
                 // The zero-based page index is passed to the provider to obtain that page's number
                 // text.
-                string prim = batesNumberProvider.UncheckNode(i);
+                string prim = batesNumberProvider.GetBatesText(i);
 
                 PdfStringAppearanceOptions stringAppOpt = new PdfStringAppearanceOptions(batesNumberAppearance.Font, null, batesNumberAppearance.Brush);
                 PdfStringLayoutOptions stringLayoutOpt = new PdfStringLayoutOptions();
@@ -152,15 +152,15 @@ namespace Mivoza.Pdf.Content
             PdfCosArray vs = page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (vs != null)
             {
-                BatesNumberParser args = new BatesNumberParser();
-                args.Context = page.ContentStreamContainer;
-                args.CopyMode = true;
+                BatesNumberParser parser = new BatesNumberParser();
+                parser.Context = page.ContentStreamContainer;
+                parser.CopyMode = true;
 
                 PdfBlockStream sb = new PdfBlockStream();
 
                 int i = 0;
-                int signalHandlingPosition = -1;
-                int tokenPlan = 0;
+                int startIndex = -1;
+                int startIndexOffset = 0;
 
                 // Runs of consecutive streams with CreatedByGraphics false are merged into one buffer and
                 // replaced by a single Flate stream, placed at the position of the first stream in
@@ -170,15 +170,15 @@ namespace Mivoza.Pdf.Content
                     PdfCosStream ls = vs[i] as PdfCosStream;
                     if (ls != null)
                     {
-                        if (ls.ClonePath == false)
+                        if (ls.CreatedByGraphics == false)
                         {
-                            if (signalHandlingPosition == -1)
+                            if (startIndex == -1)
                             {
-                                signalHandlingPosition = i;
+                                startIndex = i;
                             }
 
                             ls.DecodedStream.WriteTo(sb);
-                            tokenPlan++;
+                            startIndexOffset++;
                         }
                         else
                         {
@@ -186,29 +186,29 @@ namespace Mivoza.Pdf.Content
                             // a run at the end of the array is rewritten after the loop.
                             if (sb.Position > 0)
                             {
-                                ReplaceRun(args, sb, vs, signalHandlingPosition, tokenPlan);
+                                ReplaceRun(parser, sb, vs, startIndex, startIndexOffset);
 
                                 // After removing the run, the array shrinks by the run length, so
                                 // i is moved back and the CreatedByGraphics stream is processed next.
-                                i = signalHandlingPosition;
-                                signalHandlingPosition = -1;
-                                tokenPlan = 0;
+                                i = startIndex;
+                                startIndex = -1;
+                                startIndexOffset = 0;
                             }
                             else
                             {
-                                args.OutputStream = new PdfBlockStream();
-                                args.ParseContent(ls.DecodedStream, true, true);
-                                args.OutputStream.Position = 0;
+                                parser.OutputStream = new PdfBlockStream();
+                                parser.ParseContent(ls.DecodedStream, true, true);
+                                parser.OutputStream.Position = 0;
 
                                 // Streams that had a filter are recompressed; unfiltered streams
                                 // get the cleaned bytes as they are.
                                 if (ls[PdfNames.Filter] != null)
                                 {
-                                    ls.InternalStream = StreamFilters.EncodeFlate(args.OutputStream);
+                                    ls.InternalStream = StreamFilters.EncodeFlate(parser.OutputStream);
                                 }
                                 else
                                 {
-                                    ls.InternalStream = args.OutputStream;
+                                    ls.InternalStream = parser.OutputStream;
                                 }
                             }
                         }
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Content
 
                 if (sb.Position > 0)
                 {
-                    ReplaceRun(args, sb, vs, signalHandlingPosition, tokenPlan);
+                    ReplaceRun(parser, sb, vs, startIndex, startIndexOffset);
                 }
             }
         }
@@ -229,24 +229,24 @@ namespace Mivoza.Pdf.Content
         /// Parses a merged run without its Bates number and replaces the run's streams, from
         /// startIndex on, with one Flate stream holding the result.
         /// </summary>
-        private static void ReplaceRun(BatesNumberParser args, PdfBlockStream sb, PdfCosArray vs, int signalHandlingPosition, int tokenPlan)
+        private static void ReplaceRun(BatesNumberParser parser, PdfBlockStream sb, PdfCosArray vs, int startIndex, int startIndexOffset)
         {
             sb.Position = 0;
-            args.OutputStream = new PdfBlockStream();
-            args.ParseContent(sb, true, true);
-            args.OutputStream.Position = 0;
+            parser.OutputStream = new PdfBlockStream();
+            parser.ParseContent(sb, true, true);
+            parser.OutputStream.Position = 0;
 
             PdfCosStream ls = new PdfCosStream();
             ls[PdfNames.Filter] = PdfNames.FlateDecode;
-            ls.InternalStream = StreamFilters.EncodeFlate(args.OutputStream);
+            ls.InternalStream = StreamFilters.EncodeFlate(parser.OutputStream);
 
-            while (tokenPlan > 0)
+            while (startIndexOffset > 0)
             {
-                vs.RemoveAt(signalHandlingPosition);
-                tokenPlan--;
+                vs.RemoveAt(startIndex);
+                startIndexOffset--;
             }
 
-            vs.Insert(signalHandlingPosition, ls);
+            vs.Insert(startIndex, ls);
             sb.SetLength(0);
         }
 

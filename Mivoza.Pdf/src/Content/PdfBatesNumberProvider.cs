@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Content
                 suffix = value ?? "";
             }
         }
-        internal string AttachOptions()
+        internal string GetBatesSettings()
         {
             System.Globalization.CultureInfo invariantCulture = System.Globalization.CultureInfo.InvariantCulture;
             // Invariant culture keeps the numbers free of locale group separators. Prefix and
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Content
 				});
             return s;
         }
-        internal string UncheckNode(int index)
+        internal string GetBatesText(int index)
         {
             System.Globalization.CultureInfo invariantCulture = System.Globalization.CultureInfo.InvariantCulture;
             // Example: StartNumber 100, index 5, NumberOfDigits 6, prefix "AB" gives "AB000105". A

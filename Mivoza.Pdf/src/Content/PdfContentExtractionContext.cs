@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Content
     public class PdfContentExtractionContext
     {
         private TextParserContext textContext;
-        private GroupLoader searchContext;
+        private VisualObjectParserContext visualObjectContext;
 
         //
         // Summary:
@@ -16,10 +16,10 @@ namespace Mivoza.Pdf.Content
         public PdfContentExtractionContext()
         {
             textContext = new TextParserContext(null);
-            searchContext = new GroupLoader(null);
+            visualObjectContext = new VisualObjectParserContext(null);
         }
 
-        internal TextParserContext SelectResource
+        internal TextParserContext TextContext
         {
             get
             {
@@ -44,11 +44,11 @@ namespace Mivoza.Pdf.Content
             }
         }
 
-        internal GroupLoader SearchContext
+        internal VisualObjectParserContext VisualObjectContext
         {
             get
             {
-                return searchContext;
+                return visualObjectContext;
             }
         }
     }

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Content
             }
         }
 
-        internal void AttachOptions()
+        internal void ParsePageContent()
         {
             PdfCosArray contents = _page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 
@@ -99,12 +99,12 @@ namespace Mivoza.Pdf.Content
             {
                 VisualObjectParser graphicsHelper = new VisualObjectParser();
 
-                context.SearchContext.Resources = _page.ContentStreamContainer;
-                context.SearchContext.Encodings = _pageEncodings;
-                context.SearchContext.GeneratePartition = includeImageData;
-                context.SearchContext.ShowFile = keepGraphicContainers;
+                context.VisualObjectContext.Resources = _page.ContentStreamContainer;
+                context.VisualObjectContext.Encodings = _pageEncodings;
+                context.VisualObjectContext.IncludeImageData = includeImageData;
+                context.VisualObjectContext.KeepGraphicContainers = keepGraphicContainers;
 
-                graphicsHelper.Context = context.SearchContext;
+                graphicsHelper.Context = context.VisualObjectContext;
 
                 PdfBlockStream buffer = new PdfBlockStream();
 
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Content
 
                 // Corners and points are mapped from content space to page space using the page's
                 // boxes and rotation, recursing into form objects.
-                UncheckNode(graphicsHelper.VisualObjects);
+                TransformToVisual(graphicsHelper.VisualObjects);
 
                 visualObjectCollection = new PdfVisualObjectCollection(graphicsHelper.VisualObjects);
             }
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Content
             return visualObjectCollection;
         }
 
-        private void UncheckNode(IList<PdfVisualObject> dataSource)
+        private void TransformToVisual(IList<PdfVisualObject> dataSource)
         {
             for (int i = 0; i < dataSource.Count; i++)
             {
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Content
                         formXObjectVisualObject.FormXObjectCorners[j] = PdfPageTransformTools.StandardToVisual(formXObjectVisualObject.FormXObjectCorners[j], _page);
                     }
 
-                    UncheckNode(formXObjectVisualObject.VisualObjects);
+                    TransformToVisual(formXObjectVisualObject.VisualObjects);
                 }
                 else if (dataSource[i].Type == PdfVisualObjectType.Text)
                 {
@@ -370,17 +370,17 @@ namespace Mivoza.Pdf.Content
             {
                 // Extraction bounds are converted into the content coordinates the parser works in
                 // before parsing starts.
-                if (context.SelectResource.ExtractionOptions != null && context.SelectResource.ExtractionOptions.VisualExtractionBounds != null)
+                if (context.TextContext.ExtractionOptions != null && context.TextContext.ExtractionOptions.VisualExtractionBounds != null)
                 {
-                    context.SelectResource.ExtractionOptions.SearchContext = PdfPageTransformTools.VisualToStandardRectangle(context.SelectResource.ExtractionOptions.VisualExtractionBounds, _page);
+                    context.TextContext.ExtractionOptions.StandardBounds = PdfPageTransformTools.VisualToStandardRectangle(context.TextContext.ExtractionOptions.VisualExtractionBounds, _page);
                 }
 
                 T graphicsHelper = new T();
 
-                context.SelectResource.Resources = _page.ContentStreamContainer;
-                context.SelectResource.Encodings = _pageEncodings;
+                context.TextContext.Resources = _page.ContentStreamContainer;
+                context.TextContext.Encodings = _pageEncodings;
 
-                graphicsHelper.Context = context.SelectResource;
+                graphicsHelper.Context = context.TextContext;
 
                 PdfBlockStream buffer = new PdfBlockStream();
 
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Content
 
                 graphicsHelper.ParseContent(buffer, true, true);
 
-                if (context.SelectResource.ExtractionOptions != null && context.SelectResource.ExtractionOptions.VisualExtractionBounds != null)
+                if (context.TextContext.ExtractionOptions != null && context.TextContext.ExtractionOptions.VisualExtractionBounds != null)
                 {
                     // With bounds set, fragments that have no glyphs left inside the bounds are
                     // dropped. The loop runs backwards because items are removed.
@@ -448,7 +448,7 @@ namespace Mivoza.Pdf.Content
 
                     // Refreshes the fragment from its glyphs after their corners have been mapped
                     // in place.
-                    textFragment.BuildEditor();
+                    textFragment.UpdateFragmentCorners();
                 }
             }
 
@@ -724,7 +724,7 @@ namespace Mivoza.Pdf.Content
                     // hit that spans fragments yields one piece per fragment.
                     if (endGlyphIndex >= textFragments[startTextFragmentIndex].Glyphs.Count)
                     {
-                        PdfTextFragment resultTextFragment = textFragments[startTextFragmentIndex].EnableXmlFile(startGlyphIndex, endGlyphIndex - startGlyphIndex);
+                        PdfTextFragment resultTextFragment = textFragments[startTextFragmentIndex].CreateSubset(startGlyphIndex, endGlyphIndex - startGlyphIndex);
                         resultTextFragments.Add(resultTextFragment);
 
                         startTextFragmentIndex++;
@@ -738,7 +738,7 @@ namespace Mivoza.Pdf.Content
                 // boundary, start and end are both 0 and nothing more is added.
                 if (startGlyphIndex != endGlyphIndex)
                 {
-                    PdfTextFragment resultTextFragment = textFragments[startTextFragmentIndex].EnableXmlFile(startGlyphIndex, endGlyphIndex - startGlyphIndex);
+                    PdfTextFragment resultTextFragment = textFragments[startTextFragmentIndex].CreateSubset(startGlyphIndex, endGlyphIndex - startGlyphIndex);
                     resultTextFragments.Add(resultTextFragment);
                 }
 

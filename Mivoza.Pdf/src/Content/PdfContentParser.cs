@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Content
         public void ParseContent(PdfStream stream, bool clearOperandsList, bool notifyEndParsing)
         {
             TokenType upcaseToken;
-            int algoColumn = 0;
+            int tokenLength = 0;
             bool duplicateInt = false;
             stopRequested = false;
 			// Both indexes restart at zero for every stream, so the first operator's range starts
@@ -117,11 +117,11 @@ namespace Mivoza.Pdf.Content
                     break;
                 }
 
-                algoColumn = this.lexer.Lexer.NextToken(this.workBuffer, out upcaseToken);
+                tokenLength = this.lexer.Lexer.NextToken(this.workBuffer, out upcaseToken);
 
                 // A negative length from the tokenizer means the bytes could not form a token, and
                 // the whole stream is rejected.
-                if (algoColumn < 0)
+                if (tokenLength < 0)
                 {
                     throw new PdfInvalidPageContentException(InvalidInstructionMessage);
                 }
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Content
                     case TokenType.IDENT:
                         // Name bytes are read without the leading slash, so one is added to match
                         // the PdfNames form, for example "/F1".
-                        cosObject = PdfNames.GetMatchingName("/" + WinAnsiEncoding.Instance.Decode(this.workBuffer, 0, algoColumn));
+                        cosObject = PdfNames.GetMatchingName("/" + WinAnsiEncoding.Instance.Decode(this.workBuffer, 0, tokenLength));
                         operands.Add(cosObject);
                         break;
 
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Content
                         numericOperands[0] += 1;
                         // Numbers go only into numericOperands and never into operands, so the two
                         // lists are indexed independently.
-                        numericOperands[(int)numericOperands[0]] = PdfStringConverter.ParseNumber(this.workBuffer, 0, algoColumn);
+                        numericOperands[(int)numericOperands[0]] = PdfStringConverter.ParseNumber(this.workBuffer, 0, tokenLength);
                         break;
 
                     case TokenType.REALNUMBER:
@@ -174,13 +174,13 @@ namespace Mivoza.Pdf.Content
                             throw new PdfInvalidPageContentException(InvalidInstructionMessage);
                         }
                         numericOperands[0] += 1;
-                        numericOperands[(int)numericOperands[0]] = PdfStringConverter.ParseNumber(this.workBuffer, 0, algoColumn);
+                        numericOperands[(int)numericOperands[0]] = PdfStringConverter.ParseNumber(this.workBuffer, 0, tokenLength);
                         break;
 
                     case TokenType.STRING:
                         // The bytes are copied because workBuffer is reused by the next token.
-                        byte[] binaryValue = new byte[algoColumn];
-                        Array.Copy(workBuffer, binaryValue, algoColumn);
+                        byte[] binaryValue = new byte[tokenLength];
+                        Array.Copy(workBuffer, binaryValue, tokenLength);
 						cosObject = new PdfCosString();
 						(cosObject as PdfCosString).BinaryValue = binaryValue;
                         this.operands.Add(cosObject);
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Content
                         // operator's operands and keyword.
                         this.operatorStartIndex = this.operatorEndIndex;
                         this.operatorEndIndex = stream.Position;
-                        PdfContentStreamOperatorType operator1 = PdfContentStreamOperator.GetOperatorType(this.workBuffer, algoColumn);
+                        PdfContentStreamOperatorType operator1 = PdfContentStreamOperator.GetOperatorType(this.workBuffer, tokenLength);
                         // Handlers get the live operand collections; they must copy anything they
                         // keep, because both are cleared straight after.
                         this.HandleOperator(operator1, this.numericOperands, this.operands);
@@ -263,10 +263,10 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// Throws away every saved state and leaves the given one as the only entry on the stack.
         /// </summary>
-        internal void ReplaceDisk(PdfGraphicsState rootCaption)
+        internal void ResetGraphicsState(PdfGraphicsState state)
         {
             this.graphicsState.Clear();
-            this.graphicsState.Push(rootCaption);
+            this.graphicsState.Push(state);
         }
 
         #endregion
@@ -844,7 +844,7 @@ namespace Mivoza.Pdf.Content
             if (decodeImageData)
             {
                 imageStream.InternalStream = lexer.Stream;
-                imageStream.ReplaceDisk = true;
+                imageStream.DecodeFromCurrentPosition = true;
                 pos1 = lexer.Stream.Position;
 
                 imageStreamObject = PdfImageDecoder.Decode(imageStream, true, true);

@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Content
 		/// Emits the segment as one page drawing operator with invariant-culture numbers, so the
 		/// decimal separator is always a dot.
 		/// </summary>
-		internal string SelectResource()
+		internal string ToContentStreamString()
 		{
 			string result = null;
 

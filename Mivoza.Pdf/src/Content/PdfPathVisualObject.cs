@@ -105,13 +105,13 @@ namespace Mivoza.Pdf.Content
 		/// Same per-segment layout as ToString, but as drawing operators; painting and clipping
 		/// operators are not written here.
 		/// </summary>
-		internal string ShowRegistry()
+		internal string ToContentStreamString()
 		{
 			StringBuilder sb = new StringBuilder();
 
 			for (int i = 0; i < m_pathItemCollection.Count; i++)
 			{
-				sb.Append(m_pathItemCollection[i].SelectResource() + "\r\n");
+				sb.Append(m_pathItemCollection[i].ToContentStreamString() + "\r\n");
 			}
 
 			return sb.ToString();

@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Content
 			return data;
 		}
 
-		internal PdfTextFragment EnableXmlFile(int offset, int length)
+		internal PdfTextFragment CreateSubset(int offset, int length)
 		{
 			if (offset < 0)
 			{
@@ -344,12 +344,12 @@ namespace Mivoza.Pdf.Content
 			}
 
 			subset.Glyphs = new PdfTextGlyphCollection(subsetGlyphs);
-			subset.BuildEditor();
+			subset.UpdateFragmentCorners();
 
 			return subset;
 		}
 
-		internal void BuildEditor()
+		internal void UpdateFragmentCorners()
 		{
 			if (this.glyphs.Count > 0)
 			{

@@ -12,40 +12,40 @@ namespace Mivoza.Pdf.Content
 	{
 		#region Internals
 
-		private int attachOptions;
-		private int uncheckNode;
+		private int charCode;
+		private int codeLength;
 		private string text;
 		private PdfPoint[] glyphCorners;
 
 		internal PdfTextGlyph()
 		{
 			this.glyphCorners = new PdfPoint[4] { new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint() };
-			this.uncheckNode = 1;
+			this.codeLength = 1;
 		}
 
-		internal int AttachOptions
+		internal int CharCode
 		{
 			get
 			{
-				return this.attachOptions;
+				return this.charCode;
 			}
 
 			set
 			{
-				this.attachOptions = value;
+				this.charCode = value;
 			}
 		}
 
-		internal int UncheckNode
+		internal int CodeLength
 		{
 			get
 			{
-				return this.uncheckNode;
+				return this.codeLength;
 			}
 
 			set
 			{
-				this.uncheckNode = value;
+				this.codeLength = value;
 			}
 		}
 

@@ -11,12 +11,12 @@ namespace Mivoza.Pdf.Content
 			: base(list)
 		{ }
 
-		internal void DeployBookmark(int index, PdfTextGlyph item)
+		internal void Insert(int index, PdfTextGlyph item)
 		{
 			this.Items.Insert(index, item);
 		}
 
-		internal void PublishView(int index)
+		internal void RemoveAt(int index)
 		{
 			this.Items.RemoveAt(index);
 		}

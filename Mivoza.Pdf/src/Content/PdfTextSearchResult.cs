@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Content
 			}
 		}
 
-		internal Graphics.PdfStandardRectangle SearchContext
+		internal Graphics.PdfStandardRectangle StandardBounds
 		{
 			get
 			{

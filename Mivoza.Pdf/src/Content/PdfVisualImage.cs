@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Content
                 // again as TIFF or PNG.
                 if (this.imageFormat == PdfVisualImageFormat.Jpeg)
                 {
-                    PdfVisualImage decoded = PdfImageDecoder.DeployBookmark(this.imageDictionary, true);
+                    PdfVisualImage decoded = PdfImageDecoder.Decode(this.imageDictionary, true);
                     s1 = decoded.ImageStream;
                 }
 
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.Content
                     if (this.colorSpace.Type == PdfColorSpaceType.Indexed)
                     {
                         (this.colorSpace as PdfIndexedColorSpace).Init();
-                        encoder.ListDeployment = (this.colorSpace as PdfIndexedColorSpace).RgbColorTable;
+                        encoder.Palette = (this.colorSpace as PdfIndexedColorSpace).RgbColorTable;
                     }
                 }
                 encoder.Encode(output);
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Content
             }
         }
 
-        internal void CleanPath()
+        internal void ClearImage()
         {
             // Redaction works in place on the buffer, so the stream must be a PdfMemoryStream; any
             // other stream type makes the cast give null.
@@ -531,15 +531,15 @@ namespace Mivoza.Pdf.Content
         /// Bounds are inclusive on both axes; each row from top to bottom is cleared between left
         /// and right.
         /// </summary>
-        internal void AllocateDeployment(int left, int top, int right, int bottom)
+        internal void ClearRectangle(int left, int top, int right, int bottom)
         {
             for (int j = top; j <= bottom; j++)
             {
-                this.QuoteFile(left, right, j);
+                this.ClearRow(left, right, j);
             }
         }
 
-        internal void QuoteFile(int startX, int endX, int y)
+        internal void ClearRow(int startX, int endX, int y)
         {
             // An endX of -1 means the row has nothing to clear.
             if (endX == -1) return;

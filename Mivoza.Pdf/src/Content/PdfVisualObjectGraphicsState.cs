@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Content
         private double fillAlpha;
         private double strokeAlpha;
         private PdfPathVisualObject clippingPath;
-        private string filterToken;
+        private string extGStateName;
 
         internal PdfVisualObjectGraphicsState()
         {
@@ -37,10 +37,10 @@ namespace Mivoza.Pdf.Content
             internal set { clippingPath = value; }
         }
 
-        internal string AttachOptions
+        internal string ExtGStateName
         {
-            get { return filterToken; }
-            set { filterToken = value; }
+            get { return extGStateName; }
+            set { extGStateName = value; }
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Core
         System.Random m_random;
 
         long m_startxref;
-        Mivoza.Pdf.Pcl.ContextQueue m_catalog;
+        Mivoza.Pdf.Pcl.CatalogDictionary m_catalog;
         PdfCosDictionaryContainer m_info;
         PdfCosDictionaryContainer m_encrypt;
 
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Core
             pages[PdfNames.Type] = PdfNames.Pages;
             pages[PdfNames.Count] = new PdfCosNumber(0);
 
-            m_catalog = new Pcl.ContextQueue();
+            m_catalog = new Pcl.CatalogDictionary();
             m_catalog[PdfNames.Type] = PdfNames.Catalog;
             m_catalog[PdfNames.Version] = new PdfCosName("/1.4");
             m_catalog[PdfNames.Pages] = pages;
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Core
         {
             if (features != null)
             {
-                m_startxref = TestActivity(stream, password, features);
+                m_startxref = LoadWithFeatures(stream, password, features);
             }
             else
             {
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Core
                     }
                     else
                     {
-                        PartitionResolver cachedCosObject = new PartitionResolver((int)objectNumber, 0);
+                        PdfCosReference cachedCosObject = new PdfCosReference((int)objectNumber, 0);
                         returnValue = m_loader.LoadObject(cachedCosObject, m_securityHandler);
 
                         xref.CosObject = returnValue;
@@ -459,10 +459,10 @@ namespace Mivoza.Pdf.Core
                     PdfPageDirectDestination dest = link.Destination as PdfPageDirectDestination;
                     if (dest != null)
                     {
-                        PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
+                        PdfCosReference cos = dest.CosArray[0] as PdfCosReference;
                         if (cos != null)
                         {
-                            int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
+                            int pageNum = this.m_loader.GetPageIndex(cos.ObjectNumber);
                             if (pageNum >= 0)
                             {
                                 dest.CosArray[0] = new PdfCosNumber(pageNum);
@@ -480,10 +480,10 @@ namespace Mivoza.Pdf.Core
                             dest = action.Destination as PdfPageDirectDestination;
                             if (dest != null)
                             {
-                                PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
+                                PdfCosReference cos = dest.CosArray[0] as PdfCosReference;
                                 if (cos != null)
                                 {
-                                    int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
+                                    int pageNum = this.m_loader.GetPageIndex(cos.ObjectNumber);
                                     if (pageNum >= 0)
                                     {
                                         dest.CosArray[0] = new PdfCosNumber(pageNum);
@@ -535,10 +535,10 @@ namespace Mivoza.Pdf.Core
                 PdfPageDirectDestination dest = destsCollection[i].Destination as PdfPageDirectDestination;
                 if (dest != null)
                 {
-                    PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
+                    PdfCosReference cos = dest.CosArray[0] as PdfCosReference;
                     if (cos != null)
                     {
-                        int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
+                        int pageNum = this.m_loader.GetPageIndex(cos.ObjectNumber);
                         if (pageNum >= 0)
                         {
                             dest.CosArray[0] = new PdfCosNumber(pageNum);
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Core
             // The collection is detached from the temporary document that was used only to build
             // it.
             PdfOutlineItemCollection returnValue = fixDoc.Outline;
-            returnValue.SearchContext = null;
+            returnValue.Document = null;
             fixDoc = null;
 
             return returnValue;
@@ -606,10 +606,10 @@ namespace Mivoza.Pdf.Core
                 PdfPageDirectDestination dest = outlineItem.Destination as PdfPageDirectDestination;
                 if (dest != null)
                 {
-                    PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
+                    PdfCosReference cos = dest.CosArray[0] as PdfCosReference;
                     if (cos != null)
                     {
-                        int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
+                        int pageNum = this.m_loader.GetPageIndex(cos.ObjectNumber);
                         if (pageNum >= 0)
                         {
                             dest.CosArray[0] = new PdfCosNumber(pageNum);
@@ -627,10 +627,10 @@ namespace Mivoza.Pdf.Core
                         dest = action.Destination as PdfPageDirectDestination;
                         if (dest != null)
                         {
-                            PartitionResolver cos = dest.CosArray[0] as PartitionResolver;
+                            PdfCosReference cos = dest.CosArray[0] as PdfCosReference;
                             if (cos != null)
                             {
-                                int pageNum = this.m_loader.GetPageIndex(cos.NavigatePane);
+                                int pageNum = this.m_loader.GetPageIndex(cos.ObjectNumber);
                                 if (pageNum >= 0)
                                 {
                                     dest.CosArray[0] = new PdfCosNumber(pageNum);
@@ -649,7 +649,7 @@ namespace Mivoza.Pdf.Core
             }
         }
 
-        internal ContextQueue Catalog
+        internal CatalogDictionary Catalog
         {
             get { return m_catalog; }
         }
@@ -768,7 +768,7 @@ namespace Mivoza.Pdf.Core
             }
         }
 
-        long TestActivity(Stream stream, string password, PdfDocumentFeatures features)
+        long LoadWithFeatures(Stream stream, string password, PdfDocumentFeatures features)
         {
             long startPosition = stream.Position;
 
@@ -846,13 +846,13 @@ namespace Mivoza.Pdf.Core
                             if (features.EnableDocumentNamedDestinations)
                                 this.m_loader.LoadCatalogEntry("/Dests");
 
-                            if (features.EnableXmlFile)
+                            if (features.EnableDocumentThreads)
                                 this.m_loader.LoadCatalogEntry("/Threads");
 
                             break;
 
                         case "/StructTreeRoot":
-                            if (!features.BuildEditor)
+                            if (!features.EnableDocumentStructureTree)
                                 continue;
 
                             this.m_loader.LoadCatalogEntry("/StructTreeRoot");
@@ -931,7 +931,7 @@ namespace Mivoza.Pdf.Core
             else
                 m_encrypt = null;
 
-            Dictionary<IIndirectObject, bool> commands = m_catalog.UpdateTreeNode();
+            Dictionary<IIndirectObject, bool> commands = m_catalog.CollectContainers();
 
             foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {
@@ -1002,8 +1002,8 @@ namespace Mivoza.Pdf.Core
                 fileId[8], fileId[9], fileId[10], fileId[11], fileId[12], fileId[13], fileId[14], fileId[15]);
 
             PdfCosArray arr = new PdfCosArray();
-            arr.Add(new Pcl.GroupHelper(fileKey));
-            arr.Add(new Pcl.GroupHelper(fileKey));
+            arr.Add(new Pcl.RawCosObject(fileKey));
+            arr.Add(new Pcl.RawCosObject(fileKey));
 
             // A prev of zero or more means a classic trailer dictionary, and a negative prev means
             // a cross-reference stream. The sign is the one recorded by LoadWithFeatures, and the
@@ -1047,7 +1047,7 @@ namespace Mivoza.Pdf.Core
             Pcl.ContentStreamWriter.WriteString(gen.OutputStream, "\n%%EOF\n");
         }
 
-        internal SaveContext AllocateDomain(Stream stream, PdfSecurityHandler security, long startref)
+        internal SaveContext BeginSave(Stream stream, PdfSecurityHandler security, long startref)
         {
             bool assignMembers = true;
 
@@ -1081,7 +1081,7 @@ namespace Mivoza.Pdf.Core
             return gen;
         }
 
-        internal void RemovePciture(SaveContext gen, byte[] fileId)
+        internal void EndSave(SaveContext gen, byte[] fileId)
         {
             long objNum = gen.NextObjectNumber;
 
@@ -1091,7 +1091,7 @@ namespace Mivoza.Pdf.Core
             if (m_encrypt != null)
                 objNum = m_encrypt.AssignObjectNumber(gen, objNum);
 
-            Dictionary<IIndirectObject, bool> commands = m_catalog.UpdateTreeNode();
+            Dictionary<IIndirectObject, bool> commands = m_catalog.CollectContainers();
 
             foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {
@@ -1168,7 +1168,7 @@ namespace Mivoza.Pdf.Core
                 startxref = m_info.AssignObjectNumber(gen, startxref);
             }
 
-            Dictionary<IIndirectObject, bool> commands = m_catalog.UpdateTreeNode();
+            Dictionary<IIndirectObject, bool> commands = m_catalog.CollectContainers();
 
             foreach (KeyValuePair<IIndirectObject, bool> item in commands)
             {

@@ -72,28 +72,28 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Default alignment is Near; subclasses override this.
         /// </summary>
-        internal virtual PdfGraphicAlign DeleteToolbox()
+        internal virtual PdfGraphicAlign GetHorizontalAlign()
         {
             return PdfGraphicAlign.Near;
         }
 
-        internal virtual void AddServer()
+        internal virtual void ResetLayout()
         {
         }
 
         /// <summary>
         /// The base class returns 1 and ignores the layout arguments.
         /// </summary>
-        internal virtual int PublishAssistant(double width, double height, double currentPageWidth, double currentPageHeight, PdfVisualRectangle[] visualRectangles, ref double fixedContentHeight)
+        internal virtual int Layout(double width, double height, double currentPageWidth, double currentPageHeight, PdfVisualRectangle[] visualRectangles, ref double fixedContentHeight)
         {
             return 1;
         }
 
         public abstract double GetContentHeight(double width);
 
-        internal abstract PdfFlowContent[] CloneFile(double width, double height);
+        internal abstract PdfFlowContent[] Split(double width, double height);
 
-        internal virtual void CleanTemplate(PdfGraphics graphics, double width, double height, double currentPageWidth, double currentPageHeight, PdfVisualRectangle[] visualRectangles)
+        internal virtual void Draw(PdfGraphics graphics, double width, double height, double currentPageWidth, double currentPageHeight, PdfVisualRectangle[] visualRectangles)
         {
         }
 
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Resets the width recorded for the cached height to 0 before asking for the height at the
         /// given width.
         /// </summary>
-        internal double CloneDatabase(double width)
+        internal double RecalculateContentHeight(double width)
         {
             widthForContentHeight = 0;
             return GetContentHeight(width);

@@ -238,13 +238,13 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             // One counter per level, so a level 3 heading has three numbers.
-            heading.ExitDomain = new int[heading.Level];
+            heading.NumberingLevels = new int[heading.Level];
 
             if (isNewSectionHeading || isSameHeading)
             {
                 // Copies the parent's or sibling's counters; a parent has fewer levels, so the
                 // rest of the array stays to be filled.
-                Array.Copy(_headings[index].ExitDomain, heading.ExitDomain, _headings[index].ExitDomain.Length);
+                Array.Copy(_headings[index].NumberingLevels, heading.NumberingLevels, _headings[index].NumberingLevels.Length);
 
                 if (isNewSectionHeading)
                 {
@@ -252,35 +252,35 @@ namespace Mivoza.Pdf.FlowDocument
                     //present in the previously added sibling heading
 
                     //number of elements to fill --> _id.Length - _headings[i]._id.Length
-                    index = _headings[index].ExitDomain.Length;
+                    index = _headings[index].NumberingLevels.Length;
                     // Levels below the parent start at 1; for example, after parent 2.3, a level 3
                     // heading becomes 2.3.1.
-                    for (; index < heading.ExitDomain.Length; index++)
+                    for (; index < heading.NumberingLevels.Length; index++)
                     {
-                        heading.ExitDomain[index] = 1;
+                        heading.NumberingLevels[index] = 1;
                     }
                 }
                 else
                 {
                     //IsSameHeading
-                    heading.ExitDomain[heading.Level - 1]++;
+                    heading.NumberingLevels[heading.Level - 1]++;
                 }
             }
             else
             {
                 //no previous related heading was found, prepare to use new _id
-                for (index = 0; index < heading.ExitDomain.Length; index++)
+                for (index = 0; index < heading.NumberingLevels.Length; index++)
                 {
-                    heading.ExitDomain[index] = 1;
+                    heading.NumberingLevels[index] = 1;
                 }
             }
 
             //insert heading _id string into main paragraph text box
-            PdfFormattedTextBlock backupTextBox = new PdfFormattedTextBlock(heading.ReduceBookmark.Paragraphs[0].Blocks[0] as PdfFormattedTextBlock);
+            PdfFormattedTextBlock backupTextBox = new PdfFormattedTextBlock(heading.FormattedContent.Paragraphs[0].Blocks[0] as PdfFormattedTextBlock);
 
-            backupTextBox.Text = heading.BuildGroup + " ";
+            backupTextBox.Text = heading.NumberingPrefix + " ";
 
-            heading.ReduceBookmark.Paragraphs[0].Blocks.Insert(0, backupTextBox);
+            heading.FormattedContent.Paragraphs[0].Blocks.Insert(0, backupTextBox);
         }
         
         /// <summary>
@@ -302,13 +302,13 @@ namespace Mivoza.Pdf.FlowDocument
 
                     PdfOutlineItem item = new PdfOutlineItem();
                     item.Title = _headings[i].ToString();
-                    item.Destination = new PdfNamedDestination() { Name = _headings[i].OpenDomain };
+                    item.Destination = new PdfNamedDestination() { Name = _headings[i].HeadingDestinationName };
 
-                    if (_headings[i].ExtractServer != null)
+                    if (_headings[i].ParentHeading != null)
                     {
                         // The parent must already have an entry; a parent deeper than the maximum
                         // level would have none and this lookup would throw.
-                        PdfOutlineItem itemAux = parentHeadings[_headings[i].ExtractServer];
+                        PdfOutlineItem itemAux = parentHeadings[_headings[i].ParentHeading];
                         currentItems = itemAux.Items;
                     }
 
@@ -348,17 +348,17 @@ namespace Mivoza.Pdf.FlowDocument
                 {
                     if (_headings[i].Level <= tocSettings.MaxHeadingLevelForContentsPage || tocSettings.MaxHeadingLevelForContentsPage == 0)
                     {
-                        PdfFormattedTextBlock tocContentsTextBox = new PdfFormattedTextBlock(_headings[i].ReduceBookmark.ToString(), tocSettings.ContentsTextFont);
+                        PdfFormattedTextBlock tocContentsTextBox = new PdfFormattedTextBlock(_headings[i].FormattedContent.ToString(), tocSettings.ContentsTextFont);
                         tocContentsTextBox.TextColor = tocSettings.ContentsTextColor;
 
                         // Page numbers in this trial pass only size the layout; the final numbers
                         // are computed in the second pass.
-                        string pageIndex = string.Format("{0}", this._fixedDocument.Pages.IndexOf(_headings[i].UpdateAssembly) + 1);
+                        string pageIndex = string.Format("{0}", this._fixedDocument.Pages.IndexOf(_headings[i].HeadingPage) + 1);
                         // A caller-supplied page label for the heading's page replaces the
                         // computed number.
-                        if (tocSettings.ContentsPageNumbers != null && tocSettings.ContentsPageNumbers.ContainsKey(_headings[i].UpdateAssembly))
+                        if (tocSettings.ContentsPageNumbers != null && tocSettings.ContentsPageNumbers.ContainsKey(_headings[i].HeadingPage))
                         {
-                            pageIndex = tocSettings.ContentsPageNumbers[_headings[i].UpdateAssembly];
+                            pageIndex = tocSettings.ContentsPageNumbers[_headings[i].HeadingPage];
                         }
 
                         DelimitedTextBlock tocContentsPageNumber = new DelimitedTextBlock(pageIndex, tocSettings.ContentsTextFont);
@@ -418,15 +418,15 @@ namespace Mivoza.Pdf.FlowDocument
                 {
                     if (_headings[i].Level <= tocSettings.MaxHeadingLevelForContentsPage || tocSettings.MaxHeadingLevelForContentsPage == 0)
                     {
-                        PdfNamedDestination headingDestination = new PdfNamedDestination() { Name = _headings[i].OpenDomain };
+                        PdfNamedDestination headingDestination = new PdfNamedDestination() { Name = _headings[i].HeadingDestinationName };
                         PdfGoToAction headingLinkAction = new PdfGoToAction() { Destination = headingDestination };
 
-                        PdfFormattedTextBlock tocContentsTextBox = new PdfFormattedTextBlock(_headings[i].ReduceBookmark.ToString(), tocSettings.ContentsTextFont);
+                        PdfFormattedTextBlock tocContentsTextBox = new PdfFormattedTextBlock(_headings[i].FormattedContent.ToString(), tocSettings.ContentsTextFont);
 
                         tocContentsTextBox.TextColor = tocSettings.ContentsTextColor;
                         tocContentsTextBox.Action = headingLinkAction;
 
-                        int tocPageIndex = this._fixedDocument.Pages.IndexOf(_headings[i].UpdateAssembly);
+                        int tocPageIndex = this._fixedDocument.Pages.IndexOf(_headings[i].HeadingPage);
 
                         //adjust index if new document pages were 
                         //inserted at an index lower than the current heading page
@@ -440,9 +440,9 @@ namespace Mivoza.Pdf.FlowDocument
                         }
 
                         string pageIndex = string.Format("{0}", tocPageIndex);
-                        if (tocSettings.ContentsPageNumbers != null && tocSettings.ContentsPageNumbers.ContainsKey(_headings[i].UpdateAssembly))
+                        if (tocSettings.ContentsPageNumbers != null && tocSettings.ContentsPageNumbers.ContainsKey(_headings[i].HeadingPage))
                         {
-                            pageIndex = tocSettings.ContentsPageNumbers[_headings[i].UpdateAssembly];
+                            pageIndex = tocSettings.ContentsPageNumbers[_headings[i].HeadingPage];
                         }
 
                         DelimitedTextBlock tocContentsPageNumber = new DelimitedTextBlock(pageIndex, tocSettings.ContentsTextFont);
@@ -806,7 +806,7 @@ namespace Mivoza.Pdf.FlowDocument
                     // for the outline.
                     if (_headings[i].Level < heading.Level)
                     {
-                        heading.ExtractServer = _headings[i];
+                        heading.ParentHeading = _headings[i];
                         break;
                     }
                 }
@@ -814,7 +814,7 @@ namespace Mivoza.Pdf.FlowDocument
                 _headings.Add(heading);
                 // Names are HC followed by the one-based heading count, so they are unique within
                 // this document.
-                heading.OpenDomain = "HC" + _headings.Count.ToString();
+                heading.HeadingDestinationName = "HC" + _headings.Count.ToString();
 
                 //prepare for _id stamping
                 if (heading.AutoNumber)
@@ -836,13 +836,13 @@ namespace Mivoza.Pdf.FlowDocument
 
             PdfVisualRectangle[] boundBoxes = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-            flowContent.AddServer();
+            flowContent.ResetLayout();
 
             // Repeats until the content fits fully, closing the page and continuing on a new page
             // after each partial or empty result.
             do
             {
-                result = flowContent.PublishAssistant(_pageDefaults.Margins.Left, _currentContentLocation, this.CurrentContentWidth, this.CurrentContentHeight, boundBoxes, ref contentHeight);
+                result = flowContent.Layout(_pageDefaults.Margins.Left, _currentContentLocation, this.CurrentContentWidth, this.CurrentContentHeight, boundBoxes, ref contentHeight);
 
                 if (result == LayoutResultPartial || result == LayoutResultFull)
                 {
@@ -865,10 +865,10 @@ namespace Mivoza.Pdf.FlowDocument
                         titleDestinationAdded = true;
 
                         // The page of the heading's first part is the page shown in the contents.
-                        heading.UpdateAssembly = _currentPage;
+                        heading.HeadingPage = _currentPage;
 
                         PdfPageDirectDestination tempDestination = new PdfPageDirectDestination() { Page = _currentPage, ZoomMode = PdfDestinationZoomMode.XYZ, Left = 0, Top = _currentContentLocation, Zoom = 0 };
-                        PdfNamedDestination tempNamedDestination = new PdfNamedDestination() { Name = heading.OpenDomain, Destination = tempDestination };
+                        PdfNamedDestination tempNamedDestination = new PdfNamedDestination() { Name = heading.HeadingDestinationName, Destination = tempDestination };
 
                         //add named destination to collection to be used when building document outline
                         _fixedDocument.NamedDestinations.Add(tempNamedDestination);
@@ -889,7 +889,7 @@ namespace Mivoza.Pdf.FlowDocument
                     }
 
                     //draw content to page graphics
-                    flowContent.CleanTemplate(_currentPage.Graphics, _pageDefaults.Margins.Left, _currentContentLocation, this.CurrentContentWidth, this.CurrentContentHeight, boundBoxes);
+                    flowContent.Draw(_currentPage.Graphics, _pageDefaults.Margins.Left, _currentContentLocation, this.CurrentContentWidth, this.CurrentContentHeight, boundBoxes);
 
                     //this event could be used to draw content placeholders or other elements
                     //after page content has been laid out

@@ -175,11 +175,11 @@ namespace Mivoza.Pdf.FlowDocument
                 // Slot 0 holds the form itself, slot 1 adds the inner margins, slot 2 adds the
                 // outer margins as well.
                 PdfVisualRectangle[] bounds = { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
-                AddServer();
+                ResetLayout();
                 // The huge height stands in for unlimited vertical space, so the height test
                 // cannot fail. The reported height is taken from the outer bounds, not from the
                 // ref output.
-                PublishAssistant(0, 0, width, 999999999d, bounds, ref outputHeight);
+                Layout(0, 0, width, 999999999d, bounds, ref outputHeight);
                 // Resets the counter so the next real layout pass counts as a first pass again.
                 m_drawCounter = 0;
                 contentHeight = bounds[2].Height;
@@ -194,17 +194,17 @@ namespace Mivoza.Pdf.FlowDocument
         /// <param name="drawWidth">Width of the draw.</param>
         /// <param name="drawHeight">Height of the draw.</param>
         /// <returns>The content in the first slot if it fits, otherwise in the second slot.</returns>
-        internal override PdfFlowContent[] CloneFile(double drawWidth, double drawHeight)
+        internal override PdfFlowContent[] Split(double drawWidth, double drawHeight)
         {
             PdfFlowContent[] result = new PdfFlowContent[2];
 
             double outputHeight = 0;
             PdfVisualRectangle[] bounds = { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-            AddServer();
+            ResetLayout();
 
             // Measures at the origin; only the fit result is used and the bounds are thrown away.
-            int fitResult = PublishAssistant(0, 0, drawWidth, drawHeight, bounds, ref outputHeight);
+            int fitResult = Layout(0, 0, drawWidth, drawHeight, bounds, ref outputHeight);
 
             m_drawCounter = 0;
 
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Resets the draw counter.
         /// </summary>
-        internal override void AddServer()
+        internal override void ResetLayout()
         {
             m_drawCounter = 0;
         }
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <param name="bounds">The bounds.</param>
         /// <param name="contentHeight">Height of the content.</param>
         /// <returns></returns>
-        internal override int PublishAssistant(double drawWidth, double drawHeight, double maxRectangleWidth, double maxRectangleHeight, PdfVisualRectangle[] bounds, ref double contentHeight)
+        internal override int Layout(double drawWidth, double drawHeight, double maxRectangleWidth, double maxRectangleHeight, PdfVisualRectangle[] bounds, ref double contentHeight)
         {
             PdfPoint location = new PdfPoint();
             PdfSize size = new PdfSize();
@@ -394,7 +394,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <param name="drawWidth">Width of the draw.</param>
         /// <param name="drawHeight">Height of the draw.</param>
         /// <param name="bounds">The bounds.</param>
-        internal override void CleanTemplate(PdfGraphics graphics, double drawX, double drawY, double drawWidth,
+        internal override void Draw(PdfGraphics graphics, double drawX, double drawY, double drawWidth,
             double drawHeight, PdfVisualRectangle[] bounds)
         {
             // The background fills the inner bounds, which include the inner margins but not the

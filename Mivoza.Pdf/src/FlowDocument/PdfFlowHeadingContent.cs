@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.FlowDocument
         }
 
         internal PdfFlowHeadingContent(PdfFlowHeadingContent source)
-            : base(new PdfFormattedContent(source.ReduceBookmark))
+            : base(new PdfFormattedContent(source.FormattedContent))
         {
             this.level = source.level;
             this.autoNumberIsSet = source.autoNumberIsSet;
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Gets automatically generated numbering for the heading content.
         /// </summary>
-        internal int[] ExitDomain
+        internal int[] NumberingLevels
         {
             get
             {
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Gets automatically generated numbering prefix for the heading content.
         /// </summary>
-        internal string BuildGroup
+        internal string NumberingPrefix
         {
             get
             {
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Gets nuumbering of this content level.
         /// </summary>
-        internal string OpenDomain
+        internal string HeadingDestinationName
         {
             get
             {
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Gets parent heading of this heading.
         /// </summary>
-        internal PdfFlowHeadingContent ExtractServer
+        internal PdfFlowHeadingContent ParentHeading
         {
             get
             {
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Gets page number of the content in the contents page.
         /// </summary>
-        internal PdfPage UpdateAssembly
+        internal PdfPage HeadingPage
         {
             get
             {

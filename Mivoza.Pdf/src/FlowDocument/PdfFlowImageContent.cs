@@ -156,8 +156,8 @@ namespace Mivoza.Pdf.FlowDocument
                 this.widthForContentHeight = width;
                 double childHeight = 0;
                 PdfVisualRectangle[] partLocation = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
-                this.AddServer();
-                this.PublishAssistant(0, 0, width, 999999999, partLocation, ref childHeight);
+                this.ResetLayout();
+                this.Layout(0, 0, width, 999999999, partLocation, ref childHeight);
                 this.heightCalcState = 0;
                 this.contentHeight = partLocation[2].Height;
             }
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.FlowDocument
             return this.contentHeight;
         }
 
-        internal override PdfGraphicAlign DeleteToolbox()
+        internal override PdfGraphicAlign GetHorizontalAlign()
         {
             return this.horizontalAlign;
         }
@@ -174,13 +174,13 @@ namespace Mivoza.Pdf.FlowDocument
         /// An image is never split. It either fits completely ({this, null}) or moves whole to the
         /// next area ({null, this}).
         /// </summary>
-        internal override PdfFlowContent[] CloneFile(double width, double height)
+        internal override PdfFlowContent[] Split(double width, double height)
         {
             PdfFlowContent[] result = new PdfFlowContent[2];
             double childHeight = 0;
             PdfVisualRectangle[] partLocation = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
-            this.AddServer();
-            int state = this.PublishAssistant(0, 0, width, height, partLocation, ref childHeight);
+            this.ResetLayout();
+            int state = this.Layout(0, 0, width, height, partLocation, ref childHeight);
             this.heightCalcState = 0;
             if (state == 1)
             {
@@ -196,12 +196,12 @@ namespace Mivoza.Pdf.FlowDocument
             return result;
         }
 
-        internal override void AddServer()
+        internal override void ResetLayout()
         {
             this.heightCalcState = 0;
         }
 
-        internal override int PublishAssistant(double x, double y, double width, double height, PdfVisualRectangle[] partLocation, ref double childHeight)
+        internal override int Layout(double x, double y, double width, double height, PdfVisualRectangle[] partLocation, ref double childHeight)
         {
             PdfPoint contentPoint = new PdfPoint();
             PdfSize contentSize = new PdfSize();
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.FlowDocument
             return this.step;
         }
 
-        internal override void CleanTemplate(PdfGraphics graphics, double pageCropLeft, double pageCropTop, double pageWidth, double pageHeight, PdfVisualRectangle[] partLocation)
+        internal override void Draw(PdfGraphics graphics, double pageCropLeft, double pageCropTop, double pageWidth, double pageHeight, PdfVisualRectangle[] partLocation)
         {
             if (this.Background != null)
             {

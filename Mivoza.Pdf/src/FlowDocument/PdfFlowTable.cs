@@ -23,14 +23,14 @@ namespace Mivoza.Pdf.FlowDocument
             cellHeight = 0.0;
             rowSpan = 1;
             colSpan = 1;
-            notSetHeader = false;
+            isStub = false;
         }
 
         /// <summary>
         /// A cell flagged with IsStub (the stub left when content is deferred to the next page)
         /// reports false here.
         /// </summary>
-        internal virtual bool ShowRegistry => !notSetHeader;
+        internal virtual bool CanSplit => !isStub;
 
         /// <summary>
         /// Gets or sets a PdfTableRow that contains this cell.
@@ -121,12 +121,12 @@ namespace Mivoza.Pdf.FlowDocument
             }
         }
 
-        internal bool DisableComponent
+        internal bool HorizontalAlignIsSet
         {
             get { return horizontalAlignIsSet; }
             set { horizontalAlignIsSet = value; }
         }
-        internal bool EnableAddin
+        internal bool VerticalAlignIsSet
         {
             get { return verticalAlignIsSet; }
             set { verticalAlignIsSet = value; }
@@ -144,47 +144,47 @@ namespace Mivoza.Pdf.FlowDocument
                 bordersIsSet = true;
             }
         }
-        internal bool NavigatePane
+        internal bool BordersIsSet
         {
             get { return bordersIsSet; }
             set { bordersIsSet = value; }
         }
-        internal bool ListStub
+        internal bool IsStub
         {
-            get { return notSetHeader; }
-            set { notSetHeader = value; }
+            get { return isStub; }
+            set { isStub = value; }
         }
 
-        internal virtual PdfFlowTableCell CheckPage()
+        internal virtual PdfFlowTableCell Clone()
         {
             throw new NotImplementedException();
         }
-        internal virtual PdfFlowTableCell SearchServer()
+        internal virtual PdfFlowTableCell CloneEmpty()
         {
             throw new NotImplementedException();
         }
-        internal virtual double JoinQueue(double width)
+        internal virtual double GetCellHeight(double width)
         {
             return cellHeight;
         }
-        internal virtual PdfFlowTableCell[] ConnectFunction(double width, double height)
+        internal virtual PdfFlowTableCell[] Split(double width, double height)
         {
             throw new NotImplementedException();
         }
-        internal virtual void CloseDatabase(PdfGraphics graphics, int row, double x, double y, double width, double height)
+        internal virtual void Draw(PdfGraphics graphics, int row, double x, double y, double width, double height)
         {
         }
 
-        internal void EditAspect(PdfGraphics graphics, int row, double x, double y, double width, double height)
+        internal void DrawBackground(PdfGraphics graphics, int row, double x, double y, double width, double height)
         {
             // The row argument is passed on as the column index for the background lookup.
-            PdfBrush cellBackground = CloneFile(row);
+            PdfBrush cellBackground = GetBackground(row);
             if (cellBackground != null)
             {
                 graphics.DrawRectangle(cellBackground, x, y, width, height);
             }
         }
-        internal void CleanBitmap(
+        internal void DrawBorders(
             PdfGraphics graphics,
             PdfPen borderTop, PdfPen borderRight, PdfPen borderBottom, PdfPen borderLeft,
             double x, double y, double width, double height)
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
         }
 
-        internal int AllocateSolution() => parent.Table.HideContext(this);
+        internal int GetCellIndex() => parent.Table.GetCellIndex(this);
 
         /// <summary>
         /// Border resolution: a pen set on the cell wins. Otherwise the table border is used, but
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// null and that side's flag not set. Assigning Borders = null explicitly suppresses the
         /// table border. The other three sides follow the same rule, each with its own flag.
         /// </summary>
-        internal PdfPen DeleteToolbox()
+        internal PdfPen GetTopBorder()
         {
             PdfPen native = null;
             if (borders != null && borders.Top != null)
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
             return native;
         }
-        internal PdfPen AddServer()
+        internal PdfPen GetRightBorder()
         {
             PdfPen native = null;
             if (borders != null && borders.Right != null)
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
             return native;
         }
-        internal PdfPen PublishAssistant()
+        internal PdfPen GetBottomBorder()
         {
             PdfPen native = null;
             if (borders != null && borders.Bottom != null)
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
             return native;
         }
-        internal PdfPen CleanTemplate()
+        internal PdfPen GetLeftBorder()
         {
             PdfPen native = null;
             if (borders != null && borders.Left != null)
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Background falls back from the cell to the row, then to the column at the given index.
         /// The index must be valid for Columns when both the cell and row backgrounds are null.
         /// </summary>
-        internal PdfBrush CloneFile(int columnIndex)
+        internal PdfBrush GetBackground(int columnIndex)
         {
             PdfBrush cellBackground = background;
             if (cellBackground == null)
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// An alignment set on the cell wins, even when it is set to Near. Otherwise the column's
         /// alignment applies, and Near is used when the cell has no row or table.
         /// </summary>
-        internal PdfGraphicAlign CloneDatabase(int columnIndex)
+        internal PdfGraphicAlign GetHorizontalAlign(int columnIndex)
         {
             PdfGraphicAlign cellHorizontalAlign = PdfGraphicAlign.Near;
             if (horizontalAlignIsSet)
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
             return cellHorizontalAlign;
         }
-        internal PdfGraphicAlign ReduceBookmark(int columnIndex)
+        internal PdfGraphicAlign GetVerticalAlign(int columnIndex)
         {
             PdfGraphicAlign cellVerticalAlign = PdfGraphicAlign.Near;
             if (verticalAlignIsSet)
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.FlowDocument
         private bool verticalAlignIsSet;
         private PdfFlowContentBorders borders;
         private bool bordersIsSet;
-        private bool notSetHeader;
+        private bool isStub;
     }
 
     /// <summary>
@@ -574,14 +574,14 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 this.Borders = new PdfFlowContentBorders(source.Borders);
             }
-            NavigatePane = source.NavigatePane;
+            BordersIsSet = source.BordersIsSet;
             this.HorizontalAlign = source.HorizontalAlign;
             // Assigning the alignments through their setters marks them as set, so the flags are
             // cleared again. A copy therefore keeps resolving its alignment from the column, as
             // the source would have, unless the flags are set later.
-            this.DisableComponent = false;
+            this.HorizontalAlignIsSet = false;
             this.VerticalAlign = source.VerticalAlign;
-            this.EnableAddin = false;
+            this.VerticalAlignIsSet = false;
             this.ColSpan = source.ColSpan;
             this.RowSpan = source.RowSpan;
             for (int i = 0; i < source.content.Count; i++)
@@ -598,20 +598,20 @@ namespace Mivoza.Pdf.FlowDocument
             get { return content; }
         }
 
-        internal override PdfFlowTableCell CheckPage()
+        internal override PdfFlowTableCell Clone()
         {
             // The clone has the same content. CloneEmpty is the same clone with the content
             // emptied, which the splitter then fills.
             return new PdfFlowTableCompositeCell(this);
         }
-        internal override PdfFlowTableCell SearchServer()
+        internal override PdfFlowTableCell CloneEmpty()
         {
-            PdfFlowTableCompositeCell cell = CheckPage() as PdfFlowTableCompositeCell;
+            PdfFlowTableCompositeCell cell = Clone() as PdfFlowTableCompositeCell;
             cell.content.Clear();
             return cell;
         }
 
-        internal override double JoinQueue(double width)
+        internal override double GetCellHeight(double width)
         {
             // Height is cached per width: it is recomputed only when the width differs from the
             // last one, so -1 from the constructor forces the first computation. Anything that
@@ -621,13 +621,13 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 widthForCellHeight = width;
                 cellHeight = 0;
-                PdfPen borderTop = DeleteToolbox();
+                PdfPen borderTop = GetTopBorder();
                 double borderTopHalfLineWidth = borderTop != null ? borderTop.Width / 2.0 : 0;
-                PdfPen borderRight = AddServer();
+                PdfPen borderRight = GetRightBorder();
                 double borderRightHalfLineWidth = borderRight != null ? borderRight.Width / 2.0 : 0;
-                PdfPen borderBottom = PublishAssistant();
+                PdfPen borderBottom = GetBottomBorder();
                 double borderBottomHalfLineWidth = borderBottom != null ? borderBottom.Width / 2.0 : 0;
-                PdfPen borderLeft = CleanTemplate();
+                PdfPen borderLeft = GetLeftBorder();
                 double borderLeftHalfLineWidth = borderLeft != null ? borderLeft.Width / 2.0 : 0;
 
                 // Vertical overhead is both margins plus half of each horizontal border, because a
@@ -640,25 +640,25 @@ namespace Mivoza.Pdf.FlowDocument
                 double contentWidth = width - this.InnerMargins.Left - this.InnerMargins.Right - borderLeftHalfLineWidth - borderRightHalfLineWidth;
                 for (int i = 0; i < content.Count; i++)
                 {
-                    content[i].AddServer();
+                    content[i].ResetLayout();
                     cellHeight += content[i].GetContentHeight(contentWidth);
                 }
             }
             return cellHeight;
         }
-        internal override PdfFlowTableCell[] ConnectFunction(double width, double height)
+        internal override PdfFlowTableCell[] Split(double width, double height)
         {
             PdfFlowTableCompositeCell currentCell = null;
             PdfFlowTableCompositeCell nextCell = this;
 
 
-            PdfPen borderTop = DeleteToolbox();
+            PdfPen borderTop = GetTopBorder();
             double borderTopHalfLineWidth = borderTop != null ? borderTop.Width / 2.0 : 0;
-            PdfPen borderBottom = PublishAssistant();
+            PdfPen borderBottom = GetBottomBorder();
             double borderBottomHalfLineWidth = borderBottom != null ? borderBottom.Width / 2.0 : 0;
-            PdfPen borderLeft = CleanTemplate();
+            PdfPen borderLeft = GetLeftBorder();
             double borderLeftHalfLineWidth = borderLeft != null ? borderLeft.Width / 2.0 : 0;
-            PdfPen borderRight = AddServer();
+            PdfPen borderRight = GetRightBorder();
             double borderRightHalfLineWidth = borderRight != null ? borderRight.Width / 2.0 : 0;
 
             // width and height for children minus cell's margins and borders
@@ -689,31 +689,31 @@ namespace Mivoza.Pdf.FlowDocument
             // cell moves on unchanged.
             if (childrenHeight < 0)
             {
-                currentCell = (PdfFlowTableCompositeCell)SearchServer();
-                currentCell.ListStub = true;
+                currentCell = (PdfFlowTableCompositeCell)CloneEmpty();
+                currentCell.IsStub = true;
                 nextCell = this;
             }
             else if (index < content.Count)
             {
                 // The overflowing child is asked to split itself into the remaining height.
                 // Element 0 is the part that fits, element 1 is the rest, and either may be null.
-                PdfFlowContent[] splitted = content[index].CloneFile(childrenWidth, childrenHeight - contentHeight);
+                PdfFlowContent[] splitted = content[index].Split(childrenWidth, childrenHeight - contentHeight);
                 // If nothing of the very first child fits, splitting would leave an empty first
                 // piece, so the whole cell is deferred exactly as in the negative-height case.
                 if (splitted[0] == null && index == 0)
                 {
-                    currentCell = (PdfFlowTableCompositeCell)SearchServer();
-                    currentCell.ListStub = true;
+                    currentCell = (PdfFlowTableCompositeCell)CloneEmpty();
+                    currentCell.IsStub = true;
                     nextCell = this;
                 }
                 else
                 {
-                    currentCell = (PdfFlowTableCompositeCell)SearchServer();
+                    currentCell = (PdfFlowTableCompositeCell)CloneEmpty();
                     // The two pieces join at the split, so the first piece drops its bottom margin
                     // and the second piece drops its top margin. Without this the margins would
                     // appear in the middle of the content.
                     currentCell.InnerMargins.Bottom = 0;
-                    nextCell = (PdfFlowTableCompositeCell)SearchServer();
+                    nextCell = (PdfFlowTableCompositeCell)CloneEmpty();
                     nextCell.InnerMargins.Top = 0;
 
                     int i;
@@ -737,30 +737,30 @@ namespace Mivoza.Pdf.FlowDocument
             }
             else // index == Content.Count, widget does not need to be split
             {
-                currentCell = (PdfFlowTableCompositeCell)CheckPage();
+                currentCell = (PdfFlowTableCompositeCell)Clone();
                 currentCell.InnerMargins.Bottom = 0;
-                nextCell = (PdfFlowTableCompositeCell)SearchServer();
+                nextCell = (PdfFlowTableCompositeCell)CloneEmpty();
             }
             // The result is always two cells: what is drawn on this page, then what continues on
             // the next page.
             return new PdfFlowTableCell[2] { currentCell, nextCell };
         }
-        internal override void CloseDatabase(PdfGraphics graphics, int row, double x, double y, double width, double height)
+        internal override void Draw(PdfGraphics graphics, int row, double x, double y, double width, double height)
         {
-            base.EditAspect(graphics, row, x, y, width, height);
+            base.DrawBackground(graphics, row, x, y, width, height);
 
-            PdfPen borderTop = DeleteToolbox();
+            PdfPen borderTop = GetTopBorder();
             double borderTopHalfLineWidth = borderTop != null ? borderTop.Width / 2.0 : 0;
-            PdfPen borderRight = AddServer();
+            PdfPen borderRight = GetRightBorder();
             double borderRightHalfLineWidth = borderRight != null ? borderRight.Width / 2.0 : 0;
-            PdfPen borderBottom = PublishAssistant();
+            PdfPen borderBottom = GetBottomBorder();
             double borderBottomHalfLineWidth = borderBottom != null ? borderBottom.Width / 2.0 : 0;
-            PdfPen borderLeft = CleanTemplate();
+            PdfPen borderLeft = GetLeftBorder();
             double borderLeftHalfLineWidth = borderLeft != null ? borderLeft.Width / 2.0 : 0;
 
             double contentWidth = width - this.InnerMargins.Left - this.InnerMargins.Right - borderLeftHalfLineWidth - borderRightHalfLineWidth;
             double contentHeight = height - this.InnerMargins.Top - this.InnerMargins.Bottom - borderTopHalfLineWidth - borderBottomHalfLineWidth;
-            CleanBitmap(graphics, borderTop, borderRight, borderBottom, borderLeft, x, y, width, height);
+            DrawBorders(graphics, borderTop, borderRight, borderBottom, borderLeft, x, y, width, height);
 
             double contentX = x + this.InnerMargins.Left + borderLeftHalfLineWidth;
             double contentY = y + this.InnerMargins.Top + borderTopHalfLineWidth;
@@ -772,10 +772,10 @@ namespace Mivoza.Pdf.FlowDocument
                     // Centre and far alignment position the block by the cached total height from
                     // GetCellHeight, which already includes margins and borders. The top margin and
                     // top border are then added to reach the start of the content.
-                    contentY = y + (height - JoinQueue(width)) / 2.0 + this.InnerMargins.Top + borderTopHalfLineWidth;
+                    contentY = y + (height - GetCellHeight(width)) / 2.0 + this.InnerMargins.Top + borderTopHalfLineWidth;
                     break;
                 case PdfGraphicAlign.Far:
-                    contentY = y + height - JoinQueue(width) + this.InnerMargins.Top + borderTopHalfLineWidth;
+                    contentY = y + height - GetCellHeight(width) + this.InnerMargins.Top + borderTopHalfLineWidth;
                     break;
                 default:
                     break;
@@ -793,12 +793,12 @@ namespace Mivoza.Pdf.FlowDocument
                 // The x position is reset for every child, because horizontal alignment below may
                 // move it for just one child.
                 contentX = x + this.InnerMargins.Left + borderLeftHalfLineWidth;
-                content[i].AddServer();
-                content[i].PublishAssistant(contentX, contentY, contentWidth, contentHeight, childrenSize, ref currentContentHeight);
+                content[i].ResetLayout();
+                content[i].Layout(contentX, contentY, contentWidth, contentHeight, childrenSize, ref currentContentHeight);
 
                 // Only children whose own alignment is Near are placed by the cell's alignment.
                 // The offsets use the width reported in childrenSize[2] after Layout.
-                if (content[i].DeleteToolbox() == PdfGraphicAlign.Near)
+                if (content[i].GetHorizontalAlign() == PdfGraphicAlign.Near)
                 {
                     PdfGraphicAlign horizontalAlign = this.HorizontalAlign;
                     switch (horizontalAlign)
@@ -818,7 +818,7 @@ namespace Mivoza.Pdf.FlowDocument
                     childrenSize[2].Left = contentX;
                 }
 
-                content[i].CleanTemplate(graphics, contentX, contentY, contentWidth, contentHeight, childrenSize);
+                content[i].Draw(graphics, contentX, contentY, contentWidth, contentHeight, childrenSize);
 
                 // Children stack vertically. currentContentHeight is written by Layout
                 // through the ref parameter.

@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal double[] AddPackage
+		internal double[] ColumnWidths
 		{
 			get
 			{
@@ -237,9 +237,9 @@ namespace Mivoza.Pdf.FlowDocument
 				stringCell.Content = defaultStringCell.Content;
 				stringCell.Font = defaultStringCell.Font;
 				stringCell.HorizontalAlign = defaultStringCell.HorizontalAlign;
-				stringCell.DisableComponent = defaultStringCell.DisableComponent;
+				stringCell.HorizontalAlignIsSet = defaultStringCell.HorizontalAlignIsSet;
 				stringCell.VerticalAlign = defaultStringCell.VerticalAlign;
-				stringCell.EnableAddin = defaultStringCell.EnableAddin;
+				stringCell.VerticalAlignIsSet = defaultStringCell.VerticalAlignIsSet;
 				stringCell.InnerMargins = new PdfFlowContentMargins(defaultStringCell.InnerMargins);
 				stringCell.Multiline = defaultStringCell.Multiline;
 				if (cellContent != null)
@@ -305,24 +305,24 @@ namespace Mivoza.Pdf.FlowDocument
 				double contentHeight = 0;
 				PdfVisualRectangle[] layout = new PdfVisualRectangle[] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 				//reset table here
-				AddServer();
+				ResetLayout();
 				// Lays the table out once with a very large height so no page break happens. The
 				// result is cached per width in widthForContentHeight.
-				PublishAssistant(0, 0, width, 999999999, layout, ref contentHeight);
+				Layout(0, 0, width, 999999999, layout, ref contentHeight);
 				this.contentHeight = layout[2].Height;
 			}
 			return this.contentHeight;
 		}
 
-		internal override PdfFlowContent[] CloneFile(double width, double height)
+		internal override PdfFlowContent[] Split(double width, double height)
 		{
 			PdfFlowContent[] result = new PdfFlowContent[2];
 
 			double contentHeight = 0;
 			PdfVisualRectangle[] layout = new PdfVisualRectangle[] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 			//reset table here
-			AddServer();
-			int state = PublishAssistant(0, 0, width, height, layout, ref contentHeight);
+			ResetLayout();
+			int state = Layout(0, 0, width, height, layout, ref contentHeight);
 			// State -1 means nothing fits, 0 means the table was split, and 1 means everything
 			// fits on this page.
 			if (state == -1)
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					for (int i = 0; i < _headerRowsTable.Rows.Count; i++)
 					{
-						tableOne.HeaderRows.Add(_headerRowsTable.Rows[i].UncheckNode());
+						tableOne.HeaderRows.Add(_headerRowsTable.Rows[i].Clone());
 					}
 				}
 
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.FlowDocument
 				// not in _rows, which is why they are copied from there.
 				for (int i = 0; i <= _lastRowIndex; i++)
 				{
-					tableOne.Rows.Add(_layoutRows[i].UncheckNode());
+					tableOne.Rows.Add(_layoutRows[i].Clone());
 				}
 
 
@@ -362,12 +362,12 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					for (int i = 0; i < _headerRowsTable.Rows.Count; i++)
 					{
-						tableTwo.HeaderRows.Add(_headerRowsTable.Rows[i].UncheckNode());
+						tableTwo.HeaderRows.Add(_headerRowsTable.Rows[i].Clone());
 					}
 				}
 				for (int i = _lastRowIndex + 1; i < _layoutRows.Count; i++)
 				{
-					tableTwo.Rows.Add(_layoutRows[i].UncheckNode());
+					tableTwo.Rows.Add(_layoutRows[i].Clone());
 				}
 				result[0] = tableOne;
 				result[1] = tableTwo;
@@ -381,13 +381,13 @@ namespace Mivoza.Pdf.FlowDocument
 			return result;
 		}
 
-		internal override void AddServer()
+		internal override void ResetLayout()
 		{
 			if (_headerRowsTable != null && _headerRowsTable.Rows.Count > 0)
 			{
 				_headerRowsTable.Background = this.Background;
 				_headerRowsTable.Border = _borderPen;
-				_headerRowsTable.AddServer();
+				_headerRowsTable.ResetLayout();
 			}
 			_headerRowMaxIndex = 0;
 			_firstRowIndex = 0;
@@ -409,13 +409,13 @@ namespace Mivoza.Pdf.FlowDocument
 			BuildCellStore();
 		}
 
-		internal override int PublishAssistant(double offsetX, double offsetY, double availableWidth, double availableHeight, PdfVisualRectangle[] layout, ref double contentHeight)
+		internal override int Layout(double offsetX, double offsetY, double availableWidth, double availableHeight, PdfVisualRectangle[] layout, ref double contentHeight)
 		{
 			double headerTableHeight = 0;
 			double availableHeightLocal = availableHeight;
 			if (_headerRowsTable != null && _headerRowsTable.Rows.Count > 0)
 			{
-				_headerRowsTable.AddServer();
+				_headerRowsTable.ResetLayout();
 				// The header copies the table's margins but without the bottom one, so the body
 				// rows follow right under it.
 				_headerRowsTable.OuterMargins = new PdfFlowContentMargins(OuterMargins);
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.FlowDocument
 					_headerRowsTable.OuterMargins.Top = 0;
 					_headerRowsTable.InnerMargins.Top = 0;
 				}
-				_headerRowsTable.PublishAssistant(offsetX, offsetY, availableWidth, availableHeight, layout, ref contentHeight);
+				_headerRowsTable.Layout(offsetX, offsetY, availableWidth, availableHeight, layout, ref contentHeight);
 				availableHeightLocal -= layout[2].Height;
 				headerTableHeight = layout[2].Height;
 			}
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.FlowDocument
 					// On a continuation page, a row that neither fits nor allows splitting would
 					// never fit, so layout stops with an exception instead of looping over empty
 					// pages.
-					if (index == _firstRowIndex && !_layoutRows[index].SearchPath && _headerRowMaxIndex > 0)
+					if (index == _firstRowIndex && !_layoutRows[index].CanSplit && _headerRowMaxIndex > 0)
 					{
 						throw new PdfInvalidFlowLayoutException("Table layout cannot be performed because a row cannot be fitted in the available space.");
 					}
@@ -467,7 +467,7 @@ namespace Mivoza.Pdf.FlowDocument
 					// height. Otherwise the whole row moves to the next page.
 					if (availableHeightForRow > _layoutRows[index].MinHeight && _layoutRows[index].EnableRowSplit)
 					{
-						PdfFlowTableRow[] newRows = QuoteMethod(_layoutRows[index], availableHeightForRow);
+						PdfFlowTableRow[] newRows = SplitRow(_layoutRows[index], availableHeightForRow);
 						if (newRows[0] != null)
 						{
 							_rowHeights[index] = availableHeightForRow;
@@ -549,7 +549,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return 0;
 		}
 
-		internal override void CleanTemplate(PdfGraphics graphics, double offsetX, double offsetY, double availableWidth, double availableHeight, PdfVisualRectangle[] layout)
+		internal override void Draw(PdfGraphics graphics, double offsetX, double offsetY, double availableWidth, double availableHeight, PdfVisualRectangle[] layout)
 		{
 			if (Background != null)
 			{
@@ -562,8 +562,8 @@ namespace Mivoza.Pdf.FlowDocument
 			double headerTableHeight = 0;
 			if (_headerRowsTable != null && _headerRowsTable.Rows.Count > 0)
 			{
-				_headerRowsTable.CleanTemplate(graphics, offsetX, offsetY, availableWidth, availableHeight, layout);
-				headerTableHeight = _headerRowsTable.CloneDatabase(availableWidth);
+				_headerRowsTable.Draw(graphics, offsetX, offsetY, availableWidth, availableHeight, layout);
+				headerTableHeight = _headerRowsTable.RecalculateContentHeight(availableWidth);
 				// The header's drawn height, minus its margins, places the first body row just
 				// below the header.
 				headerTableHeight = headerTableHeight - _headerRowsTable.OuterMargins.Top - _headerRowsTable.OuterMargins.Bottom -
@@ -592,7 +592,7 @@ namespace Mivoza.Pdf.FlowDocument
 							cellHeight = ProcessToken.cellHeight;
 						}
 
-						cell.CloseDatabase(graphics, j, xOffset, yOffset, cellWidth, cellHeight);
+						cell.Draw(graphics, j, xOffset, yOffset, cellWidth, cellHeight);
 					}
 					// Advances x by every column, including covered ones, so each cell starts at
 					// the left edge of its column.
@@ -776,7 +776,7 @@ namespace Mivoza.Pdf.FlowDocument
 						{
 							cellWidth += _columnWidths[h];
 						}
-						rowW = cell.JoinQueue(cellWidth);
+						rowW = cell.GetCellHeight(cellWidth);
 
 						if (_cellProcessingStore.ContainsKey(cell))
 						{
@@ -954,11 +954,11 @@ namespace Mivoza.Pdf.FlowDocument
 					{
 						cellH += _rowHeights[k];
 					}
-					PdfFlowTableCell[] split = tok.cell.ConnectFunction(tok.cellWidth, cellH);
+					PdfFlowTableCell[] split = tok.cell.Split(tok.cellWidth, cellH);
 					// When a cell cannot be split, CloneEmpty supplies the first part instead.
 					if (split[0] == null)
 					{
-						split[0] = tok.cell.SearchServer();
+						split[0] = tok.cell.CloneEmpty();
 					}
 					ProcessToken localtok = new ProcessToken();
 					localtok.cell = split[0];
@@ -1027,7 +1027,7 @@ namespace Mivoza.Pdf.FlowDocument
 					{
 						// Only a copy of the span's start row is changed, so the row in _rows is
 						// not altered.
-						PdfFlowTableRow upRow = _layoutRows[tok.startRowIndex].UncheckNode();
+						PdfFlowTableRow upRow = _layoutRows[tok.startRowIndex].Clone();
 						int cellIndexInRow = _layoutRows[tok.startRowIndex].Cells.IndexOf(tok.cell);
 						_layoutRows[tok.startRowIndex] = upRow;
 						upRow.Cells[cellIndexInRow] = localtok.cell;
@@ -1082,7 +1082,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return cell;
 		}
 
-		internal int HideContext(PdfFlowTableCell cell)
+		internal int GetCellIndex(PdfFlowTableCell cell)
 		{
 			int cellIndex = -1;
 			int rowIndex = _layoutRows.IndexOf(cell.Row);
@@ -1107,14 +1107,14 @@ namespace Mivoza.Pdf.FlowDocument
 			return cellIndex;
 		}
 
-		internal PdfFlowTableRow[] QuoteMethod(PdfFlowTableRow row, double availableHeight)
+		internal PdfFlowTableRow[] SplitRow(PdfFlowTableRow row, double availableHeight)
 		{
 			PdfFlowTableRow localRow = new PdfFlowTableRow();
 			PdfFlowTableRow rest = new PdfFlowTableRow();
 			localRow.Background = rest.Background = row.Background;
 			int index = row.Table._layoutRows.IndexOf(row);
 
-			bool hasAddins = false;
+			bool hasContent = false;
 			PdfFlowTableCell[] splitCells = null;
 			for (int i = 0; i < _columns.Length; i++)
 			{
@@ -1134,7 +1134,7 @@ namespace Mivoza.Pdf.FlowDocument
 					// and they keep their original cell on this page.
 					if (row.Cells[cellIndex] != null && ProcessToken == null)
 					{
-						splitCells = row.Cells[cellIndex].ConnectFunction(cellWidth, availableHeight);
+						splitCells = row.Cells[cellIndex].Split(cellWidth, availableHeight);
 					}
 					else
 					{
@@ -1154,7 +1154,7 @@ namespace Mivoza.Pdf.FlowDocument
 					}
 					if (splitCells[0] != null)
 					{
-						hasAddins = hasAddins || !splitCells[0].ListStub;
+						hasContent = hasContent || !splitCells[0].IsStub;
 					}
 					if (ProcessToken != null)
 					{
@@ -1170,7 +1170,7 @@ namespace Mivoza.Pdf.FlowDocument
 			PdfFlowTableRow[] result = new PdfFlowTableRow[2];
 			// If no split part holds content, splitting gives nothing, so the row is returned
 			// whole and its cells are pointed back to it.
-			if (hasAddins)
+			if (hasContent)
 			{
 				result[0] = localRow;
 				result[1] = rest;

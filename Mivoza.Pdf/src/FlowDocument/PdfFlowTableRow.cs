@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// True if any non-null cell reports CanSplit; image and form XObject cells always
 		/// report false.
 		/// </summary>
-		internal bool SearchPath
+		internal bool CanSplit
 		{
 			get
 			{
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					if (cells[i] != null)
 					{
-						showBorder = showBorder || cells[i].ShowRegistry;
+						showBorder = showBorder || cells[i].CanSplit;
 					}
 				}
 
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// Copies the row cell by cell, keeping null slots so column positions stay in place.
 		/// Background, MinHeight and EnableRowSplit are not copied.
 		/// </summary>
-		internal virtual PdfFlowTableRow UncheckNode()
+		internal virtual PdfFlowTableRow Clone()
 		{
 			PdfFlowTableRow row = new PdfFlowTableRow();
 
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.FlowDocument
 			{
 				if (cells[i] != null)
 				{
-					row.Cells.Add(cells[i].CheckPage());
+					row.Cells.Add(cells[i].Clone());
 				}
 				else
 				{

@@ -58,11 +58,11 @@ namespace Mivoza.Pdf.FlowDocument
 			{
 				Borders = new PdfFlowContentBorders(source.Borders);
 			}
-			NavigatePane = source.NavigatePane;
+			BordersIsSet = source.BordersIsSet;
 			HorizontalAlign = source.HorizontalAlign;
-			DisableComponent = false;
+			HorizontalAlignIsSet = false;
 			VerticalAlign = source.VerticalAlign;
-			EnableAddin = false;
+			VerticalAlignIsSet = false;
 			ColSpan = source.ColSpan;
 			RowSpan = source.RowSpan;
 		}
@@ -107,21 +107,21 @@ namespace Mivoza.Pdf.FlowDocument
 		/// Each cell is copied through the copy constructor, so a copy shares the font and brush
 		/// instances with its source, while margins and borders are new objects.
 		/// </summary>
-		internal override PdfFlowTableCell CheckPage()
+		internal override PdfFlowTableCell Clone()
 		{
 			return new PdfFlowTableStringCell(this);
 		}
 
-		internal override PdfFlowTableCell SearchServer()
+		internal override PdfFlowTableCell CloneEmpty()
 		{
 			// The copy keeps every layout setting of this cell but has empty text, so it takes up
 			// space in the row without drawing anything.
-			PdfFlowTableStringCell stub = CheckPage() as PdfFlowTableStringCell;
+			PdfFlowTableStringCell stub = Clone() as PdfFlowTableStringCell;
 			stub.text = "";
 			return stub;
 		}
 
-		internal override double JoinQueue(double width)
+		internal override double GetCellHeight(double width)
 		{
 			// The height is cached per width. A change to Content, Font or Multiline after a
 			// measurement at the same width does not reset cellHeight.
@@ -129,13 +129,13 @@ namespace Mivoza.Pdf.FlowDocument
 			{
 				widthForCellHeight = width;
 				cellHeight = 0;
-				PdfPen leftBorder = DeleteToolbox();
+				PdfPen leftBorder = GetTopBorder();
 				var topBorderWidth = leftBorder != null ? leftBorder.Width/2 : 0;
-				PdfPen rightBorder = AddServer();
+				PdfPen rightBorder = GetRightBorder();
 				var bottomBorderWidth = rightBorder != null ? rightBorder.Width/2 : 0;
-				PdfPen topBorder = PublishAssistant();
+				PdfPen topBorder = GetBottomBorder();
 				var leftBorderWidth = topBorder != null ? topBorder.Width/2 : 0;
-				PdfPen bottomBorder = CleanTemplate();
+				PdfPen bottomBorder = GetLeftBorder();
 				var rightBorderWidth = bottomBorder != null ? bottomBorder.Width/2 : 0;
 
 				if (!string.IsNullOrEmpty(text) && font != null)
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.FlowDocument
 						cellHeight += font.Size;
 				}
 				else
-					cellHeight = base.JoinQueue(width);
+					cellHeight = base.GetCellHeight(width);
 			}
 			return cellHeight;
 		}
@@ -158,17 +158,17 @@ namespace Mivoza.Pdf.FlowDocument
 		/// Splits the cell at a page break and returns two cells. The first goes on the current
 		/// page with no bottom margin, and the second carries on with no top margin.
 		/// </summary>
-		internal override PdfFlowTableCell[] ConnectFunction(double width, double height)
+		internal override PdfFlowTableCell[] Split(double width, double height)
 		{
 			PdfFlowTableStringCell cell0 = null;
 			PdfFlowTableStringCell cell1 = this;
 			if (isMultiline)
 			{
-				PdfPen leftBorder = DeleteToolbox();
+				PdfPen leftBorder = GetTopBorder();
 				var topBorderWidth = leftBorder != null ? leftBorder.Width/2 : 0;
-				PdfPen rightBorder = CleanTemplate();
+				PdfPen rightBorder = GetLeftBorder();
 				var rightBorderWidth = rightBorder != null ? rightBorder.Width/2 : 0;
-				PdfPen bottomBorder = AddServer();
+				PdfPen bottomBorder = GetRightBorder();
 				var bottomBorderWidth = bottomBorder != null ? bottomBorder.Width/2 : 0;
 
 				// The available height leaves out only the top margin and half the top border,
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.FlowDocument
 					cell0 = new PdfFlowTableStringCell(this) { text = "", InnerMargins = { Bottom = 0 } };
 					cell0.ColSpan = ColSpan;
 					cell0.RowSpan = RowSpan;
-					cell0.ListStub = true;
+					cell0.IsStub = true;
 					cell1 = new PdfFlowTableStringCell(this) { InnerMargins = { Top = 0 } };
 					cell1.ColSpan = ColSpan;
 					cell1.RowSpan = RowSpan;
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 			else
 			{
-				var cellHeight = JoinQueue(width);
+				var cellHeight = GetCellHeight(width);
 				// A single-line cell is never split. It either fits whole on this page, leaving an
 				// empty stub for the next page, or it moves to the next page whole.
 				if (cellHeight < height)
@@ -211,14 +211,14 @@ namespace Mivoza.Pdf.FlowDocument
 					cell1 = new PdfFlowTableStringCell(this) { text = "", InnerMargins = { Top = 0 } };
 					cell1.ColSpan = ColSpan;
 					cell1.RowSpan = RowSpan;
-					cell1.ListStub = true;
+					cell1.IsStub = true;
 				}
 				else
 				{
 					cell0 = new PdfFlowTableStringCell(this) { text = "", InnerMargins = { Bottom = 0 } };
 					cell0.ColSpan = ColSpan;
 					cell0.RowSpan = RowSpan;
-					cell0.ListStub = true;
+					cell0.IsStub = true;
 					cell1 = new PdfFlowTableStringCell(this) { InnerMargins = { Top = 0 } };
 					cell1.ColSpan = ColSpan;
 					cell1.RowSpan = RowSpan;
@@ -227,21 +227,21 @@ namespace Mivoza.Pdf.FlowDocument
 			return new PdfFlowTableCell[] { cell0, cell1 };
 		}
 
-		internal override void CloseDatabase(PdfGraphics graphics, int index, double x, double y, double width, double height)
+		internal override void Draw(PdfGraphics graphics, int index, double x, double y, double width, double height)
 		{
 			// The background and the borders are drawn before the text, so the text is painted
 			// over them.
-			EditAspect(graphics, index, x, y, width, height);
-			PdfPen leftBorder = DeleteToolbox();
+			DrawBackground(graphics, index, x, y, width, height);
+			PdfPen leftBorder = GetTopBorder();
 			var topBorderWidth = leftBorder != null ? leftBorder.Width/2 : 0;
-			PdfPen rightBorder = AddServer();
+			PdfPen rightBorder = GetRightBorder();
 			var bottomBorderWidth = rightBorder != null ? rightBorder.Width/2 : 0;
-			PdfPen topBorder = PublishAssistant();
+			PdfPen topBorder = GetBottomBorder();
 			var leftBorderWidth = topBorder != null ? topBorder.Width/2 : 0;
-			PdfPen bottomBorder = CleanTemplate();
+			PdfPen bottomBorder = GetLeftBorder();
 			var rightBorderWidth = bottomBorder != null ? bottomBorder.Width/2 : 0;
 
-			CleanBitmap(graphics, leftBorder, rightBorder, topBorder, bottomBorder, x, y, width, height);
+			DrawBorders(graphics, leftBorder, rightBorder, topBorder, bottomBorder, x, y, width, height);
 
 			if (text != null && font != null && brush != null)
 			{
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.FlowDocument
 				stringLayoutOptions.X = x + InnerMargins.Left + rightBorderWidth;
 				stringLayoutOptions.Y = y + InnerMargins.Top + topBorderWidth;
 
-				switch (CloneDatabase(index))
+				switch (GetHorizontalAlign(index))
 				{
 					case PdfGraphicAlign.Near:
 						stringLayoutOptions.HorizontalAlign = PdfStringHorizontalAlign.Left;
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.FlowDocument
 						break;
 				}
 
-				switch (ReduceBookmark(index))
+				switch (GetVerticalAlign(index))
 				{
 					case PdfGraphicAlign.Near:
 						stringLayoutOptions.VerticalAlign = PdfStringVerticalAlign.Top;

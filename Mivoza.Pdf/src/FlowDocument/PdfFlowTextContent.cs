@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.FlowDocument
             this.heightCalcState = 0;
         }
 
-        internal PdfFormattedContent ReduceBookmark
+        internal PdfFormattedContent FormattedContent
         {
             get
             {
@@ -65,10 +65,10 @@ namespace Mivoza.Pdf.FlowDocument
                 this.widthForContentHeight = width;
                 double childHeight = 0;
                 PdfVisualRectangle[] partLocation = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
-                this.AddServer();
+                this.ResetLayout();
                 // The very large height lets the whole content fit on one pass, so slot 2 receives
                 // the full outer height.
-                this.PublishAssistant(0, 0, width, 999999999, partLocation, ref childHeight);
+                this.Layout(0, 0, width, 999999999, partLocation, ref childHeight);
                 // The counter is reset so this measurement does not count as a real layout pass.
                 this.heightCalcState = 0;
                 this.contentHeight = partLocation[2].Height;
@@ -81,13 +81,13 @@ namespace Mivoza.Pdf.FlowDocument
         /// Returns {fitting part, remainder}. {this, null} means everything fits; {null, this}
         /// means nothing fits, for example when the split yields no part.
         /// </summary>
-        internal override PdfFlowContent[] CloneFile(double width, double height)
+        internal override PdfFlowContent[] Split(double width, double height)
         {
             PdfFlowContent[] result = new PdfFlowContent[2];
             double childHeight = 0;
             PdfVisualRectangle[] partLocation = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
-            this.AddServer();
-            int state = this.PublishAssistant(0, 0, width, height, partLocation, ref childHeight);
+            this.ResetLayout();
+            int state = this.Layout(0, 0, width, height, partLocation, ref childHeight);
             this.heightCalcState = 0;
 
             if (state == 1)
@@ -128,12 +128,12 @@ namespace Mivoza.Pdf.FlowDocument
             return result;
         }
 
-        internal override void AddServer()
+        internal override void ResetLayout()
         {
             this.heightCalcState = 0;
         }
 
-        internal override int PublishAssistant(double x, double y, double width, double height, PdfVisualRectangle[] partLocation, ref double childHeight)
+        internal override int Layout(double x, double y, double width, double height, PdfVisualRectangle[] partLocation, ref double childHeight)
         {
             ++this.heightCalcState;
 
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.FlowDocument
             return this.step;
         }
 
-        internal override void CleanTemplate(PdfGraphics graphics, double pageCropLeft, double pageCropTop, double pageWidth, double pageHeight, PdfVisualRectangle[] partLocation)
+        internal override void Draw(PdfGraphics graphics, double pageCropLeft, double pageCropTop, double pageWidth, double pageHeight, PdfVisualRectangle[] partLocation)
         {
             PdfFormattedContent content = null;
             if (this.step == 1)

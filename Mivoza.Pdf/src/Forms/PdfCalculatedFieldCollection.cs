@@ -21,11 +21,11 @@ namespace Mivoza.Pdf.Forms
 			
 			if(form != null)
 			{
-				var cos = form.AssignItems[PdfNames.CO] as PdfCosArray;
+				var cos = form.CosDictionary[PdfNames.CO] as PdfCosArray;
 				if (cos == null)
 				{
 					cos = new PdfCosArray();
-					form.AssignItems[PdfNames.CO] = cos;
+					form.CosDictionary[PdfNames.CO] = cos;
 				}
 			}
 		}
@@ -37,11 +37,11 @@ namespace Mivoza.Pdf.Forms
 			if (IndexOf(newItem) == -1)
 			{
 				var pdfForm = form;
-				var cos = pdfForm.AssignItems[PdfNames.CO] as PdfCosArray;
+				var cos = pdfForm.CosDictionary[PdfNames.CO] as PdfCosArray;
 				if (cos == null)
 				{
 					cos = new PdfCosArray();
-					pdfForm.AssignItems[PdfNames.CO] = cos;
+					pdfForm.CosDictionary[PdfNames.CO] = cos;
 				}
 
 				base.InsertItem(index, newItem);
@@ -56,11 +56,11 @@ namespace Mivoza.Pdf.Forms
 			base.SetItem(index, newItem);
 
 			var pdfForm = form;
-			var cos = pdfForm.AssignItems[PdfNames.CO] as PdfCosArray;
+			var cos = pdfForm.CosDictionary[PdfNames.CO] as PdfCosArray;
 			if (cos == null)
 			{
 				cos = new PdfCosArray();
-				pdfForm.AssignItems[PdfNames.CO] = cos;
+				pdfForm.CosDictionary[PdfNames.CO] = cos;
 			}
 
 			cos[index] = newItem.FieldDictionary;
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Forms
 			base.RemoveItem(index);
 
 			var pdfForm = form;
-			var cos = pdfForm.AssignItems[PdfNames.CO] as PdfCosArray;
+			var cos = pdfForm.CosDictionary[PdfNames.CO] as PdfCosArray;
 			// This assumes the array exists. After ClearItems removes it, the collection is empty,
 			// so no RemoveItem can follow.
 			cos.RemoveAt(index);
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			// The whole entry is removed from the form dictionary rather than left as an empty
 			// array. The next insert recreates it.
-			form.AssignItems[PdfNames.CO] = null;
+			form.CosDictionary[PdfNames.CO] = null;
 
 			base.ClearItems();
 		}

@@ -629,10 +629,10 @@ namespace Mivoza.Pdf.Forms
 
 		private void BuildStream(PdfAnnotationAppearance stateAppearance, string appearanceState, bool drawCheckMark)
 		{
-			this.CopyCondition(stateAppearance);
+			this.DrawBackground(stateAppearance);
 			// DrawBorder returns left, bottom, right and top margins. The mark is inset a further 2
 			// units inside them.
-			double[] margins = this.ExitGroup(stateAppearance, appearanceState == "/D");
+			double[] margins = this.DrawBorder(stateAppearance, appearanceState == "/D");
 
 			if (drawCheckMark)
 				this.DrawCheckMark(stateAppearance, margins);
@@ -710,9 +710,9 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override string DisconnectBuilder(PdfFont font, PdfColor color)
+		internal override string BuildDefaultAppearance(PdfFont font, PdfColor color)
 		{
-			string appearanceString = base.DisconnectBuilder(font, color);
+			string appearanceString = base.BuildDefaultAppearance(font, color);
 
 			// When no font is given, ZapfDingbats is used at auto size (0), since the /CA codes
 			// are glyphs from that font.

@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Forms
         {
             var readOnly = ReadOnly;
             ReadOnly = false;
-            CheckPage = token.Value;
+            TextValue = token.Value;
             ReadOnly = readOnly;
 
             base.ImportFdfData(token);

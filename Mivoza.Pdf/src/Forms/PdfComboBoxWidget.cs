@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Forms
         {
         }
 
-        internal PdfComboBoxField ConnectDomain
+        internal PdfComboBoxField ComboBoxField
         {
             get { return Field as PdfComboBoxField; }
         }
@@ -55,14 +55,14 @@ namespace Mivoza.Pdf.Forms
 
             var rotationArray = GetAppearanceMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = rotationArray;
-            CopyCondition(appearance);
+            DrawBackground(appearance);
 
-            var offsets = ExitGroup(appearance, false);
+            var offsets = DrawBorder(appearance, false);
             PdfContentStreamWriter.RotatedRectangle(appearance.Graphics.ContentStream.InternalStream, offsets[0], offsets[1], width - offsets[0] - offsets[2], height - offsets[1] - offsets[3], 0);
             PdfContentStreamWriter.SetClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             // Without a font or a selection only the border and background are drawn.
-            if (Font == null || ConnectDomain.SelectedIndex == -1)
+            if (Font == null || ComboBoxField.SelectedIndex == -1)
             {
                 return;
             }
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Forms
             dr[PdfNames.Font] = font;
             font[Font.BaseFontWithoutSubsetTag] = Font.FontDictionary;
             
-            var daValue = DisconnectBuilder(Font, TextColor);
+            var daValue = BuildDefaultAppearance(Font, TextColor);
             AnnotationDictionary[PdfNames.DA] = new PdfCosString(daValue);
 
             var resources = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -112,13 +112,13 @@ namespace Mivoza.Pdf.Forms
             // Text is wrapped in /Tx BMC ... EMC as a marked-content section for the field's
             // variable text.
             ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
-            var dsValue = DisconnectBuilder(Font, TextColor);
+            var dsValue = BuildDefaultAppearance(Font, TextColor);
             // Size 0 means auto size in the DA string; the stream is written with size 10 and the
             // font size is then set back to 0.
             if (Font.Size == 0)
             {
                 Font.Size = 10;
-                dsValue = DisconnectBuilder(Font, TextColor);
+                dsValue = BuildDefaultAppearance(Font, TextColor);
                 Font.Size = 0;
             }
             ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, dsValue);
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Forms
             ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
             // The display name is shown, not the exported value.
-            var bytes = Font.EncodeDelimitedString(ConnectDomain.SelectedItem.Name);
+            var bytes = Font.EncodeDelimitedString(ComboBoxField.SelectedItem.Name);
             appearance.Graphics.ContentStream.InternalStream.Write(bytes, 0, bytes.Length);
             ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
             ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");

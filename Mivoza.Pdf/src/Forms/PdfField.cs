@@ -216,10 +216,10 @@ namespace Mivoza.Pdf.Forms
                     // again.
                     if (Form.Fields[value] != null)
                     {
-                        Form.Fields.SearchPath(this);
+                        Form.Fields.RemoveInternal(this);
                         for (int i = 0; i < Form.Document.Pages.Count; i++)
                         {
-                            Form.Document.Pages[i].Fields.SearchPath(this);
+                            Form.Document.Pages[i].Fields.RemoveInternal(this);
                         }
                     }
 
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Forms
 
                 if (Form != null)
                 {
-                    Form.RebootFeeds(this, value);
+                    Form.RegisterField(this, value);
                 }
 
                 this.name = value;
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Forms
         /// in its page's annotation list, puts the copy at the same index in the page's /Annots
         /// array.
         /// </summary>
-        internal void AllocateDeployment()
+        internal void SeparateWidget()
         {
             if (fieldDictionary.GetKeyValueAsString("/Subtype", "") == "/Widget")
             {

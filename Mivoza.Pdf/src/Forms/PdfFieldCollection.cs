@@ -22,23 +22,23 @@ namespace Mivoza.Pdf.Forms
 
             if (form != null)
             {
-                var fieldsArray = form.AssignItems[PdfNames.Fields] as PdfCosArray;
+                var fieldsArray = form.CosDictionary[PdfNames.Fields] as PdfCosArray;
 
                 if (fieldsArray == null)
                 {
                     fieldsArray = new PdfCosArray();
-                    form.AssignItems[PdfNames.Fields] = fieldsArray;
+                    form.CosDictionary[PdfNames.Fields] = fieldsArray;
                 }
             }
         }
 
-        internal bool SearchContext
+        internal bool Flag
         {
             get { return flag; }
             set { flag = value; }
         }
 
-        internal PdfPage AttachOptions
+        internal PdfPage Page
         {
             get { return page; }
             set { page = value; }
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Forms
         /// Registers a field in the document-level collection; the field is added only once per
         /// name.
         /// </summary>
-        internal void UncheckNode(PdfField value)
+        internal void AddDocumentField(PdfField value)
         {
             if (page != null)
             {
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             value.Form = form;
-            form.RebootFeeds(value, value.Name);
+            form.RegisterField(value, value.Name);
             if (this[value.Name] == null)
             {
                 base.InsertItem(Count, value);
@@ -91,8 +91,8 @@ namespace Mivoza.Pdf.Forms
             // the new field object is not kept.
             if (this[newItem.Name] != null)
             {
-                newItem.AllocateDeployment();
-                this[newItem.Name].AllocateDeployment();
+                newItem.SeparateWidget();
+                this[newItem.Name].SeparateWidget();
                 
                 for (var k = 0; k < newItem.Widgets.Count; k++)
                 {
@@ -110,8 +110,8 @@ namespace Mivoza.Pdf.Forms
 
                 if (rootField != null)
                 {
-                    newItem.AllocateDeployment();
-                    rootField.AllocateDeployment();
+                    newItem.SeparateWidget();
+                    rootField.SeparateWidget();
 
                     for (var i = 0; i < newItem.Widgets.Count; i++)
                     {
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Forms
                 }
                 else
                 {
-                    page.Document.Form.Fields.UncheckNode(newItem);
+                    page.Document.Form.Fields.AddDocumentField(newItem);
                 }
             }
 
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Forms
         /// Internal add and remove helpers that call the base methods directly, skipping the page
         /// and annotation work.
         /// </summary>
-        internal void SearchPath(PdfField newItem)
+        internal void RemoveInternal(PdfField newItem)
         {
             var index = IndexOf(newItem);
 
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void ListDeployment(PdfField value)
+        internal void AddInternal(PdfField value)
         {
             var index = IndexOf(value);
 
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void ProcessProject(int index, PdfField newItem)
+        internal void InsertInternal(int index, PdfField newItem)
         {
             if (IndexOf(newItem) == -1)
             {
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Forms
         /// Finds the widget whose dictionary is this exact object, compared by reference; null if
         /// none.
         /// </summary>
-        internal PdfFieldWidget CloneReference(PdfCosDictionary dictionary)
+        internal PdfFieldWidget FindWidget(PdfCosDictionary dictionary)
         {
             for (var i = 0; i < Count; i++)
             {

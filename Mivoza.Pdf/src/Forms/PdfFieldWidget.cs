@@ -673,7 +673,7 @@ namespace Mivoza.Pdf.Forms
         /// operator. Numbers use the invariant culture and at most six decimals, so the content is
         /// never written with a comma as the decimal point.
         /// </summary>
-        internal virtual string DisconnectBuilder(PdfFont font, PdfColor color)
+        internal virtual string BuildDefaultAppearance(PdfFont font, PdfColor color)
         {
             var fontOperator = "";
 
@@ -704,7 +704,7 @@ namespace Mivoza.Pdf.Forms
 
         internal void CreateDefaultAppearance(PdfFont font, PdfColor color)
         {
-            var appearance = DisconnectBuilder(font, color);
+            var appearance = BuildDefaultAppearance(font, color);
 
             // DA is always replaced. With a null font and a null colour it becomes an empty
             // string.
@@ -734,27 +734,27 @@ namespace Mivoza.Pdf.Forms
         /// Fills the whole appearance box with the background colour before the content is drawn.
         /// Nothing is drawn when there is no background colour.
         /// </summary>
-        internal virtual void CopyCondition(PdfAnnotationAppearance rootCaption)
+        internal virtual void DrawBackground(PdfAnnotationAppearance appearance)
         {
             var backgroundColor = BackgroundColor;
             if(backgroundColor != null)
             {
-                var width = rootCaption.Width;
-                var height = rootCaption.Height;
+                var width = appearance.Width;
+                var height = appearance.Height;
 
-                PdfContentStreamWriter.MoveTo(rootCaption.Graphics.ContentStream.InternalStream, 0, 0);
-                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, width, 0);
-                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, width, height);
-                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, 0, height);
-                PdfContentStreamWriter.ClosePath(rootCaption.Graphics.ContentStream.InternalStream);
+                PdfContentStreamWriter.MoveTo(appearance.Graphics.ContentStream.InternalStream, 0, 0);
+                PdfContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width, 0);
+                PdfContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width, height);
+                PdfContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, 0, height);
+                PdfContentStreamWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
 
-                PdfContentStreamWriter.SetFillColorSpace(rootCaption.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace.ResourceName);
+                PdfContentStreamWriter.SetFillColorSpace(appearance.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace.ResourceName);
 
                 var componentsCount = backgroundColor.GetComponents(doubleBuffer, 0);
 
-                PdfContentStreamWriter.SetFillColor(rootCaption.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, componentsCount);
+                PdfContentStreamWriter.SetFillColor(appearance.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, componentsCount);
 
-                PdfContentStreamWriter.Fill(rootCaption.Graphics.ContentStream.InternalStream);
+                PdfContentStreamWriter.Fill(appearance.Graphics.ContentStream.InternalStream);
             }
         }
 
@@ -763,7 +763,7 @@ namespace Mivoza.Pdf.Forms
         /// line width, so the stroke stays inside the box; for example, a width of 2 on a 100 by 20
         /// box draws from (1, 1) to (99, 19).
         /// </summary>
-        internal virtual double[] ExitGroup(PdfAnnotationAppearance rootCaption, bool close)
+        internal virtual double[] DrawBorder(PdfAnnotationAppearance appearance, bool close)
         {
             var borderColor = BorderColor;
             var borderWidth = BorderWidth;
@@ -774,22 +774,22 @@ namespace Mivoza.Pdf.Forms
 
             if(borderColor != null && borderWidth > 0)
             {
-                var width = rootCaption.Width;
-                var height = rootCaption.Height;
+                var width = appearance.Width;
+                var height = appearance.Height;
 
-                PdfContentStreamWriter.MoveTo(rootCaption.Graphics.ContentStream.InternalStream, borderWidth / 2, borderWidth / 2);
-                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, width - borderWidth / 2, borderWidth / 2);
-                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, width - borderWidth / 2, height - borderWidth / 2);
-                PdfContentStreamWriter.LineTo(rootCaption.Graphics.ContentStream.InternalStream, borderWidth / 2, height - borderWidth / 2);
-                PdfContentStreamWriter.ClosePath(rootCaption.Graphics.ContentStream.InternalStream);
-                PdfContentStreamWriter.SetStrokeColorSpace(rootCaption.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.ResourceName);
+                PdfContentStreamWriter.MoveTo(appearance.Graphics.ContentStream.InternalStream, borderWidth / 2, borderWidth / 2);
+                PdfContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width - borderWidth / 2, borderWidth / 2);
+                PdfContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width - borderWidth / 2, height - borderWidth / 2);
+                PdfContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, borderWidth / 2, height - borderWidth / 2);
+                PdfContentStreamWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
+                PdfContentStreamWriter.SetStrokeColorSpace(appearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.ResourceName);
 
                 var componentsCount = borderColor.GetComponents(doubleBuffer, 0);
 
-                PdfContentStreamWriter.SetStrokeColor(rootCaption.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, componentsCount);
+                PdfContentStreamWriter.SetStrokeColor(appearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, componentsCount);
 
-                PdfContentStreamWriter.SetLineWidth(rootCaption.Graphics.ContentStream.InternalStream, borderWidth);
-                PdfContentStreamWriter.Stroke(rootCaption.Graphics.ContentStream.InternalStream);
+                PdfContentStreamWriter.SetLineWidth(appearance.Graphics.ContentStream.InternalStream, borderWidth);
+                PdfContentStreamWriter.Stroke(appearance.Graphics.ContentStream.InternalStream);
 
                 // Returns left, bottom, right and top insets equal to the border width, or all
                 // zeros when no border is drawn.

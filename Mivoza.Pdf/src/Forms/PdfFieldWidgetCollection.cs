@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Forms
                 // check.
                 if (newItem.AnnotationDictionary != field.FieldDictionary)
                 {
-                     field.AllocateDeployment();
+                     field.SeparateWidget();
                      var kids = field.FieldDictionary[PdfNames.Kids] as PdfCosArray;
 
                      if (kids.IndexOf(newItem.AnnotationDictionary) == -1)
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Forms
             // Unlinks the widget from /Kids, /Parent and its page before removing it from the
             // list.
             var oldItem = Items[index];
-            oldItem.Field.AllocateDeployment();
+            oldItem.Field.SeparateWidget();
             oldItem.Field = null;
             var kids = field.FieldDictionary[PdfNames.Kids] as PdfCosArray;
             kids.Remove(oldItem.AnnotationDictionary);

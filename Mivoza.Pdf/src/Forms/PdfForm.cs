@@ -17,13 +17,13 @@ namespace Mivoza.Pdf.Forms
 	/// </summary>
 	public class PdfForm
 	{
-		private Dictionary<string, object> itemsList; 
+		private Dictionary<string, object> styleSheetData; 
 
-        private bool trimMargin;
-        private PdfCosDictionary parentOptions;
-        private PdfFixedDocument cloneMemory;
+        private bool automaticLinefeeds;
+        private PdfCosDictionary acroFormDictionary;
+        private PdfFixedDocument document;
         private PdfFieldCollection childElements;
-        private PdfCalculatedFieldCollection questionList;
+        private PdfCalculatedFieldCollection calculatedFields;
 
 		#region Constructors (1) 
 
@@ -34,20 +34,20 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal PdfForm(PdfFixedDocument document, PdfCosDictionary cosDocumentCatalog)
 		{
-            this.cloneMemory = document;
-            this.parentOptions = (cosDocumentCatalog[PdfNames.AcroForm] as PdfCosDictionary);
+            this.document = document;
+            this.acroFormDictionary = (cosDocumentCatalog[PdfNames.AcroForm] as PdfCosDictionary);
             
-            if (this.parentOptions == null)
+            if (this.acroFormDictionary == null)
             {
-                this.parentOptions = new PdfCosDictionaryContainer();
-                this.parentOptions[PdfNames.Fields] = new PdfCosArray();
+                this.acroFormDictionary = new PdfCosDictionaryContainer();
+                this.acroFormDictionary[PdfNames.Fields] = new PdfCosArray();
 
-                cosDocumentCatalog[PdfNames.AcroForm] = this.parentOptions;
+                cosDocumentCatalog[PdfNames.AcroForm] = this.acroFormDictionary;
             }
             this.childElements = new PdfFieldCollection(this);
-            this.questionList = new PdfCalculatedFieldCollection(this);
+            this.calculatedFields = new PdfCalculatedFieldCollection(this);
 
-            itemsList = new Dictionary<string, object>();
+            styleSheetData = new Dictionary<string, object>();
         }
 
 		#endregion Constructors 
@@ -56,25 +56,25 @@ namespace Mivoza.Pdf.Forms
 
         internal bool AutomaticLinefeeds
         {
-            get { return trimMargin; }
-            set { trimMargin = value; }
+            get { return automaticLinefeeds; }
+            set { automaticLinefeeds = value; }
         }
 
         internal Dictionary<string, object> StyleSheetData
         {
-            get { return itemsList; }
-            set { itemsList = value; }
+            get { return styleSheetData; }
+            set { styleSheetData = value; }
         }
 
-        internal PdfCosDictionary AssignItems
+        internal PdfCosDictionary CosDictionary
         {
-            get { return parentOptions; }
-            set { parentOptions = value; }
+            get { return acroFormDictionary; }
+            set { acroFormDictionary = value; }
         }
 
         internal PdfFixedDocument Document
         {
-            get { return cloneMemory; }
+            get { return document; }
         }
 		/// <summary>
 		/// Gets form fields collection
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		public PdfCalculatedFieldCollection CalculatedFields
 		{
-            get { return questionList; }
+            get { return calculatedFields; }
 		}
 		/// <summary>
 		/// Gets or sets a Boolean value indicating whether to display the content of the widget annotations of the form fields - true, if viewers should regenerate icons of the widget annotations. Otherwise - false.
@@ -98,11 +98,11 @@ namespace Mivoza.Pdf.Forms
 			get 
 			{
                 
-                return parentOptions.GetKeyValueAsBool("/NeedAppearances", false);
+                return acroFormDictionary.GetKeyValueAsBool("/NeedAppearances", false);
 			}
 			set
 			{
-                parentOptions[PdfNames.NeedAppearances] = new PdfCosBoolean(value);
+                acroFormDictionary[PdfNames.NeedAppearances] = new PdfCosBoolean(value);
 			}
 		}
 
@@ -114,17 +114,17 @@ namespace Mivoza.Pdf.Forms
         /// Registers a field under a name. If a field with that name already exists, the new
         /// field's widgets are moved onto it instead of adding a second field with the same name.
         /// </summary>
-        internal void RebootFeeds(PdfField field, string name)
+        internal void RegisterField(PdfField field, string name)
         {
             PdfField existingField;
 
             if (childElements[name] != null)
             {
                 existingField = childElements[name];
-                existingField.AllocateDeployment();
+                existingField.SeparateWidget();
 
                 // Both fields are stopped before their widgets are moved.
-                field.AllocateDeployment();
+                field.SeparateWidget();
 
                 for (int i = 0; i < field.Widgets.Count; i++)
                 {
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Forms
             {
                 PdfCosDictionary nodeGroup = null;
 
-                PdfCosArray cosFields = parentOptions[PdfNames.Fields] as PdfCosArray;
+                PdfCosArray cosFields = acroFormDictionary[PdfNames.Fields] as PdfCosArray;
                 // LimitPath lists the field's dictionaries from the top-level node (index 0) down.
                 // The loop below walks /Fields and then each matching /Kids level by /T name, so
                 // partial names shared with existing fields reuse the existing nodes.
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Forms
             // node is removed from the top-level /Fields array.
             if (parentCosField != null)
             {
-                PdfCosArray fields = AssignItems[PdfNames.Fields] as PdfCosArray;
+                PdfCosArray fields = CosDictionary[PdfNames.Fields] as PdfCosArray;
                 fields.Remove(parentCosField);
             }
         }
@@ -264,12 +264,12 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal void ResetForm()
         {
-            if (parentOptions == null)
+            if (acroFormDictionary == null)
                 return;
 
             childElements.Clear();
 
-            PdfCosArray el = parentOptions[PdfNames.Fields] as PdfCosArray;
+            PdfCosArray el = acroFormDictionary[PdfNames.Fields] as PdfCosArray;
 
             for (int i = 0; i < el.Length; i++)
             {
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Forms
                 // their parent before the collection is built from them.
                 if (cosField != null && cosField[PdfNames.Parent] == null)
                 {
-                    cosField[PdfNames.Parent] = parentOptions;
+                    cosField[PdfNames.Parent] = acroFormDictionary;
 
                     cosField.IsModified = false;
                 }
@@ -303,9 +303,9 @@ namespace Mivoza.Pdf.Forms
 
                     // A widget's page is found by a linear search of every page's /Annots. A
                     // widget referenced by no page is left without a page.
-                    for (int k = 0; k < cloneMemory.Pages.Count; k++)
+                    for (int k = 0; k < document.Pages.Count; k++)
                     {
-                        PdfCosDictionary pageCosDictionary = cloneMemory.Pages[k].ContentStreamContainer;
+                        PdfCosDictionary pageCosDictionary = document.Pages[k].ContentStreamContainer;
 
                         PdfCosArray annotations = pageCosDictionary[PdfNames.Annots] as PdfCosArray;
 
@@ -321,15 +321,15 @@ namespace Mivoza.Pdf.Forms
 
                     if (index >= 0)
                     {
-                        cloneMemory.Pages[index].Fields.ListDeployment(field);
+                        document.Pages[index].Fields.AddInternal(field);
 
-                        field.Widgets[j].Page = cloneMemory.Pages[index];
+                        field.Widgets[j].Page = document.Pages[index];
                     }
                 }
             }
 
             // /Fields is read again after the collection has been rebuilt.
-            el = parentOptions[PdfNames.Fields] as PdfCosArray;
+            el = acroFormDictionary[PdfNames.Fields] as PdfCosArray;
 
             MarkField(el, false);
         }
@@ -342,10 +342,10 @@ namespace Mivoza.Pdf.Forms
         {
             childElements.Clear();
 
-            parentOptions = new PdfCosDictionaryContainer();
-            parentOptions[PdfNames.Fields] = new PdfCosArray();
+            acroFormDictionary = new PdfCosDictionaryContainer();
+            acroFormDictionary[PdfNames.Fields] = new PdfCosArray();
 
-            cloneMemory.File.Catalog[PdfNames.AcroForm] = parentOptions;
+            document.File.Catalog[PdfNames.AcroForm] = acroFormDictionary;
         }
 
         /// <summary>
@@ -467,7 +467,7 @@ namespace Mivoza.Pdf.Forms
             if (doc.Root.Name.Value != "fields")
                 throw new ArgumentException("The XML form data stream is not valid");
 
-            NavigateNodes(doc.Root.ChildNodes);
+            ImportXmlNodes(doc.Root.ChildNodes);
         }
 
         /// <summary>
@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Forms
         /// &lt;a&gt;&lt;b&gt;5&lt;/b&gt;&lt;/a&gt; sets field "a.b" to "5". Every node is tried as
         /// a field, including inner nodes.
         /// </summary>
-        private void NavigateNodes(List<XmlNode> nodes)
+        private void ImportXmlNodes(List<XmlNode> nodes)
         {
             XmlName xfdfOriginalAttribName = new XmlName("xfdf:original");
 
@@ -518,7 +518,7 @@ namespace Mivoza.Pdf.Forms
 
                 if (nodes[i].ChildNodes != null)
                 {
-                    NavigateNodes(nodes[i].ChildNodes);
+                    ImportXmlNodes(nodes[i].ChildNodes);
                 }
             }
         }
@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosArray idsArr = new PdfCosArray();
             // FDF /ID holds two entries. Both are set from the document ID, so the original and
             // modified IDs are the same.
-            GroupHelper time = new GroupHelper(PdfStringConverter.ToHexString(this.cloneMemory.ID));
+            RawCosObject time = new RawCosObject(PdfStringConverter.ToHexString(this.document.ID));
             idsArr.Add(time);
             idsArr.Add(time);
             cosDictionary[PdfNames.ID] = idsArr;
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosArray fieldsArr = new PdfCosArray();
             cosDictionary[PdfNames.Fields] = fieldsArr;
 
-            PdfCosArray fieldsCollection = this.parentOptions[PdfNames.Fields] as PdfCosArray;
+            PdfCosArray fieldsCollection = this.acroFormDictionary[PdfNames.Fields] as PdfCosArray;
             if (fieldsCollection != null)
             {
                 for (int i = 0; i < fieldsCollection.Length; i++)
@@ -642,7 +642,7 @@ namespace Mivoza.Pdf.Forms
             xmlWriter.WriteEndElement();       
             xmlWriter.WriteStartElement("ids");
 
-            string id = PdfStringConverter.ToHexString(this.cloneMemory.ID);
+            string id = PdfStringConverter.ToHexString(this.document.ID);
             // Removes the first and last characters of the converted ID before it is written as
             // the original and modified attributes.
             id = id.Substring(1, id.Length - 2);
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Forms
 
             xmlWriter.WriteStartElement("fields");
 
-            PdfCosArray cosFields = this.parentOptions[PdfNames.Fields] as PdfCosArray;
+            PdfCosArray cosFields = this.acroFormDictionary[PdfNames.Fields] as PdfCosArray;
             if (cosFields != null)
             {
                 for (int i = 0; i < cosFields.Length; i++)
@@ -719,7 +719,7 @@ namespace Mivoza.Pdf.Forms
 
             xfdfWriter.WriteStartElement("fields");
 
-            PdfCosArray cosFields = this.parentOptions[PdfNames.Fields] as PdfCosArray;
+            PdfCosArray cosFields = this.acroFormDictionary[PdfNames.Fields] as PdfCosArray;
             if (cosFields != null)
             {
                 for (int i = 0; i < cosFields.Length; i++)

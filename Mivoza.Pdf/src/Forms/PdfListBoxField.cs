@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Forms
             // on read-only fields.
             bool ro = ReadOnly;
             ReadOnly = false;
-            CheckPage = node.Value;
+            TextValue = node.Value;
             ReadOnly = ro;
 
             base.ImportFdfData(node);

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Forms
         /// Null when the owning field is not a list box field; the drawing code dereferences it
         /// without a check.
         /// </summary>
-        internal PdfListBoxField TestSelection
+        internal PdfListBoxField ListBoxField
         {
             get
             {
@@ -78,11 +78,11 @@ namespace Mivoza.Pdf.Forms
             appearance.ContentStreamContainer [PdfNames.Matrix] = formMatrix;
 
             // update appearance paramenters
-            CopyCondition (appearance);
+            DrawBackground (appearance);
 
             // calculate border width and clip borders
 
-            var borderWidth = ExitGroup (appearance, false);
+            var borderWidth = DrawBorder (appearance, false);
             // Clips to the area inside the four border widths so row text and the highlight stay
             // off the border.
             PdfContentStreamWriter.RotatedRectangle (appearance.Graphics.ContentStream.InternalStream, borderWidth [0], borderWidth [1], width - borderWidth [0] - borderWidth [2], height - borderWidth [1] - borderWidth [3], 0.0);
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Forms
 
             // update DA with current font
 
-            var da = DisconnectBuilder (Font, TextColor);
+            var da = BuildDefaultAppearance (Font, TextColor);
             // Stores the font and colour string as DA so the text can be regenerated with the same
             // settings.
             AnnotationDictionary [PdfNames.DA] = new PdfCosString (da);
@@ -172,15 +172,15 @@ namespace Mivoza.Pdf.Forms
             var displayCount = (int) ((height - borderWidth [1] - borderWidth [3]) / size);
 
             var start = 0;
-            var end = TestSelection.Items.Count - 1;
+            var end = ListBoxField.Items.Count - 1;
 
             // When not every item fits, the window is scrolled so the selected item is the last
             // visible row; with 5 rows and selection 7 the rows 3 to 7 are drawn.
-            if (displayCount < TestSelection.Items.Count)
+            if (displayCount < ListBoxField.Items.Count)
             {
-                if (TestSelection.SelectedIndex != -1 && TestSelection.SelectedIndex >= displayCount)
+                if (ListBoxField.SelectedIndex != -1 && ListBoxField.SelectedIndex >= displayCount)
                 {
-                    end = TestSelection.SelectedIndex;
+                    end = ListBoxField.SelectedIndex;
                     start = end - displayCount + 1;
                 }
                 else
@@ -195,9 +195,9 @@ namespace Mivoza.Pdf.Forms
 
             // Highlight is drawn before BT because rectangles cannot be painted inside a text
             // object.
-            if (TestSelection.SelectedIndex != -1)
+            if (ListBoxField.SelectedIndex != -1)
             {
-                var selRow = TestSelection.SelectedIndex - start;
+                var selRow = ListBoxField.SelectedIndex - start;
                 // selRow is relative to the first drawn row, so a scrolled list highlights the
                 // correct band.
                 var selTop = height - borderWidth [3] * 2.0 - size;
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Forms
 
             // write text
 
-            var textColor = DisconnectBuilder (Font, TextColor);
+            var textColor = BuildDefaultAppearance (Font, TextColor);
 
             ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, textColor);
             ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Forms
 
                 // output text
 
-                var textBytes = Font.EncodeDelimitedString (TestSelection.Items [i].Name);
+                var textBytes = Font.EncodeDelimitedString (ListBoxField.Items [i].Name);
                 appearance.Graphics.ContentStream.InternalStream.Write(textBytes, 0, textBytes.Length);
                 ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 

@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Forms
         /// Reads and writes the field value as text, matched against item values, not display
         /// names.
         /// </summary>
-        internal string CheckPage
+        internal string TextValue
         {
             get
             {
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Forms
 
             // Kept set for the whole load and cleared at the end, so adding items here is marked
             // as coming from the dictionary.
-            items.SelectResource = true;
+            items.ReadOnly = true;
 
             var optArray = FieldDictionary[PdfNames.Opt] as PdfCosArray;
 
@@ -253,10 +253,10 @@ namespace Mivoza.Pdf.Forms
                     {
                         string itemValue = null, itemName = null;
 
-                        var stringGeneratorObject = item.GetElement(0) as PdfCosString;
-                        if (stringGeneratorObject != null)
+                        var valueString = item.GetElement(0) as PdfCosString;
+                        if (valueString != null)
                         {
-                            itemValue = stringGeneratorObject.Value;
+                            itemValue = valueString.Value;
                         }
 
                         var pdfCosString = item.GetElement(1) as PdfCosString;
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
 
-            items.SelectResource = false;
+            items.ReadOnly = false;
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Forms
             }
             else
             {
-                CheckPage = value.ToString();
+                TextValue = value.ToString();
             }
         }
 
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Forms
             // read-only fields.
             var readOnly = ReadOnly;
             ReadOnly = false;
-            CheckPage = source.Value;
+            TextValue = source.Value;
             ReadOnly = readOnly;
         }
     }

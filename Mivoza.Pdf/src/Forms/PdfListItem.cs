@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Forms
 
         #region internal static PdfListItem Create (string name, string value)
 
-        internal static PdfListItem SelectResource (string name, string value)
+        internal static PdfListItem Create (string name, string value)
         {
             return new PdfListItem (name, value);
         }

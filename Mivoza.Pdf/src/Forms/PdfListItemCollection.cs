@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Forms
         /// When set, edits change only the in-memory list and leave Opt untouched, so items can be
         /// loaded from an existing Opt without duplicating it.
         /// </summary>
-        internal bool SelectResource
+        internal bool ReadOnly
         {
             get
             {
@@ -52,13 +52,13 @@ namespace Mivoza.Pdf.Forms
                 // Assumes the field dictionary already holds an Opt array; without one this
                 // throws.
                 var opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
-                var writeDevice = new PdfCosArray ();
+                var optEntry = new PdfCosArray ();
 
-                writeDevice.Add (new PdfCosString (newItem.Value));
-                writeDevice.Add (new PdfCosString (newItem.Name));
+                optEntry.Add (new PdfCosString (newItem.Value));
+                optEntry.Add (new PdfCosString (newItem.Name));
 
                 // Opt is changed before the base list so both hold the entry at the same index.
-                opt.Insert (index, writeDevice);
+                opt.Insert (index, optEntry);
             }
 
             base.InsertItem (index, newItem);
@@ -73,12 +73,12 @@ namespace Mivoza.Pdf.Forms
             if (!readOnly)
             {
                 var opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
-                var writeDevice = new PdfCosArray ();
+                var optEntry = new PdfCosArray ();
 
-                writeDevice.Add (new PdfCosString (newItem.Value));
-                writeDevice.Add (new PdfCosString (newItem.Name));
+                optEntry.Add (new PdfCosString (newItem.Value));
+                optEntry.Add (new PdfCosString (newItem.Name));
 
-                opt [index] = writeDevice;
+                opt [index] = optEntry;
             }
 
             base.SetItem (index, newItem);

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Forms
 		{
 		}
 
-		internal PdfPushButtonField LoadToolbox
+		internal PdfPushButtonField PushButtonField
 		{
 			get
 			{
@@ -386,21 +386,21 @@ namespace Mivoza.Pdf.Forms
 			BuildStream(appearance, "/N");
 		}
 
-		void BuildStream(PdfAnnotationAppearance rootCaption, string generatorHeader)
+		void BuildStream(PdfAnnotationAppearance appearance, string appearanceState)
 		{
-			double width = rootCaption.Width;
-			double height = rootCaption.Height;
+			double width = appearance.Width;
+			double height = appearance.Height;
 
-			CopyCondition(rootCaption);
+			DrawBackground(appearance);
 
 			// The D header is the only one that asks for the pressed-state inset; binding holds
 			// left, bottom, right and top insets used below.
-			double[] binding = ExitGroup(rootCaption, generatorHeader == "/D");
+			double[] binding = DrawBorder(appearance, appearanceState == "/D");
 
 			// The rectangle passed here is the box left after the insets; for example, 100x20 with
 			// insets of 1 on every side gives (1, 1, 98, 18).
-			PdfContentStreamWriter.RotatedRectangle(rootCaption.Graphics.ContentStream.InternalStream, binding[0], binding[1], width - binding[0] - binding[2], height - binding[1] - binding[3], 0);
-			PdfContentStreamWriter.SetClipNonZero(rootCaption.Graphics.ContentStream.InternalStream);
+			PdfContentStreamWriter.RotatedRectangle(appearance.Graphics.ContentStream.InternalStream, binding[0], binding[1], width - binding[0] - binding[2], height - binding[1] - binding[3], 0);
+			PdfContentStreamWriter.SetClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
 			string text = Caption;
 
@@ -413,11 +413,11 @@ namespace Mivoza.Pdf.Forms
 
 			font.UpdateTextSubset(text);
 
-			PdfCosDictionary resourceDictionary = rootCaption.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
+			PdfCosDictionary resourceDictionary = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resourceDictionary == null)
 			{
 				resourceDictionary = new PdfCosDictionary();
-				rootCaption.ContentStreamContainer[PdfNames.Resources] = resourceDictionary;
+				appearance.ContentStreamContainer[PdfNames.Resources] = resourceDictionary;
 			}
 			
 			PdfCosDictionary fontDictionary = resourceDictionary[PdfNames.Font] as PdfCosDictionary;
@@ -441,18 +441,18 @@ namespace Mivoza.Pdf.Forms
 
 			resourceDictionary[PdfNames.ProcSet] = procSetArray;
 
-			ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, "BT\n");
-			string fontOperator = DisconnectBuilder(font, TextColor);
+			ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "BT\n");
+			string fontOperator = BuildDefaultAppearance(font, TextColor);
 
 			// A font size of 0 is replaced by 10 and the operator is rebuilt; this changes the
 			// font object's size itself, not just this drawing.
 			if (font.Size == 0d)
 			{
 				font.Size = 10;
-				fontOperator = DisconnectBuilder(font, TextColor);
+				fontOperator = BuildDefaultAppearance(font, TextColor);
 			}
 			
-			ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, fontOperator + "\n");
+			ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, fontOperator + "\n");
 
 			double textLocationY = ((height - Font.ScaledAscent) / 2);
 
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Forms
 						{
 							double iconY = (height - Font.ScaledAscent - iconSize.Height) / 2;
 
-							rootCaption.Graphics.DrawFormXObject(icon, (rootCaption.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
+							appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
 
 							// With the icon on top, the text sits one line-height plus one unit
 							// above the icon's top edge.
@@ -499,7 +499,7 @@ namespace Mivoza.Pdf.Forms
 						{
 							double iconY = (height - Font.ScaledAscent - iconSize.Height) / 2 + Font.ScaledAscent + 1;
 
-							rootCaption.Graphics.DrawFormXObject(icon, (rootCaption.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
+							appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
 
 							textLocationY = iconY - Font.ScaledAscent;
 						}
@@ -512,17 +512,17 @@ namespace Mivoza.Pdf.Forms
 							{
 								case PdfStringHorizontalAlign.Left:
 								case PdfStringHorizontalAlign.Justified:
-									rootCaption.Graphics.DrawFormXObject(icon, textLocationX, iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, textLocationX, iconY, iconSize.Width, iconSize.Height);
 									// With a left-aligned icon on the left, the caption is pushed
 									// right by the icon width plus a one-unit gap.
 									textLocationX += iconSize.Width + 1;
 									break;
 								case PdfStringHorizontalAlign.Center:
-									rootCaption.Graphics.DrawFormXObject(icon, (textLocationX - iconSize.Width / 2), iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, (textLocationX - iconSize.Width / 2), iconY, iconSize.Width, iconSize.Height);
 									textLocationX += iconSize.Width / 2 + 1;
 									break;
 								case PdfStringHorizontalAlign.Right:
-									rootCaption.Graphics.DrawFormXObject(icon, (textLocationX - iconSize.Width - 1), iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, (textLocationX - iconSize.Width - 1), iconY, iconSize.Width, iconSize.Height);
 									break;
 							}
 						}
@@ -534,22 +534,22 @@ namespace Mivoza.Pdf.Forms
 							{
 								case PdfStringHorizontalAlign.Left:
 								case PdfStringHorizontalAlign.Justified:
-									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 								case PdfStringHorizontalAlign.Center:
 									textLocationX -= iconSize.Width / 2;
-									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 								case PdfStringHorizontalAlign.Right:
 									textLocationX -= iconSize.Width;
-									rootCaption.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 							}
 						}
 						break;
 					case PdfPushButtonIconLayout.IconOnly:
 					case PdfPushButtonIconLayout.IconOverlay:
-						rootCaption.Graphics.DrawFormXObject(icon, (rootCaption.Width - iconSize.Width) / 2, (rootCaption.Height - iconSize.Height) / 2, iconSize.Width, iconSize.Height);
+						appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, (appearance.Height - iconSize.Height) / 2, iconSize.Width, iconSize.Height);
 						break;
 				}
 			}
@@ -558,20 +558,20 @@ namespace Mivoza.Pdf.Forms
 			// layout closes it with Td, Tj and ET.
 			if (IconLayout != PdfPushButtonIconLayout.IconOnly)
 			{
-				ContentStreamWriter.WriteNumbers(rootCaption.Graphics.ContentStream.InternalStream, new double[] { textLocationX, textLocationY });
-                ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, "Td\n");
+				ContentStreamWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, new double[] { textLocationX, textLocationY });
+                ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
 				// The caption is written as the encoded bytes from the font, not as the raw
 				// string.
 				byte[] buffer = font.EncodeDelimitedString(text);
 
-				rootCaption.Graphics.ContentStream.InternalStream.Write(buffer, 0, buffer.Length);
+				appearance.Graphics.ContentStream.InternalStream.Write(buffer, 0, buffer.Length);
 
-                ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, " Tj\n");
-                ContentStreamWriter.WriteString(rootCaption.Graphics.ContentStream.InternalStream, "ET\n");
+                ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
+                ContentStreamWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\n");
 			}
 
-			rootCaption.Graphics.CompressAndClose();
+			appearance.Graphics.CompressAndClose();
 		}
 	}
 }

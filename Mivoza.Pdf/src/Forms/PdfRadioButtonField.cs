@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal string CheckPage
+		internal string TextValue
 		{
 			get
 			{
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				// A leading slash from a name-style value is stripped before the value is matched.
 				int i = (settings.Value.StartsWith("/") ? 1 : 0);
-				CheckPage = settings.Value.Substring(i);
+				TextValue = settings.Value.Substring(i);
 			}
 
 			ReadOnly = ro;
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Forms
 
 			ReadOnly = false;
 
-			CheckPage = context.Value;
+			TextValue = context.Value;
 			
 			ReadOnly = ro;
 		}

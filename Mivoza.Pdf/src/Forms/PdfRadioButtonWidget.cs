@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Forms
 		/// Fills the background in the widget's shape, a circle or a rectangle; nothing is drawn
 		/// when no background color is set.
 		/// </summary>
-		internal override void CopyCondition(PdfAnnotationAppearance appearance)
+		internal override void DrawBackground(PdfAnnotationAppearance appearance)
 		{
 			PdfColor color = BackgroundColor;
 			if(color != null)
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Forms
 		/// Draws the border and returns the padding as top, right, bottom, left, so the mark inside
 		/// stays clear of the stroke.
 		/// </summary>
-		internal override double[] ExitGroup(PdfAnnotationAppearance appearance, bool state)
+		internal override double[] DrawBorder(PdfAnnotationAppearance appearance, bool state)
 		{
 			PdfColor effectiveBorderColor = BorderColor;
 			double effectiveBorderWidth = BorderWidth;

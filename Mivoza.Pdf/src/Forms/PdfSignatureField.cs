@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-					FieldDictionary[PdfNames.V] = signature.IncreaseClient;
+					FieldDictionary[PdfNames.V] = signature.SignatureDictionary;
 				}
 
 				CreateAppearance();

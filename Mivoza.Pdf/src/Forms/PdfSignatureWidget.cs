@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Forms
 
 		internal PdfSignatureWidget(PdfCosDictionary dictionary) : base(dictionary) { }
 
-		internal PdfSignatureField OrderBuilder
+		internal PdfSignatureField SignatureField
 		{
 			get
 			{
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		internal override void GenerateAppearance()
 		{
-			if(OrderBuilder.Signature == null)
+			if(SignatureField.Signature == null)
 			{
 				return;
 			}
@@ -76,9 +76,9 @@ namespace Mivoza.Pdf.Forms
 			PdfBrush brush = new PdfBrush(TextColor != null ? TextColor : new PdfRgbColor(0, 0, 0));
 
 			//contact info
-			string rowContactInfo = string.IsNullOrEmpty(OrderBuilder.Signature.ContactInfo) ? "" : "Digitally signed by " + OrderBuilder.Signature.ContactInfo;
-			string rowReasonInfo = string.IsNullOrEmpty(OrderBuilder.Signature.Reason) ? "" : "Reason: " + OrderBuilder.Signature.Reason;
-			string rowLocationInfo = string.IsNullOrEmpty(OrderBuilder.Signature.Location) ? "" : "Location: " + OrderBuilder.Signature.Location;
+			string rowContactInfo = string.IsNullOrEmpty(SignatureField.Signature.ContactInfo) ? "" : "Digitally signed by " + SignatureField.Signature.ContactInfo;
+			string rowReasonInfo = string.IsNullOrEmpty(SignatureField.Signature.Reason) ? "" : "Reason: " + SignatureField.Signature.Reason;
+			string rowLocationInfo = string.IsNullOrEmpty(SignatureField.Signature.Location) ? "" : "Location: " + SignatureField.Signature.Location;
 
 			var culture = CultureInfo.InvariantCulture;
 			// The date is the current local time when the appearance is built, not the signing

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Forms
 		/// <summary>
 		/// Represents the underlying text box field object.
 		/// </summary>
-		internal PdfTextBoxField AttachXmlFile
+		internal PdfTextBoxField TextBoxField
 		{
 			get
 			{
@@ -109,9 +109,9 @@ namespace Mivoza.Pdf.Forms
 
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
-            this.CopyCondition(appearance);
+            this.DrawBackground(appearance);
 
-            double[] borders = this.ExitGroup(appearance, false);
+            double[] borders = this.DrawBorder(appearance, false);
 
             // The clip rectangle is inset by the four border widths so that text never paints over
             // the border.
@@ -120,19 +120,19 @@ namespace Mivoza.Pdf.Forms
 			
 			double cellWidth = 0.0;
 
-			if (this.AttachXmlFile.Comb && this.AttachXmlFile.MaxLength > 0)
+			if (this.TextBoxField.Comb && this.TextBoxField.MaxLength > 0)
 			{
 				// Each comb cell gets an equal share of the width; a width of 100 with MaxLength 5
 				// gives cells of 20.
-				cellWidth = width / this.AttachXmlFile.MaxLength;
+				cellWidth = width / this.TextBoxField.MaxLength;
 
-				if ( this.AttachXmlFile.FieldDictionary["/XFld"] != null && borders[0] > 0.0)
+				if ( this.TextBoxField.FieldDictionary["/XFld"] != null && borders[0] > 0.0)
 				{
 					PdfPen pen = new PdfPen(this.BorderColor, 1.0);
 
 					// Only the inner cell dividers are drawn, MaxLength minus one lines, because
 					// the outer edges are already the border.
-					for (int j = 1; j < this.AttachXmlFile.MaxLength; j++)
+					for (int j = 1; j < this.TextBoxField.MaxLength; j++)
 					{
 						appearance.Graphics.DrawLine(pen, j * cellWidth, 0, j * cellWidth, height);
 					}
@@ -159,10 +159,10 @@ namespace Mivoza.Pdf.Forms
 			PdfCosDictionary defaultFonts = new PdfCosDictionary();
 			defaultResources[PdfNames.Font] = defaultFonts;
 			defaultFonts[this.Font.BaseFontWithoutSubsetTag] = this.Font.FontDictionary;
-            string defaultAppearance = this.DisconnectBuilder(this.Font, this.TextColor);
+            string defaultAppearance = this.BuildDefaultAppearance(this.Font, this.TextColor);
             this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(defaultAppearance);
                 
-			string _text = this.AttachXmlFile.Text ?? "";
+			string _text = this.TextBoxField.Text ?? "";
 				
             PdfFont font = this.appearanceFont;
 
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Forms
 				
 			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
-			string textAppearance = this.DisconnectBuilder(font, this.TextColor);
+			string textAppearance = this.BuildDefaultAppearance(font, this.TextColor);
 
             // A font size of 0 requests auto sizing; the text is measured at size 10 and then
             // scaled to fit.
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				font.Size = 10;
 				
-				if (!this.AttachXmlFile.Multiline && _text != "")
+				if (!this.TextBoxField.Multiline && _text != "")
 				{
 					double textWidth = font.GetTextWidth(_text);
 					// The width is reduced by 4 to leave a 2 point margin on each side; text
@@ -260,22 +260,22 @@ namespace Mivoza.Pdf.Forms
 					}
 				}
 
-				textAppearance = this.DisconnectBuilder(font, this.TextColor);
+				textAppearance = this.BuildDefaultAppearance(font, this.TextColor);
 			}
 
 			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, textAppearance);
 			ContentStreamWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "\n");
-			bool hasXfa = this.Field.Form != null ? this.Field.Form.AssignItems[PdfNames.XFA] != null : false;
+			bool hasXfa = this.Field.Form != null ? this.Field.Form.CosDictionary[PdfNames.XFA] != null : false;
 			List<string> lines = null;
 			double startY = 0.0;
 			// Line advance is 1.2 times the font size.
 			double lineSpacing = 1.20000004768372;
 				
-			if (this.AttachXmlFile.Multiline)
+			if (this.TextBoxField.Multiline)
 			{
 				PdfStringLayoutOptions layoutOptions = new PdfStringLayoutOptions();
 				layoutOptions.Width = width - 4;
-				layoutOptions.CloneReference = true;
+				layoutOptions.SplitLongWords = true;
 				lines = PdfStringTools.SplitText(_text, font, layoutOptions);
 
 				if (!hasXfa)
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Forms
 			double x = borders[0] * 2;
 			double previousX = 0;
 
-			if (!this.AttachXmlFile.Comb || this.AttachXmlFile.MaxLength <= 0)
+			if (!this.TextBoxField.Comb || this.TextBoxField.MaxLength <= 0)
 			{
 				for (int i = 0; i < lines.Count; i++)
 				{
@@ -349,7 +349,7 @@ namespace Mivoza.Pdf.Forms
 					case PdfStringHorizontalAlign.Right:
 						// Right aligned comb text fills the last cells; 3 characters with
 						// MaxLength 8 start in cell 5.
-						firstCell = this.AttachXmlFile.MaxLength - _text.Length;
+						firstCell = this.TextBoxField.MaxLength - _text.Length;
 						break;
 				}
 
@@ -357,7 +357,7 @@ namespace Mivoza.Pdf.Forms
 
 				for (int i = 0; i < _text.Length; i++)
 				{
-					string _b = this.AttachXmlFile.Text.Substring(i, 1);
+					string _b = this.TextBoxField.Text.Substring(i, 1);
 					double charWidth = font.GetTextWidth(_b);
 					// Each character is centred in its cell; in a cell of 20, a glyph 8 wide
 					// starts 6 into the cell.

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
 			b += 0.2235 * l;
 		}
 
-		internal static void DeployBookmark(double r, double g, double b, out double c, out double m, out double y, out double k)
+		internal static void ConvertRgbToCmyk(double r, double g, double b, out double c, out double m, out double y, out double k)
 		{
 			// LCMS Color Sorcery
 			// section 6.3.1

@@ -152,14 +152,14 @@ namespace Mivoza.Pdf.Graphics
             // A fresh serializer is built on each call and writes straight into the page's stream,
             // so the tag and property list land before the operator. The order matters because
             // content-stream operands always precede their operator.
-            var selectionTable = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
+            var saveContext = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
             // The tag is written first and the properties second. That gives the "/Tag properties
             // BDC" form, where the first operand is the tag.
-            tag.WriteTo(selectionTable, 0);
+            tag.WriteTo(saveContext, 0);
             // Properties may be either an inline dictionary or a name that refers to a property
             // list resource. Other object types are rejected above, before anything has been
             // written, so a rejected call leaves the stream untouched.
-            properties.WriteTo(selectionTable, 0);
+            properties.WriteTo(saveContext, 0);
 
             // The leading space separates the operator from the last byte of the serialized
             // properties. The trailing space separates it from whatever is written next.
@@ -360,9 +360,9 @@ namespace Mivoza.Pdf.Graphics
             // This is the same serialization sequence as BeginMarkedContentWithPropertyList. It
             // must stay tag first, then properties, then the operator, or readers will misparse
             // the DP operands.
-            var selectionTable = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
-            tag.WriteTo(selectionTable, 0);
-            properties.WriteTo(selectionTable, 0);
+            var saveContext = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
+            tag.WriteTo(saveContext, 0);
+            properties.WriteTo(saveContext, 0);
 
             // The leading space keeps "DP" from running into a dictionary or name that was just
             // serialized.
@@ -776,7 +776,7 @@ namespace Mivoza.Pdf.Graphics
             // after any color components and never before them.
             if (pattern != null)
             {
-                var patternName = this.graphics.Container.EditAspect(pattern);
+                var patternName = this.graphics.Container.AddPatternResource(pattern);
                 ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, patternName + " ");
             }
             // scn is always emitted, even when both color and pattern are null. In that case the
@@ -802,7 +802,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // The pattern is registered as a resource. Its name followed by a space must
                 // directly precede SCN.
-                var patternName = this.graphics.Container.EditAspect(pattern);
+                var patternName = this.graphics.Container.AddPatternResource(pattern);
                 ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, patternName + " ");
             }
             // SCN is emitted unconditionally, just as scn is in the fill variant.
@@ -911,8 +911,8 @@ namespace Mivoza.Pdf.Graphics
 
             // The string is serialized through the object writer rather than written as raw text,
             // so the output is a proper string operand ahead of Tj.
-            var selectionTable = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
-            text.WriteTo(selectionTable, 0);
+            var saveContext = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
+            text.WriteTo(saveContext, 0);
             ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tj ");
         }
 
@@ -927,8 +927,8 @@ namespace Mivoza.Pdf.Graphics
 
             // The array is serialized as one operand, with strings and numbers mixed. Numbers
             // inside it adjust glyph positions for TJ.
-            var selectionTable = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
-            textArray.WriteTo(selectionTable, 0);
+            var saveContext = new SaveContext(0, this.graphics.ContentStream.InternalStream, new NullSecurityHandler(), false);
+            textArray.WriteTo(saveContext, 0);
             ContentStreamWriter.WriteString(this.graphics.ContentStream.InternalStream, "TJ ");
         }
 

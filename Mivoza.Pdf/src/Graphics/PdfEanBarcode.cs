@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public abstract class PdfEanBarcode : Pdf1DBarcode
     {
-        private bool fontPosition;
+        private bool firstDigitOnSameBaseline;
         protected string supplement;
         protected PdfBarcodeTextPosition supplementTextPosition;
         protected double supplementYDimension;
@@ -30,20 +30,20 @@ namespace Mivoza.Pdf.Graphics
         public PdfEanBarcode()
         {
             this.barWidthOffset = 0;
-            this.fontPosition = false;
+            this.firstDigitOnSameBaseline = false;
         }
 
         public PdfEanBarcode(string data)
             : base(data)
         {
             this.barWidthOffset = 0;
-            this.fontPosition = false;
+            this.firstDigitOnSameBaseline = false;
         }
 
         public bool FirstDigitOnSameBaseline
         {
-            get { return fontPosition; }
-            set { fontPosition = value; }
+            get { return firstDigitOnSameBaseline; }
+            set { firstDigitOnSameBaseline = value; }
         }
 
         public string Supplement
@@ -515,8 +515,8 @@ namespace Mivoza.Pdf.Graphics
             {
                 // FirstDigitOnSameBaseline keeps the first digit level with the other digits.
                 // Otherwise it is offset by half a text line.
-                double y = this.fontPosition ? barTop : barTop + textHeight / 2;
-                double height = this.fontPosition ? actualHeight : actualHeight - textHeight;
+                double y = this.firstDigitOnSameBaseline ? barTop : barTop + textHeight / 2;
+                double height = this.firstDigitOnSameBaseline ? actualHeight : actualHeight - textHeight;
 				this.renderer.DrawText(this.GetFirstDigit(), this.font, this.left + QuietZoneLeft * rX, y, firstDigitWidth, height, firstDigitWidth, PdfStringHorizontalAlign.Left, firstDigitTextAlign, this.textColor, null);                
             }
 

@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Graphics
                         // The first word is too wide, so the loop counts how many of its
                         // characters fit one by one. fittedLength becomes a count within this word
                         // only.
-                        if (slo.CloneReference)
+                        if (slo.SplitLongWords)
                         {
                             var fittedWidth = 0.0;
                             for (fittedLength = 0; fittedLength < segment.Length; ++fittedLength)

@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDictionary transparencyGroup = this.contentStreamContainer[PdfNames.Group] as PdfCosDictionary;
             if (transparencyGroup != null)
             {
-                group = PdfGroupXObject.SelectResource(transparencyGroup);
+                group = PdfGroupXObject.Create(transparencyGroup);
             }
         }
 
@@ -90,8 +90,8 @@ namespace Mivoza.Pdf.Graphics
             this.contentStreamContainer[PdfNames.Type] = PdfNames.XObject;
             this.contentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
 
-            var width = image.BuildEditor;
-            var height = image.RebuildToolbox;
+            var width = image.OrientedWidth;
+            var height = image.OrientedHeight;
 
             var bBox = new PdfCosArray(new double[] { 0, 0, width, height });
             this.contentStreamContainer[PdfNames.BBox] = bBox;
@@ -114,10 +114,10 @@ namespace Mivoza.Pdf.Graphics
             PdfContentStreamWriter.WriteYDownTransform(this.graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
 
 
-            ImageOrientation rotation = image.EnableXmlFile;
+            ImageOrientation rotation = image.Orientation;
             // The orientation is reset to the default while drawing so it is not applied a second
             // time, and the saved value is put back afterwards.
-            image.EnableXmlFile = ImageOrientation.TopLeft;
+            image.Orientation = ImageOrientation.TopLeft;
             switch (rotation)
             {
                 case ImageOrientation.TopLeft:
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Graphics
                     this.graphics.DrawImage(image, 0, 0, width, height);
                     break;
             }
-            image.EnableXmlFile = rotation;
+            image.Orientation = rotation;
         }
 
         #endregion

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics
 			content = new PdfCosStream ();
 			content.InternalStream = new PdfBlockStream();
 			// CreatedByGraphics is set on the new content stream right after it is created.
-			content.ClonePath = true;
+			content.CreatedByGraphics = true;
 		}
 
 		/// <summary>
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// The path's recorded operators are copied into this stream. The path itself is
 				// not consumed and can be drawn again.
-				path.ListDeployment.WriteTo (content.InternalStream);
+				path.PathStream.WriteTo (content.InternalStream);
 
 				if (pen != null && brush != null)
 				{
@@ -1045,7 +1045,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// The ratio of the image's OrientedWidth to its OrientedHeight drives the
 			// aspect-preserving sizing below. For example, 200 over 100 gives a ratio of 2.
-			double ratio = (double)image.BuildEditor / (double)image.RebuildToolbox;
+			double ratio = (double)image.OrientedWidth / (double)image.OrientedHeight;
 
 			// When both sizes are negative, their absolute values act as a bounding box, and the
 			// image is fitted inside it without changing the ratio. With ratio 2, width -100 and
@@ -1089,7 +1089,7 @@ namespace Mivoza.Pdf.Graphics
 			// Only images whose Orientation equals ImageOrientation.TopLeft are written
 			// directly as an image resource. Any other image is wrapped in a new PdfFormXObject
 			// and drawn through DrawFormXObject, which also applies the rotation and the flip.
-			if (image.EnableXmlFile == ImageOrientation.TopLeft)
+			if (image.Orientation == ImageOrientation.TopLeft)
 			{
 				string imageResource = graphicsContainer.AddXObjectResource (image.CosStream);
 
@@ -1177,7 +1177,7 @@ namespace Mivoza.Pdf.Graphics
 			// The mask's own width and height come from its stream's /Width and /Height entries,
 			// read with a default of 0. A missing entry therefore makes the ratio below a division
 			// involving zero.
-			PdfCosStream stencilMaskStream = stencilMask.SelectResource() as PdfCosStream;
+			PdfCosStream stencilMaskStream = stencilMask.GetMaskObject() as PdfCosStream;
 			string stencilMaskResource = graphicsContainer.AddXObjectResource (stencilMaskStream);
 
 			double maskWidth = stencilMaskStream.GetKeyValueAsNumber("/Width", 0);
@@ -1350,10 +1350,10 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// A TrueType font is told which characters the text uses before encoding.
 				// UpdateTextSubset must run before EncodeDelimitedString so the encoding covers this text.
-				var packageStream = font.FontDictionary ["/XFPDF:P"] as PackageStream;
-				if (packageStream != null)
+				var surrogate = font.FontDictionary ["/XFPDF:P"] as SurrogateObject;
+				if (surrogate != null)
 				{
-					trueTypeFont.FontFile = packageStream.QuoteMethod as TrueTypeFontProgram;
+					trueTypeFont.FontFile = surrogate.Application as TrueTypeFontProgram;
 				}
 				trueTypeFont.UpdateTextSubset (text);
 			}
@@ -1469,10 +1469,10 @@ namespace Mivoza.Pdf.Graphics
 			PdfTrueTypeFont trueTypeFont = appearanceOptions.Font as PdfTrueTypeFont;
 			if (trueTypeFont != null)
 			{
-				var packageStream = appearanceOptions.Font.FontDictionary ["/XFPDF:P"] as PackageStream;
-				if (packageStream != null)
+				var surrogate = appearanceOptions.Font.FontDictionary ["/XFPDF:P"] as SurrogateObject;
+				if (surrogate != null)
 				{
-					trueTypeFont.FontFile = packageStream.QuoteMethod as TrueTypeFontProgram;
+					trueTypeFont.FontFile = surrogate.Application as TrueTypeFontProgram;
 				}
 
 				trueTypeFont.UpdateTextSubset (text);
@@ -1951,10 +1951,10 @@ namespace Mivoza.Pdf.Graphics
 					PdfTrueTypeFont trueTypeFont = textItem.Font as PdfTrueTypeFont;
 					if (trueTypeFont != null)
 					{
-						var packageStream = textItem.Font.FontDictionary ["/XFPDF:P"] as PackageStream;
-						if (packageStream != null)
+						var surrogate = textItem.Font.FontDictionary ["/XFPDF:P"] as SurrogateObject;
+						if (surrogate != null)
 						{
-							trueTypeFont.FontFile = packageStream.QuoteMethod as TrueTypeFontProgram;
+							trueTypeFont.FontFile = surrogate.Application as TrueTypeFontProgram;
 						}
 						trueTypeFont.UpdateTextSubset (itemText);
 					}
@@ -2108,10 +2108,10 @@ namespace Mivoza.Pdf.Graphics
 					PdfTrueTypeFont trueTypeFont = textItem.Font as PdfTrueTypeFont;
 					if (trueTypeFont != null)
 					{
-						var packageStream = textItem.Font.FontDictionary ["/XFPDF:P"] as PackageStream;
-						if (packageStream != null)
+						var surrogate = textItem.Font.FontDictionary ["/XFPDF:P"] as SurrogateObject;
+						if (surrogate != null)
 						{
-							trueTypeFont.FontFile = packageStream.QuoteMethod as TrueTypeFontProgram;
+							trueTypeFont.FontFile = surrogate.Application as TrueTypeFontProgram;
 						}
 						trueTypeFont.UpdateTextSubset (textItem.Text);
 					}
@@ -2468,7 +2468,7 @@ namespace Mivoza.Pdf.Graphics
 
 			// The path is written and then turned into a clip. The clip stays in force until a
 			// graphics state restore, which is the only way to widen it again.
-			path.ListDeployment.WriteTo (content.InternalStream);
+			path.PathStream.WriteTo (content.InternalStream);
 
 			// Clips use non-zero winding unless even-odd is asked for.
 			if (fillMode == PdfFillMode.NonZeroWinding)
@@ -2688,7 +2688,7 @@ namespace Mivoza.Pdf.Graphics
 			// marks that this has already been done. The rendering must happen before the
 			// container is registered, so that the resource refers to the finished content.
 			var svgDrawing = formXObject as PdfSvgDrawing;
-			if (svgDrawing != null && !svgDrawing.PublishAssistant)
+			if (svgDrawing != null && !svgDrawing.RenderingComplete)
 			{
 				svgDrawing.RenderSvgDrawing();
 			} 

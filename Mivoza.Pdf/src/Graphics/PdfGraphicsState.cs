@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics
 
 			PdfPatternColorSpace patternSpace = color.ColorSpace as PdfPatternColorSpace;
 			string spaceID = patternSpace != null ? "/Pattern" : container.AddColorSpaceResource(color.ColorSpace);
-			string patternID = patternSpace != null ? container.EditAspect(patternSpace.Pattern) : null;
+			string patternID = patternSpace != null ? container.AddPatternResource(patternSpace.Pattern) : null;
 			double[] components = color.Components;
 
 			bool newSpace = spaceID != (stroke ? StrokeColorSpaceID : FillColorSpaceID);

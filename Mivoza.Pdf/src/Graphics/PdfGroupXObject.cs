@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics
         /// Factory that picks the subclass from the S entry; a missing S compares as empty and
         /// gives a plain group.
         /// </summary>
-        internal static PdfGroupXObject SelectResource(PdfCosDictionary dictionary)
+        internal static PdfGroupXObject Create(PdfCosDictionary dictionary)
         {
 			PdfGroupXObject groupXObject = null;
 			

@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Graphics
 	{
 		private PdfCosStream m_cosStreamObject;
 
-		private ImageOrientation m_resourceType;
+		private ImageOrientation m_orientation;
 
 		/// <summary>
 		/// The color space of image.
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Graphics
 			// replace the stream set the tag again.
 			m_cosStreamObject[PdfNames.Subtype] = PdfNames.Image;
 
-			m_resourceType = ImageOrientation.TopLeft;
+			m_orientation = ImageOrientation.TopLeft;
 		}
 
 		internal PdfCosStream CosStream
@@ -206,26 +206,26 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal ImageOrientation EnableXmlFile
+		internal ImageOrientation Orientation
 		{
 			get
 			{
-				return this.m_resourceType;
+				return this.m_orientation;
 			}
 
 			set
 			{
-				this.m_resourceType = value;
+				this.m_orientation = value;
 			}
 		}
 
-		internal int BuildEditor
+		internal int OrientedWidth
 		{
 			get
 			{
 				// For these four orientation values the stored width and height are used as they
 				// are. For any other value the two are swapped.
-				if (m_resourceType == ImageOrientation.TopLeft || m_resourceType == ImageOrientation.TopRight || m_resourceType == ImageOrientation.BottomLeft || m_resourceType == ImageOrientation.BottomRight)
+				if (m_orientation == ImageOrientation.TopLeft || m_orientation == ImageOrientation.TopRight || m_orientation == ImageOrientation.BottomLeft || m_orientation == ImageOrientation.BottomRight)
 				{
 					return Width;
 				}
@@ -234,11 +234,11 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal int RebuildToolbox
+		internal int OrientedHeight
 		{
 			get
 			{
-				if (m_resourceType == ImageOrientation.TopLeft || m_resourceType == ImageOrientation.TopRight || m_resourceType == ImageOrientation.BottomLeft || m_resourceType == ImageOrientation.BottomRight)
+				if (m_orientation == ImageOrientation.TopLeft || m_orientation == ImageOrientation.TopRight || m_orientation == ImageOrientation.BottomLeft || m_orientation == ImageOrientation.BottomRight)
 				{
 					return Height;
 				}
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (this.mask != null)
 				{
-					PdfCosObject maskObject = this.mask.SelectResource();
+					PdfCosObject maskObject = this.mask.GetMaskObject();
 
 					if (maskObject != null)
 					{
@@ -645,7 +645,7 @@ namespace Mivoza.Pdf.Graphics
 
 			this.CosStream[PdfNames.Decode] = decode;
 
-			this.EnableXmlFile = (ImageOrientation)scanner.Orientation;
+			this.Orientation = (ImageOrientation)scanner.Orientation;
 			// Width and Height must be positive, otherwise the setters throw and construction
 			// fails.
 			this.Width = scanner.Width;
@@ -790,7 +790,7 @@ namespace Mivoza.Pdf.Graphics
 
 			this.CosStream[PdfNames.Decode] = decode;
 
-			this.EnableXmlFile = (ImageOrientation)scanner.Orientation;
+			this.Orientation = (ImageOrientation)scanner.Orientation;
 			this.Width = scanner.Width;
 			this.Height = scanner.Height;
 

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics
 		/// The base mask writes nothing, and a null result makes PdfImage.Mask leave both /Mask and
 		/// /SMask unset.
 		/// </summary>
-		internal virtual Core.Cos.PdfCosObject SelectResource()
+		internal virtual Core.Cos.PdfCosObject GetMaskObject()
 		{
 			return null;
 		}
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override Core.Cos.PdfCosObject SelectResource()
+		internal override Core.Cos.PdfCosObject GetMaskObject()
 		{
 			Core.Cos.PdfCosArray maskObject = null;
 
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Graphics
 			this.maskObject = sourceImage.CosStream;
 		}
 
-		internal override Core.Cos.PdfCosObject SelectResource()
+		internal override Core.Cos.PdfCosObject GetMaskObject()
 		{
 			return this.maskObject;
 		}

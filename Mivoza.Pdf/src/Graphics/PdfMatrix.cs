@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Horizontal and vertical scale factors: the lengths of the transformed unit vectors.
 		/// </summary>
-		internal PdfPoint EnableXmlFile()
+		internal PdfPoint GetAxisScaleFactors()
 		{
 			return new PdfPoint(Math.Sqrt(M11 * M11 + M12 * M12), Math.Sqrt(M21 * M21 + M22 * M22));
 		}
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Mean scale factor: the square root of the absolute determinant.
 		/// </summary>
-		internal double ProcessProject()
+		internal double GetScaleFactor()
 		{
 			return Math.Sqrt(Math.Abs(M11 * M22 - M12 * M21));
 		}

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics
         #endregion
         #region Internal properties
 
-        internal PdfBlockStream ListDeployment
+        internal PdfBlockStream PathStream
         {
             get
             {

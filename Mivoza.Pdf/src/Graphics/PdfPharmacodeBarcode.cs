@@ -78,32 +78,32 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Method used to add code to the input and return length of code added to input.
         /// </summary>
-        internal override double DrawChar(char rootCaption, double generatorHeader, double keywordsMap, double filterToken,
-            double activeOutput)
+        internal override double DrawChar(char barcodeSymbol, double currentX, double currentY, double barHeight,
+            double narrowBarWidth)
         {
             // Draws one bar and returns how far it advanced; offsetting by left here and removing
             // it again at the end leaves the return value as just the bar width.
-            BarcodeSymbolData measuredParentTag = symbolsData[rootCaption];
-            double tempInput = generatorHeader;
-            generatorHeader += left;
+            BarcodeSymbolData symbolData = symbolsData[barcodeSymbol];
+            double startX = currentX;
+            currentX += left;
 
-            if (measuredParentTag.Elements[0] > 1)
+            if (symbolData.Elements[0] > 1)
             {
                 // The bar is narrowed by barWidthReduction and shifted half of it to the right, so
                 // it stays centered within its slot.
-                this.renderer.DrawBar(generatorHeader + barWidthReduction / 2, keywordsMap, activeOutput * wideToNarrowRatio - barWidthReduction,
-                    filterToken, barColor);
-                generatorHeader += activeOutput * wideToNarrowRatio;
+                this.renderer.DrawBar(currentX + barWidthReduction / 2, currentY, narrowBarWidth * wideToNarrowRatio - barWidthReduction,
+                    barHeight, barColor);
+                currentX += narrowBarWidth * wideToNarrowRatio;
             }
             else
             {
-                this.renderer.DrawBar(generatorHeader + barWidthReduction / 2, keywordsMap, activeOutput - barWidthReduction,
-                    filterToken, barColor);
-                generatorHeader += activeOutput;
+                this.renderer.DrawBar(currentX + barWidthReduction / 2, currentY, narrowBarWidth - barWidthReduction,
+                    barHeight, barColor);
+                currentX += narrowBarWidth;
             }
 
             // The intercharacter gap is not added here.
-            return generatorHeader - left - tempInput;
+            return currentX - left - startX;
         }
 
         /// <summary>

@@ -60,25 +60,25 @@ namespace Mivoza.Pdf.Graphics
         {
             if (enableCheckSum)
             {
-                char[] parentInput = new char[1];
-                Int32 ratioPool = 0;
+                char[] checkSymbols = new char[1];
+                Int32 digitSum = 0;
 
                 // Plain digit sum with no weighting, so the direction of the loop does not affect
                 // the result.
                 for (int i = data.Length - 1; i >= 0; i--)
                 {
                     Int32 currentValue = data[i] - '0';
-                    ratioPool += currentValue;
+                    digitSum += currentValue;
                 }
 
                 // The check digit brings the total to a multiple of ten. Example: digit sum 43
                 // gives check 7; sum 40 gives 0.
-                if (ratioPool % 10 == 0)
-                    parentInput[0] = '0';
+                if (digitSum % 10 == 0)
+                    checkSymbols[0] = '0';
                 else
-                    parentInput[0] = (char)('0' + (10 - (ratioPool % 10)));
+                    checkSymbols[0] = (char)('0' + (10 - (digitSum % 10)));
 
-                return parentInput;
+                return checkSymbols;
             }
             return null;
         }

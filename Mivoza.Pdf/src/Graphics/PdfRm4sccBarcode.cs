@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Six-by-six lookup indexed by [row sum % 6][column sum % 6] to pick the check character.
         /// </summary>
-        private char[][] activeMessage;
+        private char[][] checkCharacterTable;
         #endregion
 
         #region [ PdfBaseBarcode : Methods ]
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
             // Row and column order must match the high and low bytes of the values below: the
             // character at [r][c] is the one whose value has high byte r and low byte c modulo 6.
             // Example: 'B' has value 512, row 2, column 0, and sits at checkCharacterTable[2][0].
-            activeMessage = new char[][] { 
+            checkCharacterTable = new char[][] { 
                 new char[] { 'Z', 'U', 'V', 'W', 'X', 'Y' }, 
                 new char[] { '5', '0', '1', '2', '3', '4' }, 
                 new char[] { 'B', '6', '7', '8', '9', 'A' }, 
@@ -112,29 +112,29 @@ namespace Mivoza.Pdf.Graphics
             // validated against allowedSymbols before this runs.
             if (enableCheckSum)
             {
-                char[] parentInput = new char[1];
-                Int32 metaAscender = 0;
-                Int32 ratioPool = 0;
+                char[] checkSymbols = new char[1];
+                Int32 rowSum = 0;
+                Int32 columnSum = 0;
 
                 for (int i = 0; i < data.Length; i++)
                 {
                     SingleWidthBarcodeSymbolData symbol = (SingleWidthBarcodeSymbolData)symbolsData[data[i]];
                     // Upper byte is the row, lower byte is the column. Example: 'A' = 517
                     // contributes row 2 and column 5.
-                    metaAscender += symbol.Value >> 8;
-                    ratioPool += symbol.Value & 0x00FF;
+                    rowSum += symbol.Value >> 8;
+                    columnSum += symbol.Value & 0x00FF;
                 }
 
                 // Reducing both sums modulo 6 keeps the indexes inside the 6x6 table for any data
                 // length.
-                metaAscender = metaAscender % 6;
-                ratioPool = ratioPool % 6;
+                rowSum = rowSum % 6;
+                columnSum = columnSum % 6;
 
                 // Example: "1A" gives rows 1 + 2 = 3 and columns 2 + 5 = 7, so 7 % 6 = 1, and
                 // checkCharacterTable[3][1] is 'C'.
-                parentInput[0] = activeMessage[metaAscender][ratioPool];
+                checkSymbols[0] = checkCharacterTable[rowSum][columnSum];
 
-                return parentInput;
+                return checkSymbols;
             }
             return null;
         }

@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
 		#endregion Properties
 
 		#region StaticMethods
-		internal static PdfShading SearchPath(PdfCosDictionaryContainer container)
+		internal static PdfShading Create(PdfCosDictionaryContainer container)
 		{
 			PdfShading shading = null;
 			// A missing /ShadingType reads as 0, which falls to the plain PdfShading case.

@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Graphics
 			} //end get
 		} //end IsEmpty
 
-		internal PdfPoint[] AttachOptions(PdfPoint[] points)
+		internal PdfPoint[] ClipPolygon(PdfPoint[] points)
 		{
 			return Pdf.Pcl.PdfContentStreamWriter.ClipPolygon(new PdfPoint[] { new PdfPoint(this.LLX, this.LLY), new PdfPoint(this.URX, this.URY) }, points);
 		} //end ClipPolygon

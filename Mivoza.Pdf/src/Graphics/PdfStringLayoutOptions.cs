@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
 		/// Underlying clone reference value.
 		/// </summary>
 		/// <remarks>This object is used internally by the <see cref="PdfStringElement" /> to reference values in this object without copying them.</remarks>
-		private bool cloneReference;
+		private bool splitLongWords;
 
 		#region Constructors
 		/// <summary>
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
 			this.height = 0;
 			this.rotation = 0;
 			this.lineSpacingAdjustment = 0;
-			this.cloneReference = false;
+			this.splitLongWords = false;
 		} //end constructor
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
 			this.lineSpacingAdjustment = source.LineSpacingAdjustment;
 			// The internal SplitLongWords flag is copied too, so a copy keeps the same referencing
 			// mode.
-			this.cloneReference = source.CloneReference;
+			this.splitLongWords = source.SplitLongWords;
 		} //end constructor
 		#endregion Constructors
 
@@ -226,16 +226,16 @@ namespace Mivoza.Pdf.Graphics
 			} //end set
 		} //end LineSpacingAdjustment
 
-		internal bool CloneReference
+		internal bool SplitLongWords
 		{
 			get
 			{
-				return this.cloneReference;
+				return this.splitLongWords;
 			} //end get
 
 			set
 			{
-				this.cloneReference = value;
+				this.splitLongWords = value;
 			} //end set
 		} //end SplitLongWords
 		#endregion Properties

@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            PdfPoint swidth = FontMatrix.EnableXmlFile();
+            PdfPoint swidth = FontMatrix.GetAxisScaleFactors();
             return width * swidth.X * 1000;
         }
     }

@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Graphics
 
         #endregion
 
-        internal byte AddServer
+        internal byte Code
         {
             get
             {

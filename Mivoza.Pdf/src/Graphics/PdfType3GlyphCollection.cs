@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Graphics
         {
             base.InsertItem(index, newItem);
 
-            string glyphId = string.Format("/{0:x02}", newItem.AddServer);
+            string glyphId = string.Format("/{0:x02}", newItem.Code);
             charProcs[glyphId] = newItem.ContentStreamContainer;
         }
 
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
         {
             base.SetItem(index, newItem);
 
-            string glyphId = string.Format("/{0:x02}", newItem.AddServer);
+            string glyphId = string.Format("/{0:x02}", newItem.Code);
             charProcs[glyphId] = newItem.ContentStreamContainer;
         }
 
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
             PdfType3Glyph glyphToRemove = this[index];
             base.RemoveItem(index);
 
-            string glyphId = string.Format("/{0:x02}", glyphToRemove.AddServer);
+            string glyphId = string.Format("/{0:x02}", glyphToRemove.Code);
             charProcs.RemoveKey(glyphId);
         }
 

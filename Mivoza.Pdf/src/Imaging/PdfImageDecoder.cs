@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Imaging
     /// </summary>
     internal static class PdfImageDecoder
     {
-        internal static PdfVisualImage DeployBookmark(PdfCosStream image, bool decodeData)
+        internal static PdfVisualImage Decode(PdfCosStream image, bool decodeData)
         {
             return Decode(image, false, decodeData);
         }

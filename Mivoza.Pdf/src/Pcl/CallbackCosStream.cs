@@ -15,10 +15,10 @@ namespace Mivoza.Pdf.Pcl
         private bool disposeSource;
         internal StreamWriteCallback writeCallback;
 
-        internal CallbackCosStream(Stream rootCaption, bool generatorHeader)
+        internal CallbackCosStream(Stream stream, bool disposeStream)
         {
-            sourceStream = rootCaption;
-            disposeSource = generatorHeader;
+            sourceStream = stream;
+            disposeSource = disposeStream;
             // An indirect placeholder lets the dictionary refer to a length that is still unknown
             // when it is written.
             PdfCosObject pdfCosObject = new IndirectObject(new PdfCosNumber());
@@ -40,28 +40,28 @@ namespace Mivoza.Pdf.Pcl
                                         base.ToString());
         }
 
-        internal override void WriteTo(SaveContext rootCaption, long generatorHeader)
+        internal override void WriteTo(SaveContext saveContext, long parentObjectNumber)
         {
-            if (IsModified || !rootCaption.IsIncremental)
+            if (IsModified || !saveContext.IsIncremental)
             {
-                if (rootCaption.SaveId != saveContextID)
+                if (saveContext.SaveId != saveContextID)
                 {
-                    saveContextID = rootCaption.SaveId;
-                    rootCaption.ObjectOffsets[ObjectNumber] = rootCaption.OutputStream.Position;
-                    ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { ObjectNumber });
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 obj\n");
-                    WriteDictionary(rootCaption, ObjectNumber);
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nstream\n");
+                    saveContextID = saveContext.SaveId;
+                    saveContext.ObjectOffsets[ObjectNumber] = saveContext.OutputStream.Position;
+                    ContentStreamWriter.WriteIntegers(saveContext.OutputStream, new long[] { ObjectNumber });
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "0 obj\n");
+                    WriteDictionary(saveContext, ObjectNumber);
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "\nstream\n");
                     // The length is measured from the output positions around the callback, so the
                     // callback must write directly to the output.
-                    long pos = rootCaption.OutputStream.Position;
+                    long pos = saveContext.OutputStream.Position;
                     if (writeCallback != null)
                     {
-                        writeCallback(sourceStream, rootCaption, ObjectNumber);
+                        writeCallback(sourceStream, saveContext, ObjectNumber);
                     }
-                    long endPos = rootCaption.OutputStream.Position;
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendstream");
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendobj\n");
+                    long endPos = saveContext.OutputStream.Position;
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "\nendstream");
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "\nendobj\n");
                     IndirectObject tmpLongObj = this[PdfNames.Length] as IndirectObject;
                     PdfCosNumber tmpNumber = tmpLongObj.Value as PdfCosNumber;
                     // This only updates the value; the number object has to be written after this

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
             descriptor[PdfNames.Type] = PdfNames.FontDescriptor;
             descriptor[PdfNames.FontName] = new PdfCosName(CjkFontData.ms_fontNames[faceIndex]);
             descriptor[PdfNames.Flags] = new PdfCosNumber(CjkFontData.ms_flags[familyIndex]);
-            descriptor[PdfNames.FontBBox] = new GroupHelper(CjkFontData.ms_fontBBoxes[familyIndex]);
+            descriptor[PdfNames.FontBBox] = new RawCosObject(CjkFontData.ms_fontBBoxes[familyIndex]);
             descriptor[PdfNames.ItalicAngle] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][0]);
             descriptor[PdfNames.Ascent] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][1]);
             descriptor[PdfNames.Descent] = new PdfCosNumber(CjkFontData.ms_fontDescriptorValues[familyIndex][2]);
@@ -100,14 +100,14 @@ namespace Mivoza.Pdf.Pcl
             var systemInfo = new PdfCosDictionary();
             systemInfo[PdfNames.Registry] = new PdfCosString(CjkFontData.ms_cidSystemInfo[familyIndex][0]);
             systemInfo[PdfNames.Ordering] = new PdfCosString(CjkFontData.ms_cidSystemInfo[familyIndex][1]);
-            systemInfo[PdfNames.Supplement] = new GroupHelper(CjkFontData.ms_cidSystemInfo[familyIndex][2]);
+            systemInfo[PdfNames.Supplement] = new RawCosObject(CjkFontData.ms_cidSystemInfo[familyIndex][2]);
             var cidFont = new PdfCosDictionaryContainer();
             cidFont[PdfNames.Type] = PdfNames.Font;
             cidFont[PdfNames.Subtype] = PdfNames.CIDFontType2;
             cidFont[PdfNames.BaseFont] = new PdfCosName(CjkFontData.ms_fontNames[faceIndex]);
             cidFont[PdfNames.CIDSystemInfo] = systemInfo;
             cidFont[PdfNames.FontDescriptor] = descriptor;
-            cidFont[PdfNames.W] = new GroupHelper(CjkFontData.ms_widths[familyIndex]);
+            cidFont[PdfNames.W] = new RawCosObject(CjkFontData.ms_widths[familyIndex]);
             cidFont[PdfNames.DW] = new PdfCosNumber(1000.0);
             var type0Font = new PdfCosDictionaryContainer();
             type0Font[PdfNames.Type] = PdfNames.Font;
@@ -133,10 +133,10 @@ namespace Mivoza.Pdf.Pcl
             {
                 // The bounding box may be stored as bracketed text rather than an array; it is
                 // parsed only when it holds exactly four numbers.
-                var bboxText = descriptor[PdfNames.FontBBox] as GroupHelper;
+                var bboxText = descriptor[PdfNames.FontBBox] as RawCosObject;
                 if (bboxText != null)
                 {
-                    var parts = bboxText.SavePane.Split(new[]
+                    var parts = bboxText.Value.Split(new[]
 					{
 						' ',
 						'[',

@@ -12,9 +12,9 @@ namespace Mivoza.Pdf.Pcl {
         /// Returns the local zone's offset from UTC at the given instant, so daylight saving in
         /// effect at that date is included.
         /// </summary>
-        internal static System.TimeSpan GetUtcOffset(System.DateTime rootCaption)
+        internal static System.TimeSpan GetUtcOffset(System.DateTime time)
         {
-            return System.TimeZoneInfo.Local.GetUtcOffset(rootCaption);
+            return System.TimeZoneInfo.Local.GetUtcOffset(time);
         }
     }
 
@@ -33,18 +33,18 @@ namespace Mivoza.Pdf.Pcl {
         /// characters, then a line feed. The second is 0x25, then the marker text with 128 added to
         /// each character, then a line feed.
         /// </summary>
-        internal static void WriteHeader(System.IO.Stream rootCaption, string generatorHeader)
+        internal static void WriteHeader(System.IO.Stream stream, string version)
         {
             var catalogueDescription = new byte[] { 0x25, 0x50, 0x44, 0x46, 0x2D, 0x00, 0x00, 0x00, 0x0A };
 
             // Only the first three characters of the version are used. A shorter string throws
             // IndexOutOfRangeException, and each character is cast to a byte, which keeps only its
             // low 8 bits.
-            catalogueDescription[5] = (byte)generatorHeader[0];
-            catalogueDescription[6] = (byte)generatorHeader[1];
-            catalogueDescription[7] = (byte)generatorHeader[2];
+            catalogueDescription[5] = (byte)version[0];
+            catalogueDescription[6] = (byte)version[1];
+            catalogueDescription[7] = (byte)version[2];
 
-            rootCaption.Write(catalogueDescription, 0, catalogueDescription.Length);
+            stream.Write(catalogueDescription, 0, catalogueDescription.Length);
 
             var subsectionBookmark = "MIVOZA.PDF:7.1.0.1";
             // The two extra bytes hold the leading 0x25 and the trailing line feed that wrap the
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Pcl {
             }
 
             markerNr[markerNr.Length - 1] = 0x0A;
-            rootCaption.Write(markerNr, 0, markerNr.Length);
+            stream.Write(markerNr, 0, markerNr.Length);
         }
 
         /// <summary>
@@ -161,22 +161,22 @@ namespace Mivoza.Pdf.Pcl {
         /// uppercase operator sets the stroking colour and the lowercase one sets the filling
         /// colour. Any other count writes the numbers with no operator.
         /// </summary>
-        internal static void WriteColor(System.IO.Stream rootCaption, double[] generatorHeader, int keywordsMap, int filterToken, bool activeOutput)
+        internal static void WriteColor(System.IO.Stream stream, double[] components, int offset, int count, bool stroke)
         {
-            WriteNumbers(rootCaption, generatorHeader, keywordsMap, filterToken);
+            WriteNumbers(stream, components, offset, count);
 
-            switch (filterToken)
+            switch (count)
             {
                 case 1:
-                    WriteString(rootCaption, activeOutput ? "G " : "g ");
+                    WriteString(stream, stroke ? "G " : "g ");
                     break;
 
                 case 3:
-                    WriteString(rootCaption, activeOutput ? "RG " : "rg ");
+                    WriteString(stream, stroke ? "RG " : "rg ");
                     break;
 
                 case 4:
-                    WriteString(rootCaption, activeOutput ? "K " : "k ");
+                    WriteString(stream, stroke ? "K " : "k ");
                     break;
             }
         }
@@ -185,19 +185,19 @@ namespace Mivoza.Pdf.Pcl {
         /// Writes each character as one byte. Only the low 8 bits are kept, so characters above 255
         /// are written wrongly without any error.
         /// </summary>
-        internal static void WriteString(System.IO.Stream rootCaption, string generatorHeader)
+        internal static void WriteString(System.IO.Stream stream, string text)
         {
-            for (int i = 0; i < generatorHeader.Length; i++)
+            for (int i = 0; i < text.Length; i++)
             {
-                rootCaption.WriteByte((byte)generatorHeader[i]);
+                stream.WriteByte((byte)text[i]);
             }
         }
 
-        internal static void WriteChars(System.IO.Stream rootCaption, params char[] generatorHeader)
+        internal static void WriteChars(System.IO.Stream stream, params char[] chars)
         {
-            for (int i = 0; i < generatorHeader.Length; i++)
+            for (int i = 0; i < chars.Length; i++)
             {
-                rootCaption.WriteByte((byte)generatorHeader[i]);
+                stream.WriteByte((byte)chars[i]);
             }
         }
 
@@ -205,26 +205,26 @@ namespace Mivoza.Pdf.Pcl {
         /// Each value is written as the single character found by adding its magnitude to '0',
         /// after a minus sign if it is negative, then a space.
         /// </summary>
-        internal static void WriteDigits(System.IO.Stream rootCaption, params sbyte[] generatorHeader)
+        internal static void WriteDigits(System.IO.Stream stream, params sbyte[] digits)
         {
-            for (int i = 0; i < generatorHeader.Length; i++)
+            for (int i = 0; i < digits.Length; i++)
             {
-                if (generatorHeader[i] < 0)
+                if (digits[i] < 0)
                 {
-                    rootCaption.WriteByte((byte)'-');
+                    stream.WriteByte((byte)'-');
                 }
 
-                rootCaption.WriteByte((byte)('0' + (generatorHeader[i] < 0 ? -generatorHeader[i] : generatorHeader[i])));
-                rootCaption.WriteByte((byte)' ');
+                stream.WriteByte((byte)('0' + (digits[i] < 0 ? -digits[i] : digits[i])));
+                stream.WriteByte((byte)' ');
             }
         }
 
         /// <summary>
         /// Writes every value in the array, in order.
         /// </summary>
-        internal static void WriteNumbers(System.IO.Stream rootCaption, params double[] generatorHeader)
+        internal static void WriteNumbers(System.IO.Stream stream, params double[] numbers)
         {
-            WriteNumbers(rootCaption, generatorHeader, 0, generatorHeader.Length);
+            WriteNumbers(stream, numbers, 0, numbers.Length);
         }
 
         /// <summary>
@@ -232,21 +232,21 @@ namespace Mivoza.Pdf.Pcl {
         /// space. Values above 1e9 are clamped to 1e9 inside the caller's array, so the array is
         /// changed in place.
         /// </summary>
-        internal static void WriteNumbers(System.IO.Stream rootCaption, double[] generatorHeader, int keywordsMap, int filterToken)
+        internal static void WriteNumbers(System.IO.Stream stream, double[] numbers, int offset, int count)
         {
             var interLabel = new byte[128];
 
-            for (int i = 0; i < filterToken; i++)
+            for (int i = 0; i < count; i++)
             {
-                if (generatorHeader[i + keywordsMap] > 1000000000)
+                if (numbers[i + offset] > 1000000000)
                 {
-                    generatorHeader[i + keywordsMap] = 1000000000;
+                    numbers[i + offset] = 1000000000;
                 }
 
                 // Scaling by 1e9 and then dividing by 10 truncates toward zero at 8 decimals. For
                 // 1.5 this gives 150000000, which prints as "1.5". At the clamp limit, 1e9 * 1e9 =
                 // 1e18, which still fits in a long.
-                long num = (long)(generatorHeader[i + keywordsMap] * 1000000000);
+                long num = (long)(numbers[i + offset] * 1000000000);
 
                 if (num < 0)
                 {
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Pcl {
                 // A magnitude below 1e-8 becomes 0 and prints as "0" with no minus sign.
                 if (num == 0)
                 {
-                    rootCaption.WriteByte((byte)'0');
+                    stream.WriteByte((byte)'0');
                 }
                 else
                 {
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Pcl {
                         }
                         else
                         {
-                            if (generatorHeader[i + keywordsMap] < 0)
+                            if (numbers[i + offset] < 0)
                             {
                                 fieldDetails--;
                                 interLabel[fieldDetails] = (byte)'-';
@@ -318,10 +318,10 @@ namespace Mivoza.Pdf.Pcl {
                         }
                     }
 
-                    rootCaption.Write(interLabel, fieldDetails, propertyNode - fieldDetails + 1);
+                    stream.Write(interLabel, fieldDetails, propertyNode - fieldDetails + 1);
                 }
 
-                rootCaption.WriteByte((byte)' ');
+                stream.WriteByte((byte)' ');
             }
         }
 
@@ -329,17 +329,17 @@ namespace Mivoza.Pdf.Pcl {
         /// Writes each whole number as decimal digits followed by a space. The digits are filled in
         /// from the right end of the buffer, so the buffer is written starting at the first digit.
         /// </summary>
-        internal static void WriteIntegers(System.IO.Stream rootCaption, params long[] generatorHeader)
+        internal static void WriteIntegers(System.IO.Stream stream, params long[] numbers)
         {
             var minClusterLocation = new byte[128];
 
-            for (int i = 0; i < generatorHeader.Length; i++)
+            for (int i = 0; i < numbers.Length; i++)
             {
-                long num = generatorHeader[i];
+                long num = numbers[i];
 
                 if (num == 0)
                 {
-                    rootCaption.WriteByte((byte)'0');
+                    stream.WriteByte((byte)'0');
                 }
                 else
                 {
@@ -355,16 +355,16 @@ namespace Mivoza.Pdf.Pcl {
 
                     // The sign is taken from the original value, because num has been reduced to
                     // zero by this point.
-                    if (generatorHeader[i] < 0)
+                    if (numbers[i] < 0)
                     {
                         fieldDetails--;
                         minClusterLocation[fieldDetails] = (byte)'-';
                     }
 
-                    rootCaption.Write(minClusterLocation, fieldDetails, minClusterLocation.Length - fieldDetails);
+                    stream.Write(minClusterLocation, fieldDetails, minClusterLocation.Length - fieldDetails);
                 }
 
-                rootCaption.WriteByte((byte)' ');
+                stream.WriteByte((byte)' ');
             }
         }
     }
@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.Pcl {
     System.AttributeTargets.Field | System.AttributeTargets.Event |
     System.AttributeTargets.Interface | System.AttributeTargets.Delegate,
     AllowMultiple = true, Inherited = false)]
-    public class SolutionInvoker : System.Attribute
+    public class ObfuscationAttribute : System.Attribute
     {
         /// <summary>
         /// Every option defaults to true, and the feature name defaults to "default", unless set
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.Pcl {
         private string _feature = "default";
         private bool _strip = true;
 
-        public SolutionInvoker()
+        public ObfuscationAttribute()
         {
         }
 

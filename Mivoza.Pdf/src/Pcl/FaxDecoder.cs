@@ -59,16 +59,16 @@ namespace Mivoza.Pdf.Pcl
         /// Constructor parameters reuse the names of the constants above; inside this body each
         /// name refers to the parameter, not the constant.
         /// </summary>
-        internal FaxDecoder(TiffCompression rootCaption, int generatorHeader, int keywordsMap, int filterToken, List<byte[]> activeOutput, int childMessage)
+        internal FaxDecoder(TiffCompression compressionType, int imageWidth, int imageHeight, int stripRows, List<byte[]> stripData, int bitFillOrder)
         {
-            compression = rootCaption;
-            width = generatorHeader;
-            height = keywordsMap;
-            rowsPerStrip = filterToken;
+            compression = compressionType;
+            width = imageWidth;
+            height = imageHeight;
+            rowsPerStrip = stripRows;
             // Stores the caller's list reference itself, so later changes made through either
             // reference are seen by both.
-            strips = activeOutput;
-            fillOrder = childMessage;
+            strips = stripData;
+            fillOrder = bitFillOrder;
             // Rounds the bit count up to whole bytes, so a value that is not a multiple of 8 still
             // gets room for its last partial byte: 1 to 8 gives 1, 9 gives 2, and 0 gives 0.
             rowBytes = (width + 7) / 8;

@@ -27,26 +27,26 @@ namespace Mivoza.Pdf.Pcl
 				for (int i = 0; i < encodedString.Length; i++)
 				{
 					PdfTextGlyph glyph = new PdfTextGlyph();
-					glyph.AttachOptions = encodedString[i];
+					glyph.CharCode = encodedString[i];
 					glyph.Text = new string(this.encoding.GetChars(encodedString[i]));
 					glyphs.Add(glyph);
 				}
 			}
-			else if (this.encoding is AssistantStream)
+			else if (this.encoding is CustomEncoding)
 			{
 				for (int i = 0; i < encodedString.Length; i++)
 				{
 					PdfTextGlyph glyph = new PdfTextGlyph();
 					if (encodedString[i] < 128)
 					{
-						glyph.AttachOptions = encodedString[i];
+						glyph.CharCode = encodedString[i];
 						glyph.Text = new string(this.encoding.GetChars(encodedString[i]));
 					}
 					else
 					{
-						glyph.AttachOptions = encodedString[i] * 256 + encodedString[i + 1];
-						glyph.UncheckNode = 2;
-						glyph.Text = new string(this.encoding.GetChars(glyph.AttachOptions));
+						glyph.CharCode = encodedString[i] * 256 + encodedString[i + 1];
+						glyph.CodeLength = 2;
+						glyph.Text = new string(this.encoding.GetChars(glyph.CharCode));
 
 						++i;
 					}
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Pcl
 					PdfTextGlyph glyph = new PdfTextGlyph();
 					if (managedEncoding.IsOneByteCode(encodedString[i]))
 					{
-						glyph.AttachOptions = encodedString[i];
+						glyph.CharCode = encodedString[i];
 					}
 
 					if (i + 1 < encodedString.Length)
@@ -72,12 +72,12 @@ namespace Mivoza.Pdf.Pcl
 						if (managedEncoding.IsTwoByteCode(encodedValue))
 						{
 							++i;
-							glyph.AttachOptions = encodedValue;
-							glyph.UncheckNode = 2;
+							glyph.CharCode = encodedValue;
+							glyph.CodeLength = 2;
 						}
 					}
 
-					char[] characters = this.encoding.GetChars(glyph.AttachOptions);
+					char[] characters = this.encoding.GetChars(glyph.CharCode);
 					if (characters != null)
 					{
 						glyph.Text = new string(characters);
@@ -91,9 +91,9 @@ namespace Mivoza.Pdf.Pcl
 				for (int i = 0; i < encodedString.Length / 2; i++)
 				{
 					PdfTextGlyph glyph = new PdfTextGlyph();
-					glyph.UncheckNode = 2;
-					glyph.AttachOptions = encodedString[2 * i] * 256 + encodedString[2 * i + 1];
-					glyph.Text = new string(this.encoding.GetChars(glyph.AttachOptions));
+					glyph.CodeLength = 2;
+					glyph.CharCode = encodedString[2 * i] * 256 + encodedString[2 * i + 1];
+					glyph.Text = new string(this.encoding.GetChars(glyph.CharCode));
 					glyphs.Add(glyph);
 				}
 			}
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Pcl
 				for (int i = 0; i < encodedString.Length; i++)
 				{
 					PdfTextGlyph glyph = new PdfTextGlyph();
-					glyph.AttachOptions = encodedString[i];
+					glyph.CharCode = encodedString[i];
 					glyph.Text = ((char)encodedString[i]).ToString(CultureInfo.InvariantCulture);
 					glyphs.Add(glyph);
 				}

@@ -15,10 +15,10 @@ namespace Mivoza.Pdf.Pcl
         protected int numberedSaveId = 0;
         protected int writtenSaveId = 0;
 
-        internal IndirectObject(PdfCosObject rootCaption)
+        internal IndirectObject(PdfCosObject cosObject)
         {
             this.objectType = PdfCosObjectType.CosContainer;
-            value = rootCaption;
+            value = cosObject;
         }
 
         internal PdfCosObject Value
@@ -50,15 +50,15 @@ namespace Mivoza.Pdf.Pcl
         /// Assigns a number once per save pass: a repeated call with the same SaveId returns
         /// the counter unchanged. For example, with counter 7 this object gets 7 and 8 is returned.
         /// </summary>
-        internal long AssignObjectNumber(SaveContext rootCaption, long generatorHeader)
+        internal long AssignObjectNumber(SaveContext saveContext, long nextNumber)
         {
-            if (rootCaption.SaveId != numberedSaveId)
+            if (saveContext.SaveId != numberedSaveId)
             {
-                numberedSaveId = rootCaption.SaveId;
-                objectNumber = generatorHeader;
-                generatorHeader += 1;
+                numberedSaveId = saveContext.SaveId;
+                objectNumber = nextNumber;
+                nextNumber += 1;
             }
-            return generatorHeader;
+            return nextNumber;
         }
 
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
@@ -71,18 +71,18 @@ namespace Mivoza.Pdf.Pcl
         /// Writes at most once per pass, keyed by a separate id so numbering and writing each track
         /// the pass independently.
         /// </summary>
-        internal override void WriteTo(SaveContext rootCaption, long generatorHeader)
+        internal override void WriteTo(SaveContext saveContext, long parentObjectNumber)
         {
-            if (rootCaption.SaveId != writtenSaveId)
+            if (saveContext.SaveId != writtenSaveId)
             {
-                writtenSaveId = rootCaption.SaveId;
+                writtenSaveId = saveContext.SaveId;
                 // The byte offset is recorded before the header is written, so the table points at
                 // "n 0 obj".
-                rootCaption.ObjectOffsets[this.objectNumber] = rootCaption.OutputStream.Position;
-                ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { this.objectNumber });
-                ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 obj\n");
-                this.Value.WriteTo(rootCaption, this.objectNumber);
-                ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendobj\n");
+                saveContext.ObjectOffsets[this.objectNumber] = saveContext.OutputStream.Position;
+                ContentStreamWriter.WriteIntegers(saveContext.OutputStream, new long[] { this.objectNumber });
+                ContentStreamWriter.WriteString(saveContext.OutputStream, "0 obj\n");
+                this.Value.WriteTo(saveContext, this.objectNumber);
+                ContentStreamWriter.WriteString(saveContext.OutputStream, "\nendobj\n");
             }
         }
 

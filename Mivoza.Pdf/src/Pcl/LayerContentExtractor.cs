@@ -38,8 +38,8 @@ namespace Mivoza.Pdf.Pcl
 
 
 
-        internal LayerContentExtractor(PdfGraphicsState rootCaption)
-            : base(rootCaption)
+        internal LayerContentExtractor(PdfGraphicsState initialGraphicsState)
+            : base(initialGraphicsState)
         {
             output = new PdfBlockStream();
             // Operand objects are serialised through this writer into the same output stream as
@@ -609,61 +609,61 @@ namespace Mivoza.Pdf.Pcl
         /// Writes the full graphics state as operators: the matrix, line styles, colours and dash.
         /// It then writes a BT/ET pair that sets the font, rendering mode and text matrix.
         /// </summary>
-        private void WriteGraphicsState(System.IO.Stream rootCaption, PdfGraphicsState generatorHeader)
+        private void WriteGraphicsState(System.IO.Stream stream, PdfGraphicsState gs)
         {
-            PdfContentStreamWriter.ConcatenateMatrix(rootCaption, generatorHeader.CTM.M11, generatorHeader.CTM.M12, generatorHeader.CTM.M21, generatorHeader.CTM.M22, generatorHeader.CTM.TX, generatorHeader.CTM.TY);
-            PdfContentStreamWriter.SetLineCap(rootCaption, (int)generatorHeader.LineCap);
-            PdfContentStreamWriter.SetLineJoin(rootCaption, (int)generatorHeader.LineJoin);
-            PdfContentStreamWriter.SetLineWidth(rootCaption, generatorHeader.LineWidth);
-            PdfContentStreamWriter.SetMiterLimit(rootCaption, generatorHeader.MiterLimit);
+            PdfContentStreamWriter.ConcatenateMatrix(stream, gs.CTM.M11, gs.CTM.M12, gs.CTM.M21, gs.CTM.M22, gs.CTM.TX, gs.CTM.TY);
+            PdfContentStreamWriter.SetLineCap(stream, (int)gs.LineCap);
+            PdfContentStreamWriter.SetLineJoin(stream, (int)gs.LineJoin);
+            PdfContentStreamWriter.SetLineWidth(stream, gs.LineWidth);
+            PdfContentStreamWriter.SetMiterLimit(stream, gs.MiterLimit);
 
-            PdfContentStreamWriter.SetStrokeColorSpace(rootCaption, generatorHeader.StrokeColorSpaceID);
+            PdfContentStreamWriter.SetStrokeColorSpace(stream, gs.StrokeColorSpaceID);
 
             // A pattern colour space is written with its pattern name, and any other colour space
             // with its components only.
-            if ((generatorHeader.StrokeColorSpaceID == "/Pattern") || (generatorHeader.StrokeColorSpace != null && generatorHeader.StrokeColorSpace.Type == PdfColorSpaceType.Pattern))
+            if ((gs.StrokeColorSpaceID == "/Pattern") || (gs.StrokeColorSpace != null && gs.StrokeColorSpace.Type == PdfColorSpaceType.Pattern))
             {
-                PdfContentStreamWriter.SetStrokeColorN(rootCaption, generatorHeader.StrokeColorSpace, generatorHeader.StrokePatternColorID, generatorHeader.StrokeColor, 0, generatorHeader.StrokeColor.Length);
+                PdfContentStreamWriter.SetStrokeColorN(stream, gs.StrokeColorSpace, gs.StrokePatternColorID, gs.StrokeColor, 0, gs.StrokeColor.Length);
             }
             else
             {
-                PdfContentStreamWriter.SetStrokeColor(rootCaption, generatorHeader.StrokeColorSpace, generatorHeader.StrokeColor, 0, generatorHeader.StrokeColor.Length);
+                PdfContentStreamWriter.SetStrokeColor(stream, gs.StrokeColorSpace, gs.StrokeColor, 0, gs.StrokeColor.Length);
             }
 
-            PdfContentStreamWriter.SetFillColorSpace(rootCaption, generatorHeader.FillColorSpaceID);
+            PdfContentStreamWriter.SetFillColorSpace(stream, gs.FillColorSpaceID);
 
 
-            if ((generatorHeader.FillColorSpaceID == "/Pattern") || (generatorHeader.FillColorSpace != null && generatorHeader.FillColorSpace.Type == PdfColorSpaceType.Pattern))
+            if ((gs.FillColorSpaceID == "/Pattern") || (gs.FillColorSpace != null && gs.FillColorSpace.Type == PdfColorSpaceType.Pattern))
             {
-                PdfContentStreamWriter.SetFillColorN(rootCaption, generatorHeader.FillColorSpace, generatorHeader.FillPatternColorID, generatorHeader.FillColor, 0, generatorHeader.FillColor.Length);
+                PdfContentStreamWriter.SetFillColorN(stream, gs.FillColorSpace, gs.FillPatternColorID, gs.FillColor, 0, gs.FillColor.Length);
             }
             else
             {
-                PdfContentStreamWriter.SetFillColor(rootCaption, generatorHeader.FillColorSpace, generatorHeader.FillColor, 0, generatorHeader.FillColor.Length);
+                PdfContentStreamWriter.SetFillColor(stream, gs.FillColorSpace, gs.FillColor, 0, gs.FillColor.Length);
             }
 
 
-            PdfContentStreamWriter.SetDashPattern(rootCaption, generatorHeader.DashPattern, generatorHeader.DashPhase);
-            ContentStreamWriter.WriteString(rootCaption, "BT\n");
+            PdfContentStreamWriter.SetDashPattern(stream, gs.DashPattern, gs.DashPhase);
+            ContentStreamWriter.WriteString(stream, "BT\n");
 
-            if (!String.IsNullOrEmpty(generatorHeader.FontDictionaryID))
+            if (!String.IsNullOrEmpty(gs.FontDictionaryID))
             {
-                ContentStreamWriter.WriteString(rootCaption, generatorHeader.FontDictionaryID + " ");
-                ContentStreamWriter.WriteNumbers(rootCaption, generatorHeader.FontSize);
-                ContentStreamWriter.WriteString(rootCaption, "Tf\n");
+                ContentStreamWriter.WriteString(stream, gs.FontDictionaryID + " ");
+                ContentStreamWriter.WriteNumbers(stream, gs.FontSize);
+                ContentStreamWriter.WriteString(stream, "Tf\n");
             }
 
-            ContentStreamWriter.WriteIntegers(rootCaption, (int)generatorHeader.TextRenderingMode);
-            ContentStreamWriter.WriteString(rootCaption, "Tr\n");
+            ContentStreamWriter.WriteIntegers(stream, (int)gs.TextRenderingMode);
+            ContentStreamWriter.WriteString(stream, "Tr\n");
 
-            ContentStreamWriter.WriteNumbers(rootCaption, generatorHeader.Tm.M11,
-                                       generatorHeader.Tm.M12,
-                                       generatorHeader.Tm.M21, generatorHeader.Tm.M22,
-                                       generatorHeader.Tm.TX, generatorHeader.Tm.TY);
+            ContentStreamWriter.WriteNumbers(stream, gs.Tm.M11,
+                                       gs.Tm.M12,
+                                       gs.Tm.M21, gs.Tm.M22,
+                                       gs.Tm.TX, gs.Tm.TY);
 
-            ContentStreamWriter.WriteString(rootCaption, "Tm\n");
+            ContentStreamWriter.WriteString(stream, "Tm\n");
 
-            ContentStreamWriter.WriteString(rootCaption, "ET\n");
+            ContentStreamWriter.WriteString(stream, "ET\n");
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
 		/// end of parsing is signalled once, after the last stream. Contents is read when it is a
 		/// single stream or an array, and non-stream entries are skipped.
 		/// </summary>
-		internal override void ListDeployment()
+		internal override void TransformPage()
 		{
 			transformedStreams.Push(new PdfBlockStream());
 			outputOperators = new List<PdfContentStreamOperator>();

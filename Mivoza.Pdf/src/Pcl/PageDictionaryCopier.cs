@@ -11,22 +11,22 @@ namespace Mivoza.Pdf.Pcl
         /// arrays are then replaced on the copy only, leaving the source dictionary's arrays
         /// untouched.
         /// </summary>
-        internal static PdfCosDictionary CopyPage(PdfCosDictionary rootCaption)
+        internal static PdfCosDictionary CopyPage(PdfCosDictionary page)
         {
-            rootCaption = CopyDictionary(rootCaption);
-            CopyAnnotations(rootCaption);
-            CopyContents(rootCaption);
-            return rootCaption;
+            page = CopyDictionary(page);
+            CopyAnnotations(page);
+            CopyContents(page);
+            return page;
         }
 
-        internal static PdfCosDictionary CopyDictionary(PdfCosDictionary rootCaption)
+        internal static PdfCosDictionary CopyDictionary(PdfCosDictionary dictionary)
         {
             // Keeps the container subtype so the copy behaves like the source.
-            PdfCosDictionary newDic = (rootCaption is PdfCosDictionaryContainer) ?
+            PdfCosDictionary newDic = (dictionary is PdfCosDictionaryContainer) ?
                                         new PdfCosDictionaryContainer() : new PdfCosDictionary();
 
             // copy
-            foreach (KeyValuePair<PdfCosName, PdfCosObject> de in rootCaption.Items)
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> de in dictionary.Items)
             {
                 newDic[de.Key] = de.Value;
             }
@@ -34,9 +34,9 @@ namespace Mivoza.Pdf.Pcl
             return newDic;
         }
 
-        internal static void CopyAnnotations(PdfCosDictionary rootCaption)
+        internal static void CopyAnnotations(PdfCosDictionary page)
         {
-            PdfCosArray annots = rootCaption[PdfNames.Annots] as PdfCosArray;
+            PdfCosArray annots = page[PdfNames.Annots] as PdfCosArray;
 
             if (annots != null)
             {
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Pcl
                     }
                     else
                     {
-                        PartitionResolver otherAnnot = annots[i] as PartitionResolver;
+                        PdfCosReference otherAnnot = annots[i] as PdfCosReference;
 
                         if (otherAnnot != null)
                         {
@@ -65,13 +65,13 @@ namespace Mivoza.Pdf.Pcl
                     }
                 }
 
-                rootCaption[PdfNames.Annots] = newAnnots;
+                page[PdfNames.Annots] = newAnnots;
             }
         }
 
-        internal static void CopyContents(PdfCosDictionary rootCaption)
+        internal static void CopyContents(PdfCosDictionary page)
         {
-            PdfCosArray contents = rootCaption[PdfNames.Contents] as PdfCosArray;
+            PdfCosArray contents = page[PdfNames.Contents] as PdfCosArray;
 
             if (contents != null)
             {
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
                     newArray.Add(contents[i]);
                 }
 
-                rootCaption[PdfNames.Contents] = newArray;
+                page[PdfNames.Contents] = newArray;
             }
         }
     }

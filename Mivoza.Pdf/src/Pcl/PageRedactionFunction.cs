@@ -234,9 +234,9 @@ namespace Mivoza.Pdf.Pcl
                     LayoutGlyphs(fragment, state, fontMetrics, null);
                     for (int i = fragment.Glyphs.Count - 1; i >= 0; i--)
                     {
-                        if (fragment.Glyphs[i].AttachOptions == 0 && fragment.Glyphs[i].Text == " ")
+                        if (fragment.Glyphs[i].CharCode == 0 && fragment.Glyphs[i].Text == " ")
                         {
-                            fragment.Glyphs.PublishView(i);
+                            fragment.Glyphs.RemoveAt(i);
                         }
                     }
 
@@ -286,10 +286,10 @@ namespace Mivoza.Pdf.Pcl
                             codeBytes.Clear();
                             for (int j = prevEndGlyphIndex; j < startGlyphIndex; j++)
                             {
-                                int shift = (glyphs[j].UncheckNode - 1) * 8;
-                                for (int k = 0; k < glyphs[j].UncheckNode; k++)
+                                int shift = (glyphs[j].CodeLength - 1) * 8;
+                                for (int k = 0; k < glyphs[j].CodeLength; k++)
                                 {
-                                    codeBytes.Add((byte)((glyphs[j].AttachOptions >> shift) & 0xff));
+                                    codeBytes.Add((byte)((glyphs[j].CharCode >> shift) & 0xff));
                                     shift -= 8;
                                 }
                             }
@@ -320,10 +320,10 @@ namespace Mivoza.Pdf.Pcl
 
                         for (int j = prevEndGlyphIndex; j < glyphs.Count; j++)
                         {
-                            int shift = (glyphs[j].UncheckNode - 1) * 8;
-                            for (int k = 0; k < glyphs[j].UncheckNode; k++)
+                            int shift = (glyphs[j].CodeLength - 1) * 8;
+                            for (int k = 0; k < glyphs[j].CodeLength; k++)
                             {
-                                codeBytes.Add((byte)((glyphs[j].AttachOptions >> shift) & 0xff));
+                                codeBytes.Add((byte)((glyphs[j].CharCode >> shift) & 0xff));
                                 shift -= 8;
                             }
                         }
@@ -357,14 +357,14 @@ namespace Mivoza.Pdf.Pcl
             Content.PdfVisualImage image = null;
             for (int i = 0; i < token.RedactionZones.Count; i++)
             {
-                PdfPoint[] intersectionPoints = token.RedactionZones[i].AttachOptions(corners);
+                PdfPoint[] intersectionPoints = token.RedactionZones[i].ClipPolygon(corners);
                 if (intersectionPoints != null && intersectionPoints.Length > 0)
                 {
                     state.CTM.InverseTransformPoints(intersectionPoints);
 
                     if (image == null)
                     {
-                        image = Imaging.PdfImageDecoder.DeployBookmark(xObject, true);
+                        image = Imaging.PdfImageDecoder.Decode(xObject, true);
                         if (image.ImageFormat == Content.PdfVisualImageFormat.Jpeg2000)
                         {
                             return;
@@ -408,11 +408,11 @@ namespace Mivoza.Pdf.Pcl
                         // redaction region is within image bounds and has rectangle shape
                         if (left == 0 && right == image.Width - 1 && top == 0 && bottom == image.Height - 1)
                         {
-                            image.CleanPath();
+                            image.ClearImage();
                         }
                         else
                         {
-                            image.AllocateDeployment(left, top, right, bottom);
+                            image.ClearRectangle(left, top, right, bottom);
                         }
                     }
                     else
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Pcl
                         {
                             if (intersections[j] != null)
                             {
-                                image.QuoteFile(intersections[j][0], intersections[j][1], j + top);
+                                image.ClearRow(intersections[j][0], intersections[j][1], j + top);
                             }
                         }
                     }

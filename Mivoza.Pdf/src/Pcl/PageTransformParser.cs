@@ -14,9 +14,9 @@ namespace Mivoza.Pdf.Pcl
 		private PdfPageTransform transform;
         private FontDecoder fontDecoder;
 
-		internal PageTransformParser(PdfPageTransform rootCaption)
+		internal PageTransformParser(PdfPageTransform pageTransform)
 		{
-			transform = rootCaption;
+			transform = pageTransform;
 		}
 
 		public override void HandleOperator(PdfContentStreamOperatorType operatorType, double[] doubleOperands, List<PdfCosObject> objectOperands)
@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.Pcl
 
 			if (neuCaption != null)
 			{
-				transform.ProcessProject(neuCaption);
+				transform.ProcessOperator(neuCaption);
 			}
 		}
 	}

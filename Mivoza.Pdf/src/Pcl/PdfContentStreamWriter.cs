@@ -19,29 +19,29 @@ namespace Mivoza.Pdf.Pcl
 		/// as seen on a y-down page. Example: centre (0,0), point (10,0), angle 90 gives d = 10,
 		/// sita = 90, result (0, -10).
 		/// </summary>
-		internal static void RotatePoint(double rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, out double childMessage, out double valuesID)
+		internal static void RotatePoint(double cx, double cy, double px, double py, double angle, out double x, out double y)
 		{
-			childMessage = keywordsMap;
-			valuesID = filterToken;
+			x = px;
+			y = py;
 
-			double d = Math.Sqrt((keywordsMap - rootCaption) * (keywordsMap - rootCaption) + (filterToken - generatorHeader) * (filterToken - generatorHeader));
+			double d = Math.Sqrt((px - cx) * (px - cx) + (py - cy) * (py - cy));
 			// Atan2 of (centre.y - point.y) measures the angle as if y pointed up. Swapping the
 			// operands would reverse the direction of every rotation built on this method.
-			double sita = Math.Atan2(generatorHeader - filterToken, keywordsMap - rootCaption) * 180 / Math.PI;
-			sita += activeOutput;
+			double sita = Math.Atan2(cy - py, px - cx) * 180 / Math.PI;
+			sita += angle;
 
-			childMessage = rootCaption + d * Math.Cos(sita * Math.PI / 180);
+			x = cx + d * Math.Cos(sita * Math.PI / 180);
 			// The subtraction undoes the y flip taken in the Atan2 above, which keeps the result
 			// in the caller's y-down space.
-			valuesID = generatorHeader - d * Math.Sin(sita * Math.PI / 180);
+			y = cy - d * Math.Sin(sita * Math.PI / 180);
 
 			return;
 		}
 
-		internal static double GetScaleFactor(double[] rootCaption)
+		internal static double GetScaleFactor(double[] matrix)
 		{
-			PdfMatrix a = new PdfMatrix(rootCaption);
-			return a.ProcessProject();
+			PdfMatrix a = new PdfMatrix(matrix);
+			return a.GetScaleFactor();
 		}
 
 		/// <summary>
@@ -49,22 +49,22 @@ namespace Mivoza.Pdf.Pcl
 		/// and turns it by the page rotation. Only 0, 90, 180 and 270 are handled; any other value
 		/// returns null, so callers must check for it.
 		/// </summary>
-		internal static double[] GetRotationMatrix(double[] rootCaption, int generatorHeader)
+		internal static double[] GetRotationMatrix(double[] rect, int rotation)
 		{
 			double[] matrix = null;
-			switch (generatorHeader)
+			switch (rotation)
 			{
 				case 0:
-					matrix = new double[6] { 1, 0, 0, 1, -rootCaption[0], -rootCaption[1] };
+					matrix = new double[6] { 1, 0, 0, 1, -rect[0], -rect[1] };
 					return matrix;
 				case 90:
-					matrix = new double[6] { 0, 1, -1, 0, rootCaption[3], -rootCaption[0] };
+					matrix = new double[6] { 0, 1, -1, 0, rect[3], -rect[0] };
 					return matrix;
 				case 180:
-					matrix = new double[6] { -1, 0, 0, -1, rootCaption[2], rootCaption[3] };
+					matrix = new double[6] { -1, 0, 0, -1, rect[2], rect[3] };
 					return matrix;
 				case 270:
-					matrix = new double[6] { 0, -1, 1, 0, -rootCaption[1], rootCaption[2] };
+					matrix = new double[6] { 0, -1, 1, 0, -rect[1], rect[2] };
 					return matrix;
 			}
 
@@ -75,9 +75,9 @@ namespace Mivoza.Pdf.Pcl
 		/// True when any part of the polygon survives clipping against the rectangle. An empty
 		/// polygon gives false.
 		/// </summary>
-		internal static bool IntersectsPolygon(PdfStandardRectangle rootCaption, PdfPoint[] generatorHeader)
+		internal static bool IntersectsPolygon(PdfStandardRectangle rectangle, PdfPoint[] polygon)
 		{
-			PdfPoint[] result = rootCaption.AttachOptions(generatorHeader);
+			PdfPoint[] result = rectangle.ClipPolygon(polygon);
 			return result.Length > 0;
 		}
 
@@ -86,13 +86,13 @@ namespace Mivoza.Pdf.Pcl
 		/// bounds[0] is the minimum corner and bounds[1] the maximum. Each pass feeds the
 		/// next, so the order only affects where points land in the output, not the clipped shape.
 		/// </summary>
-		internal static PdfPoint[] ClipPolygon(PdfPoint[] rootCaption, PdfPoint[] generatorHeader)
+		internal static PdfPoint[] ClipPolygon(PdfPoint[] bounds, PdfPoint[] polygon)
 		{
-			List<PdfPoint> points = new List<PdfPoint>(generatorHeader);
-			points = ClipToMaxY(rootCaption[1].Y, points);
-			points = ClipToMaxX(rootCaption[1].X, points);
-			points = ClipToMinY(rootCaption[0].Y, points);
-			points = ClipToMinX(rootCaption[0].X, points);
+			List<PdfPoint> points = new List<PdfPoint>(polygon);
+			points = ClipToMaxY(bounds[1].Y, points);
+			points = ClipToMaxX(bounds[1].X, points);
+			points = ClipToMinY(bounds[0].Y, points);
+			points = ClipToMinX(bounds[0].X, points);
 			return points.ToArray();
 		}
 
@@ -101,29 +101,29 @@ namespace Mivoza.Pdf.Pcl
 		/// back to the first is included. A vertex lying exactly on the limit is kept, and only
 		/// strict crossings add an intersection, so a point on the line is never added twice.
 		/// </summary>
-		private static List<PdfPoint> ClipToMaxY(double rootCaption, List<PdfPoint> generatorHeader)
+		private static List<PdfPoint> ClipToMaxY(double limit, List<PdfPoint> points)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
 
-			for (int i = 0; i < generatorHeader.Count; i++)
+			for (int i = 0; i < points.Count; i++)
 			{
-				PdfPoint first = generatorHeader[i];
-				PdfPoint second = (i == generatorHeader.Count - 1) ? generatorHeader[0] : generatorHeader[i + 1];
+				PdfPoint first = points[i];
+				PdfPoint second = (i == points.Count - 1) ? points[0] : points[i + 1];
 
-				if (first.Y <= rootCaption)
+				if (first.Y <= limit)
 					result.Add(first);
 
-				if ((first.Y < rootCaption && second.Y > rootCaption) || (first.Y > rootCaption && second.Y < rootCaption))
+				if ((first.Y < limit && second.Y > limit) || (first.Y > limit && second.Y < limit))
 				{
 					// Vertical segments are handled here because their slope would divide by zero
 					// in GetLine.
 					if (first.X == second.X)
 					{
-						result.Add(new PdfPoint(first.X, rootCaption));
+						result.Add(new PdfPoint(first.X, limit));
 						continue;
 					}
 
-					PdfPoint point = IntersectHorizontal(rootCaption, first, second);
+					PdfPoint point = IntersectHorizontal(limit, first, second);
 					result.Add(point);
 				}
 			}
@@ -134,29 +134,29 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Same as ClipToMaxY, but keeps the part with X &lt;= limit.
 		/// </summary>
-		private static List<PdfPoint> ClipToMaxX(double rootCaption, List<PdfPoint> generatorHeader)
+		private static List<PdfPoint> ClipToMaxX(double limit, List<PdfPoint> points)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
 
-			for (int i = 0; i < generatorHeader.Count; i++)
+			for (int i = 0; i < points.Count; i++)
 			{
-				PdfPoint first = generatorHeader[i];
-				PdfPoint second = (i == generatorHeader.Count - 1) ? generatorHeader[0] : generatorHeader[i + 1];
+				PdfPoint first = points[i];
+				PdfPoint second = (i == points.Count - 1) ? points[0] : points[i + 1];
 
-				if (first.X <= rootCaption)
+				if (first.X <= limit)
 					result.Add(first);
 
-				if ((first.X < rootCaption && second.X > rootCaption) || (first.X > rootCaption && second.X < rootCaption))
+				if ((first.X < limit && second.X > limit) || (first.X > limit && second.X < limit))
 				{
 					// A horizontal segment crosses the X limit at its own Y. This branch keeps
 					// GetLine from dividing by zero.
 					if (first.Y == second.Y)
 					{
-						result.Add(new PdfPoint(rootCaption, first.Y));
+						result.Add(new PdfPoint(limit, first.Y));
 						continue;
 					}
 
-					PdfPoint point = IntersectVertical(rootCaption, first, second);
+					PdfPoint point = IntersectVertical(limit, first, second);
 					result.Add(point);
 				}
 			}
@@ -166,26 +166,26 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Keeps the part with Y &gt;= limit. This is the mirror of ClipToMaxY.
 		/// </summary>
-		private static List<PdfPoint> ClipToMinY(double rootCaption, List<PdfPoint> generatorHeader)
+		private static List<PdfPoint> ClipToMinY(double limit, List<PdfPoint> points)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
-			for (int i = 0; i < generatorHeader.Count; i++)
+			for (int i = 0; i < points.Count; i++)
 			{
-				PdfPoint first = generatorHeader[i];
-				PdfPoint second = (i == generatorHeader.Count - 1) ? generatorHeader[0] : generatorHeader[i + 1];
+				PdfPoint first = points[i];
+				PdfPoint second = (i == points.Count - 1) ? points[0] : points[i + 1];
 
-				if (first.Y >= rootCaption)
+				if (first.Y >= limit)
 					result.Add(first);
 
-				if ((first.Y > rootCaption && second.Y < rootCaption) || (first.Y < rootCaption && second.Y > rootCaption))
+				if ((first.Y > limit && second.Y < limit) || (first.Y < limit && second.Y > limit))
 				{
 					if (first.X == second.X)
 					{
-						result.Add(new PdfPoint(first.X, rootCaption));
+						result.Add(new PdfPoint(first.X, limit));
 						continue;
 					}
 
-					PdfPoint point = IntersectHorizontal(rootCaption, first, second);
+					PdfPoint point = IntersectHorizontal(limit, first, second);
 					result.Add(point);
 				}
 			}
@@ -195,27 +195,27 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Keeps the part with X &gt;= limit. This is the mirror of ClipToMaxX.
 		/// </summary>
-		private static List<PdfPoint> ClipToMinX(double rootCaption, List<PdfPoint> generatorHeader)
+		private static List<PdfPoint> ClipToMinX(double limit, List<PdfPoint> points)
 		{
 			List<PdfPoint> result = new List<PdfPoint>();
 
-			for (int i = 0; i < generatorHeader.Count; i++)
+			for (int i = 0; i < points.Count; i++)
 			{
-				PdfPoint first = generatorHeader[i];
-				PdfPoint second = (i == generatorHeader.Count - 1) ? generatorHeader[0] : generatorHeader[i + 1];
+				PdfPoint first = points[i];
+				PdfPoint second = (i == points.Count - 1) ? points[0] : points[i + 1];
 
-				if (first.X >= rootCaption)
+				if (first.X >= limit)
 					result.Add(first);
 
-				if ((first.X < rootCaption && second.X > rootCaption) || (first.X > rootCaption && second.X < rootCaption))
+				if ((first.X < limit && second.X > limit) || (first.X > limit && second.X < limit))
 				{
 					if (first.Y == second.Y)
 					{
-						result.Add(new PdfPoint(rootCaption, first.Y));
+						result.Add(new PdfPoint(limit, first.Y));
 						continue;
 					}
 
-					PdfPoint point = IntersectVertical(rootCaption, first, second);
+					PdfPoint point = IntersectVertical(limit, first, second);
 					result.Add(point);
 				}
 			}
@@ -226,15 +226,15 @@ namespace Mivoza.Pdf.Pcl
 		/// Finds where the segment meets the vertical line x = lineX. Callers pass only
 		/// segments with differing X.
 		/// </summary>
-		private static PdfPoint IntersectVertical(double rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap)
+		private static PdfPoint IntersectVertical(double lineX, PdfPoint start, PdfPoint end)
 		{
 			double k;
 			double setter;
-			GetLine(generatorHeader, keywordsMap, out k, out setter);
+			GetLine(start, end, out k, out setter);
 
 			PdfPoint result = new PdfPoint();
-			result.X = rootCaption;
-			result.Y = k * rootCaption + setter;
+			result.X = lineX;
+			result.Y = k * lineX + setter;
 
 			return result;
 		}
@@ -243,15 +243,15 @@ namespace Mivoza.Pdf.Pcl
 		/// Finds where the segment meets the horizontal line y = lineY. A strict crossing
 		/// means the Y values differ, so the slope k is never zero here.
 		/// </summary>
-		private static PdfPoint IntersectHorizontal(double rootCaption, PdfPoint generatorHeader, PdfPoint keywordsMap)
+		private static PdfPoint IntersectHorizontal(double lineY, PdfPoint start, PdfPoint end)
 		{
 			double k;
 			double setter;
-			GetLine(generatorHeader, keywordsMap, out k, out setter);
+			GetLine(start, end, out k, out setter);
 
 			PdfPoint result = new PdfPoint();
-			result.X = (rootCaption - setter) / k;
-			result.Y = rootCaption;
+			result.X = (lineY - setter) / k;
+			result.Y = lineY;
 
 			return result;
 		}
@@ -260,10 +260,10 @@ namespace Mivoza.Pdf.Pcl
 		/// Returns the slope and intercept of the line through the two points (y = k*x + b). The
 		/// points must have different X.
 		/// </summary>
-		private static void GetLine(PdfPoint rootCaption, PdfPoint generatorHeader, out double keywordsMap, out double filterToken)
+		private static void GetLine(PdfPoint start, PdfPoint end, out double slope, out double intercept)
 		{
-			keywordsMap = (generatorHeader.Y - rootCaption.Y) / (generatorHeader.X - rootCaption.X);
-			filterToken = (rootCaption.Y * generatorHeader.X - generatorHeader.Y * rootCaption.X) / (generatorHeader.X - rootCaption.X);
+			slope = (end.Y - start.Y) / (end.X - start.X);
+			intercept = (start.Y * end.X - end.Y * start.X) / (end.X - start.X);
 		}
 
 		/// <summary>
@@ -272,25 +272,25 @@ namespace Mivoza.Pdf.Pcl
 		/// into equal pieces of at most 90 degrees. Example: a sweep of 200 gives n = 3 and delta ≈
 		/// 66.67. Each piece writes 8 numbers: start point, control 1, control 2, end point.
 		/// </summary>
-		internal static double[] GetArcBeziers(double rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage)
+		internal static double[] GetArcBeziers(double x, double y, double width, double height, double startAngle, double sweepAngle)
 		{
 			double delta;
 			int n;
 
-			if (Math.Abs(childMessage) <= 90)
+			if (Math.Abs(sweepAngle) <= 90)
 			{
-				delta = childMessage;
+				delta = sweepAngle;
 				n = 1;
 			}
 			else
 			{
-				n = (int)Math.Ceiling(Math.Abs(childMessage) / 90.0);
-				delta = childMessage / n;
+				n = (int)Math.Ceiling(Math.Abs(sweepAngle) / 90.0);
+				delta = sweepAngle / n;
 			}
 
 			double[] result = new double[n * 8];
-			double f = keywordsMap / 2.0;
-			double g = filterToken / 2.0;
+			double f = width / 2.0;
+			double g = height / 2.0;
 			// h is half the segment sweep in radians. The handle factor 4/3*(1-cos h)/sin h equals
 			// 4/3*tan(delta/4); for delta = 90 that is about 0.5523. A zero sweep makes sin h
 			// zero, so c becomes NaN.
@@ -299,10 +299,10 @@ namespace Mivoza.Pdf.Pcl
 
 			for (int j = 0; j < n; j++)
 			{
-				double xc = rootCaption + keywordsMap / 2.0;
-				double yc = generatorHeader + filterToken / 2.0;
-				double sk = (activeOutput + j * delta) * Math.PI / (180.0);
-				double ek = (activeOutput + (j + 1) * delta) * Math.PI / (180.0);
+				double xc = x + width / 2.0;
+				double yc = y + height / 2.0;
+				double sk = (startAngle + j * delta) * Math.PI / (180.0);
+				double ek = (startAngle + (j + 1) * delta) * Math.PI / (180.0);
 				double cs = Math.Cos(sk);
 				double ce = Math.Cos(ek);
 				double ss = Math.Sin(sk);
@@ -348,89 +348,89 @@ namespace Mivoza.Pdf.Pcl
 		/// ury are used as x0, y0, x1, y1. Each rotation picks a different corner as the
 		/// new origin. A rotation other than 0, ±90, 180 or 270 writes nothing.
 		/// </summary>
-		internal static void WriteYDownTransform(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, int childMessage)
+		internal static void WriteYDownTransform(Stream stream, double llx, double lly, double urx, double ury, int rotation)
 		{
-			if (childMessage == 0)
+			if (rotation == 0)
 			{
-				ContentStreamWriter.WriteString(rootCaption, "1 0 0 1 ");
-				ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, activeOutput });
-				ContentStreamWriter.WriteString(rootCaption, "cm\n");
+				ContentStreamWriter.WriteString(stream, "1 0 0 1 ");
+				ContentStreamWriter.WriteNumbers(stream, new double[] { llx, ury });
+				ContentStreamWriter.WriteString(stream, "cm\n");
 
 				// This flip must come after the translation. The cm operator multiplies onto the
 				// current matrix, so swapping the two would mirror the offset.
-				ContentStreamWriter.WriteString(rootCaption, "1 0 0 -1 0 0 cm\n");
+				ContentStreamWriter.WriteString(stream, "1 0 0 -1 0 0 cm\n");
 			}
-			else if (childMessage == 90)
+			else if (rotation == 90)
 			{
-				ContentStreamWriter.WriteString(rootCaption, "1 0 0 1 ");
-				ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, keywordsMap });
-				ContentStreamWriter.WriteString(rootCaption, "cm\n");
+				ContentStreamWriter.WriteString(stream, "1 0 0 1 ");
+				ContentStreamWriter.WriteNumbers(stream, new double[] { llx, lly });
+				ContentStreamWriter.WriteString(stream, "cm\n");
 
-				ContentStreamWriter.WriteString(rootCaption, "0 1 -1 0 0 0 cm\n");
+				ContentStreamWriter.WriteString(stream, "0 1 -1 0 0 0 cm\n");
 
-				ContentStreamWriter.WriteString(rootCaption, "1 0 0 -1 0 0 cm\n");
+				ContentStreamWriter.WriteString(stream, "1 0 0 -1 0 0 cm\n");
 			}
-			else if (childMessage == 180)
+			else if (rotation == 180)
 			{
-				ContentStreamWriter.WriteString(rootCaption, "1 0 0 1 ");
-				ContentStreamWriter.WriteNumbers(rootCaption, new double[] { filterToken, keywordsMap });
-				ContentStreamWriter.WriteString(rootCaption, "cm\n");
+				ContentStreamWriter.WriteString(stream, "1 0 0 1 ");
+				ContentStreamWriter.WriteNumbers(stream, new double[] { urx, lly });
+				ContentStreamWriter.WriteString(stream, "cm\n");
 
 				// For 180 the horizontal mirror combined with the chosen corner already gives the
 				// y-down orientation, so no separate flip is written.
-				ContentStreamWriter.WriteString(rootCaption, "-1 0 0 1 0 0 cm\n");
+				ContentStreamWriter.WriteString(stream, "-1 0 0 1 0 0 cm\n");
 			}
-			else if (childMessage == 270 || childMessage == -90)
+			else if (rotation == 270 || rotation == -90)
 			{
-				ContentStreamWriter.WriteString(rootCaption, "1 0 0 1 ");
-				ContentStreamWriter.WriteNumbers(rootCaption, new double[] { filterToken, activeOutput });
-				ContentStreamWriter.WriteString(rootCaption, "cm\n");
+				ContentStreamWriter.WriteString(stream, "1 0 0 1 ");
+				ContentStreamWriter.WriteNumbers(stream, new double[] { urx, ury });
+				ContentStreamWriter.WriteString(stream, "cm\n");
 
-				ContentStreamWriter.WriteString(rootCaption, "0 -1 1 0 0 0 cm\n");
+				ContentStreamWriter.WriteString(stream, "0 -1 1 0 0 0 cm\n");
 
-				ContentStreamWriter.WriteString(rootCaption, "1 0 0 -1 0 0 cm\n");
+				ContentStreamWriter.WriteString(stream, "1 0 0 -1 0 0 cm\n");
 			}
 		}
 
-		internal static void SetLineWidth(Stream rootCaption, double generatorHeader)
+		internal static void SetLineWidth(Stream stream, double width)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader });
-			ContentStreamWriter.WriteString(rootCaption, "w\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { width });
+			ContentStreamWriter.WriteString(stream, "w\n");
 		}
 
-		internal static void SetMiterLimit(Stream rootCaption, double generatorHeader)
+		internal static void SetMiterLimit(Stream stream, double miterLimit)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader });
-			ContentStreamWriter.WriteString(rootCaption, "M\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { miterLimit });
+			ContentStreamWriter.WriteString(stream, "M\n");
 		}
 
-		internal static void SetLineCap(Stream rootCaption, int generatorHeader)
+		internal static void SetLineCap(Stream stream, int lineCap)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader });
-			ContentStreamWriter.WriteString(rootCaption, "J\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { lineCap });
+			ContentStreamWriter.WriteString(stream, "J\n");
 		}
 
-		internal static void SetLineJoin(Stream rootCaption, int generatorHeader)
+		internal static void SetLineJoin(Stream stream, int lineJoin)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader });
-			ContentStreamWriter.WriteString(rootCaption, "j\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { lineJoin });
+			ContentStreamWriter.WriteString(stream, "j\n");
 		}
 
 		/// <summary>
 		/// A null dash array writes "[] 0 d", which resets to a solid line. Otherwise the array and
 		/// the phase are written.
 		/// </summary>
-		internal static void SetDashPattern(Stream rootCaption, double[] generatorHeader, double keywordsMap)
+		internal static void SetDashPattern(Stream stream, double[] dashPattern, double dashPhase)
 		{
-			if (generatorHeader == null)
-				ContentStreamWriter.WriteString(rootCaption, "[] 0 d\n");
+			if (dashPattern == null)
+				ContentStreamWriter.WriteString(stream, "[] 0 d\n");
 			else
 			{
-				ContentStreamWriter.WriteString(rootCaption, "[");
-				ContentStreamWriter.WriteNumbers(rootCaption, generatorHeader);
-				ContentStreamWriter.WriteString(rootCaption, "] ");
-				ContentStreamWriter.WriteNumbers(rootCaption, new double[] { keywordsMap });
-				ContentStreamWriter.WriteString(rootCaption, "d\n");
+				ContentStreamWriter.WriteString(stream, "[");
+				ContentStreamWriter.WriteNumbers(stream, dashPattern);
+				ContentStreamWriter.WriteString(stream, "] ");
+				ContentStreamWriter.WriteNumbers(stream, new double[] { dashPhase });
+				ContentStreamWriter.WriteString(stream, "d\n");
 			}
 		}
 
@@ -438,179 +438,179 @@ namespace Mivoza.Pdf.Pcl
 		/// Concatenates the matrix onto the current one. This does not replace it, so nested calls
 		/// compose.
 		/// </summary>
-		internal static void ConcatenateMatrix(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage, double valuesID)
+		internal static void ConcatenateMatrix(Stream stream, double a, double b, double c, double d, double e, double f)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, keywordsMap, filterToken, activeOutput, childMessage, valuesID });
-			ContentStreamWriter.WriteString(rootCaption, "cm\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { a, b, c, d, e, f });
+			ContentStreamWriter.WriteString(stream, "cm\n");
 		}
 
-		internal static void SetGraphicsState(Stream rootCaption, string generatorHeader)
+		internal static void SetGraphicsState(Stream stream, string name)
 		{
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader);
-			ContentStreamWriter.WriteString(rootCaption, " gs\n");
+			ContentStreamWriter.WriteString(stream, name);
+			ContentStreamWriter.WriteString(stream, " gs\n");
 		}
 
-		internal static void SaveGraphicsState(Stream rootCaption)
+		internal static void SaveGraphicsState(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "q\n");
+			ContentStreamWriter.WriteString(stream, "q\n");
 		}
 
-		internal static void RestoreGraphicsState(Stream rootCaption)
+		internal static void RestoreGraphicsState(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "Q\n");
+			ContentStreamWriter.WriteString(stream, "Q\n");
 		}
 
 		/// <summary>
 		/// The clip takes effect with "n", which also ends the path without painting it. Use this
 		/// after building a clip path.
 		/// </summary>
-		internal static void SetClipNonZero(Stream rootCaption)
+		internal static void SetClipNonZero(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "W\nn\n");
+			ContentStreamWriter.WriteString(stream, "W\nn\n");
 		}
 
 		/// <summary>
 		/// Same as SetClipNonZero, but with the even-odd clipping rule.
 		/// </summary>
-		internal static void SetClipEvenOdd(Stream rootCaption)
+		internal static void SetClipEvenOdd(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "W*\nn\n");
+			ContentStreamWriter.WriteString(stream, "W*\nn\n");
 		}
 
-		internal static void SetStrokeColorSpace(Stream rootCaption, string generatorHeader)
+		internal static void SetStrokeColorSpace(Stream stream, string name)
 		{
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader);
-			ContentStreamWriter.WriteString(rootCaption, " CS\n");
+			ContentStreamWriter.WriteString(stream, name);
+			ContentStreamWriter.WriteString(stream, " CS\n");
 		}
 
-		internal static void SetFillColorSpace(Stream rootCaption, string generatorHeader)
+		internal static void SetFillColorSpace(Stream stream, string name)
 		{
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader);
-			ContentStreamWriter.WriteString(rootCaption, " cs\n");
+			ContentStreamWriter.WriteString(stream, name);
+			ContentStreamWriter.WriteString(stream, " cs\n");
 		}
 
 		/// <summary>
 		/// Writes the colour components followed by the operator text the colour space supplies for
 		/// stroking. The two int arguments are passed on to the number writer.
 		/// </summary>
-		internal static void SetStrokeColor(Stream rootCaption, PdfColorSpace generatorHeader, double[] keywordsMap, int filterToken, int activeOutput)
+		internal static void SetStrokeColor(Stream stream, PdfColorSpace colorSpace, double[] components, int offset, int count)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, keywordsMap, filterToken, activeOutput);
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader.StrokeOperator + "\n");
+			ContentStreamWriter.WriteNumbers(stream, components, offset, count);
+			ContentStreamWriter.WriteString(stream, colorSpace.StrokeOperator + "\n");
 		}
 
 		/// <summary>
 		/// For pattern colours: the components are optional and the pattern name follows them. A
 		/// null for either one leaves it out, and SCN is always written.
 		/// </summary>
-		internal static void SetStrokeColorN(Stream rootCaption, PdfColorSpace generatorHeader, string keywordsMap, double[] filterToken, int activeOutput, int childMessage)
+		internal static void SetStrokeColorN(Stream stream, PdfColorSpace colorSpace, string patternName, double[] components, int offset, int count)
 		{
-			if (filterToken != null)
-				ContentStreamWriter.WriteNumbers(rootCaption, filterToken, activeOutput, childMessage);
-			if (keywordsMap != null)
-				ContentStreamWriter.WriteString(rootCaption, keywordsMap + " ");
+			if (components != null)
+				ContentStreamWriter.WriteNumbers(stream, components, offset, count);
+			if (patternName != null)
+				ContentStreamWriter.WriteString(stream, patternName + " ");
 
-			ContentStreamWriter.WriteString(rootCaption, "SCN\n");
+			ContentStreamWriter.WriteString(stream, "SCN\n");
 		}
 
-		internal static void SetFillColor(Stream rootCaption, PdfColorSpace generatorHeader, double[] keywordsMap, int filterToken, int activeOutput)
+		internal static void SetFillColor(Stream stream, PdfColorSpace colorSpace, double[] components, int offset, int count)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, keywordsMap, filterToken, activeOutput);
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader.FillOperator + "\n");
+			ContentStreamWriter.WriteNumbers(stream, components, offset, count);
+			ContentStreamWriter.WriteString(stream, colorSpace.FillOperator + "\n");
 		}
 
 		/// <summary>
 		/// Fill counterpart of SetStrokeColorN, ending with scn.
 		/// </summary>
-		internal static void SetFillColorN(Stream rootCaption, PdfColorSpace generatorHeader, string keywordsMap, double[] filterToken, int activeOutput, int childMessage)
+		internal static void SetFillColorN(Stream stream, PdfColorSpace colorSpace, string patternName, double[] components, int offset, int count)
 		{
-			if (filterToken != null)
-				ContentStreamWriter.WriteNumbers(rootCaption, filterToken, activeOutput, childMessage);
-			if (keywordsMap != null)
-				ContentStreamWriter.WriteString(rootCaption, keywordsMap + " ");
+			if (components != null)
+				ContentStreamWriter.WriteNumbers(stream, components, offset, count);
+			if (patternName != null)
+				ContentStreamWriter.WriteString(stream, patternName + " ");
 
-			ContentStreamWriter.WriteString(rootCaption, "scn\n");
+			ContentStreamWriter.WriteString(stream, "scn\n");
 		}
 
-		internal static void Stroke(Stream rootCaption)
+		internal static void Stroke(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "S\n");
+			ContentStreamWriter.WriteString(stream, "S\n");
 		}
 
-		internal static void Fill(Stream rootCaption)
+		internal static void Fill(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "f\n");
+			ContentStreamWriter.WriteString(stream, "f\n");
 		}
 
-		internal static void FillEvenOdd(Stream rootCaption)
+		internal static void FillEvenOdd(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "f*\n");
+			ContentStreamWriter.WriteString(stream, "f*\n");
 		}
 
-		internal static void FillStroke(Stream rootCaption)
+		internal static void FillStroke(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "B\n");
+			ContentStreamWriter.WriteString(stream, "B\n");
 		}
 
-		internal static void FillEvenOddStroke(Stream rootCaption)
+		internal static void FillEvenOddStroke(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "B*\n");
+			ContentStreamWriter.WriteString(stream, "B*\n");
 		}
 
-		internal static void EndPath(Stream rootCaption)
+		internal static void EndPath(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "n\n");
+			ContentStreamWriter.WriteString(stream, "n\n");
 		}
 
-		internal static void PaintShading(Stream rootCaption, string generatorHeader)
+		internal static void PaintShading(Stream stream, string name)
 		{
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader);
-			ContentStreamWriter.WriteString(rootCaption, " sh\n");
+			ContentStreamWriter.WriteString(stream, name);
+			ContentStreamWriter.WriteString(stream, " sh\n");
 		}
 
-		internal static void ClosePath(Stream rootCaption)
+		internal static void ClosePath(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "h\n");
+			ContentStreamWriter.WriteString(stream, "h\n");
 		}
 
-		internal static void MoveTo(Stream rootCaption, double generatorHeader, double keywordsMap)
+		internal static void MoveTo(Stream stream, double x, double y)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, keywordsMap });
-			ContentStreamWriter.WriteString(rootCaption, "m\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { x, y });
+			ContentStreamWriter.WriteString(stream, "m\n");
 		}
 
-		internal static void LineTo(Stream rootCaption, double generatorHeader, double keywordsMap)
+		internal static void LineTo(Stream stream, double x, double y)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, keywordsMap });
-			ContentStreamWriter.WriteString(rootCaption, "l\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { x, y });
+			ContentStreamWriter.WriteString(stream, "l\n");
 		}
 
-		internal static void CurveTo(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage, double valuesID)
+		internal static void CurveTo(Stream stream, double x1, double y1, double x2, double y2, double x3, double y3)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, keywordsMap, filterToken, activeOutput, childMessage, valuesID });
-			ContentStreamWriter.WriteString(rootCaption, "c\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { x1, y1, x2, y2, x3, y3 });
+			ContentStreamWriter.WriteString(stream, "c\n");
 		}
 
-		internal static void VCurveTo(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput)
+		internal static void VCurveTo(Stream stream, double x2, double y2, double x3, double y3)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, keywordsMap, filterToken, activeOutput });
-			ContentStreamWriter.WriteString(rootCaption, "v\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { x2, y2, x3, y3 });
+			ContentStreamWriter.WriteString(stream, "v\n");
 		}
 
-		internal static void YCurveTo(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput)
+		internal static void YCurveTo(Stream stream, double x1, double y1, double x3, double y3)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, keywordsMap, filterToken, activeOutput });
-			ContentStreamWriter.WriteString(rootCaption, "y\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { x1, y1, x3, y3 });
+			ContentStreamWriter.WriteString(stream, "y\n");
 		}
 
 		/// <summary>
 		/// A single straight segment: moveto at the first point, lineto at the second. It is not
 		/// stroked here.
 		/// </summary>
-		internal static void Line(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput)
+		internal static void Line(Stream stream, double x1, double y1, double x2, double y2)
 		{
-			MoveTo(rootCaption, generatorHeader, keywordsMap);
-			LineTo(rootCaption, filterToken, activeOutput);
+			MoveTo(stream, x1, y1);
+			LineTo(stream, x2, y2);
 		}
 
 		/// <summary>
@@ -618,18 +618,18 @@ namespace Mivoza.Pdf.Pcl
 		/// rotation degrees about its first corner. It is written as a closed path because the
 		/// re specifier cannot carry rotation.
 		/// </summary>
-		internal static void RotatedRectangle(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage)
+		internal static void RotatedRectangle(Stream stream, double x, double y, double width, double height, double rotation)
 		{
 			double c1x, c1y, c2x, c2y, c3x, c3y;
-			RotatePoint(generatorHeader, keywordsMap, generatorHeader + filterToken, keywordsMap, childMessage, out c1x, out c1y);
-			RotatePoint(generatorHeader, keywordsMap, generatorHeader + filterToken, keywordsMap + activeOutput, childMessage, out c2x, out c2y);
-			RotatePoint(generatorHeader, keywordsMap, generatorHeader, keywordsMap + activeOutput, childMessage, out c3x, out c3y);
+			RotatePoint(x, y, x + width, y, rotation, out c1x, out c1y);
+			RotatePoint(x, y, x + width, y + height, rotation, out c2x, out c2y);
+			RotatePoint(x, y, x, y + height, rotation, out c3x, out c3y);
 
-			MoveTo(rootCaption, generatorHeader, keywordsMap);
-			LineTo(rootCaption, c1x, c1y);
-			LineTo(rootCaption, c2x, c2y);
-			LineTo(rootCaption, c3x, c3y);
-			ClosePath(rootCaption);
+			MoveTo(stream, x, y);
+			LineTo(stream, c1x, c1y);
+			LineTo(stream, c2x, c2y);
+			LineTo(stream, c3x, c3y);
+			ClosePath(stream);
 		}
 
 		/// <summary>
@@ -639,66 +639,66 @@ namespace Mivoza.Pdf.Pcl
 		/// (x, y). All points are computed before rotating, because the rotation overwrites them in
 		/// place.
 		/// </summary>
-		internal static void ChamferedRectangle(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage, double valuesID, double addressCollection)
+		internal static void ChamferedRectangle(Stream stream, double x, double y, double width, double height, double ellipseWidth, double ellipseHeight, double rotation)
 		{
-			double c1x = generatorHeader, c1y = keywordsMap, c2x, c2y, c4y, c3x, c3y, c4x;
+			double c1x = x, c1y = y, c2x, c2y, c4y, c3x, c3y, c4x;
 
-			c2x = generatorHeader + filterToken;
-			c2y = keywordsMap;
+			c2x = x + width;
+			c2y = y;
 
-			c3x = generatorHeader + filterToken;
-			c3y = keywordsMap + activeOutput;
+			c3x = x + width;
+			c3y = y + height;
 
-			c4x = generatorHeader;
-			c4y = keywordsMap + activeOutput;
+			c4x = x;
+			c4y = y + height;
 
-			double d1x = c1x + childMessage / 2.0;
+			double d1x = c1x + ellipseWidth / 2.0;
 			double d1y = c1y;
 
-			double d2x = c2x - childMessage / 2.0;
+			double d2x = c2x - ellipseWidth / 2.0;
 			double d2y = c2y;
 
 			double d3x = c2x;
-			double d3y = c2y + valuesID / 2.0;
+			double d3y = c2y + ellipseHeight / 2.0;
 
 			double d4x = c3x;
-			double d4y = c3y - valuesID / 2.0;
+			double d4y = c3y - ellipseHeight / 2.0;
 
-			double d3x_1 = c3x - childMessage / 2.0;
+			double d3x_1 = c3x - ellipseWidth / 2.0;
 			double d3y_1 = c3y;
 
-			double d4x_1 = c4x + childMessage / 2.0;
+			double d4x_1 = c4x + ellipseWidth / 2.0;
 			double d4y_1 = c4y;
 
 			double d4x_2 = c4x;
-			double d4y_2 = c4y - valuesID / 2.0;
+			double d4y_2 = c4y - ellipseHeight / 2.0;
 
 			double d1x_2 = c1x;
-			double d1y_2 = c1y + valuesID / 2.0;
+			double d1y_2 = c1y + ellipseHeight / 2.0;
 
-			RotatePoint(generatorHeader, keywordsMap, c2x, c2y, addressCollection, out c2x, out c2y);
-			RotatePoint(generatorHeader, keywordsMap, c3x, c3y, addressCollection, out c3x, out c3y);
-			RotatePoint(generatorHeader, keywordsMap, c4x, c4y, addressCollection, out c4x, out c4y);
-			RotatePoint(generatorHeader, keywordsMap, d1x, d1y, addressCollection, out d1x, out d1y);
-			RotatePoint(generatorHeader, keywordsMap, d2x, d2y, addressCollection, out d2x, out d2y);
-			RotatePoint(generatorHeader, keywordsMap, d3x, d3y, addressCollection, out d3x, out d3y);
-			RotatePoint(generatorHeader, keywordsMap, d4x, d4y, addressCollection, out d4x, out d4y);
-			RotatePoint(generatorHeader, keywordsMap, d3x_1, d3y_1, addressCollection, out d3x_1, out d3y_1);
-			RotatePoint(generatorHeader, keywordsMap, d4x_1, d4y_1, addressCollection, out d4x_1, out d4y_1);
-			RotatePoint(generatorHeader, keywordsMap, d4x_2, d4y_2, addressCollection, out d4x_2, out d4y_2);
-			RotatePoint(generatorHeader, keywordsMap, d1x_2, d1y_2, addressCollection, out d1x_2, out d1y_2);
+			RotatePoint(x, y, c2x, c2y, rotation, out c2x, out c2y);
+			RotatePoint(x, y, c3x, c3y, rotation, out c3x, out c3y);
+			RotatePoint(x, y, c4x, c4y, rotation, out c4x, out c4y);
+			RotatePoint(x, y, d1x, d1y, rotation, out d1x, out d1y);
+			RotatePoint(x, y, d2x, d2y, rotation, out d2x, out d2y);
+			RotatePoint(x, y, d3x, d3y, rotation, out d3x, out d3y);
+			RotatePoint(x, y, d4x, d4y, rotation, out d4x, out d4y);
+			RotatePoint(x, y, d3x_1, d3y_1, rotation, out d3x_1, out d3y_1);
+			RotatePoint(x, y, d4x_1, d4y_1, rotation, out d4x_1, out d4y_1);
+			RotatePoint(x, y, d4x_2, d4y_2, rotation, out d4x_2, out d4y_2);
+			RotatePoint(x, y, d1x_2, d1y_2, rotation, out d1x_2, out d1y_2);
 
-			MoveTo(rootCaption, d1x, d1y);
-			LineTo(rootCaption, d2x, d2y);
-			YCurveTo(rootCaption, c2x, c2y, d3x, d3y);
-			LineTo(rootCaption, d4x, d4y);
-			YCurveTo(rootCaption, c3x, c3y, d3x_1, d3y_1);
-			LineTo(rootCaption, d4x_1, d4y_1);
-			YCurveTo(rootCaption, c4x, c4y, d4x_2, d4y_2);
-			LineTo(rootCaption, d1x_2, d1y_2);
+			MoveTo(stream, d1x, d1y);
+			LineTo(stream, d2x, d2y);
+			YCurveTo(stream, c2x, c2y, d3x, d3y);
+			LineTo(stream, d4x, d4y);
+			YCurveTo(stream, c3x, c3y, d3x_1, d3y_1);
+			LineTo(stream, d4x_1, d4y_1);
+			YCurveTo(stream, c4x, c4y, d4x_2, d4y_2);
+			LineTo(stream, d1x_2, d1y_2);
 			// The last curve returns to d1 through the unrotated start corner (x, y), which is
 			// also the rotation centre, so it needs no mapping.
-			YCurveTo(rootCaption, generatorHeader, keywordsMap, d1x, d1y);
+			YCurveTo(stream, x, y, d1x, d1y);
 		}
 
 		/// <summary>
@@ -706,128 +706,128 @@ namespace Mivoza.Pdf.Pcl
 		/// y radii. k = 0.55 is the quarter-circle Bézier handle factor. The path is rotated by
 		/// rotation about (x, y) and is left open; callers close or paint it.
 		/// </summary>
-		internal static void RoundedRectangle(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage, double valuesID, double addressCollection)
+		internal static void RoundedRectangle(Stream stream, double x, double y, double width, double height, double ellipseWidth, double ellipseHeight, double rotation)
 		{
 			// 0.55 approximates 4/3*(sqrt 2 - 1) ≈ 0.5523. A larger value makes the corners bulge.
 			double k = 0.55;
-			double brad = childMessage / 2;
-			double art = valuesID / 2;
+			double brad = ellipseWidth / 2;
+			double art = ellipseHeight / 2;
 
 			#region calculate points
 
 			double d1x, d1y, d2x, d2y, d3x, d3y, d4x, d4y, d3x_1, d3y_1, d4x_1, d4y_1, d3x_2,
 				   d3y_2, d4x_2, d4y_2, d3x_3, d3y_3, d4x_3, d4y_3;
 
-			d1x = generatorHeader + brad;
-			d1y = keywordsMap;
+			d1x = x + brad;
+			d1y = y;
 
-			d2x = generatorHeader + filterToken - brad;
-			d2y = keywordsMap;
+			d2x = x + width - brad;
+			d2y = y;
 
-			d3x = generatorHeader + filterToken - brad + k * brad;
-			d3y = keywordsMap;
+			d3x = x + width - brad + k * brad;
+			d3y = y;
 
-			d4x = generatorHeader + filterToken;
-			d4y = keywordsMap + art - k * art;
+			d4x = x + width;
+			d4y = y + art - k * art;
 
-			d3x_1 = generatorHeader + filterToken;
-			d3y_1 = keywordsMap + art;
+			d3x_1 = x + width;
+			d3y_1 = y + art;
 
-			d4x_1 = generatorHeader + filterToken;
-			d4y_1 = keywordsMap + activeOutput - art;
+			d4x_1 = x + width;
+			d4y_1 = y + height - art;
 
-			d3x_2 = generatorHeader + filterToken;
-			d3y_2 = keywordsMap + activeOutput - art + k * art;
+			d3x_2 = x + width;
+			d3y_2 = y + height - art + k * art;
 
-			d4x_2 = generatorHeader + filterToken - brad + k * brad;
-			d4y_2 = keywordsMap + activeOutput;
+			d4x_2 = x + width - brad + k * brad;
+			d4y_2 = y + height;
 
-			d3x_3 = generatorHeader + filterToken - brad;
-			d3y_3 = keywordsMap + activeOutput;
+			d3x_3 = x + width - brad;
+			d3y_3 = y + height;
 
-			d4x_3 = generatorHeader + brad;
-			d4y_3 = keywordsMap + activeOutput;
+			d4x_3 = x + brad;
+			d4y_3 = y + height;
 
 			double d4x_4, d4y_4, d3x_4, d3y_4, d4x_5, d4y_5, d3x_5, d3y_5, d3x_6, d3y_6, d4x_6,
 				   d4y_6, d4x_7, d4y_7;
 
-			d3x_4 = generatorHeader + brad - k * brad;
-			d3y_4 = keywordsMap + activeOutput;
+			d3x_4 = x + brad - k * brad;
+			d3y_4 = y + height;
 
-			d4x_4 = generatorHeader;
-			d4y_4 = keywordsMap + activeOutput - art + k * art;
+			d4x_4 = x;
+			d4y_4 = y + height - art + k * art;
 
-			d4x_5 = generatorHeader;
-			d4y_5 = keywordsMap + activeOutput - art;
+			d4x_5 = x;
+			d4y_5 = y + height - art;
 
-			d3x_5 = generatorHeader;
-			d3y_5 = keywordsMap + art;
+			d3x_5 = x;
+			d3y_5 = y + art;
 
-			d4x_6 = generatorHeader;
-			d4y_6 = keywordsMap + art - k * art;
+			d4x_6 = x;
+			d4y_6 = y + art - k * art;
 
-			d3x_6 = generatorHeader + brad - k * brad;
-			d3y_6 = keywordsMap;
+			d3x_6 = x + brad - k * brad;
+			d3y_6 = y;
 
-			d4x_7 = generatorHeader + brad;
-			d4y_7 = keywordsMap;
+			d4x_7 = x + brad;
+			d4y_7 = y;
 
 			#endregion calculate points
 
 			#region Map coordinates
 
-			RotatePoint(generatorHeader, keywordsMap, d1x, d1y, addressCollection, out d1x, out d1y);
-			RotatePoint(generatorHeader, keywordsMap, d2x, d2y, addressCollection, out d2x, out d2y);
-			RotatePoint(generatorHeader, keywordsMap, d3x, d3y, addressCollection, out d3x, out d3y);
-			RotatePoint(generatorHeader, keywordsMap, d4x, d4y, addressCollection, out d4x, out d4y);
-			RotatePoint(generatorHeader, keywordsMap, d3x_1, d3y_1, addressCollection, out d3x_1, out d3y_1);
-			RotatePoint(generatorHeader, keywordsMap, d4x_1, d4y_1, addressCollection, out d4x_1, out d4y_1);
-			RotatePoint(generatorHeader, keywordsMap, d3x_2, d3y_2, addressCollection, out d3x_2, out d3y_2);
-			RotatePoint(generatorHeader, keywordsMap, d4x_2, d4y_2, addressCollection, out d4x_2, out d4y_2);
-			RotatePoint(generatorHeader, keywordsMap, d3x_3, d3y_3, addressCollection, out d3x_3, out d3y_3);
-			RotatePoint(generatorHeader, keywordsMap, d4x_3, d4y_3, addressCollection, out d4x_3, out d4y_3);
+			RotatePoint(x, y, d1x, d1y, rotation, out d1x, out d1y);
+			RotatePoint(x, y, d2x, d2y, rotation, out d2x, out d2y);
+			RotatePoint(x, y, d3x, d3y, rotation, out d3x, out d3y);
+			RotatePoint(x, y, d4x, d4y, rotation, out d4x, out d4y);
+			RotatePoint(x, y, d3x_1, d3y_1, rotation, out d3x_1, out d3y_1);
+			RotatePoint(x, y, d4x_1, d4y_1, rotation, out d4x_1, out d4y_1);
+			RotatePoint(x, y, d3x_2, d3y_2, rotation, out d3x_2, out d3y_2);
+			RotatePoint(x, y, d4x_2, d4y_2, rotation, out d4x_2, out d4y_2);
+			RotatePoint(x, y, d3x_3, d3y_3, rotation, out d3x_3, out d3y_3);
+			RotatePoint(x, y, d4x_3, d4y_3, rotation, out d4x_3, out d4y_3);
 
-			RotatePoint(generatorHeader, keywordsMap, d3x_4, d3y_4, addressCollection, out d3x_4, out d3y_4);
-			RotatePoint(generatorHeader, keywordsMap, d4x_4, d4y_4, addressCollection, out d4x_4, out d4y_4);
-			RotatePoint(generatorHeader, keywordsMap, d4x_5, d4y_5, addressCollection, out d4x_5, out d4y_5);
-			RotatePoint(generatorHeader, keywordsMap, d3x_5, d3y_5, addressCollection, out d3x_5, out d3y_5);
-			RotatePoint(generatorHeader, keywordsMap, d4x_6, d4y_6, addressCollection, out d4x_6, out d4y_6);
-			RotatePoint(generatorHeader, keywordsMap, d3x_6, d3y_6, addressCollection, out d3x_6, out d3y_6);
-			RotatePoint(generatorHeader, keywordsMap, d4x_7, d4y_7, addressCollection, out d4x_7, out d4y_7);
+			RotatePoint(x, y, d3x_4, d3y_4, rotation, out d3x_4, out d3y_4);
+			RotatePoint(x, y, d4x_4, d4y_4, rotation, out d4x_4, out d4y_4);
+			RotatePoint(x, y, d4x_5, d4y_5, rotation, out d4x_5, out d4y_5);
+			RotatePoint(x, y, d3x_5, d3y_5, rotation, out d3x_5, out d3y_5);
+			RotatePoint(x, y, d4x_6, d4y_6, rotation, out d4x_6, out d4y_6);
+			RotatePoint(x, y, d3x_6, d3y_6, rotation, out d3x_6, out d3y_6);
+			RotatePoint(x, y, d4x_7, d4y_7, rotation, out d4x_7, out d4y_7);
 
 			#endregion Map coordinates
 
-			MoveTo(rootCaption, d1x, d1y);
-			LineTo(rootCaption, d2x, d2y);
-			CurveTo(rootCaption, d3x, d3y, d4x, d4y, d3x_1, d3y_1);
-			LineTo(rootCaption, d4x_1, d4y_1);
-			CurveTo(rootCaption, d3x_2, d3y_2, d4x_2, d4y_2, d3x_3, d3y_3);
-			LineTo(rootCaption, d4x_3, d4y_3);
-			CurveTo(rootCaption, d3x_4, d3y_4, d4x_4, d4y_4, d4x_5, d4y_5);
-			LineTo(rootCaption, d3x_5, d3y_5);
-			CurveTo(rootCaption, d4x_6, d4y_6, d3x_6, d3y_6, d4x_7, d4y_7);
+			MoveTo(stream, d1x, d1y);
+			LineTo(stream, d2x, d2y);
+			CurveTo(stream, d3x, d3y, d4x, d4y, d3x_1, d3y_1);
+			LineTo(stream, d4x_1, d4y_1);
+			CurveTo(stream, d3x_2, d3y_2, d4x_2, d4y_2, d3x_3, d3y_3);
+			LineTo(stream, d4x_3, d4y_3);
+			CurveTo(stream, d3x_4, d3y_4, d4x_4, d4y_4, d4x_5, d4y_5);
+			LineTo(stream, d3x_5, d3y_5);
+			CurveTo(stream, d4x_6, d4y_6, d3x_6, d3y_6, d4x_7, d4y_7);
 		}
 
 		/// <summary>
 		/// Polygon from flat x,y pairs: moveto the first pair, lineto the rest, then close. The
 		/// array needs an even length of at least 2, or the indexing fails.
 		/// </summary>
-		internal static void Polygon(Stream rootCaption, double[] generatorHeader)
+		internal static void Polygon(Stream stream, double[] points)
 		{
-			MoveTo(rootCaption, generatorHeader[0], generatorHeader[1]);
-			for (int i = 2; i < generatorHeader.Length; i += 2)
-				LineTo(rootCaption, generatorHeader[i], generatorHeader[i + 1]);
-			ClosePath(rootCaption);
+			MoveTo(stream, points[0], points[1]);
+			for (int i = 2; i < points.Length; i += 2)
+				LineTo(stream, points[i], points[i + 1]);
+			ClosePath(stream);
 		}
 
 		/// <summary>
 		/// Writes each polygon as its own closed subpath in one path, so even-odd fills can cut
 		/// holes.
 		/// </summary>
-		internal static void Polygons(Stream rootCaption, double[][] generatorHeader)
+		internal static void Polygons(Stream stream, double[][] polygons)
 		{
-			for (int i = 0; i < generatorHeader.Length; i++)
-				Polygon(rootCaption, generatorHeader[i]);
+			for (int i = 0; i < polygons.Length; i++)
+				Polygon(stream, polygons[i]);
 		}
 
 		/// <summary>
@@ -835,72 +835,72 @@ namespace Mivoza.Pdf.Pcl
 		/// 0.55. It starts at the right middle and is rotated by rotation about (x, y). The
 		/// path is not closed with "h".
 		/// </summary>
-		internal static void Ellipse(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage)
+		internal static void Ellipse(Stream stream, double x, double y, double width, double height, double rotation)
 		{
 			double k = 0.55;
-			double arc = filterToken / 2;
-			double brc = activeOutput / 2;
+			double arc = width / 2;
+			double brc = height / 2;
 
 			#region calculate points
 
 			double c1x, c1y, c2x, c2y, c3x, c3y, c4x, c4y;
 
-			c1x = generatorHeader + filterToken;
-			c1y = keywordsMap + brc;
-			c2x = generatorHeader + filterToken;
-			c2y = keywordsMap + brc + k * brc;
-			c3x = generatorHeader + arc + k * arc;
-			c3y = keywordsMap + activeOutput;
-			c4x = generatorHeader + arc;
-			c4y = keywordsMap + activeOutput;
+			c1x = x + width;
+			c1y = y + brc;
+			c2x = x + width;
+			c2y = y + brc + k * brc;
+			c3x = x + arc + k * arc;
+			c3y = y + height;
+			c4x = x + arc;
+			c4y = y + height;
 
 			double d2x, d2y, d3x, d3y, d4x, d4y, d1x_1, d1y_1, d2x_1, d2y_1, d3x_1, d3y_1,
 				   d4x_1, d4y_1, d1x_2, d1y_2, d2x_2, d2y_2;
 
-			d2x = generatorHeader + arc - k * arc;
-			d2y = keywordsMap + activeOutput;
-			d3x = generatorHeader;
-			d3y = keywordsMap + brc + k * brc;
-			d4x = generatorHeader;
-			d4y = keywordsMap + brc;
-			d1x_1 = generatorHeader;
-			d1y_1 = keywordsMap + brc - k * brc;
-			d2x_1 = generatorHeader + arc - k * arc;
-			d2y_1 = keywordsMap;
-			d3x_1 = generatorHeader + arc;
-			d3y_1 = keywordsMap;
-			d4x_1 = generatorHeader + arc + k * arc;
-			d4y_1 = keywordsMap;
-			d1x_2 = generatorHeader + filterToken;
-			d1y_2 = keywordsMap + brc - k * brc;
-			d2x_2 = generatorHeader + filterToken;
-			d2y_2 = keywordsMap + brc;
+			d2x = x + arc - k * arc;
+			d2y = y + height;
+			d3x = x;
+			d3y = y + brc + k * brc;
+			d4x = x;
+			d4y = y + brc;
+			d1x_1 = x;
+			d1y_1 = y + brc - k * brc;
+			d2x_1 = x + arc - k * arc;
+			d2y_1 = y;
+			d3x_1 = x + arc;
+			d3y_1 = y;
+			d4x_1 = x + arc + k * arc;
+			d4y_1 = y;
+			d1x_2 = x + width;
+			d1y_2 = y + brc - k * brc;
+			d2x_2 = x + width;
+			d2y_2 = y + brc;
 
 			#endregion calculate points
 
 			#region Map coordinates
 
-			RotatePoint(generatorHeader, keywordsMap, c1x, c1y, childMessage, out c1x, out c1y);
-			RotatePoint(generatorHeader, keywordsMap, c2x, c2y, childMessage, out c2x, out c2y);
-			RotatePoint(generatorHeader, keywordsMap, c3x, c3y, childMessage, out c3x, out c3y);
-			RotatePoint(generatorHeader, keywordsMap, c4x, c4y, childMessage, out c4x, out c4y);
-			RotatePoint(generatorHeader, keywordsMap, d2x, d2y, childMessage, out d2x, out d2y);
-			RotatePoint(generatorHeader, keywordsMap, d3x, d3y, childMessage, out d3x, out d3y);
-			RotatePoint(generatorHeader, keywordsMap, d4x, d4y, childMessage, out d4x, out d4y);
-			RotatePoint(generatorHeader, keywordsMap, d1x_1, d1y_1, childMessage, out d1x_1, out d1y_1);
-			RotatePoint(generatorHeader, keywordsMap, d2x_1, d2y_1, childMessage, out d2x_1, out d2y_1);
-			RotatePoint(generatorHeader, keywordsMap, d3x_1, d3y_1, childMessage, out d3x_1, out d3y_1);
-			RotatePoint(generatorHeader, keywordsMap, d4x_1, d4y_1, childMessage, out d4x_1, out d4y_1);
-			RotatePoint(generatorHeader, keywordsMap, d1x_2, d1y_2, childMessage, out d1x_2, out d1y_2);
-			RotatePoint(generatorHeader, keywordsMap, d2x_2, d2y_2, childMessage, out d2x_2, out d2y_2);
+			RotatePoint(x, y, c1x, c1y, rotation, out c1x, out c1y);
+			RotatePoint(x, y, c2x, c2y, rotation, out c2x, out c2y);
+			RotatePoint(x, y, c3x, c3y, rotation, out c3x, out c3y);
+			RotatePoint(x, y, c4x, c4y, rotation, out c4x, out c4y);
+			RotatePoint(x, y, d2x, d2y, rotation, out d2x, out d2y);
+			RotatePoint(x, y, d3x, d3y, rotation, out d3x, out d3y);
+			RotatePoint(x, y, d4x, d4y, rotation, out d4x, out d4y);
+			RotatePoint(x, y, d1x_1, d1y_1, rotation, out d1x_1, out d1y_1);
+			RotatePoint(x, y, d2x_1, d2y_1, rotation, out d2x_1, out d2y_1);
+			RotatePoint(x, y, d3x_1, d3y_1, rotation, out d3x_1, out d3y_1);
+			RotatePoint(x, y, d4x_1, d4y_1, rotation, out d4x_1, out d4y_1);
+			RotatePoint(x, y, d1x_2, d1y_2, rotation, out d1x_2, out d1y_2);
+			RotatePoint(x, y, d2x_2, d2y_2, rotation, out d2x_2, out d2y_2);
 
 			#endregion Map coordinates
 
-			MoveTo(rootCaption, c1x, c1y);
-			CurveTo(rootCaption, c2x, c2y, c3x, c3y, c4x, c4y);
-			CurveTo(rootCaption, d2x, d2y, d3x, d3y, d4x, d4y);
-			CurveTo(rootCaption, d1x_1, d1y_1, d2x_1, d2y_1, d3x_1, d3y_1);
-			CurveTo(rootCaption, d4x_1, d4y_1, d1x_2, d1y_2, d2x_2, d2y_2);
+			MoveTo(stream, c1x, c1y);
+			CurveTo(stream, c2x, c2y, c3x, c3y, c4x, c4y);
+			CurveTo(stream, d2x, d2y, d3x, d3y, d4x, d4y);
+			CurveTo(stream, d1x_1, d1y_1, d2x_1, d2y_1, d3x_1, d3y_1);
+			CurveTo(stream, d4x_1, d4y_1, d1x_2, d1y_2, d2x_2, d2y_2);
 		}
 
 		/// <summary>
@@ -909,40 +909,40 @@ namespace Mivoza.Pdf.Pcl
 		/// and 2 a chord (the arc closed straight back). Any other value writes no moveto, so the
 		/// curves continue the current path.
 		/// </summary>
-		internal static void Arc(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage, double valuesID, double addressCollection, int wrapperCount)
+		internal static void Arc(Stream stream, double x, double y, double width, double height, double startAngle, double sweepAngle, double rotation, int arcType)
 		{
 			double delta;
 			int n;
 
 			#region calculate split count
 
-			if (Math.Abs(valuesID) <= 90)
+			if (Math.Abs(sweepAngle) <= 90)
 			{
-				delta = valuesID;
+				delta = sweepAngle;
 				n = 1;
 			}
 			else
 			{
 				// The sweep is a double, so the division is exact before Ceiling. For example, 91
 				// gives n = 2.
-				n = (int)Math.Ceiling(Math.Abs(valuesID) / 90);
-				delta = valuesID / n;
+				n = (int)Math.Ceiling(Math.Abs(sweepAngle) / 90);
+				delta = sweepAngle / n;
 			}
 
 			#endregion calculate split count
 
-			double arc = filterToken / 2;
-			double brc = activeOutput / 2;
+			double arc = width / 2;
+			double brc = height / 2;
 			double theta = delta * Math.PI / (360);
 			double c = Math.Abs(4.0 / 3.0 * (1 - Math.Cos(theta)) / Math.Sin(theta));
 			bool first = true;
 
 			for (int j = 0; j < n; j++)
 			{
-				var xc = generatorHeader + filterToken / 2;
-				var yc = keywordsMap + activeOutput / 2;
-				var sin = (childMessage + j * delta) * Math.PI / (180);
-				var ein = (childMessage + (j + 1) * delta) * Math.PI / (180);
+				var xc = x + width / 2;
+				var yc = y + height / 2;
+				var sin = (startAngle + j * delta) * Math.PI / (180);
+				var ein = (startAngle + (j + 1) * delta) * Math.PI / (180);
 				var cs = Math.Cos(sin);
 				var ce = Math.Cos(ein);
 				var ss = Math.Sin(sin);
@@ -983,55 +983,55 @@ namespace Mivoza.Pdf.Pcl
 
 				// The centre is rotated only for the pie start. The arc points are computed around
 				// the unrotated centre and rotated afterwards.
-				RotatePoint(generatorHeader, keywordsMap, xc, yc, addressCollection, out xc, out yc);
-				RotatePoint(generatorHeader, keywordsMap, point[0], point[1], addressCollection, out point[0], out point[1]);
-				RotatePoint(generatorHeader, keywordsMap, point[2], point[3], addressCollection, out point[2], out point[3]);
-				RotatePoint(generatorHeader, keywordsMap, point[4], point[5], addressCollection, out point[4], out point[5]);
-				RotatePoint(generatorHeader, keywordsMap, point[6], point[7], addressCollection, out point[6], out point[7]);
+				RotatePoint(x, y, xc, yc, rotation, out xc, out yc);
+				RotatePoint(x, y, point[0], point[1], rotation, out point[0], out point[1]);
+				RotatePoint(x, y, point[2], point[3], rotation, out point[2], out point[3]);
+				RotatePoint(x, y, point[4], point[5], rotation, out point[4], out point[5]);
+				RotatePoint(x, y, point[6], point[7], rotation, out point[6], out point[7]);
 
 				#endregion Map coordinates
 
 				if (first)
 				{
-					switch (wrapperCount)
+					switch (arcType)
 					{
 						case 0:
 						case 2:
-							MoveTo(rootCaption, point[0], point[1]);
+							MoveTo(stream, point[0], point[1]);
 							break;
 
 						case 1:
-							MoveTo(rootCaption, xc, yc);
-							LineTo(rootCaption, point[0], point[1]);
+							MoveTo(stream, xc, yc);
+							LineTo(stream, point[0], point[1]);
 							break;
 					}
 
 					first = false;
 				}
 
-				CurveTo(rootCaption, point[2], point[3], point[4], point[5], point[6], point[7]);
+				CurveTo(stream, point[2], point[3], point[4], point[5], point[6], point[7]);
 			}
 
-			if (wrapperCount == 1 || wrapperCount == 2)
-				ClosePath(rootCaption);
+			if (arcType == 1 || arcType == 2)
+				ClosePath(stream);
 		}
 
-		internal static void Bezier(Stream rootCaption, double generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage, double valuesID, double addressCollection, double wrapperCount)
+		internal static void Bezier(Stream stream, double x1, double y1, double x2, double y2, double x3, double y3, double x4, double y4)
 		{
-			MoveTo(rootCaption, generatorHeader, keywordsMap);
-			CurveTo(rootCaption, filterToken, activeOutput, childMessage, valuesID, addressCollection, wrapperCount);
+			MoveTo(stream, x1, y1);
+			CurveTo(stream, x2, y2, x3, y3, x4, y4);
 		}
 
 		/// <summary>
 		/// Path from a moveto pair followed by groups of six curve numbers, then closed. The length
 		/// must be 2 + 6k.
 		/// </summary>
-		internal static void ClosedBezierPath(Stream rootCaption, double[] generatorHeader)
+		internal static void ClosedBezierPath(Stream stream, double[] points)
 		{
-			MoveTo(rootCaption, generatorHeader[0], generatorHeader[1]);
-			for (int i = 2; i < generatorHeader.Length; i += 6)
-				CurveTo(rootCaption, generatorHeader[i], generatorHeader[i + 1], generatorHeader[i + 2], generatorHeader[i + 3], generatorHeader[i + 4], generatorHeader[i + 5]);
-			ClosePath(rootCaption);
+			MoveTo(stream, points[0], points[1]);
+			for (int i = 2; i < points.Length; i += 6)
+				CurveTo(stream, points[i], points[i + 1], points[i + 2], points[i + 3], points[i + 4], points[i + 5]);
+			ClosePath(stream);
 		}
 
 		/// <summary>
@@ -1040,49 +1040,49 @@ namespace Mivoza.Pdf.Pcl
 		/// factors on the height and width. A value of -1 moves the anchor so the flipped image
 		/// stays in its box.
 		/// </summary>
-		internal static void DrawXObject(Stream rootCaption, string generatorHeader, double keywordsMap, double filterToken, double activeOutput, double childMessage, double valuesID, double addressCollection, double wrapperCount, int generatorList, int namesEnabled)
+		internal static void DrawXObject(Stream stream, string name, double x, double y, double width, double height, double rotation, double scaleX, double scaleY, int flipY, int flipX)
 		{
-			valuesID = -valuesID;
+			rotation = -rotation;
 			// cv holds the sine and sv the cosine. The matrix below relies on that order.
-			double cv = Math.Sin(Math.PI * valuesID / 180);
-			double sv = Math.Cos(Math.PI * valuesID / 180);
-			double xt = keywordsMap - childMessage * cv;
-			double yt = filterToken + childMessage * sv;
+			double cv = Math.Sin(Math.PI * rotation / 180);
+			double sv = Math.Cos(Math.PI * rotation / 180);
+			double xt = x - height * cv;
+			double yt = y + height * sv;
 
 			// If both flags are -1, the anchor is the rotated far corner along the width. If only
 			// flipY is -1, the anchor is the unrotated (x, y). If only flipX is -1,
 			// the anchor is the rotated corner opposite (x, y). Otherwise the default offset by
 			// height from above is kept.
-			if (generatorList == -1 && namesEnabled == -1)
-				RotatePoint(keywordsMap, filterToken, keywordsMap + activeOutput, filterToken, -valuesID, out xt, out yt);
-			else if (generatorList == -1)
+			if (flipY == -1 && flipX == -1)
+				RotatePoint(x, y, x + width, y, -rotation, out xt, out yt);
+			else if (flipY == -1)
 			{
-				xt = keywordsMap;
-				yt = filterToken;
+				xt = x;
+				yt = y;
 			}
-			else if (namesEnabled == -1)
-				RotatePoint(keywordsMap, filterToken, keywordsMap + activeOutput, filterToken + childMessage, -valuesID, out xt, out yt);
+			else if (flipX == -1)
+				RotatePoint(x, y, x + width, y + height, -rotation, out xt, out yt);
 
-			ContentStreamWriter.WriteString(rootCaption, "q\n");
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { sv, cv, -cv, sv, xt, yt });
-			ContentStreamWriter.WriteString(rootCaption, "cm\n");
+			ContentStreamWriter.WriteString(stream, "q\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { sv, cv, -cv, sv, xt, yt });
+			ContentStreamWriter.WriteString(stream, "cm\n");
 			// The height is negated so the image is upright under the y-down page matrix.
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { addressCollection * namesEnabled, 0, 0, -wrapperCount * generatorList, 0, 0 });
-			ContentStreamWriter.WriteString(rootCaption, "cm\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { scaleX * flipX, 0, 0, -scaleY * flipY, 0, 0 });
+			ContentStreamWriter.WriteString(stream, "cm\n");
 
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader + " Do\nQ\n");
+			ContentStreamWriter.WriteString(stream, name + " Do\nQ\n");
 		}
 
 		/// <summary>
 		/// One whole text object: begins it, sets the matrix and mode, sets the font, shows the
 		/// glyph bytes, and ends it. The calls must stay in this order.
 		/// </summary>
-		internal static void DrawText(Stream rootCaption, byte[] generatorHeader, string keywordsMap, double filterToken, int activeOutput, double childMessage, double valuesID, double addressCollection)
+		internal static void DrawText(Stream stream, byte[] text, string fontName, double fontSize, int renderingMode, double x, double y, double rotation)
 		{
-			BeginText(rootCaption, activeOutput, childMessage, valuesID, addressCollection);
-			SetTextFontAndSize(rootCaption, keywordsMap, filterToken);
-			ShowTextArray(rootCaption, generatorHeader);
-			EndText(rootCaption);
+			BeginText(stream, renderingMode, x, y, rotation);
+			SetTextFontAndSize(stream, fontName, fontSize);
+			ShowTextArray(stream, text);
+			EndText(stream);
 		}
 
 		/// <summary>
@@ -1090,105 +1090,105 @@ namespace Mivoza.Pdf.Pcl
 		/// stand upright under the flipped page matrix. The caller must close it with
 		/// EndText.
 		/// </summary>
-		internal static void BeginText(Stream rootCaption, int generatorHeader, double keywordsMap, double filterToken, double activeOutput)
+		internal static void BeginText(Stream stream, int renderingMode, double originX, double originY, double rotation)
 		{
-			activeOutput = -activeOutput;
-			var angle = activeOutput;
+			rotation = -rotation;
+			var angle = rotation;
 			var y = Math.Sin(Math.PI * angle / 180);
 			var x = Math.Cos(Math.PI * angle / 180);
 
-			ContentStreamWriter.WriteString(rootCaption, "BT\n");
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { x, y, y, -x, keywordsMap, filterToken });
-			ContentStreamWriter.WriteString(rootCaption, "Tm\n");
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader + " Tr\n");
+			ContentStreamWriter.WriteString(stream, "BT\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { x, y, y, -x, originX, originY });
+			ContentStreamWriter.WriteString(stream, "Tm\n");
+			ContentStreamWriter.WriteString(stream, renderingMode + " Tr\n");
 		}
 
-		internal static void SetTextRendering(Stream rootCaption, int generatorHeader)
+		internal static void SetTextRendering(Stream stream, int renderingMode)
 		{
-			ContentStreamWriter.WriteIntegers(rootCaption, new long[] { generatorHeader });
-			ContentStreamWriter.WriteString(rootCaption, "Tr\n");
+			ContentStreamWriter.WriteIntegers(stream, new long[] { renderingMode });
+			ContentStreamWriter.WriteString(stream, "Tr\n");
 		}
 
 		/// <summary>
 		/// The bytes are written unchanged inside the brackets. They must already be valid TJ array
 		/// contents (strings and kerning numbers).
 		/// </summary>
-		internal static void ShowTextArray(Stream rootCaption, byte[] generatorHeader)
+		internal static void ShowTextArray(Stream stream, byte[] textArray)
 		{
-			rootCaption.WriteByte((byte)'[');
-			rootCaption.Write(generatorHeader, 0, generatorHeader.Length);
-			ContentStreamWriter.WriteString(rootCaption, "] TJ\n");
+			stream.WriteByte((byte)'[');
+			stream.Write(textArray, 0, textArray.Length);
+			ContentStreamWriter.WriteString(stream, "] TJ\n");
 		}
 
-		internal static void SetWordSpacing(Stream rootCaption, double generatorHeader)
+		internal static void SetWordSpacing(Stream stream, double wordSpacing)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader });
-			ContentStreamWriter.WriteString(rootCaption, "Tw\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { wordSpacing });
+			ContentStreamWriter.WriteString(stream, "Tw\n");
 		}
 
-		internal static void MoveTextPosition(Stream rootCaption, double generatorHeader, double keywordsMap)
+		internal static void MoveTextPosition(Stream stream, double tx, double ty)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader, keywordsMap });
-			ContentStreamWriter.WriteString(rootCaption, "Td\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { tx, ty });
+			ContentStreamWriter.WriteString(stream, "Td\n");
 		}
 
-		internal static void SetTextFontAndSize(Stream rootCaption, string generatorHeader, double keywordsMap)
+		internal static void SetTextFontAndSize(Stream stream, string fontName, double fontSize)
 		{
-			ContentStreamWriter.WriteString(rootCaption, generatorHeader + " ");
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { keywordsMap });
-			ContentStreamWriter.WriteString(rootCaption, "Tf\n");
+			ContentStreamWriter.WriteString(stream, fontName + " ");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { fontSize });
+			ContentStreamWriter.WriteString(stream, "Tf\n");
 		}
 
-		internal static void EndText(Stream rootCaption)
+		internal static void EndText(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "ET\n");
+			ContentStreamWriter.WriteString(stream, "ET\n");
 		}
 
-		internal static void SetCharacterSpacing(Stream rootCaption, double generatorHeader)
+		internal static void SetCharacterSpacing(Stream stream, double characterSpacing)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader });
-			ContentStreamWriter.WriteString(rootCaption, "Tc\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { characterSpacing });
+			ContentStreamWriter.WriteString(stream, "Tc\n");
 		}
 
-		internal static void SetTextHorizontalScaling(Stream rootCaption, double generatorHeader)
+		internal static void SetTextHorizontalScaling(Stream stream, double horizontalScaling)
 		{
-			ContentStreamWriter.WriteNumbers(rootCaption, new double[] { generatorHeader });
-			ContentStreamWriter.WriteString(rootCaption, "Tz\n");
+			ContentStreamWriter.WriteNumbers(stream, new double[] { horizontalScaling });
+			ContentStreamWriter.WriteString(stream, "Tz\n");
 		}
 
-		internal static void BeginMarkedContent(Stream rootCaption, string generatorHeader)
+		internal static void BeginMarkedContent(Stream stream, string tagName)
 		{
 			// The tag is passed on with a flag telling whether it already starts with "/".
-			string tag = PdfUtils.EscapeName(generatorHeader, generatorHeader.StartsWith("/") == true);
-			ContentStreamWriter.WriteString(rootCaption, tag + " BMC\n");
+			string tag = PdfUtils.EscapeName(tagName, tagName.StartsWith("/") == true);
+			ContentStreamWriter.WriteString(stream, tag + " BMC\n");
 		}
 
 		/// <summary>
 		/// Marked content with a property dictionary written inline in the stream, then BDC. It
 		/// must be paired with EndMarkedContent.
 		/// </summary>
-		internal static void BeginMarkedContent(Stream rootCaption, string generatorHeader, PdfCosDictionary keywordsMap)
+		internal static void BeginMarkedContent(Stream stream, string tagName, PdfCosDictionary properties)
 		{
-			string tag = PdfUtils.EscapeName(generatorHeader, generatorHeader.StartsWith("/") == true);
-			ContentStreamWriter.WriteString(rootCaption, tag + " ");
+			string tag = PdfUtils.EscapeName(tagName, tagName.StartsWith("/") == true);
+			ContentStreamWriter.WriteString(stream, tag + " ");
 
-			SaveContext selectionTable = new SaveContext(0, rootCaption, new NullSecurityHandler(), false);
-			keywordsMap.WriteTo(selectionTable, 0L);
-			ContentStreamWriter.WriteString(rootCaption, " BDC\n");
+			SaveContext selectionTable = new SaveContext(0, stream, new NullSecurityHandler(), false);
+			properties.WriteTo(selectionTable, 0L);
+			ContentStreamWriter.WriteString(stream, " BDC\n");
 		}
 
 		/// <summary>
 		/// Optional-content marked section. name must be a property name from the page
 		/// resources. It must be paired with EndMarkedContent.
 		/// </summary>
-		internal static void BeginOptionalContent(Stream rootCaption, string generatorHeader)
+		internal static void BeginOptionalContent(Stream stream, string name)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "/OC " + generatorHeader + " BDC\n");
+			ContentStreamWriter.WriteString(stream, "/OC " + name + " BDC\n");
 		}
 
-		internal static void EndMarkedContent(Stream rootCaption)
+		internal static void EndMarkedContent(Stream stream)
 		{
-			ContentStreamWriter.WriteString(rootCaption, "EMC\n");
+			ContentStreamWriter.WriteString(stream, "EMC\n");
 		}
 	}
 }

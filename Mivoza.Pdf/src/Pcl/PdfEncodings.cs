@@ -206,11 +206,11 @@ namespace Mivoza.Pdf.Pcl
     /// <summary>
     /// CreateEncoding fills this table. A repeated code keeps the last glyph.
     /// </summary>
-    internal class AssistantStream : MethodSite
+    internal class CustomEncoding : MethodSite
     {
         private Dictionary<int, string> characters;
 
-        internal AssistantStream()
+        internal CustomEncoding()
         {
             this.characters = new Dictionary<int, string>();
         }

@@ -31,16 +31,16 @@ namespace Mivoza.Pdf.Pcl
         /// no /FT is already the widget, so it comes back as is. Anything else gets a new widget
         /// child, and the annotation keys are moved onto it.
         /// </summary>
-        internal static PdfCosDictionary GetWidget(PdfCosDictionary rootCaption)
+        internal static PdfCosDictionary GetWidget(PdfCosDictionary dictionary)
         {
-            string name = rootCaption.GetKeyValueAsString("/Subtype", "");
-            string type = rootCaption.GetKeyValueAsString("/FT", "");
+            string name = dictionary.GetKeyValueAsString("/Subtype", "");
+            string type = dictionary.GetKeyValueAsString("/FT", "");
             PdfCosDictionaryContainer targetColor = null;
-            PdfCosArray styleMapper = rootCaption[PdfNames.Kids] as PdfCosArray;
+            PdfCosArray styleMapper = dictionary[PdfNames.Kids] as PdfCosArray;
 
             if (styleMapper == null && name == "/Widget" && type == "")
             {
-                targetColor = rootCaption as PdfCosDictionaryContainer;
+                targetColor = dictionary as PdfCosDictionaryContainer;
             }
             else
             {
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
                 // with exactly one widget kid.
                 styleMapper = new PdfCosArray();
 
-                rootCaption[PdfNames.Kids] = styleMapper;
+                dictionary[PdfNames.Kids] = styleMapper;
 
                 targetColor = new PdfCosDictionaryContainer();
 
@@ -56,23 +56,23 @@ namespace Mivoza.Pdf.Pcl
                 targetColor[PdfNames.Subtype] = PdfNames.Widget;
                 // /Parent must point back to the field so inherited keys such as /FT, /DA and /V
                 // still resolve from the widget.
-                targetColor[PdfNames.Parent] = rootCaption;
+                targetColor[PdfNames.Parent] = dictionary;
 
                 styleMapper.Add(targetColor);
 
                 // Each call moves the key, removing it from the field. Afterwards the field holds
                 // only field keys and the widget holds only annotation keys. Keys absent from the
                 // field are skipped.
-                MoveKey("/Type", rootCaption, targetColor);
-                MoveKey("/Subtype", rootCaption, targetColor);
-                MoveKey("/Rect", rootCaption, targetColor);
-                MoveKey("/AP", rootCaption, targetColor);
-                MoveKey("/AA", rootCaption, targetColor);
-                MoveKey("/AS", rootCaption, targetColor);
-                MoveKey("/F", rootCaption, targetColor);
-                MoveKey("/MK", rootCaption, targetColor);
-                MoveKey("/BS", rootCaption, targetColor);
-                MoveKey("/P", rootCaption, targetColor);
+                MoveKey("/Type", dictionary, targetColor);
+                MoveKey("/Subtype", dictionary, targetColor);
+                MoveKey("/Rect", dictionary, targetColor);
+                MoveKey("/AP", dictionary, targetColor);
+                MoveKey("/AA", dictionary, targetColor);
+                MoveKey("/AS", dictionary, targetColor);
+                MoveKey("/F", dictionary, targetColor);
+                MoveKey("/MK", dictionary, targetColor);
+                MoveKey("/BS", dictionary, targetColor);
+                MoveKey("/P", dictionary, targetColor);
             }
 
             return targetColor;
@@ -82,15 +82,15 @@ namespace Mivoza.Pdf.Pcl
         /// Moves one key from the source to the target dictionary. Nothing happens when the key is
         /// missing, so the target never receives a null entry.
         /// </summary>
-        private static void MoveKey(string rootCaption, PdfCosDictionary generatorHeader, PdfCosDictionary keywordsMap)
+        private static void MoveKey(string key, PdfCosDictionary source, PdfCosDictionary target)
         {
-            PdfCosObject objects = generatorHeader[rootCaption];
+            PdfCosObject objects = source[key];
 
             if (objects != null)
             {
-                generatorHeader[rootCaption] = null;
+                source[key] = null;
 
-                keywordsMap[rootCaption] = objects;
+                target[key] = objects;
             }
         }
 
@@ -98,10 +98,10 @@ namespace Mivoza.Pdf.Pcl
         /// Finds the default appearance string, walking up /Parent because /DA is inheritable.
         /// Returns an empty string when no ancestor defines it.
         /// </summary>
-        internal static string GetDefaultAppearance(PdfCosDictionary rootCaption)
+        internal static string GetDefaultAppearance(PdfCosDictionary dictionary)
         {
-            PdfCosDictionary resultsParent = rootCaption[PdfNames.Parent] as PdfCosDictionary;
-            string variable = rootCaption.GetKeyValueAsString("/DA", "");
+            PdfCosDictionary resultsParent = dictionary[PdfNames.Parent] as PdfCosDictionary;
+            string variable = dictionary.GetKeyValueAsString("/DA", "");
 
             while (variable == "" && resultsParent != null)
             {
@@ -118,11 +118,11 @@ namespace Mivoza.Pdf.Pcl
         /// stream's own /Resources, then /DR on the dictionary and each ancestor, then built-in
         /// Type1 fonts. May return null.
         /// </summary>
-        internal static PdfCosDictionary FindFontResource(PdfCosDictionary rootCaption, string generatorHeader)
+        internal static PdfCosDictionary FindFontResource(PdfCosDictionary dictionary, string fontName)
         {
             PdfCosDictionary columnsProcessor = null;
 
-            PdfCosDictionary tempStyle = rootCaption[PdfNames.AP] as PdfCosDictionary;
+            PdfCosDictionary tempStyle = dictionary[PdfNames.AP] as PdfCosDictionary;
 
             if (tempStyle != null)
             {
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Pcl
 
                         if (posImpl != null)
                         {
-                            columnsProcessor = posImpl[generatorHeader] as PdfCosDictionary;
+                            columnsProcessor = posImpl[fontName] as PdfCosDictionary;
                         }
                     }
                 }
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Pcl
             // Fallback names tried in order against /DR. The requested name is tried first, so a
             // /DR entry for it beats a generic Helvetica entry. For example, a request for /TiRo
             // with only /Helv present in /DR returns the /Helv font.
-            string[] varManager = new string[] { generatorHeader, "/Helv", "/Helvetica" };
+            string[] varManager = new string[] { fontName, "/Helv", "/Helvetica" };
             int i = 0;
             PdfCosDictionary widgetImpl;
             PdfCosDictionary templateProcessor;
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 // The /Parent walk restarts from the field for every candidate name. A name found
                 // on a distant ancestor therefore beats a later fallback name on the field itself.
-                widgetImpl = rootCaption;
+                widgetImpl = dictionary;
 
                 // Skips the /DR search when the appearance stream already supplied the font.
                 if (columnsProcessor == null)
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Pcl
             // null.
             if (columnsProcessor == null)
             {
-                switch (generatorHeader)
+                switch (fontName)
                 {
                     case "/Arial":
                     case "/ArialMT":
@@ -231,23 +231,23 @@ namespace Mivoza.Pdf.Pcl
         /// in. /T becomes the fully qualified dotted name. Returns null for null input and for
         /// trees where no /FT can be found.
         /// </summary>
-        internal static PdfCosDictionary GetCosCopy(PdfCosDictionary rootCaption)
+        internal static PdfCosDictionary GetCosCopy(PdfCosDictionary dictionary)
         {
-            if (rootCaption == null)
+            if (dictionary == null)
             {
                 return null;
             }
 
-            PdfCosDictionaryContainer otherMap = new PdfCosDictionaryContainer(rootCaption);
+            PdfCosDictionaryContainer otherMap = new PdfCosDictionaryContainer(dictionary);
 
             // The copy is cut loose from the tree. Inheritance is resolved by copying values
             // instead of following /Parent.
             otherMap[PdfNames.Parent] = null;
 
-            string result = rootCaption.GetKeyValueAsString("/T", "");
-            string emailHelper = rootCaption.GetKeyValueAsString("/FT", "");
+            string result = dictionary.GetKeyValueAsString("/T", "");
+            string emailHelper = dictionary.GetKeyValueAsString("/FT", "");
 
-            PdfCosDictionary sheetResolver = rootCaption[PdfNames.Parent] as PdfCosDictionary;
+            PdfCosDictionary sheetResolver = dictionary[PdfNames.Parent] as PdfCosDictionary;
 
             while (sheetResolver != null)
             {
@@ -333,11 +333,11 @@ namespace Mivoza.Pdf.Pcl
         /// Walks a /Kids or /Fields array depth-first and adds one field object per terminal field
         /// to the collection. Entries that are not dictionaries are ignored.
         /// </summary>
-        internal static void AddFields(PdfCosArray rootCaption, PdfFieldCollection generatorHeader)
+        internal static void AddFields(PdfCosArray kids, PdfFieldCollection fields)
         {
-            for (int i = 0; i < rootCaption.Length; i++)
+            for (int i = 0; i < kids.Length; i++)
             {
-                PdfCosDictionary tempPath = rootCaption[i] as PdfCosDictionary;
+                PdfCosDictionary tempPath = kids[i] as PdfCosDictionary;
 
                 if (tempPath != null)
                 {
@@ -361,13 +361,13 @@ namespace Mivoza.Pdf.Pcl
 
                     if (messagesProvider)
                     {
-                        AddFields(elementHelper, generatorHeader);
+                        AddFields(elementHelper, fields);
                     }
                     else
                     {
                         PdfField posResolver = CreateField(tempPath, false);
 
-                        generatorHeader.ListDeployment(posResolver);
+                        fields.AddInternal(posResolver);
                     }
                 }
             }
@@ -378,15 +378,15 @@ namespace Mivoza.Pdf.Pcl
         /// "b". The field keeps only "c". Returns the topmost node, or the field itself when there
         /// is no dot.
         /// </summary>
-        internal static PdfCosDictionary CreateParentNodes(PdfCosDictionary rootCaption)
+        internal static PdfCosDictionary CreateParentNodes(PdfCosDictionary dictionary)
         {
-            string token = rootCaption.GetKeyValueAsString("/T", "");
+            string token = dictionary.GetKeyValueAsString("/T", "");
             string[] defPortion = token.Split('.');
-            PdfCosDictionary messagesImpl = rootCaption;
+            PdfCosDictionary messagesImpl = dictionary;
 
             // The leaf's name must be shortened before parents are built. Otherwise the full name
             // would repeat every segment.
-            rootCaption[PdfNames.T] = new PdfCosString(defPortion[defPortion.Length - 1]);
+            dictionary[PdfNames.T] = new PdfCosString(defPortion[defPortion.Length - 1]);
 
             for (int i = defPortion.Length - 2; i >= 0; i--)
             {
@@ -413,43 +413,43 @@ namespace Mivoza.Pdf.Pcl
         /// GetCosCopy merges them. An unrecognised type yields a plain PdfField carrying only
         /// the name.
         /// </summary>
-        internal static PdfField CreateField(PdfCosDictionary rootCaption, bool generatorHeader)
+        internal static PdfField CreateField(PdfCosDictionary dictionary, bool initialize)
         {
-            PdfCosDictionary inherited = GetCosCopy(rootCaption) ?? rootCaption;
+            PdfCosDictionary inherited = GetCosCopy(dictionary) ?? dictionary;
             string messagesProcessor = inherited.GetKeyValueAsString("/FT", "");
             int templateProcessor = inherited.GetKeyValueAsInteger("/Ff", 0);
             PdfFieldType permissionMap = GetFieldType(messagesProcessor, templateProcessor);
-            string eventOptimizer = rootCaption.GetKeyValueAsString("/T", "");
+            string eventOptimizer = dictionary.GetKeyValueAsString("/T", "");
             PdfField permissionOptimizer = null;
 
             switch (permissionMap)
             {
                 case PdfFieldType.TextBox:
-                    permissionOptimizer = new PdfTextBoxField(eventOptimizer, rootCaption, generatorHeader);
+                    permissionOptimizer = new PdfTextBoxField(eventOptimizer, dictionary, initialize);
                     break;
 
                 case PdfFieldType.PushButton:
-                    permissionOptimizer = new PdfPushButtonField(eventOptimizer, rootCaption, generatorHeader);
+                    permissionOptimizer = new PdfPushButtonField(eventOptimizer, dictionary, initialize);
                     break;
 
                 case PdfFieldType.CheckBox:
-                    permissionOptimizer = new PdfCheckBoxField(eventOptimizer, rootCaption, generatorHeader);
+                    permissionOptimizer = new PdfCheckBoxField(eventOptimizer, dictionary, initialize);
                     break;
 
                 case PdfFieldType.RadioButton:
-                    permissionOptimizer = new PdfRadioButtonField(eventOptimizer, rootCaption, generatorHeader);
+                    permissionOptimizer = new PdfRadioButtonField(eventOptimizer, dictionary, initialize);
                     break;
 
                 case PdfFieldType.ComboBox:
-                    permissionOptimizer = new PdfComboBoxField(eventOptimizer, rootCaption, generatorHeader);
+                    permissionOptimizer = new PdfComboBoxField(eventOptimizer, dictionary, initialize);
                     break;
 
                 case PdfFieldType.ListBox:
-                    permissionOptimizer = new PdfListBoxField(eventOptimizer, rootCaption, generatorHeader);
+                    permissionOptimizer = new PdfListBoxField(eventOptimizer, dictionary, initialize);
                     break;
 
                 case PdfFieldType.Signature:
-                    permissionOptimizer = new PdfSignatureField(eventOptimizer, rootCaption, generatorHeader);
+                    permissionOptimizer = new PdfSignatureField(eventOptimizer, dictionary, initialize);
                     break;
 
                 case PdfFieldType.Unknown:
@@ -464,35 +464,35 @@ namespace Mivoza.Pdf.Pcl
         /// Maps a field type and its flags to a field kind. Pushbutton takes precedence over Radio
         /// for /Btn. A /Btn with neither flag is a checkbox. Missing or unknown /FT gives Unknown.
         /// </summary>
-        private static PdfFieldType GetFieldType(string rootCaption, int generatorHeader)
+        private static PdfFieldType GetFieldType(string fieldType, int flags)
         {
             PdfFieldType check = PdfFieldType.Unknown;
 
-            if (rootCaption == "/Tx")
+            if (fieldType == "/Tx")
             {
                 check = PdfFieldType.TextBox;
             }
-            if (rootCaption == "/Btn" && (generatorHeader & PushButtonFlag) == PushButtonFlag)
+            if (fieldType == "/Btn" && (flags & PushButtonFlag) == PushButtonFlag)
             {
                 check = PdfFieldType.PushButton;
             }
-            if (rootCaption == "/Btn" && (generatorHeader & PushButtonFlag) != PushButtonFlag && (generatorHeader & RadioFlag) != RadioFlag)
+            if (fieldType == "/Btn" && (flags & PushButtonFlag) != PushButtonFlag && (flags & RadioFlag) != RadioFlag)
             {
                 check = PdfFieldType.CheckBox;
             }
-            if (rootCaption == "/Btn" && (generatorHeader & PushButtonFlag) != PushButtonFlag && (generatorHeader & RadioFlag) == RadioFlag)
+            if (fieldType == "/Btn" && (flags & PushButtonFlag) != PushButtonFlag && (flags & RadioFlag) == RadioFlag)
             {
                 check = PdfFieldType.RadioButton;
             }
-            if (rootCaption == "/Ch" && (generatorHeader & ComboFlag) == ComboFlag)
+            if (fieldType == "/Ch" && (flags & ComboFlag) == ComboFlag)
             {
                 check = PdfFieldType.ComboBox;
             }
-            if (rootCaption == "/Ch" && (generatorHeader & ComboFlag) != ComboFlag)
+            if (fieldType == "/Ch" && (flags & ComboFlag) != ComboFlag)
             {
                 check = PdfFieldType.ListBox;
             }
-            if (rootCaption == "/Sig")
+            if (fieldType == "/Sig")
             {
                 check = PdfFieldType.Signature;
             }
@@ -505,19 +505,19 @@ namespace Mivoza.Pdf.Pcl
         /// "Font:&lt;name&gt;" and shared across calls. Empty or null text, or category 0, returns
         /// the input font.
         /// </summary>
-        internal static PdfFont GetSubstituteFont(PdfFont rootCaption, string generatorHeader, Dictionary<string, object> keywordsMap)
+        internal static PdfFont GetSubstituteFont(PdfFont font, string text, Dictionary<string, object> fontCache)
         {
-            PdfFont distance = rootCaption;
-            if (!String.IsNullOrEmpty(generatorHeader))
+            PdfFont distance = font;
+            if (!String.IsNullOrEmpty(text))
             {
-                switch (PdfStringTools.DetectScript(generatorHeader))
+                switch (PdfStringTools.DetectScript(text))
                 {
                     case 0:
                         break;
 
                     case 1:
 
-                        PdfStandardFont codeHelper = rootCaption as PdfStandardFont;
+                        PdfStandardFont codeHelper = font as PdfStandardFont;
 
                         if (codeHelper != null)
                         {
@@ -539,11 +539,11 @@ namespace Mivoza.Pdf.Pcl
                                     break;
                             }
 
-                            if (keywordsMap.ContainsKey("Font:" + parser))
+                            if (fontCache.ContainsKey("Font:" + parser))
                             {
                                 // A cached substitute keeps the size it was created with. The size
                                 // of this font is not reapplied.
-                                distance = keywordsMap["Font:" + parser] as PdfTrueTypeFont;
+                                distance = fontCache["Font:" + parser] as PdfTrueTypeFont;
                             }
                             else
                             {
@@ -558,29 +558,29 @@ namespace Mivoza.Pdf.Pcl
 
                                 distance = new PdfTrueTypeFont(testProvider, 10, true, true);
 
-                                distance.Size = rootCaption.Size;
+                                distance.Size = font.Size;
 
                                 testProvider = null;
-                                keywordsMap["Font:" + parser] = distance;
+                                fontCache["Font:" + parser] = distance;
                             }
                         }
                         else
                         {
-                            PdfTrueTypeFont mapProcessor = rootCaption as PdfTrueTypeFont;
+                            PdfTrueTypeFont mapProcessor = font as PdfTrueTypeFont;
 
                             // Only TrueType fonts with IsSimpleFont set are replaced. They are cached
                             // by BaseFontWithoutSubsetTag so each source font is substituted once.
                             if (mapProcessor != null && mapProcessor.IsSimpleFont)
                             {
-                                if (keywordsMap.ContainsKey("Font:" + mapProcessor.BaseFontWithoutSubsetTag))
+                                if (fontCache.ContainsKey("Font:" + mapProcessor.BaseFontWithoutSubsetTag))
                                 {
-                                    distance = keywordsMap["Font:" + mapProcessor.BaseFontWithoutSubsetTag] as PdfTrueTypeFont;
+                                    distance = fontCache["Font:" + mapProcessor.BaseFontWithoutSubsetTag] as PdfTrueTypeFont;
                                 }
                                 else
                                 {
                                     distance = mapProcessor.Duplicate();
 
-                                    keywordsMap["Font:" + mapProcessor.BaseFontWithoutSubsetTag] = distance;
+                                    fontCache["Font:" + mapProcessor.BaseFontWithoutSubsetTag] = distance;
                                 }
                             }
                         }
@@ -591,50 +591,50 @@ namespace Mivoza.Pdf.Pcl
                         // A font already backed by IdentityEncoding is kept as is. Otherwise a
                         // shared CjkStandardFont font is made for this category. Cases 3 and 4
                         // follow the same pattern with their own cache keys.
-                        if (rootCaption.FontEncoding != null && rootCaption.FontEncoding is IdentityEncoding)
+                        if (font.FontEncoding != null && font.FontEncoding is IdentityEncoding)
                         {
-                            distance = rootCaption;
+                            distance = font;
                         }
-                        else if (keywordsMap.ContainsKey("Font:HanyangSystemsGothicMedium"))
+                        else if (fontCache.ContainsKey("Font:HanyangSystemsGothicMedium"))
                         {
-                            distance = keywordsMap["Font:HanyangSystemsGothicMedium"] as CjkStandardFont;
+                            distance = fontCache["Font:HanyangSystemsGothicMedium"] as CjkStandardFont;
                         }
                         else
                         {
-                            distance = new CjkStandardFont(CjkFontFace.HanyangSystemsGothicMedium, rootCaption.Size);
-                            keywordsMap["Font:HanyangSystemsGothicMedium"] = distance;
+                            distance = new CjkStandardFont(CjkFontFace.HanyangSystemsGothicMedium, font.Size);
+                            fontCache["Font:HanyangSystemsGothicMedium"] = distance;
                         }
                         break;
 
                     case 3:
-                        if (rootCaption.FontEncoding != null && rootCaption.FontEncoding is IdentityEncoding)
+                        if (font.FontEncoding != null && font.FontEncoding is IdentityEncoding)
                         {
-                            distance = rootCaption;
+                            distance = font;
                         }
-                        else if (keywordsMap.ContainsKey("Font:SinoTypeSongLight"))
+                        else if (fontCache.ContainsKey("Font:SinoTypeSongLight"))
                         {
-                            distance = keywordsMap["Font:SinoTypeSongLight"] as CjkStandardFont;
+                            distance = fontCache["Font:SinoTypeSongLight"] as CjkStandardFont;
                         }
                         else
                         {
-                            distance = new CjkStandardFont(CjkFontFace.SinoTypeSongLight, rootCaption.Size);
-                            keywordsMap["Font:SinoTypeSongLight"] = distance;
+                            distance = new CjkStandardFont(CjkFontFace.SinoTypeSongLight, font.Size);
+                            fontCache["Font:SinoTypeSongLight"] = distance;
                         }
                         break;
 
                     case 4:
-                        if (rootCaption.FontEncoding != null && rootCaption.FontEncoding is IdentityEncoding)
+                        if (font.FontEncoding != null && font.FontEncoding is IdentityEncoding)
                         {
-                            distance = rootCaption;
+                            distance = font;
                         }
-                        else if (keywordsMap.ContainsKey("Font:KozMinProVIRegular"))
+                        else if (fontCache.ContainsKey("Font:KozMinProVIRegular"))
                         {
-                            distance = keywordsMap["Font:KozMinProVIRegular"] as CjkStandardFont;
+                            distance = fontCache["Font:KozMinProVIRegular"] as CjkStandardFont;
                         }
                         else
                         {
-                            distance = new CjkStandardFont(CjkFontFace.KozMinProVIRegular, rootCaption.Size);
-                            keywordsMap["Font:KozMinProVIRegular"] = distance;
+                            distance = new CjkStandardFont(CjkFontFace.KozMinProVIRegular, font.Size);
+                            fontCache["Font:KozMinProVIRegular"] = distance;
                         }
                         break;
                 }

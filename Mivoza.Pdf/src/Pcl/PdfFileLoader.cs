@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Pcl
         private long m_xrefOffset;
         private bool m_streamXref;
         private List<PdfCosStream> m_trailers;
-        private ContextQueue m_documentRoot;
+        private CatalogDictionary m_documentRoot;
         private PdfCosDictionary m_ocProperties;
         private PdfCosDictionaryContainer m_info;
         private XrefEntry[] m_xrefEntries;
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Pcl
         internal void LoadSecurityHandler(string userPassword)
         {
             this.m_security = new NullSecurityHandler();
-            PartitionResolver encryptReference = this.m_trailers[0]["/Encrypt"] as PartitionResolver;
+            PdfCosReference encryptReference = this.m_trailers[0]["/Encrypt"] as PdfCosReference;
             if (encryptReference != null)
             {
                 PdfCosDictionaryContainer encryptDictionary = this.LoadObject(encryptReference, this.m_security) as PdfCosDictionaryContainer;
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Pcl
                     this.ResolveTree(encryptDictionary, false);
                     PdfCosArray IDArray = this.m_trailers[0]["/ID"] as PdfCosArray;
                     byte[] id = (IDArray[0] as PdfCosString).BinaryValue;
-                    this.m_security = PdfStandardSecurityHandler.CloneDatabase(encryptDictionary, id, userPassword);
+                    this.m_security = PdfStandardSecurityHandler.CreateWithPassword(encryptDictionary, id, userPassword);
                     this.m_parser.SecurityHandler = this.m_security;
                 }
             }
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Pcl
             bool security = true;
             this.m_security = new NullSecurityHandler();
 
-            PartitionResolver encryptReference = this.m_trailers[0]["/Encrypt"] as PartitionResolver;
+            PdfCosReference encryptReference = this.m_trailers[0]["/Encrypt"] as PdfCosReference;
             if (encryptReference != null)
             {
                 PdfCosDictionaryContainer encryptDictionary = this.LoadObject(encryptReference, this.m_security) as PdfCosDictionaryContainer;
@@ -71,11 +71,11 @@ namespace Mivoza.Pdf.Pcl
 
                     byte[] userKey, userUnencryptedBytes, userValidationSalt, userKeySalt;
                     byte[] ownerKey;
-                    this.m_security = PdfStandardSecurityHandler.ReduceBookmark(encryptDictionary, id, password, out userKey, out userUnencryptedBytes, out userValidationSalt, out userKeySalt, out ownerKey);
+                    this.m_security = PdfStandardSecurityHandler.ReadEncryptDictionary(encryptDictionary, id, password, out userKey, out userUnencryptedBytes, out userValidationSalt, out userKeySalt, out ownerKey);
                     switch (permissionFlags)
                     {
-                        case 1: security = (this.m_security as PdfStandardSecurityHandler).CleanTemplate(userKey, userUnencryptedBytes); break;
-                        case 2: security = (this.m_security as PdfStandardSecurityHandler).CloneFile(userKey, userUnencryptedBytes); break;
+                        case 1: security = (this.m_security as PdfStandardSecurityHandler).IsUserPasswordValid(userKey, userUnencryptedBytes); break;
+                        case 2: security = (this.m_security as PdfStandardSecurityHandler).IsOwnerPasswordValid(userKey, userUnencryptedBytes); break;
                     }
                 }
             }
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal void LoadCatalog()
         {
-            PartitionResolver rootReference = this.m_trailers[0][PdfNames.Root] as PartitionResolver;
+            PdfCosReference rootReference = this.m_trailers[0][PdfNames.Root] as PdfCosReference;
             if (rootReference == null)
             {
                 throw new PdfInvalidDataException("Root entry is missing in file trailer.");
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
                 throw new PdfInvalidDataException("Root object is missing in Pdf file.");
             }
 
-            this.m_documentRoot = new ContextQueue(rootDictionary);
+            this.m_documentRoot = new CatalogDictionary(rootDictionary);
             this.m_documentRoot.SourceObjectNumber = rootDictionary.SourceObjectNumber;
             this.m_documentRoot.OriginalObjectNumber = rootDictionary.SourceObjectNumber;
             this.m_xrefEntries[rootDictionary.SourceObjectNumber].CosObject = this.m_documentRoot;
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Pcl
             this.m_ocProperties = this.m_documentRoot[PdfNames.OCProperties] as PdfCosDictionary;
             if (this.m_ocProperties == null)
             {
-                PartitionResolver rootReference = this.m_documentRoot[PdfNames.OCProperties] as PartitionResolver;
+                PdfCosReference rootReference = this.m_documentRoot[PdfNames.OCProperties] as PdfCosReference;
                 if (rootReference != null)
                 {
                     this.m_ocProperties = this.LoadObject(rootReference, this.m_security) as PdfCosDictionary;
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosDictionary d = this.m_ocProperties[PdfNames.D] as PdfCosDictionary;
                 if (d == null)
                 {
-                    PartitionResolver defaultReference = this.m_ocProperties[PdfNames.D] as PartitionResolver;
+                    PdfCosReference defaultReference = this.m_ocProperties[PdfNames.D] as PdfCosReference;
                     if (defaultReference != null)
                     {
                         d = this.LoadObject(defaultReference, this.m_security) as PdfCosDictionary;
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosArray on = d[PdfNames.ON] as PdfCosArray;
                     if (on == null)
                     {
-                        PartitionResolver onReference = d[PdfNames.ON] as PartitionResolver;
+                        PdfCosReference onReference = d[PdfNames.ON] as PdfCosReference;
                         if (onReference != null)
                         {
                             on = this.LoadObject(onReference, this.m_security) as PdfCosArray;
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosArray off = d[PdfNames.OFF] as PdfCosArray;
                     if (off == null)
                     {
-                        PartitionResolver offReference = d[PdfNames.OFF] as PartitionResolver;
+                        PdfCosReference offReference = d[PdfNames.OFF] as PdfCosReference;
                         if (offReference != null)
                         {
                             off = this.LoadObject(offReference, this.m_security) as PdfCosArray;
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosArray locked = d[PdfNames.Locked] as PdfCosArray;
                     if (locked == null)
                     {
-                        PartitionResolver onReference = d[PdfNames.Locked] as PartitionResolver;
+                        PdfCosReference onReference = d[PdfNames.Locked] as PdfCosReference;
                         if (onReference != null)
                         {
                             locked = this.LoadObject(onReference, this.m_security) as PdfCosArray;
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Pcl
 
         internal void LoadInfo()
         {
-            PartitionResolver infoReference = this.m_trailers[0][PdfNames.Info] as PartitionResolver;
+            PdfCosReference infoReference = this.m_trailers[0][PdfNames.Info] as PdfCosReference;
             if (infoReference != null)
             {
                 this.m_info = this.LoadObject(infoReference, this.m_security) as PdfCosDictionaryContainer;
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Pcl
         internal PdfCosDictionary LoadPageTreeRoot()
         {
             // Load root pages object.
-            PartitionResolver rootPagesReference = this.m_documentRoot[PdfNames.Pages] as PartitionResolver;
+            PdfCosReference rootPagesReference = this.m_documentRoot[PdfNames.Pages] as PdfCosReference;
             if (rootPagesReference == null)
             {
                 throw new PdfInvalidDataException("Pages entry is missing in document catalog.");
@@ -213,8 +213,8 @@ namespace Mivoza.Pdf.Pcl
             if (cosObject.Type == PdfCosObjectType.Dictionary)
             {
                 rootPagesDictionary = new PdfCosDictionaryContainer(cosObject as PdfCosDictionary);
-                rootPagesDictionary.SourceObjectNumber = rootPagesReference.NavigatePane;
-                rootPagesDictionary.OriginalObjectNumber = rootPagesReference.NavigatePane;
+                rootPagesDictionary.SourceObjectNumber = rootPagesReference.ObjectNumber;
+                rootPagesDictionary.OriginalObjectNumber = rootPagesReference.ObjectNumber;
             }
             else
             {
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Pcl
             // Calculate page count.
             if (rootPagesDictionary[PdfNames.Count] != null && rootPagesDictionary[PdfNames.Count].Type == PdfCosObjectType.IndirectReference)
             {
-                PdfCosObject pageCountObject = this.LoadObject(rootPagesDictionary[PdfNames.Count] as PartitionResolver, this.m_security);
+                PdfCosObject pageCountObject = this.LoadObject(rootPagesDictionary[PdfNames.Count] as PdfCosReference, this.m_security);
                 rootPagesDictionary[PdfNames.Count] = pageCountObject;
             }
 
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosArray kidsArray = pageTreeNode[PdfNames.Kids] as PdfCosArray;
             if (kidsArray == null)
             {
-                PartitionResolver kidsReference = pageTreeNode[PdfNames.Kids] as PartitionResolver;
+                PdfCosReference kidsReference = pageTreeNode[PdfNames.Kids] as PdfCosReference;
                 if (kidsReference != null)
                 {
                     kidsArray = this.LoadObject(kidsReference, this.m_security) as PdfCosArray;
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Pcl
                     // Resolve kids of intermediate nodes.
                     for (int i = 0; i < kidsArray.Length; i++)
                     {
-                        PartitionResolver kidReference = kidsArray[i] as PartitionResolver;
+                        PdfCosReference kidReference = kidsArray[i] as PdfCosReference;
                         if (kidReference != null)
                         {
                             PdfCosObject kid = this.LoadObject(kidReference, this.m_security);
@@ -299,14 +299,14 @@ namespace Mivoza.Pdf.Pcl
             PdfCosArray kidsArray = pageTreeNode[PdfNames.Kids] as PdfCosArray;
             if (kidsArray == null)
             {
-                PartitionResolver kidsReference = pageTreeNode[PdfNames.Kids] as PartitionResolver;
+                PdfCosReference kidsReference = pageTreeNode[PdfNames.Kids] as PdfCosReference;
                 if (kidsReference != null)
                 {
                     kidsArray = this.LoadObject(kidsReference, this.m_security) as PdfCosArray;
                 }
             }
 
-            PartitionResolver parentReference = pageTreeNode[PdfNames.Parent] as PartitionResolver;
+            PdfCosReference parentReference = pageTreeNode[PdfNames.Parent] as PdfCosReference;
             if (parentReference != null)
             {
                 pageTreeNode[PdfNames.Parent] = this.LoadObject(parentReference, this.m_security);
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosDictionary kid = kidsArray[i] as PdfCosDictionary;
                     if (kid == null)
                     {
-                        PartitionResolver kidReference = kidsArray[i] as PartitionResolver;
+                        PdfCosReference kidReference = kidsArray[i] as PdfCosReference;
                         if (kidReference != null)
                         {
                             kid = this.LoadObject(kidReference, this.m_security) as PdfCosDictionary;
@@ -349,7 +349,7 @@ namespace Mivoza.Pdf.Pcl
                             PdfCosDictionary parent = node[PdfNames.Parent] as PdfCosDictionary;
                             if (parent == null)
                             {
-                                PartitionResolver nodeParentReference = node[PdfNames.Parent] as PartitionResolver;
+                                PdfCosReference nodeParentReference = node[PdfNames.Parent] as PdfCosReference;
                                 if (nodeParentReference != null)
                                 {
                                     parent = this.LoadObject(nodeParentReference, this.m_security) as PdfCosDictionary;
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosArray kidsArray = pageTreeNode[PdfNames.Kids] as PdfCosArray;
             if (kidsArray == null)
             {
-                PartitionResolver kidsReference = pageTreeNode[PdfNames.Kids] as PartitionResolver;
+                PdfCosReference kidsReference = pageTreeNode[PdfNames.Kids] as PdfCosReference;
                 if (kidsReference != null)
                 {
                     kidsArray = this.LoadObject(kidsReference, this.m_security) as PdfCosArray;
@@ -404,7 +404,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosDictionary kid = kidsArray[i] as PdfCosDictionary;
                     if (kid == null)
                     {
-                        PartitionResolver kidReference = kidsArray[i] as PartitionResolver;
+                        PdfCosReference kidReference = kidsArray[i] as PdfCosReference;
                         if (kidReference != null)
                         {
                             kid = this.LoadObject(kidReference, this.m_security) as PdfCosDictionary;
@@ -444,9 +444,9 @@ namespace Mivoza.Pdf.Pcl
                                 this.m_document.Seek(entry.Offset, SeekOrigin.Begin);
                                 entry.CosObject = this.m_parser.ParseIndirectObject(this.m_buffer);
                                 PdfCosStream stream = entry.CosObject as PdfCosStream;
-                                if (stream != null && stream.ViewWindow > 0 && stream.InternalStream == null)
+                                if (stream != null && stream.DataOffset > 0 && stream.InternalStream == null)
                                 {
-                                    PartitionResolver lengthReference = stream[PdfNames.Length] as PartitionResolver;
+                                    PdfCosReference lengthReference = stream[PdfNames.Length] as PdfCosReference;
                                     if (lengthReference != null)
                                     {
                                         PdfCosNumber length = this.LoadObject(lengthReference, this.m_security) as PdfCosNumber;
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Pcl
                                             length = new PdfCosNumber((double)(width * height * 3));
                                         }
 
-                                        this.m_document.Seek(stream.ViewWindow, SeekOrigin.Begin);
+                                        this.m_document.Seek(stream.DataOffset, SeekOrigin.Begin);
                                         stream.InternalStream = this.m_parser.ReadStreamData((int)length.Value, (int)stream.SourceObjectNumber, (int)stream.GenerationNumber, this.m_security, this.m_buffer);
                                     }
                                 }
@@ -468,7 +468,7 @@ namespace Mivoza.Pdf.Pcl
 
                         case 'o':
                             {
-                                PartitionResolver objectReference = new PartitionResolver((int)entry.Offset, 0);
+                                PdfCosReference objectReference = new PdfCosReference((int)entry.Offset, 0);
                                 PdfCosStream objectStream = this.LoadObject(objectReference, this.m_security) as PdfCosStream;
                                 this.LoadObjectStream(objectStream, i);
                                 break;
@@ -858,11 +858,11 @@ namespace Mivoza.Pdf.Pcl
             return true;
         }
 
-        internal PdfCosObject LoadObject(PartitionResolver cosReference, PdfSecurityHandler securityHandler)
+        internal PdfCosObject LoadObject(PdfCosReference cosReference, PdfSecurityHandler securityHandler)
         {
             PdfCosObject cosObject = null;
 
-            long registerContext = cosReference.NavigatePane;
+            long registerContext = cosReference.ObjectNumber;
             if (registerContext > 0 && registerContext < this.m_xrefEntries.Length)
             {
                 XrefEntry entry = this.m_xrefEntries[registerContext];
@@ -878,15 +878,15 @@ namespace Mivoza.Pdf.Pcl
                                     this.m_document.Seek(entry.Offset, SeekOrigin.Begin);
                                     cosObject = this.m_parser.ParseIndirectObject(this.m_buffer);
                                     PdfCosStream stream = cosObject as PdfCosStream;
-                                    if (stream != null && stream.ViewWindow > 0 && stream.InternalStream == null)
+                                    if (stream != null && stream.DataOffset > 0 && stream.InternalStream == null)
                                     {
-                                        PartitionResolver lengthReference = stream[PdfNames.Length] as PartitionResolver;
+                                        PdfCosReference lengthReference = stream[PdfNames.Length] as PdfCosReference;
                                         if (lengthReference != null)
                                         {
                                             PdfCosNumber length = this.LoadObject(lengthReference, securityHandler) as PdfCosNumber;
                                             if (length != null)
                                             {
-                                                this.m_document.Seek(stream.ViewWindow, SeekOrigin.Begin);
+                                                this.m_document.Seek(stream.DataOffset, SeekOrigin.Begin);
                                                 stream.InternalStream = this.m_parser.ReadStreamData((int)length.Value, (int)stream.SourceObjectNumber, (int)stream.GenerationNumber, securityHandler, this.m_buffer);
                                             }
                                         }
@@ -897,7 +897,7 @@ namespace Mivoza.Pdf.Pcl
 
                             case 'o':
                                 {
-                                    PartitionResolver objectReference = new PartitionResolver((int)entry.Offset, 0);
+                                    PdfCosReference objectReference = new PdfCosReference((int)entry.Offset, 0);
                                     PdfCosStream objectStream = this.LoadObject(objectReference, securityHandler) as PdfCosStream;
                                     this.LoadObjectStream(objectStream, (int)registerContext);
                                     cosObject = this.m_xrefEntries[registerContext].CosObject;
@@ -1008,7 +1008,7 @@ namespace Mivoza.Pdf.Pcl
                 switch (dictionary[key].Type)
                 {
                     case PdfCosObjectType.IndirectReference:
-                        PdfCosObject newObject = this.LoadObject(dictionary[key] as PartitionResolver, this.m_security);
+                        PdfCosObject newObject = this.LoadObject(dictionary[key] as PdfCosReference, this.m_security);
                         if (newObject == null)
                         {
                             newObject = PdfCosNull.Instance;
@@ -1035,7 +1035,7 @@ namespace Mivoza.Pdf.Pcl
                 switch (array[i].Type)
                 {
                     case PdfCosObjectType.IndirectReference:
-                        PdfCosObject newObject = this.LoadObject(array[i] as PartitionResolver, this.m_security);
+                        PdfCosObject newObject = this.LoadObject(array[i] as PdfCosReference, this.m_security);
                         if (newObject == null)
                         {
                             newObject = PdfCosNull.Instance;
@@ -1065,7 +1065,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosDictionary namesDictionary = dictionary[PdfNames.Names] as PdfCosDictionary;
                 if (namesDictionary == null)
                 {
-                    PartitionResolver namesReference = this.m_documentRoot[PdfNames.Names] as PartitionResolver;
+                    PdfCosReference namesReference = this.m_documentRoot[PdfNames.Names] as PdfCosReference;
                     if (namesReference != null)
                     {
                         namesDictionary = this.LoadObject(namesReference, this.m_security) as PdfCosDictionary;
@@ -1085,7 +1085,7 @@ namespace Mivoza.Pdf.Pcl
 
             if (element != null && element.Type == PdfCosObjectType.IndirectReference)
             {
-                element = this.LoadObject(element as PartitionResolver, this.m_security);
+                element = this.LoadObject(element as PdfCosReference, this.m_security);
             }
 
             if (element != null)
@@ -1105,7 +1105,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionary outlines = this.m_documentRoot[PdfNames.Outlines] as PdfCosDictionary;
             if (outlines == null)
             {
-                PartitionResolver outlinesReference = this.m_documentRoot[PdfNames.Outlines] as PartitionResolver;
+                PdfCosReference outlinesReference = this.m_documentRoot[PdfNames.Outlines] as PdfCosReference;
                 if (outlinesReference != null)
                 {
                     outlines = this.LoadObject(outlinesReference, this.m_security) as PdfCosDictionary;
@@ -1125,7 +1125,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionary names = this.m_documentRoot[PdfNames.Names] as PdfCosDictionary;
             if (names == null)
             {
-                PartitionResolver namesReference = this.m_documentRoot[PdfNames.Names] as PartitionResolver;
+                PdfCosReference namesReference = this.m_documentRoot[PdfNames.Names] as PdfCosReference;
                 if (namesReference != null)
                 {
                     names = this.LoadObject(namesReference, this.m_security) as PdfCosDictionary;
@@ -1141,7 +1141,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosDictionary javaScript = names[PdfNames.JavaScript] as PdfCosDictionary;
                 if (javaScript == null)
                 {
-                    PartitionResolver javaScriptReference = names[PdfNames.JavaScript] as PartitionResolver;
+                    PdfCosReference javaScriptReference = names[PdfNames.JavaScript] as PdfCosReference;
                     if (javaScriptReference != null)
                     {
                         javaScript = this.LoadObject(javaScriptReference, this.m_security) as PdfCosDictionary;
@@ -1161,7 +1161,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionary names = this.m_documentRoot[PdfNames.Names] as PdfCosDictionary;
             if (names == null)
             {
-                PartitionResolver namesReference = this.m_documentRoot[PdfNames.Names] as PartitionResolver;
+                PdfCosReference namesReference = this.m_documentRoot[PdfNames.Names] as PdfCosReference;
                 if (namesReference != null)
                 {
                     names = this.LoadObject(namesReference, this.m_security) as PdfCosDictionary;
@@ -1177,7 +1177,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosDictionary embeddedFiles = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
                 if (embeddedFiles == null)
                 {
-                    PartitionResolver embeddedFilesReference = names[PdfNames.EmbeddedFiles] as PartitionResolver;
+                    PdfCosReference embeddedFilesReference = names[PdfNames.EmbeddedFiles] as PdfCosReference;
                     if (embeddedFilesReference != null)
                     {
                         embeddedFiles = this.LoadObject(embeddedFilesReference, this.m_security) as PdfCosDictionary;
@@ -1197,7 +1197,7 @@ namespace Mivoza.Pdf.Pcl
             PdfCosDictionary names = this.m_documentRoot[PdfNames.Names] as PdfCosDictionary;
             if (names == null)
             {
-                PartitionResolver namesReference = this.m_documentRoot[PdfNames.Names] as PartitionResolver;
+                PdfCosReference namesReference = this.m_documentRoot[PdfNames.Names] as PdfCosReference;
                 if (namesReference != null)
                 {
                     names = this.LoadObject(namesReference, this.m_security) as PdfCosDictionary;
@@ -1213,7 +1213,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosDictionary dests = names[PdfNames.Dests] as PdfCosDictionary;
                 if (dests == null)
                 {
-                    PartitionResolver destsReference = names[PdfNames.Dests] as PartitionResolver;
+                    PdfCosReference destsReference = names[PdfNames.Dests] as PdfCosReference;
                     if (destsReference != null)
                     {
                         dests = this.LoadObject(destsReference, this.m_security) as PdfCosDictionary;
@@ -1254,8 +1254,8 @@ namespace Mivoza.Pdf.Pcl
                         PdfCosObject contentObject = page[PdfNames.Contents];
                         if (contentObject.Type != PdfCosObjectType.IndirectReference) continue;
 
-                        PartitionResolver contentRef = contentObject as PartitionResolver;
-                        long offset = contentRef.NavigatePane;
+                        PdfCosReference contentRef = contentObject as PdfCosReference;
+                        long offset = contentRef.ObjectNumber;
                         contentObject = this.LoadObject(contentRef, this.m_security);
                         if (contentObject.Type != PdfCosObjectType.Cos)
                         {
@@ -1273,7 +1273,7 @@ namespace Mivoza.Pdf.Pcl
                         PdfCosObject resources = page[PdfNames.Resources];
                         if (resources.Type == PdfCosObjectType.IndirectReference)
                         {
-                            resources = this.LoadObject(resources as PartitionResolver, this.m_security);
+                            resources = this.LoadObject(resources as PdfCosReference, this.m_security);
                         }
 
                         if (resources == null)
@@ -1284,37 +1284,37 @@ namespace Mivoza.Pdf.Pcl
                         page[PdfNames.Resources] = resources;
                         PdfCosDictionary resDict = resources as PdfCosDictionary;
 
-                        PartitionResolver fontReference = resDict[PdfNames.Font] as PartitionResolver;
+                        PdfCosReference fontReference = resDict[PdfNames.Font] as PdfCosReference;
                         if (fontReference != null)
                         {
                             resDict[PdfNames.Font] = this.LoadObject(fontReference, this.m_security);
                         }
 
-                        PartitionResolver XObjectReference = resDict[PdfNames.XObject] as PartitionResolver;
+                        PdfCosReference XObjectReference = resDict[PdfNames.XObject] as PdfCosReference;
                         if (XObjectReference != null)
                         {
                             resDict[PdfNames.XObject] = this.LoadObject(XObjectReference, this.m_security);
                         }
 
-                        PartitionResolver colorSpaceReference = resDict[PdfNames.ColorSpace] as PartitionResolver;
+                        PdfCosReference colorSpaceReference = resDict[PdfNames.ColorSpace] as PdfCosReference;
                         if (colorSpaceReference != null)
                         {
                             resDict[PdfNames.ColorSpace] = this.LoadObject(colorSpaceReference, this.m_security);
                         }
 
-                        PartitionResolver patternReference = resDict[PdfNames.Pattern] as PartitionResolver;
+                        PdfCosReference patternReference = resDict[PdfNames.Pattern] as PdfCosReference;
                         if (patternReference != null)
                         {
                             resDict[PdfNames.Pattern] = this.LoadObject(patternReference, this.m_security);
                         }
 
-                        PartitionResolver shadingReference = resDict[PdfNames.Shading] as PartitionResolver;
+                        PdfCosReference shadingReference = resDict[PdfNames.Shading] as PdfCosReference;
                         if (shadingReference != null)
                         {
                             resDict[PdfNames.Shading] = this.LoadObject(shadingReference, this.m_security);
                         }
 
-                        PartitionResolver propertiesReference = resDict[PdfNames.Properties] as PartitionResolver;
+                        PdfCosReference propertiesReference = resDict[PdfNames.Properties] as PdfCosReference;
                         if (propertiesReference != null)
                         {
                             resDict[PdfNames.Properties] = this.LoadObject(propertiesReference, this.m_security);
@@ -1328,7 +1328,7 @@ namespace Mivoza.Pdf.Pcl
                         PdfCosObject entry = page[keys[i]];
                         if (entry.Type == PdfCosObjectType.IndirectReference)
                         {
-                            entry = this.LoadObject(entry as PartitionResolver, this.m_security);
+                            entry = this.LoadObject(entry as PdfCosReference, this.m_security);
                             page[keys[i]] = entry;
                         }
 
@@ -1596,7 +1596,7 @@ namespace Mivoza.Pdf.Pcl
                 }
 
                 length = trailerDictionary.GetKeyValueAsInteger("/Length", 0);
-                if (length == 0 && trailerDictionary[PdfNames.Length] is PartitionResolver)
+                if (length == 0 && trailerDictionary[PdfNames.Length] is PdfCosReference)
                 {
                     length++;
                 }
@@ -1662,10 +1662,10 @@ namespace Mivoza.Pdf.Pcl
         internal void UpdateTreeNode()
         {
             PdfCosDictionary trailer = this.m_trailers[0];
-            if (trailer[PdfNames.Root] is PartitionResolver rootTreeReference)
+            if (trailer[PdfNames.Root] is PdfCosReference rootTreeReference)
             {
-                XrefEntry entry = this.m_xrefEntries[rootTreeReference.NavigatePane];
-                this.m_documentRoot = new ContextQueue(entry.CosObject as PdfCosDictionary);
+                XrefEntry entry = this.m_xrefEntries[rootTreeReference.ObjectNumber];
+                this.m_documentRoot = new CatalogDictionary(entry.CosObject as PdfCosDictionary);
             }
         }
 
@@ -1677,10 +1677,10 @@ namespace Mivoza.Pdf.Pcl
                 if (dictionary[PdfNames.Parent] != null)
                 {
                     // Navigate tree.
-                    PartitionResolver parentReference = dictionary[PdfNames.Parent] as PartitionResolver;
+                    PdfCosReference parentReference = dictionary[PdfNames.Parent] as PdfCosReference;
                     while (parentReference != null)
                     {
-                        XrefEntry xrefEntry = this.m_xrefEntries[parentReference.NavigatePane];
+                        XrefEntry xrefEntry = this.m_xrefEntries[parentReference.ObjectNumber];
                         if (xrefEntry == null)
                         {
                             break;
@@ -1698,7 +1698,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
                         }
 
-                        parentReference = parentDictionary[PdfNames.Parent] as PartitionResolver;
+                        parentReference = parentDictionary[PdfNames.Parent] as PdfCosReference;
                     }
 
                     PdfCosDictionary parent = dictionary[PdfNames.Parent] as PdfCosDictionary;
@@ -1707,11 +1707,11 @@ namespace Mivoza.Pdf.Pcl
                         parentObject = parent[name] as PdfCosArray;
                         if (parentObject == null)
                         {
-                            PartitionResolver mediaBoxReference = parent[name] as PartitionResolver;
+                            PdfCosReference mediaBoxReference = parent[name] as PdfCosReference;
                             if (mediaBoxReference != null)
                             {
                                 // Get media box from one of parents.
-                                XrefEntry xrefEntry = this.m_xrefEntries[mediaBoxReference.NavigatePane];
+                                XrefEntry xrefEntry = this.m_xrefEntries[mediaBoxReference.ObjectNumber];
                                 if (xrefEntry == null)
                                 {
                                     break;
@@ -1750,10 +1750,10 @@ namespace Mivoza.Pdf.Pcl
                 if (dictionary[PdfNames.Parent] != null)
                 {
                     // Navigate tree.
-                    PartitionResolver parentReference = dictionary[PdfNames.Parent] as PartitionResolver;
+                    PdfCosReference parentReference = dictionary[PdfNames.Parent] as PdfCosReference;
                     while (parentReference != null)
                     {
-                        XrefEntry xrefEntry = this.m_xrefEntries[parentReference.NavigatePane];
+                        XrefEntry xrefEntry = this.m_xrefEntries[parentReference.ObjectNumber];
                         if (xrefEntry == null)
                         {
                             break;
@@ -1771,7 +1771,7 @@ namespace Mivoza.Pdf.Pcl
                             break;
                         }
 
-                        parentReference = parentDictionary[PdfNames.Parent] as PartitionResolver;
+                        parentReference = parentDictionary[PdfNames.Parent] as PdfCosReference;
                     }
 
                     PdfCosDictionary parent = dictionary[PdfNames.Parent] as PdfCosDictionary;
@@ -1826,7 +1826,7 @@ namespace Mivoza.Pdf.Pcl
             }
         }
 
-        internal ContextQueue Catalog
+        internal CatalogDictionary Catalog
         {
             get
             {
@@ -1923,7 +1923,7 @@ namespace Mivoza.Pdf.Pcl
                 PdfCosArray kidsArray = pageTreeNode[PdfNames.Kids] as PdfCosArray;
                 if (kidsArray == null)
                 {
-                    PartitionResolver kidsReference = pageTreeNode[PdfNames.Kids] as PartitionResolver;
+                    PdfCosReference kidsReference = pageTreeNode[PdfNames.Kids] as PdfCosReference;
                     if (kidsReference != null)
                     {
                         kidsArray = this.LoadObject(kidsReference, this.m_security) as PdfCosArray;
@@ -1941,7 +1941,7 @@ namespace Mivoza.Pdf.Pcl
                     kidPageTreeNode = kidsArray[i] as PdfCosDictionary;
                     if (kidPageTreeNode == null)
                     {
-                        PartitionResolver kidReference = kidsArray[i] as PartitionResolver;
+                        PdfCosReference kidReference = kidsArray[i] as PdfCosReference;
                         if (kidReference != null)
                         {
                             kidPageTreeNode = this.LoadObject(kidReference, this.m_security) as PdfCosDictionary;
@@ -1994,7 +1994,7 @@ namespace Mivoza.Pdf.Pcl
                             if (objectType == PdfCosObjectType.IndirectReference)
                             {
                                 // Replace reference with object.
-                                cosObject = this.LoadObject(cosObject as PartitionResolver, this.m_security);
+                                cosObject = this.LoadObject(cosObject as PdfCosReference, this.m_security);
                                 if (cosObject != null)
                                 {
                                     // Actually store object instead of reference.
@@ -2036,7 +2036,7 @@ namespace Mivoza.Pdf.Pcl
                             if (objectType == PdfCosObjectType.IndirectReference)
                             {
                                 // Replace reference with object.
-                                cosObject = this.LoadObject(cosObject as PartitionResolver, this.m_security);
+                                cosObject = this.LoadObject(cosObject as PdfCosReference, this.m_security);
                                 if (cosObject != null)
                                 {
                                     if (cosObject.Type == PdfCosObjectType.Cos)

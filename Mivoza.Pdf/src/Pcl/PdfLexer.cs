@@ -20,26 +20,26 @@ namespace Mivoza.Pdf.Pcl
 
 		private PdfStream stream;
 
-		internal PdfLexer(PdfStream rootCaption)
+		internal PdfLexer(PdfStream pdfStream)
 		{
-			this.stream = rootCaption;
+			this.stream = pdfStream;
 		}
 
 		/// <summary>
 		/// True for the ASCII hex digits 0-9, A-F and a-f only. The int parameter lets callers pass
 		/// a ReadByte result, including EOF, which returns false.
 		/// </summary>
-		internal static bool IsHexDigit(int rootCaption)
+		internal static bool IsHexDigit(int c)
 		{
-			if (rootCaption >= '0' && rootCaption <= '9')
+			if (c >= '0' && c <= '9')
 			{
 				return true;
 			}
-			else if (rootCaption >= 'A' && rootCaption <= 'F')
+			else if (c >= 'A' && c <= 'F')
 			{
 				return true;
 			}
-			else if (rootCaption >= 'a' && rootCaption <= 'f')
+			else if (c >= 'a' && c <= 'f')
 			{
 				return true;
 			}
@@ -53,19 +53,19 @@ namespace Mivoza.Pdf.Pcl
 		/// Converts one hex digit to its value, for example 'c' gives 2 + 10 = 12. Any other input,
 		/// including EOF, gives 0, so callers should check the digit first.
 		/// </summary>
-		internal static int HexDigitValue(int rootCaption)
+		internal static int HexDigitValue(int c)
 		{
-			if (rootCaption >= '0' && rootCaption <= '9')
+			if (c >= '0' && c <= '9')
 			{
-				return rootCaption - '0';
+				return c - '0';
 			}
-			else if (rootCaption >= 'A' && rootCaption <= 'F')
+			else if (c >= 'A' && c <= 'F')
 			{
-				return (rootCaption - 'A') + 10;
+				return (c - 'A') + 10;
 			}
-			else if (rootCaption >= 'a' && rootCaption <= 'f')
+			else if (c >= 'a' && c <= 'f')
 			{
-				return (rootCaption - 'a') + 10;
+				return (c - 'a') + 10;
 			}
 			else
 			{
@@ -78,100 +78,100 @@ namespace Mivoza.Pdf.Pcl
 		/// the candidate first, so a word that only starts like a keyword does not match. A length
 		/// of zero or no match gives KEYWORD. The buffer must hold at least length bytes.
 		/// </summary>
-		internal static TokenType GetKeywordType(byte[] rootCaption, int generatorHeader)
+		internal static TokenType GetKeywordType(byte[] buffer, int length)
 		{
-			if (generatorHeader > 0)
+			if (length > 0)
 			{
-				switch (rootCaption[0])
+				switch (buffer[0])
 				{
 					case 82:
-						if (generatorHeader == 1)
+						if (length == 1)
 						{
-							if (rootCaption[0] == 82)
+							if (buffer[0] == 82)
 							{
 								return TokenType.INDIR_REF;
 							}
 						}
 						break;
 					case 101:
-						if (generatorHeader == 6)
+						if (length == 6)
 						{
-							if (rootCaption[0] == 101 && rootCaption[1] == 110 && rootCaption[2] == 100 && rootCaption[3] == 111 && rootCaption[4] == 98 && rootCaption[5] == 106)
+							if (buffer[0] == 101 && buffer[1] == 110 && buffer[2] == 100 && buffer[3] == 111 && buffer[4] == 98 && buffer[5] == 106)
 							{
 								return TokenType.END_INDIR_OBJ;
 							}
 						}
-						else if (generatorHeader == 9)
+						else if (length == 9)
 						{
-							if (rootCaption[0] == 101 && rootCaption[1] == 110 && rootCaption[2] == 100 && rootCaption[3] == 115 && rootCaption[4] == 116 && rootCaption[5] == 114 && rootCaption[6] == 101 && rootCaption[7] == 97 && rootCaption[8] == 109)
+							if (buffer[0] == 101 && buffer[1] == 110 && buffer[2] == 100 && buffer[3] == 115 && buffer[4] == 116 && buffer[5] == 114 && buffer[6] == 101 && buffer[7] == 97 && buffer[8] == 109)
 							{
 								return TokenType.ENDSTREAM;
 							}
 						}
 						break;
 					case 102:
-						if (generatorHeader == 5)
+						if (length == 5)
 						{
-							if (rootCaption[0] == 102 && rootCaption[1] == 97 && rootCaption[2] == 108 && rootCaption[3] == 115 && rootCaption[4] == 101)
+							if (buffer[0] == 102 && buffer[1] == 97 && buffer[2] == 108 && buffer[3] == 115 && buffer[4] == 101)
 							{
 								return TokenType.BOOL_FALSE;
 							}
 						}
 						break;
 					case 115:
-						if (generatorHeader == 6)
+						if (length == 6)
 						{
-							if (rootCaption[0] == 115 && rootCaption[1] == 116 && rootCaption[2] == 114 && rootCaption[3] == 101 && rootCaption[4] == 97 && rootCaption[5] == 109)
+							if (buffer[0] == 115 && buffer[1] == 116 && buffer[2] == 114 && buffer[3] == 101 && buffer[4] == 97 && buffer[5] == 109)
 							{
 								return TokenType.BEG_INDIR_STREAM;
 							}
 						}
-						else if (generatorHeader == 9)
+						else if (length == 9)
 						{
-							if (rootCaption[0] == 115 && rootCaption[1] == 116 && rootCaption[2] == 97 && rootCaption[3] == 114 && rootCaption[4] == 116 && rootCaption[5] == 120 && rootCaption[6] == 114 && rootCaption[7] == 101 && rootCaption[8] == 102)
+							if (buffer[0] == 115 && buffer[1] == 116 && buffer[2] == 97 && buffer[3] == 114 && buffer[4] == 116 && buffer[5] == 120 && buffer[6] == 114 && buffer[7] == 101 && buffer[8] == 102)
 							{
 								return TokenType.STARTXREF;
 							}
 						}
 						break;
 					case 116:
-						if (generatorHeader == 4)
+						if (length == 4)
 						{
-							if (rootCaption[0] == 116 && rootCaption[1] == 114 && rootCaption[2] == 117 && rootCaption[3] == 101)
+							if (buffer[0] == 116 && buffer[1] == 114 && buffer[2] == 117 && buffer[3] == 101)
 							{
 								return TokenType.BOOL_TRUE;
 							}
 						}
-						else if (generatorHeader == 7)
+						else if (length == 7)
 						{
-							if (rootCaption[0] == 116 && rootCaption[1] == 114 && rootCaption[2] == 97 && rootCaption[3] == 105 && rootCaption[4] == 108 && rootCaption[5] == 101 && rootCaption[6] == 114)
+							if (buffer[0] == 116 && buffer[1] == 114 && buffer[2] == 97 && buffer[3] == 105 && buffer[4] == 108 && buffer[5] == 101 && buffer[6] == 114)
 							{
 								return TokenType.TRAILER;
 							}
 						}
 						break;
 					case 110:
-						if (generatorHeader == 4)
+						if (length == 4)
 						{
-							if (rootCaption[0] == 110 && rootCaption[1] == 117 && rootCaption[2] == 108 && rootCaption[3] == 108)
+							if (buffer[0] == 110 && buffer[1] == 117 && buffer[2] == 108 && buffer[3] == 108)
 							{
 								return TokenType.NULL;
 							}
 						}
 						break;
 					case 111:
-						if (generatorHeader == 3)
+						if (length == 3)
 						{
-							if (rootCaption[0] == 111 && rootCaption[1] == 98 && rootCaption[2] == 106)
+							if (buffer[0] == 111 && buffer[1] == 98 && buffer[2] == 106)
 							{
 								return TokenType.BEG_INDIR_OBJ;
 							}
 						}
 						break;
 					case 120:
-						if (generatorHeader == 4)
+						if (length == 4)
 						{
-							if (rootCaption[0] == 120 && rootCaption[1] == 114 && rootCaption[2] == 101 && rootCaption[3] == 102)
+							if (buffer[0] == 120 && buffer[1] == 114 && buffer[2] == 101 && buffer[3] == 102)
 							{
 								return TokenType.XREF;
 							}
@@ -224,10 +224,10 @@ namespace Mivoza.Pdf.Pcl
 		/// Example: "-12.5" gives 5 bytes. A second '.' or any other non-digit ends the number and
 		/// is pushed back. Output stops silently when the buffer is full.
 		/// </summary>
-		internal int ReadNumber(byte[] rootCaption, out TokenType generatorHeader)
+		internal int ReadNumber(byte[] buffer, out TokenType tokenType)
 		{
 			int sessionCount = 0;
-			generatorHeader = TokenType.INDIR_NUMERIC;
+			tokenType = TokenType.INDIR_NUMERIC;
 
 			bool contextMap = false;
 			bool newestEntity = false;
@@ -240,8 +240,8 @@ namespace Mivoza.Pdf.Pcl
 				case EOF:
 					break;
 				case '.':
-					rootCaption[sessionCount++] = (byte)searchCount;
-					generatorHeader = TokenType.REALNUMBER;
+					buffer[sessionCount++] = (byte)searchCount;
+					tokenType = TokenType.REALNUMBER;
 					contextMap = true;
 					break;
 				case '+':
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Pcl
 				case '7':
 				case '8':
 				case '9':
-					rootCaption[sessionCount++] = (byte)searchCount;
+					buffer[sessionCount++] = (byte)searchCount;
 					newestEntity = true;
 					break;
 				default:
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Pcl
 
 				// A '.' in this loop ends the integer part, and control passes to the fraction
 				// loop below.
-				while (sessionCount < rootCaption.Length)
+				while (sessionCount < buffer.Length)
 				{
 					searchCount = this.stream.ReadByte();
 
@@ -282,8 +282,8 @@ namespace Mivoza.Pdf.Pcl
 							maximumData = true;
 							break;
 						case '.':
-							rootCaption[sessionCount++] = (byte)searchCount;
-							generatorHeader = TokenType.REALNUMBER;
+							buffer[sessionCount++] = (byte)searchCount;
+							tokenType = TokenType.REALNUMBER;
 							contextMap = true;
 							maximumData = true;
 							break;
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Pcl
 						case '7':
 						case '8':
 						case '9':
-							rootCaption[sessionCount++] = (byte)searchCount;
+							buffer[sessionCount++] = (byte)searchCount;
 							break;
 						default:
 							this.stream.Seek(-1, SeekOrigin.Current);
@@ -316,7 +316,7 @@ namespace Mivoza.Pdf.Pcl
 			{
 				maximumData = false;
 
-				while (sessionCount < rootCaption.Length)
+				while (sessionCount < buffer.Length)
 				{
 					searchCount = this.stream.ReadByte();
 
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Pcl
 						case '7':
 						case '8':
 						case '9':
-							rootCaption[sessionCount++] = (byte)searchCount;
+							buffer[sessionCount++] = (byte)searchCount;
 							break;
 						default:
 							this.stream.Seek(-1, SeekOrigin.Current);
@@ -358,13 +358,13 @@ namespace Mivoza.Pdf.Pcl
 		/// is decoded to one byte, for example "#4F" gives (4 &lt;&lt; 4) + 15 = 79. Returns the
 		/// number of bytes written, which is limited to the buffer length.
 		/// </summary>
-		internal int ReadName(byte[] rootCaption)
+		internal int ReadName(byte[] buffer)
 		{
 			int sessionCount = 0;
 			bool maximumData = false;
 			int connectionMap = 0;
 
-			while (sessionCount < rootCaption.Length)
+			while (sessionCount < buffer.Length)
 			{
 				int newOption;
 
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Pcl
 							case EOF:
 								// The stream ended after a single hex digit, so only the high
 								// nibble is stored.
-								rootCaption[sessionCount++] = (byte)(newOption);
+								buffer[sessionCount++] = (byte)(newOption);
 								maximumData = true;
 								break;
 							case '0':
@@ -497,11 +497,11 @@ namespace Mivoza.Pdf.Pcl
 							break;
 						}
 
-						rootCaption[sessionCount++] = (byte)(newOption + connectionMap);
+						buffer[sessionCount++] = (byte)(newOption + connectionMap);
 						break;
 
 					default:
-						rootCaption[sessionCount++] = (byte)connectionMap;
+						buffer[sessionCount++] = (byte)connectionMap;
 						break;
 				}
 
@@ -520,17 +520,17 @@ namespace Mivoza.Pdf.Pcl
 		/// decoded length, which is set when the closing ')' or EOF is reached, and is the buffer
 		/// length when the buffer fills first.
 		/// </summary>
-		internal int ReadLiteralString(byte[] rootCaption)
+		internal int ReadLiteralString(byte[] buffer)
 		{
 			int sessionCount = 0;
-			int newHeader = rootCaption.Length;
+			int newHeader = buffer.Length;
 			int rootCounter = 1;
 
 			int dataWrapper = 0;
 
 			int connectionMap = 0;
 
-			while (sessionCount < rootCaption.Length)
+			while (sessionCount < buffer.Length)
 			{
 				connectionMap = this.stream.ReadByte();
 
@@ -538,7 +538,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					case '(':
 						rootCounter++;
-						rootCaption[sessionCount++] = (byte)connectionMap;
+						buffer[sessionCount++] = (byte)connectionMap;
 						break;
 
 					case ')':
@@ -547,11 +547,11 @@ namespace Mivoza.Pdf.Pcl
 						{
 							newHeader = sessionCount;
 							// Setting sessionCount to the buffer length is how the loop is exited.
-							sessionCount = rootCaption.Length;
+							sessionCount = buffer.Length;
 						}
 						else
 						{
-							rootCaption[sessionCount++] = (byte)connectionMap;
+							buffer[sessionCount++] = (byte)connectionMap;
 						}
 						break;
 
@@ -562,7 +562,7 @@ namespace Mivoza.Pdf.Pcl
 						{
 							case EOF:
 								newHeader = sessionCount;
-								sessionCount = rootCaption.Length;
+								sessionCount = buffer.Length;
 								break;
 							// A backslash before a line end is a line continuation, so nothing is
 							// stored. For CR LF, both bytes are consumed.
@@ -576,28 +576,28 @@ namespace Mivoza.Pdf.Pcl
 								}
 								break;
 							case 'n':
-								rootCaption[sessionCount++] = (byte)('\x0A');
+								buffer[sessionCount++] = (byte)('\x0A');
 								break;
 							case 'r':
-								rootCaption[sessionCount++] = (byte)('\x0D');
+								buffer[sessionCount++] = (byte)('\x0D');
 								break;
 							case 't':
-								rootCaption[sessionCount++] = (byte)('\x09');
+								buffer[sessionCount++] = (byte)('\x09');
 								break;
 							case 'b':
-								rootCaption[sessionCount++] = (byte)('\x08');
+								buffer[sessionCount++] = (byte)('\x08');
 								break;
 							case 'f':
-								rootCaption[sessionCount++] = (byte)('\x0C');
+								buffer[sessionCount++] = (byte)('\x0C');
 								break;
 							case '(':
-								rootCaption[sessionCount++] = (byte)('(');
+								buffer[sessionCount++] = (byte)('(');
 								break;
 							case ')':
-								rootCaption[sessionCount++] = (byte)(')');
+								buffer[sessionCount++] = (byte)(')');
 								break;
 							case '\\':
-								rootCaption[sessionCount++] = (byte)('\\');
+								buffer[sessionCount++] = (byte)('\\');
 								break;
 							case '0':
 							case '1':
@@ -634,24 +634,24 @@ namespace Mivoza.Pdf.Pcl
 									this.stream.Seek(-1, SeekOrigin.Current);
 								}
 
-								rootCaption[sessionCount++] = (byte)(dataWrapper);
+								buffer[sessionCount++] = (byte)(dataWrapper);
 
 								break;
 							default:
 								// An unknown escape keeps the byte and drops the backslash. At
 								// this point EOF cannot occur, because it was handled above.
-								rootCaption[sessionCount++] = (byte)(connectionMap);
+								buffer[sessionCount++] = (byte)(connectionMap);
 								break;
 						}
 						break;
 
 					case EOF:
 						newHeader = sessionCount;
-						sessionCount = rootCaption.Length;
+						sessionCount = buffer.Length;
 						break;
 
 					default:
-						rootCaption[sessionCount++] = (byte)connectionMap;
+						buffer[sessionCount++] = (byte)connectionMap;
 						break;
 				}
 			}
@@ -664,15 +664,15 @@ namespace Mivoza.Pdf.Pcl
 		/// and other bytes. Digits pair up high then low, for example "4a" gives 4 * 16 + 10 = 74.
 		/// A lone digit pending when '&gt;' arrives is not written.
 		/// </summary>
-		internal int ReadHexString(byte[] rootCaption)
+		internal int ReadHexString(byte[] buffer)
 		{
 			int sessionCount = 0;
-			int newHeader = rootCaption.Length;
+			int newHeader = buffer.Length;
 
 			bool maximumData = false;
 			int valuesID = 0;
 
-			while (sessionCount < rootCaption.Length)
+			while (sessionCount < buffer.Length)
 			{
 				int connectionMap = this.stream.ReadByte();
 
@@ -680,7 +680,7 @@ namespace Mivoza.Pdf.Pcl
 				{
 					case EOF:
 						newHeader = sessionCount;
-						sessionCount = rootCaption.Length;
+						sessionCount = buffer.Length;
 						break;
 
 					case 0x00:
@@ -715,7 +715,7 @@ namespace Mivoza.Pdf.Pcl
 					case 'f':
 						if (maximumData)
 						{
-							rootCaption[sessionCount] = (byte)((valuesID * 16) + HexDigitValue(connectionMap));
+							buffer[sessionCount] = (byte)((valuesID * 16) + HexDigitValue(connectionMap));
 							sessionCount++;
 						}
 						else
@@ -728,7 +728,7 @@ namespace Mivoza.Pdf.Pcl
 
 					case '>':
 						newHeader = sessionCount;
-						sessionCount = rootCaption.Length;
+						sessionCount = buffer.Length;
 						break;
 
 					default:
@@ -744,7 +744,7 @@ namespace Mivoza.Pdf.Pcl
 		/// and comments are skipped in a loop. Only a stray ')' or a single '&gt;' leaves the loop,
 		/// and those return EOF as the length with the kind UNKNOWN.
 		/// </summary>
-		internal int NextToken(byte[] rootCaption, out TokenType generatorHeader)
+		internal int NextToken(byte[] buffer, out TokenType tokenType)
 		{
 			int sessionCount = 0;
 			int connectionMap = 0;
@@ -757,7 +757,7 @@ namespace Mivoza.Pdf.Pcl
 				switch (connectionMap)
 				{
 					case EOF:
-						generatorHeader = TokenType.EOF;
+						tokenType = TokenType.EOF;
 						return sessionCount;
 
 					case 0x00:
@@ -774,12 +774,12 @@ namespace Mivoza.Pdf.Pcl
 						break;
 
 					case '(':
-						sessionCount = ReadLiteralString(rootCaption);
-						generatorHeader = TokenType.STRING;
+						sessionCount = ReadLiteralString(buffer);
+						tokenType = TokenType.STRING;
 						return sessionCount;
 
 					case ')':
-						generatorHeader = TokenType.UNKNOWN;
+						tokenType = TokenType.UNKNOWN;
 						searchQuery = false;
 						break;
 
@@ -789,13 +789,13 @@ namespace Mivoza.Pdf.Pcl
 						// string is read.
 						if (connectionMap == '<')
 						{
-							generatorHeader = TokenType.BEG_DICT;
+							tokenType = TokenType.BEG_DICT;
 						}
 						else
 						{
 							this.stream.Seek(-1, SeekOrigin.Current);
-							sessionCount = ReadHexString(rootCaption);
-							generatorHeader = TokenType.STRING;
+							sessionCount = ReadHexString(buffer);
+							tokenType = TokenType.STRING;
 						}
 						return sessionCount;
 
@@ -803,35 +803,35 @@ namespace Mivoza.Pdf.Pcl
 						connectionMap = this.stream.ReadByte();
 						if (connectionMap == '>')
 						{
-							generatorHeader = TokenType.END_DICT;
+							tokenType = TokenType.END_DICT;
 							return sessionCount;
 						}
 						else
 						{
-							generatorHeader = TokenType.UNKNOWN;
+							tokenType = TokenType.UNKNOWN;
 							searchQuery = false;
 						}
 						break;
 
 					case '[':
-						generatorHeader = TokenType.BEG_ARRAY;
+						tokenType = TokenType.BEG_ARRAY;
 						return sessionCount;
 
 					case ']':
-						generatorHeader = TokenType.END_ARRAY;
+						tokenType = TokenType.END_ARRAY;
 						return sessionCount;
 
 					case '{':
-						generatorHeader = TokenType.BEG_PROC;
+						tokenType = TokenType.BEG_PROC;
 						return sessionCount;
 
 					case '}':
-						generatorHeader = TokenType.END_PROC;
+						tokenType = TokenType.END_PROC;
 						return sessionCount;
 
 					case '/':
-						sessionCount = ReadName(rootCaption);
-						generatorHeader = TokenType.IDENT;
+						sessionCount = ReadName(buffer);
+						tokenType = TokenType.IDENT;
 						return sessionCount;
 
 					case '+':
@@ -850,20 +850,20 @@ namespace Mivoza.Pdf.Pcl
 						// The first byte is pushed back so ReadNumber sees the sign or digit
 						// itself.
 						this.stream.Seek(-1, SeekOrigin.Current);
-						sessionCount = ReadNumber(rootCaption, out generatorHeader);
+						sessionCount = ReadNumber(buffer, out tokenType);
 						return sessionCount;
 
 					default:
 						// Any other byte starts a bare word. It is read with the name rules and
 						// then classified as a keyword or as KEYWORD.
 						this.stream.Seek(-1, SeekOrigin.Current);
-						sessionCount = ReadName(rootCaption);
-						generatorHeader = GetKeywordType(rootCaption, sessionCount);
+						sessionCount = ReadName(buffer);
+						tokenType = GetKeywordType(buffer, sessionCount);
 						return sessionCount;
 				}
 			}
 
-			generatorHeader = TokenType.UNKNOWN;
+			tokenType = TokenType.UNKNOWN;
 			return EOF;
 		}
 	}

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Pcl
                     case TokenType.INDIR_REF:
                         if (numCnt != 2)
                             return null;
-                        cosArray.Add(new PartitionResolver(num1, num2));
+                        cosArray.Add(new PdfCosReference(num1, num2));
                         numCnt = 0;
                         break;
 
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Pcl
                                     return null;
                                 if (type == TokenType.INDIR_REF)
                                 {
-                                    cosObject = new PartitionResolver((int)objRegno, (int)objGen);
+                                    cosObject = new PdfCosReference((int)objRegno, (int)objGen);
                                     break;
                                 }
                             }
@@ -412,7 +412,7 @@ namespace Mivoza.Pdf.Pcl
                             return null;
                         if (type == TokenType.INDIR_REF)
                         {
-                            cosObject = new PartitionResolver(numFirst, numSecond);
+                            cosObject = new PdfCosReference(numFirst, numSecond);
                             break;
                         }
                     }
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     cosDictionary = (cosObject as PdfCosDictionary).ToStream();
                     (cosDictionary as PdfCosStream).InternalStream = myStream;
-                    (cosDictionary as PdfCosStream).ViewWindow = curIndex;
+                    (cosDictionary as PdfCosStream).DataOffset = curIndex;
                 }
                 else
                 {

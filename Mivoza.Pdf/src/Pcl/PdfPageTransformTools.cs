@@ -183,12 +183,12 @@ namespace Mivoza.Pdf.Pcl
 
                     if (font != null)
                     {
-                        PackageStream surrogateObj2 = font["/XFPDF:P"] as PackageStream;
+                        SurrogateObject surrogateObj2 = font["/XFPDF:P"] as SurrogateObject;
 
                         if (surrogateObj2 != null)
                         {
 
-                            TrueTypeFontProgram fontInfo = surrogateObj2.QuoteMethod as TrueTypeFontProgram;
+                            TrueTypeFontProgram fontInfo = surrogateObj2.Application as TrueTypeFontProgram;
                             string encoding = font.GetKeyValueAsString("/Encoding", "");
 
                             // Identity-H fonts get a ToUnicode map so that text can be extracted.

@@ -24,13 +24,13 @@ namespace Mivoza.Pdf.Pcl
 
 		#region FindDefinition ()
 
-		internal static XmlNode FindDefinition(XmlNode rootCaption, XmlName generatorHeader)
+		internal static XmlNode FindDefinition(XmlNode node, XmlName attributeName)
 		{
 			XmlNode res = null;
 			XmlName id = new XmlName("id");
 
 			string href = null;
-			if (rootCaption.Attributes.TryGetValue(generatorHeader, out href))
+			if (node.Attributes.TryGetValue(attributeName, out href))
 			{
 				// Accepts "url(#id)", "#id" or a bare id. The "url(" form assumes a closing ")" at
 				// the very end and strips exactly one character for it.
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Pcl
 
 				// Searches each ancestor's direct children for defs elements, nearest ancestor
 				// first, and stops at the first matching id. Only ids inside defs are found here.
-				for (XmlNode parent = rootCaption.ParentNode; parent != null; parent = parent.ParentNode)
+				for (XmlNode parent = node.ParentNode; parent != null; parent = parent.ParentNode)
 				{
 					for (int i = 0; i < parent.ChildNodes.Count; i++)
 					{
@@ -77,13 +77,13 @@ namespace Mivoza.Pdf.Pcl
 
 		#region FindClipPath ()
 
-		internal static XmlNode FindClipPath(XmlNode rootCaption, XmlName generatorHeader)
+		internal static XmlNode FindClipPath(XmlNode node, XmlName attributeName)
 		{
 			XmlNode res = null;
 			XmlName id = new XmlName("id");
 
 			string href = null;
-			if (rootCaption.Attributes.TryGetValue(generatorHeader, out href))
+			if (node.Attributes.TryGetValue(attributeName, out href))
 			{
 				if (href.StartsWith("url("))
 				{
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Pcl
 
 				// Matches clipPath elements that are direct children of an ancestor, and also
 				// those inside defs. Siblings come before the ancestors further up.
-				for (XmlNode parent = rootCaption.ParentNode; parent != null; parent = parent.ParentNode)
+				for (XmlNode parent = node.ParentNode; parent != null; parent = parent.ParentNode)
 				{
 					for (int i = 0; i < parent.ChildNodes.Count; i++)
 					{
@@ -139,18 +139,18 @@ namespace Mivoza.Pdf.Pcl
 
 		#region FindGradient ()
 
-		internal static XmlNode FindGradient(XmlNode rootCaption, XmlName generatorHeader)
+		internal static XmlNode FindGradient(XmlNode node, XmlName attributeName)
 		{
-			return FindGradient(rootCaption, generatorHeader, new List<XmlNode>());
+			return FindGradient(node, attributeName, new List<XmlNode>());
 		}
 
-		private static XmlNode FindGradient(XmlNode rootCaption, XmlName generatorHeader, List<XmlNode> visited)
+		private static XmlNode FindGradient(XmlNode node, XmlName attributeName, List<XmlNode> visited)
 		{
 			XmlNode res = null;
 			XmlName id = new XmlName("id");
 
 			string href = null;
-			if (rootCaption.Attributes.TryGetValue(generatorHeader, out href))
+			if (node.Attributes.TryGetValue(attributeName, out href))
 			{
 				if (href.StartsWith("url("))
 				{
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Pcl
 					href = href.Substring(1);
 				}
 
-				for (XmlNode parent = rootCaption.ParentNode; parent != null; parent = parent.ParentNode)
+				for (XmlNode parent = node.ParentNode; parent != null; parent = parent.ParentNode)
 				{
 					for (int i = 0; i < parent.ChildNodes.Count; i++)
 					{
@@ -234,14 +234,14 @@ namespace Mivoza.Pdf.Pcl
 		/// Copies each listed attribute from the first node to the second, but only where the first
 		/// node has it. The second node's other values are kept.
 		/// </summary>
-		private static void CopyAttributes(XmlNode rootCaption, XmlNode generatorHeader, string[] keywordsMap)
+		private static void CopyAttributes(XmlNode source, XmlNode target, string[] attributeNames)
 		{
-			for (int i = 0; i < keywordsMap.Length; i++)
+			for (int i = 0; i < attributeNames.Length; i++)
 			{
-				XmlName valueName = new XmlName(keywordsMap[i]);
-				if (rootCaption.Attributes.ContainsKey(valueName))
+				XmlName valueName = new XmlName(attributeNames[i]);
+				if (source.Attributes.ContainsKey(valueName))
 				{
-					generatorHeader.Attributes[valueName] = rootCaption.Attributes[valueName];
+					target.Attributes[valueName] = source.Attributes[valueName];
 				}
 			}
 		}
@@ -250,21 +250,21 @@ namespace Mivoza.Pdf.Pcl
 
 		#region GetGradientColor ()
 
-		internal static PdfColor GetGradientColor(XmlNode rootCaption, XmlName generatorHeader, PdfVisualRectangle keywordsMap, PdfColor filterToken)
+		internal static PdfColor GetGradientColor(XmlNode node, XmlName attributeName, PdfVisualRectangle bounds, PdfColor defaultColor)
 		{
-			PdfColor activeOutput = filterToken;
+			PdfColor activeOutput = defaultColor;
 
-			XmlNode res = FindGradient(rootCaption, generatorHeader);
+			XmlNode res = FindGradient(node, attributeName);
 			if (res != null)
 			{
 				if (res.Name.Value == "linearGradient")
 				{
-					activeOutput = CreateLinearGradient(res, keywordsMap);
+					activeOutput = CreateLinearGradient(res, bounds);
 				}
 
 				if (res.Name.Value == "radialGradient")
 				{
-					activeOutput = CreateRadialGradient(res, keywordsMap);
+					activeOutput = CreateRadialGradient(res, bounds);
 				}
 			}
 
@@ -275,17 +275,17 @@ namespace Mivoza.Pdf.Pcl
 
 		#region CreateLinearGradient ()
 
-		private static PdfColor CreateLinearGradient(XmlNode rootCaption, PdfVisualRectangle generatorHeader)
+		private static PdfColor CreateLinearGradient(XmlNode gradient, PdfVisualRectangle bounds)
 		{
-			double left = GetLength(rootCaption, new XmlName("x1"), 0);
-			double top = GetLength(rootCaption, new XmlName("y1"), 0);
-			double width = GetLength(rootCaption, new XmlName("x2"), 1);
-			double height = GetLength(rootCaption, new XmlName("y2"), 1);
+			double left = GetLength(gradient, new XmlName("x1"), 0);
+			double top = GetLength(gradient, new XmlName("y1"), 0);
+			double width = GetLength(gradient, new XmlName("x2"), 1);
+			double height = GetLength(gradient, new XmlName("y2"), 1);
 
 			// TryGetValue sets the out string to null when the attribute is missing, so the
 			// default is set again afterwards.
 			string gradientUnits = "objectBoundingBox";
-			if (!rootCaption.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits))
+			if (!gradient.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits))
 			{
 				gradientUnits = "objectBoundingBox";
 			}
@@ -294,13 +294,13 @@ namespace Mivoza.Pdf.Pcl
 			{
 				// Bounding-box units are fractions of the shape's box. For example, x1 = 0.5 on a
 				// box with Left 10 and Width 100 gives 60.
-				left = generatorHeader.Left + generatorHeader.Width * left;
-				top = generatorHeader.Top + generatorHeader.Height * top;
-				width = generatorHeader.Left + generatorHeader.Width * width;
-				height = generatorHeader.Top + generatorHeader.Height * height;
+				left = bounds.Left + bounds.Width * left;
+				top = bounds.Top + bounds.Height * top;
+				width = bounds.Left + bounds.Width * width;
+				height = bounds.Top + bounds.Height * height;
 			}
 
-			PdfFunction function = CreateGradientFunction(rootCaption);
+			PdfFunction function = CreateGradientFunction(gradient);
 
 			PdfAxialShading shading = new PdfAxialShading();
 			// Extend both ends so the shape is painted past the gradient vector with the edge
@@ -323,30 +323,30 @@ namespace Mivoza.Pdf.Pcl
 
 		#region CreateRadialGradient ()
 
-		private static PdfColor CreateRadialGradient(XmlNode rootCaption, PdfVisualRectangle generatorHeader)
+		private static PdfColor CreateRadialGradient(XmlNode gradient, PdfVisualRectangle bounds)
 		{
-			double left = GetLength(rootCaption, new XmlName("cx"), 0);
-			double top = GetLength(rootCaption, new XmlName("cy"), 0);
-			double width = GetLength(rootCaption, new XmlName("r"), 0.5);
-			double height = GetLength(rootCaption, new XmlName("fx"), 1);
-			double widthLine = GetLength(rootCaption, new XmlName("fy"), 1);
+			double left = GetLength(gradient, new XmlName("cx"), 0);
+			double top = GetLength(gradient, new XmlName("cy"), 0);
+			double width = GetLength(gradient, new XmlName("r"), 0.5);
+			double height = GetLength(gradient, new XmlName("fx"), 1);
+			double widthLine = GetLength(gradient, new XmlName("fy"), 1);
 
 			string gradientUnits = "objectBoundingBox";
-			if (!rootCaption.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits))
+			if (!gradient.Attributes.TryGetValue(new XmlName("gradientUnits"), out gradientUnits))
 			{
 				gradientUnits = "objectBoundingBox";
 			}
 
 			if (gradientUnits == "objectBoundingBox")
 			{
-				left = generatorHeader.Left + generatorHeader.Width * left;
-				top = generatorHeader.Top + generatorHeader.Height * top;
-				width = generatorHeader.Width * width;
-				height = generatorHeader.Left + generatorHeader.Width * height;
-				widthLine = generatorHeader.Top + generatorHeader.Height * widthLine;
+				left = bounds.Left + bounds.Width * left;
+				top = bounds.Top + bounds.Height * top;
+				width = bounds.Width * width;
+				height = bounds.Left + bounds.Width * height;
+				widthLine = bounds.Top + bounds.Height * widthLine;
 			}
 
-			PdfFunction function = CreateGradientFunction(rootCaption);
+			PdfFunction function = CreateGradientFunction(gradient);
 
 			PdfRadialShading shading = new PdfRadialShading();
 			shading.ExtendStart = true;
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#region CreateGradientFunction ()
 
-		private static PdfFunction CreateGradientFunction(XmlNode rootCaption)
+		private static PdfFunction CreateGradientFunction(XmlNode gradient)
 		{
 			PdfFunction res = null;
 
@@ -379,9 +379,9 @@ namespace Mivoza.Pdf.Pcl
 			List<PdfColor> colors = new List<PdfColor>();
 
 			bool isPercent = false;
-			for (int i = 0; i < rootCaption.ChildNodes.Count; i++)
+			for (int i = 0; i < gradient.ChildNodes.Count; i++)
 			{
-				XmlNode child = rootCaption.ChildNodes[i];
+				XmlNode child = gradient.ChildNodes[i];
 
 				// An offset of "50%" becomes 0.5. A bare "0.5" is used as written.
 				double offset = GetLength(child, new XmlName("offset"), 0.0, out isPercent);
@@ -454,16 +454,16 @@ namespace Mivoza.Pdf.Pcl
 
 		#region GetPenAndBrush ()
 
-		internal static void GetPenAndBrush(XmlNode rootCaption, XmlName generatorHeader, XmlName keywordsMap, PdfVisualRectangle filterToken, out PdfPen activeOutput, out PdfBrush childMessage)
+		internal static void GetPenAndBrush(XmlNode node, XmlName strokeName, XmlName fillName, PdfVisualRectangle bounds, out PdfPen pen, out PdfBrush brush)
 		{
 			PdfColor strokeColor = null;
-			string strokeStyle = GetProperty(rootCaption, generatorHeader);
+			string strokeStyle = GetProperty(node, strokeName);
 			// A paint value of url(...) refers to a gradient. Anything else is read as a plain
 			// colour, and "none" gives null.
 			if (strokeStyle.StartsWith("url"))
 			{
-				rootCaption.Attributes[generatorHeader] = strokeStyle;
-				strokeColor = GetGradientColor(rootCaption, generatorHeader, filterToken, null);
+				node.Attributes[strokeName] = strokeStyle;
+				strokeColor = GetGradientColor(node, strokeName, bounds, null);
 			}
 			else
 			{
@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.Pcl
 				strokeColor = ParseColor(strokeStyle, null);
 			}
 
-			string strokeWidthStr = GetProperty(rootCaption, new XmlName("stroke-width"));
+			string strokeWidthStr = GetProperty(node, new XmlName("stroke-width"));
 			double strokeWidth = 1.0;
 
 			if (strokeWidthStr.Length > 0)
@@ -481,11 +481,11 @@ namespace Mivoza.Pdf.Pcl
 			}
 
 			PdfColor fillColor = PdfRgbColor.Black;
-			string fillStyle = GetProperty(rootCaption, keywordsMap);
+			string fillStyle = GetProperty(node, fillName);
 			if (fillStyle.StartsWith("url"))
 			{
-				rootCaption.Attributes[keywordsMap] = fillStyle;
-				fillColor = GetGradientColor(rootCaption, keywordsMap, filterToken, null);
+				node.Attributes[fillName] = fillStyle;
+				fillColor = GetGradientColor(node, fillName, bounds, null);
 			}
 			else
 			{
@@ -494,8 +494,8 @@ namespace Mivoza.Pdf.Pcl
 
 			// Pattern colours need the pattern brush and pen types. A stroke width of 0 also means
 			// no pen.
-			childMessage = fillColor != null ? fillColor.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfBrush(fillColor) : new PdfPatternBrush(fillColor as PdfPatternColor) : null;
-			activeOutput = strokeColor != null && strokeWidth != 0.0 ? strokeColor.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfPen(strokeColor, strokeWidth) : new PdfPatternPen(strokeColor as PdfPatternColor, strokeWidth) : null;
+			brush = fillColor != null ? fillColor.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfBrush(fillColor) : new PdfPatternBrush(fillColor as PdfPatternColor) : null;
+			pen = strokeColor != null && strokeWidth != 0.0 ? strokeColor.ColorSpace.Type != PdfColorSpaceType.Pattern ? new PdfPen(strokeColor, strokeWidth) : new PdfPatternPen(strokeColor as PdfPatternColor, strokeWidth) : null;
 		}
 
 		#endregion
@@ -505,54 +505,54 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// The fallback argument is ignored: an unparsable string yields 0, not the fallback.
 		/// </summary>
-		internal static double ParseLength(string rootCaption, double generatorHeader)
+		internal static double ParseLength(string text, double defaultValue)
 		{
 			bool hasPercent;
-			return ParseLength(rootCaption, 0.0, out hasPercent);
+			return ParseLength(text, 0.0, out hasPercent);
 		}
 
-		internal static double ParseLength(string rootCaption, double generatorHeader, out bool keywordsMap)
+		internal static double ParseLength(string text, double defaultValue, out bool hasPercent)
 		{
-			keywordsMap = false;
+			hasPercent = false;
 
-			double res = generatorHeader;
+			double res = defaultValue;
 			// Result is in points. For example, "1in" gives 72 and "10mm" gives about 28.35. The
 			// units px, pt and em are taken as 1 point each.
 			double factor = 1.0; // 1 pt
 
-			rootCaption = rootCaption.Trim();
+			text = text.Trim();
 
 			// The percent sign is only reported to the caller through the flag. The number is not
 			// divided by 100 here.
-			if (rootCaption.EndsWith("%"))
+			if (text.EndsWith("%"))
 			{
-				keywordsMap = true;
-				rootCaption = rootCaption.Substring(0, rootCaption.Length - 1);
+				hasPercent = true;
+				text = text.Substring(0, text.Length - 1);
 			}
 
-			if (rootCaption.EndsWith("cm"))
+			if (text.EndsWith("cm"))
 			{
 				factor = 72.0 / 25.4 * 10.0; // 28.3465
-				rootCaption = rootCaption.Substring(0, rootCaption.Length - 2);
+				text = text.Substring(0, text.Length - 2);
 			}
-			else if (rootCaption.EndsWith("mm"))
+			else if (text.EndsWith("mm"))
 			{
 				factor = 72.0 / 25.4; // 2.834645669291339
-				rootCaption = rootCaption.Substring(0, rootCaption.Length - 2);
+				text = text.Substring(0, text.Length - 2);
 			}
-			else if (rootCaption.EndsWith("in"))
+			else if (text.EndsWith("in"))
 			{
 				factor = 72.0;
-				rootCaption = rootCaption.Substring(0, rootCaption.Length - 2);
+				text = text.Substring(0, text.Length - 2);
 			}
-			else if (rootCaption.EndsWith("pt") || rootCaption.EndsWith("px") || rootCaption.EndsWith("em"))
+			else if (text.EndsWith("pt") || text.EndsWith("px") || text.EndsWith("em"))
 			{
-				rootCaption = rootCaption.Substring(0, rootCaption.Length - 2);
+				text = text.Substring(0, text.Length - 2);
 			}
 
 			// On a parse failure TryParse sets res to 0, so the default passed in is lost whenever
 			// the attribute exists but can't be read.
-			double.TryParse(rootCaption, System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out res);
+			double.TryParse(text, System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out res);
 
 			return res * factor;
 		}
@@ -561,22 +561,22 @@ namespace Mivoza.Pdf.Pcl
 
 		#region GetLength ()
 
-		internal static double GetLength(XmlNode rootCaption, XmlName generatorHeader, double keywordsMap)
+		internal static double GetLength(XmlNode node, XmlName attributeName, double defaultValue)
 		{
 			bool hasPercent;
-			return GetLength(rootCaption, generatorHeader, keywordsMap, out hasPercent);
+			return GetLength(node, attributeName, defaultValue, out hasPercent);
 		}
 
-		internal static double GetLength(XmlNode rootCaption, XmlName generatorHeader, double keywordsMap, out bool filterToken)
+		internal static double GetLength(XmlNode node, XmlName attributeName, double defaultValue, out bool hasPercent)
 		{
-			filterToken = false;
+			hasPercent = false;
 
 			// The default applies only when the attribute is absent.
-			double res = keywordsMap;
+			double res = defaultValue;
 			string strValue = null;
-			if (rootCaption.Attributes.TryGetValue(generatorHeader, out strValue))
+			if (node.Attributes.TryGetValue(attributeName, out strValue))
 			{
-				res = ParseLength(strValue, keywordsMap, out filterToken);
+				res = ParseLength(strValue, defaultValue, out hasPercent);
 			}
 
 			return res;
@@ -586,12 +586,12 @@ namespace Mivoza.Pdf.Pcl
 
 		#region GetColor ()
 
-		internal static PdfColor GetColor(XmlNode rootCaption, XmlName generatorHeader, PdfColor keywordsMap)
+		internal static PdfColor GetColor(XmlNode node, XmlName attributeName, PdfColor defaultColor)
 		{
-			PdfColor res = keywordsMap;
+			PdfColor res = defaultColor;
 
 			string colorValue = null;
-			if (rootCaption.Attributes.TryGetValue(generatorHeader, out colorValue))
+			if (node.Attributes.TryGetValue(attributeName, out colorValue))
 			{
 				res = ParseColor(colorValue, res);
 			}
@@ -599,9 +599,9 @@ namespace Mivoza.Pdf.Pcl
 			return res;
 		}
 
-		internal static PdfColor ParseColor(string rootCaption, PdfColor generatorHeader)
+		internal static PdfColor ParseColor(string rootCaption, PdfColor defaultColor)
 		{
-			PdfColor res = generatorHeader;
+			PdfColor res = defaultColor;
 			rootCaption = rootCaption.Trim();
 			// "none" gives null, meaning no paint. An empty string or an unknown name keeps the
 			// fallback.
@@ -1414,7 +1414,7 @@ namespace Mivoza.Pdf.Pcl
 		/// duplicate key wins. A non-empty item with no ':' throws at pair[1], and a value
 		/// containing ':' is cut at the second colon.
 		/// </summary>
-		internal static Dictionary<string, string> ParseStyle(string rootCaption)
+		internal static Dictionary<string, string> ParseStyle(string style)
 		{
 			//		style ::= one-property | multiple-property | important | empty
 			//		one-property ::= *WSP property ":" *WSP value *WSP
@@ -1424,7 +1424,7 @@ namespace Mivoza.Pdf.Pcl
 
 			Dictionary<string, string> res = new Dictionary<string, string>();
 
-			string[] attributes = rootCaption.Split(new char[] { ';' });
+			string[] attributes = style.Split(new char[] { ';' });
 			string key = "";
 
 			foreach (string item in attributes)
@@ -1445,7 +1445,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#region ParseTransform ()
 
-		internal static PdfMatrix ParseTransform(XmlNode rootCaption, XmlName generatorHeader)
+		internal static PdfMatrix ParseTransform(XmlNode node, XmlName attributeName)
 		{
 			//1.	Translate :	translate(<tx> [<ty>]), specifies a translation by tx and ty. If <ty> is not provided, it is assumed to be zero.
 			//2.	Rotate :		rotate(<rotate-angle>), specifies a rotation by <rotate-angle> degrees about a given point.
@@ -1456,7 +1456,7 @@ namespace Mivoza.Pdf.Pcl
 			PdfMatrix matrix = null;
 
 			string transform = null;
-			if (rootCaption.Attributes.TryGetValue(generatorHeader, out transform))
+			if (node.Attributes.TryGetValue(attributeName, out transform))
 			{
 				matrix = new PdfMatrix();
 
@@ -1546,7 +1546,7 @@ namespace Mivoza.Pdf.Pcl
 
 		#region GetProperty ()
 
-		internal static string GetProperty(XmlNode rootCaption, XmlName generatorHeader)
+		internal static string GetProperty(XmlNode node, XmlName attributeName)
 		{
 			string res = "";
 
@@ -1556,14 +1556,14 @@ namespace Mivoza.Pdf.Pcl
 			// Walks from the node up through its ancestors so that inherited properties are found.
 			// On each node the order of priority is: the attribute, then the inline style, then
 			// the class rule, then the element rule. The first value found for a key is kept.
-			for (XmlNode child = rootCaption; child != null; child = child.ParentNode)
+			for (XmlNode child = node; child != null; child = child.ParentNode)
 			{
-				if (child.Attributes.TryGetValue(generatorHeader, out res))
+				if (child.Attributes.TryGetValue(attributeName, out res))
 				{
 					// The attribute overwrites any value gathered from a descendant's
 					// lower-priority sources. Because the loop stops at the first node that
 					// supplies the property, nothing from nearer nodes is actually overridden.
-					values[generatorHeader.Value] = res;
+					values[attributeName.Value] = res;
 				}
 
 				Dictionary<string, string> style = child.Style;
@@ -1608,7 +1608,7 @@ namespace Mivoza.Pdf.Pcl
 				}
 
 
-				if (values.TryGetValue(generatorHeader.Value, out res))
+				if (values.TryGetValue(attributeName.Value, out res))
 					break;
 
 			}
@@ -1628,7 +1628,7 @@ namespace Mivoza.Pdf.Pcl
 		#region ConvertArcToCenter ()
 
 		/// <summary>Converts from SVG parameterization to center parameterization</summary>
-		internal static double[] ConvertArcToCenter(PdfPoint rootCaption, PdfPoint generatorHeader, double keywordsMap, double filterToken, double activeOutput, bool childMessage, bool valuesID)
+		internal static double[] ConvertArcToCenter(PdfPoint start, PdfPoint end, double rx, double ry, double rotation, bool largeArc, bool sweep)
 		{
 			//https://www.w3.org/TR/SVG/implnote.html#ArcCorrectionOutOfRangeRadii
 			//https://www.w3.org/TR/SVG/implnote.html#ArcConversionEndpointToCenter
@@ -1638,18 +1638,18 @@ namespace Mivoza.Pdf.Pcl
 			//x1′ = cos⁡φ(x1−x2)/2 + sin⁡φ(y1−y2)/2
 			//y1′ = −sin⁡φ(x1−x2)/2 + cos⁡φ(y1−y2)/2
 
-			double x1 = rootCaption.X;
-			double y1 = rootCaption.Y;
+			double x1 = start.X;
+			double y1 = start.Y;
 
-			double x2 = generatorHeader.X;
-			double y2 = generatorHeader.Y;
+			double x2 = end.X;
+			double y2 = end.Y;
 
 			double x1d = (x1 - x2) / 2.0;
 			double y1d = (y1 - y2) / 2.0;
 
 			// The x-axis rotation is given in degrees. The midpoint offset is rotated by -phi into
 			// the ellipse's own axes.
-			double angleRad = activeOutput * Math.PI / 180.0;
+			double angleRad = rotation * Math.PI / 180.0;
 			double cosAngleRad = Math.Cos(angleRad);
 			double sinAngleRad = Math.Sin(angleRad);
 			double x1d2 = cosAngleRad * x1d + sinAngleRad * y1d;
@@ -1658,12 +1658,12 @@ namespace Mivoza.Pdf.Pcl
 			//https://www.w3.org/TR/SVG/implnote.html#ArcOutOfRangeParameters
 
 			//Step 1: Ensure radii are positive
-			keywordsMap = Math.Abs(keywordsMap);
-			filterToken = Math.Abs(filterToken);
+			rx = Math.Abs(rx);
+			ry = Math.Abs(ry);
 
 			//Step 2: Lambda = x1'^2 / rx^2 + y1'^2 / ry^2
-			double r2 = keywordsMap * keywordsMap;
-			double h2 = filterToken * filterToken;
+			double r2 = rx * rx;
+			double h2 = ry * ry;
 			double x12d = x1d2 * x1d2;
 			double y12d = y1d2 * y1d2;
 			// Lambda above 1 means no ellipse with these radii passes through both endpoints. A
@@ -1677,14 +1677,14 @@ namespace Mivoza.Pdf.Pcl
 				// Scaling both radii by sqrt(Lambda) brings Lambda to exactly 1, the smallest
 				// ellipse that still reaches both points. For example, endpoints 20 apart with rx
 				// = ry = 5 give Lambda = 4, so the radii become 10.
-				keywordsMap = Math.Sqrt(radiiTest) * keywordsMap;
-				filterToken = Math.Sqrt(radiiTest) * filterToken;
-				r2 = keywordsMap * keywordsMap;
-				h2 = filterToken * filterToken;
+				rx = Math.Sqrt(radiiTest) * rx;
+				ry = Math.Sqrt(radiiTest) * ry;
+				r2 = rx * rx;
+				h2 = ry * ry;
 			}
 
 			//cx', cy' = sign * sqrt((rx^2 * ry^2 - rx^2 * y1'^2 - ry^2 * x1'^2) / (rx^2 * y1'^2 + ry^2 * x1'^2)) * (rx * y1' / ry, -ry * x1' / rx)
-			int sign = (childMessage == valuesID) ? -1 : 1;
+			int sign = (largeArc == sweep) ? -1 : 1;
 			// Center-form factor squared. When the radii were just scaled up so Lambda is 1, the
 			// numerator is zero in exact arithmetic but may come out slightly negative, hence the
 			// clamp below. If both x1' and y1' are 0 (coincident endpoints) the denominator is
@@ -1694,8 +1694,8 @@ namespace Mivoza.Pdf.Pcl
 			wwr2 = wwr2 < 0 ? 0 : wwr2;
 			double wr0 = sign * Math.Sqrt(wwr2);
 
-			double cxd = wr0 * (keywordsMap * y1d2 / filterToken);
-			double cyd = wr0 * -(filterToken * x1d2 / keywordsMap);
+			double cxd = wr0 * (rx * y1d2 / ry);
+			double cyd = wr0 * -(ry * x1d2 / rx);
 
 			// Rotate the center back out of the ellipse frame and move it to the midpoint of the
 			// chord.
@@ -1730,9 +1730,9 @@ namespace Mivoza.Pdf.Pcl
 			double sweepAngle = sweepAngleRads * 180.0 / Math.PI;
 
 			//Step 5: Adjust sweepAngle
-			if (!(valuesID) && sweepAngle > 0)
+			if (!(sweep) && sweepAngle > 0)
 				sweepAngle -= 360.0;
-			else if ((valuesID) && sweepAngle < 0)
+			else if ((sweep) && sweepAngle < 0)
 				sweepAngle += 360.0;
 
 			// C# % keeps the sign of the left operand, so the results stay within (-360, 360)
@@ -1742,8 +1742,8 @@ namespace Mivoza.Pdf.Pcl
 
 			// The result holds the corrected radii, center, start angle and sweep, with both
 			// angles in degrees.
-			res[0] = keywordsMap; //a
-			res[1] = filterToken; //b
+			res[0] = rx; //a
+			res[1] = ry; //b
 			res[2] = cx;          //x
 			res[3] = cy;          //y
 			res[4] = startAngle;

@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Pcl
                                 }
                             }
                         }
-                        PdfPoint scale = state.Tm.EnableXmlFile();
+                        PdfPoint scale = state.Tm.GetAxisScaleFactors();
                         PdfTextFragment fragment = new PdfTextFragment();
                         fragment.FontSize = state.FontSize;
                         // The vertical scale of the text matrix turns the nominal size into the
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 FontDecoder decoder = parserContext.FontDecoders[state.FontDictionary];
                 List<PdfTextGlyph> glyphs = decoder.DecodeGlyphs(bytes);
-                PdfPoint scale = state.Tm.EnableXmlFile();
+                PdfPoint scale = state.Tm.GetAxisScaleFactors();
                 PdfTextFragment fragment = new PdfTextFragment();
                 fragment.FontSize = state.FontSize;
                 fragment.TransformedFontSize = state.FontSize * scale.Y;
@@ -353,9 +353,9 @@ namespace Mivoza.Pdf.Pcl
                 corners = glyphs[i].GlyphCorners;
                 // Character spacing is in unscaled text space, so it is converted to thousandths.
                 // Example: Tc 0.5 at size 10 adds 50 units.
-                advance = metrics.GetCharWidth(glyphs[i].AttachOptions) + state.CharacterSpacing * 1000d / state.FontSize;
+                advance = metrics.GetCharWidth(glyphs[i].CharCode) + state.CharacterSpacing * 1000d / state.FontSize;
                 // Word spacing is added only for single-byte code 32 decoded as a space.
-                if (glyphs[i].AttachOptions == 32 && glyphs[i].Text == " ")
+                if (glyphs[i].CharCode == 32 && glyphs[i].Text == " ")
                 {
                     advance += state.WordSpacing * 1000d / state.FontSize;
                 }
@@ -379,9 +379,9 @@ namespace Mivoza.Pdf.Pcl
             // The advance covers every glyph, including ones the area filter removes next, so
             // following text still starts in the right place.
             state.Tlm.Translate(position * scale * state.HorizontalScaling, 0d);
-            if (options != null && options.SearchContext != null)
+            if (options != null && options.StandardBounds != null)
             {
-                spacing = FilterGlyphs(glyphs, options.SearchContext, options.IncludePartialMatches, spacing);
+                spacing = FilterGlyphs(glyphs, options.StandardBounds, options.IncludePartialMatches, spacing);
             }
             StringBuilder sb = new StringBuilder();
             List<int> spaceIndices = new List<int>();
@@ -424,8 +424,8 @@ namespace Mivoza.Pdf.Pcl
             PdfTextGlyph space = new PdfTextGlyph()
             {
                 Text = " ",
-                AttachOptions = 0,
-                UncheckNode = 1,
+                CharCode = 0,
+                CodeLength = 1,
                 GlyphCorners = new PdfPoint[] {
 					new PdfPoint(),
 					new PdfPoint(),
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Pcl
                 space.GlyphCorners[3].X = glyphs[index - 1].GlyphCorners[2].X;
                 space.GlyphCorners[3].Y = glyphs[index - 1].GlyphCorners[2].Y;
             }
-            glyphs.DeployBookmark(index, space);
+            glyphs.Insert(index, space);
         }
 
         /// <summary>
@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.Pcl
                 }
                 else
                 {
-                    glyphs.PublishView(i);
+                    glyphs.RemoveAt(i);
                 }
             }
             spacing = kept.ToArray();

@@ -451,7 +451,7 @@ namespace Mivoza.Pdf.Pcl
 
             if (embed)
             {
-                font["/XFPDF:P"] = new PackageStream(this);
+                font["/XFPDF:P"] = new SurrogateObject(this);
             }
             return font;
         }

@@ -27,8 +27,8 @@ namespace Mivoza.Pdf.Pcl
 			this.images = new List<PdfVisualImage>();
 		}
 
-		internal VisualImageParser(PdfGraphicsState rootCaption)
-			: base(rootCaption)
+		internal VisualImageParser(PdfGraphicsState initialGraphicsState)
+			: base(initialGraphicsState)
 		{
 			this.images = new List<PdfVisualImage>();
 		}

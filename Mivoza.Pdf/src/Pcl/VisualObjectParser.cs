@@ -30,10 +30,10 @@ namespace Mivoza.Pdf.Pcl
         /// The state passed in becomes the bottom of the graphics state stack. A nested form
         /// interpreter is built this way, so it starts from the caller's CTM, colours and clip.
         /// </summary>
-        internal VisualObjectParser(PdfGraphicsState rootCaption) : base(rootCaption)
+        internal VisualObjectParser(PdfGraphicsState initialGraphicsState) : base(initialGraphicsState)
         {
             visualObjects = new List<PdfVisualObject>();
-            textParser = new StyledTextFragmentParser(rootCaption);
+            textParser = new StyledTextFragmentParser(initialGraphicsState);
             pendingPathItems = new List<PdfPathItem>();
             activeForms = new List<PdfCosStream>();
         }
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Pcl
         /// </summary>
         public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
         {
-            GroupLoader loader = context as GroupLoader;
+            VisualObjectParserContext loader = context as VisualObjectParserContext;
             textParser.Context = loader;
             PdfGraphicsState cachedState = graphicsState.Peek();
             if (op == PdfContentStreamOperatorType.SaveGraphicsState)
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Pcl
             {
                 PdfCosName extGState = (objectOperands[0] as PdfCosName);
                 cachedState.ExtGStateName = extGState.Value;
-                PdfCosDictionary gsDictionary = FindExtGStateInResources((context as GroupLoader).Resources, extGState);
+                PdfCosDictionary gsDictionary = FindExtGStateInResources((context as VisualObjectParserContext).Resources, extGState);
                 if (gsDictionary != null)
                 {
                     cachedState.FillAlpha = gsDictionary.GetKeyValueAsNumber(PdfNames.ca, cachedState.FillAlpha);
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Pcl
                     {
                         // Image pixels are decoded only when IncludeImageData is set. Otherwise
                         // an empty image object carries just the geometry and metadata.
-                        PdfVisualImage imageObject = loader.GeneratePartition ? PdfImageDecoder.Decode(xObjectStream, false, true) : new PdfVisualImage();
+                        PdfVisualImage imageObject = loader.IncludeImageData ? PdfImageDecoder.Decode(xObjectStream, false, true) : new PdfVisualImage();
                         imageObject.ImageID = xObjectName.Value;
                         // An image occupies the unit square in user space. Mapping its corners
                         // through the CTM gives its placement on the page.
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Pcl
                         imageRendering.GraphicsState.ClippingPath = cachedState.ClippingPath;
                         imageRendering.GraphicsState.FillAlpha = cachedState.FillAlpha;
                         imageRendering.GraphicsState.StrokeAlpha = cachedState.StrokeAlpha;
-                        imageRendering.GraphicsState.AttachOptions = cachedState.ExtGStateName;
+                        imageRendering.GraphicsState.ExtGStateName = cachedState.ExtGStateName;
                         this.visualObjects.Add(imageRendering);
                         return;
                     }
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Pcl
                         loader.Resources = savedContext;
                         // With KeepGraphicContainers set, the form's items are wrapped in one group item.
                         // Otherwise they are appended flat, as if drawn directly by this stream.
-                        if (loader.ShowFile)
+                        if (loader.KeepGraphicContainers)
                         {
                             PdfPoint[] corners = null;
                             double x1 = 0;
@@ -338,14 +338,14 @@ namespace Mivoza.Pdf.Pcl
                             formXObjectObject.GraphicsState.FillAlpha = cachedState.FillAlpha;
                             formXObjectObject.GraphicsState.StrokeAlpha = cachedState.StrokeAlpha;
                             formXObjectObject.GraphicsState.ClippingPath = cachedState.ClippingPath;
-                            formXObjectObject.GraphicsState.AttachOptions = cachedState.ExtGStateName;
+                            formXObjectObject.GraphicsState.ExtGStateName = cachedState.ExtGStateName;
                             formXObjectObject.FormXObjectCorners = corners;
                             formXObjectObject.Width = x2 - x1;
                             formXObjectObject.Height = y2 - y1;
                             PdfCosDictionary groupDictionary = xObjectStream[PdfNames.Group] as PdfCosDictionary;
                             if (groupDictionary != null)
                             {
-                                formXObjectObject.TransparencyGroup = PdfGroupXObject.SelectResource(groupDictionary);
+                                formXObjectObject.TransparencyGroup = PdfGroupXObject.Create(groupDictionary);
                             }
 
                             this.visualObjects.Add(formXObjectObject);
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Pcl
 
                 // Only the stream, colour space and bit depth come from the inline image decoder.
                 // If it returns null, the image keeps only its geometry.
-                PdfVisualImage tmpImageObject = HandleInlineImage(new PdfContentStreamContainer(loader.Resources as PdfCosDictionaryContainer), imageDictionary, loader.GeneratePartition);
+                PdfVisualImage tmpImageObject = HandleInlineImage(new PdfContentStreamContainer(loader.Resources as PdfCosDictionaryContainer), imageDictionary, loader.IncludeImageData);
                 if (tmpImageObject != null)
                 {
                     imageObject.ImageStream = tmpImageObject.ImageStream;
@@ -412,7 +412,7 @@ namespace Mivoza.Pdf.Pcl
                 imageRendering.GraphicsState.ClippingPath = cachedState.ClippingPath;
                 imageRendering.GraphicsState.FillAlpha = cachedState.FillAlpha;
                 imageRendering.GraphicsState.StrokeAlpha = cachedState.StrokeAlpha;
-                imageRendering.GraphicsState.AttachOptions = cachedState.ExtGStateName;
+                imageRendering.GraphicsState.ExtGStateName = cachedState.ExtGStateName;
                 this.visualObjects.Add(imageRendering);
                 return;
             }
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Pcl
                     PdfCosDictionaryContainer shadingDictionary = FindShadingInResources(loader.Resources, shadingName) as PdfCosDictionaryContainer;
                     if (shadingDictionary != null)
                     {
-                        PdfShading shadingObject = PdfShading.SearchPath(shadingDictionary);
+                        PdfShading shadingObject = PdfShading.Create(shadingDictionary);
                         PdfShadingVisualObject shadingRendering = new PdfShadingVisualObject();
                         shadingRendering.Shading = shadingObject;
                         shadingRendering.ShadingID = shadingName.Value;
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.Pcl
                         shadingRendering.GraphicsState.ClippingPath = cachedState.ClippingPath;
                         shadingRendering.GraphicsState.FillAlpha = cachedState.FillAlpha;
                         shadingRendering.GraphicsState.StrokeAlpha = cachedState.StrokeAlpha;
-                        shadingRendering.GraphicsState.AttachOptions = cachedState.ExtGStateName;
+                        shadingRendering.GraphicsState.ExtGStateName = cachedState.ExtGStateName;
                         this.visualObjects.Add(shadingRendering);
                         return;
                     }
@@ -554,13 +554,13 @@ namespace Mivoza.Pdf.Pcl
             {
                 // The text handler is given the current state before each call, because a save or
                 // restore may have replaced the top of the stack since the last text operator.
-                this.textParser.ReplaceDisk(cachedState);
+                this.textParser.ResetGraphicsState(cachedState);
                 this.textParser.HandleOperator(op, doubleOperands, objectOperands);
             }
             else if (op == PdfContentStreamOperatorType.ShowText || op == PdfContentStreamOperatorType.ShowText2
                 || op == PdfContentStreamOperatorType.ShowText3 || op == PdfContentStreamOperatorType.ShowText4)
             {
-                this.textParser.ReplaceDisk(cachedState);
+                this.textParser.ResetGraphicsState(cachedState);
                 this.textParser.HandleOperator(op, doubleOperands, objectOperands);
                 // Each text run that the handler produced becomes its own item. The current CTM
                 // and text matrix are copied so that later changes do not alter items already
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Pcl
                     textObject.GraphicsState.ClippingPath = cachedState.ClippingPath;
                     textObject.GraphicsState.FillAlpha = cachedState.FillAlpha;
                     textObject.GraphicsState.StrokeAlpha = cachedState.StrokeAlpha;
-                    textObject.GraphicsState.AttachOptions = cachedState.ExtGStateName;
+                    textObject.GraphicsState.ExtGStateName = cachedState.ExtGStateName;
                     textObject.CharacterSpacing = cachedState.CharacterSpacing;
                     textObject.WordSpacing = cachedState.WordSpacing;
                     textObject.HorizontalScaling = cachedState.HorizontalScaling;
@@ -610,28 +610,28 @@ namespace Mivoza.Pdf.Pcl
         /// gets a pattern pen, whose colour is null if the conversion does not yield a pattern
         /// colour.
         /// </summary>
-        private void SetPen(PdfGraphicsState rootCaption, PdfPathVisualObject generatorHeader)
+        private void SetPen(PdfGraphicsState gs, PdfPathVisualObject pathObject)
         {
-            if (rootCaption.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
+            if (gs.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
             {
-                generatorHeader.Pen = new PdfPatternPen(rootCaption.StrokeColorSpace.CreateColor(rootCaption.StrokeColor) as PdfPatternColor, rootCaption.LineWidth);
+                pathObject.Pen = new PdfPatternPen(gs.StrokeColorSpace.CreateColor(gs.StrokeColor) as PdfPatternColor, gs.LineWidth);
             }
             else
             {
-                generatorHeader.Pen = new PdfPen(rootCaption.StrokeColorSpace.CreateColor(rootCaption.StrokeColor), rootCaption.LineWidth);
+                pathObject.Pen = new PdfPen(gs.StrokeColorSpace.CreateColor(gs.StrokeColor), gs.LineWidth);
             }
 
-            generatorHeader.Pen.LineCap = rootCaption.LineCap;
-            generatorHeader.Pen.LineJoin = rootCaption.LineJoin;
-            generatorHeader.Pen.DashPattern = rootCaption.DashPattern;
-            generatorHeader.Pen.DashOffset = rootCaption.DashPhase;
+            pathObject.Pen.LineCap = gs.LineCap;
+            pathObject.Pen.LineJoin = gs.LineJoin;
+            pathObject.Pen.DashPattern = gs.DashPattern;
+            pathObject.Pen.DashOffset = gs.DashPhase;
         }
 
         /// <summary>
         /// This returns copies of the pending segments with their points mapped to device space by
         /// the given CTM. The pending list itself stays in user space.
         /// </summary>
-        private List<PdfPathItem> TransformPendingPath(PdfGraphicsState rootCaption)
+        private List<PdfPathItem> TransformPendingPath(PdfGraphicsState gs)
         {
             List<PdfPathItem> list = new List<PdfPathItem>();
             for (int i = 0; i < this.pendingPathItems.Count; i++)
@@ -641,7 +641,7 @@ namespace Mivoza.Pdf.Pcl
                 {
                     for (int j = 0; j < pathItem.Points.Length; j++)
                     {
-                        pathItem.Points[j] = rootCaption.CTM.TransformPoint(pathItem.Points[j]);
+                        pathItem.Points[j] = gs.CTM.TransformPoint(pathItem.Points[j]);
                     }
                 }
 
@@ -655,45 +655,45 @@ namespace Mivoza.Pdf.Pcl
         /// This emits a stroke-only item. It has a pen and no brush, and the pending path is
         /// cleared afterwards.
         /// </summary>
-        private void AddStrokedPath(PdfGraphicsState rootCaption)
+        private void AddStrokedPath(PdfGraphicsState gs)
         {
-            List<PdfPathItem> pathItems = TransformPendingPath(rootCaption);
+            List<PdfPathItem> pathItems = TransformPendingPath(gs);
             PdfPathVisualObject pathRendering = new PdfPathVisualObject();
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
-            this.SetPen(rootCaption, pathRendering);
-            pathRendering.CTM = new PdfMatrix(rootCaption.CTM);
+            this.SetPen(gs, pathRendering);
+            pathRendering.CTM = new PdfMatrix(gs.CTM);
             pathRendering.GraphicsState = new PdfVisualObjectGraphicsState();
-            pathRendering.GraphicsState.ClippingPath = rootCaption.ClippingPath;
-            pathRendering.GraphicsState.FillAlpha = rootCaption.FillAlpha;
-            pathRendering.GraphicsState.StrokeAlpha = rootCaption.StrokeAlpha;
-            pathRendering.GraphicsState.AttachOptions = rootCaption.ExtGStateName;
+            pathRendering.GraphicsState.ClippingPath = gs.ClippingPath;
+            pathRendering.GraphicsState.FillAlpha = gs.FillAlpha;
+            pathRendering.GraphicsState.StrokeAlpha = gs.StrokeAlpha;
+            pathRendering.GraphicsState.ExtGStateName = gs.ExtGStateName;
             this.visualObjects.Add(pathRendering);
             this.pendingPathItems = new List<PdfPathItem>();
         }
 
-        private void AddFilledPath(PdfGraphicsState rootCaption, PdfContentStreamOperatorType generatorHeader)
+        private void AddFilledPath(PdfGraphicsState gs, PdfContentStreamOperatorType operatorType)
         {
-            List<PdfPathItem> pathItems = TransformPendingPath(rootCaption);
+            List<PdfPathItem> pathItems = TransformPendingPath(gs);
             PdfPathVisualObject pathRendering = new PdfPathVisualObject();
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
             // Only the odd-even fill operator selects odd-even. Both non-zero forms map to
             // non-zero.
-            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.FillOddEven ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
-            if (rootCaption.FillColorSpace.Type == PdfColorSpaceType.Pattern)
+            pathRendering.FillMode = operatorType == PdfContentStreamOperatorType.FillOddEven ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
+            if (gs.FillColorSpace.Type == PdfColorSpaceType.Pattern)
             {
-                pathRendering.Brush = new PdfPatternBrush(rootCaption.FillColorSpace.CreateColor(rootCaption.FillColor) as PdfPatternColor);
+                pathRendering.Brush = new PdfPatternBrush(gs.FillColorSpace.CreateColor(gs.FillColor) as PdfPatternColor);
             }
             else
             {
-                pathRendering.Brush = new PdfBrush(rootCaption.FillColorSpace.CreateColor(rootCaption.FillColor));
+                pathRendering.Brush = new PdfBrush(gs.FillColorSpace.CreateColor(gs.FillColor));
             }
 
-            pathRendering.CTM = new PdfMatrix(rootCaption.CTM);
+            pathRendering.CTM = new PdfMatrix(gs.CTM);
             pathRendering.GraphicsState = new PdfVisualObjectGraphicsState();
-            pathRendering.GraphicsState.ClippingPath = rootCaption.ClippingPath;
-            pathRendering.GraphicsState.FillAlpha = rootCaption.FillAlpha;
-            pathRendering.GraphicsState.StrokeAlpha = rootCaption.StrokeAlpha;
-            pathRendering.GraphicsState.AttachOptions = rootCaption.ExtGStateName;
+            pathRendering.GraphicsState.ClippingPath = gs.ClippingPath;
+            pathRendering.GraphicsState.FillAlpha = gs.FillAlpha;
+            pathRendering.GraphicsState.StrokeAlpha = gs.StrokeAlpha;
+            pathRendering.GraphicsState.ExtGStateName = gs.ExtGStateName;
             this.visualObjects.Add(pathRendering);
             this.pendingPathItems = new List<PdfPathItem>();
         }
@@ -702,28 +702,28 @@ namespace Mivoza.Pdf.Pcl
         /// This emits one item with both pen and brush, so a combined fill-and-stroke stays a
         /// single object.
         /// </summary>
-        private void AddFilledAndStrokedPath(PdfGraphicsState rootCaption, PdfContentStreamOperatorType generatorHeader)
+        private void AddFilledAndStrokedPath(PdfGraphicsState gs, PdfContentStreamOperatorType operatorType)
         {
-            List<PdfPathItem> pathItems = TransformPendingPath(rootCaption);
+            List<PdfPathItem> pathItems = TransformPendingPath(gs);
             PdfPathVisualObject pathRendering = new PdfPathVisualObject();
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
-            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
-            this.SetPen(rootCaption, pathRendering);
-            if (rootCaption.FillColorSpace.Type == PdfColorSpaceType.Pattern)
+            pathRendering.FillMode = operatorType == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
+            this.SetPen(gs, pathRendering);
+            if (gs.FillColorSpace.Type == PdfColorSpaceType.Pattern)
             {
-                pathRendering.Brush = new PdfPatternBrush(rootCaption.FillColorSpace.CreateColor(rootCaption.FillColor) as PdfPatternColor);
+                pathRendering.Brush = new PdfPatternBrush(gs.FillColorSpace.CreateColor(gs.FillColor) as PdfPatternColor);
             }
             else
             {
-                pathRendering.Brush = new PdfBrush(rootCaption.FillColorSpace.CreateColor(rootCaption.FillColor));
+                pathRendering.Brush = new PdfBrush(gs.FillColorSpace.CreateColor(gs.FillColor));
             }
 
-            pathRendering.CTM = new PdfMatrix(rootCaption.CTM);
+            pathRendering.CTM = new PdfMatrix(gs.CTM);
             pathRendering.GraphicsState = new PdfVisualObjectGraphicsState();
-            pathRendering.GraphicsState.ClippingPath = rootCaption.ClippingPath;
-            pathRendering.GraphicsState.FillAlpha = rootCaption.FillAlpha;
-            pathRendering.GraphicsState.StrokeAlpha = rootCaption.StrokeAlpha;
-            pathRendering.GraphicsState.AttachOptions = rootCaption.ExtGStateName;
+            pathRendering.GraphicsState.ClippingPath = gs.ClippingPath;
+            pathRendering.GraphicsState.FillAlpha = gs.FillAlpha;
+            pathRendering.GraphicsState.StrokeAlpha = gs.StrokeAlpha;
+            pathRendering.GraphicsState.ExtGStateName = gs.ExtGStateName;
             this.visualObjects.Add(pathRendering);
             this.pendingPathItems = new List<PdfPathItem>();
         }
@@ -733,21 +733,21 @@ namespace Mivoza.Pdf.Pcl
         /// chains nested clips. It then becomes the clip for everything drawn after it in this
         /// state.
         /// </summary>
-        private void AddClippingPath(PdfGraphicsState rootCaption, PdfContentStreamOperatorType generatorHeader)
+        private void AddClippingPath(PdfGraphicsState gs, PdfContentStreamOperatorType operatorType)
         {
-            List<PdfPathItem> pathItems = TransformPendingPath(rootCaption);
+            List<PdfPathItem> pathItems = TransformPendingPath(gs);
             PdfPathVisualObject pathRendering = new PdfPathVisualObject();
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
-            pathRendering.FillMode = generatorHeader == PdfContentStreamOperatorType.SetClipEvenOdd ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
+            pathRendering.FillMode = operatorType == PdfContentStreamOperatorType.SetClipEvenOdd ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
             pathRendering.IsClippingPath = true;
-            pathRendering.CTM = new PdfMatrix(rootCaption.CTM);
+            pathRendering.CTM = new PdfMatrix(gs.CTM);
             pathRendering.GraphicsState = new PdfVisualObjectGraphicsState();
-            pathRendering.GraphicsState.ClippingPath = rootCaption.ClippingPath;
-            pathRendering.GraphicsState.FillAlpha = rootCaption.FillAlpha;
-            pathRendering.GraphicsState.StrokeAlpha = rootCaption.StrokeAlpha;
-            pathRendering.GraphicsState.AttachOptions = rootCaption.ExtGStateName;
+            pathRendering.GraphicsState.ClippingPath = gs.ClippingPath;
+            pathRendering.GraphicsState.FillAlpha = gs.FillAlpha;
+            pathRendering.GraphicsState.StrokeAlpha = gs.StrokeAlpha;
+            pathRendering.GraphicsState.ExtGStateName = gs.ExtGStateName;
             this.visualObjects.Add(pathRendering);
-            rootCaption.ClippingPath = pathRendering;
+            gs.ClippingPath = pathRendering;
         }
 
         /// <summary>
@@ -755,7 +755,7 @@ namespace Mivoza.Pdf.Pcl
         /// pending segments already went into that clip. They are dropped so the path does not
         /// appear twice.
         /// </summary>
-        private void EndPath(PdfGraphicsState rootCaption)
+        private void EndPath(PdfGraphicsState gs)
         {
             if (this.pendingPathItems.Count == 0)
             {
@@ -774,15 +774,15 @@ namespace Mivoza.Pdf.Pcl
             }
 
             // Otherwise the path is emitted with no pen and no brush, so it records geometry only.
-            List<PdfPathItem> pathItems = TransformPendingPath(rootCaption);
+            List<PdfPathItem> pathItems = TransformPendingPath(gs);
             pathRendering = new PdfPathVisualObject();
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
-            pathRendering.CTM = new PdfMatrix(rootCaption.CTM);
+            pathRendering.CTM = new PdfMatrix(gs.CTM);
             pathRendering.GraphicsState = new PdfVisualObjectGraphicsState();
-            pathRendering.GraphicsState.ClippingPath = rootCaption.ClippingPath;
-            pathRendering.GraphicsState.FillAlpha = rootCaption.FillAlpha;
-            pathRendering.GraphicsState.StrokeAlpha = rootCaption.StrokeAlpha;
-            pathRendering.GraphicsState.AttachOptions = rootCaption.ExtGStateName;
+            pathRendering.GraphicsState.ClippingPath = gs.ClippingPath;
+            pathRendering.GraphicsState.FillAlpha = gs.FillAlpha;
+            pathRendering.GraphicsState.StrokeAlpha = gs.StrokeAlpha;
+            pathRendering.GraphicsState.ExtGStateName = gs.ExtGStateName;
             this.visualObjects.Add(pathRendering);
             this.pendingPathItems = new List<PdfPathItem>();
         }

@@ -131,13 +131,13 @@ namespace Mivoza.Pdf.PdfFunctions
             }
         }
 
-        internal override int AttachOptions
+        internal override int OutputCount
         {
             get
             {
                 // Without a Range the output count comes from the length of C0, then C1, and is
                 // otherwise 1.
-                int type = base.AttachOptions;
+                int type = base.OutputCount;
 
                 if (type == 0)
                 {
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.PdfFunctions
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override double[] Calculate(double[] input)
         {
-            int n = this.AttachOptions;
+            int n = this.OutputCount;
 
             double[] c0 = this.C0;
 

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// Each input dimension takes a min and max pair in Domain, so the count is half the array
         /// length, or 0 when Domain is missing.
         /// </summary>
-        internal int SearchPath
+        internal int InputCount
         {
             get
             {
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// Outputs are counted from the Range pairs the same way; derived classes can override this
         /// when Range is missing.
         /// </summary>
-        internal virtual int AttachOptions
+        internal virtual int OutputCount
         {
             get
             {

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.PdfFunctions
 		/// </summary>
 		internal PdfPostScriptFunction(PdfCosDictionary dictionary) : base(dictionary)
 		{
-			ListDeployment();
+			ParseInstructions();
 		}
 
 		/// <summary>
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
 		#region Initialization
 
-		internal void ListDeployment()
+		internal void ParseInstructions()
 		{
 			if (instructions == null)
 			{
@@ -73,14 +73,14 @@ namespace Mivoza.Pdf.PdfFunctions
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public override double[] Calculate(double[] input)
 		{
-			ListDeployment();
+			ParseInstructions();
 
 			OperandStack stack = new OperandStack();
 
 			double value;
 			int i = 0;
-			int m = this.SearchPath;
-			int n = this.AttachOptions;
+			int m = this.InputCount;
+			int n = this.OutputCount;
 
 			double[] result = new double[n];
 			double[] domain = this.Domain;
@@ -590,7 +590,7 @@ namespace Mivoza.Pdf.PdfFunctions
 				set { this.value = value; }
 			}
 
-			public virtual string SelectResource()
+			public virtual string ToDisplayString()
 			{
 				return String.Format("{0}:{1}", type, value);
 			}

@@ -145,8 +145,8 @@ namespace Mivoza.Pdf.PdfFunctions
 				this.LoadSamples();
 			}
 			int[] size = this.Size;
-			int inputCount = this.SearchPath;
-			int outputCount = this.AttachOptions;
+			int inputCount = this.InputCount;
+			int outputCount = this.OutputCount;
 			int dimensions = Math.Max(inputCount, 1);
 			int[] lowIndices = new int[dimensions];
 			int[] highIndices = new int[dimensions];
@@ -264,8 +264,8 @@ namespace Mivoza.Pdf.PdfFunctions
 		private void LoadSamples()
 		{
 			int i = 0;
-			int count = this.AttachOptions;
-			int inputCount = this.SearchPath;
+			int count = this.OutputCount;
+			int inputCount = this.InputCount;
 			int[] size = this.Size;
 			// Size must have an entry for every input, and every entry must be at least 1, before
 			// the sample count is worked out.

@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Portfolios
         /// <summary>
         /// Converts the item names and sorts the items by name
         /// </summary>
-        internal void AttachOptions()
+        internal void SortByName()
         {
             WinAnsiEncoding converter = WinAnsiEncoding.Instance;
             int i; ;

@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Portfolios
 						_view.Dictionary[PdfNames.D] = cosString;
 					}
 				}
-				_items.AttachOptions();
+				_items.SortByName();
 				embeddedFilesTree[PdfNames.Kids] = null;
 				embeddedFilesTree[PdfNames.Names] = _items.CosArray;
 			}

@@ -47,23 +47,23 @@ namespace Mivoza.Pdf.Portfolios
             {
                 bool[] fileData = null;
 
-                PdfCosArray caption = sortDictionary[PdfNames.A] as PdfCosArray;
-                if (caption == null)
+                PdfCosArray ascendingArray = sortDictionary[PdfNames.A] as PdfCosArray;
+                if (ascendingArray == null)
                 {
                     PdfCosBoolean subData = sortDictionary[PdfNames.A] as PdfCosBoolean;
                     if (subData != null)
                     {
-                        caption = new PdfCosArray();
-                        caption.Add(subData);
+                        ascendingArray = new PdfCosArray();
+                        ascendingArray.Add(subData);
                     }
                 }
 
-                if (caption != null)
+                if (ascendingArray != null)
                 {
-                    fileData = new bool[caption.Length];
+                    fileData = new bool[ascendingArray.Length];
                     for (int i = 0; i < fileData.Length; i++)
                     {
-                        PdfCosBoolean root = caption[i] as PdfCosBoolean;
+                        PdfCosBoolean root = ascendingArray[i] as PdfCosBoolean;
                         if (root != null)
                         {
                             fileData[i] = root.Value;
@@ -86,13 +86,13 @@ namespace Mivoza.Pdf.Portfolios
                     return;
                 }
 
-                PdfCosArray conrerIdInfo = new PdfCosArray();
+                PdfCosArray ascendingArray = new PdfCosArray();
                 for (int i = 0; i < value.Length; i++)
                 {
-                    conrerIdInfo.Add(new PdfCosBoolean(value[i]));
+                    ascendingArray.Add(new PdfCosBoolean(value[i]));
                 }
 
-                sortDictionary[PdfNames.A] = conrerIdInfo;
+                sortDictionary[PdfNames.A] = ascendingArray;
             }
         }
 

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Redaction
                 throw new InvalidOperationException("Redaction has not been initialized or no redaction areas have been created.");
             }
 
-            AttachOptions(_redactInfos, _colors);
+            RedactPage(_redactInfos, _colors);
             // Ending the batch means the next RedactArea call clears the lists again. The lists
             // are not cleared here, so their contents stay until then.
             _isBegin = false;
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Redaction
 
             if (!_isBegin)
             {
-                AttachOptions(_redactInfos, _colors);
+                RedactPage(_redactInfos, _colors);
             }
         }
 
@@ -119,13 +119,13 @@ namespace Mivoza.Pdf.Redaction
                 }
             }
 
-            AttachOptions(redactInfos, colors);
+            RedactPage(redactInfos, colors);
 
             // Appearances are drawn after content is rewritten so the stamped drawings are not
             // themselves removed by the redaction.
             for (int i = 0; i < redactAnnotations.Count; i++)
             {
-                PdfCosStream stream = redactAnnotations[i].ReplaceView();
+                PdfCosStream stream = redactAnnotations[i].CreateOverlayStream();
                 PdfFormXObject formXObject = new PdfFormXObject(stream);
                 PdfVisualRectangle rect = redactAnnotations[i].VisualRectangle;
                 _currentPage.Graphics.DrawFormXObject(formXObject, rect.Left, rect.Top, rect.Width, rect.Height);
@@ -155,9 +155,9 @@ namespace Mivoza.Pdf.Redaction
             List<PdfColor> colors = new List<PdfColor>();
             colors.Add(null);
 
-            AttachOptions(redactInfos, colors);
+            RedactPage(redactInfos, colors);
 
-            PdfCosStream stream = redactionAnnotation.ReplaceView();
+            PdfCosStream stream = redactionAnnotation.CreateOverlayStream();
             PdfFormXObject formXObject = new PdfFormXObject(stream);
             PdfVisualRectangle rect = redactionAnnotation.VisualRectangle;
             _currentPage.Graphics.DrawFormXObject(formXObject, rect.Left, rect.Top, rect.Width, rect.Height);
@@ -166,21 +166,21 @@ namespace Mivoza.Pdf.Redaction
         /// <summary>
         /// Parses one content stream through the layout and gives it the redacted content.
         /// </summary>
-        private static void RewriteStream(PageRedactionFunction deploymentLayout, PdfCosStream stream)
+        private static void RewriteStream(PageRedactionFunction redactionFunction, PdfCosStream stream)
         {
-            deploymentLayout.RedactionStream = new PdfBlockStream();
-            deploymentLayout.ParseContent(stream.DecodedStream, true, true);
-            deploymentLayout.RedactionStream.Position = 0;
+            redactionFunction.RedactionStream = new PdfBlockStream();
+            redactionFunction.ParseContent(stream.DecodedStream, true, true);
+            redactionFunction.RedactionStream.Position = 0;
 
             // Keeps an unfiltered stream uncompressed, so its Filter entry still
             // matches its data.
             if (stream[PdfNames.Filter] != null)
             {
-                stream.InternalStream = StreamFilters.EncodeFlate(deploymentLayout.RedactionStream);
+                stream.InternalStream = StreamFilters.EncodeFlate(redactionFunction.RedactionStream);
             }
             else
             {
-                stream.InternalStream = deploymentLayout.RedactionStream;
+                stream.InternalStream = redactionFunction.RedactionStream;
             }
         }
 
@@ -188,16 +188,16 @@ namespace Mivoza.Pdf.Redaction
         /// Parses a run of joined streams through the layout and replaces the run's streams, from
         /// startIndex on, with one compressed stream holding the result.
         /// </summary>
-        private static void ReplaceRun(PageRedactionFunction deploymentLayout, PdfBlockStream rootStream, PdfCosArray contents, int startIndex, int startIndexOffset)
+        private static void ReplaceRun(PageRedactionFunction redactionFunction, PdfBlockStream rootStream, PdfCosArray contents, int startIndex, int startIndexOffset)
         {
             rootStream.Position = 0;
-            deploymentLayout.RedactionStream = new PdfBlockStream();
-            deploymentLayout.ParseContent(rootStream, true, true);
-            deploymentLayout.RedactionStream.Position = 0;
+            redactionFunction.RedactionStream = new PdfBlockStream();
+            redactionFunction.ParseContent(rootStream, true, true);
+            redactionFunction.RedactionStream.Position = 0;
 
             PdfCosStream stream = new PdfCosStream();
             stream[PdfNames.Filter] = PdfNames.FlateDecode;
-            stream.InternalStream = StreamFilters.EncodeFlate(deploymentLayout.RedactionStream);
+            stream.InternalStream = StreamFilters.EncodeFlate(redactionFunction.RedactionStream);
 
             // Removing at the same index shifts the following items down. For
             // example, a run starting at 2 with 3 streams removes indexes 2, 3, 4.
@@ -211,19 +211,19 @@ namespace Mivoza.Pdf.Redaction
             rootStream.SetLength(0);
         }
 
-        private void AttachOptions(List<PdfStandardRectangle> redactInfos, List<PdfColor> colors)
+        private void RedactPage(List<PdfStandardRectangle> redactInfos, List<PdfColor> colors)
         {
             // A Contents array or a single content stream is rewritten; a missing entry is
             // skipped, and only the colour fills below are drawn.
             PdfCosArray contents = _currentPage.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             PdfCosStream singleContent = _currentPage.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
-            PageRedactionFunction deploymentLayout = new PageRedactionFunction();
-            PageRedactionToken layoutToken = new PageRedactionToken(_currentPage.ContentStreamContainer);
-            layoutToken.RedactionZones.AddRange(redactInfos);
-            deploymentLayout.Context = layoutToken;
+            PageRedactionFunction redactionFunction = new PageRedactionFunction();
+            PageRedactionToken redactionToken = new PageRedactionToken(_currentPage.ContentStreamContainer);
+            redactionToken.RedactionZones.AddRange(redactInfos);
+            redactionFunction.Context = redactionToken;
             if (singleContent != null)
             {
-                RewriteStream(deploymentLayout, singleContent);
+                RewriteStream(redactionFunction, singleContent);
             }
             if (contents != null)
             {
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Redaction
                     PdfCosStream stream = contents[i] as PdfCosStream;
                     if (stream != null)
                     {
-                        if (!stream.ClonePath)
+                        if (!stream.CreatedByGraphics)
                         {
                             // Consecutive streams without CreatedByGraphics are joined into one buffer. A
                             // drawing operator may be split across stream boundaries, so they are
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Redaction
                             // Flushes a pending run. The run is replaced by one compressed stream
                             // at the position of its first element; the CreatedByGraphics stream itself is
                             // then parsed on the next index shift.
-                            ReplaceRun(deploymentLayout, rootStream, contents, startIndex, startIndexOffset);
+                            ReplaceRun(redactionFunction, rootStream, contents, startIndex, startIndexOffset);
 
                             // After the removal and insert the array is shorter by the run length
                             // minus one, so i is moved back to the inserted stream and the next
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Redaction
                         }
                         else
                         {
-                            RewriteStream(deploymentLayout, stream);
+                            RewriteStream(redactionFunction, stream);
                         }
                     }
 
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Redaction
 
                 if (rootStream.Position > 0)
                 {
-                    ReplaceRun(deploymentLayout, rootStream, contents, startIndex, startIndexOffset);
+                    ReplaceRun(redactionFunction, rootStream, contents, startIndex, startIndexOffset);
                 }
             }
 

@@ -79,45 +79,45 @@ namespace Mivoza.Pdf.Standards
 			}
 
 			// The conformance values are set only after the document has passed every check.
-			document.XmpMetadata.SearchPath = true;
+			document.XmpMetadata.PdfaEnabled = true;
 
 			// A format not listed here leaves PdfaPart and PdfaConformance unset, but the
 			// document is still saved.
 			switch ( format )
 			{
 				case PdfAFormat.PdfA1b:
-					document.XmpMetadata.ListDeployment = "1";
-					document.XmpMetadata.ProcessProject = "B";
+					document.XmpMetadata.PdfaPart = "1";
+					document.XmpMetadata.PdfaConformance = "B";
 					break;
 
 				case PdfAFormat.PdfA2a:
-					document.XmpMetadata.ListDeployment = "2";
-					document.XmpMetadata.ProcessProject = "A";
+					document.XmpMetadata.PdfaPart = "2";
+					document.XmpMetadata.PdfaConformance = "A";
 					break;
 
 				case PdfAFormat.PdfA2b:
-					document.XmpMetadata.ListDeployment = "2";
-					document.XmpMetadata.ProcessProject = "B";
+					document.XmpMetadata.PdfaPart = "2";
+					document.XmpMetadata.PdfaConformance = "B";
 					break;
 
 				case PdfAFormat.PdfA2u:
-					document.XmpMetadata.ListDeployment = "2";
-					document.XmpMetadata.ProcessProject = "U";
+					document.XmpMetadata.PdfaPart = "2";
+					document.XmpMetadata.PdfaConformance = "U";
 					break;
 
 				case PdfAFormat.PdfA3a:
-					document.XmpMetadata.ListDeployment = "3";
-					document.XmpMetadata.ProcessProject = "A";
+					document.XmpMetadata.PdfaPart = "3";
+					document.XmpMetadata.PdfaConformance = "A";
 					break;
 
 				case PdfAFormat.PdfA3b:
-					document.XmpMetadata.ListDeployment = "3";
-					document.XmpMetadata.ProcessProject = "B";
+					document.XmpMetadata.PdfaPart = "3";
+					document.XmpMetadata.PdfaConformance = "B";
 					break;
 
 				case PdfAFormat.PdfA3u:
-					document.XmpMetadata.ListDeployment = "3";
-					document.XmpMetadata.ProcessProject = "U";
+					document.XmpMetadata.PdfaPart = "3";
+					document.XmpMetadata.PdfaConformance = "U";
 					break;
 			}
 
@@ -321,9 +321,9 @@ namespace Mivoza.Pdf.Standards
 				}
 			}
 
-			var deployRef = false;
-			var buildStream = false;
-			var showPane = false;
+			var usesDeviceRgb = false;
+			var usesDeviceCmyk = false;
+			var usesDeviceGray = false;
 			// One extractor is shared by all content streams of the page, so content split across
 			// several streams is parsed as one sequence and HandleEndParsing runs once after the
 			// last stream.
@@ -347,16 +347,16 @@ namespace Mivoza.Pdf.Standards
 
 				// The flags are ORed across streams, so a hit in any stream of the page counts for
 				// the whole page.
-				deployRef = deployRef || extractor.UsesDeviceRgb;
-				buildStream = buildStream || extractor.UsesDeviceCmyk;
-				showPane = showPane || extractor.UsesDeviceGray;
+				usesDeviceRgb = usesDeviceRgb || extractor.UsesDeviceRgb;
+				usesDeviceCmyk = usesDeviceCmyk || extractor.UsesDeviceCmyk;
+				usesDeviceGray = usesDeviceGray || extractor.UsesDeviceGray;
 			}
 
 			extractor.HandleEndParsing();
 
 			// Device colour use on the page is accepted when either an RGB or a CMYK output
 			// profile is present. Whether that profile matches the colour used is not tested here.
-			if ( deployRef || buildStream )
+			if ( usesDeviceRgb || usesDeviceCmyk )
 			{
 				if ( !_documentOutputProfileRGB && !_documentOutputProfileCMYK )
 				{

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Transforms
             internal set { context = value; }
         }
 
-        internal virtual void ListDeployment()
+        internal virtual void TransformPage()
         {
             transformedStreams.Push(new PdfBlockStream());
 
@@ -145,11 +145,11 @@ namespace Mivoza.Pdf.Transforms
             CleanUp();
         }
 
-        internal void ProcessProject(PdfContentStreamOperator rootCaption)
+        internal void ProcessOperator(PdfContentStreamOperator contentOperator)
         {
-            rootCaption.Context = context;
+            contentOperator.Context = context;
 
-            TransformOperator(rootCaption, outputOperators);
+            TransformOperator(contentOperator, outputOperators);
 
             PdfBlockStream transformedStream = transformedStreams.Peek();
 
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Transforms
                 transformedStream.WriteByte(10);
             }
 
-            PdfDisplayFormXObjectOperator displayXObjectCaption = rootCaption as PdfDisplayFormXObjectOperator;
+            PdfDisplayFormXObjectOperator displayXObjectCaption = contentOperator as PdfDisplayFormXObjectOperator;
 
             if (displayXObjectCaption != null && outputOperators.Count > 0 && !IsBeingTransformed(displayXObjectCaption.FormXObject))
             {
@@ -172,12 +172,12 @@ namespace Mivoza.Pdf.Transforms
 
                 context = displayXObjectCaption.FormXObject;
 
-                ListDeployment();
+                TransformPage();
 
                 context = oldContext;
             }
 
-            PdfSetStrokeColorNOperator setStrokeColorNOperator = rootCaption as PdfSetStrokeColorNOperator;
+            PdfSetStrokeColorNOperator setStrokeColorNOperator = contentOperator as PdfSetStrokeColorNOperator;
 
             PdfCosDictionary pattern;
 
@@ -201,14 +201,14 @@ namespace Mivoza.Pdf.Transforms
 
                         context = tilingPattern.PatternContainer;
 
-                        ListDeployment();
+                        TransformPage();
 
                         context = oldContext2;
                     }
                 }
             }
 
-            PdfSetFillColorNOperator setFillColorNOperator = rootCaption as PdfSetFillColorNOperator;
+            PdfSetFillColorNOperator setFillColorNOperator = contentOperator as PdfSetFillColorNOperator;
 
             if (setFillColorNOperator != null && outputOperators.IndexOf(setFillColorNOperator) != -1)
             {
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Transforms
 
                         context = tilingPattern2.PatternContainer;
 
-                        ListDeployment();
+                        TransformPage();
 
                         context = oldContext;
                     }

@@ -38,9 +38,9 @@ namespace Mivoza.Pdf.Transforms
                                 string colorspName = imgdict.GetKeyValueAsString(@"/ColorSpace", "");
                                 if (colorspName != "" && colorspName != "/DeviceGray")
                                 {
-                                    var img = PdfImageDecoder.DeployBookmark(imgdict, true);
+                                    var img = PdfImageDecoder.Decode(imgdict, true);
 
-                                    PdfCosStream grayref = CloneReference(img);
+                                    PdfCosStream grayref = ConvertToGray(img);
                                     // Replacing the entry in the shared XObject dictionary affects
                                     // every later use of this image ID that resolves through the
                                     // same resources.
@@ -58,31 +58,31 @@ namespace Mivoza.Pdf.Transforms
         /// <summary>
         /// Clone and modify reference and return.
         /// </summary>
-        private PdfCosStream CloneReference(PdfVisualImage rootCaption)
+        private PdfCosStream ConvertToGray(PdfVisualImage image)
         {
             PdfCosStream newref = null;
 
 
-            if (rootCaption.ColorSpace.Type == PdfColorSpaceType.Rgb || rootCaption.ColorSpace.Type == PdfColorSpaceType.CalRgb)
+            if (image.ColorSpace.Type == PdfColorSpaceType.Rgb || image.ColorSpace.Type == PdfColorSpaceType.CalRgb)
             {
-                newref = EnableXmlFile(rootCaption);
+                newref = ConvertRgbToGray(image);
             }
-            else if (rootCaption.ColorSpace.Type == PdfColorSpaceType.CalGray)
+            else if (image.ColorSpace.Type == PdfColorSpaceType.CalGray)
             {
-                newref = new PdfCosStream(rootCaption.ImageXObject.Items);
+                newref = new PdfCosStream(image.ImageXObject.Items);
                 newref[PdfNames.Filter] = PdfNames.FlateDecode;
                 newref[PdfNames.ColorSpace] = PdfNames.DeviceGray;
                 // The CalGray samples are copied unchanged, and only the colour space is
                 // relabelled as DeviceGray.
-                newref.InternalStream = StreamFilters.EncodeFlate(rootCaption.ImageStream);
+                newref.InternalStream = StreamFilters.EncodeFlate(image.ImageStream);
             }
-            else if (rootCaption.ColorSpace.Type == PdfColorSpaceType.Indexed)
+            else if (image.ColorSpace.Type == PdfColorSpaceType.Indexed)
             {
-                newref = BuildEditor(rootCaption);
+                newref = ConvertIndexedToGray(image);
             }
             else
             {
-                newref = RebuildToolbox(rootCaption);
+                newref = ConvertOtherToGray(image);
             }
             return newref;
         }
@@ -90,22 +90,22 @@ namespace Mivoza.Pdf.Transforms
         /// <summary>
         /// Modify for Rgb images.
         /// </summary>
-        private PdfCosStream EnableXmlFile(PdfVisualImage rootCaption)
+        private PdfCosStream ConvertRgbToGray(PdfVisualImage image)
         {
             PdfBlockStream workstream = new PdfBlockStream();
 
-            if (rootCaption.BitsPerComponent != 8 && rootCaption.BitsPerComponent != 4)
+            if (image.BitsPerComponent != 8 && image.BitsPerComponent != 4)
             {
                 // Other depths (1, 2, 16) are unpacked bit by bit and scaled to 0..255; each row
                 // starts on a byte boundary.
-                int bpc = rootCaption.BitsPerComponent;
+                int bpc = image.BitsPerComponent;
                 double maxval = (1 << bpc) - 1;
                 double[] comps = new double[3];
-                for (int x = 0; x < rootCaption.Height; x++)
+                for (int x = 0; x < image.Height; x++)
                 {
                     int bitbuf = 0;
                     int bitcnt = 0;
-                    for (int y = 0; y < rootCaption.Width; y++)
+                    for (int y = 0; y < image.Width; y++)
                     {
                         for (int c = 0; c < 3; c++)
                         {
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Transforms
                             {
                                 if (bitcnt == 0)
                                 {
-                                    bitbuf = rootCaption.ImageStream.ReadByte() & 0xFF;
+                                    bitbuf = image.ImageStream.ReadByte() & 0xFF;
                                     bitcnt = 8;
                                 }
                                 int take = Math.Min(need, bitcnt);
@@ -130,12 +130,12 @@ namespace Mivoza.Pdf.Transforms
                     }
                 }
             }
-            if (rootCaption.BitsPerComponent == 8)
+            if (image.BitsPerComponent == 8)
             {
                 byte[] rgbvals = new byte[3];
 
                 // Pixels are read three bytes at a time; a trailing partial pixel is dropped.
-                while (rootCaption.ImageStream.Read(rgbvals, 0, 3) == 3)
+                while (image.ImageStream.Read(rgbvals, 0, 3) == 3)
                 {
                     // Luma weights sum to 1.0, so the result stays within 0..255; the added 0.50
                     // rounds to nearest instead of truncating. Example: (255,0,0) gives
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Transforms
                     workstream.WriteByte(bVal);
                 }
             }
-            else if (rootCaption.BitsPerComponent == 4)
+            else if (image.BitsPerComponent == 4)
             {
                 // At 4 bits, two pixels (six nibbles) take three bytes. The first pixel of a pair
                 // reads two bytes and keeps the low nibble of the second byte as its red; the
@@ -156,19 +156,19 @@ namespace Mivoza.Pdf.Transforms
                 byte gval = 0;
                 byte bval = 0;
 
-                for (int x = 0; x < rootCaption.Height; x++)
+                for (int x = 0; x < image.Height; x++)
                 {
                     // The pairing restarts on each row because rows are byte-aligned; with an odd
                     // width, the row ends on a first-of-pair pixel whose leftover nibble is
                     // discarded.
                     sequenced = true;
 
-                    for (int y = 0; y < rootCaption.Width; y++)
+                    for (int y = 0; y < image.Width; y++)
                     {
                         if (sequenced == true)
                         {
-                            origval0 = (byte)rootCaption.ImageStream.ReadByte();
-                            origval1 = (byte)rootCaption.ImageStream.ReadByte();
+                            origval0 = (byte)image.ImageStream.ReadByte();
+                            origval1 = (byte)image.ImageStream.ReadByte();
                             // Each nibble is moved to the high half and OR'd with 15, so 0x0 maps
                             // to 15 and 0xF to 255.
                             rval = (byte)((origval0 >> (int)4 << 4) | 15);
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Transforms
                         }
                         else
                         {
-                            origval0 = (byte)rootCaption.ImageStream.ReadByte();
+                            origval0 = (byte)image.ImageStream.ReadByte();
                             rval = (byte)((origval1 << (int)4) | 15);
                             gval = (byte)((origval0 >> (int)4 << 4) | 15);
                             bval = (byte)((origval0 << (int)4) | 15);
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Transforms
 
             workstream.Position = 0;
 
-            PdfCosStream newref = new PdfCosStream(rootCaption.ImageXObject.Items);
+            PdfCosStream newref = new PdfCosStream(image.ImageXObject.Items);
             newref[PdfNames.Filter] = PdfNames.FlateDecode;
             newref[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 
@@ -214,11 +214,11 @@ namespace Mivoza.Pdf.Transforms
         /// <summary>
         /// Modify for Indexed images.
         /// </summary>
-        private PdfCosStream BuildEditor(PdfVisualImage rootCaption)
+        private PdfCosStream ConvertIndexedToGray(PdfVisualImage image)
         {
             // load color list
-            (rootCaption.ColorSpace as PdfIndexedColorSpace).Init();
-            var rgbColTbl = (rootCaption.ColorSpace as PdfIndexedColorSpace).RgbColorTable;
+            (image.ColorSpace as PdfIndexedColorSpace).Init();
+            var rgbColTbl = (image.ColorSpace as PdfIndexedColorSpace).RgbColorTable;
             // The palette holds three RGB bytes per entry, so entry j starts at byte 3*j and the
             // gray palette has one byte per entry.
             var grayColorTbl = new byte[rgbColTbl.Length / 3];
@@ -232,13 +232,13 @@ namespace Mivoza.Pdf.Transforms
             newColSpace.ColorCount = grayColorTbl.Length;
             newColSpace.ColorTable = grayColorTbl;
 
-            PdfCosStream newref = new PdfCosStream(rootCaption.ImageXObject.Items);
+            PdfCosStream newref = new PdfCosStream(image.ImageXObject.Items);
             //  map to gray:
             newref[PdfNames.Filter] = PdfNames.FlateDecode;
             newref[PdfNames.ColorSpace] = newColSpace.ColorSpaceObject;
             // Index data is reused unchanged, because only the palette is converted and each index
             // keeps its meaning.
-            newref.InternalStream = StreamFilters.EncodeFlate(rootCaption.ImageStream);
+            newref.InternalStream = StreamFilters.EncodeFlate(image.ImageStream);
 
             return newref;
         }
@@ -246,25 +246,25 @@ namespace Mivoza.Pdf.Transforms
         /// <summary>
         /// Modify for all other images.
         /// </summary>
-        private PdfCosStream RebuildToolbox(PdfVisualImage rootCaption)
+        private PdfCosStream ConvertOtherToGray(PdfVisualImage image)
         {
             PdfBlockStream workstream = new PdfBlockStream();
-            int cnts = rootCaption.ColorSpace.ColorComponentCount;
+            int cnts = image.ColorSpace.ColorComponentCount;
 
             // Only 8-bit samples are converted; at any other depth the result is an empty gray
             // stream.
-            if (rootCaption.BitsPerComponent == 8)
+            if (image.BitsPerComponent == 8)
             {
                 // Components are scaled to 0..1 for ConvertToRgb, which writes RGB bytes back into
                 // workBuffer before the luma step.
                 double[] gridList = new double[cnts];
-                while (rootCaption.ImageStream.Read(workBuffer, 0, cnts) == cnts)
+                while (image.ImageStream.Read(workBuffer, 0, cnts) == cnts)
                 {
                     for (int k = 0; k < cnts; k++)
                     {
                         gridList[k] = ((double)workBuffer[k]) / 255;
                     }
-                    rootCaption.ColorSpace.ConvertToRgb(gridList, 0, workBuffer, 0);
+                    image.ColorSpace.ConvertToRgb(gridList, 0, workBuffer, 0);
                     byte bwval = (byte)(0.2100000 * workBuffer[0] + 0.7200000 * workBuffer[1] + 0.0700000 * workBuffer[2] + 0.50);
 
                     workstream.WriteByte(bwval);
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Transforms
 
             workstream.Position = 0;
 
-            PdfCosStream newref = new PdfCosStream(rootCaption.ImageXObject.Items);
+            PdfCosStream newref = new PdfCosStream(image.ImageXObject.Items);
             newref[PdfNames.Filter] = PdfNames.FlateDecode;
             newref[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 

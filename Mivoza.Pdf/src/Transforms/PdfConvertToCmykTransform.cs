@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Transforms
                 strokeColorSpaces[strokeColorSpaces.Count - 1].ToDeviceComponents(op.ColorComponents, 0, colorBuffer, 0);
                 if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Rgb)
                 {
-                    PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
+                    PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
                 }
                 else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Cmyk)
                 {
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Transforms
                 fillColorSpaces[fillColorSpaces.Count - 1].ToDeviceComponents(op.ColorComponents, 0, colorBuffer, 0);
                 if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Rgb)
                 {
-                    PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                    PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 }
                 else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Cmyk)
                 {
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Transforms
 
                     if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
                     }
                     else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Cmyk)
                     {
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Transforms
 
                     if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out color[0], out color[1], out color[2], out color[3]);
                     }
                     else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceType == PdfColorSpaceType.Cmyk)
                     {
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Transforms
                 op.R, op.G, op.B
             };
                 double[] cmyk = new double[4];
-                PdfColorUtility.DeployBookmark(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 input = new PdfSetCmykStrokeOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
                 strokeColorSpaces[strokeColorSpaces.Count - 1] = new PdfRgbColorSpace();
             }
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Transforms
                 op.R, op.G, op.B
             };
                 double[] cmyk = new double[4];
-                PdfColorUtility.DeployBookmark(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                 input = new PdfSetCmykFillOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
                 fillColorSpaces[fillColorSpaces.Count - 1] = new PdfRgbColorSpace();
             }
@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.Transforms
 
                     for (int i = 0; i < colorCount; i++)
                     {
-                        PdfColorUtility.DeployBookmark(palette[3 * i], palette[3 * i + 1], palette[3 * i + 2], out color[0], out color[1], out color[2], out color[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(palette[3 * i], palette[3 * i + 1], palette[3 * i + 2], out color[0], out color[1], out color[2], out color[3]);
 
                         // Each ink value in 0..1 is scaled to a byte and rounded half up: 0.5
                         // gives 128.
@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Transforms
             }
             else
             {
-                PdfVisualImage image = PdfImageDecoder.DeployBookmark(imageStream, true);
+                PdfVisualImage image = PdfImageDecoder.Decode(imageStream, true);
 
                 // Only 8-bit samples can be converted; other depths keep the original image.
                 if (image.BitsPerComponent != 8)
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Transforms
 
                     if (image.ColorSpace.DeviceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
                     else if (image.ColorSpace.DeviceType == PdfColorSpaceType.Cmyk)
                     {
@@ -555,7 +555,7 @@ namespace Mivoza.Pdf.Transforms
 
             if (colorSpace.DeviceType == PdfColorSpaceType.Rgb)
             {
-                PdfColorUtility.DeployBookmark(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
             }
             else if (colorSpace.DeviceType == PdfColorSpaceType.Cmyk)
             {

@@ -444,7 +444,7 @@ namespace Mivoza.Pdf.Transforms
 			else
 			{
 				// Non-indexed images are decoded and re-encoded as 8-bit DeviceGray.
-				PdfVisualImage image = PdfImageDecoder.DeployBookmark(stream, true);
+				PdfVisualImage image = PdfImageDecoder.Decode(stream, true);
 				stream = CreateGrayImage(image);
 			}
 

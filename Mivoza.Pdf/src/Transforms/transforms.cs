@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Transforms
 			// Context must be set before TransformPage, because the transform reads its resources
 			// and content through Context.
 			pageTransform.Context = page;
-			pageTransform.ListDeployment();
+			pageTransform.TransformPage();
 		}
 	}
 
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Transforms
 			else
 			{
 				// Any other colour space is decoded and re-encoded as a new 8-bit RGB stream.
-				PdfVisualImage image = PdfImageDecoder.DeployBookmark(imageStream, true);
+				PdfVisualImage image = PdfImageDecoder.Decode(imageStream, true);
 				imageStream = CreateRgbImage(image);
 			}
 
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Transforms
 						// to a stream.
 						if ((imageStream != null) && decodeOldImage)
 						{
-							oldImage = PdfImageDecoder.DeployBookmark(imageStream, true);
+							oldImage = PdfImageDecoder.Decode(imageStream, true);
 						}
 
 						// The handler is copied to a local, so an unsubscribe between the check

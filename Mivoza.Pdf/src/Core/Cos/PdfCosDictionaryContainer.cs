@@ -69,15 +69,15 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Rejects null, empty, keys without a leading "/" and the bare "/".
         /// </summary>
-        private void ValidateKey(string rootCaption)
+        private void ValidateKey(string key)
         {
-            if (rootCaption == null || rootCaption.Length == 0)
+            if (key == null || key.Length == 0)
             {
                 // The message is passed as the parameter name of ArgumentNullException.
                 throw new ArgumentNullException("Dictionary key cannot be null or empty.");
             }
 
-            if (!rootCaption.StartsWith("/") || rootCaption.Length == 1)
+            if (!key.StartsWith("/") || key.Length == 1)
             {
                 throw new ArgumentException("Dictionary key must start with /.");
             }
@@ -87,44 +87,44 @@ namespace Mivoza.Pdf.Core.Cos
         /// Each typed getter below returns the default when the key is absent or the value is of
         /// another type; there is no conversion between types.
         /// </summary>
-        internal byte[] GetKeyValueAsBytes(string rootCaption, byte[] generatorHeader)
+        internal byte[] GetKeyValueAsBytes(string key, byte[] defaultValue)
         {
-            PdfCosString tmpString = this[rootCaption] as PdfCosString;
+            PdfCosString tmpString = this[key] as PdfCosString;
             if (tmpString != null)
             {
                 return tmpString.BinaryValue;
             }
-            return generatorHeader;
+            return defaultValue;
         }
 
-        internal PdfCosArray GetKeyValueAsArray(string rootCaption, PdfCosArray generatorHeader)
+        internal PdfCosArray GetKeyValueAsArray(string key, PdfCosArray defaultValue)
         {
-            PdfCosArray tmpArr = this[rootCaption] as PdfCosArray;
+            PdfCosArray tmpArr = this[key] as PdfCosArray;
             if (tmpArr != null)
             {
                 return tmpArr;
             }
-            return generatorHeader;
+            return defaultValue;
         }
 
-        internal PdfCosDictionaryContainer GetKeyValueAsDictionary(string rootCaption, PdfCosDictionaryContainer generatorHeader)
+        internal PdfCosDictionaryContainer GetKeyValueAsDictionary(string key, PdfCosDictionaryContainer defaultValue)
         {
-            PdfCosDictionaryContainer tmpObj = this[rootCaption] as PdfCosDictionaryContainer;
+            PdfCosDictionaryContainer tmpObj = this[key] as PdfCosDictionaryContainer;
             if (tmpObj != null)
             {
                 return tmpObj;
             }
-            return generatorHeader;
+            return defaultValue;
         }
 
-        internal double GetKeyValueAsNumber(string rootCaption, double generatorHeader)
+        internal double GetKeyValueAsNumber(string key, double defaultValue)
         {
-            PdfCosNumber tmpNumber = this[rootCaption] as PdfCosNumber;
+            PdfCosNumber tmpNumber = this[key] as PdfCosNumber;
             if (tmpNumber != null)
             {
                 return tmpNumber.Value;
             }
-            return generatorHeader;
+            return defaultValue;
         }
 
         /// <summary>
@@ -140,35 +140,35 @@ namespace Mivoza.Pdf.Core.Cos
             return defaultValue;
         }
 
-        internal int GetKeyValueAsInteger(string rootCaption, int generatorHeader)
+        internal int GetKeyValueAsInteger(string key, int defaultValue)
         {
-            PdfCosNumber tmpNumber = this[rootCaption] as PdfCosNumber;
+            PdfCosNumber tmpNumber = this[key] as PdfCosNumber;
             if (tmpNumber != null)
             {
                 // The cast truncates toward zero, so 2.9 becomes 2.
                 return (int)tmpNumber.Value;
             }
-            return generatorHeader;
+            return defaultValue;
         }
 
-        internal int GetKeyValueAsInteger(PdfCosName rootCaption, int generatorHeader)
+        internal int GetKeyValueAsInteger(PdfCosName key, int defaultValue)
         {
-            PdfCosNumber tmpNumber = this[rootCaption] as PdfCosNumber;
+            PdfCosNumber tmpNumber = this[key] as PdfCosNumber;
             if (tmpNumber != null)
             {
                 return (int)tmpNumber.Value;
             }
-            return generatorHeader;
+            return defaultValue;
         }
 
-        internal string GetKeyValueAsString(string rootCaption, string generatorHeader)
+        internal string GetKeyValueAsString(string key, string defaultValue)
         {
-            PdfCosObject tmpObj = this[rootCaption];
+            PdfCosObject tmpObj = this[key];
             if (tmpObj != null)
             {
                 return tmpObj.ToString();
             }
-            return generatorHeader;
+            return defaultValue;
         }
 
         /// <summary>
@@ -184,14 +184,14 @@ namespace Mivoza.Pdf.Core.Cos
             return defaultValue;
         }
 
-        internal bool GetKeyValueAsBool(string rootCaption, bool generatorHeader)
+        internal bool GetKeyValueAsBool(string key, bool defaultValue)
         {
-            PdfCosBoolean tmpBool = this[rootCaption] as PdfCosBoolean;
+            PdfCosBoolean tmpBool = this[key] as PdfCosBoolean;
             if (tmpBool != null)
             {
                 return tmpBool.Value;
             }
-            return generatorHeader;
+            return defaultValue;
         }
 
         /// <summary>
@@ -207,10 +207,10 @@ namespace Mivoza.Pdf.Core.Cos
             return defaultValue;
         }
 
-        internal void RemoveKey(string rootCaption)
+        internal void RemoveKey(string name)
         {
-            ValidateKey(rootCaption);
-            PdfCosName key = PdfNames.GetMatchingName(rootCaption);
+            ValidateKey(name);
+            PdfCosName key = PdfNames.GetMatchingName(name);
             this[key] = null;
             modified = true;
         }
@@ -370,9 +370,9 @@ namespace Mivoza.Pdf.Core.Cos
         /// Sets or clears the dirty flag on this dictionary and every nested direct dictionary and
         /// array, recursively; indirect objects keep their own flag.
         /// </summary>
-        internal void SetModified(bool rootCaption)
+        internal void SetModified(bool isModified)
         {
-            modified = rootCaption;
+            modified = isModified;
             PdfCosDictionary tmpDict;
             PdfCosArray tmpArray;
             foreach (KeyValuePair<PdfCosName, PdfCosObject> keyvalue in items)
@@ -383,7 +383,7 @@ namespace Mivoza.Pdf.Core.Cos
                 {
                     if (tmpDict.Type == PdfCosObjectType.Dictionary)
                     {
-                        tmpDict.SetModified(rootCaption);
+                        tmpDict.SetModified(isModified);
                     }
                 }
                 else
@@ -391,42 +391,42 @@ namespace Mivoza.Pdf.Core.Cos
                     tmpArray = keyvalue.Value as PdfCosArray;
                     if (tmpArray != null)
                     {
-                        tmpArray.SetModified(rootCaption);
+                        tmpArray.SetModified(isModified);
                     }
                 }
             }
         }
 
-        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
+        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext saveContext, long objectNumber)
         {
-            this.WriteDictionary(rootCaption, generatorHeader);
+            this.WriteDictionary(saveContext, objectNumber);
         }
 
-        internal void WriteDictionary(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
+        internal void WriteDictionary(Mivoza.Pdf.Pcl.SaveContext saveContext, long objectNumber)
         {
-            ContentStreamWriter.WriteString(rootCaption.OutputStream, "<<");
-            this.WriteEntries(rootCaption, generatorHeader);
-            ContentStreamWriter.WriteString(rootCaption.OutputStream, ">>");
+            ContentStreamWriter.WriteString(saveContext.OutputStream, "<<");
+            this.WriteEntries(saveContext, objectNumber);
+            ContentStreamWriter.WriteString(saveContext.OutputStream, ">>");
         }
 
-        internal void WriteEntries(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
+        internal void WriteEntries(Mivoza.Pdf.Pcl.SaveContext saveContext, long objectNumber)
         {
             IIndirectObject tmpRef;
             foreach (KeyValuePair<PdfCosName, PdfCosObject> keyvalue in items)
             {
                 // Each value comes after its name and one space; an indirect value is written as
                 // "n 0 R" instead of inline.
-                ContentStreamWriter.WriteString(rootCaption.OutputStream, PdfUtils.EscapeName(keyvalue.Key.Value, true));
-                rootCaption.OutputStream.WriteByte((byte)' ');
+                ContentStreamWriter.WriteString(saveContext.OutputStream, PdfUtils.EscapeName(keyvalue.Key.Value, true));
+                saveContext.OutputStream.WriteByte((byte)' ');
                 tmpRef = keyvalue.Value as IIndirectObject;
                 if (tmpRef != null)
                 {
-                    ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { tmpRef.Number });
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 R");
+                    ContentStreamWriter.WriteIntegers(saveContext.OutputStream, new long[] { tmpRef.Number });
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "0 R");
                 }
                 else
                 {
-                    keyvalue.Value.WriteTo(rootCaption, generatorHeader);
+                    keyvalue.Value.WriteTo(saveContext, objectNumber);
                 }
             }
         }
@@ -451,8 +451,8 @@ namespace Mivoza.Pdf.Core.Cos
             objectType = PdfCosObjectType.Cos;
         }
 
-        internal PdfCosDictionaryContainer(Dictionary<PdfCosName, PdfCosObject> rootCaption)
-            : base(rootCaption)
+        internal PdfCosDictionaryContainer(Dictionary<PdfCosName, PdfCosObject> dictionaryItems)
+            : base(dictionaryItems)
         {
             sourceObjectNumber = 0;
             this.objectType = PdfCosObjectType.Cos;
@@ -519,25 +519,25 @@ namespace Mivoza.Pdf.Core.Cos
             Items.Clear();
         }
 
-        internal virtual long AssignObjectNumber(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
+        internal virtual long AssignObjectNumber(Mivoza.Pdf.Pcl.SaveContext saveContext, long nextObjectNumber)
         {
-            if (rootCaption.SaveId != setObjectNumberContextID)
+            if (saveContext.SaveId != setObjectNumberContextID)
             {
-                setObjectNumberContextID = rootCaption.SaveId;
+                setObjectNumberContextID = saveContext.SaveId;
 
                 // A fresh file takes the next counter value. When editing, an object that came
                 // from the source file keeps its old number and the counter does not advance.
-                if (!rootCaption.IsIncremental)
+                if (!saveContext.IsIncremental)
                 {
-                    objectNumber = generatorHeader;
-                    generatorHeader += 1;
+                    objectNumber = nextObjectNumber;
+                    nextObjectNumber += 1;
                 }
                 else //reuse object number when editing
                 {
                     if (sourceObjectNumber == 0)
                     {
-                        objectNumber = generatorHeader;
-                        generatorHeader += 1;
+                        objectNumber = nextObjectNumber;
+                        nextObjectNumber += 1;
                     }
                     else
                     {
@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.Core.Cos
                 }
             }
 
-            return generatorHeader;
+            return nextObjectNumber;
         }
 
         [System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
@@ -555,20 +555,20 @@ namespace Mivoza.Pdf.Core.Cos
             return this.AssignObjectNumber(saveContext as Mivoza.Pdf.Pcl.SaveContext, objectNumber);
         }
 
-        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
+        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext saveContext, long parentObjectNumber)
         {
             // When editing, only changed objects are written again; unchanged ones stay in the
             // source file.
-            if (IsModified || !rootCaption.IsIncremental)
+            if (IsModified || !saveContext.IsIncremental)
             {
-                if (rootCaption.SaveId != saveContextID)
+                if (saveContext.SaveId != saveContextID)
                 {
-                    saveContextID = rootCaption.SaveId;
-                    rootCaption.ObjectOffsets[this.objectNumber] = rootCaption.OutputStream.Position;
-                    ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { this.objectNumber });
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 obj\n");
-                    base.WriteTo(rootCaption, this.objectNumber);
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendobj\n");
+                    saveContextID = saveContext.SaveId;
+                    saveContext.ObjectOffsets[this.objectNumber] = saveContext.OutputStream.Position;
+                    ContentStreamWriter.WriteIntegers(saveContext.OutputStream, new long[] { this.objectNumber });
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "0 obj\n");
+                    base.WriteTo(saveContext, this.objectNumber);
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "\nendobj\n");
                 }
             }
         }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Core.Cos
             get { return objectType; }
         }
 
-        internal virtual void WriteTo(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
+        internal virtual void WriteTo(Mivoza.Pdf.Pcl.SaveContext saveContext, long objectNumber)
         {
         }
 

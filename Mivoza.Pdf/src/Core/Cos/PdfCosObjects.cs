@@ -791,43 +791,43 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Represents null stream object.
 	/// </summary>
-	internal class PackageStream : PdfCosObject
+	internal class SurrogateObject : PdfCosObject
 	{
 		/// <summary>
 		/// The application object.
 		/// </summary>
-		private object version;
+		private object application;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.SurrogateObject" /> class.
 		/// </summary>
-		internal PackageStream()
+		internal SurrogateObject()
 		{
 		}
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.SurrogateObject" /> class.
 		/// </summary>
-		/// <param name="category">The application.</param>
-		internal PackageStream(object category)
+		/// <param name="value">The application.</param>
+		internal SurrogateObject(object value)
 		{
-			this.version = category;
+			this.application = value;
 		}
 
 		/// <summary>
 		/// Gets or sets the application.
 		/// </summary>
 		/// <value>The application.</value>
-		internal object QuoteMethod
+		internal object Application
 		{
 			get
 			{
-				return this.version;
+				return this.application;
 			}
 
 			set
 			{
-				this.version = value;
+				this.application = value;
 			}
 		}
 
@@ -835,7 +835,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Returns a <see cref="T:System.String" /> that represents this instance.
 		/// </summary>
 		/// <returns>A <see cref="T:System.String" /> that represents this instance.</returns>
-		public virtual string DisableComponent()
+		public virtual string ToPdfString()
 		{
 			return "null";
 		}
@@ -854,7 +854,7 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Represents editable dictionary container.
 	/// </summary>
-	internal class ActivatorEditor : PdfCosDictionaryContainer
+	internal class SignatureDictionary : PdfCosDictionaryContainer
 	{
 		/// <summary>
 		/// Stream position where the contents value starts.
@@ -874,7 +874,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.SignatureDictionary" /> class.
 		/// </summary>
-		internal ActivatorEditor()
+		internal SignatureDictionary()
 		{
 		}
 
@@ -882,7 +882,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.SignatureDictionary" /> class.
 		/// </summary>
 		/// <param name="dictionary">The dictionary.</param>
-		internal ActivatorEditor(PdfCosDictionary dictionary)
+		internal SignatureDictionary(PdfCosDictionary dictionary)
 		{
 			string[] keys = dictionary.Keys;
 			foreach (var item in keys)
@@ -899,20 +899,20 @@ namespace Mivoza.Pdf.Pcl
 				// Contents is replaced by raw text that is written verbatim, so its exact length
 				// in the output is fixed and known once written; ContentsStart and
 				// ContentsEnd then bound it in the stream.
-				this[PdfNames.Contents] = new GroupHelper(PdfStringConverter.ToHexString(contents));
+				this[PdfNames.Contents] = new RawCosObject(PdfStringConverter.ToHexString(contents));
 			}
 
 			// The ByteRange value is a fixed-width run of spaces between brackets, written
 			// verbatim, so the real offsets can later be written over it in place without shifting
 			// any byte after it; ByteRangeStart records where that run starts.
-			this[PdfNames.ByteRange] = new GroupHelper("[                                ]");
+			this[PdfNames.ByteRange] = new RawCosObject("[                                ]");
 		}
 
 		/// <summary>
 		/// Gets or sets the ContentsStart.
 		/// </summary>
 		/// <value>The position where the contents value starts.</value>
-		internal long DisconnectBuilder
+		internal long ContentsStart
 		{
 			get
 			{
@@ -929,7 +929,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Gets or sets the ContentsEnd.
 		/// </summary>
 		/// <value>The position where the contents value ends.</value>
-		internal long CopyCondition
+		internal long ContentsEnd
 		{
 			get
 			{
@@ -946,7 +946,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Gets or sets the ByteRangeStart.
 		/// </summary>
 		/// <value>The position where the byte range value starts.</value>
-		internal long ExitGroup
+		internal long ByteRangeStart
 		{
 			get
 			{
@@ -1021,12 +1021,12 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Writer container.
 	/// </summary>
-	internal class ContextQueue : PdfCosDictionaryContainer
+	internal class CatalogDictionary : PdfCosDictionaryContainer
 	{
 		/// <summary>
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.CatalogDictionary" /> class.
 		/// </summary>
-		internal ContextQueue()
+		internal CatalogDictionary()
 		{
 		}
 
@@ -1034,7 +1034,7 @@ namespace Mivoza.Pdf.Pcl
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.CatalogDictionary" /> class.
 		/// </summary>
 		/// <param name="dictionary">The dictionary.</param>
-		internal ContextQueue(PdfCosDictionary dictionary)
+		internal CatalogDictionary(PdfCosDictionary dictionary)
 			: base(dictionary)
 		{
 		}
@@ -1045,12 +1045,12 @@ namespace Mivoza.Pdf.Pcl
 		/// <returns>
 		/// Dictionary of the containers reachable from this container, including itself.
 		/// </returns>
-		internal Dictionary<IIndirectObject, bool> UpdateTreeNode()
+		internal Dictionary<IIndirectObject, bool> CollectContainers()
 		{
-			return UpdateTreeNode(this);
+			return CollectContainers(this);
 		}
 
-		internal static Dictionary<IIndirectObject, bool> UpdateTreeNode(PdfCosObject root)
+		internal static Dictionary<IIndirectObject, bool> CollectContainers(PdfCosObject root)
 		{
 			Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
 			stack.Push(root);
@@ -1174,7 +1174,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <returns>
 		/// Dictionary of the containers reachable from the dictionary.
 		/// </returns>
-		internal Dictionary<IIndirectObject, bool> ConnectMenuItem(PdfCosDictionary dictionary)
+		internal Dictionary<IIndirectObject, bool> CollectPageContainers(PdfCosDictionary dictionary)
 		{
 			Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
 			stack.Push(dictionary);
@@ -1293,22 +1293,22 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Represents Cos object reference.
 	/// </summary>
-	internal class PartitionResolver : PdfCosObject
+	internal class PdfCosReference : PdfCosObject
 	{
 		/// <summary>
 		/// Field objNum.
 		/// </summary>
-		private long keywordsMap;
+		private long objectNumber;
 
 		/// <summary>
 		/// Field genNum.
 		/// </summary>
-		private int filterToken;
+		private int generationNumber;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.PdfCosReference" /> class.
 		/// </summary>
-		public PartitionResolver()
+		public PdfCosReference()
 		{
 			this.objectType = PdfCosObjectType.IndirectReference;
 		}
@@ -1318,27 +1318,27 @@ namespace Mivoza.Pdf.Pcl
 		/// </summary>
 		/// <param name="objectNumber">The object number.</param>
 		/// <param name="generationNumber">The generation number.</param>
-		public PartitionResolver(int objectNumber, int generationNumber)
+		public PdfCosReference(int objectNumber, int generationNumber)
 			: this()
 		{
-			keywordsMap = objectNumber;
-			filterToken = generationNumber;
+			this.objectNumber = objectNumber;
+			this.generationNumber = generationNumber;
 		}
 
 		/// <summary>
 		/// Gets or sets the object number property.
 		/// </summary>
 		/// <value>The object number.</value>
-		public long NavigatePane
+		public long ObjectNumber
 		{
 			get
 			{
-				return keywordsMap;
+				return objectNumber;
 			}
 
 			set
 			{
-				keywordsMap = value;
+				objectNumber = value;
 			}
 		}
 
@@ -1346,16 +1346,16 @@ namespace Mivoza.Pdf.Pcl
 		/// Gets or sets the generation number property.
 		/// </summary>
 		/// <value>The generation number.</value>
-		public int ListStub
+		public int GenerationNumber
 		{
 			get
 			{
-				return filterToken;
+				return generationNumber;
 			}
 
 			set
 			{
-				filterToken = value;
+				generationNumber = value;
 			}
 		}
 
@@ -1363,9 +1363,9 @@ namespace Mivoza.Pdf.Pcl
 		/// Returns a <see cref="T:System.String" /> that represents this instance.
 		/// </summary>
 		/// <returns>A <see cref="T:System.String" /> that represents this instance.</returns>
-		public virtual string DisableComponent()
+		public virtual string ToPdfString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "{0} {1} R", keywordsMap, filterToken);
+			return string.Format(CultureInfo.InvariantCulture, "{0} {1} R", objectNumber, generationNumber);
 		}
 
 		/// <summary>
@@ -1376,7 +1376,7 @@ namespace Mivoza.Pdf.Pcl
 		internal override void WriteTo(SaveContext table, long version)
 		{
 			// The object and generation numbers are written first, then "R".
-			ContentStreamWriter.WriteIntegers(table.OutputStream, keywordsMap, filterToken);
+			ContentStreamWriter.WriteIntegers(table.OutputStream, objectNumber, generationNumber);
 			ContentStreamWriter.WriteString(table.OutputStream, "R");
 		}
 
@@ -1387,14 +1387,14 @@ namespace Mivoza.Pdf.Pcl
 		/// <returns>true if match is logical.</returns>
 		protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
 		{
-			PartitionResolver reference = objectToMatch as PartitionResolver;
+			PdfCosReference reference = objectToMatch as PdfCosReference;
 			if (reference == null)
 			{
 				return false;
 			}
 
 			// References match only when both the object and the generation numbers are equal.
-			return reference.NavigatePane == this.NavigatePane && reference.ListStub == this.ListStub;
+			return reference.ObjectNumber == this.ObjectNumber && reference.GenerationNumber == this.GenerationNumber;
 		}
 	}
 }
@@ -1739,7 +1739,7 @@ namespace Mivoza.Pdf.Pcl
 	/// <summary>
 	/// Represents generic PDF container object.
 	/// </summary>
-	internal class GroupHelper : PdfCosObject
+	internal class RawCosObject : PdfCosObject
 	{
 		/// <summary>
 		/// Internal string value.
@@ -1749,7 +1749,7 @@ namespace Mivoza.Pdf.Pcl
 		/// <summary>
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.RawCosObject" /> class.
 		/// </summary>
-		internal GroupHelper()
+		internal RawCosObject()
 		{
 		}
 
@@ -1757,16 +1757,16 @@ namespace Mivoza.Pdf.Pcl
 		/// Initializes a new instance of the <see cref="T:Mivoza.Pdf.Pcl.RawCosObject" /> class.
 		/// </summary>
 		/// <param name="stringValue">The string value.</param>
-		internal GroupHelper(string stringValue)
+		internal RawCosObject(string stringValue)
 		{
-			this.SavePane = stringValue;
+			this.Value = stringValue;
 		}
 
 		/// <summary>
 		/// Gets or sets the PDF container.
 		/// </summary>
 		/// <value>The value.</value>
-		internal string SavePane
+		internal string Value
 		{
 			get
 			{
@@ -1811,13 +1811,13 @@ namespace Mivoza.Pdf.Pcl
 		/// <returns>true if match is logical.</returns>
 		protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
 		{
-			GroupHelper container = objectToMatch as GroupHelper;
+			RawCosObject container = objectToMatch as RawCosObject;
 			if (container == null)
 			{
 				return false;
 			}
 
-			return container.SavePane == this.SavePane;
+			return container.Value == this.Value;
 		}
 	}
 }

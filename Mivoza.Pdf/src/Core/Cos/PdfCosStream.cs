@@ -12,9 +12,9 @@ namespace Mivoza.Pdf.Core.Cos
     /// </summary>
     public class PdfCosStream : PdfCosDictionaryContainer
     {
-        private bool generatorList;
-        private bool namesEnabled;
-        private long cancelHeader;
+        private bool createdByGraphics;
+        private bool decodeFromCurrentPosition;
+        private long dataOffset;
         private PdfStream internalStream;
 
         #region Public constructors
@@ -22,28 +22,28 @@ namespace Mivoza.Pdf.Core.Cos
         {
         }
 
-        internal PdfCosStream(Dictionary<PdfCosName, PdfCosObject> rootCaption)
-            : base(rootCaption)
+        internal PdfCosStream(Dictionary<PdfCosName, PdfCosObject> dictionaryItems)
+            : base(dictionaryItems)
         {
         }
 
         #endregion Constructors
-        internal bool ClonePath
+        internal bool CreatedByGraphics
         {
-            get { return generatorList; }
-            set { generatorList = value; }
+            get { return createdByGraphics; }
+            set { createdByGraphics = value; }
         }
 
-        internal bool ReplaceDisk
+        internal bool DecodeFromCurrentPosition
         {
-            get { return namesEnabled; }
-            set { namesEnabled = value; }
+            get { return decodeFromCurrentPosition; }
+            set { decodeFromCurrentPosition = value; }
         }
 
-        internal long ViewWindow
+        internal long DataOffset
         {
-            get { return cancelHeader; }
-            set { cancelHeader = value; }
+            get { return dataOffset; }
+            set { dataOffset = value; }
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Core.Cos
                 // The clone is read while the original position is saved and restored only when
                 // DecodeFromCurrentPosition is set; otherwise reading starts at 0.
                 PdfStream resultStream = this.internalStream.Clone();
-                if (!namesEnabled)
+                if (!decodeFromCurrentPosition)
                 {
                     resultStream.Position = 0;
                 }
@@ -126,12 +126,12 @@ namespace Mivoza.Pdf.Core.Cos
                         parms[i] = this;
                     }
                 }
-                if (namesEnabled)
+                if (decodeFromCurrentPosition)
                 {
                     resultStream.Position = internalStream.Position;
                 }
-                var tmpResult = StreamFilters.Decode(resultStream, filters as PdfCosArray, parms as PdfCosArray, namesEnabled);
-                if (namesEnabled)
+                var tmpResult = StreamFilters.Decode(resultStream, filters as PdfCosArray, parms as PdfCosArray, decodeFromCurrentPosition);
+                if (decodeFromCurrentPosition)
                 {
                     internalStream.Position = resultStream.Position;
                 }
@@ -176,13 +176,13 @@ namespace Mivoza.Pdf.Core.Cos
                                         base.ToString());
         }
             
-        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext rootCaption, long generatorHeader)
+        internal override void WriteTo(Mivoza.Pdf.Pcl.SaveContext saveContext, long parentObjectNumber)
         {
-            if (IsModified || !rootCaption.IsIncremental)
+            if (IsModified || !saveContext.IsIncremental)
             {
-                if (rootCaption.SaveId != saveContextID)
+                if (saveContext.SaveId != saveContextID)
                 {
-                    saveContextID = rootCaption.SaveId;
+                    saveContextID = saveContext.SaveId;
                     PdfStream tmpStream = internalStream;
                     if (tmpStream != null)
                     {
@@ -190,21 +190,21 @@ namespace Mivoza.Pdf.Core.Cos
                         // number. /Length is set before the dictionary is written so that it
                         // records the length of the transformed data.
                         tmpStream.Position = 0;
-                        tmpStream = rootCaption.SecurityHandler.Encrypt(tmpStream, (int)this.ObjectNumber, 0) as PdfStream;
+                        tmpStream = saveContext.SecurityHandler.Encrypt(tmpStream, (int)this.ObjectNumber, 0) as PdfStream;
                         this["/Length"] = new PdfCosNumber(tmpStream.Length);
                     }
-                    rootCaption.ObjectOffsets[this.ObjectNumber] = rootCaption.OutputStream.Position;
-                    ContentStreamWriter.WriteIntegers(rootCaption.OutputStream, new long[] { this.ObjectNumber });
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "0 obj\n");
-                    this.WriteDictionary(rootCaption, this.ObjectNumber);
+                    saveContext.ObjectOffsets[this.ObjectNumber] = saveContext.OutputStream.Position;
+                    ContentStreamWriter.WriteIntegers(saveContext.OutputStream, new long[] { this.ObjectNumber });
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "0 obj\n");
+                    this.WriteDictionary(saveContext, this.ObjectNumber);
 
                     if (tmpStream != null)
                     {
-                        ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nstream\n");
-                        tmpStream.WriteTo(rootCaption.OutputStream);
-                        ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendstream");
+                        ContentStreamWriter.WriteString(saveContext.OutputStream, "\nstream\n");
+                        tmpStream.WriteTo(saveContext.OutputStream);
+                        ContentStreamWriter.WriteString(saveContext.OutputStream, "\nendstream");
                     }
-                    ContentStreamWriter.WriteString(rootCaption.OutputStream, "\nendobj\n");
+                    ContentStreamWriter.WriteString(saveContext.OutputStream, "\nendobj\n");
                 }
             }
         }

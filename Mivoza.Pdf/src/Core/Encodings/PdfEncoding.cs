@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Core.Encodings
         {
             // Binary layout is a header line ended by byte 10 or end of stream, then 4-byte
             // records holding a big-endian character code and a big-endian glyph code.
-            AssistantStream encoding = new AssistantStream();
+            CustomEncoding encoding = new CustomEncoding();
             byte[] data1 = new byte[32];
 
             int count = 0;
@@ -90,16 +90,16 @@ namespace Mivoza.Pdf.Core.Encodings
                 // leading slash.
                 if (FunctionContext.encodingNames == null)
                 {
-                    var generatorList = new Dictionary<string, int>(8);
-                    generatorList.Add("/WinAnsiEncoding", 0);
-                    generatorList.Add("/MacRomanEncoding", 1);
-                    generatorList.Add("/Identity-H", 2);
-                    generatorList.Add("/UniJIS-UCS2-H", 3);
-                    generatorList.Add("/UniJIS-UTF16-H", 4);
-                    generatorList.Add("/UniKS-UCS2-H", 5);
-                    generatorList.Add("/UniCNS-UCS2-H", 6);
-                    generatorList.Add("/UniGB-UCS2-H", 7);
-                    FunctionContext.encodingNames = generatorList;
+                    var encodingNames = new Dictionary<string, int>(8);
+                    encodingNames.Add("/WinAnsiEncoding", 0);
+                    encodingNames.Add("/MacRomanEncoding", 1);
+                    encodingNames.Add("/Identity-H", 2);
+                    encodingNames.Add("/UniJIS-UCS2-H", 3);
+                    encodingNames.Add("/UniJIS-UTF16-H", 4);
+                    encodingNames.Add("/UniKS-UCS2-H", 5);
+                    encodingNames.Add("/UniCNS-UCS2-H", 6);
+                    encodingNames.Add("/UniGB-UCS2-H", 7);
+                    FunctionContext.encodingNames = encodingNames;
                 }
                 int i;
                 if (FunctionContext.encodingNames.TryGetValue(bName, out i))

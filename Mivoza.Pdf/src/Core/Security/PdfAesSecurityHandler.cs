@@ -123,9 +123,9 @@ namespace Mivoza.Pdf.Core.Security
 			Array.Copy(pwdBuff1, 0, pwdBuff2, 0, pwdLength);
 			Array.Copy(validationSalt, 0, pwdBuff2, pwdLength, 8);
 
-			Sha256Digest activityProvider = new Sha256Digest();
+			Sha256Digest sha256 = new Sha256Digest();
 
-			byte[] userKeyTmp = activityProvider.ComputeHash(pwdBuff2);
+			byte[] userKeyTmp = sha256.ComputeHash(pwdBuff2);
 			if (m_UseEnhancedPasswordAlgorithm)
 				userKeyTmp = ComputeStrongHash(pwdBuff1, userKeyTmp, null);
 			userKey = new byte[48];
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Core.Security
 			byte[] keySalt = new byte[16];
 			Array.Copy(pwdBuff1, 0, pwdBuff2, 0, pwdLength);
 			Array.Copy(validationSalt, 8, pwdBuff2, pwdLength, 8);
-			userKeyTmp = activityProvider.ComputeHash(pwdBuff2);
+			userKeyTmp = sha256.ComputeHash(pwdBuff2);
 			if (m_UseEnhancedPasswordAlgorithm)
 				userKeyTmp = ComputeStrongHash(pwdBuff1, userKeyTmp, null);
 
@@ -178,9 +178,9 @@ namespace Mivoza.Pdf.Core.Security
 			Array.Copy(validationSalt, 0, pwdBuff2, pwdLength, 8);
 			Array.Copy(userKey, 0, pwdBuff2, pwdLength + 8, userKey.Length);
 
-			Sha256Digest ActivityProvider = new Sha256Digest();
+			Sha256Digest sha256 = new Sha256Digest();
 
-			byte[] ownerKeyTmp = ActivityProvider.ComputeHash(pwdBuff2);
+			byte[] ownerKeyTmp = sha256.ComputeHash(pwdBuff2);
 			if (m_UseEnhancedPasswordAlgorithm)
 				ownerKeyTmp = ComputeStrongHash(pwdBuff1, ownerKeyTmp, userKey);
 			ownerKey = new byte[48];
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Core.Security
 			Array.Copy(pwdBuff1, 0, pwdBuff2, 0, pwdLength);
 			Array.Copy(validationSalt, 8, pwdBuff2, pwdLength, 8);
 			Array.Copy(userKey, 0, pwdBuff2, pwdLength + 8, userKey.Length);
-			ownerKeyTmp = ActivityProvider.ComputeHash(pwdBuff2);
+			ownerKeyTmp = sha256.ComputeHash(pwdBuff2);
 			if (m_UseEnhancedPasswordAlgorithm)
 				ownerKeyTmp = ComputeStrongHash(pwdBuff1, ownerKeyTmp, userKey);
 
@@ -229,9 +229,9 @@ namespace Mivoza.Pdf.Core.Security
 				permissionsBlock[i] = (byte)rnd.Next(256);
 
 			m_Perms = new byte[16];
-			AesEngine editorFactory = new AesEngine();
-			editorFactory.Init(true, encryptionKey);
-			editorFactory.ProcessBlock(permissionsBlock, 0, m_Perms, 0);
+			AesEngine aesEngine = new AesEngine();
+			aesEngine.Init(true, encryptionKey);
+			aesEngine.ProcessBlock(permissionsBlock, 0, m_Perms, 0);
 		}
 
 		/// <summary>
@@ -487,7 +487,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <param name="oBytes">Validation and key salt to populate o string.</param>
 		/// <param name="oeString">Oe string.</param>
 		/// <param name="perms">Perms string.</param>
-		internal void ExtractServer(bool isUserKey, byte[] uBytes, byte[] ueString, byte[] oBytes, byte[] oeString, byte[] perms)
+		internal void ComputeFileEncryptionKey(bool isUserKey, byte[] uBytes, byte[] ueString, byte[] oBytes, byte[] oeString, byte[] perms)
 		{
 			byte[] salt = new byte[8];
 			byte[] tmpPwd = new byte[16];
@@ -531,9 +531,9 @@ namespace Mivoza.Pdf.Core.Security
 				Array.Copy(uBytes, 0, pwdBuffer2, pwdLength + 8, 48);
 			}
 
-			Sha256Digest ActivityProvider = new Sha256Digest();
+			Sha256Digest sha256 = new Sha256Digest();
 
-			byte[] file_key = ActivityProvider.ComputeHash(pwdBuffer2);
+			byte[] file_key = sha256.ComputeHash(pwdBuffer2);
 			if (Revision == 6)
 			{
 				if (isUserKey)
@@ -551,9 +551,9 @@ namespace Mivoza.Pdf.Core.Security
 			aes.ProcessBlock(pwdBuffer, 0, m_EncryptionKey, 0);
 			aes.ProcessBlock(pwdBuffer, 16, m_EncryptionKey, 16);
 
-			AesEngine editorFactory = new AesEngine();
-			editorFactory.Init(false, m_EncryptionKey);
-			editorFactory.ProcessBlock(perms, 0, tmpPwd, 0);
+			AesEngine aesEngine = new AesEngine();
+			aesEngine.Init(false, m_EncryptionKey);
+			aesEngine.ProcessBlock(perms, 0, tmpPwd, 0);
 		}
 
 		/// <summary>

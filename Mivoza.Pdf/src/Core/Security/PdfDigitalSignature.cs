@@ -8,21 +8,21 @@ namespace Mivoza.Pdf.Core.Security
 	/// </summary>
 	public class PdfDigitalSignature : PdfCosObject
 	{
-		ActivatorEditor m_DigitalSignature;
+		SignatureDictionary m_DigitalSignature;
 		int m_TransformParamsPermsValue = 2176;
 
 		internal PdfDigitalSignature(PdfCosDictionary dictionary)
 		{
-			m_DigitalSignature = new ActivatorEditor(dictionary);
+			m_DigitalSignature = new SignatureDictionary(dictionary);
 			m_DigitalSignature.IsModified = false;
 		}
 
 		internal PdfDigitalSignature()
 		{
-			m_DigitalSignature = new ActivatorEditor();
+			m_DigitalSignature = new SignatureDictionary();
 		}
 
-		internal ActivatorEditor IncreaseClient
+		internal SignatureDictionary SignatureDictionary
 		{
 			get 
 			{ 
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Core.Security
 			}
 		}
 
-		internal int RegisterPage
+		internal int TransformParamsPermsValue
 		{
 			get
 			{
@@ -38,27 +38,27 @@ namespace Mivoza.Pdf.Core.Security
 			}
 		}
 
-		internal long DisconnectBuilder
+		internal long ContentsStart
 		{
 			get
 			{
-				return m_DigitalSignature.DisconnectBuilder;
+				return m_DigitalSignature.ContentsStart;
 			}
 		}
 
-		internal long CopyCondition
+		internal long ContentsEnd
 		{
 			get
 			{
-				return m_DigitalSignature.CopyCondition;
+				return m_DigitalSignature.ContentsEnd;
 			}
 		}
 
-		internal long ExitGroup
+		internal long ByteRangeStart
 		{
 			get
 			{
-				return m_DigitalSignature.ExitGroup;
+				return m_DigitalSignature.ByteRangeStart;
 			}
 		}
 

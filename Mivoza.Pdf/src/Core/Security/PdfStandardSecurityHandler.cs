@@ -589,7 +589,7 @@ namespace Mivoza.Pdf.Core.Security
             }
         }
 
-        internal bool CleanTemplate(byte[] userEntry, byte[] ownerEntry)
+        internal bool IsUserPasswordValid(byte[] userEntry, byte[] ownerEntry)
         {
             bool hasValidPassword = true;
             // For 256-bit keys the 48-byte /U entry holds a 32-byte hash, then an 8-byte
@@ -655,7 +655,7 @@ namespace Mivoza.Pdf.Core.Security
             return hasValidPassword;
         }
 
-        internal bool CloneFile(byte[] userEntry, byte[] ownerEntry)
+        internal bool IsOwnerPasswordValid(byte[] userEntry, byte[] ownerEntry)
         {
             // The owner check cannot run without an /O entry.
             if (ownerEntry == null)
@@ -764,7 +764,7 @@ namespace Mivoza.Pdf.Core.Security
             // This replaces the buffer set by UserPassword, so IsUserPasswordValid below tests the
             // decrypted value and not the typed password.
             _userPasswordBuf = decryptedKey;
-            return CleanTemplate(userEntry, ownerEntry);
+            return IsUserPasswordValid(userEntry, ownerEntry);
         }
 
         //Algorithm defined in extension 3 of ISO 32000-1:2008. 
@@ -871,7 +871,7 @@ namespace Mivoza.Pdf.Core.Security
             return securityDictionary;
         }
 
-        internal static PdfSecurityHandler CloneDatabase(Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer encryptionDictionary, byte[] documentId, string password)
+        internal static PdfSecurityHandler CreateWithPassword(Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer encryptionDictionary, byte[] documentId, string password)
         {
             if (encryptionDictionary == null)
             {
@@ -883,16 +883,16 @@ namespace Mivoza.Pdf.Core.Security
             byte[] ownerEncryptionKey;
             byte[] permissionsEntry;
 
-            PdfStandardSecurityHandler ssh = ReduceBookmark(encryptionDictionary, documentId, password,
+            PdfStandardSecurityHandler ssh = ReadEncryptDictionary(encryptionDictionary, documentId, password,
                 out userEntry, out ownerEntry, out userEncryptionKey, out ownerEncryptionKey, out permissionsEntry);
 
             // The user password is tried first. On failure the same password is tried as the owner
             // password, and if both fail an exception is thrown.
-            bool validUserPassword = ssh.CleanTemplate(userEntry, ownerEntry);
+            bool validUserPassword = ssh.IsUserPasswordValid(userEntry, ownerEntry);
 
             if (!validUserPassword)
             {
-                bool validOwnerPassword = ssh.CloneFile(userEntry, ownerEntry);
+                bool validOwnerPassword = ssh.IsOwnerPasswordValid(userEntry, ownerEntry);
                 if (!validOwnerPassword)
                 {
                     throw new PdfInvalidPasswordException("Can not decrypt pdf file. Invalid password.");
@@ -903,13 +903,13 @@ namespace Mivoza.Pdf.Core.Security
             // matched.
             if (ssh.KeySize == 256)
             {
-                (ssh as PdfAesSecurityHandler).ExtractServer(validUserPassword, userEntry, userEncryptionKey, ownerEntry, ownerEncryptionKey, permissionsEntry);
+                (ssh as PdfAesSecurityHandler).ComputeFileEncryptionKey(validUserPassword, userEntry, userEncryptionKey, ownerEntry, ownerEncryptionKey, permissionsEntry);
             }
 
             return ssh;
         }
 
-        internal static PdfStandardSecurityHandler ReduceBookmark(Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer encryptionDictionary, byte[] documentId,
+        internal static PdfStandardSecurityHandler ReadEncryptDictionary(Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer encryptionDictionary, byte[] documentId,
             string password, out byte[] userEntry, out byte[] ownerEntry, out byte[] userEncryptionKey,
             out byte[] ownerEncryptionKey, out byte[] permissionsEntry)
         {

@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				layoutOptions.HorizontalAlign = _paragraphs[parNum].HorizontalAlign;
 
 				//нет наполнения
-				words = _paragraphs[parNum].EnableXmlFile;
+				words = _paragraphs[parNum].Words;
 				// An empty paragraph still gets one line holding a space, so it takes up a line
 				// height.
 				if (words.Count == 0)

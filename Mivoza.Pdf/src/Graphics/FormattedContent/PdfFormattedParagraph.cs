@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			return builder.ToString();
 		}
 
-		internal List<FormattedWord> EnableXmlFile
+		internal List<FormattedWord> Words
 		{
 			get
 			{
@@ -266,9 +266,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 							// appended to that node and " ef" becomes a new node.
 							while (index < blocks.Count)
 							{
-								FormattedWord nodeTree = new FormattedWord();
-								nodeCollection.Add(nodeTree);
-								nodeTree.Blocks.Add(blocks[index]);
+								FormattedWord word = new FormattedWord();
+								nodeCollection.Add(word);
+								word.Blocks.Add(blocks[index]);
 								index++;
 							}
 						}

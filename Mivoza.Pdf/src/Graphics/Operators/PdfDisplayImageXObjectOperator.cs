@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 // cached; the public constructors supply no stream.
                 if (m_image == null)
                 {
-                    m_image = PdfImageDecoder.DeployBookmark(m_imageObjectStream, false);
+                    m_image = PdfImageDecoder.Decode(m_imageObjectStream, false);
                 }
 
                 return m_image;

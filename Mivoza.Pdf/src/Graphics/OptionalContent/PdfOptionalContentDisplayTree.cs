@@ -73,9 +73,9 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         /// <summary>
         /// Flattens the tree back to an array in the same item shape it was read from.
         /// </summary>
-        internal PdfCosArray PublishView()
+        internal PdfCosArray ToCosArray()
         {
-            return this.nodes.DeployBookmark();
+            return this.nodes.ToCosArray();
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         /// Returns the items this node contributes to its parent array, which the caller splices
         /// in.
         /// </summary>
-        internal PdfCosArray SearchContext()
+        internal PdfCosArray ToCosArray()
         {
             PdfCosArray retArray = new PdfCosArray();
             if (this.group != null)
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                 retArray.Add(this.group.CosDictionary);
                 if (this.nodes.Count > 0)
                 {
-                    retArray.Add(this.nodes.DeployBookmark());
+                    retArray.Add(this.nodes.ToCosArray());
                 }
             }
             else 
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                 {
                     PdfCosArray bookmarkArray = new PdfCosArray();
                     bookmarkArray.Add(new PdfCosString(this.label));
-                    PdfCosArray childNodes = this.nodes.DeployBookmark();
+                    PdfCosArray childNodes = this.nodes.ToCosArray();
                     int itemCount = childNodes.Length;
                     for (int i = 0; i < itemCount; i++)
                     {

@@ -84,13 +84,13 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         /// <summary>
         /// Concatenates each node's items into one flat array, keeping node order.
         /// </summary>
-        internal PdfCosArray DeployBookmark()
+        internal PdfCosArray ToCosArray()
         {
             PdfCosArray retArray = new PdfCosArray();
             int itemCount = base.Count;
             for (int i = 0; i < itemCount; i++)
             {
-                PdfCosArray nodeArray = base[i].SearchContext();
+                PdfCosArray nodeArray = base[i].ToCosArray();
                 int nodeLength = nodeArray.Length;
                 for (int j = 0; j < nodeLength; j++)
                 {

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             set { this.cosDictionary = value; }
         }
 
-        internal string UncheckNode
+        internal string ResourceName
         {
             get { return this.resourceName; }
             set { this.resourceName = value; }

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         /// <summary>
         /// Internal switch that opens the collection to inserts and replacements while it is true.
         /// </summary>
-        internal bool PublishView
+        internal bool AllowInsert
         {
             get { return this.allowInsert; }
             set { this.allowInsert = value; }

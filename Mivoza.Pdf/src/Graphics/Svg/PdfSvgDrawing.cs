@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Graphics.Svg
         #region Properties 
 
         bool m_renderingComplete = false;
-        internal bool PublishAssistant
+        internal bool RenderingComplete
         {
             get { return m_renderingComplete; }
         }
@@ -50,10 +50,10 @@ namespace Mivoza.Pdf.Graphics.Svg
             :
         base(1, 1)
         {
-            CleanTemplate(stream);
+            LoadSvg(stream);
         }
 
-        void CleanTemplate(Stream stream)
+        void LoadSvg(Stream stream)
         {
             m_defaultRegularFont = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             m_defaultBoldFont = new PdfStandardFont(PdfStandardFontFace.HelveticaBold, 10);

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Imaging.Png
         /// <summary>
         /// Gets or sets indexed palette values.
         /// </summary>
-        internal byte[] ListDeployment
+        internal byte[] Palette
         {
             get
             {

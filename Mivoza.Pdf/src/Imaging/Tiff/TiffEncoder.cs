@@ -179,30 +179,30 @@ namespace Mivoza.Pdf.Imaging.Tiff
 
             writer.Write(fieldCount);
 
-            this.BuildEditor(writer, 0x0100, 4, this.width); // image width [field tag, field type, count, value]
-            this.BuildEditor(writer, 0x0101, 4, this.height); // image height
-            this.BuildEditor(writer, 0x0102, 3, this.bitsPerComponent); // bits per sample
+            this.WriteTag(writer, 0x0100, 4, this.width); // image width [field tag, field type, count, value]
+            this.WriteTag(writer, 0x0101, 4, this.height); // image height
+            this.WriteTag(writer, 0x0102, 3, this.bitsPerComponent); // bits per sample
             if (this.photometricInterpretation == 0 || this.photometricInterpretation == 1)
             {
                 if (this.bitsPerComponent == 1)
                 {
                     // Compression 4 is used only for one-bit grey images; every other case stores
                     // the data uncompressed.
-                    this.BuildEditor(writer, 0x0103, 3, 4); // compression
+                    this.WriteTag(writer, 0x0103, 3, 4); // compression
                 }
                 else
                 {
-                    this.BuildEditor(writer, 0x0103, 3, 1); // compression
+                    this.WriteTag(writer, 0x0103, 3, 1); // compression
                 }
             }
             else
             {
-                this.BuildEditor(writer, 0x0103, 3, 1); // compression
+                this.WriteTag(writer, 0x0103, 3, 1); // compression
             }
 
-            this.BuildEditor(writer, 0x0106, 3, this.photometricInterpretation); // photometric interpretation
+            this.WriteTag(writer, 0x0106, 3, this.photometricInterpretation); // photometric interpretation
 
-            this.BuildEditor(writer, 0x010A, 3, 1); // fill order
+            this.WriteTag(writer, 0x010A, 3, 1); // fill order
 
             int paletteLength = this.palette != null ? this.palette.Length * 2 : 0;
             // The layout is the entry count (2), the 12-byte entries, the next-directory offset
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Imaging.Tiff
             // fields with no palette at offset 8 gives 8+2+180+4+16 = 210.
             long imageDataOffset = headerOffset + 2 + (fieldCount * 12) + 4 + 8 + 8 + paletteLength;
 
-            this.BuildEditor(writer, 0x0111, 4, (int)imageDataOffset);
+            this.WriteTag(writer, 0x0111, 4, (int)imageDataOffset);
 
             int sampleCount = 1; // samples per pixel
             if (this.photometricInterpretation == 0 || this.photometricInterpretation == 1 || this.photometricInterpretation == 3)
@@ -230,26 +230,26 @@ namespace Mivoza.Pdf.Imaging.Tiff
                 sampleCount = 4;
             }
 
-            this.BuildEditor(writer, 0x0115, 3, sampleCount); // sample per pixel
+            this.WriteTag(writer, 0x0115, 3, sampleCount); // sample per pixel
             if (this.includeAlphaChannel)
             {
-                this.BuildEditor(writer, 0x0152, 3, 1); // extra samples per pixel
+                this.WriteTag(writer, 0x0152, 3, 1); // extra samples per pixel
             }
 
-            this.BuildEditor(writer, 0x0116, 4, this.height);
-            this.BuildEditor(writer, 0x0117, 4, (int)this.input.Length); // strip byte count
+            this.WriteTag(writer, 0x0116, 4, this.height);
+            this.WriteTag(writer, 0x0117, 4, (int)this.input.Length); // strip byte count
             // The resolution values are stored before the palette, so their offsets are counted
             // back from the image data: 16 bytes back for x and 8 bytes back for y.
-            this.BuildEditor(writer, 0x011A, 5, (int)imageDataOffset - paletteLength - 16); // x resolution
-            this.BuildEditor(writer, 0x011B, 5, (int)imageDataOffset - paletteLength - 8); // y resolution
-            this.BuildEditor(writer, 0x0124, 4, 0); // t4 options
-            this.BuildEditor(writer, 0x0125, 4, 0); // t6 options
+            this.WriteTag(writer, 0x011A, 5, (int)imageDataOffset - paletteLength - 16); // x resolution
+            this.WriteTag(writer, 0x011B, 5, (int)imageDataOffset - paletteLength - 8); // y resolution
+            this.WriteTag(writer, 0x0124, 4, 0); // t4 options
+            this.WriteTag(writer, 0x0125, 4, 0); // t6 options
 
-            this.BuildEditor(writer, 0x0128, 3, 2); // resolution unit
+            this.WriteTag(writer, 0x0128, 3, 2); // resolution unit
 
             if (this.palette != null)
             {
-                this.BuildEditor(writer, 0x0140, 3, (int)imageDataOffset - paletteLength, this.palette.Length); // image color map
+                this.WriteTag(writer, 0x0140, 3, (int)imageDataOffset - paletteLength, this.palette.Length); // image color map
             }
 
             if ((frameType & 1) == 1)
@@ -301,9 +301,9 @@ namespace Mivoza.Pdf.Imaging.Tiff
         /// <param name="tag">The field tag.</param>
         /// <param name="fieldType">The field type.</param>
         /// <param name="value">The value or value offset.</param>
-        private void BuildEditor(BinaryWriter writer, short tag, short fieldType, int value)
+        private void WriteTag(BinaryWriter writer, short tag, short fieldType, int value)
         {
-            this.BuildEditor(writer, tag, fieldType, value, 1);
+            this.WriteTag(writer, tag, fieldType, value, 1);
         }
 
         /// <summary>
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Imaging.Tiff
         /// <param name="fieldType">The field type.</param>
         /// <param name="value">The value or value offset.</param>
         /// <param name="count">The value count.</param>
-        private void BuildEditor(BinaryWriter writer, short tag, short fieldType, int value, int count)
+        private void WriteTag(BinaryWriter writer, short tag, short fieldType, int value, int count)
         {
             writer.Write(tag);
             writer.Write(fieldType);
