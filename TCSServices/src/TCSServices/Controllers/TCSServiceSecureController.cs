@@ -68,7 +68,7 @@ namespace TCSServices.Controllers
             {
                 server.Credentials.UserName.UserName = userName;
                 server.Credentials.UserName.Password = password;
-                server.Credentials.ServiceCertificate.Authentication.CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.None;
+                server.Credentials.ServiceCertificate.Authentication.CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.ChainTrust;
                 T channel = server.CreateChannel();
                 ((IContextChannel)channel).OperationTimeout = TimeSpan.FromMinutes(20);
                 return channel;
