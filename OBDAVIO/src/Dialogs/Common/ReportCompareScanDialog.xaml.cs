@@ -137,6 +137,14 @@ namespace OBDAVIO.Dialogs.Common
             }
 
 
+            // The subreport handler reads these fields.
+            dtLeftExplanation = dtLeftExaminationExplantion;
+            dtRightExplanation = dtRightExaminationExplantion;
+            GaitReport gaitReport = new GaitReport();
+            gaitReport.ScanId = Data.Globals.GaitScan.ScanId;
+            dtLeftGaitReport = Facade.Helper.FilteredParentTable(gaitReport.Load().Tables[0], "Direction = 'L'", "ZoneId");
+            dtRightGaitReport = Facade.Helper.FilteredParentTable(gaitReport.Load().Tables[0], "Direction = 'R'", "ZoneId");
+
             DataTable dtdfnGns = exam.LoadDS().Tables[0];
             StringsOnReport objStringsOnReport = new StringsOnReport();
             stringsOnReport = objStringsOnReport.LoadAll().Tables[0];
