@@ -23,7 +23,6 @@ namespace OBDAVIO.Dialogs
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            ShouldCloseNow = false;
             timer1 = new DispatcherTimer();
             // The window closes up to one second after ShouldCloseNow is set, never sooner.
             timer1.Interval = TimeSpan.FromMilliseconds(1000);
