@@ -621,17 +621,15 @@ namespace OBDAVIO
             // M lies on AD at a fraction of its length. For a left foot it is measured from D by 1
             // - middleDivisionFactor, otherwise from A by middleDivisionFactor. For example, A =
             // (100,200), D = (200,260) and factor 0.4 give M = (140,224) for a right foot.
-            // Math.Abs makes both offsets positive, so M follows AD only when AD's x and y both
-            // grow in the measured direction.
             if (GaitScanData.currentLeftOrRight == Data.LeftOrRight.Left)
             {
-                Xi = C1Right.X + Math.Abs(C1Left.X - C1Right.X) * (1 - middleDivisionFactor);
-                Yi = C1Right.Y + Math.Abs(C1Left.Y - C1Right.Y) * (1 - middleDivisionFactor);
+                Xi = C1Right.X + (C1Left.X - C1Right.X) * (1 - middleDivisionFactor);
+                Yi = C1Right.Y + (C1Left.Y - C1Right.Y) * (1 - middleDivisionFactor);
             }
             else
             {
-                Xi = C1Left.X + Math.Abs(C1Left.X - C1Right.X) * (middleDivisionFactor);
-                Yi = C1Left.Y + Math.Abs(C1Left.Y - C1Right.Y) * (middleDivisionFactor);
+                Xi = C1Left.X + (C1Right.X - C1Left.X) * (middleDivisionFactor);
+                Yi = C1Left.Y + (C1Right.Y - C1Left.Y) * (middleDivisionFactor);
             }
 
             // M is the value returned to the caller, whether or not it is shown.
