@@ -91,5 +91,15 @@ namespace Enterprise.Tests.OrderingSystemTests
             a.IsChecked = false;
             Assert.False(brands.IsChecked || root.IsChecked);
         }
+
+        [Fact]
+        public void OnlyARedStockStatusCrossesARowOut()
+        {
+            var shoe = new FOOTWEARPRODUCT { QTYSTATUS = "Green" };
+            var brace = new TORSALIAPRODUCT { QTYSTATUS = "Green" };
+            Assert.False(shoe.IsCrossOut || brace.IsCrossOut);
+            shoe.QTYSTATUS = brace.QTYSTATUS = "Red";
+            Assert.True(shoe.IsCrossOut && brace.IsCrossOut);
+        }
     }
 }

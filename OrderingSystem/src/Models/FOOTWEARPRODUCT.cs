@@ -1011,10 +1011,9 @@ namespace OrderingSystem.Models
             get
             {
                 // The getter overwrites the backing field on every read, so any value given
-                // through the setter lasts only until the next read. It returns true when the
-                // status is anything other than "Red", including null, and false only for exactly
-                // "Red".
-                this._isCrossOut = this.QTYSTATUS != "Red";
+                // through the setter lasts only until the next read. It returns true only for
+                // exactly "Red", and false for any other status, including null.
+                this._isCrossOut = this.QTYSTATUS == "Red";
                 return this._isCrossOut;
             }
             set

@@ -501,9 +501,9 @@ namespace OrderingSystem.Models
             get
             {
                 // The getter overwrites the field from stock status on every read, so a value set
-                // through the setter lasts only until the next read. Here "Red" gives false; any
-                // other status, including null, gives true.
-                _isCrossOut = this.QTYSTATUS != "Red";
+                // through the setter lasts only until the next read. Here "Red" gives true; any
+                // other status, including null, gives false.
+                _isCrossOut = this.QTYSTATUS == "Red";
                 return _isCrossOut;
             }
             set

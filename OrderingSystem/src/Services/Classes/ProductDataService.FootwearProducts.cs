@@ -204,7 +204,7 @@ namespace OrderingSystem.Services.Classes
                     {
                         lvl5widthname.WebProductIds[Guid.Parse(p.WEBPRODUCTID)] = true;
                     }
-                    ProductFilter lvl6sizename = lvl1Sizefilter.Children.FirstOrDefault(f => f.Name == p.SIZEDESC);
+                    ProductFilter lvl6sizename = lvl1Sizefilter.Children.FirstOrDefault(f => f.Name == p.USSIZE + "/" + p.EURSIZE);
                     if (lvl6sizename == null)
                     {
                         // Rows without a SHOESIZEID add no size filter, so those products cannot

@@ -384,10 +384,9 @@ namespace OrderingSystem.Services.Classes
                         //Facet Size
 
                         facetFilter1 = rootFilter2.Children.First(f => f.Id == "24");
-                        // The lookup uses SIZEDESC, but a new filter's title is "US/EUR", for
-                        // example "9/42". Sizes with different SIZEDESC values but the same US/EUR
-                        // pair therefore become separate filters with the same title.
-                        myfilter1 = facetFilter1.Children.FirstOrDefault(f => f.Name == p.SIZEDESC);
+                        // The lookup uses the filter's title, "US/EUR", for example "9/42", so
+                        // rows of one size share one filter.
+                        myfilter1 = facetFilter1.Children.FirstOrDefault(f => f.Name == $"{p.USSIZE}/{p.EURSIZE}");
                         if (myfilter1 is null)
                         {
                             ProductFilter newFilter1 = new ProductFilter(2, $"{facetFilter1.Id}_S{p.SHOESIZEID}", $"{p.USSIZE}/{p.EURSIZE}", p.SHOESIZEID.GetType(), "ShoeSizeId", facetFilter1, p.SHOESIZEID);
