@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
@@ -173,6 +174,48 @@ namespace Enterprise.Tests
             PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding(28591).GetBytes(pdf.ToString())));
 
             Assert.Equal(1, loaded.Pages.Count);
+        }
+
+        private static PdfFixedDocument SaveAndLoad(PdfFixedDocument document)
+        {
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+            return new PdfFixedDocument(new MemoryStream(saved.ToArray()));
+        }
+
+        [Fact]
+        public void Loaded3DActivationWithoutPanelAndDeactivationEntriesReadsTheFormatDefaults()
+        {
+            PdfFixedDocument document = NewDocument();
+            Pdf3DAnnotation annotation = new Pdf3DAnnotation();
+            annotation.Activation = new Pdf3DActivation();
+            document.Pages[0].Annotations.Add(annotation);
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+            // /NP and /D are blanked out in place, so the offsets stay right.
+            string raw = Encoding.GetEncoding(28591).GetString(saved.ToArray()).Replace("/NP false", "         ").Replace("/D /PI", "      ");
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding(28591).GetBytes(raw)));
+            Pdf3DActivation activation = ((Pdf3DAnnotation)loaded.Pages[0].Annotations[0]).Activation;
+
+            Assert.False(activation.ShowUserInterface);
+            Assert.Equal(Pdf3DDeactivationMode.PageInvisible, activation.DeactivationMode);
+        }
+
+        [Fact]
+        public void LoadedRichMediaActivationKeepsItsConfiguration()
+        {
+            PdfFixedDocument document = NewDocument();
+            PdfRichMediaAnnotation annotation = new PdfRichMediaAnnotation();
+            annotation.FlashPayload = new byte[] { 1, 2, 3 };
+            annotation.Settings.MediaActivation.Configuration = annotation.RichMediaContent.Configurations[0];
+            document.Pages[0].Annotations.Add(annotation);
+
+            PdfRichMediaConfiguration configuration = ((PdfRichMediaAnnotation)SaveAndLoad(document).Pages[0].Annotations[0]).Settings.MediaActivation.Configuration;
+
+            Assert.NotNull(configuration);
+            Assert.Equal(PdfRichMediaType.Flash, configuration.MediaType);
+            Assert.Equal(1, configuration.Instances.Count);
         }
     }
 }

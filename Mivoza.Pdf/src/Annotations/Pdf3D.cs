@@ -58,8 +58,8 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public Pdf3DActivation()
         {
-            // Going through the setters writes every entry explicitly. A new object therefore
-            // stores /NP false, even though the getter defaults to true when /NP is absent.
+            // Going through the setters writes every entry explicitly, also those that match
+            // what an absent entry reads as.
             this.ActivationMode = Pdf3DActivationMode.ExplicitActivation;
             this.ActivationState = Pdf3DActivationState.Live;
             this.DeactivationMode = Pdf3DDeactivationMode.PageInvisible;
@@ -146,9 +146,10 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                // A missing /D, /XD or any unknown value reads as ExplicitDeactivation.
+                // A missing /D reads as PageInvisible; /XD or any unknown value reads as
+                // ExplicitDeactivation.
                 Pdf3DDeactivationMode result = Pdf3DDeactivationMode.ExplicitDeactivation;
-                string iString = this.Root.GetKeyValueAsString("/D", "");
+                string iString = this.Root.GetKeyValueAsString("/D", "/PI");
                 switch (iString)
                 {
                     case "/PC":
@@ -243,8 +244,8 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                // /NP defaults to true when absent.
-                bool result = this.Root.GetKeyValueAsBool("/NP", true);
+                // /NP defaults to false when absent.
+                bool result = this.Root.GetKeyValueAsBool("/NP", false);
                 return result;
             }
             set

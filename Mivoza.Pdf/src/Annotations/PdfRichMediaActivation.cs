@@ -44,6 +44,13 @@ namespace Mivoza.Pdf.Annotations
 		internal PdfRichMediaActivation(PdfCosDictionary dictionary)
 		{
 			this.dictionary = dictionary;
+			// The content's assets are not at hand here, so instances read their Asset entries
+			// against an empty collection.
+			PdfCosDictionary configurationDictionary = dictionary[PdfNames.Configuration] as PdfCosDictionary;
+			if (configurationDictionary != null)
+			{
+				this.configuration = new PdfRichMediaConfiguration(configurationDictionary, new PdfRichMediaAssetCollection());
+			}
 		}
 
 		#endregion

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Annotations
 					// Only names accepted by IsStandardName are written verbatim and trigger an
 					// appearance refresh; any other name goes through EscapeName first and
 					// leaves the current appearance untouched.
-					if (PdfTextAnnotationName.IsStandardName(value))
+					if (PdfSoundAnnotationName.IsStandardName(value))
 					{
 						this.AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value);
 						this.GenerateAppearance();
