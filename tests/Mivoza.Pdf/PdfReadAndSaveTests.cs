@@ -217,5 +217,14 @@ namespace Enterprise.Tests
             Assert.Equal(PdfRichMediaType.Flash, configuration.MediaType);
             Assert.Equal(1, configuration.Instances.Count);
         }
+
+        [Fact]
+        public void NewSoundAnnotationHasTheSpeakerIcon()
+        {
+            PdfFixedDocument document = NewDocument();
+            document.Pages[0].Annotations.Add(new PdfSoundAnnotation());
+
+            Assert.Equal(PdfSoundAnnotationName.Speaker, ((PdfSoundAnnotation)SaveAndLoad(document).Pages[0].Annotations[0]).IconName);
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
 		public PdfSoundAnnotation()
 		{
 			this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Sound;
-			this.AnnotationDictionary[PdfNames.Name] = PdfNames.Note;
+			this.AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + PdfSoundAnnotationName.Speaker);
 			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 20, 20 });
 			this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3]);
 			this.soundStream = new PdfCosStream();
