@@ -142,8 +142,9 @@ namespace OBDAVIO.Dialogs.Common
             dtRightExplanation = dtRightExaminationExplantion;
             GaitReport gaitReport = new GaitReport();
             gaitReport.ScanId = Data.Globals.GaitScan.ScanId;
-            dtLeftGaitReport = Facade.Helper.FilteredParentTable(gaitReport.Load().Tables[0], "Direction = 'L'", "ZoneId");
-            dtRightGaitReport = Facade.Helper.FilteredParentTable(gaitReport.Load().Tables[0], "Direction = 'R'", "ZoneId");
+            DataTable dtGaitReport = gaitReport.Load().Tables[0];
+            dtLeftGaitReport = Facade.Helper.FilteredParentTable(dtGaitReport, "Direction = 'L'", "ZoneId");
+            dtRightGaitReport = Facade.Helper.FilteredParentTable(dtGaitReport, "Direction = 'R'", "ZoneId");
 
             DataTable dtdfnGns = exam.LoadDS().Tables[0];
             StringsOnReport objStringsOnReport = new StringsOnReport();
