@@ -91,5 +91,21 @@ namespace Enterprise.Tests
             Assert.Equal("1st visit", element.GetAttribute("original", "http://ns.adobe.com/xfdf/"));
             Assert.Equal("Anna", element.InnerText);
         }
+
+        [Fact]
+        public void EditableComboBoxKeepsTypedTextAfterASelection()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfComboBoxField field = new PdfComboBoxField("foot");
+            document.Pages.Add().Fields.Add(field);
+            field.Items.Add(new PdfListItem("Left", "L"));
+            field.Items.Add(new PdfListItem("Right", "R"));
+            field.Editable = true;
+            field.SelectedIndex = 0;
+
+            field.Value = "Both";
+            Assert.Equal("Both", field.Value);
+            Assert.Equal(-1, field.SelectedIndex);
+        }
     }
 }

@@ -207,6 +207,10 @@ namespace Mivoza.Pdf.Forms
 
                 if (!itemFound)
                 {
+                    // Runs for editable fields too, so an unlisted value always leaves the index
+                    // at -1; it runs first, as clearing a selection writes an empty /V.
+                    CurrentIndex = -1;
+
                     // Unmatched text is kept only for editable fields; otherwise it is dropped and
                     // the selection cleared.
                     if (edit)
@@ -214,10 +218,6 @@ namespace Mivoza.Pdf.Forms
                         isUnlistedValue = true;
                         base.SetFieldValue(value);
                     }
-
-                    // Runs for editable fields too, so an unlisted value always leaves the index
-                    // at -1.
-                    CurrentIndex = -1;
                 }
             }
         }
