@@ -3,6 +3,8 @@ using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.FlowDocument;
 using Mivoza.Pdf.Forms;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.FormattedContent;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -106,6 +108,24 @@ namespace Enterprise.Tests
             field.Value = "Both";
             Assert.Equal("Both", field.Value);
             Assert.Equal(-1, field.SelectedIndex);
+        }
+
+        private class MarkBlock : PdfFormattedBlock
+        {
+        }
+
+        [Fact]
+        public void FormattedParagraphWithANonTextBlockIsDrawn()
+        {
+            PdfFormattedContent content = new PdfFormattedContent();
+            content.Paragraphs.Add(new PdfFormattedParagraph(new PdfFormattedTextBlock("Gait "), new MarkBlock(), new PdfFormattedTextBlock("report")));
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormattedContent(content, 50, 50, 300, 100);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(output.ToArray()));
+            Assert.Contains("Gait report", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
         }
     }
 }

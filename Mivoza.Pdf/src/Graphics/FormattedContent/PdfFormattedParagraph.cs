@@ -235,9 +235,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				{
 					for (int i = 0; i < m_blocks.Count; i++)
 					{
-						// Every block is cast to PdfFormattedTextBlock, and a block of any other
-						// type gives null here.
+						// Every block is cast to PdfFormattedTextBlock; a block of any other type
+						// gives null here and holds no words, so it is skipped.
 						block = m_blocks[i] as PdfFormattedTextBlock;
+						if (block == null)
+							continue;
 						List<PdfFormattedTextBlock> blocks = block.SplitIntoWords();
 						if (blocks.Count > 0)
 						{
