@@ -192,5 +192,14 @@ namespace Enterprise.Tests
             PdfInvalidDataException error = Assert.Throws<PdfInvalidDataException>(() => new PdfFixedDocument(new MemoryStream(broken)));
             Assert.Equal("Root entry is missing in file trailer.", error.Message);
         }
+
+        [Fact]
+        public void StandardFontSetBackFromACjkFaceUsesTheType1Metrics()
+        {
+            PdfStandardFont font = new PdfStandardFont(PdfStandardFontFace.HeiseiMinchoW3, 10);
+            font.FontFace = PdfStandardFontFace.Helvetica;
+
+            Assert.Equal("Helvetica", font.Metrics.Name);
+        }
     }
 }

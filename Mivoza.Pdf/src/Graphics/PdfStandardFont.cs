@@ -457,6 +457,7 @@ namespace Mivoza.Pdf.Graphics
 				fontDictionary[PdfNames.BaseFont] = new PdfCosName(FontData.ms_fontNames[i]);
 
 				encoding = new WinAnsiEncoding();
+				m_fontProgramStandardFont = null;
 			}
 			else
 			{
