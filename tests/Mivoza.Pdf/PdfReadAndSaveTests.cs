@@ -226,5 +226,32 @@ namespace Enterprise.Tests
 
             Assert.Equal(PdfSoundAnnotationName.Speaker, ((PdfSoundAnnotation)SaveAndLoad(document).Pages[0].Annotations[0]).IconName);
         }
+
+        private static string NormalAppearance(PdfAnnotation annotation)
+        {
+            PdfStream data = ((PdfCosStream)((PdfCosDictionary)annotation.CosDictionary["/AP"])["/N"]).DecodedStream;
+            byte[] bytes = new byte[data.Length];
+            data.Read(bytes, 0, bytes.Length);
+            return Encoding.ASCII.GetString(bytes);
+        }
+
+        [Fact]
+        public void InkAndPolylinePointsSetToNullAreNoLongerDrawn()
+        {
+            PdfFixedDocument document = NewDocument();
+            PdfInkAnnotation ink = new PdfInkAnnotation();
+            PdfPolylineAnnotation polyline = new PdfPolylineAnnotation();
+            document.Pages[0].Annotations.Add(ink);
+            document.Pages[0].Annotations.Add(polyline);
+            ink.Points = new[] { new[] { new PdfPoint(100, 200), new PdfPoint(150, 260) } };
+            polyline.Points = new[] { new PdfPoint(100, 200), new PdfPoint(150, 260) };
+            Assert.Contains(" l\n", NormalAppearance(ink));
+            Assert.Contains(" l\n", NormalAppearance(polyline));
+
+            ink.Points = null;
+            polyline.Points = null;
+            Assert.DoesNotContain(" l\n", NormalAppearance(ink));
+            Assert.DoesNotContain(" l\n", NormalAppearance(polyline));
+        }
     }
 }

@@ -98,9 +98,10 @@ namespace Mivoza.Pdf.Annotations
 
                 if (value == null)
                 {
-                    // A null value removes the InkList but leaves the Rect and the appearance
-                    // unchanged, because this branch returns before GenerateAppearance.
+                    // A null value removes the InkList and redraws the appearance without
+                    // strokes; the Rect is left unchanged.
                     AnnotationDictionary[PdfNames.InkList] = null;
+                    GenerateAppearance();
                     return;
                 }
 

@@ -86,6 +86,7 @@ public class PdfPolylineAnnotation : PdfMarkupAnnotation
         if (value == null)
            {
                AnnotationDictionary[PdfNames.Vertices] = null;
+               GenerateAppearance();
                return;
            }
            else
