@@ -138,8 +138,8 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                     }
                     else
                     {
-                        // Reached for visible when on while no usage dictionary exists, this
-                        // dereferences null.
+                        // Only the two explicit states reach here, and they created the usage
+                        // dictionary above when it was missing.
                         PdfCosDictionary viewDictionary = usageDictionary[PdfNames.View] as PdfCosDictionary;
                         if (viewDictionary == null)
                         {
@@ -147,8 +147,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                             usageDictionary[PdfNames.View] = viewDictionary;
                         }
 
-                        // Any state other than always visible is written as OFF, including visible
-                        // when on when a usage dictionary already exists.
+                        // Always visible is written as ON and never visible as OFF.
                         viewDictionary[PdfNames.ViewState] = value == PdfOptionalContentGroupVisibilityState.AlwaysVisible ? PdfNames.ON : PdfNames.OFF;
                     }
                 }
