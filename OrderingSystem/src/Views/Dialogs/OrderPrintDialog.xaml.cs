@@ -170,10 +170,11 @@ namespace OrderingSystem.Views.Dialogs
 
 
 
-                // Both branches merge rows the same way and differ only in the unit. PND weights
-                // are multiplied by the pounds-to-kilograms factor and shown in kg, e.g. 150
-                // becomes "68.0"; otherwise the number is shown as is in lbs.
-                if (AppSettings.CurrentWeightUnitMode == WeightUnit.Lbs)
+                // Both branches merge rows the same way and differ only in the unit. Weights are
+                // stored in pounds: in kg mode they are multiplied by the pounds-to-kilograms
+                // factor and shown in kg, e.g. 150 becomes "68.0"; otherwise the number is shown
+                // as is in lbs.
+                if (AppSettings.CurrentWeightUnitMode == WeightUnit.Kg)
                 {
                     strBartFootOptions = Dt.Rows[0]["OrderDetails"].ToString();
                     foreach (DataRow row in Dt.Rows)
