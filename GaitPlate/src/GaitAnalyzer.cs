@@ -147,7 +147,7 @@ namespace GaitPlate
 
         /// <summary>
         /// Errors are passed to the exception callback rather than thrown. After a caught error
-        /// this overload still returns true.
+        /// this overload returns false.
         /// </summary>
         public bool RegenerateGaitScanReport(string scanId, double defaultWidth, double defaultHeight)
         {
@@ -157,7 +157,7 @@ namespace GaitPlate
             }
             catch (Exception ex) { HandleException(ex); }
             
-            return true;
+            return false;
         }
 
       
@@ -170,7 +170,7 @@ namespace GaitPlate
             }
             catch (Exception ex) { HandleException(ex); }
             
-            return true;
+            return false;
         }
 
         /// <summary>
