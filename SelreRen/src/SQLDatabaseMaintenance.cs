@@ -156,7 +156,8 @@ namespace SelreRen
         }
         /// <summary>
         /// Switches the database to single user, rolling back other sessions, then repairs it and
-        /// allows data loss. If any step fails, the error is only logged.
+        /// allows data loss. If a step fails, the error is logged and thrown on to the caller; the
+        /// database is set back to multi user either way.
         /// </summary>
         public static void ReapirDatabase()
         {
@@ -175,12 +176,16 @@ namespace SelreRen
                     cmd.ExecuteNonQuery();
                     cmd.CommandText = "DBCC CheckDB ('OBDAVIO', REPAIR_ALLOW_DATA_LOSS)";
                     cmd.ExecuteNonQuery();
-                    cmd.CommandText = "ALTER DATABASE OBDAVIO SET MULTI_USER";
-                    cmd.ExecuteNonQuery();
                 }
                 catch (Exception ex)
                 {
                     LoggerAsync.Current.LogError(ex);
+                    throw;
+                }
+                finally
+                {
+                    cmd.CommandText = "ALTER DATABASE OBDAVIO SET MULTI_USER";
+                    cmd.ExecuteNonQuery();
                 }
             }
         }
