@@ -44,12 +44,13 @@ namespace OBDAVIO.Functions
                 StopTimers();
                 PlateHandler.AbortMeasurement();
                 // Polls every 50 ms until the plate reports that its memory is cleared after the
-                // abort. This has no timeout, so the UI thread blocks for as long as CleanMemory
-                // keeps returning false.
+                // abort. Like PlateHandler.GetCalculationsStatus it gives up after 500 ms, so a
+                // plate that never answers (e.g. disconnected) does not block the UI thread.
+                DateTime timeCleanMemory = DateTime.Now;
                 do
                 {
                     Thread.Sleep(50);
-                } while (PlateHandler.CleanMemory() == false);
+                } while (PlateHandler.CleanMemory() == false && (DateTime.Now - timeCleanMemory).TotalMilliseconds <= 500);
 
                 MyApp.AppMainWindow.ChangeBackground(MyApp.AppMainWindow.btnScan); // btnScan changed Color to gree
 
