@@ -205,9 +205,9 @@ namespace OBDAVIO
             }
             else if (index == 2)
             {
-                // Same index assumption as at login: the list position is used directly as the row
-                // position in table 4.
-                DataRow dr = dsGSData.Tables[4].Rows[myListView.SelectedIndex];
+                // As at login, the selected item is the practitioner's row of table 4, in whatever
+                // order the list is sorted.
+                DataRow dr = ((DataRowView)myListView.SelectedItem).Row;
                 objLogControl.tbLogInfo.Text += "Practitioner " + dr["FirstName"].ToString() + " " + dr["LastName"].ToString() + " (" + dr["UserName"].ToString() + ") is selected.\r\n";
                 ChangeVisibility(pnl3);
                 lblInfo.Content = "Enter the username and password associate with a practitioner";
@@ -274,10 +274,9 @@ namespace OBDAVIO
         private void btnLogin_Click(object sender, RoutedEventArgs e)
         {
             objLogControl.tbLogInfo.Text += "Try to Log in as user '" + tbUserName.Text + "'.\r\n";
-            // SelectedIndex is taken as a row index into table 4. This holds only while the list
-            // view is unsorted, because sorting changes the view order but not the row order. With
-            // no selection the index is -1 and this line throws.
-            DataRow dr = dsGSData.Tables[4].Rows[myListView.SelectedIndex];
+            // The selected item is a view of the practitioner's row in table 4, so a list sorted
+            // by a column header still gives that row. With no selection this line throws.
+            DataRow dr = ((DataRowView)myListView.SelectedItem).Row;
             byte[] PracticeInserted = (byte[])dr["Password"];
             System.Text.StringBuilder buf = new System.Text.StringBuilder();
 
