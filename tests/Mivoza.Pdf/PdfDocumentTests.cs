@@ -38,6 +38,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Code93DigitFourIsAsWideAsEveryOtherSymbol()
+        {
+            // Every Code 93 symbol is nine modules wide: "4" gives data 4, checks 4 and C.
+            Assert.Equal(new PdfCode93Barcode("5").Width, new PdfCode93Barcode("4").Width, 6);
+        }
+
+        [Fact]
         public void SavedDocumentLoadsWithItsPagesAndText()
         {
             PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(MakeDocument(false)));

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
             symbolsData['1'] = new BarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
             symbolsData['2'] = new BarcodeSymbolData('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
             symbolsData['3'] = new BarcodeSymbolData('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
-            symbolsData['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+            symbolsData['4'] = new BarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 1, 3 });
             symbolsData['5'] = new BarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
             symbolsData['6'] = new BarcodeSymbolData('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
             symbolsData['7'] = new BarcodeSymbolData('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
