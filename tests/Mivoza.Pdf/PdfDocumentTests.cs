@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
@@ -37,11 +39,46 @@ namespace Enterprise.Tests
             return new PdfContentExtractor(document.Pages[0]).ExtractText();
         }
 
+        // The bars of a barcode drawn alone at 50, 50 with no background, each as { top, bottom }
+        // measured down from the top of the page, in drawing order.
+        private static List<double[]> Bars(PdfBarcode barcode)
+        {
+            barcode.BackgroundColor = null;
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawBarcode(barcode, 50, 50);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+            PdfPage page = new PdfFixedDocument(new MemoryStream(output.ToArray())).Pages[0];
+            List<double[]> bars = new List<double[]>();
+            foreach (PdfVisualObject item in new PdfContentExtractor(page).ExtractVisualObjects(false))
+            {
+                PdfPathVisualObject path = item as PdfPathVisualObject;
+                if (path != null && path.Brush != null)
+                {
+                    IEnumerable<double> ys = path.PathItems.Where(p => p.Points != null).SelectMany(p => p.Points).Select(p => p.Y);
+                    bars.Add(new[] { ys.Min(), ys.Max() });
+                }
+            }
+            return bars;
+        }
+
         [Fact]
         public void Code93DigitFourIsAsWideAsEveryOtherSymbol()
         {
             // Every Code 93 symbol is nine modules wide: "4" gives data 4, checks 4 and C.
             Assert.Equal(new PdfCode93Barcode("5").Width, new PdfCode93Barcode("4").Width, 6);
+        }
+
+        [Fact]
+        public void PlanetDigitsHaveThreeTallBarsAndTwoShort()
+        {
+            // Twelve zeros and check digit 0: a PLANET 0 is short, short, tall, tall, tall.
+            List<double[]> bars = Bars(new PdfPlanetBarcode("000000000000"));
+            double tall = bars[0][1] - bars[0][0];
+
+            Assert.Equal(67, bars.Count);
+            Assert.Equal(new[] { false, false, true, true, true }, bars.Skip(1).Take(5).Select(b => b[1] - b[0] > tall - 0.01));
+            Assert.Equal(41, bars.Count(b => b[1] - b[0] > tall - 0.01));
         }
 
         [Fact]

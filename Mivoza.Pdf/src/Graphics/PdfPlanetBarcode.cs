@@ -39,16 +39,16 @@ namespace Mivoza.Pdf.Graphics
             // Twelve or fourteen digits; other lengths are rejected by the base validation.
             requiredLength = new Int32[] { 12, 14 };
             // Each digit has five bars with exactly two of one height and three of the other.
-            symbolsData['0'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('0', 0, new byte[] { 2, 2, 1, 1, 1 });
-            symbolsData['1'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-            symbolsData['2'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-            symbolsData['3'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-            symbolsData['4'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-            symbolsData['5'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-            symbolsData['6'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-            symbolsData['7'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-            symbolsData['8'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-            symbolsData['9'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+            symbolsData['0'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('0', 0, new byte[] { 1, 1, 2, 2, 2 });
+            symbolsData['1'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('1', 1, new byte[] { 2, 2, 2, 1, 1 });
+            symbolsData['2'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('2', 2, new byte[] { 2, 2, 1, 2, 1 });
+            symbolsData['3'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('3', 3, new byte[] { 2, 2, 1, 1, 2 });
+            symbolsData['4'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('4', 4, new byte[] { 2, 1, 2, 2, 1 });
+            symbolsData['5'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('5', 5, new byte[] { 2, 1, 2, 1, 2 });
+            symbolsData['6'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('6', 6, new byte[] { 2, 1, 1, 2, 2 });
+            symbolsData['7'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('7', 7, new byte[] { 1, 2, 2, 2, 1 });
+            symbolsData['8'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('8', 8, new byte[] { 1, 2, 2, 1, 2 });
+            symbolsData['9'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('9', 9, new byte[] { 1, 2, 1, 2, 2 });
             symbolsData['*'] = (BarcodeSymbolData)new SingleWidthBarcodeSymbolData('*', 0, new byte[] { 2 });
         }
 
