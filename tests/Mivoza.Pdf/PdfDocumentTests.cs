@@ -82,6 +82,18 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void PostalBarsUnderTopTextKeepTheTopQuietZone()
+        {
+            PdfPostNetBarcode barcode = new PdfPostNetBarcode("12345");
+            barcode.BarcodeTextPosition = PdfBarcodeTextPosition.Top;
+            barcode.QuietZones.Top = 10;
+            List<double[]> bars = Bars(barcode);
+
+            // The bars end where the bottom quiet zone starts.
+            Assert.Equal(50 + barcode.Height - barcode.QuietZones.Bottom * barcode.XDimension, bars[0][1], 3);
+        }
+
+        [Fact]
         public void SavedDocumentLoadsWithItsPagesAndText()
         {
             PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(MakeDocument(false)));

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (this.barcodeTextPosition == PdfBarcodeTextPosition.Top || this.barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
                 {
-                    barTop = this.top + textHeight + 1;
+                    barTop = barTop + textHeight + 1;
                 }
             }
 
