@@ -53,8 +53,8 @@ namespace Mivoza.Pdf.Graphics
 
       // start and end
       symbolsData[startSymbol] = new BarcodeSymbolData(startSymbol, 0, new byte[] { 2, 1, 2 });
-      // The start and stop patterns have three elements each. The start pattern and the stop
-      // pattern are mirror images of each other.
+      // The start and stop patterns have three elements each: the start pattern is wide, narrow,
+      // wide and the stop pattern narrow, wide, wide.
       symbolsData[stopSymbol] = new BarcodeSymbolData(stopSymbol, 0, new byte[] { 1, 2, 2 });
     }
   }
