@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using BitMiracle.LibTiff.Classic;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
@@ -95,6 +96,32 @@ namespace Enterprise.Tests
 
             Assert.Equal(new byte[] { 10, 20, 30, 40, 50, 60, 70, 80 }, Bytes(image.DecodedStream));
             Assert.Equal(new byte[] { 255, 128, 255, 0, 255, 255, 255, 255 }, Bytes(((PdfCosStream)image[PdfNames.SMask]).DecodedStream));
+        }
+
+        // A 1 x 1 RGB pixel with alpha written by the TIFF encoder: the directory's tags must
+        // come in ascending order, extra samples (0x0152) last.
+        [Fact]
+        public void RgbTiffWithAlphaListsItsTagsInAscendingOrder()
+        {
+            PdfBlockStream pixel = new PdfBlockStream();
+            pixel.Write(new byte[] { 255, 0, 0, 255 }, 0, 4);
+            Mivoza.Pdf.Imaging.Tiff.TiffEncoder encoder = new Mivoza.Pdf.Imaging.Tiff.TiffEncoder(1, 1, pixel);
+            encoder.PhotometricInterpretation = 2;
+            encoder.IncludeAlphaChannel = true;
+            MemoryStream tiffData = new MemoryStream();
+            encoder.Encode(tiffData);
+
+            byte[] tiff = tiffData.ToArray();
+            int count = BitConverter.ToUInt16(tiff, 8);
+            ushort[] tags = new ushort[count];
+            for (int i = 0; i < count; i++)
+            {
+                tags[i] = BitConverter.ToUInt16(tiff, 10 + 12 * i);
+            }
+
+            Assert.Equal(16, count);
+            Assert.Equal(0x0152, tags[count - 1]);
+            Assert.Equal(tags.OrderBy(tag => tag), tags);
         }
 
         private static byte[] Bytes(PdfStream data)

@@ -231,11 +231,6 @@ namespace Mivoza.Pdf.Imaging.Tiff
             }
 
             this.WriteTag(writer, 0x0115, 3, sampleCount); // sample per pixel
-            if (this.includeAlphaChannel)
-            {
-                this.WriteTag(writer, 0x0152, 3, 1); // extra samples per pixel
-            }
-
             this.WriteTag(writer, 0x0116, 4, this.height);
             this.WriteTag(writer, 0x0117, 4, (int)this.input.Length); // strip byte count
             // The resolution values are stored before the palette, so their offsets are counted
@@ -250,6 +245,11 @@ namespace Mivoza.Pdf.Imaging.Tiff
             if (this.palette != null)
             {
                 this.WriteTag(writer, 0x0140, 3, (int)imageDataOffset - paletteLength, this.palette.Length); // image color map
+            }
+
+            if (this.includeAlphaChannel)
+            {
+                this.WriteTag(writer, 0x0152, 3, 1); // extra samples per pixel
             }
 
             if ((frameType & 1) == 1)
