@@ -22,6 +22,26 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void CloseFillEvenOddStrokeIsReadWithTheEvenOddRule()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPath path = new PdfPath();
+            path.AddRectangle(50, 50, 100, 100);
+            document.Pages.Add().Graphics.DrawPath(new PdfPen(new PdfRgbColor(0, 0, 0), 1), new PdfBrush(new PdfRgbColor(255, 0, 0)), path, PdfFillMode.EvenOdd);
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+            // B* (fill even-odd and stroke) becomes b* (close, fill even-odd and stroke) in place.
+            string raw = Encoding.GetEncoding(28591).GetString(saved.ToArray()).Replace("\nB*\n", "\nb*\n");
+            Assert.Contains("\nb*\n", raw);
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding(28591).GetBytes(raw)));
+
+            PdfPathVisualObject drawn = (PdfPathVisualObject)new PdfContentExtractor(loaded.Pages[0]).ExtractVisualObjects(false)[0];
+
+            Assert.NotNull(drawn.Brush);
+            Assert.Equal(PdfFillMode.EvenOdd, drawn.FillMode);
+        }
+
+        [Fact]
         public void PlainCopySavedAfterAnEncryptedOneOpensWithoutPassword()
         {
             PdfFixedDocument document = NewDocument();

@@ -707,7 +707,7 @@ namespace Mivoza.Pdf.Pcl
             List<PdfPathItem> pathItems = TransformPendingPath(gs);
             PdfPathVisualObject pathRendering = new PdfPathVisualObject();
             pathRendering.PathItems = new PdfPathItemCollection(pathItems);
-            pathRendering.FillMode = operatorType == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
+            pathRendering.FillMode = operatorType == PdfContentStreamOperatorType.FillEvenOddStroke || operatorType == PdfContentStreamOperatorType.CloseFillEvenOddStroke ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
             this.SetPen(gs, pathRendering);
             if (gs.FillColorSpace.Type == PdfColorSpaceType.Pattern)
             {
