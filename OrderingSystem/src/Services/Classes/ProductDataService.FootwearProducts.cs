@@ -179,7 +179,7 @@ namespace OrderingSystem.Services.Classes
                         ProductFilter lvl4footwearcategory = lvl1Footwearfilter.Children.FirstOrDefault(f => f.Name == p.FOOTWEARCATEGORYDESC);
                         if (lvl4footwearcategory == null)
                         {
-                            ProductFilter filterItem = new(2, lvl1Footwearfilter.Id + "_F" + p.FOOTWEARCATEGORY, p.FOOTWEARCATEGORYDESC, p.FOOTWEARCATEGORY.GetType(), "FootwearCategory", lvl1Footwearfilter, p.FOOTWEARCATEGORY);
+                            ProductFilter filterItem = new(2, lvl1Footwearfilter.Id + "_F" + p.FOOTWEARCATEGORY, p.FOOTWEARCATEGORYDESC, typeof(int), "FootwearCategory", lvl1Footwearfilter, p.FOOTWEARCATEGORY);
                             lvl1Footwearfilter.Children.Add(filterItem);
                             filterItem.WebProductIds[Guid.Parse(p.WEBPRODUCTID)] = true;
                             // A display category is added only when a type description is seen for
