@@ -114,9 +114,19 @@ namespace SelreRen
 
                 // Uses 12-hour "hh", so stamps taken in the morning and the evening can collide.
                 string _tempDBBackup = String.Format("OBDAVIO_{0}.FDB", DateTime.Now.ToString("yyyyMMddhhmmss"));
-                // The live file is moved aside before the copy.
-                File.Move(AppBaseSettings.DatabaseName, AppBaseSettings.DatabaseName.Replace("TCS.FDB", _tempDBBackup));
-                File.Copy(backupFilePath, AppBaseSettings.DatabaseName, true);
+                // The live file is moved aside before the copy, and moved back if the copy fails.
+                string _movedDB = AppBaseSettings.DatabaseName.Replace("TCS.FDB", _tempDBBackup);
+                File.Move(AppBaseSettings.DatabaseName, _movedDB);
+                try
+                {
+                    File.Copy(backupFilePath, AppBaseSettings.DatabaseName, true);
+                }
+                catch
+                {
+                    File.Delete(AppBaseSettings.DatabaseName);
+                    File.Move(_movedDB, AppBaseSettings.DatabaseName);
+                    throw;
+                }
 
                 mainwin.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
