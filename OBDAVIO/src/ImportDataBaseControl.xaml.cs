@@ -777,11 +777,11 @@ namespace OBDAVIO
                                 }
                                 if (AppSettings.PlateFrequency < 300)
                                 {
-                                    gaitScan.Right = GaitScanFunctions.SaveDetails(data, "Left", 4, gaitScan.CreatedDate, "");
+                                    gaitScan.Right = GaitScanFunctions.SaveDetails(data, "Right", 4, gaitScan.CreatedDate, "");
                                 }
                                 else if (AppSettings.PlateFrequency >= 300)
                                 {
-                                    gaitScan.Right = GaitScanFunctions.SaveDetails(data, "Left", 3, gaitScan.CreatedDate, "");
+                                    gaitScan.Right = GaitScanFunctions.SaveDetails(data, "Right", 3, gaitScan.CreatedDate, "");
                                 }
                             }
                             else if (Convert.ToInt16(row["SideId"]) == 3)
