@@ -728,6 +728,17 @@ namespace OBDAVIO
                         // detail.
                         DataTable dt = Facade.Helper.FilteredParentTable(dtGaitScans, "PatientDetailID = " + PatientDetailID, "SideID");
                         ls.Add(PatientDetailID);
+                        // The sides that a failed detail leaves, and the detail ids of an earlier
+                        // detail, are cleared, so this detail is checked and saved with its own only.
+                        for (int i = 0; i < gaitScanData.Length; i++)
+                        {
+                            if (gaitScanData[i] != null)
+                            {
+                                gaitScanData[i].Dispose();
+                                gaitScanData[i] = null;
+                            }
+                        }
+                        gaitScan.Left = gaitScan.Right = gaitScan.Static = null;
                         //loop start:Gait Left, Gait Right, Static
                         foreach (DataRow row in dt.Rows)
                         {
@@ -803,8 +814,8 @@ namespace OBDAVIO
                             {
                                 LoggerAsync.Current.LogInfo(string.Format("Import Failed, counter {0}", Counter2));
                                 Counter++;
-                                // continue leaves the slots filled. The next detail may then reuse
-                                // a side that it did not read itself.
+                                // continue leaves the slots filled until the next detail clears
+                                // them.
                                 continue;
                             }
                             else if ((!(gaitScanData[0].NumberOfFrames > 0) || !(gaitScanData[1].NumberOfFrames > 0)))
