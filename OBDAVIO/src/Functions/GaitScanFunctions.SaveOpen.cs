@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using  Model; 
 using Data; 
@@ -348,10 +349,11 @@ namespace OBDAVIO.Functions
                 {
                     //Save Postural Frame data with COP coordinates 
                     string posturalCops = string.Join("|", ScanData.Current.PosturalGaitScanData.Frames
-                                    .Select(f => string.Format("{0},{1},{2},{3}", f.Cop.X, f.Cop.Y, f.DateTimeStemp, f.duration)));
+                                    .Select(f => string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", f.Cop.X, f.Cop.Y, f.DateTimeStemp, f.duration)));
 
 
-                    // posturalCops is stored as "x,y,timestamp,duration" entries joined by "|".
+                    // posturalCops is stored as "x,y,timestamp,duration" entries joined by "|",
+                    // with decimal points whatever the culture, so the commas only separate fields.
                     // LoadPosturalDetails reads back only the first two fields of each entry.
                     Globals.GaitScan.Postural = ScanData.Current.PosturalGaitScanData.PosturalId = SaveDetails(ScanData.Current.PosturalGaitScanData.ScannedData, "Postural", ScanData.Current.PosturalGaitScanData.ProtocolId, DateTime.Now,posturalCops);  // Postural
                 }
@@ -611,7 +613,7 @@ namespace OBDAVIO.Functions
 
             //Spliting Comma Separated Cop Values Into PosturalCOP Points
             var posturalCopsSplit = posturalCops.Split('|');
-            List<Point> _cops = posturalCopsSplit.Select(cop => cop.Split(',')).Select(item => new Point(Convert.ToDouble(item[0]), Convert.ToDouble(item[1]))).ToList();
+            List<Point> _cops = posturalCopsSplit.Select(cop => cop.Split(',')).Select(item => new Point(Convert.ToDouble(item[0], CultureInfo.InvariantCulture), Convert.ToDouble(item[1], CultureInfo.InvariantCulture))).ToList();
             posturalData.COPPoints = _cops;
             posturalData.MainBuffer = _PosturalFrame.Frame;
         }
