@@ -141,6 +141,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ExportAndAnalysisThatTheAgentAnswersWithAnErrorStatusGiveNoResult()
+        {
+            using (new PlateAgent.PlateAgent())
+            {
+                Connect();
+                // The agent has no measurement of this name, so it answers each request with 500 and an error body.
+                OBDAVIO.RSAClient.Models.JalsaliaAppSettings.MeasurementName = "never-created";
+                Assert.Null(OBDAVIO.RSAClient.Helpers.ApiHelper.RetrieveFromStore());
+                Assert.Null(OBDAVIO.RSAClient.Helpers.ApiHelper.GetMeanPressure());
+            }
+        }
+
+        [Fact]
         public void GaitAnalysisTakesMidstanceAndPropulsionFromTheZoneTimings()
         {
             // Zone i starts at frame 10 + i and ends at frame 60 + 2 i, of 200 frames; the heel zones 8 and 9 end at 76 and 78.

@@ -910,8 +910,8 @@ namespace OBDAVIO.RSAClient.Helpers
 
 
         /// <summary>
-        /// Returns the response body on success; on a non-success status the error body is also
-        /// returned, so callers cannot tell success from failure by a non-null result alone.
+        /// Returns the response body on success; on a non-success status the error body is logged
+        /// and null is returned, as Get and PostMutiPart do.
         /// </summary>
         public static async Task<string> Post(string apiUrl, object postData)
         {
@@ -945,6 +945,7 @@ namespace OBDAVIO.RSAClient.Helpers
                                 {
                                     LoggerAsync.Current.LogError(string.Format("{0}: {1} {2}, {3}", apiUrl, response.StatusCode, response.ReasonPhrase, outputResponse));               
                                 }
+                                outputResponse = null;
                             }
                         }
                     }
