@@ -273,5 +273,26 @@ namespace Enterprise.Tests
             Assert.DoesNotContain(" l\n", NormalAppearance(ink));
             Assert.DoesNotContain(" l\n", NormalAppearance(polyline));
         }
+
+        [Fact]
+        public void EncryptedStringObjectThatDoesNotDecryptReadsAsEmpty()
+        {
+            PdfFixedDocument document = NewDocument();
+            PdfAesSecurityHandler security = new PdfAesSecurityHandler();
+            security.UserPassword = "s3cret";
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved, security);
+            // In place, so the offsets stay right: the AcroForm dictionary (3) becomes the Info
+            // dictionary, whose Title is an empty string object, left unencrypted, in place of a
+            // content stream (6).
+            string raw = Encoding.GetEncoding(28591).GetString(saved.ToArray());
+            int start = raw.IndexOf("6 0 obj\n") + 8, end = raw.IndexOf("\nendobj", start);
+            raw = raw.Substring(0, start) + "()" + new string(' ', end - start - 2) + raw.Substring(end);
+            raw = raw.Replace("/AcroForm 3 0 R", "               ").Replace("<</Fields []/CO []>>", "<</Title 6 0 R>>    ").Replace("6 0 R ]", "      ]").Replace("/Root 2 0 R", "/Root 2 0 R/Info 3 0 R");
+
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding(28591).GetBytes(raw)), "s3cret");
+
+            Assert.Equal("", loaded.DocumentInformation.Title);
+        }
     }
 }

@@ -378,6 +378,7 @@ namespace Mivoza.Pdf.Pcl
                     var buffer = new byte[len];
                     Array.Copy(tokenBuf, buffer, len);
                     buffer = m_security.Decrypt(buffer, (int)regno, gen);
+                    if (buffer == null) buffer = new byte[0];
                     cosObject = new PdfCosString(PdfStringConverter.DecodeText(buffer, 0, buffer.Length));
                     break;
 
