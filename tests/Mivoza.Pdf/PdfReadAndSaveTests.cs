@@ -274,6 +274,36 @@ namespace Enterprise.Tests
             Assert.DoesNotContain(" l\n", NormalAppearance(polyline));
         }
 
+        // A file of the given objects, numbered from 1 (the first is the catalog), with its table.
+        private static byte[] Pdf(params string[] objects)
+        {
+            StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
+            StringBuilder table = new StringBuilder("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            for (int i = 0; i < objects.Length; i++)
+            {
+                table.Append(pdf.Length.ToString("0000000000")).Append(" 00000 n \n");
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            long start = pdf.Length;
+            pdf.Append(table).Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(start).Append("\n%%EOF\n");
+            return Encoding.GetEncoding(28591).GetBytes(pdf.ToString());
+        }
+
+        [Fact]
+        public void PdfAChecksThePagesBelowAnIntermediatePagesNode()
+        {
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Pdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Pages /Parent 2 0 R /Kids [4 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 3 0 R /MediaBox [0 0 200 200] /Annots [<< /Type /Annot /Subtype /Square /Rect [10 10 50 50] >>] >>")));
+
+            Mivoza.Pdf.Standards.PdfAAggregateException error = Assert.Throws<Mivoza.Pdf.Standards.PdfAAggregateException>(() => Mivoza.Pdf.Standards.PdfAFormatter.Save(loaded, new MemoryStream(), Mivoza.Pdf.Standards.PdfAFormat.PdfA2b));
+
+            // The annotation has no /F (flags) entry.
+            Assert.Contains(error.InnerExceptions, e => e.ErrorCode == Mivoza.Pdf.Standards.PdfAError.AnnotationFKeyIsMissing && e.Message.StartsWith("Page 0 "));
+        }
+
         [Fact]
         public void EncryptedStringObjectThatDoesNotDecryptReadsAsEmpty()
         {

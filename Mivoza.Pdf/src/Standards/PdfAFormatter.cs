@@ -274,9 +274,34 @@ namespace Mivoza.Pdf.Standards
 
 				if ( arrKids != null )
 				{
+					// The kids are walked from a work list in which an intermediate /Pages node
+					// gives way to its own /Kids, so the pages below it are checked in page order
+					// and the node itself is not. A node is opened once, so a loop in the tree ends.
+					var kids = new List<PdfCosObject>();
+					var nodes = new HashSet<PdfCosDictionary> { pages };
+
 					for ( int i = 0; i < arrKids.Length; ++i )
 					{
-						var page = arrKids[i] as PdfCosDictionary;
+						kids.Add( arrKids[i] );
+					}
+
+					for ( int i = 0; i < kids.Count; ++i )
+					{
+						var page = kids[i] as PdfCosDictionary;
+						var nodeKids = page != null ? page[PdfNames.Kids] as PdfCosArray : null;
+
+						if ( nodeKids != null )
+						{
+							if ( nodes.Add( page ) )
+							{
+								for ( int j = 0; j < nodeKids.Length; ++j )
+								{
+									kids.Insert( i + 1 + j, nodeKids[j] );
+								}
+							}
+
+							continue;
+						}
 
 						if ( page != null )
 						{
@@ -284,8 +309,8 @@ namespace Mivoza.Pdf.Standards
 						}
 
 						// The counter advances even for entries that are not dictionaries, so page
-						// numbers in messages match the zero-based position in /Kids. Only the
-						// direct /Kids of the root /Pages node are visited.
+						// numbers in messages match the zero-based position among the leaves of
+						// the page tree.
 						++countPages;
 					}
 				}
