@@ -106,27 +106,29 @@ namespace Mivoza.Pdf.Graphics
 			var checkSum = 0;
 			Pdf.Pcl.BarcodeSymbolData queue = null;
 
-			// Each call rebuilds the key-to-pattern table from scratch; keys from an earlier
-			// string must not leak into this one.
+			// Each call rebuilds the key-to-pattern table and the check key's offset from scratch;
+			// keys from an earlier string must not leak into this one.
 			symbolsData.Clear();
+			checkSumKeyOffset = 0;
 
 			var wrapperA = new PdfCode128ABarcode();
 			var wrapperB = new PdfCode128BBarcode();
 			var wrapperC = new PdfCode128CBarcode();
 
 			// Empty input still yields a start, check and stop symbol, all taken from subset A,
-			// with nothing between them.
+			// with nothing between them. The check value is 103 % 103 = 0, the pattern of space.
 			if(string.IsNullOrEmpty(originalData)) {
 				startSymbol = wrapperA.StartSymbol;
 				symbolsData[wrapperA.StartSymbol] = wrapperA.SymbolsData[wrapperA.StartSymbol];
 				stopSymbol = wrapperA.StopSymbol;
 				symbolsData[wrapperA.StopSymbol] = wrapperA.SymbolsData[wrapperA.StopSymbol];
-				symbolsData[(char)0] = wrapperA.SymbolsData[(char)0];
+				symbolsData[(char)0] = wrapperA.SymbolsData[' '];
 
 				return "";
 			}
 			// A single character gets subset A if A holds it, otherwise subset B. It is returned
-			// unchanged, since one character never needs a key moved aside.
+			// unchanged, since one character never needs a key moved aside; the check pattern
+			// sits under the plain check value, where GetCheckSumSymbols looks for it.
 			if(originalData.Length == 1) {
 				if(wrapperA.AllowedSymbols.IndexOf(originalData[0]) != -1) {
 					checkSum = 103;
@@ -139,7 +141,7 @@ namespace Mivoza.Pdf.Graphics
 					// Start value plus the one character at weight 1, reduced modulo 103.
 					checkSum = (checkSum + queue.Value) % 103;
 					var symbol = wrapperA.GetSymbolByValue(checkSum);
-					symbolsData[symbol] = wrapperA.SymbolsData[symbol];
+					symbolsData[(char)checkSum] = wrapperA.SymbolsData[symbol];
 
 					return originalData;
 				} else {
@@ -152,7 +154,7 @@ namespace Mivoza.Pdf.Graphics
 					queue = wrapperB.SymbolsData[originalData[0]];
 					checkSum = (checkSum + queue.Value) % 103;
 					var symbol = wrapperB.GetSymbolByValue(checkSum);
-					symbolsData[symbol] = wrapperB.SymbolsData[symbol];
+					symbolsData[(char)checkSum] = wrapperB.SymbolsData[symbol];
 
 					return originalData;
 				}

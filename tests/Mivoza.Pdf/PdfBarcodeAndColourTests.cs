@@ -1,0 +1,49 @@
+using System.IO;
+using System.Linq;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+
+namespace Enterprise.Tests
+{
+    public class PdfBarcodeAndColourTests
+    {
+        private static PdfPage SavedAndLoaded(PdfFixedDocument document)
+        {
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+            return new PdfFixedDocument(new MemoryStream(output.ToArray())).Pages[0];
+        }
+
+        // The filled paths of a barcode drawn alone, each as "left-right", in drawing order.
+        private static string Bars(PdfBarcode barcode)
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawBarcode(barcode, 50, 50);
+            return string.Join(" ", new PdfContentExtractor(SavedAndLoaded(document)).ExtractVisualObjects(false).OfType<PdfPathVisualObject>()
+                .Where(p => p.Brush != null)
+                .Select(p => p.PathItems.Where(i => i.Points != null).SelectMany(i => i.Points).Min(q => q.X).ToString("0.###") + "-" +
+                    p.PathItems.Where(i => i.Points != null).SelectMany(i => i.Points).Max(q => q.X).ToString("0.###")));
+        }
+
+        [Fact]
+        public void Code128OneCharacterOrNoneHasTheCheckBarsOfItsSubset()
+        {
+            // "A" (value 33) in subset A and "a" (value 65) in subset B: each check value equals
+            // the character's own value, so the bars match the single-subset barcodes.
+            Assert.Equal(Bars(new PdfCode128ABarcode("A")), Bars(new PdfCode128Barcode("A")));
+            Assert.Equal(Bars(new PdfCode128BBarcode("a")), Bars(new PdfCode128Barcode("a")));
+
+            // "Ac" has check value 65, the key of its own "A", so its check key is moved aside;
+            // the next data on the same barcode starts afresh.
+            PdfCode128Barcode barcode = new PdfCode128Barcode("Ac");
+            Assert.True(barcode.Width > 0);
+            barcode.Data = "A";
+            Assert.Equal(Bars(new PdfCode128ABarcode("A")), Bars(barcode));
+            // No data: start A (103), check value 0 (the space pattern) and stop.
+            barcode.Data = "";
+            Assert.Equal(Bars(new PdfCode128ABarcode("")), Bars(barcode));
+        }
+    }
+}
