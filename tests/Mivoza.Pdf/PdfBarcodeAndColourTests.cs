@@ -3,6 +3,7 @@ using System.Linq;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Transforms;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -44,6 +45,26 @@ namespace Enterprise.Tests
             // No data: start A (103), check value 0 (the space pattern) and stop.
             barcode.Data = "";
             Assert.Equal(Bars(new PdfCode128ABarcode("")), Bars(barcode));
+        }
+
+        [Fact]
+        public void GrayTransformReadsIndexedSeparationColoursThroughTheirAlternate()
+        {
+            // Index 1 is tint 1 of a Separation whose CMYK alternate gives (1, 1, 1, 1): black.
+            PdfIndexedColorSpace colorSpace = new PdfIndexedColorSpace();
+            colorSpace.BaseColorSpace = new PdfSeparationColorSpace();
+            colorSpace.ColorCount = 2;
+            colorSpace.ColorTable = new byte[] { 0, 255 };
+            PdfIndexedColor color = new PdfIndexedColor(colorSpace);
+            color.ColorIndex = 1;
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawRectangle(new PdfBrush(color), 50, 50, 100, 100);
+            PdfPage page = SavedAndLoaded(document);
+
+            new PdfPageTransformer(page).ApplyTransform(new PdfConvertToGrayTransform());
+
+            PdfPathVisualObject path = new PdfContentExtractor(page).ExtractVisualObjects(false).OfType<PdfPathVisualObject>().Single();
+            Assert.Equal(0, ((PdfGrayColor)path.Brush.Color).G, 3);
         }
     }
 }

@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Graphics
                                     compBuf[j] = ReadTableComponent(data, i * compCount + j);
                                 }
 
-                                this.baseColorSpace.ToDeviceComponents(compBuf, 0, this.componentColorTable, i * compCount);
+                                this.baseColorSpace.ToDeviceComponents(compBuf, 0, this.componentColorTable, i * altCompCount);
                             }
 
                             break;
@@ -344,7 +344,10 @@ namespace Mivoza.Pdf.Graphics
         internal override void ToDeviceComponents(double[] srcColorComponents, int srcOffset, double[] dstColorComponents, int dstOffset)
         {
             var index = (int)srcColorComponents[srcOffset];
-            int n = this.baseColorSpace.ColorComponentCount;
+            // Rows of a DeviceN or Separation base hold its alternate's components, as Init lays them out.
+            PdfDeviceNColorSpace deviceN = this.baseColorSpace as PdfDeviceNColorSpace;
+            PdfSeparationColorSpace separation = this.baseColorSpace as PdfSeparationColorSpace;
+            int n = deviceN != null ? deviceN.AlternateColorSpace.ColorComponentCount : (separation != null ? separation.AlternateColorSpace.ColorComponentCount : this.baseColorSpace.ColorComponentCount);
             for (int i = 0; i < n; i++)
             {
                 int tableIndex = n * index + i;
