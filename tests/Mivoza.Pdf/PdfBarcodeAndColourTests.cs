@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Transforms;
 using Xunit;
@@ -26,6 +28,11 @@ namespace Enterprise.Tests
                 .Where(p => p.Brush != null)
                 .Select(p => p.PathItems.Where(i => i.Points != null).SelectMany(i => i.Points).Min(q => q.X).ToString("0.###") + "-" +
                     p.PathItems.Where(i => i.Points != null).SelectMany(i => i.Points).Max(q => q.X).ToString("0.###")));
+        }
+
+        private static PdfCosDictionary XObjects(PdfPage page)
+        {
+            return (PdfCosDictionary)((PdfCosDictionary)page.ContentStreamContainer[PdfNames.Resources])[PdfNames.XObject];
         }
 
         [Fact]
@@ -65,6 +72,45 @@ namespace Enterprise.Tests
 
             PdfPathVisualObject path = new PdfContentExtractor(page).ExtractVisualObjects(false).OfType<PdfPathVisualObject>().Single();
             Assert.Equal(0, ((PdfGrayColor)path.Brush.Color).G, 3);
+        }
+
+        [Fact]
+        public void GrayTransformKeepsTheImageSoftMaskAndDecodeArray()
+        {
+            // A red and a blue pixel, with a soft mask; the Decode array inverts each component.
+            PdfRawImage image = new PdfRawImage(new MemoryStream(new byte[] { 255, 0, 0, 0, 0, 255 }));
+            image.Width = 2;
+            image.Height = 1;
+            image.ColorSpace = new PdfRgbColorSpace();
+            image.BitsPerComponent = 8;
+            PdfRawImage alpha = new PdfRawImage(new MemoryStream(new byte[] { 255, 0 }));
+            alpha.Width = 2;
+            alpha.Height = 1;
+            alpha.ColorSpace = new PdfGrayColorSpace();
+            alpha.BitsPerComponent = 8;
+            image.Mask = new PdfSoftMask(alpha);
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawImage(image, 50, 50, 100, 50);
+            PdfPage page = SavedAndLoaded(document);
+            PdfCosDictionary xObjects = XObjects(page);
+            string name = xObjects.Keys.Single();
+            PdfCosStream original = (PdfCosStream)xObjects[name];
+            PdfCosArray decode = new PdfCosArray();
+            foreach (int value in new[] { 1, 0, 1, 0, 1, 0 })
+            {
+                decode.Add(new PdfCosNumber(value));
+            }
+            original[PdfNames.Decode] = decode;
+
+            new PdfPageTransformer(page).ApplyTransform(new PdfConvertToGrayTransform());
+
+            PdfCosStream gray = (PdfCosStream)xObjects[name];
+            Assert.Equal("/DeviceGray", gray.GetKeyValueAsString(PdfNames.ColorSpace, ""));
+            Assert.Same(original[PdfNames.SMask], gray[PdfNames.SMask]);
+            // Decoded, red is (0, 1, 1) and blue (1, 1, 0): 0.79 and 0.93 of white.
+            byte[] samples = new byte[2];
+            gray.DecodedStream.Read(samples, 0, 2);
+            Assert.Equal(new byte[] { 201, 237 }, samples);
         }
     }
 }

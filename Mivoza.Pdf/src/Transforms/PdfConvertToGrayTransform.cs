@@ -463,7 +463,11 @@ namespace Mivoza.Pdf.Transforms
 			int width = visualImage.Width;
 			int height = visualImage.Height;
 
-			bool isRgb = visualImage.ColorSpace.Type == PdfColorSpaceType.Rgb;
+			// A Decode array maps each sample onto its own range, [1 0] inverting it. The grey copy
+			// has none, so the ranges are applied here, and an RGB image with one takes the general
+			// path below.
+			PdfCosArray decode = visualImage.ImageXObject[PdfNames.Decode] as PdfCosArray;
+			bool isRgb = visualImage.ColorSpace.Type == PdfColorSpaceType.Rgb && decode == null;
 
 			if (visualImage.BitsPerComponent == 8)
 			{
@@ -497,6 +501,11 @@ namespace Mivoza.Pdf.Transforms
 							for (c = 0; c < colorComponentCount; c++)
 							{
 								colorArray[c] = scanLine[x * colorComponentCount + c] / 255.0;
+
+								if (decode != null)
+								{
+									colorArray[c] = decode.GetElementAsNumber(2 * c) + colorArray[c] * (decode.GetElementAsNumber(2 * c + 1) - decode.GetElementAsNumber(2 * c));
+								}
 							}
 
 							visualImage.ColorSpace.ToDeviceComponents(colorArray, 0, m_colorArray, 0);
@@ -537,6 +546,10 @@ namespace Mivoza.Pdf.Transforms
 			xObject[PdfNames.Filter] = PdfNames.FlateDecode;
 			xObject[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 			xObject[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+			// A soft mask or a stencil mask stays with the copy, so transparent parts stay
+			// transparent. A colour-key mask gives ranges of the old components, so it cannot.
+			xObject[PdfNames.SMask] = visualImage.ImageXObject[PdfNames.SMask];
+			xObject[PdfNames.Mask] = visualImage.ImageXObject[PdfNames.Mask] as PdfCosStream;
 
 			xObject.InternalStream = StreamFilters.EncodeFlate(imageStream);
 
