@@ -112,5 +112,25 @@ namespace Enterprise.Tests
             gray.DecodedStream.Read(samples, 0, 2);
             Assert.Equal(new byte[] { 201, 237 }, samples);
         }
+
+        [Fact]
+        public void GrayTransformKeepsAnImageOfAnotherDepthWhole()
+        {
+            // One yellow pixel at 16 bits per component.
+            PdfRawImage image = new PdfRawImage(new MemoryStream(new byte[] { 255, 255, 255, 255, 0, 0 }));
+            image.Width = 1;
+            image.Height = 1;
+            image.ColorSpace = new PdfRgbColorSpace();
+            image.BitsPerComponent = 16;
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawImage(image, 50, 50, 50, 50);
+            PdfPage page = SavedAndLoaded(document);
+            PdfCosDictionary xObjects = XObjects(page);
+            PdfCosObject original = xObjects[xObjects.Keys.Single()];
+
+            new PdfPageTransformer(page).ApplyTransform(new PdfConvertToGrayTransform());
+
+            Assert.Same(original, xObjects[xObjects.Keys.Single()]);
+        }
     }
 }

@@ -443,9 +443,13 @@ namespace Mivoza.Pdf.Transforms
 			}
 			else
 			{
-				// Non-indexed images are decoded and re-encoded as 8-bit DeviceGray.
+				// Non-indexed images are decoded and re-encoded as 8-bit DeviceGray. CreateGrayImage
+				// reads 8-bit samples only, so an image of another depth is kept as it is.
 				PdfVisualImage image = PdfImageDecoder.Decode(stream, true);
-				stream = CreateGrayImage(image);
+				if (image.BitsPerComponent == 8)
+				{
+					stream = CreateGrayImage(image);
+				}
 			}
 
 			return stream;
