@@ -1,6 +1,9 @@
 using System.IO;
+using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.FlowDocument;
 using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
@@ -108,6 +111,41 @@ namespace Enterprise.Tests
             field.Value = "Both";
             Assert.Equal("Both", field.Value);
             Assert.Equal(-1, field.SelectedIndex);
+        }
+
+        // A 100 x 40 push button with the caption "Go" over a 20 x 20 icon.
+        private static PdfPushButtonWidget ButtonWithIcon(PdfFixedDocument document)
+        {
+            PdfPushButtonField button = new PdfPushButtonField("go");
+            document.Pages.Add().Fields.Add(button);
+            PdfPushButtonWidget widget = (PdfPushButtonWidget)button.Widgets[0];
+            widget.VisualRectangle = new PdfVisualRectangle(50, 50, 100, 40);
+            widget.IconLayout = PdfPushButtonIconLayout.IconTop;
+            widget.Icon = new PdfFormXObject(20, 20);
+            widget.Caption = "Go";
+            return widget;
+        }
+
+        private static string[] AppearanceLines(PdfPushButtonWidget widget)
+        {
+            PdfStream data = ((PdfCosStream)widget.NormalAppearance.ContentStreamContainer).DecodedStream;
+            byte[] bytes = new byte[data.Length];
+            data.Read(bytes, 0, bytes.Length);
+            return Encoding.ASCII.GetString(bytes).Split('\n');
+        }
+
+        [Fact]
+        public void LoadedPushButtonWithAnIconIsRedrawnWithItsCaption()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            ButtonWithIcon(document);
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(output.ToArray()));
+            PdfPushButtonWidget widget = (PdfPushButtonWidget)loaded.Form.Fields["go"].Widgets[0];
+
+            widget.Caption = "Stop";
+            Assert.Contains(AppearanceLines(widget), l => l.EndsWith(" Do"));
         }
 
         private class MarkBlock : PdfFormattedBlock

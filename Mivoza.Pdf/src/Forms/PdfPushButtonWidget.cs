@@ -341,6 +341,7 @@ namespace Mivoza.Pdf.Forms
 				if (icon != null)
 				{
 					this.icon = new PdfFormXObject(icon);
+					iconSize = new PdfSize(this.icon.Width, this.icon.Height);
 				}
 			}
 		}
