@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
@@ -146,6 +148,17 @@ namespace Enterprise.Tests
 
             widget.Caption = "Stop";
             Assert.Contains(AppearanceLines(widget), l => l.EndsWith(" Do"));
+        }
+
+        [Fact]
+        public void CaptionOverAnIconSitsJustAboveIt()
+        {
+            string[] lines = AppearanceLines(ButtonWithIcon(new PdfFixedDocument()));
+
+            // The icon is placed by "1 0 0 1 x top cm"; the caption's baseline is one unit above.
+            string[] icon = lines.First(l => l.EndsWith(" cm")).Split(' ');
+            string[] text = lines.First(l => l.EndsWith(" Td")).Split(' ');
+            Assert.Equal(double.Parse(icon[5], CultureInfo.InvariantCulture) + 1, double.Parse(text[1], CultureInfo.InvariantCulture), 3);
         }
 
         private class MarkBlock : PdfFormattedBlock

@@ -491,9 +491,8 @@ namespace Mivoza.Pdf.Forms
 
 							appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
 
-							// With the icon on top, the text sits one line-height plus one unit
-							// above the icon's top edge.
-							textLocationY = iconY + iconSize.Height + Font.ScaledAscent + 1;
+							// The text baseline sits one unit above the icon's top edge.
+							textLocationY = iconY + iconSize.Height + 1;
 						}
 						break;
 					case PdfPushButtonIconLayout.IconBottom:
