@@ -161,6 +161,29 @@ namespace Enterprise.Tests
             Assert.Equal(double.Parse(icon[5], CultureInfo.InvariantCulture) + 1, double.Parse(text[1], CultureInfo.InvariantCulture), 3);
         }
 
+        [Fact]
+        public void ListSelectionStaysOnItsItemAsItemsAreRemoved()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfListBoxField field = new PdfListBoxField("foot");
+            document.Pages.Add().Fields.Add(field);
+            field.Items.Add(new PdfListItem("Left", "L"));
+            field.Items.Add(new PdfListItem("Both", "B"));
+            field.Items.Add(new PdfListItem("Right", "R"));
+            field.SelectedIndex = 2;
+
+            field.Items.Insert(0, new PdfListItem("None", "N"));
+            Assert.Equal("R", field.SelectedItem.Value);
+            field.Items.RemoveAt(1);
+            Assert.Equal("R", field.SelectedItem.Value);
+            field.Items.RemoveAt(2);
+            Assert.Null(field.SelectedItem);
+            field.SelectedIndex = 1;
+            field.Items.Clear();
+            Assert.Null(field.SelectedItem);
+            Assert.Equal("", field.Value);
+        }
+
         private class MarkBlock : PdfFormattedBlock
         {
         }

@@ -62,6 +62,12 @@ namespace Mivoza.Pdf.Forms
             }
 
             base.InsertItem (index, newItem);
+
+            // An item put in before the selected one moves the selection along with its item.
+            if (index <= field.SelectedIndex)
+            {
+                field.SelectedIndex++;
+            }
         }
 
         #endregion protected override void InsertItem (int index, PdfListItem newItem)
@@ -97,6 +103,17 @@ namespace Mivoza.Pdf.Forms
             }
 
             base.RemoveItem (index);
+
+            // Removing the selected item clears the selection; removing one before it moves the
+            // selection back with its item.
+            if (index == field.SelectedIndex)
+            {
+                field.SelectedIndex = -1;
+            }
+            else if (index < field.SelectedIndex)
+            {
+                field.SelectedIndex--;
+            }
         }
 
         #endregion protected override void RemoveItem (int index)
@@ -104,13 +121,19 @@ namespace Mivoza.Pdf.Forms
         #region protected override void ClearItems ()
 
         /// <summary>
-        /// Clears Opt even when the read-only flag is set, unlike insert, set and remove.
+        /// Clears Opt even when the read-only flag is set, unlike insert, set and remove, and
+        /// clears the selection.
         /// </summary>
         protected override void ClearItems ()
         {
             var opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
             opt.Clear ();
             base.ClearItems ();
+
+            if (field.SelectedIndex != -1)
+            {
+                field.SelectedIndex = -1;
+            }
         }
 
         #endregion protected override void ClearItems ()
