@@ -34,13 +34,25 @@ namespace Mivoza.Pdf.Spatial
         }
 
         /// <summary>
-        /// Used when wrapping an existing dictionary. The format collection fields stay null here,
-        /// so X, Y and the other getters return null until a setter runs, even when the dictionary
-        /// holds those keys.
+        /// Used when wrapping an existing dictionary. Each format collection is read from its key;
+        /// a key that is absent or not an array leaves its getter returning null.
         /// </summary>
         internal PdfRectilinearMeasure(PdfCosDictionary measureDictionary)
         {
             this.cosMeasure = measureDictionary;
+
+            PdfCosArray array = measureDictionary[PdfNames.X] as PdfCosArray;
+            this.x = array != null ? new PdfNumberFormatCollection(array) : null;
+            array = measureDictionary[PdfNames.Y] as PdfCosArray;
+            this.y = array != null ? new PdfNumberFormatCollection(array) : null;
+            array = measureDictionary[PdfNames.D] as PdfCosArray;
+            this.distance = array != null ? new PdfNumberFormatCollection(array) : null;
+            array = measureDictionary[PdfNames.A] as PdfCosArray;
+            this.area = array != null ? new PdfNumberFormatCollection(array) : null;
+            array = measureDictionary[PdfNames.T] as PdfCosArray;
+            this.angle = array != null ? new PdfNumberFormatCollection(array) : null;
+            array = measureDictionary[PdfNames.S] as PdfCosArray;
+            this.slope = array != null ? new PdfNumberFormatCollection(array) : null;
         }
 
         /// <summary>
