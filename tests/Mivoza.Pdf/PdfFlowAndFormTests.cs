@@ -115,14 +115,14 @@ namespace Enterprise.Tests
             Assert.Equal(-1, field.SelectedIndex);
         }
 
-        // A 100 x 40 push button with the caption "Go" over a 20 x 20 icon.
-        private static PdfPushButtonWidget ButtonWithIcon(PdfFixedDocument document)
+        // A 100 x 40 push button with the caption "Go" and a 20 x 20 icon in the given layout.
+        private static PdfPushButtonWidget ButtonWithIcon(PdfFixedDocument document, PdfPushButtonIconLayout layout)
         {
             PdfPushButtonField button = new PdfPushButtonField("go");
             document.Pages.Add().Fields.Add(button);
             PdfPushButtonWidget widget = (PdfPushButtonWidget)button.Widgets[0];
             widget.VisualRectangle = new PdfVisualRectangle(50, 50, 100, 40);
-            widget.IconLayout = PdfPushButtonIconLayout.IconTop;
+            widget.IconLayout = layout;
             widget.Icon = new PdfFormXObject(20, 20);
             widget.Caption = "Go";
             return widget;
@@ -136,11 +136,19 @@ namespace Enterprise.Tests
             return Encoding.ASCII.GetString(bytes).Split('\n');
         }
 
+        // The numbers of the appearance's index-th line that ends with the operator: the icon is
+        // placed by "1 0 0 1 x bottom cm" and scaled by "sx 0 0 sy 0 0 cm", the caption by "x baseline Td".
+        private static double[] Operands(PdfPushButtonWidget widget, string op, int index)
+        {
+            string line = AppearanceLines(widget).Where(l => l.EndsWith(" " + op)).ElementAt(index);
+            return line.Split(' ').Reverse().Skip(1).Reverse().Select(n => double.Parse(n, CultureInfo.InvariantCulture)).ToArray();
+        }
+
         [Fact]
         public void LoadedPushButtonWithAnIconIsRedrawnWithItsCaption()
         {
             PdfFixedDocument document = new PdfFixedDocument();
-            ButtonWithIcon(document);
+            ButtonWithIcon(document, PdfPushButtonIconLayout.IconTop);
             MemoryStream output = new MemoryStream();
             document.Save(output);
             PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(output.ToArray()));
@@ -153,12 +161,18 @@ namespace Enterprise.Tests
         [Fact]
         public void CaptionOverAnIconSitsJustAboveIt()
         {
-            string[] lines = AppearanceLines(ButtonWithIcon(new PdfFixedDocument()));
+            PdfPushButtonWidget widget = ButtonWithIcon(new PdfFixedDocument(), PdfPushButtonIconLayout.IconBottom);
 
-            // The icon is placed by "1 0 0 1 x top cm"; the caption's baseline is one unit above.
-            string[] icon = lines.First(l => l.EndsWith(" cm")).Split(' ');
-            string[] text = lines.First(l => l.EndsWith(" Td")).Split(' ');
-            Assert.Equal(double.Parse(icon[5], CultureInfo.InvariantCulture) + 1, double.Parse(text[1], CultureInfo.InvariantCulture), 3);
+            Assert.Equal(Operands(widget, "cm", 0)[5] + 20 + 1, Operands(widget, "Td", 0)[1], 3);
+        }
+
+        [Fact]
+        public void IconTopDrawsTheIconUprightAboveTheCaption()
+        {
+            PdfPushButtonWidget widget = ButtonWithIcon(new PdfFixedDocument(), PdfPushButtonIconLayout.IconTop);
+
+            Assert.True(Operands(widget, "cm", 0)[5] > Operands(widget, "Td", 0)[1]);
+            Assert.Equal(1, Operands(widget, "cm", 1)[3]);
         }
 
         [Fact]

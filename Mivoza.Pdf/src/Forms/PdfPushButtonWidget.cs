@@ -481,25 +481,26 @@ namespace Mivoza.Pdf.Forms
 					break;
 			}
 
+			// The appearance is drawn with y upwards, so each icon is drawn flipped to stand upright.
 			if (icon != null && iconSize.Width > 0 && iconSize.Height > 0)
 			{
 				switch (IconLayout)
 				{
-					case PdfPushButtonIconLayout.IconTop:
+					case PdfPushButtonIconLayout.IconBottom:
 						{
 							double iconY = (height - Font.ScaledAscent - iconSize.Height) / 2;
 
-							appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
+							appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 
 							// The text baseline sits one unit above the icon's top edge.
 							textLocationY = iconY + iconSize.Height + 1;
 						}
 						break;
-					case PdfPushButtonIconLayout.IconBottom:
+					case PdfPushButtonIconLayout.IconTop:
 						{
 							double iconY = (height - Font.ScaledAscent - iconSize.Height) / 2 + Font.ScaledAscent + 1;
 
-							appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
+							appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 
 							textLocationY = iconY - Font.ScaledAscent;
 						}
@@ -512,17 +513,17 @@ namespace Mivoza.Pdf.Forms
 							{
 								case PdfStringHorizontalAlign.Left:
 								case PdfStringHorizontalAlign.Justified:
-									appearance.Graphics.DrawFormXObject(icon, textLocationX, iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, textLocationX, iconY, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 									// With a left-aligned icon on the left, the caption is pushed
 									// right by the icon width plus a one-unit gap.
 									textLocationX += iconSize.Width + 1;
 									break;
 								case PdfStringHorizontalAlign.Center:
-									appearance.Graphics.DrawFormXObject(icon, (textLocationX - iconSize.Width / 2), iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, (textLocationX - iconSize.Width / 2), iconY, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 									textLocationX += iconSize.Width / 2 + 1;
 									break;
 								case PdfStringHorizontalAlign.Right:
-									appearance.Graphics.DrawFormXObject(icon, (textLocationX - iconSize.Width - 1), iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, (textLocationX - iconSize.Width - 1), iconY, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 									break;
 							}
 						}
@@ -534,22 +535,22 @@ namespace Mivoza.Pdf.Forms
 							{
 								case PdfStringHorizontalAlign.Left:
 								case PdfStringHorizontalAlign.Justified:
-									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 									break;
 								case PdfStringHorizontalAlign.Center:
 									textLocationX -= iconSize.Width / 2;
-									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 									break;
 								case PdfStringHorizontalAlign.Right:
 									textLocationX -= iconSize.Width;
-									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									appearance.Graphics.DrawFormXObject(icon, textLocationX + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 									break;
 							}
 						}
 						break;
 					case PdfPushButtonIconLayout.IconOnly:
 					case PdfPushButtonIconLayout.IconOverlay:
-						appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, (appearance.Height - iconSize.Height) / 2, iconSize.Width, iconSize.Height);
+						appearance.Graphics.DrawFormXObject(icon, (appearance.Width - iconSize.Width) / 2, (appearance.Height - iconSize.Height) / 2, iconSize.Width, iconSize.Height, PdfFlipDirection.VerticalFlip);
 						break;
 				}
 			}
