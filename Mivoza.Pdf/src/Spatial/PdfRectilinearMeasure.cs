@@ -41,18 +41,21 @@ namespace Mivoza.Pdf.Spatial
         {
             this.cosMeasure = measureDictionary;
 
-            PdfCosArray array = measureDictionary[PdfNames.X] as PdfCosArray;
-            this.x = array != null ? new PdfNumberFormatCollection(array) : null;
-            array = measureDictionary[PdfNames.Y] as PdfCosArray;
-            this.y = array != null ? new PdfNumberFormatCollection(array) : null;
-            array = measureDictionary[PdfNames.D] as PdfCosArray;
-            this.distance = array != null ? new PdfNumberFormatCollection(array) : null;
-            array = measureDictionary[PdfNames.A] as PdfCosArray;
-            this.area = array != null ? new PdfNumberFormatCollection(array) : null;
-            array = measureDictionary[PdfNames.T] as PdfCosArray;
-            this.angle = array != null ? new PdfNumberFormatCollection(array) : null;
-            array = measureDictionary[PdfNames.S] as PdfCosArray;
-            this.slope = array != null ? new PdfNumberFormatCollection(array) : null;
+            this.x = ReadFormats(PdfNames.X);
+            this.y = ReadFormats(PdfNames.Y);
+            this.distance = ReadFormats(PdfNames.D);
+            this.area = ReadFormats(PdfNames.A);
+            this.angle = ReadFormats(PdfNames.T);
+            this.slope = ReadFormats(PdfNames.S);
+        }
+
+        /// <summary>
+        /// The format collection under the given key, or null when the key is absent or not an array.
+        /// </summary>
+        private PdfNumberFormatCollection ReadFormats(PdfCosName key)
+        {
+            PdfCosArray array = this.cosMeasure[key] as PdfCosArray;
+            return array != null ? new PdfNumberFormatCollection(array) : null;
         }
 
         /// <summary>

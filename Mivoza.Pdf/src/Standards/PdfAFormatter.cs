@@ -274,16 +274,12 @@ namespace Mivoza.Pdf.Standards
 
 				if ( arrKids != null )
 				{
-					// The kids are walked from a work list in which an intermediate /Pages node
-					// gives way to its own /Kids, so the pages below it are checked in page order
-					// and the node itself is not. A node is opened once, so a loop in the tree ends.
-					var kids = new List<PdfCosObject>();
-					var nodes = new HashSet<PdfCosDictionary> { pages };
-
-					for ( int i = 0; i < arrKids.Length; ++i )
-					{
-						kids.Add( arrKids[i] );
-					}
+					// The tree is walked from a work list, starting at the root, in which a /Pages
+					// node gives way to its own /Kids, so the pages below it are checked in page
+					// order and the node itself is not. A node is opened once, so a loop in the
+					// tree ends.
+					var kids = new List<PdfCosObject> { pages };
+					var nodes = new HashSet<PdfCosDictionary>();
 
 					for ( int i = 0; i < kids.Count; ++i )
 					{
