@@ -30,6 +30,16 @@ namespace Enterprise.Tests
                     p.PathItems.Where(i => i.Points != null).SelectMany(i => i.Points).Max(q => q.X).ToString("0.###")));
         }
 
+        private static PdfRawImage RawImage(byte[] samples, int width, PdfColorSpace colorSpace, int bitsPerComponent)
+        {
+            PdfRawImage image = new PdfRawImage(new MemoryStream(samples));
+            image.Width = width;
+            image.Height = 1;
+            image.ColorSpace = colorSpace;
+            image.BitsPerComponent = bitsPerComponent;
+            return image;
+        }
+
         private static PdfCosDictionary XObjects(PdfPage page)
         {
             return (PdfCosDictionary)((PdfCosDictionary)page.ContentStreamContainer[PdfNames.Resources])[PdfNames.XObject];
@@ -78,17 +88,8 @@ namespace Enterprise.Tests
         public void GrayTransformKeepsTheImageSoftMaskAndDecodeArray()
         {
             // A red and a blue pixel, with a soft mask; the Decode array inverts each component.
-            PdfRawImage image = new PdfRawImage(new MemoryStream(new byte[] { 255, 0, 0, 0, 0, 255 }));
-            image.Width = 2;
-            image.Height = 1;
-            image.ColorSpace = new PdfRgbColorSpace();
-            image.BitsPerComponent = 8;
-            PdfRawImage alpha = new PdfRawImage(new MemoryStream(new byte[] { 255, 0 }));
-            alpha.Width = 2;
-            alpha.Height = 1;
-            alpha.ColorSpace = new PdfGrayColorSpace();
-            alpha.BitsPerComponent = 8;
-            image.Mask = new PdfSoftMask(alpha);
+            PdfRawImage image = RawImage(new byte[] { 255, 0, 0, 0, 0, 255 }, 2, new PdfRgbColorSpace(), 8);
+            image.Mask = new PdfSoftMask(RawImage(new byte[] { 255, 0 }, 2, new PdfGrayColorSpace(), 8));
             PdfFixedDocument document = new PdfFixedDocument();
             document.Pages.Add().Graphics.DrawImage(image, 50, 50, 100, 50);
             PdfPage page = SavedAndLoaded(document);
@@ -117,11 +118,7 @@ namespace Enterprise.Tests
         public void GrayTransformKeepsAnImageOfAnotherDepthWhole()
         {
             // One yellow pixel at 16 bits per component.
-            PdfRawImage image = new PdfRawImage(new MemoryStream(new byte[] { 255, 255, 255, 255, 0, 0 }));
-            image.Width = 1;
-            image.Height = 1;
-            image.ColorSpace = new PdfRgbColorSpace();
-            image.BitsPerComponent = 16;
+            PdfRawImage image = RawImage(new byte[] { 255, 255, 255, 255, 0, 0 }, 1, new PdfRgbColorSpace(), 16);
             PdfFixedDocument document = new PdfFixedDocument();
             document.Pages.Add().Graphics.DrawImage(image, 50, 50, 50, 50);
             PdfPage page = SavedAndLoaded(document);
