@@ -5,10 +5,10 @@ namespace OBDAVIO.Controls.GsImport
 	using System;
 	using System.ComponentModel;
 	using System.Text;
-	using System.Threading;
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Input;
+	using System.Windows.Threading;
 	using GSImportController;
 
 	/// <summary>
@@ -305,14 +305,14 @@ namespace OBDAVIO.Controls.GsImport
 			{
 				_start = DateTime.Now;
 				PanelPatientProgressbar.Visibility = Visibility.Visible;
-				Thread.Sleep(100); // to allow to show progress bar
+				Dispatcher.Invoke(() => { }, DispatcherPriority.Background); // lets the panel render before the import starts
 				_importController.ImportPatient(OnUpdatePatientProgress);
 				// The timer restarts so the scan estimate measures only the scan phase, not the
 				// patient phase.
 				_start = DateTime.Now;
 				PanelScanProgressbar.Visibility = Visibility.Visible;
 				PanelExamProgressbar.Visibility = Visibility.Visible;
-				Thread.Sleep(100); // to allow to show progress bar
+				Dispatcher.Invoke(() => { }, DispatcherPriority.Background); // lets the panel render before the import starts
 				_importController.ImportScans(OnUpdateScanProgress, OnUpdateExamFindingsProgress, ChbDoNotCreateReport.IsChecked != true);
 			}
 			catch (Exception ex)
@@ -381,6 +381,9 @@ namespace OBDAVIO.Controls.GsImport
 			// The count is read back from the bar, so it is clamped to the bar's Maximum.
 			var message = GetRemainedTime(max, (int)myPatientProgressBar.Value);
 			lblImportedPatients.Content = $"{TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressPatientsImportedMsg1} {myPatientProgressBar.Value} {TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressPatientsImportedMsg2} {max} {TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressPatientsImportedMsg3} {message}";
+			// The import runs on the UI thread, so each progress callback invokes at Background
+			// priority to let the dispatcher render the bars and the log before the next item.
+			Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
 		}
 
 		public void OnUpdateScanProgress(int max, int current)
@@ -389,6 +392,7 @@ namespace OBDAVIO.Controls.GsImport
 			myScanProgressBar.Value = current;
 			var message = GetRemainedTime(max, current);
 			lblImportedScans.Content = $"{TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressScansImportedMsg1} {current} {TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressScansImportedMsg2} {max} {TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressScansImportedMsg3} {message}";
+			Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
 		}
 
 		public void OnUpdateExamFindingsProgress(int max, int current)
@@ -397,6 +401,7 @@ namespace OBDAVIO.Controls.GsImport
 			myExaminationFindingProgressBar.Value = current;
 			// Examination findings show no time estimate.
 			lblImportedExaminationFinding.Content = $"{TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressExaminationFindingsImportedMsg1} {myExaminationFindingProgressBar.Value} {TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressExaminationFindingsImportedMsg2} {max} {TeltaTec.Resources.Strings.TCS_GsImportControl_importProgressExaminationFindingsImportedMsg3}";
+			Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
 		}
 	}
 }
