@@ -450,12 +450,7 @@ namespace OBDAVIO
             myPatientProgressBar.Visibility = Visibility.Visible;
             lblImportedPatients.Visibility = Visibility.Visible;
             myPatientProgressBar.Maximum = dtPatients.Rows.Count;
-            // One Patient object is reused for every row. Fields not set on a given row, such as
-            // ShoeSizeId or LastScannedDate, keep the previous patient's values.
-            Patient PatientManager = new Patient();
             DataTable dt;
-
-            PatientManager.DoctorId = Globals.User.UserId;
 
             foreach (DataRow dataRow in dtPatients.Rows)
             {
@@ -467,6 +462,11 @@ namespace OBDAVIO
                     }
                     myPatientProgressBar.Value = myPatientProgressBar.Value + 1;
                     lblImportedPatients.Content = "Importing " + myPatientProgressBar.Value.ToString(CultureInfo.InvariantCulture) + " of " + dtPatients.Rows.Count.ToString(CultureInfo.InvariantCulture) + " patient(s)";
+                    // Each row starts from a new Patient, so fields that a row does not set, such
+                    // as ShoeSizeId or LastScannedDate, stay unset instead of keeping the previous
+                    // patient's values.
+                    Patient PatientManager = new Patient();
+                    PatientManager.DoctorId = Globals.User.UserId;
                     PatientManager.FirstName = dataRow["FirstName"].ToString().Trim();
                     PatientManager.LastName = dataRow["LastName"].ToString().Trim();
 
@@ -481,8 +481,7 @@ namespace OBDAVIO
                     }
                     // An indexer never returns null, so this guard always passes. A DBNull Title
                     // would make Convert.ToInt16 throw, and the catch below would then skip the
-                    // patient. Codes outside 0..4 leave the Salutation from the previous patient
-                    // in place.
+                    // patient. Codes outside 0..4 leave the Salutation empty.
                     if (dataRow["Title"] != null)
                         if (Convert.ToInt16(dataRow["Title"]) == 0)
                         { PatientManager.Salutation = ""; }
@@ -548,8 +547,7 @@ namespace OBDAVIO
                             {
                                 PatientManager.StateOrProvince = row["State"].ToString();
                                 // Only Canada and USA are mapped. Any other country becomes empty,
-                                // and an unknown ProvinceID leaves the previous patient's state
-                                // and country.
+                                // and an unknown ProvinceID leaves state and country empty.
                                 if (row["Country"].ToString().Trim().ToUpper() == "CANADA")
                                 {
                                     PatientManager.Country = "CANADA";
