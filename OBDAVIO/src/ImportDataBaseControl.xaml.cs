@@ -961,11 +961,8 @@ namespace OBDAVIO
             lblImportedExaminationFinding.Visibility = Visibility.Visible;
             myExaminationFindingProgressBar.Maximum = dtExaminationFindings.Rows.Count;
             int PatientDetailID;
-            // The three Examination objects are reused across rows. A side value that matches no
-            // option keeps the id from the previous row.
+            // The Examination object is reused across rows.
             Examination ExaminationManager = new Examination();
-            Examination ExaminationLeft = new Examination();
-            Examination ExaminationRight = new Examination();
             string strLeftId = "";
             string strRightId = "";
             string strGaitLeft = "";
@@ -1014,6 +1011,10 @@ namespace OBDAVIO
                         Counter++;
                         continue;
                     }
+                    // Each row's sides start from new objects, so a blank or unknown side value
+                    // stores 0, as for no choice, instead of the previous row's option id.
+                    Examination ExaminationLeft = new Examination();
+                    Examination ExaminationRight = new Examination();
 
                     strGaitLeft = dataRow["GaitLeft"].ToString().ToLower().Trim();
 
