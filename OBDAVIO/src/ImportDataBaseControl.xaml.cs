@@ -961,8 +961,6 @@ namespace OBDAVIO
             lblImportedExaminationFinding.Visibility = Visibility.Visible;
             myExaminationFindingProgressBar.Maximum = dtExaminationFindings.Rows.Count;
             int PatientDetailID;
-            // The Examination object is reused across rows.
-            Examination ExaminationManager = new Examination();
             string strLeftId = "";
             string strRightId = "";
             string strGaitLeft = "";
@@ -1011,8 +1009,10 @@ namespace OBDAVIO
                         Counter++;
                         continue;
                     }
-                    // Each row's sides start from new objects, so a blank or unknown side value
-                    // stores 0, as for no choice, instead of the previous row's option id.
+                    // Each row starts from new objects, so a blank or unknown side value stores 0,
+                    // as for no choice, and a row without a scan no ScanId, instead of the previous
+                    // row's.
+                    Examination ExaminationManager = new Examination();
                     Examination ExaminationLeft = new Examination();
                     Examination ExaminationRight = new Examination();
 
@@ -1257,7 +1257,7 @@ namespace OBDAVIO
                     strRightId = ExaminationRight.AddDetail();
 
                     // The full array is scanned and the last match wins. A finding whose patient
-                    // detail has no imported scan keeps the previous row's ScanId.
+                    // detail has no imported scan is stored without a ScanId.
                     for (int iCounter = 0; iCounter < Keys.Length; iCounter++)
                     {
                         if (Keys[iCounter] == PatientDetailID)
