@@ -1060,9 +1060,10 @@ namespace GaitPlate
         }
 
         /// <summary>
-        /// Samples a 64 x 64 lattice from the full grid at index 5 * (320 * row + col). For
-        /// example, row 1, column 2 reads index 1610. It averages the frame values of the samples
-        /// whose zone number equals zoneIndex. If no sample matches, the float 0 / 0 gives NaN.
+        /// Samples a 64 x 64 lattice from the full grid, every fifth cell of every fifth row, at
+        /// index 5 * (324 * row + col). For example, row 1, column 2 reads index 1630 (grid row 5,
+        /// column 10). It averages the frame values of the samples whose zone number equals
+        /// zoneIndex. If no sample matches, the float 0 / 0 gives NaN.
         /// </summary>
         public static float GetZoneLocalPressure(GaitScanMetric objScanData, int frameIndex, int zoneIndex)
         {
@@ -1072,10 +1073,10 @@ namespace GaitPlate
             {
                 for (int col = 0; col < 64; col++)
                 {
-                    if (objScanData.ZoneBuffer[5 * (5 * row * 64 + col)] == zoneIndex)
+                    if (objScanData.ZoneBuffer[5 * (row * NUMBER_OF_SENSORS + col)] == zoneIndex)
                     {
                         count++;
-                        value += objScanData.FramesBuffer[frameIndex][5 * (5 * row * 64 + col)];
+                        value += objScanData.FramesBuffer[frameIndex][5 * (row * NUMBER_OF_SENSORS + col)];
                     }
                 }
             }

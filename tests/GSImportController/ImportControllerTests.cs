@@ -1,3 +1,4 @@
+extern alias GaitPlateLib;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -5,6 +6,7 @@ using System.IO;
 using GSImportController;
 using welvario.logger;
 using Xunit;
+using GaitPlateLib::GaitPlate;
 
 namespace Enterprise.Tests.GSImport
 {
@@ -70,6 +72,18 @@ INSERT INTO tbldata VALUES (100, 11, 1, 4, 3600000000, x'00112233'), (300, 31, 1
             File.WriteAllText(file, "not a database");
             Assert.ThrowsAny<Exception>(() => controller.Connect(file));
             Assert.Null(controller.UsersSource);
+        }
+
+        [Fact]
+        public void ZonePressureSamplesEveryFifthCellOfEveryFifthRow()
+        {
+            var frame = new List<float>(new float[324 * 324]);
+            for (int row = 0; row < 324; row += 5)
+                for (int col = 0; col < 324; col += 5)
+                    frame[row * 324 + col] = 1;
+            var scan = new GaitScanMetric { ZoneBuffer = frame.ConvertAll(v => 1f), FramesBuffer = new[] { frame } };
+
+            Assert.Equal(1f, DataHandler.GetZoneLocalPressure(scan, 0, 1));
         }
     }
 }
