@@ -1088,10 +1088,10 @@ namespace Data
 				for (var c = 0; c < 64; c++)
 				{
 					//check sensor is placed in the desired zoneIndex
-					if (objScanData.ZoneBuffer[(3 * (3 * r * 64 + c))] == zoneIndex)
+					if (objScanData.ZoneBuffer[(3 * (r * NUMBER_OF_SENSORS + c))] == zoneIndex)
 					{
 						numberOfPressure++;
-						sumPressure += objScanData.FramesBuffer[frameIndex][(3 * (3 * r * 64 + c))];
+						sumPressure += objScanData.FramesBuffer[frameIndex][(3 * (r * NUMBER_OF_SENSORS + c))];
 					}
 				}
 			}

@@ -92,6 +92,18 @@ namespace Enterprise.Tests.Plate
         }
 
         [Fact]
+        public void ZonePressureSamplesEveryThirdCellOfEveryThirdRow()
+        {
+            var frame = new float[194 * 194].ToList();
+            for (int row = 0; row < 194; row += 3)
+                for (int col = 0; col < 194; col += 3)
+                    frame[row * 194 + col] = 1;
+            var scan = new GaitScanData { ZoneBuffer = frame.ConvertAll(v => 1f), FramesBuffer = new[] { frame } };
+
+            Assert.Equal(1f, DataHandler.GetZoneLocalPressure(scan, 0, 1));
+        }
+
+        [Fact]
         public void StartWithoutAgentIsReportedAsFailure()
         {
             PlateHandler.AbortMeasurement(); // as a new scan does first
