@@ -1,8 +1,15 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using OrderingSystem.Globals;
 using OrderingSystem.Models;
 using OrderingSystem.Services.Classes;
+using OrderingSystem.Services.Helpers;
+using OrderingSystem.Services.Interfaces;
+using TCSServices.DataContracts;
 using Xunit;
 
 namespace Enterprise.Tests.OrderingSystemTests
@@ -19,8 +26,46 @@ namespace Enterprise.Tests.OrderingSystemTests
         }
     }
 
+    /// <summary>An upload service whose first upload waits until it is released.</summary>
+    public class HeldUpload : ITCSUploadService
+    {
+        public int Calls;
+        public readonly ManualResetEvent Started = new ManualResetEvent(false), Release = new ManualResetEvent(false);
+        public event System.ComponentModel.ProgressChangedEventHandler ProgressChanged { add { } remove { } }
+        public SvcExecutionErrorType UploadTCSData()
+        {
+            if (Interlocked.Increment(ref Calls) == 1) { Started.Set(); Release.WaitOne(5000); }
+            return SvcExecutionErrorType.Succeeded;
+        }
+        public SvcExecutionErrorType UploadScanReviewComments() => SvcExecutionErrorType.Succeeded;
+        public SvcExecutionErrorType SendTCSData(Guid orderId) => SvcExecutionErrorType.Succeeded;
+        public SvcExecutionErrorType ResubmitTCSData(Guid orderId) => SvcExecutionErrorType.Succeeded;
+        public SvcExecutionErrorType CheckOrder(Guid orderId, out bool orderflag, out string strMsg) { orderflag = false; strMsg = null; return SvcExecutionErrorType.Succeeded; }
+    }
+
     public class OrderingTests
     {
+        [Fact]
+        public void ATimerUploadIsSkippedWhileAnotherUploadRuns()
+        {
+            var check = (ServiceBackgroundCheck)FormatterServices.GetUninitializedObject(typeof(ServiceBackgroundCheck));
+            var service = new HeldUpload();
+            typeof(ServiceBackgroundCheck).GetField("_service", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(check, service);
+            var tick = typeof(ServiceBackgroundCheck).GetMethod("UploadOBDAVIOData", BindingFlags.NonPublic | BindingFlags.Instance);
+            var first = new Thread(() => tick.Invoke(check, null));
+            first.Start();
+            Assert.True(service.Started.WaitOne(5000));
+
+            // A second tick while the first upload runs neither uploads nor clears the sending flag.
+            tick.Invoke(check, null);
+            Assert.Equal(1, service.Calls);
+            Assert.True(GlobalViarable.IsSendingOrder);
+
+            service.Release.Set();
+            first.Join();
+            Assert.False(GlobalViarable.IsSendingOrder);
+        }
+
         [Fact]
         public void UploadIsRefusedWhenTheServiceCannotBeReached()
         {

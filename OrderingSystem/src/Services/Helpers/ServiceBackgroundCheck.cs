@@ -31,6 +31,12 @@ namespace OrderingSystem.Services.Helpers
         private static bool _isInQueue = false;
 
         /// <summary>
+        /// Held for the whole of an upload, so the timer path and the background task never
+        /// upload at once.
+        /// </summary>
+        private static readonly object _uploadLock = new object();
+
+        /// <summary>
         /// 5 minutes
         /// </summary>
         const int INTERVAL = 300000;
@@ -149,10 +155,19 @@ namespace OrderingSystem.Services.Helpers
 
         private void UploadOBDAVIOData()
         {
-            GlobalViarable.IsSendingOrder = true;
-            this._service.UploadTCSData();
-            // If the upload throws, this line is never reached and IsSendingOrder stays true.
-            GlobalViarable.IsSendingOrder = false;
+            // A tick that comes while another upload runs is skipped; the next tick tries again.
+            if (!Monitor.TryEnter(_uploadLock))
+                return;
+            try
+            {
+                GlobalViarable.IsSendingOrder = true;
+                this._service.UploadTCSData();
+            }
+            finally
+            {
+                GlobalViarable.IsSendingOrder = false;
+                Monitor.Exit(_uploadLock);
+            }
         }
 
         /// <summary>
@@ -175,10 +190,20 @@ namespace OrderingSystem.Services.Helpers
                 return;
             }
 
-            GlobalViarable.IsSendingOrder = true;
-            worker.ReportProgress(10);
-            this._service.UploadTCSData();
-            GlobalViarable.IsSendingOrder = false;
+            // Waits for a timer upload that is still running, so the two never send at once.
+            lock (_uploadLock)
+            {
+                try
+                {
+                    GlobalViarable.IsSendingOrder = true;
+                    worker.ReportProgress(10);
+                    this._service.UploadTCSData();
+                }
+                finally
+                {
+                    GlobalViarable.IsSendingOrder = false;
+                }
+            }
             worker.ReportProgress(100);
         }
 
