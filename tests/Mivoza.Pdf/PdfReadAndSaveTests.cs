@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Annotations;
@@ -7,6 +8,7 @@ using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Security;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.OptionalContent;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -287,6 +289,33 @@ namespace Enterprise.Tests
             long start = pdf.Length;
             pdf.Append(table).Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(start).Append("\n%%EOF\n");
             return Encoding.GetEncoding(28591).GetBytes(pdf.ToString());
+        }
+
+        private static string Tree(PdfOptionalContentDisplayTreeNodeCollection nodes)
+        {
+            return string.Join(", ", nodes.Select(n => (n.Label ?? n.Group.Name) + (n.Nodes.Count > 0 ? " [" + Tree(n.Nodes) + "]" : "")));
+        }
+
+        [Fact]
+        public void LabelledLayerListAfterAGroupIsReadBackBesideIt()
+        {
+            PdfFixedDocument document = new PdfFixedDocument(new MemoryStream(Pdf(
+                "<< /Type /Catalog /Pages 2 0 R /OCProperties << /OCGs [4 0 R 5 0 R 6 0 R 7 0 R] /D << /Order [4 0 R 5 0 R 6 0 R 7 0 R] >> >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] >>",
+                "<< /Type /OCG /Name (A) >>", "<< /Type /OCG /Name (B) >>", "<< /Type /OCG /Name (C) >>", "<< /Type /OCG /Name (D) >>")));
+            PdfOptionalContentDisplayTreeNodeCollection nodes = document.OptionalContentProperties.DisplayTree.Nodes;
+            PdfOptionalContentDisplayTreeNode a = nodes[0], b = nodes[1], c = nodes[2], d = nodes[3];
+            PdfOptionalContentDisplayTreeNode inner = new PdfOptionalContentDisplayTreeNode("Inner"), outer = new PdfOptionalContentDisplayTreeNode("Outer");
+            nodes.Clear();
+            nodes.Add(a);
+            nodes.Add(outer);
+            a.Nodes.Add(b);
+            a.Nodes.Add(inner);
+            inner.Nodes.Add(c);
+            outer.Nodes.Add(d);
+
+            Assert.Equal("A [B, Inner [C]], Outer [D]", Tree(SaveAndLoad(document).OptionalContentProperties.DisplayTree.Nodes));
         }
 
         [Fact]

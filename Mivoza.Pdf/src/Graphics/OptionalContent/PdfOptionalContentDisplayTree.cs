@@ -44,12 +44,13 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                     this.nodes.Add(previousNode);
                 }
 
-                // A nested array attaches as children of the node just before it, replacing any
+                // A nested array that starts with a label is a labelled list beside the node before
+                // it; any other attaches as children of the node just before it, replacing any
                 // children it already had.
                 PdfCosArray bookmarkArray = cosArray[i] as PdfCosArray;
                 if (bookmarkArray != null)
                 {
-                    if (previousNode != null)
+                    if (previousNode != null && !(bookmarkArray.Length > 0 && bookmarkArray[0] is PdfCosString))
                     {
                         previousNode.Nodes = new PdfOptionalContentDisplayTreeNodeCollection(bookmarkArray, groupList);
                     }

@@ -49,8 +49,14 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                 }
 
                 PdfCosArray bookmarkArray = cosArray[i] as PdfCosArray;
-                // A nested array with no preceding node is dropped.
-                if (bookmarkArray != null && previousNode != null)
+                // A nested array that starts with a label is a labelled list beside the node before
+                // it; any other becomes the children of that node, and with no preceding node is
+                // dropped.
+                if (bookmarkArray != null && bookmarkArray.Length > 0 && bookmarkArray[0] is PdfCosString)
+                {
+                    currentCollection.Add(new PdfOptionalContentDisplayTreeNodeCollection(bookmarkArray, groupList)[0]);
+                }
+                else if (bookmarkArray != null && previousNode != null)
                 {
                     previousNode.Nodes = new PdfOptionalContentDisplayTreeNodeCollection(bookmarkArray, groupList);
                 }
